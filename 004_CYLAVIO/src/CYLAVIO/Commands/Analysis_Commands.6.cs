@@ -1,0 +1,136 @@
+using CYLAVIO.Common;
+using CYLAVIO.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.Geometry;
+using Teigha.DatabaseServices;
+using LanlaZa.Windows;
+using LanlaZa.ApplicationServices;
+using System.Windows.Forms;
+using LanlaZa.EditorInput;
+using LanlaZa.SmartPointer.Helper;
+using System.Drawing;
+using System.Windows.Media;
+using CYLAVIO.ViewModels;
+using CYLAVIO.Common.Objects;
+using Point = Teigha.Geometry.Point;
+using CYLAVIO.Common.Contracts;
+using CYLAVIO.Common.Providers.Local;
+using CYLAVIO.Common.Extensions;
+using CYLAVIO.Common.IO.KMLOutput;
+using CYLAVIO.Models.CONFIG;
+using CYLAVIO.Common.Factory;
+using CYLAVIO.Dictionaries.ViewModels;
+using Teigha.GraphicsInterface;
+using CYLAVIO.Helpers;
+namespace CYLAVIO.Commands
+{
+    public partial class Analysis_Commands
+    {
+        /// <summary>
+        /// Command entry: fits a baseline through the picked points, measures each point's offset
+        /// and chainage along it, then draws a 3D polyline through them in chainage order.
+        /// </summary>
+        [Teigha.Runtime.CommandMethod("CYLAVIO", "CLP_SP", null, Teigha.Runtime.CommandFlags.Modal, null,
+    "https://help.docs.example/cylavio/analysis/clp/", "")]
+        public static void ProjectToBaseline()
+        {
+            Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Database db = doc.Database;
+            Editor ed = doc.Editor;
+
+            if (string.IsNullOrEmpty(EntryPoint.LicenseKey))
+            {
+                ed.WriteMessage(AppLang.O("There is trial period over!, Please contact your reseller! -> Sample Reseller"));
+                return;
+            }
+            else if (AutocadVersion.Is2013(db) == false)
+            {
+                Log.I(AppLang.O("Your lanlaZa/AutoCAD is not supported!"));
+                return;
+            }
+            PromptSelectionOptions opts = new PromptSelectionOptions();
+            TypedValue[] filList = new TypedValue[1] { new TypedValue((int)DxfCode.Start,
+            "*POINT") };
+            SelectionFilter filter = new SelectionFilter(filList);
+            PromptSelectionResult selRes = ed.GetSelection(opts, filter);
+            if ((selRes.Status != PromptStatus.OK)) return;
+            SelectionSet selset = selRes.Value;
+            // Fewer than three points are rejected before any fit is attempted.
+            if (selset.Count <= 2)
+            {
+                ed.WriteMessage(AppLang.O("Base line must be 3 OR more Points!"));
+                return;
+            }
+            List<CYLAVIO.Models.ModelPoint> subps = new List<CYLAVIO.Models.ModelPoint>();
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                BlockTable bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                BlockTableRecord btr = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
+                foreach (SelectedObject selObj in selset)
+                {
+                    Entity ent = (Entity)tr.GetObject(selObj.ObjectId, OpenMode.ForRead);
+                    if (ent is DBPoint)
+                    {
+                        DBPoint pnt = ent as DBPoint;
+                        subps.Add(new CYLAVIO.Models.ModelPoint(pnt.Position.X, pnt.Position.Y, pnt.Position.Z));
+                    }
+                    else
+                    {
+                        // The filter only admits point-type entities, so anything that is not a
+                        // DBPoint is read as a block reference and its insertion point is used.
+                        BlockReference bref = ent as BlockReference;
+                        subps.Add(new CYLAVIO.Models.ModelPoint(bref.Position.X, bref.Position.Y, bref.Position.Z));
+                    }
+
+                }
+                CYLAVIO.Models.baseline bl = Functions.findbestline(subps);
+                using (Line line = Functions.LINE(bl.point1, bl.point2))
+                {
+                    foreach (CYLAVIO.Models.ModelPoint po in subps)
+                    {
+                        // The projection uses Z = 0, so offset and chainage are measured in plan
+                        // only; each point's own elevation is kept for the polyline vertices.
+                        Point3d pof = line.GetClosestPointTo(new Point3d(po.x, po.y, 0), false);
+                        po.D = pof.DistanceTo(new Point3d(po.x, po.y, 0));
+                        double x = po.x;
+                        double y = po.y;
+                        // Overwrites the distance from line 91 with a signed offset, so points on
+                        // opposite sides of the baseline get opposite signs. The coefficients are
+                        // those of the line Ax + By + C = 0; for example A=0, B=1, C=-5 gives the
+                        // point (2, 8) an offset of 3.
+                        po.D = (bl.CoeffA * x + bl.CoeffB * y + bl.CoeffC) / Math.Sqrt(bl.CoeffA * bl.CoeffA + bl.CoeffB * bl.CoeffB);
+                        // Chainage is measured from the line's start point, so it is never
+                        // negative. The sort below orders the points by this value.
+                        po.L = pof.DistanceTo(line.StartPoint);
+                    }
+                }
+                subps.Sort((n1, n2) => n1.L.CompareTo(n2.L));
+                if (subps.Count >= 2)
+                {
+                    using (Polyline3d pline = new Polyline3d())
+                    {
+                        pline.SetDatabaseDefaults();
+                        // Disposing btr here happens after its last use, since the commit only
+                        // needs the transaction.
+                        using (btr)
+                        {
+                            ObjectId plineId = btr.AppendEntity(pline);
+                            foreach (var pt in subps)
+                            {
+                                using (PolylineVertex3d vertex = new PolylineVertex3d(new Point3d(pt.x, pt.y, pt.Z)))
+                                {
+                                    var id = pline.AppendVertex(vertex);
+                                }
+                            }
+                        }
+                    }
+                    // Commit sits inside the count check; with three or more points guaranteed
+                    // above, that check always passes.
+                    tr.Commit();
+                }
+            }
+        }
+    }
+}

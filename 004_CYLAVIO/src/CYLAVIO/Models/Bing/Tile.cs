@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace CYLAVIO.Models.Bing
+{
+    public class Tile
+    {
+        public Tile(int row, int col)
+        {
+            // ID has the form "row,col", for example "3,7".
+            this.ID = String.Concat(row, ",", col);
+        }
+
+        public int TileHeight { get; set; }
+        public int TileWidth { get; set; }
+        public string ID { get; set; }
+        public double TileX { get; set; }
+        public double TileY { get; set; }
+        public double centerLat { get; set; }
+        public double centerLon { get; set; }
+        public double northLat { get; set; }
+        public double southLat { get; set; }
+        public double westLon { get; set; }
+        public double eastLon { get; set; }
+        public double latSpan { get; set; }
+        public double lonSpan { get; set; }
+        public double topLat { get; set; }
+        public double topLon { get; set; }
+        public string filePath { get; set; }
+        public int numOfPixels { get; set; }
+        public string url { get; set; }
+        public string MapUrl { get; set; }
+
+        public string getURL(int zoomLevel, string key)
+        {
+            // Numbers use the invariant culture so the decimal point stays a dot in any locale.
+            // The result is also stored in url.
+            string url = String.Concat(new string[]
+            {
+                "<map-service-url>",
+                this.centerLat.ToString(CultureInfo.InvariantCulture),
+                ",",
+                this.centerLon.ToString(CultureInfo.InvariantCulture),
+                "<zoom-parameter>",
+                zoomLevel.ToString(),
+                "<size-parameter>",
+                this.TileWidth.ToString(),
+                ",",
+                this.TileHeight.ToString(),
+                "<key-parameter>",
+                key
+            });
+
+            this.url = url;
+
+            return url;
+        }
+
+        public string getMapURL(int zoomLevel, string key)
+        {
+            string url = String.Concat(new string[]
+            {
+                "<map-service-url>",
+                this.centerLat.ToString(CultureInfo.InvariantCulture),
+                ",",
+                this.centerLon.ToString(CultureInfo.InvariantCulture),
+                "<zoom-parameter>",
+                zoomLevel.ToString(),
+                "<size-parameter>",
+                this.TileWidth.ToString(),
+                ",",
+                this.TileHeight.ToString(),
+                "<metadata-key-parameter>",
+                key
+            });
+
+            this.MapUrl = url;
+
+            return url;
+        }
+
+        /// <summary>
+        /// Fills the bounding box and span fields that writeWorldFile needs, so it must finish
+        /// first. Errors are shown to the user and not thrown.
+        /// </summary>
+        public async Task<string> getBBOX(string mapURL)
+        {
+            String size = "";
+
+            using (HttpClient client = new HttpClient())
+            {
+                try
+                {
+                    var response = await client.GetAsync(mapURL);
+                    if (response.IsSuccessStatusCode)
+                    {
+                        string json = await response.Content.ReadAsStringAsync();
+                        object parsed = JsonConvert.DeserializeObject(json);
+                        Console.WriteLine(parsed);
+                        RootObject root = JsonConvert.DeserializeObject<RootObject>(json);
+                        // Bbox order from the service is south, west, north, east. The assignments
+                        // below depend on that order, and an empty resource list throws an
+                        // exception, which the catch reports.
+                        List<double> bbox = root.resourceSets[0].resources[0].bbox;
+                        System.Windows.MessageBox.Show("Bounding box received");
+
+                        foreach (double value in bbox)
+                        {
+                            // The returned string holds the four bbox values joined by spaces with
+                            // a trailing space. It stays empty on failure, and the span fields
+                            // then keep their earlier values.
+                            size = size + value.ToString() + " ";
+                        }
+
+                        this.southLat = bbox[0];
+                        this.westLon = bbox[1];
+                        this.northLat = bbox[2];
+                        this.eastLon = bbox[3];
+                        this.latSpan = this.northLat - this.southLat;
+                        this.lonSpan = this.eastLon - this.westLon;
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show(String.Format("Request failed: {0}", (object)response.StatusCode));
+                    }
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.MessageBox.Show("Error !!! : " + ex.Message);
+                }
+            }
+
+            return size;
+        }
+
+        public async Task<string> fetchImage(string apiUrl, string mapURL, string imagePath)
+        {
+            string path = "";
+
+            using (HttpClient client = new HttpClient())
+            {
+                // Unlike getBBOX, network errors here are not caught, and an unsuccessful status
+                // writes nothing. The returned path is always empty.
+                var response = await client.GetAsync(apiUrl);
+                if (response.IsSuccessStatusCode)
+                {
+                    var imageBytes = await response.Content.ReadAsByteArrayAsync();
+                    using (var ms = new MemoryStream(imageBytes))
+                    {
+                        using (var image = System.Drawing.Image.FromStream(ms))
+                        {
+                            // Keeps the top two thirds, rounding the removed part down: a 900 px
+                            // tall image keeps 600 rows, and a 100 px one keeps 67.
+                            int cropSize = (image.Height - image.Height / 3);
+
+                            using (var bitmap = new System.Drawing.Bitmap(image.Width, cropSize))
+                            {
+                                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                                {
+                                    // Crop the image
+                                    graphics.DrawImage(image, new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), new System.Drawing.Rectangle(0, 0, image.Width, cropSize), System.Drawing.GraphicsUnit.Pixel);
+                                }
+
+                                bitmap.Save(imagePath, System.Drawing.Imaging.ImageFormat.Png);//for some reason jpg is not working
+                            }
+                        }
+                    }
+                }
+            }
+            return path;
+        }
+
+        public void writeWorldFile(double scaleX, string filePath)
+        {
+            double pixelsPerTile = this.TileWidth;
+            // The scaleX argument is always overwritten here, so the value passed in has no
+            // effect.
+            scaleX = lonSpan / pixelsPerTile;
+            double xOut = 0.0;
+            double yOut = 0.0;
+            // Latitude span is also divided by TileWidth, so north–south pixel size matches only
+            // when the image has as many rows as TileWidth.
+            double scaleY = latSpan / pixelsPerTile;
+            // World file coordinates refer to the centre of the top-left pixel, so the edge is
+            // shifted in by half a pixel, for example westLon 10.0 with scaleX 0.001 gives
+            // 10.0005.
+            double llx = westLon + (scaleX / 2.0);
+            double lly = northLat - (scaleY / 2.0);
+            // Six lines in fixed order: x pixel size, two rotation terms, negative y pixel size,
+            // then the x and y of the top-left pixel centre. Reordering breaks georeferencing.
+            using (StreamWriter wldfile =  new StreamWriter(filePath))
+            {
+                // Formatted with the current culture, so a comma decimal separator can appear in
+                // the file.
+                wldfile.WriteLine(String.Format("{0}", (object)scaleX));
+                wldfile.WriteLine(String.Format("{0}", (object)xOut));
+                wldfile.WriteLine(String.Format("{0}", (object)yOut));
+                // Negated because image rows run downward while latitude falls toward the south.
+                wldfile.WriteLine(String.Format("{0}", (object)(-scaleY)));
+                wldfile.WriteLine(String.Format("{0}", (object)llx));
+                wldfile.WriteLine(String.Format("{0}", (object)lly));
+            }
+        }
+
+        public void cropImage(string filePath)
+        {
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(filePath))
+            {
+                // Removes numOfPixels rows from the bottom. A value of zero or less, or one that
+                // reaches the image height, leads to the message below.
+                var cropSize  = image.Height - this.numOfPixels;
+                if (cropSize > 0)
+                {
+                    System.Drawing.Bitmap cropped =  new System.Drawing.Bitmap(image.Width, cropSize);
+                    
+                    using (System.Drawing.Graphics graphics =  System.Drawing.Graphics.FromImage(cropped))
+                    {
+                        System.Drawing.Rectangle srcRect = new System.Drawing.Rectangle(0, 0, image.Width, cropSize);
+                        System.Drawing.Rectangle destRect = new System.Drawing.Rectangle(0, 0, image.Width, cropSize);
+                        
+                        graphics.DrawImage(image, destRect, srcRect, System.Drawing.GraphicsUnit.Pixel);
+                    }
+
+                    // The file is named .jpg but its contents are PNG data, saved next to the
+                    // source image.
+                    cropped.Save(Path.Combine(Path.GetDirectoryName(filePath), "map" + this.numOfPixels + ".jpg"), System.Drawing.Imaging.ImageFormat.Png);
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Crop size too big");
+                }
+            }
+        }
+    }
+}

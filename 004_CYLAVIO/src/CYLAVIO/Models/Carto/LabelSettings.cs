@@ -1,0 +1,32 @@
+using System.Drawing;
+using Teigha.Geometry;
+
+namespace CYLAVIO.Models.Carto
+{
+    public class LabelSettings
+    {
+        public LabelSettings()
+        {
+
+        }
+        public bool left { get; set; }
+        public bool right { get; set; }
+        public bool top { get; set; }
+        public bool bottom { get; set; }
+        public bool isBold { get; set; }
+        public bool isItalic { get; set; }
+        public double textHeight { get; set; }
+        public Font textFont { get; set; }
+        public int numberOfDecimal { get; set; }
+        public double xInterval { get; set; }
+        public double yInterval { get; set; }
+        public double xIntervalGL { get; set; }
+        public double yIntervalGL { get; set; }
+        public bool LabelsToBePlaced { get; set; }
+        public double vpWidth { get; set; }
+        public double vpHeight { get; set; }
+        public Point3d vpCenter { get; set; }
+        public bool DrawGridLines { get; set; }
+        public double tickLength { get; set; }
+    }
+}

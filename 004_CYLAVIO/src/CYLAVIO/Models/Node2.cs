@@ -1,0 +1,34 @@
+namespace CYLAVIO.Models
+{
+	public class Node2
+	{
+		public int id { get; set; }
+
+		public double x { get; set; }
+
+		public double y { get; set; }
+
+		public double z { get; set; }
+
+		public int flag { get; set; }
+
+		public Node2(int idd, double xx, double yy, double zz, int fl)
+		{
+			Singletons.StateHolder70.Apply(this, idd);
+			Singletons.SingletonHolder09312.Apply(this, xx);
+			Singletons.InstanceHolder0413.Apply(this, yy);
+			Singletons.MortarMarker.Apply(this, zz);
+			Singletons.InstanceHolder0213.Apply(this, fl);
+		}
+
+		/// <summary>
+		/// id and flag stay zero here, their default, so only coordinates are meaningful.
+		/// </summary>
+		public Node2(double xx, double yy, double zz)
+		{
+			Singletons.SingletonHolder09312.Apply(this, xx);
+			Singletons.InstanceHolder0413.Apply(this, yy);
+			Singletons.MortarMarker.Apply(this, zz);
+		}
+	}
+}

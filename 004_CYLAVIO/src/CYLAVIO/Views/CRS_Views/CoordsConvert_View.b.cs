@@ -1,0 +1,144 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using CYLAVIO.Helpers;
+
+namespace CYLAVIO.Views.CRS_Views
+{
+    public partial class CoordsConvert_View : Window
+    {
+        /// <summary>
+        /// Set once in the constructor and also the DataContext, so bindings in the XAML and the
+        /// handlers below act on the same instance.
+        /// </summary>
+        CoordsConvert_ViewModel myVM;
+
+        public CoordsConvert_View()
+        {
+            InitializeComponent();
+            this.Title = CYLAVIO.Localization.Translate(54857);
+            fromFormatLabel.Content = CYLAVIO.Localization.Translate(54876);
+            toFormatLabel.Content = CYLAVIO.Localization.Translate(54893);
+            fromCaptionLabel.Content = CYLAVIO.Localization.Translate(54910);
+            toCaptionLabel.Content = CYLAVIO.Localization.Translate(54927);
+
+            fromHeaderText.Inlines.Clear();
+            fromHeaderText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54944))
+                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+            toHeaderText.Inlines.Clear();
+            toHeaderText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54961))
+                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+            fromUnitText.Inlines.Clear();
+            fromUnitText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54978))
+                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+            toUnitText.Inlines.Clear();
+            toUnitText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54995))
+                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+
+            fromSuffixText.Text = CYLAVIO.Localization.Translate(55012);
+            toSuffixText.Text = CYLAVIO.Localization.Translate(55029);
+            closeButton.Content = CYLAVIO.Localization.Translate(55046);
+            // The view model is created only after every localized caption is set; the handlers
+            // index its CRS_Components with saved settings, so it must exist before any button is
+            // clicked.
+            DataContext = myVM = new CoordsConvert_ViewModel();
+            // Only assigned when the view model has not set its own, so the view model can close
+            // this window through CloseAction.
+            if (myVM.CloseAction == null) myVM.CloseAction = new Action(Close);
+        }
+        private void click_close(object sender, RoutedEventArgs e)
+        {
+            CYLAVIO.Helpers.WPFhelper.CloseWindow(this);
+        }
+        private void selectInputCRS_Click(object sender, EventArgs e)
+        {
+            // Refreshes the shared CC_Settings copy of the input CRS before the dialog opens; the
+            // output handler does no such step.
+            CYLAVIO.Helpers.CC_Settings.inCRS = Properties.Settings.Default.CC_inCRS;
+            assignCRSView host = new assignCRSView($"{CYLAVIO.Localization.Translate(54717)}", Properties.Settings.Default.CC_inCRS_Def, Properties.Settings.Default.CC_inCRS, true);
+            host.vm.settings = Properties.Settings.Default.CC_inCRS;
+
+            // The saved component setting is used as a key into CRS_Components, so it must name an
+            // entry that exists there.
+            host.vm.BindWithSettings(myVM.CRS_Components[Properties.Settings.Default.CC_inCRS_Cmpnt]);
+
+            bool? dView = CYLAVIO.Helpers.WPFhelper.ShowDialog(this, host);
+
+            // A null or false result means the dialog was cancelled, and the stored CRS, unit and
+            // view model state stay as they were.
+            if (dView == true)
+            {
+                myVM.CC_host_inCRS_Cmpnt = host.vm;
+                myVM.CC_inCRS_Name = myVM.CC_host_inCRS_Cmpnt.ToString();
+                myVM.CC_inCRS_Assigned = true;
+                // CRS, its definition and unit are saved together so that the next dialog opens
+                // with a matching set.
+                Properties.Settings.Default.CC_inCRS = host.vm.SelectedCRS;
+                Properties.Settings.Default.CC_inCRS_Def = host.vm.SelectedCRS_Def;
+                Properties.Settings.Default.CC_fromXCoord_Unit = host.vm.UnitLANNODEX.ToString();
+                Properties.Settings.Default.Save();
+            }
+        }
+
+        private void selectOutputCRS_Click(object sender, EventArgs e)
+        {
+            assignCRSView host = new assignCRSView($"{CYLAVIO.Localization.Translate(54717)}", 
+                                                    Properties.Settings.Default.CC_outCRS_Def, Properties.Settings.Default.CC_outCRS, false);
+            host.vm.settings = Properties.Settings.Default.CC_outCRS;
+
+            host.vm.BindWithSettings(myVM.CRS_Components[Properties.Settings.Default.CC_outCRS_Cmpnt]);
+
+            bool? dView = CYLAVIO.Helpers.WPFhelper.ShowDialog(this, host);
+            if (dView == true)
+            {
+                myVM.CC_host_outCRS_Cmpnt = host.vm;
+                myVM.CC_outCRS_Name = myVM.CC_host_outCRS_Cmpnt.ToString();
+                myVM.CC_outCRS_Assigned = true;
+                Properties.Settings.Default.CC_outCRS = host.vm.SelectedCRS;
+                Properties.Settings.Default.CC_outCRS_Def = host.vm.SelectedCRS_Def;
+                Properties.Settings.Default.CC_toXCoord_Unit = host.vm.UnitLANNODEX.ToString();
+                Properties.Settings.Default.Save();
+            }
+
+        }
+
+        /// <summary>
+        /// The convert button is enabled only while one of the two input boxes has keyboard focus,
+        /// so text changed from code does not enable it.
+        /// </summary>
+        private void FromTxtNumber_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            fromConvertButton.IsEnabled = false;
+
+            if (fromTextBoxOne.IsKeyboardFocusWithin)
+            {
+                fromConvertButton.IsEnabled = true;
+            }
+
+            if (fromTextBoxTwo.IsKeyboardFocusWithin)
+            {
+                fromConvertButton.IsEnabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Same rule for the output side, using the two output boxes.
+        /// </summary>
+        private void ToTxtNumber_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            toConvertButton.IsEnabled = false;
+
+            if (toTextBoxOne.IsKeyboardFocusWithin)
+            {
+                toConvertButton.IsEnabled = true;
+            }
+
+            if (toTextBoxTwo.IsKeyboardFocusWithin)
+            {
+                toConvertButton.IsEnabled = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,206 @@
+using LanlaZa.Geometry;
+using LanlaZa.Windows;
+using CYLAVIO.Models.PointGroup;
+using CYLAVIO.ViewModels;
+using CYLAVIO.ViewModels.PG_VMs;
+using CYLAVIO.Views.Topography_Views;
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using static CYLAVIO.Interface.Helpers.CADHelpers;
+using Application = LanlaZa.ApplicationServices.Application;
+using MessageBox = System.Windows.Forms.MessageBox;
+
+namespace CYLAVIO.Views.PG_Views
+{
+    /// <summary>
+    /// Lógica de interacción para PGM_View.xaml
+    /// </summary>
+    public partial class PGM_View : Window
+    {
+        /// <summary>
+        /// Main window for managing point groups: lists groups, zooms to or deletes one, and starts
+        /// point insertion when a block is chosen.
+        /// </summary>
+        private bool _disposed = false;
+        private Action Preparation = null;
+        public event BeginBlockInsertingEventHandler BeginBlockInserting;
+        public PointGroup SelectedPointGroup { get; set; }
+        private PGM_VM pgmVM;
+        private bool waitingForCancel = false;
+        private string currentpath = null;
+
+        public PGM_View(PGM_VM vm)
+        {
+            this.InitializeComponent();
+
+            this.BeginBlockInserting += this.BlkPalette_BeginBlockInserting;
+            this.pgmVM = vm;
+            this.DataContext = vm;
+        }
+
+        /// <summary>
+        /// Closing is always cancelled and the window only hidden, so the same instance can be
+        /// shown again and keeps its handlers, view model and subscriptions alive.
+        /// </summary>
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            e.Cancel = true;
+            this.Hide();
+            base.OnClosing(e);
+        }
+
+        public void updateTranslations()
+        {
+            blockMenuItemFirst.Header = "Archivo".GetLocalizedValue();
+            blockMenuItemSecond.Header = "Guardar".GetLocalizedValue();
+            blockMenuItemThird.Header = "Guardar como".GetLocalizedValue();
+            zoomMenuItemFirst.Header = "Importar".GetLocalizedValue();
+            zoomMenuItemSecond.Header = "Empezar a dibujar".GetLocalizedValue();
+            pointsMenuItemFirst.Header = "Crear grupo".GetLocalizedValue();
+            pointsMenuItemSecond.Header = "Editar grupo".GetLocalizedValue();
+            pointsMenuItemThird.Header = "Editar puntos por grupo".GetLocalizedValue();
+            pointsMenuItemFourth.Header = "Editar puntos por código".GetLocalizedValue();
+            pointsMenuItemFifth.Header = "Establecer por defecto".GetLocalizedValue();
+            deleteMenuItemFirst.Header = "Mostrar todos los puntos".GetLocalizedValue();
+            deleteMenuItemSecond.Header = "Mostrar grupo".GetLocalizedValue();
+            deleteMenuItemThird.Header = "Ocultar grupo".GetLocalizedValue();
+            exportMenuItemFirst.Header = "Editar estilo de grupo".GetLocalizedValue();
+            exportMenuItemSecond.Header = "Editar estilo de punto".GetLocalizedValue();
+            exportMenuItemThird.Header = "Eliminar grupo".GetLocalizedValue();
+            exportMenuItemFourth.Header = "Eliminar puntos en el dibujo".GetLocalizedValue();
+            exportMenuItemFifth.Header = "Eliminar puntos en el grupo".GetLocalizedValue();
+            nameColumn.Header = "Acción".GetLocalizedValue();
+            detailsExpander.Header = "Acción".GetLocalizedValue();
+            this.Title = "Puntos".GetLocalizedValue();
+            int totalPoints = pgmVM.TotalPoints;
+            // The count is read once here, so the text shows the total at the time translations
+            // are applied.
+            pgmVM.TotalPointsText = "Total de puntos".GetLocalizedValue() + " (" + totalPoints.ToString() + ")";
+        }
+
+        /// <summary>
+        /// Runs for every raised BeginBlockInserting, including the empty name sent by Zoom_Click,
+        /// which the null-or-empty check turns into a no-op.
+        /// </summary>
+        private void BlkPalette_BeginBlockInserting(object sender, BeginBlockInsertingEventArgs e)
+        {
+            if (!string.IsNullOrEmpty(e.BlockName))
+            {
+                var doc = Application.DocumentManager.MdiActiveDocument;
+                currentpath = e.BlockName;
+                Preparation = Preparing(e.BlockName);
+                int pointCount = ReadPointsFromCurrentDWGFile().Count;
+                if (pointCount > 0)
+                {
+                    // The flag stops a second CommandCancelled subscription and a second queued
+                    // command while one is still pending.
+                    if (!waitingForCancel)
+                    {
+                        waitingForCancel = true;
+                        doc.CommandCancelled += new CommandEventHandler(Dwg_CommandCancelled);
+                        // When the drawing already holds points, insertion waits until the queued
+                        // command is cancelled; with none, the preparation runs at once.
+                        doc.SendStringToExecute("_PointSFCad ", false, false, true);
+                    }
+                }
+                else
+                    Preparation?.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// Fires for any cancelled command in the active document, so the flag decides whether this
+        /// cancel is the one being waited for.
+        /// </summary>
+        private void Dwg_CommandCancelled(object sender, CommandEventArgs e)
+        {
+            var doc = Application.DocumentManager.MdiActiveDocument;
+            if (waitingForCancel)
+            {
+                waitingForCancel = false;
+                // Unsubscribes before inserting so later cancellations do not trigger another
+                // insertion.
+                doc.CommandCancelled -= Dwg_CommandCancelled;
+                InsertPoints();
+            }
+        }
+
+
+        private Action Preparing(string BlockName) => null;
+
+        void InsertPoints()
+        {
+            currentpath = null;
+        }
+
+        private void Zoom_Click(object sender, RoutedEventArgs e)
+        {
+            // Raises the event with an empty block name, which the handler ignores.
+            BeginBlockInserting?.Invoke(sender, new BeginBlockInsertingEventArgs(""));
+
+            var doc = Application.DocumentManager.MdiActiveDocument;
+            object groupName = (sender as Button).CommandParameter;
+
+            // Matches by name from the button's CommandParameter; with duplicate names only the
+            // first group is used, and with no match pntGroup is null.
+            var pntGroup = pgmVM.PointGroups.Where(x => x.Name == groupName.ToString()).FirstOrDefault();
+            var extntGroup = pntGroup.ZoomExtents();
+            doc.Editor.ZoomToEntities(extntGroup);
+        }
+
+        private void Delete_Click(object sender, RoutedEventArgs e)
+        {
+            var doc = Application.DocumentManager.MdiActiveDocument;
+
+            object groupName = (sender as Button).CommandParameter;
+
+            // Uses the shared view model on EntryPoint rather than the one passed to the
+            // constructor; ToList takes a copy so the lookup does not enumerate the live
+            // collection.
+            var pntGroup = EntryPoint.pgmVM.PointGroups.ToList().Where(x => x.Name == groupName.ToString()).FirstOrDefault();
+
+            if (pntGroup != null)
+            {
+                // Answering No leaves the group untouched and skips the refresh.
+                if (MessageBox.Show("Eliminar_grupo".GetLocalizedValue() + " '" + pntGroup.Name + "'?", "Eliminar", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                    return;
+
+                pntGroup.Delete();
+            }
+
+            // Refreshes even when no group matched, so the list is resynced with the drawing
+            // either way.
+            EntryPoint.pgmVM.RefreshPointGroups();
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void Help_Click(object sender, RoutedEventArgs e)
+        {
+            ProcessStartInfo sInfo = new ProcessStartInfo();
+            sInfo.FileName = "https://help.example/Ayuda/manual.pdf#page=43";
+            sInfo.UseShellExecute = true;
+            Process.Start(sInfo);
+        }
+
+        private void TitleBar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // Only a single click starts the drag; DragMove is left out on double clicks.
+            if (e.ClickCount == 1)
+            {
+                DragMove();
+            }
+        }
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Windows.Forms;
+using SharpKml.Base;
+using SharpKml.Dom;
+using CYLAVIO.Models;
+using CYLAVIO.Models.Geodetic;
+using CYLAVIO.Models.PointGroup;
+using Teigha.Geometry;
+
+namespace Singletons
+{
+	internal partial class BlockAttributeExporter
+	{
+		/// <summary>
+		/// Builds one KML document holding a shared style and a single folder, adds one placemark
+		/// per point, then writes it as plain KML or as a KMZ archive, depending on the file
+		/// extension.
+		/// </summary>
+		public static void ExportPoints(string filePath, List<CogoPoint> points, Projection projection, UnitLANNODEX units)
+		{
+			Kml kml = Sentinel614.CreateKml();
+			Document document = InstanceHolder11118.CreateDocument();
+			KmlDocumentAdder.SetFeature(kml, document);
+			IconStyle iconStyle = SingletonHolder11512.CreateIconStyle();
+			Holder0602.SetIcon(iconStyle, SlotHolder137.CreateIconLink(null));
+			Style style = InstanceHolder0044.CreateStyle();
+			Rampart.SetId(style, StringTable.ReadInternedString(134474));
+			Sentinel77.SetIconStyle(style, iconStyle);
+			ContainerStyleAdder.AddStyle(document, style);
+			Folder folder = SingletonHolder1142.CreateFolder();
+			StaticHolder0422.SetName(folder, StringTable.ReadInternedString(101456));
+			SingletonHolder0803.AddFeature(document, folder);
+			using (ProgressWindowService progressWindowService = SingletonHolder13015.CreateProgressWindow())
+			{
+				ProgressMessageSetter.SetText(progressWindowService, SlotHolder076.FormatValue(StringTable.ReadInternedString(135467)));
+				try
+				{
+					int num = SingletonHolder1374.GetCount(points);
+					int num2 = ResourceConstants.ReadInt32(90836);
+					foreach (CogoPoint cogoPoint in points)
+					{
+						// Cancellation is checked before each point, and returning here leaves the
+						// file unwritten while the finally block still closes the progress window.
+						if (SharedHolder029.IsCancelled(progressWindowService))
+						{
+							Umbra.SetMessage(progressWindowService, StringTable.ReadInternedString(135476));
+							return;
+						}
+						// Grid X and Y are projected to latitude and longitude with the chosen
+						// projection and units, while Z is passed through unchanged as the
+						// elevation.
+						projXY projXY = Sentinel0143.CreateProjXY(ChordMap.GetX(cogoPoint), SingletonHolder0118.GetY(cogoPoint));
+						LatLon latLon = PalmHolder.ToLatLon(projXY, projection, units);
+						Placemark placemark = SingletonHolder0817.CreatePlacemark();
+						// The name is set to empty first and is only given the point's name once
+						// its extended data has been built below.
+						StaticHolder0422.SetName(placemark, "");
+						Placemark placemark2 = placemark;
+						Point point = SingletonHolder13615.CreatePoint();
+						Holder0172.SetCoordinate(point, SingletonHolder13910.CreateVector(latLon.lat, latLon.lon, PointZReader.GetZ(cogoPoint)));
+						MapleAnchor2.SetGeometry(placemark2, point);
+						Placemark placemark3 = placemark;
+						ExtendedData extendedData = SlotHolder130.CreateExtendedData();
+						Data data = SingletonHolder1269.CreateData();
+						InstanceHolder0176.SetName(data, StringTable.ReadInternedString(135493));
+						SingletonHolder1104.SetValue(data, SingletonHolder06815.FormatMessage(IrisCache.GetPointName(cogoPoint)));
+						Data data2 = data;
+						InstanceHolder11618.AddData(extendedData, data2);
+						Data data3 = SingletonHolder1269.CreateData();
+						InstanceHolder0176.SetName(data3, StringTable.ReadInternedString(135534));
+						Data data4 = data3;
+						// The same variable is reused for X, Y and Z because the formatter takes
+						// its value by reference.
+						double num3 = ChordMap.GetX(cogoPoint);
+						SingletonHolder1104.SetValue(data4, Ledger4.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
+						data2 = data3;
+						InstanceHolder11618.AddData(extendedData, data2);
+						Data data5 = SingletonHolder1269.CreateData();
+						InstanceHolder0176.SetName(data5, StringTable.ReadInternedString(135578));
+						Data data6 = data5;
+						num3 = SingletonHolder0118.GetY(cogoPoint);
+						SingletonHolder1104.SetValue(data6, Ledger4.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
+						data2 = data5;
+						InstanceHolder11618.AddData(extendedData, data2);
+						Data data7 = SingletonHolder1269.CreateData();
+						InstanceHolder0176.SetName(data7, StringTable.ReadInternedString(135611));
+						Data data8 = data7;
+						num3 = PointZReader.GetZ(cogoPoint);
+						SingletonHolder1104.SetValue(data8, Ledger4.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
+						data2 = data7;
+						InstanceHolder11618.AddData(extendedData, data2);
+						Data data9 = SingletonHolder1269.CreateData();
+						InstanceHolder0176.SetName(data9, StringTable.ReadInternedString(135646));
+						SingletonHolder1104.SetValue(data9, SingletonHolder06815.FormatMessage(Brook2.GetDescription(cogoPoint)));
+						data2 = data9;
+						InstanceHolder11618.AddData(extendedData, data2);
+						StaticHolder0422.SetName(placemark3, IrisCache.GetPointName(cogoPoint));
+						Singleton22.SetExtendedData(placemark3, extendedData);
+						SingletonHolder0803.AddFeature(folder, placemark3);
+						int num4 = num2 + ResourceConstants.ReadInt32(90840);
+						num2 = num4;
+						// The progress window is updated only at fixed step intervals or on the
+						// last point, so large point lists do not refresh the window on every
+						// iteration.
+						if (num4 % ResourceConstants.ReadInt32(90844) == 0 ? ResourceConstants.ReadInt32(90848) != 0 : num2 == num)
+						{
+							// The percentage is scaled from the processed count over the total, so
+							// the final point gives the full value and never more.
+							int percentComplete = (int)(ResourceConstants.ReadDouble(90852) * num2 / num);
+							Sentinel904.SetProgress(progressWindowService, percentComplete);
+							Umbra.SetMessage(progressWindowService, SingletonHolder05512.Format(StringTable.ReadInternedString(135685), num2, num));
+						}
+					}
+					// A cancel requested after the loop ends still stops the export before
+					// anything is written, so a cancelled run leaves no output file.
+					if (SharedHolder029.IsCancelled(progressWindowService))
+					{
+						return;
+					}
+					Serializer serializer = InstanceHolder11718.CreateSerializer();
+					InstanceHolder03910.Serialize(serializer, kml);
+					string text = SingletonHolder04917.GetXml(serializer);
+					// The extension comparison decides the format: a match writes the XML text as
+					// is, and anything else is zipped as a KMZ.
+					if (InstanceHolder03111.AreEqual(SentinelHolder111.GetExtension(filePath), StringTable.ReadInternedString(24036), (StringComparison)ResourceConstants.ReadInt32(90860)))
+					{
+						NimbusAnchor.WriteAllText(filePath, text);
+					}
+					else
+					{
+						// The XML is encoded to bytes once and copied into a single archive entry,
+						// so the KMZ holds exactly one document.
+						byte[] bytes = SingletonHolder13017.GetBytes(MoorMarker.GetEncoding(), text);
+						using (MemoryStream memoryStream = MemoryStreamFactory.Create(bytes))
+						{
+							// The nested using blocks dispose the entry stream before the archive,
+							// and the archive before the file, so the zip is completed before the
+							// file is closed.
+							using (FileStream fileStream = StateHolder1312.CreateFileStream(filePath, (FileMode)ResourceConstants.ReadInt32(90864)))
+							{
+								using (ZipArchive zipArchive = StaticHolder106.CreateZipArchive(fileStream, (ZipArchiveMode)ResourceConstants.ReadInt32(90868)))
+								{
+									using (Stream stream = SentinelThirtyFour.OpenEntry(InstanceHolder1359.CreateEntry(zipArchive, StringTable.ReadInternedString(135404))))
+									{
+										SingletonHolder10919.CopyTo(memoryStream, stream);
+									}
+								}
+							}
+						}
+					}
+					Sentinel904.SetProgress(progressWindowService, ResourceConstants.ReadInt32(90872));
+					Umbra.SetMessage(progressWindowService, StringTable.ReadInternedString(135746));
+				}
+				finally
+				{
+					// Closing in finally means the window goes away on normal completion, on
+					// cancellation and on any exception thrown while writing.
+					ProgressWindowCloser.Close(progressWindowService);
+				}
+			}
+			// The folder is looked up after the progress window has closed, so the prompt that
+			// follows is never shown beneath it.
+			string folder2 = FindFirstExistingPath();
+			DialogResult dialogResult = SelfHolder080.ShowMessage(StringTable.ReadInternedString(56844),
+				StringTable.ReadInternedString(56935),
+				(MessageBoxButtons)ResourceConstants.ReadInt32(90876), (MessageBoxIcon)ResourceConstants.ReadInt32(90880));
+			if ((int)dialogResult == ResourceConstants.ReadInt32(90884))
+			{
+				try
+				{
+					// The file path is wrapped in the same string on both sides so that paths
+					// containing spaces stay a single argument.
+					ZephyrAnchor.StartProcess(folder2, StringFormatter.Concat(StringTable.ReadInternedString(31558), filePath, StringTable.ReadInternedString(31558)));
+				}
+				catch (Exception ex)
+				{
+					SelfHolder080.ShowMessage(SingletonHolder11812.CreateString(StringTable.ReadInternedString(57946), InstanceHolder118.GetExceptionMessage(ex)), StringTable.ReadInternedString(55286), (MessageBoxButtons)ResourceConstants.ReadInt32(90888), (MessageBoxIcon)ResourceConstants.ReadInt32(90892));
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns whether the X, Y and Z axes of the matrix's coordinate system have equal lengths
+		/// within a tolerance, which indicates uniform scaling.
+		/// </summary>
+		public static bool HasUniformAxes(Matrix3d matrix)
+		{
+			CoordinateSystem3d coordinateSystem3d = SingletonHolder334.GetCoordinateSystem(ref matrix);
+			Vector3d axis = InstanceHolder0963.GetXAxis(ref coordinateSystem3d);
+			double num = SingletonHolder0514.GetLength(ref axis);
+			axis = SingletonHolder07210.GetYAxis(ref coordinateSystem3d);
+			double num2 = SingletonHolder0514.GetLength(ref axis);
+			axis = Flagon.GetZAxis(ref coordinateSystem3d);
+			double num3 = SingletonHolder0514.GetLength(ref axis);
+			// X is compared with Y and then Y with Z; if X and Y already differ, the constant
+			// result is returned without checking Z.
+			return EmberVault2.Abs(num - num2) < ResourceConstants.ReadDouble(91496) ? EmberVault2.Abs(num2 - num3) < ResourceConstants.ReadDouble(91504) : ResourceConstants.ReadInt32(91512) != 0;
+		}
+	}
+}

@@ -1,0 +1,88 @@
+namespace Singletons {
+    internal class BlockExporter {
+        /// <summary>
+        /// Projects a lat/lon onto grid coordinates for the projection's type; a type matching
+        /// neither branch returns the point from BeatClock.Create unchanged.
+        /// </summary>
+        public static CYLAVIO.Models.Geodetic.projXY ToProjected(CYLAVIO.Models.Geodetic.LatLon latLon, CYLAVIO.Models.Projection projection, CYLAVIO.Models.Geodetic.Ellipsoid ellipsoid) {
+            var result = BeatClock.Create();
+
+            var projectionKind = InstanceHolder404.Invoke(projection);
+            var projectionName = SelfHolder028.Invoke(projectionKind);
+
+            // The projection name picks the projector; the first match wins, so the two compared
+            // strings must stay distinct.
+            if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
+                var parameters = default(DoubleSextet);
+                // In this direction, the first two values are multiplied by Tablet to scale them
+                // to drawing units. The other values pass through unscaled.
+                parameters.Value1 = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value2 = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value5 = StaticHolder107.Invoke(projection);
+                parameters.Value4 = InstanceHolder564.Invoke(projection);
+                parameters.Value3 = InstanceHolder0026.Invoke(projection);
+
+                var projector = new TransverseMercatorProjection(ellipsoid, parameters);
+
+                result = projector.LatLonToXY(latLon);
+            } else if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
+                var measurements = default(Measurements);
+                measurements.First = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                measurements.Second = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
+                measurements.Sixth = StaticHolder107.Invoke(projection);
+                measurements.Fifth = InstanceHolder564.Invoke(projection);
+                measurements.Third = SingletonHolder10112.Invoke(projection);
+                measurements.Fourth = StateHolder092.Invoke(projection);
+
+                var converter = new ProjectionConverter(ellipsoid, measurements);
+
+                result = converter.ToProjected(latLon);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Inverse of ToProjected, with the same branch order and the same parameter sources.
+        /// </summary>
+        public static CYLAVIO.Models.Geodetic.LatLon ToGeodetic(CYLAVIO.Models.Geodetic.projXY point, CYLAVIO.Models.Projection projection, CYLAVIO.Models.Geodetic.Ellipsoid ellipsoid) {
+
+            // Returned as is when the projection type matches neither branch.
+            var result = InstanceHolder0842.Create(ResourceConstants.ReadDouble(86188), ResourceConstants.ReadDouble(86196));
+
+
+            var projectionKind = InstanceHolder404.Invoke(projection);
+            var projectionName = SelfHolder028.Invoke(projectionKind);
+
+            if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
+                var parameters = default(DoubleSextet);
+                // Unlike ToProjected, no Tablet factor is applied here, so the two directions get
+                // different offsets unless Tablet is 1.
+                parameters.Value1 = Sentinel1192.Invoke(projection);
+                parameters.Value2 = FalseNorthing.Invoke(projection);
+                parameters.Value5 = StaticHolder107.Invoke(projection);
+                parameters.Value4 = InstanceHolder564.Invoke(projection);
+                parameters.Value3 = InstanceHolder0026.Invoke(projection);
+
+                var projector = new TransverseMercatorProjection(ellipsoid, parameters);
+
+                result = projector.XYToLatLon(point);
+            } else if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
+                var measurements = default(Measurements);
+                // Left unscaled, for the same reason as the first branch.
+                measurements.First = Sentinel1192.Invoke(projection);
+                measurements.Second = FalseNorthing.Invoke(projection);
+                measurements.Sixth = StaticHolder107.Invoke(projection);
+                measurements.Fifth = InstanceHolder564.Invoke(projection);
+                measurements.Third = SingletonHolder10112.Invoke(projection);
+                measurements.Fourth = StateHolder092.Invoke(projection);
+
+                var converter = new ProjectionConverter(ellipsoid, measurements);
+
+                result = converter.ToLatLon(point);
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Singletons
+{
+    internal partial class ContourBuilder
+    {
+        /// <summary>
+        /// Takes no arguments and does no setup of its own.
+        /// </summary>
+        public ContourBuilder()
+        {
+        }
+    }
+}

@@ -1,0 +1,273 @@
+using LanlaZa.ApplicationServices;
+using OSGeo.OGR;
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+
+namespace Singletons
+{
+    internal partial class ContourImporter
+    {
+        public static void ExportLayerToModelSpace(Layer ogrLayer)
+        {
+            // Resolves the active document's database; every entity below is appended to that
+            // drawing's model space.
+            Document lanlaZaDoc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(lanlaZaDoc);
+            // Rewinds the layer so the loop starts at the first feature even if the layer was read
+            // before.
+            WatershedMarker.ResetReading(ogrLayer);
+            Feature feature;
+            // One transaction covers the whole import, so either every polyline is committed or,
+            // if an exception escapes, none are.
+            Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            try
+            {
+                Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94372)) as Teigha.DatabaseServices.BlockTable;
+                Teigha.DatabaseServices.BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94376)) as Teigha.DatabaseServices.BlockTableRecord;
+                // GetNextFeature returns null once the layer is exhausted; an empty layer commits
+                // a transaction that added nothing.
+                while ((feature = SingletonHolder0185.GetNextFeature(ogrLayer)) != null)
+                {
+                    Geometry geom = StateHolder019.GetGeometryRef(feature);
+                    // Features without geometry are skipped but still disposed below, so native
+                    // feature handles are released on both paths.
+                    if (geom != null)
+                    {
+                        Teigha.DatabaseServices.Polyline polyline = ConvertToPolyline(geom);
+                        // Applies the database defaults (layer, color, linetype) before the entity
+                        // is appended, so each polyline takes the drawing's current settings.
+                        SingletonHolder0859.SetDatabaseDefaults(polyline);
+                        Teigha.DatabaseServices.ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+                        // The polyline must be registered with the transaction after AppendEntity;
+                        // otherwise it would not be tracked for commit.
+                        EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(94380) != 0);
+                    }
+                    SingletonHolder09218.DisposeFeature(feature);
+                }
+                // Commit runs only if the loop finishes; an exception skips it, and disposing an
+                // uncommitted transaction discards the appended polylines.
+                InstanceHolder11914.Commit(transaction);
+            }
+            finally
+            {
+                if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+            }
+        }
+
+        /// <summary>
+        /// Builds a lightweight polyline from an OGR line geometry, one vertex per OGR point, in
+        /// the OGR point order.
+        /// </summary>
+        private static Teigha.DatabaseServices.Polyline ConvertToPolyline(Geometry ogrGeom)
+        {
+            Teigha.DatabaseServices.Polyline polyline = StaticHolder0332.CreatePolyline();
+            int vertexCount = ResourceConstants.ReadInt32(94384);
+            // The loop bound is re-read from the geometry on every pass; a geometry with zero
+            // points yields an empty polyline.
+            for (; vertexCount < ZephyrHolder2.GetPointCount(ogrGeom); vertexCount += ResourceConstants.ReadInt32(94424))
+            {
+                double[] coordinates = new double[ResourceConstants.ReadInt32(94388)];
+                // GetPoint fills the buffer with the vertex coordinates; only X and Y become the
+                // 2D vertex, and Z is used for the elevation.
+                GeometryPointReader.GetPoint(ogrGeom, vertexCount, coordinates);
+                Teigha.Geometry.Point2d point2d = default;
+                SingletonHolder133.InitPoint2d(ref point2d, coordinates[ResourceConstants.ReadInt32(94392)], coordinates[ResourceConstants.ReadInt32(94396)]);
+                // The vertex index matches the OGR point index, so vertices are appended in order.
+                SingletonHolder03516.AddVertexAt(polyline, vertexCount, point2d, ResourceConstants.ReadDouble(94400), ResourceConstants.ReadDouble(94408), ResourceConstants.ReadDouble(94416));
+                // A polyline carries a single elevation, so each pass overwrites it; the Z of the
+                // last point is the one that remains. This is correct for a contour, where all
+                // points share one height.
+                Sentinel0612.SetElevation(polyline, SingletonHolder0110.GetZ(ogrGeom, vertexCount));
+            }
+            return polyline;
+        }
+        /// <summary>
+        /// Runs the bundled tool over the rectangle of the given extents and reports progress. The
+        /// returned flag reports the outcome, and cancellation is signalled through e.Cancel.
+        /// </summary>
+        public static bool RunExternalProcessWithExtents(string inputPath, string outputPath, Teigha.DatabaseServices.Extents3d extents, BackgroundWorker bgw, DoWorkEventArgs e)
+        {
+            // Each coordinate is read from a fresh copy of the min or max point, because GetX and
+            // GetY take the point by reference.
+            Teigha.Geometry.Point3d corner = SlotHolder111.GetMinPoint(ref extents);
+            double minX = InstanceHolder0562.GetX(ref corner);
+            corner = SlotHolder111.GetMinPoint(ref extents);
+            double minY = SingletonHolder1395.GetY(ref corner);
+            corner = SingletonHolder1204.GetMaxPoint(ref extents);
+            double maxX = InstanceHolder0562.GetX(ref corner);
+            corner = SingletonHolder1204.GetMaxPoint(ref extents);
+            double maxY = SingletonHolder1395.GetY(ref corner);
+            string assemblyLocation = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
+            string assemblyDirectory = StateHolder99.GetDirectoryName(assemblyLocation);
+            string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
+            // If the tool is missing, the user is shown its path and the method returns before any
+            // process is started.
+            if (SingletonHolder12415.FileExists(toolPath) == (ResourceConstants.ReadInt32(94428) != 0))
+            {
+                MessageBoxShower.Show(SingletonHolder11812.CreateString(StringTable.ReadInternedString(138936), toolPath));
+                return ResourceConstants.ReadInt32(94432) != 0;
+            }
+            string argumentFormat = StringTable.ReadInternedString(138989);
+            object[] formatArgs = new object[ResourceConstants.ReadInt32(94436)];
+            formatArgs[ResourceConstants.ReadInt32(94440)] = inputPath;
+            formatArgs[ResourceConstants.ReadInt32(94444)] = outputPath;
+            formatArgs[ResourceConstants.ReadInt32(94448)] = minX;
+            formatArgs[ResourceConstants.ReadInt32(94452)] = minY;
+            formatArgs[ResourceConstants.ReadInt32(94456)] = maxX;
+            formatArgs[ResourceConstants.ReadInt32(94460)] = maxY;
+            // The format string places the input path, output path and the four extent values, in
+            // the order given by the argument indices above.
+            string arguments = InstanceHolder09712.FormatString(argumentFormat, formatArgs);
+            ProcessStartInfo startInfo = ProcessStartInfoFactory.Create();
+            RampartToken.SetFileName(startInfo, toolPath);
+            StaticHolder1385.SetArguments(startInfo, arguments);
+            // Redirecting the output streams requires UseShellExecute to be false; these flags set
+            // up that combination.
+            InstanceHolder163.SetUseShellExecute(startInfo, ResourceConstants.ReadInt32(94464) != 0);
+            SelfHolder003.SetRedirectStandardOutput(startInfo, ResourceConstants.ReadInt32(94468) != 0);
+            InstanceHolder0386.SetRedirectStandardError(startInfo, ResourceConstants.ReadInt32(94472) != 0);
+            SingletonHolder13219.SetCreateNoWindow(startInfo, ResourceConstants.ReadInt32(94476) != 0);
+            ProcessStartInfo processStartInfo = startInfo;
+            try
+            {
+                Process process = SingletonHolder05116.CreateProcess();
+                MarkerType038.SetStartInfo(process, processStartInfo);
+                Process runningProcess = process;
+                try
+                {
+                    bool started = SlotHolder042.Start(runningProcess);
+                    // Cancellation is checked only once, right after start. A cancel requested
+                    // later is not seen until the process exits.
+                    if (StaticHolder1316.IsCancellationPending(bgw))
+                    {
+                        Sentinel146.Kill(runningProcess);
+                        SharedHolder0742.SetCancel(e, ResourceConstants.ReadInt32(94480) != 0);
+                        return ResourceConstants.ReadInt32(94484) != 0;
+                    }
+                    // Only the first output line is parsed for progress; a non-numeric line is
+                    // ignored without a report.
+                    string outputLine = InstanceHolder09014.ReadLine(SingletonHolder0332.GetStandardOutput(runningProcess));
+                    int progress = default;
+                    if (StaticHolder1072.TryParse(outputLine, ref progress))
+                    {
+                        SingletonHolder1093.ReportProgress(bgw, progress);
+                    }
+                    // Wait for exit before reading the remaining output. With both streams
+                    // redirected, a large stderr output can fill its pipe while this code waits.
+                    InstanceHolder10914.WaitForExit(runningProcess);
+                    string standardOutput = StateHolder007.ReadToEnd(SingletonHolder0332.GetStandardOutput(runningProcess));
+                    string standardError = StateHolder007.ReadToEnd(Sentinel0222.GetStandardError(runningProcess));
+                    SingletonHolder11220.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139062), standardOutput));
+                    SingletonHolder11220.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139087), standardError));
+                    // A non-success exit code shows the code and stderr to the user; both streams
+                    // have been logged already either way.
+                    if ((InstanceHolder32.GetExitCode(runningProcess) == ResourceConstants.ReadInt32(94488)) == (ResourceConstants.ReadInt32(94492) != 0))
+                    {
+                        MessageBoxShower.Show(SingletonHolder05512.FormatString(StringTable.ReadInternedString(139110), InstanceHolder32.GetExitCode(runningProcess), standardError));
+                        return ResourceConstants.ReadInt32(94496) != 0;
+                    }
+                    return ResourceConstants.ReadInt32(94500) != 0;
+                }
+                finally
+                {
+                    if (runningProcess != null) SingletonHolder10811.Dispose2(runningProcess);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBoxShower.Show(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139235), InstanceHolder118.GetExceptionMessage(ex)));
+                return ResourceConstants.ReadInt32(94504) != 0;
+            }
+        }
+
+        /// <summary>
+        /// Starts the tool with the contour and label DXF paths and polls it until exit. No result
+        /// is returned, and the exit code is not checked.
+        /// </summary>
+        public static void RunExternalProcessWithArgs(string fContourDXF, string fLabelsDXF, BackgroundWorker bgw, DoWorkEventArgs e)
+        {
+            string assemblyLocation = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
+            string assemblyDirectory = StateHolder99.GetDirectoryName(assemblyLocation);
+            string tempPath = SingletonHolder0198.GetTempPath();
+            string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
+            ProcessStartInfo info = SingletonHolder0353.CreateStartInfo(toolPath);
+            ProcessStartInfo infoWithArgs = info;
+            string[] argumentParts = new string[ResourceConstants.ReadInt32(94508)];
+            argumentParts[ResourceConstants.ReadInt32(94512)] = StringTable.ReadInternedString(139332);
+            argumentParts[ResourceConstants.ReadInt32(94516)] = fContourDXF;
+            argumentParts[ResourceConstants.ReadInt32(94520)] = StringTable.ReadInternedString(31561);
+            argumentParts[ResourceConstants.ReadInt32(94524)] = fLabelsDXF;
+            argumentParts[ResourceConstants.ReadInt32(94528)] = StringTable.ReadInternedString(31558);
+            // The argument string is the concatenation of the fixed fragments and the two paths,
+            // in index order.
+            StaticHolder1385.SetArguments(infoWithArgs, UrsaToken.Concat(argumentParts));
+            InstanceHolder163.SetUseShellExecute(info, ResourceConstants.ReadInt32(94532) != 0);
+            SelfHolder003.SetRedirectStandardOutput(info, ResourceConstants.ReadInt32(94536) != 0);
+            InstanceHolder0386.SetRedirectStandardError(info, ResourceConstants.ReadInt32(94540) != 0);
+            SingletonHolder13219.SetCreateNoWindow(info, ResourceConstants.ReadInt32(94544) != 0);
+            ProcessStartInfo startInfo = info;
+            int argumentsLength = StringLength.GetLength(SentinelHolder054.GetArguments(startInfo));
+            Process process = SingletonHolder05116.CreateProcess();
+            MarkerType038.SetStartInfo(process, startInfo);
+            Process runningProcess = process;
+            bool started = SlotHolder042.Start(runningProcess);
+            int progress = default;
+            // The loop polls HasExited. ReadLine blocks until the tool writes a line, so progress
+            // and cancel checks only run once per output line.
+            while (Lilac.HasExited(runningProcess) == (ResourceConstants.ReadInt32(94552) != 0))
+            {
+                if (StaticHolder1316.IsCancellationPending(bgw))
+                {
+                    // On cancellation the tool is killed and e.Cancel is set, so the worker
+                    // reports the run as cancelled.
+                    Sentinel146.Kill(runningProcess);
+                    SharedHolder0742.SetCancel(e, ResourceConstants.ReadInt32(94548) != 0);
+                    break;
+                }
+                string outputLine = InstanceHolder09014.ReadLine(SingletonHolder0332.GetStandardOutput(runningProcess));
+                if (StaticHolder1072.TryParse(outputLine, ref progress))
+                {
+                    SingletonHolder1093.ReportProgress(bgw, progress);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes a single-polygon dataset to the temp folder covering the given rectangle and
+        /// returns its path, for use as a clip boundary.
+        /// </summary>
+        public static string CreateRectangleDataSource(double minX, double minY, double maxX, double maxY)
+        {
+            // The file name is fixed, so each call targets the same temp path.
+            string value = InstanceHolder0039.CombinePath(SingletonHolder0198.GetTempPath(), StringTable.ReadInternedString(139353));
+            Driver driver = Sentinel075.GetDriverByName(StringTable.ReadInternedString(138848));
+            DataSource dataSource = SentinelHolder053.CreateDataSource(driver, value, new string[ResourceConstants.ReadInt32(94556)]);
+            Layer layer = ValeHolder.CreateLayer(dataSource, StringTable.ReadInternedString(139386), null, (wkbGeometryType)ResourceConstants.ReadInt32(94560), new string[ResourceConstants.ReadInt32(94564)]);
+            Geometry ring = SingletonHolder11322.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94568));
+            // The ring runs counter-clockwise from (minX,minY) and repeats that first point at the
+            // end to close it. For example, the extent 0,0 to 10,5 gives
+            // (0,0),(10,0),(10,5),(0,5),(0,0).
+            MosaicHolder.AddPoint2D(ring, minX, minY);
+            MosaicHolder.AddPoint2D(ring, maxX, minY);
+            MosaicHolder.AddPoint2D(ring, maxX, maxY);
+            MosaicHolder.AddPoint2D(ring, minX, maxY);
+            MosaicHolder.AddPoint2D(ring, minX, minY);
+            Geometry polygon = SingletonHolder11322.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94572));
+            int addResult = GeometryContainmentSetter.AddGeometry(polygon, ring);
+            FeatureDefn featureDefn = InstanceHolder08114.GetLayerDefn(layer);
+            Feature feature = InstanceHolder1318.CreateFeature(featureDefn);
+            int setResult = InstanceHolder026.SetGeometry(feature, polygon);
+            InstanceHolder1106.AddFeature(layer, feature);
+            // The feature and geometries are disposed before the data source. Disposing the data
+            // source last flushes the layer to disk, and only then is the path returned.
+            SingletonHolder09218.DisposeFeature(feature);
+            Chart.DisposeGeometry(polygon);
+            Chart.DisposeGeometry(ring);
+            SingletonHolder0323.DisposeLayer(layer);
+            Ingot2.DisposeDataSource(dataSource);
+            return value;
+        }
+    }
+}

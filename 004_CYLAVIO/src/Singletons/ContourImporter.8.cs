@@ -1,0 +1,133 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal partial class ContourImporter
+    {
+        private sealed partial class ProgressReporter
+        {
+            /// <summary>
+            /// Callback from the conversion library; the value returned tells it whether to keep
+            /// going, and it differs only on whether the worker has a cancel pending.
+            /// </summary>
+            internal int ReportProgress(double complete, IntPtr message, IntPtr data)
+            {
+                // complete is a fraction, so it is scaled here and truncated to an int percent for
+                // the worker.
+                int percent = (int)(complete * ResourceConstants.ReadDouble(233552));
+                SingletonHolder1093.ReportProgress(Worker, percent);
+                return StaticHolder1316.IsCancellationPending(Worker) ? ResourceConstants.ReadInt32(233564) : ResourceConstants.ReadInt32(233560);
+            }
+        }
+
+        private sealed class ProgressScope
+        {
+            public ProgressWindowService ProgressWindow;
+        }
+
+        private sealed class ConverterProcessContext
+        {
+            public Process Process;
+            public ProgressScope Scope;
+
+            internal void WatchProcess()
+            {
+                try
+                {
+                    // The null check and HasExited test are repeated on every pass, so the loop
+                    // ends once the converter exits or the field is cleared.
+                    while (Process != null && !Lilac.HasExited(Process))
+                    {
+                        // Cancellation is read from the progress window, not the background
+                        // worker, so it takes effect even while no progress callback is running.
+                        if (SharedHolder029.IsCancelled(Scope.ProgressWindow))
+                        {
+                            try
+                            {
+                                // A failed kill is only logged; the break below still runs, so
+                                // watching stops either way.
+                                Sentinel146.Kill(Process);
+                                SingletonHolder08113.WriteLine(StringTable.ReadInternedString(197500));
+                            }
+                            catch (Exception exkill)
+                            {
+                                SingletonHolder08113.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(197581), InstanceHolder118.GetExceptionMessage(exkill)));
+                            }
+                            break;
+                        }
+                        // Polls at a fixed interval instead of blocking on the process, so a
+                        // cancel is seen between exit checks.
+                        SingletonHolder155.Sleep(ResourceConstants.ReadInt32(233576));
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same callback shape as ProgressReporter but reads its own scale factor and return codes.
+        /// </summary>
+        private sealed class ConversionProgressReporter
+        {
+            public BackgroundWorker Worker;
+
+            internal int ReportProgress(double complete, IntPtr message, IntPtr data)
+            {
+                int percent = (int)(complete * ResourceConstants.ReadDouble(233584));
+                SingletonHolder1093.ReportProgress(Worker, percent);
+                return StaticHolder1316.IsCancellationPending(Worker) ? ResourceConstants.ReadInt32(233596) : ResourceConstants.ReadInt32(233592);
+            }
+        }
+
+        private static async Task RunConverterAsync(string inputPath, string outputPath, Extents3d extents)
+        {
+            string sourceFolder = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
+            string fileName = StateHolder99.GetDirectoryName(sourceFolder);
+            string tempToken = SingletonHolder0198.CreateToken();
+            string outputFile = InstanceHolder0039.Combine(fileName, StringTable.ReadInternedString(138014));
+            // The min and max corners are read again for each coordinate because the point is
+            // passed by ref and reassigned between reads.
+            Point3d point = SlotHolder111.GetMinPoint(ref extents);
+            double minX = InstanceHolder0562.GetX(ref point);
+            point = SlotHolder111.GetMinPoint(ref extents);
+            double minY = SingletonHolder1395.GetY(ref point);
+            point = SingletonHolder1204.GetMaxPoint(ref extents);
+            double maxX = InstanceHolder0562.GetX(ref point);
+            point = SingletonHolder1204.GetMaxPoint(ref extents);
+            double maxY = SingletonHolder1395.GetY(ref point);
+
+            ProcessStartInfo startInfo = SingletonHolder0353.CreateStartInfo(outputFile);
+            // The converter gets the input path, the output path and the XY bounding box of the
+            // extents; Z is not passed.
+            object[] arguments = new object[ResourceConstants.ReadInt32(233600)];
+            arguments[ResourceConstants.ReadInt32(233604)] = inputPath;
+            arguments[ResourceConstants.ReadInt32(233608)] = outputPath;
+            arguments[ResourceConstants.ReadInt32(233612)] = minX;
+            arguments[ResourceConstants.ReadInt32(233616)] = minY;
+            arguments[ResourceConstants.ReadInt32(233620)] = maxX;
+            arguments[ResourceConstants.ReadInt32(233624)] = maxY;
+            StaticHolder1385.SetArguments(startInfo, InstanceHolder09712.Format(StringTable.ReadInternedString(138989), arguments));
+            InstanceHolder163.SetFlag(startInfo, ResourceConstants.ReadInt32(233628) != 0);
+            SelfHolder003.SetFlag(startInfo, ResourceConstants.ReadInt32(233632) != 0);
+            InstanceHolder0386.SetFlag(startInfo, ResourceConstants.ReadInt32(233636) != 0);
+            SingletonHolder13219.SetFlag(startInfo, ResourceConstants.ReadInt32(233640) != 0);
+
+            int exitCode = StringLength.GetLength(SentinelHolder054.GetText(startInfo));
+            Process process = SingletonHolder05116.CreateProcess();
+            // The start info, including its arguments and flags, is attached before Start, since
+            // it has to be in place when the process launches.
+            MarkerType038.SetStartInfo(process, startInfo);
+            SlotHolder042.Start(process);
+            while ((Lilac.HasExited(process) ? 1 : 0) == ResourceConstants.ReadInt32(233644))
+            {
+            }
+        }
+    }
+}

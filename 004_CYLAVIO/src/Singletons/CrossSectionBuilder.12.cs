@@ -1,0 +1,270 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LanlaZa.ApplicationServices;
+using CYLAVIO.Models.Topography;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+
+/// <summary>
+/// Handles exporting topographic cross-section data to CAD block and various text file formats.
+/// </summary>
+namespace Singletons
+{
+    internal partial class CrossSectionBuilder
+    {
+        public static void InsertPageBlock(string blockName)
+        {
+            Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            Database db = XenonBeacon.GetDatabase(doc);
+
+            string offsetAttName = "偏角";
+            string zhText = "0+000.000";
+            string elevText = "000.000";
+            string scaleAttName = "测量比例";
+            string zhAttName = "桩号";
+            string heightAttName = "图纸高度字高";
+            string zhInfoAttName = "桩号占位数";
+
+            // These four strings are created here and also passed to each entity below, so both
+            // places have to keep the same values.
+            SingletonHolder0087.CreateLayer(db, scaleAttName, true, 0);
+            SingletonHolder0087.CreateLayer(db, zhAttName, true, 0);
+            SingletonHolder0087.CreateLayer(db, zhInfoAttName, true, 0);
+            SingletonHolder0087.CreateLayer(db, heightAttName, true, 0);
+
+            Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            try
+            {
+                BlockTable bt = VaultHolder.GetObject(trans, InstanceHolder0532.GetBlockTableId(db), OpenMode.ForRead) as BlockTable;
+
+                // An existing block of this name is left as it is, so changing the definitions
+                // below only affects drawings that do not have the block yet.
+                if (InstanceHolder04712.Has(bt, blockName) == false)
+                {
+                    BlockTableRecord record = Holder0195.CreateBlockRecord();
+                    try
+                    {
+                        SingletonHolder895.SetName(record, blockName);
+                        InstanceHolder04411.SetOrigin(record, new Point3d(0, 0, 0));
+
+                        // The positions are relative to the block origin (0,0,0). The angle
+                        // attribute sits near the left edge, and the station and elevation
+                        // attributes are stacked at x = 295.
+                        AttributeDefinition offsetAttDef = CreateAttributeDefinition(new Point3d(0, 24, 0), offsetAttName, offsetAttName, 2, 2.5);
+                        MarkerType055.SetCenter(offsetAttDef, zhAttName);
+                        InstanceHolder0295.AppendEntity(record, offsetAttDef);
+
+                        AttributeDefinition zhAttDef = CreateAttributeDefinition(new Point3d(295, 7.5, 0), zhText, zhText, 1, 2.5);
+                        MarkerType055.SetCenter(zhAttDef, zhInfoAttName);
+                        InstanceHolder0295.AppendEntity(record, zhAttDef);
+
+                        AttributeDefinition elevAttDef = CreateAttributeDefinition(new Point3d(295, 13.8, 0), elevText, elevText, 1, 2.5);
+                        MarkerType055.SetCenter(elevAttDef, heightAttName);
+                        InstanceHolder0295.AppendEntity(record, elevAttDef);
+
+                        // The point marks the origin of the block and carries the scale name.
+                        Point3d f = new Point3d(0, 0, 0);
+                        DBPoint dBPoint = new DBPoint(f);
+                        MarkerType055.SetCenter(dBPoint, scaleAttName);
+                        SingletonHolder12319.SetNormal(dBPoint, 2);
+                        InstanceHolder0295.AppendEntity(record, dBPoint);
+
+                        // The block table was opened for read, so it has to be upgraded to write
+                        // before the new record can be added to it.
+                        StaticHolder0665.UpgradeOpen(bt);
+                        BlockRecordIdGetter.Add(bt, record);
+                        // The new record must be handed to the transaction so that it is committed
+                        // along with it.
+                        EntityAdder.AddToTransaction(trans, record, true);
+                    }
+                    finally
+                    {
+                        if (record != null)
+                            SingletonHolder10811.Dispose2(record);
+                    }
+                }
+
+                // The commit also runs when the block already exists, so the transaction always
+                // ends the same way whether or not anything was written.
+                InstanceHolder11914.Commit(trans);
+            }
+            finally
+            {
+                if (trans != null)
+                    SingletonHolder10811.Dispose2(trans);
+            }
+        }
+
+        /// <summary>
+        /// Writes one line per point, with no header. An empty list still creates or truncates the
+        /// file and leaves it empty. Only IOException is reported; any other exception reaches the
+        /// caller.
+        /// </summary>
+        public static void WriteElevationReport(string filePath, List<XSection> list)
+        {
+            try
+            {
+                StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath);
+                try
+                {
+                    foreach (XSection xSection in list)
+                    {
+                        foreach (CYLAVIO.Models.Topography.offElv offElev in SingletonHolder02618.GetPoints(xSection))
+                        {
+                            // The station belongs to the section, so every point of one section
+                            // repeats the same value.
+                            double num = InstanceHolder05310.GetStation(xSection);
+                            double num2 = StaticHolder0314.GetOffset(offElev);
+                            double num3 = InstanceHolder0572.GetElevation(offElev);
+                            double num4 = InstanceHolder0047.GetEasting(offElev);
+                            double num5 = SingletonHolder07914.GetNorthing(offElev);
+                            // With station 12, offset 5 and elevation 7.25 the line reads
+                            // "12|5|0.7.25".
+                            string value = StaticHolder121.Format("{0}|{1}|0.{2}", num, num2, num3);
+                            SingletonHolder0042.WriteLine(streamWriter, value);
+                        }
+                    }
+                    // The finally block disposes the writer again, and a second dispose after
+                    // Close does nothing for a StreamWriter.
+                    Holder0965.Close(streamWriter);
+                }
+                finally
+                {
+                    if (streamWriter != null)
+                        SingletonHolder10811.Dispose2(streamWriter);
+                }
+            }
+            catch (IOException ex)
+            {
+                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", InstanceHolder118.GetExceptionMessage(ex)));
+            }
+        }
+
+        /// <summary>
+        /// Writes a header and then one comma-separated line per point. With an empty list the file
+        /// holds only the header line.
+        /// </summary>
+        public static void WriteDetailedReport(string filePath, List<XSection> list)
+        {
+            try
+            {
+                StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath);
+                try
+                {
+                    string value = InstanceHolder09712.Format("点号,0+000.000,X,Y,Z,左宽,右宽,左坡,右坡", Array.Empty<object>());
+                    SingletonHolder0042.WriteLine(streamWriter, value);
+
+                    foreach (XSection xSection in list)
+                    {
+                        foreach (CYLAVIO.Models.Topography.offElv offElev in SingletonHolder02618.GetPoints(xSection))
+                        {
+                            double num = InstanceHolder05310.GetStation(xSection);
+                            double num2 = StaticHolder0314.GetOffset(offElev);
+                            double num3 = InstanceHolder0572.GetElevation(offElev);
+                            double num4 = InstanceHolder0047.GetEasting(offElev);
+                            double num5 = SingletonHolder07914.GetNorthing(offElev);
+                            string text = Sentinel0572.GetLeftWidth(offElev);
+                            string text2 = Holder0395.GetLeftSlope(offElev);
+                            string text3 = InstanceHolder1084.GetRightWidth(offElev);
+                            // With station 12, offset 5 and elevation 7.25 the line starts
+                            // "12,5+000.000,7.250". The ":0.000" slots always show three decimals.
+                            string format = "{0},{1}+000.000,{2:0.000},{3:0.000},{4:0.000},{5},{6},{7},{8}";
+                            // Slots that are never assigned stay null, and String.Format prints
+                            // null arguments as empty fields, so every line still has nine fields.
+                            object[] array = new object[9];
+                            array[0] = num;
+                            array[1] = num2;
+                            array[2] = num3;
+                            array[3] = num4;
+                            array[4] = num5;
+                            array[5] = text;
+                            array[6] = text3;
+                            array[7] = text2;
+                            string value2 = InstanceHolder09712.Format(format, array);
+                            SingletonHolder0042.WriteLine(streamWriter, value2);
+                        }
+                    }
+                    Holder0965.Close(streamWriter);
+                }
+                finally
+                {
+                    if (streamWriter != null)
+                        SingletonHolder10811.Dispose2(streamWriter);
+                }
+            }
+            catch (IOException ex)
+            {
+                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", InstanceHolder118.GetExceptionMessage(ex)));
+            }
+        }
+
+        /// <summary>
+        /// The hasSoil flag picks both the header and the line layout, so the two branches below
+        /// must follow the same choice.
+        /// </summary>
+        public static void WriteElevationReportWithOption(string filePath, List<XSection> list, bool hasSoil)
+        {
+            try
+            {
+                StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath);
+                try
+                {
+                    string value;
+                    if (hasSoil)
+                        value = InstanceHolder09712.Format("点,里程,松土,石方,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
+                    else
+                        value = InstanceHolder09712.Format("点,里程,X,Y,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
+
+                    SingletonHolder0042.WriteLine(streamWriter, value);
+
+                    foreach (XSection xSection in list)
+                    {
+                        foreach (CYLAVIO.Models.Topography.offElv offElev in SingletonHolder02618.GetPoints(xSection))
+                        {
+                            double num = InstanceHolder05310.GetStation(xSection);
+                            double num2 = StaticHolder0314.GetOffset(offElev);
+                            double num3 = InstanceHolder0572.GetElevation(offElev);
+                            double num4 = InstanceHolder0047.GetEasting(offElev);
+                            double num5 = SingletonHolder07914.GetNorthing(offElev);
+                            // The "" value is only a default, because both branches always assign
+                            // it.
+                            string value2 = "";
+                            if (hasSoil)
+                            {
+                                // Only the first five of the ten slots are set. The rest print as
+                                // empty fields, which keeps the column count in step with the
+                                // ten-column header.
+                                object[] values = new object[10];
+                                values[0] = num;
+                                values[1] = num2;
+                                values[2] = num3;
+                                values[3] = num4;
+                                values[4] = num5;
+                                value2 = InstanceHolder09712.Format("{0},{1}+000.000,{2},{3},{4},{5},{6},{7},{8},{9}", values);
+                            }
+                            else
+                            {
+                                // Without soil the lines use the same pipe layout as
+                                // WriteElevationReport, even though a comma header was written
+                                // above.
+                                value2 = StaticHolder121.Format("{0}|{1}|0.{2}", num, num2, num3);
+                            }
+                            SingletonHolder0042.WriteLine(streamWriter, value2);
+                        }
+                    }
+                    Holder0965.Close(streamWriter);
+                }
+                finally
+                {
+                    if (streamWriter != null)
+                        SingletonHolder10811.Dispose2(streamWriter);
+                }
+            }
+            catch (IOException ex)
+            {
+                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", InstanceHolder118.GetExceptionMessage(ex)));
+            }
+        }
+    }
+}

@@ -1,0 +1,234 @@
+namespace Singletons
+{
+	using System;
+	using CYLAVIO.Models.Topography;
+	using System.Collections.Generic;
+	using System.IO;
+	using System.Linq;
+	using Teigha.DatabaseServices;
+	using Teigha.Geometry;
+	internal partial class CrossSectionBuilder
+	{
+		/// <summary>
+		/// Reads a delimited point file whose first line is a header, then builds one cross section
+		/// per distinct value picked by the grouping selector. Any read or parse failure reports an
+		/// error and returns the sections built so far, which at that point is always the empty
+		/// list.
+		/// </summary>
+		public static List<XSection> LoadCrossSections(string filePath)
+		{
+			List<XSection> sections = Holder1322.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			List<offElv> points = InstanceHolder243.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			List<ProfileStyle> styles;
+			ProfileStyle style;
+			List<offElv> stations;
+			try
+			{
+				using (StreamReader reader = StaticHolder006.cb2603c5fecef6b8f9effeb25ba4bab3c(filePath))
+				{
+					string header = InstanceHolder09014.c1a8c568b5b03345b26cc839fbae76844(reader);
+					char[] headerSeparators = new char[ResourceConstants.ReadInt32(147332)];
+					headerSeparators[ResourceConstants.ReadInt32(147336)] = (char)ResourceConstants.ReadInt32(147340);
+					List<string> headerFields = System.Linq.Enumerable.ToList<string>(StringSplitter.Split(header, headerSeparators));
+					// The code column is read only when the header has more fields than the
+					// threshold, so a file's layout is decided once from its header and every data
+					// row is assumed to match it.
+					bool hasCodeColumn = InstanceHolder05110.c1a8c568b5b03345b26cc839fbae76844(headerFields) > ResourceConstants.ReadInt32(147344);
+					// The loop runs until the reader signals end of input; the header was consumed
+					// before, so it is never parsed as a point.
+					while ((SingletonHolder910.c1a8c568b5b03345b26cc839fbae76844(reader) ? 1 : 0) == ResourceConstants.ReadInt32(147376))
+					{
+						string line = InstanceHolder09014.c1a8c568b5b03345b26cc839fbae76844(reader);
+						char[] separators = new char[ResourceConstants.ReadInt32(147348)];
+						separators[ResourceConstants.ReadInt32(147352)] = (char)ResourceConstants.ReadInt32(147356);
+						List<string> fields = System.Linq.Enumerable.ToList<string>(StringSplitter.Split(line, separators));
+						// A single bad row aborts the whole import rather than skipping the row,
+						// so no partial set of points is ever turned into sections.
+						try
+						{
+							double station = InstanceHolder0154.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147360)));
+							double offset = InstanceHolder0154.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147364)));
+							double elevation = InstanceHolder0154.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147368)));
+							// Files without the code column give every point an empty code.
+							string code = hasCodeColumn ? SingletonHolder06815.FormatMessage(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147372))) : "";
+							offElv point = Yarrow.cb2603c5fecef6b8f9effeb25ba4bab3c(offset, elevation);
+							InstanceHolder884.c1a8c568b5b03345b26cc839fbae76844(point, code);
+							Holder0754.c1a8c568b5b03345b26cc839fbae76844(point, station);
+							InstanceHolder0934.c1a8c568b5b03345b26cc839fbae76844(points, point);
+						}
+						catch (Exception)
+						{
+							SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(161795)));
+							return sections;
+						}
+					}
+				}
+			}
+			catch (Exception)
+			{
+				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(161816)));
+				return sections;
+			}
+			styles = Sentinel343.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder10013.cb2603c5fecef6b8f9effeb25ba4bab3c());
+			// Only the first style passing the visibility test is used, and every section built
+			// below gets that same style. If none passes, the style is null.
+			style = System.Linq.Enumerable.FirstOrDefault<ProfileStyle>(System.Linq.Enumerable.Where<ProfileStyle>(styles, new System.Func<ProfileStyle, bool>(ElevationSelectors.Instance.IsVisibleStyle)));
+			Sentinel902.c1a8c568b5b03345b26cc839fbae76844(style, StringTable.ReadInternedString(24620));
+			// Grouping and keeping the first of each group yields one representative point per
+			// distinct key; each representative then drives one section.
+			stations = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Select<System.Linq.IGrouping<double, offElv>, offElv>(System.Linq.Enumerable.GroupBy<offElv, double>(points, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfLimit)), new System.Func<System.Linq.IGrouping<double, offElv>, offElv>(ElevationSelectors.Instance.FirstInGroup)));
+			List<offElv>.Enumerator enumerator = SingletonHolder06218.c1a8c568b5b03345b26cc839fbae76844(stations);
+			try
+			{
+				while (SingletonHolder11320.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator))
+				{
+					ReferenceFilter filter = new ReferenceFilter();
+					filter.Reference = SingletonHolder0668.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
+					// The filter captures the representative so that only points matching it go
+					// into this section.
+					List<offElv> sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Where<offElv>(points, new System.Func<offElv, bool>(filter.MatchesReference)));
+					// Duplicates by this key collapse to one point, keeping the first as read from
+					// the file, so a repeated reading does not add a second vertex.
+					sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Select<System.Linq.IGrouping<double, offElv>, offElv>(System.Linq.Enumerable.GroupBy<offElv, double>(sectionPoints, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfFace)), new System.Func<System.Linq.IGrouping<double, offElv>, offElv>(ElevationSelectors.Instance.FirstOrDefaultInGroup)));
+					// Points are ordered descending by this key before being assigned, so the
+					// section's vertex order does not depend on the file's row order.
+					sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.OrderByDescending<offElv, double>(sectionPoints, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfVertex)));
+					XSection section = Holder0325.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder12516.c1a8c568b5b03345b26cc839fbae76844(filter.Reference));
+					InstanceHolder0516.c1a8c568b5b03345b26cc839fbae76844(section, sectionPoints);
+					double sectionStation = SingletonHolder12516.c1a8c568b5b03345b26cc839fbae76844(filter.Reference);
+					// The section name combines a fixed text with the section's station, so two
+					// files with the same stations produce the same names.
+					Sentinel0523.c1a8c568b5b03345b26cc839fbae76844(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref sectionStation)));
+					SingletonHolder01717.c1a8c568b5b03345b26cc839fbae76844(section, style);
+					SingletonHolder544.c1a8c568b5b03345b26cc839fbae76844(section);
+					CobaltHolder.c1a8c568b5b03345b26cc839fbae76844(section);
+					// These steps run after points and style are set, and the section is added to
+					// the result only after all of them.
+					ProfileAssigner.c1a8c568b5b03345b26cc839fbae76844(section, ResourceConstants.ReadDouble(147380), ResourceConstants.ReadInt32(147388));
+					MarkerType107.c1a8c568b5b03345b26cc839fbae76844(sections, section);
+				}
+			}
+			finally
+			{
+				enumerator.Dispose();
+			}
+			return sections;
+		}
+
+		/// <summary>
+		/// Returns one label per distinct line label, in the order the first line with each label
+		/// appears.
+		/// </summary>
+		public static List<string> GetCrossSectionLabels(string source)
+		{
+			List<XSECLINE> lines = c6b279c1010b0e3b3186c0e22bbdce175(source);
+			List<string> labels = SlotHolder074.CreateList();
+			System.Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE> groupPicker = ElevationSelectors.XSecLineGroupPicker;
+			// The group picker delegate is created once and cached in a static field, so later
+			// calls reuse it.
+			if (groupPicker == null)
+			{
+				ElevationSelectors.XSecLineGroupPicker = groupPicker = new System.Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE>(ElevationSelectors.Instance.FirstLineInGroup);
+			}
+			List<XSECLINE> distinctLines = System.Linq.Enumerable.ToList<XSECLINE>(System.Linq.Enumerable.Select<System.Linq.IGrouping<string, XSECLINE>, XSECLINE>(System.Linq.Enumerable.GroupBy<XSECLINE, string>(lines, new System.Func<XSECLINE, string>(ElevationSelectors.Instance.LabelOfLine)), groupPicker));
+			List<XSECLINE>.Enumerator enumerator = SingletonHolder03115.c1a8c568b5b03345b26cc839fbae76844(distinctLines);
+			try
+			{
+				XSECLINE line;
+				for (; Holder015.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator); InstanceHolder0495.AddItem(labels, Sentinel022.c1a8c568b5b03345b26cc839fbae76844(line)))
+					line = SentinelHolder088.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
+			}
+			finally
+			{
+				enumerator.Dispose();
+			}
+			return labels;
+		}
+
+		/// <summary>
+		/// The line's xdata holds a delimited text whose parts include the handle of the alignment
+		/// polyline. The two distances along each curve to their first intersection are written
+		/// back into that text.
+		/// </summary>
+		public static void UpdateCrossSectionLine(ObjectId lineId)
+		{
+			Line line = SingletonHolder254.cb2603c5fecef6b8f9effeb25ba4bab3c(lineId) as Line;
+			ResultBuffer xdata = SingletonHolder03316.ReadXData(line, CYLAVIO.Settings.XdataApps.xdataXLNapp);
+			TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+			string text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147600)]));
+			char[] separators = new char[ResourceConstants.ReadInt32(147604)];
+			separators[ResourceConstants.ReadInt32(147608)] = (char)ResourceConstants.ReadInt32(147612);
+			string[] parts = StringSplitter.Split(text, separators);
+			string handle = parts[ResourceConstants.ReadInt32(147616)];
+			ObjectId polylineId = SingletonHolder01613.cb2603c5fecef6b8f9effeb25ba4bab3c(handle);
+			Polyline polyline = SingletonHolder254.cb2603c5fecef6b8f9effeb25ba4bab3c(polylineId) as Polyline;
+			Point3dCollection intersections = InstanceHolder0077.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			// Collects the intersection points of the polyline and the line; only the first is
+			// used below.
+			Locker.c1a8c568b5b03345b26cc839fbae76844(polyline, line, (Intersect)ResourceConstants.ReadInt32(147620), intersections, System.IntPtr.Zero, System.IntPtr.Zero);
+			if (InstanceHolder06113.c1a8c568b5b03345b26cc839fbae76844(intersections) > ResourceConstants.ReadInt32(147624))
+			{
+				double polylineDistance = ResourceConstants.ReadDouble(147628);
+				double lineDistance = ResourceConstants.ReadDouble(147636);
+				Point3d polylinePoint;
+				Point3d linePoint;
+				// If a closest-point or distance query throws, the method returns without changing
+				// the xdata and without reporting.
+				try
+				{
+					polylinePoint = SentinelOneHundredThirtyFour.c1a8c568b5b03345b26cc839fbae76844(polyline, CollectionItemGetter.c1a8c568b5b03345b26cc839fbae76844(intersections, ResourceConstants.ReadInt32(147644)), ResourceConstants.ReadInt32(147648) != 0);
+					polylineDistance = Holder0434.c1a8c568b5b03345b26cc839fbae76844(polyline, polylinePoint);
+					linePoint = SentinelOneHundredThirtyFour.c1a8c568b5b03345b26cc839fbae76844(line, CollectionItemGetter.c1a8c568b5b03345b26cc839fbae76844(intersections, ResourceConstants.ReadInt32(147652)), ResourceConstants.ReadInt32(147656) != 0);
+					lineDistance = Holder0434.c1a8c568b5b03345b26cc839fbae76844(line, linePoint);
+				}
+				catch (Teigha.Runtime.Exception)
+				{
+					return;
+				}
+				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(XenonBeacon.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()))));
+				try
+				{
+					// The line is upgraded for write only when its current state requires it,
+					// before its xdata is replaced.
+					if ((InstanceHolder12411.c1a8c568b5b03345b26cc839fbae76844(line) ? 1 : 0) == ResourceConstants.ReadInt32(147660))
+					{
+						StaticHolder0665.c1a8c568b5b03345b26cc839fbae76844(line);
+					}
+					int valueIndex = ResourceConstants.ReadInt32(147664);
+					int typeCode = ResourceConstants.ReadInt32(147668);
+					// The new text keeps two of the old parts and places each measured distance
+					// after a separator. The field order here must match what readers of this
+					// xdata split on.
+					string[] newParts = new string[ResourceConstants.ReadInt32(147672)];
+					newParts[ResourceConstants.ReadInt32(147676)] = parts[ResourceConstants.ReadInt32(147680)];
+					newParts[ResourceConstants.ReadInt32(147684)] = StringTable.ReadInternedString(29128);
+					newParts[ResourceConstants.ReadInt32(147688)] = DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref polylineDistance);
+					newParts[ResourceConstants.ReadInt32(147692)] = StringTable.ReadInternedString(29128);
+					newParts[ResourceConstants.ReadInt32(147696)] = parts[ResourceConstants.ReadInt32(147700)];
+					newParts[ResourceConstants.ReadInt32(147704)] = StringTable.ReadInternedString(29128);
+					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref lineDistance);
+					values[valueIndex] = new TypedValue(typeCode, UrsaToken.cb2603c5fecef6b8f9effeb25ba4bab3c(newParts));
+					ResultBuffer newXdata = SingletonHolder11420.cb2603c5fecef6b8f9effeb25ba4bab3c();
+					// The rebuilt buffer carries only two of the original typed values, so any
+					// further entries in the old xdata are dropped.
+					InstanceHolder67.c1a8c568b5b03345b26cc839fbae76844(newXdata, values[ResourceConstants.ReadInt32(147712)]);
+					InstanceHolder67.c1a8c568b5b03345b26cc839fbae76844(newXdata, values[ResourceConstants.ReadInt32(147716)]);
+					Yoke.c1a8c568b5b03345b26cc839fbae76844(line, newXdata);
+					InstanceHolder11914.Commit(transaction);
+				}
+				catch (Teigha.Runtime.Exception)
+				{
+				}
+				finally
+				{
+					if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+				}
+			}
+			else
+			{
+				// Reached when the line does not cross the polyline; nothing is written.
+				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(161862)));
+			}
+		}
+	}
+}

@@ -1,0 +1,243 @@
+using System.Linq;
+using CYLAVIO.Models;
+using CYLAVIO.Models.Topography;
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal partial class CrossSectionBuilder
+    {
+        internal sealed partial class ElevationSelectors
+        {
+            /// <summary>
+            /// This and StationElevation share one selector and always return the same value.
+            /// </summary>
+            internal double ElevationOf(offElv offset) =>
+                InstanceHolder0572.Invoke(offset);
+
+            internal double StationElevation(offElv offset) =>
+                InstanceHolder0572.Invoke(offset);
+
+            internal double ElevationOfOther(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfReference(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            /// <summary>
+            /// The comparison is strict, so a sample exactly at the limit does not count as below
+            /// it.
+            /// </summary>
+            internal bool IsBelowLimit(offElv offset) =>
+                StaticHolder0314.Invoke(offset) <
+                ResourceConstants.ReadDouble(234516);
+
+            internal double ElevationOfNode(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfEdge(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfLine(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfPoint(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal int CompareElevation(offElv offset, offElv other)
+            {
+                // The value is copied into a local first because Compare takes it by ref, so the
+                // call cannot write into the sample.
+                var elevation = StaticHolder0314.Invoke(offset);
+                return MarkerType080.Compare(ref elevation, StaticHolder0314.Invoke(other));
+            }
+
+            internal double SectionWidth(XSection section) =>
+                Sentinel204.Invoke(section);
+
+            internal double SectionOffset(XSection section) =>
+                StaticHolder1162.Invoke(section);
+
+            /// <summary>
+            /// The style value is matched against an interned string from the table. IsVisibleStyle
+            /// and IsDashedStyle run the same test.
+            /// </summary>
+            internal bool IsHiddenStyle(ProfileStyle style) =>
+                Galangal.AreEqual(SharedHolder007.Invoke(style), StringTable.ReadInternedString(99176));
+
+            internal int CompareElevations(offElv offset, offElv other)
+            {
+                // This uses the same selector and order as CompareElevation, so both give the same
+                // ordering.
+                var elevation = StaticHolder0314.Invoke(offset);
+                return MarkerType080.Compare(ref elevation, StaticHolder0314.Invoke(other));
+            }
+
+            internal double ElevationOfSample(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfSpot(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfCell(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfGrid(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfMesh(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal int ComparePoints(ModelPoint first, ModelPoint second) =>
+                MarkerType080.Compare(ref first.D, second.D);
+
+            /// <summary>
+            /// The match is exact equality against a stored constant, so a nearly equal value does
+            /// not count as the sentinel.
+            /// </summary>
+            internal bool IsSentinelElevation(offElv offset) =>
+                StaticHolder0314.Invoke(offset) ==
+                ResourceConstants.ReadDouble(234524);
+
+            internal double ElevationOfBase(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfTop(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal bool IsVisibleStyle(ProfileStyle style) =>
+                Galangal.AreEqual(SharedHolder007.Invoke(style), StringTable.ReadInternedString(99176));
+
+            /// <summary>
+            /// This uses SingletonHolder12516, the same value ReferenceFilter matches on, and not
+            /// the StaticHolder0314 value the other elevation helpers return.
+            /// </summary>
+            internal double ElevationOfLimit(offElv offset) =>
+                SingletonHolder12516.Invoke(offset);
+
+            /// <summary>
+            /// First throws InvalidOperationException on an empty group. Use FirstOrDefaultInGroup
+            /// where a group may be empty.
+            /// </summary>
+            internal offElv FirstInGroup(IGrouping<double, offElv> group) =>
+                group.First();
+
+            internal double ElevationOfFace(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            /// <summary>
+            /// An empty group yields null here instead of throwing.
+            /// </summary>
+            internal offElv FirstOrDefaultInGroup(IGrouping<double, offElv> group) =>
+                group.FirstOrDefault();
+
+            internal double ElevationOfVertex(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal string LabelOfLine(XSECLINE line) =>
+                Sentinel022.Invoke(line);
+
+            /// <summary>
+            /// An empty group yields null, so callers must handle a missing line.
+            /// </summary>
+            internal XSECLINE FirstLineInGroup(IGrouping<string, XSECLINE> group) =>
+                group.FirstOrDefault();
+
+            internal double ElevationOfSlope(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfRidge(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            internal double ElevationOfValley(offElv offset) =>
+                StaticHolder0314.Invoke(offset);
+
+            /// <summary>
+            /// This reads the same value as SectionWidth.
+            /// </summary>
+            internal double SectionLeft(XSection section) =>
+                Sentinel204.Invoke(section);
+
+            internal double SectionRight(XSection section) =>
+                StaticHolder1162.Invoke(section);
+
+            internal double SectionCenter(XSection section) =>
+                StaticHolder1162.Invoke(section);
+
+            internal bool IsDashedStyle(ProfileStyle style) =>
+                Galangal.AreEqual(SharedHolder007.Invoke(style), StringTable.ReadInternedString(99176));
+        }
+
+        private sealed class ElevationBounds
+        {
+            public double LowerBound;
+            public double UpperBound;
+
+            /// <summary>
+            /// Doubles are compared exactly, with no tolerance. A sample matches a bound only when
+            /// the selector returns the identical value, so values that are close but not equal are
+            /// skipped.
+            /// </summary>
+            internal bool MatchesLowerBound(offElv offset) =>
+                StaticHolder0314.Invoke(offset) ==
+                LowerBound;
+
+            internal bool MatchesUpperBound(offElv offset) =>
+                StaticHolder0314.Invoke(offset) ==
+                UpperBound;
+        }
+
+        private sealed class LevelFilter
+        {
+            public double Level;
+
+            /// <summary>
+            /// The match is exact, like the bounds checks, so the level should come from the same
+            /// selector.
+            /// </summary>
+            internal bool MatchesLevel(offElv offset) =>
+                StaticHolder0314.Invoke(offset) ==
+                Level;
+        }
+
+        private sealed class UpperGroup
+        {
+            public double Value;
+
+            internal bool MatchesValue(offElv offset) =>
+                StaticHolder0314.Invoke(offset) ==
+                Value;
+        }
+
+        private sealed class ReferenceFilter
+        {
+            public offElv Reference;
+
+            /// <summary>
+            /// Both sides go through SingletonHolder12516, not StaticHolder0314. A sample matches
+            /// the reference by that value even where their other elevations differ.
+            /// </summary>
+            internal bool MatchesReference(offElv offset) =>
+                SingletonHolder12516.Invoke(offset) ==
+                SingletonHolder12516.Invoke(Reference);
+        }
+
+        private sealed class BoundaryFilter
+        {
+            public Polyline Boundary;
+
+            /// <summary>
+            /// The comparison becomes 1 or 0 before it is matched against a stored integer, so the
+            /// result is true only when that constant equals the flag. The boundary value is
+            /// combined with an integer constant before the comparison.
+            /// </summary>
+            internal bool IsOutsideBoundary(XSection section) =>
+                (!(InstanceHolder05310.Invoke(section) <=
+                 InstanceHolder1248.Combine(
+                     Sentinel0973.Invoke(Boundary),
+                     ResourceConstants.ReadInt32(234532)
+                 )) ? 1 : 0) ==
+                ResourceConstants.ReadInt32(234536);
+        }
+    }
+}

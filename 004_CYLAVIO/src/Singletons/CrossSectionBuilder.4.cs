@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.Runtime;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.Colors;
+using CYLAVIO.Commands;
+using CYLAVIO.Commands.API;
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using LanlaZa.Interop;
+using LanlaZa.DatabaseServices;
+using IEntity = LanlaZa.Interface.IEntity;
+using IExtEntityCollection = LanlaZa.Interface.IExtEntityCollection;
+using IExtensionDictionary = LanlaZa.Interface.IExtensionDictionary;
+using IEntityCollection = LanlaZa.Interface.IEntityCollection;
+using IObjectId = LanlaZa.Interface.IObjectId;
+using IPolyline2d = LanlaZa.Interface.IPolyline2d;
+using Settings = CYLAVIO.Commands.settingCommands;
+
+namespace Singletons
+{
+    internal partial class CrossSectionBuilder
+    {
+		public static void CreateCrossSection(Point3d p1, Point3d p2, string surfaceName)
+		{
+			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database db = XenonBeacon.GetDatabase(doc);
+			Editor ed = SingletonHolder1052.GetEditor(doc);
+			// Text styles and the surface-profile style are applied before any geometry is
+			// computed, so the drawn profile uses them.
+			CrossSectionBuilder2.ApplyTextStyles();
+			List<CYLAVIO.Models.Topography.ProfileStyle> styles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+			var matches = from s in styles
+					where s.Name == CYLAVIO.Models.Topography.SPH_Profile.XSECProfileType.SurfaceProfile
+					select s;
+
+			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
+			Sentinel902.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
+			CYLAVIO.Models.Topography.XSECLINE xsecLine = Fjord.CalculateXsecLine(p1, p2);
+			Polyline sectionLine = Sentinel893.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
+			try
+			{
+				// Only points picked out by the section line and the surface name are used. When
+				// there are too few of them, nothing is drawn and Finish is not called.
+				ObjectIdCollection pointIds = InstanceHolder0776.FilterPoints(sectionLine, surfaceName);
+				if (BellTree.Count(pointIds) > ResourceConstants.ReadInt32(142624))
+				{
+					List<CYLAVIO.Models.ElementTriangle> triangles = Sentinel0153.ToElementTriangles(pointIds);
+					CYLAVIO.Models.Topography.XSection section = Sentinel91.InitializeXsecData(xsecLine);
+                    SingletonHolder0567.CalculateSection(section, triangles);
+					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142628), ResourceConstants.ReadInt32(142636));
+					SingletonHolder0807.SetVerticalScale(section, ResourceConstants.ReadDouble(142640));
+					// Drawing goes ahead only when the computed section holds more
+					// offset/elevation pairs than the stored threshold.
+					if (InstanceHolder064.GetCount(SingletonHolder02618.GetOffElvData(section)) > ResourceConstants.ReadInt32(142648))
+					{
+						// The offset/elevation pairs are replaced by a copy ordered by elevation,
+						// lowest first. This happens before the name is set and the profile is
+						// drawn.
+						InstanceHolder0516.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SingletonHolder02618.GetOffElvData(section)
+																																		orderby p.elevation
+																																		select p));
+						Sentinel0523.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), surfaceName, StringTable.ReadInternedString(30767)));
+						PromptPointOptions pointOptions = StaticHolder0575.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
+						PromptPointResult pointResult = SharedHolder055.GetPoint(ed, pointOptions);
+						// The prompt status is compared against stored values. If the user does
+						// not supply a point, the command returns without drawing, and the finally
+						// block still disposes the temporary section line.
+						if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142652) ? 1 : 0) == ResourceConstants.ReadInt32(142656))
+						{
+							return;
+						}
+						Point3d insertPoint = SingletonHolder14011.GetValue(pointResult);
+						SingletonHolder01717.DrawSectionProfile(section, profileStyle);
+						ObjectId profileId = DrawProfile(section, insertPoint, "", ResourceConstants.ReadDouble(142660));
+					}
+					CommandFinisher.Finish();
+				}
+			}
+			finally
+			{
+				// The section line is a temporary polyline built from p1 and p2 that is used only
+				// for point filtering. It is released on every path, including the early return
+				// after the prompt.
+				if (sectionLine != null)
+				{
+					SingletonHolder10811.Dispose2(sectionLine);
+				}
+			}
+		}
+		/// <summary>
+		/// This follows the same sequence as CreateCrossSection. The difference is that triangles
+		/// come from the TIN dataset and are narrowed to those shared with the section line.
+		/// </summary>
+		public static void CreateCrossSectionFromTin(Point3d p1, Point3d p2, CYLAVIO.Models.Topography.TinDataset tinDataset)
+		{
+			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database db = XenonBeacon.GetDatabase(doc);
+			Editor ed = SingletonHolder1052.GetEditor(doc);
+			CrossSectionBuilder2.ApplyTextStyles();
+			List<CYLAVIO.Models.Topography.ProfileStyle> styles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+			var matches = from s in styles
+					where s.Name == CYLAVIO.Models.Topography.SPH_Profile.XSECProfileType.SurfaceProfile
+					select s;
+
+			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
+			Sentinel902.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
+			CYLAVIO.Models.Topography.XSECLINE xsecLine = Fjord.CalculateXsecLine(p1, p2);
+			Polyline sectionLine = Sentinel893.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
+			try
+			{
+				ObjectIdCollection triangleIds = Singleton113.ToObjectIdCollection(InstanceHolder13210.GetTriangleIds(tinDataset));
+				List<CYLAVIO.Models.Topography.TriFace> triangles = SlotHolder100.ToTriFaces(triangleIds, ResourceConstants.ReadDouble(142668));
+				// Only triangles that the section line shares are passed on. If the count is not
+				// above the stored threshold, the command ends quietly.
+				List<CYLAVIO.Models.Topography.TriFace> sectionTriangles = SingletonHolder06812.GetCommonTriangles(sectionLine, triangles);
+				if (SingletonHolder1336.Count(sectionTriangles) > ResourceConstants.ReadInt32(142676))
+				{
+					CYLAVIO.Models.Topography.XSection section = Sentinel91.InitializeXsecData(xsecLine);
+					SentinelSix.CalculateSection(section, sectionTriangles);
+					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142680), ResourceConstants.ReadInt32(142688));
+					SingletonHolder0807.SetVerticalScale(section, ResourceConstants.ReadDouble(142692));
+					if (InstanceHolder064.GetCount(SingletonHolder02618.GetOffElvData(section)) > ResourceConstants.ReadInt32(142700))
+					{
+						InstanceHolder0516.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SingletonHolder02618.GetOffElvData(section)
+																																		orderby p.elevation
+																																		select p));
+						// The section name is built from the dataset's name rather than from a
+						// surface name.
+						Sentinel0523.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), StaticHolder125.GetName(tinDataset), StringTable.ReadInternedString(30767)));
+						PromptPointOptions pointOptions = StaticHolder0575.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
+						PromptPointResult pointResult = SharedHolder055.GetPoint(ed, pointOptions);
+						if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142704) ? 1 : 0) == ResourceConstants.ReadInt32(142708))
+						{
+							return;
+						}
+						Point3d insertPoint = SingletonHolder14011.GetValue(pointResult);
+						SingletonHolder01717.DrawSectionProfile(section, profileStyle);
+						ObjectId profileId = DrawProfile(section, insertPoint, "", ResourceConstants.ReadDouble(142712));
+					}
+					CommandFinisher.Finish();
+				}
+			}
+			finally
+			{
+				if (sectionLine != null)
+				{
+					SingletonHolder10811.Dispose2(sectionLine);
+				}
+			}
+		}
+		/// <summary>
+		/// This rebuilds section data from a drawn profile block using the given scale, base point
+		/// and offsets. The source scale is read from stored data, and the vertical scale and
+		/// tolerance are written back onto the result.
+		/// </summary>
+		public static CYLAVIO.Models.Topography.XSection BuildCrossSectionFromPolyline(ObjectId profileId, Point3d basePoint, string sectionName, double verticalScale, double baseElevation, double startOffset, string tag = "", double koefencr = -1)
+		{
+			CYLAVIO.Models.Topography.XSection xSection = Marlin.CreateXSection();
+			Database db = SingletonHolder01115.GetDatabase();
+			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+			try
+			{
+				BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(142720)) as BlockTable;
+				BlockTableRecord currentSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(142724)) as BlockTableRecord;
+				// The profile is read as a block reference, so the id must point to an inserted
+				// profile block and not to a bare polyline.
+				BlockReference blockRef = (BlockReference)VaultHolder.GetObject(transaction, profileId, (OpenMode)ResourceConstants.ReadInt32(142728));
+				ResultBuffer resultBuffer = SingletonHolder03316.ReadXData(blockRef, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+				TypedValue[] typedValues = InstanceHolder00913.GetTypedValues(resultBuffer);
+				double sourceScale = ResourceConstants.ReadDouble(142732);
+				DBObjectCollection exploded = SingletonHolder0142.CreateObjectCollection();
+				Sentinel1323.Explode(blockRef, exploded);
+				Polyline profileLine = StaticHolder0332.CreatePolyline();
+				System.Collections.IEnumerator enumerator = SharedHolder093.GetEnumerator(exploded);
+				try
+				{
+					while (InstanceHolder075.MoveNext2(enumerator))
+					{
+						DBObject dbObject = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+						// Only polylines are considered, and the loop stops at the first one whose
+						// tested property matches the profile layer setting. Before a match,
+						// profileLine holds the most recent polyline seen.
+						if (dbObject is Polyline)
+						{
+							profileLine = dbObject as Polyline;
+							if (Galangal.AreEqual(SingletonHolder05017.GetCenter(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
+							{
+								// The match is cloned so that it outlives the exploded fragments,
+								// which are all disposed just below.
+								profileLine = Holder0194.Clone(dbObject) as Polyline;
+								break;
+							}
+						}
+					}
+				}
+				finally
+				{
+					// The non-generic enumerator need not be IDisposable, so it is disposed only
+					// when the cast succeeds.
+					IDisposable disposable = enumerator as IDisposable;
+					if (disposable != null)
+					{
+						SingletonHolder10811.Dispose2(disposable);
+					}
+				}
+				InstanceHolder1288.DisposeObject(exploded);
+				List<CYLAVIO.Models.Topography.offElv> vertices = InstanceHolder243.CreateOffElvList();
+				// The total length is the difference in X between the last vertex and the first
+				// vertex.
+				Point2d vertex = InstanceHolder1258.GetPoint2dAt(profileLine, InstanceHolder035.GetNumberOfVertices(profileLine) - ResourceConstants.ReadInt32(142740));
+				double endX = Holder0612.GetX(ref vertex);
+				vertex = InstanceHolder1258.GetPoint2dAt(profileLine, ResourceConstants.ReadInt32(142744));
+				double length = endX - Holder0612.GetX(ref vertex);
+				for (int index = ResourceConstants.ReadInt32(142748); index < InstanceHolder035.GetNumberOfVertices(profileLine); index += ResourceConstants.ReadInt32(142752))
+				{
+					vertex = InstanceHolder1258.GetPoint2dAt(profileLine, index);
+					// Drawing Y is turned back into real elevation by undoing the vertical
+					// exaggeration. For example, Y 120 with base Y 100, vertical scale 10 and base
+					// elevation 50 gives (120 - 100) / 10 + 50 = 52.
+					double elevation = (Quassia.GetY(ref vertex) - SingletonHolder1395.GetY(ref basePoint)) / verticalScale + baseElevation;
+					vertex = InstanceHolder1258.GetPoint2dAt(profileLine, index);
+					// Offsets are not scaled, only shifted so that the block's base X lines up
+					// with startOffset. For example, X 135 with base X 100 and start offset 20
+					// gives 135 - 100 + 20 = 55.
+					double offset = Holder0612.GetX(ref vertex) - InstanceHolder0562.GetX(ref basePoint) + startOffset;
+					InstanceHolder0934.Add(vertices, Yarrow.CreateOffElv(offset, elevation));
+				}
+				InstanceHolder1288.DisposeObject(profileLine);
+				// The section is rebuilt from the collected vertices, so the earlier empty section
+				// object is replaced.
+				xSection = SingletonHolder05016.NewXsecData(vertices, startOffset);
+				double heightRange = (Sentinel384.GetMaxElevation(xSection) - baseElevation) * verticalScale;
+				double minElevation = Sentinel204.GetMinElevation(xSection);
+				double maxCoverage = heightRange * CYLAVIO.Settings.defaultConstants.maxZ_CoverageRatio;
+				double lowest = minElevation;
+				double datum = baseElevation;
+				Sentinel0523.SetSectionName(xSection, sectionName);
+				SingletonHolder33.SetSourceScale(xSection, sourceScale);
+				SingletonHolder0807.SetVerticalScale(xSection, verticalScale);
+				InstanceHolder05810.SetElevationTolerance(xSection, ResourceConstants.ReadDouble(142756));
+				// Commit runs only when every step above succeeds. If one throws, the finally
+				// block disposes the transaction without committing it.
+				InstanceHolder11914.Commit(transaction);
+			}
+			finally
+			{
+				if (transaction != null)
+				{
+					SingletonHolder10811.Dispose2(transaction);
+				}
+			}
+			return xSection;
+		}
+
+	}
+}

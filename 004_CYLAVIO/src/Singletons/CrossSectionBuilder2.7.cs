@@ -1,0 +1,202 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using CYLAVIO;
+using CYLAVIO.Models.Topography;
+using CYLAVIO.Settings;
+using CYLAVIO.ViewModels.Topography_VMs;
+using System.IO;
+
+namespace Singletons
+{
+	internal partial class CrossSectionBuilder2
+	{
+		/// <summary>
+		/// Writes one line per label pair to filePath. This replaces profile.LabelPairs with the
+		/// deduplicated, sorted list, so the caller's profile is changed even when the write later
+		/// fails.
+		/// </summary>
+		public static void ExportLabelPairs(Profile profile, string filePath)
+		{
+			try
+			{
+				// The profile's list is grouped by label position here and then assigned back to
+				// the same profile.
+				Profile target = profile;
+				List<LabelPair> list = profile.LabelPairs;
+				Func<LabelPair, double> func;
+				if ((func = CrossSectionBuilder2.DelegateCache.LabelPosition) == null)
+				{
+					func = (CrossSectionBuilder2.DelegateCache.LabelPosition = new Func<LabelPair, double>(CrossSectionBuilder2.DelegateCache.Instance.ReadLabelPosition));
+				}
+				// Duplicate label positions are dropped by keeping the first pair in each group,
+				// so later pairs at the same position are lost. GroupBy keeps the order of first
+				// appearance, so the order is only settled by the sort on the next line.
+				target.LabelPairs = Enumerable.ToList<LabelPair>(Enumerable.Select<IGrouping<double, LabelPair>, LabelPair>(Enumerable.GroupBy<LabelPair, double>(list, func), CrossSectionBuilder2.DelegateCache.FirstLabelInGroup ?? (CrossSectionBuilder2.DelegateCache.FirstLabelInGroup = new Func<IGrouping<double, LabelPair>, LabelPair>(CrossSectionBuilder2.DelegateCache.Instance.SelectFirstLabel))));
+				// The file lists pairs in ascending label value, not in position order. A profile
+				// with pairs at values 12, 5 and 9 is written in the order 5, 9, 12.
+				profile.LabelPairs = Enumerable.ToList<LabelPair>(Enumerable.OrderBy<LabelPair, double>(profile.LabelPairs, CrossSectionBuilder2.DelegateCache.LabelValue ?? (CrossSectionBuilder2.DelegateCache.LabelValue = new Func<LabelPair, double>(CrossSectionBuilder2.DelegateCache.Instance.ReadLabelValue))));
+				using (StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath))
+				{
+					foreach (LabelPair labelPair in profile.LabelPairs)
+					{
+						double first = SentinelHolder032.ReadFirstValue(labelPair);
+						double second = SingletonHolder01317.ReadSecondValue(labelPair);
+						string value = SingletonHolder05512.FormatPair(StringTable.ReadInternedString(144824), Ledger4.FormatNumber(ref first, StringTable.ReadInternedString(29420)), Ledger4.FormatNumber(ref second, StringTable.ReadInternedString(29420)));
+						SingletonHolder0042.WriteLine(streamWriter, value);
+					}
+					Holder0965.Close(streamWriter);
+				}
+			}
+			catch (IOException ex)
+			{
+				SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(125577), InstanceHolder118.GetExceptionMessage(ex)));
+			}
+		}
+
+		/// <summary>
+		/// Writes one line per profile point with four formatted values each, in the order of
+		/// profile.prfpoints. Nothing is sorted or deduplicated here.
+		/// </summary>
+		public static void ExportProfilePoints(Profile profile, string filePath)
+		{
+			try
+			{
+				using (StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath))
+				{
+					foreach (profilePoint point in profile.prfpoints)
+					{
+						double first = InstanceHolder027.ReadValue(point);
+						double second = Sentinel1337.ReadValue(point);
+						double third = SentinelHolder058.ReadValue(point);
+						double fourth = PointValueReader.ReadValue(point);
+						string format = StringTable.ReadInternedString(151023);
+						object[] value = new object[ResourceConstants.ReadInt32(113016)];
+						value[ResourceConstants.ReadInt32(113020)] = Ledger4.FormatNumber(ref first, StringTable.ReadInternedString(29420));
+						value[ResourceConstants.ReadInt32(113024)] = Ledger4.FormatNumber(ref second, StringTable.ReadInternedString(29420));
+						value[ResourceConstants.ReadInt32(113028)] = Ledger4.FormatNumber(ref third, StringTable.ReadInternedString(29420));
+						value[ResourceConstants.ReadInt32(113032)] = Ledger4.FormatNumber(ref fourth, StringTable.ReadInternedString(29420));
+						string value2 = InstanceHolder09712.FormatValues(format, value);
+						SingletonHolder0042.WriteLine(streamWriter, value2);
+					}
+					Holder0965.Close(streamWriter);
+				}
+			}
+			catch (IOException ex)
+			{
+				SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(125577), InstanceHolder118.GetExceptionMessage(ex)));
+			}
+		}
+
+		/// <summary>
+		/// Applies the dialog values to the profile, redraws it at the start point from the view
+		/// model, and only then exports the labels. The export therefore sees the updated name and
+		/// settings.
+		/// </summary>
+		public static void ModifyProfileCommand(Profile_Modify_VM viewModel)
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			Profile csec = SingletonHolder05618.GetProfile(viewModel);
+			double x = Holder1022.ReadValue(viewModel);
+			Point3d elevationStartPoint = SharedHolder024.GetStartPoint(viewModel);
+			Sentinel141.Assign(csec, Holder0154.ReadValue(viewModel));
+			StaticHolder0023.Assign(csec, StringTable.ReadInternedString(151054));
+			SingletonHolder10916.Assign(csec, InstanceHolder1267.Convert(SelfHolder101.ReadValue(viewModel)), Sentinel724.ReadValue(viewModel));
+			SingletonHolder1153.Assign(csec, SelfHolder101.ReadValue(viewModel));
+			SingletonHolder10621.Assign(StaticHolder1243.GetTarget(csec), x);
+			StateHolder057.Apply(SentinelNine.ReadValue(viewModel));
+			ProfileNameSetter.SetName(csec, SingletonHolder01816.ReadValue(viewModel));
+			// Drawing comes before the label export because ExportLabelPairs reorders and
+			// deduplicates csec.LabelPairs.
+			DrawProfile(csec, elevationStartPoint);
+			// Labels are saved only when the dialog asks for labels to be drawn. The file path is
+			// taken from the view model's label text.
+			if (VmDrawLabelsReader.Read(viewModel))
+			{
+				ExportLabelPairs(csec, VmLabelTextReader.Read(viewModel));
+			}
+			SentinelSeventyTwo.Apply(database);
+		}
+
+		/// <summary>
+		/// Rebuilds a profile from the polyline inside a block reference. Station is the polyline X
+		/// offset from basePoint divided by horizontalScale, plus startStation. Elevation is the Y
+		/// offset, with no vertical scaling applied. For example, with X 250, base X 50, horizontal
+		/// scale 2 and start station 1000, the station is 1100.
+		/// </summary>
+		public static Profile ReadProfileFromBlock(ObjectId blockId, Point3d basePoint, string profileName, double horizontalScale, double startStation, double verticalScale)
+		{
+			Database database = SingletonHolder01115.GetDatabase();
+			Profile result = SingletonHolder0248.CreateProfile();
+			using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+			{
+				BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113036)) as BlockTable;
+				BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113040)) as BlockTableRecord;
+				BlockReference blockReference = (BlockReference)VaultHolder.GetObject(transaction, blockId, (OpenMode)ResourceConstants.ReadInt32(113044));
+				// The block's xdata is read into arrayValues but is not used for the points below.
+				ResultBuffer rb = SingletonHolder03316.ReadXData(blockReference, XdataApps.xdataXLSECapp);
+				TypedValue[] arrayValues = InstanceHolder00913.GetTypedValues(rb);
+				Polyline polyline = StaticHolder0332.CreatePolyline();
+				using (DBObjectCollection dbobjectCollection = SingletonHolder0142.CreateObjectCollection())
+				{
+					// Explode yields copies of the block's entities. The search stops at the first
+					// polyline on the profile layer. If none matches, the last polyline found is
+					// used. If there is no polyline at all, the empty polyline created above is
+					// used.
+					Sentinel1323.Explode(blockReference, dbobjectCollection);
+					IEnumerator enumerator = SharedHolder093.GetEnumerator(dbobjectCollection);
+					try
+					{
+						while (InstanceHolder075.MoveNext2(enumerator))
+						{
+							DBObject dbobject = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							if (dbobject is Polyline)
+							{
+								polyline = (dbobject as Polyline);
+								if (Galangal.AreEqual(SingletonHolder05017.GetCenter(polyline), Layers.xSec_Profile_Layer))
+								{
+									break;
+								}
+							}
+						}
+					}
+					finally
+					{
+						IDisposable disposable = enumerator as IDisposable;
+						if (disposable != null)
+						{
+							SingletonHolder10811.Dispose2(disposable);
+						}
+					}
+				}
+				Point2d point2d = InstanceHolder1258.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113048));
+				// firstStation and firstElevation leave out startStation and are not used
+				// afterwards.
+				double firstStation = (Quassia.GetX(ref point2d) - SingletonHolder1395.GetX(ref basePoint)) / horizontalScale;
+				point2d = InstanceHolder1258.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113052));
+				double firstElevation = Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint);
+				List<profilePoint> list = ScrollBarView.CreatePointList();
+				for (int i = ResourceConstants.ReadInt32(113056); i < InstanceHolder035.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(113060))
+				{
+					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
+					double station = (Quassia.GetX(ref point2d) - SingletonHolder1395.GetX(ref basePoint)) / horizontalScale + startStation;
+					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
+					double elevation = Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint);
+					Journal.AddPoint(list, SingletonHolder07111.CreatePoint(elevation, station));
+				}
+				result = InstanceHolder10412.CreateProfile(list);
+				ProfileNameSetter.SetName(result, profileName);
+				Notice.Apply(result, ResourceConstants.ReadDouble(113064));
+				InstanceHolder11914.Commit(transaction);
+			}
+			return result;
+		}
+	}
+}

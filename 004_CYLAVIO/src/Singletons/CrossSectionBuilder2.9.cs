@@ -1,0 +1,852 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+	internal partial class CrossSectionBuilder2
+	{
+		/// <summary>
+		/// Builds one uniquely named block holding the profile drawing, inserts a reference to it
+		/// in model space and tags that reference with profile metadata. Every entity is drawn in
+		/// block coordinates with the origin at the frame's lower-left corner. The block is moved
+		/// to insertionPoint only when it is referenced, so all geometry below is measured from
+		/// zero.
+		/// </summary>
+		public static void DrawProfile(Profile profile, Point3d insertionPoint)
+		{
+			Database database = SingletonHolder01115.GetDatabase();
+			double bandHeight = Holder117.GetValue(StaticHolder1243.GetStyle(profile));
+			double rightMargin = StaticHolder0233.GetValue(StaticHolder1243.GetStyle(profile));
+			double leftMargin = SingletonHolder12518.GetValue(StaticHolder1243.GetStyle(profile));
+			double horizontalScale = ResourceConstants.ReadDouble(113116);
+			double verticalScale = InstanceHolder822.GetValue(StaticHolder1243.GetStyle(profile));
+			List<profilePoint> points = profile.prfpoints;
+			// minElevation and maxElevation are read through different accessors. They are not
+			// guaranteed to come from the same point field, so elevationRange may not be a simple
+			// max minus min of one value.
+			double minElevation = Juniper5.Apply(Enumerable.Min(points, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointOffset)));
+			double maxElevation = StaticHolder1062.Apply(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + SingletonHolder09710.GetValue(StaticHolder1243.GetStyle(profile));
+			// baseElevation is the lowest ground value lowered by a style margin. The ground line
+			// and every horizontal grid and label loop are measured from this value. For example,
+			// a minimum of 102.4 with a margin of 2 gives a datum of 100.4.
+			double baseElevation = Juniper5.Apply(minElevation) - FernHolder.GetValue(StaticHolder1243.GetStyle(profile));
+			double minStation = Enumerable.Min(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointHeight));
+			double maxStation = Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointWidth));
+			double elevationRange = maxElevation - minElevation;
+			// stationRange covers the data span plus both margins. For example, stations 0 to 500
+			// with margins of 20 and 10 give 530. The frame width is this value times
+			// horizontalScale.
+			double stationRange = maxStation - minStation + leftMargin + rightMargin;
+			// When the datum lies above the minimum ground value, the vertical range is measured
+			// from the datum rather than from minElevation.
+			if ((baseElevation == ResourceConstants.ReadDouble(113124) ? 1 : 0) == ResourceConstants.ReadInt32(113132))
+			{
+				if ((!(baseElevation <= minElevation) ? 1 : 0) == ResourceConstants.ReadInt32(113136))
+				{
+					elevationRange = maxElevation - baseElevation;
+				}
+			}
+			// width and height are drawing units. Every later X or Y position is either a scaled
+			// data value or a fraction of these two.
+			double width = stationRange * horizontalScale;
+			double height = elevationRange * verticalScale;
+			double lineWidth = LineWidthHolder.GetValue(StaticHolder1243.GetStyle(profile));
+			double titleOffset = ResourceConstants.ReadDouble(113140);
+
+			// All layers are created before the document lock and the transaction are opened.
+			// Entities later assign these names, so each name must already exist when it is used.
+			// The optional layers below are created only when the band or label that uses them is
+			// enabled.
+			SingletonHolder0087.EnsureLayer(database, StateHolder14.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113148) != 0, (short)ResourceConstants.ReadInt32(113152));
+			SingletonHolder0087.EnsureLayer(database, ProfileStyleNameReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113156) != 0, (short)ResourceConstants.ReadInt32(113160));
+			SingletonHolder0087.EnsureLayer(database, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113164) != 0, (short)ResourceConstants.ReadInt32(113168));
+			SingletonHolder0087.EnsureLayer(database, Sentinel1297.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113172) != 0, (short)ResourceConstants.ReadInt32(113176));
+			SingletonHolder0087.EnsureLayer(database, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113180) != 0, (short)ResourceConstants.ReadInt32(113184));
+			SingletonHolder0087.EnsureLayer(database, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113188) != 0, (short)ResourceConstants.ReadInt32(113192));
+			SingletonHolder0087.EnsureLayer(database, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113196) != 0, (short)ResourceConstants.ReadInt32(113200));
+			if (StaticHolder0426.IsEnabled(StaticHolder1243.GetStyle(profile)))
+				SingletonHolder0087.EnsureLayer(database, InstanceHolder10417.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113204) != 0, (short)ResourceConstants.ReadInt32(113208));
+			if ((Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113212))
+				SingletonHolder0087.EnsureLayer(database, MarbleHolder.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113216) != 0, (short)ResourceConstants.ReadInt32(113220));
+			if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile)))
+				SingletonHolder0087.EnsureLayer(database, SingletonHolder1207.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113224) != 0, (short)ResourceConstants.ReadInt32(113228));
+			if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile)))
+				SingletonHolder0087.EnsureLayer(database, Sentinel110.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113232) != 0, (short)ResourceConstants.ReadInt32(113236));
+
+			List<double> labelExtents = SharedHolder068.Create();
+			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			// The document lock must be held while the database is modified from outside a command
+			// context. It is released last, after the transaction has been disposed.
+			LanlaZa.ApplicationServices.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+			try
+			{
+				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				try
+				{
+					BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113240)) as BlockTable;
+					BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113244)) as BlockTableRecord;
+					BlockTableRecord block = Holder0195.Create();
+
+					string namePrefix = StringTable.ReadInternedString(150997);
+					// Characters in the profile name are replaced before the name is used in the
+					// block name, because some characters are not allowed in block table names.
+					string profileName = SingletonHolder06815.FormatMessage(SingletonHolder873.Replace(SingletonHolder00218.GetName(profile), (char)ResourceConstants.ReadInt32(113248), (char)ResourceConstants.ReadInt32(113252)));
+					string nameSuffix = StringTable.ReadInternedString(29131);
+					DateTime now = Clock.GetNow();
+					int number = InstanceHolder44.Read(ref now);
+					// This first name is written to the block only as a provisional value. The
+					// loop below builds the real name and overwrites it.
+					SingletonHolder895.SetName(block, SingletonHolder08317.Concat(namePrefix, profileName, nameSuffix, InstanceHolder12.ToText(ref number)));
+					bool nameTaken = ResourceConstants.ReadInt32(113256) != 0;
+					string blockName = "";
+					// The loop retries with a time-based number multiplied by a random factor
+					// until the block table does not contain the candidate. It exits only when a
+					// free name is found, so the block is never added under a duplicate name.
+					while (nameTaken)
+					{
+						Random random = InstanceHolder04.CreateRandom();
+						int factor = Talon.Next(random, ResourceConstants.ReadInt32(113260), ResourceConstants.ReadInt32(113264));
+						string prefix = StringTable.ReadInternedString(150997);
+						string name = SingletonHolder06815.FormatMessage(SingletonHolder873.Replace(SingletonHolder00218.GetName(profile), (char)ResourceConstants.ReadInt32(113268), (char)ResourceConstants.ReadInt32(113272)));
+						string suffix = StringTable.ReadInternedString(29131);
+						now = Clock.GetNow();
+						number = InstanceHolder44.Read(ref now) * factor;
+						blockName = SingletonHolder08317.Concat(prefix, name, suffix, InstanceHolder12.ToText(ref number));
+						if ((InstanceHolder04712.Contains(blockTable, blockName) ? 1 : 0) == ResourceConstants.ReadInt32(113276))
+						{
+							nameTaken = ResourceConstants.ReadInt32(113280) != 0;
+						}
+					}
+					SingletonHolder895.SetName(block, blockName);
+					// The block table is opened for read and must be upgraded before a new record
+					// can be added.
+					StaticHolder0665.UpgradeOpen(blockTable);
+					// The record is added to the block table and to the transaction before any
+					// entity is appended. Appending to a record that is not yet in the database
+					// would fail.
+					ObjectId blockId = BlockRecordIdGetter.Add(blockTable, block);
+					EntityAdder.AddToTransaction(transaction, block, ResourceConstants.ReadInt32(113284) != 0);
+
+					// Frame
+					Polyline polyline = StaticHolder0332.CreatePolyline();
+					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113288), new Point2d(ResourceConstants.ReadDouble(113292), ResourceConstants.ReadDouble(113300)), ResourceConstants.ReadDouble(113308), ResourceConstants.ReadDouble(113316), ResourceConstants.ReadDouble(113324));
+					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113332), new Point2d(width, ResourceConstants.ReadDouble(113336)), ResourceConstants.ReadDouble(113344), ResourceConstants.ReadDouble(113352), ResourceConstants.ReadDouble(113360));
+					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113368), new Point2d(width, height), ResourceConstants.ReadDouble(113372), ResourceConstants.ReadDouble(113380), ResourceConstants.ReadDouble(113388));
+					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113396), new Point2d(ResourceConstants.ReadDouble(113400), height), ResourceConstants.ReadDouble(113408), ResourceConstants.ReadDouble(113416), ResourceConstants.ReadDouble(113424));
+					Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(113432) != 0);
+					MarkerType055.SetCenter(polyline, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+					InstanceHolder0295.AppendEntity(block, polyline);
+					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113436) != 0);
+
+					// Ground line
+					polyline = StaticHolder0332.CreatePolyline();
+					// Vertices are inserted at the current vertex count, which appends them in
+					// list order. The ground line therefore follows the order of prfpoints, and
+					// that list is expected to be sorted by station.
+					List<profilePoint>.Enumerator pointEnumerator = SingletonHolder1004.GetEnumerator(profile.prfpoints);
+					try
+					{
+						while (SingletonHolder04812.MoveNext(ref pointEnumerator))
+						{
+							profilePoint point = SingletonHolder12422.GetCurrent(ref pointEnumerator);
+							// The X value is shifted so that minStation lands at leftMargin. For
+							// example, station 120 with minStation 100, a margin of 20 and a scale
+							// of 0.5 gives X = 20.
+							SingletonHolder03516.AddVertex(polyline, InstanceHolder035.GetVertexCount(polyline), new Point2d((leftMargin + InstanceHolder027.GetValue(point) - minStation) * horizontalScale, (Sentinel1337.GetValue(point) - baseElevation) * verticalScale), ResourceConstants.ReadDouble(113440), lineWidth, lineWidth);
+						}
+					}
+					finally
+					{
+						pointEnumerator.Dispose();
+					}
+					MarkerType055.SetCenter(polyline, ProfileStyleNameReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
+					InstanceHolder0295.AppendEntity(block, polyline);
+					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113448) != 0);
+
+					// Title
+					string title = SingletonHolder00218.GetName(profile);
+					CYLAVIO.Enums.TitleLocation titleLocation = MarkerType018.GetTitleLocation(StaticHolder1243.GetStyle(profile));
+					// If the title location matches neither case, the title stays at the origin.
+					Point3d titlePosition = default(Point3d);
+					if ((int)titleLocation == ResourceConstants.ReadInt32(113452))
+					{
+						titleOffset += InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113456);
+						SingletonHolder07616.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113464), height + titleOffset, ResourceConstants.ReadDouble(113472));
+					}
+					else if ((int)titleLocation == ResourceConstants.ReadInt32(113480))
+					{
+						if (Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							// Below the frame the title is pushed down by the height of each
+							// enabled band, so it clears all of them. The order of the additions
+							// does not matter, but each enabled band has to be counted.
+							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113484) * bandHeight;
+							if (StateHolder1092.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113492) * bandHeight;
+							if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+							if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+							titleOffset += InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113500);
+						}
+						else
+						{
+							titleOffset += Holder117.GetValue(StaticHolder1243.GetStyle(profile));
+							titleOffset += Sentinel792.GetValue(StaticHolder1243.GetStyle(profile));
+							titleOffset += InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113508);
+						}
+						// A negative Y places the title below the bands. The X value is a fraction
+						// of the frame width.
+						SingletonHolder07616.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113516), -titleOffset, ResourceConstants.ReadDouble(113524));
+					}
+					DBText titleText = SingletonHolder1005.Create2();
+					SingletonHolder0943.SetJustify(titleText, (AttachmentPoint)ResourceConstants.ReadInt32(113532));
+					Catalog2.SetPosition(titleText, titlePosition);
+					SingletonHolder10521.SetAlignmentPoint(titleText, titlePosition);
+					SingletonHolder12722.SetHeight(titleText, InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)));
+					// A fallback text is used when the profile has no name, so the title is never
+					// given a null string.
+					InstanceHolder14.SetTextString(titleText, title ?? StringTable.ReadInternedString(151054));
+					MarkerType055.SetCenter(titleText, StateHolder14.GetLayerName(StaticHolder1243.GetStyle(profile)));
+					VelvetBeacon.SetTextStyle(titleText, CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id);
+					InstanceHolder0295.AppendEntity(block, titleText);
+					EntityAdder.AddToTransaction(transaction, titleText, ResourceConstants.ReadInt32(113536) != 0);
+					// Alignment is adjusted only after the text is appended and added to the
+					// transaction. Justified text needs its database to compute its position.
+					InstanceHolder422.AdjustAlignment(titleText, database);
+
+					Point3d start = default(Point3d);
+					Point3d end = default(Point3d);
+					double level = ResourceConstants.ReadDouble(113540);
+
+					// Horizontal grid
+					if (InstanceHolder0789.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					{
+						if ((Sentinel0903.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113548))
+						{
+							level = baseElevation;
+							// This is a do-while loop, so at least one grid line is always drawn
+							// at the datum, even when the range is empty. A step of zero or less
+							// would make the loop never end.
+							do
+							{
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113552), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113560)));
+								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113568)));
+								Line gridLine = NookToken.CreateLine(start, end);
+								MarkerType055.SetCenter(gridLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								InstanceHolder0295.AppendEntity(block, gridLine);
+								EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113576) != 0);
+								level += SingletonHolder0749.GetValue(StaticHolder1243.GetStyle(profile));
+							} while (level < maxElevation);
+						}
+						else
+						{
+							level = baseElevation;
+							double spacing = Linden.GetValue(StaticHolder1243.GetStyle(profile)) * verticalScale;
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113580), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113588)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113596)));
+							Line baseLine = NookToken.CreateLine(start, end);
+							// In this mode the grid lines are produced from the ground polyline
+							// and a base line at the datum. polyline must still be the ground line
+							// at this point, not the frame.
+							List<Line> gridLines = MarkerType074.Build(polyline, baseLine, spacing);
+							List<Line>.Enumerator lineEnumerator = SingletonHolder0614.GetEnumerator(gridLines);
+							try
+							{
+								while (InstanceHolder0905.MoveNext(ref lineEnumerator))
+								{
+									Line gridLine = Zedoary.GetCurrent(ref lineEnumerator);
+									MarkerType055.SetCenter(gridLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									InstanceHolder0295.AppendEntity(block, gridLine);
+									EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113604) != 0);
+								}
+							}
+							finally
+							{
+								lineEnumerator.Dispose();
+							}
+							level += SingletonHolder0749.GetValue(StaticHolder1243.GetStyle(profile));
+						}
+					}
+
+					// Vertical grid
+					if (Sentinel1016.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					{
+						if ((InstanceHolder012.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113608))
+						{
+							level = leftMargin;
+							double current, limit;
+							// The loop draws a line, then advances. The stop test is run on the
+							// already advanced value, so the first line is always drawn at
+							// leftMargin.
+							do
+							{
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(level * horizontalScale, ResourceConstants.ReadDouble(113612), ResourceConstants.ReadDouble(113620)));
+								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(level * horizontalScale, height, ResourceConstants.ReadDouble(113628)));
+								Line stationLine = NookToken.CreateLine(start, end);
+								MarkerType055.SetCenter(stationLine, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								InstanceHolder0295.AppendEntity(block, stationLine);
+								EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113636) != 0);
+								level += Linden.GetValue(StaticHolder1243.GetStyle(profile));
+								current = level;
+								limit = StaticHolder1062.Apply(stationRange - rightMargin);
+							} while ((!(current <= limit) ? 1 : 0) == ResourceConstants.ReadInt32(113640));
+						}
+						else
+						{
+							level = ResourceConstants.ReadDouble(113652);
+							do
+							{
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113660), ResourceConstants.ReadDouble(113668)));
+								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113676)));
+								// A probe line spans the full height of the frame. Only its first
+								// intersection with the ground line is used, so each station line
+								// runs from the bottom of the frame up to the ground line.
+								Line probe = NookToken.CreateLine(start, end);
+								try
+								{
+									Point3dCollection intersections = InstanceHolder0077.Create();
+									Locker.IntersectWith(polyline, probe, (Intersect)ResourceConstants.ReadInt32(113684), intersections, IntPtr.Zero, IntPtr.Zero);
+									if (InstanceHolder06113.GetCount(intersections) > ResourceConstants.ReadInt32(113688))
+									{
+										Line stationLine = NookToken.CreateLine(start, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(113692)));
+										MarkerType055.SetCenter(stationLine, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										InstanceHolder0295.AppendEntity(block, stationLine);
+										EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113696) != 0);
+									}
+								}
+								finally
+								{
+									// The probe is never added to the database, so it is disposed
+									// here explicitly.
+									if (probe != null) SingletonHolder10811.Dispose2(probe);
+								}
+								level += SingletonHolder0749.GetValue(StaticHolder1243.GetStyle(profile));
+							} while (level < stationRange);
+
+							// An extra probe at the last point's station closes the grid at the
+							// end of the data, which may fall between regular steps.
+							// Enumerable.Last throws when prfpoints is empty.
+							profilePoint lastPoint = Enumerable.Last(profile.prfpoints);
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
+							Line lastProbe = NookToken.CreateLine(start, end);
+							try
+							{
+								Point3dCollection lastIntersections = InstanceHolder0077.Create();
+								Locker.IntersectWith(polyline, lastProbe, (Intersect)ResourceConstants.ReadInt32(113724), lastIntersections, IntPtr.Zero, IntPtr.Zero);
+								if (InstanceHolder06113.GetCount(lastIntersections) > ResourceConstants.ReadInt32(113728))
+								{
+									Line lastLine = NookToken.CreateLine(start, CollectionItemGetter.GetItem(lastIntersections, ResourceConstants.ReadInt32(113732)));
+									MarkerType055.SetCenter(lastLine, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									InstanceHolder0295.AppendEntity(block, lastLine);
+									EntityAdder.AddToTransaction(transaction, lastLine, ResourceConstants.ReadInt32(113736) != 0);
+								}
+							}
+							finally
+							{
+								if (lastProbe != null) SingletonHolder10811.Dispose2(lastProbe);
+							}
+						}
+					}
+
+					// Elevation labels
+					if (StaticHolder0426.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					{
+						double labelHeight = SingletonHolder0824.GetValue(StaticHolder1243.GetStyle(profile));
+						string formatPrefix = StringTable.ReadInternedString(130339);
+						number = StateHolder116.GetCount(StaticHolder1243.GetStyle(profile));
+						string elevationFormat = SingletonHolder11812.CreateString(formatPrefix, InstanceHolder12.ToText(ref number));
+						// Each label column records its leftmost X in labelExtents. The band frame
+						// later uses the first entry, so the order of these additions matters.
+						SingletonHolder00816.Add(labelExtents, -AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)));
+						List<string> elevationTexts = SlotHolder074.CreateList();
+						level = baseElevation;
+						do
+						{
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113740), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113748)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113756)));
+							Line tick = NookToken.CreateLine(start, end);
+							MarkerType055.SetCenter(tick, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							InstanceHolder0295.AppendEntity(block, tick);
+							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113764) != 0);
+							DBText label = SingletonHolder1005.Create2();
+							// The label at the datum gets a different justification, so it does
+							// not overlap the bottom edge of the frame.
+							SingletonHolder0943.SetJustify(label, (AttachmentPoint)(level == baseElevation ? ResourceConstants.ReadInt32(113772) : ResourceConstants.ReadInt32(113768)));
+							Catalog2.SetPosition(label, end);
+							SingletonHolder10521.SetAlignmentPoint(label, end);
+							SingletonHolder12722.SetHeight(label, labelHeight);
+							// Every formatted label is also collected in elevationTexts.
+							InstanceHolder0495.AddItem(elevationTexts, Ledger4.Format(ref level, elevationFormat));
+							InstanceHolder14.SetTextString(label, Ledger4.Format(ref level, elevationFormat));
+							MarkerType055.SetCenter(label, InstanceHolder10417.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							VelvetBeacon.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id);
+							InstanceHolder0295.AppendEntity(block, label);
+							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113776) != 0);
+							InstanceHolder422.AdjustAlignment(label, database);
+							level += FontFamilyCache.GetValue(StaticHolder1243.GetStyle(profile));
+						} while (level < maxElevation);
+					}
+
+					// Elevation axis header
+					if (Fennel2.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					{
+						int columns;
+						double headerHeight = HeaderHeightHolder.GetValue(StaticHolder1243.GetStyle(profile));
+						double labelHeight = SingletonHolder0824.GetValue(StaticHolder1243.GetStyle(profile));
+						if (StaticHolder0426.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							number = Sentinel0642.ToInt(StaticHolder1062.Apply(Sentinel1227.GetValue(profile)));
+							// The header column is estimated from the digit count of a rounded
+							// value, plus the decimals and a constant. For example, 1234.5 with 2
+							// decimals gives 4 + 2 + the constant, and the header's X offset grows
+							// with that count.
+							columns = StringLength.GetLength(InstanceHolder12.ToText(ref number)) + StateHolder116.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113784);
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-(AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)) + columns * labelHeight * ResourceConstants.ReadDouble(113788)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113796) * verticalScale, ResourceConstants.ReadDouble(113804)));
+						}
+						else
+						{
+							columns = ResourceConstants.ReadInt32(113812);
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-(columns * headerHeight * ResourceConstants.ReadDouble(113816)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113824) * verticalScale, ResourceConstants.ReadDouble(113832)));
+						}
+						DBText header = SingletonHolder1005.Create2();
+						// The header's X value is added to labelExtents after the label column's X
+						// value.
+						SingletonHolder00816.Add(labelExtents, InstanceHolder0562.GetX(ref end));
+						SingletonHolder0943.SetJustify(header, (AttachmentPoint)ResourceConstants.ReadInt32(113840));
+						Catalog2.SetPosition(header, end);
+						SingletonHolder10521.SetAlignmentPoint(header, end);
+						SingletonHolder884.SetRotation(header, ResourceConstants.ReadDouble(113844));
+						SingletonHolder12722.SetHeight(header, headerHeight);
+						InstanceHolder14.SetTextString(header, Garnet2.GetText(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(header, InstanceHolder10417.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						VelvetBeacon.SetTextStyle(header, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
+						InstanceHolder0295.AppendEntity(block, header);
+						EntityAdder.AddToTransaction(transaction, header, ResourceConstants.ReadInt32(113852) != 0);
+						InstanceHolder422.AdjustAlignment(header, database);
+					}
+
+					// Bands
+					double bandOffset = ResourceConstants.ReadDouble(113856);
+					double value;
+					if ((Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113864))
+					{
+						double chainageHeight = Sentinel792.GetValue(StaticHolder1243.GetStyle(profile));
+						string chainagePrefix = StringTable.ReadInternedString(130339);
+						number = InstanceHolder1377.GetCount(StaticHolder1243.GetStyle(profile));
+						string chainageFormat = SingletonHolder11812.CreateString(chainagePrefix, InstanceHolder12.ToText(ref number));
+						level = ResourceConstants.ReadDouble(113868);
+						// Ticks and labels below the frame start at the band height. The label
+						// value adds the profile's starting station to the local offset, so labels
+						// show true stations while X stays local.
+						do
+						{
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113876), ResourceConstants.ReadDouble(113884)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, -bandHeight, ResourceConstants.ReadDouble(113892)));
+							Line tick = NookToken.CreateLine(start, end);
+							MarkerType055.SetCenter(tick, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							InstanceHolder0295.AppendEntity(block, tick);
+							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113900) != 0);
+							DBText label = SingletonHolder1005.Create2();
+							end = InstanceHolder0676.Add(end, new Vector3d(ResourceConstants.ReadDouble(113904), -bandHeight * ResourceConstants.ReadDouble(113912), ResourceConstants.ReadDouble(113920)));
+							SingletonHolder0943.SetJustify(label, (AttachmentPoint)ResourceConstants.ReadInt32(113928));
+							Catalog2.SetPosition(label, end);
+							SingletonHolder10521.SetAlignmentPoint(label, end);
+							SingletonHolder12722.SetHeight(label, chainageHeight);
+							value = level + InstanceHolder07511.GetValue(profile);
+							InstanceHolder14.SetTextString(label, Ledger4.Format(ref value, chainageFormat));
+							MarkerType055.SetCenter(label, MarbleHolder.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							VelvetBeacon.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
+							InstanceHolder0295.AppendEntity(block, label);
+							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113932) != 0);
+							InstanceHolder422.AdjustAlignment(label, database);
+							level += InstanceHolder1267.GetValue(StaticHolder1243.GetStyle(profile));
+						} while (level < stationRange - leftMargin);
+					}
+					else
+					{
+						double rowHeight = StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+						List<LabelPair> labelPairs = profile.LabelPairs;
+						string formatPrefix = StringTable.ReadInternedString(130339);
+						number = InstanceHolder1377.GetCount(StaticHolder1243.GetStyle(profile));
+						string valueFormat = SingletonHolder11812.CreateString(formatPrefix, InstanceHolder12.ToText(ref number));
+						if (labelPairs != null)
+						{
+							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							{
+								int rows = InstanceHolder0814.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
+								// This is the depth of the first band for the given row count. For
+								// example, with 2 rows, a row height of 5 and a band height of 3,
+								// the sum is 10 + 6 + 3 = 19 when the subtracted constant is 1.
+								bandOffset = rows * rowHeight + rows * bandHeight + (rows - ResourceConstants.ReadInt32(113940)) * bandHeight;
+								List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(labelPairs);
+								try
+								{
+									while (StateHolder28.MoveNext(ref pairEnumerator))
+									{
+										LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+										// Pair stations are absolute, so the profile's starting
+										// station is subtracted to place them in local X. Bands
+										// three and four below skip this subtraction.
+										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -bandOffset, ResourceConstants.ReadDouble(113944)));
+										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113952)));
+										Line bandLine = NookToken.CreateLine(start, end);
+										MarkerType055.SetCenter(bandLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										InstanceHolder0295.AppendEntity(block, bandLine);
+										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(113960) != 0);
+										DBText bandText = SingletonHolder1005.Create2();
+										SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(113964));
+										Catalog2.SetPosition(bandText, start);
+										SingletonHolder10521.SetAlignmentPoint(bandText, start);
+										SingletonHolder12722.SetHeight(bandText, Sentinel792.GetValue(StaticHolder1243.GetStyle(profile)));
+										SingletonHolder884.SetRotation(bandText, ResourceConstants.ReadDouble(113968));
+										InstanceHolder14.SetTextString(bandText, SharedHolder051.Format(SentinelHolder032.GetValue(pair), InstanceHolder0606.GetText(StaticHolder1243.GetStyle(profile))));
+										MarkerType055.SetCenter(bandText, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										VelvetBeacon.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
+										InstanceHolder0295.AppendEntity(block, bandText);
+										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(113976) != 0);
+										InstanceHolder422.AdjustAlignment(bandText, database);
+									}
+								}
+								finally
+								{
+									pairEnumerator.Dispose();
+								}
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113980), -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113988)));
+								// This border's X end multiplies width by horizontalScale a second
+								// time, unlike the frame.
+								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
+								Line bandBorder = NookToken.CreateLine(start, end);
+								MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								InstanceHolder0295.AppendEntity(block, bandBorder);
+								EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114004) != 0);
+								if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+								{
+									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114008)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114012)) + rowHeight / ResourceConstants.ReadDouble(114020) + bandHeight), ResourceConstants.ReadDouble(114028)));
+									DBText bandHeader = SingletonHolder1005.Create2();
+									SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114036));
+									Catalog2.SetPosition(bandHeader, start);
+									SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
+									SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
+									SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114040));
+									InstanceHolder14.SetTextString(bandHeader, SingletonHolder03913.GetText(StaticHolder1243.GetStyle(profile)));
+									MarkerType055.SetCenter(bandHeader, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									VelvetBeacon.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
+									InstanceHolder0295.AppendEntity(block, bandHeader);
+									EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114048) != 0);
+									InstanceHolder422.AdjustAlignment(bandHeader, database);
+									// Extents may fail on text that cannot be measured. In that
+									// case the extent is skipped and no error is raised.
+									try
+									{
+										Extents3d extents = Sentinel302.GetExtents(bandHeader);
+										Point3d maxPoint = SlotHolder111.GetMaxPoint(ref extents);
+										SingletonHolder00816.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
+									}
+									catch (Teigha.Runtime.Exception)
+									{
+									}
+								}
+							}
+						}
+
+						if (StateHolder1092.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							int rows = Holder1223.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
+							// Same depth formula as the first band, using this band's own row
+							// count.
+							double offset = rows * rowHeight + rows * bandHeight + (rows - ResourceConstants.ReadInt32(114056)) * bandHeight;
+							if (labelPairs != null)
+							{
+								List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(labelPairs);
+								try
+								{
+									while (StateHolder28.MoveNext(ref pairEnumerator))
+									{
+										LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -offset, ResourceConstants.ReadDouble(114060)));
+										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114068)));
+										Line bandLine = NookToken.CreateLine(start, end);
+										MarkerType055.SetCenter(bandLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										InstanceHolder0295.AppendEntity(block, bandLine);
+										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(114076) != 0);
+										DBText bandText = SingletonHolder1005.Create2();
+										SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114080));
+										Catalog2.SetPosition(bandText, start);
+										SingletonHolder10521.SetAlignmentPoint(bandText, start);
+										SingletonHolder12722.SetHeight(bandText, Sentinel792.GetValue(StaticHolder1243.GetStyle(profile)));
+										SingletonHolder884.SetRotation(bandText, ResourceConstants.ReadDouble(114084));
+										value = SingletonHolder01317.GetValue(pair);
+										InstanceHolder14.SetTextString(bandText, Ledger4.Format(ref value, valueFormat));
+										MarkerType055.SetCenter(bandText, Sentinel1297.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										VelvetBeacon.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
+										InstanceHolder0295.AppendEntity(block, bandText);
+										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114092) != 0);
+										InstanceHolder422.AdjustAlignment(bandText, database);
+									}
+								}
+								finally
+								{
+									pairEnumerator.Dispose();
+								}
+							}
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114096), -(bandHeight + offset), ResourceConstants.ReadDouble(114104)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
+							Line bandBorder = NookToken.CreateLine(start, end);
+							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							InstanceHolder0295.AppendEntity(block, bandBorder);
+							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114120) != 0);
+							if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							{
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114124)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114128)) + rowHeight / ResourceConstants.ReadDouble(114136) + bandHeight), ResourceConstants.ReadDouble(114144)));
+								DBText bandHeader = SingletonHolder1005.Create2();
+								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114152));
+								Catalog2.SetPosition(bandHeader, start);
+								SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
+								SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
+								SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114156));
+								InstanceHolder14.SetTextString(bandHeader, SingletonHolder04315.GetText(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandHeader, Sentinel1297.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								VelvetBeacon.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
+								InstanceHolder0295.AppendEntity(block, bandHeader);
+								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114164) != 0);
+								InstanceHolder422.AdjustAlignment(bandHeader, database);
+								try
+								{
+									Extents3d extents = Sentinel302.GetExtents(bandHeader);
+									Point3d maxPoint = SlotHolder111.GetMaxPoint(ref extents);
+									SingletonHolder00816.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
+								}
+								catch (Teigha.Runtime.Exception)
+								{
+								}
+							}
+						}
+
+						if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							List<LabelPair> thirdPairs = SingletonHolder27.GetLabelPairs(profile);
+							// bandHeight is read again from the style. This has no effect on the
+							// value, but later code depends on it holding the style value.
+							bandHeight = Holder117.GetValue(StaticHolder1243.GetStyle(profile));
+							int rows = InstanceHolder0888.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
+							// With more than the threshold number of rows, the offset stacks fixed
+							// multiples of the row and band heights plus the extra rows. Otherwise
+							// it is simply rows * rowHeight.
+							double offset = rows > ResourceConstants.ReadInt32(114172) ? ResourceConstants.ReadDouble(114176) * rowHeight + ResourceConstants.ReadDouble(114184) * bandHeight + ResourceConstants.ReadDouble(114192) * bandHeight + (rows - ResourceConstants.ReadInt32(114200)) * rowHeight + bandHeight : rows * rowHeight;
+							List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(thirdPairs);
+							try
+							{
+								while (StateHolder28.MoveNext(ref pairEnumerator))
+								{
+									LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight), ResourceConstants.ReadDouble(114204)));
+									end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114212)), ResourceConstants.ReadDouble(114220)));
+									DBText bandText = SingletonHolder1005.Create2();
+									SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114228));
+									Catalog2.SetPosition(bandText, end);
+									SingletonHolder10521.SetAlignmentPoint(bandText, end);
+									SingletonHolder12722.SetHeight(bandText, SingletonHolder09813.GetValue(StaticHolder1243.GetStyle(profile)));
+									SingletonHolder884.SetRotation(bandText, ResourceConstants.ReadDouble(114232));
+									value = SingletonHolder01317.GetValue(pair);
+									InstanceHolder14.SetTextString(bandText, Ledger4.Format(ref value, valueFormat));
+									MarkerType055.SetCenter(bandText, SingletonHolder1207.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									InstanceHolder0295.AppendEntity(block, bandText);
+									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114240) != 0);
+									InstanceHolder422.AdjustAlignment(bandText, database);
+								}
+							}
+							finally
+							{
+								pairEnumerator.Dispose();
+							}
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114244), -offset, ResourceConstants.ReadDouble(114252)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -offset, ResourceConstants.ReadDouble(114260)));
+							Line bandBorder = NookToken.CreateLine(start, end);
+							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							InstanceHolder0295.AppendEntity(block, bandBorder);
+							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114268) != 0);
+							if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							{
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114272), -(rows * rowHeight), ResourceConstants.ReadDouble(114280)));
+								DBText bandHeader = SingletonHolder1005.Create2();
+								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114288));
+								Catalog2.SetPosition(bandHeader, start);
+								SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
+								SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
+								SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114292));
+								InstanceHolder14.SetTextString(bandHeader, SentinelHolder101.GetText(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandHeader, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								InstanceHolder0295.AppendEntity(block, bandHeader);
+								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114300) != 0);
+								InstanceHolder422.AdjustAlignment(bandHeader, database);
+							}
+						}
+
+						if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							List<LabelPair> fourthPairs = InstanceHolder1286.GetLabelPairs(profile);
+							bandHeight = Holder117.GetValue(StaticHolder1243.GetStyle(profile));
+							int rows = StaticHolder0703.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
+							double offset = rows > ResourceConstants.ReadInt32(114308) ? ResourceConstants.ReadDouble(114312) * rowHeight + ResourceConstants.ReadDouble(114320) * bandHeight + ResourceConstants.ReadDouble(114328) * bandHeight + (rows - ResourceConstants.ReadInt32(114336)) * rowHeight + bandHeight : rows * rowHeight;
+							List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(fourthPairs);
+							try
+							{
+								while (StateHolder28.MoveNext(ref pairEnumerator))
+								{
+									LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114340)), ResourceConstants.ReadDouble(114348)));
+									end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114356)), ResourceConstants.ReadDouble(114364)));
+									DBText bandText = SingletonHolder1005.Create2();
+									SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114372));
+									Catalog2.SetPosition(bandText, end);
+									SingletonHolder10521.SetAlignmentPoint(bandText, end);
+									SingletonHolder12722.SetHeight(bandText, StaticHolder0235.GetValue(StaticHolder1243.GetStyle(profile)));
+									// The rotation depends on the sign or threshold of the pair's
+									// value.
+									SingletonHolder884.SetRotation(bandText, SingletonHolder01317.GetValue(pair) > ResourceConstants.ReadDouble(114376) ? ResourceConstants.ReadDouble(114392) : ResourceConstants.ReadDouble(114384));
+									value = SingletonHolder01317.GetValue(pair);
+									InstanceHolder14.SetTextString(bandText, SingletonHolder11812.CreateString(Ledger4.Format(ref value, valueFormat), StringTable.ReadInternedString(151069)));
+									MarkerType055.SetCenter(bandText, Sentinel110.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									InstanceHolder0295.AppendEntity(block, bandText);
+									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114400) != 0);
+									InstanceHolder422.AdjustAlignment(bandText, database);
+								}
+							}
+							finally
+							{
+								pairEnumerator.Dispose();
+							}
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114404), -offset, ResourceConstants.ReadDouble(114412)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -offset, ResourceConstants.ReadDouble(114420)));
+							Line bandBorder = NookToken.CreateLine(start, end);
+							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							InstanceHolder0295.AppendEntity(block, bandBorder);
+							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114428) != 0);
+							if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							{
+								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114432), -(rows * rowHeight), ResourceConstants.ReadDouble(114440)));
+								DBText bandHeader = SingletonHolder1005.Create2();
+								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114448));
+								Catalog2.SetPosition(bandHeader, start);
+								SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
+								SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
+								SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114452));
+								InstanceHolder14.SetTextString(bandHeader, SingletonHolder582.GetText(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandHeader, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								InstanceHolder0295.AppendEntity(block, bandHeader);
+								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114460) != 0);
+								InstanceHolder422.AdjustAlignment(bandHeader, database);
+							}
+						}
+					}
+
+					// Band frame
+					double bandsDepth = ResourceConstants.ReadDouble(114464);
+					if (Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					{
+						// The left frame axis sits one header height to the left of the first
+						// entry in labelExtents. If no label or header added an entry, the list is
+						// empty.
+						double axisX = ListFirstValue.Evaluate(labelExtents) - InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile));
+						// The band depth is derived from row and band heights. It grows by one row
+						// for each optional band that is enabled.
+						bandsDepth = StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114472) + Holder117.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114480);
+						if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							bandsDepth += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+						}
+						if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						{
+							bandsDepth += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+						}
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114488), ResourceConstants.ReadDouble(114496), ResourceConstants.ReadDouble(114504)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114512), -bandsDepth, ResourceConstants.ReadDouble(114520)));
+						Line frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114528) != 0);
+
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, ResourceConstants.ReadDouble(114532), ResourceConstants.ReadDouble(114540)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -bandsDepth, ResourceConstants.ReadDouble(114548)));
+						frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114556) != 0);
+
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114560)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114568)));
+						frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114576) != 0);
+
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114580)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114588), height, ResourceConstants.ReadDouble(114596)));
+						frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114604) != 0);
+
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, ResourceConstants.ReadDouble(114608), ResourceConstants.ReadDouble(114616)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114624), ResourceConstants.ReadDouble(114632), ResourceConstants.ReadDouble(114640)));
+						frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114648) != 0);
+
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114652)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114660), -bandsDepth, ResourceConstants.ReadDouble(114668)));
+						frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114676) != 0);
+
+						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114680), -bandsDepth / ResourceConstants.ReadDouble(114688), ResourceConstants.ReadDouble(114696)));
+						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth / ResourceConstants.ReadDouble(114704), ResourceConstants.ReadDouble(114712)));
+						frameLine = NookToken.CreateLine(start, end);
+						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder0295.AppendEntity(block, frameLine);
+						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114720) != 0);
+					}
+
+					// Block reference with profile data
+					BlockReference reference = SingletonHolder03515.CreateReference(SingletonHolder0415.GetOrigin(), blockId);
+					// The reference is created at the origin and then displaced by insertionPoint
+					// minus the origin. The block contents stay relative to the origin.
+					Holder0334.Transform(reference, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(insertionPoint, SingletonHolder0415.GetOrigin())));
+					InstanceHolder0295.AppendEntity(modelSpace, reference);
+					EntityAdder.AddToTransaction(transaction, reference, ResourceConstants.ReadInt32(114724) != 0);
+					// The style is stored against the reference's id, so the reference must
+					// already be in the database at this point.
+					SingletonHolder04814.Save(Holder0294.GetObjectId(reference), StaticHolder1243.GetStyle(profile));
+					ResultBuffer xdata = SingletonHolder11420.Create();
+					// The first xdata item must name the registered application. The other values
+					// follow in a fixed order, and readers depend on that order.
+					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114728), CYLAVIO.Settings.XdataApps.xdataXLSECapp));
+					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114732), SingletonHolder00218.GetName(profile)));
+					value = Sentinel444.GetValue(profile);
+					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114736), DoubleBoxer.ToValue(ref value)));
+					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114740), DoubleBoxer.ToValue(ref baseElevation)));
+					value = InstanceHolder07511.GetValue(profile);
+					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114744), DoubleBoxer.ToValue(ref value)));
+					Yoke.SetXData(reference, xdata);
+					// Nothing is saved unless the transaction is committed. If an exception is
+					// thrown earlier, the transaction is disposed without a commit and all changes
+					// are discarded.
+					InstanceHolder11914.Commit(transaction);
+				}
+				finally
+				{
+					if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+				}
+			}
+			finally
+			{
+				if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
+			}
+		}
+	}
+}

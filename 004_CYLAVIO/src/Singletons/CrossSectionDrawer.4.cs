@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.Runtime;
+using Teigha.Colors;
+using ImgCAD = LanlaZa.ApplicationServices;
+using CYLAVIO.Settings;
+
+namespace Singletons
+{
+	internal partial class CrossSectionDrawer
+	{
+		/// <summary>
+		/// Builds the whole chart in local chart units (x from 0 to chartWidth, y from 0 to
+		/// chartHeight) and only scales it to targetWidth when the block is inserted at the end.
+		/// volumes must hold at least one item, because Min and Max on an empty sequence throw
+		/// InvalidOperationException before anything is drawn.
+		/// </summary>
+		public static void DrawSectionChart(List<SectionVolume> volumes, Point3d location, double targetWidth)
+		{
+			// The current UCS matrix is read once and used to place every text entity, so the
+			// labels follow the active coordinate system.
+			Matrix3d ucs = SingletonHolder0659.c1a8c568b5b03345b26cc839fbae76844(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())));
+			List<Entity> entities = SingletonHolder0015.CreateEntityList();
+			double chartHeight = ResourceConstants.ReadDouble(132248);
+			double chartWidth = ResourceConstants.ReadDouble(132256);
+			double elevationStep = ResourceConstants.ReadDouble(132264);
+			// The lower elevation bound comes from one selector and the upper bound from a
+			// different one. Both then feed the same vertical scale, so changing either selector
+			// moves the whole elevation axis.
+			double minElevation = volumes.Min(new Func<SectionVolume, double>(Selectors.Instance.ElevationOfFace));
+			double maxElevation = volumes.Max(new Func<SectionVolume, double>(Selectors.Instance.AreaOfFace));
+			// Both bounds are passed through a helper with the elevation step. Every grid line
+			// below is measured from bottomElevation, so the grid assumes these two bounds sit on
+			// multiples of the step.
+			double topElevation = SingletonHolder0869.cb2603c5fecef6b8f9effeb25ba4bab3c(maxElevation, elevationStep);
+			double bottomElevation = SingletonHolder565.cb2603c5fecef6b8f9effeb25ba4bab3c(minElevation, elevationStep);
+			// Elevation units per chart unit. If topElevation equals bottomElevation this is zero,
+			// and every division by verticalScale below gives infinity or NaN. For example, bounds
+			// 100 and 120 on a chart height of 40 give a scale of 0.5, so one chart unit stands
+			// for 0.5 elevation units.
+			double verticalScale = (topElevation - bottomElevation) / chartHeight;
+			// Chart-y of the lowest data point above the frame bottom. With bottomElevation 100,
+			// minElevation 103 and a scale of 0.5, this gives 6.
+			double baseOffset = (minElevation - bottomElevation) / verticalScale;
+			int divisionCount = ResourceConstants.ReadInt32(132288);
+			double firstScale = ResourceConstants.ReadDouble(132292);
+			double firstOffset = ResourceConstants.ReadDouble(132308);
+			double firstMax = volumes.Max(new Func<SectionVolume, double>(Selectors.Instance.SlopeOfFace));
+			// The first step is always the maximum split into divisionCount equal parts. A
+			// divisionCount of zero makes this infinite or NaN, and the tick loop further down
+			// would then draw nothing.
+			double firstStep = firstMax / divisionCount;
+			double firstRange = SingletonHolder0869.cb2603c5fecef6b8f9effeb25ba4bab3c(firstMax, firstStep);
+			// Horizontal factor for the first profile, used together with firstScale in the point
+			// loop. A data value equal to (firstRange - firstOffset) / firstScale lands exactly at
+			// chartWidth.
+			double firstFactor = (firstRange - firstOffset) / firstScale / chartWidth;
+			double secondScale = ResourceConstants.ReadDouble(132324);
+			double secondOffset = ResourceConstants.ReadDouble(132332);
+			double secondMax = volumes.Max(new Func<SectionVolume, double>(Selectors.Instance.AspectOfFace));
+			double secondStep = secondMax / divisionCount;
+			double secondRange = SingletonHolder0869.cb2603c5fecef6b8f9effeb25ba4bab3c(secondMax, secondStep);
+			// The second profile gets its own range and factor, so the two lines are scaled
+			// independently across the same chart width.
+			double secondFactor = (secondRange - secondOffset) / secondScale / chartWidth;
+
+			Polyline frame = StaticHolder0332.CreatePolyline();
+			// These four vertex calls outline the frame at its two x extents (ending at
+			// chartWidth) and two y extents (ending at chartHeight). The closed flag is set on the
+			// next line, so no fifth vertex is needed to return to the start.
+			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132340), new Point2d(ResourceConstants.ReadDouble(132344), ResourceConstants.ReadDouble(132352)), ResourceConstants.ReadDouble(132360), ResourceConstants.ReadDouble(132368), ResourceConstants.ReadDouble(132376));
+			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132384), new Point2d(chartWidth, ResourceConstants.ReadDouble(132388)), ResourceConstants.ReadDouble(132396), ResourceConstants.ReadDouble(132404), ResourceConstants.ReadDouble(132412));
+			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132420), new Point2d(chartWidth, chartHeight), ResourceConstants.ReadDouble(132424), ResourceConstants.ReadDouble(132432), ResourceConstants.ReadDouble(132440));
+			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132448), new Point2d(ResourceConstants.ReadDouble(132452), chartHeight), ResourceConstants.ReadDouble(132460), ResourceConstants.ReadDouble(132468), ResourceConstants.ReadDouble(132476));
+			Sage2.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132484) != 0);
+			SingletonHolder12319.SetNormal(frame, ResourceConstants.ReadInt32(132488));
+			InstanceHolder552.AddEntity(entities, frame);
+
+			Point3dCollection firstPoints = InstanceHolder0077.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			Point3dCollection secondPoints = InstanceHolder0077.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			// Both profiles share the same y for each item, so the point at index i in each
+			// collection belongs to the same input row. The input order sets the order of the
+			// polyline vertices.
+			foreach (SectionVolume item in volumes)
+			{
+				// The y value is measured from minElevation and shifted up by baseOffset, so the
+				// lowest item sits at baseOffset rather than at the frame bottom.
+				double itemY = baseOffset + (CellValueGetter.c1a8c568b5b03345b26cc839fbae76844(item) - minElevation) / verticalScale;
+				Point3d firstPoint = new Point3d(Sentinel0942.c1a8c568b5b03345b26cc839fbae76844(item) / firstScale / firstFactor, itemY, ResourceConstants.ReadDouble(132544));
+				SharedHolder131.c1a8c568b5b03345b26cc839fbae76844(firstPoints, firstPoint);
+				Point3d secondPoint = new Point3d(SharedHolder0312.c1a8c568b5b03345b26cc839fbae76844(item) / secondScale / secondFactor, itemY, ResourceConstants.ReadDouble(132552));
+				SharedHolder131.c1a8c568b5b03345b26cc839fbae76844(secondPoints, secondPoint);
+			}
+
+			Polyline firstLine = InstanceHolder08011.cb2603c5fecef6b8f9effeb25ba4bab3c(firstPoints);
+			SingletonHolder12319.SetNormal(firstLine, ResourceConstants.ReadInt32(132560));
+			// The first line is first transformed by a vector ending at chartWidth and then by an
+			// operation built from two points on the right edge x = chartWidth. Its x values are
+			// computed from the left like the second line, so these two steps are what set it
+			// apart; the order of the two transforms matters.
+			Holder0334.c1a8c568b5b03345b26cc839fbae76844(firstLine, SingletonHolder1078.cb2603c5fecef6b8f9effeb25ba4bab3c(new Vector3d(chartWidth, ResourceConstants.ReadDouble(132564), ResourceConstants.ReadDouble(132572))));
+			Holder0334.c1a8c568b5b03345b26cc839fbae76844(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
+			InstanceHolder552.AddEntity(entities, firstLine);
+			Polyline secondLine = InstanceHolder08011.cb2603c5fecef6b8f9effeb25ba4bab3c(secondPoints);
+			SingletonHolder12319.SetNormal(secondLine, ResourceConstants.ReadInt32(132604));
+			InstanceHolder552.AddEntity(entities, secondLine);
+
+			// elevation is a running offset above bottomElevation in elevation units, not an
+			// absolute value. Each label adds bottomElevation back to show the absolute number.
+			double elevation = ResourceConstants.ReadDouble(132608);
+			Point3d position;
+			double rounded;
+
+			DBText bottomLeftText = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(bottomLeftText, ResourceConstants.ReadInt32(132616));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132620));
+			position = new Point3d(ResourceConstants.ReadDouble(132624), elevation / verticalScale, ResourceConstants.ReadDouble(132632));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132640));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, ResourceConstants.ReadDouble(132644));
+			InstanceHolder552.AddEntity(entities, bottomLeftText);
+
+			DBText bottomRightText = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(bottomRightText, ResourceConstants.ReadInt32(132652));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132656));
+			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132660), elevation / verticalScale, ResourceConstants.ReadDouble(132668));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132676));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, ResourceConstants.ReadDouble(132680));
+			InstanceHolder552.AddEntity(entities, bottomRightText);
+
+			// This switches elevation to the full span, so the top labels sit at chartHeight and
+			// read topElevation.
+			elevation = topElevation - bottomElevation;
+			DBText topLeftText = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(topLeftText, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(topLeftText, ResourceConstants.ReadInt32(132688));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132692));
+			position = new Point3d(ResourceConstants.ReadDouble(132696), elevation / verticalScale, ResourceConstants.ReadDouble(132704));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(topLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132712));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topLeftText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topLeftText, ResourceConstants.ReadDouble(132716));
+			InstanceHolder552.AddEntity(entities, topLeftText);
+
+			DBText topRightText = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(topRightText, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(topRightText, ResourceConstants.ReadInt32(132724));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132728));
+			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132732), elevation / verticalScale, ResourceConstants.ReadDouble(132740));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(topRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132748));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topRightText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topRightText, ResourceConstants.ReadDouble(132752));
+			InstanceHolder552.AddEntity(entities, topRightText);
+
+			// Both axis titles use the same string and are placed on opposite sides at the same
+			// fraction of chartHeight.
+			DBText rightAxisTitle = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(rightAxisTitle, ResourceConstants.ReadInt32(132760));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132764));
+			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132768), chartHeight / ResourceConstants.ReadDouble(132776), ResourceConstants.ReadDouble(132784));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, StringTable.ReadInternedString(29205));
+			SingletonHolder884.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132792));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132800));
+			InstanceHolder552.AddEntity(entities, rightAxisTitle);
+
+			DBText leftAxisTitle = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(leftAxisTitle, ResourceConstants.ReadInt32(132808));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132812));
+			position = new Point3d(ResourceConstants.ReadDouble(132816), chartHeight / ResourceConstants.ReadDouble(132824), ResourceConstants.ReadDouble(132832));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, StringTable.ReadInternedString(29205));
+			SingletonHolder884.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132840));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132848));
+			InstanceHolder552.AddEntity(entities, leftAxisTitle);
+
+			// Grid lines start one step above the bottom and stop strictly below the top, so they
+			// never cover the bottom and top labels drawn above. An elevationStep of zero or less
+			// would make this loop never end. For example, a span of 20 with a step of 5 draws
+			// grid lines at 5, 10 and 15.
+			elevation = elevationStep;
+			while (elevation < topElevation - bottomElevation)
+			{
+				Line gridLine = Sentinel113.cb2603c5fecef6b8f9effeb25ba4bab3c();
+				StaticHolder0045.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(ResourceConstants.ReadDouble(132856), elevation / verticalScale, ResourceConstants.ReadDouble(132864)));
+				SingletonHolder12611.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(chartWidth + ResourceConstants.ReadDouble(132872), elevation / verticalScale, ResourceConstants.ReadDouble(132880)));
+				SingletonHolder12319.SetNormal(gridLine, ResourceConstants.ReadInt32(132888));
+				InstanceHolder552.AddEntity(entities, gridLine);
+
+				DBText leftLabel = SingletonHolder1005.Create2();
+				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(leftLabel, TextStyleIds.XSEC_TS_LineCountId);
+				SingletonHolder12319.SetNormal(leftLabel, ResourceConstants.ReadInt32(132892));
+				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(leftLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132896));
+				position = new Point3d(ResourceConstants.ReadDouble(132900), elevation / verticalScale, ResourceConstants.ReadDouble(132908));
+				Catalog2.c1a8c568b5b03345b26cc839fbae76844(leftLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132916));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftLabel, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftLabel, ResourceConstants.ReadDouble(132920));
+				InstanceHolder552.AddEntity(entities, leftLabel);
+
+				DBText rightLabel = SingletonHolder1005.Create2();
+				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(rightLabel, TextStyleIds.XSEC_TS_LineCountId);
+				SingletonHolder12319.SetNormal(rightLabel, ResourceConstants.ReadInt32(132928));
+				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(rightLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132932));
+				position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132936), elevation / verticalScale, ResourceConstants.ReadDouble(132944));
+				Catalog2.c1a8c568b5b03345b26cc839fbae76844(rightLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132952));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightLabel, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightLabel, ResourceConstants.ReadDouble(132956));
+				InstanceHolder552.AddEntity(entities, rightLabel);
+
+				elevation += elevationStep;
+			}
+
+			double firstUnit = ResourceConstants.ReadDouble(132964);
+			double secondUnit = ResourceConstants.ReadDouble(132972);
+			// Each profile has a default unit divisor and caption. When that profile's maximum
+			// passes a threshold, both are swapped together, so the tick values and the caption
+			// always agree.
+			string firstCaption = SlotHolder076.FormatValue(StringTable.ReadInternedString(160796));
+			string secondCaption = SlotHolder076.FormatValue(StringTable.ReadInternedString(160817));
+			if (secondMax > ResourceConstants.ReadDouble(132980))
+			{
+				secondUnit = ResourceConstants.ReadDouble(132988);
+				secondCaption = SlotHolder076.FormatValue(StringTable.ReadInternedString(160838));
+			}
+			if (firstMax > ResourceConstants.ReadDouble(132996))
+			{
+				firstUnit = ResourceConstants.ReadDouble(133004);
+				firstCaption = SlotHolder076.FormatValue(StringTable.ReadInternedString(160859));
+			}
+
+			// Tick marks run from the frame bottom to just past chartHeight. Each tick is spaced
+			// chartWidth / divisionCount apart.
+			for (int division = ResourceConstants.ReadInt32(133012); division < divisionCount; division += ResourceConstants.ReadInt32(133124))
+			{
+				Line tickLine = Sentinel113.cb2603c5fecef6b8f9effeb25ba4bab3c();
+				StaticHolder0045.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133016), ResourceConstants.ReadDouble(133024)));
+				SingletonHolder12611.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133032), ResourceConstants.ReadDouble(133040)));
+				SingletonHolder12319.SetNormal(tickLine, ResourceConstants.ReadInt32(133048));
+				InstanceHolder552.AddEntity(entities, tickLine);
+
+				DBText bottomTick = SingletonHolder1005.Create2();
+				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(bottomTick, TextStyleIds.XSEC_TS_LineCountId);
+				SingletonHolder12319.SetNormal(bottomTick, ResourceConstants.ReadInt32(133052));
+				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomTick, (AttachmentPoint)ResourceConstants.ReadInt32(133056));
+				position = new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133060), ResourceConstants.ReadDouble(133068));
+				Catalog2.c1a8c568b5b03345b26cc839fbae76844(bottomTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				// Bottom tick values count up from the left for the second profile. For example,
+				// with secondRange 50, divisionCount 5 and a unit of 1, tick 2 reads 20.
+				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(secondRange / divisionCount * division / secondUnit, ResourceConstants.ReadInt32(133076));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomTick, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomTick, ResourceConstants.ReadDouble(133080));
+				InstanceHolder552.AddEntity(entities, bottomTick);
+
+				DBText topTick = SingletonHolder1005.Create2();
+				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(topTick, TextStyleIds.XSEC_TS_LineCountId);
+				SingletonHolder12319.SetNormal(topTick, ResourceConstants.ReadInt32(133088));
+				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topTick, (AttachmentPoint)ResourceConstants.ReadInt32(133092));
+				// Top tick labels are mirrored and placed from the right edge, so the first
+				// profile's values count up from right to left. This matches the transform applied
+				// to firstLine above.
+				position = new Point3d(chartWidth - division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133096), ResourceConstants.ReadDouble(133104));
+				Catalog2.c1a8c568b5b03345b26cc839fbae76844(topTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(firstRange / divisionCount * division / firstUnit, ResourceConstants.ReadInt32(133112));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topTick, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topTick, ResourceConstants.ReadDouble(133116));
+				InstanceHolder552.AddEntity(entities, topTick);
+			}
+
+			DBText firstCaptionText = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(firstCaptionText, ResourceConstants.ReadInt32(133128));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133132));
+			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133136), chartHeight + ResourceConstants.ReadDouble(133144), ResourceConstants.ReadDouble(133152));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, SingletonHolder06815.FormatMessage(firstCaption));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, ResourceConstants.ReadDouble(133160));
+			InstanceHolder552.AddEntity(entities, firstCaptionText);
+
+			DBText secondCaptionText = SingletonHolder1005.Create2();
+			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, TextStyleIds.XSEC_TS_LineCountId);
+			SingletonHolder12319.SetNormal(secondCaptionText, ResourceConstants.ReadInt32(133168));
+			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133172));
+			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133176), ResourceConstants.ReadDouble(133184), ResourceConstants.ReadDouble(133192));
+			Catalog2.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, SingletonHolder06815.FormatMessage(secondCaption));
+			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, ResourceConstants.ReadDouble(133200));
+			InstanceHolder552.AddEntity(entities, secondCaptionText);
+
+			// The chart is inserted once as a single block, scaled uniformly so its frame width
+			// becomes targetWidth. For example, a chartWidth of 100 and a targetWidth of 25 give a
+			// scale of 0.25.
+			double blockScale = targetWidth / chartWidth;
+			ImgCAD.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			SingletonHolder13717.cb2603c5fecef6b8f9effeb25ba4bab3c(document, entities, location, blockScale);
+		}
+	}
+}

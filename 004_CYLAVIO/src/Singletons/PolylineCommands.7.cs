@@ -1,0 +1,263 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using CYLAVIO.Models;
+using Arc2 = Teigha.DatabaseServices.Arc;
+
+namespace Singletons
+{ 
+	internal partial class PolylineCommands
+	{
+		/// <summary>
+		/// Returns the polyline's vertices, with every vertex that the loop visits lifted onto a
+		/// straight grade between the Z of the first and last vertex. The grade is slope times the
+		/// planar distance run so far.
+		/// </summary>
+		public static Point3dCollection
+			SampleAlongPolyline(Polyline3d
+				polyline, double divisor)
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			Point3dCollection points = InstanceHolder0077.Create();
+			List<Point3d> vertices = SingletonHolder1066.Create();
+			// These are only starting values; all three are overwritten inside the transaction
+			// before they are used.
+			double startZ = ResourceConstants.ReadDouble(218624);
+			double endZ = ResourceConstants.ReadDouble(218632);
+			double slope = ResourceConstants.ReadDouble(218640);
+			Point3d vertex;
+			using (Transaction
+				transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+			{
+				// Vertices are read inside the transaction because each one is opened from its
+				// ObjectId. The enumerator is disposed in finally so it is released even if
+				// opening a vertex throws.
+				IEnumerator enumerator = Sentinel1145.GetEnumerator(polyline);
+				try
+				{
+					while (InstanceHolder075.MoveNext2(enumerator))
+					{
+						ObjectId
+							vertexId = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+						PolylineVertex3d
+							polylineVertex = VaultHolder.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218648)) as PolylineVertex3d;
+						InstanceHolder0304.Add(vertices, Holder0242.GetPosition(polylineVertex));
+					}
+				}
+				finally
+				{
+					IDisposable
+						disposable = enumerator as IDisposable;
+					if (disposable != null)
+					{
+						SingletonHolder10811.Dispose2(disposable);
+					}
+				}
+				// An empty polyline fails here, because the list is indexed without a count check.
+				vertex = Sentinel0772.GetItem(vertices, ResourceConstants.ReadInt32(218652));
+				startZ = SingletonHolder51.GetZ(ref vertex);
+				vertex = vertices.Last<Point3d>();
+				endZ = SingletonHolder51.GetZ(ref vertex);
+				// Slope is the Z change per unit of the distance measure. For example, startZ 10,
+				// endZ 20 and divisor 100 give a slope of 0.1, so a point 30 units along gets
+				// elevation 13. A zero divisor gives an infinite or NaN slope under double
+				// arithmetic.
+				slope = ((endZ - startZ) / divisor);
+				InstanceHolder11914.Commit(transaction);
+			}
+			SharedHolder131.Add(points, vertices[ResourceConstants.ReadInt32(218656)]);
+			Point3d previous = vertices[ResourceConstants.ReadInt32(218660)];
+			double distance = ResourceConstants.ReadDouble(218664);
+			for (int index = ResourceConstants.ReadInt32(218672); index < vertices.Count - ResourceConstants.ReadInt32(218680); index += ResourceConstants.ReadInt32(218676))
+			{
+				Point3d
+					current = vertices[index];
+				// Distance is built only from X and Y, so the existing Z of each vertex has no
+				// effect on the grade.
+				distance += SquaredDistance(previous, current);
+				double elevation = startZ + distance * slope;
+				// The sample keeps the vertex's plan position and replaces only its Z.
+				Point3d
+					sample = new Point3d(InstanceHolder0562.GetX(ref current), SingletonHolder1395.GetY(ref current), elevation);
+				SharedHolder131.Add(points, sample);
+				previous = current;
+			}
+			// The final point is the last vertex unchanged, so it keeps its own Z and is not
+			// recomputed from the grade.
+			SharedHolder131.Add(points, vertices.Last<Point3d>());
+			return points;
+		}
+
+		/// <summary>
+		/// Adds up the per-segment measure between consecutive vertices in order. It uses the same
+		/// X/Y-only measure as the sampling, so both methods stay consistent.
+		/// </summary>
+		public static double
+			PolylineLength(Polyline3d
+				polyline)
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			double length = ResourceConstants.ReadDouble(218684);
+			List<Point3d> vertices = SingletonHolder1066.Create();
+			using (Transaction
+				transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+			{
+				IEnumerator enumerator = Sentinel1145.GetEnumerator(polyline);
+				try
+				{
+					while (InstanceHolder075.MoveNext2(enumerator))
+					{
+						ObjectId
+							vertexId = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+						PolylineVertex3d
+							polylineVertex = VaultHolder.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218692)) as PolylineVertex3d;
+						InstanceHolder0304.Add(vertices, Holder0242.GetPosition(polylineVertex));
+					}
+				}
+				finally
+				{
+					IDisposable
+						disposable = enumerator as IDisposable;
+					if (disposable != null)
+					{
+						SingletonHolder10811.Dispose2(disposable);
+					}
+				}
+				// An empty polyline fails here, because there is no count check.
+				Point3d
+					previous = vertices[ResourceConstants.ReadInt32(218696)];
+				for (int index = ResourceConstants.ReadInt32(218700); index < vertices.Count; index += ResourceConstants.ReadInt32(218704))
+				{
+					Point3d
+						current = vertices[index];
+					length += SquaredDistance(previous, current);
+					previous = current;
+				}
+				InstanceHolder11914.Commit(transaction);
+			}
+			return length;
+		}
+
+		public static double
+			SquaredDistance(Point3d
+				first, Point3d
+				second)
+		{
+			// Only X and Y enter the sum, so segments that differ only in Z add nothing.
+			double distance = InstanceHolder06912.Compute((InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) * (InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) + (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)) * (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)));
+			return distance;
+		}
+
+		/// <summary>
+		/// Returns a trim value and the two tangent points for rounding the corner. Every failure
+		/// writes a message to the editor and returns default points, so callers must treat those
+		/// results as "no fillet".
+		/// </summary>
+		public static ValueTuple<double, Point2d, Point2d>
+			ComputeFilletTrim(Line
+				firstLine, Line
+				secondLine, double tolerance)
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool
+				firstCheck = Sentinel046.Evaluate(firstLine, secondLine);
+			InstanceHolder204.Evaluate(firstLine, secondLine, out bool secondCheck);
+			// Both checks are evaluated before either is tested, and the first one takes priority
+			// in the message shown.
+			if (firstCheck)
+			{
+				Holder020.WriteMessage(editor, StringTable.ReadInternedString(186858));
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219068), GraniteVault.Create(), GraniteVault.Create());
+			}
+			if (secondCheck)
+			{
+				Holder020.WriteMessage(editor, StringTable.ReadInternedString(186907));
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219076), GraniteVault.Create(), GraniteVault.Create());
+			}
+			// The lines are flattened to 2D segments, so Z is ignored when looking for the corner.
+			Point3d
+				linePoint = StaticHolder046.GetStartPoint(firstLine);
+			double firstStartX = InstanceHolder0562.GetX(ref linePoint);
+			linePoint = StaticHolder046.GetStartPoint(firstLine);
+			Point2d
+				firstStart = new Point2d(firstStartX, SingletonHolder1395.GetY(ref linePoint));
+			linePoint = InstanceHolder05812.GetEndPoint(firstLine);
+			double firstEndX = InstanceHolder0562.GetX(ref linePoint);
+			linePoint = InstanceHolder05812.GetEndPoint(firstLine);
+			LineSegment2d
+				firstSegment = InstanceHolder0112.Create(firstStart, new Point2d(firstEndX, SingletonHolder1395.GetY(ref linePoint)));
+			linePoint = StaticHolder046.GetStartPoint(secondLine);
+			double secondStartX = InstanceHolder0562.GetX(ref linePoint);
+			linePoint = StaticHolder046.GetStartPoint(secondLine);
+			Point2d
+				secondStart = new Point2d(secondStartX, SingletonHolder1395.GetY(ref linePoint));
+			linePoint = InstanceHolder05812.GetEndPoint(secondLine);
+			double secondEndX = InstanceHolder0562.GetX(ref linePoint);
+			linePoint = InstanceHolder05812.GetEndPoint(secondLine);
+			LineSegment2d
+				secondSegment = InstanceHolder0112.Create(secondStart, new Point2d(secondEndX, SingletonHolder1395.GetY(ref linePoint)));
+			Point2d[]
+				intersections = InstanceHolder0876.IntersectWith(firstSegment, secondSegment);
+			// A null result means the two segments have no intersection, so there is no corner to
+			// round.
+			if (intersections == null)
+			{
+				Holder020.WriteMessage(editor, StringTable.ReadInternedString(186954));
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219084), GraniteVault.Create(), GraniteVault.Create());
+			}
+			corner
+				filletCorner = SingletonHolder314.Create(firstSegment, secondSegment);
+			Point3d
+				centerPoint = StaticHolder046.GetStartPoint(firstLine);
+			Point3d
+				secondEndPoint = InstanceHolder05812.GetEndPoint(secondLine);
+			double
+				halfAngle = filletCorner.halfAngle;
+			Line
+				bisector = Sentinel113.Create();
+			StaticHolder0045.SetStartPoint(bisector, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219092)));
+			// The sign fields are overwritten after the corner is built, so any values Create set
+			// for them are discarded.
+			filletCorner.dySign = ResourceConstants.ReadInt32(219100);
+			filletCorner.dxSign = ResourceConstants.ReadInt32(219104);
+			Point3d
+				offsetPoint = default(Point3d);
+			// The offset point lies at distance tolerance from the intersection, in the direction
+			// of halfAngle.
+			SingletonHolder07616.Construct(ref offsetPoint, Holder0612.GetX(ref filletCorner.pointOfIntersection) + tolerance * SingletonHolder243.Cos(halfAngle), Quassia.GetY(ref filletCorner.pointOfIntersection) + tolerance * InstanceHolder0257.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
+			SingletonHolder12611.SetEndPoint(bisector, offsetPoint);
+			bool fits = Holder1333.Evaluate(filletCorner, tolerance, offsetPoint);
+			// The corner is rejected when the fit test's result equals the stored flag value. The
+			// user is told, and default points are returned.
+			if ((fits ? 1 : 0) == ResourceConstants.ReadInt32(219116))
+			{
+				Holder020.WriteMessage(editor, StringTable.ReadInternedString(187017));
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219120), GraniteVault.Create(), GraniteVault.Create());
+			}
+			CircularArc3d
+				arcGeometry = StaticHolder0716.Create(filletCorner.p1, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219128)), filletCorner.p2);
+			Arc2
+				arc = SharedHolder005.Create(arcGeometry);
+			double
+				ratio = (ResourceConstants.ReadDouble(219136) - SingletonHolder0862.Measure(arc)) / ResourceConstants.ReadDouble(219144);
+			double
+				trim = Sentinel1363.Apply(ratio / ResourceConstants.ReadDouble(219152));
+			Point2d
+				firstTangent = SingletonHolder13416.ToPoint2d(filletCorner.p1);
+			Point2d
+				secondTangent = SingletonHolder13416.ToPoint2d(filletCorner.p2);
+			return new ValueTuple<double, Point2d, Point2d>(trim, firstTangent, secondTangent);
+		}
+	}
+}

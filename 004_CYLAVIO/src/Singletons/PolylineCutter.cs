@@ -1,0 +1,405 @@
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using CYLAVIO.DTRight;
+using CYLAVIO.Helpers;
+using CYLAVIO.Helpers.ScaleVP;
+using CYLAVIO.JIGS;
+using CYLAVIO.Models.Cadaster;
+using CYLAVIO.pVertex;
+using CYLAVIO.RapidInvoiceModel;
+using CYLAVIO.Settings;
+using CYLAVIO.Lib_Classes;
+using CYLAVIO.Utilities;
+using CYLAVIO.ViewModels.Cadaster_VMs;
+using CYLAVIO.Views.Cadaster_Dialogs;
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using Xceed.Wpf.Toolkit;
+using Exception = System.Exception;
+using FileInfo = System.IO.FileInfo;
+using Label = System.Windows.Controls.Label;
+using TextBox = Xceed.Wpf.Toolkit.TextBox;
+using Window = System.Windows.Window;
+using CYLAVIO.Models;
+using System.Web;
+using CYLAVIO.Models.Cadaster.Locate;
+using static CYLAVIO.Views.Cadaster_Dialogs.Cadaster_ControlPanel;
+using static System.Environment;
+using Newtonsoft.Json;
+using CYLAVIO.Models.SketchUpModels;
+using BitMiracle.LibTiff.Classic;
+using System.Windows.Controls;
+using CYLAVIO.Helpers.Locaters;
+
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+namespace Singletons
+{
+    internal partial class PolylineCutter
+    {
+        public static void Reset()
+        {
+        }
+
+        /// <summary>
+        /// Advances an uppercase letter code by shift, carrying from the rightmost character
+        /// leftwards like an odometer. With shift 1, "AZ" becomes "BA": Z (90) plus 1 is 91, which
+        /// wraps to A with a carry of 1, and that carry is then added to A. A carry out of the
+        /// first character returns the text prefixed with "ERR" rather than growing the code.
+        /// </summary>
+        public static string ShiftLetters(string text,
+            int shift)
+        {
+            char[] chars = text.ToCharArray();
+            // The loop walks from the last character to the first so that the carry moves towards
+            // the most significant position.
+            for (int i = chars.Length -
+                         1;
+                i > -1; i--)
+            {
+                int code = chars[
+                               i]
+                           +
+                           shift;
+                // Codes above 'Z' (90) wrap back into A..Z. The new shift becomes the carry for
+                // the next character to the left. For example, 'Y' plus 3 gives 92, which is
+                // stored as 'A' with a carry of 0 because (92-91)/26 is 0.
+                if (code > 90)
+                {
+                    chars[
+                            i]
+                        = (char) (65 + (code - 65)
+                            % 26);
+                    shift =
+                        (code - 91) / 26;
+                    if (i == 0 && shift > 0)
+                        return SingletonHolder11812.CreateString("ERR", new string(chars));
+                }
+                else if (char.IsLetter(
+                             chars[i]))
+                {
+                    chars[i] = (char) code;
+                    // Non-letters in the middle of the text are skipped without resetting the
+                    // carry, so the carry passes over them to the next letter on the left.
+                    break;
+                }
+            }
+
+            return new string(chars);
+        }
+        public static void AnnotateParcels(Annotate_Parcels_TB_VM viewModel)
+        {
+            Document doc =
+                SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            Database db = XenonBeacon.GetDatabase(doc);
+            Editor ed = SingletonHolder1052.GetEditor(doc);
+            Sentinel692.Prepare();
+            ObjectId
+                selectedId =
+                Hawthorn.GetObjectId(Sentinel88.GetHandle(viewModel));
+            try
+            {
+                Point3dCollection
+                    points = InstanceHolder0077.CreatePointCollection();
+                TypedValue[] filterValues = new[]
+                {
+                    new TypedValue((int) DxfCode.Start, "LWPOLYLINE")
+                };
+                SelectionFilter filter = CavernMarker.CreateSelectionFilter(filterValues);
+                Matrix3d ucs = SingletonHolder0659.GetUcs(ed);
+                PlineJig jig = SentinelTwentyEight.CreateJig(ucs);
+                Polyline boundary = null;
+                boundary = PolylineCommands2.CreateOpenPolyline(false);
+                if (Singleton125.AreEqual(boundary,
+                    null))
+                {
+                    return;
+                }
+
+                // A measure of exactly 360 ends the command before any selection is made.
+                if (Sentinel0973.Measure(
+                        boundary) == 360d)
+                    return;
+                int lotNumber =
+                    InstanceHolder784.GetLotNumber(viewModel);
+                points = CameraRig.GetVertices(boundary);
+                // The polygon selection uses the drawn path's vertices, and the filter limits it
+                // to LWPOLYLINE outlines.
+                PromptSelectionResult selectionResult =
+                    Channel.SelectByPolygon(ed,
+                        points, filter);
+                SelectionSet selectionSet =
+                    SlotHolder097.GetSelectionSet(selectionResult);
+                if (selectionSet == null || SingletonHolder03510.GetCount(selectionSet) == 0) return;
+                List<Polyline> polylines = MarkerType130.CreatePolylineList();
+                double minDist = -1;
+                List<lotDist> lotDistances = StaticHolder0514.CreateLotDistList();
+                Transaction
+                    tr =
+                        SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+                try
+                {
+                    foreach (SelectedObject selectedObject in selectionSet)
+                    {
+                        Entity entity =
+                            (Entity)VaultHolder.GetObject(
+                                tr,
+                                SelectedObjectIdReader.GetObjectId(selectedObject), OpenMode.ForRead);
+                        Polyline lot =
+                            entity as Polyline;
+                        try
+                        {
+                            ResultBuffer xdata =
+                                SingletonHolder03316.ReadXData(lot,
+                                    XdataApps.LOT_SD_XDataAppName);
+                            // Outlines without LOT_SD xdata are not parcels, so they get no
+                            // distance and no label.
+                            if (Sentinel1132.IsNull(xdata,
+                                    null))
+                            {
+                                continue;
+                            }
+
+                            Centroid centroid = SingletonHolder12812.CreateCentroid();
+                            Point3d centroidPoint =
+                                Render.GetCentroid(centroid, lot);
+                            // Each parcel is ranked by the point on the path nearest its centroid,
+                            // without extending the path. The stored value is the parameter at
+                            // that distance, which increases along the path, so sorting by it
+                            // orders parcels from the start of the path.
+                            Point3d closestPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(boundary,
+                                centroidPoint, false);
+                            double distAtPoint =
+                                InstanceHolder0726.GetDistanceAtPoint(boundary,
+                                    closestPoint);
+                            double distance = SingletonHolder04110.GetParameterAtDistance(
+                                boundary, distAtPoint);
+                            lotDist lotDistance = LotDistFactory.Create(
+                                distance, SelectedObjectIdReader.GetObjectId(selectedObject));
+                            SingletonHolder11313.AddItem(lotDistances, lotDistance);
+                        }
+                        finally
+                        {
+                            if (lot != null)
+                                SingletonHolder10811.Dispose2(lot);
+                        }
+                    }
+
+                    string
+                        lotName = SingletonHolder0447.GetLotName(viewModel);
+                    // Sorting by path position makes the numbering follow the direction the path
+                    // was drawn. OrderBy is stable, so parcels at an equal position keep their
+                    // selection order.
+                    List<lotDist> sortedLots =
+                        lotDistances.OrderBy(w => w.dist).ToList();
+                    foreach (lotDist item in sortedLots)
+                    {
+                        Polyline lotPolyline =
+                            InstanceHolder0865.OpenObject(SingletonHolder08917.GetObjectId(item)) as
+                                Polyline;
+                        try
+                        {
+                            ResultBuffer lotXdata =
+                                SingletonHolder03316.ReadXData(lotPolyline,
+                                    XdataApps.LOT_SD_XDataAppName);
+                            // The xdata is checked a second time because each outline is opened
+                            // again, outside the transaction that collected it.
+                            if (Sentinel1132.IsNull(
+                                    lotXdata, null))
+                            {
+                                continue;
+                            }
+
+                            Polyline polyline = lotPolyline;
+                            Centroid lotCentroid = SingletonHolder12812.CreateCentroid();
+                            Point3d lotCentroidPoint =
+                                Render.GetCentroid(lotCentroid, lotPolyline);
+                            List<pEdge> edges =
+                                InstanceHolder06311.GetEdges(lotPolyline);
+                            // The area converted to the view model's units is computed here but
+                            // not passed to the label.
+                            double area = MapleSlot.GetArea(lotPolyline);
+                            double areaInUnits;
+                            UnitLANNODEX lengthUnit = SingletonHolder0145.GetLengthUnit(viewModel);
+                            double lengthFactor =
+                                InstanceHolder0069.GetFactor(ref lengthUnit);
+                            lengthUnit = SingletonHolder0145.GetLengthUnit(viewModel);
+                            double
+                                squareFactor = lengthFactor * InstanceHolder0069.GetFactor(ref lengthUnit);
+                            UnitAPU areaUnit = Sentinel744.GetAreaUnit(viewModel);
+                            areaInUnits = area *
+                                          (squareFactor / InstanceHolder08.GetFactor(ref areaUnit));
+                            AddPlotText(SingletonHolder08917.GetObjectId(item), lotName,
+                                viewModel);
+                        }
+                        finally
+                        {
+                            if (lotPolyline != null)
+                                SingletonHolder10811.Dispose2(lotPolyline);
+                        }
+
+                        // The label code advances once per processed parcel. Alphabetic codes use
+                        // carrying letter arithmetic, and numeric codes are parsed, incremented
+                        // and written back as text.
+                        if (Sentinel0932.IsAlphabetic(viewModel))
+                        {
+                            lotName =
+                                ShiftLetters(lotName,
+                                    SentinelHolder122.GetIncrement(viewModel));
+                        }
+                        else
+                        {
+                            int current = SingletonHolder09618.Parse(lotName);
+                            int next = current +
+                                       SentinelHolder122.GetIncrement(viewModel);
+                            lotName = InstanceHolder12.ToText(ref next);
+                        }
+
+                        // The local counter and the view model's lot number each advance by the
+                        // increment. The stored LOTNUM takes the local count, so it can differ
+                        // from the view model value if the two started apart.
+                        lotNumber += SentinelHolder122.GetIncrement(viewModel);
+                        Sentinel534.SetLotNumber(viewModel,
+                            InstanceHolder784.GetLotNumber(viewModel) + SentinelHolder122.GetIncrement(viewModel));
+                        Cadaster_Settings.LOTNUM = lotNumber;
+                    }
+
+                    InstanceHolder11914.Commit(tr);
+                    // The next unused label is stored only after the commit succeeds, so the next
+                    // run continues the sequence from here.
+                    Cadaster_Settings.strLotNum = lotName;
+                }
+                finally
+                {
+                    if (tr != null)
+                        SingletonHolder10811.Dispose2(tr);
+                }
+
+                Cadaster_Settings.NumericValue = Sentinel014.GetNumericValue(viewModel);
+                Reset();
+                SingletonHolder05018.Regenerate(ed);
+            }
+            catch (Exception e)
+            {
+                Holder020.WriteMessage(ed,
+                    SingletonHolder11812.CreateString(InstanceHolder0569.GetErrorPrefix(),
+                        SingletonHolder06815.FormatMessage(e)));
+            }
+
+            CommandFinisher.Finish();
+        }
+
+        /// <summary>
+        /// Places a centred label at the outline's centroid and links the two through LOT_SD xdata.
+        /// The text records the outline's handle and the label, while the outline records the label
+        /// string. This method runs its own transaction inside the caller's open one.
+        /// </summary>
+        public static void AddPlotText(ObjectId polylineId,
+            string lotName, Annotate_Parcels_TB_VM viewModel)
+        {
+            Database db = SingletonHolder01115.GetDatabase();
+            Editor ed = SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
+            Transaction tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            try
+            {
+                BlockTable blockTable =
+                    (BlockTable) VaultHolder.GetObject(tr,
+                        InstanceHolder0532.GetBlockTableId(db), OpenMode.ForRead);
+                BlockTableRecord modelSpace =
+                    (BlockTableRecord) VaultHolder.GetObject(tr,
+                        InstanceHolder0493.GetBlockRecordId(blockTable,
+                            BlockTableRecord.ModelSpace), OpenMode.ForWrite);
+                TextStyleTable
+                    textStyleTable =
+                        VaultHolder.GetObject(tr,
+                            SingletonHolder803.GetTextStyleTableId(db),
+                            OpenMode.ForRead) as TextStyleTable;
+                Polyline polyline =
+                    VaultHolder.GetObject(tr,
+                        polylineId, OpenMode.ForWrite) as Polyline;
+                ObjectId
+                    plotNumStyleId =
+                        InstanceHolder0493.GetBlockRecordId(textStyleTable,
+                            TextStyles.tsPlotNum);
+                ObjectId
+                    plotAreaStyleId =
+                        InstanceHolder0493.GetBlockRecordId(textStyleTable,
+                            TextStyles.tsPlotArea);
+                ObjectId
+                    plotEdgeStyleId =
+                        InstanceHolder0493.GetBlockRecordId(textStyleTable,
+                            TextStyles.tsPlotEdge);
+
+                ResultBuffer textXdata = SingletonHolder11420.CreateResultBuffer();
+                InstanceHolder67.Add(textXdata,
+                    new TypedValue(1001, XdataApps.LOT_SD_XDataAppName));
+                InstanceHolder67.Add(textXdata,
+                    new TypedValue(1000, Channel2.GetHandle(polyline).ToString()));
+                InstanceHolder67.Add(textXdata,
+                    new TypedValue((int) DxfCode.Text,
+                        StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),
+                        SingletonHolder06815.FormatMessage(lotName),
+                            Sentinel0543.GetSuffix(viewModel))));
+
+                //Centroid should be in Global Coord as the vertices of pLine are in Global Coord system
+                Centroid centroid = SingletonHolder12812.CreateCentroid();
+                // txHi is computed but never used. The height actually applied is the text size
+                // times 100.
+                double txHi = SingletonHolder06612.GetTextSize(viewModel) *
+                              (1.0 / 0.12);
+                Point3d centroidPoint =
+                    Render.GetCentroid(centroid, polyline);
+                DBText plotText = SingletonHolder1005.Create2();
+                InstanceHolder14.SetTextString(plotText,
+                    StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),
+                        SingletonHolder06815.FormatMessage(lotName),
+                        Sentinel0543.GetSuffix(viewModel)));
+                // For TextCenter, the alignment point set below controls placement. The position
+                // is also set to the centroid, so the text starts there before the alignment is
+                // adjusted.
+                SingletonHolder10521.SetPosition(plotText, centroidPoint);
+                SingletonHolder12722.SetColor(plotText,
+                    InstanceHolder0673.GetColor(viewModel));
+                SingletonHolder884.SetHeight(plotText,
+                    SingletonHolder06612.GetTextSize(viewModel) * (12.0 / 0.12));
+                MarkerType055.SetCenter(plotText, Cadaster_Settings.LYR_PLOTNUM);
+                InstanceHolder06510.SetHorizontalMode(plotText, TextHorizontalMode.TextCenter);
+                Catalog2.SetAlignmentPoint(plotText, centroidPoint);
+                VelvetBeacon.SetTextStyleId(plotText, plotNumStyleId);
+                SingletonHolder12319.SetNormal(plotText, 12);
+
+                //Attach Xdata to the Text
+                Yoke.SetXData(plotText, textXdata);
+                // The text is appended to model space and added to the transaction before its
+                // alignment is adjusted, so that it is database-resident at that point.
+                InstanceHolder0295.AppendEntity(modelSpace, plotText);
+                EntityAdder.AddToTransaction(tr, plotText,
+                    false);
+                InstanceHolder422.AdjustAlignment(plotText, db);
+
+                //Add Xdata to Polyline
+                ResultBuffer polylineXdata = SingletonHolder11420.CreateResultBuffer();
+                InstanceHolder67.Add(polylineXdata,
+                    new TypedValue((int) XdataCodes.RegAppName, XdataApps.LOT_SD_XDataAppName));
+                InstanceHolder67.Add(polylineXdata,
+                    new TypedValue((int) DxfCode.ExtendedDataAsciiString,
+                        StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),
+                            SingletonHolder06815.FormatMessage(lotName),
+                            Sentinel0543.GetSuffix(viewModel))));
+                // The outline is refreshed before its xdata is set. Setting xdata for the same
+                // application replaces any earlier LOT_SD label on the outline.
+                StaticHolder0665.Refresh(polyline);
+                Yoke.SetXData(polyline, polylineXdata);
+                InstanceHolder11914.Commit(tr);
+            }
+            finally
+            {
+                if (tr != null)
+                    SingletonHolder10811.Dispose2(tr);
+            }
+        }
+    }
+}

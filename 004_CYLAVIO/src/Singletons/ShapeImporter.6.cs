@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using CYLAVIO.Models.SHP;
+using CYLAVIO.Models.Carto;
+using CYLAVIO.Models.ArcShapeFile;
+using CYLAVIO.ViewModels.Import_VMs;
+using IID = LanlaZa.ApplicationServices;
+using IIDG = LanlaZa.Geometry;
+using IIDI = LanlaZa.Interop;
+using IIDIG = LanlaZa.Interop.Geometry;
+using ITG = Teigha.Geometry;
+using ITDB = Teigha.DatabaseServices;
+using System.Windows.Forms;
+using System.Windows.Media;
+using CYLAVIO.Models.Geodetic;
+
+namespace Singletons
+{
+    internal partial class ShapeImporter
+    {
+        /// <summary>
+        /// Builds one text label per anchor along the polyline. The list comes back empty only if
+        /// no anchor was added, and the caller owns the returned DBText objects.
+        /// </summary>
+        public static List<ITDB.DBText> CreatePolylineLabels(shpPolyLine polyLine_os, string labelText, string position = "Center", double textHeight = 1, double interval = 100)
+        {
+            IID::Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            ITDB::Database db = XenonBeacon.GetDatabase(doc);
+            LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(doc);
+
+            List<ITDB.DBText> dbTextList_os = InstanceHolder944.Call();
+            List<LabelAnchor> ipntList = InstanceHolder0828.Call();
+
+            // The converted polyline is a temporary object, and the using block disposes of it
+            // once the labels are built.
+            using (ITDB::Polyline polyLine = InstanceHolder08011.Call(ShpPolylineConverter.Invoke(polyLine_os)))
+            {
+                // lastIndex marks the final vertex. It is checked first in the loop below so a
+                // label at the end never searches past it.
+                int lastIndex = InstanceHolder035.Invoke(polyLine) - ResourceConstants.ReadInt32(100456);
+                List<ITDB.Line> lines = LineListFactory.Call();
+
+                // Only a polyline whose measured value is larger than interval gets repeated
+                // labels. Anything equal or shorter gets one label from the else branch.
+                if (Sentinel0973.Invoke(polyLine) > interval)
+                {
+                    // num is the number of whole intervals that fit. For example, a measure of 350
+                    // with interval 100 gives 3 repeated anchors after the start anchor.
+                    int num = Sentinel0642.Call(Juniper5.Call(Sentinel0973.Invoke(polyLine) / interval));
+                    LabelAnchor ipnt_value_start_n = InstanceHolder00713.Call(SharedHolder1072.Invoke(polyLine, ResourceConstants.ReadDouble(100460)));
+                    SentinelOneHundredSix.Invoke(ipnt_value_start_n, ResourceConstants.ReadDouble(100468));
+                    SharedHolder076.Invoke(ipnt_value_start_n, labelText);
+                    Banner3.Invoke(ipntList, ipnt_value_start_n);
+
+                    // The loop keeps running while n > num compares equal to the stored flag. The
+                    // stored values decide whether the last step is included.
+                    for (int n = ResourceConstants.ReadInt32(100476); (n > num ? 1 : 0) == ResourceConstants.ReadInt32(100484); n += ResourceConstants.ReadInt32(100480))
+                    {
+                        // Each anchor sits at interval * n along the polyline, and that distance
+                        // is also stored on the anchor so it can become part of the label text.
+                        ITG::Point3d pnt = SharedHolder1072.Invoke(polyLine, interval * n);
+                        LabelAnchor ipnt_n = InstanceHolder00713.Call(pnt);
+                        SentinelOneHundredSix.Invoke(ipnt_n, interval * n);
+                        SharedHolder076.Invoke(ipnt_n, labelText);
+                        Banner3.Invoke(ipntList, ipnt_n);
+                    }
+
+                    foreach (LabelAnchor ipnt in ipntList)
+                    {
+                        // An anchor on the first vertex takes its angle from the segment that
+                        // leaves that vertex, because there is no earlier segment.
+                        if (SingletonHolder0792.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100488))))
+                        {
+                            double value_pre = ResourceConstants.ReadDouble(100492);
+
+                            // The temporary Line is used only to measure an angle, and the using
+                            // block disposes of it right away.
+                            using (ITDB.Line line_next = NookToken.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100500))))
+                            {
+                                value_pre = InstanceHolder00915.Invoke(line_next);
+                            }
+
+                            // Angles inside the stored open range are moved by the stored amounts
+                            // so the text does not read upside down. The same rule is repeated in
+                            // each branch below.
+                            if ((value_pre > ResourceConstants.ReadDouble(100504) ? (value_pre < ResourceConstants.ReadDouble(100512) ? 1 : 0) : ResourceConstants.ReadInt32(100520)) != 0)
+                            {
+                                value_pre = ResourceConstants.ReadDouble(100524) - (ResourceConstants.ReadDouble(100532) - value_pre);
+                            }
+                            StraitMarker.Invoke(ipnt, value_pre);
+
+                        }
+                        else if (SingletonHolder0792.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, lastIndex)))
+                        {
+                            double value_suf = ResourceConstants.ReadDouble(100540);
+                            using (ITDB.Line line_pre = NookToken.Call(SingletonHolder1197.Invoke(polyLine, lastIndex - ResourceConstants.ReadInt32(100548)), SelfHolder077.Invoke(ipnt)))
+                            {
+                                value_suf = InstanceHolder00915.Invoke(line_pre);
+                            }
+                            if ((value_suf > ResourceConstants.ReadDouble(100552) ? (value_suf < ResourceConstants.ReadDouble(100560) ? 1 : 0) : ResourceConstants.ReadInt32(100568)) != 0)
+                            {
+                                value_suf = ResourceConstants.ReadDouble(100572) - (ResourceConstants.ReadDouble(100580) - value_suf);
+                            }
+                            StraitMarker.Invoke(ipnt, value_suf);
+                        }
+                        else
+                        {
+                            double value;
+                            bool findResult = ResourceConstants.ReadInt32(100588) != 0;
+                            // For any other anchor, the loop looks for a matching interior vertex
+                            // and uses the segment that starts there.
+                            for (int i = ResourceConstants.ReadInt32(100592); i < lastIndex; i += ResourceConstants.ReadInt32(100648))
+                            {
+                                if (SingletonHolder0792.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i)))
+                                {
+                                    value = ResourceConstants.ReadDouble(100596);
+
+                                    using (ITDB.Line line = NookToken.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i + ResourceConstants.ReadInt32(100604))))
+                                    {
+                                        value = InstanceHolder00915.Invoke(line);
+                                    }
+
+                                    if ((value > ResourceConstants.ReadDouble(100608) ? (value < ResourceConstants.ReadDouble(100616) ? 1 : 0) : ResourceConstants.ReadInt32(100624)) != 0)
+                                    {
+                                        value = ResourceConstants.ReadDouble(100628) - (ResourceConstants.ReadDouble(100636) - value);
+                                    }
+
+                                    StraitMarker.Invoke(ipnt, value);
+                                    findResult = ResourceConstants.ReadInt32(100644) != 0;
+                                    break;
+                                }
+                            }
+                            // No vertex matched, so the anchor lies inside a segment. Its angle
+                            // then comes from the two vertices whose indices are derived from the
+                            // anchor's parameter d.
+                            if ((findResult ? 1 : 0) == ResourceConstants.ReadInt32(100652))
+                            {
+                                try
+                                {
+                                    double d = InstanceHolder0726.Invoke(polyLine, SelfHolder077.Invoke(ipnt));
+                                    ITG::Point3d p1 = SingletonHolder1197.Invoke(polyLine, Sentinel0642.Call(Juniper5.Call(d)));
+                                    ITG::Point3d p2 = SingletonHolder1197.Invoke(polyLine, Sentinel0642.Call(StaticHolder1062.Call(d)));
+                                    double segmentValue = ResourceConstants.ReadDouble(100656);
+                                    using (ITDB.Line line = NookToken.Call(p1, p2))
+                                    {
+                                        segmentValue = InstanceHolder00915.Invoke(line);
+                                    }
+                                    if ((segmentValue > ResourceConstants.ReadDouble(100664) ? (segmentValue < ResourceConstants.ReadDouble(100672) ? 1 : 0) : ResourceConstants.ReadInt32(100680)) != 0)
+                                    {
+                                        segmentValue = ResourceConstants.ReadDouble(100684) - (ResourceConstants.ReadDouble(100692) - segmentValue);
+                                    }
+                                    StraitMarker.Invoke(ipnt, segmentValue);
+                                }
+                                catch (Teigha.Runtime.Exception) { }
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    // A short polyline gets one label at a point derived from its measure, and no
+                    // angle is set on it in this branch.
+                    ITG::Point3d dir = SharedHolder1072.Invoke(polyLine, Sentinel0973.Invoke(polyLine) / ResourceConstants.ReadDouble(100700));
+                    LabelAnchor ipnt_dir = InstanceHolder00713.Call(dir);
+                    SharedHolder076.Invoke(ipnt_dir, labelText);
+                    Banner3.Invoke(ipntList, ipnt_dir);
+                }
+
+                // TopCenter is kept whenever position matches none of the three stored strings.
+                ITDB.AttachmentPoint ap = ITDB.AttachmentPoint.TopCenter;
+                if (Galangal.AreEqual(position, StringTable.ReadInternedString(76125)))
+                    ap = ITDB.AttachmentPoint.MiddleLeft;
+                else if (Galangal.AreEqual(position, StringTable.ReadInternedString(36583)))
+                    ap = ITDB.AttachmentPoint.MiddleCenter;
+                else if (Galangal.AreEqual(position, StringTable.ReadInternedString(36590)))
+                    ap = ITDB.AttachmentPoint.MiddleRight;
+
+                // Every label shares the same attachment point and height. Only the text, position
+                // and rotation differ from one anchor to the next.
+                foreach (LabelAnchor pnt in ipntList)
+                {
+                    ITDB.DBText dbText = SingletonHolder1005.Create2();
+                    InstanceHolder14.Invoke(dbText, SingletonHolder06815.FormatMessage(SentinelHolder109.Invoke(pnt)));
+                    SingletonHolder0943.Invoke(dbText, ap);
+                    Catalog2.Invoke(dbText, SelfHolder077.Invoke(pnt));
+                    SingletonHolder12722.Invoke(dbText, textHeight);
+                    SingletonHolder884.Invoke(dbText, SingletonHolder932.Invoke(pnt));
+                    SharedHolder018.Invoke(dbTextList_os, dbText);
+                }
+            }
+
+            return dbTextList_os;
+        }
+
+        /// <summary>
+        /// Builds one label for each shape record that has a non-null value in fieldName. Records
+        /// without a value are skipped but still advance the progress meter.
+        /// </summary>
+        public static List<ITDB.DBText> CreateShapeLabels(ShapeFile shapeFile_os, Import_SHP_VM importShpVm_os, string fieldName, string labelPosition = "5", double textHeight = 1, double offset = 1)
+        {
+            List<ITDB.DBText> dbTextList_os = InstanceHolder944.Call();
+            Teigha.Runtime.ProgressMeter progressMeter = JadeHolder.Call();
+
+            // The meter limit and the loop bound come from the same count, so the meter reaches
+            // its limit exactly when the last record is done.
+            Holder0975.Invoke(progressMeter, SingletonHolder09311.Invoke(shapeFile_os));
+            SingletonHolder12216.Invoke(progressMeter, StringTable.ReadInternedString(145531));
+            for (int ii = ResourceConstants.ReadInt32(100724); ii < SingletonHolder09311.Invoke(shapeFile_os); ii = ii + ResourceConstants.ReadInt32(100732))
+            {
+                Holder013.Invoke(shapeFile_os, ii);
+                // If a record has no vertices, the label stays at the default point, which is the
+                // origin.
+                ITG::Point3d labelPoint = new ITG::Point3d();
+                // labelPoint is overwritten for every vertex, so the label uses the last vertex of
+                // the record.
+                foreach (Vertice vertex in Heather.Invoke(shapeFile_os))
+                {
+                    labelPoint = new ITG::Point3d(InstanceHolder07514.Invoke(vertex), StateHolder49.Invoke(vertex), SingletonHolder02118.ToDouble2((object)StaticHolder044.Invoke(vertex)));
+
+                    // Reprojection changes only X and Y. Z is taken from the point as it stood
+                    // before projection.
+                    if (SingletonHolder1246.Invoke(importShpVm_os))
+                    {
+                        (projXY, string) outPut = BlockExporter.ToProjected
+                            (
+                            Holder0443.Invoke(importShpVm_os),
+                            SingletonHolder07012.Invoke(importShpVm_os),
+                            Sentinel0143.Call(InstanceHolder0562.Call(ref labelPoint), SingletonHolder1395.Call(ref labelPoint)),
+                            InstanceHolder692.Invoke(importShpVm_os),
+                            HarborLedger.Invoke(importShpVm_os)
+                            );
+
+                        projXY projXY = outPut.Item1;
+                        string sysCode = outPut.Item2;
+                        labelPoint = new ITG::Point3d(SingletonHolder693.Invoke(projXY), SingletonHolder0711.Invoke(projXY), SingletonHolder51.Call(ref labelPoint));
+                    }
+                }
+
+                // The field lookup runs twice: once to test for null and once to format the value.
+                string attribute = Yonder4.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)) == null ? null : SingletonHolder06815.FormatMessage(Yonder4.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)));
+                if (attribute != null)
+                {
+                    ITDB.DBText dbText = SingletonHolder1005.Create2();
+                    InstanceHolder14.Invoke(dbText, attribute);
+                    SingletonHolder0943.Invoke(dbText, ITDB.AttachmentPoint.TopCenter);
+                    // The anchor is moved by an offset that depends on labelPosition and offset.
+                    Catalog2.Invoke(dbText, InstanceHolder0676.Call(labelPoint, GetLabelOffset(labelPosition, offset)));
+                    SingletonHolder12722.Invoke(dbText, textHeight);
+                    SharedHolder018.Invoke(dbTextList_os, dbText);
+                }
+
+                // The meter is advanced and the UI calls run for every record, including skipped
+                // ones, so progress keeps moving during long imports.
+                StaticHolder0486.Invoke(progressMeter);
+                InstanceHolder10714.Call();
+                Holder0775.Call();
+            }
+            // The meter is ended only after every record has been processed.
+            InstanceHolder1045.Invoke(progressMeter);
+
+            return dbTextList_os;
+        }
+    }
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.Geometry;
+using Teigha.Runtime;
+
+namespace Singletons
+{
+    internal partial class TinCommands2
+    {
+        // Helper method to create and attach TIN XData
+        public static void CreateTinEntities(TriangleNet.Meshing.IMesh mesh, Teigha.DatabaseServices.ResultBuffer sourceData, string name, string customTable = "", Teigha.Geometry.Point3dCollection boundary = null)
+        {
+            LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            // Elements are read by fixed positions from this array. Source data with fewer entries
+            // than those positions throws when indexed.
+            Teigha.DatabaseServices.TypedValue[] values = sourceData.AsArray();
+            int reliefType = ResourceConstants.ReadInt32(226944);
+            bool isPrimary = ResourceConstants.ReadInt32(226948) != 0;
+            int skip = ResourceConstants.ReadInt32(226952);
+            string tableName = "";
+
+
+            // Longer data holds the relief type and an optional skip in one delimited entry, with
+            // the table name in a separate entry. Shorter data gives only a delimited text from
+            // which the table name is taken, and the relief type is set to a fixed value.
+            if (values.Length > ResourceConstants.ReadInt32(226956))
+            {
+                string raw = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226960)]));
+                char[] separators = new char[ResourceConstants.ReadInt32(226964)];
+                separators[ResourceConstants.ReadInt32(226968)] = (char)ResourceConstants.ReadInt32(226972);
+                string[] parts = raw.Split(separators);
+                // The first part must parse as an integer, because it becomes both the relief type
+                // and typeCode.
+                reliefType = SingletonHolder09618.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226976)]));
+                // skip is replaced only when the split text has enough parts. Otherwise it keeps
+                // the value read before this branch.
+                if (parts.Length > ResourceConstants.ReadInt32(226980)) skip = SingletonHolder09618.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226984)]));
+                
+                tableName = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226988)]));
+            }
+            else
+            {
+                reliefType = ResourceConstants.ReadInt32(226992);
+                string text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226996)]));
+                char[] textSeparators = new char[ResourceConstants.ReadInt32(227000)];
+                textSeparators[ResourceConstants.ReadInt32(227004)] = (char)ResourceConstants.ReadInt32(227008);
+                string[] textParts = text.Split(textSeparators);
+                tableName = SingletonHolder06815.FormatMessage(textParts[ResourceConstants.ReadInt32(227012)]);
+            }
+            // The flags are reset here after parsing, so only the relief type comparisons below
+            // decide which kind of surface is made.
+            isPrimary = ResourceConstants.ReadInt32(227016) != 0;
+            bool isSecondary = ResourceConstants.ReadInt32(227020) != 0;
+            bool isAdditional = ResourceConstants.ReadInt32(227024) != 0;
+            int typeCode = reliefType; //typ reliéfu
+            // A relief type that matches none of these comparisons leaves all three flags as they
+            // were reset above.
+            if (reliefType < ResourceConstants.ReadInt32(227028)) isPrimary = ResourceConstants.ReadInt32(227032) != 0; //Primární 
+            else if (reliefType == ResourceConstants.ReadInt32(227036)) isSecondary = ResourceConstants.ReadInt32(227040) != 0; //Sekundární             
+            else if (reliefType > ResourceConstants.ReadInt32(227044)) isAdditional = ResourceConstants.ReadInt32(227048) != 0; // Dodatkový
+
+            // A non-empty customTable overrides the table name from the attached data in both
+            // branches above. An empty string keeps the parsed name.
+            if (customTable != "") tableName = customTable; //přepsat vlastní tabulkou
+
+            // lists1 to lists5 all point to this one list. Every AddList call appends a group of
+            // ten indices to the same collection, which then reaches the additional surface as
+            // allLists.
+            List<System.Collections.Generic.List<int>> indexLists = Sentinel393.CreateIndexLists();
+            List<System.Collections.Generic.List<int>> lists1 = indexLists;
+            var indices1 = Sentinel006.CreateIndexList();
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227052));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227056));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227060));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227064));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227068));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227072));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227076));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227080));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227084));
+            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227088));
+            ZephyrBeacon.AddList(lists1, indices1);
+            List<System.Collections.Generic.List<int>> lists2 = indexLists;
+            var indices2 = Sentinel006.CreateIndexList();
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227092));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227096));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227100));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227104));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227108));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227112));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227116));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227120));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227124));
+            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227128));
+            ZephyrBeacon.AddList(lists2, indices2);
+            List<System.Collections.Generic.List<int>> lists3 = indexLists;
+            var indices3 = Sentinel006.CreateIndexList();
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227132));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227136));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227140));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227144));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227148));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227152));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227156));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227160));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227164));
+            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227168));
+            ZephyrBeacon.AddList(lists3, indices3);
+            List<System.Collections.Generic.List<int>> lists4 = indexLists;
+            var indices4 = Sentinel006.CreateIndexList();
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227172));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227176));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227180));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227184));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227188));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227192));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227196));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227200));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227204));
+            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227208));
+            ZephyrBeacon.AddList(lists4, indices4);
+            List<System.Collections.Generic.List<int>> lists5 = indexLists;
+            var indices5 = Sentinel006.CreateIndexList();
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227212));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227216));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227220));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227224));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227228));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227232));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227236));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227240));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227244));
+            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227248));
+            ZephyrBeacon.AddList(lists5, indices5);
+            List<System.Collections.Generic.List<int>> allLists = indexLists;
+
+            List<CYLAVIO.Models.Topography.TriFace> faces = SingletonHolder00214.GetFaces(mesh);
+            List<CYLAVIO.Models.Topography.TriFace> selectedFaces = SingletonHolder03417.CreateFaceList();
+            if (NullChecker.NotEquals(boundary, null))
+            {
+                // The polyline is built once before the loop, so every centroid test uses the same
+                // outline.
+                Teigha.DatabaseServices.Polyline boundaryPolyline = InstanceHolder08011.CreatePolyline(boundary);
+                foreach (CYLAVIO.Models.Topography.TriFace face in faces)
+                {
+                    if (NullChecker.NotEquals(boundary, null))
+                    {
+                        Teigha.Geometry.Point3d centroid = SingletonHolder08414.GetCentroid(face);
+                        // A triangle is kept or dropped whole, depending only on whether its
+                        // centroid lies inside the boundary. A triangle that crosses the boundary
+                        // is never clipped.
+                        if (Sentinel042.IsInside(centroid, boundaryPolyline))
+                        {
+                            selectedFaces.Add(face);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // With no boundary this is the same list object as faces, not a copy. Anything
+                // that changes selectedFaces also changes faces.
+                selectedFaces = faces;
+            }
+
+            // Minimum and maximum are taken over the selected faces only. When a boundary is
+            // given, they describe the clipped area, not the whole mesh.
+            double minElevation = StateHolder95.GetMinElevation(selectedFaces);
+            double maxElevation = MaxElevationCalculator.GetMaxElevation(selectedFaces);
+            Teigha.DatabaseServices.ResultBuffer tinData = SingletonHolder11420.CreateResultBuffer();
+
+            // Each entry is tagged with a group code from the resource table. Readers of this data
+            // depend on both the codes and this order: table name, minimum, maximum, then
+            // type/skip.
+            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227252), CYLAVIO.Settings.XdataApps.xDataTinApp)); //Typ aplikace
+            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227256), tableName));
+            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227260), DoubleBoxer.Box(ref minElevation))); //Hodnota elevation min
+            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227264), DoubleBoxer.Box(ref maxElevation))); //Hodnota elevation max
+            // Relief type and skip are joined into one text value with a separator, much like the
+            // delimited entry parsed above. A reader that splits the text apart must use the same
+            // separator.
+            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227268), StringFormatter.Concat(InstanceHolder12.ToText(ref typeCode), StringTable.ReadInternedString(29358), InstanceHolder12.ToText(ref skip)))); //Typ/skip
+
+
+            Teigha.DatabaseServices.ResultBuffer tinXData = tinData;
+            Teigha.DatabaseServices.ObjectIdCollection createdIds = StaticHolder140.CreateIdCollection();
+
+            // The checks run in this order, so the additional kind wins over secondary, and
+            // secondary wins over primary. If no flag is set, createdIds stays the empty
+            // collection and only the refresh below runs.
+            if (isAdditional)//Dodatkový
+            {
+                // skip picks which of the prepared index lists go to the additional surface, so
+                // its value must suit the lists built above.
+                createdIds = Sentinel0123.CreateAdditionalTin(selectedFaces, name, SharedHolder0652.SelectLists(allLists, skip), tinXData, ResourceConstants.ReadInt32(227272) != 0, typeCode);
+            }
+
+            else if (isSecondary)
+            {
+                createdIds = Sentinel1186.CreateSecondaryTin(selectedFaces, name, tinXData);
+            }
+            else if (isPrimary)//Primární
+            {
+                createdIds = SingletonHolder06318.CreatePrimaryTin(selectedFaces, name, minElevation, maxElevation, tinXData);
+            }
+
+            // The refresh runs after the entities are created, so new surfaces show without
+            // further user action.
+            SingletonHolder05018.Refresh(SingletonHolder1052.GetEditor(doc));
+            YonderHolder.Run(SingletonHolder513.GetCurrent());
+        }
+    }
+}

@@ -1,0 +1,211 @@
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.Runtime;
+using LanlaZa.EditorInput;
+using System.Collections.Generic; 
+using System;
+using CYLAVIO.Settings;
+using LanlaZa.ApplicationServices;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal partial class TopographyCommands
+    {
+        /// <summary>
+        /// Command for a cross-section: after the licence and drawing checks, the user picks a TIN
+        /// face, then a line, and the section is built along that line against the surface the face
+        /// belongs to.
+        /// </summary>
+        public static void BuildTinFace()
+        {
+
+            Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            Database database = XenonBeacon.GetDatabase(document);
+            Editor editor = SingletonHolder1052.GetEditor(document);
+            // The boolean licence result is compared as 0 or 1 against a stored integer. When that
+            // branch matches, the user only gets a message and nothing else in the command runs.
+            if ((SingletonHolder07814.IsLicenseValid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(228960))
+            {
+                Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+            }
+            else
+            {
+                // The drawing must give a usable entity id before any prompting. The reserved
+                // value ends the command with an error report.
+                long entityId = SlotHolder114.GetEntityId(database);
+                if (entityId == ResourceConstants.ReadInt32(228964))
+                {
+                    SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+                }
+                else
+                {
+                    // Both xdata applications are registered before any read, so reading or
+                    // writing xdata under these names can find them in the drawing's table.
+                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(228968));
+                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(228972));
+                    PromptEntityOptions faceOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
+                    PromptMessageSetter.SetRejectMessage(faceOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
+                    // Faces and groups are both accepted at the prompt, so the picked object can
+                    // be either class.
+                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(228976) != 0);
+                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(228980) != 0);
+                    PromptEntityResult faceResult = StaticHolder0336.GetEntity(editor, faceOptions);
+                    // A null result and a non-matching status both end the command quietly, with
+                    // no message.
+                    if (faceResult == null) return;
+                    if (((int)SingletonHolder0408.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(228984) ? 1 : 0) == ResourceConstants.ReadInt32(228988)) return;
+                    ObjectId faceId = SingletonHolder12610.GetObjectId(faceResult);
+                    // The surface name comes from the face's xdata under the TIN application. If
+                    // no name can be taken from it, tinName stays empty and that empty name is
+                    // passed on to the face lookup.
+                    ResultBuffer xdata = XdataReader.ReadXdata(faceId, CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    string tinName = "";
+                    if (StaticHolder019.IsSame(xdata, null))
+                    {
+                        // Only one element of the xdata is read. It is split on a single separator
+                        // character, and one of the resulting parts becomes the surface name.
+                        TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+                        string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(228992)]));
+                        string text = firstValue;
+                        char[] separators = new char[ResourceConstants.ReadInt32(228996)];
+                        separators[ResourceConstants.ReadInt32(229000)] = (char)ResourceConstants.ReadInt32(229004);
+                        string[] parts = StringSplitter.Split(text, separators);
+                        // The unsigned comparison keeps the part index inside the array. With
+                        // fewer parts the name stays empty rather than throwing.
+                        if ((uint)parts.Length > (uint)ResourceConstants.ReadInt32(229008))
+                        {
+                            tinName = SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(229012)]);
+                        }
+                    }
+                    Line sectionLine = StaticHolder0296.SelectLine();
+                    if (Singleton125.AreEqual(sectionLine, null)) return;
+                    // A line whose length equals the stored value gets a message instead of a
+                    // section.
+                    if (InstanceHolder1007.GetLength(sectionLine) == ResourceConstants.ReadDouble(229016))
+                    {
+                        Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(132089))));
+                    }
+                    else
+                    {
+                        if (Singleton125.AreEqual(sectionLine, null)) return;
+                        Point3d basePoint = StaticHolder0034.GetBasePoint(sectionLine);
+                        // The section is built from a clone, so the end points passed on come from
+                        // that copy and not from the picked line.
+                        Line lineCopy = Holder0194.Clone(sectionLine) as Line;
+                        ObjectIdCollection faceIds = Holder1065.GetTinFaceIds(tinName);
+                        // Every face of the named surface is read so that the face under the
+                        // line's base point can be located.
+                        List<TriFace> faces = SlotHolder100.ReadTriFaces(faceIds, ResourceConstants.ReadDouble(229024));
+                        TriFace face = InstanceHolder1153.FindFace(faces, SingletonHolder13416.ConvertPoint(basePoint));
+                        // This count check runs after the face search. An empty face collection
+                        // ends the command silently, before the missing-face error is reported.
+                        if (BellTree.GetCount(faceIds) == ResourceConstants.ReadInt32(229032)) return;
+                        // A base point that lies outside every triangle is reported as an error,
+                        // and no section is created.
+                        if (face == null)
+                        {
+                            SlotHolder046.ReportError(StringTable.ReadInternedString(192297));
+                            return;
+                        }
+                        CrossSectionBuilder.CreateCrossSection(StaticHolder046.GetStartPoint(lineCopy), InstanceHolder05812.GetEndPoint(lineCopy), tinName);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Command for a longitudinal profile: after the same licence, drawing and face steps, the
+        /// user either picks an existing polyline or, through the keyword, draws a new open one.
+        /// </summary>
+        public static void EditTinFacePolyline()
+        {
+
+            Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            Database database = XenonBeacon.GetDatabase(document);
+            Editor editor = SingletonHolder1052.GetEditor(document);
+            if ((SingletonHolder07814.IsLicenseValid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(229036))
+            {
+                Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+            }
+            else
+            {
+                long entityId = SlotHolder114.GetEntityId(database);
+                if (entityId == ResourceConstants.ReadInt32(229040))
+                {
+                    SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+                }
+                else
+                {
+                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229044));
+                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229048));
+                    PromptEntityOptions faceOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
+                    PromptMessageSetter.SetRejectMessage(faceOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
+                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(229052) != 0);
+                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(229056) != 0);
+                    PromptEntityResult faceResult = StaticHolder0336.GetEntity(editor, faceOptions);
+                    if (faceResult == null) return;
+                    // The face prompt rules are the same as in BuildTinFace. Cancelling ends the
+                    // command without a message.
+                    if (((int)SingletonHolder0408.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(229060) ? 1 : 0) == ResourceConstants.ReadInt32(229064)) return;
+                    ObjectId faceId = SingletonHolder12610.GetObjectId(faceResult);
+                    ResultBuffer xdata = XdataReader.ReadXdata(faceId, CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    string tinName = "";
+                    // The surface name is parsed here exactly as in BuildTinFace. Both blocks must
+                    // change together, or the two commands will resolve different surfaces from
+                    // the same face.
+                    if (StaticHolder019.IsSame(xdata, null))
+                    {
+                        TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+                        string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229068)]));
+                        string text = firstValue;
+                        char[] separators = new char[ResourceConstants.ReadInt32(229072)];
+                        separators[ResourceConstants.ReadInt32(229076)] = (char)ResourceConstants.ReadInt32(229080);
+                        string[] parts = StringSplitter.Split(text, separators);
+                        if ((uint)parts.Length > (uint)ResourceConstants.ReadInt32(229084))
+                        {
+                            tinName = SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(229088)]);
+                        }
+                    }
+                    // The id starts as the null id, so if drawing a new polyline yields nothing,
+                    // no profile is attempted.
+                    ObjectId polylineId = Holder0415.GetNullId();
+                    PromptEntityOptions polylineOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
+                    PromptMessageSetter.SetRejectMessage(polylineOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35417))));
+                    Holder0315.AddAllowedClass(polylineOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(229092) != 0);
+                    // The keyword serves both as the prompt text and as the default, and AllowNone
+                    // is set from a stored flag. This lets the user answer without picking
+                    // anything and fall through to drawing a polyline.
+                    SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    SingletonHolder035.SetAllowNone(polylineOptions, ResourceConstants.ReadInt32(229096) != 0);
+                    PromptEntityResult polylineResult = StaticHolder0336.GetEntity(editor, polylineOptions);
+                    // Only two statuses are told apart. One of them ends the command, the other
+                    // takes the picked id, and every other status falls through to drawing a new
+                    // polyline.
+                    if ((int)SingletonHolder0408.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229100))
+                    {
+                        return;
+                    }
+                    if ((int)SingletonHolder0408.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229104))
+                    {
+                        polylineId = SingletonHolder12610.GetObjectId(polylineResult);
+                    }
+                    else
+                    {
+                        // The new polyline is added to model space. The flag passed in is read
+                        // from stored data.
+                        polylineId = PolylineCommands2.AddOpenPolylineToModelSpace(ResourceConstants.ReadInt32(229108) != 0);
+                    }
+                    // A profile is built only for a non-null id. A drawing step that produced no
+                    // polyline ends the command quietly.
+                    if (SingletonHolder09115.Differs(polylineId, Holder0415.GetNullId())) CrossSectionBuilder2.CreateProfileByName(polylineId, tinName);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,268 @@
+using System.Collections.Generic;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using Line = Teigha.DatabaseServices.Line;
+using Polyline = Teigha.DatabaseServices.Polyline;
+using Polyline3d = Teigha.DatabaseServices.Polyline3d;
+using CYLAVIO.Models.Topography;
+
+
+namespace Singletons
+{
+    internal partial class TopographyCommands
+    {
+        public static void BuildTriangleEntitiesFromSelection()
+        {
+            Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+            Database database = XenonBeacon.GetDatabase(document);
+            Editor ed = SingletonHolder1052.GetEditor(document);
+
+            if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(229248))
+            {
+                Holder020.WriteMessage(ed, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+                return;
+            }
+
+            long databaseId = SlotHolder114.GetEntityId(database);
+            if (databaseId == ResourceConstants.ReadInt32(229252))
+            {
+                SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+                return;
+            }
+
+            // Both xdata application names are registered before any xdata is read from the picked
+            // surface.
+            StaticHolder0845.RegisterApplication(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            SingletonHolder04211.SetVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229256));
+            StaticHolder0845.RegisterApplication(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            SingletonHolder04211.SetVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229260));
+
+            PromptEntityOptions selectionPoints = InstanceHolder0992.CreateOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
+            PromptMessageSetter.SetMessage(selectionPoints, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
+            // Only faces and groups may be picked as the ground surface.
+            Holder0315.AddAllowedClass(selectionPoints, SingletonHolder0123.GetClass(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(229264) != 0);
+            Holder0315.AddAllowedClass(selectionPoints, SingletonHolder0123.GetClass(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(229268) != 0);
+
+            PromptEntityResult entityResult = StaticHolder0336.GetEntity(ed, selectionPoints);
+
+            if (entityResult == null) return;
+            // A cancelled or failed pick ends the command before anything is opened.
+            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(229272) ? 1 : 0) == ResourceConstants.ReadInt32(229276)) return;
+
+            // tin data base
+            ObjectId tinId = SingletonHolder12610.GetObjectId(entityResult);
+            ResultBuffer tinData = XdataReader.Read(tinId, CYLAVIO.Settings.XdataApps.xDataTinApp);
+            string tinTable = "";
+            // The table name is taken from the surface's xdata. If this branch is not entered, or
+            // the key splits into too few parts, the table name stays empty, and the crossing and
+            // hole lookups below receive an empty name.
+            if (StaticHolder019.IsSame(tinData, null))
+            {
+                TypedValue[] values = InstanceHolder00913.GetTypedValues(tinData);
+                string tinKey = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229280)]));
+                char[] separators = new char[ResourceConstants.ReadInt32(229284)];
+                separators[ResourceConstants.ReadInt32(229288)] = (char)ResourceConstants.ReadInt32(229292);
+                string[] tinTableAndLayer = StringSplitter.Split(tinKey, separators);
+
+                // The key is split on a separator character, and only the part at the configured
+                // index is used as the table name.
+                if ((uint)tinTableAndLayer.Length > (uint)ResourceConstants.ReadInt32(229296))
+                {
+                    tinTable = SingletonHolder06815.FormatMessage(tinTableAndLayer[ResourceConstants.ReadInt32(229300)]);
+                }
+            }
+
+            // Ingrepen Holes
+            ObjectIdCollection ingrepenHoles = Holder1065.CollectIds(tinTable);
+
+            //selecteren ontwerp lijnen///////////////////////////////////////////////////////////////////////////////////////////////////////////////////
+            SelectionSet selectionResult = SharedHolder035.SelectEntities(StringTable.ReadInternedString(159850));
+            // With no selection there is nothing to drape, so the command ends before the erase
+            // prompt.
+            if (selectionResult == null) return;
+            ObjectId[] selection = SingletonHolder0263.GetObjectIds(selectionResult);
+
+            bool removeBlocks = ResourceConstants.ReadInt32(229304) != 0;
+
+            List<string> options = SlotHolder074.CreateList();
+
+            InstanceHolder0495.AddItem(options, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
+            InstanceHolder0495.AddItem(options, SlotHolder076.FormatValue(StringTable.ReadInternedString(159950)));
+            string prompt = SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(159961)));
+            string response = SingletonHolder323.GetKeyword(ed, prompt, options, LastResultIndex);
+            if (response == null) return;
+            // Erasing is on only when the answer matches the first keyword. The index of the
+            // answer is stored so that the next run offers the same choice as its default.
+            removeBlocks = Galangal.AreEqual(response, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
+            LastResultIndex = SingletonHolder0083.IndexOf(options, response);
+
+            //start transaction//////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////
+            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            // All new entities and erasures share a single transaction, so an exception undoes
+            // everything created in this run.
+            try
+            {
+                //Open model
+                BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(229308));
+                BlockTableRecord model = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(229312));
+
+                // loop through all selected entities
+                foreach (ObjectId objectId in selection)
+                {
+                    Entity entity = (Entity)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(229320));
+
+                    // regular due to terrain sections
+                    if (entity is Polyline || entity is Spline || entity is Line || entity is Circle)
+                    {
+                        Polyline poly = StaticHolder0332.CreatePolyline();
+
+                        if (entity is Polyline)
+                        {
+                            // A polyline is cloned, so the projection never changes the selected
+                            // original.
+                            poly = Holder0194.Clone(entity) as Polyline;
+                        }
+                        else if (entity is Line) poly = SingletonHolder12510.ToPolyline(entity); else if (entity is Spline)
+                        {
+                            Spline spl = (Spline)entity;
+                            // Splines that fail this check are skipped without conversion, and
+                            // they are not draped.
+                            if ((StaticHolder0055.Check(spl) ? 1 : 0) == ResourceConstants.ReadInt32(229328))
+                            {
+                                continue;
+                            }
+                            else
+                                poly = SingletonHolder12510.ToPolyline(entity);
+                        }
+                        else if (entity is Circle)
+                        {
+                            Circle cir = (Circle)entity;
+                            poly = SingletonHolder08316.ToPolyline(cir, ResourceConstants.ReadInt32(229332));
+
+                        }
+                        else if (entity is Ellipse)
+                        {
+                            Ellipse elp = (Ellipse)entity;
+                            poly = SingletonHolder12510.ToPolyline(elp);
+                        }
+
+                        Point3dCollection intersections = new Point3dCollection();
+                        // Only surface faces crossed by the converted curve are loaded, which
+                        // keeps the projection limited to the faces near that curve.
+                        ObjectIdCollection ids = InstanceHolder0776.GetCrossingIds(poly, tinTable);
+                        List<TriFace> faces = SlotHolder100.GetTriFaces(ids, ResourceConstants.ReadDouble(229336));
+
+                        LPROFILE profile = Holder0873.CreateProfile(StringFormatter.Concat(StringTable.ReadInternedString(144839), tinTable, StringTable.ReadInternedString(30767)), poly);
+                        // The profile is projected onto the crossed faces, and its points become
+                        // the draped vertices of the 3D polyline.
+                        bool projected = SingletonHolder10219.Project(profile, faces);
+
+                        // get line
+                        intersections = StateHolder084.GetPoints(profile);
+
+                        // skip lines which have no intersection
+                        if ((intersections.Count > ResourceConstants.ReadInt32(229344) ? 1 : 0) == ResourceConstants.ReadInt32(229348))
+                        {
+                            continue;
+                        }
+
+                        // to 3d
+                        Polyline3d p3d = InstanceHolder08713.CreatePolyline3d(intersections);
+
+                        SingletonHolder12319.SetNormal(p3d, ResourceConstants.ReadInt32(229352));
+
+                        // add
+                        ObjectId newId = InstanceHolder0295.AppendEntity(model, p3d);
+
+                        // Send to database
+                        EntityAdder.AddToTransaction(transaction, p3d, ResourceConstants.ReadInt32(229356) != 0);
+                    }
+                    else if (entity is DBText || entity is BlockReference || entity is DBPoint)
+                    {
+                        Point2d location = default(Point2d);
+                        // This face list depends only on the hole ids gathered before the loop,
+                        // yet it is rebuilt for every selected text, block or point.
+                        List<TriFace> holeFaces = SlotHolder100.GetTriFaces(ingrepenHoles, ResourceConstants.ReadDouble(229364));
+
+                        if (entity is DBPoint)
+                        {
+                            // A point gets a new entity built at the elevated position rather than
+                            // a clone.
+                            DBPoint point = entity as DBPoint;
+                            Point3d position = MapleVault.GetPosition(point);
+                            location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
+                            TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
+                            // Points, texts and blocks are placed on the hole faces collected from
+                            // the surface table, not on the faces found along the curves; when no
+                            // face lies under the location, the whole command ends here, and
+                            // nothing is committed because the commit is never reached.
+                            if (face == null) return;
+                            double elevation = SingletonHolder06617.GetElevation(face, location);
+                            position = MapleVault.GetPosition(point);
+                            Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
+                            DBPoint newPoint = SingletonHolder0918.CreatePoint(elevated);
+                            SingletonHolder12319.SetNormal(newPoint, ResourceConstants.ReadInt32(229372));
+                            InstanceHolder0295.AppendEntity(model, newPoint);
+                            EntityAdder.AddToTransaction(transaction, newPoint, ResourceConstants.ReadInt32(229376) != 0);
+                        }
+                        else if (entity is DBText)
+                        {
+                            // Texts and blocks are cloned and the clone is moved and appended, so
+                            // the original keeps its position and can be erased independently.
+                            DBText text = Holder0194.Clone(entity) as DBText;
+                            Point3d position = SharedHolder039.GetPosition(text);
+                            location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
+                            TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
+                            if (face == null) return;
+                            double elevation = SingletonHolder06617.GetElevation(face, location);
+                            position = SharedHolder039.GetPosition(text);
+                            Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
+                            SingletonHolder10521.SetPosition(text, elevated);
+                            SingletonHolder12319.SetNormal(text, ResourceConstants.ReadInt32(229380));
+                            InstanceHolder0295.AppendEntity(model, text);
+                            EntityAdder.AddToTransaction(transaction, text, ResourceConstants.ReadInt32(229384) != 0);
+                        }
+                        else if (entity is BlockReference)
+                        {
+                            // A block reference is cloned, moved to the ground height and appended
+                            // as a new reference.
+                            BlockReference block = Holder0194.Clone(entity) as BlockReference;
+                            Point3d position = SingletonHolder120.GetPosition(block);
+                            location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
+                            TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
+                            if (face == null) return;
+                            double elevation = SingletonHolder06617.GetElevation(face, location);
+                            position = SingletonHolder120.GetPosition(block);
+                            Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
+                            SingletonHolder13611.SetPosition(block, elevated);
+                            SingletonHolder12319.SetNormal(block, ResourceConstants.ReadInt32(229388));
+                            InstanceHolder0295.AppendEntity(model, block);
+                            EntityAdder.AddToTransaction(transaction, block, ResourceConstants.ReadInt32(229392) != 0);
+                        }
+                    }
+
+                    // The erase runs after either branch, so with erasing chosen, an entity of any
+                    // other selected type is erased too. A curve that is skipped by a continue
+                    // stays in the drawing.
+                    if (removeBlocks)
+                    {
+                        // The entity was opened for reading inside the loop, so it must be
+                        // upgraded to write before it can be erased.
+                        StaticHolder0665.UpgradeOpen(entity);
+                        EmberHolder2.Erase(entity);
+                    }
+                }
+                // The commit is reached only when the loop finishes; an early return leaves the
+                // transaction uncommitted, and disposing it then discards the work.
+                InstanceHolder11914.Commit(transaction);
+            }
+            finally
+            {
+                // Disposal in the finally block runs on success, on return and on exception alike.
+                if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+            }
+        }
+    }
+}

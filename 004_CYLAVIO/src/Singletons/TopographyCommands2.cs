@@ -1,0 +1,1918 @@
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Operation.Overlay;
+using CYLAVIO.Helpers;
+using CYLAVIO.JIGS;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.DatabaseServices;
+using Teigha.Runtime;
+
+namespace Singletons
+{
+	internal class TopographyCommands2
+	{
+		/// <summary>
+		/// Reads point-like entities (DBPoint, or else BlockReference insertion points) from a
+		/// filtered selection. It builds a geometry from their XY positions and draws it as one
+		/// closed 2D polyline in model space. Z is dropped.
+		/// </summary>
+		[CommandMethod("CYLAVIO", "CNH_SP", null, CommandFlags.Modal, null, "https://help.dranenia.example/cylavio/docs/spcadhelp/analysis/cnh/", "")]
+		public static void CNH_SP()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			// Each command first checks CYLAVIO.EntryPoint.LicenseKey and then a database-level
+			// condition, and stops with a message if either fails. No transaction is opened before
+			// both pass.
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(222836);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(222840);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222844)];
+					array[ResourceConstants.ReadInt32(222848)] = new TypedValue(ResourceConstants.ReadInt32(222852), StringTable.ReadInternedString(34889));
+					TypedValue[] array2 = array;
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					// A cancelled or failed selection ends the command silently. Only a usable
+					// selection reaches the count check.
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222856) ? 1 : 0) == ResourceConstants.ReadInt32(222860);
+					if (!flag3)
+					{
+						// Too few selected entities are reported as an error instead of being
+						// passed to the geometry builder, which needs enough points to form an
+						// area.
+						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222864) ? 1 : 0) == ResourceConstants.ReadInt32(222868);
+						if (flag4)
+						{
+							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
+						}
+						else
+						{
+							List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							try
+							{
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222872));
+								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								try
+								{
+									while (InstanceHolder075.MoveNext2(enumerator))
+									{
+										// Each object is reopened through the transaction by its
+										// id, so entities read here stay valid only until the
+										// transaction is disposed.
+										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222876));
+										// The filter is expected to let only points and block
+										// references through. Anything that is not a DBPoint is
+										// treated as a BlockReference, so a different entity type
+										// would give a null reference here.
+										bool flag5 = entity is DBPoint;
+										if (flag5)
+										{
+											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
+											// X and Y are read from two separate calls to
+											// GetPosition because the helpers take the point by
+											// ref. The second call refreshes the local copy before
+											// Y is read.
+											double x = InstanceHolder0562.GetX(ref position);
+											position = MapleVault.GetPosition((DBPoint)entity);
+											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+										}
+										else
+										{
+											BlockReference br = entity as BlockReference;
+											Teigha.Geometry.Point3d position = SingletonHolder120.GetPosition(br);
+											double x = InstanceHolder0562.GetX(ref position);
+											position = SingletonHolder120.GetPosition(br);
+											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+										}
+									}
+								}
+								finally
+								{
+									IDisposable disposable = enumerator as IDisposable;
+									if (disposable != null)
+									{
+										SingletonHolder10811.Dispose2(disposable);
+									}
+								}
+								// The coordinate list may hold duplicate positions when points
+								// overlap. The builder receives them as they are.
+								Geometry geometry = Library.Build(list);
+								Polyline polyline = StaticHolder0332.CreatePolyline();
+								Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+								// Every coordinate, including a closing one that repeats the
+								// first, becomes a vertex. Closing the polyline afterwards then
+								// adds no new vertex, only the closing segment.
+								for (int i = ResourceConstants.ReadInt32(222880); i < coordinates.Length; i += ResourceConstants.ReadInt32(222908))
+								{
+									Coordinate coordinate = coordinates[i];
+									// Vertices are appended at the current vertex count so they
+									// keep the geometry's coordinate order. Bulge and widths come
+									// from constants.
+									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(222884), ResourceConstants.ReadDouble(222892), ResourceConstants.ReadDouble(222900));
+								}
+								// The polyline is marked closed so that it reads as an area
+								// boundary.
+								Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(222912) != 0);
+								InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+								// The new polyline is registered with the transaction right after
+								// it is appended to model space. Without this it would not be
+								// committed or disposed with the other objects.
+								EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(222916) != 0);
+								InstanceHolder11914.Commit(transaction);
+							}
+							finally
+							{
+								bool flag6 = transaction != null;
+								if (flag6)
+								{
+									SingletonHolder10811.Dispose2(transaction);
+								}
+							}
+							// Runs only after the transaction has been disposed, so any follow-up
+							// sees committed data.
+							CommandFinisher.Finish();
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same flow as CNH_SP, but the geometry builder gets an extra numeric parameter read from
+		/// the constants. That value shapes the resulting outline, so different constant values
+		/// give different hulls from the same points.
+		/// </summary>
+		[CommandMethod("createPolygon_SP")]
+		public static void createPolygon_SP()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(222920);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(222924);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222928)];
+					array[ResourceConstants.ReadInt32(222932)] = new TypedValue(ResourceConstants.ReadInt32(222936), StringTable.ReadInternedString(34889));
+					TypedValue[] array2 = array;
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222940) ? 1 : 0) == ResourceConstants.ReadInt32(222944);
+					if (!flag3)
+					{
+						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222948) ? 1 : 0) == ResourceConstants.ReadInt32(222952);
+						if (flag4)
+						{
+							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
+						}
+						else
+						{
+							List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							try
+							{
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222956));
+								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								try
+								{
+									while (InstanceHolder075.MoveNext2(enumerator))
+									{
+										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222960));
+										bool flag5 = entity is DBPoint;
+										if (flag5)
+										{
+											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
+											double x = InstanceHolder0562.GetX(ref position);
+											position = MapleVault.GetPosition((DBPoint)entity);
+											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+										}
+										else
+										{
+											BlockReference br = entity as BlockReference;
+											Teigha.Geometry.Point3d position = SingletonHolder120.GetPosition(br);
+											double x = InstanceHolder0562.GetX(ref position);
+											position = SingletonHolder120.GetPosition(br);
+											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+										}
+									}
+								}
+								finally
+								{
+									IDisposable disposable = enumerator as IDisposable;
+									if (disposable != null)
+									{
+										SingletonHolder10811.Dispose2(disposable);
+									}
+								}
+								// The second argument is a fixed constant, so the caller cannot
+								// change it at run time.
+								Geometry geometry = SlotHolder113.Build(list, ResourceConstants.ReadDouble(222964));
+								Polyline polyline = StaticHolder0332.CreatePolyline();
+								Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+								for (int i = ResourceConstants.ReadInt32(222972); i < coordinates.Length; i += ResourceConstants.ReadInt32(223000))
+								{
+									Coordinate coordinate = coordinates[i];
+									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(222976), ResourceConstants.ReadDouble(222984), ResourceConstants.ReadDouble(222992));
+								}
+								Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(223004) != 0);
+								ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+								EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(223008) != 0);
+								InstanceHolder11914.Commit(transaction);
+							}
+							finally
+							{
+								bool flag6 = transaction != null;
+								if (flag6)
+								{
+									SingletonHolder10811.Dispose2(transaction);
+								}
+							}
+							CommandFinisher.Finish();
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Asks for one polyline and draws a new polyline built from it. The new polyline copies
+		/// the source's closed flag and layer. The source itself is opened only to read it and is
+		/// left unchanged.
+		/// </summary>
+		public static void CreateConvexHullFromPolyline()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223012);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223016);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					PromptEntityOptions promptEntityOptions = InstanceHolder0992.CreateEntityOptions(StringTable.ReadInternedString(181173));
+					PromptMessageSetter.SetMessage(promptEntityOptions, StringTable.ReadInternedString(189867));
+					Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(223020) != 0);
+					PromptEntityResult promptEntityResult = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+					// A cancelled or invalid pick ends the method before any transaction is
+					// opened.
+					bool flag3 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223024) ? 1 : 0) == ResourceConstants.ReadInt32(223028);
+					if (!flag3)
+					{
+						ObjectId objectId = SingletonHolder12610.GetObjectId(promptEntityResult);
+						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						try
+						{
+							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223032));
+							Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223036));
+							Geometry geometry = PolylineHullBuilder.Build(polyline);
+							Polyline polyline2 = StaticHolder0332.CreatePolyline();
+							Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+							for (int i = ResourceConstants.ReadInt32(223040); i < coordinates.Length; i += ResourceConstants.ReadInt32(223068))
+							{
+								Coordinate coordinate = coordinates[i];
+								SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
+							}
+							// The closed state follows the source rather than a constant, so an
+							// open source gives an open result even when the built geometry forms
+							// a ring.
+							Sage2.SetClosed(polyline2, Holder0945.IsClosed(polyline));
+							// Putting the result on the source's layer keeps it with the entity it
+							// came from.
+							Sentinel0612.SetLayer(polyline2, SingletonHolder1189.GetLayer(polyline));
+							ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
+							EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223072) != 0);
+							InstanceHolder11914.Commit(transaction);
+						}
+						finally
+						{
+							bool flag4 = transaction != null;
+							if (flag4)
+							{
+								SingletonHolder10811.Dispose2(transaction);
+							}
+						}
+						CommandFinisher.Finish();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Triangulates the vertices of the selected polylines, using each polyline as a
+		/// constraint. Every resulting triangle is written to model space as a 3D Face that keeps
+		/// Z. The triangles come from NetTopologySuite's conforming Delaunay builder.
+		/// </summary>
+		public static void CreateDelaunayTriangulation()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223076);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223080);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223084)];
+					array[ResourceConstants.ReadInt32(223088)] = new TypedValue(ResourceConstants.ReadInt32(223092), StringTable.ReadInternedString(34876));
+					TypedValue[] array2 = array;
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223096) ? 1 : 0) == ResourceConstants.ReadInt32(223100);
+					if (!flag3)
+					{
+						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223104) ? 1 : 0) == ResourceConstants.ReadInt32(223108);
+						if (flag4)
+						{
+							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
+						}
+						else
+						{
+							List<Coordinate> allCoordinates = SingletonHolder00615.CreateCoordinateList();
+							List<LineString> lineStrings = InstanceHolder0588.CreateList();
+							List<NetTopologySuite.Triangulate.ConstraintVertex> constraintVertices = Linden2.CreateList();
+							List<NetTopologySuite.Triangulate.QuadEdge.Vertex> vertices = SingletonHolder0107.CreateList();
+							List<NetTopologySuite.Triangulate.Segment> segments = JadeVault.CreateList();
+							ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
+							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							try
+							{
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223112));
+								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								try
+								{
+									while (InstanceHolder075.MoveNext2(enumerator))
+									{
+										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223116));
+										// Entities that are not polylines are skipped without a
+										// message, even if the filter lets them through.
+										bool flag5 = entity is Polyline;
+										if (flag5)
+										{
+											Polyline polyline = entity as Polyline;
+											Teigha.Geometry.Point3dCollection point3dCollection = CameraRig.GetPoints(polyline);
+											// Duplicate vertices within a tolerance are removed
+											// before they become sites or constraint points.
+											// Repeated or closing vertices would otherwise reach
+											// the triangulation as coincident points.
+											point3dCollection = SingletonHolder12822.RemoveDuplicates(point3dCollection, new Teigha.Geometry.Tolerance(ResourceConstants.ReadDouble(223120), ResourceConstants.ReadDouble(223128)));
+											List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+											IEnumerator pointEnumerator = PointEnumeratorProvider.GetEnumerator(point3dCollection);
+											try
+											{
+												while (InstanceHolder075.MoveNext2(pointEnumerator))
+												{
+													Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)SingletonHolder05114.GetCurrentSelectedObject(pointEnumerator);
+													// The same XYZ is added to four lists.
+													// allCoordinates feeds the sites, list feeds this
+													// polyline's constraint line string, and
+													// constraintVertices and vertices are filled in
+													// step.
+													CoordinateListAdder.Add(allCoordinates, StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
+													InstanceHolder0113.Add(constraintVertices, SharedHolder077.CreateConstraintVertex(StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
+													CoordinateListAdder.Add(list, StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
+													VertexListAdder.Add(vertices, Prompt.CreateVertex(StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
+												}
+											}
+											finally
+											{
+												IDisposable disposable = pointEnumerator as IDisposable;
+												if (disposable != null)
+												{
+													SingletonHolder10811.Dispose2(disposable);
+												}
+											}
+											// segments is replaced on each polyline, so after the
+											// loop it holds only the last polyline's segments.
+											segments = Fathom2.GetSegments(polyline);
+											// Each polyline becomes one line string built from its
+											// de-duplicated vertices. A polyline left with a
+											// single vertex would give a line string the library
+											// may reject.
+											StateHolder090.Add(lineStrings, InstanceHolder12418.CreateLineString(SingletonHolder05312.ToArray(list)));
+										}
+									}
+								}
+								finally
+								{
+									IDisposable disposable2 = enumerator as IDisposable;
+									if (disposable2 != null)
+									{
+										SingletonHolder10811.Dispose2(disposable2);
+									}
+								}
+								NetTopologySuite.Triangulate.ConformingDelaunayTriangulationBuilder conformingDelaunayTriangulationBuilder = SingletonHolder02010.CreateBuilder();
+								// The builder tolerance controls how close points must be before
+								// they are treated as the same. It should stay at or below the
+								// de-duplication tolerance above, or vertices kept there could
+								// still merge here.
+								InstanceHolder602.SetTolerance(conformingDelaunayTriangulationBuilder, ResourceConstants.ReadDouble(223136));
+								GeometryFactory geometryFactory = SlotHolder125.CreateFactory();
+								// Sites come from every polyline's vertices together, so separate
+								// contours form one surface.
+								Sentinel1018.SetSites(conformingDelaunayTriangulationBuilder, InstanceHolder0715.CreateMultiPoint(geometryFactory, SingletonHolder05312.ToArray(allCoordinates)));
+								Geometry[] constraintGeometries = Cinder4.ToArray(lineStrings);
+								GeometryCollection constraints = SharedHolder0592.CreateCollection(constraintGeometries);
+								// Constraint line strings force polyline edges to appear as
+								// triangle edges. The conforming builder may add extra points
+								// along them, so the output can have vertices that were not in the
+								// input.
+								KnobDial.SetConstraints(conformingDelaunayTriangulationBuilder, constraints);
+								GeometryCollection triangles = InstanceHolder672.GetTriangles(conformingDelaunayTriangulationBuilder, geometryFactory);
+								// The meter limit is the triangle count, and it advances once per
+								// triangle below.
+								Holder0975.SetLimit(progressMeter, StateHolder46.GetNumGeometries(triangles));
+								SingletonHolder12216.Start(progressMeter, StringTable.ReadInternedString(145990));
+								IEnumerator<Geometry> triangleEnumerator = KoiToken.GetEnumerator(triangles);
+								Teigha.Geometry.Point3d point1 = default(Teigha.Geometry.Point3d);
+								Teigha.Geometry.Point3d point2 = default(Teigha.Geometry.Point3d);
+								Teigha.Geometry.Point3d point3 = default(Teigha.Geometry.Point3d);
+								Teigha.Geometry.Point3d point4 = default(Teigha.Geometry.Point3d);
+								try
+								{
+									while (InstanceHolder075.MoveNext2(triangleEnumerator))
+									{
+										Geometry triangle = Sentinel0624.GetCurrent(triangleEnumerator);
+										// Corners are read from the triangle ring's coordinates by
+										// index. The ring is closed, so its last coordinate
+										// repeats the first, and only three distinct corners
+										// exist.
+										SingletonHolder07616.Initialize(ref point1, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223144)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223148)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223152)]));
+										SingletonHolder07616.Initialize(ref point2, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223156)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223160)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223164)]));
+										SingletonHolder07616.Initialize(ref point3, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223168)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223172)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223176)]));
+										SingletonHolder07616.Initialize(ref point4, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223180)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223184)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223188)]));
+										// Only three corners are passed to the face. The edge
+										// visibility flags come from constants.
+										Face face = SingletonHolder0634.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223192) != 0, ResourceConstants.ReadInt32(223196) != 0, ResourceConstants.ReadInt32(223200) != 0, ResourceConstants.ReadInt32(223204) != 0);
+										ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, face);
+										EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223208) != 0);
+										StaticHolder0486.MeterProgress(progressMeter);
+										// Lets the application process messages between faces so
+										// the progress display updates during long runs. Each face
+										// still stays inside the single open transaction.
+										InstanceHolder10714.DoEvents();
+										Holder0775.Run();
+									}
+								}
+								finally
+								{
+									if (triangleEnumerator != null)
+									{
+										SingletonHolder10811.Dispose2(triangleEnumerator);
+									}
+								}
+								// The meter is stopped before commit. An exception in the loop
+								// skips both this and the commit, and disposing the transaction
+								// without a commit discards every face.
+								InstanceHolder1045.Stop(progressMeter);
+								InstanceHolder11914.Commit(transaction);
+							}
+							finally
+							{
+								bool flag6 = transaction != null;
+								if (flag6)
+								{
+									SingletonHolder10811.Dispose2(transaction);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Triangulates the XYZ positions of selected points and block references. Each triangle
+		/// polygon it returns is written as a 3D Face with Z kept.
+		/// </summary>
+		public static void CreateFacesFromPolygons()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223212);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223216);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223220)];
+					array[ResourceConstants.ReadInt32(223224)] = new TypedValue(ResourceConstants.ReadInt32(223228), StringTable.ReadInternedString(34889));
+					TypedValue[] array2 = array;
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223232) ? 1 : 0) == ResourceConstants.ReadInt32(223236);
+					if (!flag3)
+					{
+						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223240) ? 1 : 0) == ResourceConstants.ReadInt32(223244);
+						if (flag4)
+						{
+							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
+						}
+						else
+						{
+							List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+							ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
+							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							try
+							{
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223248));
+								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								try
+								{
+									while (InstanceHolder075.MoveNext2(enumerator))
+									{
+										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223252));
+										// As in CNH_SP, anything that is not a DBPoint is treated
+										// as a BlockReference, so the filter must admit only those
+										// two types.
+										bool flag5 = entity is DBPoint;
+										if (flag5)
+										{
+											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
+											double x = InstanceHolder0562.GetX(ref position);
+											position = MapleVault.GetPosition((DBPoint)entity);
+											double y = SingletonHolder1395.GetY(ref position);
+											position = MapleVault.GetPosition((DBPoint)entity);
+											// Z is kept here, unlike the hull commands, because
+											// the faces model terrain height.
+											CoordinateListAdder.Add(list, StaticHolder0694.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
+										}
+										else
+										{
+											BlockReference br = entity as BlockReference;
+											Teigha.Geometry.Point3d position = SingletonHolder120.GetPosition(br);
+											double x = InstanceHolder0562.GetX(ref position);
+											position = SingletonHolder120.GetPosition(br);
+											double y = SingletonHolder1395.GetY(ref position);
+											position = SingletonHolder120.GetPosition(br);
+											CoordinateListAdder.Add(list, StaticHolder0694.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
+										}
+									}
+								}
+								finally
+								{
+									IDisposable disposable = enumerator as IDisposable;
+									if (disposable != null)
+									{
+										SingletonHolder10811.Dispose2(disposable);
+									}
+								}
+								GeometryCollection geometry = Holder1105.Triangulate(list);
+								// The triangle records and edge list are built from the same
+								// triangulation but are not used for drawing below. Their cost
+								// scales with the triangle count.
+								List<CYLAVIO.Models.Topography.TriFace> list2 = SingletonHolder03216.GetTriFaces(geometry);
+								List<LineString> triangleEdges = Holder0012.GetEdges(list2);
+								// The limit is the number of members, and the meter advances for
+								// every member, including ones that are not polygons and are
+								// skipped.
+								Holder0975.SetLimit(progressMeter, StateHolder46.GetNumGeometries(geometry));
+								SingletonHolder12216.Start(progressMeter, StringTable.ReadInternedString(145990));
+								IEnumerator<Geometry> geometryEnumerator = KoiToken.GetEnumerator(geometry);
+								Teigha.Geometry.Point3d point1 = default(Teigha.Geometry.Point3d);
+								Teigha.Geometry.Point3d point2 = default(Teigha.Geometry.Point3d);
+								Teigha.Geometry.Point3d point3 = default(Teigha.Geometry.Point3d);
+								Teigha.Geometry.Point3d point4 = default(Teigha.Geometry.Point3d);
+								try
+								{
+									while (InstanceHolder075.MoveNext2(geometryEnumerator))
+									{
+										Geometry geometry2 = Sentinel0624.GetCurrent(geometryEnumerator);
+										// Only polygon members become faces, and anything else in
+										// the collection is ignored.
+										bool flag7 = geometry2 is NetTopologySuite.Geometries.Polygon;
+										if (flag7)
+										{
+											SingletonHolder07616.Initialize(ref point1, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223256)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223260)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223264)]));
+											SingletonHolder07616.Initialize(ref point2, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223268)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223272)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223276)]));
+											SingletonHolder07616.Initialize(ref point3, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223280)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223284)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223288)]));
+											SingletonHolder07616.Initialize(ref point4, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223292)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223296)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223300)]));
+											Face face = SingletonHolder0634.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223304) != 0, ResourceConstants.ReadInt32(223308) != 0, ResourceConstants.ReadInt32(223312) != 0, ResourceConstants.ReadInt32(223316) != 0);
+											ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, face);
+											EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223320) != 0);
+										}
+										StaticHolder0486.MeterProgress(progressMeter);
+										InstanceHolder10714.DoEvents();
+										Holder0775.Run();
+									}
+								}
+								finally
+								{
+									if (geometryEnumerator != null)
+									{
+										SingletonHolder10811.Dispose2(geometryEnumerator);
+									}
+								}
+								InstanceHolder1045.Stop(progressMeter);
+								InstanceHolder11914.Commit(transaction);
+							}
+							finally
+							{
+								bool flag6 = transaction != null;
+								if (flag6)
+								{
+									SingletonHolder10811.Dispose2(transaction);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Reads the selected closed polylines as polygons and merges them. It draws the two result
+		/// lists as new closed polylines in model space. The source polylines are left in place.
+		/// </summary>
+		public static void MergePolygons()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223324);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223328);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223332)];
+					array[ResourceConstants.ReadInt32(223336)] = new TypedValue(ResourceConstants.ReadInt32(223340), StringTable.ReadInternedString(177464));
+					TypedValue[] array2 = array;
+					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223344) ? 1 : 0) == ResourceConstants.ReadInt32(223348);
+					if (!flag3)
+					{
+						// Every id in the set is cast to Polyline, so the selection filter must
+						// admit only polylines, or the cast below throws.
+						ObjectId[] array3 = SingletonHolder0263.GetObjectIds(SlotHolder097.GetSelectionSet(promptSelectionResult));
+						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						try
+						{
+							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223352));
+							List<NetTopologySuite.Geometries.Polygon> list = InstanceHolder333.CreateList();
+							for (int i = ResourceConstants.ReadInt32(223356); i < array3.Length; i += ResourceConstants.ReadInt32(223364))
+							{
+								ObjectId objectId = array3[i];
+								Polyline onePolyline = (Polyline)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223360));
+								// Each polyline becomes a single-ring polygon with no holes, so an
+								// open or self-crossing polyline yields a ring the merge may
+								// reject.
+								LinearRing linearRing = SlotHolder098.CreateLinearRing(onePolyline);
+								NetTopologySuite.Geometries.Polygon polygon = SingletonHolder08117.CreatePolygon(linearRing);
+								InstanceHolder04512.Add(list, polygon);
+							}
+							// The merge returns two lists. In the first, only Polygon items are
+							// drawn. In the second, MultiPolygon items are split into their parts
+							// and Polygon items are drawn whole.
+							ValueTuple<List<Geometry>, List<Geometry>> valueTuple = InstanceHolder0120.Merge(list);
+							List<Geometry> list2 = valueTuple.Item1;
+							List<Geometry> list3 = valueTuple.Item2;
+							List<Geometry>.Enumerator enumerator = SingletonHolder1025.GetEnumerator(list2);
+							try
+							{
+								while (Mallow.MoveNext(ref enumerator))
+								{
+									Geometry geometry = Daisy.GetCurrent(ref enumerator);
+									bool flag4 = geometry is NetTopologySuite.Geometries.Polygon;
+									if (flag4)
+									{
+										Polyline polyline = StaticHolder0332.CreatePolyline();
+										// Coordinates of the whole geometry are read in one pass.
+										// For a polygon with holes, the hole rings are appended
+										// after the shell, so the vertices run shell then holes in
+										// one polyline.
+										Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+										for (int j = ResourceConstants.ReadInt32(223368); j < coordinates.Length; j += ResourceConstants.ReadInt32(223396))
+										{
+											Coordinate coordinate = coordinates[j];
+											SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223372), ResourceConstants.ReadDouble(223380), ResourceConstants.ReadDouble(223388));
+										}
+										Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(223400) != 0);
+										ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+										EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(223404) != 0);
+										// The normal is set after the entity joins the transaction
+										// and comes from a constant, so every result lies in the
+										// same plane orientation.
+										SingletonHolder12319.SetNormal(polyline, ResourceConstants.ReadInt32(223408));
+									}
+								}
+							}
+							finally
+							{
+								enumerator.Dispose();
+							}
+							List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list3);
+							try
+							{
+								while (Mallow.MoveNext(ref enumerator2))
+								{
+									Geometry geometry2 = Daisy.GetCurrent(ref enumerator2);
+									bool flag5 = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
+									if (flag5)
+									{
+										// Each part of a multipolygon gets its own polyline, so
+										// the parts stay separate entities.
+										for (int k = ResourceConstants.ReadInt32(223412); k < GeometryCountProvider.GetCount(geometry2); k += ResourceConstants.ReadInt32(223460))
+										{
+											NetTopologySuite.Geometries.Polygon polygon2 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, k);
+											Polyline polyline2 = StaticHolder0332.CreatePolyline();
+											Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(polygon2);
+											for (int m = ResourceConstants.ReadInt32(223416); m < coordinates2.Length; m += ResourceConstants.ReadInt32(223444))
+											{
+												Coordinate coordinate2 = coordinates2[m];
+												SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
+											}
+											Sage2.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
+											ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
+											EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223452) != 0);
+											SingletonHolder12319.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
+										}
+									}
+									else
+									{
+										bool flag6 = geometry2 is NetTopologySuite.Geometries.Polygon;
+										if (flag6)
+										{
+											Polyline polyline3 = StaticHolder0332.CreatePolyline();
+											Coordinate[] coordinates3 = InstanceHolder10212.GetCoordinates(geometry2);
+											for (int n = ResourceConstants.ReadInt32(223464); n < coordinates3.Length; n += ResourceConstants.ReadInt32(223492))
+											{
+												Coordinate coordinate3 = coordinates3[n];
+												SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate3), Sentinel0373.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
+											}
+											Sage2.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
+											ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
+											EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223500) != 0);
+											SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
+										}
+									}
+								}
+							}
+							finally
+							{
+								enumerator2.Dispose();
+							}
+							InstanceHolder11914.Commit(transaction);
+						}
+						finally
+						{
+							bool flag7 = transaction != null;
+							if (flag7)
+							{
+								SingletonHolder10811.Dispose2(transaction);
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Clips the selected polylines and points against one picked boundary polyline. The pieces
+		/// come out as new points and open polylines, and the inputs stay unchanged.
+		/// </summary>
+		public static void OverlayGeometries()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223508);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223512);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223516)];
+					array[ResourceConstants.ReadInt32(223520)] = new TypedValue(ResourceConstants.ReadInt32(223524), StringTable.ReadInternedString(189898));
+					TypedValue[] array2 = array;
+					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223528) ? 1 : 0) == ResourceConstants.ReadInt32(223532);
+					if (!flag3)
+					{
+						SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
+						PromptEntityOptions promptEntityOptions = InstanceHolder0992.CreateEntityOptions(StringTable.ReadInternedString(181173));
+						PromptMessageSetter.SetMessage(promptEntityOptions, StringTable.ReadInternedString(189867));
+						Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(223536) != 0);
+						PromptEntityResult promptEntityResult = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+						// The boundary is picked after the selection. Cancelling it drops the
+						// selection too, and nothing is written.
+						bool flag4 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223540) ? 1 : 0) == ResourceConstants.ReadInt32(223544);
+						if (!flag4)
+						{
+							ObjectId value = SingletonHolder12610.GetObjectId(promptEntityResult);
+							List<Geometry> list = SingletonHolder0055.CreateList();
+							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							try
+							{
+								ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
+								// Model space is reached by opening the block table and its record
+								// through their ids, not through the transaction used for the
+								// selected entities.
+								BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223548)) as BlockTable;
+								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+								BlockTableRecord blockTableRecord = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223552)) as BlockTableRecord;
+								GeometryFactory geometryFactory = SlotHolder125.CreateFactory();
+								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+								try
+								{
+									while (InstanceHolder075.MoveNext2(enumerator))
+									{
+										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223556));
+										bool flag5 = entity is Polyline;
+										if (flag5)
+										{
+											// The polyline is fetched a second time by the same
+											// id. The first fetch is used only for the type test.
+											Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223560));
+											// Selected polylines become line strings, not
+											// polygons, so the overlay returns clipped lines even
+											// for closed inputs.
+											LineString item = StaticHolder0602.ToLineString(polyline);
+											SingletonHolder1085.Add(list, item);
+										}
+										else
+										{
+											bool flag6 = entity is DBPoint;
+											if (flag6)
+											{
+												DBPoint dbpoint = entity as DBPoint;
+												Teigha.Geometry.Point3d position = MapleVault.GetPosition(dbpoint);
+												double x = InstanceHolder0562.GetX(ref position);
+												position = MapleVault.GetPosition(dbpoint);
+												double y = SingletonHolder1395.GetY(ref position);
+												position = MapleVault.GetPosition(dbpoint);
+												// The point keeps its Z, which is then passed to the
+												// new DBPoint.
+												NetTopologySuite.Geometries.Point item2 = SingletonHolder1220.CreatePoint(x, y, SingletonHolder51.GetZ(ref position));
+												SingletonHolder1085.Add(list, item2);
+											}
+										}
+									}
+								}
+								finally
+								{
+									IDisposable disposable = enumerator as IDisposable;
+									if (disposable != null)
+									{
+										SingletonHolder10811.Dispose2(disposable);
+									}
+								}
+								Polyline polyline2 = (Polyline)VaultHolder.GetObject(transaction, value, (OpenMode)ResourceConstants.ReadInt32(223564));
+								// The picked boundary becomes a polygon, so it must be closed to
+								// give a valid area.
+								NetTopologySuite.Geometries.Polygon polygon = InstanceHolder12512.ToPolygon(polyline2);
+								List<Geometry> list2 = SingletonHolder0055.CreateList();
+								List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list);
+								try
+								{
+									while (Mallow.MoveNext(ref enumerator2))
+									{
+										Geometry geometry = Daisy.GetCurrent(ref enumerator2);
+										try
+										{
+											// The operation and precision model come from
+											// constants. A fixed precision model snaps coordinates
+											// to a grid, which can make nearly touching pieces
+											// meet.
+											SingletonHolder1085.Add(list2, SharedHolder0392.Overlay(polygon, geometry, (SpatialFunction)ResourceConstants.ReadInt32(223568), InstanceHolder09812.CreatePrecisionModel((PrecisionModels)ResourceConstants.ReadInt32(223572))));
+										}
+										catch (TopologyException)
+										{
+										}
+									}
+								}
+								finally
+								{
+									enumerator2.Dispose();
+								}
+								List<Geometry>.Enumerator enumerator3 = SingletonHolder1025.GetEnumerator(list2);
+								try
+								{
+									while (Mallow.MoveNext(ref enumerator3))
+									{
+										Geometry geometry2 = Daisy.GetCurrent(ref enumerator3);
+										// A point result keeps its Z. The checks that follow are
+										// separate, so one result is tested against each type in
+										// turn.
+										bool flag7 = geometry2 is NetTopologySuite.Geometries.Point;
+										if (flag7)
+										{
+											NetTopologySuite.Geometries.Point point = geometry2 as NetTopologySuite.Geometries.Point;
+											DBPoint dbpoint2 = SingletonHolder0918.CreateDBPoint(new Teigha.Geometry.Point3d(Ledger.GetX(point), Shoal.GetY(point), MidiPort.GetZ(point)));
+											ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, dbpoint2);
+											EntityAdder.AddToTransaction(transaction, dbpoint2, ResourceConstants.ReadInt32(223576) != 0);
+											SingletonHolder12319.SetNormal(dbpoint2, ResourceConstants.ReadInt32(223580));
+										}
+										bool flag8 = geometry2 is LineString;
+										if (flag8)
+										{
+											Polyline polyline3 = StaticHolder0332.CreatePolyline();
+											// Line pieces are drawn with SetClosed left unchanged,
+											// so they stay open polylines.
+											Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry2);
+											for (int j = ResourceConstants.ReadInt32(223584); j < coordinates.Length; j += ResourceConstants.ReadInt32(223612))
+											{
+												Coordinate coordinate = coordinates[j];
+												SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223588), ResourceConstants.ReadDouble(223596), ResourceConstants.ReadDouble(223604));
+											}
+											ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
+											EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223616) != 0);
+											SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223620));
+										}
+										else
+										{
+											bool flag9 = geometry2 is MultiLineString;
+											if (flag9)
+											{
+												// A multi-line result is written as one polyline per
+												// part, so pieces that do not touch stay separate.
+												for (int i = ResourceConstants.ReadInt32(223624); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(223668))
+												{
+													LineString lineString = (LineString)LineStringAtProvider.GetGeometryN(geometry2, i);
+													Polyline polyline4 = StaticHolder0332.CreatePolyline();
+													Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(lineString);
+													for (int k = ResourceConstants.ReadInt32(223628); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223656))
+													{
+														Coordinate coordinate2 = coordinates2[k];
+														SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223632), ResourceConstants.ReadDouble(223640), ResourceConstants.ReadDouble(223648));
+													}
+													InstanceHolder0295.AppendEntity(blockTableRecord, polyline4);
+													EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(223660) != 0);
+													SingletonHolder12319.SetNormal(polyline4, ResourceConstants.ReadInt32(223664));
+												}
+											}
+										}
+									}
+								}
+								finally
+								{
+									enumerator3.Dispose();
+								}
+								InstanceHolder11914.Commit(transaction);
+							}
+							finally
+							{
+								bool flag10 = transaction != null;
+								if (flag10)
+								{
+									SingletonHolder10811.Dispose2(transaction);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Polygonizes the selected curves (polylines, lines, splines, circles and ellipses) into
+		/// faces. It draws them, unions them as regions, and writes the exploded outline as closed
+		/// polylines.
+		/// </summary>
+		public static void BuildPolygonsFromEntities()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223672);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223676);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223680)];
+					array[ResourceConstants.ReadInt32(223684)] = new TypedValue(ResourceConstants.ReadInt32(223688), StringTable.ReadInternedString(189923));
+					TypedValue[] array2 = array;
+					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223692) ? 1 : 0) == ResourceConstants.ReadInt32(223696);
+					if (!flag3)
+					{
+						SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
+						// flag4 starts from a constant and is set again whenever a closed curve is
+						// met. Later it picks between two drawing branches for every polygon.
+						bool flag4 = ResourceConstants.ReadInt32(223700) != 0;
+						List<LineString> list = InstanceHolder0588.CreateList();
+						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						try
+						{
+							ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
+							BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
+							blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+							BlockTableRecord blockTableRecord2 = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
+							List<Entity> list2 = SingletonHolder0015.CreateEntityList();
+							IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+							try
+							{
+								while (InstanceHolder075.MoveNext2(enumerator))
+								{
+									SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+									Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223712));
+									bool flag5 = entity is Polyline;
+									if (flag5)
+									{
+										// Polylines and splines are cloned, so the conversions
+										// below work on a copy and the drawing is unchanged.
+										Polyline polyline = Holder0194.Clone(entity) as Polyline;
+										bool flag6 = PolylineClosedCheck.Check(polyline);
+										if (flag6)
+										{
+											polyline = SingletonHolder12320.Convert(polyline);
+											// The second check runs only on curves that passed the
+											// first. When it reports the given state, Apply
+											// changes the copy before it becomes a line string.
+											bool flag7 = (SingletonHolder0698.Check(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(223716);
+											if (flag7)
+											{
+												Sentinel0533.Apply(polyline);
+											}
+											flag4 = (ResourceConstants.ReadInt32(223720) != 0);
+										}
+										LineString lineString = StaticHolder0602.ToLineString(polyline);
+										StateHolder090.Add(list, lineString);
+									}
+									else
+									{
+										bool flag8 = entity is Line;
+										if (flag8)
+										{
+											Line line = entity as Line;
+											// Lines are not cloned or checked, and they become
+											// line strings as they are.
+											LineString lineString2 = Paddock.ToLineString(line);
+											StateHolder090.Add(list, lineString2);
+										}
+										else
+										{
+											bool flag9 = entity is Spline;
+											if (flag9)
+											{
+												Spline spline = Holder0194.Clone(entity) as Spline;
+												Polyline polyline2 = (Polyline)SelfHolder075.ToPolyline(spline);
+												bool flag10 = PolylineClosedCheck.Check(polyline2);
+												if (flag10)
+												{
+													polyline2 = SingletonHolder12320.Convert(polyline2);
+													bool flag11 = (SingletonHolder0698.Check(polyline2) ? 1 : 0) == ResourceConstants.ReadInt32(223724);
+													if (flag11)
+													{
+														Sentinel0533.Apply(polyline2);
+													}
+													flag4 = (ResourceConstants.ReadInt32(223728) != 0);
+												}
+												LineString lineString3 = StaticHolder0602.ToLineString(polyline2);
+												StateHolder090.Add(list, lineString3);
+											}
+											else
+											{
+												bool flag12 = entity is Circle;
+												if (flag12)
+												{
+													Circle circle = entity as Circle;
+													// A circle becomes a polyline using a constant
+													// argument, so how closely it follows the arc is
+													// fixed.
+													Polyline polyline3 = SingletonHolder08316.ToPolyline(circle, ResourceConstants.ReadInt32(223732));
+													bool flag13 = PolylineClosedCheck.Check(polyline3);
+													if (flag13)
+													{
+														polyline3 = SingletonHolder12320.Convert(polyline3);
+														bool flag14 = (SingletonHolder0698.Check(polyline3) ? 1 : 0) == ResourceConstants.ReadInt32(223736);
+														if (flag14)
+														{
+															Sentinel0533.Apply(polyline3);
+														}
+														flag4 = (ResourceConstants.ReadInt32(223740) != 0);
+													}
+													LineString lineString4 = StaticHolder0602.ToLineString(polyline3);
+													StateHolder090.Add(list, lineString4);
+												}
+												else
+												{
+													bool flag15 = entity is Ellipse;
+													if (flag15)
+													{
+														Ellipse ellipse = entity as Ellipse;
+														Polyline polyline4 = Walnut.ToPolyline(ellipse);
+														bool flag16 = PolylineClosedCheck.Check(polyline4);
+														if (flag16)
+														{
+															polyline4 = SingletonHolder12320.Convert(polyline4);
+															bool flag17 = (SingletonHolder0698.Check(polyline4) ? 1 : 0) == ResourceConstants.ReadInt32(223744);
+															if (flag17)
+															{
+																Sentinel0533.Apply(polyline4);
+															}
+															flag4 = (ResourceConstants.ReadInt32(223748) != 0);
+														}
+														LineString lineString5 = StaticHolder0602.ToLineString(polyline4);
+														StateHolder090.Add(list, lineString5);
+													}
+												}
+											}
+										}
+									}
+									// Every selected entity is collected, including types not
+									// handled above. This list is not read again in this method.
+									InstanceHolder552.AddEntity(list2, entity);
+								}
+							}
+							finally
+							{
+								IDisposable disposable = enumerator as IDisposable;
+								if (disposable != null)
+								{
+									SingletonHolder10811.Dispose2(disposable);
+								}
+							}
+							// Polygonize builds faces from the noded line strings, so curves that
+							// only touch at their ends can still close an area.
+							List<NetTopologySuite.Geometries.Polygon> list3 = Sentinel1226.Polygonize(list);
+							List<Polyline> list4 = MarkerType130.CreateList();
+							List<NetTopologySuite.Geometries.Polygon>.Enumerator polygonEnumerator = InstanceHolder05011.GetEnumerator(list3);
+							try
+							{
+								while (PolygonEnumeratorMover.MoveNext(ref polygonEnumerator))
+								{
+									Geometry geometry = InstanceHolder1097.GetCurrent(ref polygonEnumerator);
+									bool flag18 = geometry is NetTopologySuite.Geometries.MultiPolygon;
+									if (flag18)
+									{
+										// Only a multipolygon with more parts than the constant is
+										// drawn. Others fall through without output.
+										bool flag19 = GeometryCountProvider.GetCount(geometry) > ResourceConstants.ReadInt32(223752);
+										if (flag19)
+										{
+											for (int i = ResourceConstants.ReadInt32(223756); i < GeometryCountProvider.GetCount(geometry); i += ResourceConstants.ReadInt32(223824))
+											{
+												NetTopologySuite.Geometries.Polygon polygon2 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry, i);
+												Polyline polyline6 = StaticHolder0332.CreatePolyline();
+												Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(polygon2);
+												for (int j = ResourceConstants.ReadInt32(223760); j < coordinates.Length; j += ResourceConstants.ReadInt32(223788))
+												{
+													Coordinate coordinate = coordinates[j];
+													SingletonHolder03516.AddVertexAt(polyline6, InstanceHolder035.GetNumberOfVertices(polyline6), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223764), ResourceConstants.ReadDouble(223772), ResourceConstants.ReadDouble(223780));
+												}
+												// Both branches append and keep the polyline. The
+												// other branch also places a point at the polygon
+												// centroid and leaves the closed flag unset.
+												bool flag20 = (flag4 ? 1 : 0) == ResourceConstants.ReadInt32(223792);
+												if (flag20)
+												{
+													ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline6);
+													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223796) != 0);
+													Sage2.SetClosed(polyline6, ResourceConstants.ReadInt32(223800) != 0);
+													SingletonHolder12319.SetNormal(polyline6, ResourceConstants.ReadInt32(223804));
+													SingletonHolder13112.Add(list4, polyline6);
+												}
+												else
+												{
+													NetTopologySuite.Geometries.Point centroid = Hatchery.GetCentroid(polygon2);
+													// The centroid point uses a constant Z, not any
+													// input height.
+													Entity item = InstanceHolder02012.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid), Shoal.GetY(centroid), ResourceConstants.ReadDouble(223808)));
+													ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline6);
+													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223816) != 0);
+													SingletonHolder13112.Add(list4, polyline6);
+													SingletonHolder12319.SetNormal(polyline6, ResourceConstants.ReadInt32(223820));
+												}
+											}
+										}
+									}
+									else
+									{
+										bool flag21 = geometry is NetTopologySuite.Geometries.Polygon;
+										if (flag21)
+										{
+											NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)geometry;
+											Polyline polyline7 = StaticHolder0332.CreatePolyline();
+											Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(polygon3);
+											for (int k = ResourceConstants.ReadInt32(223828); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223856))
+											{
+												Coordinate coordinate2 = coordinates2[k];
+												SingletonHolder03516.AddVertexAt(polyline7, InstanceHolder035.GetNumberOfVertices(polyline7), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223832), ResourceConstants.ReadDouble(223840), ResourceConstants.ReadDouble(223848));
+											}
+											bool flag22 = (flag4 ? 1 : 0) == ResourceConstants.ReadInt32(223860);
+											if (flag22)
+											{
+												ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline7);
+												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223864) != 0);
+												Sage2.SetClosed(polyline7, ResourceConstants.ReadInt32(223868) != 0);
+												SingletonHolder12319.SetNormal(polyline7, ResourceConstants.ReadInt32(223872));
+												SingletonHolder13112.Add(list4, polyline7);
+											}
+											else
+											{
+												NetTopologySuite.Geometries.Point centroid2 = Hatchery.GetCentroid(polygon3);
+												Entity item2 = InstanceHolder02012.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid2), Shoal.GetY(centroid2), ResourceConstants.ReadDouble(223876)));
+												ObjectId obId4 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline7);
+												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223884) != 0);
+												SingletonHolder12319.SetNormal(polyline7, ResourceConstants.ReadInt32(223888));
+												SingletonHolder13112.Add(list4, polyline7);
+											}
+										}
+									}
+								}
+							}
+							finally
+							{
+								polygonEnumerator.Dispose();
+							}
+							DBObjectCollection curves = SingletonHolder0142.CreateObjectCollection();
+							List<Polyline>.Enumerator polylineEnumerator = InstanceHolder0914.GetEnumerator(list4);
+							try
+							{
+								while (Holder121.MoveNext(ref polylineEnumerator))
+								{
+									Polyline polyline8 = RosterHolder.GetCurrent(ref polylineEnumerator);
+									int item3 = SingletonHolder1028.Add(curves, polyline8);
+								}
+							}
+							finally
+							{
+								polylineEnumerator.Dispose();
+							}
+							// Every drawn polyline goes into the region builder. A boundary that
+							// cannot form a region would be left out of the collection.
+							DBObjectCollection dbobjectCollection = SingletonHolder03814.CreateRegions(curves);
+							// The item at a constant index is the base, and the loop folds every
+							// later region into it with a constant Boolean operation. Fewer
+							// regions than the start index would skip the loop.
+							Region region = (Region)SingletonHolder06115.GetItem(dbobjectCollection, ResourceConstants.ReadInt32(223892));
+							for (int m = ResourceConstants.ReadInt32(223896); m < SingletonHolder03618.GetCount(dbobjectCollection); m += ResourceConstants.ReadInt32(223904))
+							{
+								// BooleanOperation changes the base region in place and empties
+								// the other region.
+								SingletonHolder09916.BooleanOperation(region, (BooleanOperationType)ResourceConstants.ReadInt32(223900), (Region)SingletonHolder06115.GetItem(dbobjectCollection, m));
+							}
+							// The combined region is exploded before the temporary regions are
+							// disposed, so its pieces survive.
+							DBObjectCollection dbobjectCollection2 = StaticHolder0566.Explode(region);
+							IEnumerator regionEnumerator = SharedHolder093.GetEnumerator(dbobjectCollection);
+							try
+							{
+								while (InstanceHolder075.MoveNext2(regionEnumerator))
+								{
+									DBObject dbobject = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(regionEnumerator);
+									// The regions were never added to the database, so they are
+									// disposed here. The base region is in this collection too, so
+									// its exploded copies are the only result kept.
+									InstanceHolder1288.Dispose(dbobject);
+								}
+							}
+							finally
+							{
+								IDisposable disposable2 = regionEnumerator as IDisposable;
+								if (disposable2 != null)
+								{
+									SingletonHolder10811.Dispose2(disposable2);
+								}
+							}
+							IEnumerator explodedEnumerator = SharedHolder093.GetEnumerator(dbobjectCollection2);
+							try
+							{
+								while (InstanceHolder075.MoveNext2(explodedEnumerator))
+								{
+									DBObject dbobject2 = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(explodedEnumerator);
+									// Every exploded piece is cast to Polyline. A piece of another
+									// curve type would throw here and roll back the whole command.
+									Polyline polyline9 = (Polyline)dbobject2;
+									ObjectId obId5 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline9);
+									EntityAdder.AddToTransaction(transaction, polyline9, ResourceConstants.ReadInt32(223908) != 0);
+									SingletonHolder12319.SetNormal(polyline9, ResourceConstants.ReadInt32(223912));
+									Sage2.SetClosed(polyline9, ResourceConstants.ReadInt32(223916) != 0);
+								}
+							}
+							finally
+							{
+								IDisposable disposable3 = explodedEnumerator as IDisposable;
+								if (disposable3 != null)
+								{
+									SingletonHolder10811.Dispose2(disposable3);
+								}
+							}
+							InstanceHolder11914.Commit(transaction);
+						}
+						finally
+						{
+							bool flag23 = transaction != null;
+							if (flag23)
+							{
+								SingletonHolder10811.Dispose2(transaction);
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Splits each selected closed polyline with a line drawn by the user. It adds the pieces
+		/// as closed polylines and erases each parcel the line crosses.
+		/// </summary>
+		[CommandMethod("CYLAVIO", "CTPL_SP", null, CommandFlags.Modal, null, "https://help.dranenia.example/cylavio/docs/spcadhelp/analysis/ctpl/", "")]
+		public static void CTPL_SP()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223920);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(223924);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223928)];
+					array[ResourceConstants.ReadInt32(223932)] = new TypedValue(ResourceConstants.ReadInt32(223936), StringTable.ReadInternedString(34876));
+					TypedValue[] array2 = array;
+					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
+					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223940) ? 1 : 0) == ResourceConstants.ReadInt32(223944);
+					if (!flag3)
+					{
+						SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
+						Teigha.Geometry.Matrix3d ucs = SingletonHolder0659.GetUcs(editor);
+						PlineJig plineJig = SentinelTwentyEight.CreateJig(ucs);
+						Polyline polyline = null;
+						// The jig made above is not used. The cut line comes from
+						// CreateOpenPolyline.
+						polyline = PolylineCommands2.CreateOpenPolyline(ResourceConstants.ReadInt32(223948) != 0);
+						// No cut line, or one whose length equals a constant, ends the command
+						// before any transaction.
+						bool flag4 = Singleton125.IsEqual(polyline, null) ? ResourceConstants.ReadInt32(223960) != 0 : Sentinel0973.GetLength(polyline) == ResourceConstants.ReadDouble(223952);
+						if (!flag4)
+						{
+							List<Geometry> list = SingletonHolder0055.CreateList();
+							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							try
+							{
+								ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
+								BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
+								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+								BlockTableRecord blockTableRecord2 = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
+								LineString lineString = StaticHolder0602.ToLineString(polyline);
+								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+								try
+								{
+									while (InstanceHolder075.MoveNext2(enumerator))
+									{
+										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										Polyline polyline2 = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223972));
+										// Open polylines in the selection are skipped.
+										bool flag5 = Holder0945.IsClosed(polyline2);
+										if (flag5)
+										{
+											// The clone is the one converted and turned into a
+											// polygon, so the parcel polyline stays as drawn until
+											// it is erased.
+											Polyline polyline3 = Holder0194.Clone(polyline2) as Polyline;
+											bool flag6 = PolylineClosedCheck.Check(polyline3);
+											if (flag6)
+											{
+												polyline3 = SingletonHolder12320.Convert(polyline3);
+											}
+											NetTopologySuite.Geometries.Polygon polygon = InstanceHolder12512.ToPolygon(polyline3);
+											// The list is cleared for each parcel, so it only ever
+											// holds the current polygon.
+											list.Clear();
+											SingletonHolder1085.Add(list, polygon);
+											List<Geometry> list2 = SingletonHolder0055.CreateList();
+											List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list);
+											try
+											{
+												while (Mallow.MoveNext(ref enumerator2))
+												{
+													Geometry geometry = Daisy.GetCurrent(ref enumerator2);
+													NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
+													// Only a polygon the line crosses is split. Others
+													// give no pieces and are not erased.
+													bool flag8 = SingletonHolder08017.Intersects(lineString, polygon2);
+													if (flag8)
+													{
+														SingletonHolder1085.Add(list2, NTS_Helper.SplitPolygon(geometry, lineString));
+													}
+												}
+											}
+											finally
+											{
+												enumerator2.Dispose();
+											}
+											List<Geometry>.Enumerator enumerator3 = SingletonHolder1025.GetEnumerator(list2);
+											try
+											{
+												while (Mallow.MoveNext(ref enumerator3))
+												{
+													Geometry geometry2 = Daisy.GetCurrent(ref enumerator3);
+													bool flag9 = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
+													if (flag9)
+													{
+														// Only split results with more parts than the
+														// constant are drawn. A result that is still one
+														// piece adds nothing.
+														bool flag12 = GeometryCountProvider.GetCount(geometry2) > ResourceConstants.ReadInt32(223976);
+														if (flag12)
+														{
+															for (int i = ResourceConstants.ReadInt32(223980); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(224024))
+															{
+																NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, i);
+																Polyline polyline4 = StaticHolder0332.CreatePolyline();
+																Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(polygon3);
+																for (int j = ResourceConstants.ReadInt32(223984); j < coordinates.Length; j += ResourceConstants.ReadInt32(224012))
+																{
+																	Coordinate coordinate = coordinates[j];
+																	SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223988), ResourceConstants.ReadDouble(223996), ResourceConstants.ReadDouble(224004));
+																}
+																ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline4);
+																EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(224016) != 0);
+																Sage2.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
+																// Each piece takes the parcel's center and normal,
+																// so it stays in the parcel's plane.
+																MarkerType055.SetCenter(polyline4, SingletonHolder05017.GetCenter(polyline2));
+																SingletonHolder12319.SetNormal(polyline4, ZirconToken.GetNormal(polyline2));
+															}
+														}
+													}
+												}
+											}
+											finally
+											{
+												enumerator3.Dispose();
+											}
+											// The same intersection test decides the erase, so the
+											// parcel is removed only when the line crosses it.
+											bool flag10 = SingletonHolder08017.Intersects(polygon, lineString);
+											if (flag10)
+											{
+												// The parcel was opened for reading, so it must be
+												// upgraded to write before it can be erased.
+												StaticHolder0665.UpgradeOpen(polyline2);
+												EmberHolder2.Erase(polyline2);
+											}
+										}
+									}
+								}
+								finally
+								{
+									IDisposable disposable = enumerator as IDisposable;
+									if (disposable != null)
+									{
+										SingletonHolder10811.Dispose2(disposable);
+									}
+								}
+								InstanceHolder11914.Commit(transaction);
+							}
+							finally
+							{
+								bool flag11 = transaction != null;
+								if (flag11)
+								{
+									SingletonHolder10811.Dispose2(transaction);
+								}
+							}
+							CommandFinisher.Finish();
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Splits one closed polyline with a cut line derived from a second, open polyline. It
+		/// extends the line to the closed boundary and writes the pieces and the line.
+		/// </summary>
+		[CommandMethod("NTS_SP")]
+		public static void NTS_SP()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224028);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				bool flag2 = SlotHolder114.GetEntityId(database) == ResourceConstants.ReadInt32(224032);
+				if (flag2)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
+				}
+				else
+				{
+					InstanceHolder12316.Create();
+					Sentinel692.Create();
+					PromptEntityOptions promptEntityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181497))));
+					PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
+					Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224036) != 0);
+					PromptEntityResult promptEntityResult = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+					bool flag3 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(224040) ? 1 : 0) == ResourceConstants.ReadInt32(224044);
+					if (!flag3)
+					{
+						ObjectId objectId = SingletonHolder12610.GetObjectId(promptEntityResult);
+						promptEntityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181350))));
+						PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
+						Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224048) != 0);
+						PromptEntityResult promptEntityResult2 = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+						bool flag4 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult2) == ResourceConstants.ReadInt32(224052) ? 1 : 0) == ResourceConstants.ReadInt32(224056);
+						if (!flag4)
+						{
+							ObjectId objectId2 = SingletonHolder12610.GetObjectId(promptEntityResult2);
+							// Both picks are cloned out of the database, so they are not changed
+							// by the conversions below.
+							Polyline polyline = Holder0194.Clone(InstanceHolder0865.Open(objectId)) as Polyline;
+							Polyline polyline2 = Holder0194.Clone(InstanceHolder0865.Open(objectId2)) as Polyline;
+							// The first pick must be closed and the second must be open. Otherwise
+							// the command ends with nothing written.
+							bool flag5 = (Holder0945.IsClosed(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(224060);
+							if (!flag5)
+							{
+								bool flag6 = Holder0945.IsClosed(polyline2);
+								if (!flag6)
+								{
+									bool flag7 = PolylineClosedCheck.Check(polyline);
+									if (flag7)
+									{
+										polyline = SingletonHolder12320.Convert(polyline);
+									}
+									bool flag8 = PolylineClosedCheck.Check(polyline2);
+									if (flag8)
+									{
+										polyline2 = SingletonHolder12320.Convert(polyline2);
+									}
+									double sideClip = ResourceConstants.ReadDouble(224064);
+									// Points on the open polyline are sampled using two constants
+									// as parameters.
+									Teigha.Geometry.Point3dCollection point3dCollection = SingletonHolder1086.GetPoints(polyline2, sideClip, ResourceConstants.ReadDouble(224072));
+									CYLAVIO.Models.Cadaster.SP_Polyline polyLineParcel = StaticHolder084.Create(polyline2);
+									// Cut lines are computed from that polyline and the sampled
+									// points using a constant argument.
+									List<CYLAVIO.Models.Cadaster.CutLine> list = InstanceHolder1199.GetCutLines(polyLineParcel, point3dCollection, ResourceConstants.ReadDouble(224080));
+									List<Geometry> list2 = SingletonHolder0055.CreateList();
+									NetTopologySuite.Geometries.Polygon polygon = InstanceHolder12512.ToPolygon(polyline);
+									SingletonHolder1085.Add(list2, polygon);
+									// Only the cut line at a constant index is used. An empty list
+									// would throw here, before any transaction opens.
+									Line lineCut = SentinelHolder072.ToLine(SingletonHolder0645.GetItem(list, ResourceConstants.ReadInt32(224088)));
+									// The line is extended to the closed polyline, so it crosses
+									// the whole parcel before the split.
+									lineCut = ExtendLineToPolyline(lineCut, polyline);
+									LineString item = Paddock.ToLineString(lineCut);
+									List<Geometry> list3 = SingletonHolder0055.CreateList();
+									List<Geometry>.Enumerator enumerator = SingletonHolder1025.GetEnumerator(list2);
+									try
+									{
+										while (Mallow.MoveNext(ref enumerator))
+										{
+											Geometry geometry = Daisy.GetCurrent(ref enumerator);
+											NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
+											bool flag9 = SingletonHolder08017.Intersects(item, polygon2);
+											if (flag9)
+											{
+												SingletonHolder1085.Add(list3, NTS_Helper.SplitPolygon(geometry, item));
+											}
+										}
+									}
+									finally
+									{
+										enumerator.Dispose();
+									}
+									Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+									try
+									{
+										ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
+										BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
+										blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+										BlockTableRecord blockTableRecord2 = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
+										List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list3);
+										try
+										{
+											while (Mallow.MoveNext(ref enumerator2))
+											{
+												Geometry geometry2 = Daisy.GetCurrent(ref enumerator2);
+												// Only results whose part count compares as required
+												// by the constants are drawn, one closed polyline
+												// per part.
+												bool flag10 = (GeometryCountProvider.GetCount(geometry2) < ResourceConstants.ReadInt32(224100) ? 1 : 0) == ResourceConstants.ReadInt32(224104);
+												if (flag10)
+												{
+													for (int m = ResourceConstants.ReadInt32(224108); m < GeometryCountProvider.GetCount(geometry2); m += ResourceConstants.ReadInt32(224152))
+													{
+														NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, m);
+														Polyline polyline3 = StaticHolder0332.CreatePolyline();
+														Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(polygon3);
+														for (int n = ResourceConstants.ReadInt32(224112); n < coordinates.Length; n += ResourceConstants.ReadInt32(224140))
+														{
+															Coordinate coordinate2 = coordinates[n];
+															SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(224116), ResourceConstants.ReadDouble(224124), ResourceConstants.ReadDouble(224132));
+														}
+														ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline3);
+														EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(224144) != 0);
+														Sage2.SetClosed(polyline3, ResourceConstants.ReadInt32(224148) != 0);
+													}
+												}
+											}
+										}
+										finally
+										{
+											enumerator2.Dispose();
+										}
+										// The extended cut line is also added to the drawing, in
+										// the same transaction as the pieces.
+										ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord2, lineCut);
+										EntityAdder.AddToTransaction(transaction, lineCut, ResourceConstants.ReadInt32(224156) != 0);
+										InstanceHolder11914.Commit(transaction);
+									}
+									finally
+									{
+										bool flag11 = transaction != null;
+										if (flag11)
+										{
+											SingletonHolder10811.Dispose2(transaction);
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Lengthens a cut line in both directions until each end meets the given polyline. Each
+		/// end is pushed out on its own: the start goes backwards along the line and the end goes
+		/// forwards, so the result keeps the original direction from start to end.
+		/// </summary>
+		public static Line ExtendLineToPolyline(Line lineCut, Polyline polyLine)
+		{
+			// The direction is taken from end minus start. A zero-length line gives a zero vector
+			// here, and ExtendPointToPolyline returns such an end unchanged.
+			Teigha.Geometry.Vector3d direction = SingletonHolder02813.Subtract(InstanceHolder05812.GetEndPoint(lineCut), StaticHolder046.GetStartPoint(lineCut));
+			Teigha.Geometry.Vector3d forward = VectorNormalizer.Normalize(ref direction);
+			Teigha.Geometry.Vector3d backward = InstanceHolder0422.Negate(forward);
+			// The start point moves along the reversed direction, so it can only move away from
+			// the end point and never across the segment.
+			Teigha.Geometry.Point3d point3d = ExtendPointToPolyline(StaticHolder046.GetStartPoint(lineCut), backward, polyLine);
+			Teigha.Geometry.Point3d point3d2 = ExtendPointToPolyline(InstanceHolder05812.GetEndPoint(lineCut), forward, polyLine);
+			return NookToken.CreateLine(point3d, point3d2);
+		}
+
+		/// <summary>
+		/// Casts a ray from startPoint along direction and returns the hit on the intersector that
+		/// is nearest to startPoint. It returns startPoint unchanged when the direction has no
+		/// length or the ray misses, so callers always get a usable point.
+		/// </summary>
+		private static Teigha.Geometry.Point3d ExtendPointToPolyline(Teigha.Geometry.Point3d startPoint, Teigha.Geometry.Vector3d direction, Polyline intersector)
+		{
+			TopographyCommands2.PointDistanceSorter sorter = new TopographyCommands2.PointDistanceSorter();
+			sorter.Origin = startPoint;
+			// A zero-length direction cannot define a ray, so the origin is returned before any
+			// ray is built.
+			bool flag = SingletonHolder0514.GetLength(ref direction) == ResourceConstants.ReadDouble(224160);
+			Teigha.Geometry.Point3d result;
+			if (flag)
+			{
+				result = sorter.Origin;
+			}
+			else
+			{
+				// The ray is temporary and never added to the database. The finally block disposes
+				// it even if the intersection throws.
+				Ray ray = SharedHolder023.CreateRay();
+				try
+				{
+					InstanceHolder0127.SetBasePoint(ray, sorter.Origin);
+					// The second point is the origin plus the direction scaled by a constant,
+					// which fixes the ray's direction. Only the direction matters, because a ray
+					// is unbounded.
+					MarkerType056.SetSecondPoint(ray, InstanceHolder0676.Add(sorter.Origin, SelfHolder066.Multiply(direction, ResourceConstants.ReadDouble(224168))));
+					Teigha.Geometry.Point3dCollection point3dCollection = InstanceHolder0077.CreatePointCollection();
+					// Hits are collected into point3dCollection. The polyline's own segments
+					// decide where the cut end lands, including any interior edge the ray crosses
+					// first.
+					Locker.IntersectWith(intersector, ray, (Intersect)ResourceConstants.ReadInt32(224176), point3dCollection, IntPtr.Zero, IntPtr.Zero);
+					// No hit means the end is left where it was, not moved to some default point.
+					bool flag2 = InstanceHolder06113.GetCount(point3dCollection) == ResourceConstants.ReadInt32(224180);
+					if (flag2)
+					{
+						result = sorter.Origin;
+					}
+					else
+					{
+						// With several hits, such as a ray crossing a concave parcel more than
+						// once, the one closest to the origin wins. That way the line stops at the
+						// first boundary it reaches, not a farther one.
+						result = System.Linq.Enumerable.First<Teigha.Geometry.Point3d>(System.Linq.Enumerable.OrderBy<Teigha.Geometry.Point3d, double>(System.Linq.Enumerable.Cast<Teigha.Geometry.Point3d>(point3dCollection), new Func<Teigha.Geometry.Point3d, double>(sorter.DistanceFromOrigin)));
+					}
+				}
+				finally
+				{
+					bool flag3 = ray != null;
+					if (flag3)
+					{
+						SingletonHolder10811.Dispose2(ray);
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Reads the faces named by a key, turns each 3D Face into a triangle and shows the
+		/// triangle statistics. An empty key ends the method at once.
+		/// </summary>
+		public static void ShowTinStatistics()
+		{
+			string text = InstanceHolder0062.GetString(StringTable.ReadInternedString(189990));
+			bool flag = Galangal.AreEqual(text, "");
+			if (!flag)
+			{
+				TinStatistics tinStatistics = TinStatisticsFactory.Create(text);
+				ObjectIdCollection objectIds = Holder1065.GetFaceIds(text);
+				Polyline polyline = SingletonHolder09314.GetBoundary(objectIds);
+				List<NetTopologySuite.Triangulate.Tri.Tri> list = HeathMarker.CreateList();
+				Database database = SingletonHolder01115.GetDatabase();
+				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				try
+				{
+					IEnumerator enumerator = StaticHolder0755.GetEnumerator(objectIds);
+					try
+					{
+						while (InstanceHolder075.MoveNext2(enumerator))
+						{
+							ObjectId id = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							// The ids must all be Face entities, and any other type throws at the
+							// cast.
+							Face face = (Face)VaultHolder.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(224184));
+							MarkerType061.Add(list, OnyxHolder.ToTri(face));
+						}
+					}
+					finally
+					{
+						IDisposable disposable = enumerator as IDisposable;
+						if (disposable != null)
+						{
+							SingletonHolder10811.Dispose2(disposable);
+						}
+					}
+					// The transaction was used only for reading. Showing the triangles happens
+					// after it is disposed, so they must not hold entity references.
+					InstanceHolder11914.Commit(transaction);
+				}
+				finally
+				{
+					bool flag2 = transaction != null;
+					if (flag2)
+					{
+						SingletonHolder10811.Dispose2(transaction);
+					}
+				}
+				Sentinel544.Show(list);
+			}
+		}
+
+		/// <summary>
+		/// Reads XData from the document, then a stored value, then a path in a folder. A null
+		/// XData result is reported as an error, and an empty value stops the method quietly.
+		/// </summary>
+		public static void ReadTinPathFromXData()
+		{
+			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
+			Database database = XenonBeacon.GetDatabase(document);
+			Editor editor = SingletonHolder1052.GetEditor(document);
+			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224188);
+			if (flag)
+			{
+				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
+			}
+			else
+			{
+				ResultBuffer resultBuffer = Holder0685.GetXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+				bool flag3 = Sentinel1132.IsNull(resultBuffer, null);
+				if (flag3)
+				{
+					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
+				}
+				else
+				{
+					string value = SingletonHolder12322.GetValue(StringTable.ReadInternedString(190023), StringTable.ReadInternedString(190030));
+					bool flag4 = Galangal.AreEqual(value, "");
+					if (!flag4)
+					{
+						string path = InstanceHolder0039.Combine(SingletonHolder0198.GetFolder(), StringTable.ReadInternedString(190081));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Holds the origin for the distance ordering in ExtendPointToPolyline, so the sort key can
+		/// be passed as a method delegate.
+		/// </summary>
+		private sealed class PointDistanceSorter
+		{
+			public Teigha.Geometry.Point3d Origin;
+
+			/// <summary>
+			/// Distance from Origin to the given point, used only as a sort key.
+			/// </summary>
+			internal double DistanceFromOrigin(Teigha.Geometry.Point3d point)
+			{
+				return InstanceHolder522.DistanceTo(ref point, Origin);
+			}
+		}
+	}
+}
