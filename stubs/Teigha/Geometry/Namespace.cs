@@ -1,0 +1,2 @@
+// Stand-in for the CAD host API (Teigha.Geometry).
+namespace Teigha.Geometry { }

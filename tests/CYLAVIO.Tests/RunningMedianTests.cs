@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace CYLAVIO.Tests
+{
+    public class RunningMedianTests
+    {
+        [Fact]
+        public void Placeholder() { }
+    }
+}
