@@ -1,0 +1,40 @@
+// Stand-in for the CAD host's API (Teigha.Geometry): the growable collections of points, numbers and curves.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Teigha.Geometry
+{
+    public class Point3dCollection : Collection<Point3d>
+    {
+        public Point3dCollection() { }
+        public Point3dCollection(IEnumerable<Point3d> points) : base(new List<Point3d>(points)) { }
+        public Point3d[] ToArray() => new List<Point3d>(this).ToArray();
+    }
+
+    public class Point2dCollection : Collection<Point2d>
+    {
+        public Point2dCollection() { }
+        public Point2dCollection(IEnumerable<Point2d> points) : base(new List<Point2d>(points)) { }
+        public Point2d[] ToArray() => new List<Point2d>(this).ToArray();
+    }
+
+    public class DoubleCollection : Collection<double>
+    {
+        public DoubleCollection() { }
+        public DoubleCollection(IEnumerable<double> values) : base(new List<double>(values)) { }
+        public double[] ToArray() => new List<double>(this).ToArray();
+    }
+
+    public class IntegerCollection : Collection<int>
+    {
+        public IntegerCollection() { }
+        public IntegerCollection(IEnumerable<int> values) : base(new List<int>(values)) { }
+        public int[] ToArray() => new List<int>(this).ToArray();
+    }
+
+    public class Curve2dCollection : Collection<Curve2d>
+    {
+        public Curve2dCollection() { }
+        public Curve2dCollection(IEnumerable<Curve2d> curves) : base(new List<Curve2d>(curves)) { }
+    }
+}

@@ -1,0 +1,251 @@
+// Stand-in for the CAD host's API (Teigha.Geometry): plane curves (line segments, circular and
+// elliptical arcs, spline data).
+using System;
+using System.Collections.Generic;
+using Teigha.Runtime;
+
+namespace Teigha.Geometry
+{
+    public abstract class Entity2d : DisposableWrapper
+    {
+    }
+
+    public abstract class Curve2d : Entity2d
+    {
+    }
+
+    /// <summary>A straight segment; its parameter runs from 0 at the start to 1 at the end.</summary>
+    public class LineSegment2d : Curve2d
+    {
+        private Point2d start, end;
+
+        public LineSegment2d() { }
+        public LineSegment2d(Point2d start, Point2d end) { this.start = start; this.end = end; }
+
+        public Point2d StartPoint => start;
+        public Point2d EndPoint => end;
+        public Point2d MidPoint => start.GetMidPointTo(end);
+        public double Length => start.GetDistanceTo(end);
+        public Vector2d Direction => (end - start).GetNormal();
+
+        public void Set(Point2d start, Point2d end) { this.start = start; this.end = end; }
+
+        public Point2d EvaluatePoint(double t) => start + (end - start) * t;
+
+        public double GetParameterOf(Point2d point)
+        {
+            Vector2d d = end - start;
+            return d.LengthSqrd == 0 ? 0 : (point - start).DotProduct(d) / d.LengthSqrd;
+        }
+
+        public double GetLength(double fromParameter, double toParameter) => Math.Abs(toParameter - fromParameter) * Length;
+
+        public Point2d GetClosestPointTo(Point2d point) => EvaluatePoint(Math.Max(0, Math.Min(1, GetParameterOf(point))));
+        public double GetDistanceTo(Point2d point) => point.GetDistanceTo(GetClosestPointTo(point));
+
+        /// <summary>The crossing point of the two segments, or null when they do not meet (parallel ones included).</summary>
+        public Point2d[] IntersectWith(LineSegment2d other) => IntersectWith(other, Tolerance.Global);
+
+        public Point2d[] IntersectWith(LineSegment2d other, Tolerance tol)
+        {
+            Vector2d d1 = end - start, d2 = other.end - other.start;
+            double den = d1.CrossProduct(d2);
+            if (Math.Abs(den) <= tol.EqualVector * d1.Length * d2.Length) return null;
+            Vector2d w = other.start - start;
+            double t = w.CrossProduct(d2) / den, u = w.CrossProduct(d1) / den;
+            double et = d1.Length == 0 ? 0 : tol.EqualPoint / d1.Length, eu = d2.Length == 0 ? 0 : tol.EqualPoint / d2.Length;
+            if (t < -et || t > 1 + et || u < -eu || u > 1 + eu) return null;
+            return new[] { EvaluatePoint(t) };
+        }
+    }
+
+    /// <summary>
+    /// A circular arc. Its angles (and parameters) are measured from ReferenceVector, counter-clockwise
+    /// for an arc that runs counter-clockwise and clockwise for one that runs clockwise, so the arc
+    /// always goes from StartAngle up to EndAngle.
+    /// </summary>
+    public class CircularArc2d : Curve2d
+    {
+        public CircularArc2d(Point2d center, double radius)
+            : this(center, radius, 0, 2 * Math.PI, Vector2d.XAxis, false) { }
+
+        public CircularArc2d(Point2d center, double radius, double startAngle, double endAngle, Vector2d referenceVector, bool isClockWise)
+        {
+            Center = center;
+            Radius = radius;
+            StartAngle = startAngle;
+            EndAngle = endAngle;
+            ReferenceVector = referenceVector.GetNormal();
+            IsClockWise = isClockWise;
+        }
+
+        /// <summary>The arc from startPoint through pointOnArc to endPoint.</summary>
+        public CircularArc2d(Point2d startPoint, Point2d pointOnArc, Point2d endPoint)
+        {
+            double cross = (pointOnArc - startPoint).CrossProduct(endPoint - pointOnArc);
+            if (Math.Abs(cross) < 1e-15) throw new Runtime.Exception(ErrorStatus.InvalidInput);
+            Center = Circumcenter(startPoint, pointOnArc, endPoint);
+            Radius = Center.GetDistanceTo(startPoint);
+            IsClockWise = cross < 0;
+            SetSweepFromStart(startPoint, endPoint);
+        }
+
+        /// <summary>The arc from startPoint to endPoint whose included angle is 4 atan(|bulge|),
+        /// running clockwise when isClockWise is set.</summary>
+        public CircularArc2d(Point2d startPoint, Point2d endPoint, double bulge, bool isClockWise)
+        {
+            double sweep = 4 * Math.Atan(Math.Abs(bulge));
+            double chord = startPoint.GetDistanceTo(endPoint);
+            if (sweep == 0 || chord == 0) throw new Runtime.Exception(ErrorStatus.InvalidInput);
+            Radius = chord / (2 * Math.Sin(sweep / 2));
+            // From the chord midpoint the centre lies to the left of the chord for a counter-clockwise
+            // arc of less than a half turn, at distance r cos(sweep/2).
+            Vector2d along = (endPoint - startPoint) / chord;
+            Vector2d left = new Vector2d(-along.Y, along.X);
+            double h = Radius * Math.Cos(sweep / 2);
+            Center = startPoint.GetMidPointTo(endPoint) + (isClockWise ? left.Negate() : left) * h;
+            IsClockWise = isClockWise;
+            ReferenceVector = (startPoint - Center).GetNormal();
+            StartAngle = 0;
+            EndAngle = sweep;
+        }
+
+        public Point2d Center { get; }
+        public double Radius { get; }
+        public double StartAngle { get; private set; }
+        public double EndAngle { get; private set; }
+        public Vector2d ReferenceVector { get; private set; }
+        public bool IsClockWise { get; }
+
+        public Point2d StartPoint => EvaluatePoint(StartAngle);
+        public Point2d EndPoint => EvaluatePoint(EndAngle);
+
+        internal static Point2d Circumcenter(Point2d a, Point2d b, Point2d c)
+        {
+            double d = 2 * (a.X * (b.Y - c.Y) + b.X * (c.Y - a.Y) + c.X * (a.Y - b.Y));
+            double a2 = a.X * a.X + a.Y * a.Y, b2 = b.X * b.X + b.Y * b.Y, c2 = c.X * c.X + c.Y * c.Y;
+            return new Point2d((a2 * (b.Y - c.Y) + b2 * (c.Y - a.Y) + c2 * (a.Y - b.Y)) / d,
+                               (a2 * (c.X - b.X) + b2 * (a.X - c.X) + c2 * (b.X - a.X)) / d);
+        }
+
+        private void SetSweepFromStart(Point2d startPoint, Point2d endPoint)
+        {
+            ReferenceVector = (startPoint - Center).GetNormal();
+            StartAngle = 0;
+            EndAngle = AngleOf(endPoint);
+            if (EndAngle == 0) EndAngle = 2 * Math.PI;
+        }
+
+        /// <summary>The angle of the point about the centre, in the arc's own sense, 0 to 2 pi.</summary>
+        private double AngleOf(Point2d p)
+        {
+            Vector2d v = p - Center;
+            double a = Math.Atan2(ReferenceVector.CrossProduct(v), ReferenceVector.DotProduct(v));
+            if (IsClockWise) a = -a;
+            return a < 0 ? a + 2 * Math.PI : a;
+        }
+
+        public Point2d EvaluatePoint(double t) => Center + ReferenceVector.RotateBy(IsClockWise ? -t : t) * Radius;
+
+        /// <summary>The parameter of the point, taken in StartAngle .. StartAngle + 2 pi.</summary>
+        public double GetParameterOf(Point2d point)
+        {
+            double a = AngleOf(point);
+            double s = StartAngle - Math.Floor(StartAngle / (2 * Math.PI)) * 2 * Math.PI;
+            double t = StartAngle + (a - s);
+            return t < StartAngle ? t + 2 * Math.PI : t;
+        }
+
+        public double GetLength(double fromParameter, double toParameter) => Math.Abs(toParameter - fromParameter) * Radius;
+
+        /// <summary>The area between the arc and its chord.</summary>
+        public double GetArea()
+        {
+            double sweep = EndAngle - StartAngle;
+            return Radius * Radius * (sweep - Math.Sin(sweep)) / 2;
+        }
+
+        /// <summary>Whether the point lies on the arc (on the circle, within the angles).</summary>
+        public bool IsOn(Point2d point, Tolerance tol)
+        {
+            if (Math.Abs(point.GetDistanceTo(Center) - Radius) > tol.EqualPoint) return false;
+            double t = GetParameterOf(point);
+            double e = Radius == 0 ? 0 : tol.EqualPoint / Radius;
+            return t <= EndAngle + e || t - 2 * Math.PI >= StartAngle - e;
+        }
+
+        public bool IsOn(Point2d point) => IsOn(point, Tolerance.Global);
+
+        /// <summary>The points where the arc meets the segment, or null when none.</summary>
+        public Point2d[] IntersectWith(LineSegment2d line)
+        {
+            Vector2d d = line.EndPoint - line.StartPoint, f = line.StartPoint - Center;
+            double a = d.LengthSqrd, b = 2 * f.DotProduct(d), c = f.LengthSqrd - Radius * Radius;
+            double disc = b * b - 4 * a * c;
+            if (a == 0 || disc < 0) return null;
+            var found = new List<Point2d>();
+            double sq = Math.Sqrt(disc);
+            foreach (double t in disc == 0 ? new[] { -b / (2 * a) } : new[] { (-b - sq) / (2 * a), (-b + sq) / (2 * a) })
+            {
+                Point2d p = line.StartPoint + d * t;
+                if (t >= -1e-12 && t <= 1 + 1e-12 && IsOn(p, new Tolerance(1e-9, 1e-9 * Math.Max(1, Radius)))) found.Add(p);
+            }
+            return found.Count == 0 ? null : found.ToArray();
+        }
+    }
+
+    /// <summary>An elliptical arc as a hatch loop holds it; its angles follow the CircularArc2d rule.</summary>
+    public class EllipticalArc2d : Curve2d
+    {
+        public EllipticalArc2d(Point2d center, Vector2d majorAxis, Vector2d minorAxis, double majorRadius, double minorRadius,
+            double startAngle, double endAngle)
+        {
+            Center = center;
+            MajorAxis = majorAxis.GetNormal();
+            MinorAxis = minorAxis.GetNormal();
+            MajorRadius = majorRadius;
+            MinorRadius = minorRadius;
+            StartAngle = startAngle;
+            EndAngle = endAngle;
+        }
+
+        public Point2d Center { get; }
+        public Vector2d MajorAxis { get; }
+        public Vector2d MinorAxis { get; }
+        public double MajorRadius { get; }
+        public double MinorRadius { get; }
+        public double StartAngle { get; }
+        public double EndAngle { get; }
+        /// <summary>The arc runs clockwise when its minor axis lies clockwise of its major axis.</summary>
+        public bool IsClockWise => MajorAxis.CrossProduct(MinorAxis) < 0;
+    }
+
+    /// <summary>A plane spline as a hatch loop holds it: its degree, control points, knots and weights.</summary>
+    public class NurbCurve2d : Curve2d
+    {
+        private readonly Point2d[] controlPoints;
+        private readonly double[] knots;
+        private readonly double[] weights;
+
+        public NurbCurve2d(int degree, Point2d[] controlPoints, double[] knots, double[] weights)
+        {
+            Degree = degree;
+            this.controlPoints = controlPoints;
+            this.knots = knots;
+            this.weights = weights ?? new double[0];
+        }
+
+        public int Degree { get; }
+        public int NumControlPoints => controlPoints.Length;
+        public int NumKnots => knots.Length;
+        public int NumWeights => weights.Length;
+        public Point2d ControlPointAt(int i) => controlPoints[i];
+        public double KnotAt(int i) => knots[i];
+        public double WeightAt(int i) => weights[i];
+
+        /// <summary>Rational when a weight differs from 1.</summary>
+        public bool IsRational => Array.Exists(weights, w => w != 1.0);
+        /// <summary>Closed when the curve ends where it starts: a clamped spline ends on its last control point.</summary>
+        public bool IsClosed() => controlPoints.Length > 1 && controlPoints[0].IsEqualTo(controlPoints[controlPoints.Length - 1]);
+    }
+}

@@ -1,0 +1,66 @@
+// Stand-in for the CAD host's API (Teigha.Geometry): axis-aligned bounding boxes.
+namespace Teigha.Geometry
+{
+    public struct Extents3d
+    {
+        public Extents3d(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; }
+
+        public Point3d MinPoint { get; private set; }
+        public Point3d MaxPoint { get; private set; }
+
+        public void Set(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; }
+
+        /// <summary>Grows the box to hold the point.</summary>
+        public void AddPoint(Point3d p)
+        {
+            MinPoint = new Point3d(System.Math.Min(MinPoint.X, p.X), System.Math.Min(MinPoint.Y, p.Y), System.Math.Min(MinPoint.Z, p.Z));
+            MaxPoint = new Point3d(System.Math.Max(MaxPoint.X, p.X), System.Math.Max(MaxPoint.Y, p.Y), System.Math.Max(MaxPoint.Z, p.Z));
+        }
+
+        public void AddExtents(Extents3d e)
+        {
+            AddPoint(e.MinPoint);
+            AddPoint(e.MaxPoint);
+        }
+
+        /// <summary>Replaces the box by the box around its eight transformed corners.</summary>
+        public void TransformBy(Matrix3d m)
+        {
+            Point3d a = MinPoint, b = MaxPoint;
+            Point3d first = m * a;
+            MinPoint = MaxPoint = first;
+            for (int i = 1; i < 8; i++)
+                AddPoint(m * new Point3d((i & 1) == 0 ? a.X : b.X, (i & 2) == 0 ? a.Y : b.Y, (i & 4) == 0 ? a.Z : b.Z));
+        }
+
+        public bool IsPointIn(Point3d p) =>
+            p.X >= MinPoint.X && p.X <= MaxPoint.X && p.Y >= MinPoint.Y && p.Y <= MaxPoint.Y && p.Z >= MinPoint.Z && p.Z <= MaxPoint.Z;
+
+        public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
+    }
+
+    public struct Extents2d
+    {
+        public Extents2d(Point2d min, Point2d max) { MinPoint = min; MaxPoint = max; }
+        public Extents2d(double minX, double minY, double maxX, double maxY) : this(new Point2d(minX, minY), new Point2d(maxX, maxY)) { }
+
+        public Point2d MinPoint { get; private set; }
+        public Point2d MaxPoint { get; private set; }
+
+        public void Set(Point2d min, Point2d max) { MinPoint = min; MaxPoint = max; }
+
+        public void AddPoint(Point2d p)
+        {
+            MinPoint = new Point2d(System.Math.Min(MinPoint.X, p.X), System.Math.Min(MinPoint.Y, p.Y));
+            MaxPoint = new Point2d(System.Math.Max(MaxPoint.X, p.X), System.Math.Max(MaxPoint.Y, p.Y));
+        }
+
+        public void AddExtents(Extents2d e)
+        {
+            AddPoint(e.MinPoint);
+            AddPoint(e.MaxPoint);
+        }
+
+        public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
+    }
+}

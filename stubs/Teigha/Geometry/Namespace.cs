@@ -1,2 +1,0 @@
-// Stand-in for the CAD host API (Teigha.Geometry).
-namespace Teigha.Geometry { }

@@ -1,0 +1,102 @@
+// Stand-in for the CAD host's API (Teigha.Geometry): a vector in space.
+using System;
+using System.Globalization;
+
+namespace Teigha.Geometry
+{
+    public struct Vector3d : IEquatable<Vector3d>
+    {
+        public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        public Vector3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0.0) { }
+
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+
+        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
+
+        public static Vector3d XAxis => new Vector3d(1, 0, 0);
+        public static Vector3d YAxis => new Vector3d(0, 1, 0);
+        public static Vector3d ZAxis => new Vector3d(0, 0, 1);
+
+        public double Length => Math.Sqrt(LengthSqrd);
+        public double LengthSqrd => X * X + Y * Y + Z * Z;
+
+        public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
+        public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
+        public Vector3d Negate() => new Vector3d(-X, -Y, -Z);
+        public Vector3d Add(Vector3d v) => this + v;
+        public Vector3d Subtract(Vector3d v) => this - v;
+        public Vector3d MultiplyBy(double f) => this * f;
+        public Vector3d DivideBy(double f) => this / f;
+        public Vector3d TransformBy(Matrix3d m) => m * this;
+        public Vector3d RotateBy(double angle, Vector3d axis) => Matrix3d.Rotation(angle, axis, Point3d.Origin) * this;
+        public double[] ToArray() => new[] { X, Y, Z };
+        public Point3d ToPoint() => new Point3d(X, Y, Z);
+
+        /// <summary>The unit vector of the same direction; a zero vector stays zero.</summary>
+        public Vector3d GetNormal()
+        {
+            double l = Length;
+            return l == 0 ? this : this / l;
+        }
+
+        public Vector3d GetNormal(Tolerance tol) => GetNormal();
+        public Vector3d Normalize() => GetNormal();
+
+        /// <summary>A vector at right angles to this one (the arbitrary-axis choice).</summary>
+        public Vector3d GetPerpendicularVector() => Plane.ArbitraryXAxis(GetNormal()) * Length;
+
+        /// <summary>The angle between the two vectors, from 0 to pi.</summary>
+        public double GetAngleTo(Vector3d v)
+        {
+            double l = Length * v.Length;
+            if (l == 0) return 0;
+            return Math.Atan2(CrossProduct(v).Length, DotProduct(v));
+        }
+
+        /// <summary>The angle from this vector to v turning counter-clockwise about reference, 0 to 2 pi.</summary>
+        public double GetAngleTo(Vector3d v, Vector3d reference)
+        {
+            Vector3d c = CrossProduct(v);
+            double a = Math.Atan2(c.Length, DotProduct(v));
+            if (c.DotProduct(reference) < 0) a = 2 * Math.PI - a;
+            return a >= 2 * Math.PI ? 0 : a;
+        }
+
+        /// <summary>The angle of the vector projected onto the plane, from the plane's U axis, 0 to 2 pi.</summary>
+        public double AngleOnPlane(Plane plane)
+        {
+            double a = Math.Atan2(DotProduct(plane.VAxis), DotProduct(plane.UAxis));
+            return a < 0 ? a + 2 * Math.PI : a;
+        }
+
+        public Vector2d Convert2d(Plane plane) => new Vector2d(DotProduct(plane.UAxis), DotProduct(plane.VAxis));
+        public Vector3d OrthoProject(Vector3d normal) { Vector3d n = normal.GetNormal(); return this - n * DotProduct(n); }
+
+        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
+        public bool IsZeroLength(Tolerance tol) => Length <= tol.EqualVector;
+        public bool IsUnitLength() => Math.Abs(Length - 1) <= Tolerance.Global.EqualVector;
+        public bool IsParallelTo(Vector3d v) => IsParallelTo(v, Tolerance.Global);
+        public bool IsParallelTo(Vector3d v, Tolerance tol) => GetNormal().CrossProduct(v.GetNormal()).Length <= tol.EqualVector;
+        public bool IsPerpendicularTo(Vector3d v) => IsPerpendicularTo(v, Tolerance.Global);
+        public bool IsPerpendicularTo(Vector3d v, Tolerance tol) => Math.Abs(GetNormal().DotProduct(v.GetNormal())) <= tol.EqualVector;
+        public bool IsCodirectionalTo(Vector3d v) => IsParallelTo(v) && DotProduct(v) > 0;
+        public bool IsEqualTo(Vector3d v) => IsEqualTo(v, Tolerance.Global);
+        public bool IsEqualTo(Vector3d v, Tolerance tol) => (this - v).Length <= tol.EqualVector;
+
+        public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+        public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
+        public static Vector3d operator -(Vector3d v) => v.Negate();
+        public static Vector3d operator *(Vector3d v, double f) => new Vector3d(v.X * f, v.Y * f, v.Z * f);
+        public static Vector3d operator *(double f, Vector3d v) => v * f;
+        public static Vector3d operator /(Vector3d v, double f) => new Vector3d(v.X / f, v.Y / f, v.Z / f);
+        public static bool operator ==(Vector3d a, Vector3d b) => a.Equals(b);
+        public static bool operator !=(Vector3d a, Vector3d b) => !a.Equals(b);
+
+        public bool Equals(Vector3d v) => X == v.X && Y == v.Y && Z == v.Z;
+        public override bool Equals(object obj) => obj is Vector3d v && Equals(v);
+        public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
+    }
+}

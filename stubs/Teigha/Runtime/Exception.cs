@@ -1,0 +1,25 @@
+// Stand-in for the CAD host's API (Teigha.Runtime): the host's exception and its error codes.
+namespace Teigha.Runtime
+{
+    public enum ErrorStatus
+    {
+        OK = 0,
+        NotImplementedYet,
+        NotApplicable,
+        InvalidInput,
+        OutOfRange,
+        WrongObjectType,
+        CannotScaleNonUniformly,
+        NotInvertible,
+        UnknownException
+    }
+
+    public class Exception : System.Exception
+    {
+        public Exception() : this(ErrorStatus.UnknownException) { }
+        public Exception(ErrorStatus errorStatus) : base(errorStatus.ToString()) { ErrorStatus = errorStatus; }
+        public Exception(ErrorStatus errorStatus, string message) : base(message) { ErrorStatus = errorStatus; }
+
+        public ErrorStatus ErrorStatus { get; }
+    }
+}

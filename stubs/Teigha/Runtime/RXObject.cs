@@ -1,0 +1,38 @@
+// Stand-in for the CAD host's API (Teigha.Runtime): the host's run-time classes. A class stands for a
+// managed wrapper type; one class object is kept per type, so classes compare by reference.
+using System;
+using System.Collections.Generic;
+
+namespace Teigha.Runtime
+{
+    public abstract class RXObject : DisposableWrapper
+    {
+        protected RXObject() { }
+        protected RXObject(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
+
+        public static RXClass GetClass(Type type) => RXClass.GetClass(type);
+    }
+
+    public class RXClass : RXObject
+    {
+        private static readonly Dictionary<Type, RXClass> classes = new Dictionary<Type, RXClass>();
+
+        private RXClass(Type type) { Type = type; }
+
+        public Type Type { get; }
+        public string Name => Type.Name;
+        public string DxfName => Type.Name.ToUpperInvariant();
+        public RXClass MyParent => Type.BaseType == null ? null : GetClass(Type.BaseType);
+
+        public static RXClass GetClass(Type type)
+        {
+            lock (classes)
+            {
+                if (!classes.TryGetValue(type, out RXClass c)) classes[type] = c = new RXClass(type);
+                return c;
+            }
+        }
+
+        public bool IsDerivedFrom(RXClass other) => other != null && other.Type.IsAssignableFrom(Type);
+    }
+}
