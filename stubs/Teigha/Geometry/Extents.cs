@@ -1,5 +1,8 @@
-// Stand-in for the CAD host's API (Teigha.Geometry): axis-aligned bounding boxes.
-namespace Teigha.Geometry
+// Stand-in for the CAD host's API: axis-aligned bounding boxes. The host keeps them in
+// Teigha.DatabaseServices (the project's files name them there); they are written here with the geometry.
+using Teigha.Geometry;
+
+namespace Teigha.DatabaseServices
 {
     public struct Extents3d
     {
