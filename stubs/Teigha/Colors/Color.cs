@@ -19,6 +19,9 @@ namespace Teigha.Colors
 
     public sealed class Color
     {
+        /// <summary>A colour by layer.</summary>
+        public Color() : this(ColorMethod.ByLayer, 256, 255, 255, 255) { }
+
         private Color(ColorMethod method, short index, byte red, byte green, byte blue)
         {
             ColorMethod = method;

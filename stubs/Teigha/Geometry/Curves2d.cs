@@ -30,6 +30,18 @@ namespace Teigha.Geometry
 
         public void Set(Point2d start, Point2d end) { this.start = start; this.end = end; }
 
+        /// <summary>Whether both segments lie on one straight line.</summary>
+        public bool IsColinearTo(LineSegment2d other) => IsColinearTo(other, Tolerance.Global);
+
+        public bool IsColinearTo(LineSegment2d other, Tolerance tol)
+        {
+            Vector2d d = end - start;
+            if (d.Length == 0) return false;
+            Vector2d u = d / d.Length;
+            return Math.Abs(u.CrossProduct(other.start - start)) <= tol.EqualPoint
+                && Math.Abs(u.CrossProduct(other.end - start)) <= tol.EqualPoint;
+        }
+
         public Point2d EvaluatePoint(double t) => start + (end - start) * t;
 
         public double GetParameterOf(Point2d point)

@@ -53,6 +53,8 @@ namespace Teigha.Geometry
             axis2 = VAxis;
         }
 
+        public Matrix3d GetPlaneToWorldTransform() => Matrix3d.PlaneToWorld(this);
+
         public CoordinateSystem3d GetCoordinateSystem() => new CoordinateSystem3d(PointOnPlane, UAxis, VAxis);
 
         /// <summary>The world point of plane coordinates (u, v).</summary>

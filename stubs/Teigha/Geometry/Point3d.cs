@@ -9,15 +9,18 @@ namespace Teigha.Geometry
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
         public Point3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0.0) { }
 
-        public double X { get; }
-        public double Y { get; }
-        public double Z { get; }
+        public double X { get; private set; }
+        public double Y { get; private set; }
+        public double Z { get; private set; }
+
+        public void Set(double x, double y, double z) { X = x; Y = y; Z = z; }
 
         public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
 
         public static Point3d Origin => new Point3d(0, 0, 0);
 
         public double DistanceTo(Point3d p) => (p - this).Length;
+        public double GetDistanceTo(Point3d p) => DistanceTo(p);
         public Vector3d GetVectorTo(Point3d p) => p - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
         public Point3d Add(Vector3d v) => this + v;

@@ -10,6 +10,7 @@ namespace Teigha.Runtime
         public void Start(string displayString) => position = 0;
         public void SetLimit(int max) => limit = max;
         public void MeterProgress() { if (position < limit) position++; }
+        public void Meter() => MeterProgress();
         public void Stop() => position = limit;
     }
 
