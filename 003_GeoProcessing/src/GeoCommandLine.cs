@@ -505,7 +505,7 @@ namespace GeoProcessing
 
                 // 明確將每個變數轉換為 string
                 string[] options = new string[] { "-of", "GTiff",
-                              @"-cutline",
+                              @"-te",
                               xMin.ToString(),
                               yMin.ToString(),
                               xMax.ToString(),
@@ -801,7 +801,7 @@ namespace GeoProcessing
                 }
             }
 
-            var layer = dataSource.CreateLayer("Grid", null, OSGeo.OGR.wkbGeometryType.wkbPoint, null);
+            var layer = dataSource.CreateLayer("Grid", null, OSGeo.OGR.wkbGeometryType.wkbPoint25D, null);
             var newField = new OSGeo.OGR.FieldDefn("Z", OSGeo.OGR.FieldType.OFTReal);
             layer.CreateField(newField, 1);
 
@@ -872,7 +872,7 @@ namespace GeoProcessing
                 }
             }
 
-            var layer = dataSource.CreateLayer("Grid", null, OSGeo.OGR.wkbGeometryType.wkbPoint, null);
+            var layer = dataSource.CreateLayer("Grid", null, OSGeo.OGR.wkbGeometryType.wkbPoint25D, null);
             var newField = new OSGeo.OGR.FieldDefn("Z", OSGeo.OGR.FieldType.OFTReal);
             layer.CreateField(newField, 1);
 
@@ -1225,6 +1225,7 @@ namespace GeoProcessing
                         worker.ReportProgress(percent);
                     }
                 }
+                dataSource.Dispose();
                 dataset.Dispose();
                 result = "done";
                 return result;
