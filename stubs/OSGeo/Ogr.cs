@@ -95,7 +95,7 @@ namespace OSGeo.OGR
         public OSGeo.OSR.SpatialReference GetSpatialRef()
         {
             IntPtr srs = OgrNative.OGR_L_GetSpatialRef(Handle);
-            return srs == IntPtr.Zero ? null : new OSGeo.OSR.SpatialReference(srs, false);
+            return srs == IntPtr.Zero ? null : new OSGeo.OSR.SpatialReference(srs);
         }
 
         public string GetName() => GdalNative.Str(OgrNative.OGR_L_GetName(Handle));

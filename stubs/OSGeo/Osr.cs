@@ -9,6 +9,6 @@ namespace OSGeo.OSR
     {
         internal readonly IntPtr Handle;
 
-        internal SpatialReference(IntPtr handle, bool ownsHandle) { Handle = handle; }
+        internal SpatialReference(IntPtr handle) { Handle = handle; }
     }
 }
