@@ -14,7 +14,7 @@ namespace Teigha.DatabaseServices
     /// </summary>
     [TypeDescriptionProvider("Teigha.ComponentModel.TypeDescriptionProvider`1[[Teigha.DatabaseServices.MText, TD_Mgd]], TD_Mgd")]
     [Wrapper("AcDbMText")]
-    public class MText : Entity
+    public partial class MText : Entity
     {
         internal unsafe OdDbMText* GetImpObj()
         {

@@ -1,0 +1,658 @@
+// Stand-in for the CAD host's API (Teigha.DatabaseServices): hatches, regions, tables,
+// multileaders, dimensions, raster images, viewports and views.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Teigha.Colors;
+using Teigha.Geometry;
+using Teigha.Runtime;
+
+namespace Teigha.DatabaseServices
+{
+    public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }
+    public enum HatchObjectType { HatchObject = 0, GradientObject = 1 }
+    public enum HatchStyle { Normal = 0, Outer = 1, Ignore = 2 }
+    public enum GradientPatternType { PreDefinedGradient = 0, UserDefinedGradient = 1 }
+    public enum HatchGradientAngleType { }
+    [Flags]
+    public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2, Derived = 4, Textbox = 8, Outermost = 16, NotClosed = 32, SelfIntersecting = 64, TextIsland = 128, Duplicate = 256 }
+    public enum BooleanOperationType { BoolUnite = 0, BoolIntersect = 1, BoolSubtract = 2 }
+
+    public struct BulgeVertex
+    {
+        public BulgeVertex(Point2d vertex, double bulge) { Vertex = vertex; Bulge = bulge; }
+        public Point2d Vertex { get; set; }
+        public double Bulge { get; set; }
+    }
+
+    public class BulgeVertexCollection : List<BulgeVertex> { }
+
+    /// <summary>One boundary of a hatch: a polyline (vertices with bulges) in the hatch's plane.</summary>
+    public class HatchLoop
+    {
+        public HatchLoop(HatchLoopTypes loopType) { LoopType = loopType; }
+        public HatchLoopTypes LoopType { get; set; }
+        public bool IsPolyline => true;
+        public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();
+        public Curve2dCollection Curves => new Curve2dCollection();
+    }
+
+    /// <summary>A hatch: its pattern and its boundary loops, each kept as a polyline.</summary>
+    public class Hatch : Entity
+    {
+        private List<HatchLoop> loops = new List<HatchLoop>();
+        internal override void CopyLists() { loops = new List<HatchLoop>(loops); }
+
+        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
+        public double Elevation { get; set; }
+        public HatchPatternType PatternType { get; private set; } = HatchPatternType.PreDefined;
+        public string PatternName { get; private set; } = "SOLID";
+        public double PatternScale { get; set; } = 1.0;
+        public double PatternAngle { get; set; }
+        public double PatternSpace { get; set; } = 1.0;
+        public bool Associative { get; set; }
+        public HatchStyle HatchStyle { get; set; }
+        public HatchObjectType HatchObjectType { get; set; }
+        public string GradientName { get; private set; } = string.Empty;
+        public GradientPatternType GradientType { get; private set; }
+        public Color[] GradientColors { get; private set; } = new Color[0];
+        public int NumberOfLoops => loops.Count;
+        public HatchLoop GetLoopAt(int loopIndex) => loops[loopIndex];
+
+        public void SetHatchPattern(HatchPatternType patternType, string patternName) { PatternType = patternType; PatternName = patternName; }
+
+        public void SetGradient(GradientPatternType gradientPatternType, string gradientName)
+        {
+            GradientType = gradientPatternType; GradientName = gradientName; HatchObjectType = HatchObjectType.GradientObject;
+        }
+
+        public void SetGradientColors(GradientColor[] value) => GradientColors = value.Select(g => g.Color).ToArray();
+
+        /// <summary>Adds a loop from closed curves of the database (lines, arcs, circles, polylines).</summary>
+        public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds)
+        {
+            var loop = new HatchLoop(loopType | HatchLoopTypes.Polyline);
+            var segs = new List<Seg>();
+            foreach (ObjectId id in dbObjIds) segs.AddRange(((Curve)id.Obj).Segs());
+            var u = Seg.AxisX(Normal); var v = Normal.GetNormal().CrossProduct(u);
+            foreach (var s in segs)
+            {
+                if (s.IsFullCircle)
+                {
+                    loop.Polyline.Add(new BulgeVertex(Flat(s.At(0), u, v), 1));
+                    loop.Polyline.Add(new BulgeVertex(Flat(s.At(0.5), u, v), 1));
+                    continue;
+                }
+                loop.Polyline.Add(new BulgeVertex(Flat(s.A, u, v), s.IsArc ? Math.Tan(s.Sweep / 4) * Math.Sign(s.N.DotProduct(Normal)) : 0));
+            }
+            if (segs.Count > 0) Elevation = (segs[0].A - Point3d.Origin).DotProduct(Normal.GetNormal());
+            loops.Add(loop);
+        }
+
+        private static Point2d Flat(Point3d p, Vector3d u, Vector3d v) { var d = p - Point3d.Origin; return new Point2d(d.DotProduct(u), d.DotProduct(v)); }
+
+        /// <summary>The loops' pieces in world coordinates.</summary>
+        private List<List<Seg>> LoopSegs()
+        {
+            var result = new List<List<Seg>>();
+            var u = Seg.AxisX(Normal); var n = Normal.GetNormal(); var v = n.CrossProduct(u);
+            foreach (var loop in loops)
+            {
+                var pts = loop.Polyline;
+                var segs = new List<Seg>();
+                for (int i = 0; i < pts.Count; i++)
+                {
+                    Point3d P(Point2d q) => Point3d.Origin + u * q.X + v * q.Y + n * Elevation;
+                    segs.Add(Seg.Bulge(P(pts[i].Vertex), P(pts[(i + 1) % pts.Count].Vertex), pts[i].Bulge, Normal));
+                }
+                result.Add(segs);
+            }
+            return result;
+        }
+
+        /// <summary>The outer loops' areas less the inner loops'.</summary>
+        public double Area
+        {
+            get
+            {
+                double area = 0;
+                for (int i = 0; i < loops.Count; i++)
+                {
+                    double a = Math.Abs(Seg.SignedArea(LoopSegs()[i], Normal));
+                    area += (loops[i].LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0 || i == 0 ? a : -a;
+                }
+                return area;
+            }
+        }
+
+        public void EvaluateHatch(bool underEstimateNumLines) { }
+
+        internal override bool HasExtents => loops.Count > 0;
+        public override Extents3d GeometricExtents => Seg.Box(LoopSegs().SelectMany(l => l));
+        internal override List<Seg> Outline() => LoopSegs().SelectMany(l => l).ToList();
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            var moved = LoopSegs().Select(l => l.Select(s => s.Transformed(transform)).ToList()).ToList();
+            var x = Seg.AxisX(Normal).TransformBy(transform); var y = Normal.GetNormal().CrossProduct(Seg.AxisX(Normal)).TransformBy(transform);
+            Normal = x.CrossProduct(y).GetNormal();
+            PatternScale *= x.Length;
+            var u = Seg.AxisX(Normal); var v = Normal.GetNormal().CrossProduct(u);
+            for (int i = 0; i < loops.Count; i++)
+            {
+                var loop = new HatchLoop(loops[i].LoopType);
+                foreach (var s in moved[i]) loop.Polyline.Add(new BulgeVertex(Flat(s.A, u, v), s.IsArc ? Math.Tan(s.Sweep / 4) * Math.Sign(s.N.DotProduct(Normal)) : 0));
+                loops[i] = loop;
+            }
+            if (moved.Count > 0 && moved[0].Count > 0) Elevation = (moved[0][0].A - Point3d.Origin).DotProduct(Normal);
+        }
+
+        public Plane GetPlane() => new Plane(Point3d.Origin + Normal.GetNormal() * Elevation, Normal);
+    }
+
+    public struct GradientColor
+    {
+        public GradientColor(Color color, float value) { Color = color; Value = value; }
+        public Color Color { get; }
+        public float Value { get; }
+    }
+
+    /// <summary>A flat area bounded by closed curves.</summary>
+    public class Region : Entity
+    {
+        private List<Seg> boundary = new List<Seg>();
+        internal override void CopyLists() { boundary = new List<Seg>(boundary); }
+
+        public Vector3d Normal { get; private set; } = Vector3d.ZAxis;
+
+        /// <summary>One region for each closed curve of the collection.</summary>
+        public static DBObjectCollection CreateFromCurves(DBObjectCollection curveSegments)
+        {
+            var result = new DBObjectCollection();
+            foreach (DBObject o in curveSegments)
+                if (o is Curve c && c.ClosedCurve)
+                {
+                    var r = new Region { boundary = c.Segs(), Normal = c.PlaneNormal };
+                    r.SetPropertiesFrom(c);
+                    result.Add(r);
+                }
+            return result;
+        }
+
+        public double Area => Math.Abs(Seg.SignedArea(boundary, Normal));
+        public double Perimeter => boundary.Sum(s => s.Length);
+
+        /// <summary>Not done by the stand-in: it has no area clipping.</summary>
+        public void BooleanOperation(BooleanOperationType operation, Region otherRegion) => throw Err.Status(ErrorStatus.NotImplementedYet);
+
+        internal override bool HasExtents => boundary.Count > 0;
+        public override Extents3d GeometricExtents => Seg.Box(boundary);
+        internal override List<Seg> Outline() => new List<Seg>(boundary);
+        public override void TransformBy(Matrix3d transform) { boundary = boundary.Select(s => s.Transformed(transform)).ToList(); }
+
+        /// <summary>Breaks the region into its boundary's lines and arcs.</summary>
+        public override void Explode(DBObjectCollection entitySet)
+        {
+            foreach (var s in boundary)
+            {
+                Curve c;
+                if (s.IsFullCircle) c = new Circle(s.C, s.N, s.R);
+                else if (s.IsArc) { var a = new Arc(); a.SetFrom(s); c = a; }
+                else c = new Line(s.A, s.B);
+                c.SetPropertiesFrom(this);
+                entitySet.Add(c);
+            }
+        }
+    }
+
+    public enum CellAlignment { TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6, BottomLeft = 7, BottomCenter = 8, BottomRight = 9 }
+
+    public class Cell
+    {
+        public string TextString { get; set; } = string.Empty;
+        public object Value { get => TextString; set => TextString = value?.ToString() ?? string.Empty; }
+        public double? TextHeight { get; set; }
+        public CellAlignment? Alignment { get; set; }
+        public Color ContentColor { get; set; }
+        public Color BackgroundColor { get; set; }
+        public ObjectId BlockTableRecordId { get; set; }
+    }
+
+    public class Row { public double Height { get; set; } }
+    public class Column { public double Width { get; set; } }
+
+    /// <summary>Cells from a top left to a bottom right corner.</summary>
+    public class CellRange
+    {
+        private CellRange(int topRow, int leftColumn, int bottomRow, int rightColumn) { TopRow = topRow; LeftColumn = leftColumn; BottomRow = bottomRow; RightColumn = rightColumn; }
+        public static CellRange Create(Table table, int topRow, int leftColumn, int bottomRow, int rightColumn) => new CellRange(topRow, leftColumn, bottomRow, rightColumn);
+        public int TopRow { get; }
+        public int LeftColumn { get; }
+        public int BottomRow { get; }
+        public int RightColumn { get; }
+    }
+
+    public class TableCells
+    {
+        private readonly Table table;
+        internal TableCells(Table table) { this.table = table; }
+        public Cell this[int row, int column] => table.CellAt(row, column);
+    }
+
+    public class TableRows : IEnumerable<Row>
+    {
+        private readonly Table table;
+        internal TableRows(Table table) { this.table = table; }
+        public Row this[int index] => table.RowList[index];
+        public int Count => table.RowList.Count;
+        public IEnumerator<Row> GetEnumerator() => table.RowList.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class TableColumns : IEnumerable<Column>
+    {
+        private readonly Table table;
+        internal TableColumns(Table table) { this.table = table; }
+        public Column this[int index] => table.ColumnList[index];
+        public int Count => table.ColumnList.Count;
+        public IEnumerator<Column> GetEnumerator() => table.ColumnList.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A table of cells; its top left corner at Position, rows downwards.</summary>
+    public class Table : Entity
+    {
+        private List<Row> rows = new List<Row>();
+        private List<Column> columns = new List<Column>();
+        private List<List<Cell>> cells = new List<List<Cell>>();
+        private List<CellRange> merged = new List<CellRange>();
+
+        public Table() { Cells = new TableCells(this); Rows = new TableRows(this); Columns = new TableColumns(this); }
+
+        internal override void CopyLists()
+        {
+            rows = rows.Select(r => new Row { Height = r.Height }).ToList();
+            columns = columns.Select(c => new Column { Width = c.Width }).ToList();
+            cells = cells.Select(r => r.Select(c => (Cell)c.GetType().GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null)).ToList()).ToList();
+            merged = new List<CellRange>(merged);
+            Cells = new TableCells(this); Rows = new TableRows(this); Columns = new TableColumns(this);
+        }
+
+        internal List<Row> RowList => rows;
+        internal List<Column> ColumnList => columns;
+        internal Cell CellAt(int row, int column) => cells[row][column];
+
+        public Point3d Position { get; set; }
+        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
+        public ObjectId TableStyle { get; set; }
+        public TableCells Cells { get; private set; }
+        public TableRows Rows { get; private set; }
+        public TableColumns Columns { get; private set; }
+        public int NumRows => rows.Count;
+        public int NumColumns => columns.Count;
+        public double Width => columns.Sum(c => c.Width);
+        public double Height => rows.Sum(r => r.Height);
+        public IList<CellRange> MergedCells => merged;
+
+        public void SetSize(int rows, int columns)
+        {
+            while (this.rows.Count > rows) DeleteRow(this.rows.Count - 1);
+            while (this.columns.Count > columns) { this.columns.RemoveAt(this.columns.Count - 1); foreach (var r in cells) r.RemoveAt(r.Count - 1); }
+            if (this.rows.Count < rows) InsertRows(this.rows.Count, this.rows.Count > 0 ? this.rows[this.rows.Count - 1].Height : 1, rows - this.rows.Count);
+            if (this.columns.Count < columns) InsertColumns(this.columns.Count, this.columns.Count > 0 ? this.columns[this.columns.Count - 1].Width : 1, columns - this.columns.Count);
+        }
+
+        public void InsertRows(int row, double height, int rows)
+        {
+            for (int k = 0; k < rows; k++)
+            {
+                this.rows.Insert(row + k, new Row { Height = height });
+                cells.Insert(row + k, columns.Select(_ => new Cell()).ToList());
+            }
+        }
+
+        public void InsertColumns(int col, double width, int columns)
+        {
+            for (int k = 0; k < columns; k++)
+            {
+                this.columns.Insert(col + k, new Column { Width = width });
+                foreach (var r in cells) r.Insert(col + k, new Cell());
+            }
+        }
+
+        public void DeleteRow(int row) { rows.RemoveAt(row); cells.RemoveAt(row); }
+        public void SetRowHeight(double height) { foreach (var r in rows) r.Height = height; }
+        public void SetColumnWidth(double width) { foreach (var c in columns) c.Width = width; }
+        public void MergeCells(CellRange range) => merged.Add(range);
+        public void GenerateLayout() { }
+
+        public override Extents3d GeometricExtents
+        {
+            get
+            {
+                var e = new Extents3d(Position, Position);
+                e.AddPoint(Position + new Vector3d(Width, -Height, 0));
+                return e;
+            }
+        }
+
+        public override void TransformBy(Matrix3d transform) { Position = Position.TransformBy(transform); }
+    }
+
+    public enum ContentType { NoneContent = 0, BlockContent = 1, MTextContent = 2, ToleranceContent = 3 }
+    public enum TextAlignmentType { LeftAlignment = 0, CenterAlignment = 1, RightAlignment = 2 }
+
+    /// <summary>A multileader: leaders (each with lines of vertices) to an MText or a block.</summary>
+    public class MLeader : Entity
+    {
+        private List<List<List<Point3d>>> leaders = new List<List<List<Point3d>>>();
+        private Dictionary<int, int> lineLeader = new Dictionary<int, int>();
+        private int nextLine;
+
+        internal override void CopyLists()
+        {
+            leaders = leaders.Select(l => l.Select(x => new List<Point3d>(x)).ToList()).ToList();
+            lineLeader = new Dictionary<int, int>(lineLeader);
+        }
+
+        public ContentType ContentType { get; set; } = ContentType.MTextContent;
+        public MText MText { get; set; }
+        public ObjectId TextStyleId { get; set; }
+        public TextAlignmentType TextAlignmentType { get; set; }
+        public Point3d TextLocation { get; set; }
+        public double LandingGap { get; set; }
+        public bool EnableLanding { get; set; } = true;
+        public bool EnableDogleg { get; set; } = true;
+        public double DoglegLength { get; set; }
+        public bool EnableFrameText { get; set; }
+        public double ArrowSize { get; set; }
+        public ObjectId BlockContentId { get; set; }
+        public Point3d BlockPosition { get; set; }
+        public Scale3d BlockScale { get; set; } = new Scale3d(1, 1, 1);
+
+        /// <summary>A new leader; returns its index.</summary>
+        public int AddLeader() { leaders.Add(new List<List<Point3d>>()); return leaders.Count - 1; }
+
+        /// <summary>A new leader line of the leader; returns the line's index.</summary>
+        public int AddLeaderLine(int leaderIndex)
+        {
+            leaders[leaderIndex].Add(new List<Point3d>());
+            lineLeader[nextLine] = leaderIndex;
+            return nextLine++;
+        }
+
+        /// <summary>A new leader with a line starting at the point; returns the line's index.</summary>
+        public int AddLeaderLine(Point3d point)
+        {
+            int line = AddLeaderLine(AddLeader());
+            Line(line).Add(point);
+            return line;
+        }
+
+        private List<Point3d> Line(int leaderLineIndex)
+        {
+            if (!lineLeader.TryGetValue(leaderLineIndex, out int l)) throw Err.Status("InvalidIndex");
+            int k = lineLeader.Where(p => p.Value == l && p.Key < leaderLineIndex).Count();
+            return leaders[l][k];
+        }
+
+        public void AddFirstVertex(int leaderLineIndex, Point3d point) => Line(leaderLineIndex).Insert(0, point);
+        public void AddLastVertex(int leaderLineIndex, Point3d point) => Line(leaderLineIndex).Add(point);
+        public void SetFirstVertex(int leaderLineIndex, Point3d point) { var l = Line(leaderLineIndex); if (l.Count == 0) l.Add(point); else l[0] = point; }
+        public void SetLastVertex(int leaderLineIndex, Point3d point) { var l = Line(leaderLineIndex); if (l.Count == 0) l.Add(point); else l[l.Count - 1] = point; }
+        public Point3d GetFirstVertex(int leaderLineIndex) => Line(leaderLineIndex)[0];
+        public Point3d GetLastVertex(int leaderLineIndex) { var l = Line(leaderLineIndex); return l[l.Count - 1]; }
+        public int VerticesCount(int leaderLineIndex) => Line(leaderLineIndex).Count;
+
+        /// <summary>The dogleg's direction: from the line's last vertex towards the content.</summary>
+        public Vector3d GetDogleg(int leaderIndex)
+        {
+            var lines = leaders[leaderIndex];
+            var last = lines.Count > 0 && lines[0].Count > 0 ? lines[0][lines[0].Count - 1] : Point3d.Origin;
+            var content = ContentType == ContentType.BlockContent ? BlockPosition : TextLocation;
+            return new Vector3d(content.X >= last.X ? 1 : -1, 0, 0);
+        }
+
+        private IEnumerable<Point3d> Points()
+        {
+            foreach (var l in leaders) foreach (var line in l) foreach (var p in line) yield return p;
+            if (ContentType == ContentType.MTextContent) yield return TextLocation;
+            if (ContentType == ContentType.BlockContent) yield return BlockPosition;
+        }
+
+        public override Extents3d GeometricExtents
+        {
+            get { var pts = Points().ToList(); var e = new Extents3d(pts[0], pts[0]); foreach (var p in pts) e.AddPoint(p); return e; }
+        }
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            foreach (var l in leaders) foreach (var line in l) for (int i = 0; i < line.Count; i++) line[i] = line[i].TransformBy(transform);
+            TextLocation = TextLocation.TransformBy(transform);
+            BlockPosition = BlockPosition.TransformBy(transform);
+            MText?.TransformBy(transform);
+        }
+    }
+
+    public abstract class Dimension : Entity
+    {
+        public ObjectId DimensionStyle { get; set; }
+        public ObjectId TextStyleId { get; set; }
+        public string DimensionText { get; set; } = string.Empty;
+        public Point3d TextPosition { get; set; }
+        public double TextRotation { get; set; }
+        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
+
+        /// <summary>The measured value.</summary>
+        public abstract double Measurement { get; }
+
+        internal abstract IEnumerable<Point3d> DefiningPoints { get; }
+
+        public override Extents3d GeometricExtents
+        {
+            get { var pts = DefiningPoints.ToList(); var e = new Extents3d(pts[0], pts[0]); foreach (var p in pts) e.AddPoint(p); return e; }
+        }
+    }
+
+    public class AlignedDimension : Dimension
+    {
+        public AlignedDimension() { }
+        public AlignedDimension(Point3d xLine1Point, Point3d xLine2Point, Point3d dimLinePoint, string dimensionText, ObjectId dimensionStyle)
+        {
+            XLine1Point = xLine1Point; XLine2Point = xLine2Point; DimLinePoint = dimLinePoint; DimensionText = dimensionText; DimensionStyle = dimensionStyle;
+        }
+
+        public Point3d XLine1Point { get; set; }
+        public Point3d XLine2Point { get; set; }
+        public Point3d DimLinePoint { get; set; }
+        public override double Measurement => XLine1Point.DistanceTo(XLine2Point);
+        internal override IEnumerable<Point3d> DefiningPoints => new[] { XLine1Point, XLine2Point, DimLinePoint };
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            XLine1Point = XLine1Point.TransformBy(transform); XLine2Point = XLine2Point.TransformBy(transform);
+            DimLinePoint = DimLinePoint.TransformBy(transform); TextPosition = TextPosition.TransformBy(transform);
+        }
+    }
+
+    public class ArcDimension : Dimension
+    {
+        public ArcDimension(Point3d centerPoint, Point3d xLine1Point, Point3d xLine2Point, Point3d arcPoint, string dimensionText, ObjectId dimensionStyle)
+        {
+            Center = centerPoint; XLine1Point = xLine1Point; XLine2Point = xLine2Point; ArcPoint = arcPoint;
+            DimensionText = dimensionText; DimensionStyle = dimensionStyle;
+        }
+
+        public Point3d Center { get; set; }
+        public Point3d XLine1Point { get; set; }
+        public Point3d XLine2Point { get; set; }
+        public Point3d ArcPoint { get; set; }
+
+        /// <summary>The length of the arc about Center from XLine1Point to XLine2Point on ArcPoint's side.</summary>
+        public override double Measurement
+        {
+            get
+            {
+                var a = XLine1Point - Center; var b = XLine2Point - Center; var m = ArcPoint - Center;
+                double a1 = Math.Atan2(a.Y, a.X), a2 = Math.Atan2(b.Y, b.X), am = Math.Atan2(m.Y, m.X);
+                double sweep = a2 - a1; while (sweep < 0) sweep += 2 * Math.PI;
+                double mid = am - a1; while (mid < 0) mid += 2 * Math.PI;
+                if (mid > sweep) sweep = 2 * Math.PI - sweep;
+                return a.Length * sweep;
+            }
+        }
+
+        internal override IEnumerable<Point3d> DefiningPoints => new[] { Center, XLine1Point, XLine2Point, ArcPoint };
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            Center = Center.TransformBy(transform); XLine1Point = XLine1Point.TransformBy(transform);
+            XLine2Point = XLine2Point.TransformBy(transform); ArcPoint = ArcPoint.TransformBy(transform);
+        }
+    }
+
+    public enum ImageDisplayOptions { Show = 1, ShowUnAligned = 2, Clip = 4, Transparent = 8 }
+
+    /// <summary>An image file: Load reads its size in pixels and its resolution.</summary>
+    public class RasterImageDef : DBObject
+    {
+        public string SourceFileName { get; set; } = string.Empty;
+        public string ActiveFileName => SourceFileName;
+        public bool IsLoaded { get; private set; }
+        public Vector2d Size { get; private set; }
+        public Vector2d ResolutionMMPerPixel { get; set; }
+
+        public void Load()
+        {
+            using (var image = System.Drawing.Image.FromFile(SourceFileName))
+            {
+                Size = new Vector2d(image.Width, image.Height);
+                ResolutionMMPerPixel = new Vector2d(25.4 / image.HorizontalResolution, 25.4 / image.VerticalResolution);
+            }
+            IsLoaded = true;
+        }
+
+        public void Unload(bool modifyDatabase) { IsLoaded = false; }
+
+        /// <summary>The image dictionary of the named objects dictionary, or null when there is none.</summary>
+        public static ObjectId GetImageDictionary(Database database)
+        {
+            var nod = (DBDictionary)database.NamedObjectsDictionaryId.Obj;
+            return nod.Contains("ACAD_IMAGE_DICT") ? nod.GetAt("ACAD_IMAGE_DICT") : ObjectId.Null;
+        }
+
+        public static ObjectId CreateImageDictionary(Database database)
+        {
+            var id = GetImageDictionary(database);
+            return id.IsNull ? ((DBDictionary)database.NamedObjectsDictionaryId.Obj).SetAt("ACAD_IMAGE_DICT", new DBDictionary()) : id;
+        }
+    }
+
+    /// <summary>An image placed by Orientation: origin at the lower left corner, the axes along
+    /// its bottom and left sides, as long as the image is wide and high.</summary>
+    public class RasterImage : Entity
+    {
+        public ObjectId ImageDefId { get; set; }
+        public CoordinateSystem3d Orientation { get; set; } = new CoordinateSystem3d(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis);
+        public double Rotation { get; set; }
+        public bool ShowImage { get; set; } = true;
+        public bool ShowRotation { get; set; }
+        public bool ImageTransparency { get; set; }
+        public ImageDisplayOptions DisplayOptions { get; set; } = ImageDisplayOptions.Show;
+        public double ImageWidth => Orientation.Xaxis.Length;
+        public double ImageHeight => Orientation.Yaxis.Length;
+        public string Path => ImageDefId.IsNull ? string.Empty : ((RasterImageDef)ImageDefId.Obj).SourceFileName;
+
+        public void AssociateRasterDef(RasterImageDef imageDef) { ImageDefId = imageDef.ObjectId; }
+
+        public static void EnableReactors(bool enable) { }
+
+        public override Extents3d GeometricExtents
+        {
+            get
+            {
+                var o = Orientation;
+                var e = new Extents3d(o.Origin, o.Origin);
+                e.AddPoint(o.Origin + o.Xaxis); e.AddPoint(o.Origin + o.Yaxis); e.AddPoint(o.Origin + o.Xaxis + o.Yaxis);
+                return e;
+            }
+        }
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            var o = Orientation;
+            Orientation = new CoordinateSystem3d(o.Origin.TransformBy(transform), o.Xaxis.TransformBy(transform), o.Yaxis.TransformBy(transform));
+        }
+    }
+
+    public enum StdScaleType { ScaleToFit = 0, StdScale1To1 = 16 }
+
+    /// <summary>A window of a paper layout onto model space.</summary>
+    public class Viewport : Entity
+    {
+        public Point3d CenterPoint { get; set; }
+        public double Width { get; set; }
+        public double Height { get; set; }
+        public Point2d ViewCenter { get; set; }
+        public Point3d ViewTarget { get; set; }
+        public Vector3d ViewDirection { get; set; } = Vector3d.ZAxis;
+        public double ViewHeight { get; set; } = 1;
+        public double TwistAngle { get; set; }
+        public bool On { get; set; }
+        public bool Locked { get; set; }
+        public bool NonRectClipOn { get; set; }
+        public ObjectId NonRectClipEntityId { get; set; }
+        public StdScaleType StandardScale { get; set; }
+
+        /// <summary>Model units shown per paper unit, from the view's height.</summary>
+        public double CustomScale
+        {
+            get => Height / ViewHeight;
+            set => ViewHeight = Height / value;
+        }
+
+        /// <summary>The viewport's number: its place among the viewports of its layout, from 1.</summary>
+        public int Number
+        {
+            get
+            {
+                if (OwnerId.IsNull) return -1;
+                int n = 0;
+                foreach (ObjectId id in (BlockTableRecord)OwnerId.Obj) { if (id.Obj is Viewport) n++; if (id.Obj == this) return n; }
+                return -1;
+            }
+        }
+
+        public void UpdateDisplay() { }
+
+        public override Extents3d GeometricExtents
+        {
+            get
+            {
+                var d = new Vector3d(Width / 2, Height / 2, 0);
+                return new Extents3d(CenterPoint - d, CenterPoint + d);
+            }
+        }
+
+        public override void TransformBy(Matrix3d transform)
+        {
+            var x = Vector3d.XAxis.TransformBy(transform);
+            CenterPoint = CenterPoint.TransformBy(transform);
+            Width *= x.Length; Height *= x.Length;
+        }
+    }
+
+    /// <summary>A view: what the editor shows.</summary>
+    public abstract class AbstractViewTableRecord : SymbolTableRecord
+    {
+        public Point2d CenterPoint { get; set; }
+        public double Height { get; set; } = 1;
+        public double Width { get; set; } = 1;
+        public Point3d Target { get; set; }
+        public Vector3d ViewDirection { get; set; } = Vector3d.ZAxis;
+        public double ViewTwist { get; set; }
+    }
+
+    public class ViewTableRecord : AbstractViewTableRecord { }
+}
