@@ -1,0 +1,9 @@
+using SharpKml.Dom;
+
+namespace Singletons
+{
+    internal static class InstanceHolder0044
+    {
+        internal static Style CreateStyle() => new Style();
+    }
+}

@@ -1,0 +1,11 @@
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class InstanceHolder0077
+    {
+        internal static Point3dCollection Create() => new Point3dCollection();
+        internal static Point3dCollection CreateCollection() => new Point3dCollection();
+        internal static Point3dCollection CreatePointCollection() => new Point3dCollection();
+    }
+}

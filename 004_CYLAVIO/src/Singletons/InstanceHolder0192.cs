@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class InstanceHolder0192
+    {
+        internal static double GetHeight(Viewport viewport) => viewport.Height;
+    }
+}

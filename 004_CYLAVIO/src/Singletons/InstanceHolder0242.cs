@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class InstanceHolder0242
+    {
+        internal static void Close(System.Windows.Forms.Form form) => form.Close();
+    }
+}

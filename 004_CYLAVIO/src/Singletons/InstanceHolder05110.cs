@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class InstanceHolder05110
+    {
+        internal static int Count<T>(List<T> list) => list.Count;
+        internal static int GetCount<T>(List<T> list) => list.Count;
+    }
+}

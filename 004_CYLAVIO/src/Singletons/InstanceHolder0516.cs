@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class InstanceHolder0516
+    {
+        internal static void SetOffElvData(XSection section, List<offElv> data) => section.offElevPairs = data;
+        internal static void SetOffElvs(XSection section, List<offElv> data) => section.offElevPairs = data;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.ViewModels;
+
+namespace Singletons
+{
+    internal static class InstanceHolder0673
+    {
+        internal static Teigha.Colors.Color GetColor(Annotate_Parcels_TB_VM viewModel) => viewModel.TextColor;
+    }
+}

@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Singletons
+{
+    internal static class InstanceHolder09014
+    {
+        internal static string ReadLine(TextReader reader) => reader.ReadLine();
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class InstanceHolder10715
+    {
+        internal static VGridStyle Invoke(ProfileStyle style) => style.VGRID_Style;
+    }
+}

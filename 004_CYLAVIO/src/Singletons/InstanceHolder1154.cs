@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.KML;
+
+namespace Singletons
+{
+    internal static class InstanceHolder1154
+    {
+        internal static List<kmlPolygon> CreateList() => new List<kmlPolygon>();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class InstanceHolder13212
+    {
+        internal static void BeginPlot(PlotEngine engine, PlotProgressDialog dialog, object parameters) => engine.BeginPlot(dialog, parameters);
+    }
+}

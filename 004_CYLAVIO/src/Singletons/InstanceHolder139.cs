@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class InstanceHolder139
+    {
+        internal static void SetMatchingPolicy(PlotInfoValidator validator, MatchingPolicy policy) => validator.MatchingPolicy = policy;
+    }
+}

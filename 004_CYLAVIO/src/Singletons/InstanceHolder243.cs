@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class InstanceHolder243
+    {
+        internal static List<offElv> CreateOffElvList() => new List<offElv>();
+    }
+}

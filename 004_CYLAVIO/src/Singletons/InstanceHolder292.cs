@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class InstanceHolder292
+    {
+        internal static double GetThirdValue(CutFillVolumeRecord record) => record.cutVolume;
+    }
+}
