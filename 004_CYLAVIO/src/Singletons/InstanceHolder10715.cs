@@ -1,4 +1,5 @@
 using CYLAVIO.Models.Topography;
+using CYLAVIO.Enums;
 
 namespace Singletons
 {
