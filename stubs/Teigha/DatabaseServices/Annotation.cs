@@ -217,6 +217,7 @@ namespace Teigha.DatabaseServices
         public Color ContentColor { get; set; }
         public Color BackgroundColor { get; set; }
         public ObjectId BlockTableRecordId { get; set; }
+        public ObjectId TextStyleId { get; set; }
     }
 
     public class Row { public double Height { get; set; } }
@@ -233,11 +234,16 @@ namespace Teigha.DatabaseServices
         public int RightColumn { get; }
     }
 
+    /// <summary>All the table's cells; a value set here is set in each cell.</summary>
     public class TableCells
     {
         private readonly Table table;
         internal TableCells(Table table) { this.table = table; }
         public Cell this[int row, int column] => table.CellAt(row, column);
+        private IEnumerable<Cell> All => Enumerable.Range(0, table.NumRows).SelectMany(r => Enumerable.Range(0, table.NumColumns).Select(c => table.CellAt(r, c)));
+        public CellAlignment? Alignment { set { foreach (var c in All) c.Alignment = value; } }
+        public ObjectId TextStyleId { set { foreach (var c in All) c.TextStyleId = value; } }
+        public double? TextHeight { set { foreach (var c in All) c.TextHeight = value; } }
     }
 
     public class TableRows : IEnumerable<Row>
@@ -562,7 +568,13 @@ namespace Teigha.DatabaseServices
         public ImageDisplayOptions DisplayOptions { get; set; } = ImageDisplayOptions.Show;
         public double ImageWidth => Orientation.Xaxis.Length;
         public double ImageHeight => Orientation.Yaxis.Length;
-        public string Path => ImageDefId.IsNull ? string.Empty : ((RasterImageDef)ImageDefId.Obj).SourceFileName;
+        private RasterImageDef Def => ImageDefId.IsNull ? throw Err.Status("NullObjectId") : (RasterImageDef)ImageDefId.Obj;
+        public string Path => ImageDefId.IsNull ? string.Empty : Def.SourceFileName;
+
+        /// <summary>The image's size in pixels and its pixels' size, from its definition.</summary>
+        public double Width => Def.Size.X;
+        public double Height => Def.Size.Y;
+        public Vector2d ResolutionMMPerPixel => Def.ResolutionMMPerPixel;
 
         public void AssociateRasterDef(RasterImageDef imageDef) { ImageDefId = imageDef.ObjectId; }
 

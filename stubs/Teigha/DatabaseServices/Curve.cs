@@ -33,6 +33,7 @@ namespace Teigha.DatabaseServices
 
         /// <summary>The curve's plane normal.</summary>
         internal virtual Vector3d PlaneNormal => Vector3d.ZAxis;
+        internal override Vector3d EcsNormal => PlaneNormal;
 
         public virtual double StartParam => ParamOf(0, 0);
         public virtual double EndParam => ParamOf(Segs().Count - 1, 1);

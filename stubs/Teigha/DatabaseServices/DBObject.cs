@@ -9,7 +9,7 @@ using Teigha.Runtime;
 
 namespace Teigha.DatabaseServices
 {
-    public abstract class DBObject : DisposableWrapper
+    public abstract class DBObject : Teigha.GraphicsInterface.Drawable
     {
         // Extended data by application name, in the order the applications were first set.
         private List<KeyValuePair<string, List<TypedValue>>> xdata = new List<KeyValuePair<string, List<TypedValue>>>();
@@ -42,6 +42,14 @@ namespace Teigha.DatabaseServices
             if (IsErased == erasing) throw Err.Status(erasing ? "WasErased" : "WasNotErased");
             Database.TransactionManager.TopTransaction?.Remember(this);
             IsErased = erasing;
+        }
+
+        /// <summary>Takes off the extension dictionary when it holds nothing.</summary>
+        public void ReleaseExtensionDictionary()
+        {
+            if (ExtensionDictionary.IsNull || ((DBDictionary)ExtensionDictionary.Obj).Count > 0) return;
+            ExtensionDictionary.Obj.Erase();
+            ExtensionDictionary = ObjectId.Null;
         }
 
         public void CreateExtensionDictionary()
@@ -232,6 +240,12 @@ namespace Teigha.DatabaseServices
             layer = entity.layer; linetype = entity.linetype; Color = entity.Color; LineWeight = entity.LineWeight;
             LinetypeScale = entity.LinetypeScale; Visible = entity.Visible;
         }
+
+        /// <summary>The normal of the entity's own coordinate system.</summary>
+        internal virtual Vector3d EcsNormal => Vector3d.ZAxis;
+
+        /// <summary>The entity's coordinate system: its plane's axes (by the arbitrary axis rule) to world.</summary>
+        public Matrix3d Ecs => Matrix3d.PlaneToWorld(EcsNormal);
 
         /// <summary>Whether GeometricExtents has a box to give.</summary>
         internal virtual bool HasExtents => true;

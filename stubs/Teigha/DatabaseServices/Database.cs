@@ -93,6 +93,50 @@ namespace Teigha.DatabaseServices
         public Point3d Pextmax { get; private set; } = new Point3d(-1e20, -1e20, -1e20);
 
         public int ApproxNumObjects => objects.Count;
+        public string FingerprintGuid { get; set; } = Guid.NewGuid().ToString("B").ToUpperInvariant();
+
+        /// <summary>The size of the drawing file the database was read from (0 when none).</summary>
+        public long OriginalFileSize => string.IsNullOrEmpty(Filename) || !System.IO.File.Exists(Filename) ? 0 : new System.IO.FileInfo(Filename).Length;
+
+        /// <summary>Adds the linetype from a linetype file: a line "*NAME,description" then a
+        /// line "A,dash,gap,..." (simple dashes only).</summary>
+        public void LoadLineTypeFile(string ltypeName, string filename)
+        {
+            var lines = System.IO.File.ReadAllLines(filename);
+            var table = (LinetypeTable)LinetypeTableId.Obj;
+            for (int i = 0; i < lines.Length; i++)
+            {
+                var head = lines[i].Trim();
+                if (!head.StartsWith("*")) continue;
+                int comma = head.IndexOf(',');
+                string name = comma < 0 ? head.Substring(1) : head.Substring(1, comma - 1);
+                if (ltypeName != "*" && !string.Equals(name, ltypeName, StringComparison.OrdinalIgnoreCase)) continue;
+                if (table.Has(name)) throw Err.Status("DuplicateRecordName");
+                var rec = new LinetypeTableRecord { Name = name, AsciiDescription = comma < 0 ? string.Empty : head.Substring(comma + 1) };
+                var dashes = i + 1 < lines.Length ? lines[i + 1].Split(',').Skip(1).Select(d => d.Trim()).Where(d => d.Length > 0 && !d.StartsWith("[")).ToList() : new List<string>();
+                rec.NumDashes = dashes.Count;
+                for (int k = 0; k < dashes.Count; k++) rec.SetDashLengthAt(k, double.Parse(dashes[k], System.Globalization.CultureInfo.InvariantCulture));
+                table.Add(rec);
+                if (ltypeName != "*") return;
+            }
+            if (ltypeName != "*") throw Err.Status("UndefinedLineType");
+        }
+
+        /// <summary>Copies the entities into the output database's model space, moved so that
+        /// basePoint goes to the origin.</summary>
+        public void Wblock(Database outputDb, ObjectIdCollection ids, Point3d basePoint, DuplicateRecordCloning drc)
+        {
+            var mapping = new IdMapping();
+            var ms = SymbolUtilityServices.GetBlockModelSpaceId(outputDb);
+            WblockCloneObjects(ids, ms, mapping, drc, false);
+            var move = Matrix3d.Displacement(Point3d.Origin - basePoint);
+            foreach (IdPair p in mapping) if (p.Value.Obj is Entity e && e.OwnerId == ms) e.TransformBy(move);
+        }
+
+        public void DxfOut(string fileName, int precision, DwgVersion dwgVer)
+        {
+            throw new NotSupportedException("The stand-in database writes no drawing files.");
+        }
 
         /// <summary>Sets Extmin/Extmax from the model space entities (and Pextmin/Pextmax from
         /// paper space).</summary>

@@ -198,6 +198,8 @@ namespace Teigha.DatabaseServices
         public IEnumerable<ObjectId> IncludingErased => entities.ToList();
     }
 
+    public enum PlotType { Display = 0, Extents = 1, Limits = 2, View = 3, Window = 4, Layout = 5 }
+
     public enum BlockScaling { Any = 0, Uniform = 1 }
 
     public sealed class BlockTableRecordEnumerator : IEnumerator, IDisposable
@@ -380,6 +382,7 @@ namespace Teigha.DatabaseServices
         public bool IsAnonymous => Name.StartsWith("*");
         public int NumEntities => ids.Count(id => !id.IsErased);
         public void Append(ObjectId id) { if (!ids.Contains(id)) ids.Add(id); }
+        public void InsertAt(int index, ObjectId id) { if (!ids.Contains(id)) ids.Insert(index, id); }
         public void Append(ObjectIdCollection ids) { foreach (ObjectId id in ids) Append(id); }
         public void Remove(ObjectId id) => ids.Remove(id);
         public void Clear() => ids.Clear();
