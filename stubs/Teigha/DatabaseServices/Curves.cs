@@ -14,7 +14,7 @@ namespace Teigha.DatabaseServices
     public class Line : Curve
     {
         public Line() { }
-        public Line(Point3d pointer1, Point3d pointer2) { start = pointer1; end = pointer2; }
+        public Line(Point3d startPoint, Point3d endPoint) { start = startPoint; end = endPoint; }
 
         private Point3d start, end;
         public override Point3d StartPoint { get => start; set => start = value; }

@@ -142,6 +142,9 @@ namespace Teigha.DatabaseServices
         public bool IsAnonymous => Name.StartsWith("*") && !IsLayout;
         public bool IsFromExternalReference => false;
         public bool IsFromOverlayReference => false;
+
+        /// <summary>The stand-in reads no external drawings, so no block comes from one.</summary>
+        public XrefStatus XrefStatus => IsFromExternalReference ? XrefStatus.Resolved : XrefStatus.NotAnXref;
         public bool IsDynamicBlock => false;
         public bool Explodable { get; set; } = true;
         public UnitsValue Units { get; set; }
@@ -199,6 +202,8 @@ namespace Teigha.DatabaseServices
     }
 
     public enum PlotType { Display = 0, Extents = 1, Limits = 2, View = 3, Window = 4, Layout = 5 }
+
+    public enum XrefStatus { NotAnXref = 0, Resolved = 1, Unloaded = 2, Unreferenced = 3, FileNotFound = 4, Unresolved = 5 }
 
     public enum BlockScaling { Any = 0, Uniform = 1 }
 
@@ -383,6 +388,7 @@ namespace Teigha.DatabaseServices
         public int NumEntities => ids.Count(id => !id.IsErased);
         public void Append(ObjectId id) { if (!ids.Contains(id)) ids.Add(id); }
         public void InsertAt(int index, ObjectId id) { if (!ids.Contains(id)) ids.Insert(index, id); }
+        public void InsertAt(int index, ObjectIdCollection ids) { foreach (ObjectId id in ids) InsertAt(index++, id); }
         public void Append(ObjectIdCollection ids) { foreach (ObjectId id in ids) Append(id); }
         public void Remove(ObjectId id) => ids.Remove(id);
         public void Clear() => ids.Clear();
