@@ -218,6 +218,7 @@ namespace Teigha.DatabaseServices
         public Color BackgroundColor { get; set; }
         public ObjectId BlockTableRecordId { get; set; }
         public ObjectId TextStyleId { get; set; }
+        internal Cell Copy() => (Cell)MemberwiseClone();
     }
 
     public class Row { public double Height { get; set; } }
@@ -280,7 +281,7 @@ namespace Teigha.DatabaseServices
         {
             rows = rows.Select(r => new Row { Height = r.Height }).ToList();
             columns = columns.Select(c => new Column { Width = c.Width }).ToList();
-            cells = cells.Select(r => r.Select(c => (Cell)c.GetType().GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null)).ToList()).ToList();
+            cells = cells.Select(r => r.Select(c => c.Copy()).ToList()).ToList();
             merged = new List<CellRange>(merged);
             Cells = new TableCells(this); Rows = new TableRows(this); Columns = new TableColumns(this);
         }

@@ -298,9 +298,25 @@ namespace Teigha.DatabaseServices
             set => working = value;
         }
 
-        public static HostApplicationServices Current { get; set; }
+        public static HostApplicationServices Current { get; set; } = new FileFinder();
 
         public abstract string FindFile(string fileName, Database database, FindFileHint hint);
+
+        /// <summary>Finds a file as named, or in the drawing's folder, the working folder or the
+        /// program's folder.</summary>
+        private sealed class FileFinder : HostApplicationServices
+        {
+            public override string FindFile(string fileName, Database database, FindFileHint hint)
+            {
+                var folders = new[] { string.Empty, string.IsNullOrEmpty(database?.Filename) ? string.Empty : System.IO.Path.GetDirectoryName(database.Filename), Environment.CurrentDirectory, AppDomain.CurrentDomain.BaseDirectory };
+                foreach (var folder in folders)
+                {
+                    var path = string.IsNullOrEmpty(folder) ? fileName : System.IO.Path.Combine(folder, fileName);
+                    if (System.IO.File.Exists(path)) return System.IO.Path.GetFullPath(path);
+                }
+                throw Err.Status("FilerError");
+            }
+        }
     }
 
     public enum FindFileHint { Default = 0, FontFile = 1, CompiledShapeFile = 2, TrueTypeFontFile = 3, EmbeddedImageFile = 4, XRefDrawing = 5, PatternFile = 6 }
