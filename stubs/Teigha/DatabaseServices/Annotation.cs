@@ -217,6 +217,8 @@ namespace Teigha.DatabaseServices
         public Color ContentColor { get; set; }
         public Color BackgroundColor { get; set; }
         public ObjectId BlockTableRecordId { get; set; }
+        public ObjectId TextStyleId { get; set; }
+        internal Cell Copy() => (Cell)MemberwiseClone();
     }
 
     public class Row { public double Height { get; set; } }
@@ -233,11 +235,16 @@ namespace Teigha.DatabaseServices
         public int RightColumn { get; }
     }
 
+    /// <summary>All the table's cells; a value set here is set in each cell.</summary>
     public class TableCells
     {
         private readonly Table table;
         internal TableCells(Table table) { this.table = table; }
         public Cell this[int row, int column] => table.CellAt(row, column);
+        private IEnumerable<Cell> All => Enumerable.Range(0, table.NumRows).SelectMany(r => Enumerable.Range(0, table.NumColumns).Select(c => table.CellAt(r, c)));
+        public CellAlignment? Alignment { set { foreach (var c in All) c.Alignment = value; } }
+        public ObjectId TextStyleId { set { foreach (var c in All) c.TextStyleId = value; } }
+        public double? TextHeight { set { foreach (var c in All) c.TextHeight = value; } }
     }
 
     public class TableRows : IEnumerable<Row>
@@ -274,7 +281,7 @@ namespace Teigha.DatabaseServices
         {
             rows = rows.Select(r => new Row { Height = r.Height }).ToList();
             columns = columns.Select(c => new Column { Width = c.Width }).ToList();
-            cells = cells.Select(r => r.Select(c => (Cell)c.GetType().GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, null)).ToList()).ToList();
+            cells = cells.Select(r => r.Select(c => c.Copy()).ToList()).ToList();
             merged = new List<CellRange>(merged);
             Cells = new TableCells(this); Rows = new TableRows(this); Columns = new TableColumns(this);
         }
@@ -562,7 +569,13 @@ namespace Teigha.DatabaseServices
         public ImageDisplayOptions DisplayOptions { get; set; } = ImageDisplayOptions.Show;
         public double ImageWidth => Orientation.Xaxis.Length;
         public double ImageHeight => Orientation.Yaxis.Length;
-        public string Path => ImageDefId.IsNull ? string.Empty : ((RasterImageDef)ImageDefId.Obj).SourceFileName;
+        private RasterImageDef Def => ImageDefId.IsNull ? throw Err.Status("NullObjectId") : (RasterImageDef)ImageDefId.Obj;
+        public string Path => ImageDefId.IsNull ? string.Empty : Def.SourceFileName;
+
+        /// <summary>The image's size in pixels and its pixels' size, from its definition.</summary>
+        public double Width => Def.Size.X;
+        public double Height => Def.Size.Y;
+        public Vector2d ResolutionMMPerPixel => Def.ResolutionMMPerPixel;
 
         public void AssociateRasterDef(RasterImageDef imageDef) { ImageDefId = imageDef.ObjectId; }
 
