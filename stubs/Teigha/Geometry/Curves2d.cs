@@ -14,67 +14,46 @@ namespace Teigha.Geometry
     {
     }
 
-    /// <summary>A straight segment; its parameter runs from 0 at the start to 1 at the end.</summary>
+    /// <summary>A straight segment.</summary>
     public class LineSegment2d : Curve2d
     {
-        private Point2d start, end;
+        private readonly Point2d start, end;
 
-        public LineSegment2d() { }
         public LineSegment2d(Point2d start, Point2d end) { this.start = start; this.end = end; }
 
         public Point2d StartPoint => start;
         public Point2d EndPoint => end;
-        public Point2d MidPoint => start.GetMidPointTo(end);
         public double Length => start.GetDistanceTo(end);
         public Vector2d Direction => (end - start).GetNormal();
 
-        public void Set(Point2d start, Point2d end) { this.start = start; this.end = end; }
-
         /// <summary>Whether both segments lie on one straight line.</summary>
-        public bool IsColinearTo(LineSegment2d other) => IsColinearTo(other, Tolerance.Global);
-
-        public bool IsColinearTo(LineSegment2d other, Tolerance tol)
+        public bool IsColinearTo(LineSegment2d other)
         {
-            Vector2d d = end - start;
-            if (d.Length == 0) return false;
-            Vector2d u = d / d.Length;
-            return Math.Abs(u.CrossProduct(other.start - start)) <= tol.EqualPoint
-                && Math.Abs(u.CrossProduct(other.end - start)) <= tol.EqualPoint;
+            double tol = Tolerance.Global.EqualPoint;
+            Vector2d u = Direction;
+            if (u.Length == 0) return false;
+            return Math.Abs(u.CrossProduct(other.start - start)) <= tol && Math.Abs(u.CrossProduct(other.end - start)) <= tol;
         }
-
-        public Point2d EvaluatePoint(double t) => start + (end - start) * t;
-
-        public double GetParameterOf(Point2d point)
-        {
-            Vector2d d = end - start;
-            return d.LengthSqrd == 0 ? 0 : (point - start).DotProduct(d) / d.LengthSqrd;
-        }
-
-        public double GetLength(double fromParameter, double toParameter) => Math.Abs(toParameter - fromParameter) * Length;
-
-        public Point2d GetClosestPointTo(Point2d point) => EvaluatePoint(Math.Max(0, Math.Min(1, GetParameterOf(point))));
-        public double GetDistanceTo(Point2d point) => point.GetDistanceTo(GetClosestPointTo(point));
 
         /// <summary>The crossing point of the two segments, or null when they do not meet (parallel ones included).</summary>
-        public Point2d[] IntersectWith(LineSegment2d other) => IntersectWith(other, Tolerance.Global);
-
-        public Point2d[] IntersectWith(LineSegment2d other, Tolerance tol)
+        public Point2d[] IntersectWith(LineSegment2d other)
         {
+            Tolerance tol = Tolerance.Global;
             Vector2d d1 = end - start, d2 = other.end - other.start;
             double den = d1.CrossProduct(d2);
             if (Math.Abs(den) <= tol.EqualVector * d1.Length * d2.Length) return null;
             Vector2d w = other.start - start;
             double t = w.CrossProduct(d2) / den, u = w.CrossProduct(d1) / den;
-            double et = d1.Length == 0 ? 0 : tol.EqualPoint / d1.Length, eu = d2.Length == 0 ? 0 : tol.EqualPoint / d2.Length;
+            double et = tol.EqualPoint / d1.Length, eu = tol.EqualPoint / d2.Length;
             if (t < -et || t > 1 + et || u < -eu || u > 1 + eu) return null;
-            return new[] { EvaluatePoint(t) };
+            return new[] { start + d1 * t };
         }
     }
 
     /// <summary>
-    /// A circular arc. Its angles (and parameters) are measured from ReferenceVector, counter-clockwise
-    /// for an arc that runs counter-clockwise and clockwise for one that runs clockwise, so the arc
-    /// always goes from StartAngle up to EndAngle.
+    /// A circular arc. Its angles (and parameters) are measured from ReferenceVector (the X axis for
+    /// arcs made from points), counter-clockwise for an arc that runs counter-clockwise and clockwise
+    /// for one that runs clockwise, so the arc always goes from StartAngle up to EndAngle.
     /// </summary>
     public class CircularArc2d : Curve2d
     {
@@ -99,7 +78,7 @@ namespace Teigha.Geometry
             Center = Circumcenter(startPoint, pointOnArc, endPoint);
             Radius = Center.GetDistanceTo(startPoint);
             IsClockWise = cross < 0;
-            SetSweepFromStart(startPoint, endPoint);
+            SetAngles(startPoint, endPoint);
         }
 
         /// <summary>The arc from startPoint to endPoint whose included angle is 4 atan(|bulge|),
@@ -117,9 +96,7 @@ namespace Teigha.Geometry
             double h = Radius * Math.Cos(sweep / 2);
             Center = startPoint.GetMidPointTo(endPoint) + (isClockWise ? left.Negate() : left) * h;
             IsClockWise = isClockWise;
-            ReferenceVector = (startPoint - Center).GetNormal();
-            StartAngle = 0;
-            EndAngle = sweep;
+            SetAngles(startPoint, endPoint);
         }
 
         public Point2d Center { get; }
@@ -140,12 +117,15 @@ namespace Teigha.Geometry
                                (a2 * (c.X - b.X) + b2 * (a.X - c.X) + c2 * (b.X - a.X)) / d);
         }
 
-        private void SetSweepFromStart(Point2d startPoint, Point2d endPoint)
+        /// <summary>Measures the angles from the X axis: the start's angle, and the end's one turn
+        /// on at most, so that the sweep is EndAngle - StartAngle.</summary>
+        private void SetAngles(Point2d startPoint, Point2d endPoint)
         {
-            ReferenceVector = (startPoint - Center).GetNormal();
-            StartAngle = 0;
-            EndAngle = AngleOf(endPoint);
-            if (EndAngle == 0) EndAngle = 2 * Math.PI;
+            ReferenceVector = Vector2d.XAxis;
+            StartAngle = AngleOf(startPoint);
+            double sweep = AngleOf(endPoint) - StartAngle;
+            if (sweep <= 0) sweep += 2 * Math.PI;
+            EndAngle = StartAngle + sweep;
         }
 
         /// <summary>The angle of the point about the centre, in the arc's own sense, 0 to 2 pi.</summary>
@@ -163,9 +143,11 @@ namespace Teigha.Geometry
         public double GetParameterOf(Point2d point)
         {
             double a = AngleOf(point);
-            double s = StartAngle - Math.Floor(StartAngle / (2 * Math.PI)) * 2 * Math.PI;
-            double t = StartAngle + (a - s);
-            return t < StartAngle ? t + 2 * Math.PI : t;
+            double d = a - (StartAngle - Math.Floor(StartAngle / (2 * Math.PI)) * 2 * Math.PI);
+            if (d < 0) d += 2 * Math.PI;
+            // A point a rounding error short of the start is the start itself.
+            if (2 * Math.PI - d < 1e-9) d = 0;
+            return StartAngle + d;
         }
 
         public double GetLength(double fromParameter, double toParameter) => Math.Abs(toParameter - fromParameter) * Radius;
@@ -178,7 +160,7 @@ namespace Teigha.Geometry
         }
 
         /// <summary>Whether the point lies on the arc (on the circle, within the angles).</summary>
-        public bool IsOn(Point2d point, Tolerance tol)
+        private bool IsOn(Point2d point, Tolerance tol)
         {
             if (Math.Abs(point.GetDistanceTo(Center) - Radius) > tol.EqualPoint) return false;
             double t = GetParameterOf(point);
@@ -186,7 +168,6 @@ namespace Teigha.Geometry
             return t <= EndAngle + e || t - 2 * Math.PI >= StartAngle - e;
         }
 
-        public bool IsOn(Point2d point) => IsOn(point, Tolerance.Global);
 
         /// <summary>The points where the arc meets the segment, or null when none.</summary>
         public Point2d[] IntersectWith(LineSegment2d line)

@@ -13,32 +13,15 @@ namespace Teigha.Geometry
     {
     }
 
-    /// <summary>A straight segment; its parameter runs from 0 at the start to 1 at the end.</summary>
+    /// <summary>A straight segment.</summary>
     public class LineSegment3d : Curve3d
     {
-        private Point3d start, end;
+        public LineSegment3d(Point3d start, Point3d end) { StartPoint = start; EndPoint = end; }
 
-        public LineSegment3d() { }
-        public LineSegment3d(Point3d start, Point3d end) { this.start = start; this.end = end; }
-
-        public Point3d StartPoint => start;
-        public Point3d EndPoint => end;
-        public Point3d MidPoint => start + (end - start) / 2;
-        public double Length => start.DistanceTo(end);
-        public Vector3d Direction => (end - start).GetNormal();
-
-        public void Set(Point3d start, Point3d end) { this.start = start; this.end = end; }
-
-        public Point3d EvaluatePoint(double t) => start + (end - start) * t;
-
-        public double GetParameterOf(Point3d point)
-        {
-            Vector3d d = end - start;
-            return d.LengthSqrd == 0 ? 0 : (point - start).DotProduct(d) / d.LengthSqrd;
-        }
-
-        public Point3d GetClosestPointTo(Point3d point) => EvaluatePoint(Math.Max(0, Math.Min(1, GetParameterOf(point))));
-        public double GetDistanceTo(Point3d point) => point.DistanceTo(GetClosestPointTo(point));
+        public Point3d StartPoint { get; }
+        public Point3d EndPoint { get; }
+        public double Length => StartPoint.DistanceTo(EndPoint);
+        public Vector3d Direction => (EndPoint - StartPoint).GetNormal();
     }
 
     /// <summary>
@@ -62,7 +45,7 @@ namespace Teigha.Geometry
         }
 
         /// <summary>The arc from startPoint through pointOnArc to endPoint; the normal is set so that
-        /// it runs counter-clockwise, and the reference vector points at the start.</summary>
+        /// it runs counter-clockwise, and the reference vector follows the arbitrary-axis rule.</summary>
         public CircularArc3d(Point3d startPoint, Point3d pointOnArc, Point3d endPoint)
         {
             Vector3d n = (pointOnArc - startPoint).CrossProduct(endPoint - pointOnArc);
@@ -72,10 +55,11 @@ namespace Teigha.Geometry
             Point2d c = CircularArc2d.Circumcenter(Point2d.Origin, pointOnArc.Convert2d(plane), endPoint.Convert2d(plane));
             Center = plane.EvaluatePoint(c);
             Radius = Center.DistanceTo(startPoint);
-            ReferenceVector = (startPoint - Center).GetNormal();
-            StartAngle = 0;
-            EndAngle = AngleOf(endPoint);
-            if (EndAngle == 0) EndAngle = 2 * Math.PI;
+            ReferenceVector = Plane.ArbitraryXAxis(Normal);
+            StartAngle = AngleOf(startPoint);
+            double sweep = AngleOf(endPoint) - StartAngle;
+            if (sweep <= 0) sweep += 2 * Math.PI;
+            EndAngle = StartAngle + sweep;
         }
 
         public Point3d Center { get; }
@@ -105,9 +89,23 @@ namespace Teigha.Geometry
         public double GetParameterOf(Point3d point)
         {
             double a = AngleOf(point);
-            double s = StartAngle - Math.Floor(StartAngle / (2 * Math.PI)) * 2 * Math.PI;
-            double t = StartAngle + (a - s);
-            return t < StartAngle ? t + 2 * Math.PI : t;
+            double d = a - (StartAngle - Math.Floor(StartAngle / (2 * Math.PI)) * 2 * Math.PI);
+            if (d < 0) d += 2 * Math.PI;
+            // A point a rounding error short of the start is the start itself.
+            if (2 * Math.PI - d < 1e-9) d = 0;
+            return StartAngle + d;
+        }
+
+        /// <summary>The distance from the point to the nearest point of the arc.</summary>
+        public double GetDistanceTo(Point3d point)
+        {
+            Vector3d v = point - Center;
+            Vector3d inPlane = v - Normal * v.DotProduct(Normal);
+            // A point on the axis is equally far from every point of the circle.
+            if (inPlane.Length == 0) return Math.Sqrt(v.LengthSqrd + Radius * Radius);
+            Point3d onCircle = Center + inPlane.GetNormal() * Radius;
+            if (WithinAngles(onCircle)) return point.DistanceTo(onCircle);
+            return Math.Min(point.DistanceTo(StartPoint), point.DistanceTo(EndPoint));
         }
 
         private bool WithinAngles(Point3d p)

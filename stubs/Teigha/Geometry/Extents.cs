@@ -36,9 +36,6 @@ namespace Teigha.DatabaseServices
                 AddPoint(m * new Point3d((i & 1) == 0 ? a.X : b.X, (i & 2) == 0 ? a.Y : b.Y, (i & 4) == 0 ? a.Z : b.Z));
         }
 
-        public bool IsPointIn(Point3d p) =>
-            p.X >= MinPoint.X && p.X <= MaxPoint.X && p.Y >= MinPoint.Y && p.Y <= MaxPoint.Y && p.Z >= MinPoint.Z && p.Z <= MaxPoint.Z;
-
         public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
     }
 

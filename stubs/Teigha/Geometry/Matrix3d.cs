@@ -57,21 +57,6 @@ namespace Teigha.Geometry
             return Displacement(cv) * s * Displacement(cv.Negate());
         }
 
-        /// <summary>Reflects space in the plane.</summary>
-        public static Matrix3d Mirroring(Plane plane)
-        {
-            Vector3d n = plane.Normal;
-            var m = new Matrix3d(new double[]
-            {
-                1 - 2 * n.X * n.X, -2 * n.X * n.Y, -2 * n.X * n.Z, 0,
-                -2 * n.Y * n.X, 1 - 2 * n.Y * n.Y, -2 * n.Y * n.Z, 0,
-                -2 * n.Z * n.X, -2 * n.Z * n.Y, 1 - 2 * n.Z * n.Z, 0,
-                0, 0, 0, 1
-            });
-            Vector3d cv = plane.PointOnPlane.GetAsVector();
-            return Displacement(cv) * m * Displacement(cv.Negate());
-        }
-
         /// <summary>Takes plane coordinates (U, V, normal) to world coordinates.</summary>
         public static Matrix3d PlaneToWorld(Plane plane) => FromAxes(plane.PointOnPlane, plane.UAxis, plane.VAxis, plane.Normal);
         public static Matrix3d PlaneToWorld(Vector3d normal) => PlaneToWorld(new Plane(Point3d.Origin, normal));
@@ -83,24 +68,10 @@ namespace Teigha.Geometry
             Point3d toOrigin, Vector3d toXAxis, Vector3d toYAxis, Vector3d toZAxis)
             => FromAxes(toOrigin, toXAxis, toYAxis, toZAxis) * FromAxes(fromOrigin, fromXAxis, fromYAxis, fromZAxis).Inverse();
 
-        public Vector3d Translation => new Vector3d(this[0, 3], this[1, 3], this[2, 3]);
-
         public CoordinateSystem3d CoordinateSystem3d => new CoordinateSystem3d(
             new Point3d(this[0, 3], this[1, 3], this[2, 3]),
             new Vector3d(this[0, 0], this[1, 0], this[2, 0]),
             new Vector3d(this[0, 1], this[1, 1], this[2, 1]));
-
-        public Matrix3d PostMultiplyBy(Matrix3d m) => this * m;
-        public Matrix3d PreMultiplyBy(Matrix3d m) => m * this;
-
-        public Matrix3d Transpose()
-        {
-            var t = new double[16];
-            for (int r = 0; r < 4; r++)
-                for (int c = 0; c < 4; c++)
-                    t[c * 4 + r] = this[r, c];
-            return new Matrix3d(t);
-        }
 
         /// <summary>The inverse by Gauss-Jordan elimination; a singular matrix throws.</summary>
         public Matrix3d Inverse()

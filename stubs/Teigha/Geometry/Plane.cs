@@ -61,9 +61,7 @@ namespace Teigha.Geometry
         public Point3d EvaluatePoint(Point2d p) => PointOnPlane + UAxis * p.X + VAxis * p.Y;
 
         /// <summary>The distance from the point to the plane (not signed).</summary>
-        public double DistanceTo(Point3d p) => Math.Abs(SignedDistanceTo(p));
-        public double SignedDistanceTo(Point3d p) => (p - PointOnPlane).DotProduct(Normal);
-        public Point3d ClosestPointTo(Point3d p) => p.OrthoProject(this);
+        public double DistanceTo(Point3d p) => Math.Abs((p - PointOnPlane).DotProduct(Normal));
     }
 
     public struct CoordinateSystem3d

@@ -24,8 +24,6 @@ namespace Teigha.Geometry
         public Point2d Subtract(Vector2d v) => this - v;
         public Point2d MultiplyBy(double f) => new Point2d(X * f, Y * f);
         public Point2d DivideBy(double f) => new Point2d(X / f, Y / f);
-        public Point2d RotateBy(double angle, Point2d center) => center + (this - center).RotateBy(angle);
-        public Point2d ScaleBy(double factor, Point2d center) => center + (this - center) * factor;
         public double[] ToArray() => new[] { X, Y };
 
         public bool IsEqualTo(Point2d p) => IsEqualTo(p, Tolerance.Global);

@@ -28,8 +28,6 @@ namespace Teigha.Geometry
         public Point3d MultiplyBy(double f) => new Point3d(X * f, Y * f, Z * f);
         public Point3d DivideBy(double f) => new Point3d(X / f, Y / f, Z / f);
         public Point3d TransformBy(Matrix3d m) => m * this;
-        public Point3d RotateBy(double angle, Vector3d axis, Point3d center) => Matrix3d.Rotation(angle, axis, center) * this;
-        public Point3d ScaleBy(double factor, Point3d center) => center + (this - center) * factor;
         public double[] ToArray() => new[] { X, Y, Z };
 
         /// <summary>The point in the plane's own coordinates after projecting it onto the plane.</summary>
@@ -37,22 +35,6 @@ namespace Teigha.Geometry
         {
             Vector3d d = this - plane.PointOnPlane;
             return new Point2d(d.DotProduct(plane.UAxis), d.DotProduct(plane.VAxis));
-        }
-
-        /// <summary>The foot of the perpendicular from the point to the plane.</summary>
-        public Point3d OrthoProject(Plane plane)
-        {
-            Vector3d n = plane.Normal;
-            return this - n * (this - plane.PointOnPlane).DotProduct(n);
-        }
-
-        /// <summary>The point moved along direction until it meets the plane.</summary>
-        public Point3d Project(Plane plane, Vector3d direction)
-        {
-            Vector3d n = plane.Normal;
-            double d = direction.DotProduct(n);
-            if (Math.Abs(d) < 1e-15) throw new Runtime.Exception(Runtime.ErrorStatus.InvalidInput);
-            return this + direction * ((plane.PointOnPlane - this).DotProduct(n) / d);
         }
 
         public bool IsEqualTo(Point3d p) => IsEqualTo(p, Tolerance.Global);

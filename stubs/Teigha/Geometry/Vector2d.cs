@@ -59,7 +59,6 @@ namespace Teigha.Geometry
         /// <summary>The angle between the two vectors, from 0 to pi.</summary>
         public double GetAngleTo(Vector2d v) => Math.Abs(Math.Atan2(CrossProduct(v), DotProduct(v)));
 
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
         public bool IsParallelTo(Vector2d v) => Math.Abs(GetNormal().CrossProduct(v.GetNormal())) <= Tolerance.Global.EqualVector;
         public bool IsEqualTo(Vector2d v) => IsEqualTo(v, Tolerance.Global);
         public bool IsEqualTo(Vector2d v, Tolerance tol) => (this - v).Length <= tol.EqualVector;

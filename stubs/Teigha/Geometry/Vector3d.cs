@@ -30,9 +30,7 @@ namespace Teigha.Geometry
         public Vector3d MultiplyBy(double f) => this * f;
         public Vector3d DivideBy(double f) => this / f;
         public Vector3d TransformBy(Matrix3d m) => m * this;
-        public Vector3d RotateBy(double angle, Vector3d axis) => Matrix3d.Rotation(angle, axis, Point3d.Origin) * this;
         public double[] ToArray() => new[] { X, Y, Z };
-        public Point3d ToPoint() => new Point3d(X, Y, Z);
 
         /// <summary>The unit vector of the same direction; a zero vector stays zero.</summary>
         public Vector3d GetNormal()
@@ -72,16 +70,9 @@ namespace Teigha.Geometry
         }
 
         public Vector2d Convert2d(Plane plane) => new Vector2d(DotProduct(plane.UAxis), DotProduct(plane.VAxis));
-        public Vector3d OrthoProject(Vector3d normal) { Vector3d n = normal.GetNormal(); return this - n * DotProduct(n); }
 
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
-        public bool IsZeroLength(Tolerance tol) => Length <= tol.EqualVector;
-        public bool IsUnitLength() => Math.Abs(Length - 1) <= Tolerance.Global.EqualVector;
         public bool IsParallelTo(Vector3d v) => IsParallelTo(v, Tolerance.Global);
         public bool IsParallelTo(Vector3d v, Tolerance tol) => GetNormal().CrossProduct(v.GetNormal()).Length <= tol.EqualVector;
-        public bool IsPerpendicularTo(Vector3d v) => IsPerpendicularTo(v, Tolerance.Global);
-        public bool IsPerpendicularTo(Vector3d v, Tolerance tol) => Math.Abs(GetNormal().DotProduct(v.GetNormal())) <= tol.EqualVector;
-        public bool IsCodirectionalTo(Vector3d v) => IsParallelTo(v) && DotProduct(v) > 0;
         public bool IsEqualTo(Vector3d v) => IsEqualTo(v, Tolerance.Global);
         public bool IsEqualTo(Vector3d v, Tolerance tol) => (this - v).Length <= tol.EqualVector;
 

@@ -22,7 +22,6 @@ namespace Teigha.Runtime
         public Type Type { get; }
         public string Name => Type.Name;
         public string DxfName => Type.Name.ToUpperInvariant();
-        public RXClass MyParent => Type.BaseType == null ? null : GetClass(Type.BaseType);
 
         public static RXClass GetClass(Type type)
         {
