@@ -7,12 +7,9 @@ namespace Teigha.Geometry
     public struct Point2d : IEquatable<Point2d>
     {
         public Point2d(double x, double y) { X = x; Y = y; }
-        public Point2d(double[] xy) : this(xy[0], xy[1]) { }
 
         public double X { get; }
         public double Y { get; }
-
-        public double this[int i] => i == 0 ? X : Y;
 
         public static Point2d Origin => new Point2d(0, 0);
 
@@ -40,7 +37,8 @@ namespace Teigha.Geometry
 
         public bool Equals(Point2d p) => X == p.X && Y == p.Y;
         public override bool Equals(object obj) => obj is Point2d p && Equals(p);
-        public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397);
+        // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
+        public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1})", X, Y);
     }
 }

@@ -7,15 +7,12 @@ namespace Teigha.Geometry
     public struct Point3d : IEquatable<Point3d>
     {
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public Point3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0.0) { }
 
         public double X { get; private set; }
         public double Y { get; private set; }
         public double Z { get; private set; }
 
         public void Set(double x, double y, double z) { X = x; Y = y; Z = z; }
-
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
 
         public static Point3d Origin => new Point3d(0, 0, 0);
 
@@ -51,7 +48,8 @@ namespace Teigha.Geometry
 
         public bool Equals(Point3d p) => X == p.X && Y == p.Y && Z == p.Z;
         public override bool Equals(object obj) => obj is Point3d p && Equals(p);
-        public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
+        // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
+        public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397) ^ ((Z + 0.0).GetHashCode() * 7919);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 }

@@ -12,6 +12,6 @@ namespace Teigha.Geometry
         public double EqualVector { get; }
         public double EqualPoint { get; }
 
-        public static Tolerance Global { get; set; } = new Tolerance(1e-12, 1e-10);
+        public static Tolerance Global { get; } = new Tolerance(1e-12, 1e-10);
     }
 }

@@ -7,12 +7,9 @@ namespace Teigha.Geometry
     public struct Vector2d : IEquatable<Vector2d>
     {
         public Vector2d(double x, double y) { X = x; Y = y; }
-        public Vector2d(double[] xy) : this(xy[0], xy[1]) { }
 
         public double X { get; }
         public double Y { get; }
-
-        public double this[int i] => i == 0 ? X : Y;
 
         public static Vector2d XAxis => new Vector2d(1, 0);
         public static Vector2d YAxis => new Vector2d(0, 1);
@@ -74,7 +71,8 @@ namespace Teigha.Geometry
 
         public bool Equals(Vector2d v) => X == v.X && Y == v.Y;
         public override bool Equals(object obj) => obj is Vector2d v && Equals(v);
-        public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397);
+        // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
+        public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1})", X, Y);
     }
 }

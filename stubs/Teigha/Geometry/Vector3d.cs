@@ -7,13 +7,10 @@ namespace Teigha.Geometry
     public struct Vector3d : IEquatable<Vector3d>
     {
         public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public Vector3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0.0) { }
 
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
-
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
 
         public static Vector3d XAxis => new Vector3d(1, 0, 0);
         public static Vector3d YAxis => new Vector3d(0, 1, 0);
@@ -87,7 +84,8 @@ namespace Teigha.Geometry
 
         public bool Equals(Vector3d v) => X == v.X && Y == v.Y && Z == v.Z;
         public override bool Equals(object obj) => obj is Vector3d v && Equals(v);
-        public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
+        // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
+        public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397) ^ ((Z + 0.0).GetHashCode() * 7919);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 }
