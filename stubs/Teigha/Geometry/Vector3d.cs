@@ -7,13 +7,10 @@ namespace Teigha.Geometry
     public struct Vector3d : IEquatable<Vector3d>
     {
         public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public Vector3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0.0) { }
 
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
-
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
 
         public static Vector3d XAxis => new Vector3d(1, 0, 0);
         public static Vector3d YAxis => new Vector3d(0, 1, 0);
@@ -30,9 +27,7 @@ namespace Teigha.Geometry
         public Vector3d MultiplyBy(double f) => this * f;
         public Vector3d DivideBy(double f) => this / f;
         public Vector3d TransformBy(Matrix3d m) => m * this;
-        public Vector3d RotateBy(double angle, Vector3d axis) => Matrix3d.Rotation(angle, axis, Point3d.Origin) * this;
         public double[] ToArray() => new[] { X, Y, Z };
-        public Point3d ToPoint() => new Point3d(X, Y, Z);
 
         /// <summary>The unit vector of the same direction; a zero vector stays zero.</summary>
         public Vector3d GetNormal()
@@ -72,16 +67,9 @@ namespace Teigha.Geometry
         }
 
         public Vector2d Convert2d(Plane plane) => new Vector2d(DotProduct(plane.UAxis), DotProduct(plane.VAxis));
-        public Vector3d OrthoProject(Vector3d normal) { Vector3d n = normal.GetNormal(); return this - n * DotProduct(n); }
 
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
-        public bool IsZeroLength(Tolerance tol) => Length <= tol.EqualVector;
-        public bool IsUnitLength() => Math.Abs(Length - 1) <= Tolerance.Global.EqualVector;
         public bool IsParallelTo(Vector3d v) => IsParallelTo(v, Tolerance.Global);
         public bool IsParallelTo(Vector3d v, Tolerance tol) => GetNormal().CrossProduct(v.GetNormal()).Length <= tol.EqualVector;
-        public bool IsPerpendicularTo(Vector3d v) => IsPerpendicularTo(v, Tolerance.Global);
-        public bool IsPerpendicularTo(Vector3d v, Tolerance tol) => Math.Abs(GetNormal().DotProduct(v.GetNormal())) <= tol.EqualVector;
-        public bool IsCodirectionalTo(Vector3d v) => IsParallelTo(v) && DotProduct(v) > 0;
         public bool IsEqualTo(Vector3d v) => IsEqualTo(v, Tolerance.Global);
         public bool IsEqualTo(Vector3d v, Tolerance tol) => (this - v).Length <= tol.EqualVector;
 
@@ -96,7 +84,8 @@ namespace Teigha.Geometry
 
         public bool Equals(Vector3d v) => X == v.X && Y == v.Y && Z == v.Z;
         public override bool Equals(object obj) => obj is Vector3d v && Equals(v);
-        public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
+        // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
+        public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397) ^ ((Z + 0.0).GetHashCode() * 7919);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 }
