@@ -19,6 +19,8 @@ namespace TriangleNet.Geometry
         public int ID;
         /// <summary>A free value the caller attaches (the project keeps an elevation there).</summary>
         public double Label;
+        /// <summary>Values carried with the vertex (the project keeps the elevation in [0]); a point the mesh adds gets them interpolated, like Z.</summary>
+        public double[] Attributes = new double[1];
 
         public Vertex() { }
 
@@ -26,6 +28,13 @@ namespace TriangleNet.Geometry
         {
             X = x;
             Y = y;
+        }
+
+        public Vertex(double x, double y, double z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
         }
 
         public double Height
@@ -118,7 +127,7 @@ namespace TriangleNet.Geometry
         }
 
         /// <summary>Adds a segment; with insert, its two end points are added as points too.</summary>
-        public void Add(ISegment segment, bool insert)
+        public void Add(ISegment segment, bool insert = false)
         {
             Segments.Add(segment);
             if (insert)
@@ -154,6 +163,15 @@ namespace TriangleNet.Geometry
         public static IMesh Triangulate(this IPolygon polygon, ConstraintOptions options, QualityOptions quality)
         {
             return Triangulator.Triangulate(polygon, options, quality);
+        }
+
+        /// <summary>Triangulates the segments' end points over their convex hull, keeping the segments.</summary>
+        public static IMesh Triangulate(this IEnumerable<Segment> segments)
+        {
+            var polygon = new Polygon();
+            foreach (var s in segments)
+                polygon.Add(s, true);
+            return Triangulator.Triangulate(polygon, new ConstraintOptions { Convex = true }, null);
         }
 
         /// <summary>

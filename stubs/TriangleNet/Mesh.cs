@@ -160,7 +160,7 @@ namespace TriangleNet
                         if (added.Count == budget) break;
                         if (!MissesGoal(t, quality)) continue;
                         var c = new Vertex((t[0].X + t[1].X + t[2].X) / 3, (t[0].Y + t[1].Y + t[2].Y) / 3);
-                        c.Z = (t[0].Z + t[1].Z + t[2].Z) / 3;
+                        Mix(c, t, new[] { 1.0 / 3, 1.0 / 3, 1.0 / 3 });
                         if (unique.ContainsKey((c.X, c.Y))) continue;
                         unique.Add((c.X, c.Y), c);
                         order.Add(c);
@@ -250,11 +250,25 @@ namespace TriangleNet
             {
                 Vertex a = best.GetVertex(0), b = best.GetVertex(1);
                 double length = Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
-                double along = Math.Sqrt((c.X - a.X) * (c.X - a.X) + (c.Y - a.Y) * (c.Y - a.Y)) / length;
-                v.Z = a.Z + (b.Z - a.Z) * Math.Min(1, along);
+                double along = Math.Min(1, Math.Sqrt((c.X - a.X) * (c.X - a.X) + (c.Y - a.Y) * (c.Y - a.Y)) / length);
+                Mix(v, new[] { a, b }, new[] { 1 - along, along });
             }
             unique.Add((c.X, c.Y), v);
             return v;
+        }
+
+        /// <summary>Gives v the weighted mean of the Z and attributes of the given vertices.</summary>
+        private static void Mix(Vertex v, Vertex[] from, double[] weights)
+        {
+            int count = from.Min(f => f.Attributes?.Length ?? 0);
+            v.Z = 0;
+            v.Attributes = new double[Math.Max(1, count)];
+            for (int i = 0; i < from.Length; i++)
+            {
+                v.Z += weights[i] * from[i].Z;
+                for (int k = 0; k < count; k++)
+                    v.Attributes[k] += weights[i] * from[i].Attributes[k];
+            }
         }
 
         /// <summary>Removes the triangles in holes and, unless Convex, those outside the segments.</summary>

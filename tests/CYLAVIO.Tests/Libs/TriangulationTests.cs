@@ -11,7 +11,9 @@ namespace CYLAVIO.Tests.Libs
     {
         private static Vertex V(double x, double y, double z)
         {
-            return new Vertex(x, y) { Z = z };
+            var v = new Vertex(x, y, z);
+            v.Attributes[0] = z;
+            return v;
         }
 
         private static double Area(IMesh mesh)
@@ -47,7 +49,7 @@ namespace CYLAVIO.Tests.Libs
         {
             // An L-shaped outline given as a contour: with Convex off, the notch is left out
             // (area 3, not the hull's 3.5); a diagonal constraint across the square appears as an
-            // edge chain, and points added on it take Z along it.
+            // edge chain, and points added on it take Z (and attributes) along it.
             var outline = new Contour(new[] { V(0, 0, 0), V(2, 0, 0), V(2, 1, 0), V(1, 1, 0), V(1, 2, 0), V(0, 2, 0) }, 1, true);
             var polygon = new Polygon();
             polygon.Add(outline);
@@ -68,7 +70,12 @@ namespace CYLAVIO.Tests.Libs
                 var b = constrained.Vertices.ElementAt(e.P1);
                 return (a.X - a.Y) * (b.X - b.Y) < -1e-12;
             });
-            Assert.All(onDiagonal.Where(v => v.X > 0 && v.X < 4), v => Assert.Equal(10 + 40 * v.X / 4, v.Z, 6));
+            Assert.Contains(onDiagonal, v => v.X > 0 && v.X < 4);
+            Assert.All(onDiagonal.Where(v => v.X > 0 && v.X < 4), v =>
+            {
+                Assert.Equal(10 + 40 * v.X / 4, v.Z, 6);
+                Assert.Equal(v.Z, v.Attributes[0], 6);
+            });
             Assert.Equal(16.0, Area(constrained), 9);
         }
 
