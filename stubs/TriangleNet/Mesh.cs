@@ -1,10 +1,10 @@
 // Stand-in for the outside library Triangle.NET (namespaces TriangleNet, TriangleNet.Meshing,
 // TriangleNet.Topology), which NuGet doesn't serve here: the mesh, its triangles and the options
-// the project passes. The triangulation is handed on to NetTopologySuite: DelaunayTriangulationBuilder
-// for loose points, ConformingDelaunayTriangulationBuilder when there are segments (the segments
-// are noded first, so crossing break lines meet at a vertex). Constraint segments are always kept
-// by splitting them where needed; a point added on a segment takes its Z along that segment.
-// Only the members the project calls.
+// the project passes. The triangulation is handed on to NetTopologySuite's DelaunayTriangulationBuilder;
+// segments are noded with NetTopologySuite (crossing break lines meet at a vertex), and a segment
+// that the Delaunay triangulation doesn't follow is split at its middle until it does (conforming
+// Delaunay), so segments are always kept and no point is added where none is needed. A point added
+// on a segment takes its Z (and attributes) along that segment. Only the members the project calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -199,31 +199,90 @@ namespace TriangleNet
             return coords.ToCoordinateArray();
         }
 
+        /// <summary>
+        /// The Delaunay triangulation of the vertices in which every segment is a chain of edges.
+        /// The segments are noded first (crossing segments meet at a new vertex); a piece that no
+        /// chain of edges follows is split at its middle and the points are triangulated again,
+        /// until every piece is followed. Points added go into vertices.
+        /// </summary>
         private static List<Vertex[]> Build(List<Vertex> vertices, List<ISegment> segments,
             Dictionary<(double, double), Vertex> unique, STRtree<ISegment> segmentIndex, double tolerance)
         {
-            var sites = Factory.CreateMultiPointFromCoords(vertices.Select(Coord).ToArray());
-            NtsGeometry result;
-            if (segments.Count == 0)
+            int known = vertices.Count;
+            var pieces = new List<(Vertex, Vertex)>();
+            if (segments.Count > 0)
             {
-                var builder = new DelaunayTriangulationBuilder();
-                builder.SetSites(sites);
-                result = builder.GetTriangles(Factory);
+                var noded = Factory.CreateMultiLineString(segments
+                    .Select(s => Factory.CreateLineString(new[] { Coord(s.GetVertex(0)), Coord(s.GetVertex(1)) })).ToArray()).Union();
+                for (int i = 0; i < noded.NumGeometries; i++)
+                {
+                    var c = noded.GetGeometryN(i).Coordinates;
+                    for (int k = 1; k < c.Length; k++)
+                        pieces.Add((Find(c[k - 1], unique, segmentIndex, tolerance), Find(c[k], unique, segmentIndex, tolerance)));
+                }
             }
-            else
+            foreach (var v in unique.Values.Skip(known).ToList())
+                vertices.Add(v);
+
+            const int MaxSplitRounds = 40;
+            for (int round = 0; ; round++)
             {
-                var lines = Factory.CreateMultiLineString(segments
-                    .Select(s => Factory.CreateLineString(new[] { Coord(s.GetVertex(0)), Coord(s.GetVertex(1)) })).ToArray());
-                var builder = new ConformingDelaunayTriangulationBuilder();
-                builder.SetSites(sites);
-                builder.Constraints = lines.Union();
-                result = builder.GetTriangles(Factory);
+                var triangles = Delaunay(vertices, unique);
+                var edges = new STRtree<(Vertex, Vertex)>();
+                foreach (var t in triangles)
+                    for (int k = 0; k < 3; k++)
+                        if (t[k].X < t[(k + 1) % 3].X || (t[k].X == t[(k + 1) % 3].X && t[k].Y < t[(k + 1) % 3].Y))
+                            edges.Insert(new Envelope(Coord(t[k]), Coord(t[(k + 1) % 3])), (t[k], t[(k + 1) % 3]));
+                var next = new List<(Vertex, Vertex)>();
+                bool split = false;
+                foreach (var (a, b) in pieces)
+                {
+                    if (round == MaxSplitRounds || !Crossed(a, b, edges))
+                    {
+                        next.Add((a, b));
+                        continue;
+                    }
+                    var middle = ((a.X + b.X) / 2, (a.Y + b.Y) / 2);
+                    if (!unique.TryGetValue(middle, out var m))
+                    {
+                        m = new Vertex(middle.Item1, middle.Item2);
+                        Mix(m, new[] { a, b }, new[] { 0.5, 0.5 });
+                        unique.Add(middle, m);
+                        vertices.Add(m);
+                    }
+                    next.Add((a, m));
+                    next.Add((m, b));
+                    split = true;
+                }
+                if (!split) return triangles;
+                pieces = next;
             }
+        }
+
+        /// <summary>Whether a triangle side crosses the inside of the piece a-b (then no chain of sides follows it).</summary>
+        private static bool Crossed(Vertex a, Vertex b, STRtree<(Vertex, Vertex)> edges)
+        {
+            Coordinate ca = Coord(a), cb = Coord(b);
+            foreach (var (p, q) in edges.Query(new Envelope(ca, cb)))
+            {
+                Coordinate cp = Coord(p), cq = Coord(q);
+                if ((int)Orientation.Index(ca, cb, cp) * (int)Orientation.Index(ca, cb, cq) < 0 &&
+                    (int)Orientation.Index(cp, cq, ca) * (int)Orientation.Index(cp, cq, cb) < 0)
+                    return true;
+            }
+            return false;
+        }
+
+        private static List<Vertex[]> Delaunay(List<Vertex> vertices, Dictionary<(double, double), Vertex> unique)
+        {
+            var builder = new DelaunayTriangulationBuilder();
+            builder.SetSites(Factory.CreateMultiPointFromCoords(vertices.Select(Coord).ToArray()));
+            var result = builder.GetTriangles(Factory);
             var triangles = new List<Vertex[]>();
             for (int i = 0; i < result.NumGeometries; i++)
             {
                 var c = result.GetGeometryN(i).Coordinates;
-                var t = new[] { Find(c[0], unique, segmentIndex, tolerance), Find(c[1], unique, segmentIndex, tolerance), Find(c[2], unique, segmentIndex, tolerance) };
+                var t = new[] { unique[(c[0].X, c[0].Y)], unique[(c[1].X, c[1].Y)], unique[(c[2].X, c[2].Y)] };
                 double cross = (t[1].X - t[0].X) * (t[2].Y - t[0].Y) - (t[1].Y - t[0].Y) * (t[2].X - t[0].X);
                 if (cross == 0) continue;
                 if (cross < 0) (t[1], t[2]) = (t[2], t[1]);

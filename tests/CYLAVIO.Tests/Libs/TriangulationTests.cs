@@ -58,7 +58,7 @@ namespace CYLAVIO.Tests.Libs
             Assert.Equal(3.5, Area(polygon.Triangulate(new ConstraintOptions { Convex = true })), 9);
 
             var square = new Polygon();
-            foreach (var v in new[] { V(0, 0, 0), V(4, 0, 0), V(4, 4, 0), V(0, 4, 0), V(0.2, 3.5, 0), V(3.5, 0.2, 0) })
+            foreach (var v in new[] { V(0, 0, 10), V(4, 0, 0), V(4, 4, 50), V(0, 4, 0), V(0.2, 3.5, 0), V(3.5, 0.2, 0) })
                 square.Add(v);
             square.Add(new Segment(V(0, 0, 10), V(4, 4, 50)), true);
             var constrained = square.Triangulate(new ConstraintOptions { Convex = true, ConformingDelaunay = true });
@@ -77,6 +77,11 @@ namespace CYLAVIO.Tests.Libs
                 Assert.Equal(v.Z, v.Attributes[0], 6);
             });
             Assert.Equal(16.0, Area(constrained), 9);
+
+            // A second segment crossing the first: both are kept and meet at a new vertex.
+            square.Add(new Segment(V(0, 4, 0), V(4, 0, 0)), true);
+            var crossed = square.Triangulate(new ConstraintOptions { Convex = true });
+            Assert.Contains(crossed.Vertices, v => Math.Abs(v.X - 2) < 1e-9 && Math.Abs(v.Y - 2) < 1e-9);
         }
 
         [Fact]
