@@ -208,7 +208,6 @@ namespace TriangleNet
         private static List<Vertex[]> Build(List<Vertex> vertices, List<ISegment> segments,
             Dictionary<(double, double), Vertex> unique, STRtree<ISegment> segmentIndex, double tolerance)
         {
-            int known = vertices.Count;
             var pieces = new List<(Vertex, Vertex)>();
             if (segments.Count > 0)
             {
@@ -218,11 +217,9 @@ namespace TriangleNet
                 {
                     var c = noded.GetGeometryN(i).Coordinates;
                     for (int k = 1; k < c.Length; k++)
-                        pieces.Add((Find(c[k - 1], unique, segmentIndex, tolerance), Find(c[k], unique, segmentIndex, tolerance)));
+                        pieces.Add((Find(c[k - 1], unique, vertices, segmentIndex, tolerance), Find(c[k], unique, vertices, segmentIndex, tolerance)));
                 }
             }
-            foreach (var v in unique.Values.Skip(known).ToList())
-                vertices.Add(v);
 
             const int MaxSplitRounds = 40;
             for (int round = 0; ; round++)
@@ -291,8 +288,8 @@ namespace TriangleNet
             return triangles;
         }
 
-        /// <summary>The input vertex at the coordinate, or a new one on the nearest segment, with Z along it.</summary>
-        private static Vertex Find(Coordinate c, Dictionary<(double, double), Vertex> unique, STRtree<ISegment> segmentIndex, double tolerance)
+        /// <summary>The vertex at the coordinate, or a new one (added to vertices) on the nearest segment, with Z along it.</summary>
+        private static Vertex Find(Coordinate c, Dictionary<(double, double), Vertex> unique, List<Vertex> vertices, STRtree<ISegment> segmentIndex, double tolerance)
         {
             if (unique.TryGetValue((c.X, c.Y), out var found)) return found;
             var env = new Envelope(c);
@@ -313,6 +310,7 @@ namespace TriangleNet
                 Mix(v, new[] { a, b }, new[] { 1 - along, along });
             }
             unique.Add((c.X, c.Y), v);
+            vertices.Add(v);
             return v;
         }
 
