@@ -1,0 +1,86 @@
+// Stand-in for the CAD host's API (LanlaZa.ApplicationServices): the host application, its drawing
+// manager, its system variables and the dialogs it shows for plug-ins.
+using System;
+using System.Collections.Generic;
+using LanlaZa.EditorInput;
+
+namespace LanlaZa.ApplicationServices
+{
+    public sealed class Application
+    {
+        private static readonly Dictionary<string, object> systemVariables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        private Application() { }
+
+        public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
+
+        /// <summary>The host's frame window; the stand-in host has no native window, so its handle is zero.</summary>
+        public static LanlaZa.Windows.Window MainWindow { get; } = new LanlaZa.Windows.Window();
+
+        public static Version Version => typeof(Application).Assembly.GetName().Version;
+
+        public static event EventHandler<BeginDoubleClickEventArgs> BeginDoubleClick;
+        public static event EventHandler QuitWillStart;
+
+        /// <summary>A variable the host doesn't hold reads as null.</summary>
+        public static object GetSystemVariable(string name)
+        {
+            return systemVariables.TryGetValue(name, out var value) ? value : null;
+        }
+
+        public static void SetSystemVariable(string name, object value)
+        {
+            systemVariables[name] = value;
+        }
+
+        /// <summary>The host's alert box; the stand-in host writes the text to standard output.</summary>
+        public static void ShowAlertDialog(string message)
+        {
+            Console.WriteLine(message);
+        }
+
+        public static void UpdateScreen() { }
+
+        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form)
+        {
+            return form.ShowDialog();
+        }
+
+        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form form, bool persistSizeAndPosition)
+        {
+            return form.ShowDialog(owner);
+        }
+
+        public static void ShowModelessDialog(System.Windows.Forms.Form form)
+        {
+            form.Show();
+        }
+
+        public static bool? ShowModalWindow(System.Windows.Window window)
+        {
+            return window.ShowDialog();
+        }
+
+        public static bool? ShowModalWindow(System.Windows.Window owner, System.Windows.Window window)
+        {
+            window.Owner = owner;
+            return window.ShowDialog();
+        }
+
+        public static bool? ShowModalWindow(IntPtr owner, System.Windows.Window window)
+        {
+            return window.ShowDialog();
+        }
+
+        public static void ShowModelessWindow(System.Windows.Window window)
+        {
+            window.Show();
+        }
+    }
+
+    public class BeginDoubleClickEventArgs : EventArgs
+    {
+        public BeginDoubleClickEventArgs(Teigha.Geometry.Point3d location) { Location = location; }
+        public Teigha.Geometry.Point3d Location { get; }
+    }
+}

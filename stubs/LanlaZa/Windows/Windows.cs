@@ -1,0 +1,73 @@
+// Stand-in for the CAD host's API (LanlaZa.Windows): the host's frame window, its palette sets and
+// its colour dialog.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace LanlaZa.Windows
+{
+    /// <summary>The host's frame window. The stand-in host has no native window: its handle is zero.</summary>
+    public sealed class Window
+    {
+        internal Window() { }
+        public IntPtr Handle => IntPtr.Zero;
+        public string Text { get; set; } = string.Empty;
+        public void Focus() { }
+    }
+
+    /// <summary>The host's colour dialog: it shows the framework's colour dialog and gives the
+    /// chosen colour as a true colour.</summary>
+    public class ColorDialog
+    {
+        public Teigha.Colors.Color Color { get; set; }
+
+        public System.Windows.Forms.DialogResult ShowDialog()
+        {
+            using (var dialog = new System.Windows.Forms.ColorDialog())
+            {
+                if (Color != null) dialog.Color = Color.ColorValue;
+                var result = dialog.ShowDialog();
+                if (result == System.Windows.Forms.DialogResult.OK) Color = Teigha.Colors.Color.FromColor(dialog.Color);
+                return result;
+            }
+        }
+    }
+
+    [Flags]
+    public enum PaletteSetStyles { ShowCloseButton = 1, ShowPropertiesMenu = 2, ShowAutoHideButton = 4, Snappable = 8, NameEditable = 16, ShowTabForSingle = 32 }
+
+    /// <summary>A dockable panel set of the host. The stand-in host has no frame to dock it in, so
+    /// it keeps its palettes and state.</summary>
+    public class PaletteSet
+    {
+        private readonly List<Palette> palettes = new List<Palette>();
+
+        public PaletteSet(string name, string cmd, Guid toolID)
+        {
+            Name = name;
+            Id = toolID;
+        }
+
+        public string Name { get; set; }
+        public Guid Id { get; }
+        public PaletteSetStyles Style { get; set; }
+        public Size MinimumSize { get; set; }
+        public Size Size { get; set; }
+        public bool Visible { get; set; }
+        public int Count => palettes.Count;
+
+        public Palette AddPalette(string name, System.Windows.Forms.Control control)
+        {
+            var palette = new Palette(name, this);
+            palettes.Add(palette);
+            return palette;
+        }
+    }
+
+    public class Palette
+    {
+        internal Palette(string name, PaletteSet paletteSet) { Name = name; PaletteSet = paletteSet; }
+        public string Name { get; set; }
+        public PaletteSet PaletteSet { get; }
+    }
+}
