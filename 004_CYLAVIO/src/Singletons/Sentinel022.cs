@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class Sentinel022
+    {
+        internal static string GetName(XSECLINE line) => line.groupName;
+        internal static string Invoke(XSECLINE line) => line.groupName;
+    }
+}

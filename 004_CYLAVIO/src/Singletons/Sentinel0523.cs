@@ -1,0 +1,12 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class Sentinel0523
+    {
+        internal static void Invoke(XSection section, string name) => section.name = name;
+        internal static void SetLayerFilter(XSection section, string name) => section.name = name;
+        internal static void SetSectionName(XSection section, string name) => section.name = name;
+        internal static void SetTitle(XSection section, string name) => section.name = name;
+    }
+}

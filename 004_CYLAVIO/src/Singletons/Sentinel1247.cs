@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class Sentinel1247
+    {
+        internal static void SetUpperPlotProgressRange(PlotProgressDialog dialog, int value) => dialog.UpperPlotProgressRange = value;
+    }
+}

@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class Sentinel1265
+    {
+        internal static PromptSelectionOptions CreateSelectionOptions() => new PromptSelectionOptions();
+    }
+}

@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class Sentinel902
+    {
+        internal static void ApplyStyleSetting(ProfileStyle style, string format) => style.ChainageFormat = format;
+        internal static void Invoke(ProfileStyle style, string format) => style.ChainageFormat = format;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class Sentinel974
+    {
+        internal static double GetFirstValue(CutFillVolumeRecord record) => record.cutVolume;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class SentinelHolder002
+    {
+        internal static void EndDocument(PlotEngine engine, object parameters) => engine.EndDocument(parameters);
+    }
+}

@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SharedHolder007
+    {
+        internal static string Invoke(ProfileStyle style) => style.Name;
+        internal static string Read(ProfileStyle style) => style.Name;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Singletons
+{
+    internal static class SharedHolder029
+    {
+        internal static bool Invoke(ProgressWindowService service) => service.IsCancelled;
+        internal static bool IsCancelled(ProgressWindowService service) => service.IsCancelled;
+        internal static bool IsClosed(ProgressWindowService service) => service.IsCancelled;
+    }
+}
