@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class StateHolder1222
+    {
+        internal static int GetWidth(Image image) => image.Width;
+    }
+}

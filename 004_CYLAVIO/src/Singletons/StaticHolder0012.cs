@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class StaticHolder0012
+    {
+        internal static double GetValue(Polyline3d polyline) => polyline.Length;
+    }
+}

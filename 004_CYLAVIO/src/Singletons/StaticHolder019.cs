@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class StaticHolder019
+    {
+        internal static bool IsSame(ResultBuffer a, ResultBuffer b) => a != b;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class StaticHolder067
+    {
+        internal static Color GetTransparent() => Color.Transparent;
+    }
+}

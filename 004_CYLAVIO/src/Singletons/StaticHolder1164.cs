@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class StaticHolder1164
+    {
+        internal static Color GetDefaultColor() => Color.White;
+    }
+}
