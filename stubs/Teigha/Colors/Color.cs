@@ -44,12 +44,19 @@ namespace Teigha.Colors
             ColorMethod == ColorMethod.ByLayer ? (short)256 :
             ColorMethod == ColorMethod.ByColor ? EntityColor.LookUpAci(Red, Green, Blue) : index;
 
+        /// <summary>The colour's RGB parts packed as 0xRRGGBB.</summary>
+        public int Rgb => (Red << 16) | (Green << 8) | Blue;
+
         public System.Drawing.Color ColorValue => System.Drawing.Color.FromArgb(Red, Green, Blue);
 
         public bool IsByAci => ColorMethod == ColorMethod.ByAci;
         public bool IsByColor => ColorMethod == ColorMethod.ByColor;
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer || (ColorMethod == ColorMethod.ByAci && index == 256);
         public bool IsByBlock => ColorMethod == ColorMethod.ByBlock || (ColorMethod == ColorMethod.ByAci && index == 0);
+        /// <summary>The by-block colour (palette index 0).</summary>
+        public bool IsByBlockColor => IsByBlock;
+        /// <summary>The by-layer colour (palette index 256).</summary>
+        public bool IsLayerZeroColor => IsByLayer;
 
         public static Color FromRgb(byte red, byte green, byte blue) => new Color(ColorMethod.ByColor, 0, red, green, blue);
 

@@ -14,6 +14,8 @@ namespace Teigha.Geometry
 
         public void Set(double x, double y, double z) { X = x; Y = y; Z = z; }
 
+        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
+
         public static Point3d Origin => new Point3d(0, 0, 0);
 
         public double DistanceTo(Point3d p) => (p - this).Length;
