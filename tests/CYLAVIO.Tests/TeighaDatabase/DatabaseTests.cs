@@ -62,6 +62,7 @@ namespace CYLAVIO.Tests.TeighaDatabase
         public void AppendedObjectsReadBackByIdHandleAndName()
         {
             var db = new Database(true, true);
+            HostApplicationServices.WorkingDatabase = db;
             ObjectId layerId;
             using (var tr = db.TransactionManager.StartTransaction())
             {
