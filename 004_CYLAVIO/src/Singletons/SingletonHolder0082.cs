@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder0082
+    {
+        internal static bool HasLabelLayer(shpPolyLine polyLine) => polyLine.placeLabel;
+    }
+}

@@ -1,0 +1,11 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SingletonHolder01717
+    {
+        internal static void ApplyStyle(XSection section, ProfileStyle style) => section.style = style;
+        internal static void DrawSectionProfile(XSection section, ProfileStyle style) => section.style = style;
+        internal static void Invoke(XSection section, ProfileStyle style) => section.style = style;
+    }
+}

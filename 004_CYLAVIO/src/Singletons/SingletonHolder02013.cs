@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class SingletonHolder02013
+    {
+        internal static int Count(List<Point3d> list) => list.Count;
+        internal static int GetCount(List<Point3d> list) => list.Count;
+    }
+}

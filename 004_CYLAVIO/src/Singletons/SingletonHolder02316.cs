@@ -1,0 +1,9 @@
+using LanlaZa.ApplicationServices;
+
+namespace Singletons
+{
+    internal static class SingletonHolder02316
+    {
+        internal static DocumentLock LockDocument(Document document) => document.LockDocument();
+    }
+}

@@ -1,0 +1,9 @@
+using LanlaZa.ApplicationServices;
+
+namespace Singletons
+{
+    internal static class SingletonHolder02413
+    {
+        internal static string GetName(Document document) => document.Name;
+    }
+}

@@ -1,0 +1,11 @@
+using CYLAVIO.Models.Raster;
+using CYLAVIO.Models.Topography;
+using CYLAVIO.Settings;
+
+namespace Singletons
+{
+    internal static class SingletonHolder02818
+    {
+        internal static string GetSurfaceName(Export_Geotiff_VM viewModel) => viewModel.SurfaceName;
+    }
+}

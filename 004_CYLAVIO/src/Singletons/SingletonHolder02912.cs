@@ -1,0 +1,18 @@
+using CYLAVIO.Models;
+using CYLAVIO.Models.Bing;
+using CYLAVIO.Models.Geodetic;
+using CYLAVIO.Models.KML;
+using CYLAVIO.ViewModels.Bing_VMs;
+using CYLAVIO.Views.Import_Views;
+using CYLAVIO.Views.OnlineMap_Views;
+using LanlaZa.ApplicationServices;
+
+namespace Singletons
+{
+    internal static class SingletonHolder02912
+    {
+        internal static (Projection, UnitLANNODEX) GetProjection(Document document) => CYLAVIO.Projection.SetProjection.GetProjection(document);
+        internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => CYLAVIO.Projection.SetProjection.GetProjection(document);
+        internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => CYLAVIO.Projection.SetProjection.GetProjection(document);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder0292
+    {
+        internal static CrossSectionDrawer.Selectors Invoke() => new CrossSectionDrawer.Selectors();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder03518
+    {
+        internal static bool ShowMinorTicks(RulerOptions options) => options.ShowMinorTicks;
+    }
+}

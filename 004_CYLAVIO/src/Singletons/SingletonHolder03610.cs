@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder03610
+    {
+        internal static CYLAVIO.Models.ArcShapeFile.eFieldType GetFieldType(shpField field) => field.fldType;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder0448
+    {
+        internal static char[] ToSeparators(string separators) => separators.ToCharArray();
+    }
+}

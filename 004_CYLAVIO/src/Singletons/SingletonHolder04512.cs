@@ -1,0 +1,10 @@
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class SingletonHolder04512
+    {
+        // where the labels go along the line ("Center", ...)
+        internal static string GetLabelMode(Import_SHP_VM viewModel) => viewModel.LabelPosition;
+    }
+}

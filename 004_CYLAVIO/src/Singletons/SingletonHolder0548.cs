@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder0548
+    {
+        internal static string Invoke(object value) => value.ToString();
+    }
+}

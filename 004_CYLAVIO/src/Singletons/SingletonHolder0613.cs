@@ -1,0 +1,9 @@
+using CYLAVIO.ViewModels.Topography_VMs;
+
+namespace Singletons
+{
+    internal static class SingletonHolder0613
+    {
+        internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.Ver_Scale;
+    }
+}

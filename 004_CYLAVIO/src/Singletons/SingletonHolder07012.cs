@@ -1,0 +1,13 @@
+using CYLAVIO.Models.ArcShapeFile;
+using CYLAVIO.Models.Carto;
+using CYLAVIO.Models.Geodetic;
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class SingletonHolder07012
+    {
+        // the projection of the shape file's coordinates
+        internal static Projection Invoke(Import_SHP_VM viewModel) => viewModel.Projection;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder07111
+    {
+        internal static profilePoint CreatePoint(double radialDistance, double height) => new profilePoint(radialDistance, height);
+    }
+}

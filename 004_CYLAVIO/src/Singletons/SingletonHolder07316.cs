@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class SingletonHolder07316
+    {
+        internal static T FindOffElv<T>(List<T> list, Predicate<T> match) => list.Find(match);
+    }
+}

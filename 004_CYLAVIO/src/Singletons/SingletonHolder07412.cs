@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class SingletonHolder07412
+    {
+        internal static double GetWidth(Viewport viewport) => viewport.Width;
+    }
+}

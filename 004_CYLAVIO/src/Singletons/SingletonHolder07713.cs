@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder07713
+    {
+        internal static double GetHeight(DdAlignVM viewModel) => viewModel.Height;
+    }
+}

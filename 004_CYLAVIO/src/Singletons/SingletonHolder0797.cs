@@ -1,0 +1,9 @@
+using System;
+
+namespace Singletons
+{
+    internal static class SingletonHolder0797
+    {
+        internal static double Acos(double value) => Math.Acos(value);
+    }
+}

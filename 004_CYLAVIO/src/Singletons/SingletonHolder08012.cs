@@ -1,0 +1,8 @@
+namespace Singletons
+{
+    internal static class SingletonHolder08012
+    {
+        // the style named by the placemark's style reference
+        internal static void SetValue(kmlPolygon polygon, string styleName) => polygon.styleName = styleName;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Singletons
+{
+    internal static class SingletonHolder08113
+    {
+        internal static void Invoke(string message) => Console.WriteLine(message);
+        internal static void ShowMessage(string message) => Console.WriteLine(message);
+        internal static void WriteLine(string message) => Console.WriteLine(message);
+    }
+}

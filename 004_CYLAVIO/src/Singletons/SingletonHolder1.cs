@@ -1,0 +1,10 @@
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class SingletonHolder1
+    {
+        // which kind of polyline the lines are drawn as
+        internal static string GetPolylineType(Import_SHP_VM viewModel) => viewModel.PolylineType;
+    }
+}

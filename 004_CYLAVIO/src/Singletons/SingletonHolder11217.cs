@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder11217
+    {
+        internal static bool IsEnabled(lineEntry entry) => entry.IsSelected;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class SingletonHolder1122
+    {
+        internal static RasterImageDef CreateImageDef() => new RasterImageDef();
+    }
+}

@@ -1,0 +1,12 @@
+using CYLAVIO.Helpers;
+using CYLAVIO.Models;
+using CYLAVIO.Models.ArcShapeFile;
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class SingletonHolder11612
+    {
+        internal static string Get(Import_SHP_VM viewModel) => viewModel.selectedDxfDescriptionField;
+    }
+}

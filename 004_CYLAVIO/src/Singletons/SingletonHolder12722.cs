@@ -1,0 +1,11 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class SingletonHolder12722
+    {
+        internal static void Invoke(DBText text, double height) => text.Height = height;
+        internal static void SetColor(DBText text, double height) => text.Height = height;
+        internal static void SetHeight(DBText text, double height) => text.Height = height;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Singletons
+{
+    internal static class SingletonHolder13015
+    {
+        internal static ProgressWindowService Create() => new ProgressWindowService();
+        internal static ProgressWindowService CreateProgressWindow() => new ProgressWindowService();
+        internal static ProgressWindowService Invoke() => new ProgressWindowService();
+    }
+}

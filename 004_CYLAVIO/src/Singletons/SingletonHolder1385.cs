@@ -1,0 +1,8 @@
+namespace Singletons
+{
+    internal static class SingletonHolder1385
+    {
+        // the polygon is hatched unless the hatch option is the "none" entry
+        internal static void Set(shpPolygon polygon, bool hatched) => polygon.toBeHatched = hatched;
+    }
+}

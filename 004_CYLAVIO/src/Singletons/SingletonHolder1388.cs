@@ -1,0 +1,12 @@
+using CYLAVIO.Models.Carto;
+using CYLAVIO.Settings;
+using CYLAVIO.ViewModels.Cartography_VMs;
+using Teigha.Colors;
+
+namespace Singletons
+{
+    internal static class SingletonHolder1388
+    {
+        internal static Color GetColor(DdAtlasVM viewModel) => viewModel.Color;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Singletons
+{
+    internal static class SingletonHolder164
+    {
+        internal static double Invoke(double ratio) => Math.Atan(ratio);
+    }
+}

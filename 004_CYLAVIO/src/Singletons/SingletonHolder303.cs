@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder303
+    {
+        internal static string GetLabel(DdAlignVM viewModel) => viewModel.Label;
+    }
+}

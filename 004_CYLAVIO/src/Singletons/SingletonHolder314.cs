@@ -1,0 +1,9 @@
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class SingletonHolder314
+    {
+        internal static corner Create(LineSegment2d first, LineSegment2d second) => new corner(first, second);
+    }
+}

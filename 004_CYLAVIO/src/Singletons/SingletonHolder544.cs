@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SingletonHolder544
+    {
+        internal static void Invoke(XSection section) => section.setProperties();
+        internal static void Update(XSection section) => section.setProperties();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class SingletonHolder625
+    {
+        internal static List<Point3dCollection> Get(shpPolygon polygon) => polygon.holes;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SingletonHolder702
+    {
+        internal static string GetName(lineEntry entry) => entry.LayerName;
+    }
+}
