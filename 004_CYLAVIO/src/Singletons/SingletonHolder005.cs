@@ -1,3 +1,4 @@
+using CYLAVIO.Models.Carto;
 using Teigha.DatabaseServices;
 
 namespace Singletons

@@ -1,3 +1,5 @@
+using CYLAVIO.Models.Topography;
+
 namespace Singletons
 {
     internal static class SingletonHolder07111

@@ -1,3 +1,5 @@
+using CYLAVIO.Models.KML;
+
 namespace Singletons
 {
     internal static class SingletonHolder08012

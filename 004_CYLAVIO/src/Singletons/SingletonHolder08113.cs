@@ -1,3 +1,5 @@
+using System;
+
 namespace Singletons
 {
     internal static class SingletonHolder08113

@@ -1,3 +1,4 @@
+using CYLAVIO.Helpers;
 using Teigha.DatabaseServices;
 
 namespace Singletons

@@ -1,3 +1,5 @@
+using CYLAVIO.Models.SHP;
+
 namespace Singletons
 {
     internal static class SingletonHolder1385

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CYLAVIO.Models.SHP;
 using Teigha.Geometry;
 
 namespace Singletons

@@ -1,3 +1,5 @@
+using CYLAVIO.Models.Carto;
+
 namespace Singletons
 {
     internal static class SingletonHolder702
