@@ -15,7 +15,7 @@ namespace LanlaZa.ApplicationServices
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 
         /// <summary>The host's frame window; the stand-in host has no native window, so its handle is zero.</summary>
-        public static LanlaZa.Windows.Window MainWindow { get; } = new LanlaZa.Windows.Window();
+        public static LanlaZa.Windows.HostWindow MainWindow { get; } = new LanlaZa.Windows.HostWindow();
 
         public static Version Version => typeof(Application).Assembly.GetName().Version;
 
@@ -40,6 +40,14 @@ namespace LanlaZa.ApplicationServices
         }
 
         public static void UpdateScreen() { }
+
+        /// <summary>Redraws the document's window; the stand-in host has none to redraw.</summary>
+        public static void RefreshScreen(Document document, string caller) { }
+
+        /// <summary>Handles the window messages waiting, as the host's message loop does.</summary>
+        public static void DoEvents() => System.Windows.Forms.Application.DoEvents();
+
+        public static UIManager UIManager { get; } = new UIManager();
 
         public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form)
         {
@@ -76,6 +84,15 @@ namespace LanlaZa.ApplicationServices
         {
             window.Show();
         }
+    }
+
+    public sealed class UIManager
+    {
+        internal UIManager() { }
+
+        /// <summary>Lets the user work in the drawing while the window is open, as the editor's
+        /// StartUserInteraction does.</summary>
+        public EditorUserInteraction EnterModalInteraction(Editor editor, System.Windows.Window window) => editor.StartUserInteraction(window);
     }
 
     public class BeginDoubleClickEventArgs : EventArgs

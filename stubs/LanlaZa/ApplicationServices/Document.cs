@@ -9,6 +9,8 @@ using Teigha.DatabaseServices;
 
 namespace LanlaZa.ApplicationServices
 {
+    using Database = Teigha.DatabaseServices.Database;
+
     public sealed class Document
     {
         internal Document(Database database, string name)
@@ -24,7 +26,11 @@ namespace LanlaZa.ApplicationServices
         public Hashtable UserData { get; } = new Hashtable();
         public TransactionManager TransactionManager => Database.TransactionManager;
 
-        public event EventHandler<CommandEventArgs> CommandCancelled;
+        public event CommandEventHandler CommandCancelled;
+        public event CommandEventHandler CommandEnded;
+
+        /// <summary>Gives the drawing's window the keyboard; the stand-in host has no window.</summary>
+        public void SetFocus() { }
 
         /// <summary>The stand-in host runs one command at a time on one thread, so the lock only
         /// marks the span it is held.</summary>
@@ -121,6 +127,7 @@ namespace LanlaZa.ApplicationServices
         public IEnumerator GetEnumerator() => documents.GetEnumerator();
     }
 
+    public delegate void CommandEventHandler(object sender, CommandEventArgs e);
     public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
     public delegate void DocumentLockModeChangedEventHandler(object sender, DocumentLockModeChangedEventArgs e);
     public delegate void DocumentLockModeChangeVetoedEventHandler(object sender, DocumentLockModeChangeVetoedEventArgs e);

@@ -13,6 +13,8 @@ using Teigha.Geometry;
 
 namespace LanlaZa.EditorInput
 {
+    using Database = Teigha.DatabaseServices.Database;
+
     public sealed class Editor
     {
         /// <summary>Input queued by the host (SendStringToExecute), read before standard input.</summary>
@@ -37,6 +39,7 @@ namespace LanlaZa.EditorInput
             Console.Write(parameter.Length == 0 ? message : string.Format(message, parameter));
         }
 
+        public void Dispose() { }
         public void Regen() { }
         public void UpdateScreen() { }
         public void Redraw() { }
@@ -297,6 +300,8 @@ namespace LanlaZa.EditorInput
                 : new PromptSelectionResult(PromptStatus.OK, null, new SelectionSet(ids));
         }
 
+        public void ClearSelection() => implied = new ObjectId[0];
+
         public void SetImpliedSelection(ObjectId[] selectedObjects) => implied = selectedObjects ?? new ObjectId[0];
 
         public void SetImpliedSelection(SelectionSet selectionSet) => implied = selectionSet?.GetObjectIds() ?? new ObjectId[0];
@@ -349,6 +354,7 @@ namespace LanlaZa.EditorInput
     {
         internal EditorUserInteraction() { }
         public void End() { }
+        public void ReturnToCaller() => End();
         public void Dispose() => End();
     }
 }

@@ -75,14 +75,16 @@ namespace LanlaZa.EditorInput
 
     public sealed class InputPointContext
     {
-        internal InputPointContext(PointHistoryBits history, Point3d computedPoint, Point3d objectSnappedPoint)
+        internal InputPointContext(PointHistoryBits history, Point3d rawPoint, Point3d computedPoint, Point3d objectSnappedPoint)
         {
             History = history;
+            RawPoint = rawPoint;
             ComputedPoint = computedPoint;
             ObjectSnappedPoint = objectSnappedPoint;
         }
 
         public PointHistoryBits History { get; }
+        public Point3d RawPoint { get; }
         public Point3d ComputedPoint { get; }
         public Point3d ObjectSnappedPoint { get; }
     }

@@ -163,6 +163,8 @@ namespace LanlaZa.EditorInput
 
         /// <summary>Setting it makes Enter give it.</summary>
         public double DefaultValue { get => defaultValue; set { defaultValue = value; UseDefaultValue = true; } }
+
+        public void SetDefaultValue(double value) => DefaultValue = value;
     }
 
     public class PromptDistanceOptions : PromptDoubleOptions

@@ -40,6 +40,8 @@ namespace LanlaZa.EditorInput
 
         public SelectionFilter(TypedValue[] value) { values = value ?? new TypedValue[0]; }
 
+        public static SelectionFilter CreateFilter(TypedValue[] value) => new SelectionFilter(value);
+
         public TypedValue[] GetFilter() => (TypedValue[])values.Clone();
 
         internal bool Matches(Entity entity)

@@ -43,9 +43,6 @@ namespace LanlaZa.Internal.Windows
             items.Insert(i < 0 ? items.Count : i + 1, item);
         }
 
-        /// <summary>Lists an element of the profile in the workspace.</summary>
-        public void Add(T item, CuiProfile profile) => items.Add(item);
-
         public T ItemAt(int index) => items[index];
 
         public T Find(string elementId) => items.FirstOrDefault(x => x.ElementID == elementId);
@@ -54,6 +51,13 @@ namespace LanlaZa.Internal.Windows
 
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+    }
+
+    /// <summary>A workspace's list of elements of a profile.</summary>
+    public class WorkspaceCollection<T> : CuiCollection<T> where T : MenuMacroBase
+    {
+        internal WorkspaceCollection() { }
+        public void Add(T item, CuiProfile profile) => Add(item);
     }
 
     public class RibbonCommandItem : MenuMacroBase
@@ -112,9 +116,9 @@ namespace LanlaZa.Internal.Windows
     /// <summary>Which of the profile's tabs, panels and toolbars the host shows.</summary>
     public class Workspace : CuiObject
     {
-        public CuiCollection<RibbonTab> Tabs { get; } = new CuiCollection<RibbonTab>();
-        public CuiCollection<RibbonPanel> Panels { get; } = new CuiCollection<RibbonPanel>();
-        public CuiCollection<QuickAccessToolbar> Qats { get; } = new CuiCollection<QuickAccessToolbar>();
+        public WorkspaceCollection<RibbonTab> Tabs { get; } = new WorkspaceCollection<RibbonTab>();
+        public WorkspaceCollection<RibbonPanel> Panels { get; } = new WorkspaceCollection<RibbonPanel>();
+        public WorkspaceCollection<QuickAccessToolbar> Qats { get; } = new WorkspaceCollection<QuickAccessToolbar>();
 
         public void Remove(CuiItems kind, string elementId)
         {

@@ -7,9 +7,9 @@ using System.Drawing;
 namespace LanlaZa.Windows
 {
     /// <summary>The host's frame window. The stand-in host has no native window: its handle is zero.</summary>
-    public sealed class Window
+    public sealed class HostWindow
     {
-        internal Window() { }
+        internal HostWindow() { }
         public IntPtr Handle => IntPtr.Zero;
         public string Text { get; set; } = string.Empty;
         public void Focus() { }
@@ -31,6 +31,10 @@ namespace LanlaZa.Windows
                 return result;
             }
         }
+
+        public Teigha.UI.MessageBoxResult DoModal() => ShowDialog() == System.Windows.Forms.DialogResult.OK ? Teigha.UI.MessageBoxResult.OK : Teigha.UI.MessageBoxResult.Cancel;
+
+        public bool? showDialog() => ShowDialog() == System.Windows.Forms.DialogResult.OK;
     }
 
     [Flags]
@@ -42,6 +46,8 @@ namespace LanlaZa.Windows
     {
         private readonly List<Palette> palettes = new List<Palette>();
 
+        protected PaletteSet() { }
+
         public PaletteSet(string name, string cmd, Guid toolID)
         {
             Name = name;
@@ -49,7 +55,7 @@ namespace LanlaZa.Windows
         }
 
         public string Name { get; set; }
-        public Guid Id { get; }
+        public Guid Id { get; private set; }
         public PaletteSetStyles Style { get; set; }
         public Size MinimumSize { get; set; }
         public Size Size { get; set; }

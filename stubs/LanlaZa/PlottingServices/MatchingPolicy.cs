@@ -1,0 +1,6 @@
+// Stand-in for the CAD host's API (LanlaZa.PlottingServices): how a plot matches its paper size
+// with the device's media.
+namespace LanlaZa.PlottingServices
+{
+    public enum MatchingPolicy { MatchDisabled, MatchEnabled }
+}
