@@ -17,7 +17,7 @@ namespace CYLAVIO.Tests.Host
         {
             Console.SetIn(new StringReader(input));
             Console.SetOut(new StringWriter());
-            return Application.DocumentManager.Add(null).Editor;
+            return new Document(new Database(true, false), "Test.dwg").Editor;
         }
 
         private static ObjectId Add(Database db, Entity e, string layer)
