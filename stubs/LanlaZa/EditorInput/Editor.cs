@@ -291,6 +291,26 @@ namespace LanlaZa.EditorInput
             return ids;
         }
 
+        /// <summary>The boundary round the point: a copy of the smallest closed curve of the drawing
+        /// that holds it and, with detectIslands, copies of the closed curves inside that one. The
+        /// stand-in host finds boundaries drawn as one closed curve, not those that several curves
+        /// make together; with none found the collection is empty.</summary>
+        public DBObjectCollection TraceBoundary(Point3d seedPoint, bool detectIslands)
+        {
+            var result = new DBObjectCollection();
+            using (Transaction tr = Document.Database.TransactionManager.StartTransaction())
+            {
+                var curves = AllEntities().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<Curve>().Where(c => c.Closed).ToList();
+                Curve outer = curves.Where(c => Area.Holds(c, seedPoint)).OrderBy(c => c.Area).FirstOrDefault();
+                if (outer == null) return result;
+                result.Add((DBObject)outer.Clone());
+                if (detectIslands)
+                    foreach (Curve c in curves)
+                        if (c != outer && !Area.Holds(c, seedPoint) && Area.Inside(c, Area.Polygon(outer))) result.Add((DBObject)c.Clone());
+            }
+            return result;
+        }
+
         /// <summary>The selection made before the command (the pickfirst set), or an error when empty.</summary>
         public PromptSelectionResult SelectImplied()
         {

@@ -118,6 +118,11 @@ namespace LanlaZa.EditorInput
             return pts;
         }
 
+        internal static Point3dCollection Polygon(Entity e) => new Point3dCollection(Outline(e));
+
+        /// <summary>Whether the point lies inside the closed entity's outline.</summary>
+        internal static bool Holds(Entity e, Point3d p) => InPolygon(p, Polygon(e));
+
         internal static bool Inside(Entity e, Point3dCollection polygon)
         {
             var pts = Outline(e);

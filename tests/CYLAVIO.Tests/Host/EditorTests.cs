@@ -90,5 +90,32 @@ namespace CYLAVIO.Tests.Host
             var fence = new Point3dCollection { new Point3d(5, 3, 0), new Point3d(5, 10, 0), new Point3d(25, 22, 0) };
             Assert.Equal(new[] { wall, well }, ed.SelectFence(fence).Value.GetObjectIds());
         }
+
+        private static Polyline Square(double x0, double y0, double size)
+        {
+            var p = new Polyline { Closed = true };
+            p.AddVertexAt(0, new Point2d(x0, y0), 0, 0, 0);
+            p.AddVertexAt(1, new Point2d(x0 + size, y0), 0, 0, 0);
+            p.AddVertexAt(2, new Point2d(x0 + size, y0 + size), 0, 0, 0);
+            p.AddVertexAt(3, new Point2d(x0, y0 + size), 0, 0, 0);
+            return p;
+        }
+
+        [Fact]
+        public void TraceBoundaryTakesTheSmallestClosedCurveRoundThePointAndItsIslands()
+        {
+            Editor ed = EditorReading("");
+            Database db = ed.Document.Database;
+            Add(db, new Circle(new Point3d(5, 5, 0), Vector3d.ZAxis, 100), "0");
+            Add(db, Square(0, 0, 10), "0");
+            Add(db, Square(6, 6, 2), "0");
+            Add(db, Square(20, 20, 2), "0");
+            DBObjectCollection found = ed.TraceBoundary(new Point3d(1, 1, 0), true);
+            Assert.Equal(2, found.Count);
+            Assert.Equal(100, ((Polyline)found[0]).Area, 6);
+            Assert.Equal(4, ((Polyline)found[1]).Area, 6);
+            Assert.Equal(1, ed.TraceBoundary(new Point3d(1, 1, 0), false).Count);
+            Assert.Equal(0, ed.TraceBoundary(new Point3d(200, 0, 0), true).Count);
+        }
     }
 }
