@@ -199,9 +199,11 @@ namespace Teigha.DatabaseServices
             set { linetype = ((SymbolTableRecord)value.Obj).Name; }
         }
 
+        private Database defaultsDb;
+
         private SymbolTable Table(Func<Database, ObjectId> id)
         {
-            var db = Database ?? HostApplicationServices.WorkingDatabase;
+            var db = Database ?? defaultsDb ?? HostApplicationServices.WorkingDatabase;
             return db == null ? null : id(db).Obj as SymbolTable;
         }
 
@@ -227,6 +229,7 @@ namespace Teigha.DatabaseServices
         public void SetDatabaseDefaults(Database db)
         {
             if (db == null) return;
+            defaultsDb = db;
             if (!db.Clayer.IsNull) layer = ((SymbolTableRecord)db.Clayer.Obj).Name;
             if (!db.Celtype.IsNull) linetype = ((SymbolTableRecord)db.Celtype.Obj).Name;
             Color = Color.FromColorIndex(ColorMethod.ByLayer, 256);
