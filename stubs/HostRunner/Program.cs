@@ -185,7 +185,7 @@ namespace HostRunner
         {
             PromptPointResult centre = Doc.Editor.GetPoint("\nSpecify center point: ");
             if (centre.Status != PromptStatus.OK) return;
-            PromptDoubleResult radius = Doc.Editor.GetDistance(new PromptDistanceOptions("\nSpecify radius: ") { BasePoint = centre.Value, UseBasePoint = true, AllowZero = false, AllowNegative = false });
+            PromptDoubleResult radius = Doc.Editor.GetDouble(new PromptDoubleOptions("\nSpecify radius: ") { AllowZero = false, AllowNegative = false });
             if (radius.Status != PromptStatus.OK) return;
             Append(new Circle(centre.Value, Vector3d.ZAxis, radius.Value));
         }
@@ -200,7 +200,7 @@ namespace HostRunner
         {
             PromptPointResult p = Doc.Editor.GetPoint("\nSpecify start point of text: ");
             if (p.Status != PromptStatus.OK) return;
-            PromptDoubleResult h = Doc.Editor.GetDistance(new PromptDistanceOptions("\nSpecify height: ") { BasePoint = p.Value, UseBasePoint = true, DefaultValue = Doc.Database.Textsize, AllowZero = false, AllowNegative = false });
+            PromptDoubleResult h = Doc.Editor.GetDouble(new PromptDoubleOptions("\nSpecify height: ") { DefaultValue = Doc.Database.Textsize, AllowZero = false, AllowNegative = false });
             if (h.Status != PromptStatus.OK) return;
             PromptResult s = Doc.Editor.GetString(new PromptStringOptions("\nEnter text: ") { AllowSpaces = true });
             if (s.Status != PromptStatus.OK) return;

@@ -54,11 +54,6 @@ namespace LanlaZa.ApplicationServices
             return form.ShowDialog();
         }
 
-        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form form, bool persistSizeAndPosition)
-        {
-            return form.ShowDialog(owner);
-        }
-
         public static void ShowModelessDialog(System.Windows.Forms.Form form)
         {
             form.Show();
@@ -97,7 +92,6 @@ namespace LanlaZa.ApplicationServices
 
     public class BeginDoubleClickEventArgs : EventArgs
     {
-        public BeginDoubleClickEventArgs(Teigha.Geometry.Point3d location) { Location = location; }
-        public Teigha.Geometry.Point3d Location { get; }
+        internal BeginDoubleClickEventArgs() { }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the CAD host's API (LanlaZa.ApplicationServices): an open drawing with its database
 // and editor, and the collection of open drawings.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LanlaZa.EditorInput;
@@ -23,7 +22,6 @@ namespace LanlaZa.ApplicationServices
         public Database Database { get; }
         public Editor Editor { get; }
         public string Name { get; }
-        public Hashtable UserData { get; } = new Hashtable();
         public TransactionManager TransactionManager => Database.TransactionManager;
 
         public event CommandEventHandler CommandCancelled;
@@ -66,7 +64,7 @@ namespace LanlaZa.ApplicationServices
         public void Dispose() { }
     }
 
-    public sealed class DocumentCollection : IEnumerable
+    public sealed class DocumentCollection
     {
         private readonly List<Document> documents = new List<Document>();
         private Document active;
@@ -76,7 +74,7 @@ namespace LanlaZa.ApplicationServices
         public Document MdiActiveDocument
         {
             get => active;
-            set
+            private set
             {
                 if (active == value) return;
                 if (active != null) DocumentToBeDeactivated?.Invoke(this, new DocumentCollectionEventArgs(active));
@@ -103,28 +101,11 @@ namespace LanlaZa.ApplicationServices
         public Document Add(string templateFileName)
         {
             var doc = new Document(new Database(true, false), "Drawing" + (documents.Count + 1) + ".dwg");
-            return Open(doc);
-        }
-
-        /// <summary>Reads the drawing file into a new document, made active.</summary>
-        public Document Open(string fileName, bool forReadOnly)
-        {
-            var db = new Database(false, true);
-            db.ReadDwgFile(fileName, FileOpenMode.OpenForReadAndAllShare, true, null);
-            return Open(new Document(db, fileName));
-        }
-
-        public Document Open(string fileName) => Open(fileName, false);
-
-        private Document Open(Document doc)
-        {
             documents.Add(doc);
             DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(doc));
             MdiActiveDocument = doc;
             return doc;
         }
-
-        public IEnumerator GetEnumerator() => documents.GetEnumerator();
     }
 
     public delegate void CommandEventHandler(object sender, CommandEventArgs e);
@@ -140,19 +121,16 @@ namespace LanlaZa.ApplicationServices
 
     public class DocumentLockModeChangedEventArgs : EventArgs
     {
-        public Document Document { get; internal set; }
-        public string GlobalCommandName { get; internal set; }
+        internal DocumentLockModeChangedEventArgs() { }
     }
 
     public class DocumentLockModeChangeVetoedEventArgs : EventArgs
     {
-        public Document Document { get; internal set; }
-        public string GlobalCommandName { get; internal set; }
+        internal DocumentLockModeChangeVetoedEventArgs() { }
     }
 
     public class CommandEventArgs : EventArgs
     {
-        internal CommandEventArgs(string globalCommandName) { GlobalCommandName = globalCommandName; }
-        public string GlobalCommandName { get; }
+        internal CommandEventArgs() { }
     }
 }

@@ -2,7 +2,9 @@
 // writes its message and takes its answer from the next line of the host's input: a point as x,y
 // or x,y,z; a number; a keyword; an entity or a selection as entity handles (hexadecimal), or "all"
 // for every entity of the drawing that the filter lets through. An empty line is Enter (the default,
-// else None) and "*cancel*" or the end of the input is Cancel. Messages go to standard output.
+// else None) and "*cancel*" or the end of the input is Cancel. A wrong answer gives Error: the host
+// does not ask again, so AllowNone changes nothing, and it checks no locked layers. Messages go to
+// standard output.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -87,22 +89,12 @@ namespace LanlaZa.EditorInput
         {
             PromptStatus? status = Read(options, out string text);
             if (status != null) return new PromptPointResult(status.Value, text, default);
-            if (TryPoint(text, out Point3d p)) return new PromptPointResult(PromptStatus.OK, null, p);
-            if (options.AllowArbitraryInput) return new PromptPointResult(PromptStatus.Keyword, text, default);
-            return new PromptPointResult(PromptStatus.Error, text, default);
+            return TryPoint(text, out Point3d p) ? new PromptPointResult(PromptStatus.OK, null, p) : new PromptPointResult(PromptStatus.Error, text, default);
         }
 
         public PromptPointResult GetCorner(PromptCornerOptions options) => GetPoint(options);
 
-        public PromptDoubleResult GetDouble(string message) => GetDouble(new PromptDoubleOptions(message));
-
         public PromptDoubleResult GetDouble(PromptDoubleOptions options) => Number(options, options.DefaultValue, null);
-
-        /// <summary>A number, or with a base point a second point, whose distance is taken.</summary>
-        public PromptDoubleResult GetDistance(PromptDistanceOptions options)
-        {
-            return Number(options, options.DefaultValue, p => options.UseBasePoint ? options.BasePoint.DistanceTo(p) : (double?)null);
-        }
 
         /// <summary>An angle in degrees, or with a base point a second point, whose direction is
         /// taken; the result is in radians.</summary>
@@ -123,8 +115,6 @@ namespace LanlaZa.EditorInput
             if ((value == 0 && !options.AllowZero) || (value < 0 && !options.AllowNegative)) return new PromptDoubleResult(PromptStatus.Error, text, 0);
             return new PromptDoubleResult(PromptStatus.OK, null, value.Value);
         }
-
-        public PromptIntegerResult GetInteger(string message) => GetInteger(new PromptIntegerOptions(message));
 
         public PromptIntegerResult GetInteger(PromptIntegerOptions options)
         {
@@ -157,11 +147,6 @@ namespace LanlaZa.EditorInput
             if (status == PromptStatus.Keyword) return new PromptResult(PromptStatus.OK, text);
             if (status != null) return new PromptResult(status.Value, text);
             return new PromptResult(options.AllowArbitraryInput ? PromptStatus.OK : PromptStatus.Error, text);
-        }
-
-        public PromptResult GetKeywords(string messageAndKeywords, params string[] globalKeywords)
-        {
-            return GetKeywords(new PromptKeywordOptions(messageAndKeywords, string.Join(" ", globalKeywords)));
         }
 
         public PromptEntityResult GetEntity(string message) => GetEntity(new PromptEntityOptions(message));
@@ -243,40 +228,19 @@ namespace LanlaZa.EditorInput
                 ids = text.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(FindEntity).ToList();
                 if (ids.Any(id => id.IsNull)) return new PromptSelectionResult(PromptStatus.Error, text, null);
             }
-            if (options.SingleOnly) ids = ids.Take(1).ToList();
             return Selection(ids, filter);
         }
 
         public PromptSelectionResult SelectAll() => Selection(AllEntities(), null);
         public PromptSelectionResult SelectAll(SelectionFilter filter) => Selection(AllEntities(), filter);
 
-        /// <summary>The entities inside the window or crossing its sides.</summary>
-        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2) => SelectCrossingWindow(pt1, pt2, null);
-
-        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2, SelectionFilter filter)
-        {
-            var corners = new Point3dCollection { pt1, new Point3d(pt2.X, pt1.Y, 0), pt2, new Point3d(pt1.X, pt2.Y, 0) };
-            return SelectCrossingPolygon(corners, filter);
-        }
-
-        public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon) => SelectCrossingPolygon(polygon, null);
-
+        /// <summary>The entities inside the polygon or crossing its sides.</summary>
         public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon, SelectionFilter filter)
         {
             return Selection(Pick(e => Area.Crosses(e, polygon, true)), filter);
         }
 
-        /// <summary>The entities wholly inside the polygon.</summary>
-        public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon) => SelectWindowPolygon(polygon, null);
-
-        public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon, SelectionFilter filter)
-        {
-            return Selection(Pick(e => Area.Inside(e, polygon)), filter);
-        }
-
         /// <summary>The entities the fence line crosses.</summary>
-        public PromptSelectionResult SelectFence(Point3dCollection fence) => SelectFence(fence, null);
-
         public PromptSelectionResult SelectFence(Point3dCollection fence, SelectionFilter filter)
         {
             return Selection(Pick(e => Area.Crosses(e, fence, false)), filter);
@@ -324,8 +288,6 @@ namespace LanlaZa.EditorInput
 
         public void SetImpliedSelection(ObjectId[] selectedObjects) => implied = selectedObjects ?? new ObjectId[0];
 
-        public void SetImpliedSelection(SelectionSet selectionSet) => implied = selectionSet?.GetObjectIds() ?? new ObjectId[0];
-
         /// <summary>The view set last; before any is set, the one that shows the drawing's extents
         /// (none for an empty drawing).</summary>
         public ViewTableRecord GetCurrentView()
@@ -346,14 +308,15 @@ namespace LanlaZa.EditorInput
         public void SetCurrentView(ViewTableRecord value) => view = (ViewTableRecord)value.Clone();
 
         /// <summary>Runs a jig: its sampler takes one answer (see JigPrompts), then the jig updates
-        /// its entity from it. The result carries the answer's status.</summary>
+        /// its entity from it. The result carries the answer's status, or Cancel when the sampler
+        /// cancels.</summary>
         public PromptResult Drag(Jig jig)
         {
             var prompts = new JigPrompts(this);
             SamplerStatus sampled = jig.Sampler(prompts);
             PromptResult answer = prompts.Last ?? new PromptResult(PromptStatus.Error, null);
-            if (sampled == SamplerStatus.Cancel || answer.Status != PromptStatus.OK) return answer;
-            jig.Finish();
+            if (sampled == SamplerStatus.Cancel) return new PromptResult(PromptStatus.Cancel, null);
+            if (answer.Status == PromptStatus.OK) jig.Finish();
             return answer;
         }
 

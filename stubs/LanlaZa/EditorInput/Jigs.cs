@@ -50,7 +50,7 @@ namespace LanlaZa.EditorInput
         public PromptPointResult AcquirePoint(JigPromptPointOptions options)
         {
             var o = new PromptPointOptions(options.Message) { AllowNone = true };
-            foreach (Keyword k in options.Keywords) o.Keywords.Add(k.GlobalName, k.LocalName, k.DisplayName);
+            foreach (string k in options.Keywords.Names) o.Keywords.Add(k);
             o.Keywords.Default = options.Keywords.Default;
             PromptPointResult r = editor.GetPoint(o);
             if (r.Status == PromptStatus.None && (options.UserInputControls & UserInputControls.NullResponseAccepted) == 0)

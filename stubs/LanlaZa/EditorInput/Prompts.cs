@@ -1,7 +1,6 @@
 // Stand-in for the CAD host's API (LanlaZa.EditorInput): the options a prompt is given and the
 // results it hands back.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Teigha.DatabaseServices;
@@ -9,10 +8,10 @@ using Teigha.Geometry;
 
 namespace LanlaZa.EditorInput
 {
-    public enum PromptStatus { None, OK, Cancel, Error, Keyword, Modeless, Other }
+    public enum PromptStatus { None, OK, Cancel, Error, Keyword }
 
-    /// <summary>How a jig's prompt takes its answer: NullResponseAccepted lets Enter through,
-    /// NoZeroResponseAccepted and NoNegativeResponseAccepted refuse such numbers.</summary>
+    /// <summary>How a jig's prompt takes its answer. NullResponseAccepted lets Enter through; the
+    /// others steer the cursor, which the stand-in host has none of.</summary>
     [Flags]
     public enum UserInputControls
     {
@@ -26,49 +25,26 @@ namespace LanlaZa.EditorInput
         Accept = 1 << 7
     }
 
-    public sealed class Keyword
+    public sealed class KeywordCollection
     {
-        internal Keyword(string globalName, string localName, string displayName)
-        {
-            GlobalName = globalName;
-            LocalName = localName;
-            DisplayName = displayName;
-        }
+        private readonly List<string> keywords = new List<string>();
 
-        public string GlobalName { get; }
-        public string LocalName { get; }
-        public string DisplayName { get; }
-        public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
-    }
+        internal IEnumerable<string> Names => keywords;
 
-    public sealed class KeywordCollection : IEnumerable
-    {
-        private readonly List<Keyword> keywords = new List<Keyword>();
-
-        public int Count => keywords.Count;
-        public Keyword this[int index] => keywords[index];
         /// <summary>The keyword an empty answer (Enter) gives.</summary>
         public string Default { get; set; }
 
-        public void Add(string globalName) => Add(globalName, globalName, globalName);
-        public void Add(string globalName, string localName) => Add(globalName, localName, localName);
-        public void Add(string globalName, string localName, string displayName) => keywords.Add(new Keyword(globalName, localName, displayName));
+        public void Add(string globalName) => keywords.Add(globalName);
         public void Clear() => keywords.Clear();
 
-        /// <summary>The global name of the keyword the answer names, ignoring case: by its global or
-        /// local name, else by the start of just one of them; null when it names none.</summary>
+        /// <summary>The keyword the answer names, ignoring case: in full, else by the start of just
+        /// one keyword; null when it names none.</summary>
         internal string Match(string answer)
         {
-            var enabled = keywords.Where(w => w.Enabled).ToList();
-            Func<string, bool> same = n => string.Equals(n, answer, StringComparison.OrdinalIgnoreCase);
-            Func<string, bool> starts = n => n != null && n.StartsWith(answer, StringComparison.OrdinalIgnoreCase);
-            var k = enabled.FirstOrDefault(w => same(w.GlobalName) || same(w.LocalName));
-            var started = enabled.Where(w => starts(w.GlobalName) || starts(w.LocalName)).ToList();
-            return (k ?? (started.Count == 1 ? started[0] : null))?.GlobalName;
+            string same = keywords.FirstOrDefault(k => string.Equals(k, answer, StringComparison.OrdinalIgnoreCase));
+            var started = keywords.Where(k => k.StartsWith(answer, StringComparison.OrdinalIgnoreCase)).ToList();
+            return same ?? (started.Count == 1 ? started[0] : null);
         }
-
-        public IEnumerator GetEnumerator() => keywords.GetEnumerator();
     }
 
     public abstract class PromptOptions
@@ -92,14 +68,10 @@ namespace LanlaZa.EditorInput
     public class PromptPointOptions : PromptOptions
     {
         public PromptPointOptions(string message) : base(message) { }
-        public PromptPointOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords) { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
 
         public bool AllowNone { get; set; }
-        public bool AllowArbitraryInput { get; set; }
         public Point3d BasePoint { get; set; }
         public bool UseBasePoint { get; set; }
-        public bool UseDashedLine { get; set; }
-        public bool LimitsChecked { get; set; }
     }
 
     public class PromptCornerOptions : PromptPointOptions
@@ -126,8 +98,6 @@ namespace LanlaZa.EditorInput
         /// <summary>Only entities of the allowed classes can be picked once a class is added: the
         /// class itself, or with exactMatch false also the classes derived from it.</summary>
         public void AddAllowedClass(Type type, bool exactMatch) => allowed.Add(Tuple.Create(type, exactMatch));
-
-        public void RemoveAllowedClass(Type type) => allowed.RemoveAll(a => a.Item1 == type);
 
         internal bool Allows(Type type) => allowed.Count == 0 || allowed.Any(a => a.Item1 == type || (!a.Item2 && a.Item1.IsAssignableFrom(type)));
     }
@@ -167,20 +137,11 @@ namespace LanlaZa.EditorInput
         public void SetDefaultValue(double value) => DefaultValue = value;
     }
 
-    public class PromptDistanceOptions : PromptDoubleOptions
-    {
-        public PromptDistanceOptions(string message) : base(message) { }
-        public Point3d BasePoint { get; set; }
-        public bool UseBasePoint { get; set; }
-        public bool UseDashedLine { get; set; }
-    }
-
     public class PromptAngleOptions : PromptDoubleOptions
     {
         public PromptAngleOptions(string message) : base(message) { }
         public Point3d BasePoint { get; set; }
         public bool UseBasePoint { get; set; }
-        public bool UseDashedLine { get; set; }
     }
 
     public class PromptStringOptions : PromptOptions
@@ -198,7 +159,6 @@ namespace LanlaZa.EditorInput
     public class PromptKeywordOptions : PromptOptions
     {
         public PromptKeywordOptions(string message) : base(message) { }
-        public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords) { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
 
         public bool AllowNone { get; set; }
         public bool AllowArbitraryInput { get; set; }
@@ -209,13 +169,9 @@ namespace LanlaZa.EditorInput
         public PromptSelectionOptions() : base(string.Empty) { }
 
         public string MessageForAdding { get => Message; set => Message = value; }
-        public string MessageForRemoval { get; set; }
         public bool AllowDuplicates { get; set; }
-        public bool SingleOnly { get; set; }
-        public bool SinglePickInSpace { get; set; }
         public bool RejectObjectsOnLockedLayers { get; set; }
         public bool RejectObjectsFromNonCurrentSpace { get; set; }
-        public bool AllowSubSelections { get; set; }
     }
 
     public class PromptResult

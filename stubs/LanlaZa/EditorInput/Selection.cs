@@ -18,7 +18,6 @@ namespace LanlaZa.EditorInput
         internal SelectionSet(IEnumerable<ObjectId> ids) { this.ids = ids.ToList(); }
 
         public int Count => ids.Count;
-        public SelectedObject this[int index] => new SelectedObject(ids[index]);
         public ObjectId[] GetObjectIds() => ids.ToArray();
         public IEnumerator GetEnumerator() => ids.Select(id => new SelectedObject(id)).GetEnumerator();
     }

@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace LanlaZa.Internal.Windows
 {
-    public enum CuiRibbonButtonStyle { Large, LargeText, Small, SmallText }
+    public enum CuiRibbonButtonStyle { Large, LargeText }
 
-    public enum CuiRibbonSeparatorStyle { Line, Spacer }
+    public enum CuiRibbonSeparatorStyle { Line }
 
     public enum CuiItems { Tabs, Panels, Qats }
 
@@ -32,8 +32,6 @@ namespace LanlaZa.Internal.Windows
         private readonly List<T> items = new List<T>();
 
         internal CuiCollection() { }
-
-        public int Count => items.Count;
 
         public void Add(T item) => items.Add(item);
 
@@ -134,7 +132,7 @@ namespace LanlaZa.Internal.Windows
     {
         private static CuiProfile current;
 
-        private CuiProfile() { QuickAccessToolbars.Add(new QuickAccessToolbar { Name = "Quick Access Toolbar" }); }
+        private CuiProfile() { QuickAccessToolbars.Add(new QuickAccessToolbar()); }
 
         public static CuiProfile GetCurrent() => current ?? (current = new CuiProfile());
 

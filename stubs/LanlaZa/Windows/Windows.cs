@@ -1,7 +1,6 @@
 // Stand-in for the CAD host's API (LanlaZa.Windows): the host's frame window, its palette sets and
 // its colour dialog.
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 
 namespace LanlaZa.Windows
@@ -38,42 +37,25 @@ namespace LanlaZa.Windows
     }
 
     [Flags]
-    public enum PaletteSetStyles { ShowCloseButton = 1, ShowPropertiesMenu = 2, ShowAutoHideButton = 4, Snappable = 8, NameEditable = 16, ShowTabForSingle = 32 }
+    public enum PaletteSetStyles { Snappable = 1 }
 
     /// <summary>A dockable panel set of the host. The stand-in host has no frame to dock it in, so
-    /// it keeps its palettes and state.</summary>
+    /// it keeps only its state.</summary>
     public class PaletteSet
     {
-        private readonly List<Palette> palettes = new List<Palette>();
-
         protected PaletteSet() { }
 
-        public PaletteSet(string name, string cmd, Guid toolID)
-        {
-            Name = name;
-            Id = toolID;
-        }
+        public PaletteSet(string name, string cmd, Guid toolID) { }
 
-        public string Name { get; set; }
-        public Guid Id { get; private set; }
         public PaletteSetStyles Style { get; set; }
         public Size MinimumSize { get; set; }
-        public Size Size { get; set; }
         public bool Visible { get; set; }
-        public int Count => palettes.Count;
 
-        public Palette AddPalette(string name, System.Windows.Forms.Control control)
-        {
-            var palette = new Palette(name, this);
-            palettes.Add(palette);
-            return palette;
-        }
+        public Palette AddPalette(string name, System.Windows.Forms.Control control) => new Palette();
     }
 
     public class Palette
     {
-        internal Palette(string name, PaletteSet paletteSet) { Name = name; PaletteSet = paletteSet; }
-        public string Name { get; set; }
-        public PaletteSet PaletteSet { get; }
+        internal Palette() { }
     }
 }

@@ -61,7 +61,7 @@ namespace CYLAVIO.Tests.Host
             PromptDoubleResult d = ed.GetDouble(new PromptDoubleOptions("\nWidth: ") { DefaultValue = 2.5 });
             Assert.Equal(PromptStatus.OK, d.Status);
             Assert.Equal(2.5, d.Value);
-            Assert.Equal(PromptStatus.None, ed.GetDouble("\nWidth: ").Status);
+            Assert.Equal(PromptStatus.None, ed.GetDouble(new PromptDoubleOptions("\nWidth: ")).Status);
             Assert.Equal(PromptStatus.Error, ed.GetDouble(new PromptDoubleOptions("\nWidth: ") { AllowNegative = false }).Status);
             Assert.Equal(PromptStatus.Cancel, ed.GetPoint("\nPoint: ").Status);
             Assert.Equal(PromptStatus.Cancel, ed.GetPoint("\nPoint: ").Status);
@@ -84,11 +84,9 @@ namespace CYLAVIO.Tests.Host
             Assert.Equal(PromptStatus.Error, ed.GetSelection().Status);
             Assert.Equal(new[] { road, well }, ed.SelectAll(new SelectionFilter(new[] { new TypedValue((int)DxfCode.LayerName, "Roads") })).Value.GetObjectIds());
 
-            Assert.Equal(new[] { road, wall }, ed.SelectCrossingWindow(new Point3d(4, -1, 0), new Point3d(6, 6, 0)).Value.GetObjectIds());
-            var window = new Point3dCollection { new Point3d(-1, -1, 0), new Point3d(11, -1, 0), new Point3d(11, 1, 0), new Point3d(-1, 1, 0) };
-            Assert.Equal(new[] { road }, ed.SelectWindowPolygon(window).Value.GetObjectIds());
+            Assert.Equal(new[] { road, wall }, ed.SelectCrossingPolygon(new Point3dCollection { new Point3d(4, -1, 0), new Point3d(6, -1, 0), new Point3d(6, 6, 0) }, null).Value.GetObjectIds());
             var fence = new Point3dCollection { new Point3d(5, 3, 0), new Point3d(5, 10, 0), new Point3d(25, 22, 0) };
-            Assert.Equal(new[] { wall, well }, ed.SelectFence(fence).Value.GetObjectIds());
+            Assert.Equal(new[] { wall, well }, ed.SelectFence(fence, null).Value.GetObjectIds());
         }
 
         private static Polyline Square(double x0, double y0, double size)
