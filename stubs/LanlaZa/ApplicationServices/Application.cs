@@ -41,6 +41,10 @@ namespace LanlaZa.ApplicationServices
 
         public static void UpdateScreen() { }
 
+        /// <summary>Shows the message and the share done in the host's status bar; the stand-in
+        /// host has no status bar.</summary>
+        public static void SetStatusBarProgress(string message, double percent) { }
+
         /// <summary>Redraws the document's window; the stand-in host has none to redraw.</summary>
         public static void RefreshScreen(Document document, string caller) { }
 
