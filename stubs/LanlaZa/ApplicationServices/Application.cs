@@ -41,6 +41,10 @@ namespace LanlaZa.ApplicationServices
 
         public static void UpdateScreen() { }
 
+        /// <summary>Shows the message and the share done in the host's status bar; the stand-in
+        /// host has no status bar.</summary>
+        public static void SetStatusBarProgress(string message, double percent) { }
+
         /// <summary>Redraws the document's window; the stand-in host has none to redraw.</summary>
         public static void RefreshScreen(Document document, string caller) { }
 
@@ -52,11 +56,6 @@ namespace LanlaZa.ApplicationServices
         public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form)
         {
             return form.ShowDialog();
-        }
-
-        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form form, bool persistSizeAndPosition)
-        {
-            return form.ShowDialog(owner);
         }
 
         public static void ShowModelessDialog(System.Windows.Forms.Form form)
@@ -97,7 +96,6 @@ namespace LanlaZa.ApplicationServices
 
     public class BeginDoubleClickEventArgs : EventArgs
     {
-        public BeginDoubleClickEventArgs(Teigha.Geometry.Point3d location) { Location = location; }
-        public Teigha.Geometry.Point3d Location { get; }
+        internal BeginDoubleClickEventArgs() { }
     }
 }
