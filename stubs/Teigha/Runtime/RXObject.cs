@@ -21,7 +21,18 @@ namespace Teigha.Runtime
 
         public Type Type { get; }
         public string Name => Type.Name;
-        public string DxfName => Type.Name.ToUpperInvariant();
+        /// <summary>The DXF name the host gives the type: the upper-cased class name, but for the types whose
+        /// DXF names differ.</summary>
+        public string DxfName => dxfNames.TryGetValue(Type.Name, out string n) ? n : Type.Name.ToUpperInvariant();
+
+        private static readonly Dictionary<string, string> dxfNames = new Dictionary<string, string>
+        {
+            ["Polyline"] = "LWPOLYLINE", ["Polyline2d"] = "POLYLINE", ["Polyline3d"] = "POLYLINE", ["PolyFaceMesh"] = "POLYLINE",
+            ["Face"] = "3DFACE", ["DBText"] = "TEXT", ["DBPoint"] = "POINT", ["BlockReference"] = "INSERT",
+            ["AttributeReference"] = "ATTRIB", ["AttributeDefinition"] = "ATTDEF", ["MLeader"] = "MULTILEADER",
+            ["RasterImage"] = "IMAGE", ["DBDictionary"] = "DICTIONARY", ["Table"] = "ACAD_TABLE",
+            ["AlignedDimension"] = "DIMENSION", ["ArcDimension"] = "ARC_DIMENSION",
+        };
 
         public static RXClass GetClass(Type type)
         {
