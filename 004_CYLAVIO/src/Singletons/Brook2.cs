@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Brook2
+    {
+        internal static string GetDescription(CogoPoint point) => point.Description;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class Holder0064
+    {
+        internal static DatumPoint GetItem(List<DatumPoint> points, int index) => points[index];
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder0154
+    {
+        internal static double ReadValue(Profile_Modify_VM viewModel) => viewModel.StartElevation;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder0403
+    {
+        internal static double Invoke(XSEC_Cont_VM viewModel) => viewModel.HorizontalScale;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder0714
+    {
+        internal static string GetBlockLayer(SymbolPlacementViewModel viewModel) => viewModel.BlockLayer;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Singletons
+{
+    internal static class Holder0834
+    {
+        internal static string GetDatum(Projection projection) => projection.datum;
+        internal static string GetTransformation(Projection projection) => projection.getCRSWkt();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder0853
+    {
+        internal static void Invoke(TIN_Settings_VM viewModel, bool removePoints) => viewModel.RemovePoints = removePoints;
+    }
+}

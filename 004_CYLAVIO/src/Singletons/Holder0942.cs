@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder0942
+    {
+        internal static double GetSourceY(DatumPoint point) => point.SourceY;
+    }
+}

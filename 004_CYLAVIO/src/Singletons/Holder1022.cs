@@ -1,0 +1,8 @@
+namespace Singletons
+{
+    internal static class Holder1022
+    {
+        internal static double GetScale(Profile_Modify_VM viewModel) => viewModel.Scale;
+        internal static double ReadValue(Profile_Modify_VM viewModel) => viewModel.Scale;
+    }
+}

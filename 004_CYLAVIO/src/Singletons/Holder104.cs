@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder104
+    {
+        internal static System.Windows.Threading.Dispatcher GetDispatcher(ProgressWindow window) => window.Dispatcher;
+    }
+}

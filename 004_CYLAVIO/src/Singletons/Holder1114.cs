@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder1114
+    {
+        internal static string Invoke(XSEC_Cont_VM viewModel) => viewModel.Prefix;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class Holder1193
+    {
+        internal static TinDataset GetSelection(RemovePointsTin_VM viewModel) => viewModel.SelectedTin;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Holder1342
+    {
+        internal static int GetCount<T>(ICollection<T> items) => items.Count;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class MarkerType017
+    {
+        internal static TinDataset GetFirstSurface(CompareTIN_VM viewModel) => viewModel.FirstSurface;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class MarkerType069
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.ExportLength;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class Rafter2
+    {
+        internal static CreateTin_View CreateView(string name, List<string> names, bool flag) => new CreateTin_View(name, names, flag);
+    }
+}

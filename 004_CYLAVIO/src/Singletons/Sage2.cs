@@ -1,0 +1,10 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class Sage2
+    {
+        internal static void SetClosed(Polyline polyline, bool closed) => polyline.Closed = closed;
+        internal static void SetLinetype(Entity entity, string linetype) => entity.Linetype = linetype;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SelfHolder072
+    {
+        internal static System.Drawing.Color GetLabelsColor(DdAtlasVM viewModel) => viewModel.LabelsColor;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Singletons
+{
+    internal static class SelfHolder089
+    {
+        internal static bool Call(TIN_Settings_VM viewModel) => viewModel.ElevationStyle;
+        internal static bool IsElevationStyle(TIN_Settings_VM viewModel) => viewModel.ElevationStyle;
+    }
+}

@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SelfHolder101
+    {
+        internal static ProfileStyle GetStyle(Profile_Modify_VM viewModel) => viewModel.Style;
+        internal static ProfileStyle ReadValue(Profile_Modify_VM viewModel) => viewModel.Style;
+    }
+}

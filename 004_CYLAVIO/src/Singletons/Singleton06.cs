@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Singleton06
+    {
+        internal static void SetSheetId(CartoSheet sheet, string sheetId) => sheet.sheetID = sheetId;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Singleton39
+    {
+        internal static bool ExportsGeotiff(Export_Geotiff_VM viewModel) => viewModel.IsGeoTiff;
+    }
+}

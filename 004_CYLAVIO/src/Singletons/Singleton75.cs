@@ -1,0 +1,9 @@
+using Teigha.Colors;
+
+namespace Singletons
+{
+    internal static class Singleton75
+    {
+        internal static Color GetColor(DdAlignVM viewModel) => viewModel.Color;
+    }
+}

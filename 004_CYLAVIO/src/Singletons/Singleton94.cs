@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class Singleton94
+    {
+        internal static AttributeDefinition Create() => new AttributeDefinition();
+    }
+}

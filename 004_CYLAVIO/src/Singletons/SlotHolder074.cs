@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class SlotHolder074
+    {
+        internal static List<string> CreateList() => new List<string>();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SlotHolder079
+    {
+        internal static string GetCurrentValue(PGM_VM viewModel) => viewModel.CurrentDocumentName;
+    }
+}

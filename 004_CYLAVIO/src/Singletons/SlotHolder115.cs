@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class SlotHolder115
+    {
+        internal static int ToArgb(ref System.Drawing.Color color) => color.ToArgb();
+    }
+}

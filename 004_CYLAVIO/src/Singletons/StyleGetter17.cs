@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class StyleGetter17
+    {
+        internal static double Invoke(ProfileStyle style) => style.VTickSize;
+    }
+}
