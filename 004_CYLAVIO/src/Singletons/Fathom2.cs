@@ -6,6 +6,6 @@ namespace Singletons
 {
     internal static class Fathom2
     {
-        internal static List<NetTopologySuite.Triangulate.Segment> GetSegments(Polyline polyline) => polyline.getSegments();
+        internal static List<NetTopologySuite.Triangulate.Segment> GetSegments(Polyline polyline) => polyline.getNTSSegments();
     }
 }

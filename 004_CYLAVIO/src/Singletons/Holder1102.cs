@@ -1,7 +1,9 @@
+using System.Collections.Generic;
+
 namespace Singletons
 {
     internal static class Holder1102
     {
-        internal static System.Windows.Media.Imaging.BitmapFrameCollection GetFrames(System.Windows.Media.Imaging.BitmapEncoder encoder) => encoder.Frames;
+        internal static IList<System.Windows.Media.Imaging.BitmapFrame> GetFrames(System.Windows.Media.Imaging.BitmapEncoder encoder) => encoder.Frames;
     }
 }

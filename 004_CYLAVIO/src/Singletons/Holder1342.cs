@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Singletons
 {
     internal static class Holder1342
