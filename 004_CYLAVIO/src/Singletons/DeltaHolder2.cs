@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class DeltaHolder2
     {
-        internal static void SetMessage(PromptPointOptions options, string message) => options.Message = message;
+        internal static void SetMessage(PromptOptions options, string message) => options.Message = message;
     }
 }

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class Director
+    {
+        internal static T GetItem<T>(IList<T> items, int index) => items[index];
+        internal static T Invoke<T>(IList<T> items, int index) => items[index];
+        internal static T c1a8c568b5b03345b26cc839fbae76844<T>(IList<T> items, int index) => items[index];
+    }
+}
