@@ -13,7 +13,7 @@ namespace Teigha.DatabaseServices
     /// native ray type.
     /// </summary>
     [Wrapper("AcDbRay")]
-    public class Ray : Curve
+    public partial class Ray : Curve
     {
         protected internal Ray(IntPtr unmanagedObjPtr, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
             : base(unmanagedObjPtr, autoDelete)

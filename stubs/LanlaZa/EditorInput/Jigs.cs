@@ -87,5 +87,9 @@ namespace LanlaZa.EditorInput
         public Point3d RawPoint { get; }
         public Point3d ComputedPoint { get; }
         public Point3d ObjectSnappedPoint { get; }
+
+        /// <summary>The entities under the cursor (the stand-in host has no cursor: those its input names).</summary>
+        internal FullSubentityPath[] Picked { get; set; } = new FullSubentityPath[0];
+        public FullSubentityPath[] GetPickedEntities() => Picked;
     }
 }

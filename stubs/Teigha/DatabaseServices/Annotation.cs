@@ -149,7 +149,13 @@ namespace Teigha.DatabaseServices
         }
 
         public Plane GetPlane() => new Plane(Point3d.Origin + Normal.GetNormal() * Elevation, Normal);
+
+        public float GradientShift { get; set; }
+        public bool GradientOneColorMode { get; set; }
     }
+
+    /// <summary>The kind of an edge of a hatch loop.</summary>
+    public enum HatchEdgeType { Line = 1, CircularArc = 2 }
 
     public struct GradientColor
     {
@@ -183,13 +189,41 @@ namespace Teigha.DatabaseServices
         public double Area => Math.Abs(Seg.SignedArea(boundary, Normal));
         public double Perimeter => boundary.Sum(s => s.Length);
 
-        /// <summary>Not done by the stand-in: it has no area clipping.</summary>
-        public void BooleanOperation(BooleanOperationType operation, Region otherRegion) => throw Err.Status(ErrorStatus.NotImplementedYet);
+        /// <summary>Unites, intersects or subtracts the other region into this one; the other is left empty.</summary>
+        public void BooleanOperation(BooleanOperationType operation, Region otherRegion)
+        {
+            boundary = RegionShapes.Combine(boundary, otherRegion.boundary, Normal, operation);
+            otherRegion.boundary = new List<Seg>();
+        }
 
         internal override bool HasExtents => boundary.Count > 0;
         public override Extents3d GeometricExtents => Seg.Box(boundary);
         internal override List<Seg> Outline() => new List<Seg>(boundary);
         public override void TransformBy(Matrix3d transform) { boundary = boundary.Select(s => s.Transformed(transform)).ToList(); }
+
+        /// <summary>The region's area measures in the plane of the given origin and axes
+        /// (its centroid in that plane's coordinates).</summary>
+        public RegionAreaProperties AreaProperties(ref Point3d origin, ref Vector3d xAxis, ref Vector3d yAxis)
+        {
+            // Moments of the triangles from the origin to each piece's chord, and of each arc's
+            // circular segment (its centroid lies on the arc's middle radius).
+            Vector3d ux = xAxis.GetNormal(), uy = yAxis.GetNormal();
+            double area = 0, mx = 0, my = 0;
+            foreach (var s in boundary)
+            {
+                Vector3d a = s.A - origin, b = s.B - origin;
+                double ax = a.DotProduct(ux), ay = a.DotProduct(uy), bx = b.DotProduct(ux), by = b.DotProduct(uy);
+                double t = (ax * by - bx * ay) / 2;
+                area += t; mx += t * (ax + bx) / 3; my += t * (ay + by) / 3;
+                if (!s.IsArc) continue;
+                double th = Math.Abs(s.Sweep);
+                double seg = Math.Sign(s.Sweep) * Math.Sign(s.N.DotProduct(ux.CrossProduct(uy))) * s.R * s.R / 2 * (th - Math.Sin(th));
+                double d = th - Math.Sin(th) < 1e-15 ? 0 : 4 * s.R * Math.Pow(Math.Sin(th / 2), 3) / (3 * (th - Math.Sin(th)));
+                var c = s.C + (s.OnCircle(s.A0 + s.Sweep / 2) - s.C).GetNormal() * d - origin;
+                area += seg; mx += seg * c.DotProduct(ux); my += seg * c.DotProduct(uy);
+            }
+            return new RegionAreaProperties(area == 0 ? new Point2d(0, 0) : new Point2d(mx / area, my / area));
+        }
 
         /// <summary>Breaks the region into its boundary's lines and arcs.</summary>
         public override void Explode(DBObjectCollection entitySet)
@@ -206,6 +240,12 @@ namespace Teigha.DatabaseServices
         }
     }
 
+    public struct RegionAreaProperties
+    {
+        internal RegionAreaProperties(Point2d centroid) { Centroid = centroid; }
+        public Point2d Centroid { get; }
+    }
+
     public enum CellAlignment { TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6, BottomLeft = 7, BottomCenter = 8, BottomRight = 9 }
 
     public class Cell
@@ -219,6 +259,23 @@ namespace Teigha.DatabaseServices
         public ObjectId BlockTableRecordId { get; set; }
         public ObjectId TextStyleId { get; set; }
         internal Cell Copy() => (Cell)MemberwiseClone();
+
+        /// <summary>The cell's contents: the stand-in's cells hold one, at index 0.</summary>
+        public CellContentsCollection Contents => new CellContentsCollection(this);
+    }
+
+    public class CellContentsCollection
+    {
+        private readonly Cell cell;
+        internal CellContentsCollection(Cell cell) { this.cell = cell; }
+        public CellContent this[int index] => index == 0 ? new CellContent(cell) : throw Err.Status(ErrorStatus.OutOfRange);
+    }
+
+    public class CellContent
+    {
+        private readonly Cell cell;
+        internal CellContent(Cell cell) { this.cell = cell; }
+        public Color ContentColor { get => cell.ContentColor; set => cell.ContentColor = value; }
     }
 
     public class Row { public double Height { get; set; } }
@@ -579,6 +636,9 @@ namespace Teigha.DatabaseServices
 
         public void AssociateRasterDef(RasterImageDef imageDef) { ImageDefId = imageDef.ObjectId; }
 
+        /// <summary>Lets go of the image file: the image no longer refers to its definition.</summary>
+        public void DetachFile() { ImageDefId = ObjectId.Null; }
+
         public static void EnableReactors(bool enable) { }
 
         public override Extents3d GeometricExtents
@@ -598,6 +658,11 @@ namespace Teigha.DatabaseServices
             Orientation = new CoordinateSystem3d(o.Origin.TransformBy(transform), o.Xaxis.TransformBy(transform), o.Yaxis.TransformBy(transform));
         }
     }
+
+    /// <summary>Images that the host counts references to, and OLE frames: kinds of raster image
+    /// that the callers pass over.</summary>
+    public class RasterImageRefCounted : RasterImage { }
+    public class OleFrame : RasterImage { }
 
     public enum StdScaleType { ScaleToFit = 0, StdScale1To1 = 16 }
 

@@ -149,6 +149,7 @@ namespace Teigha.DatabaseServices
         public static ObjectId GetBlockPaperSpaceId(Database database) => ((BlockTable)database.BlockTableId.Obj)[BlockTableRecord.PaperSpace];
         public static ObjectId GetLayerZeroId(Database database) => ((LayerTable)database.LayerTableId.Obj)["0"];
         public static ObjectId GetLinetypeContinuousId(Database database) => database.ContinuousLinetype;
+        public static ObjectId GetLinetypeTableId(Database database) => database.LinetypeTableId;
         public static bool IsBlockModelSpaceName(string name) => string.Equals(name, BlockModelSpaceName, StringComparison.OrdinalIgnoreCase);
         public static bool IsBlockPaperSpaceName(string name) => name != null && name.StartsWith(BlockPaperSpaceName, StringComparison.OrdinalIgnoreCase);
 

@@ -267,5 +267,53 @@ namespace Teigha.DatabaseServices
         public Plane GetPlane() => new Plane(StartPoint, PlaneNormal);
 
         public override void Explode(DBObjectCollection entitySet) => throw Err.Status(ErrorStatus.NotApplicable);
+
+        /// <summary>The curve as a spline that follows it exactly: each line, and each arc piece of
+        /// at most a quarter turn, one rational quadratic span.</summary>
+        public Spline Spline
+        {
+            get
+            {
+                var ctrl = new Point3dCollection();
+                var weights = new DoubleCollection();
+                var knots = new DoubleCollection { 0, 0, 0 };
+                int spans = 0;
+                foreach (var s in Segs())
+                {
+                    int n = s.IsArc ? Math.Max(1, (int)Math.Ceiling(Math.Abs(s.Sweep) / (Math.PI / 2) - 1e-9)) : 1;
+                    for (int k = 0; k < n; k++)
+                    {
+                        var part = n == 1 ? s : s.Part((double)k / n, (double)(k + 1) / n);
+                        if (ctrl.Count == 0) { ctrl.Add(part.A); weights.Add(1); }
+                        if (part.IsArc)
+                        {
+                            // The middle control point is where the end tangents meet.
+                            double half = part.Sweep / 2;
+                            ctrl.Add(part.C + (part.OnCircle(part.A0 + half) - part.C) * (1 / Math.Cos(half)));
+                            weights.Add(Math.Cos(half));
+                        }
+                        else { ctrl.Add(part.A + (part.B - part.A) * 0.5); weights.Add(1); }
+                        ctrl.Add(part.B); weights.Add(1);
+                        spans++;
+                        knots.Add(spans); knots.Add(spans);
+                    }
+                }
+                knots.Add(spans);
+                var spline = new Spline(2, true, ClosedCurve, false, ctrl, knots, weights, 0, 0);
+                spline.SetPropertiesFrom(this);
+                return spline;
+            }
+        }
+
+        /// <summary>A line from a line segment, an arc from a circular arc.</summary>
+        public static Curve CreateFromGeCurve(Curve3d geCurve)
+        {
+            if (geCurve is LineSegment3d l) return new Line(l.StartPoint, l.EndPoint);
+            if (!(geCurve is CircularArc3d c)) throw Err.Status(ErrorStatus.NotApplicable);
+            var s = Seg.Arc(c.Center, c.Normal, c.Radius, 0, c.EndAngle - c.StartAngle);
+            var arc = new Arc();
+            arc.SetFrom(Seg.Arc(c.Center, c.Normal, c.Radius, s.AngleOf(c.StartPoint), c.EndAngle - c.StartAngle));
+            return arc;
+        }
     }
 }

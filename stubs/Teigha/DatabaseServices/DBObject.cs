@@ -284,6 +284,34 @@ namespace Teigha.DatabaseServices
         public void Highlight() { }
         public void Unhighlight() { }
         public void RecordGraphicsModified(bool setModified) { }
+
+        /// <summary>Draws the entity at once: the stand-in host has no screen to draw on.</summary>
+        public void Draw() { }
+
+        private HyperLinkCollection hyperlinks;
+        public HyperLinkCollection Hyperlinks => hyperlinks ?? (hyperlinks = new HyperLinkCollection());
+    }
+
+    /// <summary>A link an entity carries: its target (Name) and the text shown for it.</summary>
+    public class HyperLink
+    {
+        public string Name { get; set; } = string.Empty;
+        public string Description { get; set; } = string.Empty;
+    }
+
+    public class HyperLinkCollection
+    {
+        private readonly List<HyperLink> links = new List<HyperLink>();
+        /// <summary>Adds the link; gives its index.</summary>
+        public int Add(HyperLink value) { links.Add(value); return links.Count - 1; }
+    }
+
+    /// <summary>The path of nested ids from the outer block reference down to an entity.</summary>
+    public struct FullSubentityPath
+    {
+        private readonly ObjectId[] ids;
+        public FullSubentityPath(ObjectId[] objectIds) { ids = objectIds; }
+        public ObjectId[] GetObjectIds() => (ObjectId[])ids.Clone();
     }
 
     public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
@@ -320,11 +348,24 @@ namespace Teigha.DatabaseServices
         public void Add(TypedValue value) => values.Add(value);
         public void Add(object value) => values.Add((TypedValue)value);
         public TypedValue[] AsArray() => values.ToArray();
-        public IEnumerator<TypedValue> GetEnumerator() => values.GetEnumerator();
+        public ResultBufferEnumerator GetEnumerator() => new ResultBufferEnumerator(values);
+        IEnumerator<TypedValue> IEnumerable<TypedValue>.GetEnumerator() => GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => values.GetEnumerator();
         public override bool Equals(object obj) => obj is ResultBuffer rb && rb.values.SequenceEqual(values);
         public override int GetHashCode() => values.Count;
         public override string ToString() => "(" + string.Join(" ", values) + ")";
+    }
+
+    public sealed class ResultBufferEnumerator : IEnumerator<TypedValue>
+    {
+        private readonly List<TypedValue> values;
+        private int index = -1;
+        internal ResultBufferEnumerator(List<TypedValue> values) { this.values = values; }
+        public TypedValue Current => values[index];
+        object System.Collections.IEnumerator.Current => Current;
+        public bool MoveNext() => ++index < values.Count;
+        public void Reset() { index = -1; }
+        public void Dispose() { }
     }
 
     /// <summary>DXF group codes.</summary>

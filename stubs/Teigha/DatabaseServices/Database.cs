@@ -245,6 +245,14 @@ namespace Teigha.DatabaseServices
             throw new NotSupportedException("The stand-in database writes no drawing files.");
         }
 
+        public void SaveAs(string fileName, bool bBakAndRename, DwgVersion version, SecurityParameters security) => SaveAs(fileName, version);
+
+        /// <summary>How the drawing is protected when saved: the stand-in's drawings have no protection.</summary>
+        public SecurityParameters SecurityParameters => new SecurityParameters();
+
+        /// <summary>The drawing's insertion base point.</summary>
+        public Point3d Insbase { get; set; }
+
         public void ReadDwgFile(string fileName, System.IO.FileShare mode, bool allowCPConversion, string password)
         {
             throw new NotSupportedException("The stand-in database reads no drawing files.");
@@ -323,6 +331,9 @@ namespace Teigha.DatabaseServices
 
     /// <summary>Makes the stand-in's errors: the host's error code of that name, or InvalidInput
     /// with the name as message when the code is not there.</summary>
+    /// <summary>The password and signature settings of a saved drawing (none in the stand-in).</summary>
+    public struct SecurityParameters { }
+
     internal static class Err
     {
         internal static Teigha.Runtime.Exception Status(ErrorStatus status) => new Teigha.Runtime.Exception(status);

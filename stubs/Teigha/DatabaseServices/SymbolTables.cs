@@ -199,6 +199,16 @@ namespace Teigha.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public IEnumerable<ObjectId> IncludingErased => entities.ToList();
+
+        /// <summary>The preview image stored with the block: the stand-in's blocks store none.</summary>
+        public System.Drawing.Bitmap PreviewIcon { get; internal set; }
+
+        /// <summary>A thumbnail of the block as a bitmap handle. No renderer is rebuilt: the
+        /// stand-in's thumbnail is a blank bitmap of the size asked for.</summary>
+        public IntPtr BestThumbnailImage(int width, int height, object background, IntPtr device)
+        {
+            using (var bitmap = new System.Drawing.Bitmap(width, height)) return bitmap.GetHbitmap();
+        }
     }
 
     public enum PlotType { Display = 0, Extents = 1, Limits = 2, View = 3, Window = 4, Layout = 5 }
@@ -358,6 +368,7 @@ namespace Teigha.DatabaseServices
         public bool MoveNext() => ++index < entries.Count;
         public void Reset() { index = -1; }
         public void Dispose() { }
+        public DBDictionaryEntry Entry => Current;
     }
 
     /// <summary>A record of typed values kept in a dictionary.</summary>
@@ -419,13 +430,13 @@ namespace Teigha.DatabaseServices
     }
 
     /// <summary>A layout (model or a paper sheet) and the block that holds its entities.</summary>
-    public class Layout : DBObject
+    public class Layout : PlotSettings
     {
         public string LayoutName { get; set; } = string.Empty;
         public int TabOrder { get; set; }
         public bool TabSelected { get; set; }
         public ObjectId BlockTableRecordId { get; set; }
-        public bool ModelType => BlockTableRecordId.IsValid && ((BlockTableRecord)BlockTableRecordId.Obj).Name == BlockTableRecord.ModelSpace;
+        public override bool ModelType => BlockTableRecordId.IsValid && ((BlockTableRecord)BlockTableRecordId.Obj).Name == BlockTableRecord.ModelSpace;
 
         /// <summary>The ids of the viewports in the layout's block.</summary>
         public ObjectIdCollection GetViewports()

@@ -75,3 +75,20 @@ namespace Teigha.GraphicsInterface
         public int PitchAndFamily { get; }
     }
 }
+
+namespace Teigha.GraphicsInterface
+{
+    /// <summary>An image of 32-bit blue-green-red-alpha pixels held in unmanaged memory.</summary>
+    public class ImageBGRA32 : System.IDisposable
+    {
+        private ImageBGRA32(uint width, uint height, System.IntPtr pixels) { this.width = width; this.height = height; this.pixels = pixels; }
+
+        private readonly uint width, height;
+        private readonly System.IntPtr pixels;
+
+        /// <summary>An image over the caller's pixels (width * height * 4 bytes, which stay the caller's).</summary>
+        public static ImageBGRA32 CreateImage(uint width, uint height, System.IntPtr pixels) => new ImageBGRA32(width, height, pixels);
+
+        public void Dispose() { }
+    }
+}
