@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
+using CYLAVIO.Models.Topography;
 
 namespace CYLAVIO.Models
 {

@@ -47,7 +47,7 @@ namespace CYLAVIO.Models.Geodetic
             {
                 isSelected = value;
                 // The event fires on every assignment, even when the value is unchanged.
-                RaiseProperyChanged(nameof(ComGlobal.PROP_ISSELECTED));
+                RaiseProperyChanged(nameof(IsSelected));
             }
         }
         public string FileName

@@ -19,8 +19,8 @@ namespace CYLAVIO.Models.Geodetic
         public StereoProj(Ellipsoid e, double cm, double lo)
         {
             m_ellipsoid = e;
-            LongitudeOrigin = Utility.DegToRad(lo);
-            CentralMeridian = Utility.DegToRad(cm);
+            LongitudeOrigin = projectUTM.DegToRad(lo);
+            CentralMeridian = projectUTM.DegToRad(cm);
         }
         public static double PI = 3.14159265358979;
         public LatLon backwardProject(projXY pxy, Projection prj)
@@ -93,8 +93,8 @@ namespace CYLAVIO.Models.Geodetic
                 // The change is measured in arc seconds, so the tolerance is in arc seconds too.
                 diff = Math.Abs(lat * 180 * 60 * 60 / PI - prevLat * 180 * 60 * 60 / PI);
             }
-            ll.lat = Utility.RadToDeg(lat);
-            ll.lon = Utility.RadToDeg(lon);
+            ll.lat = projectUTM.RadToDeg(lat);
+            ll.lon = projectUTM.RadToDeg(lon);
             return ll;
         }
 
@@ -103,8 +103,8 @@ namespace CYLAVIO.Models.Geodetic
             projXY pxy = new projXY();
             double lat0, lon0, k0, a, b, f, e, w0, rho0, R, n, s1, s2, w1, c, w2, chi0, sa, sb, w, chi, lambda, B;
             double N, E;
-            double lon = Utility.DegToRad(ll.lon);
-            double lat = Utility.DegToRad(ll.lat);
+            double lon = projectUTM.DegToRad(ll.lon);
+            double lat = projectUTM.DegToRad(ll.lat);
             lat0 = prj.getOriginLatitude() * PI / 180;
             lon0 = prj.getCentralMeridian() * PI / 180;
             k0 = prj.getScaleFactor();
@@ -151,8 +151,8 @@ namespace CYLAVIO.Models.Geodetic
             // The scale formula needs geographic latitude and longitude, so the grid point is
             // first projected back.
             LatLon ll = backwardProject(pxy, prj);
-            double lt = Utility.DegToRad(ll.lat);
-            double l = Utility.DegToRad(ll.lon);
+            double lt = projectUTM.DegToRad(ll.lat);
+            double l = projectUTM.DegToRad(ll.lon);
             double e = m_ellipsoid.e;
             double a = m_ellipsoid.a;
             double k0 = prj.getScaleFactor();

@@ -13,7 +13,7 @@ namespace CYLAVIO.Models.LandXML
         public LandXMLReader(string filepath)
         {
             Loader loader = new Loader();
-            result = loader.load(filepath);
+            result = loader.Load(filepath);
             if (result != null)
             {
                 ReadBuilder();

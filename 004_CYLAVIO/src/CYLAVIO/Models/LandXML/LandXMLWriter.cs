@@ -165,9 +165,9 @@ namespace CYLAVIO.Models.LandXML
             {
                 // TryAdd collapses points that compare equal under LandXmlPoint's equality, so a
                 // vertex shared by several triangles gets one id; duplicates are dropped silently.
-                conDict.TryAdd(triangle.p0, true);
                 conDict.TryAdd(triangle.p1, true);
                 conDict.TryAdd(triangle.p2, true);
+                conDict.TryAdd(triangle.p3, true);
             });
 
             // Point numbering follows ConcurrentDictionary key order, not input order, so point
@@ -191,18 +191,18 @@ namespace CYLAVIO.Models.LandXML
                 // Every face vertex was added to the lookup above, so this check only fails if
                 // point equality disagrees between the two passes; such a face would be left out
                 // without notice.
-                if (pointIndexLookup.TryGetValue(triangle.p0, out int i1) &&
-                    pointIndexLookup.TryGetValue(triangle.p1, out int i2) &&
-                    pointIndexLookup.TryGetValue(triangle.p2, out int i3))
+                if (pointIndexLookup.TryGetValue(triangle.p1, out int i1) &&
+                    pointIndexLookup.TryGetValue(triangle.p2, out int i2) &&
+                    pointIndexLookup.TryGetValue(triangle.p3, out int i3))
                 {
                     // Neighbour references are written only when exactly three are present; any
                     // other count writes the face with no Neighbor at all. The values are written
                     // as stored, not shifted by one like point references.
-                    if (triangle.Neighbors.Length == 3)
+                    if (triangle.nIDs.Count == 3)
                     {
                         sendFaces.Add(new Face2
                         {
-                            Neighbor = $"{triangle.Neighbors[0]} {triangle.Neighbors[1]} {triangle.Neighbors[2]}",
+                            Neighbor = $"{triangle.nIDs[0]} {triangle.nIDs[1]} {triangle.nIDs[2]}",
                             Assignment = $"{i1 + 1} {i2 + 1} {i3 + 1}",
                         });
                     }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Windows.Media.Media3D;
-using CYLAVIO.Utils;
 
 namespace CYLAVIO.Models.LandXML
 {
@@ -45,5 +43,8 @@ namespace CYLAVIO.Models.LandXML
         public int B { get; set; }
         public int ID { get; set; }
         public List<int> nIDs { get; set; }
+
+        public double getMinZ() => System.Math.Min(p1.Z, System.Math.Min(p2.Z, p3.Z));
+        public double getMaxZ() => System.Math.Max(p1.Z, System.Math.Max(p2.Z, p3.Z));
     }
 }
