@@ -15,7 +15,7 @@ namespace LanlaZa.ApplicationServices
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 
         /// <summary>The host's frame window; the stand-in host has no native window, so its handle is zero.</summary>
-        public static LanlaZa.Windows.Window MainWindow { get; } = new LanlaZa.Windows.Window();
+        public static LanlaZa.Windows.HostWindow MainWindow { get; } = new LanlaZa.Windows.HostWindow();
 
         public static Version Version => typeof(Application).Assembly.GetName().Version;
 
@@ -41,14 +41,21 @@ namespace LanlaZa.ApplicationServices
 
         public static void UpdateScreen() { }
 
+        /// <summary>Shows the message and the share done in the host's status bar; the stand-in
+        /// host has no status bar.</summary>
+        public static void SetStatusBarProgress(string message, double percent) { }
+
+        /// <summary>Redraws the document's window; the stand-in host has none to redraw.</summary>
+        public static void RefreshScreen(Document document, string caller) { }
+
+        /// <summary>Handles the window messages waiting, as the host's message loop does.</summary>
+        public static void DoEvents() => System.Windows.Forms.Application.DoEvents();
+
+        public static UIManager UIManager { get; } = new UIManager();
+
         public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form)
         {
             return form.ShowDialog();
-        }
-
-        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.Form form, bool persistSizeAndPosition)
-        {
-            return form.ShowDialog(owner);
         }
 
         public static void ShowModelessDialog(System.Windows.Forms.Form form)
@@ -76,11 +83,25 @@ namespace LanlaZa.ApplicationServices
         {
             window.Show();
         }
+
+        /// <summary>The host sets its folder variables at start: ROAMINGAPPDATA is the user's roaming application data folder.</summary>
+        static Application()
+        {
+            systemVariables["ROAMINGAPPDATA"] = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        }
+    }
+
+    public sealed class UIManager
+    {
+        internal UIManager() { }
+
+        /// <summary>Lets the user work in the drawing while the window is open, as the editor's
+        /// StartUserInteraction does.</summary>
+        public EditorUserInteraction EnterModalInteraction(Editor editor, System.Windows.Window window) => editor.StartUserInteraction(window);
     }
 
     public class BeginDoubleClickEventArgs : EventArgs
     {
-        public BeginDoubleClickEventArgs(Teigha.Geometry.Point3d location) { Location = location; }
-        public Teigha.Geometry.Point3d Location { get; }
+        internal BeginDoubleClickEventArgs() { }
     }
 }

@@ -2,7 +2,9 @@
 // writes its message and takes its answer from the next line of the host's input: a point as x,y
 // or x,y,z; a number; a keyword; an entity or a selection as entity handles (hexadecimal), or "all"
 // for every entity of the drawing that the filter lets through. An empty line is Enter (the default,
-// else None) and "*cancel*" or the end of the input is Cancel. Messages go to standard output.
+// else None) and "*cancel*" or the end of the input is Cancel. A wrong answer gives Error: the host
+// does not ask again, so AllowNone changes nothing, and it checks no locked layers. Messages go to
+// standard output.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +15,8 @@ using Teigha.Geometry;
 
 namespace LanlaZa.EditorInput
 {
+    using Database = Teigha.DatabaseServices.Database;
+
     public sealed class Editor
     {
         /// <summary>Input queued by the host (SendStringToExecute), read before standard input.</summary>
@@ -37,6 +41,7 @@ namespace LanlaZa.EditorInput
             Console.Write(parameter.Length == 0 ? message : string.Format(message, parameter));
         }
 
+        public void Dispose() { }
         public void Regen() { }
         public void UpdateScreen() { }
         public void Redraw() { }
@@ -84,22 +89,12 @@ namespace LanlaZa.EditorInput
         {
             PromptStatus? status = Read(options, out string text);
             if (status != null) return new PromptPointResult(status.Value, text, default);
-            if (TryPoint(text, out Point3d p)) return new PromptPointResult(PromptStatus.OK, null, p);
-            if (options.AllowArbitraryInput) return new PromptPointResult(PromptStatus.Keyword, text, default);
-            return new PromptPointResult(PromptStatus.Error, text, default);
+            return TryPoint(text, out Point3d p) ? new PromptPointResult(PromptStatus.OK, null, p) : new PromptPointResult(PromptStatus.Error, text, default);
         }
 
         public PromptPointResult GetCorner(PromptCornerOptions options) => GetPoint(options);
 
-        public PromptDoubleResult GetDouble(string message) => GetDouble(new PromptDoubleOptions(message));
-
         public PromptDoubleResult GetDouble(PromptDoubleOptions options) => Number(options, options.DefaultValue, null);
-
-        /// <summary>A number, or with a base point a second point, whose distance is taken.</summary>
-        public PromptDoubleResult GetDistance(PromptDistanceOptions options)
-        {
-            return Number(options, options.DefaultValue, p => options.UseBasePoint ? options.BasePoint.DistanceTo(p) : (double?)null);
-        }
 
         /// <summary>An angle in degrees, or with a base point a second point, whose direction is
         /// taken; the result is in radians.</summary>
@@ -120,8 +115,6 @@ namespace LanlaZa.EditorInput
             if ((value == 0 && !options.AllowZero) || (value < 0 && !options.AllowNegative)) return new PromptDoubleResult(PromptStatus.Error, text, 0);
             return new PromptDoubleResult(PromptStatus.OK, null, value.Value);
         }
-
-        public PromptIntegerResult GetInteger(string message) => GetInteger(new PromptIntegerOptions(message));
 
         public PromptIntegerResult GetInteger(PromptIntegerOptions options)
         {
@@ -154,11 +147,6 @@ namespace LanlaZa.EditorInput
             if (status == PromptStatus.Keyword) return new PromptResult(PromptStatus.OK, text);
             if (status != null) return new PromptResult(status.Value, text);
             return new PromptResult(options.AllowArbitraryInput ? PromptStatus.OK : PromptStatus.Error, text);
-        }
-
-        public PromptResult GetKeywords(string messageAndKeywords, params string[] globalKeywords)
-        {
-            return GetKeywords(new PromptKeywordOptions(messageAndKeywords, string.Join(" ", globalKeywords)));
         }
 
         public PromptEntityResult GetEntity(string message) => GetEntity(new PromptEntityOptions(message));
@@ -240,40 +228,19 @@ namespace LanlaZa.EditorInput
                 ids = text.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(FindEntity).ToList();
                 if (ids.Any(id => id.IsNull)) return new PromptSelectionResult(PromptStatus.Error, text, null);
             }
-            if (options.SingleOnly) ids = ids.Take(1).ToList();
             return Selection(ids, filter);
         }
 
         public PromptSelectionResult SelectAll() => Selection(AllEntities(), null);
         public PromptSelectionResult SelectAll(SelectionFilter filter) => Selection(AllEntities(), filter);
 
-        /// <summary>The entities inside the window or crossing its sides.</summary>
-        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2) => SelectCrossingWindow(pt1, pt2, null);
-
-        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2, SelectionFilter filter)
-        {
-            var corners = new Point3dCollection { pt1, new Point3d(pt2.X, pt1.Y, 0), pt2, new Point3d(pt1.X, pt2.Y, 0) };
-            return SelectCrossingPolygon(corners, filter);
-        }
-
-        public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon) => SelectCrossingPolygon(polygon, null);
-
+        /// <summary>The entities inside the polygon or crossing its sides.</summary>
         public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon, SelectionFilter filter)
         {
             return Selection(Pick(e => Area.Crosses(e, polygon, true)), filter);
         }
 
-        /// <summary>The entities wholly inside the polygon.</summary>
-        public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon) => SelectWindowPolygon(polygon, null);
-
-        public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon, SelectionFilter filter)
-        {
-            return Selection(Pick(e => Area.Inside(e, polygon)), filter);
-        }
-
         /// <summary>The entities the fence line crosses.</summary>
-        public PromptSelectionResult SelectFence(Point3dCollection fence) => SelectFence(fence, null);
-
         public PromptSelectionResult SelectFence(Point3dCollection fence, SelectionFilter filter)
         {
             return Selection(Pick(e => Area.Crosses(e, fence, false)), filter);
@@ -288,6 +255,26 @@ namespace LanlaZa.EditorInput
             return ids;
         }
 
+        /// <summary>The boundary round the point: a copy of the smallest closed curve of the drawing
+        /// that holds it and, with detectIslands, copies of the closed curves inside that one. The
+        /// stand-in host finds boundaries drawn as one closed curve, not those that several curves
+        /// make together; with none found the collection is empty.</summary>
+        public DBObjectCollection TraceBoundary(Point3d seedPoint, bool detectIslands)
+        {
+            var result = new DBObjectCollection();
+            using (Transaction tr = Document.Database.TransactionManager.StartTransaction())
+            {
+                var curves = AllEntities().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<Curve>().Where(c => c.Closed).ToList();
+                Curve outer = curves.Where(c => Area.Holds(c, seedPoint)).OrderBy(c => c.Area).FirstOrDefault();
+                if (outer == null) return result;
+                result.Add((DBObject)outer.Clone());
+                if (detectIslands)
+                    foreach (Curve c in curves)
+                        if (c != outer && !Area.Holds(c, seedPoint) && Area.Inside(c, Area.Polygon(outer))) result.Add((DBObject)c.Clone());
+            }
+            return result;
+        }
+
         /// <summary>The selection made before the command (the pickfirst set), or an error when empty.</summary>
         public PromptSelectionResult SelectImplied()
         {
@@ -297,9 +284,9 @@ namespace LanlaZa.EditorInput
                 : new PromptSelectionResult(PromptStatus.OK, null, new SelectionSet(ids));
         }
 
-        public void SetImpliedSelection(ObjectId[] selectedObjects) => implied = selectedObjects ?? new ObjectId[0];
+        public void ClearSelection() => implied = new ObjectId[0];
 
-        public void SetImpliedSelection(SelectionSet selectionSet) => implied = selectionSet?.GetObjectIds() ?? new ObjectId[0];
+        public void SetImpliedSelection(ObjectId[] selectedObjects) => implied = selectedObjects ?? new ObjectId[0];
 
         /// <summary>The view set last; before any is set, the one that shows the drawing's extents
         /// (none for an empty drawing).</summary>
@@ -321,14 +308,15 @@ namespace LanlaZa.EditorInput
         public void SetCurrentView(ViewTableRecord value) => view = (ViewTableRecord)value.Clone();
 
         /// <summary>Runs a jig: its sampler takes one answer (see JigPrompts), then the jig updates
-        /// its entity from it. The result carries the answer's status.</summary>
+        /// its entity from it. The result carries the answer's status, or Cancel when the sampler
+        /// cancels.</summary>
         public PromptResult Drag(Jig jig)
         {
             var prompts = new JigPrompts(this);
             SamplerStatus sampled = jig.Sampler(prompts);
             PromptResult answer = prompts.Last ?? new PromptResult(PromptStatus.Error, null);
-            if (sampled == SamplerStatus.Cancel || answer.Status != PromptStatus.OK) return answer;
-            jig.Finish();
+            if (sampled == SamplerStatus.Cancel) return new PromptResult(PromptStatus.Cancel, null);
+            if (answer.Status == PromptStatus.OK) jig.Finish();
             return answer;
         }
 
@@ -349,6 +337,7 @@ namespace LanlaZa.EditorInput
     {
         internal EditorUserInteraction() { }
         public void End() { }
+        public void ReturnToCaller() => End();
         public void Dispose() => End();
     }
 }

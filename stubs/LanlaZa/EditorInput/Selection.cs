@@ -18,7 +18,6 @@ namespace LanlaZa.EditorInput
         internal SelectionSet(IEnumerable<ObjectId> ids) { this.ids = ids.ToList(); }
 
         public int Count => ids.Count;
-        public SelectedObject this[int index] => new SelectedObject(ids[index]);
         public ObjectId[] GetObjectIds() => ids.ToArray();
         public IEnumerator GetEnumerator() => ids.Select(id => new SelectedObject(id)).GetEnumerator();
     }
@@ -39,6 +38,8 @@ namespace LanlaZa.EditorInput
         private readonly TypedValue[] values;
 
         public SelectionFilter(TypedValue[] value) { values = value ?? new TypedValue[0]; }
+
+        public static SelectionFilter CreateFilter(TypedValue[] value) => new SelectionFilter(value);
 
         public TypedValue[] GetFilter() => (TypedValue[])values.Clone();
 
@@ -115,6 +116,11 @@ namespace LanlaZa.EditorInput
             }
             return pts;
         }
+
+        internal static Point3dCollection Polygon(Entity e) => new Point3dCollection(Outline(e));
+
+        /// <summary>Whether the point lies inside the closed entity's outline.</summary>
+        internal static bool Holds(Entity e, Point3d p) => InPolygon(p, Polygon(e));
 
         internal static bool Inside(Entity e, Point3dCollection polygon)
         {

@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace LanlaZa.Internal.Windows
 {
-    public enum CuiRibbonButtonStyle { Large, LargeText, Small, SmallText }
+    public enum CuiRibbonButtonStyle { Large, LargeText }
 
-    public enum CuiRibbonSeparatorStyle { Line, Spacer }
+    public enum CuiRibbonSeparatorStyle { Line }
 
     public enum CuiItems { Tabs, Panels, Qats }
 
@@ -33,8 +33,6 @@ namespace LanlaZa.Internal.Windows
 
         internal CuiCollection() { }
 
-        public int Count => items.Count;
-
         public void Add(T item) => items.Add(item);
 
         public void Add(T item, string after)
@@ -42,9 +40,6 @@ namespace LanlaZa.Internal.Windows
             int i = items.FindIndex(x => x.ElementID == after);
             items.Insert(i < 0 ? items.Count : i + 1, item);
         }
-
-        /// <summary>Lists an element of the profile in the workspace.</summary>
-        public void Add(T item, CuiProfile profile) => items.Add(item);
 
         public T ItemAt(int index) => items[index];
 
@@ -54,6 +49,13 @@ namespace LanlaZa.Internal.Windows
 
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+    }
+
+    /// <summary>A workspace's list of elements of a profile.</summary>
+    public class WorkspaceCollection<T> : CuiCollection<T> where T : MenuMacroBase
+    {
+        internal WorkspaceCollection() { }
+        public void Add(T item, CuiProfile profile) => Add(item);
     }
 
     public class RibbonCommandItem : MenuMacroBase
@@ -112,9 +114,9 @@ namespace LanlaZa.Internal.Windows
     /// <summary>Which of the profile's tabs, panels and toolbars the host shows.</summary>
     public class Workspace : CuiObject
     {
-        public CuiCollection<RibbonTab> Tabs { get; } = new CuiCollection<RibbonTab>();
-        public CuiCollection<RibbonPanel> Panels { get; } = new CuiCollection<RibbonPanel>();
-        public CuiCollection<QuickAccessToolbar> Qats { get; } = new CuiCollection<QuickAccessToolbar>();
+        public WorkspaceCollection<RibbonTab> Tabs { get; } = new WorkspaceCollection<RibbonTab>();
+        public WorkspaceCollection<RibbonPanel> Panels { get; } = new WorkspaceCollection<RibbonPanel>();
+        public WorkspaceCollection<QuickAccessToolbar> Qats { get; } = new WorkspaceCollection<QuickAccessToolbar>();
 
         public void Remove(CuiItems kind, string elementId)
         {
@@ -130,7 +132,7 @@ namespace LanlaZa.Internal.Windows
     {
         private static CuiProfile current;
 
-        private CuiProfile() { QuickAccessToolbars.Add(new QuickAccessToolbar { Name = "Quick Access Toolbar" }); }
+        private CuiProfile() { QuickAccessToolbars.Add(new QuickAccessToolbar()); }
 
         public static CuiProfile GetCurrent() => current ?? (current = new CuiProfile());
 

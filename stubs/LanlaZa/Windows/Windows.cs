@@ -1,15 +1,14 @@
 // Stand-in for the CAD host's API (LanlaZa.Windows): the host's frame window, its palette sets and
 // its colour dialog.
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 
 namespace LanlaZa.Windows
 {
     /// <summary>The host's frame window. The stand-in host has no native window: its handle is zero.</summary>
-    public sealed class Window
+    public sealed class HostWindow
     {
-        internal Window() { }
+        internal HostWindow() { }
         public IntPtr Handle => IntPtr.Zero;
         public string Text { get; set; } = string.Empty;
         public void Focus() { }
@@ -31,43 +30,32 @@ namespace LanlaZa.Windows
                 return result;
             }
         }
+
+        public Teigha.UI.MessageBoxResult DoModal() => ShowDialog() == System.Windows.Forms.DialogResult.OK ? Teigha.UI.MessageBoxResult.OK : Teigha.UI.MessageBoxResult.Cancel;
+
+        public bool? showDialog() => ShowDialog() == System.Windows.Forms.DialogResult.OK;
     }
 
     [Flags]
-    public enum PaletteSetStyles { ShowCloseButton = 1, ShowPropertiesMenu = 2, ShowAutoHideButton = 4, Snappable = 8, NameEditable = 16, ShowTabForSingle = 32 }
+    public enum PaletteSetStyles { Snappable = 1 }
 
     /// <summary>A dockable panel set of the host. The stand-in host has no frame to dock it in, so
-    /// it keeps its palettes and state.</summary>
+    /// it keeps only its state.</summary>
     public class PaletteSet
     {
-        private readonly List<Palette> palettes = new List<Palette>();
+        protected PaletteSet() { }
 
-        public PaletteSet(string name, string cmd, Guid toolID)
-        {
-            Name = name;
-            Id = toolID;
-        }
+        public PaletteSet(string name, string cmd, Guid toolID) { }
 
-        public string Name { get; set; }
-        public Guid Id { get; }
         public PaletteSetStyles Style { get; set; }
         public Size MinimumSize { get; set; }
-        public Size Size { get; set; }
         public bool Visible { get; set; }
-        public int Count => palettes.Count;
 
-        public Palette AddPalette(string name, System.Windows.Forms.Control control)
-        {
-            var palette = new Palette(name, this);
-            palettes.Add(palette);
-            return palette;
-        }
+        public Palette AddPalette(string name, System.Windows.Forms.Control control) => new Palette();
     }
 
     public class Palette
     {
-        internal Palette(string name, PaletteSet paletteSet) { Name = name; PaletteSet = paletteSet; }
-        public string Name { get; set; }
-        public PaletteSet PaletteSet { get; }
+        internal Palette() { }
     }
 }
