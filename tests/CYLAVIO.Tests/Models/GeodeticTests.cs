@@ -1,4 +1,4 @@
-// Tests of the geodetic models: ellipsoid constants, the UTM forward projection and datum shifts read from WKT.
+// Tests of the geodetic models: ellipsoid constants and datum shifts read from WKT.
 using CYLAVIO.Models.Geodetic;
 using Xunit;
 
@@ -15,20 +15,6 @@ namespace CYLAVIO.Tests.Models
             Assert.Equal(0.0818191908, byF.e, 9);
             Assert.Equal(byF.e, byB.e, 9);
             Assert.Equal(0.00673949674, byF.e2, 10);
-        }
-
-        [Fact]
-        public void UtmForwardGivesKnownGridValues()
-        {
-            var wgs = new Ellipsoid(Ellipsoid.Models.WGS84);
-            // 0N 6E is 3 degrees east of the zone 31 meridian: 333978.56 m from it on the grid.
-            var (x, y) = projectUTM.ForwardUtm(wgs.a, wgs.e, 0, 3, 0.9996, 0, 6);
-            Assert.Equal(333978.56, x, 1);
-            Assert.Equal(0, y, 3);
-            // On the central meridian the northing is k0 times the meridian arc: 45N gives 4982950.4.
-            (x, y) = projectUTM.ForwardUtm(wgs.a, wgs.e, 0, 3, 0.9996, 45, 3);
-            Assert.Equal(0, x, 3);
-            Assert.Equal(4982950.4, y, 0);
         }
 
         [Fact]

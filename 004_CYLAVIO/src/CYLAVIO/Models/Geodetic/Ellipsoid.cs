@@ -6,7 +6,7 @@ namespace CYLAVIO.Models.Geodetic
     /// Reference ellipsoid: semi-major axis a, semi-minor axis b, flattening f, first eccentricity e
     /// and second eccentricity squared e2.
     /// </summary>
-    public class Ellipsoid
+    public partial class Ellipsoid
     {
         public enum Models { WGS84, GRS80 }
 
@@ -41,7 +41,5 @@ namespace CYLAVIO.Models.Geodetic
         public static Ellipsoid GetGRS80() => new Ellipsoid(Models.GRS80);
 
         public static Ellipsoid getEllpsoidFromNumber(double a, double b) => new Ellipsoid(a, b);
-
-        public projectUTM getProjection() => new projectUTM(this);
     }
 }
