@@ -20,11 +20,20 @@ namespace Teigha.DatabaseServices
             var v = normal.GetNormal().CrossProduct(u);
             var first = a.Count > 0 ? a[0].A : b.Count > 0 ? b[0].A : Point3d.Origin;
             double elevation = first.GetAsVector().DotProduct(normal.GetNormal());
-            var ga = Shape(a, u, v);
-            var gb = Shape(b, u, v);
-            var result = operation == BooleanOperationType.BoolUnite ? ga.Union(gb)
-                : operation == BooleanOperationType.BoolIntersect ? ga.Intersection(gb)
-                : ga.Difference(gb);
+            Nts.Geometry result;
+            try
+            {
+                var ga = Shape(a, u, v);
+                var gb = Shape(b, u, v);
+                result = operation == BooleanOperationType.BoolUnite ? ga.Union(gb)
+                    : operation == BooleanOperationType.BoolIntersect ? ga.Intersection(gb)
+                    : ga.Difference(gb);
+            }
+            catch (Nts.TopologyException)
+            {
+                // Loops that cross themselves bound no area the operation can take.
+                throw Err.Status(Teigha.Runtime.ErrorStatus.InvalidInput);
+            }
             var plane = normal.GetNormal() * elevation;
             Point3d At(Nts.Coordinate c) => Point3d.Origin + plane + u * c.X + v * c.Y;
             var segs = new List<Seg>();
