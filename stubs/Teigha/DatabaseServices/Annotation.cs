@@ -353,8 +353,8 @@ namespace Teigha.DatabaseServices
         public TableCells Cells { get; private set; }
         public TableRows Rows { get; private set; }
         public TableColumns Columns { get; private set; }
-        public int NumRows => rows.Count;
-        public int NumColumns => columns.Count;
+        public int NumRows { get => rows.Count; set => SetSize(value, columns.Count); }
+        public int NumColumns { get => columns.Count; set => SetSize(rows.Count, value); }
         public double Width => columns.Sum(c => c.Width);
         public double Height => rows.Sum(r => r.Height);
         public IList<CellRange> MergedCells => merged;

@@ -151,7 +151,7 @@ namespace Teigha.DatabaseServices
         /// <summary>Forgets an owned object made in an aborted transaction.</summary>
         internal virtual void DropChild(ObjectId id) { }
 
-        protected void AssertWriteEnabled() { }
+        public void AssertWriteEnabled() { }
         protected void AssertReadEnabled() { }
     }
 

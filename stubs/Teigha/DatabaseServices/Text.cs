@@ -216,7 +216,8 @@ namespace Teigha.DatabaseServices
         /// or the set width when wider.</summary>
         public double ActualWidth { get { double w = 0; foreach (var l in Lines) w = Math.Max(w, l.Length * TextHeight); return w; } }
         public double ActualHeight => TextHeight * (1 + (Lines.Length - 1) * 1.6667 * LineSpacingFactor);
-        public double Height => ActualHeight;
+        /// <summary>The height of the text's lines; set, the height of its characters.</summary>
+        public double Height { get => ActualHeight; set => TextHeight = value; }
 
         public override Extents3d GeometricExtents
         {
