@@ -1,0 +1,21 @@
+using System;
+using CYLAVIO.Models;
+using CYLAVIO.Models.Cadaster;
+using Teigha.DatabaseServices;
+
+namespace CYLAVIO.ViewModels.Cadaster_VMs
+{
+    public class Annotate_Parcels_TB_VM
+    {
+        public UnitAPU AreaUnit { get; set; }
+        public string Handle { get; set; }
+        public int Increment { get; set; }
+        public bool IsAlphabetic { get; set; }
+        public int LotNumber { get; set; }
+        public bool NumericValue { get; set; }
+        public string Prefix { get; set; }
+        public Action RequestClose { get; set; }
+        public string Suffix { get; set; }
+        public string txtAngle { get; set; }
+    }
+}

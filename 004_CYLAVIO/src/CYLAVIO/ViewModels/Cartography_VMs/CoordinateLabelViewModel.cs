@@ -1,0 +1,9 @@
+using System;
+
+namespace CYLAVIO.ViewModels.Cartography_VMs
+{
+    public class CoordinateLabelViewModel
+    {
+        public Action CloseAction { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace CYLAVIO.ViewModels.PG_VMs
+{
+    public class MergePointGroups_VM
+    {
+        public MergePointGroups_VM(PGM_VM pgm)
+        {
+        }
+        public Action close { get; set; }
+    }
+}

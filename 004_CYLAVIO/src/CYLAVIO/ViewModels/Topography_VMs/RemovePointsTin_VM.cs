@@ -1,0 +1,15 @@
+using System;
+using CYLAVIO.Models.Topography;
+
+namespace CYLAVIO.ViewModels.Topography_VMs
+{
+    public class RemovePointsTin_VM
+    {
+        public RemovePointsTin_VM(TinDataset tin)
+        {
+        }
+        public Action CloseAction { get; set; }
+        public double MaxElevation { get; set; }
+        public bool RemoveOutside { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using static CYLAVIO.Helpers.TinMetadataHelper;
+using CYLAVIO.Models.Topography;
+using LanlaZa.ApplicationServices;
+using Singletons;
+
+namespace CYLAVIO.ViewModels.Topography_VMs
+{
+    public class TinManager_VM
+    {
+        public TinManager_VM(List<TinDataset> tins)
+        {
+        }
+        public Action CloseAction { get; set; }
+        public static void ConvertToCylavioTin()
+        {
+        }
+        public string DWG() => default;
+        public void FillTinsIntoCombo(Document doc) => Refresh(doc);
+        public void LoadAndBuildTreeNodes(Document doc) => Refresh(doc);
+        public void LoadMetaData(Document doc) => Refresh(doc);
+        public void LoadTinData(Document doc) => Refresh(doc);
+        public void LoadTins(Document doc) => Refresh(doc);
+        /// <summary>The TIN list is read again from the surfaces stored in the drawing.</summary>
+        public void Refresh(Document doc)
+        {
+            TINS = new ObservableCollection<TinDataset>(TinCommands2.LoadTinDatasets());
+            TinNames = TINS.Select(t => t.Name).ToList();
+        }
+        public void RefreshTinLines(Document doc) => Refresh(doc);
+        public TinDataset SelectedTinDataset { get; set; }
+        public void SetupTinDrawingsCombo(Document doc) => Refresh(doc);
+        public List<TinMetadata> Surfaces { get; set; }
+        public ObservableCollection<TinDataset> TINS { get; set; }
+        public List<string> TinNames { get; set; }
+        public string Title { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CYLAVIO.ViewModels.Topography_VMs
+{
+    public class TinMergeViewModel
+    {
+        public Action CloseRequested { get; set; }
+    }
+}
