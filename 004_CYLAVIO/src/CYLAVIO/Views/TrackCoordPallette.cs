@@ -4,7 +4,6 @@ using LanlaZa.EditorInput;
 using LanlaZa.Windows;
 using Teigha.Geometry;
 using Teigha.Runtime;
-using CYLAVIO.Controller;
 using Exception = System.Exception;
 using SpGeodetic = CYLAVIO.Models.Geodetic;
 using CYLAVIO.Views.CRS_Views;

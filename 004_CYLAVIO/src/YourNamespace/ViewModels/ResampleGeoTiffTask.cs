@@ -1,6 +1,6 @@
-using CYLAVIO.ProgressBar;
 using OSGeo.GDAL;
 using OSGeo.OSR;
+using CYLAVIO.ProgressBar;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using LanlaZa.ApplicationServices;
-using CYLAVIO.EditorInput_sp;
 using CYLAVIO.Models;
 using CYLAVIO.Properties;
 using CYLAVIO.Settings;

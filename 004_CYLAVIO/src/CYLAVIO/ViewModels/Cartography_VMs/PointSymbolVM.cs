@@ -10,7 +10,6 @@ using System.Diagnostics;
 using CYLAVIO.Models;
 using System.ComponentModel;
 using CYLAVIO.Models.Carto;
-using CYLAVIO.Resources;
 using Microsoft.VisualBasic;
 using Singletons;
 

@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 
-using CYLAVIO.SPData;
-using CYLAVIO.SPData.PenDevice;
 
 namespace CYLAVIO.ViewModels.Cartography_VMs
 {

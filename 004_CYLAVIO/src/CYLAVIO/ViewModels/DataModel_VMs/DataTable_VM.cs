@@ -1,6 +1,6 @@
+using CYLAVIO.Models.DataModel;
 using System;
 using System.Collections.Generic;
-using CYLAVIO.Models.DataModel;
 
 namespace CYLAVIO.ViewModels.DataModel_VMs
 {

@@ -1,3 +1,4 @@
+using CYLAVIO.Models.DataModel;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -6,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CYLAVIO.Enums;
-using CYLAVIO.Models.DataModel;
 
 namespace CYLAVIO.ViewModels.DataModel_VMs
 {

@@ -1,7 +1,7 @@
+using CYLAVIO.Models.DataModel;
 using System;
 using System.Windows;
 using System.Windows.Input;
-using CYLAVIO.Models.DataModel;
 
 namespace CYLAVIO.ViewModels.DataModel_VMs
 {

@@ -1,6 +1,6 @@
+using CYLAVIO.Models.DataModel;
 using System;
 using System.Collections.Generic;
-using CYLAVIO.Models.DataModel;
 using LanlaZa.EditorInput;
 using Teigha.DatabaseServices;
 

@@ -1,8 +1,8 @@
+using CYLAVIO.Models.Geodetic;
 using System;
 using System.Collections.ObjectModel;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Carto;
-using CYLAVIO.Models.Geodetic;
 
 namespace CYLAVIO.ViewModels.Import_VMs
 {

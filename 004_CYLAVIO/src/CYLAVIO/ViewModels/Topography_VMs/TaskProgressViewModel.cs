@@ -26,6 +26,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
                     inputs[task.OutputKey] = task.Execute(inputs, (percent, message) =>
                     {
                         Progress = percent;
+                        ProgressBar.Value = percent;
                         Message = message;
                     });
                 }

@@ -13,8 +13,6 @@ using Teigha.Geometry;
 using CYLAVIO.ViewModels;
 using System.Windows.Controls;
 using CYLAVIO.Models.Geodetic;
-using CYLAVIO.IO;
-using CYLAVIO.Models.CADCommands;
 using Singletons;
 using Application = LanlaZa.ApplicationServices.Application;
 

@@ -1,8 +1,4 @@
-using CYLAVIO.Auto;
-using CYLAVIO.Front_End.APIs;
-using CYLAVIO.Front_End.OtherFunctions;
 using CYLAVIO.Models;
-using CYLAVIO.Views.Definations_Ribbon.ManageProjection;
 using Singletons;
 using System;
 using System.Windows;

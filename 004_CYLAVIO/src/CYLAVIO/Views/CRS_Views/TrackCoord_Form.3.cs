@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using CYLAVIO.Models;
-using CYLAVIO.Models.CRS;
 using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Views;
 using LanlaZa.ApplicationServices;

@@ -2,11 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CYLAVIO.Models;
-using CYLAVIO.AcInterfaces;
 using LanlaZa.EditorInput;
-using LanlaZa.Geometry;
-using LanlaZa.Runtime;
-using LanlaZa.DatabaseServices;
 using LanlaZa.ApplicationServices;
 
 namespace CYLAVIO.Views.CRS_Views

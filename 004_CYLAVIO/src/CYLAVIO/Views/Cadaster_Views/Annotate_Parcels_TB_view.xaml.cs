@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
-using CYLAVIO.Tools;
 using CYLAVIO.ViewModels.Cadaster_VMs;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;

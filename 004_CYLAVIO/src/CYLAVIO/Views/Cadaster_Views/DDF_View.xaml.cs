@@ -13,7 +13,6 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using Teigha.Geometry;
 using CYLAVIO.Models.Cadaster;
-using CYLAVIO.Models.Utilities;
 using Application = System.Windows.Application;
 using CADApp = LanlaZa.ApplicationServices.Application;
 using Line = Teigha.DatabaseServices.Line;

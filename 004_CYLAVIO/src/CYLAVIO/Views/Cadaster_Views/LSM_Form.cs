@@ -1,6 +1,5 @@
 using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
-using CYLAVIO.Utilities;
 using Singletons;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using Singletons;
-using CYLAVIO.Data;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.ViewModels.Cadaster_VMs;

@@ -1,7 +1,4 @@
 using CYLAVIO.Models;
-using CYLAVIO.Services;
-using CYLAVIO.Utilities;
-using CYLAVIO.ViewModels.Cartography_ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

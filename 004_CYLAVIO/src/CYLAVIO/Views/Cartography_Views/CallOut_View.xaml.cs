@@ -7,7 +7,6 @@ using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.ViewModels.Cartography_VMs;
 using Microsoft.Win32;
-using CYLAVIO.Services;
 
 namespace CYLAVIO.Views.Cartography_Views
 {

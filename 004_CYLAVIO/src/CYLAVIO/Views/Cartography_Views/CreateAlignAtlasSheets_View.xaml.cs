@@ -1,9 +1,6 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Enums.Carto;
 using CYLAVIO.Models.Carto;
-using CYLAVIO.Services;
-using CYLAVIO.Util;
 using CYLAVIO.ViewModels.Cartography_VMs;
 using CYLAVIO.Views;
 using CYLAVIO.Views.Cartography_Views;

@@ -1,9 +1,5 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Cartography;
-using CYLAVIO.Interface_Control.Command_Mappings;
-using CYLAVIO.Interface_Control.Dialogue_Feedback;
-using CYLAVIO.Map_Coordinates;
 using Singletons;
 using System;
 using System.ComponentModel;

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using System.Runtime.CompilerServices;
 using System.Collections.ObjectModel;
 using ComboBox = System.Windows.Controls.ComboBox;
-using CYLAVIO.ViewModels.Conformance_Checker_VMs;
 
 namespace CYLAVIO.Views.Cartography_Views
 {

@@ -1,7 +1,6 @@
 using CYLAVIO.Models;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.ViewModels.Cartography_VMs;
-using CYLAVIO.Views.Cartography_Views.PointSymbol_Views;
 using Singletons;
 using System;
 using System.Linq;

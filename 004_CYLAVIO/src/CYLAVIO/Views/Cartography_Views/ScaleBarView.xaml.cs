@@ -1,5 +1,4 @@
 using System.Linq;
-using CYLAVIO.Models.Cartography_Mods;
 using LanlaZa.ApplicationServices;
 using Singletons;
 using Teigha.DatabaseServices;

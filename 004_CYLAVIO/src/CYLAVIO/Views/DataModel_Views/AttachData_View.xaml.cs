@@ -1,6 +1,6 @@
+using CYLAVIO.Models.DataModel;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Models.DataModel;
 using CYLAVIO.ViewModels.DataModel_VMs;
 using Singletons;
 using System.Collections.Generic;

@@ -6,12 +6,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Singletons;
-using CYLAVIO.Views.UI_Views;
-using CYLAVIO.LanlaZa_Model;
 using CYLAVIO.Models;
-using CYLAVIO.Models.Helpers;
 using LanlaZa.ApplicationServices;
-using LanlaZa.DatabaseServices;
 using LanlaZa.EditorInput;
 using Application = LanlaZa.ApplicationServices.Application;
 

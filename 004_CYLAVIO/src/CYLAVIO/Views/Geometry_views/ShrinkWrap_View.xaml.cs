@@ -1,4 +1,3 @@
-using CYLAVIO.Logic;
 using CYLAVIO.ViewModels.Geometry_VMs;
 using Singletons;
 using System;

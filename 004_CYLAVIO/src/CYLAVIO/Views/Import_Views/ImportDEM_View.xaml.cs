@@ -17,7 +17,6 @@ using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.ViewModels.PG_VMs;
 
-using CYLAVIO.ViewModels.Survey;
 using Singletons;
 using Acap = LanlaZa.ApplicationServices.Application;
 

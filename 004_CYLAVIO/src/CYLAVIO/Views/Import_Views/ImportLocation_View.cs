@@ -1,5 +1,4 @@
 using CYLAVIO.Models;
-using CYLAVIO.Services;
 using CYLAVIO.ViewModels.Import_VMs;
 using System;
 using System.Windows;

@@ -1,6 +1,3 @@
-using CYLAVIO.Base;
-using CYLAVIO.Core;
-using CYLAVIO.DBOperation.DBA;
 using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Views.Cartography_Views;
 using System;

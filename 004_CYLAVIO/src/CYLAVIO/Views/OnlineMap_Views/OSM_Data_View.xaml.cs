@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using CYLAVIO.Field_Samples.CYLAVIO_Maps;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.KML;

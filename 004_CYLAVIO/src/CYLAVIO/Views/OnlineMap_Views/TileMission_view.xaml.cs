@@ -1,11 +1,11 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
+using CYLAVIO.ProgressBar;
 using Singletons;
 using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;
-using CYLAVIO.ProgressBar;
 using CYLAVIO.ViewModels;
 using CYLAVIO.ViewModels.Bing_VMs;
 using System;

@@ -1,5 +1,4 @@
 using CYLAVIO.Models.PointGroup;
-using CYLAVIO.Models.XMLData.PointGroupSymbols;
 using CYLAVIO.ViewModels.PG_VMs;
 using System.Collections.Generic;
 using System.Data;

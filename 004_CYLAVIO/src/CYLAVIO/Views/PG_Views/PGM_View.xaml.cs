@@ -1,4 +1,3 @@
-using LanlaZa.Geometry;
 using LanlaZa.Windows;
 using CYLAVIO.Models.PointGroup;
 using CYLAVIO.ViewModels;

@@ -2,9 +2,7 @@ namespace CYLAVIO.Views.PG_Views
 {
     using System.Windows;
     using System.Windows.Controls;
-    using CYLAVIO.Database;
     using CYLAVIO.ViewModels.PG_VMs;
-    using CYLAVIO.Tools.Geometry;
     using Teigha.DatabaseServices;
     using Teigha.Geometry;
 

@@ -1,11 +1,8 @@
 using LanlaZa.EditorInput;
 using LanlaZa.Windows;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Services.Application;
-using CYLAVIO.Services.Database;
 using CYLAVIO.Settings;
 using CYLAVIO.ViewModels;
-using CYLAVIO.ViewModels.Topography_ViewModels;
 using Singletons;
 using System;
 using System.Collections.Generic;
@@ -19,8 +16,6 @@ using Teigha.DatabaseServices;
 using Color = Teigha.Colors.Color;
 using Document = LanlaZa.ApplicationServices.Document;
 using Application = LanlaZa.ApplicationServices.Application;
-using CYLAVIO.Services.Dialog;
-using CYLAVIO.Services.Geometry;
 using CYLAVIO.Extensions;
 namespace CYLAVIO.Views.Topography_Views
 {

@@ -1,11 +1,6 @@
 using LanlaZa.ApplicationServices;
-using CYLAVIO.ImportExport;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.ModelSpaceManager;
-using CYLAVIO.Service;
-using CYLAVIO.UserInfo;
 using CYLAVIO.ViewModels.Topography_VMs;
-using CYLAVIO.Views.Reports;
 using Singletons;
 using System;
 using System.Collections.Generic;

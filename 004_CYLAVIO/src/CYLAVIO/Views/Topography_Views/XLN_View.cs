@@ -1,7 +1,6 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Utilities;
 using Singletons;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using CYLAVIO;
-using CYLAVIO.Models.Topography_Models;
 using Singletons;
 using System;
 

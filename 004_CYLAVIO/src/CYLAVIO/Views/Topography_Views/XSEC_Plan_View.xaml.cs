@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Singletons;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Services.Helpers;
 using UserInfo = CYLAVIO.Models.Customer.UserInfo;
 
 namespace CYLAVIO.Views.Topography_Views;
