@@ -13,6 +13,8 @@ namespace CYLAVIO.ViewModels.Topography_VMs
     {
         public TinManager_VM(List<TinDataset> tins)
         {
+            TINS = new ObservableCollection<TinDataset>(tins);
+            TinNames = tins.Select(t => t.Name).ToList();
         }
         public Action CloseAction { get; set; }
         public static void ConvertToCylavioTin()
