@@ -40,6 +40,8 @@ namespace LanlaZa.EditorInput
 
         public SelectionFilter(TypedValue[] value) { values = value ?? new TypedValue[0]; }
 
+        public static SelectionFilter CreateFilter(TypedValue[] value) => new SelectionFilter(value);
+
         public TypedValue[] GetFilter() => (TypedValue[])values.Clone();
 
         internal bool Matches(Entity entity)
@@ -115,6 +117,11 @@ namespace LanlaZa.EditorInput
             }
             return pts;
         }
+
+        internal static Point3dCollection Polygon(Entity e) => new Point3dCollection(Outline(e));
+
+        /// <summary>Whether the point lies inside the closed entity's outline.</summary>
+        internal static bool Holds(Entity e, Point3d p) => InPolygon(p, Polygon(e));
 
         internal static bool Inside(Entity e, Point3dCollection polygon)
         {
