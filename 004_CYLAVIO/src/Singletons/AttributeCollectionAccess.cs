@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class AttributeCollectionAccess
+    {
+        internal static AttributeCollection GetAttributeCollection(BlockReference block) => block.AttributeCollection;
+    }
+}

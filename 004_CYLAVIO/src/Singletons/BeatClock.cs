@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Geodetic;
+
+namespace Singletons
+{
+    internal static class BeatClock
+    {
+        internal static projXY Create() => new projXY();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class BitmapHeightReader
+    {
+        internal static int GetHeight(Bitmap bitmap) => bitmap.Height;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.ArcShapeFile;
+
+namespace Singletons
+{
+    internal static class BulgeVertexCounter
+    {
+        internal static int Get(Parts parts) => parts.Count;
+    }
+}

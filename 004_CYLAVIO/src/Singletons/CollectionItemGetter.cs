@@ -1,0 +1,9 @@
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class CollectionItemGetter
+    {
+        internal static Point3d GetItem(Point3dCollection points, int index) => points[index];
+    }
+}

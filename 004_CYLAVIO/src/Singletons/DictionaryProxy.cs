@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using TriangleNet.Geometry;
+
+namespace Singletons
+{
+    internal static class DictionaryProxy
+    {
+        internal static Vertex Invoke(Dictionary<Vertex, Vertex> map, Vertex key) => map[key];
+    }
+}

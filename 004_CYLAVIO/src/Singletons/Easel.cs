@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Easel
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.IsScaleChecked;
+    }
+}

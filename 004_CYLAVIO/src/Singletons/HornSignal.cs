@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class HornSignal
+    {
+        internal static PromptPointResult GetPoint(Editor editor, string message) => editor.GetPoint(message);
+    }
+}

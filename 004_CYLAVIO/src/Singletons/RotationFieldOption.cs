@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class RotationFieldOption
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.IsRotationChecked;
+    }
+}

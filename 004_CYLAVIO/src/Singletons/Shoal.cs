@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Shoal
+    {
+        internal static double GetY(NetTopologySuite.Geometries.Point point) => point.Y;
+    }
+}

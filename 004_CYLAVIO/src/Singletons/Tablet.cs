@@ -1,0 +1,10 @@
+using CYLAVIO.Models;
+
+namespace Singletons
+{
+    internal static class Tablet
+    {
+        internal static double GetValue(Projection projection) => projection.unitFactor;
+        internal static double Invoke(Projection projection) => projection.unitFactor;
+    }
+}
