@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ImportOptions
     {
-        internal static string Get(Import_SHP_VM viewModel) => viewModel.HatchPattern;
+        internal static string Get(Import_SHP_VM viewModel) => viewModel.PolygonOption;
     }
 }

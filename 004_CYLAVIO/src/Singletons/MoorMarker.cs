@@ -1,0 +1,9 @@
+using System.Text;
+
+namespace Singletons
+{
+    internal static class MoorMarker
+    {
+        internal static Encoding GetEncoding() => Encoding.UTF8;
+    }
+}

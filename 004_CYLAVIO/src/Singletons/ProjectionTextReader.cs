@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ProjectionTextReader
+    {
+        internal static string GetProjectionText(ShapeExportModel model) => model.ProjectionText;
+    }
+}

@@ -1,0 +1,10 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class PromptMessageSetter
+    {
+        internal static void SetMessage(PromptEntityOptions options, string message) => options.Message = message;
+        internal static void SetRejectMessage(PromptEntityOptions options, string message) => options.SetRejectMessage(message);
+    }
+}

@@ -1,0 +1,10 @@
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class Quassia
+    {
+        internal static double GetX(ref Point2d point) => point.X;
+        internal static double GetY(ref Point2d point) => point.Y;
+    }
+}

@@ -1,0 +1,11 @@
+using CYLAVIO.Models.Carto;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class SentinelNinetyThree
+    {
+        internal static CartoSheet[,] GetSheetArray(Point3d bottomLeft, Point3d topRight, double width, double height, ObjectId boundaryId) => Carto_fncntns.divBounds(bottomLeft, topRight, width, height, boundaryId);
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class SummitMarker
+    {
+        internal static ViewTableRecord CreateViewTableRecord() => new ViewTableRecord();
+    }
+}

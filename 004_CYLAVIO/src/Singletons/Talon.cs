@@ -1,0 +1,9 @@
+using System;
+
+namespace Singletons
+{
+    internal static class Talon
+    {
+        internal static int Next(Random random, int minValue, int maxValue) => random.Next(minValue, maxValue);
+    }
+}

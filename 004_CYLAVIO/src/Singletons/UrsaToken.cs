@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class UrsaToken
+    {
+        internal static string Concat(string[] parts) => string.Concat(parts);
+    }
+}

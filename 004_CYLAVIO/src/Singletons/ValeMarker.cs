@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using CYLAVIO.Models;
+
+namespace Singletons
+{
+    internal static class ValeMarker
+    {
+        internal static ModelPoint GetAt(List<ModelPoint> points, int index) => points[index];
+    }
+}
