@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class CollectionCounts
+    {
+        internal static int Call<T>(ICollection<T> items) => items.Count;
+    }
+}

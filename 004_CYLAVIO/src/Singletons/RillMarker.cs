@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class RillMarker
+    {
+        internal static double Invoke(double value) => System.Math.Floor(value);
+    }
+}

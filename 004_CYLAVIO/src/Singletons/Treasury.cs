@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class Treasury
+    {
+        internal static string Invoke(ProfileStyle style) => style.Name;
+    }
+}

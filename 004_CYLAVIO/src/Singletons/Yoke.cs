@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class Yoke
+    {
+        internal static void SetXData(DBObject obj, ResultBuffer data) => obj.XData = data;
+    }
+}
