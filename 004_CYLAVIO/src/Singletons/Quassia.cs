@@ -6,5 +6,6 @@ namespace Singletons
     {
         internal static double GetX(ref Point2d point) => point.X;
         internal static double GetY(ref Point2d point) => point.Y;
+        internal static double Invoke(ref Point2d point) => point.Y;
     }
 }

@@ -5,6 +5,7 @@ namespace Singletons
 {
     internal static class ValeMarker
     {
+        internal static ModelPoint Get(List<ModelPoint> points, int index) => points[index];
         internal static ModelPoint GetAt(List<ModelPoint> points, int index) => points[index];
     }
 }
