@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class CoordinateListAdder
     {
-        internal static void Add(List<Coordinate> list, Coordinate coordinate) => list.Add(coordinate);
+        internal static void Add(List<Coordinate> coordinates, Coordinate coordinate) => coordinates.Add(coordinate);
     }
 }

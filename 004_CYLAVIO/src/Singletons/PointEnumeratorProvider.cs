@@ -1,10 +1,9 @@
-using System.Collections;
 using Teigha.Geometry;
 
 namespace Singletons
 {
     internal static class PointEnumeratorProvider
     {
-        internal static IEnumerator GetEnumerator(Point3dCollection points) => points.GetEnumerator();
+        internal static System.Collections.IEnumerator GetEnumerator(Point3dCollection points) => points.GetEnumerator();
     }
 }

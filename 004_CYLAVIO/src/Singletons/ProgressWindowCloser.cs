@@ -1,5 +1,3 @@
-using CYLAVIO.ProgressBar;
-
 namespace Singletons
 {
     internal static class ProgressWindowCloser

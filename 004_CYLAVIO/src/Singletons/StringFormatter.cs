@@ -2,8 +2,8 @@ namespace Singletons
 {
     internal static class StringFormatter
     {
-        internal static string Concat(string a, string b, string c) => string.Concat(a, b, c);
-        internal static string Format(string a, string b, string c) => string.Concat(a, b, c);
-        internal static string Invoke(string a, string b, string c) => string.Concat(a, b, c);
+        internal static string Concat(string first, string second, string third) => string.Concat(first, second, third);
+        internal static string Format(string first, string second, string third) => string.Concat(first, second, third);
+        internal static string Invoke(string first, string second, string third) => string.Concat(first, second, third);
     }
 }

@@ -1,9 +1,7 @@
-using System;
-
 namespace Singletons
 {
     internal static class Talon
     {
-        internal static int Next(Random random, int minValue, int maxValue) => random.Next(minValue, maxValue);
+        internal static int Next(System.Random random, int minValue, int maxValue) => random.Next(minValue, maxValue);
     }
 }

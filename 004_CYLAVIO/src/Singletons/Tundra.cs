@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class Tundra
     {
-        // The licence decides: a missing key is not licensed.
-        internal static bool Check(SCLKEY key) => key != null && key.getCheckSum();
+        // Licensed only when there is a key and the licence classes found its licence information valid.
+        internal static bool Check(SCLKEY key) => key != null && key.getValidLicenseInfo();
     }
 }
