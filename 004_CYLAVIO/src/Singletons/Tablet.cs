@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class Tablet
     {
-        internal static double GetValue(Projection projection) => projection.unitFactor;
-        internal static double Invoke(Projection projection) => projection.unitFactor;
+        internal static double GetValue(Projection projection) => projection.unitValue;
+        internal static double Invoke(Projection projection) => projection.unitValue;
     }
 }
