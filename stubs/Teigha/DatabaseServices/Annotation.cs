@@ -664,6 +664,12 @@ namespace Teigha.DatabaseServices
     public class RasterImageRefCounted : RasterImage { }
     public class OleFrame : RasterImage { }
 
+    /// <summary>An OLE frame (an embedded document shown as a picture); placed at its lower left corner.</summary>
+    public class Ole2Frame : OleFrame
+    {
+        public Point3d Location => Orientation.Origin;
+    }
+
     public enum StdScaleType { ScaleToFit = 0, StdScale1To1 = 16 }
 
     /// <summary>A window of a paper layout onto model space.</summary>
