@@ -1,9 +1,10 @@
+using LanlaZa.PlottingServices;
 using Teigha.DatabaseServices;
 
 namespace Singletons
 {
     internal static class InstanceHolder139
     {
-        internal static void SetMatchingPolicy(PlotInfoValidator validator, MatchingPolicy policy) => validator.MatchingPolicy = policy;
+        internal static void SetMatchingPolicy(PlotInfoValidator validator, MatchingPolicy policy) => validator.MediaMatchingPolicy = policy;
     }
 }
