@@ -10,16 +10,16 @@ namespace CYLAVIO.BRIVOBEX
         private string Unprotect(string _f){
             string str = "";
 
-            object userStatus = A.ValueWrapper.Invoke(_f);
+            object userStatus = Newtonsoft.Json.JsonConvert.DeserializeObject(_f);
 
             try{
-                if((dynamic)GetMember(userStatus, A.NameLookup.Lookup(30538)) != null){
+                if((dynamic)GetMember(userStatus, StringTable.Lookup(30538)) != null){
 
-                    string data = (string)(dynamic)GetMember(GetMember(userStatus, A.NameLookup.Lookup(30538)), A.NameLookup.Lookup(83165));
+                    string data = (string)(dynamic)GetMember(GetMember(userStatus, StringTable.Lookup(30538)), StringTable.Lookup(83165));
 
-                    string sign = (string)(dynamic)GetMember(GetMember(userStatus, A.NameLookup.Lookup(30538)), A.NameLookup.Lookup(83174));
+                    string sign = (string)(dynamic)GetMember(GetMember(userStatus, StringTable.Lookup(30538)), StringTable.Lookup(83174));
 
-                    string hash = (string)(dynamic)GetMember(userStatus, A.NameLookup.Lookup(83183));
+                    string hash = (string)(dynamic)GetMember(userStatus, StringTable.Lookup(83183));
 
                     bool result = VerifyHash(data, sign, hash, SigningKey);
 
@@ -32,9 +32,9 @@ namespace CYLAVIO.BRIVOBEX
                     str = _f;
                 }
             }catch(Exception){
-                string failedValue = (string)(dynamic)GetMember(userStatus, A.NameLookup.Lookup(83192));
+                string failedValue = (string)(dynamic)GetMember(userStatus, StringTable.Lookup(83192));
 
-                InstanceHolder066.Invoke(this, (UserStatus)(dynamic)GetMember(userStatus, A.NameLookup.Lookup(83207)));
+                InstanceHolder066.Invoke(this, (UserStatus)(dynamic)GetMember(userStatus, StringTable.Lookup(83207)));
 
                 str = null;
             }

@@ -40,9 +40,9 @@ namespace CYLAVIO.BRIVOBEX
 
             // The signature covers this exact serialized string, which is also what gets posted,
             // so the container must not be reserialized or altered between signing and sending.
-            string signature = SignPayload(con, SigningKey);
+            string signature = GenerateHMAC(con, SigningKey);
 
-            string brivobexKeyForPost = ComposeRequest(con, signature);
+            string brivobexKeyForPost = getRequestBody(con, signature);
 
             return brivobexKeyForPost;
 
@@ -96,7 +96,7 @@ namespace CYLAVIO.BRIVOBEX
             string response = "";
             Dictionary<string, string> coupObj = new Dictionary<string, string>
         {
-            { "sessionEpoch", Sessions.GetSessionTime },
+            { "sessionEpoch", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString() },
             { "did", ApplicationId },
             { "coupon", couponCode }
         };

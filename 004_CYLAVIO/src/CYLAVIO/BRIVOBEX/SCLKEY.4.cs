@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Windows;
 using Newtonsoft.Json;
 using Singletons;
-using static CYLAVIO.SInclude;
 using CYLAVIO;
 
 namespace CYLAVIO.BRIVOBEX
@@ -25,13 +24,13 @@ namespace CYLAVIO.BRIVOBEX
             dict.Add(StringTable.ReadInternedString(26476), email);
             dict.Add(StringTable.ReadInternedString(83240), ApplicationId);
             string param = BuildSignedRequest(dict);
-            string c = PrimaryKey.ContentsX(StringTable.ReadInternedString(83429));
+            string c = SingletonHolder11812.CreateString(PrimaryKey, StringTable.ReadInternedString(83429));
             string response = SendPostRequest(param, c, ResourceConstants.ReadInt32(45184));
             // A null reply from the primary key triggers one retry with the fallback key. The same
             // signed parameters are reused, so only the key and the numeric setting change.
             if(response == null) //cti doesn't match, maybe legacy
             {
-                c = FallbackKey.ContentsX(StringTable.ReadInternedString(83337));
+                c = SingletonHolder11812.CreateString(FallbackKey, StringTable.ReadInternedString(83337));
                 response = SendPostRequest(param, c, ResourceConstants.ReadInt32(45188));
             }
             
@@ -72,13 +71,13 @@ namespace CYLAVIO.BRIVOBEX
 
 
             string requestParam = BuildSignedRequest(param);
-            string c = PrimaryKey.ContentsX(StringTable.ReadInternedString(83513));
+            string c = SingletonHolder11812.CreateString(PrimaryKey, StringTable.ReadInternedString(83513));
             string response = SendPostRequest(requestParam, c, ResourceConstants.ReadInt32(45232));
             // Same fallback as for sign-in, with the same fallback key name but a different
             // numeric setting.
             if (response == null) //cti doesn't match, maybe legacy
             {
-                c = FallbackKey.ContentsX(StringTable.ReadInternedString(83337));
+                c = SingletonHolder11812.CreateString(FallbackKey, StringTable.ReadInternedString(83337));
                 response = SendPostRequest(requestParam, c, ResourceConstants.ReadInt32(45236));
             }
 

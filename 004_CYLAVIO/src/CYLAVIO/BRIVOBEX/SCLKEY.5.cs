@@ -41,7 +41,7 @@ namespace CYLAVIO.BRIVOBEX
             string message = (string)responseObject[StringTable.ReadInternedString(31345)];
             resultmsg = (string)responseObject[StringTable.ReadInternedString(31332)];
             // The message is reported on every call, whatever the status.
-            ReportError(message);
+            SlotHolder046.ReportError(message);
             return resultmsg;
         }
 
@@ -49,7 +49,7 @@ namespace CYLAVIO.BRIVOBEX
         {
             string errormessage = featurename;
             string licenseInfo = EntryPoint.LicenseKey.rawlicense;
-            string macAddress = HelperFunctions.GetMACAddress();
+            string macAddress = GetMotherboardId();
             string issueDate = EntryPoint.LicenseKey.issuedate;
 
             Dictionary<string, string> parameters = new Dictionary<string, string>();
@@ -72,7 +72,7 @@ namespace CYLAVIO.BRIVOBEX
             // status leaves it as it was.
             if (responseObject[StringTable.ReadInternedString(31332)] == StringTable.ReadInternedString(29082))
             {
-                SetLicenseState(ResourceConstants.ReadInt32(45400) != 0);
+                setCheckSum(ResourceConstants.ReadInt32(45400) != 0);
             }
             string result = (string)responseObject[StringTable.ReadInternedString(31345)];
             return result;

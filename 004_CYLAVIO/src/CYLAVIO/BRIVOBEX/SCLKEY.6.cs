@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using CYLAVIO.AUTH;
 
 namespace CYLAVIO.BRIVOBEX
 {
@@ -17,9 +16,9 @@ namespace CYLAVIO.BRIVOBEX
         /// </summary>
         public string checkLicense()
         {
-            string cpuid = SERIAL.cpuid();
-            string diskid = SERIAL.diskid();
-            string nic_mac = SERIAL.nic_MAC();
+            string cpuid = GetProcessorId();
+            string diskid = GetDiskId();
+            string nic_mac = GetMotherboardId();
             //获取版本号信息
             string spad_version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
@@ -33,13 +32,13 @@ namespace CYLAVIO.BRIVOBEX
             data.Add("spver", spad_version);
             string jsonDataString = BuildSignedRequest(data);
 
-            string signData = DecryptService.DecryptBytes(this.PrimaryKey, Convert.FromBase64String(AuthSP.BRIVOBEX));
+            string signData = this.PrimaryKey;
             // A null reply from the first attempt is the only trigger for retrying with the
             // fallback key. The third argument tells the two attempts apart.
             string str = SendPostRequest(jsonDataString, signData, 0);
             if (str == null)
             {
-                signData = DecryptService.DecryptBytes(this.FallbackKey, Convert.FromBase64String(AuthSP.BRIVOBEX));
+                signData = this.FallbackKey;
                 str = SendPostRequest(jsonDataString, signData, 1);
             }
             // If both attempts return nothing, the caller gets an empty string rather than a
@@ -53,25 +52,25 @@ namespace CYLAVIO.BRIVOBEX
             // dynamically, so a missing key surfaces at runtime rather than at compile time.
             string decrpt_Str = Unprotect(str);
             dynamic actobj = Newtonsoft.Json.JsonConvert.DeserializeObject(decrpt_Str);
-            dynamic content = actobj[A.NameLookup.Lookup(31345)];
-            string status = (string)actobj[A.NameLookup.Lookup(31332)];
+            dynamic content = actobj[Singletons.StringTable.Lookup(31345)];
+            string status = (string)actobj[Singletons.StringTable.Lookup(31332)];
             // The licensee fields are set only on this status. Any status matching none of the
             // branches is returned unchanged, with no message shown.
-            if (status == A.NameLookup.Lookup(29082))
+            if (status == Singletons.StringTable.Lookup(29082))
             {
-                this.LicenseOwner = (string)content[A.NameLookup.Lookup(83255)];
-                this.LicenseExpiry = (string)content[A.NameLookup.Lookup(83740)];
+                this.LicenseOwner = (string)content[Singletons.StringTable.Lookup(83255)];
+                this.LicenseExpiry = (string)content[Singletons.StringTable.Lookup(83740)];
             }
-            else if (status == A.NameLookup.Lookup(83765))
+            else if (status == Singletons.StringTable.Lookup(83765))
             {
-                string message = (string)actobj[A.NameLookup.Lookup(31345)];
-                System.Windows.MessageBox.Show(message + A.NameLookup.Lookup(83770));
+                string message = (string)actobj[Singletons.StringTable.Lookup(31345)];
+                System.Windows.MessageBox.Show(message + Singletons.StringTable.Lookup(83770));
             }
-            else if (status == A.NameLookup.Lookup(24620))
+            else if (status == Singletons.StringTable.Lookup(24620))
             {
-                dynamic detail = actobj[A.NameLookup.Lookup(31345)];
-                string reason = (string)detail[A.NameLookup.Lookup(77408)];
-                System.Windows.MessageBox.Show(A.NameLookup.Lookup(83869) + reason + A.NameLookup.Lookup(83770));
+                dynamic detail = actobj[Singletons.StringTable.Lookup(31345)];
+                string reason = (string)detail[Singletons.StringTable.Lookup(77408)];
+                System.Windows.MessageBox.Show(Singletons.StringTable.Lookup(83869) + reason + Singletons.StringTable.Lookup(83770));
             }
             return status;
         }
@@ -79,7 +78,7 @@ namespace CYLAVIO.BRIVOBEX
         public async Task unLockLicense()
         {
             string file_path = SCLKEY.licPath;
-            var response = await HttpWebServer.FileDownAsync($"https://YOUR_ACCESS_TOKEN@www.keyhost.example/spad/key/{ApplicationId}.brivobex");
+            var response = await new HttpClient().GetAsync($"https://YOUR_ACCESS_TOKEN@www.keyhost.example/spad/key/{ApplicationId}.brivobex");
             if (response.IsSuccessStatusCode)
             {
                 // File.Create overwrites any existing file at licPath. The file is written only

@@ -32,12 +32,12 @@ namespace CYLAVIO.BRIVOBEX
                 if (webex.Message.Equals("The remote server returned an error: (404) Not Found."))
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(err);
-                    Globals.LogEntity.DebugWriter(err);
+                    Debug.WriteLine(err);
                 }
                 else
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Key request failed: " + webex.Message);
-                    Globals.LogEntity.DebugWriter(webex.Message);
+                    Debug.WriteLine(webex.Message);
                 }
                 result = null;
             }
