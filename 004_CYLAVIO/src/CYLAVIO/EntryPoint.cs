@@ -18,7 +18,6 @@ using Newtonsoft.Json;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using CYLAVIO.BRIVOBEX;
-using CYLAVIO.Helper;
 using CYLAVIO.DoubleClickHandler;
 using Singletons;
 using CadCommand = Teigha.Runtime.CommandMethodAttribute;
@@ -57,7 +56,7 @@ namespace CYLAVIO {
         //  Added 26/11/2021 Handling double click events
         //---------------------------------------------------------------------------------
         private static string caughtDoubleClick = null;
-        private static ObjectId caughtObjId = GeneralRoutines.ToObjId();
+        private static ObjectId caughtObjId = ObjectId.Null;
         private static CustomCommandMappers customCommandMappers = null;
         private static bool dblClkHandlingAssigned = false;
         //---------------------------------------------------------------------------------
@@ -103,8 +102,8 @@ namespace CYLAVIO {
                     string Vert = Conversions.ToString(targetCs[2].Value);
                     string[] Verts = Vert.Split(new char[] { '|' });
                     string VertCS = Conversions.ToString(Verts[0]);
-                    PELROTEC.SetVariable("CRS", HorzCS + ", " + VertCS + StringTable.ReadInternedString(30767));
-                } else PELROTEC.SetVariable("CRS", "");
+                    Application.SetSystemVariable("CRS", HorzCS + ", " + VertCS + StringTable.ReadInternedString(30767));
+                } else Application.SetSystemVariable("CRS", "");
             }
         }
         //---------------------------------------------------------------------------------
@@ -115,12 +114,12 @@ namespace CYLAVIO {
 
             Language = Convert.ToString(Properties.Settings.Default.Language);
             langs = readTextTranslations();
-            GeneralRoutines.setLanguage(Language);
+            switchLanguage(Language);
             servers = MapImporter.FetchMapServers();
             TileLimit = MapImporter.FindRecordValue();
             SubscribeDocumentEvents();
             initializeDoubleClickHandling();
-            CheckUpdate();
+            isUpdateAvailable();
         }
         public static void switchLanguage(string Language) {
             Properties.Settings.Default.Language = Language;
@@ -165,6 +164,23 @@ namespace CYLAVIO {
             }
             return texts;
         }
+        /// <summary>The text of the given id in the current language; the id itself when it has none.</summary>
+        public static string readLangValue(string id) {
+            ComponentText text = langs?.Find(t => t.ID == id);
+            if (text == null)
+                return id;
+            switch (Language) {
+                case "Spanish": return text.SpanishText;
+                case "Greek": return text.GreekText;
+                case "Polish": return text.PolishText;
+                case "Portugese": return text.PortugeseText;
+                case "Czech": return text.CzechText;
+                case "Turkish": return text.TurkishText;
+                case "French": return text.FrenchText;
+                default: return text.EnglishText;
+            }
+        }
+        public static bool CheckLic(SCLKEY key) => key;
         //---------------------------------------------------------------------------------
         [CadCommand("UPD_SP")]
         public static void UpdateProduct() {
@@ -203,7 +219,7 @@ namespace CYLAVIO {
                             ((IDisposable)client).Dispose();
                     }
                     (string productName, string productVersion) = getProductFromRegistry("");
-                    productVersion = GeneralRoutines.cleanBOM(productVersion);
+                    productVersion = productVersion?.Trim('\uFEFF');
                     Process proc = new Process();
                     proc.StartInfo.FileName = Path.Combine(setupFolder, StringTable.ReadInternedString(31525));
                     proc.StartInfo.Arguments = string.Concat(new string[] {
@@ -315,7 +331,7 @@ namespace CYLAVIO {
                 }
                 (string productName, string productVersion) = getProductFromRegistry("");
                 object info = responseObj.info;
-                productVersion = GeneralRoutines.cleanBOM(productVersion);
+                productVersion = productVersion?.Trim('\uFEFF');
                 Process setup = new Process();
                 setup.StartInfo.FileName = Path.Combine(setupFolder, StringTable.ReadInternedString(31525));
                 setup.StartInfo.Arguments = string.Concat(new string[] {
@@ -380,7 +396,7 @@ namespace CYLAVIO {
             DialogResult unassignit = MessageBox.Show(
             "Only makes sense if you are about to send the Computer away, and you want to assign this license to another one.", "UnAssign", MessageBoxButtons.YesNo);
             if (unassignit == System.Windows.Forms.DialogResult.Yes) {
-                MessageBox.Show(Registration_form.unassignMe(LicenseKey));
+                MessageBox.Show(LicenseKey.UnAssignLicense());
             }
         }
         [CommandMethod("HELP_SP")]
@@ -398,6 +414,7 @@ namespace CYLAVIO {
             }
             Task.Run(async () => await LicenseKey.Terminate()).ContinueWith(task => { }).Wait();
         }
+        private static void UnLoad(object window) => (window as IDisposable)?.Dispose();
         private static void initializeDoubleClickHandling() {
             if (!dblClkHandlingAssigned) {
                 Application.BeginDoubleClick += OnBeginDoubleClick;
@@ -429,13 +446,13 @@ namespace CYLAVIO {
         //---------------------------------------------------------------------------------
         private static void OnBeginDoubleClick(object sender, BeginDoubleClickEventArgs e) {
             caughtDoubleClick = null;
-            caughtObjId = GeneralRoutines.ToObjId();
+            caughtObjId = ObjectId.Null;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
             PromptSelectionResult res = ed.SelectImplied();
             if ((res.Status == PromptStatus.OK)) {
                 ObjectId[] idArray = res.Value.GetObjectIds();
                 if (idArray.Length == 1) {
-                    string _class = customCommandMappers.getclass(idArray[0]);
+                    string _class = customCommandMappers.GetCustomCommand(idArray[0]);
                     if (!string.IsNullOrEmpty(_class)) {
                         caughtObjId = idArray[0];
                         caughtDoubleClick = _class;
@@ -446,6 +463,10 @@ namespace CYLAVIO {
                     }
                 }
             }
+        }
+        private static void OnLockModeChanged(object sender, DocumentLockModeChangedEventArgs e) {
+            // A lock change while a double click on a mapped entity waits hands it to the mapped command.
+            CommandDoubleClickHandled = caughtDoubleClick != null;
         }
         private static void OnLockModeChangeVetoed(object sender, DocumentLockModeChangeVetoedEventArgs e) {
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
@@ -458,7 +479,7 @@ namespace CYLAVIO {
             ed1.SetImpliedSelection(objIDs);
             string _cmdname = caughtDoubleClick;
             caughtDoubleClick = null;
-            caughtObjId = GeneralRoutines.ToObjId();
+            caughtObjId = ObjectId.Null;
             Application.DocumentManager.MdiActiveDocument.SendStringToExecute(_cmdname + "  " + Environment.NewLine, activate: false, wrapUpInactiveDoc: false, echoCommand: false);
         }
         [CommandMethod("ABOUT_SP")]

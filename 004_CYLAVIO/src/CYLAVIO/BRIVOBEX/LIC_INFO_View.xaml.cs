@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using CYLAVIO.API;
 using Singletons;
 
 namespace CYLAVIO.BRIVOBEX

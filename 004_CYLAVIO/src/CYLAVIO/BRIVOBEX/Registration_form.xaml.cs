@@ -21,21 +21,21 @@ namespace CYLAVIO.BRIVOBEX
         {
             InitializeComponent();
 
-            FirstFieldLabel.Content = Program.Languages.Lan("");
-            SecondFieldLabel.Content = Program.Languages.Lan("");
-            ThirdFieldLabel.Content = Program.Languages.Lan("");
-            FourthFieldLabel.Content = Program.Languages.Lan("");
-            FifthFieldLabel.Content = Program.Languages.Lan("");
-            SixthFieldLabel.Content = Program.Languages.Lan("");
+            FirstFieldLabel.Content = EntryPoint.readLangValue("");
+            SecondFieldLabel.Content = EntryPoint.readLangValue("");
+            ThirdFieldLabel.Content = EntryPoint.readLangValue("");
+            FourthFieldLabel.Content = EntryPoint.readLangValue("");
+            FifthFieldLabel.Content = EntryPoint.readLangValue("");
+            SixthFieldLabel.Content = EntryPoint.readLangValue("");
             SeventhFieldLabel.Content = "";
-            TitleText.Text = Program.Languages.Lan("");
-            HintText.Text = Program.Languages.Lan("");
-            InfoText.Text = Program.Languages.Lan("");
-            MessageText.Text = Program.Languages.Lan("");
-            AcceptButton.Content = Program.Languages.Lan("");
-            CloseButton.Content = Program.Languages.Lan("");
-            EditButton.Content = Program.Languages.Lan("");
-            ActivateButton.Content = Program.Languages.Lan("");
+            TitleText.Text = EntryPoint.readLangValue("");
+            HintText.Text = EntryPoint.readLangValue("");
+            InfoText.Text = EntryPoint.readLangValue("");
+            MessageText.Text = EntryPoint.readLangValue("");
+            AcceptButton.Content = EntryPoint.readLangValue("");
+            CloseButton.Content = EntryPoint.readLangValue("");
+            EditButton.Content = EntryPoint.readLangValue("");
+            ActivateButton.Content = EntryPoint.readLangValue("");
 
             vm = new ContactModel(MID, userData, codeSent);
             this.DataContext = vm;
@@ -66,12 +66,12 @@ namespace CYLAVIO.BRIVOBEX
             bool passError = passCheck.Item1;
             string passMsg = passCheck.Item2;
 
-            if (emailError) { Ultils.ShowWarning("vld_required"); return; }
-            if (passError) { Ultils.ShowWarning(passMsg); return; }
+            if (emailError) { MessageBox.Show("vld_required"); return; }
+            if (passError) { MessageBox.Show(passMsg); return; }
             // An empty Parent means no sponsor was picked, and the back end needs one.
-            if (vm.Parent == "") { Ultils.ShowWarning("Lỗi: Không xác định được Người Bảo hộ!"); return; }
+            if (vm.Parent == "") { MessageBox.Show("Lỗi: Không xác định được Người Bảo hộ!"); return; }
 
-            string result = EntryPoint.LicenseKey.UserNotification_SendAccountEmailToArchitect(vm.FirstName, vm.LastName, vm.Email, vm.Parent, vm.Password, vm.Phone);
+            string result = EntryPoint.LicenseKey.SendActivationCode(vm.FirstName, vm.LastName, vm.Email, vm.Parent, vm.Password, vm.Phone);
             if (result == "")
             {
                 EditPanel.Visibility = Visibility.Visible;
@@ -112,13 +112,13 @@ namespace CYLAVIO.BRIVOBEX
         {
             // Only the empty-string status counts as activated, and any other state leaves the
             // dialog open.
-            string state = EntryPoint.LicenseKey.SyncVM_FormStatus(vm.FormID);
+            string state = EntryPoint.LicenseKey.verifyActivationCode(vm.FormID);
 
             if (state == "")
             {
                 DialogResult = true;
                 this.Close();
-                EntryPoint.LicenseKey.SyncAcct_PopulateDatabase(true);
+                EntryPoint.LicenseKey.checkUserStatus();
                 this.Close();
             }
         }
@@ -136,7 +136,7 @@ namespace CYLAVIO.BRIVOBEX
             // This dialog closes before the sign-in dialog opens modally, so the two never show
             // together.
             this.Close();
-            var uf = new SignIn_View(acctData: true);
+            var uf = new SignIn_View(codeSent: true);
             var result = uf.ShowDialog();
         }
 
@@ -145,7 +145,7 @@ namespace CYLAVIO.BRIVOBEX
         // =======================================================
         private void Resend_Code(object sender, RoutedEventArgs e)
         {
-            EntryPoint.LicenseKey.UserNotification_SendAccountEmailToArchitect(vm.FirstName, vm.LastName, vm.Email, vm.Parent, vm.Password, vm.Phone);
+            EntryPoint.LicenseKey.SendActivationCode(vm.FirstName, vm.LastName, vm.Email, vm.Parent, vm.Password, vm.Phone);
         }
 
         private void txtEmail_TextChanged(object sender, TextChangedEventArgs e) { }

@@ -51,3 +51,12 @@ namespace CYLAVIO.BRIVOBEX
         public Action CloseAction { get; set; }
     }
 }
+
+namespace CYLAVIO.BRIVOBEX
+{
+    public static class ValidationHelpers
+    {
+        /// <summary>Item1 is true when the password fails; Item2 is the message to show.</summary>
+        public static (bool, string) ValidatePassword(string password) => (string.IsNullOrWhiteSpace(password), "vld_required");
+    }
+}

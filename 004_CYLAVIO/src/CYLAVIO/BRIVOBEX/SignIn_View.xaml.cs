@@ -18,14 +18,14 @@ namespace CYLAVIO.BRIVOBEX
         public SignIn_View(bool codeSent =false)
         {
             InitializeComponent();
-            titleLabel.Content = g.LanguageDictionary["brivobex-"];
-            subtitleLabel.Content = g.LanguageDictionary["brivobex-"];
-            emailLabel.Content = g.LanguageDictionary["brivobex-"];
-            messageTextBlock.Text = g.LanguageDictionary["brivobex-"];
-            hintTextBlock.Text = g.LanguageDictionary["brivobex-"];
-            cancelButton.Content = g.LanguageDictionary["brivobex-"];
-            signInButton.Content = g.LanguageDictionary["brivobex-"];
-            resendButton.Content = g.LanguageDictionary["brivobex-"];
+            titleLabel.Content = EntryPoint.readLangValue("brivobex-");
+            subtitleLabel.Content = EntryPoint.readLangValue("brivobex-");
+            emailLabel.Content = EntryPoint.readLangValue("brivobex-");
+            messageTextBlock.Text = EntryPoint.readLangValue("brivobex-");
+            hintTextBlock.Text = EntryPoint.readLangValue("brivobex-");
+            cancelButton.Content = EntryPoint.readLangValue("brivobex-");
+            signInButton.Content = EntryPoint.readLangValue("brivobex-");
+            resendButton.Content = EntryPoint.readLangValue("brivobex-");
             // The view model is created before DataContext is set, so bindings first resolve
             // against a fully constructed object.
             m_vm = new SignIn_VM(codeSent);
@@ -80,9 +80,9 @@ namespace CYLAVIO.BRIVOBEX
             // The dialog closes before the licence check, so every dialog opened below appears
             // with this window already gone.
             Close();
-            EntryPoint.LicenseKey = EntryPoint.BRIVOBEX();
+            EntryPoint.LicenseKey = new SCLKEY();
             // Statuses not listed fall through and nothing further is shown.
-            switch (EntryPoint.LicenseKey.userStatus)
+            switch (EntryPoint.LicenseKey.Status)
             {
                 case UserStatus.Authenticated:
                     new Registration_form(EntryPoint.LicenseKey).ShowDialog();
@@ -91,7 +91,7 @@ namespace CYLAVIO.BRIVOBEX
                     new Registration_form(EntryPoint.LicenseKey, EntryPoint.LicenseKey.userData).ShowDialog();
                     return;
                 case UserStatus.Expired:
-                    new TrialExpired_View(EntryPoint.LicenseKey.details, "renew").ShowDialog();
+                    new TrialExpired_View(EntryPoint.LicenseKey.DaysLeft, "renew").ShowDialog();
                     // Writes to the active document's editor, so this line needs an open document.
                     LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nTrial period has expired.\n");
                     // The forced-logout flag is set before Buy is called, in both expired cases.
@@ -99,14 +99,14 @@ namespace CYLAVIO.BRIVOBEX
                     EntryPoint.LicenseKey.Buy(true);
                     return;
                 case UserStatus.FutureStart:
-                    new TrialExpired_View(null, g.LanguageDictionary["wait"]).ShowDialog();
+                    new TrialExpired_View(0, EntryPoint.readLangValue("wait")).ShowDialog();
                     return;
                 case UserStatus.LicenceExpired:
                     EntryPoint.LicenseKey.m_forceLogout = true;
                     EntryPoint.LicenseKey.Buy(true);
                     return;
                 case UserStatus.Error:
-                    new TrialExpired_View(null, g.LanguageDictionary["error"]).ShowDialog();
+                    new TrialExpired_View(0, EntryPoint.readLangValue("error")).ShowDialog();
                     return;
             }
         }

@@ -124,7 +124,7 @@ namespace CYLAVIO.BRIVOBEX
                 // Disabled before the call so the same code cannot be submitted twice while it
                 // runs; it is re-enabled only when the code is not accepted.
                 EnterCode.IsEnabled = Convert.ToBoolean(0);
-                string coupon = EntryPoint.LicenseKey.submitCoupon(enterCode);
+                string coupon = EntryPoint.LicenseKey.ExecuteCouponCode(enterCode);
 
                 if (coupon == "COUPONACCEPTED")
                 {
@@ -133,7 +133,7 @@ namespace CYLAVIO.BRIVOBEX
                     this.Close();
                     // A fresh instance is created so the status check below reflects the accepted
                     // coupon, not the state held before it.
-                    EntryPoint.LicenseKey = new SpectrumCalcLibrary();
+                    EntryPoint.LicenseKey = new SCLKEY();
                                         
                     UserStatus SPCADuser = EntryPoint.LicenseKey.checkUserStatus();
 
@@ -150,7 +150,7 @@ namespace CYLAVIO.BRIVOBEX
                         case UserStatus.Expired:
                             // The days left are read from the new licence object; a value of 0 or
                             // less shows the expired layout.
-                            TrialExpired_View te = new TrialExpired_View(EntryPoint.LicenseKey.getDaysLeft(), "");
+                            TrialExpired_View te = new TrialExpired_View(EntryPoint.LicenseKey.DaysLeft, "");
                             bool? dialogResult2 = te.ShowDialog();
                             // The expired notice goes to the active document's command line, so
                             // this needs an open document.
