@@ -411,6 +411,10 @@ namespace Teigha.DatabaseServices
                 entitySet.Add(c);
             }
         }
+
+        /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
+        public void SetVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
+            Set(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
     }
 
     /// <summary>Offsets of a chain of pieces.</summary>
