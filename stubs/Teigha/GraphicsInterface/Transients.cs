@@ -74,4 +74,16 @@ namespace Teigha.GraphicsInterface
         public int CharacterSet { get; }
         public int PitchAndFamily { get; }
     }
+
+    /// <summary>A 32-bit BGRA image over a pixel buffer the caller holds: its size and where its
+    /// pixels are.</summary>
+    public sealed class ImageBGRA32 : System.IDisposable
+    {
+        private ImageBGRA32(uint width, uint height, System.IntPtr pixels) { Width = width; Height = height; Pixels = pixels; }
+        public uint Width { get; }
+        public uint Height { get; }
+        public System.IntPtr Pixels { get; private set; }
+        public static ImageBGRA32 CreateImage(uint width, uint height, System.IntPtr pixels) => new ImageBGRA32(width, height, pixels);
+        public void Dispose() { Pixels = System.IntPtr.Zero; }
+    }
 }
