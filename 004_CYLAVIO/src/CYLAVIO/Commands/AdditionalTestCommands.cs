@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.ProgressBar;
 using CYLAVIO.Settings;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;

@@ -1,11 +1,8 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using NetTopologySuite.Geometries;
-using CYLAVIO.Commands.Carto;
-using CYLAVIO.Globals;
 using CYLAVIO.Helpers;
 using CYLAVIO.Settings;
-using CYLAVIO.Win32;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,7 +29,7 @@ namespace CYLAVIO.Commands
             LanlaZa.ApplicationServices.Document activeDocument = Application.DocumentManager.MdiActiveDocument;
             Database database = activeDocument.Database; Editor editor = activeDocument.Editor;
 
-            if (EntryPoint.LicenseKey == true)
+            if (EntryPoint.LicenseKey == false)
             {
                 editor.WriteMessage("\nText(Split single line) > Error:> NOT SUPPORTED IN THIS CONFIGURATION (not saved in the graphics database)!");
                 return;
@@ -120,7 +117,7 @@ namespace CYLAVIO.Commands
             LanlaZa.ApplicationServices.Document activeDocument = Application.DocumentManager.MdiActiveDocument;
             Database database = activeDocument.Database; Editor editor = activeDocument.Editor;
 
-            if (EntryPoint.LicenseKey == true)
+            if (EntryPoint.LicenseKey == false)
             {
                 editor.WriteMessage("\nText(Split single line) > Error:> NOT SUPPORTED IN THIS CONFIGURATION (not saved in the graphics database)!");
                 return;

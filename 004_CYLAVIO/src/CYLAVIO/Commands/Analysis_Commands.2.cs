@@ -83,7 +83,7 @@ namespace CYLAVIO.Commands
             Editor ed = dwg.Editor;
             // Every drawing operation below is reached only when the license key converts to
             // exactly 1.
-            if (Convert.ToInt32(EntryPoint.LicenseKey) != 1)
+            if (EntryPoint.LicenseKey != 1)
             {
                 ed.WriteMessage("Das aktuelle Projekt ist nicht ganzzahlig im Projektsystem Koordinatenwerten gespeichert." + System.Environment.NewLine + "Das ist für aktuell nicht freigeschaltene Befehle zwecks einwandfreier Funktion erforderlich, und sollte sofern diese genutzt werden sollen, mit Hilfe der Funktion GKTR_SP gemäß Anleitung korrigiert werden!");
             }

@@ -1,4 +1,3 @@
-using LanlaZa_Adapter;
 using System;
 using System.Collections.Generic;
 using LanlaZa.Interop;

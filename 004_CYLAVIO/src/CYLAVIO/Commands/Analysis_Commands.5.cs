@@ -10,20 +10,18 @@ using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using CYLAVIO.Properties;
-using CYLAVIO.XDATA;
 using CYLAVIO.Helpers;
 using System.Web.UI;
 
 namespace CYLAVIO.Commands
 {
     //Analysis Tools Commands
-    public class Analysis_Commands
+    public partial class Analysis_Commands
     {
         /// <summary>
         /// Last distance entered; kept across runs of the command in the session and offered as the
         /// default on the next prompt.
         /// </summary>
-        public static double OffDist;
 
         [CommandMethod("CYLAVIO", "DOFF_SP", CommandFlags.Modal, HelpURL = "https://docs.vendor.example/cylavio/docs/spcadhelp/analysis/doff/")]
         public static void doubleOffset()

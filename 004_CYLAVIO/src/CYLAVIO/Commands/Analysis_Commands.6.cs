@@ -1,4 +1,3 @@
-using CYLAVIO.Common;
 using CYLAVIO.Models;
 using System;
 using System.Collections.Generic;
@@ -13,15 +12,7 @@ using LanlaZa.SmartPointer.Helper;
 using System.Drawing;
 using System.Windows.Media;
 using CYLAVIO.ViewModels;
-using CYLAVIO.Common.Objects;
 using Point = Teigha.Geometry.Point;
-using CYLAVIO.Common.Contracts;
-using CYLAVIO.Common.Providers.Local;
-using CYLAVIO.Common.Extensions;
-using CYLAVIO.Common.IO.KMLOutput;
-using CYLAVIO.Models.CONFIG;
-using CYLAVIO.Common.Factory;
-using CYLAVIO.Dictionaries.ViewModels;
 using Teigha.GraphicsInterface;
 using CYLAVIO.Helpers;
 namespace CYLAVIO.Commands

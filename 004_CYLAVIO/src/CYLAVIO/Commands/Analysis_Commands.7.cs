@@ -23,7 +23,7 @@ namespace CYLAVIO.Commands
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = doc.Database;
             Editor ed = doc.Editor;
-            if (Convert.ToBoolean(EntryPoint.LicenseKey) == false)
+            if (EntryPoint.LicenseKey == false)
             {
                 ed.WriteMessage("\nCommand available only for SP or CF+SP CAD subscription.\n");
                 return;
@@ -148,7 +148,7 @@ namespace CYLAVIO.Commands
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = Application.DocumentManager.CurrentDocument.Database;
             Editor ed = doc.Editor;
-            if (Convert.ToBoolean(EntryPoint.LicenseKey) == false)
+            if (EntryPoint.LicenseKey == false)
             {
                 ed.WriteMessage("\nCommand available only for SP or CF+SP CAD subscription.\n");
                 return;

@@ -3,32 +3,21 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Triangle;
 using Teigha.DatabaseServices;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Bookmarks;
 using Teigha.Geometry;
 using LanlaZa.Graphics;
 using CYLAVIO;
-using CYLAVIO.UserInterface;
 using CYLAVIO.Views.Geometry_views;
 using Teigha.GraphicsInterface;
 using CYLAVIO.Models;
 using Ctl = CYLAVIO.UserInterface;
 using Db = LanlaZa.Database;
-using static CYLAVIO.Helpers.LayerHelpers;
-using static CYLAVIO.Helpers.GridSurfaceHelpers;
-using static CYLAVIO.Helpers.RandomHelpers;
-using static CYLAVIO.Helpers.GeometricHelpers;
-using static CYLAVIO.Helpers.ContouringHelpers;
-using static CYLAVIO.Helpers.MiscellaneousHelpers;
-using static CYLAVIO.Helpers.EntityHelpers;
-using static CYLAVIO.Helpers.FileHelpers;
 
 namespace CYLAVIO.Commands
 {
-    public class Analysis_Commands
+    public partial class Analysis_Commands
     {
 
         /// <summary>
@@ -41,9 +30,9 @@ namespace CYLAVIO.Commands
             Database db = doc.Database;
             Editor ed = doc.Editor;
 
-            // Any licence key other than zero stops the command with a message before any
-            // selection is asked for.
-            if (EntryPoint.LicenseKey != 0)
+            // Without a licensed key the command stops with a message before any selection is
+            // asked for.
+            if (EntryPoint.LicenseKey == 0)
             {
                 ed.WriteMessage("This command is only supported in CYLAVIO, for more information please see the website below." + Environment.NewLine + "www.vendor.example/cylavio");
             }
@@ -147,7 +136,7 @@ namespace CYLAVIO.Commands
             Database db = doc.Database;
             Editor ed = doc.Editor;
 
-            if (EntryPoint.LicenseKey != 0)
+            if (EntryPoint.LicenseKey == 0)
             {
                 ed.WriteMessage("This command is only supported in CYLAVIO, for more information please see the website below." + Environment.NewLine + "www.vendor.example/cylavio");
             }

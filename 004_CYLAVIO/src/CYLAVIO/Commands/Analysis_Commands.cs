@@ -1,13 +1,10 @@
-using Alignment;
 using LanlaZa.EditorInput;
 using Singletons;
 using CYLAVIO.JIGS;
-using CYLAVIO.SP;
 using System;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
-using static CYLAVIO.SP.Parameters;
 
 namespace CYLAVIO.Commands
 {

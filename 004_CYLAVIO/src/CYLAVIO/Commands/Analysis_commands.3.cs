@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using LanlaZa.EditorInput;
 using CYLAVIO;
-using CYLAVIO.Controller.Command_Controller;
-using CYLAVIO.LicenseHandller;
 using CYLAVIO.Views.Analysis_Views;
 using Singletons;
 using Teigha.DatabaseServices;

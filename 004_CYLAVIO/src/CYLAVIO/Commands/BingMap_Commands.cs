@@ -1,9 +1,9 @@
-using Gssoft.Gscad.ApplicationServices;
-using Gssoft.Gscad.Runtime;
+using LanlaZa.ApplicationServices;
+using Teigha.Runtime;
 
-using Gssoft.Gscad.EditorInput;
-using Gssoft.Gscad.Geometry;
-using Gssoft.Gscad.DatabaseServices;
+using LanlaZa.EditorInput;
+using Teigha.Geometry;
+using Teigha.DatabaseServices;
 
 
 using System;
@@ -17,15 +17,13 @@ using CYLAVIO.Extensions;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Geodetic;
 
-using CYLAVIO.Views.ElementZLevel_Views;
 using CYLAVIO.Views.Bing_Views;
 using CYLAVIO.Helpers;
-using Gssoft.Gscad.Internal;
-using Gssoft.Gscad.Colors;
+using LanlaZa.Internal;
+using Teigha.Colors;
 using System.Collections.Generic;
 
 using System.Linq;
-using T47Y1tNALVBFvHtXLhu;
 
 namespace CYLAVIO.Commands
 
@@ -42,7 +40,7 @@ namespace CYLAVIO.Commands
             Database db = doc.Database;
             Editor ed = doc.Editor;
 
-            if (!EntryPoint.brivobex.getCheckSum())
+            if (!EntryPoint.LicenseKey.getCheckSum())
             {
                 ed.WriteMessage("\n" + EntryPoint.readLangValue("varunablemessage"));
                 return;

@@ -1,7 +1,4 @@
 using CYLAVIO;
-using CYLAVIO.CommandManager;
-using CYLAVIO.Common;
-using CYLAVIO.Editors;
 using LanlaZa.EditorInput;
 using LanlaZa.ApplicationServices;
 using System;

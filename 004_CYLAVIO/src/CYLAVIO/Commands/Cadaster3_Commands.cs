@@ -9,9 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using MessageBox = System.Windows.Forms.MessageBox;
-using static CYLAVIO.Models.Constants;
 
-using CYLAVIO.Models.Canvas;
 using CYLAVIO.Models.Cadaster;
 using Transaction = Teigha.DatabaseServices.Transaction;
 using Drawable = Teigha.GraphicsInterface.Drawable;

@@ -8,7 +8,6 @@ using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.KML;
-using CYLAVIO.Utilities;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using ICADApp = LanlaZa.ApplicationServices.Application;

@@ -7,8 +7,6 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
 using IcadApp = LanlaZa.ApplicationServices.Application;
-using static CYLAVIO.Utilities;
-using static CYLAVIO.Utilities.Cadaster_Utils;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Settings;

@@ -19,15 +19,10 @@ using Teigha.Colors;
 using System.Runtime.Remoting.Messaging;
 using System.ComponentModel;
 using GeoJSON.Net.Geometry;
-using CYLAVIO.Models.SIS;
 using static System.Net.Mime.MediaTypeNames;
-using static CYLAVIO.Models.ms_hvtable;
 using CYLAVIO.Models.Cadaster;
 using static CYLAVIO.Commands.Cadaster_Commands;
 using CYLAVIO.Views.Cadaster_Views;
-using static CYLAVIO.Tools.CYLAVIO_Tools;
-using CYLAVIO.Net;
-using CYLAVIO.Enumerations;
 using CYLAVIO.Commands;
 using LanlaZa.UI;
 using LanlaZa.Interop;
@@ -63,8 +58,6 @@ using Red = Teigha.Colors.Color;
 using RotateFlipType = System.Drawing.RotateFlipType;
 using Action = System.Action;
 using Image = System.Drawing.Image;
-using CYLAVIO.Enumerations.Cadaster;
-using CYLAVIO.Models.Reports;
 #endregion
 
 namespace CYLAVIO.Commands {

@@ -1,14 +1,7 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.CadasterServices;
 using CYLAVIO.Models.Cadaster;
-using CYLAVIO.Models.Settings;
-using CYLAVIO.Overrules;
-using CYLAVIO.Overrules.FilterOverrule;
-using CYLAVIO.Query.Datasets;
 using CYLAVIO.Settings;
-using CYLAVIO.Utils.BricsUtils;
-using CYLAVIO.Utils.File;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using Application = LanlaZa.ApplicationServices.Application;

@@ -8,12 +8,8 @@ using System.Reflection;
 using Cadapp = LanlaZa.ApplicationServices.Application;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models;
-using CYLAVIO.Overrules;
 using CYLAVIO.Settings;
 using CYLAVIO.Extensions;
-using CYLAVIO.Classes;
-using CYLAVIO.Enum;
-using CYLAVIO.Utilities;
 using CYLAVIO.Views.Cadaster_Views;
 using Singletons;
 

@@ -6,7 +6,6 @@ using Teigha.Runtime;
 using LanlaZa.EditorInput;
 using Teigha.Geometry;
 using LanlaZa.Geometry;
-using CYLAVIO.MathFoundation;
 using CYLAVIO.Settings;
 using CYLAVIO.Views.Cartography_Views;
 using Drawing = System.Drawing;

@@ -1,33 +1,26 @@
 using System;
 using System.Linq;
-using Gssoft.Gscad.ApplicationServices;
-using Gssoft.Gscad.DatabaseServices;
-using Gssoft.Gscad.Geometry;
-using Gssoft.Gscad.Runtime;
-using Gssoft.Gscad.EditorInput;
-using Gssoft.Gscad.Colors;
-using CYLAVIO.ViewModel;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Teigha.Runtime;
+using LanlaZa.EditorInput;
+using Teigha.Colors;
 using CYLAVIO.Models;
-using Gssoft.Gscad.Internal;
+using LanlaZa.Internal;
 using NetTopologySuite.Geometries;
-using Gssoft.Gscad.Windows;
+using LanlaZa.Windows;
 using CYLAVIO;
 using System.Runtime.InteropServices;
 using System.Data.OleDb;
 using System.Windows.Media;
 using CYLAVIO.Models.Topography;
-using Gssoft.Gscad.GraphicsInterface;
+using Teigha.GraphicsInterface;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Net.Http;
-using CYLAVIO.Models.Map;
-using CYLAVIO.Models.SVY;
-using CYLAVIO.Models.DXFPT3D;
-using CYLAVIO.Models.Base;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;
-using CYLAVIO.Models.Geometry;
-using csDelaunay;
 
 namespace CYLAVIO.Commands
 {
@@ -45,7 +38,7 @@ namespace CYLAVIO.Commands
         /// <summary>
         /// Runs as a command from the command line under the name RRRR.
         /// </summary>
-        [Gssoft.Gscad.Runtime.CommandMethod("RRRR")]
+        [CommandMethod("RRRR")]
         public static void drawTransientImage()
         {
             // constant variabales, TRANSIENT IMAGE 

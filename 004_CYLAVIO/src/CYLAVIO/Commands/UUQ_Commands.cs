@@ -11,7 +11,6 @@ using System.IO;
 using CYLAVIO.Models.KML;
 using System.IO.Compression;
 using System.Xml;
-using CYLAVIO.Models.PDF;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using iTextSharp.text.pdf;
@@ -22,7 +21,6 @@ using Application = LanlaZa.ApplicationServices.Application;
 using QRCoder;
 using CYLAVIO.Settings;
 using CYLAVIO.Models;
-using CYLAVIO.Models.XDATA;
 using CYLAVIO.Models.Geodetic;
 using Singletons;
 

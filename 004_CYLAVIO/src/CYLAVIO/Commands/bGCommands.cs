@@ -100,7 +100,7 @@ namespace CYLAVIO.Commands
                 // image 정의를 새 RasterImage에 지정
                 _tempRasterImage.ImageDefId = _tempRasterImageDefId;
                 // Transparent lets transparent pixels show the drawing underneath.
-                _tempRasterImage.Transparent = true;
+                _tempRasterImage.ImageTransparency = true;
 
                 // Zero rotation gives u = (2000,0,0) and v = (0,2000,0), so the image covers 2000
                 // by 2000 units from the origin.

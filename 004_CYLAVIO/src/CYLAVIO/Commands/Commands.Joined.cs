@@ -1,0 +1,36 @@
+using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
+using Teigha.DatabaseServices;
+
+namespace CYLAVIO.Commands
+{
+    public partial class Analysis_Commands
+    {
+        private sealed partial class EntityIdMatcher
+        {
+            /// <summary>The entity the matcher looks for.</summary>
+            internal Entity TargetEntity;
+        }
+    }
+
+    public partial class BGCommands
+    {
+        /// <summary>The image file the user names; empty when none is given.</summary>
+        private static string GetImageFilePath()
+        {
+            Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
+            PromptResult res = ed.GetString(new PromptStringOptions("\nImage file: ") { AllowSpaces = true });
+            return res.Status == PromptStatus.OK ? res.StringResult : string.Empty;
+        }
+    }
+
+    /// <summary>The edition the licence grants: read-only without a licensed key.</summary>
+    internal static class Security
+    {
+        internal const int ReadOnly = 159041;
+        internal const int Lite = 155201;
+        internal const int Full = 0;
+
+        internal static int Gate => EntryPoint.LicenseKey ? Full : ReadOnly;
+    }
+}
