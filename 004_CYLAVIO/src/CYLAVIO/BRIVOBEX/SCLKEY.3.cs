@@ -60,7 +60,7 @@ namespace CYLAVIO.BRIVOBEX
             { "email", email },
             { "code", code },
             { "did", ApplicationId },
-            { "brivobex", EntryPoint.LicenseKey }
+            { "brivobex", this }
         };
 
             string brivobexKeyForPost = BuildSignedRequest(brivobexObj);

@@ -64,7 +64,7 @@ namespace CYLAVIO.BRIVOBEX
             param.Add(StringTable.ReadInternedString(26476), email);
             param.Add(StringTable.ReadInternedString(77299), country);
             param.Add(StringTable.ReadInternedString(77314), organization);
-            param.Add(StringTable.ReadInternedString(83470), EntryPoint.prodID);
+            param.Add(StringTable.ReadInternedString(83470), ApplicationId);
             param.Add(StringTable.ReadInternedString(77429), GetInternallyDisplayableHostIP());
             param.Add(StringTable.ReadInternedString(83477), OSInfo());
             param.Add(StringTable.ReadInternedString(83502), phoneNum);

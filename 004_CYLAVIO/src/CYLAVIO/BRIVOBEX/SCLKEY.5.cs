@@ -48,9 +48,9 @@ namespace CYLAVIO.BRIVOBEX
         public string UnAssignLicense()
         {
             string errormessage = featurename;
-            string licenseInfo = EntryPoint.LicenseKey.rawlicense;
+            string licenseInfo = rawlicense;
             string macAddress = GetMotherboardId();
-            string issueDate = EntryPoint.LicenseKey.issuedate;
+            string issueDate = issuedate;
 
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters.Add("sys", ApplicationId);

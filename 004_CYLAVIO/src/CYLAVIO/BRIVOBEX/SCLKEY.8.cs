@@ -22,7 +22,7 @@ namespace CYLAVIO.BRIVOBEX
         { "machineID", this.getMachineID() },
         { "clientName", System.Environment.MachineName },
         { "prodID", refID },
-        { "hash", EntryPoint.prodID }
+        { "hash", ApplicationId }
       };
 
       string encBody = BuildSignedRequest(requestData);
