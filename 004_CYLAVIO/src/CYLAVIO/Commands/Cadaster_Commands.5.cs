@@ -12,7 +12,7 @@ using CYLAVIO.JIGS;
 
 namespace CYLAVIO.Commands
 {
-    public class Cadaster_Commands
+    public partial class Cadaster_Commands
     {
         [CommandMethod("CYLAVIO", "DPPF_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/cadester/dppf/", "Import Raster Image")]
         public static void TracePolygonsPolylineFence()

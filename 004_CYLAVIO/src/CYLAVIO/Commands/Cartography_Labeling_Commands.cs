@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using LanlaZa.ApplicationServices;
-using LanlaZa.DatabaseServices;
+using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using LanlaZa.EditorInput;
 using Teigha.Geometry;
-using LanlaZa.Geometry;
 using CYLAVIO.Settings;
 using CYLAVIO.Views.Cartography_Views;
 using Drawing = System.Drawing;
