@@ -74,21 +74,17 @@ namespace Teigha.GraphicsInterface
         public int CharacterSet { get; }
         public int PitchAndFamily { get; }
     }
-}
 
-namespace Teigha.GraphicsInterface
-{
-    /// <summary>An image of 32-bit blue-green-red-alpha pixels held in unmanaged memory.</summary>
-    public class ImageBGRA32 : System.IDisposable
+    /// <summary>A 32-bit BGRA image over a pixel buffer the caller holds: its size and where its
+    /// pixels are.</summary>
+    public sealed class ImageBGRA32 : System.IDisposable
     {
-        private ImageBGRA32(uint width, uint height, System.IntPtr pixels) { this.width = width; this.height = height; this.pixels = pixels; }
-
-        private readonly uint width, height;
-        private readonly System.IntPtr pixels;
-
-        /// <summary>An image over the caller's pixels (width * height * 4 bytes, which stay the caller's).</summary>
+        private ImageBGRA32(uint width, uint height, System.IntPtr pixels) { Width = width; Height = height; Pixels = pixels; }
+        public uint Width { get; }
+        public uint Height { get; }
+        public System.IntPtr Pixels { get; private set; }
         public static ImageBGRA32 CreateImage(uint width, uint height, System.IntPtr pixels) => new ImageBGRA32(width, height, pixels);
-
-        public void Dispose() { }
+        public void Dispose() { Pixels = System.IntPtr.Zero; }
     }
 }
+
