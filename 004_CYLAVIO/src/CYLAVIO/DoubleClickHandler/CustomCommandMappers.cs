@@ -14,7 +14,7 @@ namespace CYLAVIO.DoubleClickHandler
 
 
         // Get the command associated to the click object
-        public string GetCustomCommand(ObjectId entId)
+        public string getclass(ObjectId entId)
         {
             string cmd = null;
             // The first mapper to return a non-null command wins, in dictionary enumeration order;

@@ -44,6 +44,20 @@ namespace CYLAVIO.DoubleClickHandler
                         TransientDrawingMode.Highlight, 0, new IntegerCollection());
         }
 
+        // Removes the highlight of that polyline segment, if one is shown.
+        public void RemoveHighlight(ObjectId polyId, int segIndex)
+        {
+            SegmentHighlight entry = highlights.Find(h => h.PolylineId == polyId && h.SegmentIndex == segIndex);
+            if (entry == null)
+                return;
+            highlights.Remove(entry);
+            if (entry.Ghost != null)
+            {
+                sharedTransientMgr.EraseTransient(entry.Ghost, new IntegerCollection());
+                entry.Ghost.Dispose();
+            }
+        }
+
         public void Dispose()
         {
             // 清除所有暫時顯示的 Ghost 並釋放

@@ -38,12 +38,12 @@ namespace CYLAVIO.Extensions {
             double currAng = ang;
             // The first vertex lies at angle 0, on the circle's +X side.
             Point3d pt = c.Center + new Vector3d(c.Radius, 0, 0);
-            pl.AddVertexAt(0, pt.ToPoint2d(), bul, 0, 0);
+            pl.AddVertexAt(0, pt.toPoint2D(), bul, 0, 0);
             for (int i = 1; i < nodes; i += 1) {
                 double cosX = c.Radius * Math.Cos(currAng);
                 double sinX = c.Radius * Math.Sin(currAng);
                 pt = c.Center + new Vector3d(cosX, sinX, 0);
-                pl.AddVertexAt(i, pt.ToPoint2d(), bul, 0, 0);
+                pl.AddVertexAt(i, pt.toPoint2D(), bul, 0, 0);
                 currAng += ang;
             }
             // Closed adds the last arc back to the first vertex, so nodes vertices give nodes

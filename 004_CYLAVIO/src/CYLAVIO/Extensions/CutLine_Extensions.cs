@@ -3,7 +3,6 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using LanlaZa.ApplicationServices;
 using CYLAVIO.Models.Cadaster;
-using CYLAVIO.Helper.Interfaces;
 
 namespace CYLAVIO.Extensions
 {
@@ -11,7 +10,7 @@ namespace CYLAVIO.Extensions
     {
         public static CutLine MoveLine(this CutLine cl, Point3d source, Point3d dest)
         {
-            using (Line newLine = new Line(cl.getStartPoint(), cl.getEndPoint()))
+            using (Line newLine = new Line(cl.StartPoint, cl.EndPoint))
             {
                 // Only X and Y of the displacement are applied; Z stays as it was.
                 newLine.TransformBy(
@@ -26,12 +25,12 @@ namespace CYLAVIO.Extensions
         }
 
         public static double Length(this CutLine cl)        {
-            Point3d P1 = cl.getStartPoint();
-            return P1.DistanceTo(cl.getEndPoint());
+            Point3d P1 = cl.StartPoint;
+            return P1.DistanceTo(cl.EndPoint);
         }
         public static double getAngleDeg(this CutLine l)        {
-            Plane p = new Plane(l.getStartPoint(), new Vector3d(0, 0, 1));
-            Vector3d n = l.getStartPoint().GetVectorTo(l.getEndPoint());
+            Plane p = new Plane(l.StartPoint, new Vector3d(0, 0, 1));
+            Vector3d n = l.StartPoint.GetVectorTo(l.EndPoint);
             // Angle of the line direction measured in the XY plane, converted to degrees.
             double angle = n.AngleOnPlane(p);
             double degAngle = angle * 180 / Math.PI;
@@ -44,10 +43,10 @@ namespace CYLAVIO.Extensions
         /// <param name="p"></param>
         /// <returns></returns>
         public static double getSignedDist(this CutLine l, Point3d p)        {
-            double x1 = l.getStartPoint().X;
-            double x2 = l.getEndPoint().X;
-            double y1 = l.getStartPoint().Y;
-            double y2 = l.getEndPoint().Y;
+            double x1 = l.StartPoint.X;
+            double x2 = l.EndPoint.X;
+            double y1 = l.StartPoint.Y;
+            double y2 = l.EndPoint.Y;
             double x3 = p.X;
             double y3 = p.Y;
             // Cross product of the line direction and the start-to-point vector divided by line
@@ -64,21 +63,21 @@ namespace CYLAVIO.Extensions
 
         public static CutLine swapNodes(this CutLine l)
         {
-            Point3d P1 = l.getStartPoint();
+            Point3d P1 = l.StartPoint;
             // Swaps the ends in place and returns the same instance, not a copy.
-            l.setStart(l.getEndPoint());
-            l.setEnd(P1);
+            l.StartPoint = l.EndPoint;
+            l.EndPoint = P1;
             return l;
         }
 
         public static Point3d midPoint(this CutLine l)
         {
-            double x1 = l.getStartPoint().X;
-            double x2 = l.getEndPoint().X;
-            double y1 = l.getStartPoint().Y;
-            double y2 = l.getEndPoint().Y;
-            double z1 = l.getStartPoint().Z;
-            double z2 = l.getEndPoint().Z;
+            double x1 = l.StartPoint.X;
+            double x2 = l.EndPoint.X;
+            double y1 = l.StartPoint.Y;
+            double y2 = l.EndPoint.Y;
+            double z1 = l.StartPoint.Z;
+            double z2 = l.EndPoint.Z;
             return new Point3d((x1+x2)/2.0, (y1+y2)/2.0, (z1+z2)/2.0);
         }
 
@@ -94,7 +93,7 @@ namespace CYLAVIO.Extensions
             // offsets to the opposite side of the line.
             magnitude *= 100;
             CutLine newCl = new CutLine();
-            using (Line l = new Line(cl.getStartPoint(), cl.getEndPoint()))
+            using (Line l = new Line(cl.StartPoint, cl.EndPoint))
             using (DBObjectCollection collection = l.GetOffsetCurves(magnitude))
             using (Line newL = (Line)collection[0])
             {
@@ -115,7 +114,7 @@ namespace CYLAVIO.Extensions
             //магнитуда = сдвиг точки пересечения от которой будем двигать линию
 
             CutLine newCL = new CutLine();
-            using (Line l = new Line(cl.getStartPoint(), cl.getEndPoint()))
+            using (Line l = new Line(cl.StartPoint, cl.EndPoint))
             {
                 Point3dCollection points = new Point3dCollection();
                 cutpl.IntersectWith(l, Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
@@ -123,7 +122,7 @@ namespace CYLAVIO.Extensions
                 // With no crossing, the line comes back unchanged as a copy.
                 if (points.Count == 0)
                 {
-                    newCL = l.cutLineFromLine();
+                    newCL = new CutLine(l);
                 }
                 else
                 {
@@ -161,7 +160,7 @@ namespace CYLAVIO.Extensions
                         Point3d end = cutpl.GetPointAtParameter(b > cutpl.EndParam ? cutpl.EndParam : b);
                         using (Line line = new Line(start, end))
                         {
-                            newCL = line.cutLineFromLine();
+                            newCL = new CutLine(line);
                         }
                     }
                     catch (Teigha.Runtime.Exception e)

@@ -24,8 +24,8 @@ namespace CYLAVIO.Extensions
             {
                 if (entity is Line e)
                 {
-                    joined.AddVertexAt(joined.NumberOfVertices, e.StartPoint.to2d(), 0, Constants.global_Width, Constants.global_Width);
-                    joined.AddVertexAt(joined.NumberOfVertices, e.EndPoint.to2d(), 0, Constants.global_Width, Constants.global_Width);
+                    joined.AddVertexAt(joined.NumberOfVertices, e.StartPoint.toPoint2D(), 0, Constants.global_Width, Constants.global_Width);
+                    joined.AddVertexAt(joined.NumberOfVertices, e.EndPoint.toPoint2D(), 0, Constants.global_Width, Constants.global_Width);
                 }
                 else if (entity is Arc e1)
                 {
@@ -34,15 +34,15 @@ namespace CYLAVIO.Extensions
                     // branch puts the start point first with a negated bulge.
                     if (e1.getRotationDirection())
                     {
-                        joined.AddVertexAt(joined.NumberOfVertices, e1.EndPoint.to2d(), e1.getBulge(), Constants.global_Width, Constants.global_Width);
+                        joined.AddVertexAt(joined.NumberOfVertices, e1.EndPoint.toPoint2D(), e1.getBulge(), Constants.global_Width, Constants.global_Width);
                         // Bulge 0 keeps the joining segment to the next entity's first vertex
                         // straight.
-                        joined.AddVertexAt(joined.NumberOfVertices, e1.StartPoint.to2d(), 0, Constants.global_Width, Constants.global_Width);
+                        joined.AddVertexAt(joined.NumberOfVertices, e1.StartPoint.toPoint2D(), 0, Constants.global_Width, Constants.global_Width);
                     }
                     else
                     {
-                        joined.AddVertexAt(joined.NumberOfVertices, e1.StartPoint.to2d(), -e1.getBulge(), Constants.global_Width, Constants.global_Width);
-                        joined.AddVertexAt(joined.NumberOfVertices, e1.EndPoint.to2d(), 0, Constants.global_Width, Constants.global_Width);
+                        joined.AddVertexAt(joined.NumberOfVertices, e1.StartPoint.toPoint2D(), -e1.getBulge(), Constants.global_Width, Constants.global_Width);
+                        joined.AddVertexAt(joined.NumberOfVertices, e1.EndPoint.toPoint2D(), 0, Constants.global_Width, Constants.global_Width);
                     }
                 }
 

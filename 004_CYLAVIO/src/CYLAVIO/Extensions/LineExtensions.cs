@@ -116,8 +116,8 @@ namespace CYLAVIO.Extensions
             l1.Extend(pts3D[0]);
             l2.Extend(pts3D[0]);
 
-            LineSegment2d line1 = new LineSegment2d(l1.StartPoint.to2D(), l1.EndPoint.to2D());
-            LineSegment2d line2 = new LineSegment2d(l2.StartPoint.to2D(), l2.EndPoint.to2D());
+            LineSegment2d line1 = new LineSegment2d(l1.StartPoint.toPoint2D(), l1.EndPoint.toPoint2D());
+            LineSegment2d line2 = new LineSegment2d(l2.StartPoint.toPoint2D(), l2.EndPoint.toPoint2D());
 
             Vector2d dir1 = line1.StartPoint.GetVectorTo(line1.EndPoint);
             Vector2d dir2 = line2.EndPoint.GetVectorTo(line2.StartPoint);
@@ -286,8 +286,8 @@ namespace CYLAVIO.Extensions
         {
             Polyline result = new Polyline();
             // Unlike ConvertToPolyline, this drops Z and uses the world XY plane.
-            result.AddVertexAt(0, l.StartPoint.to2D(), 0, 0, 0);
-            result.AddVertexAt(1, l.EndPoint.to2D(), 0, 0, 0);
+            result.AddVertexAt(0, l.StartPoint.toPoint2D(), 0, 0, 0);
+            result.AddVertexAt(1, l.EndPoint.toPoint2D(), 0, 0, 0);
 
             return result;
         }

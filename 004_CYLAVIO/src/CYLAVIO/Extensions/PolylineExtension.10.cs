@@ -90,7 +90,7 @@ namespace CYLAVIO.Extensions
 
                 Polyline currentPolyline = (isIntersection ? polylinePart1 : polylinePart2);
 
-                currentPolyline.AddVertexAt(currentPolyline.NumberOfVertices, vertex1.To2D(), 0, 0, 0);
+                currentPolyline.AddVertexAt(currentPolyline.NumberOfVertices, vertex1.toPoint2D(), 0, 0, 0);
                 
             }
             // A piece with fewer than two vertices is dropped, so the result may hold zero, one or
@@ -173,8 +173,8 @@ namespace CYLAVIO.Extensions
                         if (pnts.Count > 0) start2 = pnts.GetNearestPoint(start1);
                         else start2 = start1;
                     }
-                    part1.AddVertexAt(part1.NumberOfVertices, start1.To2D(), 0.0, 0.0, 0.0);
-                    part1.AddVertexAt(part1.NumberOfVertices, start2.To2D(), 0.0, 0.0, 0.0);
+                    part1.AddVertexAt(part1.NumberOfVertices, start1.toPoint2D(), 0.0, 0.0, 0.0);
+                    part1.AddVertexAt(part1.NumberOfVertices, start2.toPoint2D(), 0.0, 0.0, 0.0);
                     start1 = part1.GetClosestPointTo(start1, false);
                     start2 = part1.GetClosestPointTo(start2, false);
                     Point3d onPolyline = pl.GetClosestPointTo(start1, false);

@@ -55,8 +55,8 @@ namespace CYLAVIO.Extensions
 
                 // A two-vertex helper polyline along the cut, running from the first crossing to
                 // the second, supplies the shared edge for both parts.
-                polyline2.AddVertexAt(0, point1.toPoint2d(), 0, 0, 0);
-                polyline2.AddVertexAt(1, point2.toPoint2d(), 0, 0, 0);
+                polyline2.AddVertexAt(0, point1.toPoint2D(), 0, 0, 0);
+                polyline2.AddVertexAt(1, point2.toPoint2D(), 0, 0, 0);
 
                 point1 = polyline2.getClosePointTo(point1, true);
                 double param1 = polyline2.getDistAtPoint(point1);
@@ -159,8 +159,8 @@ namespace CYLAVIO.Extensions
                 point1 = new Point3d(pnts[0].x, pnts[0].y, pnts[0].Z);
                 point2 = new Point3d(pnts[1].x, pnts[1].y, pnts[1].Z);
 
-                polyline2.AddVertexAt(0, point1.toPoint2d(), 0, 0, 0);
-                polyline2.AddVertexAt(1, point2.toPoint2d(), 0, 0, 0);
+                polyline2.AddVertexAt(0, point1.toPoint2D(), 0, 0, 0);
+                polyline2.AddVertexAt(1, point2.toPoint2D(), 0, 0, 0);
 
                 point1 = polyline2.getClosePointTo(point1, true);
                 double dist1 = polyline2.getDistAtPoint(point1);

@@ -160,7 +160,7 @@ namespace CYLAVIO.Extensions
                     for (int j = 0; j < nums; j++)
                     {
                         pt = pl.GetPointAtParameter(p);
-                        poly.AddVertexAt(index, pt.ToPoint2d(), d, 0, 0);
+                        poly.AddVertexAt(index, pt.toPoint2D(), d, 0, 0);
                         p += h;
                         index++;
                     }

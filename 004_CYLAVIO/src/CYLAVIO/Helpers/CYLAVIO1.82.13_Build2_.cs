@@ -216,10 +216,10 @@ namespace CYLAVIO.Helpers
             var slCollection = new List<SPLine>();
             // Z is dropped from each point, so all segments lie in one plane. The offset is
             // therefore measured horizontally, not along the sloped 3D line.
-            var s1 = points[0].ToPoint2d().ToPoint3d();
+            var s1 = points[0].toPoint2D().ToPoint3d();
             for (int j = 1; j < points.Count; j += 1)
             {
-                var s2 = points[j].ToPoint2d().ToPoint3d();
+                var s2 = points[j].toPoint2D().ToPoint3d();
                 SPLine spLine = new SPLine(s1, s2);
                 slCollection.Add(spLine);
                 s1 = s2;

@@ -48,7 +48,7 @@ namespace CYLAVIO.Helpers
             var xSectionPolyline = new Polyline();
             // Z is dropped; the polyline lies flat at the elevation of the Polyline itself, with
             // zero bulge and width.
-            foreach (var point3D in SurfaceLine) xSectionPolyline.AddVertexAt(xSectionPolyline.NumberOfVertices, point3D.To2D(), 0, 0, 0);
+            foreach (var point3D in SurfaceLine) xSectionPolyline.AddVertexAt(xSectionPolyline.NumberOfVertices, point3D.toPoint2D(), 0, 0, 0);
 
             return xSectionPolyline;
         }
@@ -61,7 +61,7 @@ namespace CYLAVIO.Helpers
             // never becomes an offset; fewer than two points give an empty list.
             for (var i = 1; i < SurfaceLine.Count; i = i + 1)
             {
-                var distBtwn = SurfaceLine[i - 1].To2D().GetDistanceTo(SurfaceLine[i].To2D());
+                var distBtwn = SurfaceLine[i - 1].toPoint2D().GetDistanceTo(SurfaceLine[i].toPoint2D());
                 var offelv = new CYLAVIO.Models.Topography.offElv(startingWsel, SurfaceLine[i - 1].Z);
                 offelv.X = SurfaceLine[i - 1].X;
                 offelv.Y = SurfaceLine[i - 1].Y;

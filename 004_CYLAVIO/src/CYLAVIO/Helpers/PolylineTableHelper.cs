@@ -492,7 +492,7 @@ namespace CYLAVIO.Helpers
             // disposed once the midpoint is read.
             var line = new Line(p1, p2).GetOffsetCurves(dist)[0] as Line;
             var pd = line.GetPointAtDist(line.Length / 2);
-            CreateAlignedDimension(p1.To2d(), p2.To2d(), pd, DsId, layer);
+            CreateAlignedDimension(p1.toPoint2D(), p2.toPoint2D(), pd, DsId, layer);
             line.Dispose();
         }
 
