@@ -267,5 +267,19 @@ namespace Teigha.DatabaseServices
         public Plane GetPlane() => new Plane(StartPoint, PlaneNormal);
 
         public override void Explode(DBObjectCollection entitySet) => throw Err.Status(ErrorStatus.NotApplicable);
+
+        /// <summary>A spline fitted through points taken evenly along the curve.</summary>
+        public Spline Spline
+        {
+            get
+            {
+                var pts = new Point3dCollection();
+                double p0 = StartParam, p1 = EndParam;
+                for (int i = 0; i <= 64; i++) pts.Add(GetPointAtParameter(p0 + (p1 - p0) * i / 64));
+                var sp = new Spline(pts, 4, 0.0);
+                sp.SetPropertiesFrom(this);
+                return sp;
+            }
+        }
     }
 }

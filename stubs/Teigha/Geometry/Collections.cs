@@ -9,6 +9,8 @@ namespace Teigha.Geometry
         public Point3dCollection() { }
         public Point3dCollection(IEnumerable<Point3d> points) : base(new List<Point3d>(points)) { }
         public Point3d[] ToArray() => new List<Point3d>(this).ToArray();
+        /// <summary>Adds the point and returns its index.</summary>
+        public new int Add(Point3d value) { base.Add(value); return Count - 1; }
     }
 
     public class Point2dCollection : Collection<Point2d>
@@ -16,6 +18,8 @@ namespace Teigha.Geometry
         public Point2dCollection() { }
         public Point2dCollection(IEnumerable<Point2d> points) : base(new List<Point2d>(points)) { }
         public Point2d[] ToArray() => new List<Point2d>(this).ToArray();
+        /// <summary>Adds the point and returns its index.</summary>
+        public new int Add(Point2d value) { base.Add(value); return Count - 1; }
     }
 
     public class DoubleCollection : Collection<double>
