@@ -80,6 +80,9 @@ namespace Teigha.DatabaseServices
         {
             foreach (var s in Outline()) { var l = new Line(s.A, s.B); l.SetPropertiesFrom(this); entitySet.Add(l); }
         }
+
+        /// <summary>Not done by the stand-in: it keeps no surface geometry.</summary>
+        public Surface NurbSurface() => throw Err.Status(ErrorStatus.NotImplementedYet);
     }
 
     public enum Poly3dType { SimplePoly = 0, QuadSplinePoly = 1, CubicSplinePoly = 2 }
@@ -505,5 +508,8 @@ namespace Teigha.DatabaseServices
     public class Surface : Entity
     {
         internal override bool HasExtents => false;
+
+        /// <summary>Not done by the stand-in: it keeps no surface geometry.</summary>
+        public Surface JointSurface(Surface other) => throw Err.Status(ErrorStatus.NotImplementedYet);
     }
 }

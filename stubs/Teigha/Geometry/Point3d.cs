@@ -53,5 +53,11 @@ namespace Teigha.Geometry
         // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
         public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397) ^ ((Z + 0.0).GetHashCode() * 7919);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
+    
+        /// <summary>The point of the plane at those plane coordinates.</summary>
+        public Point3d(Plane plane, Point2d point) : this(0, 0, 0)
+        {
+            this = plane.PointOnPlane + plane.UAxis * point.X + plane.VAxis * point.Y;
+        }
     }
 }

@@ -174,7 +174,7 @@ namespace CYLAVIO.Extensions {
                     string val = obj.TextString;
                     string key = obj.Tag;
                     var at = new AttrInfo(key);
-                    at.TempVal = val;
+                    at.Value = val;
                     lst.Add(at);
                 }
                 trans.Commit();

@@ -178,7 +178,7 @@ namespace CYLAVIO.Extensions
                     img.ImageDefId = imgDefId;
 
                     //get the width and height of the image in pixels
-                    Vector2d size = imgDef.ImageSizeInPixels;
+                    Vector2d size = imgDef.Size;
                     // Size is pixel count times img.Width and img.Height, so 800 by 600 pixels
                     // gives 800·img.Width by 600·img.Height. insPt and scale do not affect the
                     // result.

@@ -1,5 +1,4 @@
 using LanlaZa.ApplicationServices;
-using LanlaZa.Runtime;
 using CYLAVIO.Models;
 using System;
 using System.Collections.Generic;
@@ -12,7 +11,7 @@ using Document = LanlaZa.ApplicationServices.Document;
 
 namespace CYLAVIO.Extensions
 {
-    public static class DocumentExtensions
+    public static partial class DocumentExtensions
     {
         public static void createLayer(this Document doc, String layerName, Boolean setCurrent, Int16 colorIndex)
         {
@@ -136,7 +135,7 @@ namespace CYLAVIO.Extensions
 
         public static double GetCannoscaleValueFromSystemVariable()
         {
-            string cannoscaleValue = Globals.getVal("CANNOSCALE").ToString();
+            string cannoscaleValue = Application.GetSystemVariable("CANNOSCALE").ToString();
             string ratioParts = ExtractScaleValueText(cannoscaleValue);
             return Convert.ToDouble(ratioParts);
         }
@@ -160,7 +159,7 @@ namespace CYLAVIO.Extensions
         public static void updatePCADProgress(String msg, Double p)
         {
             // Send a message telling the progress indicator to update
-            Globals.SendMessage("pcadProgress", msg + p.ToString("P0") + " ");
+            Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage(msg + p.ToString("P0") + " ");
         }
 
         /// <summary>

@@ -92,7 +92,7 @@ namespace CYLAVIO.Extensions
                     // Zero-radius circles are skipped and give an empty polyline.
                     if (circle.Radius > 0)
                     {
-                        pline = circle.getCircle();
+                        pline = circle.ToPolyline();
                     }
                     break;
 
@@ -100,7 +100,7 @@ namespace CYLAVIO.Extensions
 
                     if (line.Length != 0)
                     {
-                        pline = line.ToPolyline();
+                        pline = line.toPolyline();
                     }
                     break;
 
@@ -134,14 +134,14 @@ namespace CYLAVIO.Extensions
 
                 case Arc arc:
 
-                    pline = arc.getArc();
+                    pline = arc.Spline.ToPolyline();
                     break;
 
                 // The region passed in is disposed here, so the caller must not use it afterwards.
                 case Region reg:
                     try
                     {
-                        var x = reg.getPline();
+                        var x = reg.toPolyline(true);
                         if (x != null) pline = x;
                     }
                     finally

@@ -4,7 +4,6 @@ using Teigha.Geometry;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 
-using LanlaZa.Interop;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 
@@ -17,7 +16,7 @@ namespace CYLAVIO.Extensions
         /// </summary>
         public static void ZoomTo(this Extents3d ext, double factor = 1.0)
         {
-            Document doc = LanlaZaApp.DocumentManager.MdiActiveDocument;
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Editor ed = doc.Editor;
 
             // The document is locked while the view changes and released in finally even if the

@@ -44,11 +44,11 @@ namespace CYLAVIO.Extensions
         public static bool isPointInsideTriangle(this Face face, Point2d p)
         {
             // The face must be an ElementTriangle. The last argument also opens erased objects.
-            var vertex = face.Id.GetObject(OpenMode.ForRead, false, true) as CYLAVIO.Models.ElementTriangle;
+            var vertex = new CYLAVIO.Models.ElementTriangle(face, 1.0);
 
-            var p1 = new Point3d(vertex.getA().X, vertex.getA().Y, vertex.getA().Z);
-            var p2 = new Point3d(vertex.getB().X, vertex.getB().Y, vertex.getB().Z);
-            var p3 = new Point3d(vertex.getC().X, vertex.getC().Y, vertex.getC().Z);
+            var p1 = new Point3d(vertex.FirstNode.X, vertex.FirstNode.Y, vertex.FirstNode.Z);
+            var p2 = new Point3d(vertex.SecondNode.X, vertex.SecondNode.Y, vertex.SecondNode.Z);
+            var p3 = new Point3d(vertex.ThirdNode.X, vertex.ThirdNode.Y, vertex.ThirdNode.Z);
 
             bool containsPoint = false;
             // The Z of 1 has no effect because the test uses only X and Y.
@@ -94,7 +94,7 @@ namespace CYLAVIO.Extensions
                     {
                         // The height comes from the original, unflattened face at the crossing's
                         // plan position.
-                        var z = fc.GetPointAt(new Point2d(pt.X, pt.Y));
+                        var z = fc.getZ(new Point2d(pt.X, pt.Y));
                         pts.Add(new Point3d(pt.X, pt.Y, z));
                     }
                 }

@@ -61,7 +61,7 @@ namespace CYLAVIO.Extensions
                     Line e1 = new Line(ep1, ep2), e2 = new Line(ep3, ep4);
                     // pC is the corner shared by both cut edges. The triangle p1-p2-pC is cut off
                     // and the remaining quadrilateral is split in two.
-                    Point3d pC = e1.IntersectWith(e2);
+                    Point3d pC = GetCommonPoint(e1, e2);
                     ep1 = e1.StartPoint == pC ? e1.EndPoint : e1.StartPoint;
                     ep2 = p1;
                     ep3 = p2;

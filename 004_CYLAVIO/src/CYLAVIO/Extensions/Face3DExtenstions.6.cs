@@ -112,7 +112,7 @@ namespace CYLAVIO.Extensions
 
             foreach (Line l in temp)
             {
-                if (p.InsidePolygon(l))
+                if (p.InsidePolygon(l.toPolyline()))
                 {
                     lines.Add(l);
                 }
@@ -155,7 +155,7 @@ namespace CYLAVIO.Extensions
 
             foreach (Face f in faces)
             {
-                zLst.Add(f.GetMinZ());
+                zLst.Add(f.get3DPoints().Min(q => q.Z));
             }
 
             // Min and Max throw on an empty face list.
@@ -167,7 +167,7 @@ namespace CYLAVIO.Extensions
 
             foreach (Face f in faces)
             {
-                zLst.Add(f.GetMaxZ());
+                zLst.Add(f.get3DPoints().Max(q => q.Z));
             }
             return zLst.Max();
         }

@@ -16,7 +16,7 @@ namespace CYLAVIO.Extensions
         {
             // AsParallel gives no order guarantee, so the points come out in arbitrary order; the
             // set below also makes the order of the returned list unspecified.
-            var pts = tris.AsParallel().SelectMany ( p => new List<Point3d>() { p.P1, p.P2, p.P3 });
+            var pts = tris.AsParallel().SelectMany ( p => new List<Point3d>() { p.Vertex1, p.Vertex2, p.Vertex3 });
             // Point3d equality is exact, so corners that differ by any rounding are kept as
             // separate points. Shared corners of adjacent triangles collapse to one entry: two
             // triangles sharing an edge give 4 points, not 6.
@@ -88,9 +88,9 @@ namespace CYLAVIO.Extensions
                 // Triangle.NET vertices are two-dimensional; Z is carried alongside in the Z
                 // property. Each face gets its own vertex objects, so shared corners are not
                 // merged here.
-                var v1 = new Vertex(fc.P1.X, fc.P1.Y) { Z = fc.P1.Z };
-                var v2 = new Vertex(fc.P2.X, fc.P2.Y) { Z = fc.P2.Z };
-                var v3 = new Vertex(fc.P3.X, fc.P3.Y) { Z = fc.P3.Z };
+                var v1 = new Vertex(fc.Vertex1.X, fc.Vertex1.Y) { Z = fc.Vertex1.Z };
+                var v2 = new Vertex(fc.Vertex2.X, fc.Vertex2.Y) { Z = fc.Vertex2.Z };
+                var v3 = new Vertex(fc.Vertex3.X, fc.Vertex3.Y) { Z = fc.Vertex3.Z };
 
                 sgs.Add(new Segment(v1, v2));
                 sgs.Add(new Segment(v2, v3));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using CYLAVIO.Helper;
 
 namespace CYLAVIO.Extensions
 {
@@ -51,8 +50,8 @@ namespace CYLAVIO.Extensions
                         switch (curve)
                         {
                             case LineSegment2d lineSeg:
-                                var p1 = lineSeg.StartPoint.Here(plane);
-                                var p2 = lineSeg.EndPoint.Here(plane);
+                                var p1 = new Point3d(plane, lineSeg.StartPoint);
+                                var p2 = new Point3d(plane, lineSeg.EndPoint);
                                 var lineEnt = new Line(p1, p2);
                                 curves.Add(lineEnt);
                                 break;
@@ -64,7 +63,7 @@ namespace CYLAVIO.Extensions
                                 double start = circularArc.IsClockWise ? -circularArc.EndAngle : circularArc.StartAngle;
                                 double end = circularArc.IsClockWise ? -circularArc.StartAngle : circularArc.EndAngle;
 
-                                var center = circularArc.Center.Here(plane);
+                                var center = new Point3d(plane, circularArc.Center);
                                 var normal = hatch.Normal;
                                 var radius = circularArc.Radius;
                                 // The 2D arc angles are measured from its reference vector, so
@@ -92,9 +91,9 @@ namespace CYLAVIO.Extensions
                                 double endAngleParametrized = ellipticalArc.IsClockWise ? -ellipticalArc.StartAngle : ellipticalArc.EndAngle;
 
                                 var cenEllipse = new Ellipse(
-                                    ellipticalArc.Center.Here(plane),
+                                    new Point3d(plane, ellipticalArc.Center),
                                     hatch.Normal,
-                                    ellipticalArc.MajorAxis.Here(plane) * majorRadius,
+                                    new Point3d(plane, ellipticalArc.MajorAxis) * majorRadius,
                                     radiusRatio,
                                     Math.Atan2(Math.Sin(startAngleParametrized) * minorRadius, Math.Cos(startAngleParametrized) * majorRadius),
                                     Math.Atan2(Math.Sin(endAngleParametrized) * minorRadius, Math.Cos(endAngleParametrized) * majorRadius)
@@ -105,7 +104,7 @@ namespace CYLAVIO.Extensions
                                 Point3dCollection controlPoints = new Point3dCollection();
                                 for (int j = 0; j < nurbCurve.NumControlPoints; j += 1)
                                 {
-                                    controlPoints.Add(nurbCurve.ControlPointAt(j).Here(plane));
+                                    controlPoints.Add(new Point3d(plane, nurbCurve.ControlPointAt(j)));
                                 }
                                 DoubleCollection knots = new DoubleCollection();
                                 for (int j = 0; j < nurbCurve.NumKnots; j += 1)

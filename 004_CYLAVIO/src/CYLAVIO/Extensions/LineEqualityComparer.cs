@@ -15,6 +15,9 @@ namespace CYLAVIO.Extensions
         /// </summary>
         /// <param name="obj">Line object</param>
         /// <returns>Hashcode of the line</returns>
+        public bool Equals(Line x, Line y)
+            => (x.StartPoint == y.StartPoint && x.EndPoint == y.EndPoint) || (x.StartPoint == y.EndPoint && x.EndPoint == y.StartPoint);
+
         public int GetHashCode(Line obj)
             => obj.StartPoint.GetHashCode() ^ obj.EndPoint.GetHashCode();
     }

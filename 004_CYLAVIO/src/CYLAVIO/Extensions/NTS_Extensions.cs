@@ -1,4 +1,3 @@
-using GsExtensions;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Index.Strtree;
 using NetTopologySuite.Operation.Linemerge;
@@ -6,14 +5,10 @@ using NetTopologySuite.Operation.Polygonize;
 using NetTopologySuite.Operation.Union;
 using NetTopologySuite.Precision;
 using CYLAVIO;
-using CYLAVIO.CityGen;
 using CYLAVIO.Extensions;
-using CYLAVIO.Managers;
 using CYLAVIO.Model;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Parcel_Editor;
-using CYLAVIO.UserControls;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -353,9 +348,9 @@ namespace CYLAVIO.Extensions
                     Geometry intersection = polygon1.Intersection(polygon2);                                                // Then do the actual intersection
                     if (polygon1.Within(polygon2))                                                                          // Whole triangle lies in the other one → add its vertices
                     {
-                        intersectionPoints.Add(new Coordinate(tface1.Index1.X, tface1.Index1.Y));
-                        intersectionPoints.Add(new Coordinate(tface1.Index2.X, tface1.Index2.Y));
-                        intersectionPoints.Add(new Coordinate(tface1.Index3.X, tface1.Index3.Y));
+                        intersectionPoints.Add(new Coordinate(tface1.Vertex1.X, tface1.Vertex1.Y));
+                        intersectionPoints.Add(new Coordinate(tface1.Vertex2.X, tface1.Vertex2.Y));
+                        intersectionPoints.Add(new Coordinate(tface1.Vertex3.X, tface1.Vertex3.Y));
                     }
                     else
                     {
@@ -436,13 +431,13 @@ namespace CYLAVIO.Extensions
                 List<TriFace> candidateList = candidates.ToList();
 
                 // Find the triangle in candidateList that contains the point, then compute its Z
-                TriFace triFace = NtsDelaunator.GetZ1(candidateList, new Point2d(c.X, c.Y));
+                TriFace triFace = candidateList.getPointTriFace(new Point2d(c.X, c.Y));
                 if (triFace == null)
                 {
                     continue;
                 }
 
-                double z = NtsDelaunator.GetZ(triFace, new Point2d(c.X, c.Y));
+                double z = triFace.GetZ(new Point2d(c.X, c.Y));
 
                 zValuesTin2.Add(new CoordinateZ(c.X, c.Y, z));
             }
@@ -578,9 +573,9 @@ namespace CYLAVIO.Extensions
         private static IEnumerable<(Coordinate p1, Coordinate p2)> polygonGetTriangleEdgesForBoundaryCheck(TriFace triangle)
         {
             Coordinate[] vertices = {
-                    new Coordinate(triangle.Index1.X, triangle.Index1.Y),
-                    new Coordinate(triangle.Index2.X, triangle.Index2.Y),
-                    new Coordinate(triangle.Index3.X, triangle.Index3.Y)
+                    new Coordinate(triangle.Vertex1.X, triangle.Vertex1.Y),
+                    new Coordinate(triangle.Vertex2.X, triangle.Vertex2.Y),
+                    new Coordinate(triangle.Vertex3.X, triangle.Vertex3.Y)
                 };
 
             return new (Coordinate, Coordinate)[] {
@@ -592,9 +587,9 @@ namespace CYLAVIO.Extensions
 
         private static IEnumerable<LineString> getTriangleEdgeLines(TriFace triangle, GeometryFactory geomFactory)
         {
-            var p1 = new Coordinate(triangle.Index1.X, triangle.Index1.Y);
-            var p2 = new Coordinate(triangle.Index2.X, triangle.Index2.Y);
-            var p3 = new Coordinate(triangle.Index3.X, triangle.Index3.Y);
+            var p1 = new Coordinate(triangle.Vertex1.X, triangle.Vertex1.Y);
+            var p2 = new Coordinate(triangle.Vertex2.X, triangle.Vertex2.Y);
+            var p3 = new Coordinate(triangle.Vertex3.X, triangle.Vertex3.Y);
 
             return new[]
             {
@@ -772,11 +767,11 @@ namespace CYLAVIO.Extensions
 
         public static double interpolateZ(this Coordinate p, List<TriFace> tfaces)
         {
-            TriFace triFace = tfaces.FindInnerTri(p);
+            TriFace triFace = tfaces.getPointTriFace(p);
             double retVal = NtsDelaunator.DummyValueForTriangles;
             if (triFace != null)
             {
-                retVal = NtsDelaunator.GetZ(triFace, new Point2d(p.X, p.Y));
+                retVal = triFace.GetZ(new Point2d(p.X, p.Y));
             }
             return retVal;
         }
@@ -824,9 +819,9 @@ namespace CYLAVIO.Extensions
             ConcurrentBag<LineString> retVal = new();
             System.Threading.Tasks.Parallel.ForEach(tris, tri =>
             {
-                var p1 = new Coordinate(tri.Index1.X, tri.Index1.Y);
-                var p2 = new Coordinate(tri.Index2.X, tri.Index2.Y);
-                var p3 = new Coordinate(tri.Index3.X, tri.Index3.Y);
+                var p1 = new Coordinate(tri.Vertex1.X, tri.Vertex1.Y);
+                var p2 = new Coordinate(tri.Vertex2.X, tri.Vertex2.Y);
+                var p3 = new Coordinate(tri.Vertex3.X, tri.Vertex3.Y);
 
                 var lineStr1 = new LineString(new[] { p1, p2 }).NormalizeLineString();
                 var lineStr2 = new LineString(new[] { p2, p3 }).NormalizeLineString();

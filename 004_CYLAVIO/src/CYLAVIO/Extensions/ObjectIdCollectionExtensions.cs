@@ -159,8 +159,8 @@ namespace CYLAVIO.Extensions
                             // Every id must be a Face; the direct cast throws InvalidCastException
                             // on any other entity, so the whole list is lost.
                             Face f = (Face)acTrans.GetObject(id, OpenMode.ForRead);
-                            TriFace tri = f.GeoDB_TriFace(tol);
-                            tri.selfID = id;
+                            TriFace tri = new TriFace(ftol);
+                            tri.FaceId = id;
                             tris.Add(tri);
                         }
                         acTrans.Commit();
@@ -180,8 +180,8 @@ namespace CYLAVIO.Extensions
                     foreach (ObjectId id in ids)
                     {
                         Face f = (Face)acTrans.GetObject(id, OpenMode.ForRead);
-                        TriFace tri = f.GeoDB_TriFace(tol);
-                        tri.selfID = id;
+                        TriFace tri = new TriFace(ftol);
+                        tri.FaceId = id;
                         tris.Add(tri);
                     }
                     acTrans.Commit();
@@ -207,13 +207,13 @@ namespace CYLAVIO.Extensions
                 foreach (ObjectId id in ids)
                 {
                     Face f = (Face)acTrans.GetObject(id, OpenMode.ForRead);
-                    TriFace tri = f.GeoDB_TriFace();
-                    tri.selfID = id;
-                    TypedValue[] rb = tri.selfID.extendedData(CYLAVIO.Settings.XdataApps.xDataTinApp).AsArray();
+                    TriFace tri = new TriFace(f);
+                    tri.FaceId = id;
+                    TypedValue[] rb = tri.FaceId.getXdata(CYLAVIO.Settings.XdataApps.xDataTinApp).AsArray();
                     // The tin xdata record must hold at least 14 values; the index is read from
                     // position 13 as text, and a shorter record throws IndexOutOfRangeException.
                     string index = rb[13].Value.ToString();
-                    tri.index = index;
+                    tri.setIndices(index);
                     tris.Add(tri);
                 }
                 acTrans.Commit();

@@ -1,7 +1,5 @@
-using ObviTia;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.GeoSettings;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.Settings;
 using System;
@@ -481,7 +479,7 @@ namespace CYLAVIO.Extensions
             double xMin = 0;
             double yMin = 0;
 
-            ResultBuffer minMaxResultBuffer = Id.GetXDataForApplication(XdataApps.xDataTinApp);
+            ResultBuffer minMaxResultBuffer = Id.getXdata(XdataApps.xDataTinApp);
 
             if (minMaxResultBuffer != null)
             {
@@ -507,7 +505,7 @@ namespace CYLAVIO.Extensions
         {
             int retVal = 1;
 
-            ResultBuffer minMaxResultBuffer = Id.GetXDataForApplication(XdataApps.xDataTinApp);
+            ResultBuffer minMaxResultBuffer = Id.getXdata(XdataApps.xDataTinApp);
 
             if (minMaxResultBuffer != null)
             {

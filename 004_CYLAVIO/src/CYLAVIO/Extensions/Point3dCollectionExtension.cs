@@ -189,7 +189,7 @@ namespace CYLAVIO.Extensions
                 {
                     pl.AddVertexAt(pl.NumberOfVertices, new Point2d(p.X, p.Y), 0, 0, 0);
                 }
-                res = pl.GetCentroidPoint();
+                res = pl.GetCentroid();
             }
 
             return res;
@@ -340,10 +340,10 @@ namespace CYLAVIO.Extensions
             // 0 and 1, then 2 and 3, and so on. The gaps between the pairs are summed. For
             // distances 10, 8, 3 and 0, the width is 2 + 3 = 5. When the count is odd, the last
             // (closest) point is left unpaired.
-            lst = lst.OrderByDescending(qs => qs.Len).ToList();
+            lst = lst.OrderByDescending(qs => qs.Length).ToList();
             for (int i = 0; i < lst.Count / 2; i += 1)
             {
-                width += lst[i * 2].ptsd.GetDistanceTo(lst[(i * 2) + 1].ptsd);
+                width += lst[i * 2].Point.GetDistanceTo(lst[(i * 2) + 1].ptsd);
             }
             return width;
         }

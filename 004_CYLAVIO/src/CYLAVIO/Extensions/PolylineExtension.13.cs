@@ -51,8 +51,8 @@ namespace CYLAVIO.Extensions
                     {
                         // The same whole-length test inserts each crossing point as a vertex of
                         // the dividing polyline, which is changed in place and not cloned.
-                        Teigha.Geometry.Point3d p2 = l.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.Z), false);
-                        double mid1 = l.GetDistAtPoint(p2);
+                        Teigha.Geometry.Point3d pOnL = l.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.Z), false);
+                        double mid1 = l.GetDistAtPoint(pOnL);
                         if (Math.Floor(mid1) == mid1)
                         {
                             l.AddVertexAt((int)mid1, new Teigha.Geometry.Point2d(item.x, item.y), 0, 0, 0);

@@ -1,6 +1,5 @@
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using Utils;
 using System;
 using System.Linq;
 
@@ -199,7 +198,7 @@ namespace CYLAVIO.Extensions
             for (int i = 1; i < pline.NumberOfVertices; i = i + 2)
             {
                 Point2d pt = pline.GetPoint2dAt(i);
-                if (pt.Equals(pline.GetPoint2dAt(i - 1), new Tolerance(0.000001, 0.000001)))
+                if (pt.IsEqualTo(pline.GetPoint2dAt(i - 1), new Tolerance(0.000001, 0.000001)))
                 {
                     if (pline.GetBulgeAt(i) == pline.GetBulgeAt(i - 1))
                     {
@@ -218,7 +217,7 @@ namespace CYLAVIO.Extensions
             Point2d pt2 = pline.GetPoint2dAt(pline.NumberOfVertices - 1);
             // A last vertex equal to the first within 1e-6 is dropped too, so the closure is not
             // stored as an extra vertex.
-            if (pt1.Equals(pt2, new Tolerance(0.000001, 0.000001)))
+            if (pt1.IsEqualTo(pt2, new Tolerance(0.000001, 0.000001)))
             {
                 list.Add(pline.NumberOfVertices - 1);
             }

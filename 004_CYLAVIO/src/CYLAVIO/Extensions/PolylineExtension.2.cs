@@ -213,7 +213,7 @@ namespace CYLAVIO.Extensions
             // The trim distance must be nonzero and fit within both segments.
             if (l == 0 || l > v.Length || l > w.Length)
             {
-                ed.WriteMessage(Language.FormStr(MessageStr.InvalidArg));
+                ed.WriteMessage("\nInvalid argument.");
                 return 0;
             }
 

@@ -225,7 +225,7 @@ namespace CYLAVIO.Extensions
             DBObjectCollection regs = Region.CreateFromCurves(pcoll);
             Region rg = regs[0] as Region;
 
-            Point3d? cent2 = rg.Centroid(null);
+            Point3d? cent2 = rg.GetCentroid(null);
             cent = cent2.GetValueOrDefault();
             return cent;
         }
@@ -269,7 +269,7 @@ namespace CYLAVIO.Extensions
 
         public static Point3d Centroid(this Polyline pl)
         {
-            return new Point3d(pl.X(), pl.Y(), pl.Elevation);
+            return new Point3d(pl.getCentroidGPT().X, pl.getCentroidGPT().Y, pl.Elevation);
 
         }
 

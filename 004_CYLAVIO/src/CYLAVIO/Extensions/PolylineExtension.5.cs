@@ -8,7 +8,7 @@ namespace CYLAVIO.Extensions
     /// <summary>
     /// Polyline extension to assist with Offset DLL Crashes
     /// </summary>
-    public static class PolylineExtension
+    public static partial class PolylineExtension
     {
         /// <summary>
         /// Builds a closed outline from two chains: the positive offset and the negative offset

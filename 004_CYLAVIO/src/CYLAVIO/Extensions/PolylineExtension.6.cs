@@ -139,7 +139,7 @@ namespace CYLAVIO.Extensions
         {
             // The signed cross product is compared without its absolute value, so any negative
             // result also counts as collinear.
-            return (pt2.X - pt1.X) * (pt3.Y - pt1.Y) - (pt2.Y - pt1.Y) * (pt3.X - pt1.X) < Head.DOUBLE_EPSILON;
+            return (pt2.X - pt1.X) * (pt3.Y - pt1.Y) - (pt2.Y - pt1.Y) * (pt3.X - pt1.X) < Tolerance.Global.EqualPoint;
         }
         /// <summary>
         /// 将闭合的Polyline转换为Region

@@ -9,7 +9,7 @@ using CYLAVIO.Models.Cadaster;
 
 namespace CYLAVIO.Extensions
 {
-    public static class PolylineExtension
+    public static partial class PolylineExtension
     {
         /// <summary>
         /// Determines whether a given point lies inside a closed polyline using the Ray Casting algorithm.
@@ -191,7 +191,7 @@ namespace CYLAVIO.Extensions
             {
                 Point3d start = pline.GetPoint3dAt(index);
                 Point3d end = pline.GetPoint3dAt(index + 1);
-                pEdges.Add(pEdge.New(start, end, false, 0.0, 0.0));
+                pEdges.Add(new pEdge(start, end, false, 0.0, 0.0));
             }
 
             // If the polyline is not closed, add the closing segment manually
@@ -199,7 +199,7 @@ namespace CYLAVIO.Extensions
             {
                 Point3d start = pline.GetPoint3dAt(numVertices-1);
                 Point3d end = pline.GetPoint3dAt(0);
-                if (DBGeometryTools.IsPointOnLine(start, end, new Tolerance(0.001, 0.001)) ) pEdges.Add(pEdge.New(start, end, false, 0.0, 0.0));
+                if (start.DistanceTo(end) > 0.001 ) pEdges.Add(new pEdge(start, end, false, 0.0, 0.0));
             }
 
             return pEdges;
@@ -219,7 +219,7 @@ namespace CYLAVIO.Extensions
 
                 if (pline.GetSegmentType(i) == SegmentType.Line)
                 {
-                    var pedge = pEdge.New(start, end, false, 0, 0);
+                    var pedge = new pEdge(start, end, false, 0, 0);
                     pEdges.Add(pedge);
                 }
                 else if (pline.GetSegmentType(i) == SegmentType.Arc)
@@ -228,7 +228,7 @@ namespace CYLAVIO.Extensions
                     {
                         Point3d p1 = new Point3d(segment.StartPoint.X,segment.StartPoint.Y,0.0);
                         Point3d p2 = new Point3d(segment.EndPoint.X, segment.EndPoint.Y, 0.0);
-                        var pedge = pEdge.New(p1, p2, false, 0, 0);
+                        var pedge = new pEdge(p1, p2, false, 0, 0);
 
                         pedge.SetCenter(new Point3d(segment.Center.X, segment.Center.Y, 0));
                         pedge.SetBulge(pline.GetBulgeAt(i));

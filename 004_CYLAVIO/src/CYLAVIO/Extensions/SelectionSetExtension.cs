@@ -1,10 +1,7 @@
 using LanlaZa.ApplicationServices;
-using LanlaZa.DatabaseServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Forms.ImportCSV;
 using CYLAVIO.Models;
 using CYLAVIO.Settings;
-using CYLAVIO.Subscriptions;
 using System.Collections.Generic;
 using System.Web;
 using Teigha.DatabaseServices;
@@ -24,7 +21,7 @@ namespace CYLAVIO.Extensions
         public static List<Teigha.DatabaseServices.Entity> getEntityObjects(this SelectionSet ss)
         {
             List<Teigha.DatabaseServices.Entity> entities = new List<Teigha.DatabaseServices.Entity>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -51,7 +48,7 @@ namespace CYLAVIO.Extensions
         public static List<Teigha.DatabaseServices.DBText> getTextObjects(this SelectionSet ss)
         {
             List<Teigha.DatabaseServices.DBText> texts = new List<Teigha.DatabaseServices.DBText>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -78,7 +75,7 @@ namespace CYLAVIO.Extensions
         public static List<Point3d> getBlocksAndPoints(this SelectionSet ss)
         {
             List<Point3d> data = new List<Point3d>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -112,7 +109,7 @@ namespace CYLAVIO.Extensions
         public static List<BlockReference> getBlocks(this SelectionSet ss)
         {
             List<BlockReference> data = new List<BlockReference>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -137,7 +134,7 @@ namespace CYLAVIO.Extensions
         public static ObjectIdCollection getBlockIds(this SelectionSet ss)
         {
             ObjectIdCollection data = new ObjectIdCollection();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -159,7 +156,7 @@ namespace CYLAVIO.Extensions
         public static List<Point3d> getPoints(this SelectionSet ss)
         {
             List<Point3d> points = new List<Point3d>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -185,7 +182,7 @@ namespace CYLAVIO.Extensions
         /// <param name="ss">The selection set</param>
         public static List<topoPoint> getTopoPoints(this SelectionSet ss)
         {
-            Database db = Globals.getWorkingDatabase();
+            Database db = HostApplicationServices.WorkingDatabase;
             List<topoPoint> vertices = new List<topoPoint>();
             using (Transaction Tr = db.TransactionManager.StartTransaction())
             {
@@ -245,7 +242,7 @@ namespace CYLAVIO.Extensions
         public static List<Teigha.DatabaseServices.Polyline3d> get3DPolylines(this SelectionSet ss)
         {
             List<Teigha.DatabaseServices.Polyline3d> poly3ds = new List<Teigha.DatabaseServices.Polyline3d>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -273,7 +270,7 @@ namespace CYLAVIO.Extensions
         public static List<Teigha.DatabaseServices.Polyline> getPolylines(this SelectionSet ss)
         {
             List<Teigha.DatabaseServices.Polyline> polys = new List<Teigha.DatabaseServices.Polyline>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -291,7 +288,7 @@ namespace CYLAVIO.Extensions
                         var line = entity as Teigha.DatabaseServices.Line;
                         // Lines, arcs and splines are converted to polylines without the Closed
                         // check applied to real polylines, so open geometry is returned here too.
-                        var pline = line.ToPolyline();
+                        var pline = line.toPolyline();
                         // The converted polyline takes the start point's Z as its elevation, so a
                         // line whose end is at a different height is flattened to the start
                         // height.
@@ -305,7 +302,7 @@ namespace CYLAVIO.Extensions
                     else if (entity is Teigha.DatabaseServices.Arc)
                     {
                         var arc3 = entity as Teigha.DatabaseServices.Arc;
-                        var pline = arc3.ToPolyline();
+                        var pline = arc3.Spline.ToPolyline();
                         pline.Elevation = arc3.StartPoint.Z;
                         arc3.GripClose(pline);
                         polys.Add(pline);
@@ -334,7 +331,7 @@ namespace CYLAVIO.Extensions
         public static List<Teigha.DatabaseServices.Polyline> getPolygons(this SelectionSet ss)
         {
             List<Teigha.DatabaseServices.Polyline> polys = new List<Teigha.DatabaseServices.Polyline>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)
@@ -374,7 +371,7 @@ namespace CYLAVIO.Extensions
                         var hatch = entity as Teigha.DatabaseServices.Hatch;
                         // Each hatch boundary loop comes back as curves; all of them go into one
                         // collection so a region can be built from them together.
-                        var curves = hatch.GetBoundariesAsCurves();
+                        var curves = hatch.GetBoundary();
                         DBObjectCollection dBObjectCollection = new DBObjectCollection();
                         foreach (var item in curves)
                         {
@@ -385,7 +382,7 @@ namespace CYLAVIO.Extensions
                         // islands contributes one outline. If no region can be built, indexing the
                         // empty result throws.
                         var region = regions[0] as Teigha.DatabaseServices.Region;
-                        var exploded = region.ExplodeToCollection();
+                        var exploded = new DBObjectCollection(); region.Explode(exploded);
                         // Only the first exploded piece is kept, cast as a Polyline. If it is some
                         // other curve type, pline is null and setting Elevation throws.
                         var pline = exploded[0] as Teigha.DatabaseServices.Polyline;
@@ -409,7 +406,7 @@ namespace CYLAVIO.Extensions
         public static List<Teigha.DatabaseServices.Polyline3d> get3DPolygons(this SelectionSet ss)
         {
             List<Teigha.DatabaseServices.Polyline3d> poly3ds = new List<Teigha.DatabaseServices.Polyline3d>();
-            Teigha.DatabaseServices.Database db = Globals.getWorkingDatabase();
+            Teigha.DatabaseServices.Database db = HostApplicationServices.WorkingDatabase;
             using (Teigha.DatabaseServices.Transaction Tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject ent in ss)

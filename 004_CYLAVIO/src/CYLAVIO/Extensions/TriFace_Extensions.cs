@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using NetTopologySuite.Geometries;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Services.InternalServices;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using TriangleNet.Geometry;
@@ -36,8 +35,8 @@ namespace CYLAVIO.Extensions
         /// </summary>
         public static double getArea(this TriFace face)
         {
-            Vector3d u = face.p2 - face.p1;
-            Vector3d v = face.p3 - face.p1;
+            Vector3d u = face.Vertex2 - face.Vertex1;
+            Vector3d v = face.Vertex3 - face.Vertex1;
 
             double m = 0.5;
 
@@ -140,9 +139,9 @@ namespace CYLAVIO.Extensions
         /// </summary>
         public static double getZ(this TriFace tri, Point2d p)
         {
-            Point3d p1 = tri.p1;
-            Point3d p2 = tri.p2;
-            Point3d p3 = tri.p3;
+            Point3d p1 = tri.Vertex1;
+            Point3d p2 = tri.Vertex2;
+            Point3d p3 = tri.Vertex3;
             double z = 0;
 
             Coordinate v0 = new Coordinate(p2.X - p1.X, p2.Y - p1.Y);
@@ -175,9 +174,9 @@ namespace CYLAVIO.Extensions
 
         public static double GetZ(this TriFace tri, Point2d p)
         {
-            Point3d p1 = tri.p1;
-            Point3d p2 = tri.p2;
-            Point3d p3 = tri.p3;
+            Point3d p1 = tri.Vertex1;
+            Point3d p2 = tri.Vertex2;
+            Point3d p3 = tri.Vertex3;
             double z = 0;
 
             // This is twice the signed plan area of the triangle. Below 1, the triangle is treated
@@ -221,7 +220,7 @@ namespace CYLAVIO.Extensions
 
         public static TriFace getNeibhourById(this List<TriFace> faces, int id)
         {
-            return faces.Where(f => f.id == id).FirstOrDefault();
+            return faces.Where(f => f.ID == id).FirstOrDefault();
         }
         /// <summary>
         /// Returns the first triangle whose plan outline contains pt or lies within 1e-8 of it, or
@@ -234,19 +233,19 @@ namespace CYLAVIO.Extensions
             // Bounding-box prefilter so the polyline test only runs on nearby triangles.
             var cFCs = faces.Where(f =>
             {
-                var ext = f.GeometricExtents;
+                var ext = f.Extents3D;
                 var p = ext.MinPoint;
                 if (p.X <= pt.X)
                 {
-                    ext = f.GeometricExtents;
+                    ext = f.Extents3D;
                     p = ext.MinPoint;
                     if (p.Y <= pt.Y)
                     {
-                        ext = f.GeometricExtents;
+                        ext = f.Extents3D;
                         p = ext.MaxPoint;
                         if (p.X >= pt.X)
                         {
-                            ext = f.GeometricExtents;
+                            ext = f.Extents3D;
                             p = ext.MaxPoint;
                             return p.Y >= pt.Y;
                         }
@@ -256,9 +255,9 @@ namespace CYLAVIO.Extensions
             }).ToList();
             foreach (var cFC in cFCs)
             {
-                var p1 = new Point2d(cFC.p1.X, cFC.p1.Y);
-                var p2 = new Point2d(cFC.p2.X, cFC.p2.Y);
-                var p3 = new Point2d(cFC.p3.X, cFC.p3.Y);
+                var p1 = new Point2d(cFC.Vertex1.X, cFC.Vertex1.Y);
+                var p2 = new Point2d(cFC.Vertex2.X, cFC.Vertex2.Y);
+                var p3 = new Point2d(cFC.Vertex3.X, cFC.Vertex3.Y);
                 // Vertices are inserted at index 0, so the outline is reversed, which does not
                 // change containment. The polyline is not added to any database and is disposed by
                 // the using block.
@@ -269,11 +268,11 @@ namespace CYLAVIO.Extensions
                 ply.Closed = true;
                 using (ply)
                 {
-                    using (var face = cFC.Face())
+                    using (var face = cFC.toFace())
                     {
                         // The distance check catches points on the boundary that Contains may
                         // reject.
-                        if (ply.Contains(cp) || ply.DistanceTo(cp) <= 1e-8)
+                        if (ply.IsPointInside(new Point2d(cp.X, cp.Y)) || ply.GetDistanceToPoint(cp) <= 1e-8)
                         {
                             ct = cFC;
                             break;
@@ -290,19 +289,19 @@ namespace CYLAVIO.Extensions
             var cp = new Point3d(pt.X, pt.Y, 0);
             var cFCs = faces.Where(f =>
             {
-                var ext = f.GeometricExtents;
+                var ext = f.Extents3D;
                 var p = ext.MinPoint;
                 if (p.X <= pt.X)
                 {
-                    ext = f.GeometricExtents;
+                    ext = f.Extents3D;
                     p = ext.MinPoint;
                     if (p.Y <= pt.Y)
                     {
-                        ext = f.GeometricExtents;
+                        ext = f.Extents3D;
                         p = ext.MaxPoint;
                         if (p.X >= pt.X)
                         {
-                            ext = f.GeometricExtents;
+                            ext = f.Extents3D;
                             p = ext.MaxPoint;
                             return p.Y >= pt.Y;
                         }
@@ -312,9 +311,9 @@ namespace CYLAVIO.Extensions
             }).ToList();
             foreach (var cFC in cFCs)
             {
-                var p1 = new Point2d(cFC.p1.X, cFC.p1.Y);
-                var p2 = new Point2d(cFC.p2.X, cFC.p2.Y);
-                var p3 = new Point2d(cFC.p3.X, cFC.p3.Y);
+                var p1 = new Point2d(cFC.Vertex1.X, cFC.Vertex1.Y);
+                var p2 = new Point2d(cFC.Vertex2.X, cFC.Vertex2.Y);
+                var p3 = new Point2d(cFC.Vertex3.X, cFC.Vertex3.Y);
 
                 Polyline ply = new Polyline();
                 ply.AddVertexAt(0, new Point2d(p1.X, p1.Y), 0, 0, 0);
@@ -323,9 +322,9 @@ namespace CYLAVIO.Extensions
                 ply.Closed = true;
                 using (ply)
                 {
-                    using (var face = cFC.Face())
+                    using (var face = cFC.toFace())
                     {
-                        if (ply.Contains(cp) || ply.DistanceTo(cp) <= 1e-8)
+                        if (ply.IsPointInside(new Point2d(cp.X, cp.Y)) || ply.GetDistanceToPoint(cp) <= 1e-8)
                         {
                             ct = cFC;
                             break;
@@ -344,9 +343,9 @@ namespace CYLAVIO.Extensions
         {
             bool ct = true;
             Polyline ply = new Polyline();
-            ply.AddVertexAt(0, new Point2d(cFC.p1.X, cFC.p1.Y), 0, 0, 0);
-            ply.AddVertexAt(0, new Point2d(cFC.p2.X, cFC.p2.Y), 0, 0, 0);
-            ply.AddVertexAt(0, new Point2d(cFC.p3.X, cFC.p3.Y), 0, 0, 0);
+            ply.AddVertexAt(0, new Point2d(cFC.Vertex1.X, cFC.Vertex1.Y), 0, 0, 0);
+            ply.AddVertexAt(0, new Point2d(cFC.Vertex2.X, cFC.Vertex2.Y), 0, 0, 0);
+            ply.AddVertexAt(0, new Point2d(cFC.Vertex3.X, cFC.Vertex3.Y), 0, 0, 0);
             using (ply)
             {
                 var plist = new Point3dCollection();
@@ -358,9 +357,9 @@ namespace CYLAVIO.Extensions
         }
         public static Point3d getfaceCentroid(this TriFace fc)
         {
-            var p1 = fc.p1;
-            var p2 = fc.p2;
-            var p3 = fc.p3;
+            var p1 = fc.Vertex1;
+            var p2 = fc.Vertex2;
+            var p3 = fc.Vertex3;
             var centroid = ((p1 + p2.GetAsVector()) + p3.GetAsVector()) / 3.0;
             return centroid;
         }
@@ -374,7 +373,7 @@ namespace CYLAVIO.Extensions
             var ct = new List<double>();
             foreach (var face in faces)
             {
-                ct.Add(face.p1.Z);
+                ct.Add(face.Vertex1.Z);
             }
             return ct.Min();
         }
@@ -387,7 +386,7 @@ namespace CYLAVIO.Extensions
 
             foreach (var face in faces)
             {
-                cts.Add(face.p1.Z);
+                cts.Add(face.Vertex1.Z);
 
             }
 
@@ -403,7 +402,7 @@ namespace CYLAVIO.Extensions
 
             Polygon polygon = new Polygon();
 
-            var vs = faces.getPoints();
+            var vs = faces.getUniquePoints();
 
             foreach (var face in faces)
             {
@@ -411,14 +410,14 @@ namespace CYLAVIO.Extensions
                 Vertex v1, v2, v3;
                 Segment s1, s2, s3;
 
-                v1 = new Vertex(face.p1.X, face.p1.Y);
-                v1.Z = face.p1.Z;
+                v1 = new Vertex(face.Vertex1.X, face.Vertex1.Y);
+                v1.Z = face.Vertex1.Z;
 
-                v2 = new Vertex(face.p2.X, face.p2.Y);
-                v2.Z = face.p2.Z;
+                v2 = new Vertex(face.Vertex2.X, face.Vertex2.Y);
+                v2.Z = face.Vertex2.Z;
 
-                v3 = new Vertex(face.p3.X, face.p3.Y);
-                v3.Z = face.p3.Z;
+                v3 = new Vertex(face.Vertex3.X, face.Vertex3.Y);
+                v3.Z = face.Vertex3.Z;
 
                 polygon.Add(v1);
                 polygon.Add(v2);
@@ -452,21 +451,21 @@ namespace CYLAVIO.Extensions
         {
 
             var polygon = new Polygon();
-            var ds = faces.getPoints();
+            var ds = faces.getUniquePoints();
             foreach (var face in faces)
             {
 
                 Vertex v1, v2, v3;
                 Segment s1, s2, s3;
 
-                v1 = new Vertex(face.p1.X, face.p1.Y);
-                v1.Z = face.p1.Z;
+                v1 = new Vertex(face.Vertex1.X, face.Vertex1.Y);
+                v1.Z = face.Vertex1.Z;
 
-                v2 = new Vertex(face.p2.X, face.p2.Y);
-                v2.Z = face.p2.Z;
+                v2 = new Vertex(face.Vertex2.X, face.Vertex2.Y);
+                v2.Z = face.Vertex2.Z;
 
-                v3 = new Vertex(face.p3.X, face.p3.Y);
-                v3.Z = face.p3.Z;
+                v3 = new Vertex(face.Vertex3.X, face.Vertex3.Y);
+                v3.Z = face.Vertex3.Z;
 
                 polygon.Add(v1);
                 polygon.Add(v2);
@@ -507,7 +506,7 @@ namespace CYLAVIO.Extensions
         {
             List<Vertex> vertics = new List<Vertex>();
             List<Segment> segments = new List<Segment>();
-            var db = AcadHelper.CurrentDb();
+            var db = HostApplicationServices.WorkingDatabase;
             using (var tr = db.TransactionManager.StartTransaction())
             {
                 var entity = tr.GetObject(id, OpenMode.ForRead) as Entity;

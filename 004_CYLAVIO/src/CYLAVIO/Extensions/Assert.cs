@@ -1,0 +1,13 @@
+using System;
+
+namespace CYLAVIO.Extensions
+{
+    public static class Assert
+    {
+        public static void IsNotNull(object value, string name)
+        {
+            if (value == null)
+                throw new ArgumentNullException(name);
+        }
+    }
+}
