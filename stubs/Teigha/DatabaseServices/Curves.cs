@@ -411,6 +411,23 @@ namespace Teigha.DatabaseServices
                 entitySet.Add(c);
             }
         }
+
+        /// <summary>A copy of the polyline with a vertex put in where the point falls on it (none
+        /// when it falls on a vertex); an arc piece is split into two arcs.</summary>
+        public Polyline(Polyline source, Point3d point)
+        {
+            SetPropertiesFrom(source);
+            vertices = new List<Vertex>(source.vertices);
+            Closed = source.Closed; Elevation = source.Elevation; Normal = source.Normal;
+            Point3d on = source.GetClosestPointTo(point, false);
+            double param = source.GetParameterAtPoint(on);
+            int i = (int)Math.Floor(param);
+            double f = param - i;
+            if (f < 1e-9 || f > 1 - 1e-9 || i >= vertices.Count) return;
+            double sweep = 4 * Math.Atan(vertices[i].Bulge);
+            var v = vertices[i]; v.Bulge = Math.Tan(sweep * f / 4); vertices[i] = v;
+            vertices.Insert(i + 1, new Vertex { Point = To2d(on), Bulge = Math.Tan(sweep * (1 - f) / 4) });
+        }
     }
 
     /// <summary>Offsets of a chain of pieces.</summary>

@@ -28,7 +28,7 @@ namespace Teigha.DatabaseServices
             return null;
         }
 
-        public ObjectId this[string key] => Find(key)?.ObjectId ?? throw Err.Status("KeyNotFound");
+        public ObjectId this[string spaceName] => Find(spaceName)?.ObjectId ?? throw Err.Status("KeyNotFound");
 
         public ObjectId Add(SymbolTableRecord value)
         {

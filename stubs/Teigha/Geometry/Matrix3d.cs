@@ -31,7 +31,7 @@ namespace Teigha.Geometry
             0, 0, 0, 1
         });
 
-        public static Matrix3d Displacement(Vector3d v) => FromAxes(new Point3d(v.X, v.Y, v.Z), Vector3d.XAxis, Vector3d.YAxis, Vector3d.ZAxis);
+        public static Matrix3d Displacement(Vector3d displacement) => FromAxes(new Point3d(displacement.X, displacement.Y, displacement.Z), Vector3d.XAxis, Vector3d.YAxis, Vector3d.ZAxis);
 
         /// <summary>Turns space by angle (counter-clockwise looking down the axis) about the line through center.</summary>
         public static Matrix3d Rotation(double angle, Vector3d axis, Point3d center)
@@ -50,9 +50,9 @@ namespace Teigha.Geometry
             return Displacement(cv) * r * Displacement(cv.Negate());
         }
 
-        public static Matrix3d Scaling(double factor, Point3d center)
+        public static Matrix3d Scaling(double factor, Point3d basePoint)
         {
-            Vector3d cv = center.GetAsVector();
+            Vector3d cv = basePoint.GetAsVector();
             var s = new Matrix3d(new double[] { factor, 0, 0, 0, 0, factor, 0, 0, 0, 0, factor, 0, 0, 0, 0, 1 });
             return Displacement(cv) * s * Displacement(cv.Negate());
         }

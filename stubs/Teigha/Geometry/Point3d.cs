@@ -20,7 +20,7 @@ namespace Teigha.Geometry
 
         public double DistanceTo(Point3d p) => (p - this).Length;
         public double GetDistanceTo(Point3d p) => DistanceTo(p);
-        public Vector3d GetVectorTo(Point3d p) => p - this;
+        public Vector3d GetVectorTo(Point3d point) => point - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
         public Point3d Add(Vector3d v) => this + v;
         public Point3d Subtract(Vector3d v) => this - v;

@@ -20,7 +20,7 @@ namespace CYLAVIO.Extensions
         /// </summary>
         public static (Projection?, UnitLANNODEX, string?) getCurrentCRSFullData(this Document doc)
         {
-            var elaboration = doc.getXrecordData(Constants.Dictionary.Name, Constants.Dictionary.Key);
+            var elaboration = doc.GetXrecord(Constants.Dictionary.Name, Constants.Dictionary.Key);
 
             // When no record is stored, the caller gets no projection or wkt, only the default
             // unit.
@@ -90,7 +90,7 @@ namespace CYLAVIO.Extensions
         /// </summary>
         public static (Projection?, UnitLANNODEX, string?) getTargetCRSFullData(this Document doc)
         {
-            var elaboration = doc.getXrecordData(Constants.Dictionary.TargetKey, Constants.Dictionary.Key);
+            var elaboration = doc.GetXrecord(Constants.Dictionary.TargetKey, Constants.Dictionary.Key);
 
             if (elaboration == null) return (null, new UnitLANNODEX("pol", 0.3048), null);
 
@@ -149,7 +149,7 @@ namespace CYLAVIO.Extensions
         /// </summary>
         public static ResultBuffer? GetXrecord(this Document? doc, string dictName, string key)
         {
-            Database database = doc.GetDatabase();
+            Database database = doc.Database;
             Transaction transaction = database.TransactionManager.StartTransaction();
             try
             {
@@ -180,8 +180,8 @@ namespace CYLAVIO.Extensions
 
         public static void SaveCRSinDWG(this Document doc, string country, string name, int code ,string wkt, UnitLANNODEX lannodex)
         {
-            Database database = doc.GetDatabase();
-            Editor editor = doc.GetEditor();
+            Database database = doc.Database;
+            Editor editor = doc.Editor;
 
             // The write order here must match the positions the readers index by.
             var elaborationData = new ResultBuffer();

@@ -93,7 +93,7 @@ namespace CYLAVIO.Extensions
                                 var cenEllipse = new Ellipse(
                                     new Point3d(plane, ellipticalArc.Center),
                                     hatch.Normal,
-                                    new Point3d(plane, ellipticalArc.MajorAxis) * majorRadius,
+                                    ellipticalArc.MajorAxis.Convert3d(plane) * majorRadius,
                                     radiusRatio,
                                     Math.Atan2(Math.Sin(startAngleParametrized) * minorRadius, Math.Cos(startAngleParametrized) * majorRadius),
                                     Math.Atan2(Math.Sin(endAngleParametrized) * minorRadius, Math.Cos(endAngleParametrized) * majorRadius)

@@ -159,7 +159,7 @@ namespace CYLAVIO.Extensions
                             // Every id must be a Face; the direct cast throws InvalidCastException
                             // on any other entity, so the whole list is lost.
                             Face f = (Face)acTrans.GetObject(id, OpenMode.ForRead);
-                            TriFace tri = new TriFace(ftol);
+                            TriFace tri = new TriFace(f, tol);
                             tri.FaceId = id;
                             tris.Add(tri);
                         }
@@ -180,7 +180,7 @@ namespace CYLAVIO.Extensions
                     foreach (ObjectId id in ids)
                     {
                         Face f = (Face)acTrans.GetObject(id, OpenMode.ForRead);
-                        TriFace tri = new TriFace(ftol);
+                        TriFace tri = new TriFace(f, tol);
                         tri.FaceId = id;
                         tris.Add(tri);
                     }

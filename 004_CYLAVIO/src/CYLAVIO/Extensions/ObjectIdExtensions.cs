@@ -419,8 +419,8 @@ namespace CYLAVIO.Extensions
                 _myT.Commit();
             }
 
-            // The stored text must match a PointSymbol name for ToEnum to succeed.
-            return carProperties.ToEnum<PointSymbol>();
+            // The symbol is named by the stored text.
+            return new PointSymbol(carProperties, null, null);
         }
 
         //Extension method to get the symbol properties from custom xData

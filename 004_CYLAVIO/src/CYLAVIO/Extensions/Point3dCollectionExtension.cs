@@ -343,7 +343,7 @@ namespace CYLAVIO.Extensions
             lst = lst.OrderByDescending(qs => qs.Length).ToList();
             for (int i = 0; i < lst.Count / 2; i += 1)
             {
-                width += lst[i * 2].Point.GetDistanceTo(lst[(i * 2) + 1].ptsd);
+                width += lst[i * 2].Point.GetDistanceTo(lst[(i * 2) + 1].Point);
             }
             return width;
         }

@@ -73,12 +73,12 @@ namespace CYLAVIO.Extensions
         public static Point3d getMinPoint(this List<Point3d> points)
         {
             var ext = points.getExtents();
-            return ext.GetMinimumPoint();
+            return ext.MinPoint;
         }
         public static Point3d getMaxPoint(this List<Point3d> points)
         {
             var ext=points.getExtents();
-            return ext.GetMaximumPoint();
+            return ext.MaxPoint;
         }
 
         /// <summary>

@@ -19,13 +19,13 @@ namespace CYLAVIO.Extensions
 
 
             //Pokud není skrz, prodluží se
-            interPnts = pl.intersections(line, true);
+            interPnts = pl.getIntersections(line, true);
 
 
             //Pokud se body napojují
             foreach (ModelPoint pntt in interPnts)
             {
-                Teigha.Geometry.Point3d ppoci = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(pntt.x, pntt.y, pntt.Z), true);
+                Teigha.Geometry.Point3d ppoci = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(pntt.x, pntt.y, pntt.ZCoordinate), true);
                 double param = pl.GetParameterAtPoint(ppoci);
                 // A whole-number parameter means the cut point falls exactly on an existing
                 // vertex.
@@ -51,8 +51,8 @@ namespace CYLAVIO.Extensions
             // tangent touch or a cut through a concave outline.
             if (interPnts.Count == 2)
             {
-                p1 = new Teigha.Geometry.Point3d(interPnts[0].x, interPnts[0].y, interPnts[0].Z);
-                p2 = new Teigha.Geometry.Point3d(interPnts[1].x, interPnts[1].y, interPnts[1].Z);
+                p1 = new Teigha.Geometry.Point3d(interPnts[0].x, interPnts[0].y, interPnts[0].ZCoordinate);
+                p2 = new Teigha.Geometry.Point3d(interPnts[1].x, interPnts[1].y, interPnts[1].ZCoordinate);
                 // A two-vertex chord from the first to the second crossing, used as the cutting
                 // edge that joins both pieces.
                 npl3.AddVertexAt(0, new Teigha.Geometry.Point2d(p1.X, p1.Y), 0, 0, 0);
@@ -87,7 +87,7 @@ namespace CYLAVIO.Extensions
                     // holding the higher cut, using the cut polyline as the closing edge.
                     npl1 = TrimPolylineBetween(pl, sum1, sum2, npl3);
                     npl1.Closed = false;
-                    npl1.reverseVertices();
+                    npl1.ReverseCurve();
                     allPls.Add(npl1);
 
                     // The cut is reversed before the second trim so it runs the opposite way for
@@ -98,7 +98,7 @@ namespace CYLAVIO.Extensions
                     // the two results together cover the whole outline.
                     npl2 = TrimPolylineBetween(pl, sum2, sum1, npl3);
                     npl2.Closed = false;
-                    npl2.reverseVertices();
+                    npl2.ReverseCurve();
                     allPls.Add(npl2);
                 }
                 catch (Teigha.Runtime.Exception ex)
@@ -128,21 +128,21 @@ namespace CYLAVIO.Extensions
             List<SP_Polyline> allSpls = new List<SP_Polyline>();
 
             //Zaporka pro error s teigou
-            Polyline pl = (Polyline)spl.Clone(true);
-            Polyline pl0 = (Polyline)pl1.Clone(true);
+            Polyline pl = spl.getPolyline(true);
+            Polyline pl0 = pl1.getPolyline(true);
 
 
             //Pokud není skrz, prodluží se
-            interPnts = pl0.intersections(pl, extend);
+            interPnts = pl0.getIntersections(pl, extend);
             // If the unextended cut gives fewer than two crossings, retry with extension so a cut
             // that stops short can still split the outline.
-            if (interPnts.Count <= 1) interPnts = pl0.intersections(pl, true);
+            if (interPnts.Count <= 1) interPnts = pl0.getIntersections(pl, true);
 
 
             //Pokud se body napojují
             foreach (ModelPoint pntt in interPnts)
             {
-                Teigha.Geometry.Point3d ppoci = pl0.GetClosestPointTo(new Teigha.Geometry.Point3d(pntt.x, pntt.y, pntt.Z), true);
+                Teigha.Geometry.Point3d ppoci = pl0.GetClosestPointTo(new Teigha.Geometry.Point3d(pntt.x, pntt.y, pntt.ZCoordinate), true);
                 double param = pl0.GetParameterAtPoint(ppoci);
                 if ((Math.Floor(param) == param))
                 {
@@ -154,7 +154,7 @@ namespace CYLAVIO.Extensions
             {
                 foreach (ModelPoint pntt in interPnts)
                 {
-                    Teigha.Geometry.Point3d ppoci = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(pntt.x, pntt.y, pntt.Z), true);
+                    Teigha.Geometry.Point3d ppoci = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(pntt.x, pntt.y, pntt.ZCoordinate), true);
                     double param = pl.GetParameterAtPoint(ppoci);
                     // Cut points that sit on a vertex of the cutting polyline are skipped, with a
                     // parameter tolerance of 0.0001.
@@ -169,8 +169,8 @@ namespace CYLAVIO.Extensions
                 Teigha.Geometry.Point3d p1 = new Teigha.Geometry.Point3d();
                 Teigha.Geometry.Point3d p2 = new Teigha.Geometry.Point3d();
 
-                p1 = new Teigha.Geometry.Point3d(interPnts[0].x, interPnts[0].y, interPnts[0].Z);
-                p2 = new Teigha.Geometry.Point3d(interPnts[1].x, interPnts[1].y, interPnts[1].Z);
+                p1 = new Teigha.Geometry.Point3d(interPnts[0].x, interPnts[0].y, interPnts[0].ZCoordinate);
+                p2 = new Teigha.Geometry.Point3d(interPnts[1].x, interPnts[1].y, interPnts[1].ZCoordinate);
 
                 // Parameters on the cutting polyline give the order of the two crossings along it.
                 p1 = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(p1.X, p1.Y, p1.Z), true);
@@ -202,8 +202,8 @@ namespace CYLAVIO.Extensions
                 {
                     Polyline npl1 = TrimPolylineBetween(pl0, sum1, sum2, pl);
                     npl1.Closed = false;
-                    npl1.reverseVertices();
-                    SP_Polyline pl11 = npl1.getSPPLfromSPPL();
+                    npl1.ReverseCurve();
+                    SP_Polyline pl11 = new SP_Polyline(npl1);
                     allSpls.Add(pl11);
                     // The intermediate Teigha polyline is released once it has been converted to
                     // an SP_Polyline.
@@ -215,8 +215,8 @@ namespace CYLAVIO.Extensions
 
                     npl1 = TrimPolylineBetween(pl0, sum2, sum1, pl);
                     npl1.Closed = false;
-                    npl1.reverseVertices();
-                    SP_Polyline pl12 = npl1.getSPPLfromSPPL();
+                    npl1.ReverseCurve();
+                    SP_Polyline pl12 = new SP_Polyline(npl1);
                     allSpls.Add(pl12);
                     npl1.Dispose();
 

@@ -38,7 +38,7 @@ namespace CYLAVIO.Extensions
                     // GetDistAtPoint gives a length along the outline, so the floor test only
                     // passes when that length is a whole number, and the point is then inserted at
                     // the vertex index equal to that length.
-                    Teigha.Geometry.Point3d p2 = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.Z), false);
+                    Teigha.Geometry.Point3d p2 = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.ZCoordinate), false);
                     double b = pl.GetDistAtPoint(p2);
                     if (Math.Floor(b) == b)
                         pl.AddVertexAt((int)b, new Teigha.Geometry.Point2d(item.x, item.y), 0, 0, 0);
@@ -51,7 +51,7 @@ namespace CYLAVIO.Extensions
                     {
                         // The same whole-length test inserts each crossing point as a vertex of
                         // the dividing polyline, which is changed in place and not cloned.
-                        Teigha.Geometry.Point3d pOnL = l.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.Z), false);
+                        Teigha.Geometry.Point3d pOnL = l.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.ZCoordinate), false);
                         double mid1 = l.GetDistAtPoint(pOnL);
                         if (Math.Floor(mid1) == mid1)
                         {
@@ -59,8 +59,8 @@ namespace CYLAVIO.Extensions
                         }
                     }
 
-                    Teigha.Geometry.Point3d p0 = new Teigha.Geometry.Point3d(listPnt[0].x, listPnt[0].y, listPnt[0].Z);
-                    Teigha.Geometry.Point3d p1 = new Teigha.Geometry.Point3d(listPnt[1].x, listPnt[1].y, listPnt[1].Z);
+                    Teigha.Geometry.Point3d p0 = new Teigha.Geometry.Point3d(listPnt[0].x, listPnt[0].y, listPnt[0].ZCoordinate);
+                    Teigha.Geometry.Point3d p1 = new Teigha.Geometry.Point3d(listPnt[1].x, listPnt[1].y, listPnt[1].ZCoordinate);
                     // These min and max along the dividing polyline are overwritten below, so only
                     // positions along the outline decide the split.
                     p0 = l.GetClosestPointTo(new Teigha.Geometry.Point3d(p0.X, p0.Y, p0.Z), false);
@@ -168,12 +168,12 @@ namespace CYLAVIO.Extensions
         public static Teigha.DatabaseServices.Polyline getPolyline(this SP_Polyline spl, bool closed)
         {
             Teigha.DatabaseServices.Polyline pl = new Teigha.DatabaseServices.Polyline();
-            for (int c = 0; c < spl.pointsList.Count(); c += 1)
+            for (int c = 0; c < spl.vertices.Count; c += 1)
             {
-                Teigha.Geometry.Point2d pnt = spl.pointsList[c].GetPoint2d();
+                Teigha.Geometry.Point2d pnt = spl.vertices[c].toPoint2D();
                 // bulgeList is indexed in step with pointsList and must hold at least as many
                 // entries, otherwise the indexer throws.
-                double b = spl.bulgeList[c];
+                double b = spl.bulges[c];
                 pl.AddVertexAt(pl.NumberOfVertices, pnt, b, 0, 0);
             }
             // The returned polyline is a clone, and the one filled above is not disposed.

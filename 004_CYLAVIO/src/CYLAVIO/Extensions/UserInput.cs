@@ -16,7 +16,7 @@ namespace CYLAVIO.Extensions {
         /// edge closest to the pick, or null on cancel, mismatch or no edge within range.
         /// </summary>
         public static SP_Line SelectEdgeFromFaceUsingPickedPoint(string name) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
             var opts = new PromptEntityOptions("\nSelect a point on the face edge to extract:");
             opts.SetRejectMessage("Only faces are allowed.");
@@ -30,7 +30,7 @@ namespace CYLAVIO.Extensions {
             // face is refused before any geometry is read.
             var (faceName, _, _) = res.ObjectId.GetParcelNameAndPosition();
             if (faceName != name) {
-                Core.Application.ShowAlertDialog("Error in parcel id: " + Convert.ToString(name) + " does not match the selected face.");
+                LanlaZa.ApplicationServices.Core.Application.ShowAlertDialog("Error in parcel id: " + Convert.ToString(name) + " does not match the selected face.");
                 return null;
             }
             using (var tr = doc.Database.TransactionManager.StartTransaction()) {
@@ -93,7 +93,7 @@ namespace CYLAVIO.Extensions {
             }
         }       
         public static ObjectId getTinID(string message = "") {
-            var doc = Core.Application.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             Console.WriteLine("Tin selection, step {0}", 1);
             Console.WriteLine(CYLAVIO.Settings.XdataApps.xDataTinApp);
@@ -116,7 +116,7 @@ namespace CYLAVIO.Extensions {
         /// no id is found.
         /// </summary>
         public static string getTinFromUser(string message) {
-            var doc = Core.Application.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             var opts2 = new PromptEntityOptions("\n" + message);
             opts2.SetRejectMessage("\nOnly Face is allowed");
@@ -147,7 +147,7 @@ namespace CYLAVIO.Extensions {
         /// Prompts for a real number with defaultValue offered and a floor of min.
         /// </summary>
         public static double getDoubleFromUser(string message,double defaultValue,double min) {
-            var doc = Core.Application.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             double result=0.0;
             var opts2 = new PromptDoubleOptions("\n" + message);
@@ -168,7 +168,7 @@ namespace CYLAVIO.Extensions {
         }
         public static int getIntegerFromUser(string message, int defaultValue, int min)
         {
-            var doc = Core.Application.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             int result = 0;
             var opts2 = new PromptIntegerOptions("\n" + message);
@@ -316,7 +316,7 @@ namespace CYLAVIO.Extensions {
             return filename;
         }
         public static SelectionSet getSelectionSetFromModel(string layers) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
 
             string layerFilter = layers;
@@ -336,7 +336,7 @@ namespace CYLAVIO.Extensions {
             return selSet;
         }
         public static SelectionSet getSelectionSetFromModel(string[] layers,string filterString) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
 
             // Layers are joined with commas, which the selection filter treats as a list of
@@ -357,7 +357,7 @@ namespace CYLAVIO.Extensions {
             return selSet;
         }
         public static SelectionSet getSelectionSetFromUser(string filterString) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
             
             TypedValue[] filterList = new TypedValue[1];
@@ -373,7 +373,7 @@ namespace CYLAVIO.Extensions {
             return selSet;
         }
         public static SelectionSet getSelectionSetBlocksFromModel(string blockName,string filterString) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
 
             TypedValue[] filterList = new TypedValue[2];
@@ -389,7 +389,7 @@ namespace CYLAVIO.Extensions {
             return selSet;
         }
         public static ObjectId getPolylineFromUser(string message) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
             var polylineObjectId = ObjectId.Null;
             try {
@@ -414,7 +414,7 @@ namespace CYLAVIO.Extensions {
             return polylineObjectId;
         }
         public static ObjectId get3DFaceFromUser(string message) {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
             var face = ObjectId.Null;
             var opts = new PromptEntityOptions("\n" + message);
@@ -429,7 +429,7 @@ namespace CYLAVIO.Extensions {
         }
 
         public static SelectionSet getSelectAll() {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
             // With no filter this selects every entity the editor's select-all reaches; null means
             // none was selected.

@@ -52,7 +52,7 @@ namespace CYLAVIO.Extensions
         /// </summary>
         private static void ZoomToPoints(Point3d lowerleft, Point3d upperright)
         {
-            LanlaZa.ApplicationServices.Document document = Core.Application.DocumentManager.MdiActiveDocument;
+            LanlaZa.ApplicationServices.Document document = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             LanlaZa.EditorInput.Editor editor = document.Editor;
             // Clears the implied selection before the view changes.
             editor.SetImpliedSelection(new ObjectId[] { });
@@ -64,7 +64,7 @@ namespace CYLAVIO.Extensions
         }
         public static void ZoomObjects(ObjectIdCollection idCol, double factor = 1)
         {
-            LanlaZa.ApplicationServices.Document document = Core.Application.DocumentManager.MdiActiveDocument;
+            LanlaZa.ApplicationServices.Document document = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Database db = document.Database;
             LanlaZa.EditorInput.Editor editor = document.Editor;
 
