@@ -6,5 +6,6 @@ namespace LanlaZa.ApplicationServices.Core
     {
         public static DocumentCollection DocumentManager => LanlaZa.ApplicationServices.Application.DocumentManager;
         public static void UpdateScreen() => LanlaZa.ApplicationServices.Application.UpdateScreen();
+        public static void ShowAlertDialog(string message) => LanlaZa.ApplicationServices.Application.ShowAlertDialog(message);
     }
 }

@@ -259,7 +259,7 @@ namespace Teigha.DatabaseServices
         public Extents3d? Bounds => HasExtents ? GeometricExtents : (Extents3d?)null;
 
         /// <summary>Moves, turns, scales or mirrors the entity by the matrix.</summary>
-        public virtual void TransformBy(Matrix3d transform) => throw Err.Status(ErrorStatus.NotApplicable);
+        public virtual void TransformBy(Matrix3d matrix) => throw Err.Status(ErrorStatus.NotApplicable);
 
         public virtual Entity GetTransformedCopy(Matrix3d transform)
         {

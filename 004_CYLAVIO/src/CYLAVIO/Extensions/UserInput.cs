@@ -125,7 +125,7 @@ namespace CYLAVIO.Extensions {
             var s = ed.GetEntity(opts2);
             if (s.Status == PromptStatus.Cancel) return "";
             var objectId = s.ObjectId;
-            var bindings = objectId.GetXDataForApplication(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            var bindings = objectId.getXdata(CYLAVIO.Settings.XdataApps.xDataTinApp);
             var TinID = "";
             if (bindings != null) {
                 // The first XData value is expected to be a string of ';'-separated fields; the

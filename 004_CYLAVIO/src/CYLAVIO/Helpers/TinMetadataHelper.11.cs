@@ -105,7 +105,7 @@ public static partial class TinMetadataHelper
                         continue;
 
                     // Check XData to ensure it belongs to this TIN
-                    Teigha.DatabaseServices.ResultBuffer xd = item.ObjectId.GetXDataForApplication(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    Teigha.DatabaseServices.ResultBuffer xd = item.ObjectId.getXdata(CYLAVIO.Settings.XdataApps.xDataTinApp);
                     if (xd is null) continue;
 
                     Teigha.DatabaseServices.TypedValue[] values_ = xd.AsArray();

@@ -49,7 +49,7 @@ namespace CYLAVIO.Helpers
                 return null;
             }
 
-            var xData = per.ObjectId.GetXDataForApplication(XdataApps.xDataTinApp);
+            var xData = per.ObjectId.getXdata(XdataApps.xDataTinApp);
             if (xData == null || xData.AsArray().Length < 7)
             {
                 doc.Editor.WriteMessage("Tin Face not recognised.");
