@@ -176,6 +176,9 @@ namespace OSGeo.OGR
 
         public string GetFieldAsString(int index) => GdalNative.Str(OgrNative.OGR_F_GetFieldAsString(Handle, index));
 
+        /// <summary>The index of the named field, -1 when the feature has none.</summary>
+        public int GetFieldIndex(string name) => OgrNative.OGR_F_GetFieldIndex(Handle, name);
+
         public void Dispose()
         {
             if (Handle != IntPtr.Zero) OgrNative.OGR_F_Destroy(Handle);

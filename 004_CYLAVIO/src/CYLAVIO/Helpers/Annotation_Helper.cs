@@ -7,7 +7,7 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using CYLAVIO.ViewModels;
 using CYLAVIO.Enums;
-using CYLAVIO.Geodetics;
+using CYLAVIO.JIGS;
 using Singletons;
 using Arc2 = Teigha.DatabaseServices.Arc;
 using DBText = Teigha.DatabaseServices.DBText;
@@ -23,7 +23,7 @@ namespace CYLAVIO.Helpers
 
 		public static void InsertMLeader(string s, Point3d p)
 		{
-			var doc = Globals.dwgApp.DocumentManager.MdiActiveDocument;
+			var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 			var db = doc.Database;
 			var ed = doc.Editor;
 
@@ -75,7 +75,7 @@ namespace CYLAVIO.Helpers
 		//variant that supports a custom text height
 		public static void InsertMLeaderCoordLabel(string s, Point3d p, double th = 1)
 		{
-			var doc = Globals.dwgApp.DocumentManager.MdiActiveDocument;
+			var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 			var db = doc.Database;
 			var ed = doc.Editor;
 
@@ -188,7 +188,7 @@ namespace CYLAVIO.Helpers
 			var delimiter = vm.Delimiter;
 
 
-			var doc = Globals.dwgApp.DocumentManager.MdiActiveDocument;
+			var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 			var db = doc.Database;
 			var ed = doc.Editor;
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CYLAVIO.Models.Hydro;
+using CYLAVIO.Extensions;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
@@ -212,7 +213,7 @@ namespace CYLAVIO.Helpers
             var point = fl.P1;
             using (Line line = new Line(fl.P1, fl.P2))
             {
-                var degre = line.GetDegre();
+                var degre = line.getAngleDeg();
                 for (int i = 0; i < n; i += 1)
                 {
                     degre += eachDeg;
@@ -233,7 +234,7 @@ namespace CYLAVIO.Helpers
                     result.Add(l);
                 }
 
-                degre = line.GetDegre();
+                degre = line.getAngleDeg();
                 for (int i = 0; i < n; i += 1)
                 {
                     degre -= eachDeg;
@@ -267,14 +268,14 @@ namespace CYLAVIO.Helpers
                 // Intersect.ExtendArgument lets the shoreline polyline be extended to find hits.
                 // The caller only supplies a direction, so P2 does not need to reach the shore.
                 lineB.IntersectWith(pl, Intersect.ExtendArgument, inter, new IntPtr(0), new IntPtr(0));
-                inter = inter.DistinctPoints();
+                inter = inter.RemoveDuplicatesNew(Tolerance.Global);
 
                 if (inter.Count > 0)
                 {
 
                     // The closest hit is kept, so a line stops at the first shoreline crossing
                     // from the dam point.
-                    var point = inter.GetClosestPoint(lineB.StartPoint);
+                    var point = inter.getNearestPoint(lineB.StartPoint);
                     try
                     {
                         result = new FanLine(lineB.StartPoint, point, reverse);
