@@ -2,7 +2,7 @@ using System;
 
 namespace CYLAVIO.Extensions
 {
-    public static class Assert
+    internal static class Assert
     {
         public static void IsNotNull(object value, string name)
         {
