@@ -103,7 +103,7 @@ namespace CYLAVIO.Helpers
             int resCols = (int)Math.Round((pixelSizeX * cols) / (resSizeX));
             int resRows = (int)Math.Round((pixelSizeY * rows) / (resSizeY));
 
-            List<TiffPoint> resPoints = ResamplePoints(startX, startY, resSizeX, resSizeY, resRows, resCols);
+            List<TiffPoint> resPoints = GenerateTiffPointsGrid(startX, startY, resSizeX, resSizeY, resRows, resCols);
             List<TiffPoint> nearestPoints = GetNearestPoints(pointsArray, pixelSizeX, pixelSizeY, resSizeX, resSizeY, resCols, resRows);
 
             List<List<TiffPoint>> boundingGroups = getBoundingGroups(nearestPoints, resPoints, pixelSizeX, pixelSizeY, resSizeX, resSizeY, pointsArray);
@@ -135,7 +135,7 @@ namespace CYLAVIO.Helpers
             int resCols = (int)Math.Floor((pixelSizeX * cols) / (resSizeX));
             int resRows = (int)Math.Floor((pixelSizeY * rows) / (resSizeY));
 
-            List<TiffPoint> resPoints = ResamplePoints(startX, startY, resSizeX, resSizeY, resRows, resCols);
+            List<TiffPoint> resPoints = GenerateTiffPointsGrid(startX, startY, resSizeX, resSizeY, resRows, resCols);
             List<TiffPoint> nearestPoints = GetNearestPoints(pointsArray, pixelSizeX, pixelSizeY, resSizeX, resSizeY, resCols, resRows);
 
             for (var i = 0; i < resPoints.Count; i += 1)

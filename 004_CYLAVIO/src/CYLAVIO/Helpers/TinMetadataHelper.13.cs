@@ -6,7 +6,6 @@ using TriangleNet.Meshing;
 using TriangleNet.Geometry;
 using TriangleNet.Topology;
 using TriangleNet;
-using TriangleNet.Smoothing;
 using CYLAVIO;
 using Singletons;
 

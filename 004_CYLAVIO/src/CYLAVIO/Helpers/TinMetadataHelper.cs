@@ -57,7 +57,7 @@ namespace CYLAVIO.Helpers
                     // bounding-box reals, area, then 3 ints, 17 in all. Readers index by position,
                     // so inserting or reordering a value shifts every later field.
                     values[0] = new TypedValue((int)DxfCode.Text, meta.Guid);
-                    values[1] = new TypedValue((int)DxfCode.Text, meta.TinName);
+                    values[1] = new TypedValue((int)DxfCode.Text, meta.Name);
                     values[2] = new TypedValue((int)DxfCode.Text, meta.LayerName);
                     values[3] = new TypedValue((int)DxfCode.Real, meta.MinZ);
                     values[4] = new TypedValue((int)DxfCode.Real, meta.MaxZ);
