@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Teigha.DatabaseServices;
-using HdfExtension;
+using CYLAVIO.Extensions;
 using Singletons;
 using Teigha.Geometry;
 

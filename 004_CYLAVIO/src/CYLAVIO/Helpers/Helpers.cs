@@ -11,15 +11,8 @@ using IcadAppServices = LanlaZa.ApplicationServices.Application;
 using IcadApp = LanlaZa.Runtime.IcadApplication;
 using System.Linq.Expressions;
 using CYLAVIO.Settings;
-using CYLAVIO.Settings.ADINET;
-using LFP = CYLAVIO.LicenseManager.License.Functions.Png;
-using LF = CYLAVIO.LicenseManager.License.Functions;
-using LH = CYLAVIO.LicenseManager.License.Helper;
 using System.Security.Cryptography.X509Certificates;
-using CYLAVIO.LicenseManager.License;
-using CYLAVIO.LicenseManager;
 using System.Security.Cryptography;
-using CYLAVIO.LicenseManager.License.Functions;
 using System.Windows;
 using Path = System.IO.Path;
 using System.Windows.Forms;
@@ -27,7 +20,6 @@ using CYLAVIO.Models;
 using NetTopologySuite.IO;
 using NetTopologySuite.Features;
 using NetTopologySuite.Geometries;
-using CYLAVIO.Srvy.Settings;
 using OSGeo.OGR;
 
 namespace CYLAVIO.Helpers
