@@ -414,7 +414,7 @@ namespace CYLAVIO.Extensions
                 }
                 else
                 {
-                    carProperties = Settings.GeoSettings.carto_DEFAULT_SYM;
+                    carProperties = Settings.brivobex_userSettings.local.SymbolName;
                 }
                 _myT.Commit();
             }

@@ -230,7 +230,7 @@ namespace CYLAVIO.Extensions
                         Point3d p2 = new Point3d(segment.EndPoint.X, segment.EndPoint.Y, 0.0);
                         var pedge = new pEdge(p1, p2, false, 0, 0);
 
-                        pedge.SetCenter(new Point3d(segment.Center.X, segment.Center.Y, 0));
+                        pedge.center = new Point3d(segment.Center.X, segment.Center.Y, 0);
                         pedge.SetBulge(pline.GetBulgeAt(i));
                         // The arc angle is filled with the value of the segment's GetArea.
                         pedge.SetArcAngle(segment.GetArea());

@@ -51,7 +51,7 @@ namespace CYLAVIO.Helpers
 
             try
             {
-                LinetypeTable linetypeTable = (LinetypeTable)transaction.GetObject(SymbolUtilityServices.GetLinetypeTableId(workingDatabase), OpenMode.ForRead);
+                LinetypeTable linetypeTable = (LinetypeTable)transaction.GetObject(workingDatabase.LinetypeTableId, OpenMode.ForRead);
                 if (!linetypeTable.Has("CYLAVIO_DASHED"))
                 {
                     // The line type file is searched for on the host's support paths.

@@ -87,6 +87,10 @@ namespace CYLAVIO.Helpers
         {
             PointComparer pc = new PointComparer();
 
+            // The same edge either way round.
+            public bool Equals((Point3d, Point3d) a, (Point3d, Point3d) b)
+                => (pc.Equals(a.Item1, b.Item1) && pc.Equals(a.Item2, b.Item2)) || (pc.Equals(a.Item1, b.Item2) && pc.Equals(a.Item2, b.Item1));
+
             public int GetHashCode((Point3d, Point3d) edge)
             {
                 int h1 = pc.GetHashCode(edge.Item1);
