@@ -413,6 +413,23 @@ namespace Teigha.DatabaseServices
         }
 
         /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
+        /// <summary>A copy of the polyline with a vertex put in where the point falls on it (none
+        /// when it falls on a vertex); an arc piece is split into two arcs.</summary>
+        public Polyline(Polyline source, Point3d point)
+        {
+            SetPropertiesFrom(source);
+            vertices = new List<Vertex>(source.vertices);
+            Closed = source.Closed; Elevation = source.Elevation; Normal = source.Normal;
+            Point3d on = source.GetClosestPointTo(point, false);
+            double param = source.GetParameterAtPoint(on);
+            int i = (int)Math.Floor(param);
+            double f = param - i;
+            if (f < 1e-9 || f > 1 - 1e-9 || i >= vertices.Count) return;
+            double sweep = 4 * Math.Atan(vertices[i].Bulge);
+            var v = vertices[i]; v.Bulge = Math.Tan(sweep * f / 4); vertices[i] = v;
+            vertices.Insert(i + 1, new Vertex { Point = To2d(on), Bulge = Math.Tan(sweep * (1 - f) / 4) });
+        }
+
         public void SetVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
             Set(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
     }
