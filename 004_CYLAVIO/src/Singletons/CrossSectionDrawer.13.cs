@@ -16,32 +16,32 @@ namespace Singletons
             // This temporary line exists only to measure the bearing. Its points are then reused
             // for the result.
             Point3d startPoint = new Point3d();
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref startPoint, InstanceHolder0562.cb2603c5fecef6b8f9effeb25ba4bab3c
-            (ref lineStart), SingletonHolder1395.cb2603c5fecef6b8f9effeb25ba4bab3c
+            SingletonHolder07616.Set(ref startPoint, InstanceHolder0562.GetX
+            (ref lineStart), SingletonHolder1395.GetY
             (ref lineStart), ResourceConstants.ReadDouble(137924));
             Point3d endPoint = new Point3d();
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref endPoint, InstanceHolder0562.cb2603c5fecef6b8f9effeb25ba4bab3c
-            (ref lineEnd), SingletonHolder1395.cb2603c5fecef6b8f9effeb25ba4bab3c
+            SingletonHolder07616.Set(ref endPoint, InstanceHolder0562.GetX
+            (ref lineEnd), SingletonHolder1395.GetY
             (ref lineEnd), ResourceConstants.ReadDouble(137932));
-            Line line = NookToken.cb2603c5fecef6b8f9effeb25ba4bab3c(startPoint, endPoint);
+            Line line = NookToken.CreateLine(startPoint, endPoint);
             // Both end-point calculations depend on this angle, so the result follows the
             // reference line's direction from lineStart to lineEnd.
             double angle = GetLineBearing(line);
             double firstX, firstY, secondX, secondY;
-            double baseX = InstanceHolder0562.cb2603c5fecef6b8f9effeb25ba4bab3c(ref basePoint);
-            double baseY = SingletonHolder1395.cb2603c5fecef6b8f9effeb25ba4bab3c(ref basePoint);
+            double baseX = InstanceHolder0562.GetX(ref basePoint);
+            double baseY = SingletonHolder1395.GetY(ref basePoint);
             // The first point moves forward from basePoint and the second moves back by the same
             // amount. With an offset of 0, both get basePoint's X and Y. A negative offset swaps
             // the sides.
-            firstX = baseX + offset * SingletonHolder243.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
-            firstY = baseY + offset * InstanceHolder0257.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
-            secondX = baseX - offset * SingletonHolder243.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
-            secondY = baseY - offset * InstanceHolder0257.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
+            firstX = baseX + offset * SingletonHolder243.Cos(angle);
+            firstY = baseY + offset * InstanceHolder0257.Sin(angle);
+            secondX = baseX - offset * SingletonHolder243.Cos(angle);
+            secondY = baseY - offset * InstanceHolder0257.Sin(angle);
             // This overwrites the reference points, so the line built below no longer relates to
             // lineStart or lineEnd.
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137940));
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137948));
-            line = NookToken.cb2603c5fecef6b8f9effeb25ba4bab3c(startPoint, endPoint);
+            SingletonHolder07616.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137940));
+            SingletonHolder07616.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137948));
+            line = NookToken.CreateLine(startPoint, endPoint);
             return line;
         }
         /// <summary>
@@ -52,27 +52,27 @@ namespace Singletons
       Point3d lineStart, Point3d lineEnd)
         {
             Point3d startPoint = new Point3d();
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref startPoint, InstanceHolder0562.cb2603c5fecef6b8f9effeb25ba4bab3c
-            (ref lineStart), SingletonHolder1395.cb2603c5fecef6b8f9effeb25ba4bab3c
+            SingletonHolder07616.Set(ref startPoint, InstanceHolder0562.GetX
+            (ref lineStart), SingletonHolder1395.GetY
             (ref lineStart), ResourceConstants.ReadDouble(137956));
             Point3d endPoint = new Point3d();
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref endPoint, InstanceHolder0562.cb2603c5fecef6b8f9effeb25ba4bab3c
-            (ref lineEnd), SingletonHolder1395.cb2603c5fecef6b8f9effeb25ba4bab3c
+            SingletonHolder07616.Set(ref endPoint, InstanceHolder0562.GetX
+            (ref lineEnd), SingletonHolder1395.GetY
             (ref lineEnd), ResourceConstants.ReadDouble(137964));
-            Line line = NookToken.cb2603c5fecef6b8f9effeb25ba4bab3c(startPoint, endPoint);
+            Line line = NookToken.CreateLine(startPoint, endPoint);
             double angle = GetLineBearing(line);
             double firstX, firstY, secondX, secondY;
-            double baseX = InstanceHolder0562.cb2603c5fecef6b8f9effeb25ba4bab3c(ref basePoint);
-            double baseY = SingletonHolder1395.cb2603c5fecef6b8f9effeb25ba4bab3c(ref basePoint);
-            firstX = baseX + leftOffset * SingletonHolder243.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
-            firstY = baseY + leftOffset * InstanceHolder0257.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
+            double baseX = InstanceHolder0562.GetX(ref basePoint);
+            double baseY = SingletonHolder1395.GetY(ref basePoint);
+            firstX = baseX + leftOffset * SingletonHolder243.Cos(angle);
+            firstY = baseY + leftOffset * InstanceHolder0257.Sin(angle);
             // rightOffset is subtracted, so a positive value lands opposite leftOffset. Passing
             // equal values matches the single-offset overload.
-            secondX = baseX - rightOffset * SingletonHolder243.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
-            secondY = baseY - rightOffset * InstanceHolder0257.cb2603c5fecef6b8f9effeb25ba4bab3c(angle);
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137972));
-            SingletonHolder07616.cb2603c5fecef6b8f9effeb25ba4bab3c(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137980));
-            line = NookToken.cb2603c5fecef6b8f9effeb25ba4bab3c(startPoint, endPoint);
+            secondX = baseX - rightOffset * SingletonHolder243.Cos(angle);
+            secondY = baseY - rightOffset * InstanceHolder0257.Sin(angle);
+            SingletonHolder07616.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137972));
+            SingletonHolder07616.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137980));
+            line = NookToken.CreateLine(startPoint, endPoint);
             return line;
         }
     }

@@ -2,7 +2,7 @@ using Teigha.Geometry;
 
 namespace Singletons
 {
-    internal class CrossSectionDrawer
+    internal partial class CrossSectionDrawer
     {
         /// <summary>
         /// Returns (base measure, base measure times a level-dependent factor) for whichever

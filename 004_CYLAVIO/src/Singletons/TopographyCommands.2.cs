@@ -27,7 +27,7 @@ namespace Singletons
 
             if (!CYLAVIO.EntryPoint.LicenseKey.IsValid)
             {
-                ed.WriteMessage("\n" + Language.tr("info_not_available_in_hichcad_version_until_now_only_works_in_ingbc_ter1ead_yapayin_version_of_0a63d0d8"));
+                ed.WriteMessage("\n" + SlotHolder076.FormatValue("info_not_available_in_hichcad_version_until_now_only_works_in_ingbc_ter1ead_yapayin_version_of_0a63d0d8"));
                 return;
             }
 
@@ -36,7 +36,7 @@ namespace Singletons
             long tinCount = SlotHolder114.GetEntityId(db);
             if (tinCount == ResourceConstants.ReadInt32(227644))
             {
-                Application.ShowAlertDialog(Language.tr(StringTable.ReadInternedString(159045)));
+                Application.ShowAlertDialog(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
                 return;
             }
 
@@ -45,8 +45,8 @@ namespace Singletons
             Application.SetSystemVariable(StringTable.ReadInternedString(158488), ResourceConstants.ReadInt32(227652));
 
             // Ask the user for a face of the TIN
-            PromptEntityOptions peo = new PromptEntityOptions("\n" + Language.tr("select_the_tin"));
-            peo.SetRejectMessage("\n" + Language.tr(StringTable.ReadInternedString(175623)));
+            PromptEntityOptions peo = new PromptEntityOptions("\n" + SlotHolder076.FormatValue("select_the_tin"));
+            peo.SetRejectMessage("\n" + SlotHolder076.FormatValue(StringTable.ReadInternedString(175623)));
             peo.AddAllowedClass(typeof(Teigha.DatabaseServices.Face), false);
             peo.AddAllowedClass(typeof(Teigha.DatabaseServices.Group), false);
             PromptEntityResult per = ed.GetEntity(peo);
@@ -85,7 +85,7 @@ namespace Singletons
             };
             Teigha.DatabaseServices.Polyline p = null;
 
-            ObjectId boundaryId = SelectPolyline(Language.tr(StringTable.ReadInternedString(191853)));
+            ObjectId boundaryId = SelectPolyline(SlotHolder076.FormatValue(StringTable.ReadInternedString(191853)));
             if (boundaryId == ObjectId.Null)
                 return;
 
@@ -183,13 +183,13 @@ namespace Singletons
             }
 
             // Boundary vertices with elevations taken from the TIN
-            string progressTitle = Language.tr(StringTable.ReadInternedString(191872));
+            string progressTitle = SlotHolder076.FormatValue(StringTable.ReadInternedString(191872));
             int sayi = p.NumberOfVertices;
             int intCompleted = 1;
 
             ProgressMeter tMeter = new ProgressMeter();
             tMeter.SetLimit(p.NumberOfVertices);
-            tMeter.Start(Language.tr(StringTable.ReadInternedString(191872)));
+            tMeter.Start(SlotHolder076.FormatValue(StringTable.ReadInternedString(191872)));
 
             List<TriangleNet.Geometry.Vertex> hullPoints = new List<TriangleNet.Geometry.Vertex>();
 
@@ -227,9 +227,9 @@ namespace Singletons
                 IMesh mesh = null;
 
                 ProgressMeter uMeter = new ProgressMeter();
-                progressTitle = Language.tr(StringTable.ReadInternedString(160444));
+                progressTitle = SlotHolder076.FormatValue(StringTable.ReadInternedString(160444));
                 uMeter.SetLimit(ResourceConstants.ReadInt32(227876));
-                uMeter.Start(Language.tr(StringTable.ReadInternedString(160444)));
+                uMeter.Start(SlotHolder076.FormatValue(StringTable.ReadInternedString(160444)));
                 uMeter.MeterProgress();
                 System.Windows.Forms.Application.DoEvents();
                 Application.UpdateScreen();
@@ -240,7 +240,7 @@ namespace Singletons
 
                 if (mesh == null)
                 {
-                    Application.ShowAlertDialog(Language.tr(StringTable.ReadInternedString(191891)));
+                    Application.ShowAlertDialog(SlotHolder076.FormatValue(StringTable.ReadInternedString(191891)));
                     uMeter.Stop();
                     return;
                 }
@@ -331,7 +331,7 @@ namespace Singletons
             }
             catch (System.Exception)
             {
-                Application.ShowAlertDialog(Language.tr(StringTable.ReadInternedString(191910)));
+                Application.ShowAlertDialog(SlotHolder076.FormatValue(StringTable.ReadInternedString(191910)));
                 return;
             }
 

@@ -285,7 +285,7 @@ namespace Singletons
                 // Whatever was computed above for this point is replaced here, so the table is
                 // placed at the first picked corner with the measured width.
                 bottomRight = firstCorner;
-                CrossSectionDrawer.DrawVolumeTable((volumes), (bottomRight), (width));
+                CrossSectionDrawer.DrawTable((volumes), (bottomRight), (width));
             }
         }
     }

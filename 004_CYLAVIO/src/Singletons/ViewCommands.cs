@@ -7,10 +7,6 @@ using Microsoft.CSharp;
 using Microsoft.VisualBasic;
 using LanlaZa.EditorInput;
 using Newtonsoft.Json;
-using CYLAVIO.Connections;
-using CYLAVIO.xdata;
-using CYLAVIO.Forms.ConfigForms;
-using static CYLAVIO.Core.CYLAVIO_Ribbons;
 using CYLAVIO.Views.Hydro_Views;
 
 
