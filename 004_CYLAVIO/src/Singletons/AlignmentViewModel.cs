@@ -57,7 +57,7 @@ namespace Singletons
 			AL_Names = new ObservableCollection<string>();
 			foreach ( Alignment alignment in alignments )
 			{
-				AL_Names.Add(alignment.name);
+				AL_Names.Add(alignment.Name);
 			}
 			// Going through the property setter also looks up the polyline id, length, start
 			// chainage, layer names and group name for the first alignment, so the later lines
@@ -73,7 +73,7 @@ namespace Singletons
 			bVariable = ResourceConstants.ReadInt32(51528) != 0;
 			// The first alignment whose name matches is used, so of two alignments with the same
 			// name only the first is ever read.
-			startChainage = Alignments.Where((Alignment align) => align.name == _selAlignementName).FirstOrDefault().StartChainage;
+			startChainage = Alignments.Where((Alignment align) => align.Name == _selAlignementName).FirstOrDefault().StartChainage;
 			Teigha.Colors.Color conColor;
 			// The colour method and index both come from stored constants. The brush feeds the WPF
 			// preview and the Teigha colour is what gets drawn, so both must be built from the
@@ -240,7 +240,7 @@ namespace Singletons
 				_polygonId);
 				this.RaisePropertyChanged(
 				StringTable.ReadInternedString(93761));
-				this._startChainage = Alignments.Where((Alignment align) => align.name == _selAlignementName).FirstOrDefault().StartChainage;
+				this._startChainage = Alignments.Where((Alignment align) => align.Name == _selAlignementName).FirstOrDefault().StartChainage;
 				this.RaisePropertyChanged(
 				StringTable.ReadInternedString(95488));
 				// The layer and group fields are written directly rather than through their

@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Bing_VMs;
 namespace Singletons
 {
     internal static class Birch2

@@ -1,3 +1,4 @@
+using CYLAVIO.Models.PointGroup;
 namespace Singletons
 {
     internal static class Brook2

@@ -13,7 +13,6 @@ using System.ComponentModel;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Tools;
 using CYLAVIO.Models.Regressions;
-using Microsoft.VisualBasic;
 using CYLAVIO.Models.Aquifer;
 using CYLAVIO.Models.Parameters;
 using CYLAVIO.Models.Topography;

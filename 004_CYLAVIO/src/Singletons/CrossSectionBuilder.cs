@@ -1,3 +1,4 @@
+using CYLAVIO.Views.Topography_Views;
 using System;
 using System.Collections.Generic;
 using System.IO;

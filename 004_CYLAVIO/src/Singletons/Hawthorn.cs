@@ -1,3 +1,4 @@
+using CYLAVIO.Models;
 using Teigha.DatabaseServices;
 
 namespace Singletons

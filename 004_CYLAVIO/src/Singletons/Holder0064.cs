@@ -1,3 +1,4 @@
+using CYLAVIO.Models.Geodetic;
 using System.Collections.Generic;
 
 namespace Singletons

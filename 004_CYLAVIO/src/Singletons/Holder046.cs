@@ -1,3 +1,4 @@
+using CYLAVIO.Models;
 using System.Collections.Generic;
 
 namespace Singletons

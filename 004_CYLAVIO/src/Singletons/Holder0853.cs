@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Topography_VMs;
 namespace Singletons
 {
     internal static class Holder0853

@@ -1,3 +1,4 @@
+using CYLAVIO.Models.Geodetic;
 namespace Singletons
 {
     internal static class Holder0942

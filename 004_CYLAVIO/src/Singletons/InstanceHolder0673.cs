@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Cadaster_VMs;
 using CYLAVIO.ViewModels;
 
 namespace Singletons

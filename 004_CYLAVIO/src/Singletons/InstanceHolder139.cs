@@ -1,3 +1,4 @@
+using LanlaZa.PlottingServices;
 using Teigha.DatabaseServices;
 
 namespace Singletons

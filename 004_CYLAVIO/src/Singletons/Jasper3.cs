@@ -1,3 +1,4 @@
+using CYLAVIO.Models;
 using System.Collections.Generic;
 using CYLAVIO.Extensions;
 using LanlaZa.EditorInput;

@@ -132,7 +132,7 @@ namespace Singletons
 			vector3d = vector3d.TransformBy(Teigha.Geometry.Matrix3d.Rotation(ResourceConstants.ReadDouble(62168), line.Normal, Teigha.Geometry.Point3d.Origin));
 			// The offset is measured from the end point, so the moved corner is always placed
 			// beside the line's end.
-			result = line.EndPoint.AddVector(vector3d);
+			result = line.EndPoint.Add(vector3d);
 			return result;
 		}
 

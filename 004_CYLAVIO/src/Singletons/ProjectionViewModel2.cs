@@ -1,3 +1,4 @@
+using CYLAVIO.Models.Geodetic;
 using CYLAVIO.CAD;
 using CYLAVIO.Models;
 using System;
@@ -6,7 +7,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using Teigha.Geometry;
-using static CYLAVIO.Models.Geodetic;
 
 namespace Singletons
 {

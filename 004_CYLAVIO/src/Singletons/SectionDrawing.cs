@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Geometry_VMs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Topography_VMs;
 using CYLAVIO.Models.Topography;
 
 namespace Singletons

@@ -1,3 +1,4 @@
+using CYLAVIO.Models;
 namespace Singletons
 {
     internal static class SentinelSixtyFive

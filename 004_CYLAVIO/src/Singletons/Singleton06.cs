@@ -1,3 +1,4 @@
+using CYLAVIO.Models.Carto;
 namespace Singletons
 {
     internal static class Singleton06

@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Export_VMs;
 namespace Singletons
 {
     internal static class Singleton39

@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Cartography_VMs;
 using Teigha.Colors;
 
 namespace Singletons

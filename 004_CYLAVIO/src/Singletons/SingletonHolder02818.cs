@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Export_VMs;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;

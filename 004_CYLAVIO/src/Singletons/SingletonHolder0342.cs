@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models;
 using CYLAVIO.Models.ArcShapeFile;

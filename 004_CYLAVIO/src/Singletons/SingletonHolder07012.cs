@@ -1,3 +1,5 @@
+using CYLAVIO.Models;
+using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Models.ArcShapeFile;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.Models.Geodetic;

@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Models.SHP;
 
 namespace Singletons

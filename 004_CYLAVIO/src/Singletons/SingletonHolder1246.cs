@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Models.ArcShapeFile;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.Models.Geodetic;

@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.Cartography_VMs;
 namespace Singletons
 {
     internal static class SingletonHolder303

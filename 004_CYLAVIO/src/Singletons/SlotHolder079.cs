@@ -1,3 +1,4 @@
+using CYLAVIO.ViewModels.PG_VMs;
 namespace Singletons
 {
     internal static class SlotHolder079

@@ -8,13 +8,12 @@ using OSGeo.OSR;
 using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
 using LanlaZa.EditorInput;
-using Microsoft.VisualBasic;
 using CYLAVIO;
 using Application = LanlaZa.ApplicationServices.Application;
 using System.Windows.Forms;
 using System.Data.SqlTypes;
 using System.Windows.Media;
-using static CYLAVIO.Settings;
+using CYLAVIO.Settings;
 using CYLAVIO.Models.Carto;
 namespace Singletons
 {

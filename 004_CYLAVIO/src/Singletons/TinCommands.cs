@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
+using Application = LanlaZa.ApplicationServices.Application;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using CYLAVIO.Helpers;

@@ -1,3 +1,4 @@
+using CYLAVIO.Views.Topography_Views;
 using System;
 using System.Linq;
 using static CYLAVIO.EntryPoint;
@@ -9,7 +10,6 @@ using LanlaZa.EditorInput;
 using static CYLAVIO.Settings.XdataApps;
 using static CYLAVIO.Utilities.CustomeUtilityMethods;
 using static CYLAVIO.Utilities.DocumentUtilities;
-using static CYLAVIO.Views.Topography_Views;
 using CYLAVIO.Models.Topography;
 
 namespace Singletons
