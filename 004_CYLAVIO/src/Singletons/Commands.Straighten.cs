@@ -42,7 +42,7 @@ namespace Singletons
                 // Model space is opened for write because the new entity is appended to it.
                 BlockTableRecord modelSpace = transaction.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                 Polyline polyline = transaction.GetObject(polylineId, OpenMode.ForWrite) as Polyline;
-                Polyline straightened = ConvertPolyline(polyline, startPoint, endPoint);
+                Polyline straightened = CYLAVIO.Helpers.StraightSegmentsHelper.StraightSegmentsOfPolyline(polyline, startPoint, endPoint);
                 // Returning here leaves the transaction uncommitted, so disposing it in finally
                 // aborts it and the original polyline stays unchanged.
                 if (straightened.NumberOfVertices == 0) return;
@@ -142,10 +142,10 @@ namespace Singletons
                 // The fit type chooses the method: 1 line, 2 polyline, 3 3D polyline, 4 spline.
                 // Only the line fit ignores precision.
                 Polyline fitted = null;
-                if (fitType == 1) fitted = Fit_Line(points);
-                else if (fitType == 2) fitted = Fit_Polyline(points, precision);
-                else if (fitType == 3) fitted = Fit_3d_Polyline(points, precision);
-                else if (fitType == 4) fitted = Fit_Spline(points, precision);
+                if (fitType == 1) fitted = CYLAVIO.Helpers.BestFitLineHelper.CalculateBestFitLine(points);
+                else if (fitType == 2) fitted = CYLAVIO.Helpers.BestFitLineHelper.GetBestFitQuadraticPolyline(points, precision);
+                else if (fitType == 3) fitted = CYLAVIO.Helpers.BestFitLineHelper.GetBestFitCubicPolyline(points, precision);
+                else if (fitType == 4) fitted = CYLAVIO.Helpers.BestFitLineHelper.GetBestFitQuarticPolyline(points, precision);
                 // A null result ends the command without committing, so nothing is added to the
                 // drawing.
                 if (fitted == null) return;

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using CYLAVIO.Enums;
 using CYLAVIO.Models.DataModel;
+using CYLAVIO.Extensions;
 
 namespace Singletons
 {
@@ -144,7 +145,7 @@ namespace Singletons
 			Teigha.DatabaseServices.Database database = activeDocument.Database;
 			Editor editor = activeDocument.Editor;
 
-			activeDocument.SaveDataTable(value);
+			activeDocument.StoreTableInXRecord(value);
 		}
 
 		public static SP_DataTable FindTable(string parseFrom, string tagKey)
@@ -163,7 +164,7 @@ namespace Singletons
 			Teigha.DatabaseServices.Database database = activeDocument.Database;
 			Editor editor = activeDocument.Editor;
 
-			return activeDocument.DataTableExists(value.Name);
+			return activeDocument.RetrieveTableFromXRecord(value.Name) != null;
 		}
 
 		public static bool AddField(SP_DataTable value, string name, FieldDataType data_type, string default_value)
@@ -172,7 +173,7 @@ namespace Singletons
 			Teigha.DatabaseServices.Database database = activeDocument.Database;
 			Editor editor = activeDocument.Editor;
 
-			return activeDocument.AddDataTableField(value.Name, name, data_type, default_value);
+			return activeDocument.AddFieldToTableInXRecord(value.Name, name, data_type, default_value);
 		}
 		public static bool FieldExists(SP_DataTable value, string name)
 		{
