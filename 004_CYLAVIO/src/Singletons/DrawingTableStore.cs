@@ -15,6 +15,14 @@ namespace Singletons
 {
 	internal class DrawingTableStore
 	{
+		/// <summary>Writes each data table of the drawing to the command line: its name, then its field names, parted by the separator.</summary>
+		public static void PrintTable(string separator)
+		{
+			Document activeDocument = Application.DocumentManager.MdiActiveDocument;
+			foreach (SP_DataTable table in activeDocument.RetrieveTablesFromXRecord())
+				activeDocument.Editor.WriteMessage("\n" + table.Name + separator + string.Join(separator, table.Fields.Select(f => f.Name)));
+		}
+
 		public static void AttachTableToSelection(SP_DataTable value, SelectionSet selection)
 		{
 			Document activeDocument = Application.DocumentManager.MdiActiveDocument;

@@ -4,6 +4,7 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO;
 using CYLAVIO.Models.DataModel;
+using CYLAVIO.Extensions;
 using CYLAVIO.Views.DataModel_Views;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
@@ -42,7 +43,7 @@ namespace Singletons
 			if (!EntryPoint.CheckLic(EntryPoint.LicenseKey)) { editor.WriteMessage("separator"); return; }
 
 			// 读取数据
-			var table_list = inc_CAD.Func_ReadData.GetAllDataTables(document);
+			var table_list = document.RetrieveTablesFromXRecord();
 		}
 		[CommandMethod("DGS_SP")]
 		public static void ProcessDgsTables()
@@ -56,7 +57,7 @@ namespace Singletons
 			if (!EntryPoint.CheckLic(EntryPoint.LicenseKey)) { editor.WriteMessage("separator"); return; }
 
 			// 读取数据
-			var table_list = inc_CAD.Func_ReadData.GetAllDataTables(document);
+			var table_list = document.RetrieveTablesFromXRecord();
 
 		}
 		[CommandMethod("ATTBL_SP")]
@@ -71,7 +72,7 @@ namespace Singletons
 			if (!EntryPoint.CheckLic(EntryPoint.LicenseKey)) { editor.WriteMessage("separator"); return; }
 
 			// 读取数据
-			var table_list = inc_CAD.Func_ReadData.GetAllDataTables(document);
+			var table_list = document.RetrieveTablesFromXRecord();
 			// With no data tables in the drawing there is nothing to attach, so the command stops
 			// before building the view.
 			if (table_list.Count == 0)
@@ -81,7 +82,7 @@ namespace Singletons
 			}
 
 			// 选择数据表
-			var data_view = inc_CAD.Func_ReadData.CreateAttachDataView(table_list, "separator", true);
+			var data_view = new AttachData_View(table_list, "separator", true);
 		}
 		[CommandMethod("DeATTBL_SP")]
 		public static void DetachTableData()
@@ -95,7 +96,7 @@ namespace Singletons
 			if (!EntryPoint.CheckLic(EntryPoint.LicenseKey)) { editor.WriteMessage("separator"); return; }
 
 			// 读取数据
-			var table_list = inc_CAD.Func_ReadData.GetAllDataTables(document);
+			var table_list = document.RetrieveTablesFromXRecord();
 			// Same guard as attaching: detaching needs at least one table to choose from.
 			if (table_list.Count == 0)
 			{
@@ -104,7 +105,7 @@ namespace Singletons
 			}
 
 			// 选择数据表
-			var data_view = inc_CAD.Func_ReadData.CreateAttachDataView(table_list, "separator", false);
+			var data_view = new AttachData_View(table_list, "separator", false);
 		}
 		[CommandMethod("DFTBL_SP")]
 		public static void DefineTable()
@@ -118,7 +119,7 @@ namespace Singletons
 			if (!EntryPoint.CheckLic(EntryPoint.LicenseKey)) { editor.WriteMessage("separator"); return; }
 
 			// 读取数据
-			var table_list = inc_CAD.Func_ReadData.GetAllDataTables(document);
+			var table_list = document.RetrieveTablesFromXRecord();
 			// 设置数据
 			var file_view = new DefineTable_View(table_list);
 		}
