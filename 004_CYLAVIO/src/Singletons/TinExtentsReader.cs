@@ -9,7 +9,7 @@ namespace Singletons
         internal static (double, double) Read(ObjectId surfaceId)
         {
             TypedValue[] values = surfaceId.GetObject(OpenMode.ForRead).GetXDataForApplication(CYLAVIO.Settings.XdataApps.xDataTinApp).AsArray();
-            return ((double)values[2].Value, (double)values[3].Value);
+            return (System.Convert.ToDouble(values[2].Value), System.Convert.ToDouble(values[3].Value));
         }
     }
 }
