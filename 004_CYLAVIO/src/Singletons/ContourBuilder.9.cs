@@ -37,8 +37,8 @@ namespace Singletons
             foreach (var segment in segments)
             {
                 var chain = new SegmentChain();
-                chain.Context = context;
-                if (chain.Context.Segments.Contains(segment))
+                chain.SegmentSet = context;
+                if (chain.SegmentSet.Segments.Contains(segment))
                 {
                     continue;
                 }
@@ -47,7 +47,7 @@ namespace Singletons
                 var endPoint = InstanceHolder08012.Apply(segment);
                 points.Add(startPoint);
                 points.Add(endPoint);
-                chain.Context.Segments.Add(segment);
+                chain.SegmentSet.Segments.Add(segment);
                 chain.Point = endPoint;
                 // Walks forward from the segment's second end, taking the first unused neighbour
                 // at the current point until none is left.
@@ -66,7 +66,7 @@ namespace Singletons
                     {
                         break;
                     }
-                    chain.Context.Segments.Add(next);
+                    chain.SegmentSet.Segments.Add(next);
                     // The neighbour may point either way. If its first end matches the current
                     // point we move to its other end, otherwise to its first end.
                     var nextPoint = SingletonHolder10410.Invoke(Sentinel292.Invoke(ResourceConstants.ReadDouble(82520)), Wheat.Apply(next), chain.Point) ? InstanceHolder08012.Apply(next) : Wheat.Apply(next);
@@ -89,7 +89,7 @@ namespace Singletons
                     {
                         break;
                     }
-                    chain.Context.Segments.Add(previous);
+                    chain.SegmentSet.Segments.Add(previous);
                     var previousPoint = SingletonHolder10410.Invoke(Sentinel292.Invoke(ResourceConstants.ReadDouble(82532)), Wheat.Apply(previous), chain.Point) ? InstanceHolder08012.Apply(previous) : Wheat.Apply(previous);
                     // Points found while walking backward are put in front, which keeps the whole
                     // list in path order.

@@ -64,6 +64,8 @@ namespace Singletons
             /// there; an unmapped endpoint makes the dictionary lookup fail.
             /// </summary>
             internal TriangleNet.Geometry.Segment MapSegment(TriangleNet.Geometry.ISegment segment) => InstanceHolder1109.Call(DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, ResourceConstants.ReadInt32(236536))), DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, ResourceConstants.ReadInt32(236540))));
+            // A segment is kept when its two ends stay apart once merged vertices are mapped.
+            internal bool IsKeptSegment(TriangleNet.Geometry.ISegment segment) => DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, 0)) != DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, 1));
         }
         private sealed class AnchoredOrderMatcher
         {
