@@ -73,7 +73,7 @@ namespace Singletons
 			bVariable = ResourceConstants.ReadInt32(51528) != 0;
 			// The first alignment whose name matches is used, so of two alignments with the same
 			// name only the first is ever read.
-			startChainage = Alignments.Where((Alignment align) => align.Name == _selAlignementName).FirstOrDefault().StartChainage;
+			startChainage = Alignments.Where((Alignment align) => align.Name == _selAlignementName).FirstOrDefault().startChainage;
 			Teigha.Colors.Color conColor;
 			// The colour method and index both come from stored constants. The brush feeds the WPF
 			// preview and the Teigha colour is what gets drawn, so both must be built from the
@@ -240,7 +240,7 @@ namespace Singletons
 				_polygonId);
 				this.RaisePropertyChanged(
 				StringTable.ReadInternedString(93761));
-				this._startChainage = Alignments.Where((Alignment align) => align.Name == _selAlignementName).FirstOrDefault().StartChainage;
+				this._startChainage = Alignments.Where((Alignment align) => align.Name == _selAlignementName).FirstOrDefault().startChainage;
 				this.RaisePropertyChanged(
 				StringTable.ReadInternedString(95488));
 				// The layer and group fields are written directly rather than through their
