@@ -2,7 +2,7 @@ namespace Singletons
 {
     internal static class SlotHolder076
     {
-        // The message text goes through the project's translation lookup.
-        internal static string FormatValue(string text) => Language.tr(text);
+        // The message text in the current language, looked up in the translations EntryPoint reads.
+        internal static string FormatValue(string text) => CYLAVIO.EntryPoint.readLangValue(text);
     }
 }
