@@ -238,39 +238,6 @@ namespace Teigha.DatabaseServices
                 entitySet.Add(c);
             }
         }
-
-        /// <summary>Area, perimeter and centroid, the centroid given in the plane of origin and
-        /// axes (the boundary's arcs taken as fine chords).</summary>
-        public RegionAreaProperties AreaProperties(ref Point3d origin, ref Vector3d xAxis, ref Vector3d yAxis)
-        {
-            var pts = new List<Point2d>();
-            foreach (var s in boundary)
-            {
-                int n = s.IsArc ? 64 : 1;
-                for (int i = 0; i < n; i++)
-                {
-                    var d = s.At((double)i / n) - origin;
-                    pts.Add(new Point2d(d.DotProduct(xAxis) / xAxis.LengthSqrd, d.DotProduct(yAxis) / yAxis.LengthSqrd));
-                }
-            }
-            double a = 0, cx = 0, cy = 0;
-            for (int i = 0; i < pts.Count; i++)
-            {
-                var p = pts[i]; var q = pts[(i + 1) % pts.Count];
-                double k = p.X * q.Y - q.X * p.Y;
-                a += k; cx += (p.X + q.X) * k; cy += (p.Y + q.Y) * k;
-            }
-            var c = a == 0 ? new Point2d(0, 0) : new Point2d(cx / (3 * a), cy / (3 * a));
-            return new RegionAreaProperties(Area, Perimeter, c);
-        }
-    }
-
-    public struct RegionAreaProperties
-    {
-        public RegionAreaProperties(double area, double perimeter, Point2d centroid) { Area = area; Perimeter = perimeter; Centroid = centroid; }
-        public double Area { get; }
-        public double Perimeter { get; }
-        public Point2d Centroid { get; }
     }
 
     public struct RegionAreaProperties
@@ -667,7 +634,6 @@ namespace Teigha.DatabaseServices
         public double Height => Def.Size.Y;
         public Vector2d ResolutionMMPerPixel => Def.ResolutionMMPerPixel;
 
-        public Scale3d ScaleFactors { get; set; } = new Scale3d(1.0);
         public void AssociateRasterDef(RasterImageDef imageDef) { ImageDefId = imageDef.ObjectId; }
 
         /// <summary>Lets go of the image file: the image no longer refers to its definition.</summary>
