@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class DataSetNodeAccessor
     {
-        internal static List<OsmNode> GetNodes(OsmDataSet dataSet) => dataSet.Nodes;
+        internal static Dictionary<long, Node> GetNodes(OsmDataSet dataSet) => dataSet.Nodes;
     }
 }

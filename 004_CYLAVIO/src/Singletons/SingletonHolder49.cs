@@ -11,6 +11,6 @@ namespace Singletons
 {
     internal static class SingletonHolder49
     {
-        internal static Dictionary<string, Dictionary<string, List<OsmFeature>>> GetFeatures(OsmDataSet dataSet) => dataSet.Features;
+        internal static Dictionary<string, Dictionary<string, List<OsmFeature>>> GetFeatures(OsmDataSet dataSet) => dataSet.categorizedFeatures;
     }
 }
