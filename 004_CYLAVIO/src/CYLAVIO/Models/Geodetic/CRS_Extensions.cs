@@ -23,7 +23,7 @@ namespace CYLAVIO.Models.Geodetic
             DataRow[] dr = table.Select(searchExpression);
             double lannodex = Convert.ToDouble(dr[0]["factorB"]);
             UnitLANNODEX res = new UnitLANNODEX();
-            res.setValue(unit, lannodex);
+            res = new UnitLANNODEX(unit, lannodex);
             return res;
         }
         /// <summary>
@@ -35,7 +35,7 @@ namespace CYLAVIO.Models.Geodetic
             DataRow[] dr = table.Select(searchExpression);
             double apu = Convert.ToDouble(dr[0]["factorB"]);
             UnitAPU res = new UnitAPU();
-            res.setValue(unit, apu);
+            res = new UnitAPU(unit, apu);
             return res;
         }
 
@@ -49,7 +49,7 @@ namespace CYLAVIO.Models.Geodetic
                 string unit = (string)dr["unitType"];
             double apu = (double)dr["factorB"];
             UnitAPU v = new UnitAPU();
-            v.setValue(unit, apu);
+            v = new UnitAPU(unit, apu);
             return v;
         }
         #endregion
@@ -73,12 +73,12 @@ namespace CYLAVIO.Models.Geodetic
             Ellipsoid iEllipsoid = new Ellipsoid(ResourceConstants.ReadDouble(178740), ResourceConstants.ReadDouble(178748));
             // Input is scaled by the unit's metres-per-unit before any projection math. For
             // example, X = 1000 with lannodex 0.3048 becomes 304.8.
-            input = new projXY(input.X * lannodex.ToDouble(), input.Y * lannodex.ToDouble());
+            input = new projXY(input.X * lannodex.LANNODEX, input.Y * lannodex.LANNODEX);
             string projSys = sPrj.getProjSys();
             if (projSys == crsPrefix.UTM)
             {
                 projectUTM utm = sEllipsoid.getProjection();
-                LatLon oLL = utm.convertProjToLatLon(input, sPrj);
+                LatLon oLL = utm.backwardProject(input, sPrj);
                 // The point has to be cartesian before the datum shift, because
                 // CartesianPoint.Transform works on XYZ, not on latitude and longitude.
                 CartesianPoint sXyz = TransverseMercatorConverter.ToCartesian(oLL, sEllipsoid);
@@ -217,8 +217,8 @@ namespace CYLAVIO.Models.Geodetic
             string projSys = sPrj.getProjSys();
             if (projSys == crsPrefix.UTM) {
                 projectUTM utm = pEll.getProjection();
-                projLL = utm.convertProjToLatLon(pxy, sPrj);
-                res = utm.getScaleFactor(projLL);
+                projLL = utm.backwardProject(pxy, sPrj);
+                res = utm.getGridScaleFactor(projLL);
             } else if (projSys == crsPrefix.TRANSVERSE) {
                 string cSuffix = projSys.Substring(projSys.Length - ResourceConstants.ReadInt32(178928), ResourceConstants.ReadInt32(178932));
                 bool isTM = cSuffix == StringTable.ReadInternedString(133063);
@@ -245,7 +245,7 @@ namespace CYLAVIO.Models.Geodetic
                 }
             } else if (projSys == crsPrefix.STEREO) {
                 StereoProj  prj = new StereoProj(pEll, sPrj.getLatOrJ0(), sPrj.getLongOrL0()); 
-                res = prj.getScale(pxy,sPrj);
+                res = prj.getGridScaleFactor(pxy,sPrj);
             }
             return res;
         }
@@ -275,17 +275,17 @@ namespace CYLAVIO.Models.Geodetic
             string projSys = tPrj.getProjSys();
             if (projSys == crsPrefix.TRANSVERSE)
             {
-                res = projectUTM.convertLatLonToUTM(b84, tPrj, tE1);
+                res = new projectUTM(tE1).ForwardProject(b84, tPrj);
             }
             else if (projSys == crsPrefix.UTM)
             {
                 projectUTM utm = tE1.getProjection();
-                res = utm.convertLatLonToTransverseMercator(b84, tPrj);
+                res = utm.ForwardProject(b84, tPrj);
             }
             else if (projSys == StringTable.ReadInternedString(133345))
             {
                 StereoProj test = new StereoProj(tE1, tPrj.getLatOrJ0(), tPrj.getLongOrL0());
-                res = test.forwardProjection(b84, tPrj);
+                res = test.forwardProject(b84, tPrj);
             }
             else if (projSys == crsPrefix.LAMBERT)
             {
@@ -395,7 +395,7 @@ namespace CYLAVIO.Models.Geodetic
             if (matches[ResourceConstants.ReadInt32(179040)].Value == StringTable.ReadInternedString(132726))
             {
                 string unitLannodex = lannodex.ToString();
-                toUnit = StringTable.ReadInternedString(127483) + unitLannodex + StringTable.ReadInternedString(127496) + lannodex.ToDouble();
+                toUnit = StringTable.ReadInternedString(127483) + unitLannodex + StringTable.ReadInternedString(127496) + lannodex.LANNODEX;
                 newWkt = Regex.Replace(wkt, pattern, toUnit);
             }
 
@@ -403,7 +403,7 @@ namespace CYLAVIO.Models.Geodetic
                 if (matches[ResourceConstants.ReadInt32(179052)].Value == StringTable.ReadInternedString(132726))
                 {
                     string unitLannodex = lannodex.ToString();
-                    toUnit = StringTable.ReadInternedString(127483) + unitLannodex + StringTable.ReadInternedString(127496) + lannodex.ToDouble();
+                    toUnit = StringTable.ReadInternedString(127483) + unitLannodex + StringTable.ReadInternedString(127496) + lannodex.LANNODEX;
                     newWkt = Regex.Replace(wkt, pattern, toUnit);
                 }
             }
@@ -418,8 +418,8 @@ namespace CYLAVIO.Models.Geodetic
             // Converts the false origin from the projection's unit into the chosen unit. For
             // example, unit factor 1, lannodex 0.3048 and false easting 500000 give about 1640419.95,
             // which is then rounded to the table's digit count.
-            double f1 = prj.getUnitFactor() / lannodex.ToDouble() * prj.getFalseEasting();
-            double f2 = prj.getUnitFactor() / lannodex.ToDouble() * prj.getFalseNorthing();
+            double f1 = prj.getUnitFactor() / lannodex.LANNODEX * prj.getFalseEasting();
+            double f2 = prj.getUnitFactor() / lannodex.LANNODEX * prj.getFalseNorthing();
             string buf = StringTable.ReadInternedString(127613) + Math.Round(f1, ResourceConstants.ReadInt32(179068)) + StringTable.ReadInternedString(127666);
             newWkt = Regex.Replace(newWkt, pattern, buf);
 
@@ -433,7 +433,7 @@ namespace CYLAVIO.Models.Geodetic
             newWkt = Regex.Replace(newWkt, pattern, buf);
              xData.Add(new TypedValue(1000, crsPrefix.WKT + newWkt));
              xData.Add(new TypedValue(ResourceConstants.ReadInt32(179088), StringTable.ReadInternedString(132968) + lannodex.ToString()));
-             xData.Add(new TypedValue(ResourceConstants.ReadInt32(179092), StringTable.ReadInternedString(132979) + lannodex.ToDouble()));
+             xData.Add(new TypedValue(ResourceConstants.ReadInt32(179092), StringTable.ReadInternedString(132979) + lannodex.LANNODEX));
             rs =  xData;
 
           
