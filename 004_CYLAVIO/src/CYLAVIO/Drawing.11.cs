@@ -4,7 +4,7 @@ using LanlaZa.ApplicationServices;
 
 namespace CYLAVIO
 {
-    public class Drawing
+    public partial class Drawing
     {
         public static void insertPoints(Point3dCollection pnts)
         {

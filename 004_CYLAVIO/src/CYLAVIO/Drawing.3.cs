@@ -23,7 +23,7 @@ using Teigha.Colors;
 
 namespace CYLAVIO
 {
-    public class Drawing
+    public partial class Drawing
     {
         #region Delete
 
