@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class InstanceHolder139
     {
-        internal static void SetMatchingPolicy(PlotInfoValidator validator, MatchingPolicy policy) => validator.MatchingPolicy = policy;
+        internal static void SetMatchingPolicy(PlotInfoValidator validator, MatchingPolicy policy) => validator.MediaMatchingPolicy = policy;
     }
 }
