@@ -1,4 +1,5 @@
 using System;
+using CYLAVIO.Properties;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using LanlaZa.ApplicationServices;

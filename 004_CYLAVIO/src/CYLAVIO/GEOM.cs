@@ -6,6 +6,7 @@ using Oda = Teigha;
 using Rt = Teigha.Runtime;
 using Gem = Teigha.Geometry;
 using Db = Teigha.DatabaseServices;
+using Carto = CYLAVIO.Models.Carto;
 
 namespace CYLAVIO
 {

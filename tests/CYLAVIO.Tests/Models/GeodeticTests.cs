@@ -28,5 +28,6 @@ namespace CYLAVIO.Tests.Models
             var none = new TRF("GEOGCS[\"WGS 84\"]");
             Assert.Equal(0, none.DX);
         }
+
     }
 }

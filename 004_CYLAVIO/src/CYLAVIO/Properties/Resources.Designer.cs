@@ -107,5 +107,11 @@ namespace CYLAVIO.Properties {
                 return ((System.Drawing.Icon)(obj));
             }
         }
+        internal static string Common_Exception {
+            get {
+                return ResourceManager.GetString("Common_Exception", resourceCulture);
+            }
+        }
+        
     }
 }

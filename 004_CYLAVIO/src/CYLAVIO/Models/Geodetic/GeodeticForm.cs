@@ -179,7 +179,7 @@ namespace CYLAVIO.Models.Geodetic
         public void getProjCoords(LatLon ll, Projection prj, UnitLANNODEX lannodex)
         {
             TRF trf = new TRF(0, 0, 0, 0, 0, 0, 0);
-            var xy = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, prj, ll, lannodex);
+            var xy = ll.convertLatLonToProj(new Ellipsoid(Ellipsoid.Models.WGS84), trf, prj, lannodex);
 
             // The projected x becomes Easting and y becomes Northing.
             Easting = xy.x;
