@@ -80,7 +80,7 @@ public class TraceSegmentJig : EntityJig
         // Transients are erased before the trace boundary is added again, so only one copy is
         // drawn, using the same mode and 128 as AddTransient and Cleanup.
         TransientManager.CurrentTransientManager.EraseTransients(TransientDrawingMode.DirectShortTerm, 128, new IntegerCollection());
-        tracePolyline = tracer.Polyline ?? new Polyline();
+        tracePolyline = tracer.BuildFinalPolyline() ?? new Polyline();
         tracePolyline.ColorIndex = 143;
         tracePolyline.SetDatabaseDefaults();
         TransientManager.CurrentTransientManager.AddTransient(tracePolyline, TransientDrawingMode.DirectShortTerm, 128, new IntegerCollection());
@@ -94,14 +94,14 @@ public class TraceSegmentJig : EntityJig
     {
         // The jig entity is rebuilt from a fresh slice of the source on every drag update, so it
         // always runs from the base point to the latest picked point.
-        Polyline leaf = Util.slice(polylin, startPoint, endPoint, 0);
+        Polyline leaf = SplitPolyline.TracePolylineHelper.getPartOfPolyline(polylin, startPoint, endPoint);
 
         Polyline jigged = Entity as Polyline;
         jigged.SetDatabaseDefaults();
         jigged.Closed = false;
         // Vertices are cleared first so a shorter slice never keeps stale vertices from a longer
         // earlier one.
-        jigged.ResetVertices();
+        jigged.Reset(false, 0);
         for (int i = 0; i < leaf.NumberOfVertices; i += 1)
         {
             jigged.AddVertexAt(i, leaf.GetPoint2dAt(i), leaf.GetBulgeAt(i), 0.1, 0.1);

@@ -2,15 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using Internal.Reactor.Bearing.Stalkable;
 using CYLAVIO;
-using CYLAVIO.AddIns.SPSurvey.third;
-using CYLAVIO.AddIns.SPSurvey.Win;
-using SPSurvey;
-using SPSurvey.Form;
-using SPSurvey.GetData;
-using SPSurvey.Model;
-using SPSurvey.Model.Parameter;
 
 using CADApplication = LanlaZa.ApplicationServices.Application;
 using GLOBAL_ID = System.UInt32;
@@ -56,7 +48,7 @@ namespace MessageBubbles
                     var doc = CADApplication.DocumentManager.MdiActiveDocument;
                     // Runs only when a document is active; with none open the command is dropped
                     // silently.
-                    if (doc != null) CommandsUtils.IssueCommand(doc, this.acadCommand, showCommand:true, startCommandProcess:true, edit:true);
+                    if (doc != null) Singletons.StaticHolder1046.SendStringToExecute(doc, this.acadCommand, true, true, true);
                 }
                 // Clicking also raises BalloonTipClosed on some systems; the null check lets
                 // whichever handler runs second do nothing.

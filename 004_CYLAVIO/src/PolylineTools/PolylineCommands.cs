@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using Gssoft.Gscad.ApplicationServices;
-using Gssoft.Gscad.DatabaseServices;
-using Gssoft.Gscad.EditorInput;
-using Gssoft.Gscad.Geometry;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
+using LanlaZa.EditorInput;
+using Teigha.Geometry;
 using CYLAVIO.JIGS;
 using CYLAVIO.Settings;
 
@@ -13,7 +13,7 @@ internal class PolylineCommands
     public static Polyline DrawPolyline()
     {
         // Works on the active document; the jig collects vertices in the current UCS.
-        var document = Gssoft.Gscad.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+        var document = Application.DocumentManager.MdiActiveDocument;
         var editor = document.Editor;
         var database = document.Database;
         Polyline polylineEntity = null;
@@ -28,9 +28,9 @@ internal class PolylineCommands
         do
         {
             var dres = editor.Drag(plineJig);
-            status = dres.Status == Gssoft.Gscad.EditorInput.PromptStatus.OK;
+            status = dres.Status == PromptStatus.OK;
             if (status) plineJig.AddLatestVertex();
-            cancel = dres.Status == Gssoft.Gscad.EditorInput.PromptStatus.Cancel;
+            cancel = dres.Status == PromptStatus.Cancel;
             // The guard skips removal on an empty jig, so cancelling before any pick does not
             // remove from an empty list.
             if (cancel)
@@ -58,7 +58,7 @@ internal class PolylineCommands
                     }
                 }
             }
-            catch (Gssoft.Gscad.Runtime.Exception)
+            catch (Teigha.Runtime.Exception)
             {
                 // A host exception while locking or reading the drawing makes the whole draw
                 // return null.
@@ -77,7 +77,7 @@ internal class PolylineCommands
     /// </summary>
     public static ObjectId DrawBoundary(string layername, ResultBuffer XData = null)
     {
-        var document = Gssoft.Gscad.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+        var document = Application.DocumentManager.MdiActiveDocument;
         var editor = document.Editor;
         var database = document.Database;
         Polyline polylineEntity;
@@ -90,9 +90,9 @@ internal class PolylineCommands
         do
         {
             var dres = editor.Drag(plineJig);
-            status = dres.Status == Gssoft.Gscad.EditorInput.PromptStatus.OK;
+            status = dres.Status == PromptStatus.OK;
             if (status) plineJig.AddLatestVertex();
-            cancel = dres.Status == Gssoft.Gscad.EditorInput.PromptStatus.Cancel;
+            cancel = dres.Status == PromptStatus.Cancel;
             // Unlike DrawPolyline there is no vertex count check before removing the last vertex.
             if (cancel) plineJig.RemoveLastVertex();
         } while (status && !cancel);

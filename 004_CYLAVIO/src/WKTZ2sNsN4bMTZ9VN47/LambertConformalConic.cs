@@ -1,9 +1,5 @@
-using CYLAVIO.Models.Export;
 using CYLAVIO.Models.Geodetic;
-using CYLAVIO.Survey.SURVEY_PLANS.BluePrintCategorization;
-using CYLAVIO.Survey.SURVEY_PLANS.BluePrintSegmentizing;
-using CYLAVIO.Survey.SURVEY_PLANS.UserLayer;
-using CYLAVIO.Survey.SURVEY_PLANS.UserLayer.DataContainers;
+using Singletons;
 using System;
 using System.Diagnostics;
 

@@ -1,4 +1,4 @@
-using Gssoft.Gscad.Geometry;
+using Teigha.Geometry;
 
 namespace Terrain.Points
 {
