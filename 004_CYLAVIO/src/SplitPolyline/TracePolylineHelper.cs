@@ -198,10 +198,10 @@ namespace SplitPolyline
             double vertsDist = p1.DistanceTo(p2);
 
             // Both distances are non-negative, so the magnitude comes out positive and the sign is
-            // taken from the original bulge below. For example, a chord of 4 with the arc midpoint
-            // 1 away from the chord midpoint gives 1 * 4 / 4 = 1. A zero-length chord divides by
-            // zero.
-            double newBulge = midArcToArcDist * 4 / vertsDist;
+            // taken from the original bulge below. The bulge is twice the sagitta over the chord:
+            // a chord of 4 with the arc midpoint 1 away from the chord midpoint gives
+            // 1 * 2 / 4 = 0.5. A zero-length chord divides by zero.
+            double newBulge = midArcToArcDist * 2 / vertsDist;
             // A bulge of exactly 0 keeps the computed positive value.
             if (bulge > 0)
             {
