@@ -83,6 +83,12 @@ namespace LanlaZa.ApplicationServices
         {
             window.Show();
         }
+
+        /// <summary>The host sets its folder variables at start: ROAMINGAPPDATA is the user's roaming application data folder.</summary>
+        static Application()
+        {
+            systemVariables["ROAMINGAPPDATA"] = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        }
     }
 
     public sealed class UIManager
