@@ -2,18 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using MPF_API_DLL;
 using SharpKml.Base;
 using SharpKml.Dom;
 using SharpKml.Engine;
 using CYLAVIO.Models;
 using CYLAVIO.Models.KML;
-using CYLAVIO.Vehicles;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models.Geodetic;
-using CYLAVIO.Parsers;
-using CYLAVIO.Parsers.UI;
-using CYLAVIO.SurfaceManager;
-using CYLAVIO.SurfaceManager.Data_Structures;
 using Teigha.Runtime;
 using Teigha.DatabaseServices;
 using Teigha.Colors;
@@ -22,7 +17,7 @@ using ApplicationServices = Teigha.ApplicationServices.Application;
 using Application = LanlaZa.ApplicationServices.Application;
 using Document = LanlaZa.ApplicationServices.Document;
 
-namespace CadInterop
+namespace Singletons
 {
     internal partial class BlockAttributeExporter
     {
@@ -69,7 +64,7 @@ namespace CadInterop
                 Color Color = entity.Color;
                 if (entity.Color.ColorMethod == ColorMethod.ByLayer)
                 {
-                    LayerTableRecord Layer = (LayerTableRecord)transaction.GetObject(entity.Layer, OpenMode.ForRead);
+                    LayerTableRecord Layer = (LayerTableRecord)transaction.GetObject(entity.LayerId, OpenMode.ForRead);
                     Color = Layer.Color;
                 }
                 return Color;
@@ -159,27 +154,27 @@ namespace CadInterop
                 {
                     // Polylines with fit data still unset are fitted first so the exported
                     // vertices follow the intended shape.
-                    if (Pline.NullFit())
+                    if (Pline.HasBulges)
                     {
-                        Pline = Pline.Fit();
+                        Pline = Pline.ReduceBulge();
                     }
-                    Point3dCollection PointList = Pline.GetPoint3dCollection();
+                    Point3dCollection PointList = Pline.getPoint3dCollection();
                     // KML rings must end on their first vertex, so a closed polyline gets its
                     // start point appended, e.g. four corners become five points.
-                    if (Pline.ClosedFit())
+                    if (Pline.Closed)
                     {
                         PointList.Add(Pline.GetPoint3dAt(0));
                     }
                     polygons.Add(new KMLPoly(PointList)
                     {
-                        fillColor = GetEntityColor(Pline, transaction),
-                        filled = Pline.ClosedFit(),
+                        acColor = GetEntityColor(Pline, transaction),
+                        isClosed = Pline.Closed,
                     });
                     return;
                 }
                 else if (MapEnt is Line || MapEnt is Circle || MapEnt is Ellipse || MapEnt is Spline)
                 {
-                    Polyline Polyln = MapEnt.ToPolyline();
+                    Polyline Polyln = MapEnt.ConvertToPOlyline();
                     try
                     {
                         // A conversion that yields no vertices produces no polygon; the finally
@@ -189,7 +184,7 @@ namespace CadInterop
                             return;
                         }
                         Color fc = GetEntityColor(MapEnt, transaction);
-                        Point3dCollection PointList = Polyln.GetPoint3dCollection();
+                        Point3dCollection PointList = Polyln.getPoint3dCollection();
                         // Circles and ellipses become closed filled rings; lines and splines stay
                         // open outlines. A single point is not closed, since that would only
                         // duplicate it.
@@ -199,8 +194,8 @@ namespace CadInterop
                         }
                         polygons.Add(new KMLPoly(PointList)
                         {
-                            fillColor = fc,
-                            filled = MapEnt is Circle || MapEnt is Ellipse,
+                            acColor = fc,
+                            isClosed = MapEnt is Circle || MapEnt is Ellipse,
                         });
                         return;
                     }
@@ -219,7 +214,7 @@ namespace CadInterop
                     {
                         // The hatch boundary curves are turned into a region so that its perimeter
                         // can be traced as one outline.
-                        List<Curve> c2r = hatch.GetCurves();
+                        List<Curve> c2r = hatch.GetBoundary();
                         DBObjectCollection c2rCollection = new DBObjectCollection();
                         foreach (Curve cur in c2r)
                         {
@@ -237,19 +232,19 @@ namespace CadInterop
                                 {
                                     return;
                                 }
-                                Polyline PolylnFrmRegn = region.GetPerimeter();
+                                Polyline PolylnFrmRegn = region.toPolyline(false);
                                 if (PolylnFrmRegn == null)
                                 {
                                     return;
                                 }
-                                if (PolylnFrmRegn.NullFit())
+                                if (PolylnFrmRegn.HasBulges)
                                 {
-                                    PolylnFrmRegn = PolylnFrmRegn.Fit();
+                                    PolylnFrmRegn = PolylnFrmRegn.ReduceBulge();
                                 }
                                 // The perimeter takes the hatch normal so its points lie in the
                                 // hatch's plane.
                                 PolylnFrmRegn.Normal = hatch.Normal;
-                                Point3dCollection PointList = PolylnFrmRegn.GetPoint3dCollection();
+                                Point3dCollection PointList = PolylnFrmRegn.getPoint3dCollection();
                                 // The perimeter is always treated as closed, so its first point is
                                 // repeated to close the ring.
                                 PointList.Add(PolylnFrmRegn.GetPoint3dAt(0));
@@ -257,12 +252,12 @@ namespace CadInterop
                                 Color fc = hatch.Color;
                                 if (fc.ColorMethod == ColorMethod.ByLayer)
                                 {
-                                    LayerTableRecord layr = (LayerTableRecord)transaction.GetObject(hatch.Layer, OpenMode.ForRead);
+                                    LayerTableRecord layr = (LayerTableRecord)transaction.GetObject(hatch.LayerId, OpenMode.ForRead);
                                     fc = layr.Color;
                                 }
-                                Shape.fillColor = fc;
-                                Shape.filled = true;
-                                Shape.polyOutline = true;
+                                Shape.acColor = fc;
+                                Shape.isClosed = true;
+                                Shape.isHatch = true;
                                 polygons.Add(Shape);
                                 region.Dispose();
                             }
