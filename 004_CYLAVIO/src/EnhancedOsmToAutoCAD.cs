@@ -14,6 +14,7 @@ using Teigha.Geometry;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;
+using CYLAVIO.Extensions;
 using LANNODEX = CYLAVIO.Models.UnitLANNODEX;
 using OSMLIB = CYLAVIO.Models.Bing.Way;
 
@@ -227,7 +228,7 @@ out skel qt;", minLat, minLon, maxLat, maxLon);
     {
         foreach (KeyValuePair<string, int> layerColor in _layerColors)
         {
-            doc.CreateLayerIfNotExists(layerColor.Key, false, (short)layerColor.Value);
+            doc.createLayer(layerColor.Key, false, (short)layerColor.Value);
         }
     }
 

@@ -3,7 +3,6 @@ using NetTopologySuite.Geometries;
 using QRCoder;
 using SharpKml.Dom;
 using SharpKml.Engine;
-using CYLAVIO.Managers;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;
@@ -14,7 +13,6 @@ using System.Linq;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using static CYLAVIO.Settings.LayerIds;
 
 public partial class OsmFeatureDrawer
 {
@@ -66,7 +64,7 @@ public partial class OsmFeatureDrawer
         int count = 0;
         Dictionary<string, Dictionary<string, List<OsmFeature>>> TestslicedCategorizedFeatures = null;
 
-        if (CYLAVIO.EntryPoint.LicenseKey)
+        if (CYLAVIO.EntryPoint.LicenseKey.IsValid())
         {
             TestslicedCategorizedFeatures = data.categorizedFeatures;
         }

@@ -79,12 +79,12 @@ namespace TelbeFen.Views
             // the using block ends it on every path, including the early return on cancel.
             using (EditorUserInteraction inter = ed.StartUserInteraction(this))
             {
-                Utils.IdeApp.Command("_select");
+                ed.Command("_select");
                 PromptSelectionOptions pso = new PromptSelectionOptions();
                 PromptSelectionResult psr = ed.GetSelection(pso);
                 // On cancel or any other non-OK status, the previous selection and count stay
                 // unchanged.
-                if (psr.Status != Teigha.Runtime.PromptStatus.OK)
+                if (psr.Status != PromptStatus.OK)
                 {
                     return;
                 }
@@ -113,14 +113,14 @@ namespace TelbeFen.Views
 
             using (EditorUserInteraction inter = ed.StartUserInteraction(this))
             {
-                Utils.IdeApp.Command("_select");
+                ed.Command("_select");
 
                 // The prompt text is passed as a key-like string and shown as it is.
                 PromptPointOptions point = new PromptPointOptions("point_xsec_title");
                 PromptPointResult pr = ed.GetPoint(point);
 
                 // On cancel the title position keeps its previous value.
-                if (pr.Status != Teigha.Runtime.PromptStatus.OK)
+                if (pr.Status != PromptStatus.OK)
                 {
                     return;
                 }
@@ -141,12 +141,12 @@ namespace TelbeFen.Views
 
             using (EditorUserInteraction inter = ed.StartUserInteraction(this))
             {
-                Utils.IdeApp.Command("_select");
+                ed.Command("_select");
 
                 PromptPointOptions point = new PromptPointOptions("point_ds_starting");
                 PromptPointResult pr = ed.GetPoint(point);
 
-                if (pr.Status != Teigha.Runtime.PromptStatus.OK)
+                if (pr.Status != PromptStatus.OK)
                 {
                     return;
                 }
@@ -167,12 +167,12 @@ namespace TelbeFen.Views
 
             using (EditorUserInteraction inter = ed.StartUserInteraction(this))
             {
-                Utils.IdeApp.Command("_select");
+                ed.Command("_select");
 
                 PromptPointOptions point = new PromptPointOptions("point_ev_starting");
                 PromptPointResult pr = ed.GetPoint(point);
 
-                if (pr.Status != Teigha.Runtime.PromptStatus.OK)
+                if (pr.Status != PromptStatus.OK)
                 {
                     return;
                 }
@@ -349,13 +349,13 @@ namespace TelbeFen.Views
 
             using (EditorUserInteraction inter = ed.StartUserInteraction(this))
             {
-                Utils.IdeApp.Command("_select");
+                ed.Command("_select");
 
                 PromptPointOptions point = new PromptPointOptions("point_cl");
                 PromptPointResult pr = ed.GetPoint(point);
 
                 // On cancel the centre line position keeps its previous value.
-                if (pr.Status != Teigha.Runtime.PromptStatus.OK)
+                if (pr.Status != PromptStatus.OK)
                 {
                     return;
                 }
