@@ -10,6 +10,7 @@ using LanlaZa.EditorInput;
 using CYLAVIO;
 using CYLAVIO.Enums;
 using CYLAVIO.Models.DataModel;
+using Singletons;
 
 namespace CadInterop
 {
