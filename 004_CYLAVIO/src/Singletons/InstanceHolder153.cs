@@ -1,4 +1,4 @@
-using Services;
+using Gpx;
 
 namespace Singletons
 {

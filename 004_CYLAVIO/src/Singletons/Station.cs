@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class Station
+    {
+        internal static void SetLatitude(Gpx.GpxTrackPoint point, double latitude) => point.Latitude = latitude;
+    }
+}
