@@ -111,7 +111,7 @@ namespace ShowProgressBar
 			// position to advance.
 			if (this.m_enablePause)
 			{
-				ProgressBar progressBar1 = this.progressBar1;
+				System.Windows.Forms.ProgressBar progressBar1 = this.progressBar1;
 				int num = progressBar1.Value;
 				// Stepwise mode advances the bar by exactly one per progress event, so a stage
 				// should raise no more progress events than the ProgressValue it announced at
