@@ -64,7 +64,7 @@ public partial class OsmFeatureDrawer
         int count = 0;
         Dictionary<string, Dictionary<string, List<OsmFeature>>> TestslicedCategorizedFeatures = null;
 
-        if (CYLAVIO.EntryPoint.LicenseKey.IsValid())
+        if (CYLAVIO.EntryPoint.LicenseKey.IsValid)
         {
             TestslicedCategorizedFeatures = data.categorizedFeatures;
         }
