@@ -20,7 +20,7 @@ namespace Teigha.Geometry
 
         public double DistanceTo(Point3d p) => (p - this).Length;
         public double GetDistanceTo(Point3d p) => DistanceTo(p);
-        public Vector3d GetVectorTo(Point3d p) => p - this;
+        public Vector3d GetVectorTo(Point3d point) => point - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
         public Point3d Add(Vector3d v) => this + v;
         public Point3d Subtract(Vector3d v) => this - v;
@@ -53,5 +53,11 @@ namespace Teigha.Geometry
         // Adding 0.0 turns -0.0 into 0.0, which == counts as equal.
         public override int GetHashCode() => (X + 0.0).GetHashCode() ^ ((Y + 0.0).GetHashCode() * 397) ^ ((Z + 0.0).GetHashCode() * 7919);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
+    
+        /// <summary>The point of the plane at those plane coordinates.</summary>
+        public Point3d(Plane plane, Point2d point) : this(0, 0, 0)
+        {
+            this = plane.PointOnPlane + plane.UAxis * point.X + plane.VAxis * point.Y;
+        }
     }
 }

@@ -1,7 +1,5 @@
-using ObviTia;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.GeoSettings;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.Settings;
 using System;
@@ -421,8 +419,8 @@ namespace CYLAVIO.Extensions
                 _myT.Commit();
             }
 
-            // The stored text must match a PointSymbol name for ToEnum to succeed.
-            return carProperties.ToEnum<PointSymbol>();
+            // The symbol is named by the stored text.
+            return new PointSymbol(carProperties, null, null);
         }
 
         //Extension method to get the symbol properties from custom xData
@@ -481,7 +479,7 @@ namespace CYLAVIO.Extensions
             double xMin = 0;
             double yMin = 0;
 
-            ResultBuffer minMaxResultBuffer = Id.GetXDataForApplication(XdataApps.xDataTinApp);
+            ResultBuffer minMaxResultBuffer = Id.getXdata(XdataApps.xDataTinApp);
 
             if (minMaxResultBuffer != null)
             {
@@ -507,7 +505,7 @@ namespace CYLAVIO.Extensions
         {
             int retVal = 1;
 
-            ResultBuffer minMaxResultBuffer = Id.GetXDataForApplication(XdataApps.xDataTinApp);
+            ResultBuffer minMaxResultBuffer = Id.getXdata(XdataApps.xDataTinApp);
 
             if (minMaxResultBuffer != null)
             {
