@@ -1,3 +1,4 @@
+using R = CYLAVIO.Resources.Language;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Geodetic;
 using Singletons;

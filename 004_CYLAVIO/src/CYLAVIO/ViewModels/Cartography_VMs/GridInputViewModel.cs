@@ -15,6 +15,7 @@ using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Geodetic;
 using CYLAVIO.ViewModels.Cartography_VMs;
+using CYLAVIO.Views;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
@@ -66,9 +67,9 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             // compare Appearance against that text, so the os52, os53 and os54 keys must stay in
             // step with these options.
             var tempOptions = new ObservableCollection<GridOption>();
-            tempOptions.Add(new GridOption() { Appearance = Language.GetItem(LangItem,"os52"), Style = Language.GetItem(LangItem, "os52"), Image = getImage(AssetsFolder + "GridStyles\\GeodeticGrid.PNG")});
-            tempOptions.Add(new GridOption() { Appearance = Language.GetItem(LangItem, "os53"), Style = Language.GetItem(LangItem, "os53"), Image = getImage(AssetsFolder + "GridStyles\\Measured.PNG") });
-            tempOptions.Add(new GridOption() { Appearance = Language.GetItem(LangItem, "os54"), Style = Language.GetItem(LangItem, "os54"), Image = getImage(AssetsFolder + "GridStyles\\ReferenceGrid.PNG") });
+            tempOptions.Add(new GridOption() { Appearance = LanguageManager.GetString("os52"), Style = LanguageManager.GetString("os52"), Image = getImage(AssetsFolder + "GridStyles\\GeodeticGrid.PNG")});
+            tempOptions.Add(new GridOption() { Appearance = LanguageManager.GetString("os53"), Style = LanguageManager.GetString("os53"), Image = getImage(AssetsFolder + "GridStyles\\Measured.PNG") });
+            tempOptions.Add(new GridOption() { Appearance = LanguageManager.GetString("os54"), Style = LanguageManager.GetString("os54"), Image = getImage(AssetsFolder + "GridStyles\\ReferenceGrid.PNG") });
             _options = tempOptions;
 
             ParallelDeg = Properties.Settings.Default.ParallelDeg;
@@ -166,7 +167,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
                     // Choosing the graticule recomputes both corner coordinates from the current
                     // corners, so later corner changes are picked up only when this option is
                     // selected again.
-                    if (option == Language.GetItem(LangItem,"os52"))
+                    if (option == LanguageManager.GetString("os52"))
                     {
                         projXY geodetic = new projXY(FirstCorner.X, FirstCorner.Y);
                         projXY projective = new projXY(SecondCorner.X, SecondCorner.Y);
@@ -318,7 +319,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             get
             {
                 string option = SelectedOption?.Appearance;
-                return option == Language.GetItem(LangItem, "os52");
+                return option == LanguageManager.GetString("os52");
             }
         }
         public bool IsMeasured
@@ -326,7 +327,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             get
             {
                 string option = SelectedOption?.Appearance;
-                return option == Language.GetItem(LangItem, "os53");
+                return option == LanguageManager.GetString("os53");
             }
         }
         public bool IsReference
@@ -334,7 +335,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             get
             {
                 string option = SelectedOption?.Appearance;
-                return option == Language.GetItem(LangItem, "os54");
+                return option == LanguageManager.GetString("os54");
             }
         }
 

@@ -31,12 +31,12 @@ namespace CYLAVIO.Views.CRS_Views
         {
             InitializeComponent();
 
-            Title = new PluginGetStringResources().GetString(55404);
-            xLabel.Content = new PluginGetStringResources().GetString(55429);
-            yLabel.Content = new PluginGetStringResources().GetString(55452);
-            showGcpsCheckBox.Content = new PluginGetStringResources().GetString(55475);
-            okButton.Content = new PluginGetStringResources().GetString(33642);
-            closeButton.Content = new PluginGetStringResources().GetString(33653);
+            Title = StringTable.ReadInternedString(55404);
+            xLabel.Content = StringTable.ReadInternedString(55429);
+            yLabel.Content = StringTable.ReadInternedString(55452);
+            showGcpsCheckBox.Content = StringTable.ReadInternedString(55475);
+            okButton.Content = StringTable.ReadInternedString(33642);
+            closeButton.Content = StringTable.ReadInternedString(33653);
             // The view model is built from the object ids passed to this window.
             cRSTransToolsVM = new CTRANS_New_VM(ids);
             DataContext = cRSTransToolsVM;
@@ -60,7 +60,7 @@ namespace CYLAVIO.Views.CRS_Views
             EditorUserInteraction userInteraction = ed.StartUserInteraction(this);
             try
             {
-                ed.WriteMessage(new PluginGetStringResources().GetString(24217));
+                ed.WriteMessage(StringTable.ReadInternedString(24217));
                 List<DatumPoint> geodeticTransformedPoints = new List<DatumPoint>();
                 // A new collection replaces the previous one. ClearTransients only erases and
                 // disposes what is held here, so every marker must be added to this collection as
@@ -217,7 +217,7 @@ namespace CYLAVIO.Views.CRS_Views
             Editor ed = doc.Editor;
             Database db = doc.Database;
 
-            ed.WriteMessage(new PluginGetStringResources().GetString(24217));
+            ed.WriteMessage(StringTable.ReadInternedString(24217));
             DatumPoint point = gcpListView.SelectedItem as DatumPoint;
             if (point != null)
             {
@@ -396,7 +396,7 @@ ic);
                     }
                     // The selected line is added to the collection only so ClearTransients
                     // disposes it. It is never shown as a transient.
-                    ed.WriteMessage(new PluginGetStringResources().GetString(24217));
+                    ed.WriteMessage(StringTable.ReadInternedString(24217));
                     Line selectedLine = new Line(new Point3d(point.Longitude, point.Latitude, 0.0),
                             new Point3d(point.TrueLong, point.TrueLat, 0.0));
                     selectedLine.ColorIndex = 2;
@@ -409,7 +409,7 @@ ic);
                     // returns.
                     PromptKeywordOptions promptKeywordOptions = new PromptKeywordOptions(new
                         PluginGetStringResources().GetString(23821) +
-                        new PluginGetStringResources().GetString(36603));
+                        StringTable.ReadInternedString(36603));
                     PromptResult promptResult = ed.GetKeywords(promptKeywordOptions);
 
                     ClearTransients();

@@ -19,13 +19,13 @@ namespace CYLAVIO.Views.CRS_Views
         {
             InitializeComponent();
 
-            Title = App.RM.GetString("trans_title");
-            headerLabel.Content = App.RM.GetString("trans_cTrans_text");
-            subtitleLabel.Content = App.RM.GetString("trans_inverseCTrans_text");
-            useScaleCheckBox.Content = App.RM.GetString("trans_observations_text");
+            Title = LanguageManager.GetString("trans_title");
+            headerLabel.Content = LanguageManager.GetString("trans_cTrans_text");
+            subtitleLabel.Content = LanguageManager.GetString("trans_inverseCTrans_text");
+            useScaleCheckBox.Content = LanguageManager.GetString("trans_observations_text");
 
-            applyButton.Content = App.RM.GetString("all_accept");
-            closeButton.Content = App.RM.GetString("all_cancel");
+            applyButton.Content = LanguageManager.GetString("all_accept");
+            closeButton.Content = LanguageManager.GetString("all_cancel");
 
             _viewModel = new TransformCalculation(dPoints, minX, minY, maxX, maxY, param);
             DataContext = _viewModel;

@@ -19,13 +19,13 @@ namespace CYLAVIO.Views.CRS_Views
         public Change_Units_View(string country, string name, UnitLANNODEX lannodex)
         {
             InitializeComponent();
-            Title = L.T("Change_Units_| §Units");
-            CountryLabel.Content = L.T("Change_Units_| §Country");
-            NameLabel.Content = L.T("Change_Units_| §Units name");
-            LannodexLabel.Content = L.T("Change_Units_| §Distance units");
-            OptionCheckBox.Content = L.T("Change_Units_| §Chek to normalize");
-            ConfirmButton.Content = L.T("general_| § OK");
-            CloseButton.Content = L.T("general_| §Cancel");
+            Title = LanguageManager.GetString("Change_Units_| §Units");
+            CountryLabel.Content = LanguageManager.GetString("Change_Units_| §Country");
+            NameLabel.Content = LanguageManager.GetString("Change_Units_| §Units name");
+            LannodexLabel.Content = LanguageManager.GetString("Change_Units_| §Distance units");
+            OptionCheckBox.Content = LanguageManager.GetString("Change_Units_| §Chek to normalize");
+            ConfirmButton.Content = LanguageManager.GetString("general_| § OK");
+            CloseButton.Content = LanguageManager.GetString("general_| §Cancel");
 
             viewModelChangeUnits = new ProjectionViewModel(country, name, lannodex);
             // Bindings resolve against this view model.

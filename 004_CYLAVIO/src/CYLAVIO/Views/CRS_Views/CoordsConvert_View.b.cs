@@ -1,3 +1,4 @@
+using Singletons;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -18,28 +19,28 @@ namespace CYLAVIO.Views.CRS_Views
         public CoordsConvert_View()
         {
             InitializeComponent();
-            this.Title = CYLAVIO.Localization.Translate(54857);
-            fromFormatLabel.Content = CYLAVIO.Localization.Translate(54876);
-            toFormatLabel.Content = CYLAVIO.Localization.Translate(54893);
-            fromCaptionLabel.Content = CYLAVIO.Localization.Translate(54910);
-            toCaptionLabel.Content = CYLAVIO.Localization.Translate(54927);
+            this.Title = StringTable.ReadInternedString(54857);
+            fromFormatLabel.Content = StringTable.ReadInternedString(54876);
+            toFormatLabel.Content = StringTable.ReadInternedString(54893);
+            fromCaptionLabel.Content = StringTable.ReadInternedString(54910);
+            toCaptionLabel.Content = StringTable.ReadInternedString(54927);
 
             fromHeaderText.Inlines.Clear();
-            fromHeaderText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54944))
+            fromHeaderText.Inlines.Add(new Run(StringTable.ReadInternedString(54944))
                                             { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
             toHeaderText.Inlines.Clear();
-            toHeaderText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54961))
+            toHeaderText.Inlines.Add(new Run(StringTable.ReadInternedString(54961))
                                             { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
             fromUnitText.Inlines.Clear();
-            fromUnitText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54978))
+            fromUnitText.Inlines.Add(new Run(StringTable.ReadInternedString(54978))
                                             { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
             toUnitText.Inlines.Clear();
-            toUnitText.Inlines.Add(new Run(CYLAVIO.Localization.Translate(54995))
+            toUnitText.Inlines.Add(new Run(StringTable.ReadInternedString(54995))
                                             { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
 
-            fromSuffixText.Text = CYLAVIO.Localization.Translate(55012);
-            toSuffixText.Text = CYLAVIO.Localization.Translate(55029);
-            closeButton.Content = CYLAVIO.Localization.Translate(55046);
+            fromSuffixText.Text = StringTable.ReadInternedString(55012);
+            toSuffixText.Text = StringTable.ReadInternedString(55029);
+            closeButton.Content = StringTable.ReadInternedString(55046);
             // The view model is created only after every localized caption is set; the handlers
             // index its CRS_Components with saved settings, so it must exist before any button is
             // clicked.
@@ -57,7 +58,7 @@ namespace CYLAVIO.Views.CRS_Views
             // Refreshes the shared CC_Settings copy of the input CRS before the dialog opens; the
             // output handler does no such step.
             CYLAVIO.Helpers.CC_Settings.inCRS = Properties.Settings.Default.CC_inCRS;
-            assignCRSView host = new assignCRSView($"{CYLAVIO.Localization.Translate(54717)}", Properties.Settings.Default.CC_inCRS_Def, Properties.Settings.Default.CC_inCRS, true);
+            assignCRSView host = new assignCRSView($"{StringTable.ReadInternedString(54717)}", Properties.Settings.Default.CC_inCRS_Def, Properties.Settings.Default.CC_inCRS, true);
             host.vm.settings = Properties.Settings.Default.CC_inCRS;
 
             // The saved component setting is used as a key into CRS_Components, so it must name an
@@ -84,7 +85,7 @@ namespace CYLAVIO.Views.CRS_Views
 
         private void selectOutputCRS_Click(object sender, EventArgs e)
         {
-            assignCRSView host = new assignCRSView($"{CYLAVIO.Localization.Translate(54717)}", 
+            assignCRSView host = new assignCRSView($"{StringTable.ReadInternedString(54717)}", 
                                                     Properties.Settings.Default.CC_outCRS_Def, Properties.Settings.Default.CC_outCRS, false);
             host.vm.settings = Properties.Settings.Default.CC_outCRS;
 

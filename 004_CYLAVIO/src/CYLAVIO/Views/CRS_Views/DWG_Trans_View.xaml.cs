@@ -17,32 +17,32 @@ namespace CYLAVIO.Views.CRS_Views
         {
             InitializeComponent();
 
-            Title = App.RM.GetString("dwg_title");
-            countryLabel.Content = App.RM.GetString("dwg_country");
-            nameLabel.Content = App.RM.GetString("dwg_name");
-            lannodexLabel.Content = App.RM.GetString("dwg_lannodex");
-            datumLabel.Content = App.RM.GetString("dwg_datum");
-            projectionLabel.Content = App.RM.GetString("dwg_projection");
-            zoneLabel.Content = App.RM.GetString("dwg_utmZone");
-            eastingLabel.Content = App.RM.GetString("dwg_falseEasting");
-            northingLabel.Content = App.RM.GetString("dwg_falseNorthing");
-            scaleFactorLabel.Content = App.RM.GetString("dwg_scaleFactor");
-            convergenceLabel.Content = App.RM.GetString("dwg_convergence");
-            heightLabel.Content = App.RM.GetString("dwg_heights");
-            elevationLabel.Content = App.RM.GetString("dwg_elevation");
+            Title = LanguageManager.GetString("dwg_title");
+            countryLabel.Content = LanguageManager.GetString("dwg_country");
+            nameLabel.Content = LanguageManager.GetString("dwg_name");
+            lannodexLabel.Content = LanguageManager.GetString("dwg_lannodex");
+            datumLabel.Content = LanguageManager.GetString("dwg_datum");
+            projectionLabel.Content = LanguageManager.GetString("dwg_projection");
+            zoneLabel.Content = LanguageManager.GetString("dwg_utmZone");
+            eastingLabel.Content = LanguageManager.GetString("dwg_falseEasting");
+            northingLabel.Content = LanguageManager.GetString("dwg_falseNorthing");
+            scaleFactorLabel.Content = LanguageManager.GetString("dwg_scaleFactor");
+            convergenceLabel.Content = LanguageManager.GetString("dwg_convergence");
+            heightLabel.Content = LanguageManager.GetString("dwg_heights");
+            elevationLabel.Content = LanguageManager.GetString("dwg_elevation");
 
             // Each value text block is cleared before its bold run is added, so it shows exactly
             // one run. The text comes from resource strings, not from the country, name and unit
             // arguments.
             countryValue.Inlines.Clear();
-            countryValue.Inlines.Add(new Run(App.RM.GetString("dwg_country_value")) { FontWeight = FontWeights.Bold });
+            countryValue.Inlines.Add(new Run(LanguageManager.GetString("dwg_country_value")) { FontWeight = FontWeights.Bold });
             nameValue.Inlines.Clear();
-            nameValue.Inlines.Add(new Run(App.RM.GetString("dwg_name_value")) { FontWeight = FontWeights.Bold });
+            nameValue.Inlines.Add(new Run(LanguageManager.GetString("dwg_name_value")) { FontWeight = FontWeights.Bold });
             unitValue.Inlines.Clear();
-            unitValue.Inlines.Add(new Run(App.RM.GetString("dwg_unit_value")) { FontWeight = FontWeights.Bold });
+            unitValue.Inlines.Add(new Run(LanguageManager.GetString("dwg_unit_value")) { FontWeight = FontWeights.Bold });
 
-            acceptButton.Content = App.RM.GetString("all_accept");
-            closeButton.Content = App.RM.GetString("all_cancel");
+            acceptButton.Content = LanguageManager.GetString("all_accept");
+            closeButton.Content = LanguageManager.GetString("all_cancel");
 
             _viewModel = new DwgTransformation(country, name, lannodex);
             DataContext = _viewModel;

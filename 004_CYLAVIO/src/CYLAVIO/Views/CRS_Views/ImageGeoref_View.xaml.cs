@@ -1,3 +1,4 @@
+using Resource = CYLAVIO.Resources.Language;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.ViewModels.CRS_VMs;

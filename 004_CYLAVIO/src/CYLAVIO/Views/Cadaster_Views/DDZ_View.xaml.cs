@@ -28,23 +28,23 @@ namespace CYLAVIO.Views.Cadaster_Views
         public DDZ_View(SP_Polyline pl, SP_Polyline ppl,Point3d p, bool reverse)
         {
             InitializeComponent();
-            this.Title = CurrentLanguage["misli_ddz_ddz"];
-            NumberLabel.Content = CurrentLanguage["misli_ddz_scale"];
-            AreaLabel.Content = CurrentLanguage["misli_ddz_info"];
-            PerimeterLabel.Content = CurrentLanguage["misli_ddz_info1"];
-            RatioLabel.Content = CurrentLanguage["misli_ddz_info2"];
-            FirstLabel.Content = CurrentLanguage["misli_ddz_info3"];
-            SecondLabel.Content = CurrentLanguage["misli_ddz_info4"];
-            PlotsRadio.Content = CurrentLanguage["misli_ddz_radio1"];
-            AreaRadio.Content = CurrentLanguage["misli_ddz_radio2"];
-            ListRadio.Content = CurrentLanguage["misli_ddz_radio3"];
-            StatusText.Text = CurrentLanguage["misli_ddz_info5"];
+            this.Title = LanguageManager.GetString("misli_ddz_ddz");
+            NumberLabel.Content = LanguageManager.GetString("misli_ddz_scale");
+            AreaLabel.Content = LanguageManager.GetString("misli_ddz_info");
+            PerimeterLabel.Content = LanguageManager.GetString("misli_ddz_info1");
+            RatioLabel.Content = LanguageManager.GetString("misli_ddz_info2");
+            FirstLabel.Content = LanguageManager.GetString("misli_ddz_info3");
+            SecondLabel.Content = LanguageManager.GetString("misli_ddz_info4");
+            PlotsRadio.Content = LanguageManager.GetString("misli_ddz_radio1");
+            AreaRadio.Content = LanguageManager.GetString("misli_ddz_radio2");
+            ListRadio.Content = LanguageManager.GetString("misli_ddz_radio3");
+            StatusText.Text = LanguageManager.GetString("misli_ddz_info5");
             PreviewText.Inlines.Clear();
-            var warningRun = new Run(CurrentLanguage["misli_ddz_warning"]);
+            var warningRun = new Run(LanguageManager.GetString("misli_ddz_warning"));
             warningRun.FontWeight = FontWeights.Bold;
             PreviewText.Inlines.Add(warningRun);
-            OkButton.Content = CurrentLanguage["btn_ok"];
-            CloseButton.Content = CurrentLanguage["btn_close"];
+            OkButton.Content = LanguageManager.GetString("btn_ok");
+            CloseButton.Content = LanguageManager.GetString("btn_close");
 
             ddzViewModel = new PlotDivider(pl, ppl, p);
             DataContext = ddzViewModel;
@@ -60,24 +60,24 @@ namespace CYLAVIO.Views.Cadaster_Views
         {
             InitializeComponent();
             this.Title = "DDZ";
-            NumberLabel.Content = CurrentLanguage["misli_ddz_scale"];
-            AreaLabel.Content = CurrentLanguage["misli_ddz_info"];
-            PerimeterLabel.Content = CurrentLanguage["misli_ddz_info1"];
-            RatioLabel.Content = CurrentLanguage["misli_ddz_info2"];
-            FirstLabel.Content = CurrentLanguage["misli_ddz_info3"];
-            SecondLabel.Content = CurrentLanguage["misli_ddz_info4"];
+            NumberLabel.Content = LanguageManager.GetString("misli_ddz_scale");
+            AreaLabel.Content = LanguageManager.GetString("misli_ddz_info");
+            PerimeterLabel.Content = LanguageManager.GetString("misli_ddz_info1");
+            RatioLabel.Content = LanguageManager.GetString("misli_ddz_info2");
+            FirstLabel.Content = LanguageManager.GetString("misli_ddz_info3");
+            SecondLabel.Content = LanguageManager.GetString("misli_ddz_info4");
             LayoutGrid.RowDefinitions[1].Height = new GridLength(0);
             LayoutGrid.RowDefinitions[2].Height = new GridLength(0);
-            PlotsRadio.Content = CurrentLanguage["misli_ddz_radio1"];
-            AreaRadio.Content = CurrentLanguage["misli_ddz_radio2"];
-            ListRadio.Content = CurrentLanguage["misli_ddz_radio3"];
-            StatusText.Text = CurrentLanguage["misli_ddz_info5"];
+            PlotsRadio.Content = LanguageManager.GetString("misli_ddz_radio1");
+            AreaRadio.Content = LanguageManager.GetString("misli_ddz_radio2");
+            ListRadio.Content = LanguageManager.GetString("misli_ddz_radio3");
+            StatusText.Text = LanguageManager.GetString("misli_ddz_info5");
             PreviewText.Inlines.Clear();
-            var warningRun = new Run(CurrentLanguage["misli_ddz_warning"]);
+            var warningRun = new Run(LanguageManager.GetString("misli_ddz_warning"));
             warningRun.FontWeight = FontWeights.Bold;
             PreviewText.Inlines.Add(warningRun);
-            OkButton.Content = CurrentLanguage["btn_ok"];
-            CloseButton.Content = CurrentLanguage["btn_close"];
+            OkButton.Content = LanguageManager.GetString("btn_ok");
+            CloseButton.Content = LanguageManager.GetString("btn_close");
 
             ddzViewModel = new PlotDivider(pl, cl, p);
             DataContext = ddzViewModel;

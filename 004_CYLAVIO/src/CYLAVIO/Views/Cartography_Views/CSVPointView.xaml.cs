@@ -25,9 +25,9 @@ namespace CYLAVIO.Views.Cartography_Views
         public CSVPointView(List<topoPoint> tps)
         {
             this.InitializeComponent();
-            this.Title = Translator.Translate("CSVPointView_Title");
-            selectButton.Content = Translator.Translate("CSVPointView_Select");
-            closeButton.Content = Translator.Translate("CSVPointView_Close");
+            this.Title = LanguageManager.GetString("CSVPointView_Title");
+            selectButton.Content = LanguageManager.GetString("CSVPointView_Select");
+            closeButton.Content = LanguageManager.GetString("CSVPointView_Close");
             _cfgVM = new ViewModels.Cartography_ViewModels.CSV_Point_In(tps);
             this.DataContext = _cfgVM;
 

@@ -1,3 +1,4 @@
+using Singletons;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -36,31 +37,31 @@ namespace CYLAVIO.Views.Cartography_Views
             InitializeComponent();
 
             #region LABELS
-            NumberLabel.Content = L.Caption(59114);
-            NameLabel.Content = L.Caption(59135);
-            IdLabel.Content = L.Caption(59156);
-            LatitudeLabel.Content = L.Caption(59177);
-            LongitudeLabel.Content = L.Caption(59198);
-            AltitudeLabel.Content = L.Caption(59219);
-            TypeLabel.Content = L.Caption(59240);
-            OwnerLabel.Content = L.Caption(59261);
-            RangeLabel.Content = L.Caption(59282);
-            BearingLabel.Content = L.Caption(59303);
-            UnitLabel.Content = L.Caption(59326);
-            DirectRadioButton.Content = L.Caption(59349);
-            RelativeRadioButton.Content = L.Caption(59368);
-            AbsoluteRadioButton.Content = L.Caption(59387);
-            ShowLabelsCheckBox.Content = L.Caption(59406);
-            ExportCheckBox.Content = L.Caption(59427);
-            AssignedCheckBox.Content = L.Caption(59452);
-            StatusText.Text = L.Caption(59477);
-            StatusText.Text = L.Caption(59477);
-            Title = L.Caption(59498);
+            NumberLabel.Content = StringTable.ReadInternedString(59114);
+            NameLabel.Content = StringTable.ReadInternedString(59135);
+            IdLabel.Content = StringTable.ReadInternedString(59156);
+            LatitudeLabel.Content = StringTable.ReadInternedString(59177);
+            LongitudeLabel.Content = StringTable.ReadInternedString(59198);
+            AltitudeLabel.Content = StringTable.ReadInternedString(59219);
+            TypeLabel.Content = StringTable.ReadInternedString(59240);
+            OwnerLabel.Content = StringTable.ReadInternedString(59261);
+            RangeLabel.Content = StringTable.ReadInternedString(59282);
+            BearingLabel.Content = StringTable.ReadInternedString(59303);
+            UnitLabel.Content = StringTable.ReadInternedString(59326);
+            DirectRadioButton.Content = StringTable.ReadInternedString(59349);
+            RelativeRadioButton.Content = StringTable.ReadInternedString(59368);
+            AbsoluteRadioButton.Content = StringTable.ReadInternedString(59387);
+            ShowLabelsCheckBox.Content = StringTable.ReadInternedString(59406);
+            ExportCheckBox.Content = StringTable.ReadInternedString(59427);
+            AssignedCheckBox.Content = StringTable.ReadInternedString(59452);
+            StatusText.Text = StringTable.ReadInternedString(59477);
+            StatusText.Text = StringTable.ReadInternedString(59477);
+            Title = StringTable.ReadInternedString(59498);
             #endregion
 
             #region BUTTONS
-            SaveButton.Content = L.Caption(33642);
-            CloseButton.Content = L.Caption(33653);
+            SaveButton.Content = StringTable.ReadInternedString(33642);
+            CloseButton.Content = StringTable.ReadInternedString(33653);
             #endregion
 
             #region CHECKBOXES
@@ -97,31 +98,31 @@ namespace CYLAVIO.Views.Cartography_Views
             InitializeComponent();
 
             #region LABELS
-            NumberLabel.Content = L.Caption(59114);
-            NameLabel.Content = L.Caption(59135);
-            IdLabel.Content = L.Caption(59156);
-            LatitudeLabel.Content = L.Caption(59177);
-            LongitudeLabel.Content = L.Caption(59198);
-            AltitudeLabel.Content = L.Caption(59219);
-            TypeLabel.Content = L.Caption(59240);
-            OwnerLabel.Content = L.Caption(59261);
-            RangeLabel.Content = L.Caption(59282);
-            BearingLabel.Content = L.Caption(59303);
-            UnitLabel.Content = L.Caption(59326);
-            DirectRadioButton.Content = L.Caption(59349);
-            RelativeRadioButton.Content = L.Caption(59368);
-            AbsoluteRadioButton.Content = L.Caption(59387);
-            ShowLabelsCheckBox.Content = L.Caption(59406);
-            ExportCheckBox.Content = L.Caption(59427);
-            AssignedCheckBox.Content = L.Caption(59452);
-            StatusText.Text = L.Caption(59477);
-            StatusText.Text = L.Caption(59477);
-            Title = L.Caption(59498);
+            NumberLabel.Content = StringTable.ReadInternedString(59114);
+            NameLabel.Content = StringTable.ReadInternedString(59135);
+            IdLabel.Content = StringTable.ReadInternedString(59156);
+            LatitudeLabel.Content = StringTable.ReadInternedString(59177);
+            LongitudeLabel.Content = StringTable.ReadInternedString(59198);
+            AltitudeLabel.Content = StringTable.ReadInternedString(59219);
+            TypeLabel.Content = StringTable.ReadInternedString(59240);
+            OwnerLabel.Content = StringTable.ReadInternedString(59261);
+            RangeLabel.Content = StringTable.ReadInternedString(59282);
+            BearingLabel.Content = StringTable.ReadInternedString(59303);
+            UnitLabel.Content = StringTable.ReadInternedString(59326);
+            DirectRadioButton.Content = StringTable.ReadInternedString(59349);
+            RelativeRadioButton.Content = StringTable.ReadInternedString(59368);
+            AbsoluteRadioButton.Content = StringTable.ReadInternedString(59387);
+            ShowLabelsCheckBox.Content = StringTable.ReadInternedString(59406);
+            ExportCheckBox.Content = StringTable.ReadInternedString(59427);
+            AssignedCheckBox.Content = StringTable.ReadInternedString(59452);
+            StatusText.Text = StringTable.ReadInternedString(59477);
+            StatusText.Text = StringTable.ReadInternedString(59477);
+            Title = StringTable.ReadInternedString(59498);
             #endregion
 
             #region BUTTONS
-            SaveButton.Content = L.Caption(33642);
-            CloseButton.Content = L.Caption(33653);
+            SaveButton.Content = StringTable.ReadInternedString(33642);
+            CloseButton.Content = StringTable.ReadInternedString(33653);
             #endregion
 
             #region CHECKBOXES
@@ -190,8 +191,8 @@ namespace CYLAVIO.Views.Cartography_Views
         private void Export_Click(object sender, System.EventArgs e)
         {
             SaveFileDialog saveFileDialog = new SaveFileDialog();
-            saveFileDialog.FileName = L.Caption(33236);
-            saveFileDialog.Filter = L.Caption(33245);
+            saveFileDialog.FileName = StringTable.ReadInternedString(33236);
+            saveFileDialog.Filter = StringTable.ReadInternedString(33245);
 
             //If file selected
             bool files = (bool)saveFileDialog.ShowDialog();
@@ -224,9 +225,9 @@ namespace CYLAVIO.Views.Cartography_Views
             if (comboBox.Items.Count > 4)
             {
                 var template = comboBox.Template;
-                var popupToggleButton = template.FindName(L.Caption(33186), comboBox) as System.Windows.Controls.Primitives.ToggleButton;
+                var popupToggleButton = template.FindName(StringTable.ReadInternedString(33186), comboBox) as System.Windows.Controls.Primitives.ToggleButton;
                 var popupTemplate = popupToggleButton.Template;
-                var popupBorder = popupTemplate.FindName(L.Caption(33211), popupToggleButton) as Border;
+                var popupBorder = popupTemplate.FindName(StringTable.ReadInternedString(33211), popupToggleButton) as Border;
 
                 //POPUP COLORS
                 popupBorder.BorderBrush = new SolidColorBrush(SystemColors.ActiveBorderColor);

@@ -28,20 +28,20 @@ namespace CYLAVIO.Views.Cartography_Views
         public CreateAlignAtlasSheets_View(List<string> atlasNames)
         {
             InitializeComponent();
-            Title = LocalizationHelper.GetString("CreateAlignAtlasSheets_Title");
-            CreateButton.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_Create");
-            CloseButton.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_Close");
-            TitleLabel.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_Header");
-            SheetNumberLabel.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_SheetNumber");
-            PrefixLabel.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_Prefix");
-            IndexPlanLabel.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_IndexPlan");
-            QrCodeLabel.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_QrCode");
-            NorthArrowLabel.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_NorthArrow");
-            ScaleBarCheckBox.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_ScaleBarCheck");
-            NorthArrowCheckBox.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_NorthArrowCheck");
-            CheckAllCheckBox.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_CheckAll");
-            PrefixCheckBox.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_PrefixCheck");
-            QrCodeCheckBox.Content = LocalizationHelper.GetString("CreateAlignAtlasSheets_QrCodeCheck");
+            Title = LanguageManager.GetString("CreateAlignAtlasSheets_Title");
+            CreateButton.Content = LanguageManager.GetString("CreateAlignAtlasSheets_Create");
+            CloseButton.Content = LanguageManager.GetString("CreateAlignAtlasSheets_Close");
+            TitleLabel.Content = LanguageManager.GetString("CreateAlignAtlasSheets_Header");
+            SheetNumberLabel.Content = LanguageManager.GetString("CreateAlignAtlasSheets_SheetNumber");
+            PrefixLabel.Content = LanguageManager.GetString("CreateAlignAtlasSheets_Prefix");
+            IndexPlanLabel.Content = LanguageManager.GetString("CreateAlignAtlasSheets_IndexPlan");
+            QrCodeLabel.Content = LanguageManager.GetString("CreateAlignAtlasSheets_QrCode");
+            NorthArrowLabel.Content = LanguageManager.GetString("CreateAlignAtlasSheets_NorthArrow");
+            ScaleBarCheckBox.Content = LanguageManager.GetString("CreateAlignAtlasSheets_ScaleBarCheck");
+            NorthArrowCheckBox.Content = LanguageManager.GetString("CreateAlignAtlasSheets_NorthArrowCheck");
+            CheckAllCheckBox.Content = LanguageManager.GetString("CreateAlignAtlasSheets_CheckAll");
+            PrefixCheckBox.Content = LanguageManager.GetString("CreateAlignAtlasSheets_PrefixCheck");
+            QrCodeCheckBox.Content = LanguageManager.GetString("CreateAlignAtlasSheets_QrCodeCheck");
 
             viewModel = new CreateAlignAtlasSheets_VM(atlasNames);
             DataContext = viewModel;

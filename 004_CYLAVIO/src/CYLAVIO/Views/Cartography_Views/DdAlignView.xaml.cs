@@ -21,24 +21,24 @@ namespace CYLAVIO.Views.Cartography_Views
         public DdAlignView(List<string> layouts, List<string> aligns)
         {
             InitializeComponent();
-            this.Title = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_TITLE");
-            okButton.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_OK");
-            closeButton.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_CLOSE");
-            headerLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_HEADER");
-            firstComboLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_FIRST_COMBO");
-            secondComboLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_SECOND_COMBO");
-            firstOffsetLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_FIRST_OFFSET");
-            secondOffsetLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_SECOND_OFFSET");
-            thirdOffsetLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_THIRD_OFFSET");
-            fourthOffsetLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_FOURTH_OFFSET");
-            viewportLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_VIEWPORT");
-            scaleLabel.Content = CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_SCALE");
+            this.Title = LanguageManager.GetString("DDALIGN_TITLE");
+            okButton.Content = LanguageManager.GetString("DDALIGN_OK");
+            closeButton.Content = LanguageManager.GetString("DDALIGN_CLOSE");
+            headerLabel.Content = LanguageManager.GetString("DDALIGN_HEADER");
+            firstComboLabel.Content = LanguageManager.GetString("DDALIGN_FIRST_COMBO");
+            secondComboLabel.Content = LanguageManager.GetString("DDALIGN_SECOND_COMBO");
+            firstOffsetLabel.Content = LanguageManager.GetString("DDALIGN_FIRST_OFFSET");
+            secondOffsetLabel.Content = LanguageManager.GetString("DDALIGN_SECOND_OFFSET");
+            thirdOffsetLabel.Content = LanguageManager.GetString("DDALIGN_THIRD_OFFSET");
+            fourthOffsetLabel.Content = LanguageManager.GetString("DDALIGN_FOURTH_OFFSET");
+            viewportLabel.Content = LanguageManager.GetString("DDALIGN_VIEWPORT");
+            scaleLabel.Content = LanguageManager.GetString("DDALIGN_SCALE");
             firstPreviewText.Inlines.Clear();
-            Run firstRun = new Run(CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_FIRST_PREVIEW"));
+            Run firstRun = new Run(LanguageManager.GetString("DDALIGN_FIRST_PREVIEW"));
             firstRun.FontWeight = FontWeights.Bold;
             firstPreviewText.Inlines.Add(firstRun);
             secondPreviewText.Inlines.Clear();
-            Run secondRun = new Run(CYLAVIO.Language.Message_Language.getErrorMessage("DDALIGN_SECOND_PREVIEW"));
+            Run secondRun = new Run(LanguageManager.GetString("DDALIGN_SECOND_PREVIEW"));
             secondRun.FontWeight = FontWeights.Bold;
             secondPreviewText.Inlines.Add(secondRun);
             viewModel = new DdAlignVM(layouts, aligns);
@@ -88,8 +88,8 @@ namespace CYLAVIO.Views.Cartography_Views
             try
             {
                 Application.RefreshScreen(Application.DocumentManager.CurrentDocument, nameof(getViewport_Click));
-                PromptEntityOptions viewports = new PromptEntityOptions("\n" + CYLAVIO.Language.Message_Language.getErrorMessage(Carto_Tools.Tools.CHOOSE_VIEWPORT));
-                viewports.SetRejectMessage("\n" + CYLAVIO.Language.Message_Language.getErrorMessage("ERR_NO_VIEWPORT_SELECTED"));
+                PromptEntityOptions viewports = new PromptEntityOptions("\n" + LanguageManager.GetString(Carto_Tools.Tools.CHOOSE_VIEWPORT));
+                viewports.SetRejectMessage("\n" + LanguageManager.GetString("ERR_NO_VIEWPORT_SELECTED"));
                 // exactMatch false also accepts classes derived from Viewport. Any other entity is
                 // refused with the reject message, and the prompt repeats.
                 viewports.AddAllowedClass(typeof(Teigha.DatabaseServices.Viewport), exactMatch: false);
@@ -248,7 +248,7 @@ namespace CYLAVIO.Views.Cartography_Views
                         // Regen draws the uncommitted entities so the user can see them while the
                         // prompt below is open.
                         editor.Regen();
-                        PromptKeywordOptions pko = new PromptKeywordOptions("\n" + CYLAVIO.Language.Message_Language.getErrorMessage("ERR_ASK_FOR_NUMBER"));
+                        PromptKeywordOptions pko = new PromptKeywordOptions("\n" + LanguageManager.GetString("ERR_ASK_FOR_NUMBER"));
                         // This prompt keeps the transaction open, so the preview stays on screen
                         // until the user answers or cancels. The answer itself is not used.
                         PromptResult pr = editor.GetKeywords(pko);

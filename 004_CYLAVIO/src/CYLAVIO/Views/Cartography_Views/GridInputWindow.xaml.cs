@@ -56,34 +56,34 @@ namespace CYLAVIO.Views.Cartography_Views
         /// </summary>
         private void SetLanguage()
         {
-            this.Title = App.LanguageManager.GetString("MapElement");
-            firstOptionsGroup.Header = App.LanguageManager.GetString("GridType");
-            spacingGroup.Header = App.LanguageManager.GetString("GridSpacing");
-            gridOptionRadio1.Content = App.LanguageManager.GetString("GridOption1");
-            gridOptionRadio2.Content = App.LanguageManager.GetString("GridOption2");
-            gridOptionRadio3.Content = App.LanguageManager.GetString("GridOption3");
-            gridOptionRadio4.Content = App.LanguageManager.GetString("GridOption4");
-            gridOptionRadio5.Content = App.LanguageManager.GetString("GridOption5");
-            infoText1.Text = App.LanguageManager.GetString("GridInfo1");
-            infoText2.Text = App.LanguageManager.GetString("GridInfo2");
-            infoText3.Text = App.LanguageManager.GetString("GridInfo3");
-            infoText5.Text = App.LanguageManager.GetString("GridInfo5");
-            infoText7.Text = App.LanguageManager.GetString("GridInfo7");
-            infoText8.Text = App.LanguageManager.GetString("GridInfo8");
-            infoText10.Text = App.LanguageManager.GetString("GridInfo10");
-            infoText11.Text = App.LanguageManager.GetString("GridInfo11");
-            infoText12.Text = App.LanguageManager.GetString("GridInfo12");
-            infoText6.Text = App.LanguageManager.GetString("GridInfo6");
-            infoText4.Text = App.LanguageManager.GetString("GridInfo4");
-            fieldLabel1.Content = App.LanguageManager.GetString("GridLabel1");
-            fieldLabel2.Content = App.LanguageManager.GetString("GridLabel2");
-            fieldLabel3.Content = App.LanguageManager.GetString("GridLabel3");
-            fieldLabel4.Content = App.LanguageManager.GetString("GridLabel4");
-            fieldLabel5.Content = App.LanguageManager.GetString("GridLabel5");
-            fieldLabel6.Content = App.LanguageManager.GetString("GridLabel6");
-            toggleCheckBox.Content = App.LanguageManager.GetString("GridToggle");
-            okButton.Content = App.LanguageManager.GetString("OK");
-            closeButton.Content = App.LanguageManager.GetString("Close");
+            this.Title = LanguageManager.GetString("MapElement");
+            firstOptionsGroup.Header = LanguageManager.GetString("GridType");
+            spacingGroup.Header = LanguageManager.GetString("GridSpacing");
+            gridOptionRadio1.Content = LanguageManager.GetString("GridOption1");
+            gridOptionRadio2.Content = LanguageManager.GetString("GridOption2");
+            gridOptionRadio3.Content = LanguageManager.GetString("GridOption3");
+            gridOptionRadio4.Content = LanguageManager.GetString("GridOption4");
+            gridOptionRadio5.Content = LanguageManager.GetString("GridOption5");
+            infoText1.Text = LanguageManager.GetString("GridInfo1");
+            infoText2.Text = LanguageManager.GetString("GridInfo2");
+            infoText3.Text = LanguageManager.GetString("GridInfo3");
+            infoText5.Text = LanguageManager.GetString("GridInfo5");
+            infoText7.Text = LanguageManager.GetString("GridInfo7");
+            infoText8.Text = LanguageManager.GetString("GridInfo8");
+            infoText10.Text = LanguageManager.GetString("GridInfo10");
+            infoText11.Text = LanguageManager.GetString("GridInfo11");
+            infoText12.Text = LanguageManager.GetString("GridInfo12");
+            infoText6.Text = LanguageManager.GetString("GridInfo6");
+            infoText4.Text = LanguageManager.GetString("GridInfo4");
+            fieldLabel1.Content = LanguageManager.GetString("GridLabel1");
+            fieldLabel2.Content = LanguageManager.GetString("GridLabel2");
+            fieldLabel3.Content = LanguageManager.GetString("GridLabel3");
+            fieldLabel4.Content = LanguageManager.GetString("GridLabel4");
+            fieldLabel5.Content = LanguageManager.GetString("GridLabel5");
+            fieldLabel6.Content = LanguageManager.GetString("GridLabel6");
+            toggleCheckBox.Content = LanguageManager.GetString("GridToggle");
+            okButton.Content = LanguageManager.GetString("OK");
+            closeButton.Content = LanguageManager.GetString("Close");
         }
 
         /// <summary>

@@ -33,13 +33,13 @@ namespace CYLAVIO.Views.Geometry_views
         {
             this.InitializeComponent();
 
-            TooltipButton.Content = CYLAVIO.Res.CYLAVIO.Color;
-            CloseButton.Content = CYLAVIO.Res.CYLAVIO.Close;
-            ExtraCheckBox.Content = CYLAVIO.Res.CYLAVIO.Polygonize_05;
-            ChkDrawBoundary.Content = CYLAVIO.Res.CYLAVIO.DrawBoundary;
-            OptionCheckBox.Content = CYLAVIO.Res.CYLAVIO.Color1;
-            MajorColorLabel.Content = CYLAVIO.Res.CYLAVIO.Color;
-            BoundaryColorLabel.Content = CYLAVIO.Res.CYLAVIO.BoundaryColor;
+            TooltipButton.Content = Resources.Language.Color;
+            CloseButton.Content = Resources.Language.Close;
+            ExtraCheckBox.Content = Resources.Language.Polygonize_05;
+            ChkDrawBoundary.Content = Resources.Language.DrawBoundary;
+            OptionCheckBox.Content = Resources.Language.Color1;
+            MajorColorLabel.Content = Resources.Language.Color;
+            BoundaryColorLabel.Content = Resources.Language.BoundaryColor;
 
 
             viewModel = new Polygonize_VM(ids);

@@ -55,16 +55,16 @@ namespace CYLAVIO.Views.Import_Views
 
         private void ApplyTranslations()
         {
-            this.Title = TranslationService.Translate("ImportLocation_Title");
-            this.ExistingLocationRadio.Content = TranslationService.Translate("ImportLocation_ExistingLocation");
-            this.NewLocationRadio.Content = TranslationService.Translate("ImportLocation_NewLocation");
-            this.ShowGridCheckBox.Content = TranslationService.Translate("ImportLocation_ShowGrid");
-            this.ShowNamesCheckBox.Content = TranslationService.Translate("ImportLocation_ShowNames");
-            this.LocationLabel.Content = TranslationService.Translate("ImportLocation_Location");
-            this.SymbolLabel.Content = TranslationService.Translate("ImportLocation_Symbol");
-            this.ScaleLabel.Content = TranslationService.Translate("ImportLocation_Scale");
-            this.StatusLabel.Content = TranslationService.Translate("ImportLocation_Status");
-            this.LocationGroup.Header = TranslationService.Translate("ImportLocation_LocationGroup");
+            this.Title = LanguageManager.GetString("ImportLocation_Title");
+            this.ExistingLocationRadio.Content = LanguageManager.GetString("ImportLocation_ExistingLocation");
+            this.NewLocationRadio.Content = LanguageManager.GetString("ImportLocation_NewLocation");
+            this.ShowGridCheckBox.Content = LanguageManager.GetString("ImportLocation_ShowGrid");
+            this.ShowNamesCheckBox.Content = LanguageManager.GetString("ImportLocation_ShowNames");
+            this.LocationLabel.Content = LanguageManager.GetString("ImportLocation_Location");
+            this.SymbolLabel.Content = LanguageManager.GetString("ImportLocation_Symbol");
+            this.ScaleLabel.Content = LanguageManager.GetString("ImportLocation_Scale");
+            this.StatusLabel.Content = LanguageManager.GetString("ImportLocation_Status");
+            this.LocationGroup.Header = LanguageManager.GetString("ImportLocation_LocationGroup");
         }
 
         private void SymbolSelector_Click(object sender, RoutedEventArgs e)

@@ -46,80 +46,80 @@ namespace CYLAVIO.Views.Import_Views
            
             contentGrid.IsEnabled = fileParts.Count > 1;
 
-            this.Title = LanguageConfig.GetCurrentConfig()["ImportInfo"];
+            this.Title = LanguageManager.GetString("ImportInfo");
 
             // Inlines are cleared before the bold Run is added, so the header holds only the
             // localized text. The same pattern is used for every group header below.
             headerText.Inlines.Clear();
-            Run headerRun = new Run(LanguageConfig.GetCurrentConfig()["TransType"]);
+            Run headerRun = new Run(LanguageManager.GetString("TransType"));
             headerRun.FontWeight = FontWeights.Bold;
             headerText.Inlines.Add(headerRun);
 
-            headerLabelOne.Content = LanguageConfig.GetCurrentConfig()["SrcVectorProjection"];
-            headerLabelThree.Content = LanguageConfig.GetCurrentConfig()["TargetVectorProjection"];
-            headerLabelTwo.Content = LanguageConfig.GetCurrentConfig()["Projection"];
+            headerLabelOne.Content = LanguageManager.GetString("SrcVectorProjection");
+            headerLabelThree.Content = LanguageManager.GetString("TargetVectorProjection");
+            headerLabelTwo.Content = LanguageManager.GetString("Projection");
 
             secondaryText.Inlines.Clear();
-            Run secondaryRun = new Run(LanguageConfig.GetCurrentConfig()["ImportUnion"]);
+            Run secondaryRun = new Run(LanguageManager.GetString("ImportUnion"));
             secondaryRun.FontWeight = FontWeights.Bold;
             secondaryText.Inlines.Add(secondaryRun);
 
-            applyCheckBox.Content = LanguageConfig.GetCurrentConfig()["CanTPO"];
-            labelCheckBox.Content = LanguageConfig.GetCurrentConfig()["ImportWithLabel"];
-            hatchCheckBox.Content = LanguageConfig.GetCurrentConfig()["FillSymbol"];
+            applyCheckBox.Content = LanguageManager.GetString("CanTPO");
+            labelCheckBox.Content = LanguageManager.GetString("ImportWithLabel");
+            hatchCheckBox.Content = LanguageManager.GetString("FillSymbol");
 
             fontText.Inlines.Clear();
-            Run fontRun = new Run(LanguageConfig.GetCurrentConfig()["AttributeCharset"]);
+            Run fontRun = new Run(LanguageManager.GetString("AttributeCharset"));
             fontRun.FontWeight = FontWeights.Bold;
             fontText.Inlines.Add(fontRun);
 
             offsetText.Inlines.Clear();
-            Run offsetRun = new Run(LanguageConfig.GetCurrentConfig()["TransPrecision"]);
+            Run offsetRun = new Run(LanguageManager.GetString("TransPrecision"));
             offsetRun.FontWeight = FontWeights.Bold;
             offsetText.Inlines.Add(offsetRun);
 
             sectionTextA.Inlines.Clear();
-            Run sectionRun = new Run(LanguageConfig.GetCurrentConfig()["MostOpt"]);
+            Run sectionRun = new Run(LanguageManager.GetString("MostOpt"));
             sectionRun.FontWeight = FontWeights.Bold;
             sectionTextA.Inlines.Add(sectionRun);
 
             symbolText.Inlines.Clear();
-            Run symbolRun = new Run(LanguageConfig.GetCurrentConfig()["NodeSymbol"]);
+            Run symbolRun = new Run(LanguageManager.GetString("NodeSymbol"));
             symbolRun.FontWeight = FontWeights.Bold;
             symbolText.Inlines.Add(symbolRun);
 
             labelText.Inlines.Clear();
-            Run labelRun = new Run(LanguageConfig.GetCurrentConfig()["LabelSet"]);
+            Run labelRun = new Run(LanguageManager.GetString("LabelSet"));
             labelRun.FontWeight = FontWeights.Bold;
             labelText.Inlines.Add(labelRun);
 
-            optionRadioA.Content = LanguageConfig.GetCurrentConfig()["PointSymbol"];
-            optionRadioB.Content = LanguageConfig.GetCurrentConfig()["LineSymbol"];
-            optionRadioC.Content = LanguageConfig.GetCurrentConfig()["SurfaceLine"];
-            labelRadioA.Content = LanguageConfig.GetCurrentConfig()["RadioUnion"];
-            labelRadioB.Content = LanguageConfig.GetCurrentConfig()["RadioSplit"];
-            symbolLabel.Content = LanguageConfig.GetCurrentConfig()["PatternName"];
-            hatchLabel.Content = LanguageConfig.GetCurrentConfig()["Hatchbasicinfo"];
-            hatchSpacingLabel.Content = LanguageConfig.GetCurrentConfig()["HatchInterval"];
-            hatchAngleLabel.Content = LanguageConfig.GetCurrentConfig()["HatchAngle"];
-            hatchWidthLabel.Content = LanguageConfig.GetCurrentConfig()["PatternRotation"];
-            labelFontLabel.Content = LanguageConfig.GetCurrentConfig()["LabelField"];
-            labelSizeLabel.Content = LanguageConfig.GetCurrentConfig()["Labelbasicinfo"];
-            labelColorLabel.Content = LanguageConfig.GetCurrentConfig()["LabelColor"];
-            fontNameLabel.Content = LanguageConfig.GetCurrentConfig()["FontName"];
-            fontSizeLabel.Content = LanguageConfig.GetCurrentConfig()["FontSize"];
-            offsetXLabel.Content = LanguageConfig.GetCurrentConfig()["OffsetX"];
-            offsetYLabel.Content = LanguageConfig.GetCurrentConfig()["OffsetY"];
-            symbolSelectorButton.Content = LanguageConfig.GetCurrentConfig()["SelectSymbol"];
-            importButton.Content = LanguageConfig.GetCurrentConfig()["Confirm_Import"];
-            closeButton.Content = LanguageConfig.GetCurrentConfig()["Close"];
+            optionRadioA.Content = LanguageManager.GetString("PointSymbol");
+            optionRadioB.Content = LanguageManager.GetString("LineSymbol");
+            optionRadioC.Content = LanguageManager.GetString("SurfaceLine");
+            labelRadioA.Content = LanguageManager.GetString("RadioUnion");
+            labelRadioB.Content = LanguageManager.GetString("RadioSplit");
+            symbolLabel.Content = LanguageManager.GetString("PatternName");
+            hatchLabel.Content = LanguageManager.GetString("Hatchbasicinfo");
+            hatchSpacingLabel.Content = LanguageManager.GetString("HatchInterval");
+            hatchAngleLabel.Content = LanguageManager.GetString("HatchAngle");
+            hatchWidthLabel.Content = LanguageManager.GetString("PatternRotation");
+            labelFontLabel.Content = LanguageManager.GetString("LabelField");
+            labelSizeLabel.Content = LanguageManager.GetString("Labelbasicinfo");
+            labelColorLabel.Content = LanguageManager.GetString("LabelColor");
+            fontNameLabel.Content = LanguageManager.GetString("FontName");
+            fontSizeLabel.Content = LanguageManager.GetString("FontSize");
+            offsetXLabel.Content = LanguageManager.GetString("OffsetX");
+            offsetYLabel.Content = LanguageManager.GetString("OffsetY");
+            symbolSelectorButton.Content = LanguageManager.GetString("SelectSymbol");
+            importButton.Content = LanguageManager.GetString("Confirm_Import");
+            closeButton.Content = LanguageManager.GetString("Close");
 
             hatchText.Inlines.Clear();
-            Run hatchRun = new Run(LanguageConfig.GetCurrentConfig()["HatchSet"]);
+            Run hatchRun = new Run(LanguageManager.GetString("HatchSet"));
             hatchRun.FontWeight = FontWeights.Bold;
             hatchText.Inlines.Add(hatchRun);
 
-            labelVisibleCheckBox.Content = LanguageConfig.GetCurrentConfig()["ShowLabel"];
+            labelVisibleCheckBox.Content = LanguageManager.GetString("ShowLabel");
             // Sets only the displayed text; no item is selected.
             labelStyleCombo.Text = "Standard";
 

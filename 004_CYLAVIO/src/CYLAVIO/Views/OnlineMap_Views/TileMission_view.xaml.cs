@@ -45,19 +45,19 @@ namespace CYLAVIO.Views.OnlineMap_Views
 
         private void ApplyLocalizedText()
         {
-            mapTypeRadioOne.Content = AllLanguages.GetString(StringTable.ReadInternedString(49060));
-            mapTypeRadioTwo.Content = AllLanguages.GetString(StringTable.ReadInternedString(49083));
-            mapTypeRadioThree.Content = AllLanguages.GetString(StringTable.ReadInternedString(49106));
-            mapTypeRadioFour.Content = AllLanguages.GetString(StringTable.ReadInternedString(49129));
-            mapTypeRadioFive.Content = AllLanguages.GetString(StringTable.ReadInternedString(49152));
-            serverText.Text = AllLanguages.GetString(StringTable.ReadInternedString(49175));
-            zoomText.Text = AllLanguages.GetString(StringTable.ReadInternedString(49190));
-            statusText.Text = AllLanguages.GetString(StringTable.ReadInternedString(49205));
-            serverLabel.Content = AllLanguages.GetString(StringTable.ReadInternedString(49220));
-            serverGroup.Header = AllLanguages.GetString(StringTable.ReadInternedString(49237));
-            zoomGroup.Header = AllLanguages.GetString(StringTable.ReadInternedString(49254));
-            Title = AllLanguages.GetString(StringTable.ReadInternedString(49271));
-            closeInfoButton.Content = AllLanguages.GetString(StringTable.ReadInternedString(33653));
+            mapTypeRadioOne.Content = LanguageManager.GetString(StringTable.ReadInternedString(49060));
+            mapTypeRadioTwo.Content = LanguageManager.GetString(StringTable.ReadInternedString(49083));
+            mapTypeRadioThree.Content = LanguageManager.GetString(StringTable.ReadInternedString(49106));
+            mapTypeRadioFour.Content = LanguageManager.GetString(StringTable.ReadInternedString(49129));
+            mapTypeRadioFive.Content = LanguageManager.GetString(StringTable.ReadInternedString(49152));
+            serverText.Text = LanguageManager.GetString(StringTable.ReadInternedString(49175));
+            zoomText.Text = LanguageManager.GetString(StringTable.ReadInternedString(49190));
+            statusText.Text = LanguageManager.GetString(StringTable.ReadInternedString(49205));
+            serverLabel.Content = LanguageManager.GetString(StringTable.ReadInternedString(49220));
+            serverGroup.Header = LanguageManager.GetString(StringTable.ReadInternedString(49237));
+            zoomGroup.Header = LanguageManager.GetString(StringTable.ReadInternedString(49254));
+            Title = LanguageManager.GetString(StringTable.ReadInternedString(49271));
+            closeInfoButton.Content = LanguageManager.GetString(StringTable.ReadInternedString(33653));
         }
 
         private void CloseProgressWindow()
@@ -354,7 +354,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
             Editor ed = doc.Editor;
             using (EditorUserInteraction interaction = ed.StartUserInteraction(this))
             {
-                PromptPointOptions ptOp = new PromptPointOptions(StringTable.ReadInternedString(23821) + AllLanguages.GetString(StringTable.ReadInternedString(179319)));
+                PromptPointOptions ptOp = new PromptPointOptions(StringTable.ReadInternedString(23821) + LanguageManager.GetString(StringTable.ReadInternedString(179319)));
                 PromptPointResult ptRs = ed.GetPoint(ptOp);
                 // Only Cancel ends the pick. Any other non-OK status falls through and uses the
                 // result's Value.
@@ -365,7 +365,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
                 }
                 Point3d firstPoint = ptRs.Value;
 
-                PromptCornerOptions prcornOp = new PromptCornerOptions(StringTable.ReadInternedString(23821) + AllLanguages.GetString(StringTable.ReadInternedString(179332)), firstPoint);
+                PromptCornerOptions prcornOp = new PromptCornerOptions(StringTable.ReadInternedString(23821) + LanguageManager.GetString(StringTable.ReadInternedString(179332)), firstPoint);
                 PromptPointResult ptRs_Second = ed.GetCorner(prcornOp);
                 if (ptRs_Second.Status == PromptStatus.Cancel)
                 {
@@ -404,8 +404,8 @@ namespace CYLAVIO.Views.OnlineMap_Views
                     func.RemoveDMS_Poly(StringTable.ReadInternedString(24217));
                 }
 
-                PromptEntityOptions Edt46 = new PromptEntityOptions(StringTable.ReadInternedString(23821) + AllLanguages.GetString(StringTable.ReadInternedString(62256)));
-                Edt46.SetRejectMessage(StringTable.ReadInternedString(23821) + AllLanguages.GetString(StringTable.ReadInternedString(36538)));
+                PromptEntityOptions Edt46 = new PromptEntityOptions(StringTable.ReadInternedString(23821) + LanguageManager.GetString(StringTable.ReadInternedString(62256)));
+                Edt46.SetRejectMessage(StringTable.ReadInternedString(23821) + LanguageManager.GetString(StringTable.ReadInternedString(36538)));
                 Edt46.AddAllowedClass(typeof(TeighaDBServ.Polyline), ResourceConstants.ReadInt32(231596) != 0);
 
                 PromptEntityResult Edr49 = edN.GetEntity(Edt46);

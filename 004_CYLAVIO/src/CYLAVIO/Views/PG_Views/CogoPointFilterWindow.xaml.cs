@@ -74,15 +74,15 @@ namespace CYLAVIO.Views.PG_Views
         /// </summary>
         private void ApplyLocalizedTexts()
         {
-            FieldsLabel.Content = LocalizationHelper.GetString("CogoPointFilter_Fields");
-            OperatorsLabel.Content = LocalizationHelper.GetString("CogoPointFilter_Operators");
-            UniqueValuesLabel.Content = LocalizationHelper.GetString("CogoPointFilter_UniqueValues");
-            StatusTextBlock.Text = LocalizationHelper.GetString("CogoPointFilter_Status");
-            UniqueValuesButton.Content = LocalizationHelper.GetString("CogoPointFilter_GetUniqueValues");
-            ApplyButton.Content = LocalizationHelper.GetString("CogoPointFilter_Apply");
-            ClearButton.Content = LocalizationHelper.GetString("CogoPointFilter_Clear");
-            Title = LocalizationHelper.GetString("CogoPointFilter_Title");
-            CloseButton.Content = LocalizationHelper.GetString("Common_Close");
+            FieldsLabel.Content = LanguageManager.GetString("CogoPointFilter_Fields");
+            OperatorsLabel.Content = LanguageManager.GetString("CogoPointFilter_Operators");
+            UniqueValuesLabel.Content = LanguageManager.GetString("CogoPointFilter_UniqueValues");
+            StatusTextBlock.Text = LanguageManager.GetString("CogoPointFilter_Status");
+            UniqueValuesButton.Content = LanguageManager.GetString("CogoPointFilter_GetUniqueValues");
+            ApplyButton.Content = LanguageManager.GetString("CogoPointFilter_Apply");
+            ClearButton.Content = LanguageManager.GetString("CogoPointFilter_Clear");
+            Title = LanguageManager.GetString("CogoPointFilter_Title");
+            CloseButton.Content = LanguageManager.GetString("Common_Close");
         }
 
         #endregion

@@ -22,18 +22,18 @@ namespace CYLAVIO.Views.PG_Views
 
             // Labels are set in code so they go through translation; the view model is created
             // only afterwards.
-            InfoText.Text = Localization.Translate("Select Import as Soundings or Points.\r\n" +
+            InfoText.Text = LanguageManager.GetString("Select Import as Soundings or Points.\r\n" +
                 "You cannot change import setting once import has begun.");
-            FileLabel.Content = Localization.Translate("X Field: X");
-            FieldLabel.Content = Localization.Translate("Z Field: Z");
-            FirstOptionCheckBox.Content = Localization.Translate("Option 1");
-            SecondOptionCheckBox.Content = Localization.Translate("Option 2");
-            ThirdOptionCheckBox.Content = Localization.Translate("Option 3");
-            SourceGroup.Header = Localization.Translate("Source");
-            OptionsGroup.Header = Localization.Translate("Options");
-            Title = Localization.Translate("Merge Soundings");
-            OkButton.Content = Localization.Translate("OK");
-            CancelButton.Content = Localization.Translate("Cancel");
+            FileLabel.Content = LanguageManager.GetString("X Field: X");
+            FieldLabel.Content = LanguageManager.GetString("Z Field: Z");
+            FirstOptionCheckBox.Content = LanguageManager.GetString("Option 1");
+            SecondOptionCheckBox.Content = LanguageManager.GetString("Option 2");
+            ThirdOptionCheckBox.Content = LanguageManager.GetString("Option 3");
+            SourceGroup.Header = LanguageManager.GetString("Source");
+            OptionsGroup.Header = LanguageManager.GetString("Options");
+            Title = LanguageManager.GetString("Merge Soundings");
+            OkButton.Content = LanguageManager.GetString("OK");
+            CancelButton.Content = LanguageManager.GetString("Cancel");
 
             // Creating the view model after InitializeComponent means the XAML bindings resolve
             // when DataContext is assigned below.

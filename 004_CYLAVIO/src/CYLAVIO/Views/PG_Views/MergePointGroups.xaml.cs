@@ -16,13 +16,13 @@ namespace CYLAVIO.Views.PG_Views
         public MergePointGroups(CYLAVIO.ViewModels.PG_VMs.PGM_VM vm1)
         {
             this.InitializeComponent();
-            this.Title = Localization.Translate("Merge Soundings");
-            this.FirstGroupText.Text = Localization.Translate("To copy the sounding events from the Sounding Points " +
+            this.Title = LanguageManager.GetString("Merge Soundings");
+            this.FirstGroupText.Text = LanguageManager.GetString("To copy the sounding events from the Sounding Points " +
                 "Group to the Bathymetry Point Group, the date and time are used to match soundings events to " +
                 "locations.  This happens within the limitations of the time differences below.");
-            this.SecondGroupText.Text = Localization.Translate("Warning: This action is not reversible!");
-            this.OkButton.Content = Localization.Translate("OK");
-            this.CancelButton.Content = Localization.Translate("Cancel");
+            this.SecondGroupText.Text = LanguageManager.GetString("Warning: This action is not reversible!");
+            this.OkButton.Content = LanguageManager.GetString("OK");
+            this.CancelButton.Content = LanguageManager.GetString("Cancel");
             this.VM = new MergePointGroups_VM(vm1);
             this.DataContext = this.VM;
             // Closing goes through DialogResult, so the caller's ShowDialog returns the view

@@ -58,31 +58,31 @@ namespace CYLAVIO.Views.PG_Views
 
         public void updateTranslations()
         {
-            blockMenuItemFirst.Header = "Archivo".GetLocalizedValue();
-            blockMenuItemSecond.Header = "Guardar".GetLocalizedValue();
-            blockMenuItemThird.Header = "Guardar como".GetLocalizedValue();
-            zoomMenuItemFirst.Header = "Importar".GetLocalizedValue();
-            zoomMenuItemSecond.Header = "Empezar a dibujar".GetLocalizedValue();
-            pointsMenuItemFirst.Header = "Crear grupo".GetLocalizedValue();
-            pointsMenuItemSecond.Header = "Editar grupo".GetLocalizedValue();
-            pointsMenuItemThird.Header = "Editar puntos por grupo".GetLocalizedValue();
-            pointsMenuItemFourth.Header = "Editar puntos por código".GetLocalizedValue();
-            pointsMenuItemFifth.Header = "Establecer por defecto".GetLocalizedValue();
-            deleteMenuItemFirst.Header = "Mostrar todos los puntos".GetLocalizedValue();
-            deleteMenuItemSecond.Header = "Mostrar grupo".GetLocalizedValue();
-            deleteMenuItemThird.Header = "Ocultar grupo".GetLocalizedValue();
-            exportMenuItemFirst.Header = "Editar estilo de grupo".GetLocalizedValue();
-            exportMenuItemSecond.Header = "Editar estilo de punto".GetLocalizedValue();
-            exportMenuItemThird.Header = "Eliminar grupo".GetLocalizedValue();
-            exportMenuItemFourth.Header = "Eliminar puntos en el dibujo".GetLocalizedValue();
-            exportMenuItemFifth.Header = "Eliminar puntos en el grupo".GetLocalizedValue();
-            nameColumn.Header = "Acción".GetLocalizedValue();
-            detailsExpander.Header = "Acción".GetLocalizedValue();
-            this.Title = "Puntos".GetLocalizedValue();
+            blockMenuItemFirst.Header = LanguageManager.GetString("Archivo");
+            blockMenuItemSecond.Header = LanguageManager.GetString("Guardar");
+            blockMenuItemThird.Header = LanguageManager.GetString("Guardar como");
+            zoomMenuItemFirst.Header = LanguageManager.GetString("Importar");
+            zoomMenuItemSecond.Header = LanguageManager.GetString("Empezar a dibujar");
+            pointsMenuItemFirst.Header = LanguageManager.GetString("Crear grupo");
+            pointsMenuItemSecond.Header = LanguageManager.GetString("Editar grupo");
+            pointsMenuItemThird.Header = LanguageManager.GetString("Editar puntos por grupo");
+            pointsMenuItemFourth.Header = LanguageManager.GetString("Editar puntos por código");
+            pointsMenuItemFifth.Header = LanguageManager.GetString("Establecer por defecto");
+            deleteMenuItemFirst.Header = LanguageManager.GetString("Mostrar todos los puntos");
+            deleteMenuItemSecond.Header = LanguageManager.GetString("Mostrar grupo");
+            deleteMenuItemThird.Header = LanguageManager.GetString("Ocultar grupo");
+            exportMenuItemFirst.Header = LanguageManager.GetString("Editar estilo de grupo");
+            exportMenuItemSecond.Header = LanguageManager.GetString("Editar estilo de punto");
+            exportMenuItemThird.Header = LanguageManager.GetString("Eliminar grupo");
+            exportMenuItemFourth.Header = LanguageManager.GetString("Eliminar puntos en el dibujo");
+            exportMenuItemFifth.Header = LanguageManager.GetString("Eliminar puntos en el grupo");
+            nameColumn.Header = LanguageManager.GetString("Acción");
+            detailsExpander.Header = LanguageManager.GetString("Acción");
+            this.Title = LanguageManager.GetString("Puntos");
             int totalPoints = pgmVM.TotalPoints;
             // The count is read once here, so the text shows the total at the time translations
             // are applied.
-            pgmVM.TotalPointsText = "Total de puntos".GetLocalizedValue() + " (" + totalPoints.ToString() + ")";
+            pgmVM.TotalPointsText = LanguageManager.GetString("Total de puntos") + " (" + totalPoints.ToString() + ")";
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace CYLAVIO.Views.PG_Views
             if (pntGroup != null)
             {
                 // Answering No leaves the group untouched and skips the refresh.
-                if (MessageBox.Show("Eliminar_grupo".GetLocalizedValue() + " '" + pntGroup.Name + "'?", "Eliminar", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                if (MessageBox.Show(LanguageManager.GetString("Eliminar_grupo") + " '" + pntGroup.Name + "'?", "Eliminar", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                     return;
 
                 pntGroup.Delete();

@@ -13,15 +13,15 @@ namespace CYLAVIO.Views.Topography_Views
         public TIN_Settings(TIN_Settings_VM tvm, string Title, bool isTIN, List<string> tinNames) {
             InitializeComponent();
             this.tinNames = tinNames;
-            Title = LanguageHelper.Translate("TIN Settings");
-            this.RadioOption1.Content = LanguageHelper.Translate("none");
-            this.RadioOption2.Content = LanguageHelper.Translate("square");
-            this.RadioOption3.Content = LanguageHelper.Translate("delaunay");
-            this.ModeLabel.Content = LanguageHelper.Translate("lbl_TIN_tile_size");
-            this.CloseButton.Content = LanguageHelper.Translate("b_tile");
-            Title = LanguageHelper.Translate("TIN Settings");
-            this.ValueLabel.Content = LanguageHelper.Translate("label_name");
-            this.NumberLabel.Content = LanguageHelper.Translate("label_encoding");
+            Title = LanguageManager.GetString("TIN Settings");
+            this.RadioOption1.Content = LanguageManager.GetString("none");
+            this.RadioOption2.Content = LanguageManager.GetString("square");
+            this.RadioOption3.Content = LanguageManager.GetString("delaunay");
+            this.ModeLabel.Content = LanguageManager.GetString("lbl_TIN_tile_size");
+            this.CloseButton.Content = LanguageManager.GetString("b_tile");
+            Title = LanguageManager.GetString("TIN Settings");
+            this.ValueLabel.Content = LanguageManager.GetString("label_name");
+            this.NumberLabel.Content = LanguageManager.GetString("label_encoding");
 
             // A fresh view model is built from the name list and each setting is copied from tvm,
             // so tvm itself is not changed while the dialog is open.
@@ -51,15 +51,15 @@ namespace CYLAVIO.Views.Topography_Views
         }
         public TIN_Settings(Dictionary<string, string> tinSettingsDictionary, string Title, bool isTIN) {
             InitializeComponent();
-            Title = LanguageHelper.Translate("TIN Settings");
+            Title = LanguageManager.GetString("TIN Settings");
 
-            this.RadioOption1.Content = LanguageHelper.Translate("none");
-            this.RadioOption2.Content = LanguageHelper.Translate("square");
-            this.RadioOption3.Content = LanguageHelper.Translate("delaunay");
-            this.ModeLabel.Content = LanguageHelper.Translate("lbl_TIN_tile_size");
-            this.CloseButton.Content = LanguageHelper.Translate("b_tile");
-            this.ValueLabel.Content = LanguageHelper.Translate("label_name");
-            this.NumberLabel.Content = LanguageHelper.Translate("label_encoding");
+            this.RadioOption1.Content = LanguageManager.GetString("none");
+            this.RadioOption2.Content = LanguageManager.GetString("square");
+            this.RadioOption3.Content = LanguageManager.GetString("delaunay");
+            this.ModeLabel.Content = LanguageManager.GetString("lbl_TIN_tile_size");
+            this.CloseButton.Content = LanguageManager.GetString("b_tile");
+            this.ValueLabel.Content = LanguageManager.GetString("label_name");
+            this.NumberLabel.Content = LanguageManager.GetString("label_encoding");
 
             ViewModel = new TIN_Settings_VM(tinSettingsDictionary, isTIN);
             
@@ -89,9 +89,9 @@ namespace CYLAVIO.Views.Topography_Views
             // A name already in the list is refused and the dialog stays open; the empty-name
             // check runs only after this.
             if (tinNames.Contains(ViewModel.label_name)) {
-                DialogHelper.ShowWarning(LanguageHelper.Translate("name_used") + "name" + ViewModel.label_name + "name" + LanguageHelper.Translate("already_used"));
+                DialogHelper.ShowWarning(LanguageManager.GetString("name_used") + "name" + ViewModel.label_name + "name" + LanguageManager.GetString("already_used"));
             } else if (ViewModel.label_name == "") {
-                DialogHelper.ShowWarning(LanguageHelper.Translate("enter_name"));
+                DialogHelper.ShowWarning(LanguageManager.GetString("enter_name"));
             } else {
                 // ok_clicked is set before CloseRequested, so it is already true when the window
                 // closes.

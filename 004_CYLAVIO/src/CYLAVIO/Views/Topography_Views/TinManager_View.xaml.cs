@@ -94,45 +94,45 @@ namespace CYLAVIO.Views.Topography_Views
 
         public void updateTranslations()
         {
-            ContextRedefineTin.Header = LangEngine.getString("TinManager.Redefine");
-            ContextDeleteTin.Header = LangEngine.getString("TinManager.Delete");
-            ContextInsertLegend.Header = LangEngine.getString("TinManager.InsertLegend");
-            ContextRemoveElevations.Header = LangEngine.getString("TinManager.RemoveElevations");
-            ContextExtractPoints.Header = LangEngine.getString("TinManager.ExtractPoints");
-            ContextAddPoint.Header = LangEngine.getString("TinManager.AddPoint");
-            ContextAddBreakline.Header = LangEngine.getString("TinManager.AddBreakline");
-            ContextRemovePoint.Header = LangEngine.getString("TinManager.RemovePoint");
-            ContextSwapEdges.Header = LangEngine.getString("TinManager.SwapEdges");
-            ContextClipTin.Header = LangEngine.getString("TinManager.ClipTin");
-            TinDetailsExpander.Header = string.Concat(StringTable.Lookup(40175), LangEngine.getString(StringTable.Lookup(40186)));
-            VM.Title = string.Concat(LangEngine.getString(StringTable.Lookup(40213)), StringTable.Lookup(27551));
-            MenuItemCreateFromPoints.Header = LangEngine.getString("TinManager.TinFromPoints");
-            MenuItemCreateFromContours.Header = LangEngine.getString("TinManager.TinFromContours");
-            MenuItemConvertToCylavioTin.Header = LangEngine.getString("TinManager.ConvertToCYLAVIOTin");
-            MenuItemUpgradeOldTin.Header = LangEngine.getString("TinManager.UpgradeOldTin");
-            MenuItemPackTin.Header = LangEngine.getString("TinManager.PackTin");
-            MenuItemClipTin.Header = LangEngine.getString(StringTable.Lookup(40317));
-            MenuItemMergeTins.Header = LangEngine.getString("TinManager.Merge");
-            MenuItemDelineateBoundary.Header = LangEngine.getString("TinManager.Deliniate");
-            MenuItemRedefineTin.Header = LangEngine.getString(StringTable.Lookup(40368));
-            MenuItemAddPoint.Header = LangEngine.getString(StringTable.Lookup(40385));
-            MenuItemAddBreakline.Header = LangEngine.getString(StringTable.Lookup(40402));
-            MenuItemRemovePoint.Header = LangEngine.getString(StringTable.Lookup(40419));
-            MenuItemSwapEdges.Header = LangEngine.getString(StringTable.Lookup(40436));
-            MenuItemRemoveElevations.Header = LangEngine.getString(StringTable.Lookup(40453));
-            MenuItemRaiseLowerTin.Header = LangEngine.getString(StringTable.Lookup(40470));
-            MenuItemExportToFile.Header = LangEngine.getString("TinManager.ExportToFile");
-            MenuItemExportToLandXml.Header = LangEngine.getString("TinManager.ExportToLandXML");
-            MenuItemExportDem.Header = LangEngine.getString("TinManager.ExportToDEM");
-            MenuItemImportFromDem.Header = LangEngine.getString("TinManager.ImportFromDEM");
-            MenuItemImportFromLandXml.Header = LangEngine.getString("TinManager.ImportFromLandXML");
-            MenuItemInsertLegend.Header = LangEngine.getString(StringTable.Lookup(40572));
-            MenuItemQuickCrossSection.Header = LangEngine.getString("TinManager.CsQuick");
-            MenuItemQuickProfile.Header = LangEngine.getString("TinManager.ProfQuick");
-            MenuItemProjectToTin.Header = LangEngine.getString("TinManager.ProjectToTin");
-            MenuItemElevatePoints.Header = LangEngine.getString("TinManager.ElevatePointsCommand");
-            Title = LangEngine.getString("TinManager.Title");
-            TinNameColumn.Header = LangEngine.getString(StringTable.Lookup(40674));
+            ContextRedefineTin.Header = LanguageManager.GetString("TinManager.Redefine");
+            ContextDeleteTin.Header = LanguageManager.GetString("TinManager.Delete");
+            ContextInsertLegend.Header = LanguageManager.GetString("TinManager.InsertLegend");
+            ContextRemoveElevations.Header = LanguageManager.GetString("TinManager.RemoveElevations");
+            ContextExtractPoints.Header = LanguageManager.GetString("TinManager.ExtractPoints");
+            ContextAddPoint.Header = LanguageManager.GetString("TinManager.AddPoint");
+            ContextAddBreakline.Header = LanguageManager.GetString("TinManager.AddBreakline");
+            ContextRemovePoint.Header = LanguageManager.GetString("TinManager.RemovePoint");
+            ContextSwapEdges.Header = LanguageManager.GetString("TinManager.SwapEdges");
+            ContextClipTin.Header = LanguageManager.GetString("TinManager.ClipTin");
+            TinDetailsExpander.Header = string.Concat(StringTable.Lookup(40175), LanguageManager.GetString(StringTable.Lookup(40186)));
+            VM.Title = string.Concat(LanguageManager.GetString(StringTable.Lookup(40213)), StringTable.Lookup(27551));
+            MenuItemCreateFromPoints.Header = LanguageManager.GetString("TinManager.TinFromPoints");
+            MenuItemCreateFromContours.Header = LanguageManager.GetString("TinManager.TinFromContours");
+            MenuItemConvertToCylavioTin.Header = LanguageManager.GetString("TinManager.ConvertToCYLAVIOTin");
+            MenuItemUpgradeOldTin.Header = LanguageManager.GetString("TinManager.UpgradeOldTin");
+            MenuItemPackTin.Header = LanguageManager.GetString("TinManager.PackTin");
+            MenuItemClipTin.Header = LanguageManager.GetString(StringTable.Lookup(40317));
+            MenuItemMergeTins.Header = LanguageManager.GetString("TinManager.Merge");
+            MenuItemDelineateBoundary.Header = LanguageManager.GetString("TinManager.Deliniate");
+            MenuItemRedefineTin.Header = LanguageManager.GetString(StringTable.Lookup(40368));
+            MenuItemAddPoint.Header = LanguageManager.GetString(StringTable.Lookup(40385));
+            MenuItemAddBreakline.Header = LanguageManager.GetString(StringTable.Lookup(40402));
+            MenuItemRemovePoint.Header = LanguageManager.GetString(StringTable.Lookup(40419));
+            MenuItemSwapEdges.Header = LanguageManager.GetString(StringTable.Lookup(40436));
+            MenuItemRemoveElevations.Header = LanguageManager.GetString(StringTable.Lookup(40453));
+            MenuItemRaiseLowerTin.Header = LanguageManager.GetString(StringTable.Lookup(40470));
+            MenuItemExportToFile.Header = LanguageManager.GetString("TinManager.ExportToFile");
+            MenuItemExportToLandXml.Header = LanguageManager.GetString("TinManager.ExportToLandXML");
+            MenuItemExportDem.Header = LanguageManager.GetString("TinManager.ExportToDEM");
+            MenuItemImportFromDem.Header = LanguageManager.GetString("TinManager.ImportFromDEM");
+            MenuItemImportFromLandXml.Header = LanguageManager.GetString("TinManager.ImportFromLandXML");
+            MenuItemInsertLegend.Header = LanguageManager.GetString(StringTable.Lookup(40572));
+            MenuItemQuickCrossSection.Header = LanguageManager.GetString("TinManager.CsQuick");
+            MenuItemQuickProfile.Header = LanguageManager.GetString("TinManager.ProfQuick");
+            MenuItemProjectToTin.Header = LanguageManager.GetString("TinManager.ProjectToTin");
+            MenuItemElevatePoints.Header = LanguageManager.GetString("TinManager.ElevatePointsCommand");
+            Title = LanguageManager.GetString("TinManager.Title");
+            TinNameColumn.Header = LanguageManager.GetString(StringTable.Lookup(40674));
         }
         /// <summary>
         /// Undoes the registrations made in the constructor so a closed window no longer receives
@@ -209,7 +209,7 @@ namespace CYLAVIO.Views.Topography_Views
             if (SelectedTinDataset != null)
             {
                 // Answering No returns without changes. Any other answer goes on to delete.
-                if (MessageBox.Show(string.Concat(LangEngine.getString("TinManager.deleteConfirmation"), StringTable.Lookup(23816), SelectedTinDataset.Name, StringTable.Lookup(35589)), StringTable.Lookup(40856), MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                if (MessageBox.Show(string.Concat(LanguageManager.GetString("TinManager.deleteConfirmation"), StringTable.Lookup(23816), SelectedTinDataset.Name, StringTable.Lookup(35589)), StringTable.Lookup(40856), MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                     return;
                 bool deleted = ModelSpaceManager_CMD.DeleteTinFromModel(SelectedTinDataset.drawingFile);
                 VM.TINS.Remove(SelectedTinDataset);
@@ -258,7 +258,7 @@ namespace CYLAVIO.Views.Topography_Views
                 MSMUtils.GetBlockReference();
                 // The dialog starts at 0.0. A result of exactly 0.0 is treated as "no change" and
                 // returns before any offset is applied, so a zero shift is never written.
-                double elevation = TinSettingsUtils.ShowElevationInputDialog(string.Concat(StringTable.Lookup(23821), LangEngine.getString(StringTable.Lookup(40932))), 0.0, 0.0);
+                double elevation = TinSettingsUtils.ShowElevationInputDialog(string.Concat(StringTable.Lookup(23821), LanguageManager.GetString(StringTable.Lookup(40932))), 0.0, 0.0);
                 if (elevation == 0.0)
                     return;
                 TinCommands2.ApplyElevationOffset(SelectedTinDataset.drawingFile, elevation);
@@ -416,7 +416,7 @@ namespace CYLAVIO.Views.Topography_Views
                 // The log message is joined from six parts in this order: label, separator, TIN
                 // name, text, layer name, closing text.
                 string[] argumentArray = new string[6];
-                argumentArray[0] = LangEngine.getString("Tin_Settings.lblExtractPoints");
+                argumentArray[0] = LanguageManager.GetString("Tin_Settings.lblExtractPoints");
                 argumentArray[1] = StringTable.Lookup(27551);
                 argumentArray[2] = SelectedTinDataset.Name;
                 argumentArray[3] = StringTable.Lookup(41135);
@@ -767,7 +767,7 @@ namespace CYLAVIO.Views.Topography_Views
             var tinds = tins.Where(t => t.drawingFile == dwgName.ToString()).FirstOrDefault();
             if (tinds != null)
             {
-                if (MessageBox.Show(string.Concat(LangEngine.getString("TinManager.deleteConfirmation"), StringTable.Lookup(23816), tinds.Name, StringTable.Lookup(35589)), StringTable.Lookup(40856), MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                if (MessageBox.Show(string.Concat(LanguageManager.GetString("TinManager.deleteConfirmation"), StringTable.Lookup(23816), tinds.Name, StringTable.Lookup(35589)), StringTable.Lookup(40856), MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                     return;
                 ModelSpaceManager_CMD.DeleteTinFromModel(tinds.drawingFile);
                 VM.TINS.Remove(tinds);
@@ -855,7 +855,7 @@ namespace CYLAVIO.Views.Topography_Views
             // Shell execution hands the localised help target to whatever the system associates
             // with it, so it can be a file path or a web address.
             ProcessStartInfo si = new ProcessStartInfo();
-            si.FileName = LangEngine.getString("Help.Tool-TopogTin");
+            si.FileName = LanguageManager.GetString("Help.Tool-TopogTin");
             si.UseShellExecute = true;
             Process.Start(si);
         }
