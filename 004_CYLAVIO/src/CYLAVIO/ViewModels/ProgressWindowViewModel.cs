@@ -37,6 +37,11 @@ namespace CYLAVIO.ViewModels
         
         public event EventHandler RequestClose;
         
+        private void _cancel()
+        {
+            _worker.CancelAsync();
+        }
+
         private void StartWorker()
         {
             BackgroundWorker worker = new global::System.ComponentModel.BackgroundWorker();

@@ -8,6 +8,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
+using Point = Teigha.Geometry.Point3d;
 
 namespace YourNamespace.ViewModels
 {
@@ -26,7 +27,7 @@ namespace YourNamespace.ViewModels
             this.yRes = yRes;
         }
 
-        public void ExecuteTask(BackgroundWorker worker, DoWorkEventArgs e)
+        public void Execute(BackgroundWorker worker, DoWorkEventArgs e)
         {
             bool success = ResampleUsingWarp(inputFilePath, xRes, yRes, worker, e);
             // The fallback runs only after a failed warp that was not cancelled, and the task

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
+using CYLAVIO.Models.Geodetic;
 using Teigha.DatabaseServices;
 
 namespace CYLAVIO.ViewModels.Bing_VMs

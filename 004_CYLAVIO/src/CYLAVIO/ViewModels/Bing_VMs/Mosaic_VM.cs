@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace CYLAVIO.ViewModels.Bing_VMs
 {
@@ -8,8 +9,16 @@ namespace CYLAVIO.ViewModels.Bing_VMs
     {
         public Mosaic_VM(List<string> images)
         {
+            Images = new ObservableCollection<MosaicImage>(images.Select(i => new MosaicImage { Path = i, Use = true }));
         }
-        public ObservableCollection<string> Images { get; set; }
+        public ObservableCollection<MosaicImage> Images { get; set; }
         public Action RequestFinish { get; set; }
+    }
+
+    /// <summary>An image of the drawing offered for the mosaic, and whether it is used.</summary>
+    public class MosaicImage
+    {
+        public string Path { get; set; }
+        public bool Use { get; set; }
     }
 }

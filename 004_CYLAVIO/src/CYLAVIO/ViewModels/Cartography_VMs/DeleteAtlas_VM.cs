@@ -81,7 +81,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             {
                 if (_clickDDCommand == null)
                 {
-                    _clickDDCommand = new RelayCommand(CreateAtlasPDF);
+                    _clickDDCommand = new Singletons.RelayCommand(CreateAtlasPDF);
                 }
                 return _clickDDCommand;
             }

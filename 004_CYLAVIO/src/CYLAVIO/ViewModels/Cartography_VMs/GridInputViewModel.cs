@@ -1,3 +1,4 @@
+using CommandHandler = Singletons.RelayCommand;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

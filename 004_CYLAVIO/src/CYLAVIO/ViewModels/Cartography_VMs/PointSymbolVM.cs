@@ -1,3 +1,4 @@
+using CommandHandler = Singletons.RelayCommand;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -34,7 +35,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
 
         public ICommand ClickCommand
         {
-            get { return _ClickCommand ?? (_ClickCommand = new CommandHandler(p => this.getSymbolInfo(p), () => true)); }
+            get { return _ClickCommand ?? (_ClickCommand = new CommandHandler(p => this.getSymbolInfo(p))); }
         }
 
         /// <summary>

@@ -229,7 +229,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         /// Built on first use and reused after that, so bindings always get the same command.
         /// </summary>
         public ICommand cmdOK =>
-            _cmdOK ?? (_cmdOK = new Commands.RelayCommand(commandOK));
+            _cmdOK ?? (_cmdOK = new Singletons.RelayCommand(commandOK));
 
         /// <summary>
         /// Cancelling the dialog never reaches here, so the static fields keep their earlier

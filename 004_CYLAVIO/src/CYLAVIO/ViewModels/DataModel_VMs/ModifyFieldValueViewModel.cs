@@ -1,4 +1,5 @@
 using CYLAVIO.Models.DataModel;
+using Singletons;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using Singletons;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,5 @@
 using CYLAVIO.Models.DataModel;
+using Singletons;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -1,3 +1,4 @@
+using CommandHandler = Singletons.RelayCommand;
 using CYLAVIO.Enums;
 using CYLAVIO.Helpers;
 using CYLAVIO.Helpers.TinMetadataHelper;

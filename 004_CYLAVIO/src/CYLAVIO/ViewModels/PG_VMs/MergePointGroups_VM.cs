@@ -7,6 +7,6 @@ namespace CYLAVIO.ViewModels.PG_VMs
         public MergePointGroups_VM(PGM_VM pgm)
         {
         }
-        public Action close { get; set; }
+        public Action<bool> close { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using CYLAVIO.Enums;
 using CYLAVIO.Models.Topography;
+using Singletons;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

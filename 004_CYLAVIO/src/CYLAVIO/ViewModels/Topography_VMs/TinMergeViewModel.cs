@@ -4,6 +4,6 @@ namespace CYLAVIO.ViewModels.Topography_VMs
 {
     public class TinMergeViewModel
     {
-        public Action CloseRequested { get; set; }
+        public Action<bool> CloseRequested { get; set; }
     }
 }

@@ -23,29 +23,29 @@ namespace CYLAVIO.Views.CRS_Views
         public Grid2Ground_View(string country, string name, UnitLANNODEX lannodex, double locX, double locY, double locZ)
         {
             InitializeComponent();
-            Title = Resources.Language.Grid2gound;
-            firstLabel.Content = Resources.Language.MappingUnit;
-            secondLabel.Content = Resources.Language.LocalCoordinate;
+            Title = CYLAVIO.Resources.Language.Grid2gound;
+            firstLabel.Content = CYLAVIO.Resources.Language.MappingUnit;
+            secondLabel.Content = CYLAVIO.Resources.Language.LocalCoordinate;
             // Each text block is cleared before its themed Run is added, so only one styled line
             // is shown.
             titleTextBlock.Inlines.Clear();
-            Run run1 = new Run(Resources.Language.ProjectCRS);
+            Run run1 = new Run(CYLAVIO.Resources.Language.ProjectCRS);
             run1.Foreground = Properties.Settings.Default.Theme_Font;
             titleTextBlock.Inlines.Add(run1);
             descriptionTextBlock.Inlines.Clear();
-            Run run2 = new Run(Resources.Language.OriginalCRS);
+            Run run2 = new Run(CYLAVIO.Resources.Language.OriginalCRS);
             run2.Foreground = Properties.Settings.Default.Theme_Font;
             descriptionTextBlock.Inlines.Add(run2);
             hintTextBlock.Inlines.Clear();
-            Run run3 = new Run(Resources.Language.EnterX);
+            Run run3 = new Run(CYLAVIO.Resources.Language.EnterX);
             run3.Foreground = Properties.Settings.Default.Theme_Font;
             hintTextBlock.Inlines.Add(run3);
-            thirdLabel.Content = Resources.Language.XLocation; 
-            fourthLabel.Content = Resources.Language.YLocation;
-            fifthLabel.Content = Resources.Language.ZLocation;
-            getPointButton.Content = Resources.Language.GetPoint_;
-            okButton.Content = Resources.Language.Draw;
-            closeButton.Content = Resources.Language.close;
+            thirdLabel.Content = CYLAVIO.Resources.Language.XLocation; 
+            fourthLabel.Content = CYLAVIO.Resources.Language.YLocation;
+            fifthLabel.Content = CYLAVIO.Resources.Language.ZLocation;
+            getPointButton.Content = CYLAVIO.Resources.Language.GetPoint_;
+            okButton.Content = CYLAVIO.Resources.Language.Draw;
+            closeButton.Content = CYLAVIO.Resources.Language.close;
             vm = new ProjectionViewModel2(country, name, lannodex, locX, locY, locZ);
             DataContext = vm;
             // Lets the view model close this window, unless it already supplies its own close

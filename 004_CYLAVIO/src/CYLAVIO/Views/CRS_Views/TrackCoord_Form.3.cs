@@ -31,7 +31,7 @@ public partial class TrackCoord_Form : UserControl
 
         var activeDocument = Application.DocumentManager.MdiActiveDocument;
         var editor = activeDocument.Editor;
-        PromptPointOptions promptOptions = new PromptPointOptions(Resources.Language._getPoint);
+        PromptPointOptions promptOptions = new PromptPointOptions(CYLAVIO.Resources.Language._getPoint);
         PromptPointResult getPoint = editor.GetPoint(promptOptions);
         
         // A cancelled or failed pick ends the handler before anything is printed or opened.
@@ -89,7 +89,7 @@ public partial class TrackCoord_Form : UserControl
         editor.WriteMessage("\n");
         editor.WriteMessage(sresult + "\n");
         string file = FindFirstExistingPath();
-        DialogResult dialogue = MessageBox.Show(Resources.Language._openMap, @"XY:LL,LL",
+        DialogResult dialogue = MessageBox.Show(CYLAVIO.Resources.Language._openMap, @"XY:LL,LL",
             MessageBoxButtons.YesNo, MessageBoxIcon.Question);
         if (dialogue == DialogResult.Yes)
         {
@@ -110,12 +110,12 @@ public partial class TrackCoord_Form : UserControl
                     // The path is quoted so that a temp folder containing spaces reaches the
                     // program as a single argument.
                     Process process = Process.Start(file, "\"" + htmlPath + "\"");
-                    ControlAdder.SendMessage(Resources.Language.tracker_openMap);
+                    ControlAdder.SendMessage(CYLAVIO.Resources.Language.tracker_openMap);
                 }
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show(Resources.Language.couldNot + ex.Message, Resources.Language.files, MessageBoxButtons.OK, MessageBoxIcon.Question);
+                DialogResult dialogResult = MessageBox.Show(CYLAVIO.Resources.Language.couldNot + ex.Message, CYLAVIO.Resources.Language.files, MessageBoxButtons.OK, MessageBoxIcon.Question);
             }
         }
     }

@@ -33,13 +33,13 @@ namespace CYLAVIO.Views.Geometry_views
         {
             this.InitializeComponent();
 
-            TooltipButton.Content = Resources.Language.Color;
-            CloseButton.Content = Resources.Language.Close;
-            ExtraCheckBox.Content = Resources.Language.Polygonize_05;
-            ChkDrawBoundary.Content = Resources.Language.DrawBoundary;
-            OptionCheckBox.Content = Resources.Language.Color1;
-            MajorColorLabel.Content = Resources.Language.Color;
-            BoundaryColorLabel.Content = Resources.Language.BoundaryColor;
+            TooltipButton.Content = CYLAVIO.Resources.Language.Color;
+            CloseButton.Content = CYLAVIO.Resources.Language.Close;
+            ExtraCheckBox.Content = CYLAVIO.Resources.Language.Polygonize_05;
+            ChkDrawBoundary.Content = CYLAVIO.Resources.Language.DrawBoundary;
+            OptionCheckBox.Content = CYLAVIO.Resources.Language.Color1;
+            MajorColorLabel.Content = CYLAVIO.Resources.Language.Color;
+            BoundaryColorLabel.Content = CYLAVIO.Resources.Language.BoundaryColor;
 
 
             viewModel = new Polygonize_VM(ids);

@@ -247,6 +247,15 @@ namespace CYLAVIO.Views.PG_Views
         }
 
         /// <summary>
+        /// Shows the given query as the only paragraph of <c>QueryRichTextBox</c>.
+        /// </summary>
+        private void LoadQueryText(string query)
+        {
+            QueryRichTextBox.Document.Blocks.Clear();
+            QueryRichTextBox.Document.Blocks.Add(new Paragraph(new Run(query ?? "")));
+        }
+
+        /// <summary>
         /// Returns the first known field name that occurs in the query string, or null if none does.
         /// </summary>
         /// <param name="queryString"></param>

@@ -42,17 +42,17 @@ namespace CYLAVIO.Views.PG_Views
         {
             InitializeComponent();
 
-            this.Title = "IDEM - " + Resources.Language.documentDialog;
+            this.Title = "IDEM - " + CYLAVIO.Resources.Language.documentDialog;
 
             InfoText.Inlines.Clear();
-            Run text = new Run(Resources.Language.IDEM_PluviometrieNumber);
+            Run text = new Run(CYLAVIO.Resources.Language.IDEM_PluviometrieNumber);
             text.FontWeight = FontWeights.Bold;
             InfoText.Inlines.Add(text);
 
-            ResampleCheck.Content = Resources.Language.IDEM_PluviometrieChange;
-            BoundaryCheck.Content = Resources.Language.IDEM_Area;
-            ConfirmButton.Content = Resources.Language.button_ok;
-            CloseButton.Content = Resources.Language.button_no;
+            ResampleCheck.Content = CYLAVIO.Resources.Language.IDEM_PluviometrieChange;
+            BoundaryCheck.Content = CYLAVIO.Resources.Language.IDEM_Area;
+            ConfirmButton.Content = CYLAVIO.Resources.Language.button_ok;
+            CloseButton.Content = CYLAVIO.Resources.Language.button_no;
 
             vm = pvm;
             DataContext = pvm;
@@ -187,7 +187,7 @@ namespace CYLAVIO.Views.PG_Views
 				// The first vertex is the `MinPoint` corner, so the label sits at the lower left
 				// of the rectangle.
 				txt.Position = zone_rect.StartPoint;
-				txt.TextString = Resources.Language.buttonExport;
+				txt.TextString = CYLAVIO.Resources.Language.buttonExport;
 				// The label height is one twentieth of the zone height. For example, a zone from
 				// Y=200 to Y=1200 gives text 50 units high.
 				txt.Height = Math.Abs(vm.MinPoint.Y - vm.MaxPoint.Y) / 20;
@@ -205,13 +205,13 @@ namespace CYLAVIO.Views.PG_Views
 				// The view zooms to the working area so the user can pick or draw the boundary
 				// inside it.
 				ed.Zoom(zone_rect.GeometricExtents);
-				PromptEntityOptions peo = new PromptEntityOptions("\n" + Resources.Language.command_Border);
-				peo.SetRejectMessage("\n" + Resources.Language.optionRejectMessage);
+				PromptEntityOptions peo = new PromptEntityOptions("\n" + CYLAVIO.Resources.Language.command_Border);
+				peo.SetRejectMessage("\n" + CYLAVIO.Resources.Language.optionRejectMessage);
 				// Passing true means only exact `Polyline` objects are accepted, and classes
 				// derived from it are rejected.
 				peo.AddAllowedClass(typeof(Teigha.DatabaseServices.Polyline), true);
-				peo.Keywords.Add(Resources.Language.optionNoBoundary);
-				peo.Keywords.Default = Resources.Language.optionNoBoundary;
+				peo.Keywords.Add(CYLAVIO.Resources.Language.optionNoBoundary);
+				peo.Keywords.Default = CYLAVIO.Resources.Language.optionNoBoundary;
 				peo.AllowNone = true;
 				PromptEntityResult per = ed.GetEntity(peo);
 				// Cancel resets the checkbox and keeps no boundary. Any status other than OK or
@@ -229,7 +229,7 @@ namespace CYLAVIO.Views.PG_Views
 						ClearHighlights();
 						break;
 					default:
-						if (per.StringResult == Resources.Language.optionNoBoundary)
+						if (per.StringResult == CYLAVIO.Resources.Language.optionNoBoundary)
 						{
 							Teigha.DatabaseServices.ObjectId test = new ObjectId();
 							test = PolylineCommands2.AddPolylineToModelSpace();

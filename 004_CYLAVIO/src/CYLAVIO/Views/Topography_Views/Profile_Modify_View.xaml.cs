@@ -26,64 +26,64 @@ namespace CYLAVIO.Views.Topography_Views
         public Profile_Modify_View(ResultBuffer rb, Point3d p, ObjectId id, bool isXsec)
         {
             InitializeComponent();
-            this.Title = Resources.Language.Profile;
+            this.Title = CYLAVIO.Resources.Language.Profile;
 
-            this.GeneralTab.Header = Resources.Language.General;
-            this.GeometryTab.Header = Resources.Language.Tag;
-            this.LayerTab.Header = Resources.Language.PrintAndRelease;
-            this.LabelTab.Header = Resources.Language.Style;
+            this.GeneralTab.Header = CYLAVIO.Resources.Language.General;
+            this.GeometryTab.Header = CYLAVIO.Resources.Language.Tag;
+            this.LayerTab.Header = CYLAVIO.Resources.Language.PrintAndRelease;
+            this.LabelTab.Header = CYLAVIO.Resources.Language.Style;
 
-            this.GeneralTitleText.Text = Resources.Language.ProfileInformation;
-            this.GeneralNoteText.Text = Resources.Language.Note;
-            this.GeneralNameLabel.Content = Resources.Language.ProfileStyle;
-            this.GeneralUnitLabel.Content = Resources.Language.Unit;
-            this.GeneralValueLabel.Content = Resources.Language.Value;
-            this.GeneralTypeLabel.Content = Resources.Language.Type;
-            this.GeneralWidthLabel.Content = Resources.Language.Width;
-            this.GeneralHeightLabel.Content = Resources.Language.Height;
+            this.GeneralTitleText.Text = CYLAVIO.Resources.Language.ProfileInformation;
+            this.GeneralNoteText.Text = CYLAVIO.Resources.Language.Note;
+            this.GeneralNameLabel.Content = CYLAVIO.Resources.Language.ProfileStyle;
+            this.GeneralUnitLabel.Content = CYLAVIO.Resources.Language.Unit;
+            this.GeneralValueLabel.Content = CYLAVIO.Resources.Language.Value;
+            this.GeneralTypeLabel.Content = CYLAVIO.Resources.Language.Type;
+            this.GeneralWidthLabel.Content = CYLAVIO.Resources.Language.Width;
+            this.GeneralHeightLabel.Content = CYLAVIO.Resources.Language.Height;
 
-            this.GeometryTitleText.Text = Resources.Language.Geometry;
-            this.GeometryEnabledCheckBox.Content = Resources.Language.SameAsMemo;
-            this.GeometryOffsetLabel.Content = Resources.Language.MemoPrefix;
-            this.GeometryDepthLabel.Content = Resources.Language.MemoSuffix;
-            this.GeometryClosedCheckBox.Content = Resources.Language.ShowTitle;
-            this.GeometryAngleLabel.Content = Resources.Language.Title;
-            this.GeometryLengthLabel.Content = Resources.Language.Prefix;
-            this.GeometryRadiusLabel.Content = Resources.Language.Tag;
-            this.GeometryCountLabel.Content = Resources.Language.Suffix;
+            this.GeometryTitleText.Text = CYLAVIO.Resources.Language.Geometry;
+            this.GeometryEnabledCheckBox.Content = CYLAVIO.Resources.Language.SameAsMemo;
+            this.GeometryOffsetLabel.Content = CYLAVIO.Resources.Language.MemoPrefix;
+            this.GeometryDepthLabel.Content = CYLAVIO.Resources.Language.MemoSuffix;
+            this.GeometryClosedCheckBox.Content = CYLAVIO.Resources.Language.ShowTitle;
+            this.GeometryAngleLabel.Content = CYLAVIO.Resources.Language.Title;
+            this.GeometryLengthLabel.Content = CYLAVIO.Resources.Language.Prefix;
+            this.GeometryRadiusLabel.Content = CYLAVIO.Resources.Language.Tag;
+            this.GeometryCountLabel.Content = CYLAVIO.Resources.Language.Suffix;
 
-            this.LayerTitleText.Text = Resources.Language.Layer;
-            this.LayerVisibleCheckBox.Content = Resources.Language.WithBlock;
-            this.LayerNameLabel.Content = Resources.Language.Plot;
-            this.LayerLockedCheckBox.Content = Resources.Language.WithXData;
-            this.LayerPrintCheckBox.Content = Resources.Language.WithXDataToLayer;
-            this.LayerColorLabel.Content = Resources.Language.Excel;
-            this.LayerHatchCheckBox.Content = Resources.Language.AutoExport;
-            this.LabelStyleGroupBox.Header = Resources.Language.LabelStyle;
-            this.LabelStyleFontLabel.Content = Resources.Language.Format;
-            this.LabelStyleSizeLabel.Content = Resources.Language.Size;
-            this.LabelStyleColorLabel.Content = Resources.Language.Color;
-            this.LabelStyleOffsetLabel.Content = Resources.Language.Offset;
+            this.LayerTitleText.Text = CYLAVIO.Resources.Language.Layer;
+            this.LayerVisibleCheckBox.Content = CYLAVIO.Resources.Language.WithBlock;
+            this.LayerNameLabel.Content = CYLAVIO.Resources.Language.Plot;
+            this.LayerLockedCheckBox.Content = CYLAVIO.Resources.Language.WithXData;
+            this.LayerPrintCheckBox.Content = CYLAVIO.Resources.Language.WithXDataToLayer;
+            this.LayerColorLabel.Content = CYLAVIO.Resources.Language.Excel;
+            this.LayerHatchCheckBox.Content = CYLAVIO.Resources.Language.AutoExport;
+            this.LabelStyleGroupBox.Header = CYLAVIO.Resources.Language.LabelStyle;
+            this.LabelStyleFontLabel.Content = CYLAVIO.Resources.Language.Format;
+            this.LabelStyleSizeLabel.Content = CYLAVIO.Resources.Language.Size;
+            this.LabelStyleColorLabel.Content = CYLAVIO.Resources.Language.Color;
+            this.LabelStyleOffsetLabel.Content = CYLAVIO.Resources.Language.Offset;
 
-            this.LabelTitleText.Text = Resources.Language.Label;
-            this.LabelPrefixLabel.Content = Resources.Language.ScalingSetting;
-            this.LabelSuffixLabel.Content = Resources.Language.ViewportScale;
-            this.LabelFormatLabel.Content = Resources.Language.Center;
+            this.LabelTitleText.Text = CYLAVIO.Resources.Language.Label;
+            this.LabelPrefixLabel.Content = CYLAVIO.Resources.Language.ScalingSetting;
+            this.LabelSuffixLabel.Content = CYLAVIO.Resources.Language.ViewportScale;
+            this.LabelFormatLabel.Content = CYLAVIO.Resources.Language.Center;
             // The axis names X, Y and Z are literal text and are not taken from the language
             // resources.
             this.LabelSuffixTextLabel.Content = "X";
             this.LabelPrecisionLabel.Content = "Y";
             this.LabelAngleLabel.Content = "Z";
-            this.LabelBoldCheckBox.Content = Resources.Language.Bold;
-            this.LabelCaptionLabel.Content = Resources.Language.Angle;
+            this.LabelBoldCheckBox.Content = CYLAVIO.Resources.Language.Bold;
+            this.LabelCaptionLabel.Content = CYLAVIO.Resources.Language.Angle;
             // In a WPF Label an underscore marks the next character as the access key, so the
             // first letter of LineEnd becomes the keyboard shortcut for this label.
-            this.LabelDecimalLabel.Content = "_" + Resources.Language.LineEnd;
-            this.LabelHeightLabel.Content = Resources.Language.Length;
-            this.LabelUnitLabel.Content = Resources.Language.LineStart;
-            this.LabelAlignLabel.Content = Resources.Language.Alignment;
-            this.ExportCheckBox.Content = Resources.Language.Export;
-            this.ExportOptionCheckBox.Content = Resources.Language.ExportOption;
+            this.LabelDecimalLabel.Content = "_" + CYLAVIO.Resources.Language.LineEnd;
+            this.LabelHeightLabel.Content = CYLAVIO.Resources.Language.Length;
+            this.LabelUnitLabel.Content = CYLAVIO.Resources.Language.LineStart;
+            this.LabelAlignLabel.Content = CYLAVIO.Resources.Language.Alignment;
+            this.ExportCheckBox.Content = CYLAVIO.Resources.Language.Export;
+            this.ExportOptionCheckBox.Content = CYLAVIO.Resources.Language.ExportOption;
 
             // Hides both the Z label and its text box, so the Z row does not show in this form.
             this.LabelAngleLabel.Visibility = System.Windows.Visibility.Collapsed;
@@ -92,8 +92,8 @@ namespace CYLAVIO.Views.Topography_Views
             // shared value decides which tab is shown first each time the dialog opens.
             this.MainTabControl.SelectedIndex = TopographyCommands.SessionCount;
 
-            this.OkButton.Content = Resources.Language.OK;
-            this.CloseButton.Content = Resources.Language.Cancel;
+            this.OkButton.Content = CYLAVIO.Resources.Language.OK;
+            this.CloseButton.Content = CYLAVIO.Resources.Language.Cancel;
 
             // The view model is built after InitializeComponent and the label texts are set, and
             // it becomes the DataContext only then. Bindings declared in the XAML resolve against
@@ -115,63 +115,63 @@ namespace CYLAVIO.Views.Topography_Views
         {
             InitializeComponent();
 
-            this.GeneralTab.Header = Resources.Language.General;
-            this.GeometryTab.Header = Resources.Language.Tag;
-            this.LayerTab.Header = Resources.Language.PrintAndRelease;
-            this.LabelTab.Header = Resources.Language.Style;
+            this.GeneralTab.Header = CYLAVIO.Resources.Language.General;
+            this.GeometryTab.Header = CYLAVIO.Resources.Language.Tag;
+            this.LayerTab.Header = CYLAVIO.Resources.Language.PrintAndRelease;
+            this.LabelTab.Header = CYLAVIO.Resources.Language.Style;
 
-            this.GeneralTitleText.Text = Resources.Language.ProfileInformation;
-            this.GeneralNoteText.Text = Resources.Language.Note;
-            this.GeneralNameLabel.Content = Resources.Language.ProfileStyle;
-            this.GeneralUnitLabel.Content = Resources.Language.Unit;
-            this.GeneralValueLabel.Content = Resources.Language.Value;
-            this.GeneralTypeLabel.Content = Resources.Language.Type;
-            this.GeneralWidthLabel.Content = Resources.Language.Width;
-            this.GeneralHeightLabel.Content = Resources.Language.Height;
+            this.GeneralTitleText.Text = CYLAVIO.Resources.Language.ProfileInformation;
+            this.GeneralNoteText.Text = CYLAVIO.Resources.Language.Note;
+            this.GeneralNameLabel.Content = CYLAVIO.Resources.Language.ProfileStyle;
+            this.GeneralUnitLabel.Content = CYLAVIO.Resources.Language.Unit;
+            this.GeneralValueLabel.Content = CYLAVIO.Resources.Language.Value;
+            this.GeneralTypeLabel.Content = CYLAVIO.Resources.Language.Type;
+            this.GeneralWidthLabel.Content = CYLAVIO.Resources.Language.Width;
+            this.GeneralHeightLabel.Content = CYLAVIO.Resources.Language.Height;
 
-            this.GeometryTitleText.Text = Resources.Language.Geometry;
-            this.GeometryEnabledCheckBox.Content = Resources.Language.SameAsMemo;
-            this.GeometryOffsetLabel.Content = Resources.Language.MemoPrefix;
-            this.GeometryDepthLabel.Content = Resources.Language.MemoSuffix;
-            this.GeometryClosedCheckBox.Content = Resources.Language.ShowTitle;
-            this.GeometryAngleLabel.Content = Resources.Language.Title;
-            this.GeometryLengthLabel.Content = Resources.Language.Prefix;
-            this.GeometryRadiusLabel.Content = Resources.Language.Tag;
-            this.GeometryCountLabel.Content = Resources.Language.Suffix;
+            this.GeometryTitleText.Text = CYLAVIO.Resources.Language.Geometry;
+            this.GeometryEnabledCheckBox.Content = CYLAVIO.Resources.Language.SameAsMemo;
+            this.GeometryOffsetLabel.Content = CYLAVIO.Resources.Language.MemoPrefix;
+            this.GeometryDepthLabel.Content = CYLAVIO.Resources.Language.MemoSuffix;
+            this.GeometryClosedCheckBox.Content = CYLAVIO.Resources.Language.ShowTitle;
+            this.GeometryAngleLabel.Content = CYLAVIO.Resources.Language.Title;
+            this.GeometryLengthLabel.Content = CYLAVIO.Resources.Language.Prefix;
+            this.GeometryRadiusLabel.Content = CYLAVIO.Resources.Language.Tag;
+            this.GeometryCountLabel.Content = CYLAVIO.Resources.Language.Suffix;
 
-            this.LayerTitleText.Text = Resources.Language.Layer;
-            this.LayerVisibleCheckBox.Content = Resources.Language.WithBlock;
-            this.LayerNameLabel.Content = Resources.Language.Plot;
-            this.LayerLockedCheckBox.Content = Resources.Language.WithXData;
-            this.LayerPrintCheckBox.Content = Resources.Language.WithXDataToLayer;
-            this.LayerColorLabel.Content = Resources.Language.Excel;
-            this.LayerHatchCheckBox.Content = Resources.Language.AutoExport;
-            this.LabelStyleGroupBox.Header = Resources.Language.LabelStyle;
-            this.LabelStyleFontLabel.Content = Resources.Language.Format;
-            this.LabelStyleSizeLabel.Content = Resources.Language.Size;
-            this.LabelStyleColorLabel.Content = Resources.Language.Color;
-            this.LabelStyleOffsetLabel.Content = Resources.Language.Offset;
+            this.LayerTitleText.Text = CYLAVIO.Resources.Language.Layer;
+            this.LayerVisibleCheckBox.Content = CYLAVIO.Resources.Language.WithBlock;
+            this.LayerNameLabel.Content = CYLAVIO.Resources.Language.Plot;
+            this.LayerLockedCheckBox.Content = CYLAVIO.Resources.Language.WithXData;
+            this.LayerPrintCheckBox.Content = CYLAVIO.Resources.Language.WithXDataToLayer;
+            this.LayerColorLabel.Content = CYLAVIO.Resources.Language.Excel;
+            this.LayerHatchCheckBox.Content = CYLAVIO.Resources.Language.AutoExport;
+            this.LabelStyleGroupBox.Header = CYLAVIO.Resources.Language.LabelStyle;
+            this.LabelStyleFontLabel.Content = CYLAVIO.Resources.Language.Format;
+            this.LabelStyleSizeLabel.Content = CYLAVIO.Resources.Language.Size;
+            this.LabelStyleColorLabel.Content = CYLAVIO.Resources.Language.Color;
+            this.LabelStyleOffsetLabel.Content = CYLAVIO.Resources.Language.Offset;
 
-            this.LabelTitleText.Text = Resources.Language.Label;
-            this.LabelPrefixLabel.Content = Resources.Language.ScalingSetting;
-            this.LabelSuffixLabel.Content = Resources.Language.ViewportScale;
-            this.LabelFormatLabel.Content = Resources.Language.Center;
+            this.LabelTitleText.Text = CYLAVIO.Resources.Language.Label;
+            this.LabelPrefixLabel.Content = CYLAVIO.Resources.Language.ScalingSetting;
+            this.LabelSuffixLabel.Content = CYLAVIO.Resources.Language.ViewportScale;
+            this.LabelFormatLabel.Content = CYLAVIO.Resources.Language.Center;
             this.LabelSuffixTextLabel.Content = "X";
             this.LabelPrecisionLabel.Content = "Y";
             this.LabelAngleLabel.Content = "Z";
-            this.LabelBoldCheckBox.Content = Resources.Language.Bold;
-            this.LabelCaptionLabel.Content = Resources.Language.Angle;
-            this.LabelDecimalLabel.Content = "_" + Resources.Language.LineEnd;
-            this.LabelHeightLabel.Content = Resources.Language.Length;
-            this.LabelUnitLabel.Content = Resources.Language.LineStart;
-            this.LabelAlignLabel.Content = Resources.Language.Alignment;
-            this.ExportCheckBox.Content = Resources.Language.Export;
-            this.ExportOptionCheckBox.Content = Resources.Language.ExportOption;
+            this.LabelBoldCheckBox.Content = CYLAVIO.Resources.Language.Bold;
+            this.LabelCaptionLabel.Content = CYLAVIO.Resources.Language.Angle;
+            this.LabelDecimalLabel.Content = "_" + CYLAVIO.Resources.Language.LineEnd;
+            this.LabelHeightLabel.Content = CYLAVIO.Resources.Language.Length;
+            this.LabelUnitLabel.Content = CYLAVIO.Resources.Language.LineStart;
+            this.LabelAlignLabel.Content = CYLAVIO.Resources.Language.Alignment;
+            this.ExportCheckBox.Content = CYLAVIO.Resources.Language.Export;
+            this.ExportOptionCheckBox.Content = CYLAVIO.Resources.Language.ExportOption;
 
-            this.Title = Resources.Language.Profile;
+            this.Title = CYLAVIO.Resources.Language.Profile;
 
-            this.OkButton.Content = Resources.Language.OK;
-            this.CloseButton.Content = Resources.Language.Cancel;
+            this.OkButton.Content = CYLAVIO.Resources.Language.OK;
+            this.CloseButton.Content = CYLAVIO.Resources.Language.Cancel;
 
             // The export option is hidden in this form, while the Z row stays visible.
             this.ExportOptionCheckBox.Visibility = System.Windows.Visibility.Collapsed;
@@ -275,8 +275,8 @@ namespace CYLAVIO.Views.Topography_Views
         {
             SaveFileDialog dlg = new SaveFileDialog();
 
-            dlg.Filter = Resources.Language.ExcelFileFilter;
-            dlg.Title = Resources.Language.Export;
+            dlg.Filter = CYLAVIO.Resources.Language.ExcelFileFilter;
+            dlg.Title = CYLAVIO.Resources.Language.Export;
             // ShowDialog returns a nullable bool. Only true means a file name was chosen; false
             // and null are both treated as cancelled.
             bool? b = dlg.ShowDialog();

@@ -89,9 +89,9 @@ namespace CYLAVIO.Views.Topography_Views
             // A name already in the list is refused and the dialog stays open; the empty-name
             // check runs only after this.
             if (tinNames.Contains(ViewModel.label_name)) {
-                DialogHelper.ShowWarning(LanguageManager.GetString("name_used") + "name" + ViewModel.label_name + "name" + LanguageManager.GetString("already_used"));
+                LanlaZa.ApplicationServices.Application.ShowAlertDialog(LanguageManager.GetString("name_used") + "name" + ViewModel.label_name + "name" + LanguageManager.GetString("already_used"));
             } else if (ViewModel.label_name == "") {
-                DialogHelper.ShowWarning(LanguageManager.GetString("enter_name"));
+                LanlaZa.ApplicationServices.Application.ShowAlertDialog(LanguageManager.GetString("enter_name"));
             } else {
                 // ok_clicked is set before CloseRequested, so it is already true when the window
                 // closes.
