@@ -171,6 +171,24 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
         FilterSelectedPoints();
         OnPropertyChanged("SelectedPoints");
     }
+    // The comparison ("==", "<", ">="...) and the value each coordinate is filtered by.
+    public string NorthingFilter { get; set; }
+    public double NorthingValue { get; set; }
+    public string EastingFilter { get; set; }
+    public double EastingValue { get; set; }
+    public string ElevationFilter { get; set; }
+    public double ElevationValue { get; set; }
+
+    private string _totalPointSelectionCount;
+    public string TotalPointSelectionCount
+    {
+        get => _totalPointSelectionCount;
+        set
+        {
+            _totalPointSelectionCount = value;
+            OnPropertyChanged();
+        }
+    }
     public event PropertyChangedEventHandler PropertyChanged;
 
     protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)

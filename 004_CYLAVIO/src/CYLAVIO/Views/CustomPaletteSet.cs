@@ -1,5 +1,6 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.Windows;
+using DBApplication = LanlaZa.ApplicationServices.Application;
 using CYLAVIO.ViewModels.Cadaster_VMs;
 using CYLAVIO.Views.Cadaster_Views;
 using CYLAVIO.Views.CRS_Views;
@@ -49,6 +50,16 @@ namespace CYLAVIO.Views {
 		void DocumentManager_DocumentToBeDeactivated(object sender, DocumentCollectionEventArgs e) {
 			// Saves visibility before switching away so it can be put back later.
 			_appInitialized = this.Visible;
+		}
+
+		void DocumentManager_DocumentCreated(object sender, DocumentCollectionEventArgs e) {
+			// A new drawing gets the visibility saved when the last one lost focus.
+			this.Visible = _appInitialized;
+		}
+
+		void DocumentManager_DocumentActivated(object sender, DocumentCollectionEventArgs e) {
+			// Puts back the visibility saved when the drawing lost focus.
+			this.Visible = _appInitialized;
 		}
 	}
 }

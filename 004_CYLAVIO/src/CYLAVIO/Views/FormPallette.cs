@@ -1,5 +1,6 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.Windows;
+using DBApplication = LanlaZa.ApplicationServices.Application;
 using CYLAVIO.Views.Cadaster_Views;
 using System;
 using System.Drawing;
@@ -43,6 +44,21 @@ namespace CYLAVIO.Views {
 		void DocumentManager_DocumentToBeDeactivated(object sender, DocumentCollectionEventArgs e) {
 			// Captures visibility before the drawing loses focus.
 			_appInitialized = this.Visible;
+		}
+
+		void DocumentManager_DocumentCreated(object sender, DocumentCollectionEventArgs e) {
+			// A new drawing gets the visibility saved when the last one lost focus.
+			this.Visible = _appInitialized;
+		}
+
+		void DocumentManager_DocumentActivated(object sender, DocumentCollectionEventArgs e) {
+			// Puts back the visibility saved when the drawing lost focus.
+			this.Visible = _appInitialized;
+		}
+
+		/// <summary>Brings the panel's lot list up to date with the drawing now active.</summary>
+		public void activateCRSTab(LSM_Form form) {
+			form.refreshView();
 		}
 	}
 }

@@ -50,8 +50,8 @@ namespace CYLAVIO.Views.CRS_Views
             DataContext = vm;
             // Lets the view model close this window, unless it already supplies its own close
             // action.
-            if (vm.closeAction == null)
-                vm.closeAction = new Action(Close);
+            if (vm.CloseAction == null)
+                vm.CloseAction = new Action(Close);
         }
 
 
@@ -97,8 +97,8 @@ namespace CYLAVIO.Views.CRS_Views
 
                 // Only X and Y come from the picked point, rounded to three decimals; LocZ keeps
                 // whatever value it already had.
-                vm.LocX = Math.Round(pt.X, 3);
-                vm.LocY = Math.Round(pt.Y, 3);
+                vm.locX = Math.Round(pt.X, 3);
+                vm.locY = Math.Round(pt.Y, 3);
                 // Ends the interaction explicitly on success; the finally block covers the
                 // early-return path.
                 userInteraction.End();

@@ -1,8 +1,4 @@
 using Application = LanlaZa.ApplicationServices.Application;
-using Column = LanlaZa.Spreadsheet.Column;
-using Context = LanlaZa.ApplicationServices.Context;
-using Database = LanlaZa.DatabaseServices.Database;
-using Group = LanlaZa.DatabaseServices.Group;
 using CYLAVIO.ViewModels.Geometry_VMs;
 using System;
 using System.Windows.Controls;

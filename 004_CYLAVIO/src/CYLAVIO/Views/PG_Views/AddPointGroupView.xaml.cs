@@ -2,7 +2,6 @@ using System.CodeDom;
 using System.Windows;
 using System.Windows.Controls;
 using CYLAVIO.ViewModels.PG_VMs;
-using UserInfo = CYLAVIO.Models.Customer.UserInfo;
 using PointGroup = CYLAVIO.Models.PointGroup.PointGroup;
 
 namespace CYLAVIO.Views.PG_Views;
@@ -14,7 +13,7 @@ public partial class AddPointGroupView : Window
     public AddPointGroupView(PGM_VM vm1)
     {
         InitializeComponent();
-        Title=UserInfo.language=="Cn"?"添加点组":"Add point group";
+        Title=EntryPoint.Language=="Cn"?"添加点组":"Add point group";
         InitTexts();
         // Default constructor opens in add mode; the overload below passes the modify flag and
         // retitles the window.
@@ -26,7 +25,7 @@ public partial class AddPointGroupView : Window
     public AddPointGroupView(PGM_VM vm1,bool Modify)
     {
         InitializeComponent();
-        Title=UserInfo.language=="Cn"?"修改点组":"Modify point group";
+        Title=EntryPoint.Language=="Cn"?"修改点组":"Modify point group";
         InitTexts();
         generatedVM=new AddPointGroup_VM(vm1,Modify);
         DataContext=generatedVM;
@@ -40,16 +39,21 @@ public partial class AddPointGroupView : Window
         if(ok_enable(NumberTextBox))
             ApplyButton.IsEnabled=true;
     }
+    // The analysis number is a whole number from 1 to 50, as the label beside it says.
+    private static bool ok_enable(TextBox box)
+    {
+        return int.TryParse(box.Text, out int n) && n >= 1 && n <= 50;
+    }
     private void InitTexts()
     {
-        NameLabel.Content=UserInfo.language=="Cn"?"解析数量":"AnalysisNum";
-        NumberLabel.Content=UserInfo.language=="Cn"?"不超过50个":"No more than 50";
-        ElevationLabel.Content=UserInfo.language=="Cn"?"从第":"From ";
-        XLabel.Content=UserInfo.language=="Cn"?" 个点到第 ":" No.";
-        YLabel.Content=UserInfo.language=="Cn"?" 个点,":" Point To ";
-        DetailsGroup.Header=UserInfo.language=="Cn"?"解析参数":"Pass param";
-        ApplyButton.Content=UserInfo.language=="Cn"?"确定":"Accept";
-        CloseButton.Content=UserInfo.language=="Cn"?"取消":"Cancel";
+        NameLabel.Content=EntryPoint.Language=="Cn"?"解析数量":"AnalysisNum";
+        NumberLabel.Content=EntryPoint.Language=="Cn"?"不超过50个":"No more than 50";
+        ElevationLabel.Content=EntryPoint.Language=="Cn"?"从第":"From ";
+        XLabel.Content=EntryPoint.Language=="Cn"?" 个点到第 ":" No.";
+        YLabel.Content=EntryPoint.Language=="Cn"?" 个点,":" Point To ";
+        DetailsGroup.Header=EntryPoint.Language=="Cn"?"解析参数":"Pass param";
+        ApplyButton.Content=EntryPoint.Language=="Cn"?"确定":"Accept";
+        CloseButton.Content=EntryPoint.Language=="Cn"?"取消":"Cancel";
     }
 }
 public partial class ChnageElevation_View:Window
@@ -71,10 +75,10 @@ public partial class ChnageElevation_View:Window
     {
         // The two radio buttons choose between setting an absolute elevation and offsetting by a
         // relative amount.
-        AbsoluteElevationRadio.Content=UserInfo.language=="Cn"?"绝对高程":"Absolute elevation";
-        RelativeElevationRadio.Content=UserInfo.language=="Cn"?"相对高程":"Relative elevation";
-        Title=UserInfo.language=="Cn"?"修改高程":"Change elevation";
-        ApplyButton.Content=UserInfo.language=="Cn"?"确定":"Accept";
-        CloseButton.Content=UserInfo.language=="Cn"?"取消":"Cancel";
+        AbsoluteElevationRadio.Content=EntryPoint.Language=="Cn"?"绝对高程":"Absolute elevation";
+        RelativeElevationRadio.Content=EntryPoint.Language=="Cn"?"相对高程":"Relative elevation";
+        Title=EntryPoint.Language=="Cn"?"修改高程":"Change elevation";
+        ApplyButton.Content=EntryPoint.Language=="Cn"?"确定":"Accept";
+        CloseButton.Content=EntryPoint.Language=="Cn"?"取消":"Cancel";
     }
 }

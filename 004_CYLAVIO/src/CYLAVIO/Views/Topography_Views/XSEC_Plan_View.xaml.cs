@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Singletons;
 using CYLAVIO.Models.Topography;
-using UserInfo = CYLAVIO.Models.Customer.UserInfo;
 
 namespace CYLAVIO.Views.Topography_Views;
 
@@ -21,17 +20,17 @@ public partial class XSEC_Plan_View : Window
     {
         InitializeComponent();
         // Any language value other than "Cn" falls back to English text.
-        AlignmentLabel.Content = UserInfo.language == "Cn" ? "平面视图描述信息" : "Plan view description";
-        ShowGridCheck.Content = UserInfo.language == "Cn" ? "仅显示选择的断面轴线" : "Display only the selected section axis";
-        LengthLabel.Content = UserInfo.language == "Cn" ? "大地坐标系：" : "Geodetic coordinate system:";
-        ElevationLabel.Content = UserInfo.language == "Cn" ? "标记间距：" : "Marker spacing:";
-        ApplyButton.Content = UserInfo.language == "Cn" ? "保存" : "Save";
-        CloseButton.Content = UserInfo.language == "Cn" ? "关闭" : "Close";
-        Title = UserInfo.language == "Cn" ? "平面视图" : "Plan view";
+        AlignmentLabel.Content = EntryPoint.Language == "Cn" ? "平面视图描述信息" : "Plan view description";
+        ShowGridCheck.Content = EntryPoint.Language == "Cn" ? "仅显示选择的断面轴线" : "Display only the selected section axis";
+        LengthLabel.Content = EntryPoint.Language == "Cn" ? "大地坐标系：" : "Geodetic coordinate system:";
+        ElevationLabel.Content = EntryPoint.Language == "Cn" ? "标记间距：" : "Marker spacing:";
+        ApplyButton.Content = EntryPoint.Language == "Cn" ? "保存" : "Save";
+        CloseButton.Content = EntryPoint.Language == "Cn" ? "关闭" : "Close";
+        Title = EntryPoint.Language == "Cn" ? "平面视图" : "Plan view";
         // Headers are set by index, so this relies on the grid declaring at least two columns in
         // XAML.
-        SectionsGrid.Columns[0].Header = UserInfo.language == "Cn" ? "断面" : "Section";
-        SectionsGrid.Columns[1].Header = UserInfo.language == "Cn" ? "桩号" : "Station";
+        SectionsGrid.Columns[0].Header = EntryPoint.Language == "Cn" ? "断面" : "Section";
+        SectionsGrid.Columns[1].Header = EntryPoint.Language == "Cn" ? "桩号" : "Station";
 
         config_VM = new XSecPlanViewModel(xsecs, aligns);
         DataContext = config_VM;
