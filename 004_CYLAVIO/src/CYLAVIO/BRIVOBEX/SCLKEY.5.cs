@@ -41,16 +41,16 @@ namespace CYLAVIO.BRIVOBEX
             string message = (string)responseObject[StringTable.ReadInternedString(31345)];
             resultmsg = (string)responseObject[StringTable.ReadInternedString(31332)];
             // The message is reported on every call, whatever the status.
-            ReportError(message);
+            SlotHolder046.ReportError(message);
             return resultmsg;
         }
 
         public string UnAssignLicense()
         {
             string errormessage = featurename;
-            string licenseInfo = EntryPoint.LicenseKey.rawlicense;
-            string macAddress = HelperFunctions.GetMACAddress();
-            string issueDate = EntryPoint.LicenseKey.issuedate;
+            string licenseInfo = rawlicense;
+            string macAddress = GetMotherboardId();
+            string issueDate = issuedate;
 
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters.Add("sys", ApplicationId);
@@ -72,7 +72,7 @@ namespace CYLAVIO.BRIVOBEX
             // status leaves it as it was.
             if (responseObject[StringTable.ReadInternedString(31332)] == StringTable.ReadInternedString(29082))
             {
-                SetLicenseState(ResourceConstants.ReadInt32(45400) != 0);
+                setCheckSum(ResourceConstants.ReadInt32(45400) != 0);
             }
             string result = (string)responseObject[StringTable.ReadInternedString(31345)];
             return result;
