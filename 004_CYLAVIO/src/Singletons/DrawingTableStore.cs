@@ -9,11 +9,20 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using CYLAVIO.Enums;
 using CYLAVIO.Models.DataModel;
+using CYLAVIO.Extensions;
 
 namespace Singletons
 {
 	internal class DrawingTableStore
 	{
+		/// <summary>Writes each data table of the drawing to the command line: its name, then its field names, parted by the separator.</summary>
+		public static void PrintTable(string separator)
+		{
+			Document activeDocument = Application.DocumentManager.MdiActiveDocument;
+			foreach (SP_DataTable table in activeDocument.RetrieveTablesFromXRecord())
+				activeDocument.Editor.WriteMessage("\n" + table.Name + separator + string.Join(separator, table.Fields.Select(f => f.Name)));
+		}
+
 		public static void AttachTableToSelection(SP_DataTable value, SelectionSet selection)
 		{
 			Document activeDocument = Application.DocumentManager.MdiActiveDocument;
@@ -144,7 +153,7 @@ namespace Singletons
 			Teigha.DatabaseServices.Database database = activeDocument.Database;
 			Editor editor = activeDocument.Editor;
 
-			activeDocument.SaveDataTable(value);
+			activeDocument.StoreTableInXRecord(value);
 		}
 
 		public static SP_DataTable FindTable(string parseFrom, string tagKey)
@@ -163,7 +172,7 @@ namespace Singletons
 			Teigha.DatabaseServices.Database database = activeDocument.Database;
 			Editor editor = activeDocument.Editor;
 
-			return activeDocument.DataTableExists(value.Name);
+			return activeDocument.RetrieveTableFromXRecord(value.Name) != null;
 		}
 
 		public static bool AddField(SP_DataTable value, string name, FieldDataType data_type, string default_value)
@@ -172,7 +181,7 @@ namespace Singletons
 			Teigha.DatabaseServices.Database database = activeDocument.Database;
 			Editor editor = activeDocument.Editor;
 
-			return activeDocument.AddDataTableField(value.Name, name, data_type, default_value);
+			return activeDocument.AddFieldToTableInXRecord(value.Name, name, data_type, default_value);
 		}
 		public static bool FieldExists(SP_DataTable value, string name)
 		{
