@@ -31,7 +31,7 @@ namespace CYLAVIO.Views.Cartography_Views
             // Gives the view model a way to close this window, but only if nothing has set one
             // already; the constructor creates the view model just above, so it is assigned here
             // unless the view model sets it itself.
-            if (vm.Close == null) vm.Close = Close;
+            if (vm.CloseAction == null) vm.CloseAction = Close;
         }
 
         private void click_close(object sender, RoutedEventArgs e)

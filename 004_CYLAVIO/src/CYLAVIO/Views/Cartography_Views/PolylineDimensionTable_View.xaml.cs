@@ -24,7 +24,7 @@ namespace CYLAVIO.Views.Cartography_Views
             this.DataContext = _vm;
             // Lets the view model close this window; a callback the view model already set is
             // kept.
-            if (_vm.whenTableClosedWindow == null) _vm.whenTableClosedWindow = () => Close();
+            if (_vm.CloseAction == null) _vm.CloseAction = () => Close();
         }
         private void ComboBox_Loaded(object sender, RoutedEventArgs e)
         {
