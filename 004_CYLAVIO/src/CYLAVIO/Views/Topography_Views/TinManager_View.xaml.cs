@@ -574,17 +574,17 @@ namespace CYLAVIO.Views.Topography_Views
         {
             // An empty option means there is nothing to run. Zoom_Click raises the event with ""
             // and relies on this early return, so zooming never queues or cancels anything.
-            if (string.IsNullOrEmpty(e.BlockPath))
+            if (string.IsNullOrEmpty(e.BlockName))
                 return;
 
             Document doc = IApp.DocumentManager.MdiActiveDocument;
             // Kept for ExecuteOperation, which runs on the deferred path and needs the option
             // after this handler has returned.
-            _insertOption = e.BlockPath;
+            _insertOption = e.BlockName;
 
             // Built before the command check so the immediate path can invoke it directly. An
             // unrecognised option yields null, and the call at the end then does nothing.
-            _asyncAction = CreateAsyncAction(e.BlockPath);
+            _asyncAction = CreateAsyncAction(e.BlockName);
             int activeCommands = Convert.ToInt32(IApp.GetSystemVariable(StringTable.Lookup(41187)));
 
             if (activeCommands > 0)
