@@ -1,8 +1,4 @@
 using Application = LanlaZa.ApplicationServices.Application;
-using Column = LanlaZa.Spreadsheet.Column;
-using Context = LanlaZa.ApplicationServices.Context;
-using Database = LanlaZa.DatabaseServices.Database;
-using Group = LanlaZa.DatabaseServices.Group;
 using CYLAVIO.ViewModels.Geometry_VMs;
 using System;
 using System.Windows.Controls;
@@ -33,13 +29,13 @@ namespace CYLAVIO.Views.Geometry_views
         {
             this.InitializeComponent();
 
-            TooltipButton.Content = CYLAVIO.Res.CYLAVIO.Color;
-            CloseButton.Content = CYLAVIO.Res.CYLAVIO.Close;
-            ExtraCheckBox.Content = CYLAVIO.Res.CYLAVIO.Polygonize_05;
-            ChkDrawBoundary.Content = CYLAVIO.Res.CYLAVIO.DrawBoundary;
-            OptionCheckBox.Content = CYLAVIO.Res.CYLAVIO.Color1;
-            MajorColorLabel.Content = CYLAVIO.Res.CYLAVIO.Color;
-            BoundaryColorLabel.Content = CYLAVIO.Res.CYLAVIO.BoundaryColor;
+            TooltipButton.Content = CYLAVIO.Resources.Language.Color;
+            CloseButton.Content = CYLAVIO.Resources.Language.Close;
+            ExtraCheckBox.Content = CYLAVIO.Resources.Language.Polygonize_05;
+            ChkDrawBoundary.Content = CYLAVIO.Resources.Language.DrawBoundary;
+            OptionCheckBox.Content = CYLAVIO.Resources.Language.Color1;
+            MajorColorLabel.Content = CYLAVIO.Resources.Language.Color;
+            BoundaryColorLabel.Content = CYLAVIO.Resources.Language.BoundaryColor;
 
 
             viewModel = new Polygonize_VM(ids);
