@@ -3,7 +3,6 @@ using Teigha.Geometry;
 using Teigha.Runtime;
 using CYLAVIO.Models.ProfileEditor;
 using Teigha.DatabaseServices;
-using CYLAVIO.Utils;
 using System.Reflection.Emit;
 using System;
 using System.Linq;

@@ -11,7 +11,6 @@ using CYLAVIO.Helpers.ResampleMethods_;
 using Teigha.Geometry;
 using Teigha.DatabaseServices;
 using CYLAVIO.Settings;
-using CYLAVIO.Helpers.Loggers_;
 using CYLAVIO.ViewModels.Import_VMs;
 using NetTopologySuite.Geometries;
 using CYLAVIO.Views.Import_Views;
