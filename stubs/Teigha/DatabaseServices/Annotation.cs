@@ -657,6 +657,9 @@ namespace Teigha.DatabaseServices
             var o = Orientation;
             Orientation = new CoordinateSystem3d(o.Origin.TransformBy(transform), o.Xaxis.TransformBy(transform), o.Yaxis.TransformBy(transform));
         }
+
+        /// <summary>The scale the image is shown at, kept as set (the size itself is in Orientation).</summary>
+        public Scale3d ScaleFactors { get; set; } = new Scale3d(1.0);
     }
 
     /// <summary>Images that the host counts references to, and OLE frames: kinds of raster image
