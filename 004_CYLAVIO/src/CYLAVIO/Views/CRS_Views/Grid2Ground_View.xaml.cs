@@ -23,35 +23,35 @@ namespace CYLAVIO.Views.CRS_Views
         public Grid2Ground_View(string country, string name, UnitLANNODEX lannodex, double locX, double locY, double locZ)
         {
             InitializeComponent();
-            Title = lang.Language.Grid2gound;
-            firstLabel.Content = lang.Language.MappingUnit;
-            secondLabel.Content = lang.Language.LocalCoordinate;
+            Title = CYLAVIO.Resources.Language.Grid2gound;
+            firstLabel.Content = CYLAVIO.Resources.Language.MappingUnit;
+            secondLabel.Content = CYLAVIO.Resources.Language.LocalCoordinate;
             // Each text block is cleared before its themed Run is added, so only one styled line
             // is shown.
             titleTextBlock.Inlines.Clear();
-            Run run1 = new Run(lang.Language.ProjectCRS);
+            Run run1 = new Run(CYLAVIO.Resources.Language.ProjectCRS);
             run1.Foreground = Properties.Settings.Default.Theme_Font;
             titleTextBlock.Inlines.Add(run1);
             descriptionTextBlock.Inlines.Clear();
-            Run run2 = new Run(lang.Language.OriginalCRS);
+            Run run2 = new Run(CYLAVIO.Resources.Language.OriginalCRS);
             run2.Foreground = Properties.Settings.Default.Theme_Font;
             descriptionTextBlock.Inlines.Add(run2);
             hintTextBlock.Inlines.Clear();
-            Run run3 = new Run(lang.Language.EnterX);
+            Run run3 = new Run(CYLAVIO.Resources.Language.EnterX);
             run3.Foreground = Properties.Settings.Default.Theme_Font;
             hintTextBlock.Inlines.Add(run3);
-            thirdLabel.Content = lang.Language.XLocation; 
-            fourthLabel.Content = lang.Language.YLocation;
-            fifthLabel.Content = lang.Language.ZLocation;
-            getPointButton.Content = lang.Language.GetPoint_;
-            okButton.Content = lang.Language.Draw;
-            closeButton.Content = lang.Language.close;
+            thirdLabel.Content = CYLAVIO.Resources.Language.XLocation; 
+            fourthLabel.Content = CYLAVIO.Resources.Language.YLocation;
+            fifthLabel.Content = CYLAVIO.Resources.Language.ZLocation;
+            getPointButton.Content = CYLAVIO.Resources.Language.GetPoint_;
+            okButton.Content = CYLAVIO.Resources.Language.Draw;
+            closeButton.Content = CYLAVIO.Resources.Language.close;
             vm = new ProjectionViewModel2(country, name, lannodex, locX, locY, locZ);
             DataContext = vm;
             // Lets the view model close this window, unless it already supplies its own close
             // action.
-            if (vm.closeAction == null)
-                vm.closeAction = new Action(Close);
+            if (vm.CloseAction == null)
+                vm.CloseAction = new Action(Close);
         }
 
 
@@ -97,8 +97,8 @@ namespace CYLAVIO.Views.CRS_Views
 
                 // Only X and Y come from the picked point, rounded to three decimals; LocZ keeps
                 // whatever value it already had.
-                vm.LocX = Math.Round(pt.X, 3);
-                vm.LocY = Math.Round(pt.Y, 3);
+                vm.locX = Math.Round(pt.X, 3);
+                vm.locY = Math.Round(pt.Y, 3);
                 // Ends the interaction explicitly on success; the finally block covers the
                 // early-return path.
                 userInteraction.End();
