@@ -46,6 +46,10 @@ namespace CYLAVIO {
 
         public static List<CYLAVIO.Models.Bing.MapServer> servers = new List<CYLAVIO.Models.Bing.MapServer>();
         public static int TileLimit = ResourceConstants.ReadInt32(26712);
+        // The zoom levels offered for a tile download; nothing in the project sets them.
+        public static int TileZoomLevel, TileZoomLevel2, TileZoomLevel3, TileZoomLevel4, TileZoomLevel5;
+        public static string AppVersion => Convert.ToString(Assembly.GetExecutingAssembly().GetName().Version);
+        public static List<Models.Topography.TinDataset> CompleteTerrainDataSetLIST() => TinCommands2.LoadTinDatasets();
 
         //---------------------------------------------------------------------------------
         private static MessageBubbles.IMyMessageBubble updateBubble = null;
@@ -425,7 +429,7 @@ namespace CYLAVIO {
                 Application.DocumentManager.DocumentLockModeChangeVetoed += OnLockModeChangeVetoed;
                 dblClkHandlingAssigned = true;
                 if (customCommandMappers is null) {
-                    customCommandMappers = new CustomCommandMappers();
+                    customCommandMappers = CustomCommandsFactory.CreateDefaultCustomCommandMappers();
                 }
             }
         }
@@ -452,7 +456,7 @@ namespace CYLAVIO {
             if ((res.Status == PromptStatus.OK)) {
                 ObjectId[] idArray = res.Value.GetObjectIds();
                 if (idArray.Length == 1) {
-                    string _class = customCommandMappers.GetCustomCommand(idArray[0]);
+                    string _class = customCommandMappers.getclass(idArray[0]);
                     if (!string.IsNullOrEmpty(_class)) {
                         caughtObjId = idArray[0];
                         caughtDoubleClick = _class;

@@ -7,7 +7,7 @@ namespace CYLAVIO.Commands
 {
     public class ProgressBarForm : Form
     {
-        public ProgressBar progressBar;
+        public System.Windows.Forms.ProgressBar progressBar;
         private BackgroundWorker worker;
         private Button btnCancel;
 
@@ -27,7 +27,7 @@ namespace CYLAVIO.Commands
         /// </summary>
         private void InitializeComponent()
         {
-            progressBar = new ProgressBar
+            progressBar = new System.Windows.Forms.ProgressBar
             {
                 Dock = (DockStyle)ResourceConstants.ReadInt32(216968),
                 Minimum = ResourceConstants.ReadInt32(216972),
@@ -51,7 +51,7 @@ namespace CYLAVIO.Commands
         /// <summary>
         /// Gets the progress bar control.
         /// </summary>
-        public ProgressBar ProgressBar => progressBar;
+        public System.Windows.Forms.ProgressBar ProgressBar => progressBar;
 
         /// <summary>
         /// Handles the cancel button click event to notify the worker.
