@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
-using CYLAVIO.Tools.Topography;
-using CYLAVIO.Managers;
 
 namespace Singletons
 {

@@ -1,12 +1,7 @@
 using Singletons;
 using LanlaZa.ApplicationServices;
 using LanlaZa.Interop;
-using CYLAVIO.Controls.ProfilPTP_2D;
-using CYLAVIO.Controls.ProfilPTP_2D.Model;
-using CYLAVIO.Controls.ProfilPTP_2D.Model.Readers;
-using CYLAVIO.Models.Bounds;
 using CYLAVIO.Models.Carto;
-using CYLAVIO.Models.Prpt;
 using CYLAVIO.Settings;
 using System;
 using System.Collections.Generic;

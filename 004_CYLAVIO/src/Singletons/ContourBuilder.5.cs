@@ -1,6 +1,5 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Common;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.Settings;

@@ -7,14 +7,8 @@ using System.Windows.Controls;
 using Teigha.Geometry;
 using Teigha.Runtime;
 using Teigha.DatabaseServices;
-using CYLAVIO.Tools;
-using CYLAVIO.Dialogs;
 using System.ComponentModel;
 using CYLAVIO.Models;
-using CYLAVIO.Models.Tools;
-using CYLAVIO.Models.Regressions;
-using CYLAVIO.Models.Aquifer;
-using CYLAVIO.Models.Parameters;
 using CYLAVIO.Models.Topography;
 
 namespace Singletons

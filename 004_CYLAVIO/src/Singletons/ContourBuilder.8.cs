@@ -1,26 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYLAVIO.Globals;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using System.Windows.Forms;
-using CYLAVIO.Models.Common;
-using CYLAVIO.Models.Geospatial;
 using CYLAVIO.Models.Topography;
-using Design_Surface_Utilities.Helpers;
-using CYLAVIO.Models.Roadway;
-using CYLAVIO.Models.Cad;
-using CYLAVIO.Utilities.Styling;
-using CYLAVIO.EDC.XML;
 using CYLAVIO.Helpers;
 using CYLAVIO.ViewModels;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Features;
-using Design_Surface_Utilities.Commands.File;
-using Design_Surface_Utilities.Commands.Cad;
 
 namespace Singletons
 {

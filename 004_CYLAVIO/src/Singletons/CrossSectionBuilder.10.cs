@@ -1,5 +1,4 @@
 using LanlaZa.EditorInput;
-using CYLAVIO.Core.Function;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Topography;
 using System;

@@ -2,7 +2,6 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Services;
 using CYLAVIO.Settings;
 using CYLAVIO.ViewModels.Topography_VMs;
 using System;

@@ -1,6 +1,5 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.Models.GenFunctions;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
 using CYLAVIO.ViewModels.Topography_VMs;

@@ -1,5 +1,4 @@
 using LanlaZa.ApplicationServices;
-using CYLAVIO.CommandsSupport;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
 using Teigha.DatabaseServices;

@@ -6,7 +6,6 @@ using CYLAVIO.Enums;
 using CYLAVIO.Models.Topography;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using static CYLAVIO.X;
 
 namespace Singletons
 {

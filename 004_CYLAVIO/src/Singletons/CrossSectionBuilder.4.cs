@@ -6,7 +6,6 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Colors;
 using CYLAVIO.Commands;
-using CYLAVIO.Commands.API;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using LanlaZa.Interop;
@@ -17,7 +16,6 @@ using IExtensionDictionary = LanlaZa.Interface.IExtensionDictionary;
 using IEntityCollection = LanlaZa.Interface.IEntityCollection;
 using IObjectId = LanlaZa.Interface.IObjectId;
 using IPolyline2d = LanlaZa.Interface.IPolyline2d;
-using Settings = CYLAVIO.Commands.settingCommands;
 
 namespace Singletons
 {

@@ -1,4 +1,3 @@
-using Control_Library.Commands;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -8,7 +8,6 @@ using LanlaZa.EditorInput;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
 using CYLAVIO.ViewModels.Topography_VMs;
-using CYLAVIO_SolraTec.WalkerForms.ProgressWindow_Service;
 
 namespace Singletons
 {

@@ -1,11 +1,9 @@
 using CYLAVIO;
-using CYLAVIO.PolyUtils;
 using System.Collections.Generic;
 using System;
 using CYLAVIO.Models.Topography;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using CylavioMain;
 
 namespace Singletons
 {

@@ -7,9 +7,7 @@ using LanlaZa.EditorInput;
 
 using CYLAVIO.Helpers;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Resource;
 using CYLAVIO.Settings;
-using CYLAVIO.Utils;
 using CYLAVIO.ViewModels.Topography_VMs;
 
 namespace Singletons

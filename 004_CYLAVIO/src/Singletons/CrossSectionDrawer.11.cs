@@ -4,7 +4,6 @@ using CYLAVIO.Models;
 using Teigha.DatabaseServices;
 using LanlaZa.EditorInput;
 using LanlaZa.ApplicationServices;
-using CYLAVIO.Centric.Plant_Topography.Models;
 using CYLAVIO.Models.Topography;
 
 

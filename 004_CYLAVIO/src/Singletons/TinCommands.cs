@@ -12,8 +12,6 @@ using CYLAVIO.Models;
 using CYLAVIO.Models.LandXML;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
-using CYLAVIO.UI;
-using CYLAVIO.Utils;
 
 namespace Singletons
 {

@@ -4,7 +4,6 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Services.Topography;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 

@@ -5,25 +5,16 @@ using Ice = LanlaZa.ApplicationServices;
 using iced = LanlaZa.ApplicationServices;
 using System.Linq;
 using System.Windows.Forms;
-using DestinyLib;
-using Ice6Api;
 using LanlaZa.ApplicationServices;
 using CYLAVIO;
-using CYLAVIO.CustomJigs;
-using CYLAVIO.Models.Blocks;
-using CYLAVIO.Models.Interfaces;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Models.XData;
 using CYLAVIO.Settings;
 using CYLAVIO.ViewModels;
 using CYLAVIO.ViewModels.Topography_VMs;
-using CYLAVIO.Windows.Selectors;
 using Teigha.Geometry;
 using Application = LanlaZa.ApplicationServices.Application;
-using ColorRamp = CYLAVIO.Models.Topography.ColorRamp;
 using String = System.String;
 using Teigha.Runtime;
-using Triangle = CYLAVIO.Models.Topography.Triangle;
 
 namespace Singletons
 {

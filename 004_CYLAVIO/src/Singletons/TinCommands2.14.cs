@@ -2,7 +2,6 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using System;
 using System.Collections.Generic;
-using Mapping;
 using CYLAVIO;
 using LanlaZa.ApplicationServices;
 using System.Windows.Forms;

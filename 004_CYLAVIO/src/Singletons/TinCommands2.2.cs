@@ -12,7 +12,6 @@ using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.Commands;
 using CYLAVIO.Settings;
-using CYLAVIO.Declarations;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.ViewModels.Topography_VMs;
 using CYLAVIO.Views.Topography_Views;

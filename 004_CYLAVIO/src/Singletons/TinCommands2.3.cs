@@ -4,7 +4,6 @@ using LanlaZa.Runtime;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Models.Basegrid;
 using TriangleNet.Geometry;
 using TriangleNet.Meshing;
 using System;

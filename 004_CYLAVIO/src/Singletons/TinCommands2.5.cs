@@ -6,7 +6,6 @@ using Teigha.Geometry;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Helpers;
-using CYLAVIO.Modules.CAD.COMMANDS;
 
 namespace Singletons
 {

@@ -6,7 +6,6 @@ using CYLAVIO.Models.Cadaster;
 using TriangleNet.Geometry;
 using CYLAVIO.Models.Topography;
 using TriangleNet;
-using Point = CYLAVIO.Models.Cadaster.Point;
 using CYLAVIO.ViewModels;
 
 namespace Singletons

@@ -8,19 +8,14 @@ using Teigha.Geometry;
 using Color = Teigha.Colors.Color;
 using ac = LanlaZa.ApplicationServices.Application;
 using CYLAVIO.Helpers;
-using CYLAVIO.Qgis.Models;
 using CYLAVIO;
-using CYLAVIO.Services.Topography;
 using CYLAVIO.Settings;
 using System.ComponentModel;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.ViewModels;
 using CYLAVIO.Views;
 using TriangleNet.Geometry;
-using CYLAVIO.Models.CrossSections;
-using CYLAVIO.Models.Utilities;
 using TriangleNet.Meshing;
-using TriangleNet.IO;
 namespace Singletons
 {
     internal partial class TinCommands2

@@ -1,12 +1,9 @@
-using Helpers.Commands;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using GaldaVoPackage;
 using Newtonsoft.Json;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.V2;
 using CYLAVIO.Views.Topography_Views;
 using System;
 using System.Collections.Generic;

@@ -8,8 +8,6 @@ using Teigha.Runtime;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using static CYLAVIO.Settings.XdataApps;
-using static CYLAVIO.Utilities.CustomeUtilityMethods;
-using static CYLAVIO.Utilities.DocumentUtilities;
 using CYLAVIO.Models.Topography;
 
 namespace Singletons

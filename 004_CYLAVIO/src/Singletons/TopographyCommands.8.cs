@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Topography;
-using CYLAVIO.Services;
-using CYLAVIO.ViewModels.Property_Editor;
 using CYLAVIO.Views;
 using CYLAVIO.Views.Topography_Views;
 using LanlaZa.ApplicationServices;

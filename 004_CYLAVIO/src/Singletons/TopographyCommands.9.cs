@@ -4,7 +4,6 @@ using System.Linq;
 using Teigha.Runtime;
 using Teigha.Geometry;
 using Teigha.DatabaseServices;
-using CYLAVIO.Helper;
 using CYLAVIO.Views.Topography_Views;
 
 namespace Singletons
