@@ -40,7 +40,7 @@ namespace Singletons
                 else
                 {
                     StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
-                    List<string> surveyNames = CrossSectionDrawer.GetSurveyNames();
+                    List<string> surveyNames = CrossSectionDrawer.GetAlignmentNames();
                     List<TinDataset> tins = SingletonHolder1119.GetTinDatasets();
                     // The checks run in a fixed order: survey names, then terrain datasets, then
                     // section validation. The first one that fails reports its error, and the
@@ -111,7 +111,7 @@ namespace Singletons
                 else
                 {
                     StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
-                    List<string> surveyNames = CrossSectionDrawer.GetSurveyNames();
+                    List<string> surveyNames = CrossSectionDrawer.GetAlignmentNames();
                     List<Alignment> alList = CrossSectionDrawer.GetAlignments();
                     if (InstanceHolder05110.GetCount(surveyNames) == ResourceConstants.ReadInt32(228392))
                     {

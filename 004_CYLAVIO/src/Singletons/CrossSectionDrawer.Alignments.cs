@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.Topography;
+using CYLAVIO.Settings;
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal partial class CrossSectionDrawer
+    {
+        /// <summary>
+        /// The alignments of the drawing: the model-space polylines tagged with the alignment
+        /// xdata, named by its first value (as SetAlignmentXdata writes it).
+        /// </summary>
+        public static List<Alignment> GetAlignments()
+        {
+            List<Alignment> alignments = new List<Alignment>();
+            Database db = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                BlockTable bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                BlockTableRecord ms = (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead);
+                foreach (ObjectId id in ms)
+                {
+                    Polyline pl = tr.GetObject(id, OpenMode.ForRead) as Polyline;
+                    ResultBuffer rb = pl?.GetXDataForApplication(XdataApps.xdataAlignApp);
+                    if (rb == null) continue;
+                    TypedValue[] values = rb.AsArray();
+                    string name = values.Length > 1 ? System.Convert.ToString(values[1].Value) : "";
+                    alignments.Add(new Alignment(name, pl.Length, id) { clr = pl.Color });
+                }
+                tr.Commit();
+            }
+            return alignments;
+        }
+
+        public static List<string> GetAlignmentNames()
+        {
+            List<string> names = new List<string>();
+            foreach (Alignment alignment in GetAlignments()) names.Add(alignment.Name);
+            return names;
+        }
+    }
+}
