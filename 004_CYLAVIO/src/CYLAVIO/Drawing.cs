@@ -158,7 +158,7 @@ namespace CYLAVIO
             catch (Teigha.Runtime.Exception ex)
             {
                 Editor ed = doc.Editor;
-                ed.WriteMessage(Resources.Common_Exception + ex.Message);
+                ed.WriteMessage(Properties.Resources.Common_Exception + ex.Message);
             }
 
         }

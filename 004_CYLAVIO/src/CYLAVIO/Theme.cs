@@ -27,5 +27,15 @@ namespace CYLAVIO {
 		public Color AlternatingRowColor {
 			get; set;
 		}
+
+		// The colours of the palette windows: light, dark, alternating rows, marked rows.
+		public static Color PrimaryColor = Color.White;
+		public static Color SecondaryColor = Color.FromArgb(45, 45, 48);
+		public static Color ContrastColor = Color.LightGray;
+		public static Color HighlightColor = Color.Gold;
+
+		// The colours under the names the forms use.
+		public Color BackColor => BackgroundColor;
+		public Color ForeColor => ForegroundColor;
     }
 }

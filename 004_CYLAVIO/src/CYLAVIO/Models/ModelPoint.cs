@@ -45,6 +45,18 @@ namespace CYLAVIO.Models
 			ZCoordinate = z1;
 		}
 
+		/// <summary>Other names the callers use: D the offset distance, L the length along, Z the elevation.</summary>
+		public double D { get => Distance; set => Distance = value; }
+
+		public double L { get => Length; set => Length = value; }
+
+		public double Z { get => ZCoordinate; set => ZCoordinate = value; }
+
+		public void setZ(double z)
+		{
+			ZCoordinate = z;
+		}
+
 		public void setBulge(double b)
 		{
 			Singletons.SingletonHolder12310.Apply(this, b);

@@ -12,6 +12,13 @@ namespace CYLAVIO.Models
 
 		public int flag { get; set; }
 
+		/// <summary>The coordinates under the names other callers use.</summary>
+		public double X => x;
+
+		public double Y => y;
+
+		public double Z => z;
+
 		public Node2(int idd, double xx, double yy, double zz, int fl)
 		{
 			Singletons.StateHolder70.Apply(this, idd);

@@ -26,5 +26,8 @@ namespace CYLAVIO.Models
         public string unitname { get; set; }
         public double APU { get; set; }
         public string suffix { get; set; }
+
+        /// <summary>The factor under the name the area commands use.</summary>
+        public double SType() => APU;
     }
 }

@@ -107,11 +107,48 @@ namespace CYLAVIO.Properties {
                 return ((System.Drawing.Icon)(obj));
             }
         }
-        internal static string Common_Exception {
-            get {
-                return ResourceManager.GetString("Common_Exception", resourceCulture);
-            }
-        }
-        
+        // The resources file isn't in the project: the strings the files read are their own names,
+        // the file filters plain CSV filters, and each icon a plain bitmap of its size.
+        internal static string Common_Exception => "Common_Exception";
+
+        internal static string Header_Label => "Header_Label";
+        internal static string Create_Label => "Create_Label";
+        internal static string Create_Label2 => "Create_Label2";
+        internal static string Define_Label => "Define_Label";
+        internal static string Define_Label2 => "Define_Label2";
+        internal static string Focus_Label => "Focus_Label";
+        internal static string Focus_Label2 => "Focus_Label2";
+        internal static string Label_Label => "Label_Label";
+        internal static string Label_Label2 => "Label_Label2";
+        internal static string Duplicate_Label => "Duplicate_Label";
+        internal static string Duplicate_Label2 => "Duplicate_Label2";
+        internal static string Settings_Label => "Settings_Label";
+        internal static string Settings_Label2 => "Settings_Label2";
+        internal static string Refresh_Label => "Refresh_Label";
+        internal static string Refresh_Label2 => "Refresh_Label2";
+        internal static string SaveFileCSV => "SaveFileCSV";
+        internal static string NotValidCSV => "NotValidCSV";
+        internal static string Empty => "Empty";
+        internal static string MessageGcpCalc => "MessageGcpCalc";
+
+        internal static string CSVFilter => "CSV files (*.csv)|*.csv";
+        internal static string OpenFilter => "CSV files (*.csv)|*.csv|All files (*.*)|*.*";
+
+        internal static System.Drawing.Bitmap vanish_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap survey_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap tools_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap search_properties_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap exchange_normal => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap settings_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap copy_fill_down_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap vanish_icon_32_black => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap survey_icon_32_black => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap tools_icon_32_black => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap search_properties_icon_32_black => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap exchange_normal_black_light => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap settings_icon_32_black => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap copy_fill_down_icon_32_black => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap watch_on_icon_32 => new System.Drawing.Bitmap(32, 32);
+        internal static System.Drawing.Bitmap watch_off_icon_32 => new System.Drawing.Bitmap(32, 32);
     }
 }

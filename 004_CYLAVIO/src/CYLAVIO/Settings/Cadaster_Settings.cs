@@ -66,6 +66,11 @@ namespace CYLAVIO.Settings
         /// </summary>
         public static double M2_TO_ACRE = 0.000247097;
 
+        // Texts the cadaster commands show or store that no table holds: each is its own name.
+        public static string CADENTA_SP = "CADENTA_SP";
+        public static string LOT_DESIGNATOR_PPF = "LOT_DESIGNATOR_PPF";
+        public static string ErrorWhileMouseMove = "ErrorWhileMouseMove";
+
         public static void saveLabelSettings()
         {
             LanlaZa.ApplicationServices.Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;

@@ -83,6 +83,10 @@ namespace CYLAVIO.Settings
         public static string LBL_LINDIM_TS = "TS_LINDIM";
         public static string LBL_TABLE_TS = "TS_TABLE";
         public static string LBL_ANGDIM_TS = "TS_ANGDIM";
+
+        /// <summary>Font files of the label styles.</summary>
+        public static string Arial = "arial.ttf";
+        public static string tsLineCountFont = "arial.ttf";
     }
 
     public static class SpBlocks
@@ -149,5 +153,35 @@ namespace CYLAVIO.Settings
         public static ObjectId LBL_LINDIM_TSId = new ObjectId();
 
         public static ObjectId LBL_ANGDIM_TSId = new ObjectId();
+    }
+
+    // Names, messages and prompts the commands read that no table holds: each string is its own
+    // name.
+    public static class Blocks
+    {
+        public static string TIN_ELEVATION_POINT = "TIN_ELEVATION_POINT";
+        public static string BlkSpotELEV = "BlkSpotELEV";
+    }
+
+    /// <summary>Marks in block names and xdata by which a double-click picks its command.</summary>
+    public static class SpSettings
+    {
+        public static string CYLAVIO_BLOCK_PREFIX_FOR_RIGHT_CLICK = "CYLAVIO_BLOCK_PREFIX_FOR_RIGHT_CLICK";
+        public static string CYLAVIO_BLOCK_PREFIX_FOR_FIRELINE = "CYLAVIO_BLOCK_PREFIX_FOR_FIRELINE";
+        public static string CYLAVIO_BLOCK_PREFIX_FOR_LINECOLOR = "CYLAVIO_BLOCK_PREFIX_FOR_LINECOLOR";
+        public static string CYLAVIO_STAMP_BLOCK_NAME = "CYLAVIO_STAMP_BLOCK_NAME";
+    }
+
+    public static class Errors
+    {
+        public static string LicenseRequired = "LicenseRequired";
+        public static string NoEntities = "NoEntities";
+        public static string XCOVERSNEEDCURVE = "XCOVERSNEEDCURVE";
+    }
+
+    public static class Prompts
+    {
+        public static string TextPoint = "TextPoint";
+        public static string PointAlignment = "PointAlignment";
     }
 }

@@ -1,3 +1,5 @@
+// The parcel class under the other name the cadaster screens and commands use.
+global using LOT = CYLAVIO.Models.Cadaster.Lot;
 using CYLAVIO.Settings;
 using System;
 using System.Collections.Generic;
@@ -41,13 +43,13 @@ namespace CYLAVIO.Models.Cadaster
 
                 lotID = (string)split[0];
                 // The area always comes from the outline itself and never from the stored data.
-                this.area = area = pl.area();
+                this.area = area = pl.Area;
                 areaUnit= (string)split[1];
             }
             else
             {
                 lotID = tvs[0].Value.ToString();
-                this.area = area = pl.area();
+                this.area = area = pl.Area;
                 areaUnit = tvs[1].Value.ToString();
             }
             this.AreaLabel = (area.ToArea(Projection.geodetic) + " " + areaUnit);
@@ -93,7 +95,7 @@ namespace CYLAVIO.Models.Cadaster
                 if (tvs.Length == 2)
                 {
                     lotID = XdataApps.LOT_HEADER;
-                    (Projection _, UnitLANNODEX u) = doc.Utils();
+                    (Projection _, UnitLANNODEX u) = MapUtils.GetProjectionWithUnit(doc);
                     // With no stored unit, the unit becomes "sq." plus the drawing's unit
                     // abbreviation.
                     areaUnit = "sq." + u.Abbreviation();
@@ -199,7 +201,7 @@ namespace CYLAVIO.Models.Cadaster
             {
                 try
                 {
-                    result = d == 1 ? ln.Trunc(Cadaster_Settings.thEdge / 2) : ln.Trunc(d);
+                    result = d == 1 ? ln.GetPointAtDist(Cadaster_Settings.thEdge / 2) : ln.GetPointAtDist(d);
                 }
                 catch (Exception)
                 {
@@ -217,5 +219,14 @@ namespace CYLAVIO.Models.Cadaster
             double ang = Math.Atan2(dy, dx);
             return ang;
         }
+    }
+
+    public static class AreaFormat
+    {
+        /// <summary>
+        /// An area as the labels show it, with the decimals the cadaster settings give. The area is
+        /// already measured on the surface the geodetic flag chose, so the flag leaves the text as is.
+        /// </summary>
+        public static string ToArea(this double area, bool geodetic) => area.ToString("F" + Cadaster_Settings.nodArea);
     }
 }

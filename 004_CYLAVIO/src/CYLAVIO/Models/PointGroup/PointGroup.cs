@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using CYLAVIO.Settings;
+using Singletons;
 
 namespace CYLAVIO.Models.PointGroup
 {
@@ -116,6 +117,13 @@ namespace CYLAVIO.Models.PointGroup
             }
         }
 
+        /// <summary>The group's name as the views bind it: its ID.</summary>
+        public string Name
+        {
+            get => ID;
+            set => ID = value;
+        }
+
         public string Description
         {
             get => _description;
@@ -223,7 +231,7 @@ namespace CYLAVIO.Models.PointGroup
             // Visible is flipped before the statistics call, so TogglePointGroup sees the new
             // state.
             Visible =! Visible;
-            PgStatistics.TogglePointGroup(this);
+            CYLAVIO.Helpers.PointGroupHelper.ChangePointGroupVisibilty(this);
         }
 
         public void addPoint(CogoPoint point)

@@ -159,6 +159,26 @@ namespace CYLAVIO.Models.Topography
             {
             }
         }
+        /// <summary>The edge between two nodes, their ids as its indices.</summary>
+        public Edge2(Node2 a, Node2 b) : this(a.id, b.id)
+        {
+            StartPoint = new Teigha.Geometry.Point3d(a.x, a.y, a.z);
+            EndPoint = new Teigha.Geometry.Point3d(b.x, b.y, b.z);
+            minZ = Math.Min(a.z, b.z);
+            maxZ = Math.Max(a.z, b.z);
+        }
+
+        // The end points under the short names the contour code uses.
+        public Teigha.Geometry.Point3d s { get => StartPoint; set => StartPoint = value; }
+        public Teigha.Geometry.Point3d e { get => EndPoint; set => EndPoint = value; }
+
+        public double length2D => Math.Sqrt((EndPoint.X - StartPoint.X) * (EndPoint.X - StartPoint.X) + (EndPoint.Y - StartPoint.Y) * (EndPoint.Y - StartPoint.Y));
+        public double length3D => StartPoint.DistanceTo(EndPoint);
+
+        public void UpdatePoints(List<Teigha.Geometry.Point3d> points) => setGeometry(points);
+
+        public Edge2 Copy() => (Edge2)MemberwiseClone();
+
         public Edge2 reverse()
         {
             // Only the indices are swapped; points and Z range are not carried over, so

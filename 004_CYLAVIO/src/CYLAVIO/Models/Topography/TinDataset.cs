@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Input;
+using Singletons;
 
 
 
@@ -398,6 +399,43 @@ namespace CYLAVIO.Models.Topography
 
 
 
+
+		/// <summary>The name the TIN's faces carry in the drawing, by which the TIN commands find it.</summary>
+		public string drawingFile => Name;
+
+		public string DisplayName => Name;
+
+		/// <summary>The statistics under the name the manager window uses.</summary>
+		public CYLAVIO.Helpers.TinStatistics Statistics
+		{
+			get => stats;
+			set => stats = value;
+		}
+
+		/// <summary>Reads again the statistics of the TIN of that name from the drawing.</summary>
+		public static CYLAVIO.Helpers.TinStatistics ReadStatistics(string name) => new CYLAVIO.Helpers.TinStatistics(name);
+
+		/// <summary>Shows the statistics read last: the elevation range and the statistics table.</summary>
+		public void NotifyChanged()
+		{
+			minZ = stats.MinZ;
+			maxZ = stats.MaxZ;
+			NumberOfTriangles = stats.NumberOfTriangles;
+			NumberOfPoints = stats.NumberOfPoints;
+			setStatisticsData();
+		}
+
+		public int TinType { get; set; }
+
+		public bool IsBeingRedefined { get; set; }
+
+		public bool NoCrossover { get; set; }
+
+		public List<int> ElevationColors { get; set; }
+
+		public int ColorIndex { get; set; }
+
+		public Teigha.DatabaseServices.Handle Handle { get; set; }
 
 		public event PropertyChangedEventHandler PropertyChanged;
 

@@ -22,11 +22,19 @@ namespace CYLAVIO.Models.Topography
         {
             if (x == null || y == null)
                 return false;
-            return Tools.keyOf(x) == Tools.keyOf(y);
+            return keyOf(x) == keyOf(y);
         }
         public int GetHashCode(TriFace obj)
         {
-            return Tools.keyOf(obj).GetHashCode();
+            return keyOf(obj).GetHashCode();
+        }
+
+        /// <summary>The face's three vertices in a set order, so the same face built twice has one key.</summary>
+        private static string keyOf(TriFace f)
+        {
+            var v = new SCG.List<string> { f.Vertex1.ToString(), f.Vertex2.ToString(), f.Vertex3.ToString() };
+            v.Sort(StringComparer.Ordinal);
+            return string.Join(";", v);
         }
     }
     public class XSECLINE : IDisposable
@@ -53,6 +61,10 @@ namespace CYLAVIO.Models.Topography
         public ObjectId oid { get { return _oid; } set { _oid = value; } }
         private string _alignHandle;
         public string alignHandle { get { return _alignHandle; } set { _alignHandle = value; } }
+        // The end points under the names the section views use.
+        public Point3d From => sp;
+        public Point3d To => ep;
+
         public XSECLINE(Point3d sp, Point3d ep)
         {
             this.sp = sp; this.ep = ep;
