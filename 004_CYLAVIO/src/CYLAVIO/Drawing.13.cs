@@ -185,8 +185,8 @@ namespace CYLAVIO
                     // exists, Find returns a default TypedValue whose Value is null, so ToString
                     // throws a NullReferenceException, which the Teigha-only catch below does not
                     // handle.
-                    string inputKey = Utility.ConvertObjectToString(xDataStringDataList.Find(typedValue => typedValue.Value.ToString().ToUpper().StartsWith("INPUT:")).Value);
-                    string value1 = Utility.ConvertObjectToString(xDataStringDataList.Find(typedValue => typedValue.Value.ToString().ToUpper().StartsWith("O_KEY:")).Value);
+                    string inputKey = Convert.ToString(xDataStringDataList.Find(typedValue => typedValue.Value.ToString().ToUpper().StartsWith("INPUT:")).Value);
+                    string value1 = Convert.ToString(xDataStringDataList.Find(typedValue => typedValue.Value.ToString().ToUpper().StartsWith("O_KEY:")).Value);
                                         
 
                     // The part after the first colon is used; a value with no colon makes index 1
@@ -196,12 +196,9 @@ namespace CYLAVIO
                     string itemValue = value1.Split(new[] { ":" }, StringSplitOptions.None)[1];
                     
 
-                    // Only the site-coverage phase key triggers an update; every other key is
+                    // Only the site-coverage phase key triggered an update, of a site-coverage
+                    // panel (uiSiteCoverP1) that no file of this version holds: every key is
                     // parsed and then ignored.
-                    if (itemKey == Constants.STRING_SITECOVER_PHASE)
-                    {
-                        uiSiteCoverP1.updateItemByKey(entId, itemValue);
-                    }
 
 
                    
@@ -249,7 +246,7 @@ namespace CYLAVIO
             }
             catch (Teigha.Runtime.Exception ex)
             {
-                doc.Editor.WriteMessage(Constants.NEW_LINE + "In Make PT" + ex.Message.ToString());
+                doc.Editor.WriteMessage("\n" + "In Make PT" + ex.Message.ToString());
 
             }
 

@@ -9,6 +9,7 @@ using Teigha.Colors;
 using ApplicationException = System.ApplicationException;
 using Teigha.DatabaseServices;
 using LanlaZa.ApplicationServices;
+using CYLAVIO.Extensions;
 using LanlaZa.EditorInput;
 using LanlaZa;
 using System.Windows;
@@ -116,7 +117,7 @@ public partial class Drawing
 
             // The extents box is transformed as a box, so with a rotated view it is the bounds of
             // the rotated world box and can be larger than the tight fit of the points.
-            var df = pnts.GetExtents();
+            var df = pnts.getExtents();
             df.TransformBy(m);
 
             // The extents X span is the view width and the Y span the view height, despite the

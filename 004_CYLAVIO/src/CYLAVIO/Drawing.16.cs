@@ -24,7 +24,7 @@ using LanlaZa.DatabaseServices;
 
 using System.Security.Cryptography;
 using CYLAVIO.Models;
-using CYLAVIO.Controllers;
+using CYLAVIO.Extensions;
 using System.Drawing.Imaging;
 
 namespace CYLAVIO
@@ -78,7 +78,7 @@ namespace CYLAVIO
                 }
                 catch //font file not recognized
                 {
-                    tstr.FileName = FilePaths.fileFromCYLAVIOTextures("simplex.shx");
+                    tstr.FileName = "simplex.shx";
                 }
 
                 tstr.XScale = 1;
@@ -200,7 +200,7 @@ namespace CYLAVIO
             var filter = new SelectionFilter(tvs);
 
             Point3dCollection ptCol = new Point3dCollection();
-            ptCol = GeomHelper.makeVerticesCollection(l);
+            ptCol = l.getPoint3dCollection();
 
             PromptSelectionResult psr = ed.SelectCrossingPolygon(ptCol, filter);
 
@@ -242,8 +242,8 @@ namespace CYLAVIO
 
             Point3dCollection ptCol = new Point3dCollection();
 
-            ptCol.Add(GeomHelper.veryFirstVertex(l));
-            ptCol.Add(GeomHelper.veryLastVertex(l));
+            ptCol.Add(l.StartPoint);
+            ptCol.Add(l.EndPoint);
             PromptSelectionResult psr = ed.SelectCrossingPolygon(ptCol, filter);
 
             if (psr.Status != PromptStatus.OK)
@@ -283,8 +283,8 @@ namespace CYLAVIO
             SelectionFilter filter = new SelectionFilter(tvs);
 
             Point3dCollection ptCol = new Point3dCollection();
-            ptCol.Add(GeomHelper.veryFirstVertex(l));
-            ptCol.Add(GeomHelper.veryLastVertex(l));
+            ptCol.Add(l.StartPoint);
+            ptCol.Add(l.EndPoint);
             
             PromptSelectionResult psr = ed.SelectCrossingPolygon(ptCol, filter); 
 
@@ -316,7 +316,7 @@ namespace CYLAVIO
             List<ElementTriangle> EleTris = new List<ElementTriangle>();
             foreach (Face face in faces)
             {
-                ElementTriangle et = ElementTriangle.getEleTriForFace(face, 0);
+                ElementTriangle et = new ElementTriangle(face, 0);
                 EleTris.Add(et);
             }
             return EleTris;

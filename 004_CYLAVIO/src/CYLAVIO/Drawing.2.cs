@@ -56,7 +56,7 @@ namespace CYLAVIO
                     ObjectId hatchobject =   cs.AppendEntity(hat);
                     trans.AddNewlyCreatedDBObject(hat, true);
                     // Make hatch associative to its path boundary
-                    hat.AssociativeHatch=true;
+                    hat.Associative=true;
                     //Add a hatch loop
                     hat.AppendLoop(HatchLoopTypes.Outermost, obboundary);
 
@@ -100,14 +100,14 @@ namespace CYLAVIO
 
                     hat.Normal = new Teigha.Geometry.Vector3d(0.0, 0.0, 1.0);
                     hat.Elevation = 0.0;
-                    hat.PatternScale = (htch.PatternScaleOrSpace);
-                    hat.SetHatchPattern(Teigha.DatabaseServices.HatchPatternType.PreDefined, (htch.patternname));
-                    hat.Color = (htch.Color);
-                    hat.PatternAngle = (htch.Angle);
+                    hat.PatternScale = (htch.scale);
+                    hat.SetHatchPattern(Teigha.DatabaseServices.HatchPatternType.PreDefined, (htch.HatchName));
+                    hat.Color = (htch.drawingColor);
+                    hat.PatternAngle = (htch.angle);
                     ObjectId hatchobject = cs.AppendEntity(hat);
                     trans.AddNewlyCreatedDBObject(hat, true);
                     // Make hatch associative to its path boundary
-                    hat.AssociativeHatch = true;
+                    hat.Associative = true;
                     //Add a hatch loop
                     hat.AppendLoop(HatchLoopTypes.Outermost, obboundary);
 
@@ -150,14 +150,14 @@ namespace CYLAVIO
                     Teigha.DatabaseServices.ObjectIdCollection obboundary = new Teigha.DatabaseServices.ObjectIdCollection();
                     // The polyline must already be database-resident; GetObjectId is expected to
                     // return a valid id only when it is.
-                    obboundary.Add(pl.GetObjectId());
+                    obboundary.Add(pl.ObjectId);
                     //Create a new hatch
                     hat = new Hatch();
 
 
                     hat.Normal = new Teigha.Geometry.Vector3d(0.0, 0.0, 1.0);
                     hat.Elevation = 0.0;
-                    hat.PatternScale = (htch.PatternScaleOrSpace);
+                    hat.PatternScale = (htch.scale);
 
                     // XData is attached before the hatch is appended. Every application name used
                     // in rb has to be registered in the database first.
@@ -171,21 +171,21 @@ namespace CYLAVIO
                     // can run against a database-resident entity.
                     try
                     {
-                        hat.SetHatchPattern(htch.Type, (htch.patternname));
+                        hat.SetHatchPattern(htch.patternType, (htch.HatchName));
                     }
                     catch (Teigha.Runtime.Exception ec)
                     {
                         // On failure the pattern is retried with a suffix built from the red
                         // component of the LightPink system color, formatted as a decimal string;
                         // a second failure is not caught and leaves the transaction uncommitted.
-                        hat.SetHatchPattern(htch.Type, (htch.patternname) + (Color.FromColor(System.Drawing.Color.LightPink).Red.ToString()));
+                        hat.SetHatchPattern(htch.patternType, (htch.HatchName) + (Color.FromColor(System.Drawing.Color.LightPink).Red.ToString()));
 
                     }
-                    hat.Color = (htch.Color);
-                    hat.PatternAngle = (htch.Angle);
-                    hat.Layer = (htch.Layer.LayerName);
+                    hat.Color = (htch.drawingColor);
+                    hat.PatternAngle = (htch.angle);
+                    hat.Layer = (htch.layer.LayerName);
                     // Make hatch associative to its path boundary
-                    hat.AssociativeHatch = true;
+                    hat.Associative = true;
                     //Add a hatch loop
                     hatchId = hat.ObjectId;
                     hat.AppendLoop(HatchLoopTypes.Outermost, obboundary);
@@ -274,7 +274,7 @@ namespace CYLAVIO
                     cs.AppendEntity(pl);
                     trans.AddNewlyCreatedDBObject(pl, true);
 
-                    int cnum = objids.Add(pl.GetObjectId());
+                    int cnum = objids.Add(pl.ObjectId);
 
                     trans.Commit();
                 }

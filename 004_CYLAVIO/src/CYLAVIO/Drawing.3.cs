@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CYLAVIO.ViewModel;
 using GeoJSON.Net.Geometry;
 using LanlaZa.EditorInput;
 using System.Security.Cryptography;
@@ -14,7 +13,6 @@ using NetTopologySuite.Triangulate.Polygon;
 using NetTopologySuite.Triangulate.QuadEdge;
 using NetTopologySuite.Operation.Linemerge;
 using System.Windows.Interop;
-using Microsoft.VisualBasic;
 using QRCoder;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;

@@ -6,10 +6,6 @@ using Teigha.Geometry;
 using Teigha.Runtime;
 using CYLAVIO.Models;
 using System;
-using STAS = ES.SPFramework;
-using CYLAVIO.Functions.MarkManagement;
-using CYLAVIO.Models.ACAD_Models;
-using CYLAVIO.Models.ACAD_Models.Dimensions;
 using System.Windows.Controls;
 using LanlaZa.ApplicationServices;
 using LanlaZa.DatabaseServices;
@@ -25,7 +21,7 @@ namespace CYLAVIO
             Teigha.DatabaseServices.Extents3d result = new Teigha.DatabaseServices.Extents3d();
 
             // Get current document and database
-            Database doc = Active.Database;
+            Database doc = Application.DocumentManager.MdiActiveDocument.Database;
             string progressTitle = "Topo Points Progress Window";
 
             // One entry per distinct point code, including a null or empty code if present; these
@@ -34,33 +30,32 @@ namespace CYLAVIO
                 .Select(g => g.Key)
                 .ToList();
 
-            STAS.Utility.CAD.addNewLayers(topoLayers, "Topo Points");
             // The point-code layers are added to the drawing database only when points go on code
             // layers; otherwise every point uses the given layer, "0" by default.
             if (vm.cmb_pointCodeLayer)
             {
-                AcHelper.addNewLayers(doc, topoLayers);
+                topoLayers.ForEach(l => createLayer(l, false, 7));
             }
 
             // Get the current document and editor and lock the document
-            LanlaZa.ApplicationServices.Document acDoc = Core.Application.DocumentManager.MdiActiveDocument;
+            LanlaZa.ApplicationServices.Document acDoc = Application.DocumentManager.MdiActiveDocument;
             // The document is locked before any write, and both the lock and the transaction are
             // released by their using blocks even on an early return.
             LanlaZa.ApplicationServices.DocumentLock acDocLock = acDoc.LockDocument();
             using (acDocLock)
             {
                 // Start the transaction
-                Teigha.DatabaseServices.Transaction tr = Active.Database.TransactionManager.StartTransaction();
+                Teigha.DatabaseServices.Transaction tr = doc.TransactionManager.StartTransaction();
                 using (tr)
                 {
                     ProgressWindowService Slayer = new ProgressWindowService();
                     using (Slayer)
                     {
-                        Slayer.Create(progressTitle);
+                        Slayer.Show(progressTitle);
 
                         // Open the Block table for read
                         BlockTable acBlkTbl;
-                        acBlkTbl = tr.GetObject(Active.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
+                        acBlkTbl = tr.GetObject(doc.BlockTableId, OpenMode.ForRead) as BlockTable;
                         // Open the Block table record Model space for write
                         BlockTableRecord acBlkTblRec;
                         acBlkTblRec = tr.GetObject(acBlkTbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
@@ -73,7 +68,7 @@ namespace CYLAVIO
                             // Cancelling returns before Commit, so disposing the uncommitted
                             // transaction discards every point appended so far, while the returned
                             // extents still include the points added before the cancel.
-                            if (Slayer.Cancelled) return result;
+                            if (Slayer.IsCancelled) return result;
 
                             // Create a point
                             Point3d pt;
@@ -86,7 +81,7 @@ namespace CYLAVIO
                             {
                                 if (vm.cmb_pointCodeLayer)
                                 {
-                                    if (STAS.Utility.isNotNull(p.code))
+                                    if (!string.IsNullOrEmpty(p.code))
                                         topoPoint.Layer = p.code;
                                     else
                                         topoPoint.Layer = layerName;
@@ -111,9 +106,9 @@ namespace CYLAVIO
                             // may carry just the app name.
                             rb.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.importCSVApp));
 
-                            if (STAS.Utility.isNotNull(p.code))
+                            if (!string.IsNullOrEmpty(p.code))
                                 rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, p.code));
-                            if (STAS.Utility.isNotNull(p.PID))
+                            if (!string.IsNullOrEmpty(p.PID))
                                 rb.Add(new TypedValue((int)DxfCode.ExtendedDataInteger32, p.PID));
 
                             topoPoint.XData = rb;
@@ -156,7 +151,7 @@ namespace CYLAVIO
                             // for example, 37 of 150 points gives 24. The cast truncates rather
                             // than rounds.
                             int per = (int)((double)cur / (double)total * 100);
-                            Slayer.Report(per);
+                            Slayer.UpdateProgress(per);
                         }
 
                         //closing the window

@@ -14,6 +14,7 @@ using LanlaZa.EditorInput;
 using LanlaZa.Interop;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Models.Raster;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO
 {
@@ -132,12 +133,12 @@ namespace CYLAVIO
             ObjectIdCollection ids = new ObjectIdCollection();
             Database db = Db();
             Document doc = AcAp.DocumentManager.MdiActiveDocument;
-            double min = polys.TheGeo2D_Min();
-            double max = polys.TheGeo2D_Max();
+            double min = polys.getMinZ();
+            double max = polys.getMaxZ();
             double range = max - min;
             // The layer is created before the transaction opens, so the face.Layer assignment
             // below can find it.
-            UtilsS.MakeAndSwitchToLayer(db, layer);
+            Utils.makeLayer(db, layer, true, 7);
             Extents3d ext = new Extents3d();
             using (DocumentLock docLock = doc.LockDocument())
             {
@@ -161,7 +162,7 @@ namespace CYLAVIO
                                 System.Windows.Forms.MessageBox.Show("User Cancelled");
                                 return ids;
                             }
-                            Face face = triFace.ToFace();
+                            Face face = triFace.toFace();
 
                             ObjectId faceId = blockTableRecordEntState.AppendEntity(face);
                             transactionEntState.AddNewlyCreatedDBObject(face, true);
@@ -169,9 +170,9 @@ namespace CYLAVIO
                             ext.AddExtents(face.GeometricExtents);
                             // The colour scale uses the minZ and maxZ passed in, so faces outside
                             // that band depend on how ElevationColor handles out-of-range values.
-                            ElevationColor color = ElevationColor.withValues(minZ, maxZ, triFace.Z());
+                            ElevationColor color = ElevationColor.withValues(minZ, maxZ, triFace.meanZ);
 
-                            face.TrueColor = Teigha.Colors.Color.FromRgb(color.R, color.G, color.B);
+                            face.Color = Teigha.Colors.Color.FromRgb(color.R, color.G, color.B);
                             face.Layer = layer;
 
                             // Each face gets its own buffer copied from rb, so the shared rb is
@@ -181,7 +182,7 @@ namespace CYLAVIO
                                 ResultBuffer rbAdd = new ResultBuffer(rb.AsArray());
                                 // Code 1071 holds a 32-bit integer, so triFace.Id must fit in an
                                 // int.
-                                TypedValue faceValue = new TypedValue(1071, triFace.Id);
+                                TypedValue faceValue = new TypedValue(1071, triFace.ID);
                                 rbAdd.Add(faceValue);
                                 face.XData = rbAdd;
                             }

@@ -6,6 +6,7 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.DatabaseServices;
 using System.Collections.Generic;
 using CYLAVIO.Models.Raster;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO
 {
@@ -23,11 +24,11 @@ namespace CYLAVIO
             Database dbCurrent = HostApplicationServices.WorkingDatabase;
             Document acDoc = Application.DocumentManager.MdiActiveDocument;
 
-            double minZ = TriFace.getMinZ(polys);
-            double maxZ = TriFace.getMaxZ(polys);
+            double minZ = polys.getMinZ();
+            double maxZ = polys.getMaxZ();
             // The layer is created before the transaction so it already exists when faces are
             // assigned to it.
-            createLayer(dbCurrent, layer, false, (short)enumColors.White);
+            createLayer(layer, false, 7);
 
             Extents3d exts = new Extents3d();
 
@@ -37,16 +38,16 @@ namespace CYLAVIO
                 BlockTable blockTable = (BlockTable)trans.GetObject(dbCurrent.BlockTableId, OpenMode.ForRead);
                 BlockTableRecord modelSpace = (BlockTableRecord)trans.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
 
-                var title = Localization.Instance.GetString("Title.DrawingTriangles");
+                var title = CYLAVIO.Views.LanguageManager.GetString("Title.DrawingTriangles");
                 int numPolys = polys.Count;
                 int progress1 = 1;
 
                 using (var ps = new ProgressWindowService())
                 {
-                    ps.StepIt(title);
+                    ps.Show(title);
                     for (int i = 0; i < polys.Count; i += 1)
                     {
-                        if (ps.IsTaskAborted())
+                        if (ps.IsCancelled)
                         {
                             Application.ShowAlertDialog("Operation cancelled.");
                             // Returning here leaves the transaction uncommitted, so disposing it
@@ -55,7 +56,7 @@ namespace CYLAVIO
                             return res;
                         }
                         var triface = polys[i];
-                        Face face = ConvertTriFaceToFace(triface);
+                        Face face = triface.toFace();
                         modelSpace.AppendEntity(face);
                         trans.AddNewlyCreatedDBObject(face, true);
                         exts.AddExtents(face.GeometricExtents);
@@ -73,7 +74,7 @@ namespace CYLAVIO
                             ResultBuffer rbCustom = new ResultBuffer(rb.AsArray());
                             // The first vertex's Z is the height appended to the extra data, after
                             // the caller's values.
-                            TypedValue z = new TypedValue((int)DxfCode.Real, triface.v1.Z);
+                            TypedValue z = new TypedValue((int)DxfCode.Real, triface.Vertex1.Z);
                             rbCustom.Add(z);
                             face.XData = rbCustom;
                         }
@@ -105,8 +106,8 @@ namespace CYLAVIO
             Database dbCurrent = HostApplicationServices.WorkingDatabase;
             Document acDoc = Application.DocumentManager.MdiActiveDocument;
 
-            double minZ = TriFace.getMinZ(polys);
-            double maxZ = TriFace.getMaxZ(polys);
+            double minZ = polys.getMinZ();
+            double maxZ = polys.getMaxZ();
             double range = maxZ - minZ;
             // One colour is produced per elevation class from the given colour list, and the class
             // index from getClass selects into it.
@@ -121,7 +122,7 @@ namespace CYLAVIO
             for (int i = 0; i < numOfClasses; i += 1)
                 Intervals.Add(minZ + deltaHeight * (i + 1));
 
-            createLayer(dbCurrent, layer, false, (short)enumColors.White);
+            createLayer(layer, false, 7);
 
             Extents3d exts = new Extents3d();
 
@@ -130,8 +131,8 @@ namespace CYLAVIO
             using (acDoc.LockDocument())
             using (var ps = new ProgressWindowService())
             {
-                string title = Localization.Instance.GetString("Title.DrawingTriangles");
-                ps.StepIt(title);
+                string title = CYLAVIO.Views.LanguageManager.GetString("Title.DrawingTriangles");
+                ps.Show(title);
                 try
                 {
                     using (Transaction trans = dbCurrent.TransactionManager.StartTransaction())
@@ -142,9 +143,9 @@ namespace CYLAVIO
                         int numPolys = polys.Count;
                         for (int i = 0; i < polys.Count; i += 1)
                         {
-                            if (ps.IsTaskAborted()) { break; }
+                            if (ps.IsCancelled) { break; }
                             var triface = polys[i];
-                            Face face = ConvertTriFaceToFace(triface);
+                            Face face = triface.toFace();
                             modelSpace.AppendEntity(face);
                             trans.AddNewlyCreatedDBObject(face, true);
                             exts.AddExtents(face.GeometricExtents);
@@ -159,7 +160,7 @@ namespace CYLAVIO
                             if (rb != null)
                             {
                                 ResultBuffer rbCustom = new ResultBuffer(rb.AsArray());
-                                rbCustom.Add(new TypedValue((int)DxfCode.Real, triface.v1.Z));
+                                rbCustom.Add(new TypedValue((int)DxfCode.Real, triface.Vertex1.Z));
                                 face.XData = rbCustom;
                             }
 
@@ -172,7 +173,7 @@ namespace CYLAVIO
                         // A cancel only breaks out of the loop, so this check stops the commit;
                         // disposing the uncommitted transaction then drops all faces added before
                         // the cancel.
-                        if (ps.IsTaskAborted() == false) trans.Commit();
+                        if (ps.IsCancelled == false) trans.Commit();
                     }
                 }
                 finally
@@ -193,8 +194,8 @@ namespace CYLAVIO
             Database dbCurrent = HostApplicationServices.WorkingDatabase;
             Document acDoc = Application.DocumentManager.MdiActiveDocument;
 
-            double minZ = TriFace.getMinZ(polys);
-            double maxZ = TriFace.getMaxZ(polys);
+            double minZ = polys.getMinZ();
+            double maxZ = polys.getMaxZ();
             double range = maxZ - minZ;
             List<int> colorList = new List<int>();
             // There are seven fixed colour indexes here, and the legend below reads one per class,
@@ -219,18 +220,18 @@ namespace CYLAVIO
             for (int i = 0; i < numOfClasses; i++)
             {
                 var legendItem = new ElevationLegendItem(i + 1);
-                legendItem.MaxHeight = minZ + deltaHeight * (i + 1);
-                legendItem.MinHeight = minZ + deltaHeight * (i);
-                legendItem.Color = colorsForClass[i];
-                el.LegendItems.Add(legendItem);
+                legendItem.maxVal = minZ + deltaHeight * (i + 1);
+                legendItem.minVal = minZ + deltaHeight * (i);
+                legendItem.colorValue = colorsForClass[i];
+                el.legendItems.Add(legendItem);
             }
 
             Extents3d exts = new Extents3d();
 
-            string title = Localization.Instance.GetString("Title.DrawingTriangles");
+            string title = CYLAVIO.Views.LanguageManager.GetString("Title.DrawingTriangles");
             using (var ps = new ProgressWindowService())
             {
-                ps.StepIt(title);
+                ps.Show(title);
                 // The progress window is opened outside the lock and the transaction, so it is
                 // still shown while the transaction is aborted or committed.
                 using (acDoc.LockDocument())
@@ -247,7 +248,7 @@ namespace CYLAVIO
                                 int numPolys = polys.Count;
                                 for (int i = 0; i < polys.Count; i += 1)
                                 {
-                                    if (ps.IsTaskAborted())
+                                    if (ps.IsCancelled)
                                     {
                                         ps.Close();
                                         // The transaction is aborted so no partial surface stays
@@ -257,7 +258,7 @@ namespace CYLAVIO
                                         return new ObjectIdCollection();
                                     }
                                     var triface = polys[i];
-                                    Face face = ConvertTriFaceToFace(triface);
+                                    Face face = triface.toFace();
                                     modelSpace.AppendEntity(face);
                                     trans.AddNewlyCreatedDBObject(face, true);
                                     exts.AddExtents(face.GeometricExtents);

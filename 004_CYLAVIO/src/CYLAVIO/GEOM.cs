@@ -51,7 +51,7 @@ namespace CYLAVIO
         public static Gem.Point3dCollection getIntersectionPoints3d(Db.Polyline pl, Db.Polyline l)
         {
             Gem.Point3dCollection int_pnts = new Gem.Point3dCollection();
-            int_pnts = pl.GetIntersections(l);
+            pl.IntersectWith(l, Db.Intersect.OnBothOperands, int_pnts, IntPtr.Zero, IntPtr.Zero);
             return int_pnts;
         }
         /// <summary>
@@ -75,8 +75,8 @@ namespace CYLAVIO
                 int SegIndex1 = (int)Math.Floor(Pt1);
                 int SegIndex2 = (int)Math.Floor(Pt2);
 
-                Gem.LineSegment2d seg1 = pl1.GetLineSegmentAt(SegIndex1);
-                Gem.LineSegment2d seg2 = pl2.GetLineSegmentAt(SegIndex2);
+                Gem.LineSegment2d seg1 = pl1.GetLineSegment2dAt(SegIndex1);
+                Gem.LineSegment2d seg2 = pl2.GetLineSegment2dAt(SegIndex2);
 
                 double x1 = seg1.StartPoint.X;
                 double y1 = seg1.StartPoint.Y;
@@ -229,7 +229,7 @@ namespace CYLAVIO
                 int SegIndex1 = (int)Math.Floor(d);
 
 
-                Gem.LineSegment2d seg1 = pl.GetLineSegmentAt(SegIndex1);
+                Gem.LineSegment2d seg1 = pl.GetLineSegment2dAt(SegIndex1);
 
                 double x1 = seg1.StartPoint.X;
                 double y1 = seg1.StartPoint.Y;
@@ -480,7 +480,8 @@ namespace CYLAVIO
                     Db.Region rC1 = (Db.Region)regionCol1[0];
                     Db.Region rC2 = (Db.Region)regionCol2[0];
                     rC1.BooleanOperation(Db.BooleanOperationType.BoolIntersect, rC2);
-                    Db.DBObjectCollection rgns = rC1.Explode();
+                    Db.DBObjectCollection rgns = new Db.DBObjectCollection();
+                    rC1.Explode(rgns);
                     if (rgns.Count > 0)
                     {
                         // Only the first exploded curve is kept.

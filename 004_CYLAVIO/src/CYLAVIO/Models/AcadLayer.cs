@@ -59,9 +59,9 @@ namespace CYLAVIO.Models
                 LineTypeId = acLyrTblRec.LinetypeObjectId;
 
 
-                var FrozenByDefault = acLyrTblRec.IsFrozenInAnyViewport;
+                var FrozenByDefault = acLyrTblRec.IsFrozen;
                 var LayerOn = acLyrTblRec.IsUsed;
-                var Off = acLyrTblRec.LayerOn == true;
+                var Off = acLyrTblRec.IsOff == false;
 
                 var lyrColor = acLyrTblRec.Color;
 
@@ -147,6 +147,24 @@ namespace CYLAVIO.Models
         /// Black default for a placeholder layer. LayerColorBrush and LineTypeId are left unset
         /// here.
         /// </summary>
+        /// <summary>The layer's display colour.</summary>
+        public Color getLayerColor() => Color.FromRgb(Red, Green, Blue);
+
+        public SolidColorBrush GetLayerBrush() => LayerColorBrush;
+
+        /// <summary>The colour index of the named layer in the active drawing.</summary>
+        public int GetClrIndInt(string layerName)
+        {
+            Database db = acadApp.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
+                var record = (LayerTableRecord)tr.GetObject(table[layerName], OpenMode.ForRead);
+                tr.Commit();
+                return record.Color.ColorIndex;
+            }
+        }
+
         public AcadLayer()
         {
 

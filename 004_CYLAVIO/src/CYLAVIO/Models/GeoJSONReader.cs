@@ -122,7 +122,7 @@ namespace CYLAVIO.Models
                         // If there are no features the loop body never runs, so there is no divide
                         // by zero.
                         int percentComplete = (int)(progress / (double)total * 100);
-                        pWindow.setProress(percentComplete);
+                        pWindow.UpdateProgress(percentComplete);
                     }
                     pWindow.Close();
                 }

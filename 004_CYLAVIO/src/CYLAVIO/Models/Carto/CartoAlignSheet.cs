@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Models.Carto
 {
@@ -9,20 +10,20 @@ namespace CYLAVIO.Models.Carto
     {
         public CartoAlignSheet(string sheetID, Polyline pl)
         {
-            basePolyline = pl.GetPoint3dCollection();
+            basePolyline = pl.getPoint3dCollection();
             this.sheetID = Convert.ToInt32(sheetID);
-            Extents3d e = basePolyline.GetExtents();
+            Extents3d e = basePolyline.getExtents();
             width = Math.Abs(e.MaxPoint.X - e.MinPoint.X);
             height = Math.Abs(e.MaxPoint.Y - e.MinPoint.Y);
-            Point3d _center = basePolyline.GetCenter();
+            Point3d _center = basePolyline.getCentroid();
             center = new Point3d(_center.X, _center.Y, 0);
             handle = pl.Handle.ToString();
         }
 
         public CartoAlignSheet(Polyline pl)
         {
-            basePolyline = pl.GetPoint3dCollection();
-            Extents3d e = basePolyline.GetExtents();
+            basePolyline = pl.getPoint3dCollection();
+            Extents3d e = basePolyline.getExtents();
             width = Math.Abs(e.MaxPoint.X - e.MinPoint.X);
             height = Math.Abs(e.MaxPoint.Y - e.MinPoint.Y);
             double cx = (e.MaxPoint.X + e.MinPoint.X) / 2;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Media;
-using Bricscad.ApplicationServices;
+using LanlaZa.ApplicationServices;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
@@ -24,15 +24,15 @@ namespace CYLAVIO.Models.Carto
             this.patternType = type;
 
             this.layer = new AcadLayer(layerName);
-            this.IsSelected = Application.GetSystemVariableInt("CECOLOR") == 256 ? true : false;
+            this.IsSelected = Convert.ToInt32(Application.GetSystemVariable("CECOLOR")) == 256 ? true : false;
 
             if (entityColor is null)
-                entityColor = CYLAVIO.ByLayerColor;
-            if (entityColor.Equals(CYLAVIO.ByLayerColor))
+                entityColor = Color.FromColorIndex(ColorMethod.ByLayer, 256);
+            if (entityColor.Equals(Color.FromColorIndex(ColorMethod.ByLayer, 256)))
                 EntityBrush = new SolidColorBrush(this.layer.getLayerColor());
-            if (entityColor.Equals(CYLAVIO.ByBlockColor))
+            if (entityColor.Equals(Color.FromColorIndex(ColorMethod.ByBlock, 0)))
                 layerBrush = new SolidColorBrush(this.layer.getLayerColor());
-            else layerBrush = new SolidColorBrush(entityColor.Drawing2Media());
+            else layerBrush = Singletons.TeighaColorConverter.ToSolidColorBrush(entityColor);
         }
 
 

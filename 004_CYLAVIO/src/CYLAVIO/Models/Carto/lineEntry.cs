@@ -46,9 +46,9 @@ namespace CYLAVIO.Models.Carto {
             // Both branches build the brush from the same color, because drawingColor was just set
             // to entityColor.
             if (entityColor.IsByLayer)
-                this.EntityBrush = Common.ColorToMediaBrush(drawingColor);
+                this.EntityBrush = Singletons.TeighaColorConverter.ToSolidColorBrush(drawingColor);
             else
-                this.EntityBrush = Common.ColorToMediaBrush(entityColor);
+                this.EntityBrush = Singletons.TeighaColorConverter.ToSolidColorBrush(entityColor);
 
             
             // LineTypeName is set only for this one line type name; any other name leaves it null.

@@ -35,5 +35,8 @@ namespace CYLAVIO.Models.SHP
         public bool placeLabel { get; set; }
         public string featureLayer { get; set; }
         public string labelLayer { get; set; }
+
+        /// <summary>The polyline holds plain values only, so there is nothing to free.</summary>
+        public void Dispose() { }
     }
 }

@@ -48,5 +48,11 @@ namespace CYLAVIO.Models.SHP
         public string labelLayer { get; set; }
         public bool placeCentroid { get; set; }
         public bool drawPolygon { get; set; }
+
+        /// <summary>The feature layer under the name the shape importer uses.</summary>
+        public string layer_name { get => featureLayer; set => featureLayer = value; }
+
+        /// <summary>The polygon holds plain values only, so there is nothing to free.</summary>
+        public void Dispose() { }
     }
 }

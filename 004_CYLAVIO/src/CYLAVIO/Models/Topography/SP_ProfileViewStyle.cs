@@ -1,11 +1,4 @@
-using Gssoft.Gscad.Runtime;
-using Gssoft.Gscad.Colors;
-using Gssoft.Gscad.ApplicationServices;
-using Gssoft.Gscad.DatabaseServices;
-using Gssoft.Gscad.EditorInput;
-using Gssoft.Gscad.Geometry;
 using CYLAVIO;
-using CYLAVIO.Models.Base;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;
 

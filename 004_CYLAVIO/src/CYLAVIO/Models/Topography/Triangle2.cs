@@ -38,11 +38,11 @@ namespace CYLAVIO.Models.Topography
             if (((p2.X - p1.X)
                 * (p3.Y - p1.Y)
                 - (p3.X - p1.X)
-                * (p2.Y - p1.Y)) < Settings.FuzzDistance)
+                * (p2.Y - p1.Y)) < Settings.defaultConstants.FuzzDistance)
             {
                 // The cross product is twice the signed plan area, and it is positive only for
                 // counter-clockwise order. For (0,0), (1,0), (0,1) it is 1*1 - 0*0 = 1, so the
-                // order is kept. A value below Settings.FuzzDistance swaps p2 and p3 so the stored
+                // order is kept. A value below Settings.defaultConstants.FuzzDistance swaps p2 and p3 so the stored
                 // vertices run counter-clockwise.
                 this.p1 = p1;
                 this.p2 = p3;
@@ -95,7 +95,7 @@ namespace CYLAVIO.Models.Topography
             if (((pt2.X - pt1.X)
                 * (pt3.Y - pt1.Y)
                 - (pt3.X - pt1.X)
-                * (pt2.Y - pt1.Y)) < Settings.FuzzDistance)
+                * (pt2.Y - pt1.Y)) < Settings.defaultConstants.FuzzDistance)
             {
                 // Same ordering rule as the point constructor, applied after scaling Z.
                 this.p1 = pt1;
@@ -138,15 +138,15 @@ namespace CYLAVIO.Models.Topography
             Point3d v3 = face.GetVertexAt(2);
 
             //Z Factor
-            Point3d pt1 = new Point3d(v1.X, v1.Y, adjFactor == false ? v1.Z : v1.Z - Settings.ZAdj);
-            Point3d pt2 = new Point3d(v2.X, v2.Y, adjFactor == false ? v2.Z : v2.Z - Settings.ZAdj);
-            Point3d pt3 = new Point3d(v3.X, v3.Y, adjFactor == false ? v3.Z : v3.Z - Settings.ZAdj);
+            Point3d pt1 = new Point3d(v1.X, v1.Y, adjFactor == false ? v1.Z : v1.Z - Settings.defaultConstants.ZAdj);
+            Point3d pt2 = new Point3d(v2.X, v2.Y, adjFactor == false ? v2.Z : v2.Z - Settings.defaultConstants.ZAdj);
+            Point3d pt3 = new Point3d(v3.X, v3.Y, adjFactor == false ? v3.Z : v3.Z - Settings.defaultConstants.ZAdj);
 
             //Validation step
             if (((pt2.X - pt1.X)
                 * (pt3.Y - pt1.Y)
                 - (pt3.X - pt1.X)
-                * (pt2.Y - pt1.Y)) < Settings.FuzzDistance)
+                * (pt2.Y - pt1.Y)) < Settings.defaultConstants.FuzzDistance)
             {
                 this.p1 = pt1;
                 this.p2 = pt3;
