@@ -32,13 +32,13 @@ namespace Singletons
             }
             else if (cur_proj == "UTM")
             {
-                projectUTM pUTM = projectUTM.default_u(ellip: ellip_cs);
-                result = LatLonToUTM(pUTM: pUTM, latLon: transform_pozition, ksk: projection);
+                projectUTM pUTM = new projectUTM(ellip_cs);
+                result = pUTM.ForwardProject(transform_pozition, projection);
             }
             else if (cur_proj == "stereo")
             {
-                StereoProj st = StereoProj.default_s(ellip: ellip_cs, ph1: Projections.lat_0(p: projection), la0: Projections.lon_0(p: projection));
-                result = LatLontoStereo(st: st, latLon: transform_pozition, ksk: projection);
+                StereoProj st = new StereoProj(ellip_cs, Projections.lon_0(projection), Projections.lat_0(projection));
+                result = st.forwardProject(transform_pozition, projection);
             }
             return result;
         }
@@ -55,7 +55,7 @@ namespace Singletons
             // The input is always treated as WGS84 on the fixed ellipsoid above, whatever frame it
             // came from. The result is re-expressed in latitude and longitude on the projection's
             // own ellipsoid.
-            CartesianPoint transformed = CartesianPoint.Transform(cartesian, new TRF(TRFs.trf_WGS84), target_TRF);
+            CartesianPoint transformed = CartesianPoint.Transform(cartesian, new TRF(TRF.Location.WGS84), target_TRF);
             LatLon transform_pozition = CoordinateConverter.ToLatLon(transformed, ellip_cs2);
             string cur_proj = Projections.ctype(projection);
             if (cur_proj == "LL57")
@@ -68,13 +68,13 @@ namespace Singletons
             }
             else if (cur_proj == "UTM")
             {
-                projectUTM pUTM = projectUTM.default_u(ellip: ellip_cs2);
-                result = LatLonToUTM(pUTM: pUTM, latLon: transform_pozition, ksk: projection);
+                projectUTM pUTM = new projectUTM(ellip_cs2);
+                result = pUTM.ForwardProject(transform_pozition, projection);
             }
             else if (cur_proj == "stereo")
             {
-                StereoProj st = StereoProj.default_s(ellip: ellip_cs2, ph1: Projections.lat_0(p: projection), la0: Projections.lon_0(p: projection));
-                result = LatLontoStereo(st: st, latLon: transform_pozition, ksk: projection);
+                StereoProj st = new StereoProj(ellip_cs2, Projections.lon_0(projection), Projections.lat_0(projection));
+                result = st.forwardProject(transform_pozition, projection);
             }
             else if (cur_proj == "LL_2")
             {

@@ -1,5 +1,5 @@
 namespace Singletons {
-    internal class BlockExporter {
+    internal partial class BlockExporter {
         /// <summary>
         /// Projects a lat/lon onto grid coordinates for the projection's type; a type matching
         /// neither branch returns the point from BeatClock.Create unchanged.

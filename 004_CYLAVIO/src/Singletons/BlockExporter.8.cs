@@ -167,7 +167,7 @@ namespace Singletons
                         using (Teigha.DatabaseServices.Database databaseForNew = new Teigha.DatabaseServices.Database(false, true))
                         {
                             //エンティティを新しいファイルへコピー
-                            database.WblockCloneObjects(ids, databaseForNew.CurrentSpaceId, new IdMapping(), DuplicateRecordCloning.Replace);
+                            database.WblockCloneObjects(ids, databaseForNew.CurrentSpaceId, new IdMapping(), DuplicateRecordCloning.Replace, false);
 
 
                             //エンティティを出力ファイルへ(新たに用意したデータベースをDWGとして保存)

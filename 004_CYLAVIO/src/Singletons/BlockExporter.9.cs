@@ -59,7 +59,7 @@ namespace Singletons
             }
             catch (Exception e)
             {
-                Debug.AddToLog(e.Message);
+                Logger.Log(e.Message);
             }
             return null;
 
@@ -146,7 +146,7 @@ namespace Singletons
             List<LatLon> LatLons = new List<LatLon>();
             foreach (projXY pnt in points)
             {
-                LatLon loc = MapExchange.Proj_XY_To_LatLon(pnt, prj, msr);
+                LatLon loc = pnt.projectPoint(prj, msr);
 
                 LatLons.Add(loc);
 

@@ -6,6 +6,7 @@ using LanlaZa.ApplicationServices;
 using System.Windows.Forms;
 using CYLAVIO;
 using CYLAVIO.JIGS;
+using CYLAVIO.Extensions;
 
 namespace Singletons
 {
@@ -49,7 +50,7 @@ namespace Singletons
                 // ExtendBoth finds where the lines would meet even if the picked segments stop
                 // short of each other.
                 Line1.IntersectWith(Line2, Intersect.ExtendBoth, ptcl, IntPtr.Zero, IntPtr.Zero);
-                ptcl = AcadUtility.RemoveDuplicatesPoint3d(ptcl);
+                ptcl = ptcl.RemoveDuplicatesNew(Tolerance.Global);
                 // Parallel or collinear lines give no single meeting point, so the command stops
                 // here.
                 if (ptcl.Count == 0)

@@ -128,7 +128,7 @@ namespace Singletons
                 try
                 {
                     line = null;
-                    CYLAVIO.JIGS.LineJig123 lineJig = SingletonHolder1135.CreateLineJig(basePoint);
+                    CYLAVIO.JIGS.LineJigger lineJig = SingletonHolder1135.CreateLineJig(basePoint);
                     PromptResult lineResult;
                     try
                     {
@@ -143,7 +143,7 @@ namespace Singletons
                     {
                         // The line jig is disposed whether the drag succeeds or not. The line
                         // taken from it before disposal is the only value carried forward.
-                        if (lineJig != null) SingletonHolder10811.Dispose2(lineJig);
+                        if (lineJig is System.IDisposable disposableJig) SingletonHolder10811.Dispose2(disposableJig);
                     }
 
                     if (Singleton125.IsEqual(line, (object)null))

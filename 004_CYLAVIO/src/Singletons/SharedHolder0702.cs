@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class SharedHolder0702
     {
-        internal static Line GetJigLine(CYLAVIO.JIGS.LineJig123 jig) => jig.Line;
+        internal static Line GetJigLine(CYLAVIO.JIGS.LineJigger jig) => (Line)jig.GetEntity();
     }
 }

@@ -1,9 +1,10 @@
+using Teigha.DatabaseServices;
 using Teigha.Geometry;
 
 namespace Singletons
 {
     internal static class SingletonHolder1135
     {
-        internal static CYLAVIO.JIGS.LineJig123 CreateLineJig(Point3d basePoint) => new CYLAVIO.JIGS.LineJig123(basePoint);
+        internal static CYLAVIO.JIGS.LineJigger CreateLineJig(Point3d basePoint) => new CYLAVIO.JIGS.LineJigger(new Line(basePoint, basePoint));
     }
 }

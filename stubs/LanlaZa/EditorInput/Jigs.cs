@@ -25,6 +25,9 @@ namespace LanlaZa.EditorInput
         protected abstract bool Update();
 
         internal override void Finish() => Update();
+
+        /// <summary>The entity the jig drags.</summary>
+        public Entity GetEntity() => Entity;
     }
 
     public class JigPromptPointOptions : PromptOptions
