@@ -185,8 +185,8 @@ namespace Singletons
                 // the dialog as text. The dialog opens with the arrow's current values, and obj_id
                 // tells it which entity to update.
                 CYLAVIO.Drawing.NorthArrowProp naProp = Holder1334.ReadProperties(obj_id);
-                string rotationTxt = naProp.rotation;
-                string scaleTxt = naProp.scale;
+                string rotationTxt = naProp.rotation.ToString();
+                string scaleTxt = naProp.scale.ToString();
                 string name = naProp.name;
                 CYLAVIO.Views.Cartography_Views.NA_View window = QuillHolder.CreateView(scaleTxt, rotationTxt, name, obj_id);
                 bool? result = SingletonHolder01611.ShowDialog(window);

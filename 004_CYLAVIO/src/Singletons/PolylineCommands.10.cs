@@ -10,6 +10,7 @@ using NetTopologySuite.Simplify;
 using NetTopologySuite.Triangulate;
 using Newtonsoft.Json.Linq;
 using CYLAVIO;
+using CYLAVIO.Helpers;
 using CYLAVIO.Views.Geometry_views;
 using System;
 using System.Collections.Generic;
@@ -34,7 +35,7 @@ namespace Singletons
         /// </summary>
         public static Arc CreateTangentArc(Point3d startPoint, Point3d endPoint, double radius, Point3d pointOnArc)
         {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Editor ed = doc.Editor;
             Arc arc = new Arc();
 
@@ -99,22 +100,22 @@ namespace Singletons
                 "Create Voronoi Polygons")]
         public void CreateVoronoiPolygons()
         {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             Editor ed = doc.Editor;
 
             //Check for license
-            if ((CYLAVIO.provision.check_license(CYLAVIO.EntryPoint.LicenseKey) == true))
+            if ((!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey)))
             {
-                ed.WriteMessage("Inlicensed version" + SP.Languages.Translate("AutoCAD Marine"));
+                ed.WriteMessage("Inlicensed version" + CYLAVIO.Views.Translator.Translate("AutoCAD Marine"));
                 return;
             }
             long dwg_ver;
-            dwg_ver = CYLAVIO.Utilities.dwg_version(db);
+            dwg_ver = Utilities.dwg_version(db);
             // Only a drawing version of exactly 2013 is refused. Every other value goes on.
             if (dwg_ver == 2013)
             {
-                System.Windows.MessageBox.Show(SP.Languages.Translate("err_command_not_support_in_old_vesions"));
+                System.Windows.MessageBox.Show(CYLAVIO.Views.Translator.Translate("err_command_not_support_in_old_vesions"));
                 return;
             }
 
@@ -128,7 +129,7 @@ namespace Singletons
             SelectionSet selSet = selRes.Value;
 
             // The layer has to exist before the loop assigns "VORONOI" to each new polyline.
-            CYLAVIO.Utilities.CreateLayer(db, "VORONOI", true, (short)7);
+            db.AddLayer("VORONOI", true, (short)7);
 
             Extents3d ext = new Extents3d();
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -173,13 +174,13 @@ namespace Singletons
 
                 GeometryCollection triangles = (GeometryCollection)triangulationBuilder.GetDiagram(factory);
 
-                string barObject = SP.Languages.Translate("Progress");
+                string barObject = CYLAVIO.Views.Translator.Translate("Progress");
                 // The total is the point count, not the cell count. After merged sites the
                 // percentage can stop short of 100.
                 int totalProgress = points.Count;
                 int currentProgress = 0;
                 ProgressMeter progressMeter = new ProgressMeter();
-                progressMeter.Start(SP.Languages.Translate("Progress"));
+                progressMeter.Start(CYLAVIO.Views.Translator.Translate("Progress"));
                 progressMeter.SetLimit(points.Count);
 
                 foreach (Geometry triangle in triangles.Geometries)
@@ -209,7 +210,7 @@ namespace Singletons
                     currentProgress = currentProgress + 1;
                     double progress = (double)currentProgress / totalProgress * 100;
 
-                    CYLAVIO.Utilities.UpdateProgress(barObject, progress);
+                    Sentinel710.UpdateProgress(barObject, progress);
                     progressMeter.MeterProgress();
                     // DoEvents pumps the message queue so that the progress display repaints
                     // during a long loop on the UI thread.
@@ -222,29 +223,29 @@ namespace Singletons
                 // this Commit.
                 trans.Commit();
             }
-            Core.Application.UpdateScreen();
+            LanlaZa.ApplicationServices.Application.UpdateScreen();
         }
 
         [CommandMethod("CYLAVIO", "POLYGONIZE_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/analysis/jpgl_sp/",
           "Polygonize")]
         public static void Polygonize()
         {
-            Document doc = Core.Application.DocumentManager.MdiActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             Editor ed = doc.Editor;
 
             //Check for license
-            if ((CYLAVIO.provision.check_license(CYLAVIO.EntryPoint.LicenseKey) == true))
+            if ((!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey)))
             {
-                ed.WriteMessage("Inlicensed version" + SP.Languages.Translate("AutoCAD Marine"));
+                ed.WriteMessage("Inlicensed version" + CYLAVIO.Views.Translator.Translate("AutoCAD Marine"));
                 return;
             }
 
             long dwg_ver;
-            dwg_ver = CYLAVIO.Utilities.dwg_version(db);
+            dwg_ver = Utilities.dwg_version(db);
             if (dwg_ver == 2013)
             {
-                System.Windows.MessageBox.Show(SP.Languages.Translate("err_command_not_support_in_old_vesions"));
+                System.Windows.MessageBox.Show(CYLAVIO.Views.Translator.Translate("err_command_not_support_in_old_vesions"));
                 return;
             }
 
@@ -260,7 +261,7 @@ namespace Singletons
             ObjectId[] Idss = selSet.GetObjectIds();
 
             Polygonize_View Polygonize = new Polygonize_View(Idss);
-            bool? result = Polygonize.ShowView();
+            bool? result = Polygonize.ShowDialog();
         }
     }
 }

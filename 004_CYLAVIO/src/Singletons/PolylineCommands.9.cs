@@ -11,6 +11,7 @@ using ComponentModel_ = System.ComponentModel;
 using Runtime_ = System.Runtime;
 using Serialization_ = System.Runtime.Serialization;
 using Services_ = Teigha.DatabaseServices;
+using CYLAVIO.Extensions;
 
 namespace Singletons {
     internal partial class PolylineCommands 
@@ -168,8 +169,8 @@ namespace Singletons {
             Polyline curPl = new Polyline();
             try
             {
-                curPl.AddVertexAt(ResourceConstants.ReadInt32(220544), stPt.Point2d(), deltaAngle, 0, 0);
-                curPl.AddVertexAt(ResourceConstants.ReadInt32(220564), edPt.Point2d(), ResourceConstants.ReadDouble(220568), 0, 0);
+                curPl.AddVertexAt(ResourceConstants.ReadInt32(220544), stPt.toPoint2D(), deltaAngle, 0, 0);
+                curPl.AddVertexAt(ResourceConstants.ReadInt32(220564), edPt.toPoint2D(), ResourceConstants.ReadDouble(220568), 0, 0);
                 tmpPt = curPl.GetClosestPointTo(iPt, ResourceConstants.ReadInt32(220592) != 0);
                 double isEqual1 = tmpPt.DistanceTo(iPt);
                 SingletonHolder12319.SetNormal(curPl, ResourceConstants.ReadInt32(220596));
@@ -185,7 +186,7 @@ namespace Singletons {
             }
         }
 
-        return (deltaAngle,stPt.Point2d(),edPt.Point2d());
+        return (deltaAngle,stPt.toPoint2D(),edPt.toPoint2D());
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using Teigha.DatabaseServices;
 using System.Linq;
 using Teigha.Geometry;
-using static CYLAVIO.Lgcy.Common.Video;
 using System;
 using CYLAVIO.Models;
 using CYLAVIO.Helpers;

@@ -1,17 +1,10 @@
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
-using CYLAVIO.DTRight;
 using CYLAVIO.Helpers;
-using CYLAVIO.Helpers.ScaleVP;
 using CYLAVIO.JIGS;
 using CYLAVIO.Models.Cadaster;
-using CYLAVIO.pVertex;
-using CYLAVIO.RapidInvoiceModel;
 using CYLAVIO.Settings;
-using CYLAVIO.Lib_Classes;
-using CYLAVIO.Utilities;
 using CYLAVIO.ViewModels.Cadaster_VMs;
-using CYLAVIO.Views.Cadaster_Dialogs;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -25,14 +18,10 @@ using TextBox = Xceed.Wpf.Toolkit.TextBox;
 using Window = System.Windows.Window;
 using CYLAVIO.Models;
 using System.Web;
-using CYLAVIO.Models.Cadaster.Locate;
-using static CYLAVIO.Views.Cadaster_Dialogs.Cadaster_ControlPanel;
 using static System.Environment;
 using Newtonsoft.Json;
-using CYLAVIO.Models.SketchUpModels;
 using BitMiracle.LibTiff.Classic;
 using System.Windows.Controls;
-using CYLAVIO.Helpers.Locaters;
 
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
@@ -383,7 +372,7 @@ namespace Singletons
                 //Add Xdata to Polyline
                 ResultBuffer polylineXdata = SingletonHolder11420.CreateResultBuffer();
                 InstanceHolder67.Add(polylineXdata,
-                    new TypedValue((int) XdataCodes.RegAppName, XdataApps.LOT_SD_XDataAppName));
+                    new TypedValue((int) DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName));
                 InstanceHolder67.Add(polylineXdata,
                     new TypedValue((int) DxfCode.ExtendedDataAsciiString,
                         StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using CYLAVIO.ViewModels.Import_VMs;
 using LanlaZa.ApplicationServices;
-using CYLAVIO.Commands.Actions;
+using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using LanlaZa.EditorInput;
@@ -41,13 +42,13 @@ namespace Singletons
         /// </summary>
         public static void ImportCsvPoints(ImportCSV_VM importCSV)
         {
-            Document doc = DocManager.acDocManager.MdiActiveDocument;
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             Editor ed = doc.Editor;
-            (var projection, var UnitLANNODEX) = SetProjectionFromDWG(doc);
+            (var projection, var UnitLANNODEX, _) = doc.getCurrentCRSFullData();
             if (importCSV.CreateLayerPoints)
             {
-                CreateLayerFromSHP(db, Layers.LYR_CsvPoints, ResourceConstants.ReadInt32(102360) != 0, (short)ResourceConstants.ReadInt32(102364));
+                db.AddLayer(Layers.LYR_CsvPoints, ResourceConstants.ReadInt32(102360) != 0, (short)ResourceConstants.ReadInt32(102364));
             }
             DataTable dt = importCSV.cSVFile;
             List<topoPoint> topoPoints = new List<topoPoint>();
@@ -88,19 +89,19 @@ namespace Singletons
                     // as longitude.
                     LatLon SP_pos = new LatLon(topoPoint.y, topoPoint.x);
                     Ellipsoid elipsoid = new Ellipsoid(ResourceConstants.ReadDouble(102400), ResourceConstants.ReadDouble(102408));
-                    projXY result = SP_pos.asECEF(elipsoid).toPROJ(new TRF(StringTable.ReadInternedString(24190)), projection, UnitLANNODEX);
+                    projXY result = SP_pos.convertLatLonToProj(elipsoid, new TRF(StringTable.ReadInternedString(24190)), projection, UnitLANNODEX);
 
                     // The projected result is in metres and is divided by the drawing's
                     // units-per-metre factor cast to int, so a fractional factor is truncated
                     // before the division.
-                    topoPoint.x = result.x / (int)UnitLANNODEX;
-                    topoPoint.y = result.y / (int)UnitLANNODEX;
+                    topoPoint.x = result.x / (int)UnitLANNODEX.LANNODEX;
+                    topoPoint.y = result.y / (int)UnitLANNODEX.LANNODEX;
                 }
             }
 
             // The returned extents cover the placed points and drive the zoom that follows.
             Extents3d extents = LineRenderer.CreateCSV(topoPoints, importCSV, Layers.LYR_CsvPoints);
-            ZoomToExtents(extents, ResourceConstants.ReadDouble(102416));
+            Singleton122.ZoomToExtents(extents, ResourceConstants.ReadDouble(102416));
         }
 
         public static AttributeDefinition CreateAttributeDefinition(Point3d position, string text, string tag, int alignment, double height)
@@ -110,7 +111,7 @@ namespace Singletons
             attDef.Invisible = ResourceConstants.ReadInt32(102424) != 0;
             attDef.TextString = text;
             attDef.Tag = tag;
-            attDef.PromptString = StringTable.ReadInternedString(146073);
+            attDef.Prompt = StringTable.ReadInternedString(146073);
             attDef.Height = height;
             attDef.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(102428);
             attDef.HorizontalMode = (TextHorizontalMode)alignment;

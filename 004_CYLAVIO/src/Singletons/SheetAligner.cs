@@ -354,6 +354,17 @@ namespace Singletons {
 				if(documentLock != null) SingletonHolder10811.Dispose2(documentLock);
 			}
 		}
+		/// <summary>The names of the align atlases in the drawing, each once.</summary>
+		public static System.Collections.Generic.List<string> GetAlignSheetNames() => SheetDrawingHelper.AtlasNames(CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
+		/// <summary>Every atlas of the drawing, flagged true for an align atlas.</summary>
+		public static System.Collections.Generic.List<System.ValueTuple<string, bool>> GetAtlasFiles() {
+			System.Collections.Generic.List<System.ValueTuple<string, bool>> atlases = new System.Collections.Generic.List<System.ValueTuple<string, bool>>();
+			foreach(string name in SheetDrawingHelper.GetSheetNames()) atlases.Add((name, false));
+			foreach(string name in GetAlignSheetNames()) atlases.Add((name, true));
+			return atlases;
+		}
+		/// <summary>Erases the frames an earlier run laid out for the named align atlas.</summary>
+		public static void RemovePreviousSheets(string atlasName) => SheetDrawingHelper.EraseFrames(CYLAVIO.Settings.XdataApps.AlignAtlasAppName, atlasName);
 		/// <summary>
 		/// Reads the atlas tag from a layout's xdata. It returns a match flag and the layout name,
 		/// and the name is empty when the layout does not match.

@@ -5,7 +5,7 @@ namespace Singletons
     internal static class SingletonHolder12722
     {
         internal static void Invoke(DBText text, double height) => text.Height = height;
-        internal static void SetColor(DBText text, double height) => text.Height = height;
+        internal static void SetColor(DBText text, Teigha.Colors.Color color) => text.Color = color;
         internal static void SetHeight(DBText text, double height) => text.Height = height;
     }
 }

@@ -289,6 +289,9 @@ namespace Teigha.DatabaseServices
         }
 
         internal IEnumerable<DBObject> Objects => objects.Values;
+
+        /// <summary>The file format the drawing was made in: a drawing made here is in the newest one.</summary>
+        public DwgVersion OriginalFileVersion { get; internal set; } = DwgVersion.Newest;
     }
 
     public enum UnitsValue { Undefined = 0, Inches = 1, Feet = 2, Miles = 3, Millimeters = 4, Centimeters = 5, Meters = 6, Kilometers = 7 }
