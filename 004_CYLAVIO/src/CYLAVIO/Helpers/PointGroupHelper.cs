@@ -19,7 +19,6 @@ using CYLAVIO.ViewModels.PG_VMs;
 using CYLAVIO.Views;
 using CYLAVIO.Views.PG_Views;
 using CYLAVIO.Wrappers;
-using static CYLAVIO.Util.Utils;
 
 namespace CYLAVIO.Helpers
 {
