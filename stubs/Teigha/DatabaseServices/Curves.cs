@@ -413,9 +413,12 @@ namespace Teigha.DatabaseServices
         }
 
 <<<<<<< HEAD
+<<<<<<< HEAD
 =======
         /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
 >>>>>>> main
+=======
+>>>>>>> helpers2
         /// <summary>A copy of the polyline with a vertex put in where the point falls on it (none
         /// when it falls on a vertex); an arc piece is split into two arcs.</summary>
         public Polyline(Polyline source, Point3d point)
@@ -433,10 +436,14 @@ namespace Teigha.DatabaseServices
             vertices.Insert(i + 1, new Vertex { Point = To2d(on), Bulge = Math.Tan(sweep * (1 - f) / 4) });
         }
 <<<<<<< HEAD
+<<<<<<< HEAD
         /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
 =======
 
 >>>>>>> main
+=======
+        /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
+>>>>>>> helpers2
         public void SetVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
             Set(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
     }
