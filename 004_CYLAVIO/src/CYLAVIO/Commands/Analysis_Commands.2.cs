@@ -6,6 +6,7 @@ using _ic = LanlaZa.ApplicationServices.Application;
 using LanlaZa.EditorInput;
 using Teigha.Geometry;
 using Teigha.Runtime;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Commands
 {
@@ -113,14 +114,14 @@ namespace CYLAVIO.Commands
                     DBObjectCollection RegionCollection = new DBObjectCollection();
                     bool addPointsToPolyline = true;
                     List<string> availableActions = new List<string>();
-                    availableActions.Add(Language.Extern.Trans.Update_new_Items);
-                    availableActions.Add(Language.Extern.Trans.Update_Selected_Items);
-                    string keyword = ed.GetKeywords(Language.Extern.Trans.Construct_MPG_contour_without_delimited_ends, availableActions, Analysis_Commands.mpgKeywordIndex);
+                    availableActions.Add(EntryPoint.readLangValue("Update_new_Items"));
+                    availableActions.Add(EntryPoint.readLangValue("Update_Selected_Items"));
+                    string keyword = ed.getKeywordSelection(EntryPoint.readLangValue("Construct_MPG_contour_without_delimited_ends"), availableActions, Analysis_Commands.mpgKeywordIndex);
                     if (keyword == null)
                         return;
                     // The first keyword erases the selected originals after the merged outline is
                     // added; the other keeps them.
-                    addPointsToPolyline = (keyword == Language.Extern.Trans.Update_new_Items);
+                    addPointsToPolyline = (keyword == EntryPoint.readLangValue("Update_new_Items"));
                     // Remembering the choice makes it the default the next time the command runs.
                     Analysis_Commands.mpgKeywordIndex = availableActions.IndexOf(keyword);
                     ObjectIdCollection deleteColl = new ObjectIdCollection();
@@ -187,7 +188,7 @@ namespace CYLAVIO.Commands
                         }
                         // Exploding the united region yields its boundary curves, each cast to
                         // Polyline and added to model space.
-                        DBObjectCollection CurveCollection = unionRegion.Explode();
+                        DBObjectCollection CurveCollection = new DBObjectCollection(); unionRegion.Explode(CurveCollection);
                         // The temporary regions are disposed because they are never added to the
                         // database.
                         foreach (DBObject obj in RegionCollection)

@@ -7,6 +7,7 @@ using LanlaZa.GraphicsInterface;
 
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Commands
 {
@@ -21,7 +22,7 @@ namespace CYLAVIO.Commands
 
             if (EntryPoint.LicenseKey == 0)
             {
-                ed.WriteMessage("\r" + @"* Query point buffer: It is needed to load " + Info.ProductName("SP") + ".");
+                ed.WriteMessage("\r" + @"* Query point buffer: It is needed to load " + EntryPoint.prodID + ".");
                 return;
             }
             else
@@ -37,7 +38,7 @@ namespace CYLAVIO.Commands
 
                 // The buffer layer is set up before selection, so it exists even if the command
                 // stops early.
-                UI.Library.LayerManagement.CreateLayer(db, CYLAVIO.Settings.Layers.BUFFER, false/*turnOn*/, (short)Colour.ByLayer/*colorIndex*/);
+                Drawing.createLayer(CYLAVIO.Settings.Layers.BUFFER, false/*turnOn*/, (short)Colour.ByLayer/*colorIndex*/);
 
                 TypedValue[] regExType = new TypedValue[1];
                 regExType[0] = new TypedValue((int)DxfCode.Start, "POLYLINE,LWPOLYLINE,ELLIPSE,CIRCLE,SPLINE");
@@ -76,7 +77,7 @@ namespace CYLAVIO.Commands
 
                     string promptMessage = "\r" + @"* " + "Query point buffer:" + @" Overlapping buffers: " + @"Join or convert to another type?";
 
-                    string promptValue = ed.GetKeyword(promptMessage, keywords, mpgKeywordIndex);
+                    string promptValue = ed.getKeywordSelection(promptMessage, keywords, mpgKeywordIndex);
                     // A null keyword ends the command before anything is drawn.
                     if (promptValue == null) return;
 
@@ -108,7 +109,7 @@ namespace CYLAVIO.Commands
                             Teigha.DatabaseServices.Spline objSpline = ent as Teigha.DatabaseServices.Spline;
                             // A spline that does not convert to a Polyline, or yields fewer than 3
                             // vertices, is skipped without a message.
-                            Polyline objPolyline = objSpline.ConvertTo(false) as Polyline;
+                            Polyline objPolyline = objSpline.ToPolyline() as Polyline;
                             if (objPolyline != null && objPolyline.NumberOfVertices >= 3) polylineListVertex.Add(objPolyline);
                         }
                         if (ent is Teigha.DatabaseServices.Circle)
@@ -137,7 +138,7 @@ namespace CYLAVIO.Commands
                 if (polylineListVertex.Count == 0) return;
 
                 foreach (Polyline plineVertex in polylineListVertex)
-                    polylineResult.Add(CYLAVIO.Analysis.Query.CreateBuffer(plineVertex, bufferPointDistance));
+                    polylineResult.Add(plineVertex.getBufferPolygon(bufferPointDistance));
 
                 if (convert)
                 {

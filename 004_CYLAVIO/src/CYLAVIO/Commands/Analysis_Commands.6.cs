@@ -12,7 +12,6 @@ using LanlaZa.SmartPointer.Helper;
 using System.Drawing;
 using System.Windows.Media;
 using CYLAVIO.ViewModels;
-using Point = Teigha.Geometry.Point;
 using Teigha.GraphicsInterface;
 using CYLAVIO.Helpers;
 namespace CYLAVIO.Commands
@@ -33,12 +32,12 @@ namespace CYLAVIO.Commands
 
             if (string.IsNullOrEmpty(EntryPoint.LicenseKey))
             {
-                ed.WriteMessage(AppLang.O("There is trial period over!, Please contact your reseller! -> Sample Reseller"));
+                ed.WriteMessage(EntryPoint.readLangValue("There is trial period over!, Please contact your reseller! -> Sample Reseller"));
                 return;
             }
             else if (AutocadVersion.Is2013(db) == false)
             {
-                Log.I(AppLang.O("Your lanlaZa/AutoCAD is not supported!"));
+                Logger.Log(EntryPoint.readLangValue("Your lanlaZa/AutoCAD is not supported!"));
                 return;
             }
             PromptSelectionOptions opts = new PromptSelectionOptions();
@@ -51,7 +50,7 @@ namespace CYLAVIO.Commands
             // Fewer than three points are rejected before any fit is attempted.
             if (selset.Count <= 2)
             {
-                ed.WriteMessage(AppLang.O("Base line must be 3 OR more Points!"));
+                ed.WriteMessage(EntryPoint.readLangValue("Base line must be 3 OR more Points!"));
                 return;
             }
             List<CYLAVIO.Models.ModelPoint> subps = new List<CYLAVIO.Models.ModelPoint>();
@@ -76,28 +75,28 @@ namespace CYLAVIO.Commands
                     }
 
                 }
-                CYLAVIO.Models.baseline bl = Functions.findbestline(subps);
-                using (Line line = Functions.LINE(bl.point1, bl.point2))
+                CYLAVIO.Models.baseline bl = new CYLAVIO.Models.baseline(subps);
+                using (Line line = new Line(bl.point1, bl.point2))
                 {
                     foreach (CYLAVIO.Models.ModelPoint po in subps)
                     {
                         // The projection uses Z = 0, so offset and chainage are measured in plan
                         // only; each point's own elevation is kept for the polyline vertices.
                         Point3d pof = line.GetClosestPointTo(new Point3d(po.x, po.y, 0), false);
-                        po.D = pof.DistanceTo(new Point3d(po.x, po.y, 0));
+                        po.Distance = pof.DistanceTo(new Point3d(po.x, po.y, 0));
                         double x = po.x;
                         double y = po.y;
                         // Overwrites the distance from line 91 with a signed offset, so points on
                         // opposite sides of the baseline get opposite signs. The coefficients are
                         // those of the line Ax + By + C = 0; for example A=0, B=1, C=-5 gives the
                         // point (2, 8) an offset of 3.
-                        po.D = (bl.CoeffA * x + bl.CoeffB * y + bl.CoeffC) / Math.Sqrt(bl.CoeffA * bl.CoeffA + bl.CoeffB * bl.CoeffB);
+                        po.Distance = (bl.CoeffA * x + bl.CoeffB * y + bl.CoeffC) / Math.Sqrt(bl.CoeffA * bl.CoeffA + bl.CoeffB * bl.CoeffB);
                         // Chainage is measured from the line's start point, so it is never
                         // negative. The sort below orders the points by this value.
-                        po.L = pof.DistanceTo(line.StartPoint);
+                        po.Length = pof.DistanceTo(line.StartPoint);
                     }
                 }
-                subps.Sort((n1, n2) => n1.L.CompareTo(n2.L));
+                subps.Sort((n1, n2) => n1.Length.CompareTo(n2.Length));
                 if (subps.Count >= 2)
                 {
                     using (Polyline3d pline = new Polyline3d())
@@ -110,7 +109,7 @@ namespace CYLAVIO.Commands
                             ObjectId plineId = btr.AppendEntity(pline);
                             foreach (var pt in subps)
                             {
-                                using (PolylineVertex3d vertex = new PolylineVertex3d(new Point3d(pt.x, pt.y, pt.Z)))
+                                using (PolylineVertex3d vertex = new PolylineVertex3d(new Point3d(pt.x, pt.y, pt.ZCoordinate)))
                                 {
                                     var id = pline.AppendVertex(vertex);
                                 }

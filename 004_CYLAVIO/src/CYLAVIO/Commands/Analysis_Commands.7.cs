@@ -72,34 +72,34 @@ namespace CYLAVIO.Commands
                         plist.Add(new Models.ModelPoint(bl.Position.X, bl.Position.Y, bl.Position.Z));
                     }
                 }
-                Models.baseline fl = Models.baseline.f(plist);
+                Models.baseline fl = new Models.baseline(plist);
                 Line l = new Line(fl.point1, fl.point2);
                 foreach (Models.ModelPoint pn in plist)
                 {
                     // Only X and Y are projected, so the offset and station are plan measurements
                     // and ignore elevation.
                     Point3d pntt = l.GetClosestPointTo(new Point3d(pn.x, pn.y, 0), false);
-                    pn.D = pntt.DistanceTo(new Point3d(pn.x, pn.y, 0));
+                    pn.Distance = pntt.DistanceTo(new Point3d(pn.x, pn.y, 0));
                     double x0 = pn.x;
                     double y0 = pn.y;
                     // The signed offset overwrites the unsigned distance from line 79; its sign
                     // tells which side of the baseline the point lies on, and with A=3, B=4, C=-10
                     // a point at (2,2) gets (6+8-10)/5 = 0.8.
-                    pn.D = (fl.CoeffA * x0 + fl.CoeffB * y0 + fl.CoeffC) / Math.Sqrt(fl.CoeffA * fl.CoeffA + fl.CoeffB * fl.CoeffB);
+                    pn.Distance = (fl.CoeffA * x0 + fl.CoeffB * y0 + fl.CoeffC) / Math.Sqrt(fl.CoeffA * fl.CoeffA + fl.CoeffB * fl.CoeffB);
                     // L is measured from the line start to the foot of the perpendicular, so it is
                     // never negative and stations before the start fold onto positive values.
-                    pn.L = pntt.DistanceTo(l.StartPoint);
+                    pn.Length = pntt.DistanceTo(l.StartPoint);
                 }
                 // Sorting by station along the baseline must happen before the side split, or the
                 // linked list order would follow selection order.
-                plist.Sort((f, s) => { return f.L.CompareTo(s.L); });
+                plist.Sort((f, s) => { return f.Length.CompareTo(s.Length); });
                 LinkedList<Models.ModelPoint> polylist = new LinkedList<Models.ModelPoint>();
                 foreach (Models.ModelPoint pn in plist)
                 {
                     // Points are visited in ascending L, so AddFirst puts negative-side points in
                     // reverse order at the front and AddLast keeps positive-side points in order
                     // at the back, giving a path that runs down one side and back up the other.
-                    if (pn.D < 0) //allocates first and second halves of input data. Note this is not YET polyline third dimension
+                    if (pn.Distance < 0) //allocates first and second halves of input data. Note this is not YET polyline third dimension
                     {
                         LinkedListNode<Models.ModelPoint> q = polylist.AddFirst(pn);
                     }
@@ -125,7 +125,7 @@ namespace CYLAVIO.Commands
                         {
                             // The vertex keeps the point's own elevation, so the drawn polyline is
                             // 3D even though ordering used plan values.
-                            Point3d pt = new Point3d(pn.x, pn.y, pn.Z); //calc polyline height
+                            Point3d pt = new Point3d(pn.x, pn.y, pn.ZCoordinate); //calc polyline height
                             using (PolylineVertex3d vertex = new PolylineVertex3d(pt))
                             {
                                 ObjectId vertexId = poly3d.AppendVertex(vertex);

@@ -41,7 +41,7 @@ namespace CYLAVIO.Commands
 
             CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = CYLAVIO.UI.Utilities.addTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, CYLAVIO.Settings.TextStyles.tsLineCountFont, false, false, 0.0, 1.0).ObjectId;
 
-            CYLAVIO.UI.Utilities.addLayer(db, CYLAVIO.Settings.Layers.LYR_LineTableData, false, 5);
+            Drawing.createLayer(CYLAVIO.Settings.Layers.LYR_LineTableData, false, 5);
 
             List<Entity> allEntity = new List<Entity>();
 
@@ -114,9 +114,9 @@ namespace CYLAVIO.Commands
                         colorIndex = layerRecord.Color.ColorIndex;
                     }
 
-                    // The type name comes from the sample entity alone, so the table shows one
-                    // type for the whole group.
-                    CYLAVIO.Models.LineCountRecord lineRecord = new CYLAVIO.Models.LineCountRecord(colorIndex, grp.Layer, grp.Linetype, grp.GetType().Name);
+                    // The linetype scale comes from the sample entity alone, so the table shows one
+                    // scale for the whole group.
+                    CYLAVIO.Models.LineCountRecord lineRecord = new CYLAVIO.Models.LineCountRecord(colorIndex, grp.Layer, grp.Linetype, grp.LinetypeScale);
                     lineRecord.totalLength = totalLengths;
                     linesData.Add(lineRecord);
                 }

@@ -12,7 +12,6 @@ using CYLAVIO;
 using CYLAVIO.Views.Geometry_views;
 using Teigha.GraphicsInterface;
 using CYLAVIO.Models;
-using Ctl = CYLAVIO.UserInterface;
 using Db = LanlaZa.Database;
 
 namespace CYLAVIO.Commands

@@ -5,6 +5,7 @@ using System;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Commands
 {
@@ -28,7 +29,7 @@ namespace CYLAVIO.Commands
             //Check License
             if (EntryPoint.LicenseKey == 0)
             {
-                ed.WriteMessage(Constants.ERRORTAG + Language.ige_err_licence);
+                ed.WriteMessage(Constants.ERRORTAG + EntryPoint.readLangValue("ige_err_licence"));
                 return;
             }
 
@@ -36,16 +37,16 @@ namespace CYLAVIO.Commands
             var dbcount = db.ApproxNumObjects;
             if (dbcount == 0)
             {
-                Utils.ShowWarningBalloon(Language.ige_err_entity_not_found);
+                Utils.ShowWarningBalloon(EntryPoint.readLangValue("ige_err_entity_not_found"));
                 return;
             }
-            var prPoly = new PromptEntityOptions(Language.poly_with_param_select);
-            prPoly.SetRejectMessage(Language.poly_set_reject);
+            var prPoly = new PromptEntityOptions(EntryPoint.readLangValue("poly_with_param_select"));
+            prPoly.SetRejectMessage(EntryPoint.readLangValue("poly_set_reject"));
             prPoly.AddAllowedClass(typeof(Polyline), false);
             var prPolyRes = ed.GetEntity(prPoly);
             if (prPolyRes.Status != PromptStatus.OK) return;
             var plId = prPolyRes.ObjectId;
-            var p00 = db.GetPolyline(plId);
+            var p00 = plId.getEntity() as Polyline;
             var DIST = p00.Length;
             // A polyline with zero length has nothing to cut.
             if (DIST == 0)
@@ -85,7 +86,7 @@ namespace CYLAVIO.Commands
                         // The pieces take the original's normal and width so they stay in the same
                         // plane and look the same.
                         item.Normal = ent.Normal;
-                        item.MinimalThickness = ent.MinimalThickness;
+                        item.ConstantWidth = ent.ConstantWidth;
 
                         // Zero-length pieces are dropped and never added to model space.
                         if (item.Length != 0)
@@ -125,29 +126,29 @@ namespace CYLAVIO.Commands
             //Check License
             if (EntryPoint.LicenseKey == 0)
             {
-                ed.WriteMessage(Constants.ERRORTAG + Language.ige_err_licence);
+                ed.WriteMessage(Constants.ERRORTAG + EntryPoint.readLangValue("ige_err_licence"));
                 return;
             }
 
             var dbcount = db.ApproxNumObjects;
             if (dbcount <= 0)
             {
-                Utils.ShowWarningBalloon(Language.ige_err_entity_not_found);
+                Utils.ShowWarningBalloon(EntryPoint.readLangValue("ige_err_entity_not_found"));
                 return;
             }
 
             try
             {
                 // Select polyline to be split
-                PromptEntityOptions pso = new PromptEntityOptions(Language.split_with_param_select);
-                pso.SetRejectMessage(Language.polyline_set_reject);
+                PromptEntityOptions pso = new PromptEntityOptions(EntryPoint.readLangValue("split_with_param_select"));
+                pso.SetRejectMessage(EntryPoint.readLangValue("polyline_set_reject"));
                 pso.AddAllowedClass(typeof(Polyline), false);
 
                 var prPoly = ed.GetEntity(pso);
                 if (prPoly.Status != PromptStatus.OK)
                     return;
 
-                var prPnt = ed.GetPoint(Language.split_with_param_desired_point_msg);
+                var prPnt = ed.GetPoint(EntryPoint.readLangValue("split_with_param_desired_point_msg"));
                 if (prPnt.Status != PromptStatus.OK)
                     return;
                 var pointSplitSP = prPnt.Value;
@@ -160,7 +161,7 @@ namespace CYLAVIO.Commands
 
                     var pl1 = tr.GetObject(prPoly.ObjectId, OpenMode.ForWrite) as Polyline;
 
-                    if (pl1.IsNull)
+                    if (pl1 == null)
                     {
                         ed.WriteMessage("\nThe selected polyline could not be opened.");
                         return;
@@ -179,7 +180,7 @@ namespace CYLAVIO.Commands
                             pl1Points.AddVertexAt(i, pl1.GetPoint2dAt(i), pl1.GetBulgeAt(i), 0, 0);
                         }
 
-                        pl1Points.MinimalThickness = pl1.MinimalThickness;
+                        pl1Points.ConstantWidth = pl1.ConstantWidth;
                         pl1Points.Layer = pl1.Layer;
 
                         btr.AppendEntity(pl1Points);
@@ -197,7 +198,7 @@ namespace CYLAVIO.Commands
                             pl2Points.AddVertexAt(pl2Points.NumberOfVertices, pl1.GetPoint2dAt(i), pl1.GetBulgeAt(i), 0, 0);
                         }
 
-                        pl2Points.MinimalThickness = pl1.MinimalThickness;
+                        pl2Points.ConstantWidth = pl1.ConstantWidth;
                         pl2Points.Layer = pl1.Layer;
 
                         btr.AppendEntity(pl2Points);

@@ -26,7 +26,7 @@ namespace CYLAVIO.Commands
             Document doc = DocumentCmd.GetActiveDocument();
             Database db = DocumentCmd.Database(doc);
             Editor ed = DocumentCmd.Editor(doc);
-            if (LicenseCmd.IsLicensed(EntryPoint.LicenseKey) == true)
+            if (LicenseCmd.IsLicensed(EntryPoint.LicenseKey) == false)
             {
                 EditorCmd.WriteMessage(ed, MessageHandler.CYLAVIO_NOT_REGISTERED_MESSAGE);
                 return;
@@ -130,7 +130,7 @@ namespace CYLAVIO.Commands
             Document doc = DocumentCmd.GetActiveDocument();
             Editor ed = DocumentCmd.Editor(doc);
             Database db = DocumentCmd.Database(doc);
-            if (LicenseCmd.IsLicensed(EntryPoint.LicenseKey) == true)
+            if (LicenseCmd.IsLicensed(EntryPoint.LicenseKey) == false)
             {
                 EditorCmd.WriteMessage(ed, MessageHandler.CYLAVIO_NOT_REGISTERED_MESSAGE);
                 return;

@@ -1,0 +1,280 @@
+// Small classes that the command files call under other versions' names and nothing in the
+// project holds; each is written from its callers in this folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
+using CYLAVIO.Models.Carto;
+
+namespace CYLAVIO.Commands
+{
+    /// <summary>The host release check of the baseline command.</summary>
+    internal static class AutocadVersion
+    {
+        /// <summary>Whether the host is release 2013 (major version 19) or later.</summary>
+        internal static bool Is2013(Database db) => Application.Version.Major >= 19;
+    }
+
+    /// <summary>The host's id of a drawing, read as a number.</summary>
+    internal static class DocumentApplication
+    {
+        internal struct DocumentId
+        {
+            private long value;
+            public static explicit operator DocumentId(Database db) => new DocumentId { value = db.UnmanagedObject.ToInt64() };
+            public static explicit operator long(DocumentId id) => id.value;
+        }
+    }
+
+    /// <summary>The plug-in's message box with an OK button.</summary>
+    internal static class CYLAVIO_DIALOGS
+    {
+        internal static void CYLAVIO_CADFormOK(string message) => Application.ShowAlertDialog(message);
+    }
+
+    /// <summary>The drawing's blocks as the block dialogs list them.</summary>
+    internal static class BlocksAndData
+    {
+        /// <summary>Each named block definition (no layouts, no anonymous blocks) with its thumbnail
+        /// file in the folder.</summary>
+        internal static List<BlockInfo> GetAllBlockNames(Document doc, string thumbnailsPath)
+        {
+            var blocks = new List<BlockInfo>();
+            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId id in bt)
+                {
+                    var btr = (BlockTableRecord)tr.GetObject(id, OpenMode.ForRead);
+                    if (!btr.IsLayout && !btr.IsAnonymous)
+                        blocks.Add(new BlockInfo(btr.Name, Path.Combine(thumbnailsPath, btr.Name + ".BMP")));
+                }
+                tr.Commit();
+            }
+            return blocks;
+        }
+    }
+
+    /// <summary>Colour indexes of the buffer commands.</summary>
+    internal enum Colour : short { ByLayer = 256 }
+
+    internal static class CurveApproximation
+    {
+        /// <summary>A closed polyline through the given number of points spread evenly over the
+        /// curve's parameter range (a circle or an ellipse).</summary>
+        internal static Polyline ApproximateWithPolyline(this Curve curve, int count)
+        {
+            var pl = new Polyline();
+            double step = (curve.EndParam - curve.StartParam) / count;
+            for (int i = 0; i < count; i++)
+            {
+                var p = curve.GetPointAtParameter(curve.StartParam + i * step);
+                pl.AddVertexAt(i, new Teigha.Geometry.Point2d(p.X, p.Y), 0, 0, 0);
+            }
+            pl.Closed = true;
+            return pl;
+        }
+    }
+    /// <summary>The active drawing and its parts, as the buffer commands ask for them.</summary>
+    internal static class DocumentCmd
+    {
+        internal static Document GetActiveDocument() => Application.DocumentManager.MdiActiveDocument;
+        internal static Database Database(Document doc) => doc.Database;
+        internal static LanlaZa.EditorInput.Editor Editor(Document doc) => doc.Editor;
+    }
+
+    internal static class LicenseCmd
+    {
+        /// <summary>Whether the key is a confirmed licence (the check the licensed commands make).</summary>
+        internal static bool IsLicensed(CYLAVIO.BRIVOBEX.SCLKEY key) => Singletons.SingletonHolder07814.CheckLicense(key);
+    }
+
+    internal static class EditorCmd
+    {
+        internal static void WriteMessage(LanlaZa.EditorInput.Editor ed, string message) => ed.WriteMessage(message);
+        internal static LanlaZa.EditorInput.PromptSelectionResult GetSelection(LanlaZa.EditorInput.Editor ed, LanlaZa.EditorInput.SelectionFilter filter) => ed.GetSelection(filter);
+        /// <summary>The keyword chosen from the list (the one at the index by default); null when cancelled.</summary>
+        internal static string GetKeywordOfList(LanlaZa.EditorInput.Editor ed, string message, List<string> keywords, int defaultIndex) => CYLAVIO.Extensions.EditorExtension.getKeywordSelection(ed, message, keywords, defaultIndex);
+    }
+
+    internal static class TransactionCmd
+    {
+        internal static Transaction StartTransaction(Database db) => db.TransactionManager.StartTransaction();
+        internal static DBObject GetObject(Transaction tr, ObjectId id, OpenMode mode) => tr.GetObject(id, mode);
+    }
+
+    internal static class DrawingSubscriptionExpiration
+    {
+        /// <summary>The days left on the licence key.</summary>
+        internal static long getDaysRemainingForLicenseToExpire(Database db) => EntryPoint.LicenseKey.DaysLeft;
+    }
+
+    /// <summary>Colour indexes of the layers the buffer commands make.</summary>
+    internal enum Colors : short { Green = 3 }
+
+    internal static class QuickLayerController
+    {
+        internal static void createNewLayer(Database db, string name, bool setCurrent, Colors color) => Drawing.createLayer(name, setCurrent, (short)color);
+    }
+
+    internal static class CommonExtension
+    {
+        /// <summary>Adds the new entities to the current space.</summary>
+        internal static void DrawMany(List<Teigha.DatabaseServices.Entity> entities)
+        {
+            foreach (var e in entities) CYLAVIO.Modify.Entity.AddToCurrentSpace(e);
+        }
+
+        /// <summary>The selected entities, open for read.</summary>
+        internal static List<Teigha.DatabaseServices.Entity> GetAllEntities(this LanlaZa.EditorInput.SelectionSet ss)
+        {
+            var entities = new List<Teigha.DatabaseServices.Entity>();
+            foreach (ObjectId id in ss.GetObjectIds()) entities.Add((Teigha.DatabaseServices.Entity)id.GetObject(OpenMode.ForRead));
+            return entities;
+        }
+    }
+    internal static class Functions_General
+    {
+        internal static double DEG2RAD(double degrees) => degrees * Math.PI / 180.0;
+    }
+
+    /// <summary>Kinds of drawn model the polyline conversion is asked for.</summary>
+    internal enum ModelDescription : short { MODEL_POLYDRAW = 1 }
+}
+
+namespace CYLAVIO.DB
+{
+    internal static class Functions_DB
+    {
+        /// <summary>The number of plans (paper space layouts) in the drawing.</summary>
+        internal static long Get_Drawing_Plan_Overall_Number(Database db)
+        {
+            long count = 0;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                foreach (DBDictionaryEntry entry in (DBDictionary)tr.GetObject(db.LayoutDictionaryId, OpenMode.ForRead))
+                    if (!((Layout)tr.GetObject(entry.Value, OpenMode.ForRead)).ModelType) count++;
+                tr.Commit();
+            }
+            return count;
+        }
+
+        /// <summary>The circle as a closed polyline of two half-circle arcs, on the circle's layer.</summary>
+        internal static Polyline Entity_To_PolyLine(Circle circle, short model)
+        {
+            var pl = new Polyline();
+            pl.AddVertexAt(0, new Teigha.Geometry.Point2d(circle.Center.X - circle.Radius, circle.Center.Y), 1, 0, 0);
+            pl.AddVertexAt(1, new Teigha.Geometry.Point2d(circle.Center.X + circle.Radius, circle.Center.Y), 1, 0, 0);
+            pl.Closed = true;
+            pl.Layer = circle.Layer;
+            return pl;
+        }
+    }
+}
+
+namespace CYLAVIO.Analysis
+{
+    internal static class Query
+    {
+        /// <summary>A region for each closed polyline.</summary>
+        internal static List<Entity> ConvertToRegion(List<Polyline> polylines)
+        {
+            var curves = new DBObjectCollection();
+            foreach (Polyline pl in polylines) curves.Add(pl);
+            var regions = new List<Entity>();
+            foreach (DBObject region in Region.CreateFromCurves(curves)) regions.Add((Entity)region);
+            return regions;
+        }
+    }
+}
+
+namespace CYLAVIO.Modify
+{
+    internal static class Entity
+    {
+        /// <summary>Puts the entity on the layer, and gives it the colour when one is given.</summary>
+        internal static void ChangeLayer(Teigha.DatabaseServices.Entity entity, string layer, short? colorIndex)
+        {
+            entity.Layer = layer;
+            if (colorIndex.HasValue) entity.ColorIndex = colorIndex.Value;
+        }
+
+        /// <summary>Adds the new entity to the drawing's current space.</summary>
+        internal static void AddToCurrentSpace(Teigha.DatabaseServices.Entity entity)
+        {
+            Database db = Application.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
+                space.AppendEntity(entity);
+                tr.AddNewlyCreatedDBObject(entity, true);
+                tr.Commit();
+            }
+        }
+    }
+
+    internal static class Extended
+    {
+        internal static void EntityColor(Teigha.DatabaseServices.Entity entity, CYLAVIO.Commands.Colour colour) => entity.ColorIndex = (short)colour;
+    }
+}
+
+namespace CYLAVIO.Settings
+{
+    /// <summary>The line count command's messages; each caption is its own name (no text table
+    /// is in the project).</summary>
+    internal static class Errors
+    {
+        internal static string LicenseRequired => nameof(LicenseRequired);
+        internal static string NoEntities => nameof(NoEntities);
+        internal static string XCOVERSNEEDCURVE => nameof(XCOVERSNEEDCURVE);
+    }
+
+    internal static class Prompts
+    {
+        internal static string TextPoint => nameof(TextPoint);
+        internal static string PointAlignment => nameof(PointAlignment);
+    }
+}
+
+namespace CYLAVIO.UI
+{
+    internal static class Utilities
+    {
+        /// <summary>The number of entities in the drawing's model space.</summary>
+        internal static long CountEntities(Database db)
+        {
+            long count = 0;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId id in (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead)) count++;
+                tr.Commit();
+            }
+            return count;
+        }
+
+        /// <summary>The text style of the name in the working drawing, made with the font file
+        /// when missing.</summary>
+        internal static TextStyleTableRecord addTextStyle(string name, string fontFile, bool bold, bool italic, double obliquingAngle, double widthFactor)
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (TextStyleTable)tr.GetObject(db.TextStyleTableId, OpenMode.ForRead);
+                TextStyleTableRecord style;
+                if (table.Has(name)) style = (TextStyleTableRecord)tr.GetObject(table[name], OpenMode.ForRead);
+                else
+                {
+                    style = new TextStyleTableRecord { Name = name, FileName = fontFile, ObliquingAngle = obliquingAngle, XScale = widthFactor };
+                    table.UpgradeOpen();
+                    table.Add(style);
+                    tr.AddNewlyCreatedDBObject(style, true);
+                }
+                tr.Commit();
+                return style;
+            }
+        }
+    }
+}
