@@ -5,7 +5,7 @@ namespace Singletons
     internal static class SingletonHolder1189
     {
         internal static double GetElevation(Polyline polyline) => polyline.Elevation;
-        internal static double GetLayer(Polyline polyline) => polyline.Elevation;
+        internal static string GetLayer(Polyline polyline) => polyline.Layer;
         internal static double GetScale(Polyline polyline) => polyline.Elevation;
         internal static double GetStartValue(Polyline polyline) => polyline.Elevation;
     }
