@@ -212,7 +212,7 @@ namespace Singletons
                             {
                                 DBPoint dbPoint = ent as DBPoint;
                                 JSONPoint point = new JSONPoint(dbPoint.Position.X, dbPoint.Position.Y, ReadInt32(215932) != 0);
-                                point.Project(projection, modelUnitsLANNODEX);
+                                point.deProjectPoint(projection, modelUnitsLANNODEX);
                                 point.AddProperty(layerKey, ent.Layer);
                                 points.Add(point);
                             }
@@ -225,7 +225,7 @@ namespace Singletons
                                     JSONPoint start = new JSONPoint(line.StartPoint.X, line.StartPoint.Y, ReadInt32(215936) != 0);
                                     JSONPoint end = new JSONPoint(line.EndPoint.X, line.EndPoint.Y, ReadInt32(215940) != 0);
                                     JSONLine jsonLine = new JSONLine(start, end);
-                                    jsonLine.Project(projection, modelUnitsLANNODEX);
+                                    jsonLine.deProject(projection, modelUnitsLANNODEX);
                                     jsonLine.AddProperty(layerKey, ent.Layer);
                                     lines.Add(jsonLine);
                                 }
@@ -244,7 +244,7 @@ namespace Singletons
                                     JSONPolyline jsonPolyline = new JSONPolyline();
                                     foreach (Point2d pt in vertices)
                                         jsonPolyline.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(215948) != 0));
-                                    jsonPolyline.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolyline.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolyline.AddProperty(layerKey, ent.Layer);
                                     polylines.Add(jsonPolyline);
                                 }
@@ -257,7 +257,7 @@ namespace Singletons
                                     // ring ends closed. The same step follows every polygon
                                     // branch.
                                     jsonPolygon.AddPoint(new JSONPoint(vertices[ReadInt32(215956)].X, vertices[ReadInt32(215960)].Y, ReadInt32(215964) != 0));
-                                    jsonPolygon.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolygon.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolygon.AddProperty(layerKey, ent.Layer);
                                     polygons.Add(jsonPolygon);
                                 }
@@ -273,7 +273,7 @@ namespace Singletons
                                 JSONPolyline jsonPolyline = new JSONPolyline();
                                 foreach (Point2d pt in arcVertices)
                                     jsonPolyline.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(215968) != 0));
-                                jsonPolyline.Project(projection, modelUnitsLANNODEX);
+                                jsonPolyline.deProject(projection, modelUnitsLANNODEX);
                                 jsonPolyline.AddProperty(layerKey, ent.Layer);
                                 polylines.Add(jsonPolyline);
                             }
@@ -289,7 +289,7 @@ namespace Singletons
                                     JSONPolyline jsonPolyline = new JSONPolyline();
                                     foreach (Point2d pt in curveVertices)
                                         jsonPolyline.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(215980) != 0));
-                                    jsonPolyline.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolyline.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolyline.AddProperty(layerKey, ent.Layer);
                                     polylines.Add(jsonPolyline);
                                 }
@@ -299,7 +299,7 @@ namespace Singletons
                                     foreach (Point2d pt in curveVertices)
                                         jsonPolygon.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(215984) != 0));
                                     jsonPolygon.AddPoint(new JSONPoint(curveVertices[ReadInt32(215988)].X, curveVertices[ReadInt32(215992)].Y, ReadInt32(215996) != 0));
-                                    jsonPolygon.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolygon.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolygon.AddProperty(layerKey, ent.Layer);
                                     polygons.Add(jsonPolygon);
                                 }
@@ -316,7 +316,7 @@ namespace Singletons
                                     JSONPolyline jsonPolyline = new JSONPolyline();
                                     foreach (Point2d pt in circleVertices)
                                         jsonPolyline.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(216008) != 0));
-                                    jsonPolyline.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolyline.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolyline.AddProperty(layerKey, ent.Layer);
                                     polylines.Add(jsonPolyline);
                                 }
@@ -326,7 +326,7 @@ namespace Singletons
                                     foreach (Point2d pt in circleVertices)
                                         jsonPolygon.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(216012) != 0));
                                     jsonPolygon.AddPoint(new JSONPoint(circleVertices[ReadInt32(216016)].X, circleVertices[ReadInt32(216020)].Y, ReadInt32(216024) != 0));
-                                    jsonPolygon.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolygon.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolygon.AddProperty(layerKey, ent.Layer);
                                     polygons.Add(jsonPolygon);
                                 }
@@ -353,7 +353,7 @@ namespace Singletons
                                     foreach (Point2d pt in regionVertices)
                                         jsonPolygon.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(216036) != 0));
                                     jsonPolygon.AddPoint(new JSONPoint(regionVertices[ReadInt32(216040)].X, regionVertices[ReadInt32(216044)].Y, ReadInt32(216048) != 0));
-                                    jsonPolygon.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolygon.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolygon.AddProperty(layerKey, ent.Layer);
                                     polygons.Add(jsonPolygon);
                                     region.Dispose();
@@ -376,7 +376,7 @@ namespace Singletons
                                     JSONPolyline jsonPolyline = new JSONPolyline();
                                     foreach (Point2d pt in flatVertices)
                                         jsonPolyline.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(216056) != 0));
-                                    jsonPolyline.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolyline.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolyline.AddProperty(layerKey, ent.Layer);
                                     polylines.Add(jsonPolyline);
                                 }
@@ -386,7 +386,7 @@ namespace Singletons
                                     foreach (Point2d pt in flatVertices)
                                         jsonPolygon.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(216060) != 0));
                                     jsonPolygon.AddPoint(new JSONPoint(flatVertices[ReadInt32(216064)].X, flatVertices[ReadInt32(216068)].Y, ReadInt32(216072) != 0));
-                                    jsonPolygon.Project(projection, modelUnitsLANNODEX);
+                                    jsonPolygon.deProject(projection, modelUnitsLANNODEX);
                                     jsonPolygon.AddProperty(layerKey, ent.Layer);
                                     polygons.Add(jsonPolygon);
                                 }
@@ -419,7 +419,7 @@ namespace Singletons
             writer.AddLines(lines);
             writer.AddPolygons(polygons);
             writer.AddPolylines(polylines);
-            writer.Write();
+            writer.WriteGeoJsonFile();
         }
 
         [CommandMethod("CYLAVIO", "OKML_SP", null, CommandFlags.Modal, null, "https://docs.example/cylavio/docs/spcadhelp/export/okml/", "Import Raster Image")]
@@ -757,7 +757,7 @@ namespace Singletons
                 return;
             }
             // Thumbnails come from the path held in Paths, not from the export folder above.
-            List<BlockInfo> blocks = BlockLibrary.GetBlocks(doc, Paths.executableThumbnailsPath);
+            List<BlockInfo> blocks = CYLAVIO.Commands.BlocksAndData.GetAllBlockNames(doc, Paths.executableThumbnailsPath);
             ExportBlocks_View blocksView = new ExportBlocks_View(blocks);
             blocksView.ShowDialog();
         }

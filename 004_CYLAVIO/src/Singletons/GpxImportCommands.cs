@@ -5,6 +5,10 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
 using TypedValue = Teigha.DatabaseServices.TypedValue;
+using CYLAVIO;
+using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
+using CYLAVIO.Models.Geodetic;
 namespace Singletons
 {
 internal class GpxImportCommands
@@ -15,7 +19,7 @@ internal class GpxImportCommands
         LanlaZa.ApplicationServices.Document document = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
         Teigha.DatabaseServices.Database database = document.Database;
         LanlaZa.EditorInput.Editor editor = document.Editor;
-        if (!CYLAVIO.EntryPoint.LicenseKey.IsValid())
+        if (!CYLAVIO.EntryPoint.LicenseKey.IsValid)
         {
             editor.WriteMessage(SlotHolder076.FormatValue("cylavio.license.is.not.legal"));
             return;
@@ -85,13 +89,13 @@ internal class GpxImportCommands
 
                     using (ProgressWindowService progress = new ProgressWindowService())
                     {
-                        progress.UpdateProgress(SlotHolder076.FormatValue("cylavio.processing.please.wait"));
+                        progress.UpdateText(SlotHolder076.FormatValue("cylavio.processing.please.wait"));
                         foreach (Teigha.Geometry.Point3dCollection trackLine in trackLines)
                         {
                             // Returning inside the transaction's using block disposes it without
                             // Commit, so nothing from this run is kept in model space.
-                            if (progress.WasStopped) return;
-                            Polyline polyline = trackLine.GetPolyline(false);
+                            if (progress.IsCancelled) return;
+                            Polyline polyline = trackLine.getPolyline();
                             polyline.Layer = rangePointsLayer;
                             extents.AddExtents(polyline.GeometricExtents);
                             modelSpace.AppendEntity(polyline);
@@ -104,7 +108,7 @@ internal class GpxImportCommands
                         }
                         foreach (GeoLocation waypoint in waypoints)
                         {
-                            if (progress.WasStopped) return;
+                            if (progress.IsCancelled) return;
                             Teigha.Geometry.Point3d position = waypoint.ToPoint3d();
                             Teigha.DatabaseServices.DBPoint newPoint = new Teigha.DatabaseServices.DBPoint(position);
                             newPoint.Layer = pathLayer;
@@ -112,10 +116,10 @@ internal class GpxImportCommands
                             ObjectId pointId = modelSpace.AppendEntity(point);
                             transaction.AddNewlyCreatedDBObject(point, true);
                             extents.AddExtents(point.GeometricExtents);
-                            if (!string.IsNullOrEmpty(waypoint.getName()))
+                            if (!string.IsNullOrEmpty(waypoint.name))
                             {
                                 Teigha.DatabaseServices.DBText newText = new Teigha.DatabaseServices.DBText();
-                                newText.TextString = waypoint.getName();
+                                newText.TextString = waypoint.name;
                                 // All labels share one height taken from the global text setting,
                                 // not from the waypoint.
                                 newText.Height = Globals.calcTextHeightToUnits();
@@ -131,7 +135,7 @@ internal class GpxImportCommands
                             int percent = (int)((double)done / (double)total * 100.0);
                             progress.UpdateProgress(percent);
                         }
-                        progress.CloseDialog();
+                        progress.Close();
                     }
                     transaction.Commit();
                 }
@@ -191,14 +195,14 @@ internal class GpxImportCommands
         }
         using (ProgressWindowService progress = new ProgressWindowService())
         {
-            progress.UpdateProgress(SlotHolder076.FormatValue("cylavio.processing.please.wait"));
+            progress.UpdateText(SlotHolder076.FormatValue("cylavio.processing.please.wait"));
             int total = Tracks.Count;
             int done = 0;
             foreach (Gpx.GpxTrack track in Tracks)
             {
                 // Stopping here drops every track already read. The caller still imports the
                 // waypoints it read earlier, because it only returns when both lists are empty.
-                if (progress.WasStopped) return new System.Collections.Generic.List<Teigha.Geometry.Point3dCollection>();
+                if (progress.IsCancelled) return new System.Collections.Generic.List<Teigha.Geometry.Point3dCollection>();
                 // A track without segments adds no polyline but still counts towards progress.
                 if (track.Segments.Count > 0)
                 {
@@ -227,7 +231,7 @@ internal class GpxImportCommands
                 int percent = (int)((double)done / (double)total * 100.0);
                 progress.UpdateProgress(percent);
             }
-            progress.CloseDialog();
+            progress.Close();
         }
         return linelist;
     }
@@ -237,7 +241,7 @@ internal class GpxImportCommands
         // The source and target ellipsoids are built from the same axis values, so the conversion
         // does not change ellipsoid.
         CYLAVIO.Models.Geodetic.Ellipsoid sourcemap = CYLAVIO.Models.Geodetic.Ellipsoid.getEllpsoidFromNumber(6378137, 6356752.3142451793);
-        CYLAVIO.Models.Geodetic.projectUTM utmProject = CYLAVIO.Models.Geodetic.projectUTM.getUTMProject(sourcemap);
+        CYLAVIO.Models.Geodetic.projectUTM utmProject = new CYLAVIO.Models.Geodetic.projectUTM(sourcemap);
         CYLAVIO.Models.Geodetic.LatLon CommandMetroPointsLatlon;
         CYLAVIO.Models.Geodetic.projXY projPoint = new CYLAVIO.Models.Geodetic.projXY();
 
@@ -247,12 +251,12 @@ internal class GpxImportCommands
             // A fresh target ellipsoid is built for each point from the same constants, so every
             // point uses identical parameters.
             CYLAVIO.Models.Geodetic.Ellipsoid targetmap = CYLAVIO.Models.Geodetic.Ellipsoid.getEllpsoidFromNumber(6378137, 6356752.3142451793);
-            projPoint = CommandMetroPointsLatlon.convert2PlaneCoordinate(targetmap, new CYLAVIO.Models.Geodetic.TRF("TRF"), theproj, theUnitLANNODEX);
+            projPoint = CommandMetroPointsLatlon.convertLatLonToProj(targetmap, new CYLAVIO.Models.Geodetic.TRF("TRF"), theproj, theUnitLANNODEX);
             // The projected values are divided by the unit factor to give drawing units. For
             // example, 30.48 with a factor of 0.3048 gives 100. This overwrites X and Y in place
             // in the caller's list.
-            item.X = projPoint.X / theUnitLANNODEX.getLANNODEX();
-            item.Y = projPoint.Y / theUnitLANNODEX.getLANNODEX();
+            item.X = projPoint.X / theUnitLANNODEX.LANNODEX;
+            item.Y = projPoint.Y / theUnitLANNODEX.LANNODEX;
             // Height is taken as returned by the conversion and is not divided by the unit factor,
             // unlike X and Y.
             item.Z = projPoint.Height;
