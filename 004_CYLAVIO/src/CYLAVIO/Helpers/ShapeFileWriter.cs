@@ -55,7 +55,7 @@ namespace CYLAVIO.Helpers
                 foreach (var pt in points)
                 {
                     // Height goes in as Z and is also written to the Height attribute below.
-                    var geometry = geometryFactory.CreatePoint(new Coordinate(pt.Easting, pt.Northing, pt.Height));
+                    var geometry = geometryFactory.CreatePoint(new CoordinateZ(pt.Easting, pt.Northing, pt.Height));
                     writer.Geometry = geometry;
 
                     // Write attributes to DBF

@@ -25,7 +25,7 @@ namespace CYLAVIO.Helpers
             // while the stepping below and nDiv keep the unscaled value.
             offset *= 2.54 * 10;
 
-            using (var polyRegion = Create_Poly(pf, bottomLine))
+            using (var polyRegion = GetRegionUnderProfile(pf, bottomLine))
             {
                 var pfBound = pf.GeometricExtents;
                 var prBound = polyRegion.GeometricExtents;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
-using CYLAVIO.Services;
 using CYLAVIO.Settings;
 using Application = LanlaZa.ApplicationServices.Application;
 namespace CYLAVIO.Helpers
@@ -89,7 +88,7 @@ namespace CYLAVIO.Helpers
             }
 
             var prog = ProgressWindowService.Instance;
-            prog.Start(LanguageService.TranslateString("trianglesSelecting"));
+            prog.Show(CYLAVIO.Views.LanguageManager.GetString("trianglesSelecting"));
             try
             {
                 int total = candidateTriangleIds.Count;
@@ -97,7 +96,7 @@ namespace CYLAVIO.Helpers
                 foreach (var item in candidateTriangleIds)
                 {
                     // On cancel an empty collection is returned, not the triangles found so far.
-                    if (prog.IsCanceled) return new ObjectIdCollection();
+                    if (prog.IsCancelled) return new ObjectIdCollection();
 
                     // Identifiers are compared with ordinal, case-sensitive equality, unlike the
                     // layer check.
@@ -109,9 +108,9 @@ namespace CYLAVIO.Helpers
                     // The loop fills only half the bar: with 4 candidates, steps give 12, 25, 37,
                     // 50.
                     int percent = (int)(current / (double)total * 50);
-                    prog.Increment(percent);
+                    prog.UpdateProgress(percent);
                 }
-                prog.Stop();
+                prog.Close();
             }
             finally
             {
