@@ -10,11 +10,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.ComponentModel;
 using System.Windows;
-using CYLAVIO.Models.Common;
 using CYLAVIO.Helpers;
 using CYLAVIO.Settings;
 using CYLAVIO.ProgressBar;
-using CYLAVIO.Models.Images;
 
 namespace CYLAVIO.Helpers
 {
@@ -120,7 +118,7 @@ namespace CYLAVIO.Helpers
                     {
                         // Cancelling returns an empty collection, not the partial matches, and
                         // Kill still runs in finally.
-                        if (p.hasCancelled)
+                        if (p.IsCancelled)
                         {
                             doc_.Editor.WriteMessage("\nOperation cancelled.");
                             return new ObjectIdCollection();
@@ -169,7 +167,7 @@ namespace CYLAVIO.Helpers
             {
                 // The progress window is closed on every exit, including cancellation and
                 // exceptions.
-                p.Kill();
+                p.Close();
             }
             return filteredTriangles;
         }
