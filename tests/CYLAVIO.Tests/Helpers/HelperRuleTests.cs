@@ -12,6 +12,7 @@ using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Xunit;
+using Assert = Xunit.Assert;
 
 namespace CYLAVIO.Tests.Helpers
 {
