@@ -90,9 +90,8 @@ namespace CYLAVIO.Extensions {
                 Teigha.DatabaseServices.Line line2 = new Teigha.DatabaseServices.Line(new Point3d(pointB.X, pointB.Y, 0), new Point3d(pointC.X, pointC.Y, 0));
                 try {
                     Point3dCollection points = new Point3dCollection();
-                    // OnBothOperands needs the segment A-p itself to reach B-C. If they do not
-                    // meet, point9 stays at the origin and the heights are worked out from (0,0).
-                    line.IntersectWith(line2, global::Teigha.DatabaseServices.Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
+                    // The segment A-p is extended to meet B-C: the ray from A through p.
+                    line.IntersectWith(line2, global::Teigha.DatabaseServices.Intersect.ExtendThis, points, IntPtr.Zero, IntPtr.Zero);
                     Point3d point9 = new Point3d();
                     if ((points.Count > 0)) {
                         point9 = points[0];

@@ -1,0 +1,61 @@
+// Tests of the rules the surface and polyline jobs rest on: the height of a plan point on a
+// terrain face, and the polyline vertex adding and profile-region builders.
+using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Helpers
+{
+    public class SurfaceAndPolylineRuleTests
+    {
+        private static Polyline Open(params double[] xy)
+        {
+            var pl = new Polyline();
+            for (int i = 0; i < xy.Length; i += 2)
+                pl.AddVertexAt(pl.NumberOfVertices, new Point2d(xy[i], xy[i + 1]), 0, 0, 0);
+            return pl;
+        }
+
+        [Fact]
+        public void FaceHeightLiesOnTheFacePlane()
+        {
+            // The plane z = x + 2y through (0,0,0), (10,0,10), (0,10,20).
+            var face = new Face(new Point3d(0, 0, 0), new Point3d(10, 0, 10), new Point3d(0, 10, 20), new Point3d(0, 0, 0), true, true, true, true);
+            Assert.Equal(8, face.getZ(new Point2d(2, 3)), 6);
+            Assert.Equal(15, face.getZ(new Point2d(5, 5)), 6);
+            Assert.Equal(10, face.getZ(new Point2d(10, 0)), 6);
+        }
+
+        [Fact]
+        public void PolylinesTakeNewVerticesAndGiveProfileRegions()
+        {
+            // A point near a straight piece puts a vertex at its foot there; one on a vertex adds nothing.
+            int idx = -1;
+            Polyline pl = Open(0, 0, 10, 0, 10, 10).AddVertex(new Point3d(4, 1, 0), ref idx);
+            Assert.Equal(1, idx);
+            Assert.Equal(new Point2d(4, 0), pl.GetPoint2dAt(1));
+            Assert.Equal(4, pl.AddVertex(new Point3d(10, 10, 0)).NumberOfVertices);
+
+            // Splitting a half circle at its middle gives two quarter arcs, each with the bulge tan(pi/8).
+            Polyline arc = new Polyline();
+            arc.AddVertexAt(0, new Point2d(0, 0), 1, 0, 0);
+            arc.AddVertexAt(1, new Point2d(10, 0), 0, 0, 0);
+            arc.AddVertex(new Point3d(5, -6, 0));
+            Assert.Equal(3, arc.NumberOfVertices);
+            Assert.Equal(5, arc.GetPoint2dAt(1).X, 6);
+            Assert.Equal(-5, arc.GetPoint2dAt(1).Y, 6);
+            Assert.Equal(System.Math.Tan(System.Math.PI / 8), arc.GetBulgeAt(0), 6);
+            Assert.Equal(System.Math.Tan(System.Math.PI / 8), arc.GetBulgeAt(1), 6);
+
+            // The region under a profile takes every other profile vertex, then the base line from
+            // its right end back to its left end, closed.
+            Polyline region = Style_Helper.GetRegionUnderProfile(Open(0, 5, 1, 6, 2, 7, 3, 6, 4, 5), new Line(new Point3d(0, 0, 0), new Point3d(4, 0, 0)));
+            Assert.True(region.Closed);
+            Assert.Equal(new[] { new Point2d(0, 5), new Point2d(2, 7), new Point2d(4, 5), new Point2d(4, 0), new Point2d(0, 0) },
+                System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, region.NumberOfVertices), i => region.GetPoint2dAt(i)));
+        }
+    }
+}
