@@ -52,6 +52,8 @@ namespace LanlaZa.Windows
         public bool Visible { get; set; }
 
         public Palette AddPalette(string name, System.Windows.Forms.Control control) => new Palette();
+        /// <summary>Whether the panel may be docked to the frame's sides.</summary>
+        public bool DockEnabled { get; set; }
     }
 
     public class Palette
