@@ -10,6 +10,8 @@ using Teigha.Geometry;
 using Teigha.Runtime;
 using acApp = LanlaZa.ApplicationServices.Application;
 using Raster = CYLAVIO.Models.Raster;
+using CYLAVIO.Extensions;
+using CYLAVIO.ProgressBar;
 
 namespace CYLAVIO.Commands
 {
@@ -81,8 +83,8 @@ namespace CYLAVIO.Commands
 			app.bWorker.DoWork += app.bWorker_DoWork;
 			app.bWorker.RunWorkerCompleted += app.BWorker_RunWorkerCompleted;
 			app.progressWindow = new ProgressWindow();
-			app.progressWindow.AllowCancel = (Values.AllowCancel);
-			app.progressWindow.SetTitle("drough_test.png");
+			app.progressWindow.btnCancel.IsEnabled = (Values.AllowCancel);
+			app.progressWindow.Title = "drough_test.png";
 			// This thread starts a dispatcher loop and does nothing else, so it keeps running
 			// after the command returns.
 			System.Threading.Thread workerThread = new System.Threading.Thread(delegate ()
@@ -153,7 +155,7 @@ namespace CYLAVIO.Commands
 			else
 			{
 				// Select raster
-				var rasterFileNames = Geometry.GetRasterImagesFromDrawing(doc);
+				var rasterFileNames = doc.getRasterImages();
 				foreach(var f in rasterFileNames)
 				{
 					editor.WriteMessage("Found raster file: {0}", f);

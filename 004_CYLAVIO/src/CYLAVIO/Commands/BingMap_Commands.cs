@@ -57,7 +57,7 @@ namespace CYLAVIO.Commands
             
 
             // Get current CRS data
-            (Projection proj, UnitLANNODEX lannodex) = doc.getCurrentCRSData();
+            (Projection proj, UnitLANNODEX lannodex, _) = doc.getCurrentCRSFullData();
 
             // Check key availability
             key = Bing_Helper.getBingKey();
@@ -132,7 +132,7 @@ namespace CYLAVIO.Commands
                 currentPath = filePath;
 
                 // launch view to screenshot/import imagery
-                var bnm_view = new Bing_View(_minC, _maxC, (proj, lannodex), pts, filePath);
+                var bnm_view = new Bing_View(_minC, _maxC, (proj, lannodex), bbox, filePath);
 
                 bool? result = Application.ShowModalWindow(Application.MainWindow.Handle, bnm_view);
             }
@@ -172,14 +172,14 @@ namespace CYLAVIO.Commands
                 Application.ShowAlertDialog("Please run a command to set the Spatial Reference Handle");
                 return;
             }
-            (Projection proj, UnitLANNODEX lannodex) = doc.getCurrentCRSData();
+            (Projection proj, UnitLANNODEX lannodex, _) = doc.getCurrentCRSFullData();
 
             ObjectId id3 = UserInput.getPolylineFromUser("Please select the track");
             if (id3 == ObjectId.Null) return;
             Polyline track = (id3.getEntity() as Polyline);
             List<projXY> pPts = track.getProjXYAtInterval(2);
 
-            List<LatLon> downloadPts = pPts.inversePointTransform(proj, lannodex);
+            List<LatLon> downloadPts = pPts.Select(p => p.projectPoint(proj, lannodex)).ToList();
 
             List<double> zPts = new List<double>();
             

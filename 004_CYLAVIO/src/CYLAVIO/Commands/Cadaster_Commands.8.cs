@@ -33,14 +33,14 @@ namespace CYLAVIO.Commands
             // again instead of creating a second one.
             if (EntryPoint.palette == null)
             {
-                EntryPoint.palette = new Cadastro_Urbano();
+                EntryPoint.palette = new Views.FormPallette();
                 EntryPoint.palette.DockEnabled = false;
-                Application.ShowPalette(EntryPoint.palette.UC, true);
+                EntryPoint.palette.Visible = true;
                 Ed.Regen();
             }
             else
             {
-                Application.ShowPalette(EntryPoint.palette.UC, false);
+                EntryPoint.palette.Visible = true;
                 Ed.Regen();
             }
 

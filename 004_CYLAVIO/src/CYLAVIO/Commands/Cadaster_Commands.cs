@@ -37,7 +37,7 @@ namespace CYLAVIO.Commands
 
             ObjectId blockId = ObjectId.Null;
 
-            XDataTools.RegisterApp(XdataApps.LOT_SD_XDataAppName);
+            Utils.AssureRegApp(XdataApps.LOT_SD_XDataAppName);
 
             Document activeDoc = Cadapp.DocumentManager.MdiActiveDocument;
             Editor editor = activeDoc.Editor;
@@ -118,7 +118,7 @@ namespace CYLAVIO.Commands
                 return;
             }
 
-            XDataTools.RegisterApp(XdataApps.LOT_SD_XDataAppName);
+            Utils.AssureRegApp(XdataApps.LOT_SD_XDataAppName);
 
 
             ResultBuffer rb = BlockHelpers.GetAttributesFromSelectedEntityWithRB(activeDoc, "BY CODE", "INSERT");

@@ -6,6 +6,7 @@ using System.IO;
 using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
 using CYLAVIO.Models.Carto;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Commands
 {
@@ -134,6 +135,159 @@ namespace CYLAVIO.Commands
             return entities;
         }
     }
+    /// <summary>The highlight overrule of the cadaster commands: the colour it highlights in.</summary>
+    internal class MyHighlightOverrule : Teigha.Runtime.Overrule
+    {
+        internal int HighlightColor { get; private set; }
+        internal void SetHighlightColor(int colorIndex) => HighlightColor = colorIndex;
+    }
+
+    /// <summary>Brings a palette into view.</summary>
+    internal static class FormFade
+    {
+        internal static void FadeInt(LanlaZa.Windows.PaletteSet palette, int from) => palette.Visible = true;
+    }
+
+    /// <summary>The lot manager's settings: its base folder, kept in a file of the user's
+    /// application data.</summary>
+    internal class SID_Setting
+    {
+        public string PastaBase { get; set; } = string.Empty;
+    }
+
+    internal static class SID_Setting_Service
+    {
+        private static string File => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CYLAVIO", "sid.json");
+
+        internal static SID_Setting ObterConfiguracoesSid() =>
+            System.IO.File.Exists(File) ? Newtonsoft.Json.JsonConvert.DeserializeObject<SID_Setting>(System.IO.File.ReadAllText(File)) : new SID_Setting();
+
+        internal static void SalvarConfiguracoes(SID_Setting sid)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(File));
+            System.IO.File.WriteAllText(File, Newtonsoft.Json.JsonConvert.SerializeObject(sid));
+        }
+    }
+
+    internal static class EditorNotification
+    {
+        /// <summary>A message to the user on the command line.</summary>
+        internal static void Notification(this LanlaZa.EditorInput.Editor ed, string message) => ed.WriteMessage("\n" + message);
+    }
+
+    /// <summary>The cadaster commands' messages, built from the text they are given.</summary>
+    internal static class CommonDialogues
+    {
+        internal static string EpsgReq(string text) => text;
+        internal static string AreaCodeNeded(string code) => code;
+    }
+
+    /// <summary>The parcel commands' drawing set-up and parcel data.</summary>
+    internal static class Instance
+    {
+        /// <summary>Makes the cadaster layers when missing.</summary>
+        internal static void CreateLayerFolders()
+        {
+            foreach (string layer in new[] { Settings.Cadaster_Settings.PLOT_BOUNDARY, Settings.Cadaster_Settings.LYR_PLOTNUM, Settings.Cadaster_Settings.LYR_DIM, Settings.Cadaster_Settings.LYR_AREA })
+                Drawing.createLayer(layer, false, 7);
+        }
+
+        /// <summary>Gives the entity the parcel's extended data: the text and the code.</summary>
+        internal static void SetAttOnBlockFromRB(ObjectId id, string text, SD_DataCode code)
+        {
+            using (Transaction tr = id.Database.TransactionManager.StartTransaction())
+            {
+                var entity = (Teigha.DatabaseServices.Entity)tr.GetObject(id, OpenMode.ForWrite);
+                entity.XData = new ResultBuffer(
+                    new TypedValue((int)DxfCode.ExtendedDataRegAppName, Settings.XdataApps.LOT_SD_XDataAppName),
+                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, text),
+                    new TypedValue((int)DxfCode.ExtendedDataInteger32, (int)code));
+                tr.Commit();
+            }
+        }
+    }
+
+    /// <summary>Codes of the parcel extended data.</summary>
+    internal enum SD_DataCode { PARCEL_FAIL }
+
+    internal static class BlockNames
+    {
+        internal const string HtxtSP = nameof(HtxtSP);
+    }
+
+    internal static class BlockHelpers
+    {
+        /// <summary>Asks for an entity of the DXF type; the value of its attribute of the tag as a
+        /// buffer, or null when none is picked or it has no such attribute.</summary>
+        internal static ResultBuffer GetAttributesFromSelectedEntityWithRB(Document doc, string tag, string dxfType)
+        {
+            var r = doc.Editor.GetSelection(new LanlaZa.EditorInput.SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, dxfType) }));
+            if (r.Status != LanlaZa.EditorInput.PromptStatus.OK) return null;
+            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+                foreach (ObjectId id in r.Value.GetObjectIds())
+                    if (tr.GetObject(id, OpenMode.ForRead) is BlockReference br)
+                        foreach (ObjectId attId in br.AttributeCollection)
+                        {
+                            var att = (AttributeReference)tr.GetObject(attId, OpenMode.ForRead);
+                            if (att.Tag == tag) return new ResultBuffer(new TypedValue((int)DxfCode.Text, att.TextString));
+                        }
+            return null;
+        }
+    }
+
+    internal static class Plot_PARCELS_InsideDrawing
+    {
+        /// <summary>The drawing's projection and the parcel mark number the user enters (0 when
+        /// none is entered).</summary>
+        internal static (Models.Projection, int) InsertPM_Dialoge(Document doc)
+        {
+            var r = doc.Editor.GetInteger(new LanlaZa.EditorInput.PromptIntegerOptions("\nParcel mark number: "));
+            return (doc.getCurrentCRSFullData().Item1, r.Status == LanlaZa.EditorInput.PromptStatus.OK ? r.Value : 0);
+        }
+    }
+
+    /// <summary>Layers and text styles of the drawing tables.</summary>
+    internal static class AcMgDatabaseDataExchange
+    {
+        /// <summary>Makes the table's layer, unless the current layer is to be used.</summary>
+        internal static void BuildTableLayer(Database db, string layer, bool useCurrentLayer, bool useCurrentStyle)
+        {
+            if (!useCurrentLayer) Drawing.createLayer(layer, false, 7);
+        }
+
+        /// <summary>A new text style record of the name, font, height and width factor.</summary>
+        internal static TextStyleTableRecord GetTextStyle(string name, string fontFile, bool useCurrentLayer, bool useCurrentStyle, double height, double widthFactor) =>
+            new TextStyleTableRecord { Name = name, FileName = fontFile, TextSize = height, XScale = widthFactor };
+
+        /// <summary>The id of the working drawing's style of the record's name; the record is added
+        /// when the drawing has none.</summary>
+        internal static ObjectId AddTextStyle(TextStyleTableRecord style)
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (TextStyleTable)tr.GetObject(db.TextStyleTableId, OpenMode.ForRead);
+                ObjectId id;
+                if (table.Has(style.Name)) id = table[style.Name];
+                else
+                {
+                    table.UpgradeOpen();
+                    id = table.Add(style);
+                    tr.AddNewlyCreatedDBObject(style, true);
+                }
+                tr.Commit();
+                return id;
+            }
+        }
+    }
+
+    internal static class UndoRedo_Commands
+    {
+        /// <summary>Called when a command stops before it has drawn anything: there is nothing
+        /// of it to take back.</summary>
+        internal static void cleanUndoPaper() { }
+    }
+
     internal static class Functions_General
     {
         internal static double DEG2RAD(double degrees) => degrees * Math.PI / 180.0;
@@ -229,6 +383,29 @@ namespace CYLAVIO.Settings
         internal static string LicenseRequired => nameof(LicenseRequired);
         internal static string NoEntities => nameof(NoEntities);
         internal static string XCOVERSNEEDCURVE => nameof(XCOVERSNEEDCURVE);
+    }
+
+    /// <summary>How the table and background commands run.</summary>
+    internal static class Values
+    {
+        internal static bool UseCurrentLayer = false;
+        internal static bool UseCurrentStyle = false;
+        internal static bool UseProgressBar = true;
+        internal static bool AllowCancel = true;
+    }
+
+    internal static class Fonts
+    {
+        /// <summary>The font file of the working drawing's current text style.</summary>
+        internal static string FontNormal
+        {
+            get
+            {
+                Database db = HostApplicationServices.WorkingDatabase;
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                    return ((TextStyleTableRecord)tr.GetObject(db.Textstyle, OpenMode.ForRead)).FileName;
+            }
+        }
     }
 
     internal static class Prompts
