@@ -431,7 +431,13 @@ namespace Teigha.DatabaseServices
         /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
         public void SetVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
             Set(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
+
+        /// <summary>The polyline's kind (a plain polyline unless set otherwise).</summary>
+        public int PolylineType { get; set; }
     }
+
+    /// <summary>Kinds of polyline.</summary>
+    public enum PolylineType { PT_POLY = 0 }
 
     /// <summary>Offsets of a chain of pieces.</summary>
     internal static class Offsets

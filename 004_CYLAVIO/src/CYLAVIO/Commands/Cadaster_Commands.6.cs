@@ -21,6 +21,7 @@ using System.ComponentModel;
 using GeoJSON.Net.Geometry;
 using static System.Net.Mime.MediaTypeNames;
 using CYLAVIO.Models.Cadaster;
+using CYLAVIO.Extensions;
 using static CYLAVIO.Commands.Cadaster_Commands;
 using CYLAVIO.Views.Cadaster_Views;
 using CYLAVIO.Commands;
@@ -33,7 +34,6 @@ using System.Windows.Media;
 using NetTopologySuite.Operation.Union;
 using NetTopologySuite.Operation.Overlay;
 
-using Polygon = Teigha.DatabaseServices.Polygon;
 using Line = Teigha.DatabaseServices.Line;
 using HatchGradientAngleType = Teigha.DatabaseServices.HatchGradientAngleType;
 using HatchObjectType = Teigha.DatabaseServices.HatchObjectType;
@@ -134,23 +134,23 @@ namespace CYLAVIO.Commands {
                     // obId2 is the second pick. It supplies both the wall outline and the base
                     // point.
                     Polyline LN = (Polyline) tr.GetObject(obId2, OpenMode.ForRead);
-                    lbl = LN.ToPolyline();
+                    lbl = (Polyline)LN.Clone();
                     lbl.PolylineType = (int) Teigha.DatabaseServices.PolylineType.PT_POLY;
                     pl = lbl;
 
                     // Closedness is tested on the original entity, not the converted copy.
                     // Returning here disposes the transaction without a commit, so the command
                     // stops before any outline is built.
-                    if (LN.IsClosed) {
+                    if (LN.Closed) {
                         ed.WriteMessage(CYLAVIO.CYLAVIO_Tools.addLocalizedDescText(caduiLang._34090646, caduiLang._14090643));
                         return;
                     }
 
-                    wall = pl.SP_ToPolyline();
+                    wall = new SP_Polyline(pl);
                     // obId, the first pick, supplies the floor outline.
                     Polyline LN2 = (Polyline) tr.GetObject(obId, OpenMode.ForRead);
 
-                    floor = LN2.SP_ToPolyline();
+                    floor = new SP_Polyline(LN2);
 
                     // Coordinates are gathered from the first polyline together with the converted
                     // second one. Fewer than two points stops the command before generation.
@@ -178,7 +178,7 @@ namespace CYLAVIO.Commands {
 
                     // The first result is passed to the dialog as its first outline, and the
                     // second result as its second.
-                    polys = CYLAVIO.CYLAVIO_Tools.SP_Gen_Floor_and_Wall(floor, wall, true);
+                    polys = floor.divideIntoTwo(wall, true);
                     tr.Commit();
                 }
 

@@ -52,9 +52,9 @@ namespace CYLAVIO.Commands
 
                 int lastGlobalSplit = 0;
 
-                while (selector.SelectPolylineSegment(doc))
+                while (selector.SelectSegment(doc))
                 {
-                    polyId = selector.PolylineId;
+                    polyId = selector.SelectedPolyLine;
 
                     int lastSegment;
 
@@ -70,7 +70,7 @@ namespace CYLAVIO.Commands
                         highlightHue = poly.GetBulgeAt(0) != 0 ? 0 : 2;
                     }
 
-                    int segIndex = (int)selector.SegmentIndex;
+                    int segIndex = (int)selector.SelectedSegment;
 
                     // After the first pick, a segment is accepted only if it touches the picked
                     // run, including the wrap from the last segment to segment 0. Repeats are
@@ -98,7 +98,7 @@ namespace CYLAVIO.Commands
                         {
                             highlightedSegments.Add((polyId, segIndex));
 
-                            highlighter.HighlightSegmentTransient(polyId, segIndex, highlightHue);
+                            highlighter.SetSegmentHighlight(polyId, segIndex, highlightHue);
 
                             Tools.Common.Common.UpdateView();
 
@@ -115,7 +115,7 @@ namespace CYLAVIO.Commands
                     {
                         highlightedSegments.Add((polyId, segIndex));
 
-                        highlighter.HighlightSegmentTransient(polyId, segIndex, highlightHue);
+                        highlighter.SetSegmentHighlight(polyId, segIndex, highlightHue);
 
                         Tools.Common.Common.UpdateView();
 
@@ -128,7 +128,7 @@ namespace CYLAVIO.Commands
                         allSplitPoints.Add(segIndex);
                     }
 
-                } //while (selector.SelectPolylineSegment(doc))
+                } //while (selector.SelectSegment(doc))
 
                 // A single picked segment does nothing. At least two adjacent segments are needed
                 // to form a frontline.

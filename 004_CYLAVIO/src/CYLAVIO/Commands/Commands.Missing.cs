@@ -281,6 +281,35 @@ namespace CYLAVIO.Commands
         }
     }
 
+    /// <summary>The active drawing, as the raster import command reads it.</summary>
+    internal static class entities
+    {
+        internal static Document mdi_active_document => Application.DocumentManager.MdiActiveDocument;
+    }
+
+    /// <summary>The raster import command's captions; each is looked up by its own name.</summary>
+    internal static class caduiLang
+    {
+        internal static string _4080404 => EntryPoint.readLangValue(nameof(_4080404));
+        internal static string _14090643 => EntryPoint.readLangValue(nameof(_14090643));
+        internal static string _24090643 => EntryPoint.readLangValue(nameof(_24090643));
+        internal static string _34090642 => EntryPoint.readLangValue(nameof(_34090642));
+        internal static string _34090643 => EntryPoint.readLangValue(nameof(_34090643));
+        internal static string _34090644 => EntryPoint.readLangValue(nameof(_34090644));
+        internal static string _34090646 => EntryPoint.readLangValue(nameof(_34090646));
+        internal static string _34090647 => EntryPoint.readLangValue(nameof(_34090647));
+        internal static string _44090642 => EntryPoint.readLangValue(nameof(_44090642));
+    }
+
+    internal enum SPDB_License_Exipiry_Date_Error { Valid, Expired }
+
+    internal static class CYLAVIO_SIS_Tools
+    {
+        /// <summary>Expired when the licence key has no days left.</summary>
+        internal static SPDB_License_Exipiry_Date_Error is_valid_SPDB_license_expiry_date(Database db) =>
+            EntryPoint.LicenseKey.DaysLeft > 0 ? SPDB_License_Exipiry_Date_Error.Valid : SPDB_License_Exipiry_Date_Error.Expired;
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
@@ -323,6 +352,41 @@ namespace CYLAVIO.DB
             pl.Closed = true;
             pl.Layer = circle.Layer;
             return pl;
+        }
+    }
+}
+
+namespace CYLAVIO
+{
+    /// <summary>Drawing helpers of the raster import command.</summary>
+    internal static class CYLAVIO_Tools
+    {
+        /// <summary>The drawing's coordinate system record; null when none is assigned.</summary>
+        internal static ResultBuffer GetView(Document doc, int index) => doc.GetXrecord(Constants.Dictionary.Name, index == 0 ? Constants.Dictionary.Key : Constants.Dictionary.TargetKey);
+
+        internal static void ZoomExtens() => Application.DocumentManager.MdiActiveDocument.Editor.ZoomExtents();
+
+        internal static void ClearSelection() => Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(new ObjectId[0]);
+
+        /// <summary>The text followed by its description.</summary>
+        internal static string addLocalizedDescText(string text, string description) => string.IsNullOrEmpty(description) ? text : text + " " + description;
+
+        /// <summary>The vertices of the first polyline, then those of the second (reversed when
+        /// asked), as model points.</summary>
+        internal static List<Models.ModelPoint> SP_Get_PolylineCoordinates(Polyline first, Polyline second, bool reverseSecond)
+        {
+            var points = new List<Models.ModelPoint>();
+            for (int i = 0; i < first.NumberOfVertices; i++)
+            {
+                var p = first.GetPoint3dAt(i);
+                points.Add(new Models.ModelPoint(p.X, p.Y, p.Z));
+            }
+            for (int k = 0; k < second.NumberOfVertices; k++)
+            {
+                var p = second.GetPoint3dAt(reverseSecond ? second.NumberOfVertices - 1 - k : k);
+                points.Add(new Models.ModelPoint(p.X, p.Y, p.Z));
+            }
+            return points;
         }
     }
 }
