@@ -1,4 +1,5 @@
 using System;
+using CYLAVIO;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -11,6 +12,8 @@ namespace Singletons
     {
         private sealed partial class ProgressReporter
         {
+            public BackgroundWorker Worker;
+
             /// <summary>
             /// Callback from the conversion library; the value returned tells it whether to keep
             /// going, and it differs only on whether the worker has a cancel pending.

@@ -1,3 +1,4 @@
+using CYLAVIO;
 using System.Collections.Generic;
 using System.Linq;
 

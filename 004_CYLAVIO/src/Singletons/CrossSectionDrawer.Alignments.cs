@@ -33,6 +33,14 @@ namespace Singletons
             return alignments;
         }
 
+        /// <summary>The polyline of the named alignment (null when there is none).</summary>
+        public static ObjectId GetPolylineId(string alignmentName)
+        {
+            foreach (Alignment alignment in GetAlignments())
+                if (alignment.Name == alignmentName) return alignment.oid;
+            return ObjectId.Null;
+        }
+
         public static List<string> GetAlignmentNames()
         {
             List<string> names = new List<string>();

@@ -1,3 +1,4 @@
+using CYLAVIO;
 using CYLAVIO.ProgressBar;
 
 namespace Singletons

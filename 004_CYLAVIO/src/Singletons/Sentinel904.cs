@@ -1,3 +1,4 @@
+using CYLAVIO;
 namespace Singletons
 {
     internal static class Sentinel904

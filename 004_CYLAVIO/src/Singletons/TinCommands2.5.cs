@@ -1,3 +1,4 @@
+using CYLAVIO;
 using CYLAVIO.ViewModels.Topography_VMs;
 using System;
 using System.Collections.Generic;
