@@ -136,7 +136,7 @@ namespace Singletons
                 // Set Elevation
                 pl.Elevation = minElev;
 
-                pl.Color = Teigha.Colors.Color.FromRgb(ElevColor.Red, ElevColor.Green, ElevColor.Blue);
+                pl.Color = Teigha.Colors.Color.FromRgb(ElevColor.R, ElevColor.G, ElevColor.B);
 
                 int numberDone = hatchIds.Add(pl.ObjectId);
 

@@ -19,7 +19,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "CLBL_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/clbl/", "Import Raster Image")]
         public static void LabelContours()
         {
-            Document doc = GetDocument();
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
 
@@ -33,10 +33,10 @@ namespace Singletons
 
             // The value returned by AcceotTerms is compared with a per-command constant, and a
             // match stops the command before the dialog opens.
-            long res = AcceotTerms(dwg);
+            long res = SlotHolder114.GetEntityId(dwg);
             if (res == ResourceConstants.ReadInt32(228096))
             {
-                TermExist(LogMessage($"159045"));
+                SlotHolder046.ReportError(LogMessage($"159045"));
                 return;
             }
 
@@ -45,7 +45,7 @@ namespace Singletons
 
 
             // The save runs whatever the dialog returned, so cancelling the dialog still saves.
-            Save_Xdocument();
+            CommandFinisher.Finish();
             return;
 
         }
@@ -54,7 +54,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "RCLB_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/rclb/", "Import Raster Image")]
         public static void RelabelContours()
         {
-            Document doc = GetDocument();
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
 
@@ -64,10 +64,10 @@ namespace Singletons
                 return;
             }
 
-            long res = AcceotTerms(dwg);
+            long res = SlotHolder114.GetEntityId(dwg);
             if (res == ResourceConstants.ReadInt32(228104))
             {
-                TermExist(LogMessage($"159045"));
+                SlotHolder046.ReportError(LogMessage($"159045"));
                 return;
             }
 
@@ -75,7 +75,7 @@ namespace Singletons
             var res2 = result.ShowDialog();
 
 
-            Save_Xdocument();
+            CommandFinisher.Finish();
             return;
 
         }
@@ -84,7 +84,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "LPT_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/lpt/", "Import Raster Image")]
         public static void ProfileFromTin()
         {
-            Document doc = GetDocument();
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
 
@@ -94,35 +94,34 @@ namespace Singletons
                 return;
             }
 
-            long res = AcceotTerms(dwg);
+            long res = SlotHolder114.GetEntityId(dwg);
             if (res == ResourceConstants.ReadInt32(228116))
             {
-                TermExist(LogMessage($"159045"));
+                SlotHolder046.ReportError(LogMessage($"159045"));
                 return;
             }
-            // The xdata application must be switched to xdataXLSECapp before the layout and
-            // alignment lookups, which run under whatever application is current.
-            xdataApps = xdataXLSECapp;
-            var laysnames = CrossSectionDrawer.GetLayoutsNames();
-            var alignments = CrossSectionDrawer.GetLayoutsAlignments();
-            var tindatasets = GetTinDatasets();
+            // The xdata application xdataXLSECapp is registered before the alignment lookups.
+            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            var laysnames = CrossSectionDrawer.GetAlignmentNames();
+            var alignments = CrossSectionDrawer.GetAlignments();
+            var tindatasets = SingletonHolder1119.GetTinDatasets();
             // Both checks run only after all three lookups have been made; a drawing with no
             // layouts ends here even if TIN datasets exist.
             if (laysnames.Count == 0)
             {
-                TermExist(LogMessage($"191935"));
+                SlotHolder046.ReportError(LogMessage($"191935"));
                 return;
             }
             if (tindatasets.Count == 0)
             {
-                TermExist(LogMessage($"190619"));
+                SlotHolder046.ReportError(LogMessage($"190619"));
                 return;
             }
             var result = new Profile_From_Tin_View(alignments, tindatasets);
             var res2 = result.ShowDialog();
 
 
-            Save_Xdocument();
+            CommandFinisher.Finish();
             return;
 
         }
@@ -131,7 +130,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "LPC_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/lpc/", "Import Raster Image")]
         public static void ProfileFromContours()
         {
-            Document doc = GetDocument();
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
 
@@ -141,19 +140,19 @@ namespace Singletons
                 return;
             }
 
-            long res = AcceotTerms(dwg);
+            long res = SlotHolder114.GetEntityId(dwg);
             if (res == ResourceConstants.ReadInt32(228132))
             {
-                TermExist(LogMessage($"159045"));
+                SlotHolder046.ReportError(LogMessage($"159045"));
                 return;
             }
-            xdataApps = xdataXLSECapp;
-            var laysnames = CrossSectionDrawer.GetLayoutsNames();
-            var alignments = CrossSectionDrawer.GetLayoutsAlignments();
+            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            var laysnames = CrossSectionDrawer.GetAlignmentNames();
+            var alignments = CrossSectionDrawer.GetAlignments();
 
             if (laysnames.Count == 0)
             {
-                TermExist(LogMessage($"191935"));
+                SlotHolder046.ReportError(LogMessage($"191935"));
                 return;
             }
 
@@ -161,7 +160,7 @@ namespace Singletons
             var res2 = result.ShowDialog();
 
 
-            Save_Xdocument();
+            CommandFinisher.Finish();
             return;
 
         }
@@ -170,10 +169,10 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "PCSV_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/pcsv/", "Import Raster Image")]
         public static void ImportProfileCsv()
         {
-            // Unlike the TIN and contour commands, this one sets xdataApps before the licence
-            // check, so the global changes even when the licence is refused.
-            xdataApps = xdataXLSECapp;
-            Document doc = GetDocument();
+            // Unlike the TIN and contour commands, this one registers the xdata application
+            // before the licence check, so it is registered even when the licence is refused.
+            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
 
@@ -183,7 +182,7 @@ namespace Singletons
                 return;
             }
 
-            string selectedLayer = GetSelectedLayer(LogMessage($"03170", "03700"));
+            string selectedLayer = CYLAVIO.Extensions.UserInput.getFiletoOpenFromUser(LogMessage($"03170"), LogMessage($"03700"));
             // An empty layer name means nothing was chosen, and the command ends without any
             // message.
             if (selectedLayer == "") return;
@@ -207,12 +206,12 @@ namespace Singletons
 
             // The minimum and maximum are set only after the placement point is picked, so
             // cancelling the point prompt never touches the profile.
-            SetProfilMinMax(selectedProfile, LogMessage($"20920"));
+            selectedProfile.setProperties(LogMessage($"20920"));
 
             var profStyles = GOProfilStyles(selectedLayer);
-            // Only the style whose LayerName is "0" is used; if none matches, firstLaystyle is
+            // Only the style whose profile line layer is "0" is used; if none matches, firstLaystyle is
             // null and SetProfilLayStyle receives null.
-            var firstLaystyle = profStyles.Where(a => a.LayerName == "0").FirstOrDefault();
+            var firstLaystyle = profStyles.Where(a => a.ProfileLineLayer == "0").FirstOrDefault();
 
 
             SetProfilLayStyle(selectedProfile, firstLaystyle);
@@ -223,7 +222,7 @@ namespace Singletons
 
             CrossSectionBuilder2.DrawProfile(selectedProfile, position);
 
-            Save_Xdocument();
+            CommandFinisher.Finish();
             return;
 
         }
@@ -232,8 +231,8 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "LTC_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/pcsv/", "Import Raster Image")]
         public static void ImportProfileWithSettings()
         {
-            xdataApps = xdataXLSECapp;
-            Document doc = GetDocument();
+            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
 
@@ -243,7 +242,7 @@ namespace Singletons
                 return;
             }
 
-            string selectedLayer = GetSelectedLayer(LogMessage($"03170", "03700"));
+            string selectedLayer = CYLAVIO.Extensions.UserInput.getFiletoOpenFromUser(LogMessage($"03170"), LogMessage($"03700"));
             if (selectedLayer == "") return;
 
             Profile selectedProfile = CrossSectionBuilder2.ReadProfile(selectedLayer);
@@ -276,20 +275,20 @@ namespace Singletons
 
             if (selectedProfile.prfpoints.Count == 0) return;
 
-            SetProfilMinMax(selectedProfile, LogMessage($"20920"));
+            selectedProfile.setProperties(LogMessage($"20920"));
 
             CrossSectionBuilder2.DrawProfile(selectedProfile, position, true, ResourceConstants.ReadInt32(228232), ResourceConstants.ReadDouble(228236));
 
-            // The export reads the "Dimstyle" variable from active_dwg rather than from doc, and
+            // The export reads the "Dimstyle" system variable, and
             // an empty value skips the export and the save below.
-            String txtStyle = active_dwg.GetVar<String>("Dimstyle");
+            String txtStyle = Application.GetSystemVariable("DIMSTYLE") as String;
 
-            // Returning here also skips Save_Xdocument, so a profile already drawn is left without
-            // the save that the other paths perform.
+            // Returning here also skips CommandFinisher.Finish, so a profile already drawn is left without
+            // the finish that the other paths perform.
             if (txtStyle == "") return;
             CrossSectionBuilder2.ExportProfilePoints(selectedProfile, txtStyle);
 
-            Save_Xdocument();
+            CommandFinisher.Finish();
             return;
 
         }

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal partial class TopographyCommands
+    {
+        // The hidden strings of the given ids, one after the other.
+        internal static string LogMessage(params string[] ids) => string.Concat(ids.Select(id => StringTable.ReadInternedString(int.Parse(id))));
+
+        // The profile styles of the session's style file.
+        internal static List<ProfileStyle> GOProfilStyles(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(CYLAVIO.Session.Get_TYPESET_LOC());
+
+        internal static void SetProfilLayStyle(Profile profile, ProfileStyle style) => profile.style = style;
+
+        // The vertical and horizontal factors the profile is drawn with.
+        internal static void ChangeProfileHW(Profile profile, double height, double width)
+        {
+            profile.VX = height;
+            profile.HX = width;
+        }
+
+        internal static void SetProfileScale(Profile profile, double scale, bool vertical)
+        {
+            if (vertical) profile.VX = scale; else profile.HX = scale;
+        }
+    }
+}
