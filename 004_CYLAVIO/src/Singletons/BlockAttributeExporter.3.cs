@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Windows.Forms;
 using SharpKml.Base;
 using SharpKml.Dom;
+using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.PointGroup;
