@@ -3,6 +3,7 @@ using System.Linq;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 
@@ -25,14 +26,14 @@ namespace CYLAVIO
         /// <summary>The format that writes a number with the given count of decimals.</summary>
         public static string numericFormat(int precision) => "F" + precision;
 
-        /// <summary>Makes the layer when missing (see Drawing.createLayer) in the active drawing.</summary>
-        public static void makeLayer(Database db, string name, bool setCurrent, short colorIndex) => Drawing.createLayer(name, setCurrent, colorIndex);
+        /// <summary>Makes the layer in the database's drawing when missing (see DatabaseExtensions.AddLayer).</summary>
+        public static void makeLayer(Database db, string name, bool setCurrent, short colorIndex) => db.AddLayer(name, setCurrent, colorIndex);
 
         /// <summary>Makes the layer when missing and gives it the line weight.</summary>
         public static void addLayer(string name, bool setCurrent, short lineWeight)
         {
-            Drawing.createLayer(name, setCurrent, 7);
             Database db = acDB();
+            db.AddLayer(name, setCurrent, 7);
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
                 LayerTable lt = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
