@@ -159,11 +159,11 @@ namespace Singletons
                 {
                     if (boolOnCode == true)
                     {
-                    List<XSECLINE> AcadDataTables = CrossSectionBuilder.FindDataTablesForPolyParms(al.PolylineId);
-                    CrossSectionBuilder.WriteXsecLinesXdata(AcadDataTables, al.AlName, al.PolylineId);
+                    List<XSECLINE> AcadDataTables = CrossSectionBuilder.FindDataTablesForPolyParms(al.oid);
+                    CrossSectionBuilder.WriteXsecLinesXdata(AcadDataTables, al.Name, al.oid);
                     }
-                    ObjectId alObjId = al.PolylineId;
-                    CrossSectionDrawer.SetAlignmentXdata(alObjId.Handle, al.PolylineId, al.AlName, al.lengthOfAlignment1);
+                    ObjectId alObjId = al.oid;
+                    CrossSectionDrawer.SetAlignmentXdata(alObjId.Handle, al.oid, al.Name, al.length);
                 }
             }
         }

@@ -23,13 +23,13 @@ namespace Singletons
             {
                 // All three edges are tested the same way. The order of the edges sets their order
                 // in lines2, which the indexed picks below rely on.
-                List<SP_Line> lines = Common.GetLineList();
-                lines.Add(CadasterNetLoaderHelper.SP_Line(start, end));
-                lines.Add(CadasterNetLoaderHelper.SP_Line(end, vertex));
-                lines.Add(CadasterNetLoaderHelper.SP_Line(vertex, start));
+                List<SP_Line> lines = new List<SP_Line>();
+                lines.Add(new SP_Line(start, end));
+                lines.Add(new SP_Line(end, vertex));
+                lines.Add(new SP_Line(vertex, start));
 
 
-                List<SP_Line> lines2 = Common.GetLineList();
+                List<SP_Line> lines2 = new List<SP_Line>();
                 foreach (SP_Line line in lines)
                 {
                     var pp = (Point3d)line.StartPoint;
@@ -125,12 +125,12 @@ namespace Singletons
 
             try
             {
-                List<Line> lines = Common.GetLineDBList();
-                lines.Add(CadasterNetLoaderHelper.LineFromPoints(start, end));
-                lines.Add(CadasterNetLoaderHelper.LineFromPoints(end, vertex));
-                lines.Add(CadasterNetLoaderHelper.LineFromPoints(vertex, start));
+                List<Line> lines = new List<Line>();
+                lines.Add(new Line(start, end));
+                lines.Add(new Line(end, vertex));
+                lines.Add(new Line(vertex, start));
 
-                List<Line> lines2 = Common.GetLineDBList();
+                List<Line> lines2 = new List<Line>();
                 foreach (Line line in lines)
                 {
                     var pp = (Point3d)line.StartPoint;
@@ -240,9 +240,8 @@ namespace Singletons
             LanlaZa.ApplicationServices.Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = doc.Database;
             LanlaZa.EditorInput.Editor acDocEd = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
-            // The application name must be registered in the RegApp table before xdata under that
-            // name can be written.
-            Common.RegAppTable(Layers.CYLAVIO_Alignment_Layer, ResourceConstants.ReadInt32(136972) != 0, (short)ResourceConstants.ReadInt32(136976));
+            // The alignment layer is made sure of before the xdata is written.
+            CYLAVIO.Utils.addLayer(Layers.CYLAVIO_Alignment_Layer, ResourceConstants.ReadInt32(136972) != 0, (short)ResourceConstants.ReadInt32(136976));
 
             // Group 1001 with the application name must come first, because the xdata that follows
             // belongs to that application.

@@ -9,7 +9,6 @@ using CYLAVIO.Models.Topography;
 
 namespace Singletons
 {
-    using CYLAVIO.Utills;
 
     using System.Windows.Media.Animation;
 
@@ -24,9 +23,9 @@ namespace Singletons
             Database database = doc.Database;
             LanlaZa.EditorInput.Editor editor = doc.Editor;
 
-            ObjectId polObjectId = viewModel.CenterlineId;
-            double XDE = viewModel.Spacing;
-            bool XSAVETP = viewModel.SaveTopography;
+            ObjectId polObjectId = viewModel.getPolygonId;
+            double XDE = viewModel.Interval;
+            bool XSAVETP = viewModel.annotate;
 
             try
             {
@@ -40,16 +39,16 @@ namespace Singletons
 
                     // Symmetric mode uses one half-width on both sides; otherwise left and right
                     // widths are passed separately.
-                    if (viewModel.IsSymmetric)
+                    if (viewModel.bFix)
                     {
-                        double halfwidth = viewModel.HalfWidth;
-                        reyuur = SampleSectionsByCount(polyline, XDE, halfwidth, viewModel.StartChainage);
+                        double halfwidth = viewModel.CorrdorWidth;
+                        reyuur = SampleSectionsByCount(polyline, XDE, halfwidth, viewModel.startChainage);
                     }
                     else
                     {
                         double rightside = viewModel.RightWidth;
                         double leftside = viewModel.LeftWidth;
-                        reyuur = SampleSectionsByRange(polyline, XDE, leftside, rightside, viewModel.StartChainage);
+                        reyuur = SampleSectionsByRange(polyline, XDE, leftside, rightside, viewModel.startChainage);
                     }
                     foreach (var line in reyuur)
                     {
@@ -57,10 +56,10 @@ namespace Singletons
                         // a new drawing line.
                         using (line)
                         {
-                            using (Teigha.DatabaseServices.Line newLine = new Teigha.DatabaseServices.Line(line.StartPt, line.EndPt))
+                            using (Teigha.DatabaseServices.Line newLine = new Teigha.DatabaseServices.Line(line.sp, line.ep))
                             {
                                 // Every new line takes the layer named in the view model.
-                                newLine.Layer = viewModel.Layer;
+                                newLine.Layer = viewModel.xlineLayer;
 
                                 blockTableRecord.AppendEntity(newLine);
 
@@ -130,7 +129,7 @@ namespace Singletons
                         XSECLINE xsec = new XSECLINE(newLineEdit.StartPoint, newLineEdit.EndPoint);
                         // The label is the distance along the polyline shifted by the start
                         // chainage. Example: start chainage 1000 at distance 20 gives 1020.
-                        xsec.TitleName = xpt + center;
+                        xsec.chainage = xpt + center;
                         xsec.center = pt2;
                         lineuuur.Add(xsec);
                     }
@@ -156,7 +155,7 @@ namespace Singletons
             using (Teigha.DatabaseServices.Line newline = CreateOffsetLine(pt3, halfwidth, pt, pt1))
             {
                 XSECLINE exec = new XSECLINE(newline.StartPoint, newline.EndPoint);
-                exec.TitleName = poly.Length + center;
+                exec.chainage = poly.Length + center;
                 exec.center = pt3;
                 lineuuur.Add(exec);
             }
@@ -199,7 +198,7 @@ namespace Singletons
                     using (Teigha.DatabaseServices.Line newLineEdit = CreateOffsetLine(pt2, leftside, rightside, pt, pt1))
                     {
                         XSECLINE xsec = new XSECLINE(newLineEdit.StartPoint, newLineEdit.EndPoint, pt2);
-                        xsec.TitleName = xpt + center;
+                        xsec.chainage = xpt + center;
                         xsec.center = pt2;
                         lineuuur.Add(xsec);
                     }
@@ -221,7 +220,7 @@ namespace Singletons
             using (Teigha.DatabaseServices.Line newline = CreateOffsetLine(pt3, leftside, rightside, pt, pt1))
             {
                 XSECLINE exec = new XSECLINE(newline.StartPoint, newline.EndPoint, pt3);
-                exec.TitleName = poly.Length + center;
+                exec.chainage = poly.Length + center;
                 exec.center = pt3;
                 lineuuur.Add(exec);
             }

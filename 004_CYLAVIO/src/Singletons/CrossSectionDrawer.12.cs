@@ -25,15 +25,15 @@ namespace Singletons
             Document doc = Acap.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             Editor ed = doc.Editor;
-            ObjectId polylineId = viewModel.PolylineId;
-            string xsecTag = viewModel.XsecTag;
-            double offset = viewModel.OffsetStart;
+            ObjectId polylineId = viewModel.getPolygonId;
+            string xsecTag = viewModel.xlnGroup;
+            double offset = viewModel.startChainage;
 
             // Removal runs before the new sections are built, so redrawing the same alignment
             // leaves no duplicate lines or labels.
-            RemoveExistingSections(polylineId, xsecTag, viewModel.AlignmentName);
-            Glacier3.CreateLayer(db, viewModel.XsecLayer, ResourceConstants.ReadInt32(137396) != 0, viewModel.XsecLayerColor);
-            Glacier3.CreateLayer(db, viewModel.TextLayer, ResourceConstants.ReadInt32(137400) != 0, viewModel.TextLayerColor);
+            RemoveExistingSections(polylineId, xsecTag, viewModel.selAlignementName);
+            Glacier3.CreateLayer(db, viewModel.xlineLayer, ResourceConstants.ReadInt32(137396) != 0, viewModel.acColor);
+            Glacier3.CreateLayer(db, viewModel.xlineTextLayer, ResourceConstants.ReadInt32(137400) != 0, viewModel.acTextColor);
 
             List<XSECLINE> xseclines = new List<XSECLINE>();
 
@@ -51,16 +51,16 @@ namespace Singletons
 
                     // The line positions come from either a single interval or separate east and
                     // west intervals. Both ways return the list that the loop draws.
-                    if (viewModel.UseXsecInterval)
+                    if (viewModel.bFix)
                     {
-                        double Interval = viewModel.XsecInterval;
-                        xseclines = SampleSectionsByCount(pl, offset, Interval, viewModel.XsecWidth);
+                        double Interval = viewModel.Interval;
+                        xseclines = SampleSectionsByCount(pl, offset, Interval, viewModel.CorrdorWidth);
                     }
                     else
                     {
-                        double einterval = viewModel.EastXsecInterval;
-                        double winterval = viewModel.WestXsecInterval;
-                        xseclines = SampleSectionsByRange(pl, offset, winterval, einterval, viewModel.XsecWidth);
+                        double einterval = viewModel.RightWidth;
+                        double winterval = viewModel.LeftWidth;
+                        xseclines = SampleSectionsByRange(pl, offset, winterval, einterval, viewModel.CorrdorWidth);
                     }
 
 
@@ -77,7 +77,7 @@ namespace Singletons
                     {
                         // Stations equal to this stored value are skipped. They get no line, no
                         // label and no progress step.
-                        if (xsecline.Station == ResourceConstants.ReadDouble(137420))
+                        if (xsecline.chainage == ResourceConstants.ReadDouble(137420))
                         {
                             continue;
                         }
@@ -88,37 +88,37 @@ namespace Singletons
                         TypedValue[] xdat_xln = new TypedValue[7] {
                             new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.xdataXLNapp),
                             new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecTag),
-                            new TypedValue((int)DxfCode.ExtendedDataAsciiString, viewModel.AlignmentName),
-                            new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.Location.ToString()),
+                            new TypedValue((int)DxfCode.ExtendedDataAsciiString, viewModel.selAlignementName),
+                            new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.chainage.ToString()),
                             new TypedValue((int)DxfCode.ExtendedDataAsciiString, pl.Layer.ToString()),
-                            new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.Distance.ToString()),
+                            new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.leftOff.ToString()),
                             new TypedValue((int)DxfCode.ExtendedDataAsciiString, polylineId.Handle.ToString())
                         };
 
                         ResultBuffer rb = new ResultBuffer(xdat_xln);
 
-                        using (Line xsectionLine = new Line(xsecline.StartPoint, xsecline.EndPoint))
+                        using (Line xsectionLine = new Line(xsecline.sp, xsecline.ep))
                         {
-                            xsectionLine.Layer = viewModel.XsecLayer;
+                            xsectionLine.Layer = viewModel.xlineLayer;
 
                             // The extended data is attached before the line is appended to model
                             // space.
                             xsectionLine.XData = rb;
 
-                            if (viewModel.LabelXsecs)
+                            if (viewModel.annotate)
                             {
                                 DBText t = new DBText();
 
-                                t.TextStyleId = viewModel.TextStyle;
-                                t.Layer = viewModel.TextLayer;
+                                t.TextStyleId = db.Textstyle;
+                                t.Layer = viewModel.xlineTextLayer;
                                 // The label shows the station rounded to a stored number of
                                 // decimals. With two decimals, 1234.5678 shows as 1234.57.
-                                t.TextString = Math.Round(xsecline.Location, ResourceConstants.ReadInt32(137488)).ToString();
+                                t.TextString = Math.Round(xsecline.chainage, ResourceConstants.ReadInt32(137488)).ToString();
                                 // The label follows the line's angle, so it sits along the section
                                 // line.
                                 t.Rotation = xsectionLine.Angle;
                                 t.Justify = AttachmentPoint.BottomCenter;
-                                t.AlignmentPoint = xsecline.LabelPoint;
+                                t.AlignmentPoint = xsecline.ep;
 
                                 // The label's extended data has the same first five values as the
                                 // line's, but its sixth value is the elevation, and it carries no
@@ -126,10 +126,10 @@ namespace Singletons
                                 var xdat = new TypedValue[6] {
                                     new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.xdataXLNapp),
                                     new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecTag),
-                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, viewModel.AlignmentName),
-                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.Location.ToString()),
+                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, viewModel.selAlignementName),
+                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.chainage.ToString()),
                                     new TypedValue((int)DxfCode.ExtendedDataAsciiString, pl.Layer.ToString()),
-                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.Elevation.ToString())
+                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, xsecline.center.Z.ToString())
                                     };
 
                                 var rbb = new ResultBuffer(xdat);

@@ -41,6 +41,33 @@ namespace Singletons
             return ObjectId.Null;
         }
 
+        /// <summary>
+        /// Erases the section lines and labels drawn earlier for the alignment under the tag: the
+        /// entities whose section xdata starts with that tag and alignment name (as
+        /// DrawSectionLines writes them).
+        /// </summary>
+        public static void RemoveExistingSections(ObjectId polylineId, string tag, string alignmentName)
+        {
+            Database db = polylineId.Database ?? LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                BlockTable bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                BlockTableRecord ms = (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead);
+                foreach (ObjectId id in ms)
+                {
+                    Entity ent = (Entity)tr.GetObject(id, OpenMode.ForRead);
+                    TypedValue[] values = ent.GetXDataForApplication(XdataApps.xdataXLNapp)?.AsArray();
+                    if (values == null || values.Length < 3) continue;
+                    if (System.Convert.ToString(values[1].Value) == tag && System.Convert.ToString(values[2].Value) == alignmentName)
+                    {
+                        ent.UpgradeOpen();
+                        ent.Erase();
+                    }
+                }
+                tr.Commit();
+            }
+        }
+
         public static List<string> GetAlignmentNames()
         {
             List<string> names = new List<string>();
