@@ -140,7 +140,7 @@ namespace Singletons
                         // This is the signed distance from the point to the line Ax + By + C = 0,
                         // so markers on opposite sides get opposite signs. For example, with A =
                         // 0, B = 1, C = -5, a point at y = 8 gives D = 3.
-                        ptsLin.D = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / InstanceHolder06912.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
+                        ptsLin.Distance = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / InstanceHolder06912.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
                     }
                     // Sorting by the compared value puts the section in order along its offsets
                     // before it is rounded and stored. The comparison delegate is created on first
@@ -151,7 +151,7 @@ namespace Singletons
                     {
                         // Offset and elevation are rounded here, so distance and sorting are
                         // computed on the raw values.
-                        var oelev = Yarrow.CreateOffElv(InstanceHolder1248.Round(offElv.D, ResourceConstants.ReadInt32(147308)), InstanceHolder1248.Round(offElv.Z, ResourceConstants.ReadInt32(147312)));
+                        var oelev = Yarrow.CreateOffElv(InstanceHolder1248.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), InstanceHolder1248.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
                         InstanceHolder884.SetPrimary(oelev, Workshop.GetPrimary(offElv));
                         RibbonToken.SetSecondary(oelev, StateHolder51.GetSecondary(offElv));
                         Thistle.SetTertiary(oelev, SingletonHolder145.GetTertiary(offElv));

@@ -89,7 +89,7 @@ namespace Singletons
                 StaticHolder0314.Invoke(offset);
 
             internal int ComparePoints(ModelPoint first, ModelPoint second) =>
-                MarkerType080.Compare(ref first.D, second.D);
+                MarkerType080.Compare(ref first.Distance, second.Distance);
 
             /// <summary>
             /// The match is exact equality against a stored constant, so a nearly equal value does

@@ -33,11 +33,11 @@ namespace Singletons
         /// </summary>
         public static void NormalizeListElevations(List<ModelPoint> points, Polyline polyline)
         {
-            double startDistance = points[0].L;
+            double startDistance = points[0].Length;
 
             foreach (ModelPoint point in points)
             {
-                point.L = point.L - startDistance;
+                point.Length = point.Length - startDistance;
             }
 
         }
@@ -52,7 +52,7 @@ namespace Singletons
                 try
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(string.Concat(StringTable.ReadInternedString(23821), point.x, StringTable.ReadInternedString(29358), point.y));
-                    point.L = GetDistanceAlongCurve(polyline, new Point3d(point.x, point.y, 0));
+                    point.Length = GetDistanceAlongCurve(polyline, new Point3d(point.x, point.y, 0));
                 }
                 catch (Exception)
                 {
@@ -168,15 +168,15 @@ namespace Singletons
             {
                 text = new DBText();
                 text.Height = textHeight;
-                text.Position = new Point3d(origin.X + points[i].L, origin.Y - offset, 0);
+                text.Position = new Point3d(origin.X + points[i].Length, origin.Y - offset, 0);
                 DBText label = text;
-                double elevation = Math.Round(points[i].Z, 2);
+                double elevation = Math.Round(points[i].ZCoordinate, 2);
                 label.TextString = Convert.ToString(elevation);
                 text.HorizontalMode = TextHorizontalMode.TextCenter;
                 text.VerticalMode = TextVerticalMode.TextVerticalMid;
                 // With non-left alignment the text is placed by AlignmentPoint, so it is set to
                 // the same spot as Position.
-                text.AlignmentPoint = new Point3d(origin.X + points[i].L, origin.Y - offset, 0);
+                text.AlignmentPoint = new Point3d(origin.X + points[i].Length, origin.Y - offset, 0);
                 text.Rotation = 0;
                 texts.Add(text);
             }
@@ -198,13 +198,13 @@ namespace Singletons
             {
                 text = new DBText();
                 text.Height = textHeight;
-                text.Position = new Point3d(origin.X + points[i].L, origin.Y - offset, 0);
+                text.Position = new Point3d(origin.X + points[i].Length, origin.Y - offset, 0);
                 DBText label = text;
-                double distance = Math.Round(points[i].L, 2);
+                double distance = Math.Round(points[i].Length, 2);
                 label.TextString = Convert.ToString(distance);
                 text.HorizontalMode = TextHorizontalMode.TextCenter;
                 text.VerticalMode = TextVerticalMode.TextVerticalMid;
-                text.AlignmentPoint = new Point3d(origin.X + points[i].L, origin.Y - offset, 0);
+                text.AlignmentPoint = new Point3d(origin.X + points[i].Length, origin.Y - offset, 0);
                 text.Rotation = 0;
                 texts.Add(text);
             }
@@ -285,20 +285,20 @@ namespace Singletons
         /// </summary>
         public static double GetMinElevation(List<ModelPoint> points)
         {
-            double elevation = points[0].Z;
+            double elevation = points[0].ZCoordinate;
             for (int i = 0; i < points.Count; i += 1)
             {
-                if (points[i].Z < elevation) elevation = points[i].Z;
+                if (points[i].ZCoordinate < elevation) elevation = points[i].ZCoordinate;
             }
             return elevation;
         }
 
         public static double GetMaxElevation(List<ModelPoint> points)
         {
-            double elevation = points[0].Z;
+            double elevation = points[0].ZCoordinate;
             for (int i = 0; i < points.Count; i += 1)
             {
-                if (points[i].Z > elevation) elevation = points[i].Z;
+                if (points[i].ZCoordinate > elevation) elevation = points[i].ZCoordinate;
             }
             return elevation;
         }
@@ -315,8 +315,8 @@ namespace Singletons
             foreach (ModelPoint pt in points)
             {
 
-                polyline.AddVertexAt(index, new Point2d(pt.L + origin.X, (pt.Z - minElevation) * verticalScale + origin.Y), 0, 0, 0);
-                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(string.Concat(StringTable.ReadInternedString(164420), index, StringTable.ReadInternedString(164427), pt.L));
+                polyline.AddVertexAt(index, new Point2d(pt.Length + origin.X, (pt.ZCoordinate - minElevation) * verticalScale + origin.Y), 0, 0, 0);
+                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(string.Concat(StringTable.ReadInternedString(164420), index, StringTable.ReadInternedString(164427), pt.Length));
                 index += 1;
             }
             return polyline;
@@ -332,7 +332,7 @@ namespace Singletons
             Point3d vertex;
             foreach (ModelPoint pt in points)
             {
-                vertex = new Point3d(pt.L + origin.X, (pt.Z - minElevation) * verticalScale + origin.Y, pt.Z);
+                vertex = new Point3d(pt.Length + origin.X, (pt.ZCoordinate - minElevation) * verticalScale + origin.Y, pt.ZCoordinate);
                 vertices.Add(vertex);
             }
 

@@ -1,3 +1,4 @@
+using CYLAVIO;
 using CYLAVIO.ViewModels.Geometry_VMs;
 using System;
 using System.Collections.Generic;
@@ -42,10 +43,10 @@ namespace Singletons
                     progress.UpdateProgress((int)((double)processed / total * ResourceConstants.ReadDouble(62544)));
                 }
 
-                ConvexHull hull = new ConvexHull();
+                CYLAVIO.Commands.ConvexHull hull = new CYLAVIO.Commands.ConvexHull();
                 // The hull may come back null or too short to form an outline. Both cases are
                 // reported to the user and nothing is drawn.
-                List<Point2d> hullPoints = hull.GetHull(points);
+                List<Point2d> hullPoints = hull.Generate(points);
                 if (hullPoints == null ? ResourceConstants.ReadInt32(62556) != 0 : hullPoints.Count == ResourceConstants.ReadInt32(62552))
                 {
                     SlotHolder046.ReportError(StringTable.ReadInternedString(125672));
@@ -127,11 +128,11 @@ namespace Singletons
                 tr.Commit();
             }
 
-            ConvexHull hull = new ConvexHull();
+            CYLAVIO.Commands.ConvexHull hull = new CYLAVIO.Commands.ConvexHull();
             List<baseline> hullLines = new List<baseline>();
             // Only the size of the hull is kept here. The edges below are built from the points
             // list by index.
-            int count = hull.GetHull(points).Count;
+            int count = hull.Generate(points).Count;
             List<baseline> working = new List<baseline>();
             // Each step joins a vertex to the next one. The separate step after the loop adds the
             // closing edge from the last vertex back to the first.
@@ -237,7 +238,7 @@ namespace Singletons
                 // 0 and the point (3, 1): (3 - 1 + 0) / sqrt(2) ≈ 1.414. The sign shows which side
                 // of the line the point lies on.
                 distance = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / Math.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
-                point.D = distance;
+                point.Distance = distance;
                 offsetX = distance * Math.Cos(angle);
                 offsetY = distance * Math.Sin(angle);
                 // The foot is found by stepping back along the direction given by
@@ -259,14 +260,14 @@ namespace Singletons
                 {
                     // L is the straight-line distance from the edge start to the foot, measured in
                     // the plane.
-                    point.L = Math.Sqrt(Math.Pow(line.StartPnt.x - footX, ResourceConstants.ReadDouble(62736)) + Math.Pow(line.StartPnt.y - footY, ResourceConstants.ReadDouble(62744)));
+                    point.Length = Math.Sqrt(Math.Pow(line.StartPnt.x - footX, ResourceConstants.ReadDouble(62736)) + Math.Pow(line.StartPnt.y - footY, ResourceConstants.ReadDouble(62744)));
                     result.Add(point);
                 }
                 else
                 {
                     // Rejected points get L overwritten, so a value left over from an earlier edge
                     // is never mistaken for this one.
-                    point.L = ResourceConstants.ReadDouble(62752);
+                    point.Length = ResourceConstants.ReadDouble(62752);
                 }
             }
             return result;
@@ -363,7 +364,7 @@ namespace Singletons
                         // D is signed, so ordering by D and taking the last element selects the
                         // largest value on one side of the line, not the largest distance in
                         // absolute terms.
-                        ModelPoint farthest = projected.OrderBy(point => point.D).LastOrDefault();
+                        ModelPoint farthest = projected.OrderBy(point => point.Distance).LastOrDefault();
                         baseline first = new baseline(line.StartPnt, farthest);
                         baseline second = new baseline(farthest, line.EndPnt);
                         // The split is kept only when both halves are shorter than the original

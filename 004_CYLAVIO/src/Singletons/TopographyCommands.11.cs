@@ -128,16 +128,16 @@ namespace Singletons
 
                 // This perpendicular offset from the baseline chord is overwritten two lines
                 // below; only the distance along the polyline is kept as D.
-                pt.D = ((_profBase.CoeffA * x) + (_profBase.CoeffB * y) + _profBase.CoeffC) / Math.Sqrt(_profBase.CoeffA * _profBase.CoeffA + _profBase.CoeffB * _profBase.CoeffB);
+                pt.Distance = ((_profBase.CoeffA * x) + (_profBase.CoeffB * y) + _profBase.CoeffC) / Math.Sqrt(_profBase.CoeffA * _profBase.CoeffA + _profBase.CoeffB * _profBase.CoeffB);
                 // Projecting with Z forced to 0 and extend=false keeps the measure on the drawn
                 // polyline; points beyond either end snap to its start or end, so they share
                 // distance 0 or the full length.
                 Point3d testPt = _poly.GetClosestPointTo(new Point3d(pt.x, pt.y, 0), false);
-                pt.D = _poly.GetDistAtPoint(testPt);
+                pt.Distance = _poly.GetDistAtPoint(testPt);
             }
             // Profile stations must increase left to right; OrderBy is stable, so points with
             // equal D keep their selection order.
-            pntList = pntList.OrderBy(o => o.D).ToList();
+            pntList = pntList.OrderBy(o => o.Distance).ToList();
 
             List<RdElev> pnts = new List<RdElev>();
             Point2dCollection pnts2D = new Point2dCollection();
@@ -145,8 +145,8 @@ namespace Singletons
             {
                 // Each profile vertex pairs station D with the point's elevation Z, so a flat 2D
                 // point at Z=0 plots at height 0.
-                RdElev newDxPnt = new RdElev(rp2.D, rp2.Z);
-                pnts2D.Add(new Point2d(rp2.D, rp2.Z));
+                RdElev newDxPnt = new RdElev(rp2.Distance, rp2.ZCoordinate);
+                pnts2D.Add(new Point2d(rp2.Distance, rp2.ZCoordinate));
                 pnts.Add(newDxPnt);
             }
 

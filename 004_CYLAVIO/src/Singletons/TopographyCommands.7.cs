@@ -123,21 +123,21 @@ namespace Singletons
                         // divided by sqrt(A² + B²) so the result is a length. The sign tells which
                         // side of the line the point lies on. For example, with A=1, B=0, C=-10,
                         // the point (13, y) gives D = 3.
-                        p.D = (lPoints.CoeffA * x + lPoints.CoeffB * y + lPoints.CoeffC) / Math.Sqrt(lPoints.CoeffA * lPoints.CoeffA + lPoints.CoeffB * lPoints.CoeffB);
+                        p.Distance = (lPoints.CoeffA * x + lPoints.CoeffB * y + lPoints.CoeffC) / Math.Sqrt(lPoints.CoeffA * lPoints.CoeffA + lPoints.CoeffB * lPoints.CoeffB);
 
                     }
                     // Orders the points by that signed distance, so the profile is drawn left to
                     // right along the section instead of in selection order.
                     expData.Sort(delegate (ModelPoint p1, ModelPoint p2)
                     {
-                        return p1.D.CompareTo(p2.D);
+                        return p1.Distance.CompareTo(p2.Distance);
                     });
 
 
                     List<offElv> offsetElevationPoints = new List<offElv>();
                     foreach (ModelPoint p in expData)
                     {
-                        offElv o = new offElv(p.D, p.Z);
+                        offElv o = new offElv(p.Distance, p.ZCoordinate);
                         offsetElevationPoints.Add(o);
                     }
 
