@@ -58,7 +58,7 @@ namespace Singletons
 						// lowest first. This happens before the name is set and the profile is
 						// drawn.
 						InstanceHolder0516.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SingletonHolder02618.GetOffElvData(section)
-																																		orderby p.elevation
+																																		orderby p.elev
 																																		select p));
 						Sentinel0523.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), surfaceName, StringTable.ReadInternedString(30767)));
 						PromptPointOptions pointOptions = StaticHolder0575.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
@@ -123,7 +123,7 @@ namespace Singletons
 					if (InstanceHolder064.GetCount(SingletonHolder02618.GetOffElvData(section)) > ResourceConstants.ReadInt32(142700))
 					{
 						InstanceHolder0516.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SingletonHolder02618.GetOffElvData(section)
-																																		orderby p.elevation
+																																		orderby p.elev
 																																		select p));
 						// The section name is built from the dataset's name rather than from a
 						// surface name.

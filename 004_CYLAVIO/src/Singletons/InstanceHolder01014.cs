@@ -4,6 +4,7 @@ namespace Singletons
 {
     internal static class InstanceHolder01014
     {
-        internal static DBObjectCollection GetOffsetPolyline(Polyline polyline, double offset, int unused, bool unused2) => polyline.GetOffsetCurves(offset);
+        // The closed band around the polyline at the offset distance.
+        internal static Polyline GetOffsetPolyline(Polyline polyline, double offset, int flag, bool round) => CYLAVIO.Extensions.PolylineExtension.getBufferPolygon(polyline, offset, flag, round);
     }
 }
