@@ -53,6 +53,9 @@ namespace LanlaZa.ApplicationServices
 
         public static UIManager UIManager { get; } = new UIManager();
 
+        /// <summary>The host's drawing windows, which tell the windows registered with them when one is loaded.</summary>
+        public static DocumentWindowCollection DocumentWindow { get; } = new DocumentWindowCollection();
+
         public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form)
         {
             return form.ShowDialog();
@@ -98,6 +101,26 @@ namespace LanlaZa.ApplicationServices
         /// <summary>Lets the user work in the drawing while the window is open, as the editor's
         /// StartUserInteraction does.</summary>
         public EditorUserInteraction EnterModalInteraction(Editor editor, System.Windows.Window window) => editor.StartUserInteraction(window);
+    }
+
+    /// <summary>The windows to tell when a drawing window is loaded. The stand-in host loads no
+    /// drawing windows of its own, so it only keeps the list.</summary>
+    public sealed class DocumentWindowCollection
+    {
+        // Held as objects: a field of a WPF type would keep the class from loading where WPF is missing.
+        private readonly List<object> loadedHandlers = new List<object>();
+
+        internal DocumentWindowCollection() { }
+
+        public void AddDocumentMdiWindowLoadedHandler(System.Windows.Window window)
+        {
+            if (!loadedHandlers.Contains(window)) loadedHandlers.Add(window);
+        }
+
+        public void RemoveDocumentMdiWindowLoadedObject(System.Windows.Window window, System.ComponentModel.CancelEventArgs e)
+        {
+            if (!e.Cancel) loadedHandlers.Remove(window);
+        }
     }
 
     public class BeginDoubleClickEventArgs : EventArgs
