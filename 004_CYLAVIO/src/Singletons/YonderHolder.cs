@@ -4,7 +4,8 @@ namespace Singletons
 {
     internal static class YonderHolder
     {
-        internal static bool Refresh(TinManager_VM viewModel) => viewModel.RefreshTinLines();
-        internal static void Run(TinManager_VM viewModel) => viewModel.RefreshTinLines();
+        // the manager's view model exists once the manager has been opened
+        internal static bool Refresh(TinManager_VM viewModel) { viewModel?.RefreshTinLines(); return viewModel != null; }
+        internal static void Run(TinManager_VM viewModel) => viewModel?.RefreshTinLines();
     }
 }

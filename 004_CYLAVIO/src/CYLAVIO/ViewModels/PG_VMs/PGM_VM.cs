@@ -8,7 +8,16 @@ namespace CYLAVIO.ViewModels.PG_VMs
 {
     public class PGM_VM
     {
+        /// <summary>The manager starts on the active drawing with no groups listed.</summary>
+        public PGM_VM(DocumentCollection documents)
+        {
+            Document = documents.MdiActiveDocument;
+            PointGroups = new ObservableCollection<PointGroup>();
+            PointGroupNames = new List<string>();
+        }
         public Document Document { get; set; }
+        /// <summary>The drawing the manager works on.</summary>
+        public string CurrentDocumentName => Document?.Name;
         public List<string> PointGroupNames { get; set; }
         public ObservableCollection<PointGroup> PointGroups { get; set; }
         public void RefreshLayoutData()

@@ -17,10 +17,11 @@ namespace CYLAVIO.ViewModels.Topography_VMs
             TinNames = tins.Select(t => t.Name).ToList();
         }
         public Action CloseAction { get; set; }
-        public static void ConvertToCylavioTin()
-        {
-        }
-        public string DWG() => default;
+        /// <summary>The faces picked are made a surface of this program.</summary>
+        public static void ConvertToCylavioTin() => TinCommands2.CreateTinFromSelection();
+        private string _dwg;
+        /// <summary>The drawing the list was read from.</summary>
+        public string DWG() => _dwg;
         public void FillTinsIntoCombo(Document doc) => Refresh(doc);
         public void LoadAndBuildTreeNodes(Document doc) => Refresh(doc);
         public void LoadMetaData(Document doc) => Refresh(doc);
@@ -29,10 +30,13 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         /// <summary>The TIN list is read again from the surfaces stored in the drawing.</summary>
         public void Refresh(Document doc)
         {
-            TINS = new ObservableCollection<TinDataset>(TinCommands2.LoadTinDatasets());
+            TINS.Clear();
+            foreach (TinDataset tin in TinCommands2.LoadTinDatasets())
+                TINS.Add(tin);
             TinNames = TINS.Select(t => t.Name).ToList();
+            _dwg = doc?.Name;
         }
-        public void RefreshTinLines(Document doc) => Refresh(doc);
+        public void RefreshTinLines(Document doc = null) => Refresh(doc);
         public TinDataset SelectedTinDataset { get; set; }
         public void SetupTinDrawingsCombo(Document doc) => Refresh(doc);
         public List<TinMetadata> Surfaces { get; set; }

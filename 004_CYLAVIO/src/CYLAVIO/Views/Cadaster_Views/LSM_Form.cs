@@ -480,6 +480,9 @@ namespace CYLAVIO.Views.Cadaster_Views
         {
             refreshView();
         }
+        // The grid's keys keep their own meaning: rows can't be deleted (AllowUserToDeleteRows is
+        // off) and Enter is handled where the handlers are attached.
+        private void DataGridView_KeyDown(object sender, KeyEventArgs e) { }
         /// <summary>
         /// Highlights every visible row whose SID occurs more than once and returns the number of
         /// surplus rows. For example, SIDs A, A, B, C, C, C give 6 rows minus 3 distinct IDs, which

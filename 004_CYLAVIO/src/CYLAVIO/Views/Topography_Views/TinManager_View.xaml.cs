@@ -60,6 +60,7 @@ namespace CYLAVIO.Views.Topography_Views
             InitializeComponent();
             BeginBlockInserting += BlkPalette_BeginBlockInserting;
             VM = vm;
+            DataContext = VM;
             // Registered here and removed again in OnClosing. The model-space handler is tied to
             // the view model passed in.
             IApp.DocumentWindow.AddDocumentMdiWindowLoadedHandler(this);
@@ -74,6 +75,7 @@ namespace CYLAVIO.Views.Topography_Views
             InitializeComponent();
             ListBoxData.SelectAll<object>(TinListView);
             VM = new TinManager_VM(tds);
+            DataContext = VM;
             ModelSpaceManager_CMD.AddModelSpaceManagerEventHandler(VM);
             // An existing CloseAction is kept. One is only supplied when the view model has none,
             // so it can close this window.
