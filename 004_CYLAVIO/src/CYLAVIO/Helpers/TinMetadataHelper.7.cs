@@ -13,7 +13,7 @@ namespace CYLAVIO.Helpers
                     System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
                 return; 
             }
-            System.Collections.Generic.List<Teigha.Geometry.Point3d> pts = CYLAVIO.Models.Topography.TinDatasetManager.LoadSourcePoints(tds);
+            System.Collections.Generic.List<Teigha.Geometry.Point3d> pts = ExtractPoints(tds);
             if (pts == null || pts.Count == 0)
             {
                 System.Windows.MessageBox.Show("No source points available for export.", "Export TIN Points",
@@ -58,10 +58,10 @@ namespace CYLAVIO.Helpers
             // as one error message instead of propagating.
             try
             {
-                ProgressWindowService progress = ProgressWindowService.Instance();
+                ProgressWindowService progress = ProgressWindowService.Instance;
                 try
                 {
-                    progress.Initialize("Exporting TIN Points...");
+                    progress.Show("Exporting TIN Points...");
                     int total = pts.Count;
                     // One progress check per 1% of points, but never more often than every 5
                     // points; for 12,000 points that is every 120, for 300 points every 5.
@@ -91,7 +91,7 @@ namespace CYLAVIO.Helpers
                             if (done % dot == 0 || done == total)
                             {
                                 int pct = (int)((double)done / (double)total * 100.0);
-                                progress.Report(pct);
+                                progress.UpdateProgress(pct);
                                 if (progress.IsCancelled)
                                 {
                                     System.Windows.MessageBox.Show("Export cancelled by user.", "Export TIN Points",
@@ -108,7 +108,7 @@ namespace CYLAVIO.Helpers
                     {
                         if (sw != null) sw.Dispose();
                     }
-                    progress.Report(100);
+                    progress.UpdateProgress(100);
                 }
                 finally
                 {
