@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ContourOptionCheck
     {
-        internal static bool Call(ImportDEM_VM viewModel) => viewModel.CreateContours;
+        internal static bool Call(ImportDEM_VM viewModel) => viewModel.blnCreateContours;
     }
 }

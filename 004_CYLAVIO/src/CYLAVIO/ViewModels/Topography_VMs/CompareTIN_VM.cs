@@ -16,8 +16,10 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         public bool DrawPoints { get; set; }
         public TinDataset ExistingSurface { get; set; }
         public System.Windows.Media.Color FillColor { get; set; }
+        public TinDataset FirstSurface { get; set; }
         public List<TriFace> IntersectingTriFaces1 { get; set; }
         public Polyline IntersectionPoly { get; set; }
+        public bool IsCompare { get; set; }
         public string ReportFilePath { get; set; }
         public TinDataset SecondSurface { get; set; }
         public bool ShowProgress { get; set; }

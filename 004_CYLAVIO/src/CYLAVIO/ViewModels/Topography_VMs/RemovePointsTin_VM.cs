@@ -7,7 +7,11 @@ namespace CYLAVIO.ViewModels.Topography_VMs
     {
         public RemovePointsTin_VM(TinDataset tin)
         {
+            SelectedTin = tin;
         }
+        /// <summary>The surface whose points are filtered.</summary>
+        public TinDataset SelectedTin { get; set; }
+        public double MinElevation { get; set; }
         public Action CloseAction { get; set; }
         public double MaxElevation { get; set; }
         public bool RemoveOutside { get; set; }

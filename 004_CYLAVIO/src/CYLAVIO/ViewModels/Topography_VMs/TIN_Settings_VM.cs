@@ -15,7 +15,6 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         public TIN_Settings_VM(Dictionary<string, string> settings, bool isTIN)
         {
         }
-        public bool Accepted { get; set; }
         public bool CalculateRemoveTriangles { get; set; }
         public Action CloseRequested { get; set; }
         public bool ColorRampDraw { get; set; }
@@ -25,6 +24,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         public bool CountourDraw { get; set; }
         public double Delta { get; set; }
         public List<int> ElevationColors { get; set; }
+        public bool ElevationStyle { get; set; }
         public bool Exit { get; set; }
         public int InputType { get; set; }
         public int GetTinInputType() => InputType;
@@ -38,6 +38,8 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         public bool NoCrossover { get; set; }
         public int NrSteps { get; set; }
         public int RampIndex { get; set; }
+        public int RemoveMode { get; set; }
+        public bool RemovePoints { get; set; }
         public bool SMC { get; set; }
         public string SelectedAddSurface { get; set; }
         public string SelectedRemoveHoleBoundary { get; set; }

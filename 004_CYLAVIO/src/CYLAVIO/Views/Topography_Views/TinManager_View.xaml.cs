@@ -193,7 +193,7 @@ namespace CYLAVIO.Views.Topography_Views
                 }
                 TIN_Settings ret = new TIN_Settings(settingsVm, StringTable.Lookup(40773), true, codes);
                 ret.ShowDialog();
-                if (ret.ViewModel.Accepted)
+                if (ret.ViewModel.ok_clicked)
                 {
                     TinCommands2.ApplyElevationColors(SelectedTinDataset.drawingFile, ret.ViewModel);
                     VM.SelectedTinDataset.ElevationColors = ret.ViewModel.ElevationColors;
