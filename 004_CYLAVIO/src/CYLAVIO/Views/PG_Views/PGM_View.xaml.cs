@@ -1,4 +1,5 @@
 using LanlaZa.Windows;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models.PointGroup;
 using CYLAVIO.ViewModels;
 using CYLAVIO.ViewModels.PG_VMs;
@@ -152,7 +153,7 @@ namespace CYLAVIO.Views.PG_Views
             // first group is used, and with no match pntGroup is null.
             var pntGroup = pgmVM.PointGroups.Where(x => x.Name == groupName.ToString()).FirstOrDefault();
             var extntGroup = pntGroup.ZoomExtents();
-            doc.Editor.ZoomToEntities(extntGroup);
+            doc.Editor.Zoom(extntGroup);
         }
 
         private void Delete_Click(object sender, RoutedEventArgs e)

@@ -118,7 +118,7 @@ namespace CYLAVIO.Views.Topography_Views
             using (doc.LockDocument())
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                foreach (ObjectId id in TinMetadataHelper.getTriangleIdsByGUIDNoLock(tds.Guid))
+                foreach (ObjectId id in TinMetadataHelper.getTriangleIdsByGUIDNoLock(tds.drawingFile))
                 {
                     if (tr.GetObject(id, OpenMode.ForRead) is Face face)
                         triangles.Add(new[] { face.GetVertexAt(0), face.GetVertexAt(1), face.GetVertexAt(2) });
