@@ -310,6 +310,61 @@ namespace CYLAVIO.Commands
             EntryPoint.LicenseKey.DaysLeft > 0 ? SPDB_License_Exipiry_Date_Error.Valid : SPDB_License_Exipiry_Date_Error.Expired;
     }
 
+    /// <summary>Files, messages and preferences of the export commands.</summary>
+    internal static class Util
+    {
+        internal static void Msgbox(string message) => System.Windows.Forms.MessageBox.Show(message);
+
+        /// <summary>The file the user names to save to; "" when cancelled.</summary>
+        internal static string GetSaveFilePath(string filter, string fileName)
+        {
+            using (var dialog = new System.Windows.Forms.SaveFileDialog { Filter = filter, FileName = fileName })
+                return dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.FileName : "";
+        }
+
+        /// <summary>Whether another program holds the file open.</summary>
+        internal static bool IsFileLocked(string path)
+        {
+            try { using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) return false; }
+            catch (IOException) { return true; }
+        }
+
+        /// <summary>The unit the user chose for the cadaster commands.</summary>
+        internal static class Prefs
+        {
+            internal static string mapProj => Settings.Cadaster_Settings.lannodex.unitname;
+            internal static double lannodex => Settings.Cadaster_Settings.lannodex.LANNODEX;
+        }
+    }
+
+    internal static class Sys
+    {
+        internal static class CmdNames
+        {
+            /// <summary>The system variable the PDF commands set to 0 while they plot and put back
+            /// after: background plotting.</summary>
+            internal const string cpdr = "BACKGROUNDPLOT";
+        }
+    }
+
+    internal static class LandInfo
+    {
+        /// <summary>The drawing's extended data of the application, kept on its model space; null
+        /// when it has none.</summary>
+        internal static ResultBuffer getKmzSelection(string appName)
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                return tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead).GetXDataForApplication(appName);
+            }
+        }
+
+        /// <summary>The KMZ file beside the chosen file.</summary>
+        internal static string FilePath(string fileName) => Path.ChangeExtension(fileName, ".kmz");
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
@@ -472,10 +527,35 @@ namespace CYLAVIO.Settings
         }
     }
 
+    internal static class Resources
+    {
+        /// <summary>The named view the PDF pages plot.</summary>
+        internal static string PDF_VIEW_NAME => nameof(PDF_VIEW_NAME);
+    }
+
     internal static class Prompts
     {
         internal static string TextPoint => nameof(TextPoint);
         internal static string PointAlignment => nameof(PointAlignment);
+    }
+}
+
+namespace CYLAVIO.Models.Helpers
+{
+    /// <summary>The export commands' messages; each caption is its own name.</summary>
+    internal static class strings
+    {
+        internal static string cpdrError => nameof(cpdrError);
+        internal static string kmlSaveSuccess => nameof(kmlSaveSuccess);
+        internal static string msgExBlkPrev => nameof(msgExBlkPrev);
+        internal static string msgExCPDR15 => nameof(msgExCPDR15);
+        internal static string msgKmlOpenFile => nameof(msgKmlOpenFile);
+        internal static string msgQRCode => nameof(msgQRCode);
+        internal static string msgQrInsertion => nameof(msgQrInsertion);
+        internal static string msgSpecialPoint => nameof(msgSpecialPoint);
+        internal static string pngQRCode => nameof(pngQRCode);
+        internal static string sngOpenFile => nameof(sngOpenFile);
+        internal static string sngSelPoly => nameof(sngSelPoly);
     }
 }
 

@@ -124,7 +124,7 @@ namespace CYLAVIO.Commands
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
                 rasterimage = (RasterImage)trans.GetObject(entId, OpenMode.ForRead);
-                entName = rasterimage.ImageFile;
+                entName = rasterimage.Path;
 
                 // Both branches do the same work. USERS1 does not change the result here.
                 if (Application.GetSystemVariable("USERS1").ToString() == "1")
@@ -139,7 +139,7 @@ namespace CYLAVIO.Commands
                     gisextents = rasterimage.GeometricExtents;
                     ed.WriteMessage("\nselected img=" + rasterimage.ObjectId + " extents read.\n");
                 }
-                fileName = rasterimage.ImageFile;
+                fileName = rasterimage.Path;
             }
 
             SaveFileDialog sfd = new SaveFileDialog();
@@ -176,8 +176,8 @@ namespace CYLAVIO.Commands
             string kmlPath = Path.Combine(Environment.ExpandEnvironmentVariables("%TEMP%"), String.Concat(Path.GetFileNameWithoutExtension(sfd.FileName), ".kml"));
             KMLWriter kmlWriter = new KMLWriter(kmlPath);
             KmlImage kmlImage = new KmlImage(kmlPath, Path.GetFileName(srcPath));
-            kmlImage.SetBounds(north, south);
-            kmlWriter.AddImage(kmlImage);
+            kmlImage.setExtents(north, south);
+            kmlWriter.Append(kmlImage);
 
             string kmzFile = LandInfo.FilePath(sfd.FileName);
             // Update mode opens an existing archive and adds to it rather than replacing it.
@@ -899,7 +899,7 @@ namespace CYLAVIO.Commands
                     // user blocks to preview.
                     if (!btr.IsLayout && !btr.Name.StartsWith("*"))
                     {
-                        IntPtr HBmp = Utils.GetBlockImage(btr.ObjectId, 64, 64, Teigha.Colors.Color.FromColor(Color.White));
+                        IntPtr HBmp = LanlaZa.Internal.Utils.GetBlockImage(btr.ObjectId, 64, 64, Teigha.Colors.Color.FromColor(Color.White));
                         using (Bitmap b = System.Drawing.Image.FromHbitmap(HBmp))
                         {
                             string fileName = Path.Combine(Path.GetTempPath(), btr.Name + ".png");
