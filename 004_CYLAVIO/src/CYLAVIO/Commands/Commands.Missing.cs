@@ -495,15 +495,6 @@ namespace CYLAVIO.Modify
 
 namespace CYLAVIO.Settings
 {
-    /// <summary>The line count command's messages; each caption is its own name (no text table
-    /// is in the project).</summary>
-    internal static class Errors
-    {
-        internal static string LicenseRequired => nameof(LicenseRequired);
-        internal static string NoEntities => nameof(NoEntities);
-        internal static string XCOVERSNEEDCURVE => nameof(XCOVERSNEEDCURVE);
-    }
-
     /// <summary>How the table and background commands run.</summary>
     internal static class Values
     {
@@ -533,11 +524,6 @@ namespace CYLAVIO.Settings
         internal static string PDF_VIEW_NAME => nameof(PDF_VIEW_NAME);
     }
 
-    internal static class Prompts
-    {
-        internal static string TextPoint => nameof(TextPoint);
-        internal static string PointAlignment => nameof(PointAlignment);
-    }
 }
 
 namespace CYLAVIO.Models.Helpers
