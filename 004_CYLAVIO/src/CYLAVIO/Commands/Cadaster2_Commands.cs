@@ -13,6 +13,7 @@ using CYLAVIO.Models.Cadaster;
 using System.Linq;
 using CYLAVIO.DoubleClickHandler;
 using CYLAVIO.Models;
+using CYLAVIO.Extensions;
 using Singletons;
 
 namespace CYLAVIO.Commands
@@ -185,15 +186,15 @@ namespace CYLAVIO.Commands
 
             // Select keeps returning true while the user goes on picking; ending the prompt ends
             // the loop.
-            while (acSegSel.Select(acDoc))
+            while (acSegSel.SelectSegment(acDoc))
             {
-                acObjId = acSegSel.SelectedObjectID;
+                acObjId = acSegSel.SelectedPolyLine;
                 int lastIndex = PolylineFilters.GetVertices(acObjId).Count - 1;
-                int currentIndex = acSegSel.SelectedObjectSegmentIndex();
+                int currentIndex = acSegSel.SelectedSegment;
 
                 // The highlight side follows the winding of the outline, so the marked side stays
                 // the same whichever way the polyline runs.
-                mouseOnSide = (PolylineMathFixer.GetPolylineDirection(acObjId.GetEntity(OpenMode.ForRead) as Polyline) == BaseConstants.PolylineDirection_Default) ?
+                mouseOnSide = (PolylineMathFixer.GetPolylineDirection(acObjId.getEntity() as Polyline) == BaseConstants.PolylineDirection_Default) ?
                 Settings.XdataApps.PLOT_SIDE_Right : Settings.XdataApps.PLOT_SIDE_Left;
 
                 if (targetPoint > 0)
@@ -224,7 +225,7 @@ namespace CYLAVIO.Commands
                 }
 
                 lstSegments.Add((acObjId, currentIndex));
-                highlighter.Highlight(acObjId, currentIndex, mouseOnSide);
+                highlighter.SetSegmentHighlight(acObjId, currentIndex, mouseOnSide);
                 Application.UpdateScreen();
                 targetPoint += 1;
                 highlightedSegments.Add(currentIndex);
@@ -357,7 +358,7 @@ namespace CYLAVIO.Commands
                 tracedLine.ColorIndex = 1;
             }
 
-            _transientGraphics.AddGraphics(tracedLine);
+            _transientGraphics.UpdateTransientPolyline(tracedLine);
             return tracedLine;
         }
 
@@ -503,7 +504,7 @@ namespace CYLAVIO.Commands
                                 polyline.AddVertexAt(i, points[i], xy[i], BaseConstants.DefaultValue_0, BaseConstants.DefaultValue_0);
                             polyline.ColorIndex = 1;
                             polyline.ConstantWidth = BaseConstants.DefaultValue_0;
-                            _transientGraphics.AddGraphicsInWorldCoordinate(polyline);
+                            _transientGraphics.UpdatePolylineSegment(polyline);
                         }
                     }
                     ed.ClearSelection();
@@ -612,7 +613,7 @@ namespace CYLAVIO.Commands
 
             List<SP_Polyline> data = [];
 
-            var firstPoint = fe.GetPointAtParameter(fe.StartParam);
+            var firstPoint = fe.StartPoint;
             var ratioPoint = firstPoint;
 
             CutLine cut_line1 = PolylineCutter.ComputeCutLine(ratioPoint, lot, fe, firstPoint, angle);
@@ -647,13 +648,13 @@ namespace CYLAVIO.Commands
 
             List<SP_Polyline> data = [];
 
-            using (Polyline fixedFrontage = fe.Clone(default(bool)))
+            using (Polyline fixedFrontage = fe.getPolyline(default(bool)))
             {
                 double Width = fw;
                 points = fixedFrontage.GetArcSegmentLengths(Width, 0d);
             }
 
-            var firstPoint = fe.GetPointAtParameter(fe.StartParam);
+            var firstPoint = fe.StartPoint;
 
             data = PolylineCutter.SplitPolylines(points, lot, fe, firstPoint, angle);
 
@@ -664,8 +665,8 @@ namespace CYLAVIO.Commands
             }
             else
             {
-                var areaOne = data.First().Area;
-                var areaTwo = data.Last().Area;
+                var areaOne = data.First().getArea();
+                var areaTwo = data.Last().getArea();
                 ed.WriteMessage(Settings.XdataApps.TEST_Msg1,
                                areaOne, areaTwo);
 
@@ -704,9 +705,9 @@ namespace CYLAVIO.Commands
                     data = PolylineCutter.SplitPolylineByCutLine(lot, cut_line1, arealays, firstPoint, 5);
 
                     CutLine cut_line2 = PolylineCutter.CalculateCuttinPolyline(lot, cut_line1, half, firstPoint, 2d);
-                    Line cutLine = cut_line2.ToLine();
+                    Line cutLine = new Line(cut_line2.StartPoint, cut_line2.EndPoint);
 
-                    Polyline editLot = fe.Clone(default(bool));
+                    Polyline editLot = fe.getPolyline(default(bool));
                     Point3dCollection intersections = new Point3dCollection();
                     // The cut is extended to meet the front line so a start distance can be
                     // measured along it.
@@ -717,7 +718,7 @@ namespace CYLAVIO.Commands
 
                     points = new Point3dCollection();
 
-                    using (Polyline cloneFe = fe.Clone(default(bool)))
+                    using (Polyline cloneFe = fe.getPolyline(default(bool)))
                     {
                         double Width = fw;
                         double startDistance = cloneFe.GetDistAtPoint(point1);
@@ -731,7 +732,7 @@ namespace CYLAVIO.Commands
                 // setting and the xdata filter.
                 foreach (SP_Polyline area in data)
                 {
-                    if (area.Area < Settings.XdataApps.INDI_PLOT_MIN_AREA)
+                    if (area.getArea() < Settings.XdataApps.INDI_PLOT_MIN_AREA)
                         area.HandleError(Settings.Cadaster_Settings.PLOT_BOUNDARY, filter);
                 }
 
@@ -814,7 +815,7 @@ namespace CYLAVIO.Commands
                     return;
 
                 plineId = getentity.ObjectId;
-                polyLine = plineId.GetEntity(OpenMode.ForRead) as Teigha.DatabaseServices.Polyline;
+                polyLine = plineId.getEntity() as Teigha.DatabaseServices.Polyline;
 
 
                 PromptPointResult getBranchPoint =
@@ -856,7 +857,7 @@ namespace CYLAVIO.Commands
                 var targetVertex = pline.GetClosestPointTo(pEnd, true);
 
 
-                _transientGraphics.DrawGraphics(pline, pStart, targetVertex);
+                _transientGraphics.UpdatePolylineSegment(pline, pStart, targetVertex);
 
             }
             finally

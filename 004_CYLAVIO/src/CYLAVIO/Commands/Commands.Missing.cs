@@ -365,6 +365,76 @@ namespace CYLAVIO.Commands
         internal static string FilePath(string fileName) => Path.ChangeExtension(fileName, ".kmz");
     }
 
+    /// <summary>Defaults of the frontage commands.</summary>
+    internal static class BaseConstants
+    {
+        internal const double DefaultValue_0 = 0.0;
+        internal const int IntDefault_Zero = 0;
+        /// <summary>The direction an outline runs in by default: anticlockwise.</summary>
+        internal const int PolylineDirection_Default = 1;
+    }
+
+    internal static class DXDefaults
+    {
+        /// <summary>The working drawing's default text height.</summary>
+        internal static double DefaultFontSize => HostApplicationServices.WorkingDatabase.Textsize;
+    }
+
+    internal static class Limits
+    {
+        /// <summary>The plots a frontage division must give at least: a first and a last.</summary>
+        internal const int MaximumLimit = 2;
+    }
+
+    internal static class PolylineFilters
+    {
+        /// <summary>The polyline's vertices.</summary>
+        internal static List<Teigha.Geometry.Point3d> GetVertices(ObjectId id)
+        {
+            var pl = (Polyline)id.getEntity();
+            var vertices = new List<Teigha.Geometry.Point3d>();
+            for (int i = 0; i < pl.NumberOfVertices; i++) vertices.Add(pl.GetPoint3dAt(i));
+            return vertices;
+        }
+    }
+
+    internal static class PolylineMathFixer
+    {
+        /// <summary>1 when the outline runs anticlockwise (positive signed area), -1 when clockwise.</summary>
+        internal static int GetPolylineDirection(Polyline pl)
+        {
+            double twiceArea = 0;
+            for (int i = 0; i < pl.NumberOfVertices; i++)
+            {
+                var a = pl.GetPoint2dAt(i);
+                var b = pl.GetPoint2dAt((i + 1) % pl.NumberOfVertices);
+                twiceArea += a.X * b.Y - b.X * a.Y;
+            }
+            return twiceArea >= 0 ? 1 : -1;
+        }
+    }
+
+    internal static class FrontageExtensions
+    {
+        /// <summary>The index in the sorted list after which the next value jumps by more than
+        /// one; -1 when the values run without a gap.</summary>
+        internal static int GetGapIndex(this List<int> sorted)
+        {
+            for (int i = 0; i + 1 < sorted.Count; i++)
+                if (sorted[i + 1] - sorted[i] > 1) return i;
+            return -1;
+        }
+
+        /// <summary>The points along the polyline every width from the start distance, short of
+        /// its end.</summary>
+        internal static Teigha.Geometry.Point3dCollection GetArcSegmentLengths(this Polyline pl, double width, double startDistance)
+        {
+            var points = new Teigha.Geometry.Point3dCollection();
+            for (double d = startDistance + width; d < pl.Length; d += width) points.Add(pl.GetPointAtDist(d));
+            return points;
+        }
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
@@ -446,6 +516,56 @@ namespace CYLAVIO
     }
 }
 
+namespace SplitPolyline
+{
+    /// <summary>Drags the part of a polyline from a start point to the cursor; the part's
+    /// vertices and bulges are kept in the lists given.</summary>
+    internal class TracePolylineJig : LanlaZa.EditorInput.EntityJig
+    {
+        private readonly Polyline source;
+        private readonly Teigha.Geometry.Point3d start;
+        private Teigha.Geometry.Point3d end;
+        private readonly List<Teigha.Geometry.Point2d> points;
+        private readonly List<double> bulges;
+
+        internal TracePolylineJig(Polyline source, Teigha.Geometry.Point3d start, List<Teigha.Geometry.Point2d> points, List<double> bulges) : base(new Polyline())
+        {
+            this.source = source;
+            this.start = this.end = start;
+            this.points = points;
+            this.bulges = bulges;
+        }
+
+        /// <summary>The part traced so far.</summary>
+        internal Polyline TracePolyline => (Polyline)Entity;
+
+        protected override LanlaZa.EditorInput.SamplerStatus Sampler(LanlaZa.EditorInput.JigPrompts prompts)
+        {
+            var r = prompts.AcquirePoint(new LanlaZa.EditorInput.JigPromptPointOptions("\nSelect endpoint:") { BasePoint = start, UseBasePoint = true });
+            if (r.Status != LanlaZa.EditorInput.PromptStatus.OK) return LanlaZa.EditorInput.SamplerStatus.Cancel;
+            if (r.Value.IsEqualTo(end)) return LanlaZa.EditorInput.SamplerStatus.NoChange;
+            end = r.Value;
+            return LanlaZa.EditorInput.SamplerStatus.OK;
+        }
+
+        protected override bool Update()
+        {
+            var traced = (Polyline)Entity;
+            traced.Reset(false, 0);
+            points.Clear();
+            bulges.Clear();
+            using (Polyline part = source.getPartOfPolyline(start, end))
+                for (int i = 0; i < part.NumberOfVertices; i++)
+                {
+                    traced.AddVertexAt(i, part.GetPoint2dAt(i), part.GetBulgeAt(i), 0, 0);
+                    points.Add(part.GetPoint2dAt(i));
+                    bulges.Add(part.GetBulgeAt(i));
+                }
+            return true;
+        }
+    }
+}
+
 namespace CYLAVIO.Analysis
 {
     internal static class Query
@@ -516,6 +636,12 @@ namespace CYLAVIO.Settings
                     return ((TextStyleTableRecord)tr.GetObject(db.Textstyle, OpenMode.ForRead)).FileName;
             }
         }
+    }
+
+    internal static class ProductInfo
+    {
+        /// <summary>Where the product is bought.</summary>
+        internal static string Site => URLs.buyURL;
     }
 
     internal static class Resources

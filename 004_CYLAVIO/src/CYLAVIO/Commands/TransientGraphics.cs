@@ -102,6 +102,13 @@ namespace CYLAVIO.Commands
                 transManager.EraseTransient(transientOutput, new IntegerCollection());
             }
         }
+        /// <summary>Takes every preview this object shows off the screen.</summary>
+        public void DrawingManager()
+        {
+            ClearTransientGraphics();
+            ClearTransientGraphicsTracePoly();
+        }
+
         public void Dispose()
         {
             // Previews are erased before their entities are disposed.
