@@ -10,6 +10,7 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
+using CYLAVIO;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;

@@ -27,7 +27,7 @@ internal class GpxImportCommands
 
         // When no stored projection and units exist, the user is sent to set defaults and the
         // command ends here, so the import has to be run again afterwards.
-        Teigha.DatabaseServices.ResultBuffer settings = document.GetPersistentReactorData("WGS84", "METERS");
+        Teigha.DatabaseServices.ResultBuffer settings = document.GetXrecord("WGS84", "METERS");
         if (settings == null)
         {
             System.Windows.Forms.MessageBox.Show(SlotHolder076.FormatValue("Add Default"));
@@ -49,10 +49,9 @@ internal class GpxImportCommands
         // Only the text before the first dot is parsed, so a stored "3.5" yields a factor of 3.
         double unitFactor = double.Parse(unitParts[0].ToString());
 
-        CYLAVIO.Models.UnitLANNODEX unitLANNODEX = new CYLAVIO.Models.UnitLANNODEX();
         // The unit state is set from the stored ellipsoid and factor before any coordinate is
         // projected, because every conversion below divides by its value.
-        unitLANNODEX.updateIUforREFELL(ellipsoidName, unitFactor);
+        CYLAVIO.Models.UnitLANNODEX unitLANNODEX = new CYLAVIO.Models.UnitLANNODEX(ellipsoidName, unitFactor);
 
         CYLAVIO.Models.Projection projection = BlockExporter.ParseProjection(projectionName);
         System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();

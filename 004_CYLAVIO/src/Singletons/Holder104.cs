@@ -1,3 +1,4 @@
+using CYLAVIO.ProgressBar;
 namespace Singletons
 {
     internal static class Holder104

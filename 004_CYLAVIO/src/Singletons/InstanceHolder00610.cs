@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class InstanceHolder00610
     {
-        internal static void Initialize(ref TRF trf, TRF.Location location) => trf = new TRF(location);
+        internal static void Initialize(ref TRF trf, string wkt) => TRF.InitWithCrsWkt(ref trf, wkt);
     }
 }

@@ -51,7 +51,7 @@ namespace Singletons
             Files = new List<string>();
             foreach (Tile sfile in jpgfiles)
             {
-                Files.Add(sfile.GetFullFilePath());
+                Files.Add(sfile.filePath);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Singletons
             List<JpegProp> crds = new List<JpegProp>();
             foreach (var fName in this.Files)
             {
-                JpegProp jpCrd = GetBingComponent(fName);
+                JpegProp jpCrd = new JpegProp(fName);
                 crds.Add(jpCrd);
             }
 
@@ -90,7 +90,7 @@ namespace Singletons
             {
                 // This runs only after the extent is known, so every tile is aligned to the same
                 // top-left corner (min X, max Y).
-                crd.AlignToOrigin(minx, maxy);
+                crd.setOffset(minx, maxy);
             }
             return (crds, Width: iWidth, Height: iHeight);
         }

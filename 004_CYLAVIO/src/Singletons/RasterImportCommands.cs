@@ -9,6 +9,7 @@ using Teigha.Runtime;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO;
+using CYLAVIO.Extensions;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models;
 using WinForm = System.Windows.Forms;
@@ -77,7 +78,7 @@ namespace Singletons
             // Null means no coordinate system is stored on this document, so there is nothing to
             // clear.
             Teigha.DatabaseServices.ResultBuffer rb =
-                doc.GetMetadata(MessageHandler.Get("23940"), MessageHandler.Get("23959"));
+                doc.GetXrecord(MessageHandler.Get("23940"), MessageHandler.Get("23959"));
             if (rb == null)
             {
                 Misc.selectcurent(MessageHandler.Get("23966"));
@@ -125,7 +126,7 @@ namespace Singletons
             DataTable srsData = BlockExporter.LoadLookupTable();
 
             Teigha.DatabaseServices.ResultBuffer rb =
-                  doc.GetMetadata(MessageHandler.Get("23940"), MessageHandler.Get("23959"));
+                  doc.GetXrecord(MessageHandler.Get("23940"), MessageHandler.Get("23959"));
             // With no stored settings the dialog opens empty so a system can be assigned from
             // scratch.
             if (rb == null)

@@ -7,5 +7,6 @@ namespace Singletons
     {
         internal static int Count(List<Point3d> list) => list.Count;
         internal static int GetCount(List<Point3d> list) => list.Count;
+        internal static int GetCount(Point3dCollection points) => points.Count;
     }
 }

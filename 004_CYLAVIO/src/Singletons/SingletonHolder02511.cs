@@ -1,3 +1,4 @@
+using CYLAVIO.ProgressBar;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;
@@ -10,6 +11,7 @@ namespace Singletons
 {
     internal static class SingletonHolder02511
     {
-        internal static void SetProgress(ProgressWindow window, int value) => window.SetProgress(value);
+        // The window shows its bar in its content panel.
+        internal static void SetProgress(ProgressWindow window, int value) => System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<System.Windows.Controls.ProgressBar>(((System.Windows.Controls.Panel)window.Content).Children)).Value = value;
     }
 }

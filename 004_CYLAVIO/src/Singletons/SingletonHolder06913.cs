@@ -1,3 +1,4 @@
+using CYLAVIO.ProgressBar;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Bing;
 using CYLAVIO.Models.Geodetic;

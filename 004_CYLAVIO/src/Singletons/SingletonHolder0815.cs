@@ -1,9 +1,9 @@
-using Teigha.Geometry;
+using CYLAVIO.Models.Geodetic;
 
 namespace Singletons
 {
     internal static class SingletonHolder0815
     {
-        internal static Point3d CreatePoint(double x, double y, double z) => new Point3d(x, y, z);
+        internal static projXY CreatePoint(double x, double y, double z) => new projXY(x, y, z);
     }
 }

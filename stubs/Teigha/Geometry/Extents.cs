@@ -37,6 +37,14 @@ namespace Teigha.DatabaseServices
         }
 
         public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
+
+        /// <summary>Grows the box by the margin on every side.</summary>
+        public void Inflate(double margin)
+        {
+            var v = new Vector3d(margin, margin, margin);
+            MinPoint -= v;
+            MaxPoint += v;
+        }
     }
 
     public struct Extents2d
