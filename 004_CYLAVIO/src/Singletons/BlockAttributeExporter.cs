@@ -139,7 +139,7 @@ namespace Singletons
                 }
 
                 var lotPlacemark = new Placemark();
-                lotPlacemark.Name = lot.Name;
+                lotPlacemark.Name = lot.name;
                 lotPlacemark.Geometry = polygon;
                 // Lot outlines point at the style map rather than at either style directly, so the
                 // viewer switches between normal and highlight on hover.
@@ -149,15 +149,15 @@ namespace Singletons
                 // The area is rounded before formatting, e.g. 1234.5678 with two digits becomes
                 // 1234.57; ToString uses the current culture, so the decimal separator follows the
                 // user's locale.
-                double area = Math.Round(lot.fraccion_area, ResourceConstants.ReadInt32(90692));
+                double area = Math.Round(lot.area, ResourceConstants.ReadInt32(90692));
                 description.Text = string.Concat(new[]
                 {
                     StringTable.ReadInternedString(134697),
-                    lot.Name,
+                    lot.name,
                     StringTable.ReadInternedString(135213),
                     area.ToString(),
                     StringTable.ReadInternedString(27551),
-                    lot.Details,
+                    lot.units,
                     StringTable.ReadInternedString(135351)
                 });
                 lotPlacemark.Description = description;
@@ -166,10 +166,10 @@ namespace Singletons
 
                 // centroid
                 var pointPlacemark = new Placemark();
-                pointPlacemark.Name = lot.Name;
+                pointPlacemark.Name = lot.name;
 
                 var point = new Point();
-                point.Coordinate = new Vector(lot.Centroid.lat, lot.Centroid.lon, ResourceConstants.ReadDouble(90708));
+                point.Coordinate = new Vector(lot.centroid.lat, lot.centroid.lon, ResourceConstants.ReadDouble(90708));
                 pointPlacemark.Geometry = point;
                 pointPlacemark.StyleUrl = new Uri(StringTable.ReadInternedString(134404), (UriKind)ResourceConstants.ReadInt32(90716));
 

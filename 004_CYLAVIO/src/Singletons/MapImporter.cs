@@ -708,16 +708,16 @@ namespace Singletons
                     {
                         // KML boundary points are copied in order as 2D vertices, and their Z is
                         // dropped.
-                        for (int i = 0; i < item.Boundary.NumPoints; i++)
+                        for (int i = 0; i < item.points.Count; i++)
                             pl.AddVertexAt(
                                 i,
                                 new Point2d(
-                                    item.Boundary.GetPoint(i).X,
-                                    item.Boundary.GetPoint(i).Y),
+                                    item.points[i].X,
+                                    item.points[i].Y),
                                 0.0,
                                 ResourceConstants.ReadDouble(105072),
                                 ResourceConstants.ReadDouble(105080));
-                        pl.Closed = item.IsClosed;
+                        pl.Closed = item.isClosed;
                         pl.Layer = layerName;
 
                         // The polyline is appended and registered in the same transaction, which
@@ -751,9 +751,9 @@ namespace Singletons
                     {
                         // Each label sits at a fixed vertex index of its boundary. A boundary with
                         // fewer points than that index fails here.
-                        dbText.Position = item.Boundary.GetPoint(ResourceConstants.ReadInt32(105104));
+                        dbText.Position = item.points[ResourceConstants.ReadInt32(105104)];
                         dbText.Height = textHeight;
-                        dbText.TextString = item.Name;
+                        dbText.TextString = item.name;
                         dbText.Layer = layerName;
                         btr.AppendEntity(dbText);
                         trans.AddNewlyCreatedDBObject(dbText, true);

@@ -1,5 +1,4 @@
 using CYLAVIO.Models.Geodetic;
-using CYLAVIO.CAD;
 using CYLAVIO.Models;
 using System;
 using System.Collections.ObjectModel;
@@ -62,8 +61,8 @@ namespace Singletons
             // itself afterwards.
             locX = x; locY = y; locZ = z;
             prj = BlockExporter.ParseProjection(wktString);
-            ProjSF = project(prj, new projXY(x, y, z));
-            ElevationSF = project2(prj, new projXY(x, y, z));
+            ProjSF = prj.getGridScaleFactor(new projXY(x, y, z));
+            ElevationSF = prj.getElevationScaleFactor(new projXY(x, y, z));
             // The combined factor is the product of the two, e.g. 0.9996 × 0.99998 ≈ 0.99958.
             CombinedSF = ElevationSF*ProjSF; 
         }
@@ -121,7 +120,7 @@ namespace Singletons
                 // projection factor.
                 if (prj != null)
                 {
-                    ProjSF = project(prj, new projXY(locX, locY, locZ));
+                    ProjSF = prj.getGridScaleFactor(new projXY(locX, locY, locZ));
                     OnPropertyChanged(nameof(ProjSF));
                 }
             }
@@ -136,7 +135,7 @@ namespace Singletons
                 _locY = value; OnPropertyChanged(nameof(locY));
                 if (prj != null)
                 {
-                    ProjSF = project(prj, new projXY(locX, locY, locZ));
+                    ProjSF = prj.getGridScaleFactor(new projXY(locX, locY, locZ));
                     OnPropertyChanged(nameof(ProjSF));
                 }
             }
@@ -151,7 +150,7 @@ namespace Singletons
                 _locZ = value; OnPropertyChanged(nameof(locZ));
                 if (prj != null)
                 {
-                    ElevationSF = project2(prj, new projXY(locX, locY, locZ));
+                    ElevationSF = prj.getElevationScaleFactor(new projXY(locX, locY, locZ));
                     OnPropertyChanged(nameof(ElevationSF));
                 }
             }

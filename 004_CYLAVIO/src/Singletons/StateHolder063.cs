@@ -1,9 +1,10 @@
+using CYLAVIO;
 using Teigha.Geometry;
 
 namespace Singletons
 {
     internal static class StateHolder063
     {
-        internal static Point3d Create(double x, double y, double z) => new Point3d(x, y, z);
+        internal static Point3d Create(double width, double height, Point3d center) => GEOM.getLowerRightPoint(width, height, center);
     }
 }

@@ -439,7 +439,7 @@ namespace Singletons
 			//First Check the input data is correct
 			if (Res)
 			{
-				if (selectedSymbol.Blockname == StringTable.ReadInternedString(118333))
+				if (selectedSymbol.symbolName == StringTable.ReadInternedString(118333))
 				{
 					SlotHolder046.ReportError(StringTable.ReadInternedString(118338));
 					return;
@@ -448,12 +448,12 @@ namespace Singletons
 			//Save last settings
 			SYM_Settings.currentSymbol = selectedSymbol;
 			var sym = (PointSymbol)p;
-			var block = sym.Blockname;
+			var block = sym.symbolName;
 			SYM_Settings.currentSymbol = sym;
 			SYM_Settings.rotation = rotation;
 			SYM_Settings.scale = scale;
 			//Block Name in file
-			block = AsBlocks ? selBlock : sym.Blockname;
+			block = AsBlocks ? selBlock : sym.symbolName;
 			StaticHolder0205.SetBlockLayer(Holder0714.GetBlockLayer(this));
 			//Run command
 			//Symbols on screen

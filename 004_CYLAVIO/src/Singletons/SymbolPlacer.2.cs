@@ -148,7 +148,7 @@ namespace Singletons
                             BlockReference eBlockReference = eEntity as BlockReference;
                             if (eBlockReference != null)
                             {
-                                if (eBlockReference.Name == pointSymbolSourceFileOld.Nom)
+                                if (eBlockReference.Name == pointSymbolSourceFileOld.symbolName)
                                 {
                                     symbolIdsToUpdate.Add(eId);
                                 }
@@ -162,10 +162,10 @@ namespace Singletons
             // One XData buffer is shared by all replaced references. Unlike placement, it stores
             // the width passed in rather than a dynamic scale read back from a block.
             ResultBuffer rb = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.carto_SYM_XDataAppName),
-                                                           new TypedValue((int)DxfCode.ExtendedDataAsciiString, string.Concat(pointSymbolCible.Nom, "0", scale.ToString(), "0", width.ToString(), "0")));
+                                                           new TypedValue((int)DxfCode.ExtendedDataAsciiString, string.Concat(pointSymbolCible.symbolName, "0", scale.ToString(), "0", width.ToString(), "0")));
             foreach (ObjectId id in symbolIdsToUpdate)
             {
-                InsertBlockReference(id, Paths.symbolsDwgFilePath, pointSymbolCible.Nom, scale, width, rb);
+                InsertBlockReference(id, Paths.symbolsDwgFilePath, pointSymbolCible.symbolName, scale, width, rb);
             }
         }
 
@@ -225,7 +225,7 @@ namespace Singletons
             var document = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var editor = document.Editor;
             ActiveSymbol = pointSymbol;
-            editor.Command("SP_Symbole_Changement", PointSymbol.Generate(pointSymbol));
+            editor.Command("SP_Symbole_Changement", pointSymbol.symbolName);
         }
     }
 }

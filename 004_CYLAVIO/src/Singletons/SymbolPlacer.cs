@@ -111,7 +111,7 @@ namespace Singletons
                         {
                             using (Line segment = new Line(anchor.Point, polyline.GetPoint3dAt(ResourceConstants.ReadInt32(69736))))
                             {
-                                anchor.Angle = segment.Angle;
+                                anchor.angle = segment.Angle;
                                 continue;
                             }
                         }
@@ -122,7 +122,7 @@ namespace Singletons
                         {
                             using (Line segment = new Line(polyline.GetPoint3dAt(lastIndex - ResourceConstants.ReadInt32(69740)), anchor.Point))
                             {
-                                anchor.Angle = segment.Angle;
+                                anchor.angle = segment.Angle;
                                 continue;
                             }
                         }
@@ -137,7 +137,7 @@ namespace Singletons
                             {
                                 using (Line segment = new Line(anchor.Point, polyline.GetPoint3dAt(vertex + ResourceConstants.ReadInt32(69752))))
                                 {
-                                    anchor.Angle = segment.Angle;
+                                    anchor.angle = segment.Angle;
                                     unresolved = ResourceConstants.ReadInt32(69756) != 0;
                                     break;
                                 }
@@ -157,7 +157,7 @@ namespace Singletons
                             Point3d endPoint = polyline.GetPoint3dAt(Convert.ToInt32(Math.Ceiling(parameter)));
                             using (Line segment = new Line(startPoint, endPoint))
                             {
-                                anchor.Angle = segment.Angle;
+                                anchor.angle = segment.Angle;
                             }
                         }
                     }
@@ -168,7 +168,7 @@ namespace Singletons
                     BlockReference reference = new BlockReference(anchor.Point, blockTable[blockName]);
                     // With alignToPath the copy follows the local direction of the path. Otherwise
                     // every copy uses the same fixed rotation.
-                    reference.Rotation = alignToPath ? anchor.Angle : rotation;
+                    reference.Rotation = alignToPath ? anchor.angle : rotation;
                     reference.ScaleFactors = new Scale3d(scale);
                     modelSpace.AppendEntity(reference);
                     transaction.AddNewlyCreatedDBObject(reference, ResourceConstants.ReadInt32(69768) != 0);
