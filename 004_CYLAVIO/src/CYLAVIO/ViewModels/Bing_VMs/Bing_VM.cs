@@ -16,6 +16,7 @@ namespace CYLAVIO.ViewModels.Bing_VMs
         public TileResolution MapSourceMeridian { get; set; }
         public string StatusMessage { get; set; }
         public List<Tile> mapTiles { get; set; }
+        public int ZoomLevel { get; set; }
     }
 
     /// <summary>

@@ -91,7 +91,8 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             // CloseAction must be set before the command runs, or this throws. The dialog closes
             // before the removal starts.
             CloseAction();
-            SheetDrawingHelper.HandleDeleteAtlas(this);
+            SheetAligner.RemoveMatchingLayouts(selAtlasName);
+            if (!deleteLayoutsOnly) { if (isDdAlignAtlas) SheetAligner.RemovePreviousSheets(selAtlasName); else SheetDrawingHelper.RemoveSheets(selAtlasName); }
         }
         public event PropertyChangedEventHandler PropertyChanged;
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null) => this.PropertyChanged?.Invoke((object)this, new PropertyChangedEventArgs(propertyName));

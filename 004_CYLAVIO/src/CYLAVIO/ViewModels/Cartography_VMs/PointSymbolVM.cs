@@ -65,7 +65,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             }
             else
             {
-                return new ObservableCollection<PointSymbol>(this.getAllSymbols.Where(symbol => symbol.Category == category));
+                return new ObservableCollection<PointSymbol>(this.getAllSymbols.Where(symbol => symbol.category == category));
             }
         }
 
@@ -81,7 +81,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         public PointSymbolVM(PointSymbol ps)
         {
             this.showSymbols();
-            this.getSelectedCategory = ps.Category;
+            this.getSelectedCategory = ps.category;
             this.getScale = 1;
             this.getRotation = 0;
             this.selectedCategorySymbols = this.getSelectedCategoryPointSymbols(this.getSelectedCategory);
@@ -148,7 +148,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         /// The assigned value is ignored. Any assignment rebuilds the list from getAllSymbols and
         /// the current getSelectedCategory, so set the category before assigning.
         /// </summary>
-        public ObservableCollection<PointSymbol> getSelectedCategorySymbols { get => selectedCategorySymbols; set { if (getSelectedCategory == "All") selectedCategorySymbols = new ObservableCollection<PointSymbol>(this.getAllSymbols); else selectedCategorySymbols = new ObservableCollection<PointSymbol>(this.getAllSymbols.Where(symbol => symbol.Category == this.getSelectedCategory));  OnPropertyChanged(); } }
+        public ObservableCollection<PointSymbol> getSelectedCategorySymbols { get => selectedCategorySymbols; set { if (getSelectedCategory == "All") selectedCategorySymbols = new ObservableCollection<PointSymbol>(this.getAllSymbols); else selectedCategorySymbols = new ObservableCollection<PointSymbol>(this.getAllSymbols.Where(symbol => symbol.category == this.getSelectedCategory));  OnPropertyChanged(); } }
 
         private bool multiple;
 
@@ -197,12 +197,12 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
                 {
                     // A thumbnail whose code has no row in the table is dropped. When two rows
                     // share a code, only the first one's category and data are used.
-                    var xaa = re.Where(entry => entry.code == bid.code).FirstOrDefault();
+                    var xaa = re.Where(entry => entry.blockName == bid._Title).FirstOrDefault();
                     if (xaa != null)
                     {
                         var xcc = xaa.category;
-                        var ps = new PointSymbol(bid.code, bid, xcc);
-                        ps.SetData(xaa.data);
+                        var ps = new PointSymbol(bid._Title, bid, xcc);
+                        ps.symbolDesc = xaa.blockDescription;
                         oc.Add(ps);
                     }
                 }

@@ -10,7 +10,10 @@ namespace CYLAVIO.ViewModels.DataModel_VMs
     {
         public TableSelectionViewModel(List<SP_DataTable> tables, bool addMode)
         {
+            Tables = tables;
+            AddMode = addMode;
         }
+        public List<SP_DataTable> Tables { get; }
         public ObjectIdCollection Features { get; } = new ObjectIdCollection();
 
         public void AddFeatures(SelectionSet selection)

@@ -114,25 +114,25 @@ namespace CYLAVIO.Views.Bing_Views
                 // with an empty url.
                 Task.Run(async () =>
                 {
-                    url = await tile.GetUrlAsync(tile.QuadKey);
+                    url = await tile.getBBOX(tile.MapUrl);
                 }).ContinueWith(t => { }).Wait();
 
                 // The download runs even if the address step failed. A failed download is also
                 // swallowed, so the world file below is written regardless.
                 Task.Run(async () =>
                 {
-                    await tile.DownloadImageAsync(tile.FilePath, tile.QuadKey, tile.FileName);
+                    await tile.fetchImage(tile.url, tile.MapUrl, tile.filePath);
                 }).ContinueWith(t => { }).Wait();
 
-                double resolution = ViewModel.MapSourceMeridian.GetResolution(tile.Zoom_Level);
+                double resolution = ViewModel.MapSourceMeridian.GetResolution(ViewModel.ZoomLevel);
                 // The world file is named from the tile Id and placed in the folder of the last
                 // saved image, not in tile.FilePath. LastImagePath must be set, or
                 // Path.GetDirectoryName has nothing to combine with.
                 string imagePath = Path.Combine(
                     Path.GetDirectoryName(BingMapCommands.LastImagePath),
-                    string.Concat(tile.Id, ".png"));
+                    string.Concat(tile.ID, ".png"));
 
-                tile.SaveWorldFile(resolution, imagePath);
+                tile.writeWorldFile(resolution, imagePath);
             });
 
             // This runs only after every tile has been processed, because Parallel.ForEach returns

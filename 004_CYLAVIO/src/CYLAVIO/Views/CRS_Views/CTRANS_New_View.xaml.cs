@@ -13,6 +13,7 @@ using System.Windows.Controls;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
+using CYLAVIO.Extensions;
 using Teigha.GraphicsInterface;
 using Application = LanlaZa.ApplicationServices.Application;
 
@@ -103,12 +104,12 @@ namespace CYLAVIO.Views.CRS_Views
                     tsm.AddTransient(text3, TransientDrawingMode.Main, 128, ic);
                 }
                 // Picks control points one after another. The loop stops only when
-                // HelperManager.GetLine returns null, because v is set to false only there. Every
+                // the line jig returns null, because v is set to false only there. Every
                 // picked line is recorded, so cancelling never drops a point that was already
                 // picked.
                 do
                 {
-                    Line line = HelperManager.GetLine();
+                    Line line = CYLAVIO.JIGS.LineJigger.Jig();
                     if (line == null)
                     {
                         v = false;
@@ -140,7 +141,7 @@ namespace CYLAVIO.Views.CRS_Views
                     var destinationPt = new Point3d(line.EndPoint.X, line.EndPoint.Y, line.EndPoint.Z);
                     // The picked line's start is the source point and its end is the target point.
                     // Only X and Y are passed on; Z is dropped.
-                    var transformedPoint = GeodeticCalculator.ReversePointFromCAD(gcpNum, sourcePt.X, sourcePt.Y, destinationPt.X, destinationPt.Y,
+                    var transformedPoint = new DatumPoint(gcpNum, sourcePt.X, sourcePt.Y, destinationPt.X, destinationPt.Y,
                         false);
                     geodeticTransformedPoints.Add(transformedPoint);
                     cRSTransToolsVM.GeodeticTransformedPoints.Add(transformedPoint);
@@ -179,8 +180,7 @@ namespace CYLAVIO.Views.CRS_Views
             List<DatumPoint> points = cRSTransToolsVM.GeodeticTransformedPoints.ToList();
             // With no points there is nothing to write, and the file dialog is not opened.
             if (points.Count == 0) return;
-            string file = HelperManager.GetCSVFilePath(Properties.Resources.SaveFileCSV, 
-                Properties.Resources.CSVFilter);
+            string file = Util.GetSaveFilePath(Properties.Resources.CSVFilter, "");
             // An empty or null path means the dialog was cancelled.
             if (file == null || file == "") return;
             GeometryHelpers.WriteDatumPointsToFile(points, file);
@@ -188,15 +188,16 @@ namespace CYLAVIO.Views.CRS_Views
 
         private void ImportPoints(object sender, RoutedEventArgs e)
         {
-            string file = HelperManager.GetCSVOpenFilePath(Properties.Resources.SaveFileCSV,
-                Properties.Resources.OpenFilter);
+            string file;
+            using (var dialog = new System.Windows.Forms.OpenFileDialog { Title = Properties.Resources.SaveFileCSV, Filter = Properties.Resources.OpenFilter })
+                file = dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.FileName : "";
             if (file == null || file == "") return;
             // A null result means the file could not be read as points. The current list is left
             // untouched in that case.
             var gcps = BlockExporter.ReadDatumPoints(file);
             if (gcps == null)
             {
-                CommonUtilities.Report(Properties.Resources.NotValidCSV);
+                SlotHolder046.ReportError(Properties.Resources.NotValidCSV);
             }
             else
             {
@@ -278,7 +279,7 @@ namespace CYLAVIO.Views.CRS_Views
 128, ic);
                     var tran3 = tsm.AddTransient(oldLine, TransientDrawingMode.Main, 128, ic);
                     tsm.AddTransient(text21, TransientDrawingMode.Main, 128, ic);
-                    Line newLine = HelperManager.GetLine();
+                    Line newLine = CYLAVIO.JIGS.LineJigger.Jig();
                     // If the pick is cancelled, the old point is put back, but at the end of the
                     // list rather than its former position. The markers are then cleared, and no
                     // recompute is done.
@@ -311,7 +312,7 @@ namespace CYLAVIO.Views.CRS_Views
                     int gcpnum = Convert.ToInt32(point.GCPnumber);
                     Point3d sourcePt = new Point3d(newLine.StartPoint.X, newLine.StartPoint.Y, newLine.StartPoint.Z);
                     Point3d destinationPt = new Point3d(newLine.EndPoint.X, newLine.EndPoint.Y, newLine.EndPoint.Z);
-                    DatumPoint GeodeticPoint = GeodeticCalculator.ReversePointFromCAD(gcpnum,
+                    DatumPoint GeodeticPoint = new DatumPoint(gcpnum,
                         sourcePt.X, sourcePt.Y, 
                         destinationPt.X, destinationPt.Y,
                         false);
@@ -403,12 +404,12 @@ ic);
                     int ll = dBObjectCollection.Add(selectedLine);
                     // Zooms to the extent of the selected pair, from source to target.
                     Extents3d extents3d = selectedLine.GeometricExtents;
-                    CommandLineExtenstions.SetView(ed, extents3d);
+                    ed.Zoom(extents3d);
                     // The keyword prompt only pauses the command so the user can look at the
                     // zoomed view. Its result is not read; the markers are cleared once it
                     // returns.
-                    PromptKeywordOptions promptKeywordOptions = new PromptKeywordOptions(new
-                        PluginGetStringResources().GetString(23821) +
+                    PromptKeywordOptions promptKeywordOptions = new PromptKeywordOptions(
+                        StringTable.ReadInternedString(23821) +
                         StringTable.ReadInternedString(36603));
                     PromptResult promptResult = ed.GetKeywords(promptKeywordOptions);
 

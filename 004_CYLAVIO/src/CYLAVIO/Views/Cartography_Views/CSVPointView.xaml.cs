@@ -16,7 +16,7 @@ namespace CYLAVIO.Views.Cartography_Views
         /// <summary>
         /// View Model
         /// </summary>
-        ViewModels.Cartography_ViewModels.CSV_Point_In _cfgVM;
+        UniqueCodes.UniqueCodeViewModel _cfgVM;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CSVPointView"/> class.
@@ -28,12 +28,12 @@ namespace CYLAVIO.Views.Cartography_Views
             this.Title = LanguageManager.GetString("CSVPointView_Title");
             selectButton.Content = LanguageManager.GetString("CSVPointView_Select");
             closeButton.Content = LanguageManager.GetString("CSVPointView_Close");
-            _cfgVM = new ViewModels.Cartography_ViewModels.CSV_Point_In(tps);
+            _cfgVM = new UniqueCodes.UniqueCodeViewModel(tps);
             this.DataContext = _cfgVM;
 
-            // Only fills AG_Close when the view model has none yet, so a handler it already holds
-            // is kept; otherwise the view model can close this window through Close.
-            if (_cfgVM.AG_Close == null) _cfgVM.AG_Close = new Action(Close);
+            // Only fills the before-save step when the view model has none yet, so a handler it
+            // already holds is kept; otherwise its OK command closes this window before placing.
+            if (_cfgVM.GetBeforeSaveAction() == null) _cfgVM.SetBeforeSaveAction(new Action(Close));
         }
 
         /// <summary>
@@ -63,20 +63,20 @@ namespace CYLAVIO.Views.Cartography_Views
             // reuse one symbol quickly.
             var psvVM = new PointSymbolView(Settings.SYM_Settings.csvCurrSymbol);
             var result = psvVM.ShowDialog();
-            // A picker without a view model leaves the button, the code and the default symbol
+            // A picker closed without OK leaves the button, the code and the default symbol
             // unchanged.
-            if (psvVM.vm == null) return;
+            if (!psvVM.vm.Res) return;
             var symbol = new ImageBrush();
-            symbol.ImageSource = ((System.Drawing.Bitmap)psvVM.vm.currentBmp).ToBitmapImage();
+            symbol.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(psvVM.vm.getSelectedSymbol.blockImageData.filePath));
 
             btn.Background = symbol;
             // First() throws if no entry matches currCode; the button's DataContext comes from
-            // uniqueCodes, so a match is expected while the list is unchanged.
-            _cfgVM.uniqueCodes.Where(cfv => cfv.code == currCode).First().symbol = psvVM.vm.currentBmp;
-            _cfgVM.uniqueCodes.Where(cfv => cfv.code == currCode).First().visible = true;   // set code to visible
+            // uniqueRecs, so a match is expected while the list is unchanged.
+            _cfgVM.uniqueRecs.Where(cfv => cfv.code == currCode).First().ps = psvVM.vm.getSelectedSymbol;
+            _cfgVM.uniqueRecs.Where(cfv => cfv.code == currCode).First().IsEnabled = true;   // set code to visible
             // Stored after the code is updated, so the next pick for any code starts from this
             // symbol.
-            Settings.SYM_Settings.csvCurrSymbol = psvVM.vm.currentBmp;
+            Settings.SYM_Settings.csvCurrSymbol = psvVM.vm.getSelectedSymbol;
         }
 
         private void TxtNumber_TextChanged(object sender, TextChangedEventArgs e)

@@ -62,8 +62,8 @@ namespace CYLAVIO.Views.Cartography_Views
 
             // Only fill in the close callback when the view model has none, so the view model can
             // close this window; a callback it already holds is kept.
-            if (Bootstrapper.DialogueReturn == null)
-                Bootstrapper.DialogueReturn = new Action(Close);
+            if (Bootstrapper.CloseAction == null)
+                Bootstrapper.CloseAction = new Action(Close);
         }
 
         private void click_close(object sender, RoutedEventArgs e)
@@ -73,8 +73,9 @@ namespace CYLAVIO.Views.Cartography_Views
 
         void getDialogueResult_Click(object sender, EventArgs e)
         {
-            // OK records the result on the view model; nothing here closes the window.
-            Bootstrapper.DialogResult = true;
+            // OK records the result on the view model, whose OK command (bound to the button)
+            // then places the symbols; nothing here closes the window.
+            Bootstrapper.Res = true;
         }
 
         void SymbolSelector_Click(object sender, RoutedEventArgs e)
@@ -82,19 +83,18 @@ namespace CYLAVIO.Views.Cartography_Views
             Button btn = sender as Button;
 
             PointSymbolView pointSelectView = new PointSymbolView("");
-            bool? pointResult = this.ShowDialog(pointSelectView);
+            bool? pointResult = pointSelectView.ShowDialog();
 
-            // This tests only the selector's view model, not pointResult. The preview and
-            // definition update whenever that view model exists, whatever the dialog returned.
-            if (pointSelectView.vm != null)
+            // The preview and the symbol update when the selector was confirmed.
+            if (pointSelectView.vm.Res)
             {
                 ImageBrush pointBrush = new ImageBrush();
-                // The preview is rendered from the active layer of the chosen definition.
-                pointBrush.ImageSource = Convert.ToSystemBitmap(Graphics.BackgroundColorLayerGraphics(pointSelectView.vm.DefinitionView.ActiveLayer));
+                // The preview is the chosen symbol's thumbnail.
+                pointBrush.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(pointSelectView.vm.getSelectedSymbol.blockImageData.filePath));
                 SymbolImage.Source = pointBrush.ImageSource;
 
-                /// Pass in the definition selected
-                Bootstrapper.DefinitionView = pointSelectView.vm.DefinitionView;
+                /// Pass in the symbol selected
+                Bootstrapper.selectedSymbol = pointSelectView.vm.getSelectedSymbol;
             }
         }
 
@@ -102,92 +102,15 @@ namespace CYLAVIO.Views.Cartography_Views
         {
         }
 
-        private void getEntity_Click(object sender, EventArgs e)
-        {
-            Document dwg = Application.DocumentManager.MdiActiveDocument;
-            Cursor ed = dwg.Editor;
-            Database db = dwg.Database;
-
-            // The user interaction hands control to the drawing while the user picks. The finally
-            // block disposes it on every path, including the early return on a failed pick and any
-            // exception, so the dialog always comes back.
-            EditorUserInteraction userInteraction = ed.StartUserInteraction(this);
-            try
-            {
-                // Create a TypedValue array to define the filter criteria
-                TypedValue[] acTypValAr = new TypedValue[1];
-                acTypValAr.SetValue(new TypedValue((int)DxfCode.Start, "POINT"), 0);
-
-                // Assign the filter criteria to a SelectionFilter object
-                SelectionFilter acSelFtr = new SelectionFilter(acTypValAr);
-
-                // Request for objects to be selected in the drawing area
-                PromptEntityResult acSSPrompt = ed.GetEntity("\nSelect a  point");
-
-                // If the prompt status is OK, objects were selected
-                if (acSSPrompt.Status != PromptStatus.OK)
-                {
-                    return;
-                }
-
-                // getDistance returns 0 when the second prompt is cancelled, so a cancelled pick
-                // still stores a distance of 0 in the view model.
-                double SymbolDistFromBndry = getDistance(acSSPrompt.PickedPoint);
-
-                Bootstrapper.SymbolDistFromBndry = SymbolDistFromBndry;
-
-                Bootstrapper.Return_SymbolDist(acSSPrompt.PickedPoint);
-
-                // End is reached only on the success path; the cancel and exception paths rely on
-                // Dispose alone.
-                userInteraction.End();
-            }
-            finally
-            {
-                if (userInteraction != null)
-                    userInteraction.Dispose();
-            }
-        }
-
-        double getDistance(Teigha.Geometry.Point3d ObjPoint)
-        {
-            Document dwg = Application.DocumentManager.MdiActiveDocument;
-            Cursor ed = dwg.Editor;
-            Database db = dwg.Database;
-
-            // Request for the point to snap from from
-            PromptPointResult pPtRes;
-            PromptPointOptions pPtOpts = new PromptPointOptions("");
-
-            // The base point draws a rubber band from the picked point while the user specifies
-            // the line.
-            pPtOpts.BasePoint = ObjPoint;
-
-            // Prompt for the start point
-            pPtOpts.Message = "\nSpecify line closest to Symbol: ";
-            pPtRes = ed.GetPoint(pPtOpts);
-
-            // Exit if the user presses ESC or cancels the command
-            if (pPtRes.Status == PromptStatus.Cancel) return 0;
-
-            // Point3d is a struct, so reassigning the parameter leaves the caller's picked point
-            // unchanged.
-            ObjPoint = pPtRes.Value;
-
-            double SymbolDistFromBndry = Geometry.DistToRefEntity(ObjPoint, XYMeasureCalculator.Calculation.planar, true);
-
-            return SymbolDistFromBndry;
-        }
-
         private void TxtNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
-            OkButton.IsEnabled = false;
+            OkButton.IsEnabled = true;
 
-            if (XTextBox.IsNumberic())
+            if (!Utils.IsNumber(XTextBox))
             {
                 OkButton.IsEnabled = false;
             }
-            if (YTextBox.IsNumberic())
+            if (!Utils.IsNumber(YTextBox))
             {
                 OkButton.IsEnabled = false;
             }

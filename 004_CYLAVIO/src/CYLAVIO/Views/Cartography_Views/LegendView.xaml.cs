@@ -294,7 +294,7 @@ namespace CYLAVIO.Views.Cartography_Views
         }
 
         /// <summary>
-        /// Sets the CheckBox inside each generated row, which updates isPlotCheck through its
+        /// Sets the CheckBox inside each generated row, which updates IsSelected through its
         /// TwoWay binding. ContainerFromItem returns null for rows not yet generated, for example
         /// under virtualization, and those rows are skipped.
         /// </summary>
@@ -362,7 +362,7 @@ namespace CYLAVIO.Views.Cartography_Views
         }
 
         /// <summary>
-        /// The header tick box sets isPlotCheck on the model entries directly, so rows that have no
+        /// The header tick box sets IsSelected on the model entries directly, so rows that have no
         /// container yet are included as well.
         /// </summary>
         private void CheckAll_Checked(object sender, RoutedEventArgs e)
@@ -375,7 +375,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 if (cartoVM.blockEntryCol == null) return;
                 foreach (BlockEntry entry in cartoVM.blockEntryCol)
                 {
-                    entry.isPlotCheck = true;
+                    entry.IsSelected = true;
                 }
             }
             catch (NullReferenceException) { }
@@ -390,7 +390,7 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             foreach (BlockEntry entry in cartoVM.blockEntryCol)
             {
-                entry.isPlotCheck = false;
+                entry.IsSelected = false;
             }
         }
 
@@ -402,7 +402,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 if (cartoVM.lineEntryCol == null) return;
                 foreach (lineEntry entry in cartoVM.lineEntryCol)
                 {
-                    entry.isPlotCheck = true;
+                    entry.IsSelected = true;
                 }
             }
             catch (NullReferenceException) { }
@@ -412,7 +412,7 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             foreach (lineEntry entry in cartoVM.lineEntryCol)
             {
-                entry.isPlotCheck = false;
+                entry.IsSelected = false;
             }
         }
 
@@ -424,7 +424,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 if (cartoVM.hatchEntryCol == null) return;
                 foreach (HatchEntry entry in cartoVM.hatchEntryCol)
                 {
-                    entry.isPlotCheck = true;
+                    entry.IsSelected = true;
                 }
             }
             catch (NullReferenceException) { }
@@ -435,12 +435,12 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             foreach (HatchEntry entry in cartoVM.hatchEntryCol)
             {
-                entry.isPlotCheck = false;
+                entry.IsSelected = false;
             }
         }
 
         /// <summary>
-        /// An indeterminate header leaves every entry's isPlotCheck as it is.
+        /// An indeterminate header leaves every entry's IsSelected as it is.
         /// </summary>
         private void CheckBox_Indeterminate(object sender, RoutedEventArgs e)
         {

@@ -41,11 +41,11 @@ namespace CYLAVIO.Views.Cartography_Views {
             PointSymbolView symbolView = new PointSymbolView("");
             symbolView.Owner = this;
             symbolView.ShowDialog();
-            if (symbolView.vm.DialogResult) {
+            if (symbolView.vm.Res) {
                 ImageBrush brush = new ImageBrush();
-                brush.ImageSource = new BitmapImage(new Uri(symbolView.vm.SelectedSymbol.Picture.ImagePath));
+                brush.ImageSource = new BitmapImage(new Uri(symbolView.vm.getSelectedSymbol.blockImageData.filePath));
                 symbolPreview.Source = brush.ImageSource;
-                vm.Symbol = symbolView.vm.SelectedSymbol;
+                vm.Symbol = symbolView.vm.getSelectedSymbol;
             }
         }
 

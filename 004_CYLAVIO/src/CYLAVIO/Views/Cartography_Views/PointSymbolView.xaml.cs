@@ -29,7 +29,7 @@ namespace CYLAVIO.Views.Cartography_Views
             TitleText.Text = SlotHolder076.FormatValue(StringTable.Lookup(65692));
             // Lets the view model close this window; a callback the view model already set is
             // kept, not replaced.
-            if (vm.whenPointSymbolClosedWindow == null) vm.whenPointSymbolClosedWindow = () => Close();
+            if (vm.CloseAction == null) vm.CloseAction = () => Close();
         }
         /// <summary>
         /// Opens the dialog for a symbol given by code; captions are set before the view model
@@ -44,7 +44,7 @@ namespace CYLAVIO.Views.Cartography_Views
             TitleText.Text = SlotHolder076.FormatValue(StringTable.Lookup(65692));
             vm = new PointSymbolVM(code);
             this.DataContext = vm;
-            if (vm.whenPointSymbolClosedWindow == null) vm.whenPointSymbolClosedWindow = () => Close();
+            if (vm.CloseAction == null) vm.CloseAction = () => Close();
         }
         /// <summary>
         /// Opens the dialog for an existing point symbol object.
@@ -58,7 +58,7 @@ namespace CYLAVIO.Views.Cartography_Views
             TitleText.Text = SlotHolder076.FormatValue(StringTable.Lookup(65692));
             vm = new PointSymbolVM(ps);
             this.DataContext = vm;
-            if (vm.whenPointSymbolClosedWindow == null) vm.whenPointSymbolClosedWindow = () => Close();
+            if (vm.CloseAction == null) vm.CloseAction = () => Close();
         }
         private void click_close(object sender, RoutedEventArgs e)
         {
@@ -66,11 +66,11 @@ namespace CYLAVIO.Views.Cartography_Views
         }
 
         /// <summary>
-        /// Copies the view model's selected index into its index field on every selection change.
+        /// A new category rebuilds the view model's list of that category's symbols (the assigned value is ignored).
         /// </summary>
         private void selectChange(object sender, RoutedEventArgs e)
         {
-            vm.index = vm.SelectedIndex;
+            vm.getSelectedCategorySymbols = null;
         }
         private void ComboBox_Loaded(object sender, RoutedEventArgs e)
         {
@@ -94,8 +94,9 @@ namespace CYLAVIO.Views.Cartography_Views
         }
         private void getDialogueResult_Click(object sender, EventArgs e)
         {
-            // A null DialogResult counts as false, so only an explicit true confirms.
-            vm.GetDialogueResult = this.DialogResult != null && (bool)(this.DialogResult == true);
+            // OK confirms: the dialog closes with true, and the view model records it in Res.
+            this.DialogResult = true;
+            vm.Res = this.DialogResult != null && (bool)(this.DialogResult == true);
         }
     }
 }

@@ -72,16 +72,16 @@ namespace CYLAVIO.Views.Import_Views
             var gp = sender as Button;
             var SymbolSelector = new Cartography_Views.PointSymbolView("");
             // The dialog result is ignored; the selection is read from the picker's view model
-            // instead, so closing it any other way still applies a symbol if isSelected is set.
-            bool? dialogResult = Bricscad.ApplicationServices.Application.ShowModalWindow(this, SymbolSelector);
-            if (SymbolSelector.vm.isSelected)
+            // instead, which records in Res that OK was pressed.
+            bool? dialogResult = LanlaZa.ApplicationServices.Application.ShowModalWindow(this, SymbolSelector);
+            if (SymbolSelector.vm.Res)
             {
                 System.Windows.Media.ImageBrush brushImg = new System.Windows.Media.ImageBrush();
                 // The preview and the view model's Symbol are both taken from the same
-                // SelectedSymbolInfo, so they stay in step.
-                brushImg.ImageSource = SymbolSelector.vm.SelectedSymbolInfo.symbolItem.drawingObject.DrawingImg.drawingImage;
+                // selected symbol, so they stay in step.
+                brushImg.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(SymbolSelector.vm.getSelectedSymbol.blockImageData.filePath));
                 this.SymbolPreviewImage.Source = brushImg.ImageSource;
-                this.vm.Symbol = SymbolSelector.vm.SelectedSymbolInfo;
+                this.vm.Symbol = SymbolSelector.vm.getSelectedSymbol;
             }
         }
 
