@@ -400,7 +400,7 @@ namespace CYLAVIO.ViewModels.CRS_VMs
                 transform = R.LoadProjectionFromWKTString_LoadProjectionFromWKTString32;
             // At least seven fields are needed, in the order dx, dy, dz, rx, ry, rz, scale. A
             // shorter string throws IndexOutOfRangeException.
-            string[] strarr = transform.Split(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString33);
+            string[] strarr = transform.Split(new[] { R.LoadProjectionFromWKTString_LoadProjectionFromWKTString33 }, StringSplitOptions.None);
             // The fields are parsed with the invariant culture, so a decimal point is expected
             // whatever the user's locale is.
             double dx = double.Parse(strarr[0], CultureInfo.InvariantCulture);

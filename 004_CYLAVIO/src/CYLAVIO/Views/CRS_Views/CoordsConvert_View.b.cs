@@ -15,6 +15,7 @@ namespace CYLAVIO.Views.CRS_Views
         /// handlers below act on the same instance.
         /// </summary>
         CoordsConvert_ViewModel myVM;
+        static readonly Brush highlight = new SolidColorBrush(Color.FromRgb(Theme.HighlightColor.R, Theme.HighlightColor.G, Theme.HighlightColor.B));
 
         public CoordsConvert_View()
         {
@@ -27,23 +28,22 @@ namespace CYLAVIO.Views.CRS_Views
 
             fromHeaderText.Inlines.Clear();
             fromHeaderText.Inlines.Add(new Run(StringTable.ReadInternedString(54944))
-                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+                                            { Foreground = highlight });
             toHeaderText.Inlines.Clear();
             toHeaderText.Inlines.Add(new Run(StringTable.ReadInternedString(54961))
-                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+                                            { Foreground = highlight });
             fromUnitText.Inlines.Clear();
             fromUnitText.Inlines.Add(new Run(StringTable.ReadInternedString(54978))
-                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+                                            { Foreground = highlight });
             toUnitText.Inlines.Clear();
             toUnitText.Inlines.Add(new Run(StringTable.ReadInternedString(54995))
-                                            { Foreground = (System.Windows.Media.Brush)CYLAVIO.Helpers.BrushConverter.BrushFromConstant("themeTextHighlight") });
+                                            { Foreground = highlight });
 
             fromSuffixText.Text = StringTable.ReadInternedString(55012);
             toSuffixText.Text = StringTable.ReadInternedString(55029);
             closeButton.Content = StringTable.ReadInternedString(55046);
             // The view model is created only after every localized caption is set; the handlers
-            // index its CRS_Components with saved settings, so it must exist before any button is
-            // clicked.
+            // store the chosen systems in it, so it must exist before any button is clicked.
             DataContext = myVM = new CoordsConvert_ViewModel();
             // Only assigned when the view model has not set its own, so the view model can close
             // this window through CloseAction.
@@ -51,7 +51,7 @@ namespace CYLAVIO.Views.CRS_Views
         }
         private void click_close(object sender, RoutedEventArgs e)
         {
-            CYLAVIO.Helpers.WPFhelper.CloseWindow(this);
+            Close();
         }
         private void selectInputCRS_Click(object sender, EventArgs e)
         {
@@ -59,13 +59,10 @@ namespace CYLAVIO.Views.CRS_Views
             // output handler does no such step.
             CYLAVIO.Helpers.CC_Settings.inCRS = Properties.Settings.Default.CC_inCRS;
             assignCRSView host = new assignCRSView($"{StringTable.ReadInternedString(54717)}", Properties.Settings.Default.CC_inCRS_Def, Properties.Settings.Default.CC_inCRS, true);
-            host.vm.settings = Properties.Settings.Default.CC_inCRS;
 
-            // The saved component setting is used as a key into CRS_Components, so it must name an
-            // entry that exists there.
-            host.vm.BindWithSettings(myVM.CRS_Components[Properties.Settings.Default.CC_inCRS_Cmpnt]);
 
-            bool? dView = CYLAVIO.Helpers.WPFhelper.ShowDialog(this, host);
+            host.Owner = this;
+            bool? dView = host.ShowDialog();
 
             // A null or false result means the dialog was cancelled, and the stored CRS, unit and
             // view model state stay as they were.
@@ -76,9 +73,9 @@ namespace CYLAVIO.Views.CRS_Views
                 myVM.CC_inCRS_Assigned = true;
                 // CRS, its definition and unit are saved together so that the next dialog opens
                 // with a matching set.
-                Properties.Settings.Default.CC_inCRS = host.vm.SelectedCRS;
-                Properties.Settings.Default.CC_inCRS_Def = host.vm.SelectedCRS_Def;
-                Properties.Settings.Default.CC_fromXCoord_Unit = host.vm.UnitLANNODEX.ToString();
+                Properties.Settings.Default.CC_inCRS = host.vm.selectedCRS;
+                Properties.Settings.Default.CC_inCRS_Def = host.vm.selectedCountry;
+                Properties.Settings.Default.CC_fromXCoord_Unit = host.vm.selLANNODEX.ToString();
                 Properties.Settings.Default.Save();
             }
         }
@@ -87,19 +84,18 @@ namespace CYLAVIO.Views.CRS_Views
         {
             assignCRSView host = new assignCRSView($"{StringTable.ReadInternedString(54717)}", 
                                                     Properties.Settings.Default.CC_outCRS_Def, Properties.Settings.Default.CC_outCRS, false);
-            host.vm.settings = Properties.Settings.Default.CC_outCRS;
 
-            host.vm.BindWithSettings(myVM.CRS_Components[Properties.Settings.Default.CC_outCRS_Cmpnt]);
 
-            bool? dView = CYLAVIO.Helpers.WPFhelper.ShowDialog(this, host);
+            host.Owner = this;
+            bool? dView = host.ShowDialog();
             if (dView == true)
             {
                 myVM.CC_host_outCRS_Cmpnt = host.vm;
                 myVM.CC_outCRS_Name = myVM.CC_host_outCRS_Cmpnt.ToString();
                 myVM.CC_outCRS_Assigned = true;
-                Properties.Settings.Default.CC_outCRS = host.vm.SelectedCRS;
-                Properties.Settings.Default.CC_outCRS_Def = host.vm.SelectedCRS_Def;
-                Properties.Settings.Default.CC_toXCoord_Unit = host.vm.UnitLANNODEX.ToString();
+                Properties.Settings.Default.CC_outCRS = host.vm.selectedCRS;
+                Properties.Settings.Default.CC_outCRS_Def = host.vm.selectedCountry;
+                Properties.Settings.Default.CC_toXCoord_Unit = host.vm.selLANNODEX.ToString();
                 Properties.Settings.Default.Save();
             }
 

@@ -15,6 +15,7 @@ using CYLAVIO.ViewModels;
 using System.Windows.Controls;
 using CYLAVIO.Models.Geodetic;
 using Singletons;
+using CYLAVIO.Extensions;
 using Application = LanlaZa.ApplicationServices.Application;
 
 namespace CYLAVIO.Views.CRS_Views
@@ -67,7 +68,7 @@ namespace CYLAVIO.Views.CRS_Views
 
             _Ext = ext;
             Document acCadDoc = Application.DocumentManager.MdiActiveDocument;
-            (icad_pUnits_per_m, icad_height_in_meter) = CADDocumentServices.getDocumentUnits(acCadDoc, imagePath);
+            (icad_pUnits_per_m, icad_height_in_meter) = acCadDoc.GetImagePixelSize(imagePath);
             ImageViewModel = new ImageGeoref_VM(imagePath);
             this.DataContext = ImageViewModel;
 
@@ -132,7 +133,7 @@ namespace CYLAVIO.Views.CRS_Views
                 // ends the loop, so the user stops picking by cancelling the jig.
                 do
                 {
-                    Line ln = LineJig.PickLine();
+                    Line ln = CYLAVIO.JIGS.LineJigger.Jig();
                     if (ln == null)
                     {
                         picking = false;
@@ -174,7 +175,7 @@ namespace CYLAVIO.Views.CRS_Views
                     index += 1;
                 } while (picking);
 
-                ImportServices.updateDataContext(ImageViewModel);
+                { DataContext = null; DataContext = ImageViewModel; }
 
                 // Transients must be erased before Regen, or the markers stay on screen after the
                 // interaction ends.
@@ -203,12 +204,12 @@ namespace CYLAVIO.Views.CRS_Views
 
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            ImportServices.updateDataContext(ImageViewModel);
+            { DataContext = null; DataContext = ImageViewModel; }
         }
 
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            ImportServices.updateDataContext(ImageViewModel);
+            { DataContext = null; DataContext = ImageViewModel; }
         }
 
         private void ExportPoints(object sender, RoutedEventArgs e)
@@ -217,7 +218,7 @@ namespace CYLAVIO.Views.CRS_Views
             // An empty list exits before the file dialog opens, so no empty file is written.
             if(points.Count() == 0) { return; }
 
-            string file = FileServices.getFileName(Resource.FileDialogFilter_PointImport, Resource.FileDialogTitle_PointExport);
+            string file = Util.GetSaveFilePath(Resource.FileDialogFilter_PointImport, "");
             if (file == null || file == "") { return; }
 
             GeometryHelpers.WriteDatumPointsToFile(points, file);
@@ -225,13 +226,15 @@ namespace CYLAVIO.Views.CRS_Views
 
         private void ImportPoints(object sender, RoutedEventArgs e)
         {
-            string file = FileServices.openFileDialog(Resource.FileDialogFilter_PointImport, Resource.FileDialogTitle_PointImport);
+            string file;
+            using (var dialog = new System.Windows.Forms.OpenFileDialog { Title = Resource.FileDialogTitle_PointImport, Filter = Resource.FileDialogFilter_PointImport })
+                file = dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.FileName : "";
             if (file == null || file == "") { return; }
 
             List<DatumPoint> points = BlockExporter.ReadDatumPoints(file);
             if (points == null)
             {
-                MessageBoxServices.ShowWarning(Resource.MBService_CannotReadPointFile);
+                SlotHolder046.ReportError(Resource.MBService_CannotReadPointFile);
                 return;
             }
 
@@ -243,7 +246,7 @@ namespace CYLAVIO.Views.CRS_Views
                 ImageViewModel.images.Add(pt);
             }
 
-            ImportServices.updateDataContext(ImageViewModel);
+            { DataContext = null; DataContext = ImageViewModel; }
                                
             return;
         }
@@ -326,7 +329,7 @@ namespace CYLAVIO.Views.CRS_Views
                 tm.AddTransient(line_sel, TransientDrawingMode.DirectTopmost, 128, iCol);
                 tm.AddTransient(t_sel, TransientDrawingMode.DirectTopmost, 128, iCol);
 
-                Line ln = LineJig.PickLine();
+                Line ln = CYLAVIO.JIGS.LineJigger.Jig();
                 if (ln == null)
                 {
                     // On cancel the original point goes back into the list, at the end rather than
@@ -368,7 +371,7 @@ namespace CYLAVIO.Views.CRS_Views
                 // points from getGCPsOnScreen.
                 DatumPoint newPoint = new DatumPoint(point.id, xN, yN, ln.EndPoint.X, ln.EndPoint.Y, true);
                 ImageViewModel.images.Add(newPoint);
-                ImportServices.updateDataContext(ImageViewModel);
+                { DataContext = null; DataContext = ImageViewModel; }
 
                 acDocEdIntr.End();
             }
@@ -388,7 +391,7 @@ namespace CYLAVIO.Views.CRS_Views
                 MessageBox.Show(Resource.MBService_SelectOnePointInList, Resource.Warning, MessageBoxButton.OK, MessageBoxImage.Warning);
 
             // The data context is refreshed even when nothing was selected.
-            ImportServices.updateDataContext(ImageViewModel);
+            { DataContext = null; DataContext = ImageViewModel; }
             return;
 
         }
@@ -451,7 +454,7 @@ namespace CYLAVIO.Views.CRS_Views
                     // Zooming to the extents of the connecting line shows both the drawing
                     // position and the image position of the selected point.
                     Extents3d current_ext = line_sel.GeometricExtents;
-                    CADDocumentServices.ZoomToExtents(ed, current_ext);
+                    ed.Zoom(current_ext);
 
                     PromptKeywordOptions pko = new PromptKeywordOptions("\n" + Resource.CommandPromptZoomToCancel);
                     // The keyword prompt keeps the view zoomed until the user answers or cancels,
@@ -493,7 +496,7 @@ namespace CYLAVIO.Views.CRS_Views
 
                     double pUnits;
                     double heightUnits;
-                    (pUnits, heightUnits) = CADDocumentServices.getDocumentUnits(acCurDoc, ImageViewModel.imagePath);
+                    (pUnits, heightUnits) = acCurDoc.GetImagePixelSize(ImageViewModel.imagePath);
 
                     double[] transformParameter = ImageViewModel.transformParameters;
                     double iorg_x;

@@ -36,8 +36,8 @@ namespace CYLAVIO.Views.CRS_Views
             this.LostFocus += new RoutedEventHandler(MainWindow_LostFocus);
             this.GotFocus += new RoutedEventHandler(MainWindow_GotFocus);
             // Keep a close action the view model already set. Otherwise closing falls back to this
-            // window's Close, so SeCerro is never null once a constructor finishes.
-            if (this.vm.SeCerro == null) this.vm.SeCerro = this.Close;
+            // window's Close, so CloseAction is never null once a constructor finishes.
+            if (this.vm.CloseAction == null) this.vm.CloseAction = this.Close;
       }
 
       public assignCRSView(string title, string country, string crsProjection, UnitLANNODEX lannodex)
@@ -57,7 +57,7 @@ namespace CYLAVIO.Views.CRS_Views
 
             this.LostFocus += new RoutedEventHandler(MainWindow_LostFocus);
             this.GotFocus += new RoutedEventHandler(MainWindow_GotFocus);
-            if (this.vm.SeCerro == null) this.vm.SeCerro = this.Close;
+            if (this.vm.CloseAction == null) this.vm.CloseAction = this.Close;
       }
 
       public assignCRSView(string title, string country, string name, bool isForTarget)
@@ -72,15 +72,14 @@ namespace CYLAVIO.Views.CRS_Views
             this.CloseButton.Content = AddIn.Locale.GetTextLanguage("assignCRSView_button_2");
             this.Title = title;
             this.vm = new AssignCRS_VM( country, name, isForTarget);
-            // ForSource is always the opposite of isForTarget. It is set after construction, so it
-            // overrides whatever the view model's constructor chose.
-            this.vm.ForSource = !isForTarget;
+            // Set after construction, so it overrides whatever the view model's constructor chose.
+            this.vm.isForTarget = isForTarget;
             this.DataContext = this.vm;
             this.CountryComboBox.ItemsSource = vm.Countries;
 
             this.LostFocus += new RoutedEventHandler(MainWindow_LostFocus);
             this.GotFocus += new RoutedEventHandler(MainWindow_GotFocus);
-            if (this.vm.SeCerro == null) this.vm.SeCerro = this.Close;
+            if (this.vm.CloseAction == null) this.vm.CloseAction = this.Close;
       }
       #endregion
 
@@ -99,9 +98,10 @@ namespace CYLAVIO.Views.CRS_Views
 
       private void acceptButton_Click(object sender, RoutedEventArgs e)
       {
-        // Accept closes only through the view model's SeCerro. With the fallback set in every
-        // constructor, this closes the window unless the view model supplied its own action.
-        this.vm.SeCerro();
+        // Accept runs the view model's OK command, which closes the dialog through CloseAction,
+        // here with a true result that the callers read, and then applies the chosen system.
+        this.vm.CloseAction = () => this.DialogResult = true;
+        this.vm.cmdOK.Execute(null);
       }
       /// <summary>
       /// This is handled on Loaded because the template parts only exist once the template has been
@@ -133,7 +133,6 @@ namespace CYLAVIO.Views.CRS_Views
       void MainWindow_LostFocus(object sender, RoutedEventArgs e)
       {
          bool focus = false;
-         this.vm.GotLostFocus(this, focus);
       }
 
       private void click_close(object sender, RoutedEventArgs e)
@@ -144,7 +143,6 @@ namespace CYLAVIO.Views.CRS_Views
       void MainWindow_GotFocus(object sender, RoutedEventArgs e)
       {
          bool focus = true;
-         this.vm.GotLostFocus(this, focus);
       }
       // Event handlers for info popup
       private void btnInfo_Click(object sender, RoutedEventArgs e)

@@ -33,7 +33,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
         public double minLon { get; private set; } = 0;
         public double maxLon { get; private set; } = 0;
         public Projection prj { get; private set; } = null;
-        public UnitLANNODEX lannodex { get; private set; } = null;
+        public UnitLANNODEX lannodex { get; private set; } = default(UnitLANNODEX);
         /// <summary>
         /// The extent is in decimal degrees. prj and lannodex are used to project every node into
         /// drawing units.
@@ -136,10 +136,10 @@ namespace CYLAVIO.Views.OnlineMap_Views
                     var id = long.Parse(element["id"].ToString());
                     var lat = (double)element["lat"];
                     var lon = (double)element["lon"];
-                    var latlon = LatLon.FromDecimalDegrees(lat, lon);
+                    var latlon = new LatLon(lat, lon);
                     var xy = prj.FromGeodetic(trf, latlon, lannodex);
                     // Z is always 0, so all imported geometry lies flat in the drawing plane.
-                    var pnt = new Point3d(xy.ProjEasting, xy.ProjNorthing, 0);
+                    var pnt = new Point3d(xy.X, xy.Y, 0);
                     // Dictionary.Add throws on a repeated node id. The exception is caught in
                     // Worker_DoWork and shown as the error message.
                     points.Add(id, pnt);//add node to dictonary to be used when creating polygons
@@ -160,7 +160,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
                             pnt_lbl.Add(pnt);
 
                             var kml_lbl = new KMLPoly(pnt_lbl);
-                            kml_lbl.Name = label;
+                            kml_lbl.name = label;
                             kmlPoly_lbl.Add(kml_lbl);
                         }
 
@@ -217,8 +217,8 @@ namespace CYLAVIO.Views.OnlineMap_Views
                     if (key.Length > 0 && pnts.Count > 1)
                     {
                         var kmlPoly = new KMLPoly(pnts);
-                        kmlPoly.Name = Name;
-                        kmlPoly.IsClosedPath = isClosed;
+                        kmlPoly.name = Name;
+                        kmlPoly.isClosed = isClosed;
                         ret[key].Add(kmlPoly);
                     }
 
@@ -236,15 +236,15 @@ namespace CYLAVIO.Views.OnlineMap_Views
             if (e.Result is Dictionary<string, List<KMLPoly>> data)
             {
                 if (data.ContainsKey("highway"))
-                    LayerToACAD.BurnPolyLayer(data["highway"], "CYLAVIOHighways");
+                    Singletons.MapImporter.DrawKmlPolygons(data["highway"], "CYLAVIOHighways");
                 if (data.ContainsKey("building"))
-                    LayerToACAD.BurnPolyLayer(data["building"], "CYLAVIOBuildings");
+                    Singletons.MapImporter.DrawKmlPolygons(data["building"], "CYLAVIOBuildings");
                 if (data.ContainsKey("waterway"))
-                    LayerToACAD.BurnPolyLayer(data["waterway"], "CYLAVIOWaterways");
+                    Singletons.MapImporter.DrawKmlPolygons(data["waterway"], "CYLAVIOWaterways");
                 if (data.ContainsKey("leisure"))
-                    LayerToACAD.BurnPolyLayer(data["leisure"], "CYLAVIOParks");
+                    Singletons.MapImporter.DrawKmlPolygons(data["leisure"], "CYLAVIOParks");
                 if (data.ContainsKey("Labels"))
-                    LayerToACAD.BurnAreaAndParkNames(data["Labels"], "CYLAVIONames", this.LabelTextHeight);
+                    Singletons.MapImporter.DrawKmlLabels(data["Labels"], "CYLAVIONames", this.LabelTextHeight);
 
                 // DialogResult is set only after every layer has been drawn, so a caller sees true
                 // only on a finished import.
