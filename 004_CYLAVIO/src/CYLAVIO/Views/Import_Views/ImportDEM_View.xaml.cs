@@ -13,6 +13,7 @@ using Teigha.GraphicsInterface;
 using Teigha.Runtime;
 using Teigha.Colors;
 using Teigha.Geometry;
+using CYLAVIO.Extensions;
 using CYLAVIO.ViewModels.Import_VMs;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.ViewModels.PG_VMs;

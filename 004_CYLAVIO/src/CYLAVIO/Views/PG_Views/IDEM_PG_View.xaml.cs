@@ -13,6 +13,7 @@ using System.Windows.Documents;
 #endregion
 
 #region Projet
+using CYLAVIO.Extensions;
 using CYLAVIO.ViewModels.PG_VMs;
 using Singletons;
 #endregion

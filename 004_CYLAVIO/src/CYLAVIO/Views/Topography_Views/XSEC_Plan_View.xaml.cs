@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Singletons;
 using CYLAVIO.Models.Topography;
+using CYLAVIO.ViewModels.Topography_VMs;
 
 namespace CYLAVIO.Views.Topography_Views;
 
