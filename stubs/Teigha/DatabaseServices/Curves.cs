@@ -412,6 +412,7 @@ namespace Teigha.DatabaseServices
             }
         }
 
+        /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
         /// <summary>A copy of the polyline with a vertex put in where the point falls on it (none
         /// when it falls on a vertex); an arc piece is split into two arcs.</summary>
         public Polyline(Polyline source, Point3d point)
@@ -428,10 +429,16 @@ namespace Teigha.DatabaseServices
             var v = vertices[i]; v.Bulge = Math.Tan(sweep * f / 4); vertices[i] = v;
             vertices.Insert(i + 1, new Vertex { Point = To2d(on), Bulge = Math.Tan(sweep * (1 - f) / 4) });
         }
-        /// <summary>Replaces the vertex at the index: its point, bulge and widths.</summary>
+
         public void SetVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
             Set(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
+
+        /// <summary>The polyline's kind (a plain polyline unless set otherwise).</summary>
+        public int PolylineType { get; set; }
     }
+
+    /// <summary>Kinds of polyline.</summary>
+    public enum PolylineType { PT_POLY = 0 }
 
     /// <summary>Offsets of a chain of pieces.</summary>
     internal static class Offsets

@@ -1,0 +1,521 @@
+// Small classes that the command files call under other versions' names and nothing in the
+// project holds; each is written from its callers in this folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
+using CYLAVIO.Models.Carto;
+using CYLAVIO.Extensions;
+
+namespace CYLAVIO.Commands
+{
+    /// <summary>The host release check of the baseline command.</summary>
+    internal static class AutocadVersion
+    {
+        /// <summary>Whether the host is release 2013 (major version 19) or later.</summary>
+        internal static bool Is2013(Database db) => Application.Version.Major >= 19;
+    }
+
+    /// <summary>The host's id of a drawing, read as a number.</summary>
+    internal static class DocumentApplication
+    {
+        internal struct DocumentId
+        {
+            private long value;
+            public static explicit operator DocumentId(Database db) => new DocumentId { value = db.UnmanagedObject.ToInt64() };
+            public static explicit operator long(DocumentId id) => id.value;
+        }
+    }
+
+    /// <summary>The plug-in's message box with an OK button.</summary>
+    internal static class CYLAVIO_DIALOGS
+    {
+        internal static void CYLAVIO_CADFormOK(string message) => Application.ShowAlertDialog(message);
+    }
+
+    /// <summary>The drawing's blocks as the block dialogs list them.</summary>
+    internal static class BlocksAndData
+    {
+        /// <summary>Each named block definition (no layouts, no anonymous blocks) with its thumbnail
+        /// file in the folder.</summary>
+        internal static List<BlockInfo> GetAllBlockNames(Document doc, string thumbnailsPath)
+        {
+            var blocks = new List<BlockInfo>();
+            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId id in bt)
+                {
+                    var btr = (BlockTableRecord)tr.GetObject(id, OpenMode.ForRead);
+                    if (!btr.IsLayout && !btr.IsAnonymous)
+                        blocks.Add(new BlockInfo(btr.Name, Path.Combine(thumbnailsPath, btr.Name + ".BMP")));
+                }
+                tr.Commit();
+            }
+            return blocks;
+        }
+    }
+
+    /// <summary>Colour indexes of the buffer commands.</summary>
+    internal enum Colour : short { ByLayer = 256 }
+
+    internal static class CurveApproximation
+    {
+        /// <summary>A closed polyline through the given number of points spread evenly over the
+        /// curve's parameter range (a circle or an ellipse).</summary>
+        internal static Polyline ApproximateWithPolyline(this Curve curve, int count)
+        {
+            var pl = new Polyline();
+            double step = (curve.EndParam - curve.StartParam) / count;
+            for (int i = 0; i < count; i++)
+            {
+                var p = curve.GetPointAtParameter(curve.StartParam + i * step);
+                pl.AddVertexAt(i, new Teigha.Geometry.Point2d(p.X, p.Y), 0, 0, 0);
+            }
+            pl.Closed = true;
+            return pl;
+        }
+    }
+    /// <summary>The active drawing and its parts, as the buffer commands ask for them.</summary>
+    internal static class DocumentCmd
+    {
+        internal static Document GetActiveDocument() => Application.DocumentManager.MdiActiveDocument;
+        internal static Database Database(Document doc) => doc.Database;
+        internal static LanlaZa.EditorInput.Editor Editor(Document doc) => doc.Editor;
+    }
+
+    internal static class LicenseCmd
+    {
+        /// <summary>Whether the key is a confirmed licence (the check the licensed commands make).</summary>
+        internal static bool IsLicensed(CYLAVIO.BRIVOBEX.SCLKEY key) => Singletons.SingletonHolder07814.CheckLicense(key);
+    }
+
+    internal static class EditorCmd
+    {
+        internal static void WriteMessage(LanlaZa.EditorInput.Editor ed, string message) => ed.WriteMessage(message);
+        internal static LanlaZa.EditorInput.PromptSelectionResult GetSelection(LanlaZa.EditorInput.Editor ed, LanlaZa.EditorInput.SelectionFilter filter) => ed.GetSelection(filter);
+        /// <summary>The keyword chosen from the list (the one at the index by default); null when cancelled.</summary>
+        internal static string GetKeywordOfList(LanlaZa.EditorInput.Editor ed, string message, List<string> keywords, int defaultIndex) => CYLAVIO.Extensions.EditorExtension.getKeywordSelection(ed, message, keywords, defaultIndex);
+    }
+
+    internal static class TransactionCmd
+    {
+        internal static Transaction StartTransaction(Database db) => db.TransactionManager.StartTransaction();
+        internal static DBObject GetObject(Transaction tr, ObjectId id, OpenMode mode) => tr.GetObject(id, mode);
+    }
+
+    internal static class DrawingSubscriptionExpiration
+    {
+        /// <summary>The days left on the licence key.</summary>
+        internal static long getDaysRemainingForLicenseToExpire(Database db) => EntryPoint.LicenseKey.DaysLeft;
+    }
+
+    /// <summary>Colour indexes of the layers the buffer commands make.</summary>
+    internal enum Colors : short { Green = 3 }
+
+    internal static class QuickLayerController
+    {
+        internal static void createNewLayer(Database db, string name, bool setCurrent, Colors color) => Drawing.createLayer(name, setCurrent, (short)color);
+    }
+
+    internal static class CommonExtension
+    {
+        /// <summary>Adds the new entities to the current space.</summary>
+        internal static void DrawMany(List<Teigha.DatabaseServices.Entity> entities)
+        {
+            foreach (var e in entities) CYLAVIO.Modify.Entity.AddToCurrentSpace(e);
+        }
+
+        /// <summary>The selected entities, open for read.</summary>
+        internal static List<Teigha.DatabaseServices.Entity> GetAllEntities(this LanlaZa.EditorInput.SelectionSet ss)
+        {
+            var entities = new List<Teigha.DatabaseServices.Entity>();
+            foreach (ObjectId id in ss.GetObjectIds()) entities.Add((Teigha.DatabaseServices.Entity)id.GetObject(OpenMode.ForRead));
+            return entities;
+        }
+    }
+    /// <summary>The highlight overrule of the cadaster commands: the colour it highlights in.</summary>
+    internal class MyHighlightOverrule : Teigha.Runtime.Overrule
+    {
+        internal int HighlightColor { get; private set; }
+        internal void SetHighlightColor(int colorIndex) => HighlightColor = colorIndex;
+    }
+
+    /// <summary>Brings a palette into view.</summary>
+    internal static class FormFade
+    {
+        internal static void FadeInt(LanlaZa.Windows.PaletteSet palette, int from) => palette.Visible = true;
+    }
+
+    /// <summary>The lot manager's settings: its base folder, kept in a file of the user's
+    /// application data.</summary>
+    internal class SID_Setting
+    {
+        public string PastaBase { get; set; } = string.Empty;
+    }
+
+    internal static class SID_Setting_Service
+    {
+        private static string File => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "CYLAVIO", "sid.json");
+
+        internal static SID_Setting ObterConfiguracoesSid() =>
+            System.IO.File.Exists(File) ? Newtonsoft.Json.JsonConvert.DeserializeObject<SID_Setting>(System.IO.File.ReadAllText(File)) : new SID_Setting();
+
+        internal static void SalvarConfiguracoes(SID_Setting sid)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(File));
+            System.IO.File.WriteAllText(File, Newtonsoft.Json.JsonConvert.SerializeObject(sid));
+        }
+    }
+
+    internal static class EditorNotification
+    {
+        /// <summary>A message to the user on the command line.</summary>
+        internal static void Notification(this LanlaZa.EditorInput.Editor ed, string message) => ed.WriteMessage("\n" + message);
+    }
+
+    /// <summary>The cadaster commands' messages, built from the text they are given.</summary>
+    internal static class CommonDialogues
+    {
+        internal static string EpsgReq(string text) => text;
+        internal static string AreaCodeNeded(string code) => code;
+    }
+
+    /// <summary>The parcel commands' drawing set-up and parcel data.</summary>
+    internal static class Instance
+    {
+        /// <summary>Makes the cadaster layers when missing.</summary>
+        internal static void CreateLayerFolders()
+        {
+            foreach (string layer in new[] { Settings.Cadaster_Settings.PLOT_BOUNDARY, Settings.Cadaster_Settings.LYR_PLOTNUM, Settings.Cadaster_Settings.LYR_DIM, Settings.Cadaster_Settings.LYR_AREA })
+                Drawing.createLayer(layer, false, 7);
+        }
+
+        /// <summary>Gives the entity the parcel's extended data: the text and the code.</summary>
+        internal static void SetAttOnBlockFromRB(ObjectId id, string text, SD_DataCode code)
+        {
+            using (Transaction tr = id.Database.TransactionManager.StartTransaction())
+            {
+                var entity = (Teigha.DatabaseServices.Entity)tr.GetObject(id, OpenMode.ForWrite);
+                entity.XData = new ResultBuffer(
+                    new TypedValue((int)DxfCode.ExtendedDataRegAppName, Settings.XdataApps.LOT_SD_XDataAppName),
+                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, text),
+                    new TypedValue((int)DxfCode.ExtendedDataInteger32, (int)code));
+                tr.Commit();
+            }
+        }
+    }
+
+    /// <summary>Codes of the parcel extended data.</summary>
+    internal enum SD_DataCode { PARCEL_FAIL }
+
+    internal static class BlockNames
+    {
+        internal const string HtxtSP = nameof(HtxtSP);
+    }
+
+    internal static class BlockHelpers
+    {
+        /// <summary>Asks for an entity of the DXF type; the value of its attribute of the tag as a
+        /// buffer, or null when none is picked or it has no such attribute.</summary>
+        internal static ResultBuffer GetAttributesFromSelectedEntityWithRB(Document doc, string tag, string dxfType)
+        {
+            var r = doc.Editor.GetSelection(new LanlaZa.EditorInput.SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, dxfType) }));
+            if (r.Status != LanlaZa.EditorInput.PromptStatus.OK) return null;
+            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+                foreach (ObjectId id in r.Value.GetObjectIds())
+                    if (tr.GetObject(id, OpenMode.ForRead) is BlockReference br)
+                        foreach (ObjectId attId in br.AttributeCollection)
+                        {
+                            var att = (AttributeReference)tr.GetObject(attId, OpenMode.ForRead);
+                            if (att.Tag == tag) return new ResultBuffer(new TypedValue((int)DxfCode.Text, att.TextString));
+                        }
+            return null;
+        }
+    }
+
+    internal static class Plot_PARCELS_InsideDrawing
+    {
+        /// <summary>The drawing's projection and the parcel mark number the user enters (0 when
+        /// none is entered).</summary>
+        internal static (Models.Projection, int) InsertPM_Dialoge(Document doc)
+        {
+            var r = doc.Editor.GetInteger(new LanlaZa.EditorInput.PromptIntegerOptions("\nParcel mark number: "));
+            return (doc.getCurrentCRSFullData().Item1, r.Status == LanlaZa.EditorInput.PromptStatus.OK ? r.Value : 0);
+        }
+    }
+
+    /// <summary>Layers and text styles of the drawing tables.</summary>
+    internal static class AcMgDatabaseDataExchange
+    {
+        /// <summary>Makes the table's layer, unless the current layer is to be used.</summary>
+        internal static void BuildTableLayer(Database db, string layer, bool useCurrentLayer, bool useCurrentStyle)
+        {
+            if (!useCurrentLayer) Drawing.createLayer(layer, false, 7);
+        }
+
+        /// <summary>A new text style record of the name, font, height and width factor.</summary>
+        internal static TextStyleTableRecord GetTextStyle(string name, string fontFile, bool useCurrentLayer, bool useCurrentStyle, double height, double widthFactor) =>
+            new TextStyleTableRecord { Name = name, FileName = fontFile, TextSize = height, XScale = widthFactor };
+
+        /// <summary>The id of the working drawing's style of the record's name; the record is added
+        /// when the drawing has none.</summary>
+        internal static ObjectId AddTextStyle(TextStyleTableRecord style)
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (TextStyleTable)tr.GetObject(db.TextStyleTableId, OpenMode.ForRead);
+                ObjectId id;
+                if (table.Has(style.Name)) id = table[style.Name];
+                else
+                {
+                    table.UpgradeOpen();
+                    id = table.Add(style);
+                    tr.AddNewlyCreatedDBObject(style, true);
+                }
+                tr.Commit();
+                return id;
+            }
+        }
+    }
+
+    /// <summary>The active drawing, as the raster import command reads it.</summary>
+    internal static class entities
+    {
+        internal static Document mdi_active_document => Application.DocumentManager.MdiActiveDocument;
+    }
+
+    /// <summary>The raster import command's captions; each is looked up by its own name.</summary>
+    internal static class caduiLang
+    {
+        internal static string _4080404 => EntryPoint.readLangValue(nameof(_4080404));
+        internal static string _14090643 => EntryPoint.readLangValue(nameof(_14090643));
+        internal static string _24090643 => EntryPoint.readLangValue(nameof(_24090643));
+        internal static string _34090642 => EntryPoint.readLangValue(nameof(_34090642));
+        internal static string _34090643 => EntryPoint.readLangValue(nameof(_34090643));
+        internal static string _34090644 => EntryPoint.readLangValue(nameof(_34090644));
+        internal static string _34090646 => EntryPoint.readLangValue(nameof(_34090646));
+        internal static string _34090647 => EntryPoint.readLangValue(nameof(_34090647));
+        internal static string _44090642 => EntryPoint.readLangValue(nameof(_44090642));
+    }
+
+    internal enum SPDB_License_Exipiry_Date_Error { Valid, Expired }
+
+    internal static class CYLAVIO_SIS_Tools
+    {
+        /// <summary>Expired when the licence key has no days left.</summary>
+        internal static SPDB_License_Exipiry_Date_Error is_valid_SPDB_license_expiry_date(Database db) =>
+            EntryPoint.LicenseKey.DaysLeft > 0 ? SPDB_License_Exipiry_Date_Error.Valid : SPDB_License_Exipiry_Date_Error.Expired;
+    }
+
+    internal static class UndoRedo_Commands
+    {
+        /// <summary>Called when a command stops before it has drawn anything: there is nothing
+        /// of it to take back.</summary>
+        internal static void cleanUndoPaper() { }
+    }
+
+    internal static class Functions_General
+    {
+        internal static double DEG2RAD(double degrees) => degrees * Math.PI / 180.0;
+    }
+
+    /// <summary>Kinds of drawn model the polyline conversion is asked for.</summary>
+    internal enum ModelDescription : short { MODEL_POLYDRAW = 1 }
+}
+
+namespace CYLAVIO.DB
+{
+    internal static class Functions_DB
+    {
+        /// <summary>The number of plans (paper space layouts) in the drawing.</summary>
+        internal static long Get_Drawing_Plan_Overall_Number(Database db)
+        {
+            long count = 0;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                foreach (DBDictionaryEntry entry in (DBDictionary)tr.GetObject(db.LayoutDictionaryId, OpenMode.ForRead))
+                    if (!((Layout)tr.GetObject(entry.Value, OpenMode.ForRead)).ModelType) count++;
+                tr.Commit();
+            }
+            return count;
+        }
+
+        /// <summary>The circle as a closed polyline of two half-circle arcs, on the circle's layer.</summary>
+        internal static Polyline Entity_To_PolyLine(Circle circle, short model)
+        {
+            var pl = new Polyline();
+            pl.AddVertexAt(0, new Teigha.Geometry.Point2d(circle.Center.X - circle.Radius, circle.Center.Y), 1, 0, 0);
+            pl.AddVertexAt(1, new Teigha.Geometry.Point2d(circle.Center.X + circle.Radius, circle.Center.Y), 1, 0, 0);
+            pl.Closed = true;
+            pl.Layer = circle.Layer;
+            return pl;
+        }
+    }
+}
+
+namespace CYLAVIO
+{
+    /// <summary>Drawing helpers of the raster import command.</summary>
+    internal static class CYLAVIO_Tools
+    {
+        /// <summary>The drawing's coordinate system record; null when none is assigned.</summary>
+        internal static ResultBuffer GetView(Document doc, int index) => doc.GetXrecord(Constants.Dictionary.Name, index == 0 ? Constants.Dictionary.Key : Constants.Dictionary.TargetKey);
+
+        internal static void ZoomExtens() => Application.DocumentManager.MdiActiveDocument.Editor.ZoomExtents();
+
+        internal static void ClearSelection() => Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(new ObjectId[0]);
+
+        /// <summary>The text followed by its description.</summary>
+        internal static string addLocalizedDescText(string text, string description) => string.IsNullOrEmpty(description) ? text : text + " " + description;
+
+        /// <summary>The vertices of the first polyline, then those of the second (reversed when
+        /// asked), as model points.</summary>
+        internal static List<Models.ModelPoint> SP_Get_PolylineCoordinates(Polyline first, Polyline second, bool reverseSecond)
+        {
+            var points = new List<Models.ModelPoint>();
+            for (int i = 0; i < first.NumberOfVertices; i++)
+            {
+                var p = first.GetPoint3dAt(i);
+                points.Add(new Models.ModelPoint(p.X, p.Y, p.Z));
+            }
+            for (int k = 0; k < second.NumberOfVertices; k++)
+            {
+                var p = second.GetPoint3dAt(reverseSecond ? second.NumberOfVertices - 1 - k : k);
+                points.Add(new Models.ModelPoint(p.X, p.Y, p.Z));
+            }
+            return points;
+        }
+    }
+}
+
+namespace CYLAVIO.Analysis
+{
+    internal static class Query
+    {
+        /// <summary>A region for each closed polyline.</summary>
+        internal static List<Entity> ConvertToRegion(List<Polyline> polylines)
+        {
+            var curves = new DBObjectCollection();
+            foreach (Polyline pl in polylines) curves.Add(pl);
+            var regions = new List<Entity>();
+            foreach (DBObject region in Region.CreateFromCurves(curves)) regions.Add((Entity)region);
+            return regions;
+        }
+    }
+}
+
+namespace CYLAVIO.Modify
+{
+    internal static class Entity
+    {
+        /// <summary>Puts the entity on the layer, and gives it the colour when one is given.</summary>
+        internal static void ChangeLayer(Teigha.DatabaseServices.Entity entity, string layer, short? colorIndex)
+        {
+            entity.Layer = layer;
+            if (colorIndex.HasValue) entity.ColorIndex = colorIndex.Value;
+        }
+
+        /// <summary>Adds the new entity to the drawing's current space.</summary>
+        internal static void AddToCurrentSpace(Teigha.DatabaseServices.Entity entity)
+        {
+            Database db = Application.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
+                space.AppendEntity(entity);
+                tr.AddNewlyCreatedDBObject(entity, true);
+                tr.Commit();
+            }
+        }
+    }
+
+    internal static class Extended
+    {
+        internal static void EntityColor(Teigha.DatabaseServices.Entity entity, CYLAVIO.Commands.Colour colour) => entity.ColorIndex = (short)colour;
+    }
+}
+
+namespace CYLAVIO.Settings
+{
+    /// <summary>The line count command's messages; each caption is its own name (no text table
+    /// is in the project).</summary>
+    internal static class Errors
+    {
+        internal static string LicenseRequired => nameof(LicenseRequired);
+        internal static string NoEntities => nameof(NoEntities);
+        internal static string XCOVERSNEEDCURVE => nameof(XCOVERSNEEDCURVE);
+    }
+
+    /// <summary>How the table and background commands run.</summary>
+    internal static class Values
+    {
+        internal static bool UseCurrentLayer = false;
+        internal static bool UseCurrentStyle = false;
+        internal static bool UseProgressBar = true;
+        internal static bool AllowCancel = true;
+    }
+
+    internal static class Fonts
+    {
+        /// <summary>The font file of the working drawing's current text style.</summary>
+        internal static string FontNormal
+        {
+            get
+            {
+                Database db = HostApplicationServices.WorkingDatabase;
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                    return ((TextStyleTableRecord)tr.GetObject(db.Textstyle, OpenMode.ForRead)).FileName;
+            }
+        }
+    }
+
+    internal static class Prompts
+    {
+        internal static string TextPoint => nameof(TextPoint);
+        internal static string PointAlignment => nameof(PointAlignment);
+    }
+}
+
+namespace CYLAVIO.UI
+{
+    internal static class Utilities
+    {
+        /// <summary>The number of entities in the drawing's model space.</summary>
+        internal static long CountEntities(Database db)
+        {
+            long count = 0;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId id in (BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead)) count++;
+                tr.Commit();
+            }
+            return count;
+        }
+
+        /// <summary>The text style of the name in the working drawing, made with the font file
+        /// when missing.</summary>
+        internal static TextStyleTableRecord addTextStyle(string name, string fontFile, bool bold, bool italic, double obliquingAngle, double widthFactor)
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (TextStyleTable)tr.GetObject(db.TextStyleTableId, OpenMode.ForRead);
+                TextStyleTableRecord style;
+                if (table.Has(name)) style = (TextStyleTableRecord)tr.GetObject(table[name], OpenMode.ForRead);
+                else
+                {
+                    style = new TextStyleTableRecord { Name = name, FileName = fontFile, ObliquingAngle = obliquingAngle, XScale = widthFactor };
+                    table.UpgradeOpen();
+                    table.Add(style);
+                    tr.AddNewlyCreatedDBObject(style, true);
+                }
+                tr.Commit();
+                return style;
+            }
+        }
+    }
+}
