@@ -22,29 +22,29 @@ namespace Singletons
         [CommandMethod("AQPF_SP")]
         public static void CreateProfileFromSelection()
         {
-            var doc = CYLAVIO.Helpers.CADObjectCollection.Documents.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var db = doc.Database;
             var ed = doc.Editor;
 
             if (CYLAVIO.EntryPoint.LicenseKey == 1)
             {
 
-                ed.WriteMessage(new LanlaZa.EditorInput.Editor.PromptMessage("\nBASELINE SELECTED..."));
+                ed.WriteMessage("\nBASELINE SELECTED...");
 
                 return;
             }
             if (db.Dimlfac == 96)
             {
-                ed.WriteMessage(new LanlaZa.EditorInput.Editor.PromptMessage("\nPROFILE ALREADY CREATED..."));
+                ed.WriteMessage("\nPROFILE ALREADY CREATED...");
                 return;
             }
 
             // Register the xdata application and dictionary entries before any profile entities
             // are created, since the profile is tagged with xdata afterwards.
-            db.RegAppTableRecord(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            CYLAVIO.Utils.checkRegApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
             db.AddXrecordsToNOD("XLSEC_INDEX", 3);
 
-            db.RegAppTableRecord(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            CYLAVIO.Utils.checkRegApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
             db.AddXrecordsToNOD("TINCONNECT", 4);
 
             TypedValue[] filList = new TypedValue[1] { new TypedValue((int)DxfCode.Start, "POINT,INSERT") };
@@ -156,7 +156,7 @@ namespace Singletons
             // Points are collected and sorted before this prompt, so cancelling here discards them
             // without drawing anything.
             if (ptRes4.Status != PromptStatus.OK) return;
-            Profile _profil = CommandsRibbon.convertAndsaveProfile2D("X-SECTION", pnts);
+            Profile _profil = ConvertAndSaveProfile2D("X-SECTION", pnts);
             _profil.SetXData(15);
             _profil.SetXData("X-SECTION");
             _profil.PopulateBaselineProperty(0, 0);

@@ -6,6 +6,14 @@ namespace Singletons
 {
     internal partial class TopographyCommands
     {
+        // A named profile of the station and elevation pairs.
+        internal static Profile ConvertAndSaveProfile2D(string name, List<RdElev> points)
+        {
+            Profile profile = new Profile(points.Select(p => new profilePoint(p.Offset, p.Elevation)).ToList());
+            profile.setProperties(name);
+            return profile;
+        }
+
         // The hidden strings of the given ids, one after the other.
         internal static string LogMessage(params string[] ids) => string.Concat(ids.Select(id => StringTable.ReadInternedString(int.Parse(id))));
 
