@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using CYLAVIO.Settings;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
 
 namespace CYLAVIO.Models.PointGroup
 {
@@ -36,6 +38,32 @@ namespace CYLAVIO.Models.PointGroup
                 new KeyValuePair<string, string>("Point Group", pg.DisplayName),
                 new KeyValuePair<string, string>("Points", pg.points.Count.ToString())
             };
+
+        /// <summary>
+        /// Shows or hides, as the group's Visible says, the point blocks of the active drawing that
+        /// carry a point-group entry in their extension dictionary.
+        /// </summary>
+        public static void TogglePointGroup(PointGroup pg)
+        {
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            Database db = doc.Database;
+            using (doc.LockDocument())
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
+                foreach (ObjectId id in ms)
+                {
+                    if (!(tr.GetObject(id, OpenMode.ForRead) is BlockReference br) || br.ExtensionDictionary.IsNull)
+                        continue;
+                    var dict = (DBDictionary)tr.GetObject(br.ExtensionDictionary, OpenMode.ForRead);
+                    if (!dict.Contains(PointGroupSettings.PointGroupEntryName))
+                        continue;
+                    br.UpgradeOpen();
+                    br.Visible = pg.Visible;
+                }
+                tr.Commit();
+            }
+        }
     }
 
     /// <summary>Numbers rounded to the user's coordinate precision.</summary>

@@ -231,7 +231,7 @@ namespace CYLAVIO.Models.PointGroup
             // Visible is flipped before the statistics call, so TogglePointGroup sees the new
             // state.
             Visible =! Visible;
-            CYLAVIO.Helpers.PointGroupHelper.ChangePointGroupVisibilty(this);
+            PgStatistics.TogglePointGroup(this);
         }
 
         public void addPoint(CogoPoint point)
