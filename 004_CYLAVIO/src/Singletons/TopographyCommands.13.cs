@@ -143,12 +143,12 @@ namespace Singletons
             }
             else
             {
-                long iProfRec = ProfileManager_ViewModel.CountProf_Rec(db);
+                long iProfRec = CountProfileRecords(db);
                 // The notification is raised only when the database holds no profile records at
                 // all.
                 if (iProfRec == 0)
                 {
-                    Notifications1(MsgResource.M_topo_Profvals_Null);
+                    SlotHolder046.ReportError(MsgResource.M_topo_Profvals_Null);
                 }
             }
         }

@@ -17,6 +17,25 @@ namespace Singletons
         // The hidden strings of the given ids, one after the other.
         internal static string LogMessage(params string[] ids) => string.Concat(ids.Select(id => StringTable.ReadInternedString(int.Parse(id))));
 
+        // The hidden string of the id, or that string formatted with the given text.
+        internal static string SystemstrReturn(int id) => StringTable.ReadInternedString(id);
+        internal static string SystemstrReturn(int id, string text) => string.Format(StringTable.ReadInternedString(id), text);
+
+        // The number of profiles drawn in the drawing: the model-space entities tagged with the
+        // profile xdata.
+        internal static long CountProfileRecords(Teigha.DatabaseServices.Database db)
+        {
+            long count = 0;
+            using (var tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (Teigha.DatabaseServices.BlockTableRecord)tr.GetObject(Teigha.DatabaseServices.SymbolUtilityServices.GetBlockModelSpaceId(db), Teigha.DatabaseServices.OpenMode.ForRead);
+                foreach (Teigha.DatabaseServices.ObjectId id in ms)
+                    if (tr.GetObject(id, Teigha.DatabaseServices.OpenMode.ForRead).GetXDataForApplication(CYLAVIO.Settings.XdataApps.xdataXLSECapp) != null) count++;
+                tr.Commit();
+            }
+            return count;
+        }
+
         // The profile styles of the session's style file.
         internal static List<ProfileStyle> GOProfilStyles(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(CYLAVIO.Session.Get_TYPESET_LOC());
 
