@@ -136,11 +136,11 @@ namespace Singletons
             XdataReader.EnsureRegApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
 
-            ObjectId reId = ProfileModify.SelectABlockReference();
+            ObjectId reId = SelectBlockReference();
 
             if (reId == ObjectId.Null) return;
 
-            BlockReference repro = db.GetObject(reId, OpenMode.ForRead, false) as BlockReference;
+            BlockReference repro = reId.GetObject(OpenMode.ForRead, false) as BlockReference;
 
             // Without profile XData under this app name the window never opens, and the command
             // only regenerates.
@@ -148,10 +148,10 @@ namespace Singletons
 
             if (rb != null)
             {
-                Point3d blockRefPoint = ProfileModify.GetEntityPosition(reId);
-                // Here UpdateProfileView is called without the extra flag; EditProfileFromXdata
+                Point3d blockRefPoint = repro.Position;
+                // Here the view is made without the extra flag; EditProfileFromXdata
                 // passes true, which is the only difference between the two commands.
-                var window = ProfileModify.UpdateProfileView(rb, blockRefPoint, reId);
+                var window = new Profile_Modify_View(rb, blockRefPoint, reId);
                 var result = window.ShowDialog();
             }
 
@@ -180,19 +180,19 @@ namespace Singletons
             XdataReader.EnsureRegApp(CYLAVIO.Settings.XdataApps.xdataXLNapp);
             XdataReader.EnsureRegApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
-            ObjectId reId = ProfileModify.SelectABlockReference();
+            ObjectId reId = SelectBlockReference();
 
             if (reId == ObjectId.Null) return;
 
-            BlockReference repro = db.GetObject(reId, OpenMode.ForRead, false) as BlockReference;
+            BlockReference repro = reId.GetObject(OpenMode.ForRead, false) as BlockReference;
 
             ResultBuffer rb = XdataReader.GetDataFromMemoryOrdb(reId, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
             if (rb != null)
             {
-                Point3d blockRefPoint = ProfileModify.GetEntityPosition(reId);
+                Point3d blockRefPoint = repro.Position;
                 // Passing true is the only difference from ModifyProfile.
-                var window = ProfileModify.UpdateProfileView(rb, blockRefPoint, reId, true);
+                var window = new Profile_Modify_View(rb, blockRefPoint, reId, true);
                 var result = window.ShowDialog();
             }
 
@@ -227,11 +227,11 @@ namespace Singletons
 
             //Set text style and layer
             CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = db.SetObjectTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, SystemstrReturn(72096), CYLAVIO.Settings.FontSizes.LineCountTextSize, CYLAVIO.Settings.FontSizes.LineCountTextAScale, 0.9, false, false);
-            db.CreateLayer(CYLAVIO.Settings.Layers.LYR_LineTableData, 130, true, 0, GeometryDataProperties.LWDefPoint);
+            CYLAVIO.Drawing.createLayer(CYLAVIO.Settings.Layers.LYR_LineTableData, false, 130);
 
             // load data if exists
 
-            List<TinDataset> terrainDataset = EntryPoint.CompleteTerrainDataSetLIST();
+            List<TinDataset> terrainDataset = SingletonHolder1119.GetTinDatasets();
             // At least two terrain datasets are needed, because the comparison is between
             // surfaces; with one or none an error is reported and no regen is done.
             if (terrainDataset.Count > 1)

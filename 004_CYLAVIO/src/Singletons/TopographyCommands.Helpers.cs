@@ -36,6 +36,16 @@ namespace Singletons
             return count;
         }
 
+        // The block reference the user picks (a drawn profile); null when nothing is picked.
+        internal static Teigha.DatabaseServices.ObjectId SelectBlockReference()
+        {
+            var options = new LanlaZa.EditorInput.PromptEntityOptions("\nSelect a profile: ");
+            options.SetRejectMessage("\nNot a block reference.");
+            options.AddAllowedClass(typeof(Teigha.DatabaseServices.BlockReference), true);
+            var result = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.GetEntity(options);
+            return result.Status == LanlaZa.EditorInput.PromptStatus.OK ? result.ObjectId : Teigha.DatabaseServices.ObjectId.Null;
+        }
+
         // The profile styles of the session's style file.
         internal static List<ProfileStyle> GOProfilStyles(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(CYLAVIO.Session.Get_TYPESET_LOC());
 
