@@ -19,7 +19,7 @@ namespace Singletons
             Document thisDocument = Application.DocumentManager.MdiActiveDocument;
             Database thisDatabase = thisDocument.Database;
             Editor thisEditor = thisDocument.Editor;
-            if (CYLAVIO.EntryPoint.LicenseKey == CYLAVIO.Settings.ProductCodes.FREE_PRODUCT_ID) 
+            if (!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey)) 
             {
                 thisEditor.WriteMessage(Strings.CAD_Or_SurProduct);
                 return;
@@ -34,7 +34,7 @@ namespace Singletons
             }
             // Ensures the xdata application is set up before entities are picked and profile
             // objects are created.
-            CYLAVIO.Settings.XdataApps.xdataXLSECapp();
+            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
             PromptEntityOptions selectoption = new PromptEntityOptions(Strings.LP3D_SELECTPOINT);
             selectoption.SetRejectMessage(Strings.LP3D_SELECTPOINT_REJECT);
@@ -52,8 +52,8 @@ namespace Singletons
                 tr.Commit();
             }
 
-            Point3dCollection XLAvertices = GetPolyline3dVertices(XLALignmentPolylineID);
-            Point3dCollection XLAvertices3d = GetPolyline3dVertices(XLALignmentPolylineID);
+            Point3dCollection XLAvertices = Polyline3dVertices(XLALignmentPolylineID);
+            Point3dCollection XLAvertices3d = Polyline3dVertices(XLALignmentPolylineID);
 
             var profile_list = new List<profilePoint>();
             double startChainage = 0000.0;
@@ -80,7 +80,7 @@ namespace Singletons
 
             // The profile is built from the collected points, then its surface is created, and
             // only then is it made visible in plan.
-            Profile newProfie = Topography_Profile_Create.Profile_Create_COGOPoint(profile_list);
+            Profile newProfie = new Profile(profile_list);
 
             Profile_Create_COGO_View.Create_Surface(newProfie);
 
@@ -92,11 +92,11 @@ namespace Singletons
             if (levelPointResult.Status != PromptStatus.OK) return;
             Point3d alignmentLabelPoint = levelPointResult.Value;
 
-            List<ProfileStyle> ProfileStyles = Topography_Profile_Styles.Settings_Style_List();
+            List<ProfileStyle> ProfileStyles = GOProfilStyles(null);
             // FirstOrDefault gives null when no style matches the default name, and that null is
             // then passed to SettingsProfileStyle.
-            ProfileStyle LabelDisplaySetting = ProfileStyles.Where(s => s.StyleName == CYLAVIO.Settings.SettingsDefault.ProfileDefault).FirstOrDefault();
-            newProfie.SettingsProfileStyle(LabelDisplaySetting);
+            ProfileStyle LabelDisplaySetting = ProfileStyles.Where(s => s.Name == CYLAVIO.Settings.SettingsDefault.ProfileDefault).FirstOrDefault();
+            newProfie.style = LabelDisplaySetting;
             // Sets the label order before drawing, so DrawProfile places its labels with that
             // order.
             newProfie.PROFILELABEL_ORDER_SET(0, 1);
@@ -109,7 +109,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "CXCSV_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/cxcsv/", "Import Raster Image")]
         public static void ImportCrossSectionsFromCsv()
         {
-            CYLAVIO.Settings.XdataApps.xdataXLSECapp();
+            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
             Document thisDocument = Application.DocumentManager.MdiActiveDocument;
             Database thisDatabase = thisDocument.Database;
             // The float literal widens exactly to 1000.0.
@@ -118,13 +118,13 @@ namespace Singletons
 
             // Unlike the other commands, this one sets up the xdata app before the licence check.
             // There is also no fingerprint check here.
-            if (CYLAVIO.EntryPoint.LicenseKey == CYLAVIO.Settings.ProductCodes.FREE_PRODUCT_ID)
+            if (!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
             {
                 editor.WriteMessage(Strings.CAD_Or_SurProduct);
                 return;
             }
 
-            string filePath = Create_Cross_Selection_Points_View.Cross_Selection_Points_Get_Path();
+            string filePath = CYLAVIO.Extensions.UserInput.getFiletoOpenFromUser("csv");
             // An empty path means the file dialog gave no file, so nothing is imported.
             if (filePath == "") return;
 
@@ -148,7 +148,7 @@ namespace Singletons
             Document thisDocument = Application.DocumentManager.MdiActiveDocument;
             Database thisDatabase = thisDocument.Database;
             Editor thisEditor = thisDocument.Editor;
-            if (CYLAVIO.EntryPoint.LicenseKey == CYLAVIO.Settings.ProductCodes.FREE_PRODUCT_ID)
+            if (!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
             {
                 thisEditor.WriteMessage(Strings.CAD_Or_SurProduct);
                 return;
@@ -159,9 +159,9 @@ namespace Singletons
                 Application.ShowAlertDialog(Strings.GENERAL_EXPLODEBLOCKS);
                 return;
             }
-            CYLAVIO.Settings.XdataApps.xdataXLSECapp();
+            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
-            List<string> ExternalCrossCSV = CrossSectionDrawer.String_External_Cross_Section_Files();
+            List<string> ExternalCrossCSV = CrossSectionDrawer.GetAlignmentNames();
 
             // Both the external files and the alignments must exist before any section is measured
             // or a dialog opens.
@@ -171,11 +171,11 @@ namespace Singletons
                 return;
             }
 
-            List<Alignment> alignments = CrossSectionDrawer.List_Alignments_In_Document();
+            List<Alignment> alignments = CrossSectionDrawer.GetAlignments();
 
             // The existence check is done on its own, separate from the alignment list collected
             // just above.
-            if (!CrossSectionBuilder.Alignments_Exist())
+            if (CrossSectionDrawer.GetAlignments().Count == 0)
             {
                 Application.ShowAlertDialog(Strings.ECX_noALIGNMENTSINDWG);
                 return;
@@ -187,14 +187,14 @@ namespace Singletons
             {
                 // Each section line on this alignment's baseline gets its offset measured against
                 // the alignment before the export dialog reads them.
-                List<XSECLINE> xlsecLines = CrossSectionBuilder.Sections_For_Baseline(align.BaselineId);
+                List<XSECLINE> xlsecLines = CrossSectionBuilder.GetSectionLines(align.Name);
                 foreach (var xlsecLine in xlsecLines)
                 {
                     // The using block disposes each returned section line once its offset has been
                     // measured.
                     using (xlsecLine)
                     {
-                        CrossSectionBuilder.MeasureAlignmentOffset(xlsecLine.SECTIONID_GET(), align);
+                        CrossSectionBuilder.MeasureAlignmentOffset(xlsecLine.oid, align);
                     }
                 }
             }
@@ -207,12 +207,12 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "MCX_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/mcx/", "Import Raster Image")]
         public static void PlanCrossSections()
         {
-            CYLAVIO.Settings.XdataApps.xdataXLSECapp();
+            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
             Document thisDocument = Application.DocumentManager.MdiActiveDocument;
             Database thisDatabase = thisDocument.Database;
             Editor thisEditor = thisDocument.Editor;
-            if (CYLAVIO.EntryPoint.LicenseKey == CYLAVIO.Settings.ProductCodes.FREE_PRODUCT_ID)
+            if (!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
             {
                 thisEditor.WriteMessage(Strings.CAD_Or_SurProduct);
                 return;
@@ -224,7 +224,7 @@ namespace Singletons
                 return;
             }
 
-            List<string> ExternalCrossCSV = CrossSectionDrawer.String_External_Cross_Section_Files();
+            List<string> ExternalCrossCSV = CrossSectionDrawer.GetAlignmentNames();
 
             if (ExternalCrossCSV.Count == 0)
             {
@@ -234,7 +234,7 @@ namespace Singletons
 
             // The external files are checked first, so the path prompt only appears when there is
             // something to plan against.
-            string filePath = Create_Cross_Selection_Points_View.Cross_Selection_Points_Get_Path();
+            string filePath = CYLAVIO.Extensions.UserInput.getFiletoOpenFromUser("csv");
             if (filePath == "") return;
 
             // Unlike CXCSV_SP, an empty import still opens the plan dialog.

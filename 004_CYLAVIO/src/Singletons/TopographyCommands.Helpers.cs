@@ -46,6 +46,20 @@ namespace Singletons
             return result.Status == LanlaZa.EditorInput.PromptStatus.OK ? result.ObjectId : Teigha.DatabaseServices.ObjectId.Null;
         }
 
+        // The vertices of a 3D polyline, in order.
+        internal static Teigha.Geometry.Point3dCollection Polyline3dVertices(Teigha.DatabaseServices.ObjectId id)
+        {
+            var points = new Teigha.Geometry.Point3dCollection();
+            using (var tr = id.Database.TransactionManager.StartTransaction())
+            {
+                var pl = (Teigha.DatabaseServices.Polyline3d)tr.GetObject(id, Teigha.DatabaseServices.OpenMode.ForRead);
+                foreach (Teigha.DatabaseServices.ObjectId vid in pl)
+                    points.Add(((Teigha.DatabaseServices.PolylineVertex3d)tr.GetObject(vid, Teigha.DatabaseServices.OpenMode.ForRead)).Position);
+                tr.Commit();
+            }
+            return points;
+        }
+
         // The profile styles of the session's style file.
         internal static List<ProfileStyle> GOProfilStyles(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(CYLAVIO.Session.Get_TYPESET_LOC());
 
