@@ -14,7 +14,7 @@ namespace Singletons
         public static void RegenerateTinEntities(string tinName)
         {
             LanlaZa.ApplicationServices.Document St = Application.DocumentManager.MdiActiveDocument;
-            ObjectIdCollection idsCollection = TinDatasetMeshCreationService.TinDatasetMeshGrabber(tinName);
+            ObjectIdCollection idsCollection = Holder1065.GetFaceIds(tinName);
             // XData is completed on the surface's entities before Regen so the redraw reflects it.
             XLSE_DT_Service.XDataCompleration(idsCollection);
             St.Editor.Regen();
@@ -82,14 +82,14 @@ namespace Singletons
             LanlaZa.ApplicationServices.Document St = Application.DocumentManager.MdiActiveDocument;
             Database Db = St.Database;
             Editor ed = St.Editor;
-            TinMetadataHelper.TinMetadata meta = TinMetadataHelper.ExtractTinMetadata(XLSEfp);
+            TinMetadataHelper.TinMetadata meta = TinMetadataHelper.ReadTINMetadata(XLSEfp);
             if (meta == null)
             {
                 ed.WriteMessage(TinMetadataMissingMessage);
             }
             else
             {
-                ObjectIdCollection idsCollection = TinDatasetMeshCreationService.TinDatasetMeshGrabber(XLSEfp);
+                ObjectIdCollection idsCollection = Holder1065.GetFaceIds(XLSEfp);
                 if (idsCollection.Count == 0)
                 {
                     ed.WriteMessage(NoTinFacesMessage);
@@ -140,9 +140,9 @@ namespace Singletons
                     // Stored elevations are shifted by the same offset as the geometry, so the
                     // saved range stays in step with the faces; this runs only after Commit, so it
                     // is skipped if the transaction throws.
-                    meta.IsosZ = meta.IsosZ + contourOffset;
-                    meta.AddedIsoZ = meta.AddedIsoZ + contourOffset;
-                    TinDatasetMeshCreationService.UpdateTinMetadata(XLSEfp, meta);
+                    meta.MinZ = meta.MinZ + contourOffset;
+                    meta.MaxZ = meta.MaxZ + contourOffset;
+                    TinMetadataHelper.UpdateTINMetadata(XLSEfp, meta);
                 }
             }
         }
