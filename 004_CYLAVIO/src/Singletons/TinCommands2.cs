@@ -34,7 +34,7 @@ namespace Singletons
             List<TinMetadataHelper.TinMetadata> metadata = TinMetadataHelper.GetAllTinMetadata();
             foreach (TinMetadataHelper.TinMetadata item in metadata)
             {
-                ed.WriteMessage(string.Format("\n{0}: {1} ({2} - {3})", item.Name, item.Handle, item.MinElevation, item.MaxElevation));
+                ed.WriteMessage(string.Format("\n{0}: {1} ({2} - {3})", item.Name, item.Guid, item.MinZ, item.MaxZ));
             }
         }
 
@@ -50,7 +50,7 @@ namespace Singletons
             Database acaxDatabase = acaxDocument.Database;
             Editor ed = acaxDocument.Editor;
 
-            if (!LicenseManager.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
+            if (!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
             {
                 ed.WriteMessage("\n" + Translator.Translate("A valid license is required for this command."));
                 return;
@@ -63,8 +63,8 @@ namespace Singletons
             {
                 try
                 {
-                    CYLAVIO.EntryPoint.tmVM = new TinManagerViewModel(Application.DocumentManager.MdiActiveDocument);
-                    CYLAVIO.EntryPoint.tmView = new TinManager(CYLAVIO.EntryPoint.tmVM);
+                    CYLAVIO.EntryPoint.tmVM = new CYLAVIO.ViewModels.Topography_VMs.TinManager_VM(LoadTinDatasets());
+                    CYLAVIO.EntryPoint.tmView = new CYLAVIO.Views.Topography_Views.TinManager_View(CYLAVIO.EntryPoint.tmVM);
                 }
                 catch (Teigha.Runtime.Exception exc)
                 {
@@ -73,7 +73,7 @@ namespace Singletons
                 }
             }
             // Refresh the drawings combo and reset it again if the view model holds another drawing
-            List<TinDataset> currentDatasets = FeatureLayersHelper.GetPointDatasets();
+            List<TinDataset> currentDatasets = LoadTinDatasets();
 
             Document currentDWG = Application.DocumentManager.MdiActiveDocument;
             CYLAVIO.EntryPoint.tmVM.SetupTinDrawingsCombo(acaxDocument);
@@ -99,7 +99,7 @@ namespace Singletons
 
             Editor ed = acaxDocument.Editor;
 
-            if (!LicenseManager.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
+            if (!SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey))
             {
                 ed.WriteMessage("\n" + Translator.Translate("A valid license is required for this command."));
                 return;
