@@ -5,6 +5,7 @@ using CYLAVIO.Models.Topography;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 
+using Settings = CYLAVIO.Settings;
 namespace Singletons
 {
 internal partial class CrossSectionBuilder2
@@ -271,7 +272,7 @@ internal partial class CrossSectionBuilder2
             start = new Point2d(width / ResourceConstants.ReadDouble(112480), height + ResourceConstants.ReadDouble(112488));
             // The title is placed above the adjusted height, and its width is proportional to the
             // table width, so it scales with the section.
-            cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_Title_Layer, basePoint, start, ResourceConstants.ReadDouble(112496), width * ResourceConstants.ReadDouble(112504), profile.Name, (AttachmentPoint)ResourceConstants.ReadInt32(112512), tS_XSEC_Title_Id));
+            cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_Title_Layer, basePoint, start, ResourceConstants.ReadDouble(112496), width * ResourceConstants.ReadDouble(112504), profile.name, (AttachmentPoint)ResourceConstants.ReadInt32(112512), tS_XSEC_Title_Id));
 
             if (drawTable)
             {
@@ -306,9 +307,9 @@ internal partial class CrossSectionBuilder2
 
                     // Station of the point
                     label_p = new Point2d(point.X, ResourceConstants.ReadDouble(112780));
-                    // The station is the local X plus profile.OOPoint, so it is given in the
+                    // The station is the local X plus profile.startRD, so it is given in the
                     // profile's own chainage, not in table coordinates.
-                    double pointStation = Math.Round(point.X + profile.OOPoint, ResourceConstants.ReadInt32(112816));
+                    double pointStation = Math.Round(point.X + profile.startRD, ResourceConstants.ReadInt32(112816));
                     cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_NSL_Layer, basePoint, label_p + new Vector2d(-profile.prfpoints[ResourceConstants.ReadInt32(112788)].X, ResourceConstants.ReadDouble(112792)), ResourceConstants.ReadDouble(112800), ResourceConstants.ReadDouble(112808), pointStation.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(point.X == ResourceConstants.ReadDouble(112820) ? ResourceConstants.ReadInt32(112832) : ResourceConstants.ReadInt32(112828)), tS_XSEC_Grid_Id));
 
                     l_0 = new Line();
@@ -328,7 +329,7 @@ internal partial class CrossSectionBuilder2
                 // point's X. The last station is always added separately afterwards.
                 double i = ResourceConstants.ReadDouble(112908);
                 Point2d start2 = default(Point2d);
-                while (i < Algebra.lastPointInList(profile))
+                while (i < profile.prfpoints[profile.prfpoints.Count - 1].RadialDistance)
                 {
                     start2 = new Point2d(i, ResourceConstants.ReadDouble(112916));
                     // Casts i to int before taking the modulo, so fractional positions are
@@ -336,12 +337,12 @@ internal partial class CrossSectionBuilder2
                     // label style; all others get the second.
                     if ((int)i % (ResourceConstants.ReadInt32(112924) * gridStep) == ResourceConstants.ReadInt32(112928))
                     {
-                        double station = Math.Round(i + profile.OOPoint, ResourceConstants.ReadInt32(112948));
+                        double station = Math.Round(i + profile.startRD, ResourceConstants.ReadInt32(112948));
                         cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112932), ResourceConstants.ReadDouble(112940), station.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(112952), tS_XSEC_Grid_Id));
                     }
                     else
                     {
-                        double station = Math.Round(i + profile.OOPoint, ResourceConstants.ReadInt32(112972));
+                        double station = Math.Round(i + profile.startRD, ResourceConstants.ReadInt32(112972));
                         cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112956), ResourceConstants.ReadDouble(112964), station.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(112976), tS_XSEC_Grid_Id));
                     }
 
@@ -353,8 +354,8 @@ internal partial class CrossSectionBuilder2
 
                 // Added unconditionally. If the last X falls exactly on a step it is not labelled
                 // inside the loop, because that loop uses a strict less-than test.
-                start2 = new Point2d(Algebra.lastPointInList(profile), ResourceConstants.ReadDouble(112984));
-                double lastStation = Math.Round(Algebra.lastPointInList(profile) + profile.OOPoint, ResourceConstants.ReadInt32(113008));
+                start2 = new Point2d(profile.prfpoints[profile.prfpoints.Count - 1].RadialDistance, ResourceConstants.ReadDouble(112984));
+                double lastStation = Math.Round(profile.prfpoints[profile.prfpoints.Count - 1].RadialDistance + profile.startRD, ResourceConstants.ReadInt32(113008));
                 cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112992), ResourceConstants.ReadDouble(113000), lastStation.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(113012), tS_XSEC_Grid_Id));
             }
 
