@@ -15,6 +15,7 @@ using Transaction = Teigha.DatabaseServices.Transaction;
 using Drawable = Teigha.GraphicsInterface.Drawable;
 using LanlaZaApplication = LanlaZa.ApplicationServices.Application;
 using CYLAVIO.Models;
+using CYLAVIO.Extensions;
 using Singletons;
 
 using System.Linq;
@@ -22,7 +23,7 @@ using System.Linq;
 
 namespace CYLAVIO.Commands
 {
-    public class Cadaster3_Commands
+    public partial class Cadaster3_Commands
     {
         /// <summary>
         /// This list is taken from CanvasModelUtility once at type initialisation; clearing it here
@@ -186,9 +187,9 @@ namespace CYLAVIO.Commands
                         // The polyline is opened for write although it is only read. If the id
                         // does not resolve to a Polyline, poly is null and the edge collection and
                         // centroid calls receive null.
-                        var poly = tr.GetObject(lot.lotID, OpenMode.ForWrite) as Polyline;
-                        var edges = Lot.collectPolylineEdges(poly);
-                        lot._edges = edges;
+                        var poly = tr.GetObject(lot.oid, OpenMode.ForWrite) as Polyline;
+                        var edges = poly.getAllLotEdges();
+                        lot.edges = edges;
                         lot.centroid = Centroid.Create().getPolyCentroid(poly);
                     }
                     tr.Commit();
@@ -200,7 +201,7 @@ namespace CYLAVIO.Commands
             //Get the shared edges
             foreach (var lot in lots)
             {
-                foreach (var edge in lot._edges)
+                foreach (var edge in lot.edges)
                 {
                     (Point3d, Point3d) edgeKeys = (edge.startPoint, edge.endPoint);
 
@@ -223,7 +224,7 @@ namespace CYLAVIO.Commands
             {
                 var isLockedParcel = true;
                 //If all the edges are not shared
-                foreach (var edge in lot._edges)
+                foreach (var edge in lot.edges)
                 {
                     // The key always exists here because every edge was counted above. A lot with
                     // no edges passes the loop and is flagged as locked.
@@ -234,7 +235,7 @@ namespace CYLAVIO.Commands
                     }
                 }
 
-                lot.isLockedParcel = isLockedParcel;
+                lot.Locked = isLockedParcel;
             }
 
             HighlightLockedLots(lots);
@@ -251,11 +252,11 @@ namespace CYLAVIO.Commands
 
             foreach (var lot in lots)
             {
-                if (lot.isLockedParcel)
+                if (lot.Locked)
                 {
                     try
                     {
-                        var poly = tr.GetObject(lot.lotID,OpenMode.ForWrite) as Entity;
+                        var poly = tr.GetObject(lot.oid,OpenMode.ForWrite) as Entity;
 
                         if (poly != null)
                         {

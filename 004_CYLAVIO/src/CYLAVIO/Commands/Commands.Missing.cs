@@ -435,6 +435,37 @@ namespace CYLAVIO.Commands
         }
     }
 
+    /// <summary>The previews the GML export shows, shared so they can be cleared together.</summary>
+    internal static class CanvasModelUtility
+    {
+        private static readonly List<Teigha.GraphicsInterface.Drawable> transients = new List<Teigha.GraphicsInterface.Drawable>();
+        internal static List<Teigha.GraphicsInterface.Drawable> getTransientList() => transients;
+    }
+
+    internal static class XRecordUtility
+    {
+        internal static ResultBuffer readXRecord(Document doc, string dictionary, string key) => doc.GetXrecord(dictionary, key);
+    }
+
+    internal static class CadasterProject
+    {
+        /// <summary>The drawing's folder (the working folder for a drawing not yet saved).</summary>
+        internal static string ExportsFolder
+        {
+            get
+            {
+                string file = HostApplicationServices.WorkingDatabase.Filename;
+                return string.IsNullOrEmpty(file) ? Environment.CurrentDirectory : Path.GetDirectoryName(file);
+            }
+        }
+    }
+
+    /// <summary>Colour indexes of the lot highlights.</summary>
+    internal static class Demo
+    {
+        internal const short sgreen = 3;
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
