@@ -310,6 +310,162 @@ namespace CYLAVIO.Commands
             EntryPoint.LicenseKey.DaysLeft > 0 ? SPDB_License_Exipiry_Date_Error.Valid : SPDB_License_Exipiry_Date_Error.Expired;
     }
 
+    /// <summary>Files, messages and preferences of the export commands.</summary>
+    internal static class Util
+    {
+        internal static void Msgbox(string message) => System.Windows.Forms.MessageBox.Show(message);
+
+        /// <summary>The file the user names to save to; "" when cancelled.</summary>
+        internal static string GetSaveFilePath(string filter, string fileName)
+        {
+            using (var dialog = new System.Windows.Forms.SaveFileDialog { Filter = filter, FileName = fileName })
+                return dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.FileName : "";
+        }
+
+        /// <summary>Whether another program holds the file open.</summary>
+        internal static bool IsFileLocked(string path)
+        {
+            try { using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) return false; }
+            catch (IOException) { return true; }
+        }
+
+        /// <summary>The unit the user chose for the cadaster commands.</summary>
+        internal static class Prefs
+        {
+            internal static string mapProj => Settings.Cadaster_Settings.lannodex.unitname;
+            internal static double lannodex => Settings.Cadaster_Settings.lannodex.LANNODEX;
+        }
+    }
+
+    internal static class Sys
+    {
+        internal static class CmdNames
+        {
+            /// <summary>The system variable the PDF commands set to 0 while they plot and put back
+            /// after: background plotting.</summary>
+            internal const string cpdr = "BACKGROUNDPLOT";
+        }
+    }
+
+    internal static class LandInfo
+    {
+        /// <summary>The drawing's extended data of the application, kept on its model space; null
+        /// when it has none.</summary>
+        internal static ResultBuffer getKmzSelection(string appName)
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                return tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead).GetXDataForApplication(appName);
+            }
+        }
+
+        /// <summary>The KMZ file beside the chosen file.</summary>
+        internal static string FilePath(string fileName) => Path.ChangeExtension(fileName, ".kmz");
+    }
+
+    /// <summary>Defaults of the frontage commands.</summary>
+    internal static class BaseConstants
+    {
+        internal const double DefaultValue_0 = 0.0;
+        internal const int IntDefault_Zero = 0;
+        /// <summary>The direction an outline runs in by default: anticlockwise.</summary>
+        internal const int PolylineDirection_Default = 1;
+    }
+
+    internal static class DXDefaults
+    {
+        /// <summary>The working drawing's default text height.</summary>
+        internal static double DefaultFontSize => HostApplicationServices.WorkingDatabase.Textsize;
+    }
+
+    internal static class Limits
+    {
+        /// <summary>The plots a frontage division must give at least: a first and a last.</summary>
+        internal const int MaximumLimit = 2;
+    }
+
+    internal static class PolylineFilters
+    {
+        /// <summary>The polyline's vertices.</summary>
+        internal static List<Teigha.Geometry.Point3d> GetVertices(ObjectId id)
+        {
+            var pl = (Polyline)id.getEntity();
+            var vertices = new List<Teigha.Geometry.Point3d>();
+            for (int i = 0; i < pl.NumberOfVertices; i++) vertices.Add(pl.GetPoint3dAt(i));
+            return vertices;
+        }
+    }
+
+    internal static class PolylineMathFixer
+    {
+        /// <summary>1 when the outline runs anticlockwise (positive signed area), -1 when clockwise.</summary>
+        internal static int GetPolylineDirection(Polyline pl)
+        {
+            double twiceArea = 0;
+            for (int i = 0; i < pl.NumberOfVertices; i++)
+            {
+                var a = pl.GetPoint2dAt(i);
+                var b = pl.GetPoint2dAt((i + 1) % pl.NumberOfVertices);
+                twiceArea += a.X * b.Y - b.X * a.Y;
+            }
+            return twiceArea >= 0 ? 1 : -1;
+        }
+    }
+
+    internal static class FrontageExtensions
+    {
+        /// <summary>The index in the sorted list after which the next value jumps by more than
+        /// one; -1 when the values run without a gap.</summary>
+        internal static int GetGapIndex(this List<int> sorted)
+        {
+            for (int i = 0; i + 1 < sorted.Count; i++)
+                if (sorted[i + 1] - sorted[i] > 1) return i;
+            return -1;
+        }
+
+        /// <summary>The points along the polyline every width from the start distance, short of
+        /// its end.</summary>
+        internal static Teigha.Geometry.Point3dCollection GetArcSegmentLengths(this Polyline pl, double width, double startDistance)
+        {
+            var points = new Teigha.Geometry.Point3dCollection();
+            for (double d = startDistance + width; d < pl.Length; d += width) points.Add(pl.GetPointAtDist(d));
+            return points;
+        }
+    }
+
+    /// <summary>The previews the GML export shows, shared so they can be cleared together.</summary>
+    internal static class CanvasModelUtility
+    {
+        private static readonly List<Teigha.GraphicsInterface.Drawable> transients = new List<Teigha.GraphicsInterface.Drawable>();
+        internal static List<Teigha.GraphicsInterface.Drawable> getTransientList() => transients;
+    }
+
+    internal static class XRecordUtility
+    {
+        internal static ResultBuffer readXRecord(Document doc, string dictionary, string key) => doc.GetXrecord(dictionary, key);
+    }
+
+    internal static class CadasterProject
+    {
+        /// <summary>The drawing's folder (the working folder for a drawing not yet saved).</summary>
+        internal static string ExportsFolder
+        {
+            get
+            {
+                string file = HostApplicationServices.WorkingDatabase.Filename;
+                return string.IsNullOrEmpty(file) ? Environment.CurrentDirectory : Path.GetDirectoryName(file);
+            }
+        }
+    }
+
+    /// <summary>Colour indexes of the lot highlights.</summary>
+    internal static class Demo
+    {
+        internal const short sgreen = 3;
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
@@ -391,6 +547,56 @@ namespace CYLAVIO
     }
 }
 
+namespace SplitPolyline
+{
+    /// <summary>Drags the part of a polyline from a start point to the cursor; the part's
+    /// vertices and bulges are kept in the lists given.</summary>
+    internal class TracePolylineJig : LanlaZa.EditorInput.EntityJig
+    {
+        private readonly Polyline source;
+        private readonly Teigha.Geometry.Point3d start;
+        private Teigha.Geometry.Point3d end;
+        private readonly List<Teigha.Geometry.Point2d> points;
+        private readonly List<double> bulges;
+
+        internal TracePolylineJig(Polyline source, Teigha.Geometry.Point3d start, List<Teigha.Geometry.Point2d> points, List<double> bulges) : base(new Polyline())
+        {
+            this.source = source;
+            this.start = this.end = start;
+            this.points = points;
+            this.bulges = bulges;
+        }
+
+        /// <summary>The part traced so far.</summary>
+        internal Polyline TracePolyline => (Polyline)Entity;
+
+        protected override LanlaZa.EditorInput.SamplerStatus Sampler(LanlaZa.EditorInput.JigPrompts prompts)
+        {
+            var r = prompts.AcquirePoint(new LanlaZa.EditorInput.JigPromptPointOptions("\nSelect endpoint:") { BasePoint = start, UseBasePoint = true });
+            if (r.Status != LanlaZa.EditorInput.PromptStatus.OK) return LanlaZa.EditorInput.SamplerStatus.Cancel;
+            if (r.Value.IsEqualTo(end)) return LanlaZa.EditorInput.SamplerStatus.NoChange;
+            end = r.Value;
+            return LanlaZa.EditorInput.SamplerStatus.OK;
+        }
+
+        protected override bool Update()
+        {
+            var traced = (Polyline)Entity;
+            traced.Reset(false, 0);
+            points.Clear();
+            bulges.Clear();
+            using (Polyline part = source.getPartOfPolyline(start, end))
+                for (int i = 0; i < part.NumberOfVertices; i++)
+                {
+                    traced.AddVertexAt(i, part.GetPoint2dAt(i), part.GetBulgeAt(i), 0, 0);
+                    points.Add(part.GetPoint2dAt(i));
+                    bulges.Add(part.GetBulgeAt(i));
+                }
+            return true;
+        }
+    }
+}
+
 namespace CYLAVIO.Analysis
 {
     internal static class Query
@@ -440,15 +646,6 @@ namespace CYLAVIO.Modify
 
 namespace CYLAVIO.Settings
 {
-    /// <summary>The line count command's messages; each caption is its own name (no text table
-    /// is in the project).</summary>
-    internal static class Errors
-    {
-        internal static string LicenseRequired => nameof(LicenseRequired);
-        internal static string NoEntities => nameof(NoEntities);
-        internal static string XCOVERSNEEDCURVE => nameof(XCOVERSNEEDCURVE);
-    }
-
     /// <summary>How the table and background commands run.</summary>
     internal static class Values
     {
@@ -472,10 +669,36 @@ namespace CYLAVIO.Settings
         }
     }
 
-    internal static class Prompts
+    internal static class ProductInfo
     {
-        internal static string TextPoint => nameof(TextPoint);
-        internal static string PointAlignment => nameof(PointAlignment);
+        /// <summary>Where the product is bought.</summary>
+        internal static string Site => URLs.buyURL;
+    }
+
+    internal static class Resources
+    {
+        /// <summary>The named view the PDF pages plot.</summary>
+        internal static string PDF_VIEW_NAME => nameof(PDF_VIEW_NAME);
+    }
+
+}
+
+namespace CYLAVIO.Models.Helpers
+{
+    /// <summary>The export commands' messages; each caption is its own name.</summary>
+    internal static class strings
+    {
+        internal static string cpdrError => nameof(cpdrError);
+        internal static string kmlSaveSuccess => nameof(kmlSaveSuccess);
+        internal static string msgExBlkPrev => nameof(msgExBlkPrev);
+        internal static string msgExCPDR15 => nameof(msgExCPDR15);
+        internal static string msgKmlOpenFile => nameof(msgKmlOpenFile);
+        internal static string msgQRCode => nameof(msgQRCode);
+        internal static string msgQrInsertion => nameof(msgQrInsertion);
+        internal static string msgSpecialPoint => nameof(msgSpecialPoint);
+        internal static string pngQRCode => nameof(pngQRCode);
+        internal static string sngOpenFile => nameof(sngOpenFile);
+        internal static string sngSelPoly => nameof(sngSelPoly);
     }
 }
 
