@@ -63,6 +63,26 @@ namespace CYLAVIO.Views.OnlineMap_Views
             labelsPanel.Visibility = Visibility.Hidden;
         }
 
+        /// <summary>
+        /// Import: the ticked layers and the label height are read, and the download runs on a
+        /// background worker; Worker_RunWorkerCompleted draws the result.
+        /// </summary>
+        private void btnImport_Click(object sender, RoutedEventArgs e)
+        {
+            ImportHighways = highwaysCheckBox.IsChecked == true;
+            ImportBuildings = buildingsCheckBox.IsChecked == true;
+            ImportWaterways = waterwaysCheckBox.IsChecked == true;
+            ImportParks = parksCheckBox.IsChecked == true;
+            ImportLabels = labelsCheckBox.IsChecked == true;
+            if (ImportLabels) LabelTextHeight = double.TryParse(inputTextBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double h) ? h : 0;
+            importButton.IsEnabled = false;
+            importProgressBar.Visibility = Visibility.Visible;
+            var worker = new BackgroundWorker();
+            worker.DoWork += Worker_DoWork;
+            worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
+            worker.RunWorkerAsync();
+        }
+
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
