@@ -8,6 +8,7 @@ using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.KML;
+using CYLAVIO.Extensions;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using ICADApp = LanlaZa.ApplicationServices.Application;
@@ -132,7 +133,7 @@ namespace CYLAVIO.Commands
         // selection.
         var (coordinateSys, lannodex) = ConverterScaleLANNODEX(document);
 
-        var lannodexText = StringTable.ReadInternedString(67880) + MapUnitsConverter.GetLANNODEXText(ref lannodex);
+        var lannodexText = StringTable.ReadInternedString(67880) + lannodex.unitname;
 
         ResultBuffer rb = document.GetSelection(MessageCodes.select_single_entity, MessageCodes.entity_select_failed);
         if (rb == null)
@@ -203,7 +204,7 @@ namespace CYLAVIO.Commands
           {
             foreach (Lot singleLot in allLot)
             {
-              Polyline pl = (Polyline)tr.GetObject(singleLot.ObjectId, OpenMode.ForRead);
+              Polyline pl = (Polyline)tr.GetObject(singleLot.oid, OpenMode.ForRead);
               // Work is done on a clone so ExtractEnt and the conversions never touch the
               // drawing's polyline; the clone is disposed per lot.
               using (Polyline lotPolyline = pl.Clone() as Polyline)
@@ -224,7 +225,7 @@ namespace CYLAVIO.Commands
                   double easting = extractedEnt.GetPoint2dAt(i).X;
                   projXY coordTest1 = new projXY(easting, extractedEnt.GetPoint2dAt(i).Y);
 
-                  LatLon midPt = GeodeticMethods.GridtoMerid(coordTest1, coordinSys, scaleLannodex);
+                  LatLon midPt = coordTest1.projectPoint(coordinSys, scaleLannodex);
                   lotpoints.Add(midPt);
 
                 }
@@ -233,15 +234,15 @@ namespace CYLAVIO.Commands
                 double firstEasting = extractedEnt.GetPoint2dAt(0).X;
                 projXY firstGrid = new projXY(firstEasting, extractedEnt.GetPoint2dAt(0).Y);
 
-                LatLon firstPt = GeodeticMethods.GridtoMerid(firstGrid, coordinSys, scaleLannodex);
+                LatLon firstPt = firstGrid.projectPoint(coordinSys, scaleLannodex);
                 lotpoints.Add(firstPt);
-                KMLLot kmlLot = XMLMethodsCore.CreateKMLFile(lotpoints, singleLot.Handle.ToString(), singleLot.LotNumber, lannodexText);
+                KMLLot kmlLot = new KMLLot(lotpoints, singleLot.lotID, singleLot.area, lannodexText);
                 // The centroid is converted with the same projection and scale so the lot's label
                 // point lines up with its outline.
                 Point3d midPts = extractedEnt.Centroid();
                 projXY midGrid = new projXY(midPts.X, midPts.Y, 0);
-                LatLon latlonggg = GeodeticMethods.GridtoMerid(midGrid, coordinSys, scaleLannodex);
-                kmlLot.Midpt = latlonggg;
+                LatLon latlonggg = midGrid.projectPoint(coordinSys, scaleLannodex);
+                kmlLot.centroid = latlonggg;
 
                 kmlLots.Add(kmlLot);
                 #endregion

@@ -466,6 +466,38 @@ namespace CYLAVIO.Commands
         internal const short sgreen = 3;
     }
 
+    /// <summary>The export commands' messages; each caption is its own name.</summary>
+    internal static class MessageCodes
+    {
+        internal static string notActivated => EntryPoint.readLangValue(nameof(notActivated));
+        internal static string select_single_entity => EntryPoint.readLangValue(nameof(select_single_entity));
+        internal static string entity_select_failed => EntryPoint.readLangValue(nameof(entity_select_failed));
+        internal static string no_entity_selected => EntryPoint.readLangValue(nameof(no_entity_selected));
+        internal static string select_entities => EntryPoint.readLangValue(nameof(select_entities));
+    }
+
+    internal static class FileTypes
+    {
+        internal const string shpfile = "Shapefile (*.shp)|*.shp";
+        internal const string kmlfile = "KMZ (*.kmz)|*.kmz";
+    }
+
+    internal static class DocumentSelection
+    {
+        /// <summary>Asks for one entity; its extended data, or null (with the failure message)
+        /// when none is picked or it carries none.</summary>
+        internal static ResultBuffer GetSelection(this Document doc, string prompt, string failure)
+        {
+            var r = doc.Editor.GetEntity("\n" + prompt);
+            ResultBuffer data = null;
+            if (r.Status == LanlaZa.EditorInput.PromptStatus.OK)
+                using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+                    data = tr.GetObject(r.ObjectId, OpenMode.ForRead).XData;
+            if (data == null) doc.Editor.WriteMessage("\n" + failure);
+            return data;
+        }
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
