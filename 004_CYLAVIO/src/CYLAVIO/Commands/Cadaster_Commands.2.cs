@@ -10,6 +10,7 @@ using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Models;
 using CYLAVIO.Settings;
 using CYLAVIO.Helpers;
+using CYLAVIO.Extensions;
 using System.Windows.Forms;
 using Singletons;
 using Application = LanlaZa.ApplicationServices.Application;
@@ -148,7 +149,7 @@ namespace CYLAVIO.Commands
                         string temp_a = "";
                         // The cast gives null for an entity that is not a Polyline, and the loops
                         // below read it without a check, so every listed lot must be a polyline.
-                        using (var lot0 = drlot.GetEntity(db) as Polyline)
+                        using (var lot0 = drlot.oid.getEntity() as Polyline)
                         {
                             for (int i = 0; i < lot0.NumberOfVertices; i += 1)
                             {

@@ -498,6 +498,11 @@ namespace CYLAVIO.Commands
         }
     }
 
+    internal static class EditorInputHelper
+    {
+        internal static ResultBuffer GetSelection(Document doc, string prompt, string failure) => doc.GetSelection(prompt, failure);
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
