@@ -10,6 +10,7 @@ using IcadApp = LanlaZa.ApplicationServices.Application;
 using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Settings;
+using CYLAVIO.Extensions;
 using Singletons;
 using System.Windows;
 using System;
@@ -34,7 +35,7 @@ namespace CYLAVIO.Commands
                 return;
             }
 
-            List<LOT> choice = Functions.chooseLot();
+            List<LOT> choice = PolylineCutter.LoadLotList();
             // An empty selection ends the command before any prompt or transaction.
             if (choice.Count == 0)
             {
@@ -63,7 +64,7 @@ namespace CYLAVIO.Commands
                         lstOptions.Add(LangSupport.strArray.NtS);
                         lstOptions.Add(LangSupport.strArray.All);
                         lstOptions.Add(LangSupport.strArray.SepW);
-                        string strChoise = Functions.getKeyWord(ed, LangSupport.strArray.SepW, lstOptions, xltKeywordIndex);
+                        string strChoise = ed.getKeywordSelection(LangSupport.strArray.SepW, lstOptions, xltKeywordIndex);
                         if (strChoise == null) return;
 
                         bool driveWInd = strChoise.Equals(LangSupport.strArray.All) ? true : false;
@@ -112,16 +113,16 @@ namespace CYLAVIO.Commands
                         if (strChoise.Equals(LangSupport.strArray.NtS))
                         {
                             // PK_LOT is compared as a string, so "10" sorts before "9".
-                            choice = choice.OrderBy(d => d.PK_LOT).ToList();
+                            choice = choice.OrderBy(d => d.lotID).ToList();
                             foreach (LOT two_lot in choice)
                             {
                                 // Converts the stored area with the linear factor squared and then
                                 // the area factor. For example, area 100 with a linear factor of
                                 // 0.5 and an area factor of 1 gives 100 × 0.25 / 1 = 25.
-                                double area = two_lot.getArea() * (unitLANNODEX.SType() * unitLANNODEX.SType()) / unitAPU.SType();
+                                double area = two_lot.area * (unitLANNODEX.SType() * unitLANNODEX.SType()) / unitAPU.SType();
 
                                 List<string> line = new List<string>();
-                                line.Add(two_lot.PK_LOT);
+                                line.Add(two_lot.lotID);
                                 line.Add(Math.Round(area, Cadaster_Settings.nodArea).ToString("n" + Cadaster_Settings.nodArea));
                                 listOfLines.Add(line);
                             }
@@ -135,7 +136,7 @@ namespace CYLAVIO.Commands
 
                                 // Geometry is read from a disposable clone, so the lot's own
                                 // polyline is only read here.
-                                using (Polyline pline = two_lot.getLotPolyline().Clone() as Polyline)
+                                using (Polyline pline = two_lot.oid.getEntity().Clone() as Polyline)
                                 {
                                     for (int segmentIndex = 0; segmentIndex < pline.NumberOfVertices; segmentIndex++)
                                     {
@@ -179,11 +180,11 @@ namespace CYLAVIO.Commands
                                         }
                                     }
 
-                                    double area2d = two_lot.getArea() * (unitLANNODEX.SType() * unitLANNODEX.SType()) / unitAPU.SType();
+                                    double area2d = two_lot.area * (unitLANNODEX.SType() * unitLANNODEX.SType()) / unitAPU.SType();
 
                                     List<string> line = new List<string>();
 
-                                    line.Add(two_lot.PK_LOT);
+                                    line.Add(two_lot.lotID);
                                     // No Math.Round here. The "n" format itself rounds to nodArea
                                     // digits and adds group separators.
                                     line.Add(area2d.ToString("n" + Cadaster_Settings.nodArea));
@@ -198,17 +199,17 @@ namespace CYLAVIO.Commands
                             // Lots are grouped by exact double equality of their area. Two areas
                             // that differ only in the last bits become separate rows, each with
                             // its own count.
-                            List<IGrouping<double, LOT>> area = choice.GroupBy(d => d.getArea()).ToList();
+                            List<IGrouping<double, LOT>> area = choice.GroupBy(d => d.area).ToList();
                             List<LOT> one_lot = area.Select(d => d.FirstOrDefault()).ToList();
                             // Distinct areas are listed from largest to smallest. Each is
                             // represented by the first lot found with that area.
-                            one_lot = one_lot.OrderByDescending(d => d.getArea()).ToList();
+                            one_lot = one_lot.OrderByDescending(d => d.area).ToList();
                             foreach (LOT two_lot in one_lot)
                             {
                                 // This uses the same exact comparison as the grouping key, so the
                                 // count equals the size of that lot's group. It is at least 1.
-                                List<LOT> sameArea = choice.Where(d => d.getArea() == two_lot.getArea()).ToList();
-                                double area_TWO = two_lot.getArea() * (unitLANNODEX.SType() * unitLANNODEX.SType()) / unitAPU.SType();
+                                List<LOT> sameArea = choice.Where(d => d.area == two_lot.area).ToList();
+                                double area_TWO = two_lot.area * (unitLANNODEX.SType() * unitLANNODEX.SType()) / unitAPU.SType();
 
                                 List<string> line = new List<string>();
 

@@ -48,19 +48,30 @@ namespace CYLAVIO.Commands
         /// <summary>The cadaster claim settings: the index of the area unit the reports use.</summary>
         private sealed class ClaimsData
         {
-            internal string ecpUnit = "0";
+            internal string ecpUnit => Properties.Settings.Default.apuIndex.ToString();
         }
         private static readonly ClaimsData claims = new ClaimsData();
         private static ClaimsData GetClaimsData() => claims;
 
         /// <summary>The area unit of the table's row at the index (name, square metres); the
         /// chosen cadaster unit when the table has no such row.</summary>
-        private static UnitAPU GetUnitBy(System.Data.DataTable table, int index) =>
-            table != null && index < table.Rows.Count && table.Columns.Count > 1
-                ? new UnitAPU(table.Rows[index][0].ToString(), System.Convert.ToDouble(table.Rows[index][1]))
-                : Settings.Cadaster_Settings.apu;
+        private static UnitAPU GetUnitBy(System.Data.DataTable table, int index) => LotTable.GetUnitAPU(table, index);
 
         /// <summary>Opens the folder the reports are written to.</summary>
         private static void OpenCSVExplorer() => System.Diagnostics.Process.Start(CadasterProject.ExportsFolder);
+
+        // The lot table export's helpers.
+        private static int isDRANENIAJobActive(string job) => (int)ATL.CustomerModule;
+        /// <summary>The demo is over unless a licence is confirmed.</summary>
+        private static bool isDRANENIADemoExpired() => !EntryPoint.LicenseKey;
+        private static (Projection, UnitLANNODEX) defineProjection(Document doc) => ConverterScaleLANNODEX(doc);
+
+        /// <summary>The drawing's extended data of the application, kept on its model space, when
+        /// it holds a value of the code; null otherwise.</summary>
+        private static ResultBuffer getXData(Document doc, string appName, DxfCode code)
+        {
+            ResultBuffer data = LandInfo.getKmzSelection(appName);
+            return data != null && System.Linq.Enumerable.Any(data.AsArray(), v => v.TypeCode == (short)code) ? data : null;
+        }
     }
 }

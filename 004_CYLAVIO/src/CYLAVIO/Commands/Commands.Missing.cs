@@ -503,6 +503,83 @@ namespace CYLAVIO.Commands
         internal static ResultBuffer GetSelection(Document doc, string prompt, string failure) => doc.GetSelection(prompt, failure);
     }
 
+    /// <summary>The modules a job of the plug-in belongs to.</summary>
+    internal enum ATL { CustomerModule }
+
+    /// <summary>Where the cadaster project keeps its root folder: the cadaster settings'
+    /// application, as text.</summary>
+    internal static class RegAppNames
+    {
+        internal static string CADASTER => Settings.XdataApps.CADASTER_SETTINGS_APP_NAME;
+    }
+
+    internal static class XDataCodes
+    {
+        internal const DxfCode ROOTDIR = DxfCode.ExtendedDataAsciiString;
+    }
+
+    /// <summary>The lot table command's captions; each is its own name.</summary>
+    internal static class LangSupport
+    {
+        internal static class strArray
+        {
+            internal static string CrsActNoPres => EntryPoint.readLangValue(nameof(CrsActNoPres));
+            internal static string CrsTerOr => EntryPoint.readLangValue(nameof(CrsTerOr));
+            internal static string LotNC => EntryPoint.readLangValue(nameof(LotNC));
+            internal static string SepW => EntryPoint.readLangValue(nameof(SepW));
+            internal static string NtS => EntryPoint.readLangValue(nameof(NtS));
+            internal static string All => EntryPoint.readLangValue(nameof(All));
+            internal static string RefS => EntryPoint.readLangValue(nameof(RefS));
+            internal static string LOTa => EntryPoint.readLangValue(nameof(LOTa));
+            internal static string NoLots => EntryPoint.readLangValue(nameof(NoLots));
+            internal static string FstP => EntryPoint.readLangValue(nameof(FstP));
+            internal static string SecP => EntryPoint.readLangValue(nameof(SecP));
+            internal static string Fst2pD => EntryPoint.readLangValue(nameof(Fst2pD));
+        }
+    }
+
+    internal static class LotTable
+    {
+        /// <summary>The index of the area unit the user chose.</summary>
+        internal static int getPlineType() => Properties.Settings.Default.apuIndex;
+
+        /// <summary>The area unit of the table's row at the index (name, square metres); the
+        /// chosen cadaster unit when the table has no such row.</summary>
+        internal static Models.UnitAPU GetUnitAPU(System.Data.DataTable table, int index) =>
+            table != null && index >= 0 && index < table.Rows.Count && table.Columns.Count > 1
+                ? new Models.UnitAPU(table.Rows[index][0].ToString(), Convert.ToDouble(table.Rows[index][1]))
+                : Settings.Cadaster_Settings.apu;
+    }
+
+    internal static class LotExcel
+    {
+        internal static class PreCreatedStyles
+        {
+            /// <summary>The table of area units.</summary>
+            internal static System.Data.DataTable getStyle() => Singletons.BlockExporter.LoadPointTableLenient();
+        }
+    }
+
+    internal static class Functions
+    {
+        /// <summary>A table of the rows (the first the header) filling the box between the two
+        /// corners, its first row at the upper one.</summary>
+        internal static List<Teigha.DatabaseServices.Entity> createTable(List<List<string>> rows, Teigha.Geometry.Point3d first, Teigha.Geometry.Point3d second)
+        {
+            int columns = 0;
+            foreach (var row in rows) columns = Math.Max(columns, row.Count);
+            var table = new Table { Position = new Teigha.Geometry.Point3d(Math.Min(first.X, second.X), Math.Max(first.Y, second.Y), 0) };
+            table.SetSize(rows.Count, columns);
+            table.SetRowHeight(Math.Abs(first.Y - second.Y) / rows.Count);
+            table.SetColumnWidth(Math.Abs(first.X - second.X) / columns);
+            for (int r = 0; r < rows.Count; r++)
+                for (int c = 0; c < rows[r].Count; c++)
+                    table.Cells[r, c].TextString = rows[r][c];
+            table.GenerateLayout();
+            return new List<Teigha.DatabaseServices.Entity> { table };
+        }
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
