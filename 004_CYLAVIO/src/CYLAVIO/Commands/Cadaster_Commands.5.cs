@@ -30,7 +30,7 @@ namespace CYLAVIO.Commands
                 return;
             }
 
-            if (thisDb.Clayer == CommandsCAD.Commands.MakeValidCadName("Streets_Centerline"))
+            if (((LayerTableRecord)thisDb.Clayer.GetObject(OpenMode.ForRead)).Name == CommandsCAD.Commands.MakeValidCadName("Streets_Centerline"))
             {
                 acEd.WriteMessage(CommandsCAD.Commands.MakeValidCadName("\nTransfering locations into plotted building footprints is not allowed in the Public Streets Layer"));
                 return;
@@ -47,7 +47,7 @@ namespace CYLAVIO.Commands
             // stops.
             if (plineJigin.NumberOfVertices == 0) return;
             Point3dCollection pnts3dLastLine = new Point3dCollection();
-            pnts3dLastLine = (Point3dCollection)plineJigin.GetVertices();
+            pnts3dLastLine = plineJigin.get3DPointCollection();
             TypedValue[] typedValue = new TypedValue[1];
             typedValue.SetValue(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"), 0);
             SelectionFilter selectedLayer = new SelectionFilter(typedValue);
@@ -86,20 +86,20 @@ namespace CYLAVIO.Commands
                             try
                             {
                                 param = plineJigin.GetParameterAtPoint(p3d);
-                                var maxParam = plineJigin.GetEndParameterAtPoint(param);
+                                var maxParam = Math.Ceiling(param);
 
                                 // Stepping back 0.000001 from the end parameter keeps the pick
                                 // point on the fence itself rather than exactly on a vertex, where
                                 // the point could belong to two segments.
                                 var ip = plineJigin.GetPointAtParameter(maxParam - .000001);
 
-                                using (var intersections = acEd.MDICut(ip) as Polyline)
+                                using (var intersections = acEd.TraceBoundary(ip, false).Cast<DBObject>().FirstOrDefault() as Polyline)
                                 {
                                     if (intersections != null)
                                     {
                                         // The cut result is cloned before conversion because the
                                         // original is disposed when the using block ends.
-                                        var plotIntersection = CADPlotData.ConverttoPlotPolygon(intersections.Clone() as Polyline);
+                                        var plotIntersection = new plot(intersections.Clone() as Polyline);
                                         plots.Add(plotIntersection);
                                     }
                                 }
@@ -107,7 +107,7 @@ namespace CYLAVIO.Commands
                             }
                             catch (Teigha.Runtime.Exception failure)
                             {
-                                Logger.Log(failure.LogStacking());
+                                Logger.Log(failure.ToString());
                             }
                         }
                     }
@@ -118,7 +118,7 @@ namespace CYLAVIO.Commands
             
             // Several crossings can produce the same plot, so duplicates are removed with
             // PlotComparer before any XData is written.
-            var plotstr = plots.Distinct(new PlotComparer()).ToList();
+            var plotstr = plots.Distinct(new PlotEqualityComparer()).ToList();
 
             // Every distinct plot boundary receives the same buffer: the application name under
             // code 1001, then the designator string under code 1000.
@@ -128,7 +128,7 @@ namespace CYLAVIO.Commands
             var rbResult = rb;
             foreach (var p in plotstr)
             {
-                p.plot_boundary.ToCADPolyline().AppendXData(Settings.Cadaster_Settings.PLOT_BOUNDARY, rbResult);
+                p.Polyline.AppendXData(Settings.Cadaster_Settings.PLOT_BOUNDARY, rbResult);
             }
 
             PurgeLayers.Purge();

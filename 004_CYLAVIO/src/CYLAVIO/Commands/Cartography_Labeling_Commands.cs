@@ -10,6 +10,7 @@ using CYLAVIO.Views.Cartography_Views;
 using Drawing = System.Drawing;
 using System.Windows;
 using Microsoft.VisualBasic;
+using OpenMode = Teigha.DatabaseServices.OpenMode;
 using Point3d = Teigha.Geometry.Point3d;
 using Vector3d = Teigha.Geometry.Vector3d;
 using FreeImageAPI.Plugins;
@@ -49,12 +50,12 @@ namespace CYLAVIO.Commands
             var db = doc.Database;
             // The licence check runs first, so an invalid licence stops the command before the
             // drawing is read or any dialog opens.
-            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(Language.updateMessage("Notification", "Invalid License")); return; }
+            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(EntryPoint.readLangValue("Invalid License")); return; }
 
             var (projection, lannodex) = ProjectionTool.GetProjectionAndUnit(doc);
             // A grid can only be edited against a projection, so the command stops when the
             // drawing has no layer that supplies one.
-            if (projection == null) { MessageBox.Show(Language.updateMessage("Notification", " No OverlayLANNODEX/map/wms/wmts/wfs layer") + "\r\n" + Language.updateMessage("Notification", "Message")); return; }
+            if (projection == null) { MessageBox.Show(EntryPoint.readLangValue(" No OverlayLANNODEX/map/wms/wmts/wfs layer") + "\r\n" + EntryPoint.readLangValue("Message")); return; }
 
             // Prompt for grid handle
             ObjectId gridRef = ProjectionTool.SelectGrid(ed);
@@ -83,19 +84,19 @@ namespace CYLAVIO.Commands
             Document doc = Session.CurrentDocument;
             Editor ed = doc.Editor;
             var db = doc.Database;
-            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(Language.updateMessage("Notification", "Invalid License")); return; }
+            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(EntryPoint.readLangValue("Invalid License")); return; }
 
             var (projection, lannodex) = ProjectionTool.GetProjectionAndUnit(doc);
-            if (projection == null) { MessageBox.Show(Language.updateMessage("Notification", " No OverlayLANNODEX/map/wms/wmts/wfs layer") + "\r\n" + Language.updateMessage("Notification", "Message")); return; }
+            if (projection == null) { MessageBox.Show(EntryPoint.readLangValue(" No OverlayLANNODEX/map/wms/wmts/wfs layer") + "\r\n" + EntryPoint.readLangValue("Message")); return; }
             ProjectionTool.CheckDataingXData(XdataApps.carto_GRID_XDataAppName);
             // Get start point
-            var getStart = new PromptPointOptions(Language.updateMessage("Notification", "Select start point of map area on your model:"));
+            var getStart = new PromptPointOptions(EntryPoint.readLangValue("Select start point of map area on your model:"));
             var startPt = ed.GetPoint(getStart);
             if (startPt.Status != PromptStatus.OK)
                 return;
 
             // Get end point
-            var getEnd = new PromptCornerOptions(Language.updateMessage("Notification", "Select other corner point:"), startPt.Value);
+            var getEnd = new PromptCornerOptions(EntryPoint.readLangValue("Select other corner point:"), startPt.Value);
             // The corner prompt rubber-bands from the first point, so both points give opposite
             // corners of the map area in any order.
             var endPt = ed.GetPoint(getEnd);
@@ -146,7 +147,7 @@ namespace CYLAVIO.Commands
                     tr.AddNewlyCreatedDBObject(txt, true);
                     //----------------------//
                     //create text coordinate//
-                    string coordString = Language.updateMessage("Notification", " Coordinates ") + "(" + Math.Round(pt.X, 3) + ", " + Math.Round(pt.Y, 3) + ", " + Math.Round(pt.Z, 3) + "m";
+                    string coordString = EntryPoint.readLangValue(" Coordinates ") + "(" + Math.Round(pt.X, 3) + ", " + Math.Round(pt.Y, 3) + ", " + Math.Round(pt.Z, 3) + "m";
 
                     DBText txt2 = new DBText();
                     txt2.VerticalMode = TextVerticalMode.TextVerticalMid;
@@ -173,7 +174,7 @@ namespace CYLAVIO.Commands
         {
             Document doc = Session.CurrentDocument;
             Editor ed = doc.Editor;
-            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(Language.updateMessage("Notification", "Invalid License")); return; }
+            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(EntryPoint.readLangValue("Invalid License")); return; }
             var view = new CoordinateLabel_View();
             var result = view.ShowDialog();
         }
@@ -187,7 +188,7 @@ namespace CYLAVIO.Commands
             Document doc = Session.CurrentDocument;
             var db = doc.Database;
             Editor ed = doc.Editor;
-            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(Language.updateMessage("Notification", "Invalid License")); return; }
+            if (Convert.ToInt32(SecurityManager.Validity(EntryPoint.LicenseKey)) == DefaultValues.Zero) { ed.WriteMessage(EntryPoint.readLangValue("Invalid License")); return; }
             var view = new PolylineDimensionTable_View();
             var result = view.ShowDialog();
 

@@ -580,6 +580,137 @@ namespace CYLAVIO.Commands
         }
     }
 
+    internal static class SecurityManager
+    {
+        /// <summary>Whether the key is a confirmed licence.</summary>
+        internal static bool Validity(CYLAVIO.BRIVOBEX.SCLKEY key) => Singletons.SingletonHolder07814.CheckLicense(key);
+    }
+
+    /// <summary>Defaults of the labelling commands.</summary>
+    internal static class DefaultValues
+    {
+        internal const int Zero = 0;
+        /// <summary>The label text height the user set.</summary>
+        internal static double GridTextSize => Settings.brivobex_userSettings.local.LB_Texthieght;
+        /// <summary>The coordinate label's height as a factor of the label height: the user's label factor.</summary>
+        internal static double LBLUTM_CoordinatesTextHeight => Settings.brivobex_userSettings.local.LB_Factor;
+    }
+
+    internal static class ProjectionTool
+    {
+        internal static (Models.Projection, Models.UnitLANNODEX) GetProjectionAndUnit(Document doc)
+        {
+            var (projection, lannodex, _) = doc.getCurrentCRSFullData();
+            return (projection, lannodex);
+        }
+
+        /// <summary>The grid (a block reference) the user picks; null when none is picked.</summary>
+        internal static ObjectId SelectGrid(LanlaZa.EditorInput.Editor ed)
+        {
+            var options = new LanlaZa.EditorInput.PromptEntityOptions("\nSelect grid: ");
+            options.SetRejectMessage("\nOnly a grid.");
+            options.AddAllowedClass(typeof(BlockReference), true);
+            var r = ed.GetEntity(options);
+            return r.Status == LanlaZa.EditorInput.PromptStatus.OK ? r.ObjectId : ObjectId.Null;
+        }
+
+        internal static void CheckDataingXData(string appName) => Utils.AssureRegApp(appName);
+
+        /// <summary>The grid's settings from its extended data: each "key:value" text as a pair.</summary>
+        internal static Dictionary<string, string> getXdatainDetail(BlockReference br)
+        {
+            var values = new Dictionary<string, string>();
+            ResultBuffer data = br.GetXDataForApplication(Settings.XdataApps.carto_GRID_XDataAppName);
+            if (data != null)
+                foreach (TypedValue v in data)
+                    if (v.TypeCode == (short)DxfCode.ExtendedDataAsciiString && v.Value.ToString().IndexOf(':') > 0)
+                    {
+                        string text = v.Value.ToString();
+                        int i = text.IndexOf(':');
+                        values[text.Substring(0, i)] = text.Substring(i + 1);
+                    }
+            return values;
+        }
+    }
+
+    /// <summary>Starting values of the polyline labelling settings; its dialog sets them.</summary>
+    internal static class LBLUTM_Data
+    {
+        internal static double dimRad, circleRad, textHeight, TableScale;
+    }
+
+    internal static class LBLUTM_PrecisionData
+    {
+        internal static int CoordinatesPrecision, DimensionPrecision;
+    }
+
+    internal static class LBLUTM_CheckData
+    {
+        internal static bool CreateDimensions, CreateAngularDimensions, ShowArea, ShowPerimeter, bVertex, bLinearDim, bAngularDim, bInsertTable;
+    }
+
+    internal static class CommandsCAD
+    {
+        internal static class Commands
+        {
+            /// <summary>The name with each character a drawing's symbol names can't hold replaced by '_'.</summary>
+            internal static string MakeValidCadName(string name)
+            {
+                var chars = name.ToCharArray();
+                for (int i = 0; i < chars.Length; i++)
+                    if ("<>/\\\":;?*|,=`".IndexOf(chars[i]) >= 0) chars[i] = '_';
+                return new string(chars);
+            }
+        }
+    }
+
+    /// <summary>Makes sure the drawing has what the parcel plotting writes: the lot
+    /// application and the cadaster layers.</summary>
+    internal static class CheckUpdateCadasterXData
+    {
+        internal static void CheckUpdate() => Utils.AssureRegApp(Settings.XdataApps.LOT_SD_XDataAppName);
+    }
+
+    internal static class CheckPreviewCadasterLayers
+    {
+        internal static void CheckPreview() => Instance.CreateLayerFolders();
+    }
+
+    internal static class PlotBoundaries
+    {
+        /// <summary>Adds the plot's boundary to the current space on the layer, with the extended data.</summary>
+        internal static void AppendXData(this Polyline boundary, string layer, ResultBuffer data)
+        {
+            boundary.Layer = layer;
+            boundary.XData = data;
+            CYLAVIO.Modify.Entity.AddToCurrentSpace(boundary);
+        }
+    }
+
+    internal static class PurgeLayers
+    {
+        /// <summary>Erases the layers no entity is on (never layer 0 or the current layer).</summary>
+        internal static void Purge()
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var used = new HashSet<ObjectId> { db.Clayer };
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId btrId in bt)
+                    foreach (ObjectId id in (BlockTableRecord)tr.GetObject(btrId, OpenMode.ForRead))
+                        used.Add(((Teigha.DatabaseServices.Entity)tr.GetObject(id, OpenMode.ForRead)).LayerId);
+                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
+                foreach (ObjectId id in layers)
+                {
+                    var layer = (LayerTableRecord)tr.GetObject(id, OpenMode.ForRead);
+                    if (layer.Name != "0" && !used.Contains(id)) { layer.UpgradeOpen(); layer.Erase(); }
+                }
+                tr.Commit();
+            }
+        }
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
