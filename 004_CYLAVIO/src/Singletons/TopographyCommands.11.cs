@@ -22,29 +22,29 @@ namespace Singletons
         [CommandMethod("AQPF_SP")]
         public static void CreateProfileFromSelection()
         {
-            var doc = CYLAVIO.Helpers.CADObjectCollection.Documents.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var db = doc.Database;
             var ed = doc.Editor;
 
             if (CYLAVIO.EntryPoint.LicenseKey == 1)
             {
 
-                ed.WriteMessage(new LanlaZa.EditorInput.Editor.PromptMessage("\nBASELINE SELECTED..."));
+                ed.WriteMessage("\nBASELINE SELECTED...");
 
                 return;
             }
             if (db.Dimlfac == 96)
             {
-                ed.WriteMessage(new LanlaZa.EditorInput.Editor.PromptMessage("\nPROFILE ALREADY CREATED..."));
+                ed.WriteMessage("\nPROFILE ALREADY CREATED...");
                 return;
             }
 
             // Register the xdata application and dictionary entries before any profile entities
             // are created, since the profile is tagged with xdata afterwards.
-            db.RegAppTableRecord(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            CYLAVIO.Utils.checkRegApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
             db.AddXrecordsToNOD("XLSEC_INDEX", 3);
 
-            db.RegAppTableRecord(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            CYLAVIO.Utils.checkRegApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
             db.AddXrecordsToNOD("TINCONNECT", 4);
 
             TypedValue[] filList = new TypedValue[1] { new TypedValue((int)DxfCode.Start, "POINT,INSERT") };
@@ -128,16 +128,16 @@ namespace Singletons
 
                 // This perpendicular offset from the baseline chord is overwritten two lines
                 // below; only the distance along the polyline is kept as D.
-                pt.D = ((_profBase.CoeffA * x) + (_profBase.CoeffB * y) + _profBase.CoeffC) / Math.Sqrt(_profBase.CoeffA * _profBase.CoeffA + _profBase.CoeffB * _profBase.CoeffB);
+                pt.Distance = ((_profBase.CoeffA * x) + (_profBase.CoeffB * y) + _profBase.CoeffC) / Math.Sqrt(_profBase.CoeffA * _profBase.CoeffA + _profBase.CoeffB * _profBase.CoeffB);
                 // Projecting with Z forced to 0 and extend=false keeps the measure on the drawn
                 // polyline; points beyond either end snap to its start or end, so they share
                 // distance 0 or the full length.
                 Point3d testPt = _poly.GetClosestPointTo(new Point3d(pt.x, pt.y, 0), false);
-                pt.D = _poly.GetDistAtPoint(testPt);
+                pt.Distance = _poly.GetDistAtPoint(testPt);
             }
             // Profile stations must increase left to right; OrderBy is stable, so points with
             // equal D keep their selection order.
-            pntList = pntList.OrderBy(o => o.D).ToList();
+            pntList = pntList.OrderBy(o => o.Distance).ToList();
 
             List<RdElev> pnts = new List<RdElev>();
             Point2dCollection pnts2D = new Point2dCollection();
@@ -145,8 +145,8 @@ namespace Singletons
             {
                 // Each profile vertex pairs station D with the point's elevation Z, so a flat 2D
                 // point at Z=0 plots at height 0.
-                RdElev newDxPnt = new RdElev(rp2.D, rp2.Z);
-                pnts2D.Add(new Point2d(rp2.D, rp2.Z));
+                RdElev newDxPnt = new RdElev(rp2.Distance, rp2.ZCoordinate);
+                pnts2D.Add(new Point2d(rp2.Distance, rp2.ZCoordinate));
                 pnts.Add(newDxPnt);
             }
 
@@ -156,7 +156,7 @@ namespace Singletons
             // Points are collected and sorted before this prompt, so cancelling here discards them
             // without drawing anything.
             if (ptRes4.Status != PromptStatus.OK) return;
-            Profile _profil = CommandsRibbon.convertAndsaveProfile2D("X-SECTION", pnts);
+            Profile _profil = ConvertAndSaveProfile2D("X-SECTION", pnts);
             _profil.SetXData(15);
             _profil.SetXData("X-SECTION");
             _profil.PopulateBaselineProperty(0, 0);
