@@ -1,0 +1,100 @@
+// Tests of the rules the exchange and coordinate-system files of Singletons compute: the data
+// tables kept in a drawing, and the affine fit that georeferences an image from datum points.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CYLAVIO.Enums;
+using CYLAVIO.Models.DataModel;
+using CYLAVIO.Models.Geodetic;
+using LanlaZa.ApplicationServices;
+using Newtonsoft.Json;
+using Singletons;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Singletons
+{
+    [Collection("Console")]
+    public class ExchangeRuleTests
+    {
+        [Fact]
+        public void DataTablesAreStoredFoundAndEditedInTheDrawing()
+        {
+            var output = new StringWriter();
+            Console.SetOut(output);
+            Document doc = Application.DocumentManager.Add("");
+            Assert.Empty(doc.RetrieveTablesFromXRecord());
+
+            var table = new SP_DataTable { Name = "Parcels" };
+            table.Fields.Add(new SP_Field { Name = "Owner", FieldType = FieldDataType.Text });
+            table.Fields.Add(new SP_Field { Name = "Area", FieldType = FieldDataType.Decimal });
+            doc.StoreTableInXRecord(table);
+            doc.StoreTableInXRecord(new SP_DataTable { Name = "Roads" });
+
+            Assert.Equal(new[] { "Parcels", "Roads" }, doc.RetrieveTablesFromXRecord().Select(t => t.Name).OrderBy(n => n));
+            Assert.True(doc.AddFieldToTableInXRecord("Parcels", "Use", FieldDataType.Text, "none"));
+            Assert.False(doc.AddFieldToTableInXRecord("Rivers", "Use", FieldDataType.Text, "none"));
+            Assert.True(doc.DataTableFieldExists("Parcels", "Use"));
+            Assert.False(doc.DataTableFieldExists("Roads", "Use"));
+
+            // The moved field takes the place of the target.
+            SP_DataTable stored = doc.RetrieveTableFromXRecord("Parcels");
+            Assert.True(doc.ReorderDataTableFields("Parcels", stored.Fields[2], stored.Fields[0]));
+            stored = doc.RetrieveTableFromXRecord("Parcels");
+            Assert.Equal(new[] { "Use", "Owner", "Area" }, stored.Fields.Select(f => f.Name));
+            Assert.Equal("none", stored.Fields[0].DefaultValue);
+            Assert.Equal(FieldDataType.Decimal, stored.Fields[2].FieldType);
+            Assert.Null(doc.FindDataTable("Parcels", "Colour"));
+            Assert.Equal("Parcels", doc.FindDataTable("Parcels", "Owner").Name);
+
+            DrawingTableStore.PrintTable("|");
+            Assert.Contains("Parcels|Use|Owner|Area", output.ToString());
+            Assert.Equal(typeof(double), DrawingTableStore.GetClrType(FieldDataType.Decimal));
+        }
+
+        [Fact]
+        public void StoredTableDataNamesOnlyPermittedTypes()
+        {
+            var table = new SP_DataTable { Name = "T" };
+            table.Fields.Add(new SP_Field { Name = "F", FieldType = FieldDataType.Integer });
+            byte[] bytes = DrawingTableStore.TableJsonSerializer.SerializeTable(table);
+            Assert.Equal("F", DrawingTableStore.TableJsonSerializer.DeserializeTable(bytes).Fields.Single().Name);
+
+            string foreign = "{\"$type\":\"System.IO.FileInfo, mscorlib\",\"Name\":\"T\"}";
+            Assert.Throws<JsonSerializationException>(() => DrawingTableStore.TableJsonSerializer.DeserializeTable(System.Text.Encoding.UTF8.GetBytes(foreign)));
+        }
+
+        [Fact]
+        public void AffineFitOfDatumPointsFindsTheTransformAndItsResiduals()
+        {
+            // Target = (2x - y + 100, 0.5x + 3y - 40).
+            var points = new List<DatumPoint>();
+            double[,] source = { { 0, 0 }, { 10, 0 }, { 0, 10 }, { 10, 10 }, { 5, 2 }, { 3, 7 } };
+            for (int i = 0; i < 6; i++)
+            {
+                double x = source[i, 0], y = source[i, 1];
+                points.Add(new DatumPoint(i + 1, x, y, 2 * x - y + 100, 0.5 * x + 3 * y - 40, true));
+            }
+            double[] p = GeometryHelpers.SolveLeastSquares(points);
+            double[] expected = { 2, -1, 100, 0.5, 3, -40 };
+            for (int i = 0; i < 6; i++) Assert.Equal(expected[i], p[i], 6);
+
+            points[4].TargetX += 3;
+            points[4].TargetY += 4;
+            var (_, m0) = GeometryHelpers.ComputeResiduals(points, expected);
+            Assert.Equal(5, points[4].Residual, 9);
+            Assert.Equal(Math.Sqrt(25.0 / 6), m0, 9);
+
+            // Fewer than six active points give no fit.
+            points[0].IsActive = false;
+            Assert.Null(GeometryHelpers.SolveLeastSquares(points));
+
+            // Source points are turned about the centre; the targets stay.
+            DatumPoint turned = GeometryHelpers.RotateDatumPoints(Math.PI / 2, 10, 0, points)[0];
+            Assert.Equal(10, turned.SourceX, 9);
+            Assert.Equal(-10, turned.SourceY, 9);
+            Assert.Equal(100, turned.TargetX);
+        }
+    }
+}
