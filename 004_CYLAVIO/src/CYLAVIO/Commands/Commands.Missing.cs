@@ -687,6 +687,18 @@ namespace CYLAVIO.Commands
         }
     }
 
+    internal static class PlotErrors
+    {
+        /// <summary>Draws a plot too small to keep on the layer with the extended data, in red so
+        /// it stands out.</summary>
+        internal static void HandleError(this Models.Cadaster.SP_Polyline plot, string layer, ResultBuffer data)
+        {
+            Polyline outline = plot.getPolyline(true);
+            outline.ColorIndex = 1;
+            outline.AppendXData(layer, data);
+        }
+    }
+
     internal static class PurgeLayers
     {
         /// <summary>Erases the layers no entity is on (never layer 0 or the current layer).</summary>
