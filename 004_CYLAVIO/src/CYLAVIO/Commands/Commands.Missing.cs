@@ -999,3 +999,45 @@ namespace CYLAVIO.UI
         }
     }
 }
+
+namespace CYLAVIO.Models.Raster
+{
+    /// <summary>A plan position of the raster test commands.</summary>
+    internal class Point
+    {
+        internal Point(double x, double y) { X = x; Y = y; }
+        internal double X { get; }
+        internal double Y { get; }
+    }
+
+    /// <summary>A position with the value measured there.</summary>
+    internal class PointWithValue
+    {
+        internal PointWithValue(Point point, double value) { Point = point; Value = value; }
+        internal Point Point { get; }
+        internal double Value { get; }
+    }
+
+    /// <summary>Inverse distance weighting: the value at a position is the mean of the samples'
+    /// values, each weighted by one over its squared distance (a sample at the position gives its
+    /// own value).</summary>
+    internal class IDWInterpolator
+    {
+        private readonly List<PointWithValue> samples;
+
+        internal IDWInterpolator(List<PointWithValue> samples) { this.samples = samples; }
+
+        internal double InterpolateValue(Point at)
+        {
+            double sum = 0, weights = 0;
+            foreach (PointWithValue s in samples)
+            {
+                double d2 = (s.Point.X - at.X) * (s.Point.X - at.X) + (s.Point.Y - at.Y) * (s.Point.Y - at.Y);
+                if (d2 == 0) return s.Value;
+                sum += s.Value / d2;
+                weights += 1 / d2;
+            }
+            return sum / weights;
+        }
+    }
+}
