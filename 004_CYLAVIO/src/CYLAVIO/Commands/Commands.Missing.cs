@@ -1041,3 +1041,13 @@ namespace CYLAVIO.Models.Raster
         }
     }
 }
+
+namespace CYLAVIO.Globals
+{
+    internal static class Consts
+    {
+        /// <summary>The width of a character at width factor 1, taken as the working drawing's
+        /// default text height.</summary>
+        internal static double scaleFactor => HostApplicationServices.WorkingDatabase.Textsize;
+    }
+}
