@@ -13,7 +13,7 @@ using CYLAVIO.Extensions;
 
 namespace Singletons
 {
-	internal class DrawingTableStore
+	internal partial class DrawingTableStore
 	{
 		/// <summary>Writes each data table of the drawing to the command line: its name, then its field names, parted by the separator.</summary>
 		public static void PrintTable(string separator)
