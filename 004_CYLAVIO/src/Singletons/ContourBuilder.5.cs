@@ -30,8 +30,8 @@ namespace Singletons
                 int cntr = (int)Math.Floor(polyline.Length / spacing);
                 var startPnt = polyline.GetPointAtDist(0.0);
 
-                var startPlus = startPnt.To<LabelAnchor>();
-                startPlus.Distance = 0.0;
+                var startPlus = new LabelAnchor(startPnt);
+                startPlus.dist = 0.0;
                 // dupCount sets the number of decimals, so elevation 12.5 with dupCount 2 reads
                 // "12.50". Every label on one line shows the same elevation.
                 startPlus.Label = polyline.Elevation.ToString(string.Format("F{0}", dupCount));
@@ -39,9 +39,9 @@ namespace Singletons
                 for (int q = 1; q <= cntr; q++)
                 {
                     var coord = polyline.GetPointAtDist(spacing * q);
-                    var pnt = coord.To<LabelAnchor>();
+                    var pnt = new LabelAnchor(coord);
 
-                    pnt.Distance = spacing * q;
+                    pnt.dist = spacing * q;
                     pnt.Label = polyline.Elevation.ToString(string.Format("F{0}", dupCount));
                     verticies.Add(pnt);
                 }
@@ -49,21 +49,21 @@ namespace Singletons
                 // turn each label along the segment it lies on
                 foreach (var cntrlPnt in verticies)
                 {
-                    var point = cntrlPnt.To<Point3d>();
+                    var point = cntrlPnt.Point;
                     // A label on the start vertex has no earlier segment, so it follows the first
                     // one.
                     if (point == polyline.GetPoint3dAt(0))
                     {
                         using (var segment = new Line(point, polyline.GetPoint3dAt(1)))
                         {
-                            cntrlPnt.Rotation = UprightAngle(segment.Angle);
+                            cntrlPnt.angle = UprightAngle(segment.Angle);
                         }
                     }
                     else if (point == polyline.GetPoint3dAt(n))
                     {
                         using (var segment = new Line(polyline.GetPoint3dAt(n - 1), point))
                         {
-                            cntrlPnt.Rotation = UprightAngle(segment.Angle);
+                            cntrlPnt.angle = UprightAngle(segment.Angle);
                         }
                     }
                     else
@@ -77,7 +77,7 @@ namespace Singletons
                             {
                                 using (var segment = new Line(point, polyline.GetPoint3dAt(i + 1)))
                                 {
-                                    cntrlPnt.Rotation = UprightAngle(segment.Angle);
+                                    cntrlPnt.angle = UprightAngle(segment.Angle);
                                 }
                                 found = true;
                                 break;
@@ -96,7 +96,7 @@ namespace Singletons
                                 var segEnd = polyline.GetPoint3dAt((int)Math.Ceiling(param));
                                 using (var segment = new Line(segStart, segEnd))
                                 {
-                                    cntrlPnt.Rotation = UprightAngle(segment.Angle);
+                                    cntrlPnt.angle = UprightAngle(segment.Angle);
                                 }
                             }
                             catch (Teigha.Runtime.Exception)
@@ -111,7 +111,7 @@ namespace Singletons
                 // A line no longer than spacing gets a single label at half its length, and its
                 // rotation is never set here.
                 var mid = polyline.GetPointAtDist(polyline.Length / 2);
-                var midpnt = mid.To<LabelAnchor>();
+                var midpnt = new LabelAnchor(mid);
                 midpnt.Label = polyline.Elevation.ToString(string.Format("F{0}", dupCount));
                 verticies.Add(midpnt);
             }
@@ -133,10 +133,10 @@ namespace Singletons
                 DBText newText = new DBText();
                 newText.TextString = cntrlPnt.Label.ToString();
                 newText.Justify = placedAt;
-                newText.Position = cntrlPnt.To<Point3d>();
+                newText.Position = cntrlPnt.Point;
                 // hortOffset is used as the text height.
                 newText.Height = hortOffset;
-                newText.Rotation = cntrlPnt.Rotation;
+                newText.Rotation = cntrlPnt.angle;
                 newText.Layer = label;
                 newText.XData = attrbts;
                 dbTextList.Add(newText);

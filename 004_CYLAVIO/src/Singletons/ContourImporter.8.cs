@@ -31,6 +31,12 @@ namespace Singletons
         private sealed class ProgressScope
         {
             public ProgressWindowService ProgressWindow;
+
+            /// <summary>The converter writes its progress as whole percents, one a line.</summary>
+            internal void OnOutputDataReceived(object sender, DataReceivedEventArgs e)
+            {
+                if (int.TryParse(e.Data, out int percent)) ProgressWindow.UpdateProgress(percent);
+            }
         }
 
         private sealed class ConverterProcessContext

@@ -13,10 +13,9 @@ namespace Singletons
     using Teigha.DatabaseServices;
 
     using CYLAVIO;
-    using CYLAVIO.Models.Model_01_Geometry;
     using CYLAVIO.ViewModels.Export_VMs;
-    using CYLAVIO.Views.Export;
     using CYLAVIO.Models.Topography;
+    using CYLAVIO.Extensions;
     using System.Threading.Tasks;
 
     internal partial class ContourImporter
@@ -53,10 +52,9 @@ namespace Singletons
             }
 
             // get points
-            ObjectId _ObjectId_Raw_Data = Autocad_Misc.Get_ObjectId_By_LayerName(Input._Raw_Data_Layer_Name);
-            ObjectIdCollection _TriFaces_OBJECTID = Autocad_Misc.Get_Polyline_Children(_ObjectId_Raw_Data);
-            List<TriFace> _TriFaces = TriFace.Get_TIN_TriFaces(_TriFaces_OBJECTID, ResourceConstants.ReadDouble(93400));
-            List<Point3d> _P3D_Points = TriFace.Get_ListPoint3d_From_TriFaces(_TriFaces);
+            ObjectIdCollection _TriFaces_OBJECTID = CYLAVIO.Helpers.Tin_Helper.getTriangleIds(Input._Raw_Data_Layer_Name);
+            List<TriFace> _TriFaces = _TriFaces_OBJECTID.getListOfTRIs(ResourceConstants.ReadDouble(93400));
+            List<Point3d> _P3D_Points = _TriFaces.getUniquePoints();
 
             double _Buffer = Input._Line_Spacing;
             // The points file must also be complete and closed before the converter starts reading
@@ -66,10 +64,10 @@ namespace Singletons
             string _Converter_Path = Path.Combine(_Assembly_Folder_Path, StringTable.ReadInternedString(138014));
 
             ProgressScope _Progress = new ProgressScope();
-            _Progress.ProgressWindow = new Progress_Window();
+            _Progress.ProgressWindow = new ProgressWindowService();
             using (_Progress.ProgressWindow)
             {
-                _Progress.ProgressWindow.Message = SlotHolder076.FormatValue(StringTable.ReadInternedString(138228));
+                _Progress.ProgressWindow.SetMessage(SlotHolder076.FormatValue(StringTable.ReadInternedString(138228)));
 
                 // The array slots are filled by index, so the positions must match the
                 // placeholders in the format string used for Arguments.
@@ -221,9 +219,9 @@ namespace Singletons
 
                 // Which side a negative distance moves the outline to is decided by
                 // Offset_Polyline and the vertex order above.
-                Polyline _Offset = Autocad_Misc.Offset_Polyline(_Polyline, -_Thickness);
+                Polyline _Offset = (Polyline)_Polyline.GetOffsetCurves(-_Thickness)[0];
 
-                Point2dCollection _Boundary = _Offset.GetPoint2dCollection();
+                Point2dCollection _Boundary = _Offset.get2DPointCollection();
                 int _First_Index = _Boundary.IndexOf(_Boundary[ResourceConstants.ReadInt32(93568)]);
 
                 for (int _Int = ResourceConstants.ReadInt32(93572); _Int < _Boundary.Count; _Int += ResourceConstants.ReadInt32(93580))
@@ -247,8 +245,8 @@ namespace Singletons
         public static string BuildPolylineText(ObjectId _ObjectId)
         {
             // The id must refer to a Polyline. Any other entity gives null here.
-            Polyline _Polyline = Autocad_Misc.Get_Entity(_ObjectId) as Polyline;
-            Point2dCollection _Boundary = _Polyline.GetPoint2dCollection();
+            Polyline _Polyline = _ObjectId.GetObject(OpenMode.ForRead) as Polyline;
+            Point2dCollection _Boundary = _Polyline.get2DPointCollection();
             int _First_Index = _Boundary.IndexOf(_Boundary[ResourceConstants.ReadInt32(93584)]);
 
             StringBuilder _Builder = new StringBuilder();

@@ -74,5 +74,11 @@ namespace Singletons
             foreach (Alignment alignment in GetAlignments()) names.Add(alignment.Name);
             return names;
         }
+
+        /// <summary>
+        /// The names the align-atlas dialog lays its sheets along: the alignments of the drawing
+        /// (with none, its caller sends the user to define one).
+        /// </summary>
+        public static List<string> GetSectionNames() => GetAlignmentNames();
     }
 }

@@ -11,8 +11,8 @@ namespace Singletons
 {
     internal static class SingletonHolder02912
     {
-        internal static (Projection, UnitLANNODEX) GetProjection(Document document) => CYLAVIO.Projection.SetProjection.GetProjection(document);
-        internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => CYLAVIO.Projection.SetProjection.GetProjection(document);
-        internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => CYLAVIO.Projection.SetProjection.GetProjection(document);
+        internal static (Projection, UnitLANNODEX) GetProjection(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
+        internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
+        internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
     }
 }

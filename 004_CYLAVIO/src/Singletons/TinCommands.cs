@@ -12,6 +12,9 @@ using CYLAVIO.Models;
 using CYLAVIO.Models.LandXML;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
+using CYLAVIO;
+using CYLAVIO.Extensions;
+using CYLAVIO.Views;
 
 namespace Singletons
 {
@@ -31,7 +34,7 @@ namespace Singletons
             // Both commands do nothing beyond a message when no licence key is present.
             if (string.IsNullOrEmpty(CYLAVIO.EntryPoint.LicenseKey))
             {
-                ed.WriteMessage("\n" + StringUtils.Translate("Not supported in standalone mode"));
+                ed.WriteMessage("\n" + Translator.Translate("Not supported in standalone mode"));
             }
             else
             {
@@ -40,22 +43,22 @@ namespace Singletons
                 long selectionSetCount = DatabaseExt.GetDroneProjectId(acCurDb);
                 if (selectionSetCount == ResourceConstants.ReadInt32(222748))
                 {
-                    CustomMessageBox customMessageBox = new CustomMessageBox(StringUtils.Translate("No active Drone Project"));
+                    Util.Msgbox(Translator.Translate("No active Drone Project"));
                     return;
                 }
 
                 Application.SetSystemVariable("XrefEditEnded", ResourceConstants.ReadInt32(222752));
-                ResultBuffer result = doc.ReadNamedXrecord("CYLAVIO_DroneProject", "DronePointCloud");
+                ResultBuffer result = doc.GetXrecord("CYLAVIO_DroneProject", "DronePointCloud");
                 if (result == null)
                 {
-                    CustomMessageBox customMessageBox = new CustomMessageBox(StringUtils.Translate("Selection contains Point Cloud"));
+                    Util.Msgbox(Translator.Translate("Selection contains Point Cloud"));
                     return;
                 }
 
-                (Projection projection, UnitLANNODEX unitLannodex) = CYLAVIO.Projection.SetProjection.GetProjection(doc);
+                (Projection projection, UnitLANNODEX unitLannodex) = CYLAVIO.Models.MapUtils.GetProjectionWithUnit(doc);
 
-                PromptEntityOptions peo = new PromptEntityOptions("\n" + StringUtils.Translate("Select 3D mesh to edit: "));
-                peo.SetRejectMessage("\n" + StringUtils.Translate("Must be 3D Mesh."));
+                PromptEntityOptions peo = new PromptEntityOptions("\n" + Translator.Translate("Select 3D mesh to edit: "));
+                peo.SetRejectMessage("\n" + Translator.Translate("Must be 3D Mesh."));
                 peo.AddAllowedClass(typeof(Face), true);
                 peo.AddAllowedClass(typeof(Group), true);
 
@@ -67,7 +70,7 @@ namespace Singletons
                 }
 
                 ObjectId selectedEntityId = per.ObjectId;
-                ResultBuffer selectedTinResult = selectedEntityId.ReadXData(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                ResultBuffer selectedTinResult = selectedEntityId.getXdata(CYLAVIO.Settings.XdataApps.xDataTinApp);
 
                 string crs = "";
                 if (selectedTinResult != null)
@@ -87,7 +90,7 @@ namespace Singletons
                     }
                 }
 
-                string filePath = FileUtils.SaveFile(StringTable.ReadInternedString(159068), StringTable.ReadInternedString(159075));
+                string filePath = Util.GetSaveFilePath(StringTable.ReadInternedString(159068), StringTable.ReadInternedString(159075));
                 // An empty path means the save dialog was cancelled.
                 if (filePath == "") return;
 
@@ -112,7 +115,7 @@ namespace Singletons
                     LandXmlPoint lp3 = new LandXmlPoint(x3, y3, z3);
 
                     Triangle t = new Triangle(lp1, lp2, lp3);
-                    t.Id = face.Id;
+                    t.ID = face.Id;
                     t.Name = face.Name;
                     triangleList.Add(t);
                 }
@@ -153,21 +156,21 @@ namespace Singletons
                 // alongside the triangles.
                 TinStatistics stats = new TinStatistics(minZ, maxZ);
                 var writer = new LandXMLWriter(filePath, triangleList, stats);
-                writer.SetProjectName(StringTable.ReadInternedString(32090));
-                writer.SetApplicationName(StringTable.ReadInternedString(32090));
+                writer.ProjectName = StringTable.ReadInternedString(32090);
+                writer.AppName = StringTable.ReadInternedString(32090);
 
                 LandXMLWriter preProcessedWriter = writer;
                 DateTime timeNow = DateTime.UtcNow;
                 // The date uses the current culture's default format, so the written text varies
                 // with the machine's regional settings.
-                preProcessedWriter.SetDate(timeNow.ToString());
-                writer.SetUnits(unitLannodex.Name);
+                preProcessedWriter.AppTimeStamp = timeNow.ToString();
+                writer.MetricLinearUnit = unitLannodex.Name;
                 writer.SetSurfaceName(StringTable.ReadInternedString(159274));
                 // Nothing is written until every setter above has run; Write uses the values set
                 // so far.
-                writer.Write();
+                writer.WriteLandXML();
 
-                CommandUtils.FinishCommand();
+                CommandFinisher.Finish();
             }
         }
 
@@ -180,11 +183,11 @@ namespace Singletons
 
             if (string.IsNullOrEmpty(CYLAVIO.EntryPoint.LicenseKey))
             {
-                ed.WriteMessage("\n" + StringUtils.Translate("Not supported in standalone mode"));
+                ed.WriteMessage("\n" + Translator.Translate("Not supported in standalone mode"));
             }
             else
             {
-                string tinFile = FileUtils.OpenFile(StringTable.ReadInternedString(159068), "xml");
+                string tinFile = UserInput.getFiletoOpenFromUser("xml", StringTable.ReadInternedString(159068));
                 // An empty path means the open dialog was cancelled.
                 if (tinFile == "") return;
 
@@ -193,13 +196,13 @@ namespace Singletons
                 string processedFilePath = Path.GetFileNameWithoutExtension(tinFile);
                 LandXMLReader reader = new LandXMLReader(tinFile);
 
-                List<Triangle> triangleList = reader.Triangles;
+                List<Triangle> triangleList = reader.Faces;
 
                 // A null list means the file could not be parsed into triangles; an empty list
                 // still proceeds and creates no faces.
                 if (triangleList == null)
                 {
-                    CustomMessageBox customMessageBox = new CustomMessageBox("Cannot resolve triangle list");
+                    Util.Msgbox("Cannot resolve triangle list");
                     return;
                 }
 
@@ -207,22 +210,22 @@ namespace Singletons
 
                 foreach (Triangle t in triangleList)
                 {
-                    Point3d p1 = new Point3d(t.P1.X, t.P1.Y, t.P1.Z);
-                    Point3d p2 = new Point3d(t.P2.X, t.P2.Y, t.P2.Z);
-                    Point3d p3 = new Point3d(t.P3.X, t.P3.Y, t.P3.Z);
+                    Point3d p1 = new Point3d(t.p1.X, t.p1.Y, t.p1.Z);
+                    Point3d p2 = new Point3d(t.p2.X, t.p2.Y, t.p2.Z);
+                    Point3d p3 = new Point3d(t.p3.X, t.p3.Y, t.p3.Z);
                     TriFace triFace = new TriFace(p1, p2, p3);
 
                     triFaceList.Add(triFace);
                 }
 
-                ObjectIdCollection objIds = DatabaseExt.CreateTinFaces(triFaceList, processedFilePath + StringTable.ReadInternedString(189850), processedFilePath + StringTable.ReadInternedString(189850));
+                ObjectIdCollection objIds = TinSurfaceWriter.CreateTinSurface(acCurDb, processedFilePath + StringTable.ReadInternedString(189850), triFaceList).ids;
 
                 // The view model is refreshed before zooming so the new faces appear in the panel.
                 CYLAVIO.EntryPoint.tmVM.Refresh(doc);
 
-                ObjectIdCollectionsUtils.ZoomToObjects(objIds, ResourceConstants.ReadDouble(222828));
+                Zoom.ZoomObjects(objIds, ResourceConstants.ReadDouble(222828));
 
-                CommandUtils.FinishCommand();
+                CommandFinisher.Finish();
             }
         }
     }

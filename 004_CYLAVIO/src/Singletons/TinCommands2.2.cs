@@ -15,6 +15,7 @@ using CYLAVIO.Settings;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.ViewModels.Topography_VMs;
 using CYLAVIO.Views.Topography_Views;
+using CYLAVIO.Extensions;
 
 namespace Singletons
 {
@@ -28,8 +29,8 @@ namespace Singletons
         public static void CreateTinFromSelection()
         {
             IcApp.Document acDoc = IcApp.Application.DocumentManager.MdiActiveDocument;
-            IcDb.Database acCurDb = DocumentExtension.GetDatabase(acDoc);
-            IcEd.Editor acEd = DocumentExtension.GetEditor(acDoc);
+            IcDb.Database acCurDb = acDoc.Database;
+            IcEd.Editor acEd = acDoc.Editor;
             // The licence result is turned into 0 or 1 and compared with a stored integer; on a
             // match the user gets a message and nothing else runs.
             if ((SingletonHolder07814.Invoke(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224380))
@@ -61,16 +62,16 @@ namespace Singletons
                 )
                 {
                     IcDb.Face face = (IcDb.Face)acTrans.GetObject(obj, OpenMode.ForRead);
-                    TriFace thisFace = UtilitiesExtension.FaceToTriFace(face);
+                    TriFace thisFace = new TriFace(face);
                     faces.Add(thisFace);
                 }
                 // Committed even though the faces were only opened for reading.
                 acTrans.Commit();
             }
-            (TriangleNet.Meshing.IMesh TIN, TriangleNet.Geometry.Polygon TIN_bnd) = MiscStatic.TriFaceToTin(faces);
+            (TriangleNet.Meshing.IMesh TIN, TriangleNet.Geometry.Polygon TIN_bnd) = faces.getMeshConvert();
             // A null mesh only produces a prompt; the block below is skipped and the command ends.
             if (TIN == null)
-                OtherClass.PromptAutoCAD(StringTable.Lookup(190697));
+                acEd.WriteMessage(StringTable.Lookup(190697));
             if (TIN != null)
             {
                 // Fewer than three faces stops the command after the mesh has already been built.
@@ -83,7 +84,7 @@ namespace Singletons
                 nViewModel.CalculateRemoveTriangles = true;
                 nViewModel.SelectedAddSurface = StringTable.Lookup(157131);
                 nViewModel.SelectedRemoveHoleBoundary = StringTable.Lookup(157146);
-                List<string> areasList = AreaSurfaces.get_areas_list(EntryPoint.tmVM);
+                List<string> areasList = EntryPoint.tmVM.TinNames;
                 // The remove mode read here picks exactly one of the three view-model setters; the
                 // first two cover specific values and the last receives any other value.
                 int removeMode = ResourceConstants.ReadInt32(224412);
@@ -101,8 +102,8 @@ namespace Singletons
                     return;
                 // These span the whole selection. For faces with minimum edges 2.1 and 3.4 and
                 // maximum edges 5.0 and 7.2, the stored pair is 2.1 and 7.2.
-                double newMinEdgeLen = faces.Min(face => face.minEdge_length);
-                double newMaxEdgeLen = faces.Max(face => face.maxEdge_length);
+                double newMinEdgeLen = faces.Min(face => Math.Min(face.Vertex1.DistanceTo(face.Vertex2), Math.Min(face.Vertex2.DistanceTo(face.Vertex3), face.Vertex3.DistanceTo(face.Vertex1))));
+                double newMaxEdgeLen = faces.Max(face => Math.Max(face.Vertex1.DistanceTo(face.Vertex2), Math.Max(face.Vertex2.DistanceTo(face.Vertex3), face.Vertex3.DistanceTo(face.Vertex1))));
                 // 0 stays when no option is set. The checks run in order, so average takes
                 // priority over median, and median over histogram.
                 int newValueType = 0;
@@ -123,19 +124,19 @@ namespace Singletons
                 CreateTinEntities(TIN, rb, Shipment.Invoke(TIN_Settings.ViewModel), "", null);
                 // The area list is refreshed only after the entities exist, so the new surface
                 // appears in it.
-                AreaSurfaces.FillColAndDoc(EntryPoint.tmVM, acDoc);
+                EntryPoint.tmVM.FillTinsIntoCombo(acDoc);
             }
         }
 
         /// <summary>
-        /// Same flow as CreateTinFromSelection, but no mesh is built here. The raw faces go to
-        /// BuildSurfaceEntities instead.
+        /// Same flow as CreateTinFromSelection, but no mesh is built here. The raw faces are drawn
+        /// as they are, with the xdata built below.
         /// </summary>
         public static void CreateTinFromSelectionDeferred()
         {
             IcApp.Document acDoc = IcApp.Application.DocumentManager.MdiActiveDocument;
-            IcDb.Database acCurDb = DocumentExtension.GetDatabase(acDoc);
-            IcEd.Editor acEd = DocumentExtension.GetEditor(acDoc);
+            IcDb.Database acCurDb = acDoc.Database;
+            IcEd.Editor acEd = acDoc.Editor;
             if ((SingletonHolder07814.Invoke(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224480))
             {
                 acEd.WriteMessage(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(23907))));
@@ -160,7 +161,7 @@ namespace Singletons
                 )
                 {
                     IcDb.Face face = (IcDb.Face)acTrans.GetObject(obj, OpenMode.ForRead);
-                    TriFace thisFace = UtilitiesExtension.FaceToTriFace(face);
+                    TriFace thisFace = new TriFace(face);
                     faces.Add(thisFace);
                 }
                 acTrans.Commit();
@@ -175,7 +176,7 @@ namespace Singletons
             nViewModel.CalculateRemoveTriangles = true;
             nViewModel.SelectedAddSurface = StringTable.Lookup(157131);
             nViewModel.SelectedRemoveHoleBoundary = StringTable.Lookup(157146);
-            List<string> areasList = AreaSurfaces.get_areas_list(EntryPoint.tmVM);
+            List<string> areasList = EntryPoint.tmVM.TinNames;
             int removeMode = ResourceConstants.ReadInt32(224512);
             if (removeMode == ResourceConstants.ReadInt32(224516))
                 InstanceHolder1118.Invoke(nViewModel, true);
@@ -187,8 +188,8 @@ namespace Singletons
             bool? res_nec = TIN_Settings.ShowDialog();
             if (TIN_Settings.ViewModel.Exit)
                 return;
-            double newMinEdgeLen = faces.Min(face => face.minEdge_length);
-            double newMaxEdgeLen = faces.Max(face => face.maxEdge_length);
+            double newMinEdgeLen = faces.Min(face => Math.Min(face.Vertex1.DistanceTo(face.Vertex2), Math.Min(face.Vertex2.DistanceTo(face.Vertex3), face.Vertex3.DistanceTo(face.Vertex1))));
+            double newMaxEdgeLen = faces.Max(face => Math.Max(face.Vertex1.DistanceTo(face.Vertex2), Math.Max(face.Vertex2.DistanceTo(face.Vertex3), face.Vertex3.DistanceTo(face.Vertex1))));
             int newValueType = 0;
 
             if (TIN_Settings.ViewModel.findAverageEdgeLength) newValueType = 1;
@@ -202,8 +203,8 @@ namespace Singletons
             rb.Add(new TypedValue(1040, newMaxEdgeLen));
             rb.Add(new TypedValue(1071, newValueType));
             string layerName = SentinelHolder127.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224572) != 0, ResourceConstants.ReadInt32(224576) != 0);
-            BuildSurfaceEntities(faces, rb, Shipment.Invoke(TIN_Settings.ViewModel), "", null);
-            AreaSurfaces.FillColAndDoc(EntryPoint.tmVM, acDoc);
+            CYLAVIO.Drawing.drawFacesSingleClass(faces, Shipment.Invoke(TIN_Settings.ViewModel), rb);
+            EntryPoint.tmVM.FillTinsIntoCombo(acDoc);
         }
     }
 }

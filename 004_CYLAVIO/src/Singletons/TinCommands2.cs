@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using CYLAVIO.Extensions;
 using Teigha.Runtime;
 using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
@@ -105,7 +107,7 @@ namespace Singletons
                 return;
             }
 
-            List<(string, double, double)> tins = TinHelper.GetTinList();
+            List<(string, double, double)> tins = TinMetadataHelper.ListTinMetadata();
             // If the drawing has no surface, the command returns before any prompt, so the user is
             // never asked to pick.
             if (tins.Count == 0)
@@ -114,11 +116,11 @@ namespace Singletons
                 return;
             }
 
-            ObjectId tinId = SelectionHelper.GetEntity("\n" + Translator.Translate("Select TIN to add points to"));
+            ObjectId tinId = ed.GetEntity("\n" + Translator.Translate("Select TIN to add points to")).ObjectId;
             // ObjectId.Null means the prompt was cancelled or nothing was picked; the command
             // stops without changing the drawing.
             if (tinId.Equals(ObjectId.Null)) return;
-            ObjectId pointsId = SelectionHelper.GetEntity("\n" + Translator.Translate("Select POINT features to be added"));
+            ObjectId pointsId = ed.GetEntity("\n" + Translator.Translate("Select POINT features to be added")).ObjectId;
             if (pointsId.Equals(ObjectId.Null)) return;
             (string tinHandle, double tinElevationAdjust, double tinScaleFactor) tinHandleElevAdjustScale = TinHelper.GetTinDataFromEntity(tinId);
             string tinHandle = tinHandleElevAdjustScale.tinHandle;
@@ -130,16 +132,16 @@ namespace Singletons
             double pointsElevationAdjust = pointsHandleElevAdjustScale.tinElevationAdjust;
             double pointsScaleFactor = pointsHandleElevAdjustScale.tinScaleFactor;
 
-            ObjectIdCollection tinFaceIds = TinHelper.GetObjectIdsFromXdataTinAppString(tinHandle);
-            List<TriFace> tinFacesRead = TopographyHelper.FaceObjectIdsToFaceList(tinFaceIds, xDataTags.tin);
+            ObjectIdCollection tinFaceIds = Tin_Helper.getTriangleIds(tinHandle);
+            List<TriFace> tinFacesRead = tinFaceIds.getListOfTRIs();
 
-            ObjectIdCollection pointIds = TinHelper.GetObjectIdsFromXdataTinAppString(pointsHandle);
-            List<TriFace> pointFaceRead = TopographyHelper.FaceObjectIdsToFaceList(pointIds, xDataTags.point);
+            ObjectIdCollection pointIds = Tin_Helper.getTriangleIds(pointsHandle);
+            List<TriFace> pointFaceRead = pointIds.getListOfTRIs();
             // Only the selected surface's points go into the triangulation below; the combined
             // list built from both sets is never passed to the polygon.
-            List<Point3d> points1 = TinGeometryEditor.PolyfaceToPoint3dList(tinFacesRead);
-            List<Point3d> points2 = TinGeometryEditor.PolyfaceToPoint3dList(pointFaceRead);
-            List<Point3d> combinedPoints = TinGeometryEditor.Combine3dPoints(points1, points2);
+            List<Point3d> points1 = tinFacesRead.getUniquePoints();
+            List<Point3d> points2 = pointFaceRead.getUniquePoints();
+            List<Point3d> combinedPoints = points1.Concat(points2).ToList();
             Polygon polygon = new Polygon();
             foreach (Point3d point in points1)
             {
@@ -176,18 +178,17 @@ namespace Singletons
             var qualityOpt = new QualityOptions();
 
             IMesh mesh = polygon.Triangulate(options3);
-            List<TriFace> tinFaces = TopographyHelper.DelaunayClassicMeshToTinTriFaceList(mesh);
+            List<TriFace> tinFaces = TriFace_Extensions.getTriListFromMesh(mesh);
             // The elevation range comes from the triangulated faces, so it spans only the Z values
             // that reach the mesh.
-            double min_elev = TopographyHelper.GetMinElevation(tinFaces);
-            double max_elev = TopographyHelper.GetMaxElevation(tinFaces);
+            double min_elev = tinFaces.getMinZ();
+            double max_elev = tinFaces.getMaxZ();
 
             //----------------------------------------------------
             // Persist the new TIN to the drawing
             //----------------------------------------------------
             string dsName = tinHandle + "_" + pointsHandle + "_mesh";
-            string newId = TinHelper.CreateTinEntityFromTinModel(acaxDatabase, dsName, required: false, merge: true);
-
+            
             // Xdata order is fixed: application name, surface name, minimum elevation, maximum
             // elevation, then a 16-bit flag. Readers of this record depend on that order.
             ResultBuffer xData = new ResultBuffer();
@@ -198,7 +199,7 @@ namespace Singletons
             // The 16-bit flag is always written as zero here.
             int invalid = 0;
             xData.Add(new TypedValue((int)DxfCode.ExtendedDataInteger16, invalid));
-            TinHelper.UpdateTinsPolyfaceMesh(tinFaces, dsName, xData);
+            CYLAVIO.Drawing.drawFacesSingleClass(tinFaces, dsName, xData);
 
             // Update the TIN Manager UI if open
             if (CYLAVIO.EntryPoint.tmVM != null)
