@@ -56,20 +56,20 @@ namespace Singletons{
             try{
                 Projection prj=new Projection();
                 WKTReader wktReader=new WKTReader();
-                wktReader.Read(wkt);
+                wktReader.Readwkt(wkt);
                 string EPSG="";
                 bool EPSG_Extensions_Exists=false;
                 // The EPSG code is taken from the root AUTHORITY first and from the PROJCS
                 // AUTHORITY second. Only the second case turns on the extension branch below.
-                if(wktReader.WKTNodes.Nodes["AUTHORITY"].Value.ToString()=="EPSG")
+                if(wktReader.Nodes[0].Children["AUTHORITY"].InnerText.ToString()=="EPSG")
                 {
-                    prj.EPSG=wktReader.WKTNodes.Nodes["AUTHORITY"].Attributes[1].ToString();
-                    prj.EPSG_Name=wktReader.WKTNodes.Attributes[0].ToString();
+                    prj.EPSG=wktReader.Nodes[0].Children["AUTHORITY"].Attributes[1].ToString();
+                    prj.EPSG_Name=wktReader.Nodes[0].Attributes[0].ToString();
                 }
-                else if(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["AUTHORITY"].Value.ToString()=="EPSG")
+                else if(wktReader.Nodes[0].Children["PROJCS"].Children["AUTHORITY"].InnerText.ToString()=="EPSG")
                 {
-                    prj.EPSG=wktReader.WKTNodes.Nodes["PROJCS"].Nodes["AUTHORITY"].Attributes[1].ToString();
-                    prj.EPSG_Name=wktReader.WKTNodes.Nodes["PROJCS"].Attributes[0].ToString();
+                    prj.EPSG=wktReader.Nodes[0].Children["PROJCS"].Children["AUTHORITY"].Attributes[1].ToString();
+                    prj.EPSG_Name=wktReader.Nodes[0].Children["PROJCS"].Attributes[0].ToString();
                     EPSG_Extensions_Exists=true;
                 }
                 else
@@ -77,98 +77,98 @@ namespace Singletons{
                     // When neither AUTHORITY is EPSG, the code falls back to 4326 and the name is
                     // still read from PROJCS.
                     prj.EPSG="4326";
-                    prj.EPSG_Name=wktReader.WKTNodes.Nodes["PROJCS"].Attributes[0].ToString();
+                    prj.EPSG_Name=wktReader.Nodes[0].Children["PROJCS"].Attributes[0].ToString();
                 }
-                prj.PROJ_SPHEROID=wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["DATUM"].Nodes["SPHEROID"].Attributes[1].ToString();
-                prj.PROJ_SPHEROID_MAJOR_AXIS=wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["DATUM"].Nodes["SPHEROID"].Attributes[2].ToString();
-                prj.PROJ_SPHEROID_MINOR_AXIS=wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["DATUM"].Nodes["SPHEROID"].Attributes[3].ToString();
-                prj.PROJ_UNIT=wktReader.WKTNodes.Nodes["UNIT"].Attributes[1].ToString();
-                prj.PROJ_UNIT_VALUE=wktReader.WKTNodes.Nodes["UNIT"].Attributes[2].ToString();
-                prj.PROJ_PRIME_MERIDIAN_OFFSET=wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["PRIMEM"].Attributes[1].ToString();
+                prj.PROJ_SPHEROID=wktReader.Nodes[0].Children["GEOGCS"].Children["DATUM"].Children["SPHEROID"].Attributes[1].ToString();
+                prj.PROJ_SPHEROID_MAJOR_AXIS=wktReader.Nodes[0].Children["GEOGCS"].Children["DATUM"].Children["SPHEROID"].Attributes[2].ToString();
+                prj.PROJ_SPHEROID_MINOR_AXIS=wktReader.Nodes[0].Children["GEOGCS"].Children["DATUM"].Children["SPHEROID"].Attributes[3].ToString();
+                prj.PROJ_UNIT=wktReader.Nodes[0].Children["UNIT"].Attributes[1].ToString();
+                prj.PROJ_UNIT_VALUE=wktReader.Nodes[0].Children["UNIT"].Attributes[2].ToString();
+                prj.PROJ_PRIME_MERIDIAN_OFFSET=wktReader.Nodes[0].Children["GEOGCS"].Children["PRIMEM"].Attributes[1].ToString();
                 // One Geotransform entry is added per top-level node, in node order.
-                foreach(WKTNode n in wktReader.WKTNodes.Nodes)
-                prj.Geotransform.Add(n.Value.ToString());
-                prj.PROJ_GEOGCS=wktReader.WKTNodes.Nodes["GEOGCS"].Attributes[0].ToString();
-                prj.PROJ_GEOGCS_AXIS.Add(wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["AXIS"].Attributes[0].ToString());
-                prj.PROJ_GEOGCS_AXIS.Add(wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["AXIS"].Attributes[1].ToString());
-                prj.PROJ_DATUM=wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["DATUM"].Attributes[0].ToString();
-                prj.PROJ_DATUM_SPHEROID=wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["DATUM"].Nodes["SPHEROID"].Attributes[0].ToString();
+                foreach(WKTNode n in wktReader.Nodes[0].Children)
+                prj.Geotransform.Add(n.InnerText.ToString());
+                prj.PROJ_GEOGCS=wktReader.Nodes[0].Children["GEOGCS"].Attributes[0].ToString();
+                prj.PROJ_GEOGCS_AXIS.Add(wktReader.Nodes[0].Children["GEOGCS"].Children["AXIS"].Attributes[0].ToString());
+                prj.PROJ_GEOGCS_AXIS.Add(wktReader.Nodes[0].Children["GEOGCS"].Children["AXIS"].Attributes[1].ToString());
+                prj.PROJ_DATUM=wktReader.Nodes[0].Children["GEOGCS"].Children["DATUM"].Attributes[0].ToString();
+                prj.PROJ_DATUM_SPHEROID=wktReader.Nodes[0].Children["GEOGCS"].Children["DATUM"].Children["SPHEROID"].Attributes[0].ToString();
                 if(EPSG_Extensions_Exists)
                 {
                     // The GEOGCS extension is copied only when it has more than two attributes and
                     // its first one is "EPSG". When copied, it adds the first and third
                     // attributes.
-                    if(wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["EXTENSION"].Attributes.Count>2&&wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["EXTENSION"].Attributes[0].ToString()=="EPSG")
+                    if(wktReader.Nodes[0].Children["GEOGCS"].Children["EXTENSION"].Attributes.Count>2&&wktReader.Nodes[0].Children["GEOGCS"].Children["EXTENSION"].Attributes[0].ToString()=="EPSG")
                     {
-                        prj.PROJ_EXTENSION.Add(wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["EXTENSION"].Attributes[0].ToString());
-                        prj.PROJ_EXTENSION.Add(wktReader.WKTNodes.Nodes["GEOGCS"].Nodes["EXTENSION"].Attributes[2].ToString());
+                        prj.PROJ_EXTENSION.Add(wktReader.Nodes[0].Children["GEOGCS"].Children["EXTENSION"].Attributes[0].ToString());
+                        prj.PROJ_EXTENSION.Add(wktReader.Nodes[0].Children["GEOGCS"].Children["EXTENSION"].Attributes[2].ToString());
                     }
                     // In this branch, PROJECTION and PARAMETER are read from the root, and the
                     // projection parameter is its third attribute.
-                    prj.PROJ_PROJECTION=wktReader.WKTNodes.Nodes["PROJECTION"].Attributes[0].ToString();
+                    prj.PROJ_PROJECTION=wktReader.Nodes[0].Children["PROJECTION"].Attributes[0].ToString();
                     prj.PROJ_PROJECTION_PARAMETERS_Exists=true;
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJECTION"].Attributes[2].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJECTION"].Attributes[2].ToString());
                     // Exactly seven PARAMETER children are read, and name and value are added in
                     // pairs. Fewer than seven throws, which returns null.
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[0].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[0].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[1].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[1].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[2].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[2].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[3].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[3].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[4].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[4].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[5].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[5].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[6].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PARAMETER"].Nodes[6].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_EXTENSION.Add(wktReader.WKTNodes.Nodes["PROJECTION"].Nodes["EXTENSION"].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_EXTENSION.Add(wktReader.WKTNodes.Nodes["PROJECTION"].Nodes["EXTENSION"].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[0].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[0].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[1].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[1].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[2].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[2].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[3].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[3].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[4].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[4].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[5].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[5].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[6].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PARAMETER"].Children[6].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_EXTENSION.Add(wktReader.Nodes[0].Children["PROJECTION"].Children["EXTENSION"].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_EXTENSION.Add(wktReader.Nodes[0].Children["PROJECTION"].Children["EXTENSION"].Attributes[1].ToString());
                     // The authority code is set only in this branch, from the second root
                     // attribute. Otherwise it stays empty.
-                    EPSG=wktReader.WKTNodes.Attributes[1].ToString();
+                    EPSG=wktReader.Nodes[0].Attributes[1].ToString();
                 }
                 else
                 {
                     // In this branch, PROJECTION and PARAMETER are read under PROJCS, and the
                     // projection parameter is its second attribute.
-                    prj.PROJ_PROJECTION=wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PROJECTION"].Attributes[0].ToString();
+                    prj.PROJ_PROJECTION=wktReader.Nodes[0].Children["PROJCS"].Children["PROJECTION"].Attributes[0].ToString();
                     prj.PROJ_PROJECTION_PARAMETERS_Exists=true;
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PROJECTION"].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[0].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[0].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[1].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[1].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[2].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[2].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[3].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[3].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[4].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[4].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[5].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[5].Attributes[1].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[6].Attributes[0].ToString());
-                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["PARAMETER"].Nodes[6].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PROJECTION"].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[0].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[0].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[1].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[1].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[2].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[2].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[3].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[3].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[4].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[4].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[5].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[5].Attributes[1].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[6].Attributes[0].ToString());
+                    prj.PROJ_PROJECTION_PARAMETERS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["PARAMETER"].Children[6].Attributes[1].ToString());
                 }
-                prj.PROJ_PROJCS_UNIT=wktReader.WKTNodes.Nodes["PROJCS"].Nodes["UNIT"].Attributes[1].ToString();
-                prj.PROJ_PROJCS_UNIT_VALUE=wktReader.WKTNodes.Nodes["PROJCS"].Nodes["UNIT"].Attributes[2].ToString();
-                prj.PROJ_PROJCS_AXIS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["AXIS"].Attributes[0].ToString());
-                prj.PROJ_PROJCS_AXIS.Add(wktReader.WKTNodes.Nodes["PROJCS"].Nodes["AXIS"].Attributes[1].ToString());
+                prj.PROJ_PROJCS_UNIT=wktReader.Nodes[0].Children["PROJCS"].Children["UNIT"].Attributes[1].ToString();
+                prj.PROJ_PROJCS_UNIT_VALUE=wktReader.Nodes[0].Children["PROJCS"].Children["UNIT"].Attributes[2].ToString();
+                prj.PROJ_PROJCS_AXIS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["AXIS"].Attributes[0].ToString());
+                prj.PROJ_PROJCS_AXIS.Add(wktReader.Nodes[0].Children["PROJCS"].Children["AXIS"].Attributes[1].ToString());
                 // The Authority property gets the PROJCS AUTHORITY code, not its name. A PROJCS
                 // AUTHORITY node must exist on every path.
-                prj.Authority=wktReader.WKTNodes.Nodes["PROJCS"].Nodes["AUTHORITY"].Attributes[1].ToString();
+                prj.Authority=wktReader.Nodes[0].Children["PROJCS"].Children["AUTHORITY"].Attributes[1].ToString();
                 prj.AuthorityCode=EPSG;
                 string Extension="";
                 // The PROJCS EXTENSION child values are joined with a trailing underscore after
                 // each one.
-                WKTNodes wktNodes= wktReader.WKTNodes.Nodes["PROJCS"].Nodes.Exists("EXTENSION")?wktReader.WKTNodes.Nodes["PROJCS"].Nodes["EXTENSION"]:null;
-                if(wktNodes!=null&&wktNodes.Nodes.Count>0)
+                WKTNode wktNodes= wktReader.Nodes[0].Children["PROJCS"].Children["EXTENSION"]!=null?wktReader.Nodes[0].Children["PROJCS"].Children["EXTENSION"]:null;
+                if(wktNodes!=null&&wktNodes.Children.Count>0)
                 {
-                    ArrayList al=wktNodes.Nodes;
+                    ArrayList al=new ArrayList(wktNodes.Children);
                     foreach(var v in al)
-                    Extension+=((WKTNode)v).Value.ToString()+"_";
+                    Extension+=((WKTNode)v).InnerText.ToString()+"_";
                 }
                 else Extension="None";
                 // The values are split on underscore (char 95). The trailing underscore leaves an

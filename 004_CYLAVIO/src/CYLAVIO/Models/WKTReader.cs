@@ -170,13 +170,13 @@ namespace CYLAVIO.Models
                     test = test.Substring(0, test.Length - 1);
                     // remove the trailing separator
                     string[] arr = test.Split(' ');
-                    WKTNode n = aNodes.Item(arr[0].Trim());
+                    WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                     for (int kk = 1; kk < arr.Length; kk++)
-                        n = n.Nodes.Item(arr[kk].Trim());
+                        n = n.Children[int.Parse(arr[kk].Trim())];
 
-                    if (n) // if a valid object created
+                    if (n != null) // if a valid object created
                     {
-                        for (int para = 0; para < n.Nodes.Count; para++)
+                        for (int para = 0; para < n.Children.Count; para++)
                         {
                             // examine all the child nodes of the current node
                             string tt = aDoc[i].ToString() + para.ToString() + " ";
@@ -263,11 +263,11 @@ namespace CYLAVIO.Models
                 // Each path ends in a space, so the split leaves an empty last element. Walking to
                 // Length - 1 reaches the node the path names.
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (Strings.UCase(n.Parent) == Strings.UCase(ParentName) & Strings.UCase(n.Name) == Strings.UCase(TagName) & Strings.UCase(n.AttribName) == Strings.UCase(AttribName))
+                if (Strings.UCase(n.ParentName) == Strings.UCase(ParentName) & Strings.UCase(n.TagName) == Strings.UCase(TagName) & Strings.UCase(n.AttributeName) == Strings.UCase(AttribName))
                 {
                     nodeList.AddNode(n);
                 }
@@ -286,13 +286,13 @@ namespace CYLAVIO.Models
                 string test = ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 // This loop stops at Length - 2, so n is one level above the node the path names.
                 // The overloads with a parent argument stop at Length - 1 instead.
                 for (int ii = 1; ii < arr.Length - 2; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (Strings.UCase(n.Name) == Strings.UCase(TagName) & Strings.UCase(n.AttribName) == Strings.UCase(AttribName))
+                if (Strings.UCase(n.TagName) == Strings.UCase(TagName) & Strings.UCase(n.AttributeName) == Strings.UCase(AttribName))
                 {
                     nodeList.AddNode(n);
                 }
@@ -311,11 +311,11 @@ namespace CYLAVIO.Models
                 string test = ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 2; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (Strings.UCase(n.Name) == Strings.UCase(TagName))
+                if (Strings.UCase(n.TagName) == Strings.UCase(TagName))
                 {
                     nodeList.AddNode(n);
                 }
@@ -338,16 +338,16 @@ namespace CYLAVIO.Models
                 string test = Ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
                 // Nodes with no attribute name are never matched, even when the tag matches.
-                if (!string.IsNullOrEmpty(n.AttribName))
+                if (!string.IsNullOrEmpty(n.AttributeName))
                 {
-                    if (Strings.UCase(n.Parent) == Strings.UCase(ParentName) & Strings.UCase(n.Name) == Strings.UCase(TagName) & Strings.UCase(n.AttribName) == Strings.UCase(AttribName))
+                    if (Strings.UCase(n.ParentName) == Strings.UCase(ParentName) & Strings.UCase(n.TagName) == Strings.UCase(TagName) & Strings.UCase(n.AttributeName) == Strings.UCase(AttribName))
                     {
-                        att = (string)n.Attrib[AttribNumber];
+                        att = (string)n.Attributes[AttribNumber];
                         break;
                     }
                 }
@@ -365,15 +365,15 @@ namespace CYLAVIO.Models
                 string test = Ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (!string.IsNullOrEmpty(n.AttribName))
+                if (!string.IsNullOrEmpty(n.AttributeName))
                 {
-                    if (Strings.UCase(n.Name) == Strings.UCase(TagName) & Strings.UCase(n.AttribName) == Strings.UCase(AttribName))
+                    if (Strings.UCase(n.TagName) == Strings.UCase(TagName) & Strings.UCase(n.AttributeName) == Strings.UCase(AttribName))
                     {
-                        att = (string)n.Attrib[AttribNumber];
+                        att = (string)n.Attributes[AttribNumber];
                         break;
                     }
                 }
@@ -393,15 +393,15 @@ namespace CYLAVIO.Models
                 string test = Ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (!string.IsNullOrEmpty(n.AttribName))
+                if (!string.IsNullOrEmpty(n.AttributeName))
                 {
-                    if (Strings.UCase(n.Parent) == Strings.UCase(ParentName) & Strings.UCase(n.Name) == Strings.UCase(TagName) & Strings.UCase(n.AttribName) == Strings.UCase(AttribName))
+                    if (Strings.UCase(n.ParentName) == Strings.UCase(ParentName) & Strings.UCase(n.TagName) == Strings.UCase(TagName) & Strings.UCase(n.AttributeName) == Strings.UCase(AttribName))
                     {
-                        att = (string)n.Attrib[0];
+                        att = (string)n.Attributes[0];
                         break;
                     }
                 }
@@ -419,15 +419,15 @@ namespace CYLAVIO.Models
                 string test = Ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (!string.IsNullOrEmpty(n.AttribName))
+                if (!string.IsNullOrEmpty(n.AttributeName))
                 {
-                    if (Strings.UCase(n.Name) == Strings.UCase(TagName) & Strings.UCase(n.AttribName) == Strings.UCase(AttribName))
+                    if (Strings.UCase(n.TagName) == Strings.UCase(TagName) & Strings.UCase(n.AttributeName) == Strings.UCase(AttribName))
                     {
-                        att = (string)n.Attrib[0];
+                        att = (string)n.Attributes[0];
                         break;
                     }
                 }
@@ -447,13 +447,13 @@ namespace CYLAVIO.Models
                 string test = Ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (Strings.UCase(n.Parent) == Strings.UCase(ParentName) & Strings.UCase(n.Name) == Strings.UCase(TagName))
+                if (Strings.UCase(n.ParentName) == Strings.UCase(ParentName) & Strings.UCase(n.TagName) == Strings.UCase(TagName))
                 {
-                    att = n.AttribName;
+                    att = n.AttributeName;
                     break;
                 }
             }
@@ -471,13 +471,13 @@ namespace CYLAVIO.Models
                 string test = Ix;
                 char[] sp = { ' ' };
                 string[] arr = test.Split(sp);
-                WKTNode n = aNodes.Item(arr[0].Trim());
+                WKTNode n = aNodes[int.Parse(arr[0].Trim())];
                 for (int ii = 1; ii < arr.Length - 1; ii++)
-                    n = n.Nodes.Item(arr[ii].Trim());
+                    n = n.Children[int.Parse(arr[ii].Trim())];
 
-                if (Strings.UCase(n.Name) == Strings.UCase(TagName))
+                if (Strings.UCase(n.TagName) == Strings.UCase(TagName))
                 {
-                    att = n.AttribName;
+                    att = n.AttributeName;
                     break;
                 }
             }

@@ -348,51 +348,51 @@ namespace CYLAVIO.ViewModels.CRS_VMs
         {
             var prj = new Projection();
             WKTReader wKTReader = new WKTReader();
-            wKTReader.LoadFromFile(wktFile);
+            wKTReader.Read(wktFile);
             // The name of the root WKT node decides which kind of system is recorded and which
             // sub-node supplies its name.
-            if (wKTReader.Nodes[0].Name == R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0)
+            if (wKTReader.Nodes[0].TagName == R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0)
             {
                 prj.cosmography = R.LoadProjectionFromWKTString_LoadProjectionFromWKTString1;
-                prj.projectedSystem = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0);
+                prj.projectedSystem = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0);
             }
-            else if (wKTReader.Nodes[0].Name == R.LoadProjectionFromWKTString_LoadProjectionFromWKTString5)
+            else if (wKTReader.Nodes[0].TagName == R.LoadProjectionFromWKTString_LoadProjectionFromWKTString5)
             {
                 prj.cosmography = R.LoadProjectionFromWKTString_LoadProjectionFromWKTString9;
-                prj.baseSystem = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString5);
+                prj.baseSystem = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString5);
             }
             else
             {
                 prj.cosmography = R.LoadProjectionFromWKTString_LoadProjectionFromWKTString10;
-                prj.baseSystem = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString6);
+                prj.baseSystem = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString6);
             }
-            prj.datum = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString7);
-            prj.ellipsoid = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString8);
-            prj.semiMajorAxis = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString8, prj.ellipsoid, 1));
-            prj.flattening = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString8, prj.ellipsoid, 2));
-            prj.primeMeridian = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString11);
-            prj.primeMeridianLongitude = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString11, prj.primeMeridian, 1));
-            prj.projection = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString12);
-            prj.centerMeridian = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString14, 1));
-            prj.falseEasting = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString15, 1));
-            prj.falseNorthing = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString16, 1));
-            prj.latOfOrigin = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString17, 1));
-            prj.standardParallel1 = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString18, 1));
-            prj.scaleFactor = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString19, 1));
-            prj.unitName = wKTReader.GetSubNode(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString20);
-            prj.unitValue = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString20, prj.unitName, 1));
-            prj.standardParallel2 = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString21, 1));
-            prj.longOfOrigin = Convert.ToDouble(wKTReader.GetValue(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString22, 1));
+            prj.datum = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString7);
+            prj.ellipsoid = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString8);
+            prj.semiMajorAxis = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString8, prj.ellipsoid, 1));
+            prj.flattening = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString8, prj.ellipsoid, 2));
+            prj.primeMeridian = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString11);
+            prj.primeMeridianLongitude = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString11, prj.primeMeridian, 1));
+            prj.projection = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString12);
+            prj.centerMeridian = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString14, 1));
+            prj.falseEasting = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString15, 1));
+            prj.falseNorthing = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString16, 1));
+            prj.latOfOrigin = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString17, 1));
+            prj.standardParallel1 = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString18, 1));
+            prj.scaleFactor = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString19, 1));
+            prj.unitName = wKTReader.GetAttribName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString20);
+            prj.unitValue = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString0, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString20, prj.unitName, 1));
+            prj.standardParallel2 = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString21, 1));
+            prj.longOfOrigin = Convert.ToDouble(wKTReader.GetAttribValuebyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString13, R.LoadProjectionFromWKTString_LoadProjectionFromWKTString22, 1));
             // The WGS84 parameters are joined into one separated string, then split again below.
             // This works both for values read from the WKT and for the default string used when
             // none are present.
             string transform = "";
             // The transformation sub-nodes are read only when the ellipsoid text contains the
             // given marker. Otherwise the default parameter string is used.
-            WKTNodes wTKSubNodes = prj.ellipsoid.Contains(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString29) ? wKTReader.GetSubNodes(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString30) : null;
+            WKTNodes wTKSubNodes = prj.ellipsoid.Contains(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString29) ? wKTReader.GetNodesbyName(R.LoadProjectionFromWKTString_LoadProjectionFromWKTString30) : null;
             if (wTKSubNodes != null && wTKSubNodes.Count > 0)
             {
-                var strs = wTKSubNodes[0].Values;
+                var strs = wTKSubNodes[0].Attributes;
                 foreach (var str in strs)
                     transform = string.Concat(transform, str.ToString(), R.LoadProjectionFromWKTString_LoadProjectionFromWKTString31);
             }
