@@ -1,4 +1,5 @@
-// Tests of the geodetic models: ellipsoid constants and datum shifts read from WKT.
+// Tests of the geodetic models: ellipsoid constants, datum shifts read from WKT, UTM and stereographic projections.
+using System;
 using CYLAVIO.Models.Geodetic;
 using Xunit;
 
@@ -29,5 +30,42 @@ namespace CYLAVIO.Tests.Models
             Assert.Equal(0, none.DX);
         }
 
+        [Fact]
+        public void UtmForwardGivesKnownGridValuesAndInverts()
+        {
+            var wgs = new Ellipsoid(Ellipsoid.Models.WGS84);
+            // 0N 6E is 3 degrees east of the zone 31 meridian: 333978.56 m from it on the grid.
+            var (x, y) = projectUTM.ForwardUtm(wgs.a, wgs.e, 0, 3, 0.9996, 0, 6);
+            Assert.InRange(x, 333978.5, 333978.6);
+            Assert.Equal(0, y, 3);
+            // On the central meridian the northing is k0 times the meridian arc: 45N gives 4982950.4.
+            (x, y) = projectUTM.ForwardUtm(wgs.a, wgs.e, 0, 3, 0.9996, 45, 3);
+            Assert.Equal(0, x, 3);
+            Assert.Equal(4982950.4, y, 0);
+
+            // Through a zone-31 projection with its false easting, and back.
+            var prj = new CYLAVIO.Models.Projection { semiMajorAxis = wgs.a, flattening = 298.257223563, centerMeridian = 3, falseEasting = 500000, scaleFactor = 0.9996 };
+            var utm = new projectUTM(wgs);
+            projXY p = utm.ForwardProject(new LatLon(45.5, 4.25), prj);
+            Assert.Equal(597658.4, p.X, 0);
+            LatLon back = utm.backwardProject(p, prj);
+            Assert.Equal(45.5, back.lat, 7);
+            Assert.Equal(4.25, back.lon, 7);
+            Assert.Equal(0.9996, utm.getGridScaleFactor(new LatLon(45.5, 3)), 9);
+        }
+
+        [Fact]
+        public void ObliqueStereographicForwardAndBack()
+        {
+            // Bessel 1841 with the Dutch national grid's origin; 53N 6E lies at 196105.28 E, 557057.74 N.
+            var prj = new CYLAVIO.Models.Projection { semiMajorAxis = 6377397.155, flattening = 299.15281, latOfOrigin = 52.15616056, centerMeridian = 5.38763889, scaleFactor = 0.9999079, falseEasting = 155000, falseNorthing = 463000 };
+            var st = new StereoProj(new Ellipsoid(6377397.155, 299.15281), 5.38763889, 52.15616056);
+            projXY p = st.forwardProject(new LatLon(53, 6), prj);
+            Assert.Equal(196105.28, p.X, 1);
+            Assert.Equal(557057.74, p.Y, 1);
+            LatLon back = st.backwardProject(p, prj);
+            Assert.Equal(53, back.lat, 7);
+            Assert.Equal(6, back.lon, 7);
+        }
     }
 }
