@@ -60,6 +60,7 @@ namespace CYLAVIO.Views.Topography_Views
             InitializeComponent();
             BeginBlockInserting += BlkPalette_BeginBlockInserting;
             VM = vm;
+            DataContext = VM;
             // Registered here and removed again in OnClosing. The model-space handler is tied to
             // the view model passed in.
             IApp.DocumentWindow.AddDocumentMdiWindowLoadedHandler(this);
@@ -74,6 +75,7 @@ namespace CYLAVIO.Views.Topography_Views
             InitializeComponent();
             ListBoxData.SelectAll<object>(TinListView);
             VM = new TinManager_VM(tds);
+            DataContext = VM;
             ModelSpaceManager_CMD.AddModelSpaceManagerEventHandler(VM);
             // An existing CloseAction is kept. One is only supplied when the view model has none,
             // so it can close this window.
@@ -191,7 +193,7 @@ namespace CYLAVIO.Views.Topography_Views
                 }
                 TIN_Settings ret = new TIN_Settings(settingsVm, StringTable.Lookup(40773), true, codes);
                 ret.ShowDialog();
-                if (ret.ViewModel.Accepted)
+                if (ret.ViewModel.ok_clicked)
                 {
                     TinCommands2.ApplyElevationColors(SelectedTinDataset.drawingFile, ret.ViewModel);
                     VM.SelectedTinDataset.ElevationColors = ret.ViewModel.ElevationColors;
