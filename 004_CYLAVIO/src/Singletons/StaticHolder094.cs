@@ -4,6 +4,7 @@ namespace Singletons
 {
     internal static class StaticHolder094
     {
-        internal static void Save(string guid, TinMetadataHelper.TinMetadata metadata) => TinMetadataHelper.UpdateTINMetadata(guid, metadata);
+        // the record was read from the surface records under guid (ReadTINMetadata): it goes back there
+        internal static void Save(string guid, TinMetadataHelper.TinMetadata metadata) => TinMetadataHelper.StoreTINMetadata(metadata);
     }
 }

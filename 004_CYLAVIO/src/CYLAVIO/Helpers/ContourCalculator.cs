@@ -179,6 +179,11 @@ namespace Singletons
 			public Func<CYLAVIO.Helpers.ContSegment, bool> StartFilter;
 
 			public Func<CYLAVIO.Helpers.ContSegment, bool> EndFilter;
+
+			// A neighbour at the current point is taken only if no walk has used it yet.
+			internal bool MatchesForward(CYLAVIO.Helpers.ContSegment s) => !SegmentSet.Segments.Contains(s);
+
+			internal bool MatchesBackward(CYLAVIO.Helpers.ContSegment s) => !SegmentSet.Segments.Contains(s);
 		}
 	}
 }

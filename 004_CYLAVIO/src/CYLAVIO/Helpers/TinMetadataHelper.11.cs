@@ -4,6 +4,7 @@ using Teigha.Geometry;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using Application = LanlaZa.ApplicationServices.Application;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Helpers;
 
@@ -26,12 +27,12 @@ public static partial class TinMetadataHelper
                 DBDictionary NOD = acTrans.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead) as DBDictionary;
                 // If the registry dictionary is missing, nothing is written and the call returns
                 // silently, so callers can't tell a skipped update from a successful one.
-                if (NOD.Contains(CYLAVIO.Settings.NOD.DictionaryKeys.TinMetadata) != true)
+                if (NOD.Contains(CYLAVIO.Settings.XdataApps.TINMetadataDictName) != true)
                 {
                     acTrans.Abort();
                     return;
                 }
-                DBDictionary CYLAVIO_Registery = acTrans.GetObject(NOD.GetAt(CYLAVIO.Settings.NOD.DictionaryKeys.TinMetadata), OpenMode.ForRead) as DBDictionary;
+                DBDictionary CYLAVIO_Registery = acTrans.GetObject(NOD.GetAt(CYLAVIO.Settings.XdataApps.TINMetadataDictName), OpenMode.ForRead) as DBDictionary;
                 // An unknown guid is likewise ignored rather than creating a new record, which
                 // means only surfaces that are already registered can be updated.
                 if (CYLAVIO_Registery.Contains(guid) != true)
@@ -79,9 +80,9 @@ public static partial class TinMetadataHelper
         Teigha.DatabaseServices.Database arxDb = doc.Database;
         LanlaZa.EditorInput.Editor ed = doc.Editor;
         Teigha.DatabaseServices.ObjectIdCollection faceIDs = new Teigha.DatabaseServices.ObjectIdCollection();
-        TypedValue[] values = { new TypedValue((int)DxfCode.Start, CYLAVIO.Settings.E3D_Entities.Names.E3DFace) };
+        TypedValue[] values = { new TypedValue((int)DxfCode.Start, "3DFACE") };
         SelectionFilter selFilter = new SelectionFilter(values);
-        Teigha.Geometry.Point3dCollection pts = l.GetPointsToVertices();
+        Teigha.Geometry.Point3dCollection pts = l.get3DPointCollection();
 
         // A fence needs at least two points, so a polyline with fewer vertices yields an empty
         // collection without prompting a selection.

@@ -28,6 +28,21 @@ namespace CYLAVIO.Helpers
             public int ClassificationMode { get; set; }
             public int NumClasses { get; set; }
             public int ColorRampId { get; set; }
+            public DateTime Created { get; set; }
+            public DateTime Modified { get; set; }
+            public double Version { get; set; }
+            public double ExtentsMinX { get; set; }
+            public double ExtentsMinY { get; set; }
+            public double ExtentsMinZ { get; set; }
+            public double ExtentsMaxX { get; set; }
+            public double ExtentsMaxY { get; set; }
+            public double GridSpacing { get; set; }
+            public double RotationAngle { get; set; }
+            public Point3d RotationAboutPoint { get; set; }
+            public Point3d GridOrigin { get; set; }
+            public int RowCount { get; set; }
+            public int ColumnCount { get; set; }
+            public int FaceCount { get; set; }
         }
 
         /// <summary>
