@@ -49,9 +49,8 @@ namespace CYLAVIO.Extensions
 
                 splitted = values[Constants.ResultBuffer.CRSCode].StrValue().Split(',');
                 var crsCode = splitted[0];
-                // An unknown code leaves projection as whatever Find returns, while the wkt read
-                // above is still returned.
-                projection = Projection.Find(crsCode);
+                // The projection is built from the wkt read above; one it can't parse leaves it null.
+                projection = Singletons.BlockExporter.ParseProjection(wkt);
 
                 // Records written without unit entries stop before CRSMPU, so the default unit is
                 // used instead of indexing past the end.
@@ -112,7 +111,7 @@ namespace CYLAVIO.Extensions
 
                 splitted = values[Constants.ResultBuffer.CRSCode].StrValue().Split(',');
                 var crsCode = splitted[0];
-                projection = Projection.Find(crsCode);
+                projection = Singletons.BlockExporter.ParseProjection(wkt);
 
                 if (values.Length > Constants.ResultBuffer.CRSMPU)
                 {

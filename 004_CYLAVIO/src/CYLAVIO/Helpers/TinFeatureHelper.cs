@@ -5,7 +5,6 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using CYLAVIO.Entities;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
 using Singletons;

@@ -1,4 +1,3 @@
-using Autodesk.AutoCAD.Geometry;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYLAVIO.Services;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;

@@ -1,4 +1,5 @@
 using LanlaZa.ApplicationServices;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models;
 using CYLAVIO.Properties;
 using CYLAVIO.Settings;
@@ -13,8 +14,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
-using static CYLAVIO.EditorInput_sp.CD;
-using static CYLAVIO.Xproject.DataUtility;
 using DataTable = System.Data.DataTable;
 using DataRow = System.Data.DataRow;
 using Color = Teigha.Colors.Color;
@@ -89,13 +88,13 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             tsList_ParcelID = new ObservableCollection<string>();
             Document activeDoc = Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = activeDoc.Database;
-            foreach (var item in GetStyleNames(acCurDb))
+            foreach (var item in PolylineCommands2.GetTextStyleNames())
             {
                 tsList_ParcelID.Add(item);
             }
 
             //NADPIS LOTU
-            ResultBuffer labelData = GetXrecordData(activeDoc, "LSM_SETTINGS", "LABELS");
+            ResultBuffer labelData = activeDoc.GetXrecord("LSM_SETTINGS", "LABELS");
             if (labelData != null)
             {
                 TypedValue[] values = labelData.AsArray();
@@ -163,7 +162,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
 
             // The WPF brush shown in the dialog and the drawing colour are built from the same
             // index, so the two stay in step.
-            colorHighlight = ConvertToBrush(acColor);
+            colorHighlight = TeighaColorConverter.ToSolidColorBrush(acColor);
             acColorHighlight = acColor;
         }
         public void fillUnits()
@@ -179,7 +178,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
                     new UnitAPU(
                         row[0].ToString(),
                         Convert.ToDouble(row[1]),
-                        Convert.ToInt32(row[2].ToString())));
+                        Convert.ToInt32(row[2].ToString()).ToString()));
             }
 
             // LANNODEX rows need only a name and a number. The table comes from a different loader than

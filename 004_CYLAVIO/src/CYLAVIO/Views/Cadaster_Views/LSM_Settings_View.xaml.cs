@@ -23,10 +23,10 @@ namespace CYLAVIO.Views.Cadaster_Views
             // DataContext must be set before bindings are used; the lines below read from the same
             // instance.
             DataContext = vm;
-            ParcelColorCombo.SelectedItem = vm.GetShowDistanceFormat();
+            ParcelColorCombo.SelectedItem = vm.selEdgeLANNODEX;
             // The close callback is only assigned when none exists yet, so an action the view
             // model already holds is kept.
-            if (vm.CloseWithLayers == null) vm.CloseWithLayers = Close;
+            if (vm.CloseAction == null) vm.CloseAction = Close;
         }
 
         private void TxtNumber_TextChanged(object sender, TextChangedEventArgs e)
@@ -61,11 +61,11 @@ namespace CYLAVIO.Views.Cadaster_Views
             {
                 // A non-displayable choice returns before anything changes, so the button,
                 // settings and labels stay as they were.
-                if (Color.IsDisplayable(Color.FromArgb(obj.Color))==false) 
+                if (obj.Color.IsByLayer || obj.Color.IsByBlock) 
                 {
                     return; 
                 }
-                short color = Color.FromArgb(obj.Color).ColorIndex;
+                short color = obj.Color.ColorIndex;
                 // Convert.ToByte throws OverflowException when the colour index is negative or
                 // above 255.
                 byte rgbColors = Convert.ToByte(color);
@@ -77,11 +77,9 @@ namespace CYLAVIO.Views.Cadaster_Views
                 Color prc = Color.FromRgb((byte)bcolor, (byte)gcolor, (byte)rcolor);
                 // The button preview and the stored setting come from the same converted colour,
                 // so they stay in step.
-                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.customColor().R, prc.customColor().G, prc.customColor().B)));
-                vm.settings.SR_ProjectBase.ID_Color = prc.customColor();
-                // The colour is stored in settings before the view model is told to redraw, so the
-                // redraw reads the new value.
-                vm.pnum_clr(new Teigha.Colors.Color());
+                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.ColorValue.R, prc.ColorValue.G, prc.ColorValue.B)));
+                vm.acColorParcelID = prc;
+                vm.colorParcelIDBrush = (SolidColorBrush)btn.Background;
             }
 
         }
@@ -96,20 +94,20 @@ namespace CYLAVIO.Views.Cadaster_Views
             }
             else
             {
-                if (Color.IsDisplayable(Color.FromArgb(obj.Color)) == false)
+                if (obj.Color.IsByLayer || obj.Color.IsByBlock)
                 {
                     return;
                 }
-                short color = Color.FromArgb(obj.Color).ColorIndex;
+                short color = obj.Color.ColorIndex;
                 byte rgbColors = Convert.ToByte(color);
                 int rgbHex = Convert.ToInt32(rgbColors);
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;
                 Color prc = Color.FromRgb((byte)bcolor, (byte)gcolor, (byte)rcolor);
-                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.customColor().R, prc.customColor().G, prc.customColor().B)));
-                vm.settings.SR_ProjectBase.fillColor = prc.customColor();
-                vm.pnum_clr(new Teigha.Colors.Color());
+                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.ColorValue.R, prc.ColorValue.G, prc.ColorValue.B)));
+                vm.acColorArea = prc;
+                vm.colorAreaBrush = (SolidColorBrush)btn.Background;
             }
         }
 
@@ -128,23 +126,20 @@ namespace CYLAVIO.Views.Cadaster_Views
             }
             else
             {
-                if (Color.IsDisplayable(Color.FromArgb(obj.Color)) == false)
+                if (obj.Color.IsByLayer || obj.Color.IsByBlock)
                 {
                     return;
                 }
-                short color = Color.FromArgb(obj.Color).ColorIndex;
+                short color = obj.Color.ColorIndex;
                 byte rgbColors = Convert.ToByte(color);
                 int rgbHex = Convert.ToInt32(rgbColors);
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;
                 Color prc = Color.FromRgb((byte)bcolor, (byte)gcolor, (byte)rcolor);
-                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.customColor().R, prc.customColor().G, prc.customColor().B)));
-                vm.settings.SR_ProjectBase.EdgesColor = prc.customColor();
-                vm.pnum_clr_edge(new Teigha.Colors.Color());
-                // Runs after the settings update and the edge redraw, so it sees the stored edge
-                // colour.
-                vm.pnum_ws_color(prc.ColorIndex);
+                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.ColorValue.R, prc.ColorValue.G, prc.ColorValue.B)));
+                vm.acColorEdges = prc;
+                vm.colorEdgesBrush = (SolidColorBrush)btn.Background;
             }
         }
 
@@ -159,21 +154,21 @@ namespace CYLAVIO.Views.Cadaster_Views
             }
             else
             {
-                if (Color.IsDisplayable(Color.FromArgb(obj.Color)) == false)
+                if (obj.Color.IsByLayer || obj.Color.IsByBlock)
                 {
                     return;
                 }
-                short color = Color.FromArgb(obj.Color).ColorIndex;
+                short color = obj.Color.ColorIndex;
                 byte rgbColors = Convert.ToByte(color);
                 int rgbHex = Convert.ToInt32(rgbColors);
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;
                 Color prc = Color.FromRgb((byte)bcolor, (byte)gcolor, (byte)rcolor);
-                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.customColor().R, prc.customColor().G, prc.customColor().B)));
-                vm.settings.SR_ProjectBase.highlightcolor = prc.customColor();
-                vm.pnum_clr_edge(new Teigha.Colors.Color());
-                vm.pnum_ws_color(prc.ColorIndex);
+                btn.Background = new SolidColorBrush((System.Windows.Media.Color.FromRgb(prc.ColorValue.R, prc.ColorValue.G, prc.ColorValue.B)));
+                vm.acColorHighlight = prc;
+                vm.colorHighlight = (SolidColorBrush)btn.Background;
+                vm.acColorIndexHighlight = prc.ColorIndex;
             }
 
         }

@@ -208,6 +208,6 @@ namespace CYLAVIO.Views.Topography_Views
 
     public static class ExportTinToLandxml
     {
-        public static void ExportToLandXML(TinDataset tds) => TinMetadataHelper.ExportToLandXML(tds);
+        public static void ExportToLandXML(TinDataset tds) => TinCommands.ExportTinToLandXml();
     }
 }
