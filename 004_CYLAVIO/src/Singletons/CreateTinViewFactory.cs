@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CYLAVIO.Views.Topography_Views;
 
 namespace Singletons
 {

@@ -1,6 +1,7 @@
 using LanlaZa.ApplicationServices;
 using CYLAVIO.Extensions;
 using CYLAVIO.Models;
+using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Properties;
 using CYLAVIO.Settings;
 using Singletons;
@@ -139,10 +140,10 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             selApuIndex = Properties.Settings.Default.apuIndex;
 
             //LANNODEX TRANSPARENTNOSTI
-            selEdgeLANNODEX = GetUnitLANNODEX(tableLANNODEX, edgeLannodexCode);
+            selEdgeLANNODEX = tableLANNODEX.getLANNODEX(edgeLannodexCode);
 
             //APU
-            selAPU = GetUnitAPU(tableAPU, selApuIndex);
+            selAPU = tableAPU.getAPU(selApuIndex);
 
             SuffixArea = Properties.Settings.Default.areaSuffix;
             SuffixEdges = Properties.Settings.Default.edgeSuffix;
@@ -432,7 +433,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
 
                 // Changing the index always re-resolves selAPU from tableAPU. tableAPU must be
                 // loaded before the first assignment.
-                selAPU = GetUnitAPU(tableAPU, _selApuIndex);
+                selAPU = tableAPU.getAPU(_selApuIndex);
                 OnPropertyChanged(nameof(selAPU));
             }
         }
@@ -614,6 +615,22 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             Properties.Settings.Default.colorIndexHighlight = acColorIndexHighlight;
             // Without Save() the values last only for the current session.
             Properties.Settings.Default.Save();
+        }
+
+        /// <summary>
+        /// Keeps the label choices in the open drawing's LSM_SETTINGS record, in the order and form
+        /// the constructor reads them back.
+        /// </summary>
+        private void ProcessOpenProject()
+        {
+            ResultBuffer labels = new ResultBuffer(
+                new TypedValue((int)DxfCode.Text, LabelParcelID.ToString()),
+                new TypedValue((int)DxfCode.Text, LabelArea.ToString()),
+                new TypedValue((int)DxfCode.Text, LabelEdges.ToString()),
+                new TypedValue((int)DxfCode.Text, selTsParcelID),
+                new TypedValue((int)DxfCode.Text, selTsArea),
+                new TypedValue((int)DxfCode.Text, selTsEdge));
+            Application.DocumentManager.MdiActiveDocument.addXrecordData("LSM_SETTINGS", "LABELS", labels);
         }
 
         #endregion Command

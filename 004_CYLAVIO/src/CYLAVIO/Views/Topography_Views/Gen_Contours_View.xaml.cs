@@ -95,7 +95,7 @@ namespace CYLAVIO.Views.Topography_Views
             button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)red, (byte)green, (byte)blue));
             // The model keeps two forms of the same colour, the CAD wrapper and the raw Teigha
             // colour. Both are set from the same RGB value so they cannot drift apart.
-            _vm.ContourMajorColor = CADColor.FromColor(contourMajorColor);
+            _vm.ContourMajorColor = contourMajorColor.ColorValue;
             _vm.ContourMajorTeighaColor = contourMajorColor;
         }
 
@@ -115,7 +115,7 @@ namespace CYLAVIO.Views.Topography_Views
             var contourMinorColor = Teigha.Colors.Color.FromRgb((byte)red, (byte)green, (byte)blue);
             // The minor contour colour follows the same ACI-only conversion as the major one.
             button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)red, (byte)green, (byte)blue));
-            _vm.ContourMinorColor = CADColor.FromColor(contourMinorColor);
+            _vm.ContourMinorColor = contourMinorColor.ColorValue;
             _vm.ContourMinorTeighaColor = contourMinorColor;
         }
 
@@ -136,7 +136,7 @@ namespace CYLAVIO.Views.Topography_Views
             // The label colour is shown on its button and stored in both colour forms on the
             // model.
             button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)red, (byte)green, (byte)blue));
-            _vm.ContourLabelColor = CADColor.FromColor(contourLabelColor);
+            _vm.ContourLabelColor = contourLabelColor.ColorValue;
             _vm.ContourLabelTeighaColor = contourLabelColor;
         }
 
@@ -358,7 +358,7 @@ namespace CYLAVIO.Views.Topography_Views
             var contourRampColor = Teigha.Colors.Color.FromRgb((byte)red, (byte)green, (byte)blue);
             // The ramp colour is converted in the same way and stored in both forms.
             button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)red, (byte)green, (byte)blue));
-            _vm.ContourRampColor = CADColor.FromColor(contourRampColor);
+            _vm.ContourRampColor = contourRampColor.ColorValue;
             _vm.ContourRampTeighaColor = contourRampColor;
         }
 
@@ -378,7 +378,7 @@ namespace CYLAVIO.Views.Topography_Views
             var contourSingleColor = Teigha.Colors.Color.FromRgb((byte)red, (byte)green, (byte)blue);
             // The single contour colour is converted in the same way and stored in both forms.
             button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)red, (byte)green, (byte)blue));
-            _vm.ContourSingleColor = CADColor.FromColor(contourSingleColor);
+            _vm.ContourSingleColor = contourSingleColor.ColorValue;
             _vm.ContourSingleTeighaColor = contourSingleColor;
         }
     }
