@@ -1,5 +1,7 @@
 using LanlaZa.ApplicationServices;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models;
+using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Properties;
 using CYLAVIO.Settings;
 using Singletons;
@@ -13,8 +15,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Teigha.Colors;
 using Teigha.DatabaseServices;
-using static CYLAVIO.EditorInput_sp.CD;
-using static CYLAVIO.Xproject.DataUtility;
 using DataTable = System.Data.DataTable;
 using DataRow = System.Data.DataRow;
 using Color = Teigha.Colors.Color;
@@ -89,13 +89,13 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             tsList_ParcelID = new ObservableCollection<string>();
             Document activeDoc = Application.DocumentManager.MdiActiveDocument;
             Database acCurDb = activeDoc.Database;
-            foreach (var item in GetStyleNames(acCurDb))
+            foreach (var item in PolylineCommands2.GetTextStyleNames())
             {
                 tsList_ParcelID.Add(item);
             }
 
             //NADPIS LOTU
-            ResultBuffer labelData = GetXrecordData(activeDoc, "LSM_SETTINGS", "LABELS");
+            ResultBuffer labelData = activeDoc.GetXrecord("LSM_SETTINGS", "LABELS");
             if (labelData != null)
             {
                 TypedValue[] values = labelData.AsArray();
@@ -140,10 +140,10 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             selApuIndex = Properties.Settings.Default.apuIndex;
 
             //LANNODEX TRANSPARENTNOSTI
-            selEdgeLANNODEX = GetUnitLANNODEX(tableLANNODEX, edgeLannodexCode);
+            selEdgeLANNODEX = tableLANNODEX.getLANNODEX(edgeLannodexCode);
 
             //APU
-            selAPU = GetUnitAPU(tableAPU, selApuIndex);
+            selAPU = tableAPU.getAPU(selApuIndex);
 
             SuffixArea = Properties.Settings.Default.areaSuffix;
             SuffixEdges = Properties.Settings.Default.edgeSuffix;
@@ -163,7 +163,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
 
             // The WPF brush shown in the dialog and the drawing colour are built from the same
             // index, so the two stay in step.
-            colorHighlight = ConvertToBrush(acColor);
+            colorHighlight = TeighaColorConverter.ToSolidColorBrush(acColor);
             acColorHighlight = acColor;
         }
         public void fillUnits()
@@ -179,7 +179,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
                     new UnitAPU(
                         row[0].ToString(),
                         Convert.ToDouble(row[1]),
-                        Convert.ToInt32(row[2].ToString())));
+                        Convert.ToInt32(row[2].ToString()).ToString()));
             }
 
             // LANNODEX rows need only a name and a number. The table comes from a different loader than
@@ -433,7 +433,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
 
                 // Changing the index always re-resolves selAPU from tableAPU. tableAPU must be
                 // loaded before the first assignment.
-                selAPU = GetUnitAPU(tableAPU, _selApuIndex);
+                selAPU = tableAPU.getAPU(_selApuIndex);
                 OnPropertyChanged(nameof(selAPU));
             }
         }
@@ -615,6 +615,22 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             Properties.Settings.Default.colorIndexHighlight = acColorIndexHighlight;
             // Without Save() the values last only for the current session.
             Properties.Settings.Default.Save();
+        }
+
+        /// <summary>
+        /// Keeps the label choices in the open drawing's LSM_SETTINGS record, in the order and form
+        /// the constructor reads them back.
+        /// </summary>
+        private void ProcessOpenProject()
+        {
+            ResultBuffer labels = new ResultBuffer(
+                new TypedValue((int)DxfCode.Text, LabelParcelID.ToString()),
+                new TypedValue((int)DxfCode.Text, LabelArea.ToString()),
+                new TypedValue((int)DxfCode.Text, LabelEdges.ToString()),
+                new TypedValue((int)DxfCode.Text, selTsParcelID),
+                new TypedValue((int)DxfCode.Text, selTsArea),
+                new TypedValue((int)DxfCode.Text, selTsEdge));
+            Application.DocumentManager.MdiActiveDocument.addXrecordData("LSM_SETTINGS", "LABELS", labels);
         }
 
         #endregion Command
