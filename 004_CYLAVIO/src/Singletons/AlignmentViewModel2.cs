@@ -159,7 +159,7 @@ namespace Singletons
                 {
                     if (boolOnCode == true)
                     {
-                    List<XSECLINE> AcadDataTables = CrossSectionBuilder.FindDataTablesForPolyParms(al.oid);
+                    List<XSECLINE> AcadDataTables = CrossSectionBuilder.GetSectionLines(al.Name);
                     CrossSectionBuilder.WriteXsecLinesXdata(AcadDataTables, al.Name, al.oid);
                     }
                     ObjectId alObjId = al.oid;

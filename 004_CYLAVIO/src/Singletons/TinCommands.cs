@@ -218,7 +218,7 @@ namespace Singletons
                     triFaceList.Add(triFace);
                 }
 
-                ObjectIdCollection objIds = TinSurfaceWriter.CreateTinSurface(acCurDb, processedFilePath + StringTable.ReadInternedString(189850), triFaceList).ids;
+                ObjectIdCollection objIds = CYLAVIO.Drawing.drawFacesSingleClass(triFaceList, processedFilePath + StringTable.ReadInternedString(189850), new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.xDataTinApp), new TypedValue((int)DxfCode.ExtendedDataAsciiString, processedFilePath + StringTable.ReadInternedString(189850))));
 
                 // The view model is refreshed before zooming so the new faces appear in the panel.
                 CYLAVIO.EntryPoint.tmVM.Refresh(doc);
