@@ -1,4 +1,3 @@
-using Autodesk.AutoCAD.Geometry;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.IO;
@@ -96,14 +95,14 @@ namespace CYLAVIO.Models
             userData.geometries.AddRange(Points.ConvertAll(point => (new
             {
                 type = "Feature",
-                geometry = new { type = "Point", coordinates = (new List<double> { point.X, point.Y }) },
-                properties = createSubDictionary(point.properties)
+                geometry = new { type = "Point", coordinates = (new List<double> { point.x, point.y }) },
+                properties = createSubDictionary(point.Properties)
             })));
             userData.geometries.AddRange(Polylines.ConvertAll(polyline => new
             {
                 type = "Feature",
-                geometry = new { type = "LineString", coordinates = polyline.points.ConvertAll(point => new List<double> { point.X, point.Y }) },
-                properties = createSubDictionary(polyline.properties)
+                geometry = new { type = "LineString", coordinates = polyline.Points.ConvertAll(point => new List<double> { point.x, point.y }) },
+                properties = createSubDictionary(polyline.Properties)
             }));
 
             // Each two-point line becomes a two-position LineString, e.g. (0,0)-(5,2) gives
@@ -112,26 +111,26 @@ namespace CYLAVIO.Models
             {
                 var coords = new List<List<double>>();
                 var firstpoint = new List<double>();
-                firstpoint.Add(line.point1.X);
-                firstpoint.Add(line.point1.Y);
+                firstpoint.Add(line.StartPoint.x);
+                firstpoint.Add(line.StartPoint.y);
                 coords.Add(firstpoint);
                 var secondpoint = new List<double>();
-                secondpoint.Add(line.point2.X);
-                secondpoint.Add(line.point2.Y);
+                secondpoint.Add(line.EndPoint.x);
+                secondpoint.Add(line.EndPoint.y);
                 coords.Add(secondpoint);
                 return new
                 {
                     type = "Feature",
                     geometry = new { type = "LineString", coordinates = coords },
-                    properties = createSubDictionary(line.properties)
+                    properties = createSubDictionary(line.Properties)
                 };
             }));
 
             userData.geometries.AddRange(Polygons.ConvertAll(polygon => new
             {
                 type = "Feature",
-                geometry = new { type = "Polygon", coordinates = polygon.getPoints().ConvertAll(point => new List<double> { point.X, point.Y }) },
-                properties = createSubDictionary(polygon.properties)
+                geometry = new { type = "Polygon", coordinates = polygon.Points.ConvertAll(point => new List<double> { point.x, point.y }) },
+                properties = createSubDictionary(polygon.Properties)
             }));
             // Overwrites any existing file at FilePath in full, or creates it. Nothing is kept
             // from an earlier write.

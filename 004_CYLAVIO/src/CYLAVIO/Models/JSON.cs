@@ -42,7 +42,7 @@ namespace CYLAVIO.Models
             LatLon pointLatLov = new LatLon(this.Lat, this.Long);
             // The projected coordinates are divided by the unit's numeric value, so an X of 2500
             // with a unit whose value is 1000 is stored as 2.5.
-            projXY mapProjected = pointLatLov.getProjXY(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
+            projXY mapProjected = pointLatLov.convertLatLonToProj(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
             this.x = mapProjected.X / (double)LANNODEX;
             this.y = mapProjected.Y / (double)LANNODEX;
         }
@@ -51,8 +51,8 @@ namespace CYLAVIO.Models
         {
             projXY X_Y = new projXY(this.x, this.y);
             LatLon latLonWGS84 = X_Y.getLatLon(prj, LANNODEX);
-            this.Lat = latLonWGS84.lon;
-            this.Long = latLonWGS84.lat;
+            this.Lat = latLonWGS84.lat;
+            this.Long = latLonWGS84.lon;
         }
 
         /// <summary>
@@ -89,12 +89,12 @@ namespace CYLAVIO.Models
         {
             //start Point
             LatLon pointLatLov = new LatLon(this.StartPoint.Lat, this.StartPoint.Long);
-            projXY mapProjected = pointLatLov.getProjXY(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
+            projXY mapProjected = pointLatLov.convertLatLonToProj(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
             StartPoint.x = mapProjected.X / (double)LANNODEX;
             StartPoint.y = mapProjected.Y / (double)LANNODEX;
             //end Point
             pointLatLov = new LatLon(this.EndPoint.Lat, this.EndPoint.Long);
-            mapProjected = pointLatLov.getProjXY(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
+            mapProjected = pointLatLov.convertLatLonToProj(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
             EndPoint.x = mapProjected.X / (double)LANNODEX;
             EndPoint.y = mapProjected.Y / (double)LANNODEX;
         }
@@ -108,13 +108,13 @@ namespace CYLAVIO.Models
         {
             projXY X_Y = new projXY(this.StartPoint.x, this.StartPoint.y);
             LatLon latLonWGS84 = X_Y.getLatLon(prj, LANNODEX);
-            this.StartPoint.Long = latLonWGS84.lat;
-            this.StartPoint.Lat = latLonWGS84.lon;
+            this.StartPoint.Long = latLonWGS84.lon;
+            this.StartPoint.Lat = latLonWGS84.lat;
 
             X_Y = new projXY(this.EndPoint.x, this.EndPoint.y);
             latLonWGS84 = X_Y.getLatLon(prj, LANNODEX);
-            this.EndPoint.Long = latLonWGS84.lat;
-            this.EndPoint.Lat = latLonWGS84.lon;
+            this.EndPoint.Long = latLonWGS84.lon;
+            this.EndPoint.Lat = latLonWGS84.lat;
         }
     }
 
@@ -158,7 +158,7 @@ namespace CYLAVIO.Models
             foreach (JSONPoint p in this.Points)
             {
                 LatLon pointLatLov = new LatLon(p.Lat, p.Long);
-                projXY mapProjected = pointLatLov.getProjXY(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
+                projXY mapProjected = pointLatLov.convertLatLonToProj(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
                 p.x = mapProjected.X / (double)LANNODEX;
                 p.y = mapProjected.Y / (double)LANNODEX;
             }
@@ -173,8 +173,8 @@ namespace CYLAVIO.Models
             {
                 projXY X_Y = new projXY(p.x, p.y);
                 LatLon latLonWGS84 = X_Y.getLatLon(prj, LANNODEX);
-                p.Long = latLonWGS84.lat;
-                p.Lat = latLonWGS84.lon;
+                p.Long = latLonWGS84.lon;
+                p.Lat = latLonWGS84.lat;
             }
 
         }
@@ -219,7 +219,7 @@ namespace CYLAVIO.Models
             foreach (JSONPoint p in this.Points)
             {
                 LatLon pointLatLov = new LatLon(p.Lat, p.Long);
-                projXY mapProjected = pointLatLov.getProjXY(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
+                projXY mapProjected = pointLatLov.convertLatLonToProj(sE, new TRF((int)TRF.TRFModeller.ETRS89_bgWGS84), prj, LANNODEX);
                 p.x = mapProjected.X / (double)LANNODEX;
                 p.y = mapProjected.Y / (double)LANNODEX;
             }
@@ -231,8 +231,8 @@ namespace CYLAVIO.Models
             {
                 projXY X_Y = new projXY(p.x, p.y);
                 LatLon latLonWGS84 = X_Y.getLatLon(prj, LANNODEX);
-                p.Long = latLonWGS84.lat;
-                p.Lat = latLonWGS84.lon;
+                p.Long = latLonWGS84.lon;
+                p.Lat = latLonWGS84.lat;
             }
         }
     }

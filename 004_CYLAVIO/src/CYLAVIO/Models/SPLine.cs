@@ -99,7 +99,7 @@ namespace CYLAVIO.Models {
 		public Point3dCollection IntersectWith(Cadaster.SP_Polyline l, Teigha.DatabaseServices.Intersect type){
 			var ret_ = new Point3dCollection();
 			var l_ = toLine();
-			var l__ = l.toPolyline(l.IsClosed);
+			var l__ = l.getPolyline(l.IsClosed);
 			l_.IntersectWith(l__, type, ret_, System.IntPtr.Zero, System.IntPtr.Zero);
 			return ret_;
 		}

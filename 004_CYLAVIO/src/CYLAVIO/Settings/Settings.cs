@@ -184,4 +184,23 @@ namespace CYLAVIO.Settings
         public static string TextPoint = "TextPoint";
         public static string PointAlignment = "PointAlignment";
     }
+
+    /// <summary>The line count text style's height and width factor, as another version's line count command creates it (Analysis_Commands.8: height 0, width 1).</summary>
+    public static class FontSizes
+    {
+        public static double LineCountTextSize = 0.0;
+        public static double LineCountTextAScale = 1.0;
+    }
+
+    public static class SettingsDefault
+    {
+        public static string ProfileDefault = "ProfileDefault";
+    }
+
+    /// <summary>The layers generated TINs go to: the TIN layer.</summary>
+    public static class DTMSettings
+    {
+        public static string GeneratedMeshTinLayerName = Layers.TinLayer;
+        public static string GeneratedContourTinLayerName = Layers.TinLayer;
+    }
 }

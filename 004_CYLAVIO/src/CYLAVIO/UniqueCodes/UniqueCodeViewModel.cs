@@ -76,7 +76,7 @@ namespace CYLAVIO.UniqueCodes
         /// <summary>
         /// The handler is created on first access and reused afterwards.
         /// </summary>
-        public ICommand cmdOK => _cmdOK ?? (_cmdOK = new CommandHandler(SaveRecords));
+        public ICommand cmdOK => _cmdOK ?? (_cmdOK = new Singletons.RelayCommand(SaveRecords));
         private ICommand _cmdOK;
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace CYLAVIO.UniqueCodes
             // must set the step before the OK command can run. The export only happens after this
             // step returns normally.
             GetBeforeSaveAction().Invoke();
-            DataExporter.SC0Topo.GetCodesNSymbols(uniqueRecs.ToList(), topoPoints.ToList());
+            Singletons.SymbolPlacer.InsertTopoSymbols(uniqueRecs.ToList(), topoPoints.ToList());
         }
 
         public Action GetBeforeSaveAction() => beforeSaveAction;

@@ -31,7 +31,7 @@ namespace CYLAVIO.Models.Bing
         public int xOffset;
         public int yOffset;
 
-        public JGW_Entry jgw;
+        public WorldFile jgw;
 
         /// <summary>
         /// transform1 uses the GDAL geotransform layout: [0] left X, [1] pixel width, [3] top Y,
@@ -64,10 +64,10 @@ namespace CYLAVIO.Models.Bing
             // extension.
             jgw = readJgwFile(Path.Combine(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file) + ".jgw"));
 
-            minX = jgw.X;
-            maxY = jgw.Y;
-            pixelWidth = jgw.scaleX;
-            pixelHeight = jgw.scaleY;
+            minX = jgw.XOrigin;
+            maxY = jgw.YOrigin;
+            pixelWidth = jgw.XPixelSize;
+            pixelHeight = jgw.YPixelSize;
 
             maxX = minX + (cols * pixelWidth);
             minY = maxY + (rows * pixelHeight);
@@ -88,9 +88,9 @@ namespace CYLAVIO.Models.Bing
         /// Reads exactly six lines in world-file order: scaleX, rotation, rotation, scaleY, X, Y.
         /// Lines are parsed with the current culture.
         /// </summary>
-        public static JGW_Entry readJgwFile(string filePath)
+        public static WorldFile readJgwFile(string filePath)
         {
-            JGW_Entry val;
+            WorldFile val;
             List<double> fileData = new List<double>();
             using (StreamReader r = new StreamReader(filePath))
             {
@@ -100,12 +100,12 @@ namespace CYLAVIO.Models.Bing
                 }
                 r.Close();
             }
-            val.scaleX = Convert.ToDouble(fileData[0]);
-            val.RotX = Convert.ToDouble(fileData[1]);
-            val.RotY = Convert.ToDouble(fileData[2]);
-            val.scaleY = Convert.ToDouble(fileData[3]);
-            val.X = Convert.ToDouble(fileData[4]);
-            val.Y = Convert.ToDouble(fileData[5]);
+            val.XPixelSize = Convert.ToDouble(fileData[0]);
+            val.YRotation = Convert.ToDouble(fileData[1]);
+            val.XRotation = Convert.ToDouble(fileData[2]);
+            val.YPixelSize = Convert.ToDouble(fileData[3]);
+            val.XOrigin = Convert.ToDouble(fileData[4]);
+            val.YOrigin = Convert.ToDouble(fileData[5]);
             return val;
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Models.Cadaster
 {
@@ -28,6 +29,7 @@ namespace CYLAVIO.Models.Cadaster
                 vertices.Add(pl.GetPointAtParameter(i));
                 bulges.Add(pl.GetBulgeAt(i));
             }
+            IsClosed = pl.Closed;
         }
         public Point3dCollection vertices { get; set; }
         public List<double> bulges { get; set; }
@@ -36,6 +38,7 @@ namespace CYLAVIO.Models.Cadaster
         public int ColorIndex { get; set; }
         public int signDist { get; set; }
         public double elevation { get; set; }
+        public bool IsClosed { get; set; }
         /// <summary>
         /// Gets the polylines at points.
         /// </summary>
@@ -189,7 +192,7 @@ namespace CYLAVIO.Models.Cadaster
         }
         public Polyline3d get3dPolyline()
         {
-            return new Polyline3d(vertices);
+            return new Polyline3d(Poly3dType.SimplePoly, vertices, false);
         }
         /// <summary>
         /// Gets the polyline.
@@ -206,14 +209,14 @@ namespace CYLAVIO.Models.Cadaster
                 for (int i = 0; i < this.vertices.Count; i = i + 1)
                 {
                     // Z is dropped here, so the drawing polyline lies flat at elevation zero.
-                    plane.AddVertexAt(plane.NumberOfVertices, Point2dExt.CreatePoint2d(vertices[i]), bulges[i], 0, 0);
+                    plane.AddVertexAt(plane.NumberOfVertices, vertices[i].toPoint2D(), bulges[i], 0, 0);
                 }
             }
             else
             {
                 for (int i = 0; i < this.vertices.Count; i = i + 1)
                 {
-                    plane.AddVertexAt(plane.NumberOfVertices, Point2dExt.CreatePoint2d(vertices[i]), 0, 0, 0);
+                    plane.AddVertexAt(plane.NumberOfVertices, vertices[i].toPoint2D(), 0, 0, 0);
                 }
             }
             

@@ -1,28 +1,16 @@
-using Gssoft.Gscad.Runtime;
-using Gssoft.Gscad.Colors;
-using Gssoft.Gscad.ApplicationServices;
-using Gssoft.Gscad.DatabaseServices;
-using Gssoft.Gscad.EditorInput;
-using Gssoft.Gscad.Geometry;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Windows.Forms;
-using Gssoft.Gscad.Windows;
-using Gssoft.Gscad.BoundaryRepresentation;
 using CYLAVIO.Models;
 using System.Data.SqlClient;
 using CYLAVIO;
 using System.Web;
-using Gssoft.Gscad.GraphicsInterface;
 using OSGeo.OGR;
-using Gssoft.Gscad.Internal;
 using OSGeo.GDAL;
 using OSGeo.OSR;
 using Newtonsoft.Json.Converters;
 using System.Dynamic;
 using System.Drawing.Imaging;
-using CYLAVIO.Models.Map;
-using CYLAVIO.Models.Base;
 
 namespace CYLAVIO.Models.Geodetic
 {

@@ -29,7 +29,7 @@ namespace CYLAVIO.Models.KML {
    Projection srs = null;
 
    // A null entry means the drawing has no stored map info, so the caller gets a null projection.
-   ResultBuffer rb_MapInfo = doc.GetNameditem(Constants.kMapinfo, Constants.PGSPData);
+   ResultBuffer rb_MapInfo = doc.GetXrecord(Constants.kMapinfo, Constants.PGSPData);
    if (rb_MapInfo == null) {
     return srs;
    }
@@ -57,6 +57,19 @@ namespace CYLAVIO.Models.KML {
    // The returned projection is built from the WKT alone.
    srs = Singletons.BlockExporter.ParseProjection(wkt);
    return srs;
+  }
+
+  // The separators, flags and style ids this writer names, and the drawing's CRS record
+  // (CYLAVIO.Constants.Dictionary) it reads the WKT from.
+  private static class Constants {
+   public const string kComma = ",";
+   public const string kZero = "0";
+   public const string kOne = "1";
+   public const char kNull = '\0';
+   public const string kMapinfo = CYLAVIO.Constants.Dictionary.Name;
+   public const string PGSPData = CYLAVIO.Constants.Dictionary.Key;
+   public const string PointStyle_noDraw = "#noDrawStyle";
+   public const string PolyonStyle_noPoly = "#noPolyStyle";
   }
 
   private string filePath;
@@ -215,13 +228,13 @@ namespace CYLAVIO.Models.KML {
     xtw.WriteStartElement("LatLonAltBox", null);
     // West and east are longitudes, and north and south are latitudes. The same four values are
     // reused for the outer Region, the LatLonBox and the inner Region.
-    double left = this.image.geoLeft;
+    double left = this.image.west;
     xtw.WriteElementString("west", Convert.ToString(left));
-    double right = this.image.geoRight;
+    double right = this.image.east;
     xtw.WriteElementString("east", Convert.ToString(right));
-    double top = this.image.geoTop;
+    double top = this.image.north;
     xtw.WriteElementString("north", Convert.ToString(top));
-    double bottom = this.image.geoBottom;
+    double bottom = this.image.south;
     xtw.WriteElementString("south", Convert.ToString(bottom));
     xtw.WriteEndElement();                         // LatLonAltBox
     xtw.WriteEndElement();                         // Region
@@ -229,7 +242,7 @@ namespace CYLAVIO.Models.KML {
     // GroundOverlay
     xtw.WriteStartElement("GroundOverlay", null);                            //overlay
 
-    xtw.WriteElementString("name", System.IO.Path.GetFileName(this.image.fullName));
+    xtw.WriteElementString("name", System.IO.Path.GetFileName(this.image.imageName));
     // clampToSeaFloor belongs to the gx extension namespace, so it goes in gx:altitudeMode rather
     // than the core element.
     xtw.WriteStartElement("gx", "altitudeMode", null);
@@ -240,7 +253,7 @@ namespace CYLAVIO.Models.KML {
     xtw.WriteStartElement("Icon", null);
     // GetFullPath turns a relative image name into an absolute path, so the viewer can find the
     // image wherever the KML file is opened from.
-    xtw.WriteElementString("href", System.IO.Path.GetFullPath(this.image.fullName));
+    xtw.WriteElementString("href", System.IO.Path.GetFullPath(this.image.imageName));
     xtw.WriteEndElement();                        //Icon
 
     // LatLonBox part
@@ -308,20 +321,20 @@ namespace CYLAVIO.Models.KML {
 
     // Icon part
     xtw.WriteStartElement("Icon", null);
-    xtw.WriteElementString("href", this.NewImage.NewImgURL);
+    xtw.WriteElementString("href", this.NewImage.imageName);
     xtw.WriteEndElement();                        //Icon
 
-    xtw.WriteElementString("name", System.IO.Path.GetFileName(this.NewImage.NewImgURL));
+    xtw.WriteElementString("name", System.IO.Path.GetFileName(this.NewImage.imageName));
 
     xtw.WriteStartElement("gx", "LatLonQuad", null);
     // gx:LatLonQuad expects four lon,lat pairs separated by single spaces, with longitude first.
     // For example, corners at lon 10.5 and lat 20.25 give "10.5,20.25". The corner order decides
     // how the image is stretched, so the four corners must stay in this sequence.
     string Coordinates = string.Join(" ", new string[] {
-     this.NewImage._Corner1_Deg.lon + Constants.kComma + this.NewImage._Corner1_Deg.lat,
-     this.NewImage._Corner2_Deg.lon + Constants.kComma + this.NewImage._Corner2_Deg.lat,
-     this.NewImage._Corner3_Deg.lon + Constants.kComma + this.NewImage._Corner3_Deg.lat,
-     this.NewImage._Corner4_Deg.lon + Constants.kComma + this.NewImage._Corner4_Deg.lat
+     this.NewImage.Corner1.lon + Constants.kComma + this.NewImage.Corner1.lat,
+     this.NewImage.Corner2.lon + Constants.kComma + this.NewImage.Corner2.lat,
+     this.NewImage.Corner3.lon + Constants.kComma + this.NewImage.Corner3.lat,
+     this.NewImage.Corner4.lon + Constants.kComma + this.NewImage.Corner4.lat
     });
     xtw.WriteElementString("coordinates", Coordinates);
     xtw.WriteEndElement();                              //LatLonQuad
@@ -492,12 +505,12 @@ namespace CYLAVIO.Models.KML {
      xtw.WriteElementString("name", "HighPointLabels");
      foreach (KMLPoint item in this.pnts) {
       xtw.WriteStartElement("Placemark", null);
-      xtw.WriteElementString("name", item.Name);
+      xtw.WriteElementString("name", item.name);
       xtw.WriteElementString("styleUrl", Constants.PointStyle_noDraw);      //StyleUrl end
       xtw.WriteStartElement("Point", null);
       // KML coordinates are longitude,latitude,altitude with no spaces inside a tuple. Position.X
       // must therefore hold longitude and Position.Y latitude.
-      xtw.WriteElementString("coordinates", item.Position.X.ToString() + Constants.kComma + item.Position.Y.ToString() + Constants.kComma + item.Position.Z.ToString());
+      xtw.WriteElementString("coordinates", item.p.X.ToString() + Constants.kComma + item.p.Y.ToString() + Constants.kComma + item.p.Z.ToString());
       xtw.WriteEndElement();                        //geometry point end
       xtw.WriteEndElement();                        //placemark end
       pm.MeterProgress();
@@ -512,10 +525,10 @@ namespace CYLAVIO.Models.KML {
      xtw.WriteElementString("name", "Message");
      foreach (KMLText item in this.txts) {
       xtw.WriteStartElement("Placemark", null);
-      xtw.WriteElementString("name", item._Txt);
+      xtw.WriteElementString("name", item.name);
       // Text placemarks pick up their colour from a LabelStyles entry, so each Style_ID needs a
       // matching entry there.
-      xtw.WriteElementString("styleUrl", "#" + item.Style_ID);
+      xtw.WriteElementString("styleUrl", "#" + item.styleName);
       xtw.WriteStartElement("Point", null);
       xtw.WriteElementString("coordinates", item.Position.X.ToString() + Constants.kComma + item.Position.Y.ToString() + Constants.kComma + item.Position.Z.ToString());
       xtw.WriteEndElement();
@@ -532,13 +545,13 @@ namespace CYLAVIO.Models.KML {
      foreach (KMLLine item in this.lines) {
       xtw.WriteStartElement("Placemark", null);
       xtw.WriteElementString("name", String.Empty);
-      xtw.WriteElementString("description", item.Description);
-      xtw.WriteElementString("styleUrl", "#" + item.Style_ID);        //StyleUrl end
+      xtw.WriteElementString("description", item.name);
+      xtw.WriteElementString("styleUrl", "#" + item.styleName);        //StyleUrl end
       xtw.WriteStartElement("LineString", null);
       string strCoordinates = String.Empty;
       // Each tuple is followed by one space, which leaves a trailing space after the last one. An
       // empty point list writes an empty coordinates element.
-      foreach (Point3d pt in item._Lines_Deg) {
+      foreach (Point3d pt in item.pnts) {
        string[] strCoordinatesArray = new string[] { strCoordinates, pt.X.ToString(), Constants.kComma, pt.Y.ToString(), Constants.kComma, pt.Z.ToString(), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
@@ -557,15 +570,15 @@ namespace CYLAVIO.Models.KML {
      foreach (KMLPoly item in this.polys) {
       xtw.WriteStartElement("Placemark", null);
       xtw.WriteElementString("name", String.Empty);
-      xtw.WriteElementString("description", item.Plot_Name);
-      xtw.WriteElementString("styleUrl", "#" + item.Style_ID);      //StyleUrl end
+      xtw.WriteElementString("description", item.name);
+      xtw.WriteElementString("styleUrl", "#" + item.styleName);      //StyleUrl end
       xtw.WriteStartElement("Polygon", null);
       xtw.WriteStartElement("outerBoundaryIs", null);
       xtw.WriteStartElement("LinearRing", null);
       string strCoordinates = String.Empty;
       // A KML LinearRing has to be closed, with the first point repeated at the end. The points
       // are written exactly as given, so the ring must already be closed.
-      foreach (Point3d properties in item._Poly_Deg) {
+      foreach (Point3d properties in item.pnts) {
        string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(), Constants.kComma, properties.Y.ToString(), Constants.kComma, properties.Z.ToString(), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
@@ -586,13 +599,13 @@ namespace CYLAVIO.Models.KML {
      foreach (KMLHatch item in this.hatches) {
       xtw.WriteStartElement("Placemark", null);
       xtw.WriteElementString("name", String.Empty);
-      xtw.WriteElementString("description", item.PolyType);
-      xtw.WriteElementString("styleUrl", "#" + item.Layer);
+      xtw.WriteElementString("description", item.name);
+      xtw.WriteElementString("styleUrl", "#" + item.styleName);
       xtw.WriteStartElement("Polygon", null);
       xtw.WriteStartElement("outerBoundaryIs", null);
       xtw.WriteStartElement("LinearRing", null);
       string strCoordinates = String.Empty;
-      foreach (Point3d properties in item._Hatch_Deg) {
+      foreach (Point3d properties in item.pnts) {
        string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(), Constants.kComma, properties.Y.ToString(), Constants.kComma, properties.Z.ToString(), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
@@ -618,12 +631,12 @@ namespace CYLAVIO.Models.KML {
       // The description carries HTML markup. XmlWriter escapes the angle brackets as entities, and
       // the viewer shows them as formatting in the balloon. For example, lot "12" with area
       // 345.678 and owner "Ann" gives "<b>Lot 12</b><br/>Area: 345.68 Ann".
-      xtw.WriteElementString("description", String.Concat(new string[] { "<b>Lot ", item.lotNo, "</b><br/>Area: ", Math.Round(item.lotArea, 2).ToString(), " ", item.lotOwner, String.Empty }));
+      xtw.WriteElementString("description", String.Concat(new string[] { "<b>Lot ", item.name, "</b><br/>Area: ", Math.Round(item.area, 2).ToString(), " ", item.units, String.Empty }));
       xtw.WriteStartElement("Polygon", null);
       xtw.WriteStartElement("outerBoundaryIs", null);
       xtw.WriteStartElement("LinearRing", null);
       string strCoordinates = String.Empty;
-      foreach (Point3d properties in item.p3dCoords) {
+      foreach (Point3d properties in item.pnts) {
        string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(), Constants.kComma, properties.Y.ToString(), Constants.kComma, properties.Z.ToString(), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }

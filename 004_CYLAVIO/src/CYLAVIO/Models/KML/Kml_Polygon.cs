@@ -38,7 +38,7 @@ namespace CYLAVIO.Models.KML
                 Ellipsoid e = Ellipsoid.GetGRS80();
                 // Each lat/lon is read as WGS84 on the GRS80 ellipsoid, then projected with prj
                 // and scaled by lannodex.
-                var projxy = c.toPointXY(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
+                var projxy = c.convertLatLonToProj(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
 
                 Point3d ibpt = new Point3d();
                 // Height is kept as Z so the collection carries elevation, which the 2D polyline
@@ -60,7 +60,7 @@ namespace CYLAVIO.Models.KML
             foreach (LatLon c in LatLons)
             {
                 Ellipsoid e = Ellipsoid.GetGRS80();
-                var projxy = c.toPointXY(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
+                var projxy = c.convertLatLonToProj(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
 
                 Point2d ibpt = new Point2d(projxy.X, projxy.Y);
                 // The vertex index jumps by 2 each pass (0, 2, 4...) while only one vertex is
@@ -110,7 +110,7 @@ namespace CYLAVIO.Models.KML
                 // coordinates.
                 LatLon g = new LatLon((double)c.X, (double)c.Y);
                 Ellipsoid e = Ellipsoid.GetGRS80();
-                var projxy = g.toPointXY(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
+                var projxy = g.convertLatLonToProj(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
 
                 Point2d ibpt = new Point2d(projxy.X, projxy.Y);
                 pl.AddVertexAt(cnt, ibpt, 0, 0, 0);

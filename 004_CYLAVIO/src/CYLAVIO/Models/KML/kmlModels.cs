@@ -70,7 +70,7 @@ namespace CYLAVIO.Models.KML
 				var coord = new LatLon(p.X, p.Y);  // geod or geocentric
 				Ellipsoid ell = new Ellipsoid(6378137.0, 298.257223563);
 				TRF trf = new TRF("22");
-				projXY xy = coord.projectLatLon(ell, trf, tPrj, lannodex);  // source CRS = WGS84
+				projXY xy = coord.convertLatLonToProj(ell, trf, tPrj, lannodex);  // source CRS = WGS84
 				// Projected metres are divided by lannodex.value to give drawing units, e.g. 1500 m
 				// with a value of 1000 becomes 1.5.
 				pnt = new Point2d(xy.easting / lannodex.value, xy.northing / lannodex.value); 

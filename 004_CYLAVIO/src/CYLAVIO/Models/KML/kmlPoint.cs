@@ -30,7 +30,7 @@ namespace CYLAVIO.Models.KML
 		{
 			LatLon ll = new LatLon(Latitude, Longitude, Height);
 			Ellipsoid elip = new Ellipsoid(Ellipsoid.Models.WGS84);
-			projXY p = CoordConvert.LLtoProjectionPlane(ll, elip, new TRF(TRF.Location.NZGD2000), prj, lannodex);
+			projXY p = ll.convertLatLonToProj(elip, new TRF(TRF.Location.NZGD2000), prj, lannodex);
 			Point3d wgs;
 			wgs = new Point3d(p.x, p.y, ll.Height);
 			return wgs;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYLAVIO.Services;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
@@ -38,7 +37,7 @@ namespace CYLAVIO.Models.LandXML
 
             using (var progress = new ProgressWindowService())
             {
-                progress.Message = "Reading LandXML data";
+                progress.SetMessage("Reading LandXML data");
                 var cts = new CancellationTokenSource();
                 var token = cts.Token;
 
@@ -50,10 +49,10 @@ namespace CYLAVIO.Models.LandXML
                     while (!token.IsCancellationRequested && processed < context.total)
                     {
                         int percent = (int)((double)processed / context.total * 100);
-                        progress.OnProgressChanged(percent);
+                        progress.UpdateProgress(percent);
                         // Cancelling here trips the same token that ParallelOptions watches, so
                         // Parallel.ForEach throws OperationCanceledException.
-                        if (progress.Cancelled) cts.Cancel();
+                        if (progress.IsCancelled) cts.Cancel();
                         Thread.Sleep(200);
                     }
                 });

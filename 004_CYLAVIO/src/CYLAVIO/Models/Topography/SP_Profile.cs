@@ -162,4 +162,13 @@ namespace CYLAVIO.Models.Topography
             this.x = x; this.y = y;
         }
     }
+
+    /// <summary>Names of the profile style kinds the section commands look up.</summary>
+    public static class SPH_Profile
+    {
+        public static class XSECProfileType
+        {
+            public static string SurfaceProfile = "SurfaceProfile";
+        }
+    }
 }

@@ -17,6 +17,10 @@ namespace CYLAVIO.Helpers
         public double Mean { get; set; }
         public int NumberOfTriangles { get; set; }
         public int NumberOfPoints { get; set; }
+        public string Name { get; set; }
+        // Plan and surface areas of the triangles.
+        public double Area2D { get; set; }
+        public double Area3D { get; set; }
 
         public double MinElevation => MinZ;
         public double MaxElevation => MaxZ;
@@ -38,6 +42,7 @@ namespace CYLAVIO.Helpers
         /// <summary>Reads the faces of the TIN of that name in the drawing.</summary>
         public TinStatistics(string tinName)
         {
+            Name = tinName;
             var tris = new List<Point3d[]>();
             Database db = Globals.AcadApp.Document.Database;
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -57,6 +62,12 @@ namespace CYLAVIO.Helpers
         private void Read(List<Point3d[]> tris)
         {
             NumberOfTriangles = tris.Count;
+            foreach (Point3d[] t in tris)
+            {
+                Vector3d n = (t[1] - t[0]).CrossProduct(t[2] - t[0]);
+                Area2D += System.Math.Abs(n.Z) / 2;
+                Area3D += n.Length / 2;
+            }
             List<Point3d> pts = tris.SelectMany(t => t).Distinct().ToList();
             NumberOfPoints = pts.Count;
             if (pts.Count == 0)
