@@ -8,6 +8,7 @@ using LanlaZa.EditorInput;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using Teigha.Geometry;
+using CYLAVIO.Extensions;
 
 namespace CYLAVIO.Models.KML {
  /// <summary>
