@@ -466,6 +466,251 @@ namespace CYLAVIO.Commands
         internal const short sgreen = 3;
     }
 
+    /// <summary>The export commands' messages; each caption is its own name.</summary>
+    internal static class MessageCodes
+    {
+        internal static string notActivated => EntryPoint.readLangValue(nameof(notActivated));
+        internal static string select_single_entity => EntryPoint.readLangValue(nameof(select_single_entity));
+        internal static string entity_select_failed => EntryPoint.readLangValue(nameof(entity_select_failed));
+        internal static string no_entity_selected => EntryPoint.readLangValue(nameof(no_entity_selected));
+        internal static string select_entities => EntryPoint.readLangValue(nameof(select_entities));
+    }
+
+    internal static class FileTypes
+    {
+        internal const string shpfile = "Shapefile (*.shp)|*.shp";
+        internal const string kmlfile = "KMZ (*.kmz)|*.kmz";
+    }
+
+    internal static class DocumentSelection
+    {
+        /// <summary>Asks for one entity; its extended data, or null (with the failure message)
+        /// when none is picked or it carries none.</summary>
+        internal static ResultBuffer GetSelection(this Document doc, string prompt, string failure)
+        {
+            var r = doc.Editor.GetEntity("\n" + prompt);
+            ResultBuffer data = null;
+            if (r.Status == LanlaZa.EditorInput.PromptStatus.OK)
+                using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+                    data = tr.GetObject(r.ObjectId, OpenMode.ForRead).XData;
+            if (data == null) doc.Editor.WriteMessage("\n" + failure);
+            return data;
+        }
+    }
+
+    internal static class EditorInputHelper
+    {
+        internal static ResultBuffer GetSelection(Document doc, string prompt, string failure) => doc.GetSelection(prompt, failure);
+    }
+
+    /// <summary>The modules a job of the plug-in belongs to.</summary>
+    internal enum ATL { CustomerModule }
+
+    /// <summary>Where the cadaster project keeps its root folder: the cadaster settings'
+    /// application, as text.</summary>
+    internal static class RegAppNames
+    {
+        internal static string CADASTER => Settings.XdataApps.CADASTER_SETTINGS_APP_NAME;
+    }
+
+    internal static class XDataCodes
+    {
+        internal const DxfCode ROOTDIR = DxfCode.ExtendedDataAsciiString;
+    }
+
+    /// <summary>The lot table command's captions; each is its own name.</summary>
+    internal static class LangSupport
+    {
+        internal static class strArray
+        {
+            internal static string CrsActNoPres => EntryPoint.readLangValue(nameof(CrsActNoPres));
+            internal static string CrsTerOr => EntryPoint.readLangValue(nameof(CrsTerOr));
+            internal static string LotNC => EntryPoint.readLangValue(nameof(LotNC));
+            internal static string SepW => EntryPoint.readLangValue(nameof(SepW));
+            internal static string NtS => EntryPoint.readLangValue(nameof(NtS));
+            internal static string All => EntryPoint.readLangValue(nameof(All));
+            internal static string RefS => EntryPoint.readLangValue(nameof(RefS));
+            internal static string LOTa => EntryPoint.readLangValue(nameof(LOTa));
+            internal static string NoLots => EntryPoint.readLangValue(nameof(NoLots));
+            internal static string FstP => EntryPoint.readLangValue(nameof(FstP));
+            internal static string SecP => EntryPoint.readLangValue(nameof(SecP));
+            internal static string Fst2pD => EntryPoint.readLangValue(nameof(Fst2pD));
+        }
+    }
+
+    internal static class LotTable
+    {
+        /// <summary>The index of the area unit the user chose.</summary>
+        internal static int getPlineType() => Properties.Settings.Default.apuIndex;
+
+        /// <summary>The area unit of the table's row at the index (name, square metres); the
+        /// chosen cadaster unit when the table has no such row.</summary>
+        internal static Models.UnitAPU GetUnitAPU(System.Data.DataTable table, int index) =>
+            table != null && index >= 0 && index < table.Rows.Count && table.Columns.Count > 1
+                ? new Models.UnitAPU(table.Rows[index][0].ToString(), Convert.ToDouble(table.Rows[index][1]))
+                : Settings.Cadaster_Settings.apu;
+    }
+
+    internal static class LotExcel
+    {
+        internal static class PreCreatedStyles
+        {
+            /// <summary>The table of area units.</summary>
+            internal static System.Data.DataTable getStyle() => Singletons.BlockExporter.LoadPointTableLenient();
+        }
+    }
+
+    internal static class Functions
+    {
+        /// <summary>A table of the rows (the first the header) filling the box between the two
+        /// corners, its first row at the upper one.</summary>
+        internal static List<Teigha.DatabaseServices.Entity> createTable(List<List<string>> rows, Teigha.Geometry.Point3d first, Teigha.Geometry.Point3d second)
+        {
+            int columns = 0;
+            foreach (var row in rows) columns = Math.Max(columns, row.Count);
+            var table = new Table { Position = new Teigha.Geometry.Point3d(Math.Min(first.X, second.X), Math.Max(first.Y, second.Y), 0) };
+            table.SetSize(rows.Count, columns);
+            table.SetRowHeight(Math.Abs(first.Y - second.Y) / rows.Count);
+            table.SetColumnWidth(Math.Abs(first.X - second.X) / columns);
+            for (int r = 0; r < rows.Count; r++)
+                for (int c = 0; c < rows[r].Count; c++)
+                    table.Cells[r, c].TextString = rows[r][c];
+            table.GenerateLayout();
+            return new List<Teigha.DatabaseServices.Entity> { table };
+        }
+    }
+
+    internal static class SecurityManager
+    {
+        /// <summary>Whether the key is a confirmed licence.</summary>
+        internal static bool Validity(CYLAVIO.BRIVOBEX.SCLKEY key) => Singletons.SingletonHolder07814.CheckLicense(key);
+    }
+
+    /// <summary>Defaults of the labelling commands.</summary>
+    internal static class DefaultValues
+    {
+        internal const int Zero = 0;
+        /// <summary>The label text height the user set.</summary>
+        internal static double GridTextSize => Settings.brivobex_userSettings.local.LB_Texthieght;
+        /// <summary>The coordinate label's height as a factor of the label height: the user's label factor.</summary>
+        internal static double LBLUTM_CoordinatesTextHeight => Settings.brivobex_userSettings.local.LB_Factor;
+    }
+
+    internal static class ProjectionTool
+    {
+        internal static (Models.Projection, Models.UnitLANNODEX) GetProjectionAndUnit(Document doc)
+        {
+            var (projection, lannodex, _) = doc.getCurrentCRSFullData();
+            return (projection, lannodex);
+        }
+
+        /// <summary>The grid (a block reference) the user picks; null when none is picked.</summary>
+        internal static ObjectId SelectGrid(LanlaZa.EditorInput.Editor ed)
+        {
+            var options = new LanlaZa.EditorInput.PromptEntityOptions("\nSelect grid: ");
+            options.SetRejectMessage("\nOnly a grid.");
+            options.AddAllowedClass(typeof(BlockReference), true);
+            var r = ed.GetEntity(options);
+            return r.Status == LanlaZa.EditorInput.PromptStatus.OK ? r.ObjectId : ObjectId.Null;
+        }
+
+        internal static void CheckDataingXData(string appName) => Utils.AssureRegApp(appName);
+
+        /// <summary>The grid's settings from its extended data: each "key:value" text as a pair.</summary>
+        internal static Dictionary<string, string> getXdatainDetail(BlockReference br)
+        {
+            var values = new Dictionary<string, string>();
+            ResultBuffer data = br.GetXDataForApplication(Settings.XdataApps.carto_GRID_XDataAppName);
+            if (data != null)
+                foreach (TypedValue v in data)
+                    if (v.TypeCode == (short)DxfCode.ExtendedDataAsciiString && v.Value.ToString().IndexOf(':') > 0)
+                    {
+                        string text = v.Value.ToString();
+                        int i = text.IndexOf(':');
+                        values[text.Substring(0, i)] = text.Substring(i + 1);
+                    }
+            return values;
+        }
+    }
+
+    /// <summary>Starting values of the polyline labelling settings; its dialog sets them.</summary>
+    internal static class LBLUTM_Data
+    {
+        internal static double dimRad, circleRad, textHeight, TableScale;
+    }
+
+    internal static class LBLUTM_PrecisionData
+    {
+        internal static int CoordinatesPrecision, DimensionPrecision;
+    }
+
+    internal static class LBLUTM_CheckData
+    {
+        internal static bool CreateDimensions, CreateAngularDimensions, ShowArea, ShowPerimeter, bVertex, bLinearDim, bAngularDim, bInsertTable;
+    }
+
+    internal static class CommandsCAD
+    {
+        internal static class Commands
+        {
+            /// <summary>The name with each character a drawing's symbol names can't hold replaced by '_'.</summary>
+            internal static string MakeValidCadName(string name)
+            {
+                var chars = name.ToCharArray();
+                for (int i = 0; i < chars.Length; i++)
+                    if ("<>/\\\":;?*|,=`".IndexOf(chars[i]) >= 0) chars[i] = '_';
+                return new string(chars);
+            }
+        }
+    }
+
+    /// <summary>Makes sure the drawing has what the parcel plotting writes: the lot
+    /// application and the cadaster layers.</summary>
+    internal static class CheckUpdateCadasterXData
+    {
+        internal static void CheckUpdate() => Utils.AssureRegApp(Settings.XdataApps.LOT_SD_XDataAppName);
+    }
+
+    internal static class CheckPreviewCadasterLayers
+    {
+        internal static void CheckPreview() => Instance.CreateLayerFolders();
+    }
+
+    internal static class PlotBoundaries
+    {
+        /// <summary>Adds the plot's boundary to the current space on the layer, with the extended data.</summary>
+        internal static void AppendXData(this Polyline boundary, string layer, ResultBuffer data)
+        {
+            boundary.Layer = layer;
+            boundary.XData = data;
+            CYLAVIO.Modify.Entity.AddToCurrentSpace(boundary);
+        }
+    }
+
+    internal static class PurgeLayers
+    {
+        /// <summary>Erases the layers no entity is on (never layer 0 or the current layer).</summary>
+        internal static void Purge()
+        {
+            Database db = HostApplicationServices.WorkingDatabase;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var used = new HashSet<ObjectId> { db.Clayer };
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId btrId in bt)
+                    foreach (ObjectId id in (BlockTableRecord)tr.GetObject(btrId, OpenMode.ForRead))
+                        used.Add(((Teigha.DatabaseServices.Entity)tr.GetObject(id, OpenMode.ForRead)).LayerId);
+                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
+                foreach (ObjectId id in layers)
+                {
+                    var layer = (LayerTableRecord)tr.GetObject(id, OpenMode.ForRead);
+                    if (layer.Name != "0" && !used.Contains(id)) { layer.UpgradeOpen(); layer.Erase(); }
+                }
+                tr.Commit();
+            }
+        }
+    }
+
     internal static class UndoRedo_Commands
     {
         /// <summary>Called when a command stops before it has drawn anything: there is nothing
