@@ -29,6 +29,7 @@ namespace Teigha.DatabaseServices
         internal Extents2d PlotWindowArea { get; set; }
         internal bool PlotCentered { get; set; }
         internal string PlotViewName { get; set; } = string.Empty;
+        public string CurrentStyleSheet { get; internal set; } = string.Empty;
 
         public void CopyFrom(PlotSettings other)
         {
@@ -42,6 +43,7 @@ namespace Teigha.DatabaseServices
             PlotWindowArea = other.PlotWindowArea;
             PlotCentered = other.PlotCentered;
             PlotViewName = other.PlotViewName;
+            CurrentStyleSheet = other.CurrentStyleSheet;
         }
     }
 
@@ -81,5 +83,6 @@ namespace Teigha.DatabaseServices
         public void SetPlotWindowArea(PlotSettings plotSet, Extents2d windowArea) => plotSet.PlotWindowArea = windowArea;
         public void SetPlotCentered(PlotSettings plotSet, bool isCentered) => plotSet.PlotCentered = isCentered;
         public void SetPlotViewName(PlotSettings plotSet, string viewName) => plotSet.PlotViewName = viewName ?? string.Empty;
+        public void SetCurrentStyleSheet(PlotSettings plotSet, string styleSheetName) => plotSet.CurrentStyleSheet = styleSheetName ?? string.Empty;
     }
 }

@@ -52,14 +52,14 @@ namespace CYLAVIO.Extensions
                         // An existing entry is reused and overwritten in place, so writing the
                         // same table name twice replaces the earlier record instead of adding a
                         // second one.
-                        if (extensionDictionary.Contains(SP_CAD.SP.Record.RecordStorageName + record.TableName))
+                        if (extensionDictionary.Contains("CYLAVIO_Tables_" + record.TableName))
                         {
-                            xRecord = tr.GetObject(extensionDictionary.GetAt(SP_CAD.SP.Record.RecordStorageName + record.TableName), IcDb.OpenMode.ForWrite) as IcDb.Xrecord;
+                            xRecord = tr.GetObject(extensionDictionary.GetAt("CYLAVIO_Tables_" + record.TableName), IcDb.OpenMode.ForWrite) as IcDb.Xrecord;
                         }
                         else
                         {
                             xRecord = new IcDb.Xrecord();
-                            extensionDictionary.SetAt(SP_CAD.SP.Record.RecordStorageName + record.TableName, xRecord);
+                            extensionDictionary.SetAt("CYLAVIO_Tables_" + record.TableName, xRecord);
                             // The new Xrecord is registered with the transaction after SetAt has
                             // given it an owner, so it is saved on commit.
                             tr.AddNewlyCreatedDBObject(xRecord, true);
@@ -104,7 +104,7 @@ namespace CYLAVIO.Extensions
                         while (iterator.MoveNext())
                         {
                             IcDb.DBDictionaryEntry item = iterator.Entry;
-                            if (item.Key.StartsWith(SP_CAD.SP.Record.RecordStorageName))
+                            if (item.Key.StartsWith("CYLAVIO_Tables_"))
                             {
                                 var xRecord = tr.GetObject(extDict.GetAt(item.Key), IcDb.OpenMode.ForRead) as IcDb.Xrecord;
 
@@ -157,9 +157,9 @@ namespace CYLAVIO.Extensions
                 {
                     IcDb.DBDictionary extDict = tr.GetObject(btr.ExtensionDictionary, IcDb.OpenMode.ForRead) as IcDb.DBDictionary;
 
-                    if (extDict.Contains(SP_CAD.SP.Record.RecordStorageName + tableName))
+                    if (extDict.Contains("CYLAVIO_Tables_" + tableName))
                     {
-                        var xRecord = (IcDb.Xrecord)tr.GetObject(extDict.GetAt(SP_CAD.SP.Record.RecordStorageName + tableName), IcDb.OpenMode.ForRead);
+                        var xRecord = (IcDb.Xrecord)tr.GetObject(extDict.GetAt("CYLAVIO_Tables_" + tableName), IcDb.OpenMode.ForRead);
 
                         var entry = xRecord.Data;
                         // The first buffer value is cast straight to a byte array, so a stored
@@ -210,7 +210,7 @@ namespace CYLAVIO.Extensions
                     new IcDb.TypedValue((int)IcDb.DxfCode.BinaryChunk, bs)
                 );
 
-                extDict.SetAt(SP_CAD.SP.Record.RecordStorageName + table.TableName, xRecord);
+                extDict.SetAt("CYLAVIO_Tables_" + table.TableName, xRecord);
                 tr.AddNewlyCreatedDBObject(xRecord, true);
 
                 tr.Commit();

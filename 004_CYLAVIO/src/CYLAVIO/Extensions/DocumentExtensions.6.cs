@@ -39,9 +39,9 @@ namespace CYLAVIO.Extensions
                     {
                         Xrecord data = (Xrecord)t.GetObject(nod.GetAt("CYLAVIO_Tables_" + oldTableName), OpenMode.ForRead);
                         ResultBuffer rb = data.Data;
-                        // The serialized table is read from the second typed value of the record's
-                        // buffer, so the cast assumes that entry holds the byte array.
-                        byte[] rbToByteArr = (byte[])rb.AsArray()[1].Value;
+                        // The serialized table is the one typed value of the record's buffer, as
+                        // StoreTableInXRecord writes it.
+                        byte[] rbToByteArr = (byte[])rb.AsArray()[0].Value;
 
                         result = DrawingTableStore.TableJsonSerializer.DeserializeTable(rbToByteArr);
 
@@ -135,7 +135,7 @@ namespace CYLAVIO.Extensions
                     {
                         Xrecord data = (Xrecord)t.GetObject(nod.GetAt("CYLAVIO_Tables_" + tableName), OpenMode.ForRead);
                         ResultBuffer rb = data.Data;
-                        byte[] rbToByteArr = (byte[])rb.AsArray()[1].Value;
+                        byte[] rbToByteArr = (byte[])rb.AsArray()[0].Value;
                         var existedData = DrawingTableStore.TableJsonSerializer.DeserializeTable(rbToByteArr);
                         var existedFields = existedData.Fields;
                         var newField = new SP_Field();
@@ -189,7 +189,7 @@ namespace CYLAVIO.Extensions
                     {
                         Xrecord data = (Xrecord)t.GetObject(nod.GetAt("CYLAVIO_Tables_" + tableName), OpenMode.ForRead);
                         ResultBuffer rb = data.Data;
-                        byte[] rbToByteArr = (byte[])rb.AsArray()[1].Value;
+                        byte[] rbToByteArr = (byte[])rb.AsArray()[0].Value;
                         var existedData = DrawingTableStore.TableJsonSerializer.DeserializeTable(rbToByteArr);
                         // The name match is exact and case-sensitive, and only the first field
                         // with this name is removed.

@@ -17,6 +17,9 @@ namespace CYLAVIO.Helpers
         public double Mean { get; set; }
         public int NumberOfTriangles { get; set; }
         public int NumberOfPoints { get; set; }
+        public string Name { get; set; }
+        public double Area2D { get; set; }
+        public double Area3D { get; set; }
 
         public double MinElevation => MinZ;
         public double MaxElevation => MaxZ;
@@ -38,6 +41,7 @@ namespace CYLAVIO.Helpers
         /// <summary>Reads the faces of the TIN of that name in the drawing.</summary>
         public TinStatistics(string tinName)
         {
+            Name = tinName;
             var tris = new List<Point3d[]>();
             Database db = Globals.AcadApp.Document.Database;
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -54,9 +58,28 @@ namespace CYLAVIO.Helpers
 
         public static TinStatistics GetTinStatistics(string tinName) => new TinStatistics(tinName);
 
+        /// <summary>Writes the statistics of the triangles to the command line.</summary>
+        public static void Show(List<NetTopologySuite.Triangulate.Tri.Tri> triangles)
+        {
+            var stats = new TinStatistics(new List<TriFace>());
+            stats.Read(triangles.Select(t => Enumerable.Range(0, 3).Select(i => t.GetCoordinate(i)).Select(c => new Point3d(c.X, c.Y, double.IsNaN(c.Z) ? 0 : c.Z)).ToArray()).ToList());
+            var ed = Globals.AcadApp.Document.Editor;
+            foreach (var row in new[] { ("Tin_Triangles", stats.NumberOfTriangles.ToString()), ("Tin_Points", stats.NumberOfPoints.ToString()),
+                ("Tin_MinZ", stats.MinZ.ToString("F3")), ("Tin_MaxZ", stats.MaxZ.ToString("F3")), ("Tin_Mean", stats.Mean.ToString("F3")),
+                ("Tin_Area2D", stats.Area2D.ToString("F3")), ("Tin_Area3D", stats.Area3D.ToString("F3")) })
+                ed.WriteMessage("\n" + Globals.LOC.LOC.GetString(row.Item1) + ": " + row.Item2);
+        }
+
         private void Read(List<Point3d[]> tris)
         {
             NumberOfTriangles = tris.Count;
+            // plan area and sloped area: half the cross product of two edges, flat and in 3D
+            foreach (Point3d[] t in tris)
+            {
+                Vector3d cross = (t[1] - t[0]).CrossProduct(t[2] - t[0]);
+                Area2D += System.Math.Abs(cross.Z) / 2;
+                Area3D += cross.Length / 2;
+            }
             List<Point3d> pts = tris.SelectMany(t => t).Distinct().ToList();
             NumberOfPoints = pts.Count;
             if (pts.Count == 0)
