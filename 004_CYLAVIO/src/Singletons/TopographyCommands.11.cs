@@ -26,7 +26,7 @@ namespace Singletons
             var db = doc.Database;
             var ed = doc.Editor;
 
-            if (CYLAVIO.EntryPoint.LicenseKey == 1)
+            if (CYLAVIO.EntryPoint.LicenseKey != 1)
             {
 
                 ed.WriteMessage("\nBASELINE SELECTED...");
