@@ -4,7 +4,6 @@ using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.KML;
 using CYLAVIO.ViewModels.Bing_VMs;
 using CYLAVIO.Views.Import_Views;
-using CYLAVIO.Views.OnlineMap_Views;
 using LanlaZa.ApplicationServices;
 
 namespace Singletons

@@ -21,7 +21,7 @@ namespace CYLAVIO.Helpers
 
             // With no points the default extents are returned unchanged.
             Teigha.DatabaseServices.Extents3d ex3 = new Teigha.DatabaseServices.Extents3d();
-            var points = pg.GetPoints();
+            var points = pg.points;
             foreach (var point in points)
             {
                 // Z is fixed at 0, so the box is a plan box. For points at (10, 5) and (20, 15)

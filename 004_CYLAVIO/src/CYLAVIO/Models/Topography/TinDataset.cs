@@ -39,12 +39,12 @@ namespace CYLAVIO.Models.Topography
 			this.minZ = this.stats.MinZ;
 			this.maxZ = this.stats.MaxZ;
 
-			string s_mean = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Mean"));
-			string s_q1 = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Q1"));
-			string s_q3 = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Q3"));
-			string s_median = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Median"));
-			string s_skew = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Skewness"));
-			string s_kurt = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Kurtosis"));
+			string s_mean = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean");
+			string s_q1 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q1");
+			string s_q3 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3");
+			string s_median = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median");
+			string s_skew = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Skewness");
+			string s_kurt = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Kurtosis");
 
 			// Values use plain ToString() here, so they show more digits than after
 			// setStatisticsData.
@@ -76,9 +76,9 @@ namespace CYLAVIO.Models.Topography
 			this.maxZ = this.stats.MaxZ;
 			TinStatisticsData = new ObservableCollection<KeyValuePair<string, string>>(new List<KeyValuePair<string, string>>
 			{
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Mean")), this.stats.MaxZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Median")), this.stats.MinZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Q3")), this.stats.Mean.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean"), this.stats.MaxZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median"), this.stats.MinZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3"), this.stats.Mean.ToString()),
 			});
 			_ToggleVisibilityCommand = new RelayCommand(_ => ToggleVisibility());
 		}
@@ -98,9 +98,9 @@ namespace CYLAVIO.Models.Topography
 			this.maxZ = this.stats.MaxZ;
 			TinStatisticsData = new ObservableCollection<KeyValuePair<string, string>>(new List<KeyValuePair<string, string>>
 			{
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Mean")), this.stats.MaxZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Median")), this.stats.MinZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Q3")), this.stats.Mean.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean"), this.stats.MaxZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median"), this.stats.MinZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3"), this.stats.Mean.ToString()),
 			});
 			_ToggleVisibilityCommand = new RelayCommand(_ => ToggleVisibility());
 		}
@@ -375,12 +375,12 @@ namespace CYLAVIO.Models.Topography
 		public void setStatisticsData()
 		{
 
-			string s_mean = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Mean"));
-			string s_q1 = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Q1"));
-			string s_q3 = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Q3"));
-			string s_median = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Median"));
-			string s_skew = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Skewness"));
-			string s_kurt = CYLAVIO.Globals.LOC.LOC.GetString(Constants.SCADControlText("Tin_Kurtosis"));
+			string s_mean = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean");
+			string s_q1 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q1");
+			string s_q3 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3");
+			string s_median = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median");
+			string s_skew = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Skewness");
+			string s_kurt = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Kurtosis");
 
 			// "N2" follows the current culture, so 1234.5 shows as "1,234.50" under en-US; counts
 			// stay unformatted.

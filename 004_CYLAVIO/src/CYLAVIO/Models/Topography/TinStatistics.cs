@@ -17,6 +17,14 @@ namespace CYLAVIO.Helpers
         public double Mean { get; set; }
         public int NumberOfTriangles { get; set; }
         public int NumberOfPoints { get; set; }
+        public string Name { get; set; }
+        public double MinX { get; set; }
+        public double MinY { get; set; }
+        public double MaxX { get; set; }
+        public double MaxY { get; set; }
+        /// <summary>Summed area of the triangles in plan and in space.</summary>
+        public double Area2D { get; set; }
+        public double Area3D { get; set; }
 
         public double MinElevation => MinZ;
         public double MaxElevation => MaxZ;
@@ -38,6 +46,7 @@ namespace CYLAVIO.Helpers
         /// <summary>Reads the faces of the TIN of that name in the drawing.</summary>
         public TinStatistics(string tinName)
         {
+            Name = tinName;
             var tris = new List<Point3d[]>();
             Database db = Globals.AcadApp.Document.Database;
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -57,6 +66,12 @@ namespace CYLAVIO.Helpers
         private void Read(List<Point3d[]> tris)
         {
             NumberOfTriangles = tris.Count;
+            foreach (Point3d[] t in tris)
+            {
+                Vector3d a = t[1] - t[0], b = t[2] - t[0];
+                Area2D += System.Math.Abs(a.X * b.Y - a.Y * b.X) / 2.0;
+                Area3D += a.CrossProduct(b).Length / 2.0;
+            }
             List<Point3d> pts = tris.SelectMany(t => t).Distinct().ToList();
             NumberOfPoints = pts.Count;
             if (pts.Count == 0)
@@ -64,6 +79,10 @@ namespace CYLAVIO.Helpers
             MinZ = pts.Min(p => p.Z);
             MaxZ = pts.Max(p => p.Z);
             Mean = pts.Average(p => p.Z);
+            MinX = pts.Min(p => p.X);
+            MinY = pts.Min(p => p.Y);
+            MaxX = pts.Max(p => p.X);
+            MaxY = pts.Max(p => p.Y);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace CYLAVIO.Views.Cadaster_Views
         public static void RefreshUtilizedLots()
         {
             List<Lot> lots = PolylineCutter.LoadLotList();
-            var repeated = lots.GroupBy(l => l.SID).Where(g => g.Count() > 1).SelectMany(g => g).Select(l => l.ObjectId).ToList();
+            var repeated = lots.GroupBy(l => l.lotID).Where(g => g.Count() > 1).SelectMany(g => g).Select(l => l.oid).ToList();
             var file = new XElement("UtilizedLots", repeated.Select(id => new XElement("Lot", new XAttribute("Handle", id.Handle.ToString()))));
             file.Save(UtilizedLotsFile(ActiveDocument.Database));
             ClearUtilizedLots();

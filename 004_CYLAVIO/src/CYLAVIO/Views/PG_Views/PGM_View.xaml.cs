@@ -1,5 +1,6 @@
 using LanlaZa.Windows;
 using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
 using CYLAVIO.Models.PointGroup;
 using CYLAVIO.ViewModels;
 using CYLAVIO.ViewModels.PG_VMs;
@@ -152,7 +153,7 @@ namespace CYLAVIO.Views.PG_Views
             // Matches by name from the button's CommandParameter; with duplicate names only the
             // first group is used, and with no match pntGroup is null.
             var pntGroup = pgmVM.PointGroups.Where(x => x.Name == groupName.ToString()).FirstOrDefault();
-            var extntGroup = pntGroup.ZoomExtents();
+            var extntGroup = pntGroup.getExtents();
             doc.Editor.Zoom(extntGroup);
         }
 
@@ -173,7 +174,7 @@ namespace CYLAVIO.Views.PG_Views
                 if (MessageBox.Show(LanguageManager.GetString("Eliminar_grupo") + " '" + pntGroup.Name + "'?", "Eliminar", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                     return;
 
-                pntGroup.Delete();
+                pntGroup.DeletePointGroup();
             }
 
             // Refreshes even when no group matched, so the list is resynced with the drawing

@@ -545,8 +545,8 @@ namespace CYLAVIO.Views.Topography_Views
             {
                 // Z is set to 0.0 on both corners, so the zoom uses only the plan extent of the
                 // dataset bounds.
-                Point3d minPoint = new Point3d(tinds.Bounds.MinX, tinds.Bounds.MinY, 0.0);
-                Point3d maxPoint = new Point3d(tinds.Bounds.MaxX, tinds.Bounds.MaxY, 0.0);
+                Point3d minPoint = new Point3d(tinds.Statistics.MinX, tinds.Statistics.MinY, 0.0);
+                Point3d maxPoint = new Point3d(tinds.Statistics.MaxX, tinds.Statistics.MaxY, 0.0);
                 Extents3d ext = new Extents3d(minPoint, maxPoint);
                 MSMUtils.ZoomToExtents(doc.Editor, ext);
             }
