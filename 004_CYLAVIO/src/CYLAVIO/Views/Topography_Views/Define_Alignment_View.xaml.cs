@@ -29,14 +29,14 @@ namespace CYLAVIO.Views.Topography_Views
         public Define_Alignment_View(string name, List<string> names)
         {
             InitializeComponent();
-            Title = CadDictionary.Codes["Define_Alignment"];
-            ValidateButton.Content = CadDictionary.Codes["Validate"];
-            StatusLabel.Content = CadDictionary.Codes["Alignments"];
-            GetEntityButton.Content = CadDictionary.Codes["Select"];
-            ((GridView)AlignmentList.View).Columns[0].Header = CadDictionary.Codes["Name"];
-            ((GridView)AlignmentList.View).Columns[1].Header = CadDictionary.Codes["Length"];
-            ((GridView)AlignmentList.View).Columns[2].Header = CadDictionary.Codes["Color"];
-            ((GridView)AlignmentList.View).Columns[3].Header = CadDictionary.Codes["Actions"];
+            Title = LanguageManager.GetString("Define_Alignment");
+            ValidateButton.Content = LanguageManager.GetString("Validate");
+            StatusLabel.Content = LanguageManager.GetString("Alignments");
+            GetEntityButton.Content = LanguageManager.GetString("Select");
+            ((GridView)AlignmentList.View).Columns[0].Header = LanguageManager.GetString("Name");
+            ((GridView)AlignmentList.View).Columns[1].Header = LanguageManager.GetString("Length");
+            ((GridView)AlignmentList.View).Columns[2].Header = LanguageManager.GetString("Color");
+            ((GridView)AlignmentList.View).Columns[3].Header = LanguageManager.GetString("Actions");
             viewModel = new AlignmentViewModel2(name, names);
             DataContext = viewModel;
             this.names = names;
@@ -63,8 +63,8 @@ namespace CYLAVIO.Views.Topography_Views
             EditorUserInteraction userInteraction = editor.StartUserInteraction(this);
             try
             {
-                PromptEntityOptions promptEntityOptions = new PromptEntityOptions("\n" + CadDictionary.Codes["SelectAnything"]);
-                promptEntityOptions.SetRejectMessage("\n" + CadDictionary.Codes["SelectCorretly"]);
+                PromptEntityOptions promptEntityOptions = new PromptEntityOptions("\n" + LanguageManager.GetString("SelectAnything"));
+                promptEntityOptions.SetRejectMessage("\n" + LanguageManager.GetString("SelectCorretly"));
                 promptEntityOptions.AddAllowedClass(typeof(Polyline), false);
                 PromptEntityResult promptEntityResult = editor.GetEntity(promptEntityOptions);
                 // Any other status, such as a keyword or none, falls through and uses the returned
@@ -111,7 +111,7 @@ namespace CYLAVIO.Views.Topography_Views
                 else
                 {
                     alignment = Enumerable.FirstOrDefault(Enumerable.Where(viewModel.Get_Current_Alignment_List(), (Alignment a) => a.DWG_Id == alignment.DWG_Id));
-                    WindowService.Show_Warning_Message(CadDictionary.Codes["AddedTo"] + alignment.Name);
+                    WindowService.Show_Warning_Message(LanguageManager.GetString("AddedTo") + alignment.Name);
                 }
                 userInteraction.End();
             }
@@ -158,7 +158,7 @@ namespace CYLAVIO.Views.Topography_Views
             // name passes on to the repeat check.
             if (Enumerable.Count(list2) > 1)
             {
-                WindowService.Show_Warning_Message(CadDictionary.Codes["ExistingAlignments"]);
+                WindowService.Show_Warning_Message(LanguageManager.GetString("ExistingAlignments"));
                 ViewModel.Verificar_Alinhamentos_Selecionados(viewModel, false);
                 return;
             }
@@ -167,7 +167,7 @@ namespace CYLAVIO.Views.Topography_Views
             List<Alignment> list3 = Enumerable.ToList(list.getAllRepeated((Alignment a) => a.Name));
             if (Enumerable.Count(list3) > 1)
             {
-                WindowService.Show_Warning_Message(CadDictionary.Codes["RepeatedAlignment"] + "((" + Enumerable.First(list3).Name + CadDictionary.Codes["SelectValidAlignment"]);
+                WindowService.Show_Warning_Message(LanguageManager.GetString("RepeatedAlignment") + "((" + Enumerable.First(list3).Name + LanguageManager.GetString("SelectValidAlignment"));
                 return;
             }
             // Acceptance is reported to the view model only after both checks pass.
@@ -245,12 +245,12 @@ namespace CYLAVIO.Views.Topography_Views
             Alignment obj2 = Enumerable.FirstOrDefault(Enumerable.Where(viewModel.Get_Current_Alignment_List(), (Alignment a) => a.DWG_Id == objectId));
             string[] text = new string[6]
             {
-                CadDictionary.Codes["RemoveAlignment?"],
+                LanguageManager.GetString("RemoveAlignment?"),
                 "((",
                 obj2.Name,
                 "\n",
                 Environment.NewLine,
-                CadDictionary.Codes["Troca_Alinhamento"]
+                LanguageManager.GetString("Troca_Alinhamento")
             };
             System.Windows.Forms.DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(string.Concat(text), "Alignment", System.Windows.Forms.MessageBoxButtons.YesNo);
             if (dialogResult == System.Windows.Forms.DialogResult.Yes)

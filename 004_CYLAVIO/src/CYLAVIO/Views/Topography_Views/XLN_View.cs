@@ -28,27 +28,27 @@ namespace CYLAVIO.Views.Topography_Views
         public XLN_View(List<CYLAVIO.Models.Topography.Alignment> alignNames)
         {
             InitializeComponent();
-            AlignLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Alignment_Name);
-            StartLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Start);
-            ElevationLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Elevation);
-            VariableLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Variable_Offset);
-            LabelLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Label_Name);
-            EndLabel.Content = Loaddll.GetLocalizedString(CommandConstant.End);
-            OffsetLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Offset);
-            FixLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Fix_Offset);
-            WidthLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Width);
-            TextLabel.Content = Loaddll.GetLocalizedString(CommandConstant.Text_Height);
-            FixRadioButton.Content = Loaddll.GetLocalizedString(CommandConstant.Fixed);
-            VariableRadioButton.Content = Loaddll.GetLocalizedString(CommandConstant.Variable);
-            LabelCheckBox.Content = Loaddll.GetLocalizedString(CommandConstant.Label);
-            ModelPreviewButton.Content = Loaddll.GetLocalizedString(CommandConstant.Preview);
-            Title = Loaddll.GetLocalizedString(CommandConstant.Cross_Section);
-            ApplyButton.Content = Loaddll.GetLocalizedString(CommandConstant.Apply);
-            CloseButton.Content = Loaddll.GetLocalizedString(CommandConstant.Close);
+            AlignLabel.Content = LanguageManager.GetString("Alignment_Name");
+            StartLabel.Content = LanguageManager.GetString("Start");
+            ElevationLabel.Content = LanguageManager.GetString("Elevation");
+            VariableLabel.Content = LanguageManager.GetString("Variable_Offset");
+            LabelLabel.Content = LanguageManager.GetString("Label_Name");
+            EndLabel.Content = LanguageManager.GetString("End");
+            OffsetLabel.Content = LanguageManager.GetString("Offset");
+            FixLabel.Content = LanguageManager.GetString("Fix_Offset");
+            WidthLabel.Content = LanguageManager.GetString("Width");
+            TextLabel.Content = LanguageManager.GetString("Text_Height");
+            FixRadioButton.Content = LanguageManager.GetString("Fixed");
+            VariableRadioButton.Content = LanguageManager.GetString("Variable");
+            LabelCheckBox.Content = LanguageManager.GetString("Label");
+            ModelPreviewButton.Content = LanguageManager.GetString("Preview");
+            Title = LanguageManager.GetString("Cross_Section");
+            ApplyButton.Content = LanguageManager.GetString("Apply");
+            CloseButton.Content = LanguageManager.GetString("Close");
             // The alignment list is handed straight to the view model, which the AlignComboBox
             // binds to through Alignments and SelectedAlignment.
             _xLNModel = new AlignmentViewModel(alignNames);
-            Loaddll.setLocalizationDataContext(this, _xLNModel);
+            DataContext = _xLNModel;
             // The view model closes this window through CloseAction. An action that is already set
             // is kept, so the view model can supply its own close behaviour.
             if (_xLNModel.CloseAction == null)
@@ -197,7 +197,7 @@ namespace CYLAVIO.Views.Topography_Views
             // ui.End brings it back.
             using (EditorUserInteraction ui = ed.StartUserInteraction(this))
             {
-                Loaddll.WriteMessage("Select Existing Boundary Polyline.");
+                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Select Existing Boundary Polyline.");
                 double sx = _xLNModel.ProjectStation;
                 double sy = _xLNModel.PrjElevation;
                 // Id is only set by getEntity_Click. If no polyline has been picked, GetObject and
@@ -258,7 +258,7 @@ namespace CYLAVIO.Views.Topography_Views
                 }
                 catch (Teigha.Runtime.Exception ex)
                 {
-                    Loaddll.WriteMessage("Boundary Unsuccessful." + ex.Message);
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Boundary Unsuccessful." + ex.Message);
                 }
                 ui.End();
             }
@@ -400,7 +400,7 @@ namespace CYLAVIO.Views.Topography_Views
             Database db = acDoc.Database; //create a database;
             using (EditorUserInteraction ui = ed.StartUserInteraction(this))
             {
-                Loaddll.WriteMessage("Select Existing Boundary Polyline.");
+                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Select Existing Boundary Polyline.");
                 // Select polyline
                 PromptEntityOptions enOpts = new PromptEntityOptions("\nSelect Design Profile Line");
                 enOpts.SetRejectMessage("\nNot Polyline. Try Again.");
