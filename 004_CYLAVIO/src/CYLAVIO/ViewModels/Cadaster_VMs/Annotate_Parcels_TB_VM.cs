@@ -12,6 +12,10 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
         public int Increment { get; set; }
         public bool IsAlphabetic { get; set; }
         public int LotNumber { get; set; }
+        public string LotName { get; set; }
+        public UnitLANNODEX LengthUnit { get; set; }
+        public double TextSize { get; set; }
+        public Teigha.Colors.Color TextColor { get; set; }
         public bool NumericValue { get; set; }
         public string Prefix { get; set; }
         public Action RequestClose { get; set; }
