@@ -60,8 +60,8 @@ namespace CYLAVIO.Extensions {
                 foreach (var l in tFaceLineEdges)
                 {
                     if (l == null) continue;
-                    var pL1 = new Point3d(l.Start.X, l.Start.Y, 0);
-                    var pL2 = new Point3d(l.End.X, l.End.Y, 0);
+                    var pL1 = new Point3d(l.StartPoint.X, l.StartPoint.Y, 0);
+                    var pL2 = new Point3d(l.EndPoint.X, l.EndPoint.Y, 0);
                     var pLine = new Teigha.DatabaseServices.Line(pL1, pL2);
                     try
                     {

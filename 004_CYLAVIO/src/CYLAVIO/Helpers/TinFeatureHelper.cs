@@ -8,6 +8,8 @@ using Teigha.Geometry;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
 using Singletons;
+using CYLAVIO.Extensions;
+using ResMgr = CYLAVIO.Views.LanguageManager;
 namespace CYLAVIO.Helpers
 {
     /// <summary>
@@ -35,7 +37,7 @@ namespace CYLAVIO.Helpers
 
             // All three commands need at least one entity carrying xdata in the drawing before
             // they can run.
-            long entCount = XdataHelper.GetXdataEntityCount(db);
+            long entCount = XLSE_DT_Service.CountXdataEntities(db);
             if (entCount == 0)
             {
                 Application.ShowAlertDialog(ResMgr.GetString("XData entity not found."));
@@ -43,10 +45,10 @@ namespace CYLAVIO.Helpers
             }
 
             //add regapp
-            XdataHelper.PermittedAdd(XdataApps.xdataXLSECapp);
+            Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
             //get Line
-            Line line = EntityHelper.SelectLine();
+            Line line = CYLAVIO.JIGS.LineJigger.Jig();
             if (line == null) return;
             // A zero-length line gives no direction for the section, so it is rejected before
             // building.
@@ -78,7 +80,7 @@ namespace CYLAVIO.Helpers
                 return;
             }
 
-            long entCount = XdataHelper.GetXdataEntityCount(db);
+            long entCount = XLSE_DT_Service.CountXdataEntities(db);
             if (entCount == 0)
             {
                 Application.ShowAlertDialog(ResMgr.GetString("XData entity not found."));
@@ -86,7 +88,7 @@ namespace CYLAVIO.Helpers
             }
 
             //add regapp
-            XdataHelper.PermittedAdd(XdataApps.xdataXLSECapp);
+            Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
             //get Polyline
             ObjectId targetPolyline = ObjectId.Null;
@@ -136,7 +138,7 @@ namespace CYLAVIO.Helpers
                 return;
             }
 
-            long entCount = XdataHelper.GetXdataEntityCount(db);
+            long entCount = XLSE_DT_Service.CountXdataEntities(db);
             if (entCount == 0)
             {
                 Application.ShowAlertDialog(ResMgr.GetString("XData entity not found."));
@@ -144,12 +146,12 @@ namespace CYLAVIO.Helpers
             }
 
             //add regapp
-            XdataHelper.PermittedAdd(XdataApps.xdataXLSECapp);
+            Utils.AssureRegApp(XdataApps.xdataXLSECapp);
             // Draping also needs the TIN application name registered, unlike the section and
             // profile commands.
-            XdataHelper.PermittedAdd(XdataApps.xDataTinApp);
+            Utils.AssureRegApp(XdataApps.xDataTinApp);
 
-            SelectionSet ss = XdataHelper.GetSsFromXdata("LWPOLYLINE,LINE,SPLINE,CIRCLE,ELLIPSE,TEXT,INSERT,POINT"); //プロジェクション解析対象の図形の選択
+            SelectionSet ss = UserInput.getSelectionSetFromUser("LWPOLYLINE,LINE,SPLINE,CIRCLE,ELLIPSE,TEXT,INSERT,POINT"); //プロジェクション解析対象の図形の選択
             if (ss == null) return;
             ObjectId[] idarray = ss.GetObjectIds();
 
@@ -161,7 +163,7 @@ namespace CYLAVIO.Helpers
             kwl.Add(ResMgr.GetString("Top."));
 
             string prompt = "\n" + ResMgr.GetString("How to use input polyline ?");
-            string kw = ed.KeyWordInput(prompt, kwl, TopographyCommands.LastResultIndex);
+            string kw = ed.getKeywordSelection(prompt, kwl, TopographyCommands.LastResultIndex);
             if (kw == null) return;
             // Choosing the first keyword sets erase, so every processed source entity is erased
             // after its draped copy is made.
@@ -169,10 +171,10 @@ namespace CYLAVIO.Helpers
             // Stores the chosen index so the same keyword is offered as the default next time.
             TopographyCommands.LastResultIndex = kwl.IndexOf(kw);
 
-            ObjectIdCollection tinIds = new ObjectIdCollection(tds.TinIds);
+            ObjectIdCollection tinIds = TinMetadataHelper.getTriangleIdsByGUIDNoLock(tds.drawingFile);
             // The triangle list is built once and shared by every selected entity, rather than
             // rebuilt per entity.
-            List<TriFace> faceList = XlsecHelper.GetFaceList(tinIds, 0.0);
+            List<TriFace> faceList = tinIds.getListOfTRIs(0.0);
             using (DocumentLock docLock = doc.LockDocument())
             {
                 using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -195,7 +197,7 @@ namespace CYLAVIO.Helpers
                             }
                             else if (ent is Line)
                             {
-                                curPoly = EntityHelper.TransformER2PL(ent); //直線をポリラインに変換取得
+                                curPoly = ent.ConvertToPOlyline(); //直線をポリラインに変換取得
                             }
                             else if (ent is Spline)
                             {
@@ -203,36 +205,36 @@ namespace CYLAVIO.Helpers
                                 // Closed splines are skipped with continue, which also skips the
                                 // erase step, so they always stay in the drawing.
                                 if (spline.Closed == true) continue; //閉曲線は解析対象としない
-                                curPoly = EntityHelper.TransformER2PL(ent); //スプラインをポリラインに変換
+                                curPoly = ent.ConvertToPOlyline(); //スプラインをポリラインに変換
                             }
                             else if (ent is Circle)
                             {
                                 Circle circle = (Circle)ent;
                                 // The circle becomes a 64-sided polygon, so each side spans 360/64
                                 // = 5.625 degrees of the circle.
-                                curPoly = EntityHelper.CirArc2CirPL(circle, 64); //64多角形で近似
+                                curPoly = circle.ToPolyline(64); //64多角形で近似
                             }
                             else if (ent is Ellipse)
                             {
                                 Ellipse ellipse = (Ellipse)ent;
-                                curPoly = EntityHelper.TransformER2PL(ellipse); //楕円をポリラインに変換
+                                curPoly = ellipse.ConvertToPOlyline(); //楕円をポリラインに変換
                             }
 
                             Point3dCollection pts = new Point3dCollection();
                             // Only the triangles found along this path are given to the profile.
                             // Points and blocks instead search the full face list.
-                            List<TriFace> pmlnList = XlsecHelper.Search3rdWidthFaceList(curPoly, faceList);
+                            List<TriFace> pmlnList = faceList.Where(f => f.doesIntersect(curPoly)).ToList();
 
-                            LPROFILE lpf = new LPROFILE("XLS_" + tds.TopoName + "_PROF", curPoly); //縦断平面線形データ作成
-                            lpf.FaceList = pmlnList;//縦断平面に接触する三角形群取得
+                            LPROFILE lpf = new LPROFILE("XLS_" + tds.Name + "_PROF", curPoly); //縦断平面線形データ作成
+                            lpf.evaluateOffElevPairsFromTin(pmlnList);//縦断平面に接触する三角形群取得
 
-                            pts = lpf.CalcProf3dPolyPoints(); //ポリライン図形の三次元座標配列生成
+                            pts = lpf.toPoint3DCollection(); //ポリライン図形の三次元座標配列生成
                             // A 3D polyline needs at least two vertices. Entities whose profile
                             // gives none or one point are skipped and, like closed splines, not
                             // erased.
                             if (pts.Count <= 1) continue; //線分で無い場合は投影しない
 
-                            Polyline3d poly3d = EntityHelper.Draw3dPolyline(pts);
+                            Polyline3d poly3d = pts.get3dPolyline();
                             // Colour index 1 is applied to every draped result, so results can be
                             // told apart from their sources.
                             poly3d.ColorIndex = 1;
@@ -247,16 +249,16 @@ namespace CYLAVIO.Helpers
                                 DBPoint dbPoint = ent as DBPoint;
                                 Point3d offset = dbPoint.Position;
                                 point0 = new Point2d(offset.X, offset.Y); //オフセット位置を設定
-                                TriFace face = XlsecHelper.GetFace(faceList, point0); //原点 (origin) を含む三角形を探す
+                                TriFace face = faceList.getPointTriFace(point0); //原点 (origin) を含む三角形を探す
                                 // A point outside every triangle ends the whole command here. The
                                 // transaction is then disposed without Commit, so nothing drawn so
                                 // far in this run is kept and no source is erased.
                                 if (face == null) return;
-                                double h = XlsecHelper.GetZ(face, point0); // Ｚ座標を計算する。
+                                double h = face.getZ(point0); // Ｚ座標を計算する。
 
                                 Point3d p = new Point3d(dbPoint.Position.X, dbPoint.Position.Y, h); // 投影後の点位置
 
-                                DBPoint point = EntityHelper.DrawPoint(p);
+                                DBPoint point = new DBPoint(p);
                                 point.ColorIndex = 1;
                                 btr.AppendEntity(point);
                                 tr.AddNewlyCreatedDBObject(point, true);
@@ -268,11 +270,11 @@ namespace CYLAVIO.Helpers
                                 DBText dbText = ent.Clone() as DBText;
                                 Point3d offset = dbText.Position;
                                 point0 = new Point2d(offset.X, offset.Y); //オフセット位置を取得
-                                TriFace face = XlsecHelper.GetFace(faceList, point0); //原点 (origin) を含む三角形を探す
+                                TriFace face = faceList.getPointTriFace(point0); //原点 (origin) を含む三角形を探す
                                 // As with points, a text outside the surface ends the command and
                                 // rolls back all earlier results from this run.
                                 if (face == null) return;
-                                double h = XlsecHelper.GetZ(face, point0); // Ｚ座標を計算する。
+                                double h = face.getZ(point0); // Ｚ座標を計算する。
 
                                 Point3d p = new Point3d(dbText.Position.X, dbText.Position.Y, h); // 投影後の点位置
 
@@ -289,12 +291,12 @@ namespace CYLAVIO.Helpers
                                 Point3d offset = brf.Position; // オフセット位置
                                 Point2d point2d = new Point2d(offset.X, offset.Y);
 
-                                TriFace face = XlsecHelper.GetFace(pmlnList, point2d); //原点 (origin) を含む三角形を探す
+                                TriFace face = pmlnList.getPointTriFace(point2d); //原点 (origin) を含む三角形を探す
                                 // As with points, a block outside the surface ends the command and
                                 // rolls back all earlier results from this run.
                                 if (face == null) return;
 
-                                double h = XlsecHelper.GetZ(face, point2d); // Z 座標を計算する。
+                                double h = face.getZ(point2d); // Z 座標を計算する。
                                 Point3d p = new Point3d(brf.Position.X, brf.Position.Y, h); // 投影後の点位置
                                 brf.Position = p; //移動
                                 brf.ColorIndex = 1;

@@ -7,11 +7,10 @@ using Teigha.Runtime;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.Settings;
+using CYLAVIO.Extensions;
 using TriangleNet;
 using TriangleNet.Geometry;
 using TriangleNet.Meshing;
-using TriangleNet.Smoothing;
-using TriangleNet.Tools;
 using TriangleNet.Topology;
 
 namespace CYLAVIO.Helpers
@@ -33,7 +32,7 @@ namespace CYLAVIO.Helpers
             ResultBuffer rbFrom = new ResultBuffer();
             List<Point3d> zoneP3ds = new List<Point3d>();
 
-            Point3dCollection ptcol = Tin_Helper.ConvertPolylinetoPoint3dColection(boundary);
+            Point3dCollection ptcol = boundary.get3DPointCollection();
             List<TriangleNet.Geometry.Vertex> vertexList = new List<TriangleNet.Geometry.Vertex>();
             List<Segment> segmentsList;
             ProgressMeter progress;
@@ -44,10 +43,10 @@ namespace CYLAVIO.Helpers
             for (int i = 0; i < boundary.NumberOfVertices; i += 1)
             {
                 Point2d bndPoint = boundary.GetPoint2dAt(i);
-                Face aface = Tin_Helper.getCoincidantFaceWithPoint2d(AllFaces, bndPoint);
+                Face aface = AllFaces.getPointFace(bndPoint);
                 if (aface != null)
                 {
-                    double Zvalue = Tin_Helper.getFaceZfromPoint2d(aface, bndPoint);
+                    double Zvalue = aface.getZ(bndPoint);
                     TriangleNet.Geometry.Vertex v = new TriangleNet.Geometry.Vertex(bndPoint.X, bndPoint.Y);
                     v.Z = Zvalue;
                     vertexList.Add(v);
@@ -73,11 +72,11 @@ namespace CYLAVIO.Helpers
                 // out.
                 if (pp0.Z != 0.0 && pp1.Z != 0.0 && pp2.Z != 0.0)
                 {
-                    // The Face only carries the triangle's corners into a segment; it is never
-                    // added to the database, so it is disposed straight away.
+                    // The Face only carries the triangle's corners into its edge segments; it is
+                    // never added to the database, so it is disposed straight away.
                     using (Face f = new Face(pp0, pp1, pp2, pp2, false, false, false, false))
                     {
-                        segmentsList.Add(Tin_Helper.getSegmentFromFace(f));
+                        segmentsList.AddRange(f.getSegments());
                     }
                 }
 
@@ -100,7 +99,7 @@ namespace CYLAVIO.Helpers
             {
                 Contour c1 = new Contour(vertexList, 1, true);
                 IMesh the_mesh1 = null;
-                the_mesh1 = Tin_Helper.triangulateWithContour(segmentsList, c1);
+                the_mesh1 = segmentsList.Clip(c1);
                 progress.MeterProgress();
                 System.Windows.Forms.Application.DoEvents();
                 Application.UpdateScreen();
@@ -130,8 +129,8 @@ namespace CYLAVIO.Helpers
                         f.Layer = Layers.TinLayer;
                         // A face is kept only when its centre point tests against the boundary, so
                         // a face that crosses the outline is kept or dropped as a whole.
-                        Point3d mpt = Helpers.Tin_Helper.getFacePointCenter(f);
-                        if (Helpers.Tin_Helper.isPointCoincidentWithPolyline(mpt, boundary))
+                        Point3d mpt = f.getfaceCentroid();
+                        if (mpt.InsidePolygon(boundary))
                         {
                             f.Layer = Layers.TinLayer;
                             AllFace.Add(f);
@@ -143,8 +142,8 @@ namespace CYLAVIO.Helpers
 
                 // With no faces kept, these come only from the helper calls; the starting values
                 // of ±1e308 are overwritten either way.
-                MaximumElevation = Tin_Helper.getMaximumZFaceElevation(AllFace);
-                MinimumElevation = Tin_Helper.getMinimumZFaceElevation(AllFace);
+                MaximumElevation = AllFace.getMaxZ();
+                MinimumElevation = AllFace.getMinZ();
                 ResultBuffer rb = new ResultBuffer();
                 rb.Add(new TypedValue(1001, Settings.XdataApps.xDataTinApp));
                 ResultBuffer rbTo1 = rb;
