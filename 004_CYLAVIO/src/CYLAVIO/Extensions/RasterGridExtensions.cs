@@ -8,7 +8,7 @@ namespace CYLAVIO.Extensions
         public static Point3d toPoint3d(this cell cell)
         {
             // The cell value becomes the Z coordinate.
-            return new Point3d(cell.x, cell.y, cell.val);
+            return new Point3d(cell.x, cell.y, cell.z);
         }
     }
 }

@@ -94,7 +94,7 @@ namespace CYLAVIO.Helpers
         {
             foreach (var tile in tiles)
             {
-                string destinationFilePath = tile.DestinationFilePath;
+                string destinationFilePath = tile.filePath;
                 // This stops at the first missing file. An empty tile list returns true.
                 if (!File.Exists(destinationFilePath))
                 {
