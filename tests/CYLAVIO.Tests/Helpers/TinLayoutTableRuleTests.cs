@@ -1,5 +1,6 @@
 // Tests of the rules the TIN, section-sheet and data-table jobs rest on: the surfaces and surface
-// records a drawing lists, the layout and viewport set-up of a sheet, and the drawing's data tables.
+// records a drawing lists, the layout and viewport set-up of a sheet, the drawing's data tables,
+// and the command a double-clicked block opens.
 using System;
 using System.IO;
 using System.Linq;
@@ -121,6 +122,34 @@ namespace CYLAVIO.Tests.Helpers
             Assert.Equal(("Lots", "Area", FieldDataType.Decimal), (lots.Name, lots.Fields.Single().Name, lots.Fields.Single().FieldType));
             Assert.True(doc.DeleteTableFromXRecord("Lots"));
             Assert.False(doc.DeleteTableFromXRecord("Lots"));
+        }
+        [Fact]
+        public void DoubleClickedBlocksMapToTheirCommandsByName()
+        {
+            Console.SetOut(new StringWriter());
+            Database db = Application.DocumentManager.Add("").Database;
+            ObjectId Insert(string blockName)
+            {
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                    var def = new BlockTableRecord { Name = blockName };
+                    ObjectId defId = bt.Add(def);
+                    tr.AddNewlyCreatedDBObject(def, true);
+                    var br = new BlockReference(Point3d.Origin, defId);
+                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                    ObjectId id = ms.AppendEntity(br);
+                    tr.AddNewlyCreatedDBObject(br, true);
+                    tr.Commit();
+                    return id;
+                }
+            }
+            // The key is the block name's second piece, between the first '_' and a '('.
+            var mappers = CYLAVIO.DoubleClickHandler.CustomCommandsFactory.CreateDefaultCustomCommandMappers();
+            Assert.Equal("CYLAVIO_SUITE_OPEN_FIRELINES", mappers.getclass(Insert("X_FIRELINE(2)")));
+            Assert.Equal("CYLAVIO_SUITE_OPEN_LINECOLORS", mappers.getclass(Insert("Z_LINECOLOR")));
+            Assert.Null(mappers.getclass(Insert("PLAIN")));
+            Assert.Null(mappers.getclass(Insert("A_OTHER")));
         }
     }
 }
