@@ -12,8 +12,14 @@ namespace CYLAVIO.Models.Topography
             this.elevation = elevation;
             this.RD = RD;
         }
+        // A pair with its label text (the section labels of XSection.setLabelPairsParallel).
+        public LabelPair(string label, double RD, double elevation) : this(RD, elevation)
+        {
+            this.label = label;
+        }
         public double RD { get; set; }
         public double elevation { get; set; }
+        public string label { get; set; }
     }
 
     public class SP_Profile

@@ -16,8 +16,8 @@ namespace CYLAVIO.Models.Topography
         {
             // Offsets are measured back from the axis end: a point at distance "along" from the
             // start gets offset axisLen - along, so the start gets axisLen and the end gets 0.
-            double axisLen = Axis.Length;
-            this.AxisLength = axisLen;
+            double axisLen = xline.length;
+            this.length = axisLen;
 
             List<Point3d> offPonts = new List<Point3d>();
             using (Polyline xsBnd = new Polyline())
@@ -25,21 +25,21 @@ namespace CYLAVIO.Models.Topography
                 Point3d crst = new Point3d();
                 Point3d toe = new Point3d();
 
-                xsBnd.AddVertexAt(0, new Point2d(Axis.StartPoint.X, Axis.StartPoint.Y), 0, 0, 0);
+                xsBnd.AddVertexAt(0, new Point2d(xline.From.X, xline.From.Y), 0, 0, 0);
                 // Inserting at index 0 both times leaves the end point first and the start point
                 // second in the polyline.
-                xsBnd.AddVertexAt(0, new Point2d(Axis.EndPoint.X, Axis.EndPoint.Y), 0, 0, 0);
+                xsBnd.AddVertexAt(0, new Point2d(xline.To.X, xline.To.Y), 0, 0, 0);
 
                 foreach (var f in triang)
                 {
-                    List<Point3d> ips = f.spatialIntersectsNonVertical(xsBnd);
+                    List<Point3d> ips = f.getIntersections(xsBnd);
                     offPonts.AddRange(ips);
                 }
 
                 // Z is forced to 0 so distances along toCr are measured in plan, whatever the axis
                 // elevations.
-                crst = new Point3d(Axis.StartPoint.X, Axis.StartPoint.Y, 0);
-                toe = new Point3d(Axis.EndPoint.X, Axis.EndPoint.Y, 0);
+                crst = new Point3d(xline.From.X, xline.From.Y, 0);
+                toe = new Point3d(xline.To.X, xline.To.Y, 0);
                 using (Line toCr = new Line(crst, toe))
                 {
                     double along;
@@ -67,8 +67,8 @@ namespace CYLAVIO.Models.Topography
                         }
 
                         offElv o = new offElv(axisLen - along, dist);
-                        o.SetXY(poff.X, poff.Y);
-                        this.offElv.Add(o);
+                        o.setXY(poff.X, poff.Y);
+                        this.offElevPairs.Add(o);
                     }
 
                     // end of the section line
@@ -80,8 +80,8 @@ namespace CYLAVIO.Models.Topography
                     if (slopeAt != -1)
                     {
                         offElv oEnd = new offElv(axisLen - along, slopeAt);
-                        oEnd.SetXY(pl.X, pl.Y);
-                        this.offElv.Add(oEnd);
+                        oEnd.setXY(pl.X, pl.Y);
+                        this.offElevPairs.Add(oEnd);
                     }
 
                     // middle of the section line
@@ -91,8 +91,8 @@ namespace CYLAVIO.Models.Topography
                     if (slopeAt != -1)
                     {
                         offElv oMid = new offElv(axisLen - along, slopeAt);
-                        oMid.SetXY(pl.X, pl.Y);
-                        this.offElv.Add(oMid);
+                        oMid.setXY(pl.X, pl.Y);
+                        this.offElevPairs.Add(oMid);
                     }
 
                     // start of the section line
@@ -102,38 +102,38 @@ namespace CYLAVIO.Models.Topography
                     if (slopeAt != -1)
                     {
                         offElv oStart = new offElv(axisLen - along, slopeAt);
-                        oStart.SetXY(pl.X, pl.Y);
-                        this.offElv.Add(oStart);
+                        oStart.setXY(pl.X, pl.Y);
+                        this.offElevPairs.Add(oStart);
                     }
 
                     // With two or fewer pairs the method returns before evaluateCrestToe and
                     // before the sorting and summaries below.
-                    if (this.offElv.Count <= 2)
+                    if (this.offElevPairs.Count <= 2)
                         return;
 
                     this.evaluateCrestToe();
                 }
 
-                if (this.offElv.Count > 1)
+                if (this.offElevPairs.Count > 1)
                 {
-                    this.offElv = this.offElv.OrderBy(o => o.elv).ToList();
+                    this.offElevPairs = this.offElevPairs.OrderBy(o => o.elev).ToList();
 
                     // After sorting, only the first pair of each exact elevation is kept, so equal
                     // elevations at different offsets collapse to one.
-                    this.offElv = this.offElv
-                        .GroupBy(o => o.elv)
+                    this.offElevPairs = this.offElevPairs
+                        .GroupBy(o => o.elev)
                         .Select(g => g.First())
                         .ToList();
                 }
 
 
-                if (this.offElv.Count > 4)
+                if (this.offElevPairs.Count > 4)
                 {
-                    this.offElvInsideToeTopOff_MaxOffset = this.offElv.Max(o => o.elv) - this.offElv.Min(o => o.elv);
-                    this.offElvInsideToeTopOff_MaxElv = this.offElv.Max(o => o.off) - this.offElv.Min(o => o.off);
+                    this.offElvInsideToeTopOff_MaxOffset = this.offElevPairs.Max(o => o.elev) - this.offElevPairs.Min(o => o.elev);
+                    this.offElvInsideToeTopOff_MaxElv = this.offElevPairs.Max(o => o.offset) - this.offElevPairs.Min(o => o.offset);
 
-                    this.offElvInsideToeBottomOff_MaxOffset = this.offElv.Min(o => o.off);
-                    this.offElvInsideToeBottomOff_MaxElv = this.offElv.Max(o => o.off);
+                    this.offElvInsideToeBottomOff_MaxOffset = this.offElevPairs.Min(o => o.offset);
+                    this.offElvInsideToeBottomOff_MaxElv = this.offElevPairs.Max(o => o.offset);
 
                     // Example: a span of 9.456 rounds to 9.46, giving a width_roadway of 8.26.
                     this.width_roadway = Math.Round(this.offElvInsideToeTopOff_MaxOffset, 2) - 1.2;

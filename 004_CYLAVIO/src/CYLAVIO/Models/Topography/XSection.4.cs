@@ -9,25 +9,23 @@ namespace CYLAVIO.Models.Topography
 {
 	public partial class XSection : IDisposable
 	{
-		public List<LabelPair> LabelPairs;
-
 		public void setLabelPairsParallel(double interval, int idx)
 		{
 			var localLabelPairs = new List<LabelPair>();
 			if (idx == (int)code_defns.direction.left_to_right)
 			{
-				Parallel.ForEach(this.offset_and_elevations, off_elv =>
+				Parallel.ForEach(this.offElevPairs, off_elv =>
 				{
-					var offsetRD = Interpolation.ConvertFromXSOffset(off_elv.offset, this.x_sect_line);
+					var offsetRD = Interpolation.ConvertFromXSOffset(off_elv.offset, this.xline);
 					var coordLoc = offsetRD.ToString("F2") + " RD";
 
 					// Create a new LabelPair object
 					var labelPair = new LabelPair(
 						(off_elv.offset.ToString("F2") + " m").PadRight(20) + // Label1 YZOffset
 						coordLoc.PadRight(20) + // Label1_RD_Offset
-						off_elv.elevation.ToString("F2") + " m",    // Label1 YZElevation
+						off_elv.elev.ToString("F2") + " m",    // Label1 YZElevation
 						off_elv.offset,
-						off_elv.elevation
+						off_elv.elev
 					);
 
 					// List<T> is not thread-safe, so every add from the parallel body goes through
@@ -45,8 +43,8 @@ namespace CYLAVIO.Models.Topography
 				double minOffset = 0.0;
 
 				// Max and Min throw InvalidOperationException if no points have been sampled.
-				maxOffset = this.offset_and_elevations.Max(off_elv => off_elv.offset);
-				minOffset = this.offset_and_elevations.Min(off_elv => off_elv.offset);
+				maxOffset = this.offElevPairs.Max(off_elv => off_elv.offset);
+				minOffset = this.offElevPairs.Min(off_elv => off_elv.offset);
 
 				// Worked example: minOffset 3.7, maxOffset 47.2 and interval 10 give labelStart =
 				// floor(3.7)/10 = 0.37, truncated to 0. labelEnd is ceil(4.72)+1 = 6, so labels
@@ -62,7 +60,7 @@ namespace CYLAVIO.Models.Topography
 
 					// Interpolate the elevation at the given offset
 					double interpElevation = InterpolateElevation(locateOffset);
-					double offsetRD = Interpolation.ConvertFromXSOffset(locateOffset, this.x_sect_line);
+					double offsetRD = Interpolation.ConvertFromXSOffset(locateOffset, this.xline);
 					var coordLoc = offsetRD.ToString("F2") + " RD";
 
 					// Create a new LabelPair object
@@ -92,8 +90,8 @@ namespace CYLAVIO.Models.Topography
 				double maxOffset = 0.0;
 				double minOffset = 0.0;
 
-				maxOffset = this.offset_and_elevations.Max(off_elv => off_elv.offset);
-				minOffset = this.offset_and_elevations.Min(off_elv => off_elv.offset);
+				maxOffset = this.offElevPairs.Max(off_elv => off_elv.offset);
+				minOffset = this.offElevPairs.Min(off_elv => off_elv.offset);
 
 				int labelStart = (int)(Math.Floor(minOffset) / interval);
 				int labelEnd = (int)Math.Ceiling(maxOffset / interval) + 1;
@@ -105,7 +103,7 @@ namespace CYLAVIO.Models.Topography
 
 					// Interpolate the elevation at the given offset
 					double interpElevation = InterpolateElevation(locateOffset);
-					double offsetRD = Interpolation.ConvertFromXSOffset(locateOffset, this.x_sect_line);
+					double offsetRD = Interpolation.ConvertFromXSOffset(locateOffset, this.xline);
 					var coordLoc = offsetRD.ToString("F2") + " RD";
 
 					// Create a new LabelPair object
@@ -131,18 +129,18 @@ namespace CYLAVIO.Models.Topography
 				localLabelPairs.Add(offset_2_rd(maxOffset, elevation));
 
 				// Add all elevation points
-				ParallelLoopResult result = Parallel.ForEach(this.offset_and_elevations, off_elv =>
+				ParallelLoopResult result = Parallel.ForEach(this.offElevPairs, off_elv =>
 				{
-					var offsetRD = Interpolation.ConvertFromXSOffset(off_elv.offset, this.x_sect_line);
+					var offsetRD = Interpolation.ConvertFromXSOffset(off_elv.offset, this.xline);
 					var coordLoc = offsetRD.ToString("F2") + " RD";
 
 					// Create a new LabelPair object
 					var labelPair = new LabelPair(
 						(off_elv.offset.ToString("F2") + " m").PadRight(20) + // Label1 YZOffset
 						coordLoc.PadRight(20) + // Label1_RD_Offset
-						off_elv.elevation.ToString("F2") + " m",    // Label1 YZElevation
+						off_elv.elev.ToString("F2") + " m",    // Label1 YZElevation
 						off_elv.offset,
-						off_elv.elevation
+						off_elv.elev
 					);
 
 					lock (localLabelPairs)
@@ -160,7 +158,7 @@ namespace CYLAVIO.Models.Topography
 
 		public double InterpolateElevation(double targetRD)
 		{
-			var sortedPoints = this.offset_and_elevations.OrderBy(p => p.offset).ToList();
+			var sortedPoints = this.offElevPairs.OrderBy(p => p.offset).ToList();
 
 			offElv lowerPoint = null;
 			offElv upperPoint = null;
@@ -184,9 +182,9 @@ namespace CYLAVIO.Models.Topography
 			// Targets outside the sampled range take the elevation of the nearest end point; no
 			// extrapolation is done.
 			if (lowerPoint == null)
-				return sortedPoints.First().elevation;
+				return sortedPoints.First().elev;
 			if (upperPoint == null)
-				return sortedPoints.Last().elevation;
+				return sortedPoints.Last().elev;
 
 			// Worked example: lower point (10, 100), upper (20, 104) and target 12.5 give a ratio
 			// of 0.25 and an elevation of 101.
@@ -196,7 +194,7 @@ namespace CYLAVIO.Models.Topography
 			// elevation.
 			if (double.IsNaN(ratio)) ratio = 0;
 
-			InterpElevation = lowerPoint.elevation + ratio * (upperPoint.elevation - lowerPoint.elevation);
+			InterpElevation = lowerPoint.elev + ratio * (upperPoint.elev - lowerPoint.elev);
 
 			return InterpElevation;
 		}
@@ -208,7 +206,7 @@ namespace CYLAVIO.Models.Topography
 		{
             var currentOffset = 0.0;
 
-            var sections = new Line(this.x_sect_line.StartPoint, this.x_sect_line.EndPoint);
+            var sections = new Line(this.xline.From, this.xline.To);
             try
             {
                 // The length is rounded to 3 decimals so that floating residue in the accumulated
@@ -216,7 +214,7 @@ namespace CYLAVIO.Models.Topography
                 // separately below.
                 while (currentOffset < Math.Round(sections.Length, 3))
                 {
-                    double reOrigiedOffset = this.x_sect_line.Length;
+                    double reOrigiedOffset = this.xline.length;
                     // Get the elevation at the current sampling location
                     Point3d pt = sections.GetPointAtDist(currentOffset); // get 2-D coords of sample
                     double elevationIntersection = this.get_elevation_from_3dface(triang, new Point2d(pt.X, pt.Y));
@@ -227,8 +225,8 @@ namespace CYLAVIO.Models.Topography
                         // end point. Worked example: with length 50 and intv 5, distances 0, 5, …,
                         // 45 are stored as offsets 50, 45, …, 5, in descending order.
                         var point = new offElv(reOrigiedOffset - currentOffset, elevationIntersection);
-                        point.offset2_rd(pt.X, pt.Y);
-                        this.offset_and_elevations.Add(point);
+                        point.setXY(pt.X, pt.Y);
+                        this.offElevPairs.Add(point);
                     }
 
                     // Move to the next sampling location
@@ -236,7 +234,7 @@ namespace CYLAVIO.Models.Topography
                 }
 
                 // for last point if missed due to rounding
-                double end_dist = this.x_sect_line.Length;
+                double end_dist = this.xline.length;
                 this.cpDist = end_dist;
                 Point3d endPt = sections.GetPointAtDist(sections.Length);
                 double elevationIntersection2 = this.get_elevation_from_3dface(triang, new Point2d(endPt.X, endPt.Y));
@@ -247,26 +245,26 @@ namespace CYLAVIO.Models.Topography
                     // length. This offset is therefore zero or slightly negative. Worked example:
                     // with length 50 and step 5 it is 50 - 50 = 0.
                     var point = new offElv(end_dist - currentOffset, elevationIntersection2);
-                    point.offset2_rd(endPt.X, endPt.Y);
-                    this.offset_and_elevations.Add(point);
+                    point.setXY(endPt.X, endPt.Y);
+                    this.offElevPairs.Add(point);
                 }
 
                 // With four points or fewer, the extents and area are left untouched and cpDist
                 // keeps the line length.
-                if (this.offset_and_elevations.Count <= 4) return;
+                if (this.offElevPairs.Count <= 4) return;
                 this.setCpDist();
 
                 // Order the points in ascending order just in case of nonsequential offsets            
-                if (this.offset_and_elevations.Count > 4) this.offset_and_elevations.OrderBy(p => p.offset);
+                if (this.offElevPairs.Count > 4) this.offElevPairs.OrderBy(p => p.offset);
 
-                if (this.offset_and_elevations.Count > 4)
+                if (this.offElevPairs.Count > 4)
                 {
                     // calculate cross section propertie                
-                    this.pipeDist = (this.offset_and_elevations.Max(p => p.offset) - this.offset_and_elevations.Min(p => p.offset));
+                    this.pipeDist = (this.offElevPairs.Max(p => p.offset) - this.offElevPairs.Min(p => p.offset));
 
-                    this.maxLowerAreaDist = (this.offset_and_elevations.Max(p => p.elevation) - this.offset_and_elevations.Min(p => p.elevation));
-                    this.minLowerAreaElev = this.offset_and_elevations.Min(p => p.elevation);
-                    this.maxLowerAreaElev = this.offset_and_elevations.Max(p => p.elevation);
+                    this.maxLowerAreaDist = (this.offElevPairs.Max(p => p.elev) - this.offElevPairs.Min(p => p.elev));
+                    this.minLowerAreaElev = this.offElevPairs.Min(p => p.elev);
+                    this.maxLowerAreaElev = this.offElevPairs.Max(p => p.elev);
                     // The area is rounded to 3 decimals and then reduced by 0.001.
                     this.area = Math.Round(this.getArea(), 3) - 0.001;
                 }
@@ -282,19 +280,19 @@ namespace CYLAVIO.Models.Topography
 
 		public void setProperties()
 		{
-			this.pipeDist = this.offset_and_elevations.Max(p => p.offset) - this.offset_and_elevations.Min(p => p.offset);
+			this.pipeDist = this.offElevPairs.Max(p => p.offset) - this.offElevPairs.Min(p => p.offset);
 			// Unlike evaluateOffElevPairsFromTin, this floors the elevation span and the maximum
 			// elevation to whole units.
-			this.maxLowerAreaDist = Math.Floor(this.offset_and_elevations.Max(p => p.elevation) - this.offset_and_elevations.Min(p => p.elevation));
-			this.minLowerAreaElev = this.offset_and_elevations.Min(p => p.elevation);
-			this.maxLowerAreaElev = Math.Floor(this.offset_and_elevations.Max(p => p.elevation));
+			this.maxLowerAreaDist = Math.Floor(this.offElevPairs.Max(p => p.elev) - this.offElevPairs.Min(p => p.elev));
+			this.minLowerAreaElev = this.offElevPairs.Min(p => p.elev);
+			this.maxLowerAreaElev = Math.Floor(this.offElevPairs.Max(p => p.elev));
 			this.area = Math.Round(this.getArea(), 3) - 0.001;
 		}
 
 		public void setCpDist()
 		{
-			double RtearDist = this.offset_and_elevations.Max(p => p.offset);
-			double LtearDist = this.offset_and_elevations.Min(p => p.offset);
+			double RtearDist = this.offElevPairs.Max(p => p.offset);
+			double LtearDist = this.offElevPairs.Min(p => p.offset);
 			// cpDist is set to the smallest offset. RtearDist is computed but not stored.
 			this.cpDist = LtearDist;
 		}
