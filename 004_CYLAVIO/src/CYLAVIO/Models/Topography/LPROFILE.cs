@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanlaZa.ApplicationServices;
+using CYLAVIO.Extensions;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.Runtime;
@@ -42,32 +43,32 @@ public class LPROFILE
             var zz = 0.0;
             var ptColl = new List<Point3d>();
 
-            var progress = ProgressWindowService.open();
+            var progress = ProgressWindowService.Instance;
             try
             {
-                var ss = Cons.GetCommandName(nameof(evaluateOffElevPairsFromTin));
-                progress.setMainTitle(ss);
+                var ss = nameof(evaluateOffElevPairsFromTin);
+                progress.Show(ss);
 
                 var count = tris.Count();
                 var cProg = 0;
 
                 foreach (var t in tris)
                 {
-                    if (progress.isCanceled())
+                    if (progress.IsCancelled)
                     {
-                        progress.close();
-                        Cons.Write($"User Break");
+                        progress.Close();
+                        Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("User Break");
                         return false;
                     }
 
-                    var poly = t.indexPoly2(alignment);
+                    var poly = t.getIntersections(alignment);
                     ptColl.AddRange(poly);
 
                     // The counter steps by 10 per triangle, so the meter reaches 100 after a tenth
                     // of the triangles and then goes past it.
                     cProg += 10;
                     var perc = (int)(cProg / (double)count * 100.0);
-                    progress.meterProgress(perc);
+                    progress.UpdateProgress(perc);
                 }
 
                 // Fixed 10-unit stations start at 10, so chainage 0 and the end point are covered
@@ -85,9 +86,9 @@ public class LPROFILE
 
                 foreach (var p in ptColl)
                 {
-                    if (progress.isCanceled())
+                    if (progress.IsCancelled)
                     {
-                        Cons.Write($"User Break");
+                        Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("User Break");
                         return false;
                     }
 
@@ -104,15 +105,13 @@ public class LPROFILE
                         var onAlignment = alignment.GetClosestPointTo(p, false);
                         current = alignment.GetDistAtPoint(onAlignment);
                         var rdel = new RdElev(current, zz);
-                        rdel.SetXYZ(p.X, p.Y);
+                        rdel.setXY(p.X, p.Y);
                         RLPairs.Add(rdel);
                     }
 
                     cProg += 10;
                     var perc = (int)(cProg / (double)count * 100.0);
-                    progress.meterProgress(perc);
-                    MktRunTime.Coll();
-                    MktRunTime.CheckESC();
+                    progress.UpdateProgress(perc);
                 }
 
                 // With more than ten samples the list is sorted by chainage and duplicates at the
@@ -120,8 +119,8 @@ public class LPROFILE
                 // order.
                 if (RLPairs.Count() > 10)
                 {
-                    RLPairs = RLPairs.OrderBy(p => p.chainage).ToList();
-                    RLPairs = RLPairs.GroupBy(p => p.chainage).Select(c => c.FirstOrDefault()).ToList();
+                    RLPairs = RLPairs.OrderBy(p => p.Offset).ToList();
+                    RLPairs = RLPairs.GroupBy(p => p.Offset).Select(c => c.FirstOrDefault()).ToList();
                 }
 
 
@@ -131,13 +130,13 @@ public class LPROFILE
                 {
                     // Length runs from the first to the last valid sample, so it can be shorter
                     // than the alignment where the ends fall outside the surface.
-                    length = RLPairs.Max((p) => p.chainage) - RLPairs.Min((p) => p.chainage);
-                    zRange = RLPairs.Max((p) => p.elevation) - RLPairs.Min((p) => p.elevation);
-                    minZ = RLPairs.Min((p) => p.elevation);
-                    maxZ = RLPairs.Max((p) => p.elevation);
+                    length = RLPairs.Max((p) => p.Offset) - RLPairs.Min((p) => p.Offset);
+                    zRange = RLPairs.Max((p) => p.Elevation) - RLPairs.Min((p) => p.Elevation);
+                    minZ = RLPairs.Min((p) => p.Elevation);
+                    maxZ = RLPairs.Max((p) => p.Elevation);
                 }
 
-                progress.close();
+                progress.Close();
             }
             finally
             {
@@ -167,7 +166,7 @@ public class LPROFILE
 
             var progress = new ProgressMeter();
             progress.SetLimit((int)(alignment.Length / intv));
-            progress.Start(Cons.GetCommandName(nameof(evaluateOffElevPairsFromTin)));
+            progress.Start(nameof(evaluateOffElevPairsFromTin));
 
 
             while (current < alignment.Length)
@@ -178,15 +177,13 @@ public class LPROFILE
                 if (v1 != -1 && !double.IsNaN(v1) && !double.IsInfinity(v1))
                 {
                     var rdel = new RdElev(current, v1);
-                    rdel.SetXYZ(v.X, v.Y);
+                    rdel.setXY(v.X, v.Y);
                     RLPairs.Add(rdel);
                 }
 
                 current += intv;
 
                 progress.MeterProgress();
-                MktRunTime.Coll();
-                MktRunTime.CheckESC();
             }
 
             // The end point is added on its own because the stepping loop stops before reaching
@@ -196,7 +193,7 @@ public class LPROFILE
             if (v1 != -1)
             {
                 var rdel = new RdElev(alignment.Length, v1);
-                rdel.SetXYZ(v.X, v.Y);
+                rdel.setXY(v.X, v.Y);
                 RLPairs.Add(rdel);
             }
 
@@ -204,10 +201,10 @@ public class LPROFILE
             // compute elevation range
             if (RLPairs.Count() > 10)
             {
-                length = RLPairs.Max((p) => p.chainage) - RLPairs.Min((p) => p.chainage);
-                zRange = RLPairs.Max((p) => p.elevation) - RLPairs.Min((p) => p.elevation);
-                minZ = RLPairs.Min((p) => p.elevation);
-                maxZ = RLPairs.Max((p) => p.elevation);
+                length = RLPairs.Max((p) => p.Offset) - RLPairs.Min((p) => p.Offset);
+                zRange = RLPairs.Max((p) => p.Elevation) - RLPairs.Min((p) => p.Elevation);
+                minZ = RLPairs.Min((p) => p.Elevation);
+                maxZ = RLPairs.Max((p) => p.Elevation);
             }
 
             progress.Stop();
@@ -222,7 +219,7 @@ public class LPROFILE
     public double getElevationatXY(List<TriFace> faces, Point2d p)
     {
         var ele = -1.0;
-        var face = faces.getTriFacewith(p);
+        var face = faces.getPointTriFace(p);
         if (face != null)
         {
             ele = face.getElevationAtPoint(p);
@@ -391,7 +388,7 @@ public class LPROFILE
         var poly = new Point3dCollection();
         foreach (var elPair in RLPairs)
         {
-            poly.Add(new Point3d(elPair.x(), elPair.y(), elPair.z()));
+            poly.Add(new Point3d(elPair.x, elPair.y, elPair.Elevation));
         }
 
         return poly;

@@ -8,7 +8,7 @@ namespace CYLAVIO.Models.Topography
     /// Profile along a line: points keyed by RadialDistance with elevation z, plus the label lists
     /// drawn from them. Most members assume prfpoints is non-empty and sorted by RadialDistance.
     /// </summary>
-    public class Profile
+    public partial class Profile
     {
         public List<profilePoint> prfpoints;
         public List<LabelPair> LabelPairs;
@@ -42,7 +42,7 @@ namespace CYLAVIO.Models.Topography
         public Profile(LPROFILE lpf)
         {
             prfpoints = new List<profilePoint>();
-            foreach (RdElev re in lpf.RdElevs)
+            foreach (RdElev re in lpf.RLPairs)
             {
                 prfpoints.Add(new profilePoint(re.Offset, re.Elevation));
             }
@@ -51,9 +51,9 @@ namespace CYLAVIO.Models.Topography
         public Profile (LPROFILE lpf, double vx)
         {
             prfpoints = new List<profilePoint>();
-            foreach (RdElev re in lpf.RdElevs)
+            foreach (RdElev re in lpf.RLPairs)
             {
-                prfpoints.Add(new profilePoint(re.Offset, re.Elevation, re.X, re.Y));
+                prfpoints.Add(new profilePoint(re.Offset, re.Elevation, re.x, re.y));
             }
             this.VX = vx;
         }
@@ -70,7 +70,7 @@ namespace CYLAVIO.Models.Topography
             {
                 foreach(profilePoint pp in prfpoints)
                 {
-                    double y = pp.z;
+                    double y = pp.Height;
                     // Chainage labels are offset by startRD, so they are absolute chainages.
                     // Elevations are taken as they are.
                     LabelPairs.Add (new LabelPair (pp.RadialDistance + (double)this.startRD, y));
@@ -95,7 +95,7 @@ namespace CYLAVIO.Models.Topography
             {
                 foreach (profilePoint pp in prfpoints)
                 {
-                    double y = pp.z;
+                    double y = pp.Height;
                     LabelPairs.Add(new LabelPair(pp.RadialDistance + (double)this.startRD, y));
                 }
 
@@ -146,7 +146,7 @@ namespace CYLAVIO.Models.Topography
         {
             var pairs = new List<LabelPair>();
 
-            double lastZ = prfpoints.First().z;
+            double lastZ = prfpoints.First().Height;
             double lastRd = prfpoints.First().RadialDistance;
 
 
@@ -155,7 +155,7 @@ namespace CYLAVIO.Models.Topography
             for (int i = 2; i < prfpoints.Count; i += 2)
             {
                 double currentRd = prfpoints[i].RadialDistance;
-                double currentZ = prfpoints[i].z;
+                double currentZ = prfpoints[i].Height;
                 double dZ = currentZ - lastZ;
                 double dRd = currentRd - lastRd;
 
@@ -197,15 +197,15 @@ namespace CYLAVIO.Models.Topography
             // A target outside the data range is clamped to the end elevation instead of
             // extrapolated.
             if (before == null)
-                return points.First().z;
+                return points.First().Height;
             else if (after == null)
-                return points.Last().z;
+                return points.Last().Height;
             // When before and after are the same point at targetRD, 0/0 gives NaN. The factor is
             // then reset to 1, which returns that point's z.
             double factor = (targetRD - before.RadialDistance) / (after.RadialDistance - before.RadialDistance);
             if (double.IsInfinity(factor) || double.IsNaN(factor))
                 factor = 1;
-            double zInterpolated = before.z + factor * (after.z - before.z);
+            double zInterpolated = before.Height + factor * (after.Height - before.Height);
             return zInterpolated;
         }
 
@@ -215,11 +215,11 @@ namespace CYLAVIO.Models.Topography
             // Length is the largest distance, not max minus min, so it assumes the profile starts
             // at distance 0.
             length = (double)prfpoints.Max(p => p.RadialDistance);
-            maxZ = Math.Ceiling(prfpoints.Max(p => p.z));
-            minZ = (double)prfpoints.Min(p => p.z);
+            maxZ = Math.Ceiling(prfpoints.Max(p => p.Height));
+            minZ = (double)prfpoints.Min(p => p.Height);
             // maxZ and zRange are rounded up and minZ is not, so maxZ - minZ can differ from
             // zRange. For heights 10.2 to 12.1, maxZ is 13, minZ is 10.2 and zRange is 2.
-            zRange = Math.Ceiling(prfpoints.Max(p => p.z) - prfpoints.Min(p => p.z));
+            zRange = Math.Ceiling(prfpoints.Max(p => p.Height) - prfpoints.Min(p => p.Height));
 
 
         }
@@ -228,18 +228,18 @@ namespace CYLAVIO.Models.Topography
             prfpoints = prfpoints.OrderBy(p => p.RadialDistance).ToList();
             startRD = startCh;
             length = (double)prfpoints.Max(p => p.RadialDistance);
-            maxZ = Math.Ceiling(prfpoints.Max(p => p.z));
-            minZ = (double)prfpoints.Min(p => p.z);
-            zRange = Math.Ceiling(prfpoints.Max(p => p.z) - prfpoints.Min(p => p.z));
+            maxZ = Math.Ceiling(prfpoints.Max(p => p.Height));
+            minZ = (double)prfpoints.Min(p => p.Height);
+            zRange = Math.Ceiling(prfpoints.Max(p => p.Height) - prfpoints.Min(p => p.Height));
         }
 
         public void setProperties(String name)
         {
             // This overload measures length as the span and does not sort prfpoints.
             this.length = (double)(prfpoints.Max(p => p.RadialDistance) - prfpoints.Min(p => p.RadialDistance));
-            maxZ = Math.Ceiling(prfpoints.Max(p => p.z));
-            minZ = (double)prfpoints.Min(p => p.z);
-            zRange = Math.Ceiling(prfpoints.Max(p => p.z) - prfpoints.Min(p => p.z));
+            maxZ = Math.Ceiling(prfpoints.Max(p => p.Height));
+            minZ = (double)prfpoints.Min(p => p.Height);
+            zRange = Math.Ceiling(prfpoints.Max(p => p.Height) - prfpoints.Min(p => p.Height));
 
             this.name = name;
         }
@@ -301,12 +301,12 @@ namespace CYLAVIO.Models.Topography
             profilePoint pBefore = prfpoints.Where(p => p.RadialDistance <= rd).LastOrDefault();
             profilePoint pAfter = prfpoints.Where(p => p.RadialDistance > rd).FirstOrDefault();
 
-            if (pAfter == null && pBefore != null) return (double)pBefore.z;
-            if (pBefore == null && pAfter != null) return (double)pAfter.z;
+            if (pAfter == null && pBefore != null) return (double)pBefore.Height;
+            if (pBefore == null && pAfter != null) return (double)pAfter.Height;
 
             // Only reached when both neighbours exist; with an empty list both are null and the
             // dereference throws.
-            theZ = Interpolation.getInterpolatedZ (rd, (double)pBefore.RadialDistance, (double)pAfter.RadialDistance, (double)pBefore.z, (double)pAfter.z);
+            theZ = CYLAVIO.Extensions.TriFace_Extensions.GetZ(rd, (double)pBefore.RadialDistance, (double)pAfter.RadialDistance, (double)pBefore.Height, (double)pAfter.Height);
 
 
             return theZ;
