@@ -53,7 +53,7 @@ namespace CYLAVIO.Models
 			SingletonHolder12218.Apply(this, v);
 		}
 
-		protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+		protected internal virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			// The local copy keeps a handler removed after the null check from leaving a null
 			// delegate to invoke.
