@@ -4,15 +4,20 @@ using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.KML;
 using CYLAVIO.ViewModels.Bing_VMs;
 using CYLAVIO.Views.Import_Views;
-using CYLAVIO.Views.OnlineMap_Views;
 using LanlaZa.ApplicationServices;
 
 namespace Singletons
 {
     internal static class SingletonHolder02912
     {
+<<<<<<< HEAD
         internal static (Projection, UnitLANNODEX) GetProjection(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
         internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
         internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
+=======
+        internal static (Projection, UnitLANNODEX) GetProjection(Document document) => MapUtils.GetProjectionWithUnit(document);
+        internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => MapUtils.GetProjectionWithUnit(document);
+        internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => MapUtils.GetProjectionWithUnit(document);
+>>>>>>> entry
     }
 }
