@@ -18,14 +18,11 @@ namespace CYLAVIO.Helpers
         public int NumberOfTriangles { get; set; }
         public int NumberOfPoints { get; set; }
         public string Name { get; set; }
-<<<<<<< HEAD
-=======
         public double MinX { get; set; }
         public double MinY { get; set; }
         public double MaxX { get; set; }
         public double MaxY { get; set; }
         /// <summary>Summed area of the triangles in plan and in space.</summary>
->>>>>>> entry
         public double Area2D { get; set; }
         public double Area3D { get; set; }
 
@@ -66,35 +63,14 @@ namespace CYLAVIO.Helpers
 
         public static TinStatistics GetTinStatistics(string tinName) => new TinStatistics(tinName);
 
-        /// <summary>Writes the statistics of the triangles to the command line.</summary>
-        public static void Show(List<NetTopologySuite.Triangulate.Tri.Tri> triangles)
-        {
-            var stats = new TinStatistics(new List<TriFace>());
-            stats.Read(triangles.Select(t => Enumerable.Range(0, 3).Select(i => t.GetCoordinate(i)).Select(c => new Point3d(c.X, c.Y, double.IsNaN(c.Z) ? 0 : c.Z)).ToArray()).ToList());
-            var ed = Globals.AcadApp.Document.Editor;
-            foreach (var row in new[] { ("Tin_Triangles", stats.NumberOfTriangles.ToString()), ("Tin_Points", stats.NumberOfPoints.ToString()),
-                ("Tin_MinZ", stats.MinZ.ToString("F3")), ("Tin_MaxZ", stats.MaxZ.ToString("F3")), ("Tin_Mean", stats.Mean.ToString("F3")),
-                ("Tin_Area2D", stats.Area2D.ToString("F3")), ("Tin_Area3D", stats.Area3D.ToString("F3")) })
-                ed.WriteMessage("\n" + Globals.LOC.LOC.GetString(row.Item1) + ": " + row.Item2);
-        }
-
         private void Read(List<Point3d[]> tris)
         {
             NumberOfTriangles = tris.Count;
-<<<<<<< HEAD
-            // plan area and sloped area: half the cross product of two edges, flat and in 3D
-            foreach (Point3d[] t in tris)
-            {
-                Vector3d cross = (t[1] - t[0]).CrossProduct(t[2] - t[0]);
-                Area2D += System.Math.Abs(cross.Z) / 2;
-                Area3D += cross.Length / 2;
-=======
             foreach (Point3d[] t in tris)
             {
                 Vector3d a = t[1] - t[0], b = t[2] - t[0];
                 Area2D += System.Math.Abs(a.X * b.Y - a.Y * b.X) / 2.0;
                 Area3D += a.CrossProduct(b).Length / 2.0;
->>>>>>> entry
             }
             List<Point3d> pts = tris.SelectMany(t => t).Distinct().ToList();
             NumberOfPoints = pts.Count;
