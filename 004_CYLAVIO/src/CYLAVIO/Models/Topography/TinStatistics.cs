@@ -63,18 +63,6 @@ namespace CYLAVIO.Helpers
 
         public static TinStatistics GetTinStatistics(string tinName) => new TinStatistics(tinName);
 
-        /// <summary>Writes the statistics of the triangles to the command line.</summary>
-        public static void Show(List<NetTopologySuite.Triangulate.Tri.Tri> triangles)
-        {
-            var stats = new TinStatistics(new List<TriFace>());
-            stats.Read(triangles.Select(t => Enumerable.Range(0, 3).Select(i => t.GetCoordinate(i)).Select(c => new Point3d(c.X, c.Y, double.IsNaN(c.Z) ? 0 : c.Z)).ToArray()).ToList());
-            var ed = Globals.AcadApp.Document.Editor;
-            foreach (var row in new[] { ("Tin_Triangles", stats.NumberOfTriangles.ToString()), ("Tin_Points", stats.NumberOfPoints.ToString()),
-                ("Tin_MinZ", stats.MinZ.ToString("F3")), ("Tin_MaxZ", stats.MaxZ.ToString("F3")), ("Tin_Mean", stats.Mean.ToString("F3")),
-                ("Tin_Area2D", stats.Area2D.ToString("F3")), ("Tin_Area3D", stats.Area3D.ToString("F3")) })
-                ed.WriteMessage("\n" + Globals.LOC.LOC.GetString(row.Item1) + ": " + row.Item2);
-        }
-
         private void Read(List<Point3d[]> tris)
         {
             NumberOfTriangles = tris.Count;
