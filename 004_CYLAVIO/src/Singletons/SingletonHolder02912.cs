@@ -10,14 +10,8 @@ namespace Singletons
 {
     internal static class SingletonHolder02912
     {
-<<<<<<< HEAD
         internal static (Projection, UnitLANNODEX) GetProjection(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
         internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
         internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => CYLAVIO.Models.MapUtils.GetProjectionWithUnit(document);
-=======
-        internal static (Projection, UnitLANNODEX) GetProjection(Document document) => MapUtils.GetProjectionWithUnit(document);
-        internal static (Projection, UnitLANNODEX) GetProjectionAndUnits(Document document) => MapUtils.GetProjectionWithUnit(document);
-        internal static (Projection, UnitLANNODEX) GetProjectionSettings(Document document) => MapUtils.GetProjectionWithUnit(document);
->>>>>>> entry
     }
 }
