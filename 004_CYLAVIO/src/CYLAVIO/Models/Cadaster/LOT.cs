@@ -219,6 +219,12 @@ namespace CYLAVIO.Models.Cadaster
             double ang = Math.Atan2(dy, dx);
             return ang;
         }
+        // An arc edge's bulge and the arc value PolylineExtension's edge builder gives it.
+        public double bulge, arcAngle;
+
+        public void SetBulge(double b) => bulge = b;
+
+        public void SetArcAngle(double a) => arcAngle = a;
     }
 
     public static class AreaFormat
