@@ -72,7 +72,7 @@ namespace Singletons
 						}
 						Point3d insertPoint = SingletonHolder14011.GetValue(pointResult);
 						SingletonHolder01717.DrawSectionProfile(section, profileStyle);
-						ObjectId profileId = DrawProfile(section, insertPoint, "", ResourceConstants.ReadDouble(142660));
+						DrawCrossSection(section, insertPoint, ResourceConstants.ReadDouble(142660));
 					}
 					CommandFinisher.Finish();
 				}
@@ -136,7 +136,7 @@ namespace Singletons
 						}
 						Point3d insertPoint = SingletonHolder14011.GetValue(pointResult);
 						SingletonHolder01717.DrawSectionProfile(section, profileStyle);
-						ObjectId profileId = DrawProfile(section, insertPoint, "", ResourceConstants.ReadDouble(142712));
+						DrawCrossSection(section, insertPoint, ResourceConstants.ReadDouble(142712));
 					}
 					CommandFinisher.Finish();
 				}

@@ -108,9 +108,8 @@ namespace Singletons
 					layerFilter);
 				SlotHolder075.SetStartChainage(section,
 					startChainage);
-				DrawProfile(section, drawPoint,
-					SingletonHolder100.GetProfileId(profileVm),
-					endChainage);
+				DrawCrossSection(section, drawPoint, scale,
+					sectionLabel: SingletonHolder100.GetProfileId(profileVm));
 				sections.Add(section);
 				// The old entity is erased only after its replacement is drawn and kept in the
 				// report list.

@@ -6,6 +6,7 @@ using _Geometry = Teigha.Geometry;
 using LanlaZa.EditorInput;
 
 using CYLAVIO.Helpers;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
 using CYLAVIO.ViewModels.Topography_VMs;
@@ -21,17 +22,17 @@ namespace Singletons
         /// <param name="tinName"></param>
         public static void CreateProfileByName(ObjectId outlineId, string tinName)
         {
-            var doc = CADApp.AcApp.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             // Text styles are applied first, before the profile that uses them is drawn.
             ApplyTextStyles();
 
             // The xdata app name is registered before any entity is drawn.
-            ApplicationHelpers.AddXdataAppName(XdataApps.xdataXLSECapp);
+            CYLAVIO.Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
-            var outline = outlineId.CEObject() as Teigha.DatabaseServices.Polyline;
+            var outline = outlineId.getEntity() as Teigha.DatabaseServices.Polyline;
 
-            var pso = new PromptPointOptions("\nSpecify slope line start point." + CL.Translate(StringTable.ReadInternedString(33689)));
+            var pso = new PromptPointOptions("\nSpecify slope line start point." + CYLAVIO.Utils.LanguagesTranslation(StringTable.ReadInternedString(33689)));
 
             var pmtRslt = ed.GetPoint(pso);
             // Cancelling or escaping the prompt ends the command before any surface work is done.
@@ -41,31 +42,31 @@ namespace Singletons
 
             // Triangles are picked by the outline and TIN name here, so no FacesInside filtering
             // follows.
-            var tinIds = TopographyUtils.GetTinTriangleIds(outline, tinName);
+            var tinIds = InstanceHolder0776.FilterPoints(outline, tinName);
             var lprofile = new LPROFILE(StringTable.ReadInternedString(47457) + tinName + StringTable.ReadInternedString(30767), outline);
-            var triFaceSets = TriFace.FacesFromVertices(tinIds, ResourceConstants.ReadDouble(108724));
-            lprofile.Calculate(triFaceSets);
+            var triFaceSets = SlotHolder100.ToTriFaces(tinIds, ResourceConstants.ReadDouble(108724));
+            lprofile.evaluateOffElevPairsFromTin(triFaceSets);
 
             // No sampled elevations means nothing can be drawn, so the user is told and the
             // command ends.
-            if (lprofile.RdElevs.Count == 0)
+            if (lprofile.RLPairs.Count == 0)
             {
-                MessageBox.Show(CL.Translate(StringTable.ReadInternedString(150692)));
+                MessageBox.Show(CYLAVIO.Utils.LanguagesTranslation(StringTable.ReadInternedString(150692)));
                 return;
             }
 
-            var profile = lprofile.ToProfile(ResourceConstants.ReadDouble(108740));
-            profile.VerticalScale = ResourceConstants.ReadDouble(108748);
-            profile.Title = StringTable.ReadInternedString(144839) + tinName + StringTable.ReadInternedString(30767);
-            profile.HorizontalScale = ResourceConstants.ReadDouble(108756);
-            profile.SetGrid(ResourceConstants.ReadDouble(108764), ResourceConstants.ReadInt32(108772));
+            var profile = new Profile(lprofile, ResourceConstants.ReadDouble(108740));
+            profile.VX = ResourceConstants.ReadDouble(108748);
+            profile.name = StringTable.ReadInternedString(144839) + tinName + StringTable.ReadInternedString(30767);
+            profile.HX = ResourceConstants.ReadDouble(108756);
+            profile.setLabelPairs(ResourceConstants.ReadDouble(108764), ResourceConstants.ReadInt32(108772));
 
             // Get profile styles
-            var profileStyles = ProfileMetadata.Instance.ReadEntityMetadata();
+            var profileStyles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
             // FirstOrDefault leaves Style null when no stored style has the W2MM id.
-            var normalStyle = profileStyles.Where(ps => ps.StyleId == ProfileLib.W2MM).FirstOrDefault();
+            var normalStyle = profileStyles.Where(ps => ps.Name == SPH_Profile.XSECProfileType.SurfaceProfile).FirstOrDefault();
 
-            profile.Style = normalStyle;
+            profile.style = normalStyle;
 
             DrawProfile(profile, pt);
         }
@@ -77,48 +78,48 @@ namespace Singletons
         /// <param name="selectedTinSurface"></param>
         public static void CreateProfileFromTin(ObjectId outlineId, TinDataset selectedTinSurface)
         {
-            var doc = CADApp.AcApp.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             ApplyTextStyles();
 
-            ApplicationHelpers.AddXdataAppName(XdataApps.xdataXLSECapp);
+            CYLAVIO.Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
-            var outline = outlineId.CEObject() as Teigha.DatabaseServices.Polyline;
+            var outline = outlineId.getEntity() as Teigha.DatabaseServices.Polyline;
 
-            var pso = new PromptPointOptions("\nSpecify slope line start point." + CL.Translate(StringTable.ReadInternedString(33689)));
+            var pso = new PromptPointOptions("\nSpecify slope line start point." + CYLAVIO.Utils.LanguagesTranslation(StringTable.ReadInternedString(33689)));
 
             var pmtRslt = ed.GetPoint(pso);
             if (pmtRslt.Status != PromptStatus.OK) return;
 
             var pt = pmtRslt.Value;
-            var allTines = TopographyUtils.GetTIN(selectedTinSurface.Data_tin);
-            var triFaceSets = TriFace.FacesFromVertices(allTines, ResourceConstants.ReadDouble(108784));
+            var allTines = Singleton113.ToObjectIdCollection(InstanceHolder13210.GetTriangleIds(selectedTinSurface));
+            var triFaceSets = SlotHolder100.ToTriFaces(allTines, ResourceConstants.ReadDouble(108784));
             // Only faces inside the outline are passed to Calculate, because GetTIN returns the
             // whole surface.
-            var insideFaces = TriFace.FacesInside(outline, triFaceSets);
+            var insideFaces = SingletonHolder06812.GetCommonTriangles(outline, triFaceSets);
 
             // The null-conditional only guards the name; DisplayName below and Data_tin above are
             // read without a null check.
             var lprofile = new LPROFILE(StringTable.ReadInternedString(47457) + selectedTinSurface?.Name + StringTable.ReadInternedString(30767), outline);
-            lprofile.Calculate(insideFaces);
+            lprofile.evaluateOffElevPairsFromTin(insideFaces);
 
-            if (lprofile.RdElevs.Count == 0)
+            if (lprofile.RLPairs.Count == 0)
             {
-                MessageBox.Show(CL.Translate(StringTable.ReadInternedString(150692)));
+                MessageBox.Show(CYLAVIO.Utils.LanguagesTranslation(StringTable.ReadInternedString(150692)));
                 return;
             }
 
-            var profile = lprofile.ToProfile(ResourceConstants.ReadDouble(108800));
-            profile.VerticalScale = ResourceConstants.ReadDouble(108808);
-            profile.Title = StringTable.ReadInternedString(144839) + selectedTinSurface.DisplayName + StringTable.ReadInternedString(30767);
-            profile.HorizontalScale = ResourceConstants.ReadDouble(108816);
-            profile.SetGrid(ResourceConstants.ReadDouble(108824), ResourceConstants.ReadInt32(108832));
+            var profile = new Profile(lprofile, ResourceConstants.ReadDouble(108800));
+            profile.VX = ResourceConstants.ReadDouble(108808);
+            profile.name = StringTable.ReadInternedString(144839) + selectedTinSurface.DisplayName + StringTable.ReadInternedString(30767);
+            profile.HX = ResourceConstants.ReadDouble(108816);
+            profile.setLabelPairs(ResourceConstants.ReadDouble(108824), ResourceConstants.ReadInt32(108832));
 
             // Get profile styles
-            var profileStyles = ProfileMetadata.Instance.ReadEntityMetadata();
-            var normalStyle = profileStyles.Where(ps => ps.StyleId == ProfileLib.W2MM).FirstOrDefault();
+            var profileStyles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+            var normalStyle = profileStyles.Where(ps => ps.Name == SPH_Profile.XSECProfileType.SurfaceProfile).FirstOrDefault();
 
-            profile.Style = normalStyle;
+            profile.style = normalStyle;
 
             DrawProfile(profile, pt);
         }
@@ -130,16 +131,16 @@ namespace Singletons
         /// <param name="offsetDist"></param>
         public static void CreateProfileFromTinVM(Profile_From_Tin_VM VM, double offsetDist = 1d)
         {
-            var doc = CADApp.AcApp.DocumentManager.MdiActiveDocument;
+            var doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;
             ApplyTextStyles();
 
-            ApplicationHelpers.AddXdataAppName(XdataApps.xdataXLSECapp);
+            CYLAVIO.Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
-            var outline = VM.OutlineId.CEObject() as Teigha.DatabaseServices.Polyline;
-            var allTines = TopographyUtils.GetTIN(VM.SelectedTin.Data_tin);
-            var triFaceSets = TriFace.FacesFromVertices(allTines, ResourceConstants.ReadDouble(108836));
-            var insideFaces = TriFace.FacesInside(outline, triFaceSets);
+            var outline = VM.OutlineId.getEntity() as Teigha.DatabaseServices.Polyline;
+            var allTines = Singleton113.ToObjectIdCollection(InstanceHolder13210.GetTriangleIds(VM.SelectedTin));
+            var triFaceSets = SlotHolder100.ToTriFaces(allTines, ResourceConstants.ReadDouble(108836));
+            var insideFaces = SingletonHolder06812.GetCommonTriangles(outline, triFaceSets);
 
             // Returns without a message when no triangle lies inside the outline, unlike the
             // empty-elevation case below.
@@ -150,7 +151,7 @@ namespace Singletons
             var pt = default(_Geometry.Point3d);
             if (VM.IsPickPoint)
             {
-                var pso = new PromptPointOptions("\nSpecify slope line start point." + CL.Translate(StringTable.ReadInternedString(33689)));
+                var pso = new PromptPointOptions("\nSpecify slope line start point." + CYLAVIO.Utils.LanguagesTranslation(StringTable.ReadInternedString(33689)));
 
                 var pmtRslt = ed.GetPoint(pso);
                 if (pmtRslt.Status != PromptStatus.OK) return;
@@ -161,29 +162,29 @@ namespace Singletons
             var lprofile = new LPROFILE(VM.ProfileName, outline);
             // Stops without a message when Calculate reports failure; an empty elevation list
             // after a successful Calculate is reported below.
-            if (!lprofile.Calculate(insideFaces)) return;
+            if (!lprofile.evaluateOffElevPairsFromTin(insideFaces)) return;
 
-            if (lprofile.RdElevs.Count == 0)
+            if (lprofile.RLPairs.Count == 0)
             {
-                MessageBox.Show(CL.Translate(StringTable.ReadInternedString(150692)));
+                MessageBox.Show(CYLAVIO.Utils.LanguagesTranslation(StringTable.ReadInternedString(150692)));
                 return;
             }
 
             // The datum from the window replaces the fixed resource value used by the other two
             // commands.
-            var profile = lprofile.ToProfile(VM.Datum);
-            profile.HorizontalScale = VM.HorizontalScale;
-            profile.VerticalScale = VM.VerticalScale;
-            profile.Title = StringTable.ReadInternedString(150713) + VM.ProfileName;
+            var profile = new Profile(lprofile, VM.Datum);
+            profile.HX = VM.HorizontalScale;
+            profile.VX = VM.VerticalScale;
+            profile.name = StringTable.ReadInternedString(150713) + VM.ProfileName;
 
             // Get profile styles
-            var profileStyles = ProfileMetadata.Instance.ReadEntityMetadata();
-            var normalStyle = profileStyles.Where(ps => ps.StyleId == ProfileLib.W2MM).FirstOrDefault();
+            var profileStyles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+            var normalStyle = profileStyles.Where(ps => ps.Name == SPH_Profile.XSECProfileType.SurfaceProfile).FirstOrDefault();
 
-            profile.Style = normalStyle;
+            profile.style = normalStyle;
             // The grid is set after the style here, while the other commands set it before the
             // style.
-            profile.SetGrid(ResourceConstants.ReadDouble(108868), ResourceConstants.ReadInt32(108876));
+            profile.setLabelPairs(ResourceConstants.ReadDouble(108868), ResourceConstants.ReadInt32(108876));
 
             // Export runs before drawing and does not depend on a picked point, so points can be
             // exported without drawing anything.

@@ -142,7 +142,7 @@ namespace Singletons
                     // is skipped if the transaction throws.
                     meta.MinZ = meta.MinZ + contourOffset;
                     meta.MaxZ = meta.MaxZ + contourOffset;
-                    TinMetadataHelper.UpdateTINMetadata(XLSEfp, meta);
+                    TinMetadataHelper.StoreTINMetadata(meta);
                 }
             }
         }

@@ -11,6 +11,7 @@ using CYLAVIO;
 using Teigha.Runtime;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.Settings;
+using CYLAVIO.Helpers;
 using CYLAVIO.ViewModels.Topography_VMs;
 
 namespace Singletons
@@ -30,7 +31,7 @@ namespace Singletons
             Database db = doc.Database;
             // Layer setup runs before the document is locked and before the metadata checks, so it
             // happens even when the method returns early.
-            AdjustmentLayers.SetAdjustmentMethodLayerFromBool(tin_VM.LayerName, ResourceConstants.ReadInt32(226572) != 0, (short)ResourceConstants.ReadInt32(226576));
+            Utils.makeLayer(db, tin_VM.LayerName, ResourceConstants.ReadInt32(226572) != 0, (short)ResourceConstants.ReadInt32(226576));
             using (DocumentLock docLock = doc.LockDocument())
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -72,11 +73,11 @@ namespace Singletons
                 int zmax = (int)data[ResourceConstants.ReadInt32(226620)].Value;
 
                 // ---- Colour the TIN's faces ----
-                ObjectIdCollection tinFaces = tin_or_contour.get_faces(adjustmentId);
+                ObjectIdCollection tinFaces = TinMetadataHelper.getTriangleIdsByGUIDNoLock(adjustmentId);
                 int contourCount = tin_VM.ContourCount;
                 // The palette is built once for all faces, even when contour drawing is not the
                 // active mode.
-                List<int> contourColors = FaceElevationColor.BuildContourPalette(minz, maxz, tin_VM.ContourCount, UI_Hwnd.TIN.TIN_Settings_VM_Handler.GetCachedColors(tin_VM.ColorRamps, Utils.AutoPalette_Int(tin_VM)));
+                List<int> contourColors = ElevationLegend.generateColorsClasses(minz, maxz, tin_VM.ContourCount, SharedHolder0652.GetColourRamp(tin_VM.ColorRamps, StateHolder19.GetRampIndex(tin_VM)));
 
                 foreach (ObjectId fid in tinFaces)
                 {
@@ -108,7 +109,7 @@ namespace Singletons
                         // empty and makes stepQ infinite or NaN.
                         double stepQ = range / contourCount;
                         for (int qz = 0; qz < contourCount; qz += 1) zs.Add(minz + (stepQ * (qz + 1)));
-                        int n = FaceElevationColor.AssignFaceContours(face, zs);
+                        int n = ElevationLegend.getClass(face, zs);
                         // The index returned for the face is used directly in the palette built
                         // above, so it must stay below the palette's length.
                         face.ColorIndex = contourColors[n];
@@ -122,7 +123,7 @@ namespace Singletons
                         Extents3d ext = extentsQ.Value;
                         Point3d minpt = ext.MinPoint;
                         ElevationColor conv = TerrainCadExporter.CreateElevationColor(minz, maxz, minpt.Z);
-                        face.Color = Color.FromRgb(conv.Color_R, conv.Color_G, conv.Color_B);
+                        face.Color = Color.FromRgb(conv.R, conv.G, conv.B);
                     }
 
                     // Faces without this application's XData are coloured but not tagged with the
@@ -147,7 +148,7 @@ namespace Singletons
                     : tin_VM.CountourDraw ? ResourceConstants.ReadInt32(226696) :
                     ResourceConstants.ReadInt32(226692);
                 int storedContourCount = tin_VM.SMC ? ResourceConstants.ReadInt32(226704) : tin_VM.ContourCount;
-                int palette = tin_VM.CountourDraw ? Utils.AutoPalette_Int(tin_VM) : ResourceConstants.ReadInt32(226708);
+                int palette = tin_VM.CountourDraw ? StateHolder19.GetRampIndex(tin_VM) : ResourceConstants.ReadInt32(226708);
 
                 // ---- Write the settings back to the TIN metadata record ----
                 Xrecord methodRecord = dictRecord;
