@@ -165,7 +165,7 @@ namespace Singletons
                 // with the machine's regional settings.
                 preProcessedWriter.AppTimeStamp = timeNow.ToString();
                 writer.MetricLinearUnit = unitLannodex.Name;
-                writer.SetSurfaceName(StringTable.ReadInternedString(159274));
+                stats.Name = StringTable.ReadInternedString(159274);
                 // Nothing is written until every setter above has run; Write uses the values set
                 // so far.
                 writer.WriteLandXML();

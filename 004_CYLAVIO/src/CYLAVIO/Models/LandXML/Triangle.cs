@@ -46,5 +46,6 @@ namespace CYLAVIO.Models.LandXML
 
         public double getMinZ() => System.Math.Min(p1.Z, System.Math.Min(p2.Z, p3.Z));
         public double getMaxZ() => System.Math.Max(p1.Z, System.Math.Max(p2.Z, p3.Z));
+        public string Name { get; set; }
     }
 }
