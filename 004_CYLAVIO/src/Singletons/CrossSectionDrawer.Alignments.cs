@@ -58,7 +58,7 @@ namespace Singletons
                     Entity ent = (Entity)tr.GetObject(id, OpenMode.ForRead);
                     TypedValue[] values = ent.GetXDataForApplication(XdataApps.xdataXLNapp)?.AsArray();
                     if (values == null || values.Length < 3) continue;
-                    if (System.Convert.ToString(values[1].Value) == tag && System.Convert.ToString(values[2].Value) == alignmentName)
+                    if ((tag == null || System.Convert.ToString(values[1].Value) == tag) && System.Convert.ToString(values[2].Value) == alignmentName)
                     {
                         ent.UpgradeOpen();
                         ent.Erase();
@@ -67,6 +67,9 @@ namespace Singletons
                 tr.Commit();
             }
         }
+
+        /// <summary>Erases every section line and label drawn for the alignment, whatever its tag (the alignment window's remove button).</summary>
+        public static void Remove_Alignment_Drawings(ObjectId polylineId, string alignmentName) => RemoveExistingSections(polylineId, null, alignmentName);
 
         public static List<string> GetAlignmentNames()
         {

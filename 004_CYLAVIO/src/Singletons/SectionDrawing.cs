@@ -152,7 +152,7 @@ namespace Singletons
             double minLength = hullLines.Min(line => line.length);
             double maxLength = hullLines.Max(line => line.length);
             double range = maxLength - minLength;
-            double factor = viewModel.ShrinkFactor;
+            double factor = viewModel.ShaveValue;
             // With a factor of 0 the limit equals the longest edge, so nothing is longer than the
             // limit and the hull is drawn unchanged.
             double limit = maxLength - factor * range;
