@@ -165,24 +165,24 @@ out skel qt;", minLat, minLon, maxLat, maxLon);
             OsmDataSet osmDataSet = new CYLAVIO.Models.Bing.OsmDataSet();
 
             // Process nodes
-            if (osmData?.Node != null)
-                foreach (CYLAVIO.Models.Bing.Node node in osmData.Node)
-                    osmDataSet.AddNode(node);
+            if (osmData?.Nodes != null)
+                foreach (CYLAVIO.Models.Bing.Node node in osmData.Nodes)
+                    osmDataSet.Nodes[node.Id] = node;
 
             // Process ways
-            if (osmData?.Way != null)
-                foreach (var way in osmData.Way)
-                    osmDataSet.AddWay(way.Tag, way.Id, "OSM Way", way.Nd?.Select(nd => nd.Ref).ToList());
+            if (osmData?.Ways != null)
+                foreach (var way in osmData.Ways)
+                    osmDataSet.AddEntity(way.Tag, way.Id, "OSM Way", way.NodeReferences?.Select(nd => nd.Ref).ToList());
 
             // Process relations
-            if (osmData?.Relation != null)
-                foreach (var relation in osmData.Relation)
-                    osmDataSet.AddWay(relation.Tag, relation.Id, "OSM Relation", null);
+            if (osmData?.Relations != null)
+                foreach (var relation in osmData.Relations)
+                    osmDataSet.AddEntity(relation.Tag, relation.Id, "OSM Relation", null);
 
             // Tagged nodes become annotations
-            if (osmData?.Node != null)
-                foreach (var node in osmData.Node.Where(n => n.Tag != null && n.Tag.Count > 0))
-                    osmDataSet.AddWay(node.Tag, node.Id, "OSM Annotation", null);
+            if (osmData?.Nodes != null)
+                foreach (var node in osmData.Nodes.Where(n => n.Tag != null && n.Tag.Count > 0))
+                    osmDataSet.AddEntity(node.Tag, node.Id, "OSM Annotation", null);
         }
     }
 
@@ -308,10 +308,8 @@ out skel qt;", minLat, minLon, maxLat, maxLon);
         BlockTable bt = tr.GetObject(block.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
 
         // Position of the first node
-        LatLon center = new LatLon(feature.Nodes[0].Lat, feature.Nodes[0].Lon);
-        // The point is projected with Deg2LANNODEX. The projection argument is used only to build trf,
-        // which is never read.
-        projXY mpc = projXY.Deg2LANNODEX(projectionType.Projected, center, unit);
+        LatLon center = new LatLon(feature.Nodes[0].Latitude, feature.Nodes[0].Longitude);
+        projXY mpc = projection.FromGeodetic(trf, center, unit);
         Point2d point = new Point2d(mpc.X, mpc.Y);
 
         // Add small circle at the node

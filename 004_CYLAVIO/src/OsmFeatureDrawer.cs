@@ -182,9 +182,9 @@ public partial class OsmFeatureDrawer
         if (feature.Nodes.Count < 2) return;
 
         Polyline pl;
-        // The transform matrix is rebuilt for every feature from the same projection coordinates.
+        // The datum shift is read again for every feature from the same projection.
         TRF trf = new TRF();
-        trf.BuildMatrix(prj.Coordinates);
+        TRF.InitWithCrsWkt(ref trf, prj.getCRSWkt());
         pl = new Polyline();
 
         for (int i = 0; i < feature.Nodes.Count; i++)
@@ -192,7 +192,7 @@ public partial class OsmFeatureDrawer
             Node node = feature.Nodes[i];
 
             LatLon linearMeters = new LatLon(node.Latitude, node.Longitude);
-            projXY projected = Coordinates.Geo2AutoCADxy(trf, prj.Coordinates, linearMeters, lannodex);
+            projXY projected = prj.FromGeodetic(trf, linearMeters, lannodex);
 
             pl.AddVertexAt(i, new Point2d(projected.X, projected.Y), 0, 0, 0);
         }
@@ -215,7 +215,7 @@ public partial class OsmFeatureDrawer
         if (feature.Nodes.Count < 3) return;
 
         TRF trf = new TRF();
-        trf.BuildMatrix(prj.Coordinates);
+        TRF.InitWithCrsWkt(ref trf, prj.getCRSWkt());
 
         Polyline pl = new Polyline();
 
@@ -224,7 +224,7 @@ public partial class OsmFeatureDrawer
             Node node = feature.Nodes[i];
 
             LatLon linearMeterss = new LatLon(node.Latitude, node.Longitude);
-            projXY projecteds = Coordinates.Geo2AutoCADxy(trf, prj.Coordinates, linearMeterss, lannodex);
+            projXY projecteds = prj.FromGeodetic(trf, linearMeterss, lannodex);
 
             pl.AddVertexAt(i, new Point2d(projecteds.X, projecteds.Y), 0, 0, 0);
         }
@@ -246,7 +246,7 @@ public partial class OsmFeatureDrawer
             double avgLon = (bound.maxLon + bound.minLon) / 2;
 
             LatLon linearMeters = new LatLon(avgLat, avgLon);
-            projXY projected = Coordinates.Geo2AutoCADxy(trf, prj.Coordinates, linearMeters, lannodex);
+            projXY projected = prj.FromGeodetic(trf, linearMeters, lannodex);
 
             // Adding the projected point as a vector to the default origin gives the same point.
             Point3d center = default;
@@ -282,12 +282,12 @@ public partial class OsmFeatureDrawer
         layerName = config.LayerName;
 
         TRF trf = new TRF();
-        trf.BuildMatrix(prj.Coordinates);
+        TRF.InitWithCrsWkt(ref trf, prj.getCRSWkt());
 
         Node node = feature.Nodes[0];
 
         LatLon linearMeters = new LatLon(node.Latitude, node.Longitude);
-        projXY projected = Coordinates.Geo2AutoCADxy(trf, prj.Coordinates, linearMeters, lannodex);
+        projXY projected = prj.FromGeodetic(trf, linearMeters, lannodex);
 
         // The marker radius is a fixed 1.0 drawing unit and does not scale with LabelHeight.
         Circle circle = new Circle(new Point3d(projected.X, projected.Y, 0), Vector3d.ZAxis, 1.0);

@@ -68,7 +68,7 @@ namespace CYLAVIO.Views.CRS_Views
 
             _Ext = ext;
             Document acCadDoc = Application.DocumentManager.MdiActiveDocument;
-            (icad_pUnits_per_m, icad_height_in_meter) = acCadDoc.GetImagePixelSize(imagePath);
+            (icad_pUnits_per_m, icad_height_in_meter) = DocumentExtensions.GetImagePixelSize(acCadDoc, imagePath);
             ImageViewModel = new ImageGeoref_VM(imagePath);
             this.DataContext = ImageViewModel;
 
@@ -496,7 +496,7 @@ namespace CYLAVIO.Views.CRS_Views
 
                     double pUnits;
                     double heightUnits;
-                    (pUnits, heightUnits) = acCurDoc.GetImagePixelSize(ImageViewModel.imagePath);
+                    (pUnits, heightUnits) = DocumentExtensions.GetImagePixelSize(acCurDoc, ImageViewModel.imagePath);
 
                     double[] transformParameter = ImageViewModel.transformParameters;
                     double iorg_x;

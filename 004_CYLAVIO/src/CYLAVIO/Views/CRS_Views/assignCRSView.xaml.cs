@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using CYLAVIO.ViewModels.CRS_VMs;
 using CYLAVIO.Models;
+using Colors = System.Windows.Media.Colors;
 
 namespace CYLAVIO.Views.CRS_Views
 {
