@@ -1,6 +1,8 @@
 using CYLAVIO.ViewModels.Geometry_VMs;
 using Singletons;
 using System;
+using System.Collections.Generic;
+using Teigha.DatabaseServices;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -22,6 +24,14 @@ namespace CYLAVIO.Views.Geometry_views
         private int intCount = 0;
         #endregion PRIVATE PROPERTIES ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~
         #endregion MEMBER VARIABLES --------------------------------------------
+
+        public ShrinkWrap_View(List<ObjectId> ids, double offsetDist)
+        {
+            InitializeComponent();
+            viewModel = new ShrinkWrapVM { ShaveValue = offsetDist, SelectedIds = new ObjectIdCollection(ids.ToArray()) };
+            DataContext = viewModel;
+            UpdateTextBlock();
+        }
 
 
 
