@@ -25,6 +25,9 @@ namespace Singletons
         /// <summary>True when the drawing holds section lines to work on.</summary>
         public static bool Validate() => SectionLineEntities().Count > 0;
 
+        /// <summary>Whether the alignment window's OK has section lines to tag with their alignment: true when the drawing holds any.</summary>
+        public static bool boolOnCode => Validate();
+
         static List<(Line, TypedValue[])> SectionLineEntities()
         {
             var found = new List<(Line, TypedValue[])>();

@@ -71,6 +71,12 @@ namespace Singletons
         /// <summary>Erases every section line and label drawn for the alignment, whatever its tag (the alignment window's remove button).</summary>
         public static void Remove_Alignment_Drawings(ObjectId polylineId, string alignmentName) => RemoveExistingSections(polylineId, null, alignmentName);
 
+        /// <summary>Registers each alignment's polyline as an alignment (the alignment xdata GetAlignments reads: name, handle, length).</summary>
+        public static void AddLineStrings(IEnumerable<Alignment> alignments)
+        {
+            foreach (Alignment alignment in alignments) SetAlignmentXdata(alignment.oid.Handle, alignment.oid, alignment.Name, alignment.length);
+        }
+
         public static List<string> GetAlignmentNames()
         {
             List<string> names = new List<string>();
