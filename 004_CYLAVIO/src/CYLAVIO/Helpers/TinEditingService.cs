@@ -255,7 +255,7 @@ namespace CYLAVIO.Helpers
                 var (mesh, polygon) = SpTinHelpers.CreateFromFaces(faces);
 
                 // Faces crossed by the breakline are left out of the kept boundary
-                var breaklinePolyline = breaklinePoly.ToPolyline(true);
+                var breaklinePolyline = breaklinePoly.getPolyline(true);
                 // The crossed faces are found by a spatial test against the drawn faces, then
                 // matched back to the face list with TriFaceComparer, since these are separately
                 // built objects.
@@ -456,9 +456,9 @@ namespace CYLAVIO.Helpers
 
             foreach (var face in faces)
             {
-                var v0 = face.GetVertex(face.Index1);
-                var v1 = face.GetVertex(face.Index2);
-                var v2 = face.GetVertex(face.Index3);
+                var v0 = face.Vertex1;
+                var v1 = face.Vertex2;
+                var v2 = face.Vertex3;
 
                 var p0 = new Point3d(v0.X, v0.Y, v0.Z);
                 var p1 = new Point3d(v1.X, v1.Y, v1.Z);
@@ -490,7 +490,7 @@ namespace CYLAVIO.Helpers
             {
                 // Rebuilt from the polygon created above, to which nothing has been added at this
                 // point.
-                r = TinCommands2.RebuildPolygon(polygon, progressWindow);
+                r = TinCommands2.RebuildPolygon(polygon);
             }
 
             if (r == null)
@@ -545,7 +545,7 @@ namespace CYLAVIO.Helpers
                 string source = tds.GetSourceFile() + "_clip";
                 var metadata2 = new TinMetadataHelper.TinMetadata
                 {
-                    XDataApplication = TinMetadataHelper.XDataApplicationName,
+                    XDataApplication = XdataApps.xDataTinApp,
                     Source = source,
                     Layer = tds.GetSourceFile() + "_clip",
                     FacesCount = newMesh.Triangles.Count(),
@@ -660,9 +660,9 @@ namespace CYLAVIO.Helpers
 
                 foreach (var face in faces)
                 {
-                    var v0 = face.GetVertex(face.Index1);
-                    var v1 = face.GetVertex(face.Index2);
-                    var v2 = face.GetVertex(face.Index3);
+                    var v0 = face.Vertex1;
+                    var v1 = face.Vertex2;
+                    var v2 = face.Vertex3;
 
                     var p0 = new Point3d(v0.X, v0.Y, v0.Z);
                     var p1 = new Point3d(v1.X, v1.Y, v1.Z);
@@ -721,7 +721,7 @@ namespace CYLAVIO.Helpers
                 string source = tds.GetSourceFile() + "_pack";
                 var metadata2 = new TinMetadataHelper.TinMetadata
                 {
-                    XDataApplication = TinMetadataHelper.XDataApplicationName,
+                    XDataApplication = XdataApps.xDataTinApp,
                     Source = source,
                     Layer = tds.GetSourceFile() + "_pack",
                     FacesCount = newMesh.Triangles.Count(),

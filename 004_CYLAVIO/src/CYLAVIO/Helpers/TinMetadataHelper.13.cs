@@ -43,6 +43,19 @@ namespace CYLAVIO.Helpers
             public int RowCount { get; set; }
             public int ColumnCount { get; set; }
             public int FaceCount { get; set; }
+            // The names the TIN edits use for the fields above.
+            public string Source { get => Name; set => Name = value; }
+            public string Layer { get => LayerName; set => LayerName = value; }
+            public int FacesCount { get => NumTriangles; set => NumTriangles = value; }
+            public int PointsCount { get => NumPoints; set => NumPoints = value; }
+            public DateTime CreationDate { get => Created; set => Created = value; }
+            public DateTime ModificationDateElevations { get => Modified; set => Modified = value; }
+            public string XDataApplication { get; set; }
+            public double Duration { get; set; }
+            public int SourceType { get; set; }
+            public int ServiceKey { get; set; }
+            public int BreaklinesCount { get; set; }
+            public List<TriFace> Vertices { get; set; }
         }
 
         /// <summary>

@@ -437,6 +437,31 @@ namespace CYLAVIO.Models.Topography
 
 		public Teigha.DatabaseServices.Handle Handle { get; set; }
 
+		/// <summary>The key by which the TIN edits find the surface's faces and metadata.</summary>
+		public string GetTinEntityVertices() => drawingFile;
+
+		/// <summary>The surface name, from which a clipped or packed copy is named.</summary>
+		public string GetSourceFile() => Name;
+
+		/// <summary>The ids of the surface's faces in the drawing.</summary>
+		public Teigha.DatabaseServices.ObjectIdCollection Faces => CYLAVIO.Helpers.TinMetadataHelper.getTriangleIdsByGUIDNoLock(drawingFile);
+
+		public Teigha.DatabaseServices.ObjectIdCollection GetTinFacesObjectIds() => Faces;
+
+		public string AName => Name;
+
+		/// <summary>Reads the statistics again after an edit and shows them.</summary>
+		public void SaveChanges()
+		{
+			stats = ReadStatistics(Name);
+			NotifyChanged();
+		}
+
+		/// <summary>New faces with the same three corners, so the copy shares no object with the list.</summary>
+		public static List<TriFace> CloneFaces(List<TriFace> faces) => faces.ConvertAll(f => new TriFace(f.Vertex1, f.Vertex2, f.Vertex3));
+
+		public static CYLAVIO.Models.Cadaster.SP_Polyline GetBreaklineFromPolyline(Teigha.DatabaseServices.Polyline pl) => new CYLAVIO.Models.Cadaster.SP_Polyline(pl);
+
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		/// <summary>
