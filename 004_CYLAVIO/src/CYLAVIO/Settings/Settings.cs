@@ -166,9 +166,9 @@ namespace CYLAVIO.Settings
     /// <summary>Marks in block names and xdata by which a double-click picks its command.</summary>
     public static class SpSettings
     {
-        public static string CYLAVIO_BLOCK_PREFIX_FOR_RIGHT_CLICK = "CYLAVIO_BLOCK_PREFIX_FOR_RIGHT_CLICK";
-        public static string CYLAVIO_BLOCK_PREFIX_FOR_FIRELINE = "CYLAVIO_BLOCK_PREFIX_FOR_FIRELINE";
-        public static string CYLAVIO_BLOCK_PREFIX_FOR_LINECOLOR = "CYLAVIO_BLOCK_PREFIX_FOR_LINECOLOR";
+        public static string CYLAVIO_BLOCK_PREFIX_FOR_RIGHT_CLICK = "RIGHTCLICK";
+        public static string CYLAVIO_BLOCK_PREFIX_FOR_FIRELINE = "FIRELINE";
+        public static string CYLAVIO_BLOCK_PREFIX_FOR_LINECOLOR = "LINECOLOR";
         public static string CYLAVIO_STAMP_BLOCK_NAME = "CYLAVIO_STAMP_BLOCK_NAME";
     }
 
