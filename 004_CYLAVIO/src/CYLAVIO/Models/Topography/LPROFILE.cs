@@ -222,7 +222,7 @@ public class LPROFILE
         var face = faces.getPointTriFace(p);
         if (face != null)
         {
-            ele = face.getElevationAtPoint(p);
+            ele = face.InterpolateZ(p.X, p.Y);
         }
 
         return ele;
