@@ -331,9 +331,11 @@ namespace Teigha.DatabaseServices
             return id;
         }
 
+        /// <summary>Takes the key out, also when its object was erased before.</summary>
         public ObjectId Remove(string key)
         {
             int i = IndexOf(key);
+            if (i < 0) i = entries.FindIndex(e => string.Equals(e.Key, key, StringComparison.OrdinalIgnoreCase));
             if (i < 0) throw Err.Status("KeyNotFound");
             var id = entries[i].Value;
             entries.RemoveAt(i);
