@@ -41,113 +41,113 @@ namespace CYLAVIO.Helpers
                     Name = el.Attribute(StringTable.ReadInternedString(25709))?.Value,
                     DrawingLayer = el.Attribute(StringTable.ReadInternedString(25733))?.Value,
 
-                    TopographyLayer = el.Element(StringTable.ReadInternedString(97776))?.Value,
-                    ExistingLayer = el.Element(StringTable.ReadInternedString(97713))?.Value,
-                    TopographyWeight = double.Parse(el.Element(StringTable.ReadInternedString(97734))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowTopography = bool.Parse(el.Element(StringTable.ReadInternedString(97749))?.Value ?? StringTable.ReadInternedString(153067)),
-                    ShowExisting = Convert.ToBoolean(el.Element(StringTable.ReadInternedString(95819))?.Value.ToUpper()),
+                    BorderLayer = el.Element(StringTable.ReadInternedString(97776))?.Value,
+                    TitleLayer = el.Element(StringTable.ReadInternedString(97713))?.Value,
+                    TitleTH = double.Parse(el.Element(StringTable.ReadInternedString(97734))?.Value ?? StringTable.ReadInternedString(24620)),
+                    Title_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97749))?.Value ?? StringTable.ReadInternedString(153067)),
+                    titleLocation = (TitleLocation)(el.Element(StringTable.ReadInternedString(95819))?.Value == StringTable.ReadInternedString(36583) ? ResourceConstants.ReadInt32(156408) : ResourceConstants.ReadInt32(156404)),
 
-                    ProposedLayer = el.Element(StringTable.ReadInternedString(97799))?.Value,
-                    ProposedWeight = double.Parse(el.Element(StringTable.ReadInternedString(97832))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowProposed = bool.Parse(el.Element(StringTable.ReadInternedString(97873))?.Value ?? StringTable.ReadInternedString(153067)),
+                    ProfileLineLayer = el.Element(StringTable.ReadInternedString(97799))?.Value,
+                    ProfileLineThickness = double.Parse(el.Element(StringTable.ReadInternedString(97832))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HGRID_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97873))?.Value ?? StringTable.ReadInternedString(153067)),
 
-                    EOPLayer = el.Element(StringTable.ReadInternedString(97900))?.Value,
-                    EOPWeight = double.Parse(el.Element(StringTable.ReadInternedString(97923))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowEOP = bool.Parse(el.Element(StringTable.ReadInternedString(97952))?.Value ?? StringTable.ReadInternedString(153067)),
+                    HGRID_Layer = el.Element(StringTable.ReadInternedString(97900))?.Value,
+                    HGRID_Interval = double.Parse(el.Element(StringTable.ReadInternedString(97923))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VGRID_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97952))?.Value ?? StringTable.ReadInternedString(153067)),
 
-                    GridLineLayer = el.Element(StringTable.ReadInternedString(97979))?.Value,
-                    GridLineWeight = double.Parse(el.Element(StringTable.ReadInternedString(98025))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VGRID_Layer = el.Element(StringTable.ReadInternedString(97979))?.Value,
+                    VGRID_Interval = double.Parse(el.Element(StringTable.ReadInternedString(98025))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    GridOrientation = (el.Element(StringTable.ReadInternedString(98002))?.Value.ToUpper() == StringTable.ReadInternedString(96488)) ? VGridStyle.Horizontal : VGridStyle.Vertical,
+                    VGRID_Style = (VGridStyle)(el.Element(StringTable.ReadInternedString(98002))?.Value == StringTable.ReadInternedString(96488) ? ResourceConstants.ReadInt32(156416) : ResourceConstants.ReadInt32(156412)),
 
-                    ExistingWeight = double.Parse(el.Element(StringTable.ReadInternedString(98054))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowGrid = bool.Parse(el.Element(StringTable.ReadInternedString(98073))?.Value ?? StringTable.ReadInternedString(153067)),
+                    VTickSize = double.Parse(el.Element(StringTable.ReadInternedString(98054))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VertAxisLabel = bool.Parse(el.Element(StringTable.ReadInternedString(98073))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     BarrowLayer = el.Element(StringTable.ReadInternedString(153078))?.Value,
                     ShowHatch = bool.Parse(el.Attribute(StringTable.ReadInternedString(153115))?.Value ?? StringTable.ReadInternedString(153166)),
 
                     MajorVGridSpacing = double.Parse(el.Element(StringTable.ReadInternedString(95713))?.Value ?? StringTable.ReadInternedString(24620)),
-                    MinorVGridSpacing = double.Parse(el.Element(StringTable.ReadInternedString(95734))?.Value ?? StringTable.ReadInternedString(24620)),
-                    MajorHGridSpacing = double.Parse(el.Element(StringTable.ReadInternedString(95765))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VLabel_Interval = double.Parse(el.Element(StringTable.ReadInternedString(95734))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(95765))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    BufferLayer = el.Element(StringTable.ReadInternedString(98100))?.Value,
-                    ShowBarrow = bool.Parse(el.Element(StringTable.ReadInternedString(98123))?.Value ?? StringTable.ReadInternedString(153067)),
-                    ShowBuffer = bool.Parse(el.Element(StringTable.ReadInternedString(98152))?.Value ?? StringTable.ReadInternedString(153067)),
+                    VLabelLayer = el.Element(StringTable.ReadInternedString(98100))?.Value,
+                    HorizAxisLabel = bool.Parse(el.Element(StringTable.ReadInternedString(98123))?.Value ?? StringTable.ReadInternedString(153067)),
+                    ShowDataTable = bool.Parse(el.Element(StringTable.ReadInternedString(98152))?.Value ?? StringTable.ReadInternedString(153067)),
 
-                    RulerLayer = el.Element(StringTable.ReadInternedString(98179))?.Value,
-                    RulerTextHeight = double.Parse(el.Element(StringTable.ReadInternedString(98202))?.Value ?? StringTable.ReadInternedString(24620)),
-                    RulerMinorTickLength = double.Parse(el.Element(StringTable.ReadInternedString(98233))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HLabelLayer = el.Element(StringTable.ReadInternedString(98179))?.Value,
+                    HLabel_Interval = double.Parse(el.Element(StringTable.ReadInternedString(98202))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98233))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    StationLabelPrecision = int.Parse(el.Element(StringTable.ReadInternedString(98271))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HLabelNOD = int.Parse(el.Element(StringTable.ReadInternedString(98271))?.Value ?? StringTable.ReadInternedString(24620)),
                     OffsetLabelPrecision = int.Parse(el.Element(StringTable.ReadInternedString(153175))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    RulerWeight = double.Parse(el.Element(StringTable.ReadInternedString(98252))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HTickSize = double.Parse(el.Element(StringTable.ReadInternedString(98252))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    StationLabelLayer = el.Element(StringTable.ReadInternedString(96040))?.Value,
-                    ContourInterval = double.Parse(el.Element(StringTable.ReadInternedString(98290))?.Value ?? StringTable.ReadInternedString(24620)),
-                    VGridLabelSpacing = double.Parse(el.Element(StringTable.ReadInternedString(96155))?.Value ?? StringTable.ReadInternedString(24620)),
-                    MinorHGridSpacing = double.Parse(el.Element(StringTable.ReadInternedString(98309))?.Value ?? StringTable.ReadInternedString(24620)),
-                    HGridLabelSpacing = double.Parse(el.Element(StringTable.ReadInternedString(96207))?.Value ?? StringTable.ReadInternedString(24620)),
+                    ChainageFormat = el.Element(StringTable.ReadInternedString(96040))?.Value,
+                    RowHeight = double.Parse(el.Element(StringTable.ReadInternedString(98290))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VerticalScale = double.Parse(el.Element(StringTable.ReadInternedString(96155))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VerticalExag = double.Parse(el.Element(StringTable.ReadInternedString(98309))?.Value ?? StringTable.ReadInternedString(24620)),
+                    annoScale = double.Parse(el.Element(StringTable.ReadInternedString(96207))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    ShowMinorTicks = bool.Parse(el.Element(StringTable.ReadInternedString(98334))?.Value ?? StringTable.ReadInternedString(153067)),
+                    showRDLabels = bool.Parse(el.Element(StringTable.ReadInternedString(98334))?.Value ?? StringTable.ReadInternedString(153067)),
                     ShowCenterLine = bool.Parse(el.Element(StringTable.ReadInternedString(153194))?.Value ?? StringTable.ReadInternedString(153067)),
 
-                    StationTickLayer = el.Element(StringTable.ReadInternedString(98359))?.Value,
+                    RDLabel_Layer = el.Element(StringTable.ReadInternedString(98359))?.Value,
                     CenterLineLayer = el.Element(StringTable.ReadInternedString(153217))?.Value,
-                    StationTickLength = double.Parse(el.Element(StringTable.ReadInternedString(98386))?.Value ?? StringTable.ReadInternedString(24620)),
+                    RDLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98386))?.Value ?? StringTable.ReadInternedString(24620)),
                     CenterLineWeight = double.Parse(el.Element(StringTable.ReadInternedString(153246))?.Value ?? StringTable.ReadInternedString(24620)),
-                    StationTickFrequency = int.Parse(el.Element(StringTable.ReadInternedString(98407))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowStationTicks = bool.Parse(el.Element(StringTable.ReadInternedString(98432))?.Value ?? StringTable.ReadInternedString(153067)),
+                    RDLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98407))?.Value ?? StringTable.ReadInternedString(24620)),
+                    showElevationLabels = bool.Parse(el.Element(StringTable.ReadInternedString(98432))?.Value ?? StringTable.ReadInternedString(153067)),
 
-                    OffsetLabelLayer = el.Element(StringTable.ReadInternedString(98471))?.Value,
+                    ElevationLabel_Layer = el.Element(StringTable.ReadInternedString(98471))?.Value,
                     LeaderLayer = el.Element(StringTable.ReadInternedString(153267))?.Value,
-                    StationLabelOffset = double.Parse(el.Element(StringTable.ReadInternedString(98512))?.Value ?? StringTable.ReadInternedString(24620)),
-                    StationLabelFrequency = int.Parse(el.Element(StringTable.ReadInternedString(98547))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowStationLabels = bool.Parse(el.Element(StringTable.ReadInternedString(98586))?.Value ?? StringTable.ReadInternedString(153067)),
-                    OffsetTickFrequency = int.Parse(el.Element(StringTable.ReadInternedString(98609))?.Value ?? StringTable.ReadInternedString(24620)),
+                    ElevationLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98512))?.Value ?? StringTable.ReadInternedString(24620)),
+                    ElevationLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98547))?.Value ?? StringTable.ReadInternedString(24620)),
+                    showIntDist = bool.Parse(el.Element(StringTable.ReadInternedString(98586))?.Value ?? StringTable.ReadInternedString(153067)),
+                    IntDistLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98609))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    OffsetTickLayer = el.Element(StringTable.ReadInternedString(98644))?.Value,
+                    IntDistLabelLayer = el.Element(StringTable.ReadInternedString(98644))?.Value,
                     FontFamily = el.Element(StringTable.ReadInternedString(153310))?.Value,
-                    OffsetTickLength = double.Parse(el.Element(StringTable.ReadInternedString(98679))?.Value ?? StringTable.ReadInternedString(24620)),
-                    ShowOffsetTicks = bool.Parse(el.Element(StringTable.ReadInternedString(98708))?.Value ?? StringTable.ReadInternedString(153067)),
-                    OffsetLabelFrequency = int.Parse(el.Element(StringTable.ReadInternedString(98727))?.Value ?? StringTable.ReadInternedString(24620)),
+                    IntDistLabelTH = double.Parse(el.Element(StringTable.ReadInternedString(98679))?.Value ?? StringTable.ReadInternedString(24620)),
+                    showSlope = bool.Parse(el.Element(StringTable.ReadInternedString(98708))?.Value ?? StringTable.ReadInternedString(153067)),
+                    slopeLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98727))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    AnnotatedGridLinesLayer = el.Element(StringTable.ReadInternedString(98758))?.Value,
+                    SlopeLabel_Layer = el.Element(StringTable.ReadInternedString(98758))?.Value,
                     PointStyle = el.Element(StringTable.ReadInternedString(153347))?.Value,
 
-                    OffsetLabelOffset = double.Parse(el.Element(StringTable.ReadInternedString(98791))?.Value ?? StringTable.ReadInternedString(24620)),
-                    AnnotatedGridLineStationInterval = double.Parse(el.Element(StringTable.ReadInternedString(98818))?.Value ?? StringTable.ReadInternedString(24620)),
-                    AnnotatedGridLineOffsetInterval = double.Parse(el.Element(StringTable.ReadInternedString(98841))?.Value ?? StringTable.ReadInternedString(24620)),
-                    SampleDistance = double.Parse(el.Element(StringTable.ReadInternedString(98866))?.Value ?? StringTable.ReadInternedString(24620)),
-                    PointSize = double.Parse(el.Element(StringTable.ReadInternedString(98901))?.Value ?? StringTable.ReadInternedString(24620)),
+                    SlopeLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98791))?.Value ?? StringTable.ReadInternedString(24620)),
+                    LeftPadding = double.Parse(el.Element(StringTable.ReadInternedString(98818))?.Value ?? StringTable.ReadInternedString(24620)),
+                    RightPadding = double.Parse(el.Element(StringTable.ReadInternedString(98841))?.Value ?? StringTable.ReadInternedString(24620)),
+                    BelowDatum = double.Parse(el.Element(StringTable.ReadInternedString(98866))?.Value ?? StringTable.ReadInternedString(24620)),
+                    AboveMaxElevation = double.Parse(el.Element(StringTable.ReadInternedString(98901))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    ColorOptions = new List<int>
+                    LabelNODList = new List<int>
                     {
                         ResourceConstants.ReadInt32(121064),
                         ResourceConstants.ReadInt32(121068),
                         ResourceConstants.ReadInt32(121072),
                         ResourceConstants.ReadInt32(121076)
                     },
-                    LinetypeOptions = new List<string>
+                    TitleLocStrings = new List<string>
                     {
                         StringTable.ReadInternedString(36583),
                         StringTable.ReadInternedString(36590),
                         StringTable.ReadInternedString(71066),
                         StringTable.ReadInternedString(71075)
                     },
-                    GridOrientationOptions = new List<string>
+                    vGridStyleStrings = new List<string>
                     {
                         StringTable.ReadInternedString(96479),
                         StringTable.ReadInternedString(96488)
                     },
-                    PrecisionOptions = new List<string>
+                    ChainageFormatStrings = new List<string>
                     {
                         StringTable.ReadInternedString(24620),
                         StringTable.ReadInternedString(24623),
                         StringTable.ReadInternedString(24630),
                         StringTable.ReadInternedString(24639)
                     },
-                    TextHeightOptions = new List<double>
+                    VertScaleList = new List<double>
                     {
                         ResourceConstants.ReadDouble(121080),
                         ResourceConstants.ReadDouble(121088),

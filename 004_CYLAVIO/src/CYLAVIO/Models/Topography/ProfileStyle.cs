@@ -450,5 +450,18 @@ namespace CYLAVIO.Models.Topography
         /// Null until a caller assigns it. It is not used within this class.
         /// </summary>
         public Action CloseAction { get; set; }
+
+        // Read from the style file by Style_Helper.LoadProfileStyles; no key of InitializeDefaults holds them.
+        public string DrawingLayer { get; set; }
+        public string BarrowLayer { get; set; }
+        public bool ShowHatch { get; set; }
+        public double MajorVGridSpacing { get; set; }
+        public int OffsetLabelPrecision { get; set; }
+        public bool ShowCenterLine { get; set; }
+        public string CenterLineLayer { get; set; }
+        public double CenterLineWeight { get; set; }
+        public string LeaderLayer { get; set; }
+        public string FontFamily { get; set; }
+        public string PointStyle { get; set; }
     }
 }

@@ -32,7 +32,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
     }
 
     /// <summary>The switches of the profile form that decide which field groups are checked.</summary>
-    public class ProfileBaseData
+    public class ProfileBaseData : Profile
     {
         public bool IsGeometryEnabled { get; set; }
         public bool IsGeometryClosed { get; set; }

@@ -61,8 +61,7 @@ namespace CYLAVIO.Views.Topography_Views
         private void Color_Click(object sender, RoutedEventArgs e)
         {
             // Picks an entity colour for the cross-section lines. It updates the button swatch,
-            // LabelColor and SelectedLabelItem, which getModelPreview assigns to each preview
-            // line.
+            // colorBrush and acColor, which getModelPreview assigns to each preview line.
             ColorDialog dialog = new ColorDialog();
             Button button = sender as Button;
             Document acDoc = Application.DocumentManager.MdiActiveDocument;
@@ -104,10 +103,10 @@ namespace CYLAVIO.Views.Topography_Views
                 ed.WriteMessage(R + "," + G + "," + B + "\n");
                 Teigha.Colors.Color color = Teigha.Colors.Color.FromRgb((byte)R, (byte)G, (byte)B);
                 button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)R, (byte)G, (byte)B));
-                // LabelColor and SelectedLabelItem are both set from the same Teigha colour, so
+                // colorBrush and acColor are both set from the same Teigha colour, so
                 // the bound value and the preview colour stay in step.
-                _xLNModel.LabelColor = Act.ColorFromColor11(color);
-                _xLNModel.SelectedLabelItem = color;
+                _xLNModel.colorBrush = TeighaColorConverter.ToSolidColorBrush(color);
+                _xLNModel.acColor = color;
                 // Posting the prompt gives the command line back after the messages written above.
                 ed.PostCommandPrompt();
             }
@@ -132,8 +131,8 @@ namespace CYLAVIO.Views.Topography_Views
                 long R = (Acarc_AlFlt_Mask >> 16);
                 Teigha.Colors.Color color = Teigha.Colors.Color.FromRgb((byte)R, (byte)G, (byte)B);
                 button.Background = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)R, (byte)G, (byte)B));
-                _xLNModel.LabelTextColour = Act.ColorFromColor11(color);
-                _xLNModel.SelectedTextItem = color;
+                _xLNModel.colorTextBrush = TeighaColorConverter.ToSolidColorBrush(color);
+                _xLNModel.acTextColor = color;
             }
         }
         private void TxtNumber_TextChanged(object sender, TextChangedEventArgs e)
@@ -185,7 +184,7 @@ namespace CYLAVIO.Views.Topography_Views
         }
 
         /// <summary>
-        /// Draws the preview. It reads the polyline picked in getEntity_Click through _xLNModel.Id
+        /// Draws the preview. It reads the polyline picked in getEntity_Click through _xLNModel.getPolygonId
         /// and places one Line in model space for each sampled section.
         /// </summary>
         private void getModelPreview(object sender, EventArgs e)
@@ -198,11 +197,10 @@ namespace CYLAVIO.Views.Topography_Views
             using (EditorUserInteraction ui = ed.StartUserInteraction(this))
             {
                 Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Select Existing Boundary Polyline.");
-                double sx = _xLNModel.ProjectStation;
-                double sy = _xLNModel.PrjElevation;
-                // Id is only set by getEntity_Click. If no polyline has been picked, GetObject and
-                // the Polyline cast have nothing valid to open.
-                ObjectId id = _xLNModel.Id;
+                double sx = _xLNModel.startChainage;
+                double sy = _xLNModel.Interval;
+                // The polyline of the selected alignment, or the one picked in getEntity_Click.
+                ObjectId id = _xLNModel.getPolygonId;
                 string dwgname = Application.DocumentManager.MdiActiveDocument.Name;
                 List<XSECLINE> xsecLines = new List<XSECLINE>();
                 try
@@ -218,20 +216,17 @@ namespace CYLAVIO.Views.Topography_Views
                             BlockTableRecord acBlkTblRec = acTrans.GetObject
                                     (acBlkTbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                             Polyline pLine = (Teigha.DatabaseServices.Polyline)acTrans.GetObject(id, OpenMode.ForRead);
-                            // IsSingle is bound to the Fixed radio button. Fixed samples by count
-                            // with station and elevation. Variable samples by range with the left
-                            // and right offsets.
-                            if (_xLNModel.IsSingle == true)
+                            // bFix is bound to the Fixed radio button. Both modes sample every
+                            // interval from the start chainage, as the Apply command draws them.
+                            if (_xLNModel.bFix == true)
                             {
-                               xsecLines = CrossSectionDrawer.SampleSectionsByCount(pLine, sx, sy, _xLNModel.Distance);
+                               xsecLines = CrossSectionDrawer.SampleSectionsByCount(pLine, sy, _xLNModel.CorrdorWidth, sx);
                             }
                             else
                             {
-                                double lx = _xLNModel.Leftside;
-                                double rx = _xLNModel.Rightside;
-                               // The right offset is passed before the left, so the argument order
-                               // must match SampleSectionsByRange's parameters.
-                               xsecLines = CrossSectionDrawer.SampleSectionsByRange(pLine, sx, rx, lx, _xLNModel.Distance);
+                                double lx = _xLNModel.LeftWidth;
+                                double rx = _xLNModel.RightWidth;
+                               xsecLines = CrossSectionDrawer.SampleSectionsByRange(pLine, sy, lx, rx, sx);
                             }
                             foreach (XSECLINE line in xsecLines)
                             {
@@ -241,7 +236,7 @@ namespace CYLAVIO.Views.Topography_Views
                                     {
                                         // Each preview line takes the entity colour picked with
                                         // ColorButton.
-                                        l.Color = _xLNModel.SelectedLabelItem;
+                                        l.Color = _xLNModel.acColor;
                                         ObjectId objId = acBlkTblRec.AppendEntity(l);
                                         acTrans.AddNewlyCreatedDBObject(l, true);
 
@@ -281,7 +276,7 @@ namespace CYLAVIO.Views.Topography_Views
                 ControlTemplate buttonTemplate = toggleButton.Template;
                 var border = buttonTemplate.FindName("templateRoot", toggleButton) as Border;
                 border.Background = new SolidColorBrush(System.Windows.Media.Colors.Transparent);
-                border.BorderBrush = new SolidColorBrush(Pallete.ButtonBorder);
+                border.BorderBrush = new SolidColorBrush(CYLAVIO.Helpers.Style_Helper.ButtonBorder);
             }
         }
 
@@ -410,10 +405,8 @@ namespace CYLAVIO.Views.Topography_Views
                 // enRes.ObjectId.
                 if (enRes.Status == PromptStatus.Cancel) return;
                 Double sy = getLengthOfPolyline(enRes.ObjectId);
-                // PrjElevation receives the polyline length. getModelPreview later reads it as the
-                // sy value.
-                _xLNModel.PrjElevation = sy;
-                _xLNModel.Id = enRes.ObjectId;
+                _xLNModel.lengthOfAlignment1 = sy;
+                _xLNModel.getPolygonId = enRes.ObjectId;
                 // ui.End is skipped on the Cancel return. The dialog is then restored only by
                 // disposing the using block.
                 ui.End();

@@ -70,14 +70,14 @@ namespace CYLAVIO.Views.Topography_Views
 
             foreach (var AL in Alignlist)
             {
-                var XL = CrossSectionBuilder.AllXSECLines(AL.Name);
+                var XL = CrossSectionBuilder.GetSectionLines(AL.Name);
 
                 foreach (var AL1 in XL)
                 {
                     // Each line object is disposed as soon as its offset has been measured.
                     using (var AL2 = AL1)
                     {
-                        CrossSectionBuilder.MeasureAlignmentOffset(AL1.Id, AL);
+                        CrossSectionBuilder.MeasureAlignmentOffset(AL1.oid, AL);
                     }
                 }
             }

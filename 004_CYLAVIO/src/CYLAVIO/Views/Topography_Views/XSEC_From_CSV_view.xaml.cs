@@ -93,8 +93,8 @@ namespace CYLAVIO.Views.Topography_Views
                 ControlTemplate toggleButtonTemplate = toggleButton.Template;
                 Border border = toggleButtonTemplate.FindName("templateRoot", toggleButton) as Border;
 
-                border.CornerRadius = new CornerRadius(Style.ButtonCornerRadius);
-                border.Background = Style.Background_01;
+                border.CornerRadius = new CornerRadius(CYLAVIO.Helpers.Style_Helper.ButtonCornerRadius);
+                border.Background = CYLAVIO.Helpers.Style_Helper.Background_01;
             }
         }
 
