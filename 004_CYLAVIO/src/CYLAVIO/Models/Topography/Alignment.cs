@@ -73,6 +73,10 @@ namespace CYLAVIO.Models.Topography
             }
         }
         public SolidColorBrush colorBrush { get => clrBrush; set => clrBrush = value; }
+        public ObjectId DWG_Id => oid;
+
+        /// <summary>Tags the alignment's polyline with its name and length (the alignment xdata).</summary>
+        public void setXdata() => Singletons.CrossSectionDrawer.SetAlignmentXdata(oid.Handle, oid, Name, length);
 
         public event PropertyChangedEventHandler PropertyChanged;
         protected void OnPropertyChanged(string propertyName)

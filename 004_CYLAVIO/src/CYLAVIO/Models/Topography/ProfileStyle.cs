@@ -463,5 +463,15 @@ namespace CYLAVIO.Models.Topography
         public string LeaderLayer { get; set; }
         public string FontFamily { get; set; }
         public string PointStyle { get; set; }
+
+        // Width and colour of the data-table rows, set by the profile style dialog (Profile_Style_VM).
+        public double CHNGWdth { get; set; }
+        public double LVLWdth { get; set; }
+        public double FALLWdth { get; set; }
+        public double SLOPWdth { get; set; }
+        public int CHNGClr { get; set; }
+        public int LVLClr { get; set; }
+        public int FALLClr { get; set; }
+        public int SLOPClr { get; set; }
     }
 }

@@ -31,19 +31,19 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         {
             cps = ps;
 
-            SelectedTitleLocation = this.cps.EPTTitleLocation.ToString();
-            SelectedChainageFormat = this.cps.EPTChainageFormat.ToString();
-            SelectedVertGridStyle = cps.VGridStyle == VGridStyle.Gridline ? "Gridline" : "Tick";
-            SelectedHNOD = cps.HNOD;
-            SelectedVNOD = cps.VNOD;
+            SelectedTitleLocation = this.cps.titleLocation.ToString();
+            SelectedChainageFormat = this.cps.ChainageFormat.ToString();
+            SelectedVertGridStyle = cps.VGRID_Style == VGridStyle.Full ? "Gridline" : "Tick";
+            SelectedHNOD = cps.HLabelNOD;
+            SelectedVNOD = cps.VLabelNOD;
 
             // Rows are built in Chainage, Level, Fall, Slope order. Colour is copied in but never
             // written back by this class.
             ObservableCollection<NamedRecord> recs = new ObservableCollection<NamedRecord>();
-            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Chainage, Visible = cps.CHNGVisible, Width = cps.CHNGWdth, Colour = cps.CHNGClr });
-            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Level, Visible = cps.LVLVisible, Width = cps.LVLWdth, Colour = cps.LVLClr });
-            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Fall, Visible = cps.FALLVisible, Width = cps.FALLWdth, Colour = cps.FALLClr });
-            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Slope, Visible = cps.SLOPVisible, Width = cps.SLOPWdth, Colour = cps.SLOPClr });
+            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Chainages, Visible = cps.showRDLabels, Width = cps.CHNGWdth, Colour = cps.CHNGClr });
+            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Elevations, Visible = cps.showElevationLabels, Width = cps.LVLWdth, Colour = cps.LVLClr });
+            recs.Add(new NamedRecord { RecordName = Enums.RecordName.IntermediateDistances, Visible = cps.showIntDist, Width = cps.FALLWdth, Colour = cps.FALLClr });
+            recs.Add(new NamedRecord { RecordName = Enums.RecordName.Slopes, Visible = cps.showSlope, Width = cps.SLOPWdth, Colour = cps.SLOPClr });
 
             Records = recs;
 
@@ -88,28 +88,28 @@ namespace CYLAVIO.ViewModels.Topography_VMs
                 Records.Add(record);
 
                 //Fill in ProfileStyle with new value
-                if ((int)record.RecordName == (int)RecordName.Chainage)
+                if ((int)record.RecordName == (int)RecordName.Chainages)
                 {
                     // This pass only ever sets a flag to true. Hiding a row leaves cps unchanged
                     // until commandOK copies the real values.
                     if (record.Visible)
-                        cps.CHNGVisible = true;
+                        cps.showRDLabels = true;
 
                 }
-                if ((int)record.RecordName == (int)RecordName.Level)
+                if ((int)record.RecordName == (int)RecordName.Elevations)
                 {
                     if (record.Visible)
-                        cps.LVLVisible = true;
+                        cps.showElevationLabels = true;
                 }
-                if (record.RecordName == RecordName.Fall)
+                if (record.RecordName == RecordName.IntermediateDistances)
                 {
                     if (record.Visible == true)
-                        cps.FALLVisible = true;
+                        cps.showIntDist = true;
                 }
-                if ((int)record.RecordName == (int)RecordName.Slope)
+                if ((int)record.RecordName == (int)RecordName.Slopes)
                 {
                     if (record.Visible)
-                        cps.SLOPVisible = true;
+                        cps.showSlope = true;
                 }
             }
         }
@@ -121,6 +121,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         }
 
         public ObservableCollection<NamedRecord> Records { get; set; }
+        public ObservableCollection<NamedRecord> NamedRecords => Records;
 
         public ProfileStyle cps
         {
@@ -141,7 +142,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
                 OnPropertyChanged();
                 // Enum.Parse throws for a string that is not a TitleLocation name, so the binding
                 // must supply names exactly as the enum's ToString gives them.
-                cps.EPTTitleLocation = (TitleLocation)System.Enum.Parse(typeof(TitleLocation), _st);
+                cps.titleLocation = (TitleLocation)System.Enum.Parse(typeof(TitleLocation), _st);
             }
         }
 
@@ -152,7 +153,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
             {
                 _scf = value;
                 OnPropertyChanged();
-                cps.EPTChainageFormat = _scf;
+                cps.ChainageFormat = _scf;
             }
         }
 
@@ -166,7 +167,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
                 OnPropertyChanged();
 
                 // Any string other than "Gridline" maps to Tick.
-                cps.VGridStyle = _svgs == "Gridline" ? Enums.VGridStyle.Gridline : Enums.VGridStyle.Tick;
+                cps.VGRID_Style = _svgs == "Gridline" ? Enums.VGridStyle.Full : Enums.VGridStyle.Half;
             }
         }
         public int SelectedHNOD
@@ -178,7 +179,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
 
                 OnPropertyChanged();
 
-                cps.HNOD = _shnod;
+                cps.HLabelNOD = _shnod;
             }
 
         }
@@ -191,7 +192,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
                 _svnod = value;
 
                 OnPropertyChanged();
-                cps.VNOD = _svnod;
+                cps.VLabelNOD = _svnod;
 
             }
 
@@ -221,23 +222,23 @@ namespace CYLAVIO.ViewModels.Topography_VMs
             // made while reordering.
             foreach (NamedRecord r in Records)
             {
-                if (r.RecordName == RecordName.Chainage)
+                if (r.RecordName == RecordName.Chainages)
                 {
-                    cps.CHNGVisible = r.Visible;
+                    cps.showRDLabels = r.Visible;
                     cps.CHNGWdth = r.Width;
-                } else if (r.RecordName == RecordName.Level)
+                } else if (r.RecordName == RecordName.Elevations)
                 {
-                    cps.LVLVisible = r.Visible;
+                    cps.showElevationLabels = r.Visible;
                     cps.LVLWdth = r.Width;
                 }
-                else if (r.RecordName == RecordName.Fall)
+                else if (r.RecordName == RecordName.IntermediateDistances)
                 {
-                    cps.FALLVisible = r.Visible;
+                    cps.showIntDist = r.Visible;
                     cps.FALLWdth= r.Width;
                 }
-                else if (r.RecordName == RecordName.Slope)
+                else if (r.RecordName == RecordName.Slopes)
                 {
-                    cps.SLOPVisible = r.Visible;
+                    cps.showSlope = r.Visible;
                     cps.SLOPWdth = r.Width;
                 }
 
@@ -272,5 +273,17 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         }
 
         public Action CloseAction { get; set; }
+        public Action Close { get => CloseAction; set => CloseAction = value; }
+    }
+
+    /// <summary>One row of the profile's data table: which record, shown or not, its width and colour.</summary>
+    public class NamedRecord : System.ComponentModel.INotifyPropertyChanged
+    {
+        private bool _visible;
+        public RecordName RecordName { get; set; }
+        public bool Visible { get { return _visible; } set { _visible = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(Visible))); } }
+        public double Width { get; set; }
+        public int Colour { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
     }
 }

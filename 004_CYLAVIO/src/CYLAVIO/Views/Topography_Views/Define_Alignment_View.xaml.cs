@@ -40,8 +40,8 @@ namespace CYLAVIO.Views.Topography_Views
             viewModel = new AlignmentViewModel2(name, names);
             DataContext = viewModel;
             this.names = names;
-            // CloseAction is wired only when the view model has no selected-alignment list yet.
-            if (ViewModel.Get_Selected_Alignment_List(viewModel) == null)
+            // A close action the view model already holds is kept.
+            if (viewModel.CloseAction == null)
             {
                 viewModel.CloseAction = Close;
             }
@@ -76,16 +76,16 @@ namespace CYLAVIO.Views.Topography_Views
                 }
                 Handle handle = promptEntityResult.ObjectId.Handle;
                 double lengthOfPolyline = getLengthOfPolyline(promptEntityResult.ObjectId);
-                viewModel.Alignment_Selected_Id = promptEntityResult.ObjectId;
-                viewModel.Alignment_Selected_Handle = handle;
-                viewModel.Alignment_Selected_Length = lengthOfPolyline;
+                viewModel.PolylineId = promptEntityResult.ObjectId;
+                viewModel.PolylineHnd = handle;
+                viewModel.lengthOfAlignment1 = lengthOfPolyline;
                 int num2 = 1;
                 string searchName = "";
                 string name = "AL_";
                 // The names are copied once before the search, so the first unused suffix is taken
                 // from the list as it was at selection time. With AL_1 and AL_3 present the new
                 // alignment becomes AL_2.
-                List<string> list = viewModel.Get_Current_Alignment_List().Select((Alignment a) => a.Name).ToList();
+                List<string> list = viewModel.allAlignments.Select((Alignment a) => a.Name).ToList();
                 while (true)
                 {
                     searchName = "AL_" + num2.ToString();
@@ -100,18 +100,18 @@ namespace CYLAVIO.Views.Topography_Views
                 // The colour and xdata are set before the duplicate check, so picking a polyline
                 // that is already listed still rewrites its xdata, though no second entry is
                 // added.
-                alignment.color = viewModel.Alignment_Selected_Id.GetColor();
+                alignment.clr = viewModel.PolylineId.getEntityColor();
                 alignment.setXdata();
                 // Duplicates are detected by drawing object id, not by name, so the same polyline
                 // can never be listed twice.
-                if (!Enumerable.Any(viewModel.Get_Current_Alignment_List(), (Alignment a) => a.DWG_Id == alignment.DWG_Id))
+                if (!Enumerable.Any(viewModel.allAlignments, (Alignment a) => a.DWG_Id == alignment.DWG_Id))
                 {
-                    viewModel.Get_Current_Alignment_List().Add(alignment);
+                    viewModel.allAlignments.Add(alignment);
                 }
                 else
                 {
-                    alignment = Enumerable.FirstOrDefault(Enumerable.Where(viewModel.Get_Current_Alignment_List(), (Alignment a) => a.DWG_Id == alignment.DWG_Id));
-                    WindowService.Show_Warning_Message(LanguageManager.GetString("AddedTo") + alignment.Name);
+                    alignment = Enumerable.FirstOrDefault(Enumerable.Where(viewModel.allAlignments, (Alignment a) => a.DWG_Id == alignment.DWG_Id));
+                    Util.Msgbox(LanguageManager.GetString("AddedTo") + alignment.Name);
                 }
                 userInteraction.End();
             }
@@ -135,7 +135,7 @@ namespace CYLAVIO.Views.Topography_Views
             try
             {
                 Polyline polyline = (Polyline)transaction.GetObject(id, OpenMode.ForRead);
-                result = polyline.computeLength();
+                result = polyline.Length;
             }
             finally
             {
@@ -149,7 +149,7 @@ namespace CYLAVIO.Views.Topography_Views
         private void validateData(object sender, RoutedEventArgs e)
         {
             List<Alignment> list = new List<Alignment>();
-            foreach (Alignment item in viewModel.Get_Current_Alignment_List())
+            foreach (Alignment item in viewModel.allAlignments)
             {
                 list.Add(item);
             }
@@ -158,8 +158,8 @@ namespace CYLAVIO.Views.Topography_Views
             // name passes on to the repeat check.
             if (Enumerable.Count(list2) > 1)
             {
-                WindowService.Show_Warning_Message(LanguageManager.GetString("ExistingAlignments"));
-                ViewModel.Verificar_Alinhamentos_Selecionados(viewModel, false);
+                Util.Msgbox(LanguageManager.GetString("ExistingAlignments"));
+                viewModel.isDataValid = false;
                 return;
             }
             // getAllRepeated yields every alignment sharing a name with another, so two alignments
@@ -167,11 +167,13 @@ namespace CYLAVIO.Views.Topography_Views
             List<Alignment> list3 = Enumerable.ToList(list.getAllRepeated((Alignment a) => a.Name));
             if (Enumerable.Count(list3) > 1)
             {
-                WindowService.Show_Warning_Message(LanguageManager.GetString("RepeatedAlignment") + "((" + Enumerable.First(list3).Name + LanguageManager.GetString("SelectValidAlignment"));
+                Util.Msgbox(LanguageManager.GetString("RepeatedAlignment") + "((" + Enumerable.First(list3).Name + LanguageManager.GetString("SelectValidAlignment"));
                 return;
             }
-            // Acceptance is reported to the view model only after both checks pass.
-            ViewModel.Verificar_Alinhamentos_Selecionados(viewModel, true);
+            // Acceptance is reported to the view model only after both checks pass; its OK then
+            // writes the alignments' xdata.
+            viewModel.isDataValid = true;
+            viewModel.ExecuteOk(null);
         }
         private void Zoom_Click(object sender, RoutedEventArgs e)
         {
@@ -181,8 +183,8 @@ namespace CYLAVIO.Views.Topography_Views
             // The Tag holds the entity handle bound from DWG_Id.Handle.Value; it is parsed through
             // double and cast to long to rebuild the handle, so a handle beyond double's exact
             // integer range would come back altered.
-            ObjectId id = database.FindObjectIdByHandle((long)Convert.ToDouble(obj.Tag));
-            id.ZoomObject(0.8);
+            ObjectId id = database.GetObjectId(false, new Handle((long)Convert.ToDouble(obj.Tag)), 0);
+            Utils.ZoomToObject(id, 0.8);
         }
 
         private void Color_Click(object sender, RoutedEventArgs e)
@@ -192,7 +194,7 @@ namespace CYLAVIO.Views.Topography_Views
             Document document = Application.DocumentManager.MdiActiveDocument;
             Database database = document.Database;
             Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
-            ObjectId id = database.FindObjectIdByHandle((long)Convert.ToDouble(obj.Tag));
+            ObjectId id = database.GetObjectId(false, new Handle((long)Convert.ToDouble(obj.Tag)), 0);
             var h = new ColorDialog();
             // Only index (ACI) colours are applied; a true-colour or by-layer pick from the dialog
             // is ignored and neither the entity nor the button changes.
@@ -239,10 +241,10 @@ namespace CYLAVIO.Views.Topography_Views
             Button obj = sender as Button;
             Document document = Application.DocumentManager.MdiActiveDocument;
             Database database = document.Database;
-            ObjectId objectId = database.FindObjectIdByHandle((long)Convert.ToDouble(obj.Tag));
+            ObjectId objectId = database.GetObjectId(false, new Handle((long)Convert.ToDouble(obj.Tag)), 0);
             // Alignments are matched by object id rebuilt from the handle, the same key the add
             // path uses for duplicates.
-            Alignment obj2 = Enumerable.FirstOrDefault(Enumerable.Where(viewModel.Get_Current_Alignment_List(), (Alignment a) => a.DWG_Id == objectId));
+            Alignment obj2 = Enumerable.FirstOrDefault(Enumerable.Where(viewModel.allAlignments, (Alignment a) => a.DWG_Id == objectId));
             string[] text = new string[6]
             {
                 LanguageManager.GetString("RemoveAlignment?"),
@@ -262,9 +264,9 @@ namespace CYLAVIO.Views.Topography_Views
                     // The xdata tag and related section drawings are removed from the drawing
                     // before the alignment leaves the list; the polyline itself stays in the
                     // drawing.
-                    objectId.RemoveXdataApplicationName(XdataApps.xdataAlignApp);
-                    CrossSectionDrawer.Remove_Alignment_Drawings(obj2.DWG_Id, obj2.Name);
-                    viewModel.Get_Current_Alignment_List().Remove(obj2);
+                    objectId.RemoveXdataForApplication(XdataApps.xdataAlignApp);
+                    CrossSectionDrawer.RemoveExistingSections(obj2.DWG_Id, obj2.Name + StringTable.ReadInternedString(100086), obj2.Name);
+                    viewModel.allAlignments.Remove(obj2);
                 }
 
                 Application.DocumentManager.MdiActiveDocument.Editor.Regen();

@@ -33,7 +33,7 @@ namespace CYLAVIO.Views.Topography_Views
             CloseButton.Content = "关闭";
             Title = "横断面编辑/浏览";
             _Modify_Controller = new ProfileViewModel(rb, p, entId);
-            var v = ResultBufferHelper.ResultBufferToValue(rb);
+            var v = rb.AsArray();
             string Text = Convert.ToString(v[1].Value);
             // The result buffer is read by position. When index 3 holds "toFillPile", index 4
             // carries the data. Otherwise index 5 does. With four or fewer entries, nothing is
