@@ -315,5 +315,12 @@ namespace CYLAVIO.Models.Topography
 
         }
 
+        // The table rows the chainage and elevation labels are drawn in (the style's label indexes
+        // DrawProfile reads).
+        public void PROFILELABEL_ORDER_SET(int chainageRow, int elevationRow)
+        {
+            style.RDLabelIndex = chainageRow;
+            style.ElevationLabelIndex = elevationRow;
+        }
     }
 }
