@@ -128,7 +128,7 @@ namespace Singletons
             // An empty path means the file dialog gave no file, so nothing is imported.
             if (filePath == "") return;
 
-            List<XSection> XSections = CrossSectionBuilder.Csv_Import_Cross_Sections(filePath);
+            List<XSection> XSections = CrossSectionBuilder.LoadCrossSections(filePath);
 
             // The dialog opens only when the CSV produced at least one section.
             if (XSections.Count == 0)
@@ -238,7 +238,7 @@ namespace Singletons
             if (filePath == "") return;
 
             // Unlike CXCSV_SP, an empty import still opens the plan dialog.
-            List<XSection> XSections = CrossSectionBuilder.Csv_Import_Cross_Sections(filePath);
+            List<XSection> XSections = CrossSectionBuilder.LoadCrossSections(filePath);
 
             XSEC_Plan_View requestData = new XSEC_Plan_View(XSections, ExternalCrossCSV);
             bool? result = requestData.ShowDialog();
