@@ -16,6 +16,7 @@ namespace Singletons
             internal static Func<offElv, double> OffElvMaxSelectorH;
             internal static Func<offElv, double> OffElvMinSelectorE;
             internal static Func<offElv, double> OffElvMinSelectorF;
+            internal static Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE> XSecLineGroupPicker;
 
             // The offsets that bound a section's points.
             internal double GetOffElvElevationA(offElv offset) => StaticHolder0314.Invoke(offset);
