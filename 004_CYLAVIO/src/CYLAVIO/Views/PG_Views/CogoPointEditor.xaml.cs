@@ -316,5 +316,40 @@ namespace CYLAVIO.Views.PG_Views
         private void FilterButton_Click(object sender, RoutedEventArgs e)
         {
         }
+
+        private DataGridColumnHeader menuHeader;
+
+        private void ColumnHeaderMenu_Opened(object sender, RoutedEventArgs e)
+        {
+            // The header whose menu opened names the field the menu items act on.
+            menuHeader = (sender as ContextMenu)?.PlacementTarget as DataGridColumnHeader;
+        }
+
+        // Sets the field of the points picked in the grid (of all points when none is picked) to the value entered.
+        private void ModifyValue_Click(object sender, RoutedEventArgs e)
+        {
+            string field = GetFieldNameFromHeader(menuHeader);
+            if (field == null) return;
+            List<CogoPoint> points = viewModel.AllPoints.Where(p => p.IsInSelection).ToList();
+            if (points.Count == 0) points = viewModel.AllPoints.ToList();
+
+            var win = new ModifyFieldValueWindow(field, points.Select(p => GetFieldValue(p, field)).Distinct().ToList()) { Owner = this };
+            if (win.ShowDialog() != true || win.NewValue == null) return;
+
+            double.TryParse(win.NewValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number);
+            foreach (CogoPoint p in points)
+            {
+                switch (field)
+                {
+                    case nameof(CogoPoint.Code): p.Code = win.NewValue; break;
+                    case nameof(CogoPoint.Northing): p.Northing = number; break;
+                    case nameof(CogoPoint.Easting): p.Easting = number; break;
+                    case nameof(CogoPoint.Elevation): p.Elevation = number; break;
+                    case nameof(CogoPoint.Description): p.Description = win.NewValue; break;
+                }
+            }
+            AllPointsGrid.Items.Refresh();
+            SelectedPointsGrid.Items.Refresh();
+        }
     }
 }
