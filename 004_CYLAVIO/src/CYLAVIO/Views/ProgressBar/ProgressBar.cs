@@ -90,5 +90,22 @@ namespace CYLAVIO.ProgressBar
             panel.Children.Add(btnCancel);
             Content = panel;
         }
+
+        /// <summary>A progress window whose bar and message follow the reports of progress.</summary>
+        public ProgressWindow(Progress<CYLAVIO.Helpers.ProgressModel> progress) : this()
+        {
+            var info = new ProgressInfo();
+            DataContext = new { Progress = info };
+            progress.ProgressChanged += (s, m) => { info.Completion = m.percentage; info.Message = m.name; };
+        }
+    }
+
+    /// <summary>A background job of a drawing, by the drawing's name: its caller adds the work and progress handlers to worker and starts it.</summary>
+    public class PBarRun
+    {
+        public readonly string name;
+        public BackgroundWorker worker = new BackgroundWorker();
+
+        public PBarRun(string name) { this.name = name; }
     }
 }
