@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYLAVIO.Enums;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models.DataModel;
 using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
@@ -17,57 +18,11 @@ namespace Singletons
     {
         private const string Prefix = "CYLAVIO_Tables_";
 
-        public static List<SP_DataTable> RetrieveTablesFromXRecord(this Document doc)
-        {
-            var list = new List<SP_DataTable>();
-            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
-            {
-                DBDictionary dict = ModelSpaceDictionary(doc.Database, tr, false);
-                if (dict != null)
-                    foreach (DBDictionaryEntry entry in dict)
-                        if (entry.Key.StartsWith(Prefix))
-                            list.Add(Read(tr, entry.Value));
-            }
-            return list;
-        }
-
-        public static SP_DataTable RetrieveTableFromXRecord(this Document doc, string tableName)
-        {
-            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
-            {
-                DBDictionary dict = ModelSpaceDictionary(doc.Database, tr, false);
-                return dict != null && dict.Contains(Prefix + tableName) ? Read(tr, dict.GetAt(Prefix + tableName)) : null;
-            }
-        }
-
-        public static void StoreTableInXRecord(this Document doc, SP_DataTable table)
-        {
-            using (doc.LockDocument())
-            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
-            {
-                DBDictionary dict = ModelSpaceDictionary(doc.Database, tr, true);
-                var xRecord = new Xrecord();
-                xRecord.Data = new ResultBuffer(new TypedValue((int)DxfCode.BinaryChunk, DrawingTableStore.TableJsonSerializer.SerializeTable(table)));
-                dict.SetAt(Prefix + table.Name, xRecord);
-                tr.AddNewlyCreatedDBObject(xRecord, true);
-                tr.Commit();
-            }
-        }
-
         /// <summary>The stored table named parseFrom, when it holds a field named tagKey.</summary>
         public static SP_DataTable FindDataTable(this Document doc, string parseFrom, string tagKey)
         {
             SP_DataTable table = doc.RetrieveTableFromXRecord(parseFrom);
             return table != null && table.Fields.Any(f => f.Name == tagKey) ? table : null;
-        }
-
-        public static bool AddFieldToTableInXRecord(this Document doc, string tableName, string fieldName, FieldDataType fieldType, string defaultValue)
-        {
-            SP_DataTable table = doc.RetrieveTableFromXRecord(tableName);
-            if (table == null) return false;
-            table.Fields.Add(new SP_Field { Name = fieldName, FieldType = fieldType, DefaultValue = defaultValue });
-            doc.StoreTableInXRecord(table);
-            return true;
         }
 
         public static bool DataTableFieldExists(this Document doc, string tableName, string fieldName)

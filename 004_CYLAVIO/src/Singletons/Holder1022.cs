@@ -3,7 +3,7 @@ namespace Singletons
 {
     internal static class Holder1022
     {
-        internal static double GetScale(Profile_Modify_VM viewModel) => viewModel.Scale;
-        internal static double ReadValue(Profile_Modify_VM viewModel) => viewModel.Scale;
+        internal static double GetScale(Profile_Modify_VM viewModel) => viewModel.VerticalScale;
+        internal static double ReadValue(Profile_Modify_VM viewModel) => viewModel.VerticalScale;
     }
 }

@@ -3,6 +3,6 @@ namespace Singletons
 {
     internal static class SelfHolder072
     {
-        internal static System.Drawing.Color GetLabelsColor(DdAtlasVM viewModel) => viewModel.LabelsColor;
+        internal static System.Drawing.Color GetLabelsColor(DdAtlasVM viewModel) => viewModel.labelColorValue;
     }
 }

@@ -5,7 +5,7 @@ namespace Singletons
 {
     internal static class SelfHolder101
     {
-        internal static ProfileStyle GetStyle(Profile_Modify_VM viewModel) => viewModel.Style;
-        internal static ProfileStyle ReadValue(Profile_Modify_VM viewModel) => viewModel.Style;
+        internal static ProfileStyle GetStyle(Profile_Modify_VM viewModel) => viewModel.ProfileStyle;
+        internal static ProfileStyle ReadValue(Profile_Modify_VM viewModel) => viewModel.ProfileStyle;
     }
 }

@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class SentinelNine
     {
-        internal static ObjectId ReadValue(Profile_Modify_VM viewModel) => viewModel.ProfileId;
+        internal static ObjectId ReadValue(Profile_Modify_VM viewModel) => viewModel.ProfileRef;
     }
 }

@@ -8,6 +8,6 @@ namespace Singletons
     internal static class SingletonHolder01816
     {
         // the profile name typed in the dialog
-        internal static string ReadValue(Profile_Modify_VM viewModel) => viewModel.ProfileName;
+        internal static string ReadValue(Profile_Modify_VM viewModel) => viewModel.Name;
     }
 }

@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class SingletonHolder10013
     {
-        internal static string GetStyleSource() => ProfileStyle.GetStylesPath();
-        internal static string Invoke() => ProfileStyle.GetStylesPath();
+        internal static string GetStyleSource() => CYLAVIO.Session.Get_TYPESET_LOC();
+        internal static string Invoke() => CYLAVIO.Session.Get_TYPESET_LOC();
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class StaticHolder1183
     {
-        internal static string GetBlockName(PointSymbol symbol) => symbol.Blockname;
+        internal static string GetBlockName(PointSymbol symbol) => symbol.symbolName;
     }
 }

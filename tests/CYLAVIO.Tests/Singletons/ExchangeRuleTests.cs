@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CYLAVIO.Enums;
+using CYLAVIO.Extensions;
 using CYLAVIO.Models.DataModel;
 using CYLAVIO.Models.Geodetic;
 using LanlaZa.ApplicationServices;
@@ -32,7 +33,9 @@ namespace CYLAVIO.Tests.Singletons
             doc.StoreTableInXRecord(table);
             doc.StoreTableInXRecord(new SP_DataTable { Name = "Roads" });
 
-            Assert.Equal(new[] { "Parcels", "Roads" }, doc.RetrieveTablesFromXRecord().Select(t => t.Name).OrderBy(n => n));
+            // A table with no fields is kept but not listed.
+            Assert.Equal(new[] { "Parcels" }, doc.RetrieveTablesFromXRecord().Select(t => t.Name));
+            Assert.NotNull(doc.RetrieveTableFromXRecord("Roads"));
             Assert.True(doc.AddFieldToTableInXRecord("Parcels", "Use", FieldDataType.Text, "none"));
             Assert.False(doc.AddFieldToTableInXRecord("Rivers", "Use", FieldDataType.Text, "none"));
             Assert.True(doc.DataTableFieldExists("Parcels", "Use"));

@@ -29,5 +29,8 @@ namespace CYLAVIO
             // Run after the record is stored, so the drawing is redrawn with the new settings.
             public const string Elaborazione = "REGEN";
         }
+
+        // Put before the messages the commands write when they stop on an error.
+        public const string ERRORTAG = "\nError: ";
     }
 }

@@ -14,6 +14,12 @@ namespace CYLAVIO.Models.Bing
         public string LogoFile { get; set; }
         public string watermark { get; set; }
         public string logoPrint { get; set; }
+        public string Url { get; set; }
+        public string Provider { get; set; }
+        public string SouthLatitude { get; set; }
+        public string WestLongitude { get; set; }
+        public string NorthLatitude { get; set; }
+        public string EastLongitude { get; set; }
 
         #endregion
     }   

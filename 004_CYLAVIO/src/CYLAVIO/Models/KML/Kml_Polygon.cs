@@ -129,5 +129,17 @@ namespace CYLAVIO.Models.KML
 
             return pt;
         }
+
+        /// <summary>Reads the space-separated "x,y,z" tuples of a KML coordinates text, as kmlPolyline does.</summary>
+        public kmlPolygon(string coordinateList)
+        {
+            this.name = "";
+            pnts = new Point3dCollection();
+            foreach (string c in coordinateList.Trim().Split(' '))
+            {
+                string[] ccc = c.Split(',');
+                pnts.Add(new Point3d(System.Convert.ToDouble(ccc[0]), System.Convert.ToDouble(ccc[1]), System.Convert.ToDouble(ccc[2])));
+            }
+        }
     }
 }
