@@ -1,9 +1,9 @@
-using CYLAVIO.ViewModels.Cartography_VMs;
+using CYLAVIO.Models.Carto;
 
 namespace Singletons
 {
     internal static class InstanceHolder0882
     {
-        internal static double GetLinetypeScale(LegendLineEntry entry) => entry.LinetypeScale;
+        internal static double GetLinetypeScale(lineEntry entry) => entry.lineTypeScale;
     }
 }

@@ -6,6 +6,6 @@ namespace Singletons
 {
     internal static class SingletonHolder00710
     {
-        internal static void Invoke(Document document, string dictName, string xrecName, ResultBuffer data) => document.SetXrecord(dictName, xrecName, data);
+        internal static void Invoke(Document document, string dictName, string xrecName, ResultBuffer data) => document.addXrecordData(dictName, xrecName, data);
     }
 }

@@ -102,8 +102,9 @@ namespace Singletons
                     }
 
                     // The constructor receives the raw entity colour, while colorIndex carries the
-                    // resolved value; Linetype and LinetypeId are overwritten just below.
-                    lineEntry item = new lineEntry(legend, Ent.Linetype.ToString(), Ent.Color, Ent.LineWeight, colorIndex, false);
+                    // resolved value; LineTypeName and linetypeId are overwritten just below.
+                    lineEntry item = new lineEntry(legend, Ent.Linetype.ToString(), Ent.Color, Ent.LinetypeScale, colorIndex, false);
+                    item.LineWeight = Ent.LineWeight;
                     // A "Continuous" linetype on the entity is looked up again and, if still
                     // "Continuous", replaced by the linetype of the entity's layer, so the legend
                     // shows the layer's style.
@@ -111,26 +112,26 @@ namespace Singletons
                     {
                         LinetypeTable acad_lntt = (LinetypeTable)trans.GetObject(db.LinetypeTableId, OpenMode.ForWrite);
                         LinetypeTableRecord acLineType_item = (LinetypeTableRecord)trans.GetObject(acad_lntt[Ent.Linetype], OpenMode.ForWrite);
-                        item.Linetype = acLineType_item.Name;
+                        item.LineTypeName = acLineType_item.Name;
 
 
                         // The name read back from the table matches the key used to find it, so
                         // this branch runs whenever the outer one does.
-                        if (item.Linetype == "Continuous")
+                        if (item.LineTypeName == "Continuous")
                         {
                             LayerTableRecord acLyrTblRec22;
                             acLyrTblRec22 = (LayerTableRecord)trans.GetObject(acLyrTbl2[Ent.Layer], OpenMode.ForWrite);
                             LinetypeTableRecord acLinetypeLayer1 = (LinetypeTableRecord)trans.GetObject(acLyrTblRec22.LinetypeObjectId, OpenMode.ForWrite);
-                            item.Linetype = acLinetypeLayer1.Name;
-                            item.LinetypeId = acLinetypeLayer1.ObjectId;
+                            item.LineTypeName = acLinetypeLayer1.Name;
+                            item.linetypeId = acLinetypeLayer1.ObjectId;
                         }
                     }
                     else
                     {
                         // Other names, including ByLayer and ByBlock, are copied as they are with
                         // the entity's own linetype id.
-                        item.Linetype = Ent.Linetype;
-                        item.LinetypeId = Ent.LinetypeId;
+                        item.LineTypeName = Ent.Linetype;
+                        item.linetypeId = Ent.LinetypeId;
                     }
 
 

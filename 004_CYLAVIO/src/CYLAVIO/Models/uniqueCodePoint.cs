@@ -16,5 +16,8 @@ namespace CYLAVIO.Models
             this.code = code;
             IsEnabled = isEnabled;
         }
+
+        /// <summary>The rotation typed for the code's symbols (CSVPointView binds it), in degrees.</summary>
+        public double angle { get; set; }
     }
 }

@@ -166,5 +166,8 @@ namespace CYLAVIO.Models.Carto {
                 _colorIndex = value;
             }
         }
+
+        /// <summary>The entity's line weight, which the legend gives its line sample.</summary>
+        public LineWeight LineWeight { get; set; }
     }
 }
