@@ -151,7 +151,7 @@ namespace Singletons
             try
             {
                 double rotatedX;
-                Polyline curve = polyline.Clone() as Polyline;
+                Polyline curve = polyline.getPolyline(false);
                 try
                 {
                     // The integer part of the parameter is the index of the segment holding the

@@ -35,7 +35,7 @@ namespace Singletons
                 CutLine cutline = new CutLine();
                 try
                 {
-                    Polyline polyline = (Polyline)polyCutedLine.Clone();
+                    Polyline polyline = polyCutedLine.getPolyline(false);
                     try
                     {
                         double distAtPoint = polyline.GetDistAtPoint(point3d);
