@@ -16,7 +16,7 @@ using CYLAVIO.Models.Carto;
 
 namespace Singletons
 {
-    internal class SheetGridBuilder
+    internal partial class SheetGridBuilder
     {
         /// <summary>
         /// Builds the graticule for one sheet as loose entities. They are not added to any
