@@ -5,5 +5,6 @@ namespace Singletons
     internal static class InstanceHolder09014
     {
         internal static string ReadLine(TextReader reader) => reader.ReadLine();
+        internal static string c1a8c568b5b03345b26cc839fbae76844(TextReader reader) => reader.ReadLine();
     }
 }

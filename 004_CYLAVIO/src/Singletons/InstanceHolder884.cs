@@ -5,5 +5,6 @@ namespace Singletons
     internal static class InstanceHolder884
     {
         internal static void SetPrimary(offElv point, string value) => point.code = value;
+        internal static void c1a8c568b5b03345b26cc839fbae76844(offElv point, string value) => point.code = value;
     }
 }

@@ -5,5 +5,6 @@ namespace Singletons
     internal static class SingletonHolder03115
     {
         internal static List<T>.Enumerator GetEnumerator<T>(List<T> list) => list.GetEnumerator();
+        internal static List<T>.Enumerator c1a8c568b5b03345b26cc839fbae76844<T>(List<T> list) => list.GetEnumerator();
     }
 }

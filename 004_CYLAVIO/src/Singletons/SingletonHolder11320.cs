@@ -5,5 +5,6 @@ namespace Singletons
     internal static class SingletonHolder11320
     {
         internal static bool MoveNext<T>(ref List<T>.Enumerator enumerator) => enumerator.MoveNext();
+        internal static bool cb2603c5fecef6b8f9effeb25ba4bab3c<T>(ref List<T>.Enumerator enumerator) => enumerator.MoveNext();
     }
 }
