@@ -7,6 +7,6 @@ namespace Singletons
 {
     internal static class LowlandMarker
     {
-        internal static List<CartoSheet> GetSheets(Point3d bottomLeft, Point3d topRight, double width, double height, ObjectId boundaryId) => Carto_fncntns.divideBounds(bottomLeft, topRight, width, height, boundaryId);
+        internal static List<CartoSheet> GetSheets(Point3d bottomLeft, Point3d topRight, double width, double height, ObjectId boundaryId) => CYLAVIO.GEOM.getSheetPolygons(bottomLeft, topRight, width, height, boundaryId);
     }
 }

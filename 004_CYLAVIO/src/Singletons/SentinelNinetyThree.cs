@@ -6,6 +6,6 @@ namespace Singletons
 {
     internal static class SentinelNinetyThree
     {
-        internal static CartoSheet[,] GetSheetArray(Point3d bottomLeft, Point3d topRight, double width, double height, ObjectId boundaryId) => Carto_fncntns.divBounds(bottomLeft, topRight, width, height, boundaryId);
+        internal static CartoSheet[,] GetSheetArray(Point3d bottomLeft, Point3d topRight, double width, double height, ObjectId boundaryId) => CYLAVIO.GEOM.getSheetPolygonsArray(bottomLeft, topRight, width, height, boundaryId);
     }
 }
