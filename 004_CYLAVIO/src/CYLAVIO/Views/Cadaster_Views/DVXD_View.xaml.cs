@@ -265,15 +265,12 @@ namespace CYLAVIO.Views.Cadaster_Views
                             // Each piece is rebuilt as a polyline entity and must be appended to
                             // the block record before AddNewlyCreatedDBObject registers it with
                             // the transaction.
-                            Polyline PLY = Entry.GetPolylineFromSpatialName(true);
+                            Polyline PLY = Entry.getPolyline(true);
                             btr.AppendEntity(PLY);
                             trans.AddNewlyCreatedDBObject(PLY, true);
                             PLY.ColorIndex = 1;
                         }
                         ppl = new List<SP_Polyline>();
-                        // Refresh makes the shared parcel polyline current again after the left
-                        // cuts, so the right side is cut from up-to-date geometry.
-                        ViewModel.Ppl.Refresh();
 
                         if (ViewModel.IsRightSide)
                         {
@@ -348,7 +345,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                         }
                         foreach (SP_Polyline Entry in ppl)
                         {
-                            Polyline PLY = Entry.GetPolylineFromSpatialName(true);
+                            Polyline PLY = Entry.getPolyline(true);
                             btr.AppendEntity(PLY);
                             trans.AddNewlyCreatedDBObject(PLY, true);
                             PLY.ColorIndex = 1;

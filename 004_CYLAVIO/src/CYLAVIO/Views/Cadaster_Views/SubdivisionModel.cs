@@ -9,6 +9,9 @@ namespace CYLAVIO.Views.Cadaster_Views
     {
         public SubdivisionModel(SP_Polyline right, SP_Polyline left, SP_Polyline ppl, Point3d basePoint)
         {
+            Right = right; Left = left; Ppl = ppl; BasePoint = basePoint;
+            RightTotalArea = right.getArea(); LeftTotalArea = left.getArea();
+            LP_Plots = new ObservableCollection<AreaUnit>(); LS_Plots = new ObservableCollection<AreaUnit>();
         }
         public Point3d BasePoint { get; set; }
         public Action CloseAction { get; set; }
@@ -33,7 +36,7 @@ namespace CYLAVIO.Views.Cadaster_Views
         public double LeftTotalArea { get; set; }
         public SP_Polyline Ppl { get; set; }
         public double RT_Area_R { get; set; }
-        public int RT_Area_T { get; set; }
+        public double RT_Area_T { get; set; }
         public SP_Polyline Right { get; set; }
         public int RightAreaPlots { get; set; }
         public double RightPlotArea { get; set; }

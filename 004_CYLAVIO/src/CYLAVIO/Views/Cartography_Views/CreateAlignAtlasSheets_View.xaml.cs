@@ -73,7 +73,7 @@ namespace CYLAVIO.Views.Cartography_Views
             // Switch to model space so we see the sheet
             LayoutManager.Current.CurrentLayout = "Model";
 
-            var id = Services.CartographyHelpers.GetObjectIdByHandleString(db, selectedButton.Tag.ToString());
+            var id = Singletons.Hawthorn.GetObjectId(selectedButton.Tag.ToString());
             Utils.ZoomToObject(id, 1.2);
 
             // Writing to the database from a modeless window needs a document lock.
@@ -94,15 +94,15 @@ namespace CYLAVIO.Views.Cartography_Views
                     DBText text = new DBText();
                     // FirstOrDefault returns null when no sheet has this handle, and the next
                     // lines then throw.
-                    var sheetData = viewModel.AlignSheets.Where(i => i.Handle == selectedButton.Tag.ToString()).FirstOrDefault();
+                    var sheetData = viewModel.AlignSheets.Where(i => i.handle == selectedButton.Tag.ToString()).FirstOrDefault();
                     var origin = text.Position;
                     origin = origin.TransformBy(transform);
                     var newText = text;
-                    var info = sheetData.SheetOrder;
+                    var info = sheetData.sheetID;
                     newText.TextString = info.ToString();
                     // The label height scales with the atlas sheet scale. Example: a scale of 1000
                     // gives a height of 10.
-                    newText.Height = sheetData.AtlasSheetScale / 100.0;
+                    newText.Height = viewModel.DataDrivenScale / 100.0;
                     newText.Justify = AttachmentPoint.BaseLeft;
                     // The sheet number is placed at the upper-right corner of the outline's
                     // extents. The UCS-transformed origin above is not used for this position.
@@ -119,7 +119,7 @@ namespace CYLAVIO.Views.Cartography_Views
                     line.Highlight();
 
                     // Wait for the user before removing the highlight
-                    PromptKeywordOptions pKeyOpts = new PromptKeywordOptions(DynRes.AC_GetWindow_Status_OriginPrompt);
+                    PromptKeywordOptions pKeyOpts = new PromptKeywordOptions(LanguageManager.GetString("AC_GetWindow_Status_OriginPrompt"));
                     PromptResult pr = ed.GetKeywords(pKeyOpts);
 
                     line.Unhighlight();
@@ -272,7 +272,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 viewModel.ScaleBarY = scaleBarPosition.Y;
                 // The scale bar size is 1000 divided by the data-driven scale. Example: a scale of
                 // 500 gives 2.0. A zero scale yields infinity.
-                viewModel.ScaleBar.Size = 1000.0 / viewModel.DataDrivenScale;
+                viewModel.ScaleBar.ScaleFactor = 1000.0 / viewModel.DataDrivenScale;
 
                 ui.End();
             }
@@ -293,15 +293,15 @@ namespace CYLAVIO.Views.Cartography_Views
             ScaleBarView scaleBarView = new ScaleBarView(true, viewModel.ScaleBar);
             // The scale bar model gets the dialog's Close method, so it can close its own window
             // once the user confirms.
-            viewModel.ScaleBar.CloseAction = scaleBarView.Close;
+            viewModel.ScaleBar.Close = scaleBarView.Close;
             bool? result = Application.ShowModalWindow(this, scaleBarView);
-            if (viewModel.ScaleBar.IsConfirmed)
+            if (viewModel.ScaleBar.SelectBtnClicked)
             {
                 viewModel.ScaleBarSettings = scaleBarView.vm;
                 // The size is recomputed from the scale, and the multiplier and image are copied
                 // from the style dialog, only when the user confirmed it. Cancelling leaves the
                 // previous settings untouched.
-                viewModel.ScaleBar.Size = 1000.0 / viewModel.DataDrivenScale;
+                viewModel.ScaleBar.ScaleFactor = 1000.0 / viewModel.DataDrivenScale;
                 viewModel.ScaleBar.SizeMultiplier = scaleBarView.vm.SizeMultiplier;
                 viewModel.ScaleBar.ImageSource = scaleBarView.vm.ImageSource;
             }
@@ -314,7 +314,7 @@ namespace CYLAVIO.Views.Cartography_Views
 
             if (northArrow.nvm.IsConfirmed)
             {
-                viewModel.NorthArrow.Html = northArrow.nvm.UrlSourcePath;
+                viewModel.NorthArrow.UrlSourcePath = northArrow.nvm.UrlSourcePath;
                 viewModel.NorthArrow.ImageSource = northArrow.nvm.ImageSource;
                 viewModel.NorthArrow.Size = northArrow.nvm.Size;
             }
@@ -396,7 +396,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 if (viewModel.AlignSheets == null) return;
                 foreach (var item in viewModel.AlignSheets)
                 {
-                    item.Selected = value;
+                    item.isSelected = value;
                 }
             }
             catch (NullReferenceException) { }
@@ -408,7 +408,7 @@ namespace CYLAVIO.Views.Cartography_Views
             // already existing.
             foreach (var item in viewModel.AlignSheets)
             {
-                item.Selected = false;
+                item.isSelected = false;
             }
         }
 
