@@ -27,7 +27,9 @@ namespace CYLAVIO.Enums
         /// Picks whether an arc's label sits at the middle of the arc itself or of its chord.
         /// </summary>
         MidPointOfArc,
-        MidpointOfChord
+        MidpointOfChord,
+        TwoPointArcChordAlignment,
+        BCECArcChordAlignment
     }
 
     public enum BearingFormat
@@ -44,7 +46,9 @@ namespace CYLAVIO.Enums
         /// WholeCircle measures bearings over a full turn; Reduced gives them as quadrant bearings.
         /// </summary>
         WholeCircle,
-        Reduced
+        Reduced,
+        UnitOnly,
+        BearingOnly
     }
 
     public enum BingResolution
@@ -93,14 +97,23 @@ namespace CYLAVIO.Enums
         DistancesAndBearings,
         BearingsAndDistances,
         RunningNumbers,
-        RunningCharacters
+        RunningCharacters,
+        Distance,
+        Bearing,
+        IncrementNumber,
+        IncrementUpperLower,
+        IncrementLowerLower,
+        String
     }
 
     public enum LabelPosition
     {
         AboveSegment,
         BelowSegment,
-        OnSegment
+        OnSegment,
+        TopCenter,
+        MiddleCenter,
+        BottomCenter
     }
 
     public enum LatlongFormat
@@ -147,7 +160,9 @@ namespace CYLAVIO.Enums
     public enum TextOrientation
     {
         Upright,
-        Aligned
+        Aligned,
+        LineOfSegment,
+        Tangential
     }
 
     public enum TitleLocation
