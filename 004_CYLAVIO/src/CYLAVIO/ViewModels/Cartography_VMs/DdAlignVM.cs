@@ -41,5 +41,11 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         public double Width { get; set; }
         public double original_H { get; set; }
         public double original_W { get; set; }
+        /// <summary>The frame height the sheets are laid out with: the view stores it as Lenght.</summary>
+        public double Height { get => Lenght; set => Lenght = value; }
+        /// <summary>The colour of the frames and their numbers: the view stores it as OldColor.</summary>
+        public Teigha.Colors.Color Color { get => OldColor; set => OldColor = value; }
+        public string Label { get; set; }
+        public string Setting { get; set; }
     }
 }
