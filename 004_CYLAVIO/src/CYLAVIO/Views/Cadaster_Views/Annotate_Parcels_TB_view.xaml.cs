@@ -10,7 +10,6 @@ using LanlaZa.EditorInput;
 using Teigha.DatabaseServices;
 using X = Xceed.Wpf.Toolkit;
 using StkGeometry = Teigha.Geometry;
-using CPoint3d = CYLAVIO.Globals.CPoint3d;
 
 namespace CYLAVIO.Views.Cadaster_Views
 {
@@ -112,14 +111,14 @@ namespace CYLAVIO.Views.Cadaster_Views
                 ToggleButton tButton = template.FindName("toggleButton", cboboxLayer) as ToggleButton;
                 ControlTemplate tButtonTemplate = tButton.Template as ControlTemplate;
                 Border border = tButtonTemplate.FindName("templateRoot", tButton) as Border;
-                border.Background = new SolidColorBrush(Common_Properties.Common_Property.Annotate_Border_Background);
-                border.BorderBrush = new SolidColorBrush(Common_Properties.Common_Property.Common_Flat_Background);
+                border.Background = new SolidColorBrush(Singletons.SingletonHolder0505.GetValue());
+                border.BorderBrush = new SolidColorBrush(Singletons.SingletonHolder0959.GetValue());
             }
         }
 
         private void getAngle_Click(object sender, EventArgs e)
         {
-            Document doc = AcadHelper.Application.ActiveDocument;
+            Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Editor editor = doc.Editor;
             Database db = doc.Database;
             // User interaction hides this window while the user picks in the drawing; the finally
@@ -133,8 +132,8 @@ namespace CYLAVIO.Views.Cadaster_Views
                 PromptDoubleResult pDoubleResult = editor.GetAngle(pAngleOptions);
                 if (pDoubleResult.Status != PromptStatus.OK) return;
                 // The picked angle arrives in radians and is scaled by 100/π, then rounded with
-                // ReviseContent to 2 places; for example, an angle of π/2 stores "50".
-                DataContext_Value.txtAngle = Common_Functions.ReviseContent(pDoubleResult.Value * 100 / Math.PI, 2);
+                // Math.Round to 2 places; for example, an angle of π/2 stores "50".
+                DataContext_Value.txtAngle = Math.Round(pDoubleResult.Value * 100 / Math.PI, 2).ToString();
                 eUserInter.End();
             }
             finally
