@@ -2,6 +2,7 @@ using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using LanlaZa.Windows;
 using CYLAVIO.Models.Carto;
+using CYLAVIO.Extensions;
 using CYLAVIO.ViewModels.Cartography_VMs;
 using CYLAVIO.Views.Cartography_Views;
 using System;
@@ -63,14 +64,14 @@ namespace CYLAVIO.Views.Cartography_Views
             try
             {
                 Application.RefreshScreen(Application.DocumentManager.CurrentDocument, nameof(getEntity_Click));
-                var entity = doc.Editor.GetEntity(Carto_Tools.Tools.CHOOSE_POLYLINE);
+                var entity = doc.Editor.GetEntity(LanguageManager.GetString("CHOOSE_POLYLINE"));
                 // A cancelled or failed pick ends the interaction and leaves the view model
                 // untouched.
                 if (entity.Status != LanlaZa.EditorInput.PromptStatus.OK)
                 {
                     result.End(); return;
                 }
-                double length = Carto_Tools.Tools.GetPolyLineLenght(entity.ObjectId);
+                double length = CYLAVIO.Extensions.ObjectIdExtensions.getLengthOfPolyline(entity.ObjectId);
                 result.End();
             }
             finally
@@ -88,7 +89,7 @@ namespace CYLAVIO.Views.Cartography_Views
             try
             {
                 Application.RefreshScreen(Application.DocumentManager.CurrentDocument, nameof(getViewport_Click));
-                PromptEntityOptions viewports = new PromptEntityOptions("\n" + LanguageManager.GetString(Carto_Tools.Tools.CHOOSE_VIEWPORT));
+                PromptEntityOptions viewports = new PromptEntityOptions("\n" + LanguageManager.GetString("CHOOSE_VIEWPORT"));
                 viewports.SetRejectMessage("\n" + LanguageManager.GetString("ERR_NO_VIEWPORT_SELECTED"));
                 // exactMatch false also accepts classes derived from Viewport. Any other entity is
                 // refused with the reject message, and the prompt repeats.
@@ -154,13 +155,13 @@ namespace CYLAVIO.Views.Cartography_Views
             else if (((LanlaZa.Windows.ColorDialog)dialog).Color.ColorMethod == Teigha.Colors.ColorMethod.ByColor)
             {
                 if (((LanlaZa.Windows.ColorDialog)dialog).Color.IsLayerZeroColor)
-                    editor.WriteMessage(Carto_Tools.Errors.NOT_ZERO);
+                    editor.WriteMessage(LanguageManager.GetString("NOT_ZERO"));
                 else if (((LanlaZa.Windows.ColorDialog)dialog).Color.IsByBlockColor)
-                    editor.WriteMessage(Carto_Tools.Errors.NOT_BLOCK);
+                    editor.WriteMessage(LanguageManager.GetString("NOT_BLOCK"));
                 else
                 {
-                    editor.WriteMessage(((LanlaZa.Windows.ColorDialog)dialog).Color.Red.ToString() + Carto_Tools.Errors.COMMA
-                        + ((LanlaZa.Windows.ColorDialog)dialog).Color.Green.ToString() + Carto_Tools.Errors.COMMA
+                    editor.WriteMessage(((LanlaZa.Windows.ColorDialog)dialog).Color.Red.ToString() + ","
+                        + ((LanlaZa.Windows.ColorDialog)dialog).Color.Green.ToString() + ","
                         + ((LanlaZa.Windows.ColorDialog)dialog).Color.Blue.ToString() + "\n");
                 }
             }
@@ -173,7 +174,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 long red = i & 0xFF;
                 long green = (i >> 8) & 0xFF;
                 long blue = i >> 16;
-                editor.WriteMessage(blue.ToString() + Carto_Tools.Errors.COMMA + green.ToString() + Carto_Tools.Errors.COMMA + red.ToString() + "\n");
+                editor.WriteMessage(blue.ToString() + "," + green.ToString() + "," + red.ToString() + "\n");
                 Teigha.Colors.Color the_color = Teigha.Colors.Color.FromRgb(Convert.ToByte(blue), Convert.ToByte(green), Convert.ToByte(red));
                 btn.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(Convert.ToByte(blue), Convert.ToByte(green), Convert.ToByte(red)));
                 viewModel.ColorText = System.Windows.Media.Color.FromArgb(255, the_color.Red, the_color.Blue, the_color.Green).ToString();
@@ -223,8 +224,7 @@ namespace CYLAVIO.Views.Cartography_Views
                         Teigha.DatabaseServices.BlockTableRecord blockTableRecord = acTrans.GetObject(blockTable[Teigha.DatabaseServices.BlockTableRecord.ModelSpace], Teigha.DatabaseServices.OpenMode.ForWrite) as Teigha.DatabaseServices.BlockTableRecord;
                         foreach (CartoAlignSheet cartosheet in sheets)
                         {
-                            // twist is always 0 here, so the second argument is always false.
-                            using (Teigha.DatabaseServices.Polyline acPoly = Carto_Tools.Tools.createTeighaRectangle(cartosheet.Shape, twist != 0))
+                            using (Teigha.DatabaseServices.Polyline acPoly = cartosheet.basePolyline.getPolyline(true))
                             {
                                 Teigha.DatabaseServices.ObjectId acPolyId = blockTableRecord.AppendEntity(acPoly);
                                 // Each entity must be appended to model space and registered with
@@ -233,12 +233,12 @@ namespace CYLAVIO.Views.Cartography_Views
                                 acPoly.Layer = CYLAVIO.Settings.Layers.SheetsLayer;
                                 acPoly.Color = viewModel.OldColor;
                                 Teigha.DatabaseServices.DBText SheetNumberText = new Teigha.DatabaseServices.DBText();
-                                SheetNumberText.TextString = cartosheet.Number.ToString();
+                                SheetNumberText.TextString = cartosheet.sheetID.ToString();
                                 SheetNumberText.Color = viewModel.OldColor;
-                                SheetNumberText.Position = cartosheet.Position;
+                                SheetNumberText.Position = cartosheet.center;
                                 // Text height scales with the sheet scale. A scale of 1000 gives
                                 // numbers 2 drawing units high.
-                                SheetNumberText.Height = cartosheet.Scale / 500.0;
+                                SheetNumberText.Height = viewModel.Scale / 500.0;
                                 SheetNumberText.Layer = CYLAVIO.Settings.Layers.SheetsLayer;
                                 Teigha.DatabaseServices.ObjectId dbText = blockTableRecord.AppendEntity(SheetNumberText);
                                 acTrans.AddNewlyCreatedDBObject(SheetNumberText, add: true);
