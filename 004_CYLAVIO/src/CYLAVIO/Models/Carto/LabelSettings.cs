@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using Teigha.Geometry;
 
@@ -28,5 +29,20 @@ namespace CYLAVIO.Models.Carto
         public Point3d vpCenter { get; set; }
         public bool DrawGridLines { get; set; }
         public double tickLength { get; set; }
+        public int totalSheets { get; set; }
+        public int firstSheet { get; set; }
+        public List<int> Exsheets { get; set; }
+        public bool showMapNumber { get; set; }
+        public bool mapNumber { get; set; }
+        public bool showMapIndex { get; set; }
+        public bool locateMapIndex { get; set; }
+        public double texScale { get; set; }
+        public bool showScale { get; set; }
+        public bool locateScale { get; set; }
+        public bool showGrid { get; set; }
+        public double pageWidth { get; set; }
+        public double pageHeight { get; set; }
+        public Point3d mapOrigin { get; set; }
+        public bool showLegend { get; set; }
     }
 }

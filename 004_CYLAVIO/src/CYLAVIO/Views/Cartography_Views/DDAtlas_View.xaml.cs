@@ -130,11 +130,11 @@ public partial class DDAtlas_View : Window
 
             // Sheet size in model units is page size times map scale. For example, a page 420 wide
             // at scale 500 covers 210000 units of the boundary per sheet.
-            grids = Carto_fncntns.divideBounds(bottomLeft, topRight, (dd_VM.pageWidth * dd_VM.mapScale), (dd_VM.pageHeight * dd_VM.mapScale), dd_VM.SingleSnapPoint);
+            grids = GEOM.getSheetPolygons(bottomLeft, topRight, (dd_VM.pageWidth * dd_VM.mapScale), (dd_VM.pageHeight * dd_VM.mapScale), dd_VM.SingleSnapPoint);
 
-            CartoSheet[,] grd = Carto_fncntns.divBounds(bottomLeft, topRight, (dd_VM.pageWidth * dd_VM.mapScale), (dd_VM.pageHeight * dd_VM.mapScale), dd_VM.SingleSnapPoint);
+            CartoSheet[,] grd = GEOM.getSheetPolygonsArray(bottomLeft, topRight, (dd_VM.pageWidth * dd_VM.mapScale), (dd_VM.pageHeight * dd_VM.mapScale), dd_VM.SingleSnapPoint);
 
-            CartoSheet sheet = Carto_fncntns.GetSheetByNumber(grids, 1);
+            CartoSheet sheet = grids.Find(s => s.SheetNumber == 1);
 
             // 1000 / mapScale gives the factor passed to the layout builder. Scale 500 gives 2,
             // and mapScale must be nonzero or the factor becomes infinite.
@@ -236,7 +236,7 @@ public partial class DDAtlas_View : Window
 
             ObjectId vpId = per.ObjectId;
 
-            Layout lt = pub_CmdsAndFncntns.GetLayout(LayoutComboBox.Text);
+            Layout lt = Drawing.getLayout(LayoutComboBox.Text);
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -519,7 +519,7 @@ public partial class DDAtlas_View : Window
             dd_VM.locateScalebar_Y = pt.Y;
             // The scale bar factor tracks the map scale the same way as the layout factor. Scale
             // 500 gives 2.
-            dd_VM.ScalebarProps.scaleFactor = 1000 / dd_VM.mapScale;
+            dd_VM.ScalebarProps.ScaleFactor = 1000 / dd_VM.mapScale;
 
             uim.End();
         }
@@ -537,7 +537,7 @@ public partial class DDAtlas_View : Window
             dd_VM.ScalebarProps = sb.vm;
             // The factor is set again after the dialog, because the view model returned by the
             // dialog replaces the one that held the earlier factor.
-            dd_VM.ScalebarProps.scaleFactor = 1000 / dd_VM.mapScale;
+            dd_VM.ScalebarProps.ScaleFactor = 1000 / dd_VM.mapScale;
         }
 
     }
