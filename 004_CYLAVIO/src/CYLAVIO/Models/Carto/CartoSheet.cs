@@ -26,5 +26,8 @@ namespace CYLAVIO.Models.Carto
         public int SheetNumber { get; set; }
         public double Width { get; set; }
         public Point3d Center { get; set; }
+        public string Handle { get; set; }
+        public double Zoom { get; set; }
+        public bool IsChecked { get; set; }
     }
 }

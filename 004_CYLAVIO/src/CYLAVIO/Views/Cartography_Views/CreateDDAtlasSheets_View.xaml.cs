@@ -67,17 +67,17 @@ namespace CYLAVIO.Views.Cartography_Views
             // before the interaction begins.
             using (document.LockDocument())
             {
-                this.BringFocus();
+                this.Activate();
             }
 
             // StartUserInteraction hands input to the drawing editor while this dialog is open, so
             // the prompts below can take picks and key presses.
             using (var interaction = editor.StartUserInteraction(this))
             {
-                var polylineId = database.GetEntityByHandle(button.Tag.ToString());
+                var polylineId = Singletons.Hawthorn.GetObjectId(button.Tag.ToString());
                 // Zooms with a 1.1 factor, so the view shows the sheet outline with a margin of
                 // about a tenth around it.
-                polylineId.ZoomToEntity(1.1);
+                Utils.ZoomToObject(polylineId, 1.1);
                 using (document.LockDocument())
                 using (var tr = database.TransactionManager.StartTransaction())
                 {
@@ -96,7 +96,7 @@ namespace CYLAVIO.Views.Cartography_Views
                     txt.TextString = ((int)sheet.Zoom).ToString();
                     // TextSizeOnSheet is divided by 1000 to get the text height in drawing units,
                     // so a TextSizeOnSheet of 2.5 gives a height of 0.0025.
-                    txt.Height = sheet.TextSizeOnSheet / 1000.0;
+                    txt.Height = vm.TextSizeOnSheet / 1000.0;
                     txt.Justify = AttachmentPoint.BaseLeft;
                     // The label sits at the first vertex of the outline polyline, with Z forced to
                     // 0.
@@ -266,8 +266,8 @@ namespace CYLAVIO.Views.Cartography_Views
                     System.Windows.Controls.Primitives.ToggleButton;
                 var template1 = child.Template;
                 var border = template1.FindName("templateRoot", child) as System.Windows.Controls.Border;
-                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Project_MetaData.PrimaryBorder);
-                border.Background = new System.Windows.Media.SolidColorBrush(Project_MetaData.Menu_Background);
+                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Singletons.SingletonHolder0959.GetValue());
+                border.Background = new System.Windows.Media.SolidColorBrush(Singletons.SingletonHolder0505.GetValue());
             }
         }
 
@@ -299,7 +299,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 // choosing a scale bar style sets it to 200 / TextSizeOnSheet, so the height
                 // depends on which was done last. A TextSizeOnSheet of 2.5 gives 40 here and 80
                 // there.
-                vm.cartographyViewModel.ScalebarHeight =
+                vm.cartographyViewModel.BarHeight =
                     100 / vm.TextSizeOnSheet;
                 doclock.End();
             }
@@ -315,15 +315,15 @@ namespace CYLAVIO.Views.Cartography_Views
 
             // The scale bar view model is given a delegate so it can close this modal window
             // itself.
-            vm.cartographyViewModel.ScaleBarWindow =
+            vm.cartographyViewModel.Close =
                 () => ScaleBarView.Close();
             var result = Doc.ShowModalWindow(this, ScaleBarView);
             // Only when the scale bar view model reports a selection are its view model and the
             // height taken over. If the dialog is cancelled, the earlier settings stay.
-            if (vm.cartographyViewModel.scaleBarSelected)
+            if (vm.cartographyViewModel.SelectBtnClicked)
             {
                 vm.scaleBarVM = ScaleBarView.vm;
-                vm.cartographyViewModel.ScalebarHeight =
+                vm.cartographyViewModel.BarHeight =
                     200 / vm.TextSizeOnSheet;
             }
         }
@@ -635,13 +635,13 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             var ScaleBarView = new ScaleBarView(false, vm.cartographyViewModel);
 
-            vm.cartographyViewModel.ScaleBarWindow =
+            vm.cartographyViewModel.Close =
                 () => ScaleBarView.Close();
             var result = Doc.ShowModalWindow(this, ScaleBarView);
-            if (vm.cartographyViewModel.scaleBarSelected)
+            if (vm.cartographyViewModel.SelectBtnClicked)
             {
                 vm.scaleBarVM = ScaleBarView.vm;
-                vm.cartographyViewModel.ScalebarHeight =
+                vm.cartographyViewModel.BarHeight =
                     200 / vm.TextSizeOnSheet;
             }
         }
