@@ -46,7 +46,7 @@ namespace CYLAVIO.Helpers
             var tree = new STRtree<TriFace>();
             foreach (var tri in tris)
             {
-                tree.Insert(tri.Envelope, tri);
+                tree.Insert(tri.GetEnvelope(), tri);
             }
             tree.Build(); // Critical step: prepares the tree for fast query
 
@@ -60,7 +60,7 @@ namespace CYLAVIO.Helpers
             // of the input list.
             System.Threading.Tasks.Parallel.ForEach(candidates, tri =>
             {
-                var poly2d = tri.NtsPolygon;
+                var poly2d = tri.GetPolygon();
 
                 // Check intersection
                 if (poly2d.Intersects(line))
@@ -120,7 +120,7 @@ namespace CYLAVIO.Helpers
             var geometryCollection = new GeometryCollection(geometryArray);
 
             // Add them as constraints
-            triangulation.SetConstraints(geometryCollection);
+            triangulation.Constraints = geometryCollection;
 
             // 4. Execute
             var sub = triangulation.GetSubdivision();

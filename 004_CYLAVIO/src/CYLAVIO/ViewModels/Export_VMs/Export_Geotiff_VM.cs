@@ -15,5 +15,9 @@ namespace CYLAVIO.ViewModels.Export_VMs
         public string _Raw_Data_Layer_Name { get; set; }
         public string _Raw_Data_Path { get; set; }
         public bool _Use_Boundary { get; set; }
+        public bool _Use_Extents { get; set; }
+        public bool _Use_Window { get; set; }
+        public bool IsGeoTiff { get; set; }
+        public string SurfaceName { get; set; }
     }
 }

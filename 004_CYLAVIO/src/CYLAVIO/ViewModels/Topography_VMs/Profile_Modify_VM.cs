@@ -29,6 +29,7 @@ namespace CYLAVIO.ViewModels.Topography_VMs
         public XSection Section { get; set; }
         public Point3d StartPoint { get; set; }
         public double VerticalScale { get; set; }
+        public double StartElevation { get; set; }
     }
 
     /// <summary>The switches of the profile form that decide which field groups are checked.</summary>
