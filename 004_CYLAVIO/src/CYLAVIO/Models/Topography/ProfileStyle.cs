@@ -450,5 +450,28 @@ namespace CYLAVIO.Models.Topography
         /// Null until a caller assigns it. It is not used within this class.
         /// </summary>
         public Action CloseAction { get; set; }
+
+        // Read from the style file by Style_Helper.LoadProfileStyles; no key of InitializeDefaults holds them.
+        public string DrawingLayer { get; set; }
+        public string BarrowLayer { get; set; }
+        public bool ShowHatch { get; set; }
+        public double MajorVGridSpacing { get; set; }
+        public int OffsetLabelPrecision { get; set; }
+        public bool ShowCenterLine { get; set; }
+        public string CenterLineLayer { get; set; }
+        public double CenterLineWeight { get; set; }
+        public string LeaderLayer { get; set; }
+        public string FontFamily { get; set; }
+        public string PointStyle { get; set; }
+
+        // Width and colour of the data-table rows, set by the profile style dialog (Profile_Style_VM).
+        public double CHNGWdth { get; set; }
+        public double LVLWdth { get; set; }
+        public double FALLWdth { get; set; }
+        public double SLOPWdth { get; set; }
+        public int CHNGClr { get; set; }
+        public int LVLClr { get; set; }
+        public int FALLClr { get; set; }
+        public int SLOPClr { get; set; }
     }
 }
