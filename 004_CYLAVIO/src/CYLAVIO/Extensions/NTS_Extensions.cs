@@ -134,8 +134,7 @@ namespace CYLAVIO.Extensions
                 for (int i = 0; i < n; i++)
                 {
                     var c = coords[i];   
-                    var node = result.AddVertexAt(
-                        result.NumberOfVertices,
+                    var node = result.vertices.Add(
                         new Point3d(c.X, c.Y, c.Z));
                 }
             }
@@ -219,8 +218,7 @@ namespace CYLAVIO.Extensions
                     var c = coords[j];
                     double z = double.IsNaN(c.Z) ? 0.0 : c.Z;
 
-                    int id = ply.AddVertexAt(
-                        ply.NumberOfVertices,
+                    int id = ply.vertices.Add(
                         new Point3d(c.X, c.Y, z));         // use 3D point
                 }
 
@@ -285,8 +283,7 @@ namespace CYLAVIO.Extensions
 
             for (int i = 0; i < coords.Length - 1; i += 1)                                                                  // Convert back to SP_Polyline
             {
-                polyline.AddVertexAt(
-                    polyline.NumberOfVertices,
+                polyline.vertices.Add(
                     new Point3d(coords[i].X, coords[i].Y, coords[i].Z));
             }
 
