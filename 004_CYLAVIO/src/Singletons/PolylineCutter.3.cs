@@ -38,13 +38,12 @@ namespace Singletons
                         ShapeFile shapeFile = new ShapeFile();
                         try
                         {
-                            shapeFile.CreateShapeFile(path, eShapeType.PolygonZM);
-                            // The field order sets the index used by AddValue below: 0 is KW6 and
+                            shapeFile.Open(path, eShapeType.PolygonZ);
+                            // The field order sets the index used by Fields[i] below: 0 is KW6 and
                             // 1 is F_POLE.
-                            shapeFile.Shp_db.AddField("KW6", eFieldType.String);
-                            shapeFile.Shp_db.AddField("F_POLE", eFieldType.Double);
-                            shapeFile.PrezentMaxMin();
-                            shapeFile.Insert_Shapes_from_File(indexes: false);
+                            shapeFile.Fields.Add("KW6", eFieldType.shpText);
+                            shapeFile.Fields.Add("F_POLE", eFieldType.shpDouble);
+                            shapeFile.WriteFieldDefinitions();
                             List<Lot>.Enumerator enumerator = lots.GetEnumerator();
                             try
                             {
@@ -52,7 +51,7 @@ namespace Singletons
                                 {
                                     Lot poly = enumerator.Current;
 
-                                    Teigha.DatabaseServices.Polyline polyline = (Teigha.DatabaseServices.Polyline)transaction2.GetObject(poly.ObjectId, OpenMode.ForRead);
+                                    Teigha.DatabaseServices.Polyline polyline = (Teigha.DatabaseServices.Polyline)transaction2.GetObject(poly.oid, OpenMode.ForRead);
                                     if (polyline != null)
                                     {
                                         // The clone is what gets changed and disposed, so the
@@ -63,7 +62,7 @@ namespace Singletons
                                             // A closed polyline is made open first, so its vertex
                                             // list has no closing duplicate and the ring is closed
                                             // explicitly below.
-                                            polyline2 = polyline2.ToOpenPolyline();
+                                            polyline2.Closed = false;
                                         }
                                         Polyline pl4 = polyline2;
                                         try
@@ -73,7 +72,7 @@ namespace Singletons
                                                 Vertices shp = shapeFile.Vertices;
                                                 double x = polyline2.GetPoint2dAt(i).X;
                                                 Point2d point2dAt2 = polyline2.GetPoint2dAt(i);
-                                                shp.AddVertexZM(x, point2dAt2.Y);
+                                                shp.AddVertex(x, point2dAt2.Y, null, null);
                                             }
                                             // The first vertex is repeated at the end so each ring
                                             // is written closed. For example, a four-corner parcel
@@ -81,12 +80,12 @@ namespace Singletons
                                             Vertices shp2 = shapeFile.Vertices;
                                             double x2 = polyline2.GetPoint2dAt(0).X;
                                             Point2d point2dAt3 = polyline2.GetPoint2dAt(0);
-                                            shp2.AddVertexZM(x2, point2dAt3.Y);
+                                            shp2.AddVertex(x2, point2dAt3.Y, null, null);
                                             // Values are added in the same order as the shapes, so
                                             // record n gets the attributes of lot n.
-                                            shapeFile.Shp_db.m_Fields[0].AddValue(poly.KW);
-                                            shapeFile.Shp_db.m_Fields[1].AddValue(poly.BPolePath);
-                                            shapeFile.FinalizeShape();
+                                            shapeFile.Fields[0].Value = poly.lotID;
+                                            shapeFile.Fields[1].Value = poly.area;
+                                            shapeFile.WriteRecord();
                                         }
                                         finally
                                         {
@@ -116,21 +115,21 @@ namespace Singletons
                             string spatialReferenceWKT = string.Concat(array);
                             // Each rewrite works on the result of the one before, so the order of
                             // these three calls matters.
-                            projectionWkt = Sec_data.RewriteSpatialReference(projectionWkt, spatialReference, spatialReferenceWKT);
+                            projectionWkt = InstanceHolder1256.Replace(projectionWkt, spatialReference, spatialReferenceWKT);
                             string spatialReference2 = "127506";
-                            // The offset and the second value are scaled from metres to the
-                            // drawing unit. For example, X = 1, unit.Value = 0.5 and Offs_m =
-                            // 500000 give 1000000. Both are rounded to three decimals before they
+                            // The false easting and northing are scaled from metres to the
+                            // drawing unit. For example, scale factor 1, unit.Value = 0.5 and
+                            // false easting 500000 give 1000000. Both are rounded to three decimals before they
                             // are written.
-                            double num5 = projection.X / unit.Value * projection.Offs_m;
-                            double num6 = projection.X / unit.Value * projection.Ym;
+                            double num5 = projection.scaleFactor / unit.Value * projection.falseEasting;
+                            double num6 = projection.scaleFactor / unit.Value * projection.falseNorthing;
                             num4 = Math.Round(num5, 3);
                             string spatialReferenceWKT2 = "127613" + num4.ToString() + "127666";
-                            projectionWkt = Sec_data.RewriteSpatialReference(projectionWkt, spatialReference2, spatialReferenceWKT2);
+                            projectionWkt = InstanceHolder1256.Replace(projectionWkt, spatialReference2, spatialReferenceWKT2);
                             spatialReference2 = "127669";
                             string spatialReferenceWKT3 = "127778" + Math.Round(num6, 3).ToString() + "127666";
-                            projectionWkt = Sec_data.RewriteSpatialReference(projectionWkt, spatialReference2, spatialReferenceWKT3);
-                            shapeFile.WriteWktProjectionFile(projectionWkt);
+                            projectionWkt = InstanceHolder1256.Replace(projectionWkt, spatialReference2, spatialReferenceWKT3);
+                            shapeFile.WriteProjection(projectionWkt);
                         }
                         finally
                         {
@@ -169,14 +168,14 @@ namespace Singletons
             List<SP_Polyline> result = new List<SP_Polyline>();
             SP_Polyline sp_Polyline = polylineToSplit;
             SP_Polyline item = new SP_Polyline();
-            Teigha.DatabaseServices.Polyline polyline = referencePolyline.Polyline(false);
+            Teigha.DatabaseServices.Polyline polyline = referencePolyline.getPolyline(false);
             try
             {
                 // Mileages are used in list order, and each one is applied to the remainder left
                 // by the previous cut.
                 foreach (double mileage in mileages)
                 {
-                    List<SP_Polyline> list = sp_Polyline.GetSPPolylineDividedByMileage(referencePolyline, mileage, referencePoint);
+                    List<SP_Polyline> list = Divide(sp_Polyline, referencePolyline, mileage, referencePoint);
                     // If a cut does not give exactly two parts, splitting stops and the remaining
                     // mileages are ignored.
                     if (list.Count != 2)
@@ -185,12 +184,12 @@ namespace Singletons
                     }
                     item = list[1];
                     sp_Polyline = list[0];
-                    item.AddInflectionPointsToPolyline(inflectionMode);
+                    ApplyCoordinateMode(item, inflectionMode);
                     result.Add(item);
                 }
                 // The remainder is always added, so an empty mileage list returns just the input
-                // with its inflection points added.
-                sp_Polyline.AddInflectionPointsToPolyline(inflectionMode);
+                // with the coordinate mode applied.
+                ApplyCoordinateMode(sp_Polyline, inflectionMode);
                 result.Add(sp_Polyline);
             }
             finally
@@ -215,19 +214,19 @@ namespace Singletons
             Teigha.DatabaseServices.Polyline item = new Teigha.DatabaseServices.Polyline();
             foreach (double mileage in mileages)
             {
-                // Cuts at a mileage measured along referencePolyline from referencePoint. Anything
-                // other than two parts ends the loop.
-                List<Teigha.DatabaseServices.Polyline> list = polyline.Divide(referencePolyline, mileage, referencePoint);
+                // Cuts off the area 'mileage' parallel to referencePolyline's chord, on the side
+                // away from referencePoint. Anything other than two parts ends the loop.
+                List<Teigha.DatabaseServices.Polyline> list = Divide(polyline, referencePolyline, mileage, referencePoint);
                 if (list.Count != 2)
                 {
                     break;
                 }
                 item = list[1];
                 polyline = list[0];
-                item.AddInflectionPointsToPolyline(inflectionMode);
+                ApplyCoordinateMode(item, inflectionMode);
                 result.Add(item);
             }
-            polyline.AddInflectionPointsToPolyline(inflectionMode);
+            ApplyCoordinateMode(polyline, inflectionMode);
             result.Add(polyline);
             return result;
         }
@@ -245,24 +244,70 @@ namespace Singletons
             {
                 // The current remainder is cut again at each mileage. list2[1] is the finished
                 // piece and list2[0] carries on.
-                List<SP_Polyline> list2 = sp_Polyline.GetSPPolylineDividedByMileage(cutLine, mileage, referencePoint);
+                List<SP_Polyline> list2 = Divide(sp_Polyline, cutLine, mileage, referencePoint);
                 if (list2.Count != 2)
                 {
                     break;
                 }
                 sp_Polyline2 = list2[1];
                 sp_Polyline = list2[0];
-                sp_Polyline2.AddInflectionPointsToPolyline(inflectionMode);
+                ApplyCoordinateMode(sp_Polyline2, inflectionMode);
                 list.Add(sp_Polyline2);
             }
-            sp_Polyline.AddInflectionPointsToPolyline(inflectionMode);
+            ApplyCoordinateMode(sp_Polyline, inflectionMode);
             // This drops a zero-length remainder, which can be left when the last mileage falls at
             // the end of the line.
-            if (sp_Polyline.Mileage > 0.0)
+            if (sp_Polyline.Length() > 0.0)
             {
                 list.Add(sp_Polyline);
             }
             return list;
+        }
+
+        /// <summary>
+        /// The area cut of SplitPolylineByPolyline in the order the splits above read it: the
+        /// remainder first, then the piece of the given area (on the side away from point).
+        /// </summary>
+        private static List<Teigha.DatabaseServices.Polyline> Divide(Teigha.DatabaseServices.Polyline polyline, Teigha.DatabaseServices.Polyline referencePolyline, double area, Point3d point)
+        {
+            List<Teigha.DatabaseServices.Polyline> parts = SplitPolylineByPolyline(polyline, referencePolyline, area, point, 0);
+            parts.Reverse();
+            return parts;
+        }
+
+        /// <summary>The same cut of a lot, parallel to the chord of the reference outline.</summary>
+        private static List<SP_Polyline> Divide(SP_Polyline lot, SP_Polyline reference, double area, Point3d point)
+        {
+            using (Teigha.DatabaseServices.Polyline pl = reference.getPolyline(false))
+            using (Line chord = new Line(pl.StartPoint, pl.EndPoint))
+                return Divide(lot, chord, area, point);
+        }
+
+        /// <summary>The same cut of a lot, parallel to the cut line.</summary>
+        private static List<SP_Polyline> Divide(SP_Polyline lot, CutLine cutLine, double area, Point3d point)
+        {
+            using (Line edge = new Line(cutLine.StartPoint, cutLine.EndPoint))
+                return Divide(lot, edge, area, point);
+        }
+
+        private static List<SP_Polyline> Divide(SP_Polyline lot, Line edge, double area, Point3d point)
+        {
+            List<SP_Polyline> result = new List<SP_Polyline>();
+            using (Teigha.DatabaseServices.Polyline pl = lot.getPolyline(true))
+                foreach (Teigha.DatabaseServices.Polyline part in SplitPolylineByLine(pl, edge, area, point, 0))
+                    using (part)
+                        result.Insert(0, new SP_Polyline(part) { StartPoint = part.StartPoint, EndPoint = part.EndPoint });
+            return result;
+        }
+
+        /// <summary>ApplyCoordinateMode for a lot: mode 1 takes its points from the current UCS to world coordinates.</summary>
+        private static void ApplyCoordinateMode(SP_Polyline lot, int coordinateMode)
+        {
+            if (coordinateMode != 1) return;
+            Matrix3d ucs = Application.DocumentManager.MdiActiveDocument.Editor.CurrentUserCoordinateSystem;
+            for (int i = 0; i < lot.vertices.Count; i += 1) lot.vertices[i] = lot.vertices[i].TransformBy(ucs);
+            lot.StartPoint = lot.StartPoint.TransformBy(ucs);
+            lot.EndPoint = lot.EndPoint.TransformBy(ucs);
         }
     }
 }
