@@ -38,7 +38,7 @@ namespace Singletons
                         ShapeFile shapeFile = new ShapeFile();
                         try
                         {
-                            shapeFile.Open(path, eShapeType.PolygonZ);
+                            shapeFile.CreateShapeFile(path, eShapeType.PolygonZ);
                             // The field order sets the index used by Fields[i] below: 0 is KW6 and
                             // 1 is F_POLE.
                             shapeFile.Fields.Add("KW6", eFieldType.shpText);

@@ -322,5 +322,14 @@ namespace CYLAVIO.Models.ArcShapeFile
             // Loads all rows, using the current recordCount as the count.
             LoadDBFData(recordCount);
         }
+
+        /// <summary>
+        /// Opens a new, empty shapefile at path: a shapefile already there is replaced, not read.
+        /// </summary>
+        public void CreateShapeFile(string path, eShapeType type)
+        {
+            File.Delete(Path.ChangeExtension(path, ".shp"));
+            Open(path, type);
+        }
     }
 }
