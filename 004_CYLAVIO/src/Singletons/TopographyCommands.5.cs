@@ -82,7 +82,7 @@ namespace Singletons
             // only then is it made visible in plan.
             Profile newProfie = new Profile(profile_list);
 
-            Profile_Create_COGO_View.Create_Surface(newProfie);
+            newProfie.setProperties();
 
             newProfie.DisplayModePlanCategory(Profile.DisplayModePlan.DisplayMode_PlanVisible);
 

@@ -3,6 +3,7 @@ using System.Linq;
 using LanlaZa.ApplicationServices;
 using LanlaZa.EditorInput;
 using CYLAVIO.Models;
+using CYLAVIO.Extensions;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 
@@ -34,20 +35,20 @@ namespace CYLAVIO.Helpers
             // neighbour to intersect with. The loop below adds one corner per pair of adjacent
             // segments, and the last segment's end closes the list. With n vertices this gives n
             // points.
-            polyline.Add(lines[0].OffsetinZ(offset).StrPoint);
+            polyline.Add(lines[0].GetOffsetCurves(offset).StartPoint);
 
             for (int i = 0; i < lines.Count - 1; i++)
             {
                 SPLine sp1 = lines[i];
                 SPLine sp2 = lines[i + 1];
 
-                SPLine ls1 = sp1.OffsetinZ(offset);
-                SPLine ls2 = sp2.OffsetinZ(offset);
+                SPLine ls1 = sp1.GetOffsetCurves(offset);
+                SPLine ls2 = sp2.GetOffsetCurves(offset);
 
                 // The run is cancelled when offsetting keeps the first segment's angle but changes
                 // the second's. In that case no partial result is drawn or returned.
-                if (sp1.Angle == ls1.Angle
-                    && sp2.Angle != ls2.Angle)
+                if (sp1.GetAngle() == ls1.GetAngle()
+                    && sp2.GetAngle() != ls2.GetAngle())
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(MessageContainer.OperationCancel);
                     return;
@@ -61,7 +62,7 @@ namespace CYLAVIO.Helpers
                     polyline.Add(pt3ds[0]);
                 }
             }
-            polyline.Add(lines.Last().OffsetinZ(offset).EndPoint);
+            polyline.Add(lines.Last().GetOffsetCurves(offset).EndPoint);
 
             for (int i = 1; i < polyline.Count; i++)
             {
@@ -72,7 +73,7 @@ namespace CYLAVIO.Helpers
                 // parallel pair that yields no intersection shifts later heights by one and can
                 // run past the end of points.
                 Point3d curvePoint = points[i];
-                polyline[i] = point.ConvertPoint3dTo2dInZ(curvePoint.Z);
+                polyline[i] = point.SetZ(curvePoint.Z);
             }
 
             Create3dPolyline(polyline, pl.ColorIndex, pl.Layer);
@@ -82,18 +83,18 @@ namespace CYLAVIO.Helpers
         {
             var lines = Get2dSegmnets(points);
             var node = new List<Point3d>();
-            node.Add(lines[0].OffsetinZ(offset).StrPoint);
+            node.Add(lines[0].GetOffsetCurves(offset).StartPoint);
 
             for (int i = 0; i < lines.Count - 1; i++)
             {
                 SPLine sp1 = lines[i];
                 SPLine sp2 = lines[i + 1];
 
-                SPLine ls1 = sp1.OffsetinZ(offset);
-                SPLine ls2 = sp2.OffsetinZ(offset);
+                SPLine ls1 = sp1.GetOffsetCurves(offset);
+                SPLine ls2 = sp2.GetOffsetCurves(offset);
 
-                if (sp1.Angle == ls1.Angle
-                    && sp2.Angle != ls2.Angle)
+                if (sp1.GetAngle() == ls1.GetAngle()
+                    && sp2.GetAngle() != ls2.GetAngle())
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(MessageContainer.OperationCancel);
                     // Callers must handle null. It signals the same cancel case as
@@ -107,14 +108,14 @@ namespace CYLAVIO.Helpers
                     node.Add(pt3ds[0]);
                 }
             }
-            node.Add(lines.Last().OffsetinZ(offset).EndPoint);
+            node.Add(lines.Last().GetOffsetCurves(offset).EndPoint);
 
             // 拼完后保持跟带拐角的顶点一样的Z值
             for (int i = 1; i < node.Count; i++)
             {
                 var point = node[i];
                 var point1 = points[i];
-                node[i] = point.ConvertPoint3dTo2dInZ(point1.Z);
+                node[i] = point.SetZ(point1.Z);
             }
             return node;
         }
@@ -216,10 +217,10 @@ namespace CYLAVIO.Helpers
             var slCollection = new List<SPLine>();
             // Z is dropped from each point, so all segments lie in one plane. The offset is
             // therefore measured horizontally, not along the sloped 3D line.
-            var s1 = points[0].toPoint2D().ToPoint3d();
+            var s1 = points[0].toPoint2D().toPoint3D();
             for (int j = 1; j < points.Count; j += 1)
             {
-                var s2 = points[j].toPoint2D().ToPoint3d();
+                var s2 = points[j].toPoint2D().toPoint3D();
                 SPLine spLine = new SPLine(s1, s2);
                 slCollection.Add(spLine);
                 s1 = s2;
