@@ -64,7 +64,7 @@ namespace CYLAVIO.Helpers
             }
             polyline.Add(lines.Last().GetOffsetCurves(offset).EndPoint);
 
-            for (int i = 1; i < polyline.Count; i++)
+            for (int i = 0; i < polyline.Count; i++)
             {
                 // 拼完后保持跟带拐角的顶点一样的Z值
                 Point3d point = polyline[i];
@@ -111,7 +111,7 @@ namespace CYLAVIO.Helpers
             node.Add(lines.Last().GetOffsetCurves(offset).EndPoint);
 
             // 拼完后保持跟带拐角的顶点一样的Z值
-            for (int i = 1; i < node.Count; i++)
+            for (int i = 0; i < node.Count; i++)
             {
                 var point = node[i];
                 var point1 = points[i];
