@@ -78,7 +78,7 @@ namespace Singletons
                 startChainage = startChainage + pointIncrement;
             }
 
-            // The profile is built from the collected points, then its surface is created, and
+            // The profile is built from the collected points, then its length and heights are set, and
             // only then is it made visible in plan.
             Profile newProfie = new Profile(profile_list);
 
