@@ -78,11 +78,11 @@ namespace Singletons
                 startChainage = startChainage + pointIncrement;
             }
 
-            // The profile is built from the collected points, then its surface is created, and
+            // The profile is built from the collected points, then its length and heights are set, and
             // only then is it made visible in plan.
             Profile newProfie = new Profile(profile_list);
 
-            Profile_Create_COGO_View.Create_Surface(newProfie);
+            newProfie.setProperties();
 
             newProfie.DisplayModePlanCategory(Profile.DisplayModePlan.DisplayMode_PlanVisible);
 
