@@ -1,4 +1,5 @@
 using CYLAVIO;
+using CYLAVIO.Models;
 using CYLAVIO.Settings;
 using Teigha.DatabaseServices;
 

@@ -6,7 +6,7 @@ namespace Singletons
 {
     internal static class SingletonHolder100
     {
-        // the id stored in the xdata of the profile's sections
-        internal static string GetProfileId(Profile_Modify_VM viewModel) => viewModel.ProfileId;
+        // the profile's name, the value stored in the xdata of its sections (as alignments are found by AlignmentName)
+        internal static string GetProfileId(Profile_Modify_VM viewModel) => viewModel.Name;
     }
 }

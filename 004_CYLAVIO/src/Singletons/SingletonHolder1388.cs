@@ -7,6 +7,7 @@ namespace Singletons
 {
     internal static class SingletonHolder1388
     {
-        internal static Color GetColor(DdAtlasVM viewModel) => viewModel.Color;
+        // the colour the preview (PlotSheetNumbers) draws the sheets and their numbers with
+        internal static Color GetColor(DdAtlasVM viewModel) => viewModel.labelColor;
     }
 }

@@ -24,6 +24,7 @@ namespace CYLAVIO.Models.Carto
         }
 
         public int SheetNumber { get; set; }
+        public string sheetID { get; set; }
         public double Width { get; set; }
         public Point3d Center { get; set; }
         public string Handle { get; set; }

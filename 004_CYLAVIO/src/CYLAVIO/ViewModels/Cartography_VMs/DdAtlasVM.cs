@@ -45,6 +45,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         public double mapTop { get; set; }
         public double pageHeight { get; set; }
         public double pageWidth { get; set; }
+        public string Name { get; set; }
         public string previewName { get; set; }
         /// <summary>A new viewport choice clears the earlier validation result.</summary>
         public void resetRun()

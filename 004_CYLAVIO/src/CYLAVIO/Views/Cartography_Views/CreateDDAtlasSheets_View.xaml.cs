@@ -349,7 +349,7 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             var DMc = Doc.DocumentManager;
             var doc = DMc.MdiActiveDocument;
-            doc.InsertQRCodeOLE(s, false, true, true);
+            doc.SendStringToExecute(s, false, true, true);
         }
 
         /// <summary>
