@@ -58,6 +58,17 @@ namespace CYLAVIO.Views.Cartography_Views
             }
         }
 
+        // The sheet list's text box: no code reads what is typed in it.
+        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        // The sheet's Preview button: shows the atlas layout, as the location pickers do.
+        private void LayoutPreview_Click(object sender, RoutedEventArgs e)
+        {
+            LayoutManager.Current.CurrentLayout = viewModel.LayoutName;
+        }
+
         private void click_close(object sender, RoutedEventArgs e)
         {
             this.Close();

@@ -55,6 +55,16 @@ namespace CYLAVIO.Views.Cartography_Views
                 vm.CloseAction = new Action(Close);
         }
 
+        // The sheet list's zoom box: its binding writes the sheet's Zoom; nothing more is done.
+        private void TextBox_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+        }
+
+        // The sheet's Preview button: this view names no layout to show, so it does nothing.
+        private void LayoutPreview_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
         private void click_close(object sender, RoutedEventArgs e) => Close();
 
         private void Zoom_Click(object sender, RoutedEventArgs e)

@@ -582,6 +582,16 @@ public partial class DDAtlas_View : Window
     /// The buttons are enabled first and ValidateInputs only ever disables them, so this order lets
     /// one error anywhere keep them off.
     /// </summary>
+    // The sheet counts of getScaleFromVP, at the scale already set.
+    private void Calc_Sheets(object sender, System.Windows.RoutedEventArgs e)
+    {
+        TBLR vpCoords = new TBLR(dd_VM.viewTop, dd_VM.mapBottom, dd_VM.viewLeft, dd_VM.mapRight);
+        int[] orxPages = Carto_fncntns.getSheetsOrthoganal(vpCoords, dd_VM.pageHeight, dd_VM.pageWidth, dd_VM.mapScale, dd_VM.SingleSnapPoint);
+        dd_VM.mapSheets = orxPages[0];
+        dd_VM.totalSheets = orxPages[1];
+        dd_VM.sheetsInArea = SheetGridBuilder.CountSheetsInArea(vpCoords, dd_VM.pageHeight, dd_VM.pageWidth, dd_VM.mapScale, dd_VM.SingleSnapPoint);
+    }
+
     private void TxtNumber_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
     {
         OkButton.IsEnabled = true;
