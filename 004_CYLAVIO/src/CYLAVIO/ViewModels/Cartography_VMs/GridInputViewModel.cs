@@ -29,7 +29,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         private ObservableCollection<GridOption> _options;
         public GridInputViewModel(Point3d firstCorner, Point3d secondCorner, Projection prj, UnitLANNODEX lannodex)
         {
-            _id = GeneralMethods.CurrentMSID();
+            _id = SymbolUtilityServices.GetBlockModelSpaceId(HostApplicationServices.WorkingDatabase);
             _isAlphaInColumns = Properties.Settings.Default.IsAlphaColumns;
             _isAppearanceGridAndLabels = Properties.Settings.Default.IsAppearanceGridAndLabels;
             _isAppearanceLabelsOnly = Properties.Settings.Default.IsAppearanceLabelsOnly;
@@ -59,8 +59,8 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             // Corners are converted once here so the dialog can show latitude and longitude before
             // any option is selected; the conversion uses the projection and units passed in,
             // which are then kept for later recalculation.
-            LatLon1 = StaticMethods.tm_to_latlon(firstCornerXY, prj, lannodex);
-            LatLon2 = StaticMethods.tm_to_latlon(secondCornerXY, prj, lannodex);
+            LatLon1 = firstCornerXY.getLatLon(prj, lannodex);
+            LatLon2 = secondCornerXY.getLatLon(prj, lannodex);
             _projection = prj;
             _lannodex = lannodex;
 
@@ -83,8 +83,8 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             // Spacing is measured from the projection's East and North values to the first corner,
             // not between the two corners, so the second corner does not affect the proposed axis
             // spacing or the ratio below.
-            double xSpacing = Math.Abs(Projection.East - firstCorner.X);
-            double ySpacing = Math.Abs(Projection.North - firstCorner.Y);
+            double xSpacing = Math.Abs(Projection.FalseEasting - firstCorner.X);
+            double ySpacing = Math.Abs(Projection.FalseNorthing - firstCorner.Y);
             // MajorGridSize divides the span into that many major divisions; for example a 1000
             // unit span with MajorGridSize 4 proposes 250 per division. A zero setting yields
             // Infinity or NaN here.
@@ -172,8 +172,8 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
                     {
                         projXY geodetic = new projXY(FirstCorner.X, FirstCorner.Y);
                         projXY projective = new projXY(SecondCorner.X, SecondCorner.Y);
-                        LatLon1 = StaticMethods.tm_to_latlon(geodetic, Projection, LANNODEX);
-                        LatLon2 = StaticMethods.tm_to_latlon(projective, Projection, LANNODEX);
+                        LatLon1 = geodetic.getLatLon(Projection, LANNODEX);
+                        LatLon2 = projective.getLatLon(Projection, LANNODEX);
                     }
                 }
             }
@@ -613,7 +613,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             // The grid is built only when CheckDimensions accepts both the stored Id and the
             // current model space id, but IsConfirmed is set either way, so callers cannot tell
             // from it alone whether a grid was made.
-            if (CheckDimensions(Id, GeneralMethods.CurrentMSID())) DefineNewGrid(Id);
+            if (CheckDimensions(Id, SymbolUtilityServices.GetBlockModelSpaceId(HostApplicationServices.WorkingDatabase))) DefineNewGrid(Id);
             this.IsConfirmed = true;
         }
         private bool _isConfirmed;
