@@ -7,7 +7,7 @@ using Teigha.Runtime;
 namespace CYLAVIO.Settings
 {
     // The label settings record of another version, moved here from Cadaster_Settings.cs and left
-    // out of the build (see the project file): nothing calls these two methods.
+    // out of the build (see the project file): only NTS_SP (TopographyCommands2) calls readSettings.
     public static partial class Cadaster_Settings
     {
         public static void saveLabelSettings()
