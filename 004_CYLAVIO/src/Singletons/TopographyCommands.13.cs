@@ -49,15 +49,15 @@ namespace Singletons
             // command draws the same profile.
             List<RdElev> selPL = radElevs;
 
-            LPROFILE lprofile = S.MainProfile(StringTable.ReadInternedString(3502), selPL);
+            LPROFILE lprofile = new LPROFILE(StringTable.ReadInternedString(3502), selPL);
 
             Profile view_profile = new Profile(lprofile, ResourceConstants.ReadDouble(229496));
-            view_profile.HorizontalScale = ResourceConstants.ReadDouble(229504);
-            view_profile.VerticalScale = ResourceConstants.ReadDouble(229512);
+            view_profile.HX = ResourceConstants.ReadDouble(229504);
+            view_profile.VX = ResourceConstants.ReadDouble(229512);
             view_profile.LayerName = StringTable.ReadInternedString(192380);
-            view_profile.Style = new ProfileStyle();
+            view_profile.style = new ProfileStyle();
 
-            PromptPointOptions pointOptions = new PromptPointOptions("\n" + S.getResourceString("Command_SelectStartingPoint"));
+            PromptPointOptions pointOptions = new PromptPointOptions("\n" + CYLAVIO.Globals.LOC.LOC.GetString("Command_SelectStartingPoint"));
             PromptPointResult Result = editor.GetPoint(pointOptions);
 
             // Only a cancel ends the command here; any other non-OK status still falls through to
@@ -87,14 +87,14 @@ namespace Singletons
             {
                 // Only Teigha runtime exceptions from the style lookup or the report are caught;
                 // other exception types still escape the command.
-                ProfileStyle ps = CYLAVIO.Helpers.Database.LayerStyle.GetProfileStyle(result.ObjectId);
+                ProfileStyle ps = ProfileStyle.FromEntity(result.ObjectId);
                 if (ps != null)
                 {
-                    editor.WriteMessage(StringTable.ReadInternedString(192557) + ps.Layer
+                    editor.WriteMessage(StringTable.ReadInternedString(192557) + ps.ProfileLineLayer
                         + StringTable.ReadInternedString(192646) + ps.Line_Colour
                         + StringTable.ReadInternedString(192675) + ps.Line_Type
                         + "\n"
-                        + string.Format(StringTable.ReadInternedString(192704), ps.Line_Weight)
+                        + string.Format(StringTable.ReadInternedString(192704), ps.ProfileLineThickness)
                         + string.Format(StringTable.ReadInternedString(192733), ps.HPPT_Colour)
                         + StringTable.ReadInternedString(192772) + ps.HPPT_Intervals
                         + "\n"
@@ -122,8 +122,8 @@ namespace Singletons
             var editor = doc.Editor;
             // Profile styles are ensured before they are read, so the manager opens with whatever
             // styles exist after that call.
-            CYLAVIO.Helpers.Database.LayerStyle.EnsureProfileStyles();
-            List<ProfileStyle> styles = CYLAVIO.Helpers.Database.LayerStyle.GetProfileStyles().ToList();
+            new ProfileStyle().InitializeDefaults();
+            List<ProfileStyle> styles = Style_Helper.LoadProfileStyles(CYLAVIO.Session.Get_TYPESET_LOC());
             StyleManager_View styleManager_View = new StyleManager_View(styles);
             // The dialog result is not used; any changes depend on the view itself.
             bool? dialogResult = styleManager_View.ShowDialog();
@@ -162,8 +162,8 @@ namespace Singletons
             var db = doc.Database;
             var editor = doc.Editor;
             string triListRecName = CYLAVIO.Models.Topography.TriFace.RecordName;
-            Teigha.DatabaseServices.ObjectIdCollection objIdCollection = CYLAVIO.Database.DbHelper.GetDBTriDictObjIds(triListRecName);
-            var heavyTriFaces = CYLAVIO.Models.Topography.TriFace.ExtractTriListFromXrecords(objIdCollection, ResourceConstants.ReadDouble(229604));
+            Teigha.DatabaseServices.ObjectIdCollection objIdCollection = Tin_Helper.getTriangleIds(triListRecName);
+            var heavyTriFaces = CYLAVIO.Extensions.ObjectIdCollectionExtensions.getListOfTRIs(objIdCollection, ResourceConstants.ReadDouble(229604));
             var tinStat = CYLAVIO.Helpers.TinStatistics.GetTinStatistics(triListRecName);
             var contours = ContourBuilder.BuildAlignedSteps(tinStat.minElev, tinStat.maxElev, ResourceConstants.ReadDouble(229612), ResourceConstants.ReadDouble(229620));
             // Every contour level gets its own segment list up front, so the indexer in the
@@ -184,7 +184,7 @@ namespace Singletons
                     // A contour level is tested against a triangle only when it lies within the
                     // triangle's elevation range, widened by 1e-8 on each side so that levels
                     // exactly at a vertex elevation are not dropped by rounding.
-                    if (contValue < tri.minElev - 0.00000001 || contValue > tri.maxElev + 0.00000001) continue;
+                    if (contValue < tri.minZ - 0.00000001 || contValue > tri.maxZ + 0.00000001) continue;
                     var contSegs = ContourBuilder.BuildContourSegments(tri, contValue);
                     cDict[contValue].AddRange(contSegs);
                 }

@@ -473,5 +473,25 @@ namespace CYLAVIO.Models.Topography
         public int LVLClr { get; set; }
         public int FALLClr { get; set; }
         public int SLOPClr { get; set; }
+
+        // Colour and linetype of the profile line and the colour, interval and size of its
+        // height points, reported by the profile style query of TopographyCommands.13.
+        public int Line_Colour { get; set; }
+        public string Line_Type { get; set; }
+        public int HPPT_Colour { get; set; }
+        public double HPPT_Intervals { get; set; }
+        public double HPPT_Size { get; set; }
+
+        // The style of the style file whose profile line layer is the entity's layer, or null.
+        public static ProfileStyle FromEntity(Teigha.DatabaseServices.ObjectId id)
+        {
+            string layer;
+            using (var tr = id.Database.TransactionManager.StartTransaction())
+            {
+                layer = ((Teigha.DatabaseServices.Entity)tr.GetObject(id, Teigha.DatabaseServices.OpenMode.ForRead)).Layer;
+                tr.Commit();
+            }
+            return CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(Session.Get_TYPESET_LOC()).Find(s => s.ProfileLineLayer == layer);
+        }
     }
 }

@@ -508,5 +508,8 @@ namespace CYLAVIO.Models.Topography
             // the segment, endpoints included.
             return dot >= 0.0 && dot <= lengthSquared;
         }
+
+        // Name of the TIN whose triangles the profile contour model reads.
+        public static string RecordName { get; set; }
     }
 }
