@@ -20,7 +20,9 @@ namespace Teigha.Runtime
         private RXClass(Type type) { Type = type; }
 
         public Type Type { get; }
-        public string Name => Type.Name;
+        /// <summary>The host's class name: the type's own, but for 3D faces (the TIN triangles), which the host names
+        /// GTC_TRABENTITY.</summary>
+        public string Name => Type == typeof(Teigha.DatabaseServices.Face) ? "GTC_TRABENTITY" : Type.Name;
         /// <summary>The DXF name the host gives the type: the upper-cased class name, but for the types whose
         /// DXF names differ.</summary>
         public string DxfName => dxfNames.TryGetValue(Type.Name, out string n) ? n : Type.Name.ToUpperInvariant();
