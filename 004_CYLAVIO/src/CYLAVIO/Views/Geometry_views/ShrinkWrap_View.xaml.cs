@@ -30,6 +30,7 @@ namespace CYLAVIO.Views.Geometry_views
             InitializeComponent();
             viewModel = new ShrinkWrapVM { ShaveValue = offsetDist, SelectedIds = new ObjectIdCollection(ids.ToArray()) };
             DataContext = viewModel;
+            OkButton.Click += (s, e) => SectionDrawing.DrawBaselineProfile(viewModel);
             UpdateTextBlock();
         }
 
