@@ -53,6 +53,7 @@ namespace CYLAVIO.Views.Cadaster_Views
             // checked by the chosen rule.
             DataContext_Value = new Annotate_Parcels_TB_VM();
             DataContext = DataContext_Value;
+            OkButton.Click += (s, e) => Singletons.PolylineCutter.AnnotateParcels(DataContext_Value);
             if (DataContext_Value.RequestClose == null)
             {
                 DataContext_Value.RequestClose += Close;

@@ -27,6 +27,7 @@ namespace CYLAVIO.Views.Topography_Views
 
             context = new Profile_From_Tin_VM(alignments, Tins);
             this.DataContext = context;
+            PlotButton.Click += (s, e) => Singletons.CrossSectionBuilder2.CreateProfileFromTinVM(context);
             // Only assigns CloseAction when the view model has none, so an action it set itself is
             // kept.
             if (context.CloseAction == null)
@@ -50,6 +51,7 @@ namespace CYLAVIO.Views.Topography_Views
 
             context = new Profile_From_Tin_VM(alignments, Tins);
             this.DataContext = context;
+            PlotButton.Click += (s, e) => Singletons.CrossSectionBuilder2.CreateProfileFromTinVM(context);
             if (context.CloseAction == null)
                 context.CloseAction = new Action(this.Close);
             this.TinComboBox.ItemsSource = Tins;

@@ -100,6 +100,7 @@ namespace CYLAVIO.Views.Topography_Views
             // it from this point.
             this.vm = new Profile_Modify_VM(rb, p, id, isXsec);
             this.DataContext = vm;
+            this.OkButton.Click += (s, e) => Singletons.CrossSectionBuilder2.ModifyProfileCommand(vm);
             // The view's Close is assigned only when the view model has no close action yet. This
             // lets the view model close the window, and a delegate it already holds is kept rather
             // than replaced.
@@ -179,6 +180,7 @@ namespace CYLAVIO.Views.Topography_Views
 
             this.vm = new Profile_Modify_VM(rb, p, id);
             this.DataContext = vm;
+            this.OkButton.Click += (s, e) => Singletons.CrossSectionBuilder2.ModifyProfileCommand(vm);
             if (this.vm.Close == null)
                 this.vm.Close = new Action(this.Close);
         }

@@ -15,6 +15,7 @@ namespace CYLAVIO.Views.Topography_Views
             InitializeComponent();
             viewModel = new RemovePointsTin_VM(tds);
             DataContext = viewModel;
+            okButton.Click += (s, e) => Singletons.TinCommands2.CreateTinFromPoints(viewModel);
             // Captions are set in code only after InitializeComponent, because the named controls
             // do not exist before it.
             Title = SlotHolder076.FormatValue(StringTable.ReadInternedString(39768));
