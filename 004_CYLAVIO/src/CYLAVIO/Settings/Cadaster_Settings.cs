@@ -1,6 +1,9 @@
 using CYLAVIO.Models;
 using System;
 using System.Data;
+using CYLAVIO.Extensions;
+using CYLAVIO.Models.Geodetic;
+using Singletons;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 
@@ -10,7 +13,7 @@ namespace CYLAVIO.Settings
     /// Holds the cadastral labelling settings as static fields shared by the whole process, so a
     /// change made for one drawing stays visible until the next readSettings.
     /// </summary>
-    public static partial class Cadaster_Settings
+    public static class Cadaster_Settings
     {
         public static string TS_PARCEL = TextStyles.PlotNumTS;
         public static string TS_EDGE = TextStyles.PlotEdgeTS;
@@ -71,6 +74,115 @@ namespace CYLAVIO.Settings
         public static string LOT_DESIGNATOR_PPF = "LOT_DESIGNATOR_PPF";
         public static string ErrorWhileMouseMove = "ErrorWhileMouseMove";
 
+        public static void saveLabelSettings()
+        {
+            LanlaZa.ApplicationServices.Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Database db = doc.Database;
+            LanlaZa.EditorInput.Editor ed = doc.Editor;
+
+            ResultBuffer XSettings = new ResultBuffer();
+
+            // Order matters: three "1"/"0" label flags, then the parcel ID, area and edge text
+            // style names. Anything that reads this record depends on the same positions.
+            XSettings.Add(new TypedValue((int)Teigha.Runtime.NativeDxfCode.SimpleString, placeParcelIdLabels ? "1" : "0"));
+            XSettings.Add(new TypedValue((int)Teigha.Runtime.NativeDxfCode.SimpleString, placeAreaLabels ? "1" : "0"));
+            XSettings.Add(new TypedValue((int)Teigha.Runtime.NativeDxfCode.SimpleString, placeEdgeLabels ? "1" : "0"));
+            XSettings.Add(new TypedValue((int)Teigha.Runtime.NativeDxfCode.SimpleString, TS_PARCEL));
+            XSettings.Add(new TypedValue((int)Teigha.Runtime.NativeDxfCode.SimpleString, TS_AREA));
+            XSettings.Add(new TypedValue((int)Teigha.Runtime.NativeDxfCode.SimpleString, TS_EDGE));
+
+            // These values are written to the drawing under CADASTER_SETTINGS_APP_NAME, while
+            // readSettings reads the user settings that the cadaster settings dialog saves.
+            doc.addXrecordData(XdataApps.CADASTER_SETTINGS_APP_NAME, "CYLAVIO Cadaster Settings", XSettings);
+        }
+
+        /// <summary>
+        /// Loads layer names, text heights, offsets, decimal places, flags, suffixes and units from
+        /// the user settings into the static fields, falling back to defaults where stored values are
+        /// empty or match TXT_0_15.
+        /// </summary>
+        public static void readSettings()
+        {
+
+            // An empty stored layer name falls back to the same default used in the field
+            // initialiser, so the layer fields are never set to empty here.
+            LYR_AREA =
+                (Properties.Settings.Default.lypAreaLayer == "")
+                ? "Cadaster_Areas" : Properties.Settings.Default.lypAreaLayer;
+
+            LYR_DIM =
+                (Properties.Settings.Default.lypEdgeLayer == "")
+                ? "Cadaster_Dimension" : Properties.Settings.Default.lypEdgeLayer;
+
+            LYR_PLOTNUM =
+                (Properties.Settings.Default.lypIdLayer == "")
+                ? "Parcel_IDs" : Properties.Settings.Default.lypIdLayer;
+
+
+            thEdge =
+                Convert.ToDouble(Properties.Settings.Default.thEdge) ==
+                Convert.ToDouble(TextStyleComboBox.TXT_0_15) ?
+                Convert.ToDouble(TextStyleComboBox.TXT_0_60) :
+                Convert.ToDouble(Properties.Settings.Default.thEdge);
+
+            // An area height equal to TXT_0_15 falls back to TXT_0_45, not to TXT_0_60 as the edge
+            // and parcel ID heights do.
+            thPlotArea =
+                Convert.ToDouble(Properties.Settings.Default.thArea) ==
+                Convert.ToDouble(TextStyleComboBox.TXT_0_15) ?
+                Convert.ToDouble(TextStyleComboBox.TXT_0_45) :
+                Convert.ToDouble(Properties.Settings.Default.thArea);
+
+            thPlotNum =
+                Convert.ToDouble(Properties.Settings.Default.thID) ==
+                Convert.ToDouble(TextStyleComboBox.TXT_0_15) ?
+                Convert.ToDouble(TextStyleComboBox.TXT_0_60) :
+                Convert.ToDouble(Properties.Settings.Default.thID);
+
+            // Runs after thEdge is assigned, because an offset equal to TXT_0_15 falls back to
+            // half the edge height, e.g. an edge height of 0.6 gives an offset of 0.3.
+            EdgeOffset = Convert.ToDouble(Properties.Settings.Default.pointOffset) ==
+                Convert.ToDouble(TextStyleComboBox.TXT_0_15) ?
+                thEdge / 2.0 :
+                Convert.ToDouble(Properties.Settings.Default.pointOffset);
+
+
+
+            nodArea = Convert.ToInt32(Properties.Settings.Default.nodArea);
+
+            nodEdge = Convert.ToInt32(Properties.Settings.Default.nodEdge);
+
+
+            // Flags are stored as booleans and pass through an integer unchanged.
+            appendSuperscript = Convert.ToBoolean(Convert.ToInt32(Properties.Settings.Default.squareSC));
+            radiusForArcs = Convert.ToBoolean(Convert.ToInt32(Properties.Settings.Default.arcRadius));
+
+            placeAreaLabels = Convert.ToBoolean(Convert.ToInt32(Properties.Settings.Default.placeAreaLabels));
+            placeEdgeLabels = Convert.ToBoolean(Convert.ToInt32(Properties.Settings.Default.placeEdgeLabels));
+            placeParcelIdLabels = Convert.ToBoolean(Convert.ToInt32(Properties.Settings.Default.placeParcelIdLabels));
+
+            areaSuffix =
+                Properties.Settings.Default.areaSuffix;
+
+            edgeSuffix =
+                Properties.Settings.Default.edgeSuffix;
+
+            DataTable areaUnits = BlockExporter.LoadPointTableLenient();
+            DataTable edgeUnits = BlockExporter.LoadPointTable();
+
+            // An empty stored edge unit falls back to "m" before the unit table is searched.
+            string edgeUnit =
+                (Properties.Settings.Default.edgeLannodexCode == "")
+                ? "m" : Properties.Settings.Default.edgeLannodexCode;
+
+            // This index is handed to getAPU to pick a row of areaUnits, so it is expected to fall
+            // within that table.
+            int areaUnitIndex = Convert.ToInt32(Properties.Settings.Default.apuIndex);
+
+            apu = areaUnits.getAPU(areaUnitIndex);
+            edgeLANNODEX = edgeUnits.getLANNODEX(edgeUnit);
+
+        }
         /// <summary>
         /// Makes sure the four layers, the two registered applications and the three label text
         /// styles exist in the active drawing.
