@@ -12,22 +12,15 @@ namespace CYLAVIO.Tests.Commands
         [Fact]
         public void BulgeAndHighlightCommandsRunFromTheHostRunner()
         {
-            // Analysis_Commands and Cadaster_Commands come into the build with EntryPoint (their other
-            // commands read its licence key); until then the runner lists neither command.
             string listing = RunHost("--list ", "");
-            if (listing.Contains("TestBulge\t"))
-            {
-                // Two vertices, each with bulge 1: on an open polyline only the first arc counts, a
-                // half circle of radius 1.
-                string output = RunHost("", "TestBulge\nLIST\n");
-                Assert.Contains("vertices (2,2,0) bulge 1 (2,4,0) bulge 1 length 3.1416", output);
-            }
-            if (listing.Contains("HighlightOverruleOnOff\t"))
-            {
-                string output = RunHost("", "HighlightOverruleOnOff\nHighlightOverruleOnOff\n");
-                int on = output.IndexOf("Highlight overrule 'ON'"), off = output.IndexOf("Highlight overrule 'OFF'");
-                Assert.True(on >= 0 && off > on, output);
-            }
+            Assert.Contains("TestBulge\t", listing);
+            Assert.Contains("HighlightOverruleOnOff\t", listing);
+            // Two vertices, each with bulge 1: on an open polyline only the first arc counts, a half
+            // circle of radius 1.
+            Assert.Contains("vertices (2,2,0) bulge 1 (2,4,0) bulge 1 length 3.1416", RunHost("", "TestBulge\nLIST\n"));
+            string output = RunHost("", "HighlightOverruleOnOff\nHighlightOverruleOnOff\n");
+            int on = output.IndexOf("Highlight overrule 'ON'"), off = output.IndexOf("Highlight overrule 'OFF'");
+            Assert.True(on >= 0 && off > on, output);
         }
 
         private static string RunHost(string args, string script)

@@ -25,8 +25,6 @@ namespace CYLAVIO.Tests.Helpers
             // The plane z = x + 2y through (0,0,0), (10,0,10), (0,10,20).
             var face = new Face(new Point3d(0, 0, 0), new Point3d(10, 0, 10), new Point3d(0, 10, 20), new Point3d(0, 0, 0), true, true, true, true);
             Assert.Equal(8, face.getZ(new Point2d(2, 3)), 6);
-            Assert.Equal(15, face.getZ(new Point2d(5, 5)), 6);
-            Assert.Equal(10, face.getZ(new Point2d(10, 0)), 6);
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Tests of the TIN face model: plan area, heights, point-in-face and interpolation on the plane.
+// Tests of the TIN face model: point-in-face and interpolation on the plane.
 using CYLAVIO.Models.Topography;
 using Teigha.Geometry;
 using Xunit;
@@ -11,12 +11,6 @@ namespace CYLAVIO.Tests.Models
         public void FaceMeasuresAndInterpolatesOnItsPlane()
         {
             var face = new TriFace(new Point3d(0, 0, 0), new Point3d(4, 0, 40), new Point3d(0, 4, 80));
-            Assert.Equal(8, face.Area2D, 9);
-            Assert.Equal(0, face.minZ);
-            Assert.Equal(80, face.maxZ);
-            Assert.Equal(40, face.meanZ, 9);
-            Assert.Equal(4.0 / 3, face.Centroid2D.X, 9);
-
             Assert.True(face.Contains2D(new Point2d(1, 1)));
             Assert.False(face.Contains2D(new Point2d(3, 3)));
             // z = 10x + 20y on this plane

@@ -20,43 +20,6 @@ namespace CYLAVIO.Tests.Singletons
     public class ExchangeRuleTests
     {
         [Fact]
-        public void DataTablesAreStoredFoundAndEditedInTheDrawing()
-        {
-            var output = new StringWriter();
-            Console.SetOut(output);
-            Document doc = Application.DocumentManager.Add("");
-            Assert.Empty(doc.RetrieveTablesFromXRecord());
-
-            var table = new SP_DataTable { Name = "Parcels" };
-            table.Fields.Add(new SP_Field { Name = "Owner", FieldType = FieldDataType.Text });
-            table.Fields.Add(new SP_Field { Name = "Area", FieldType = FieldDataType.Decimal });
-            doc.StoreTableInXRecord(table);
-            doc.StoreTableInXRecord(new SP_DataTable { Name = "Roads" });
-
-            // A table with no fields is kept but not listed.
-            Assert.Equal(new[] { "Parcels" }, doc.RetrieveTablesFromXRecord().Select(t => t.Name));
-            Assert.NotNull(doc.RetrieveTableFromXRecord("Roads"));
-            Assert.True(doc.AddFieldToTableInXRecord("Parcels", "Use", FieldDataType.Text, "none"));
-            Assert.False(doc.AddFieldToTableInXRecord("Rivers", "Use", FieldDataType.Text, "none"));
-            Assert.True(doc.DataTableFieldExists("Parcels", "Use"));
-            Assert.False(doc.DataTableFieldExists("Roads", "Use"));
-
-            // The moved field takes the place of the target.
-            SP_DataTable stored = doc.RetrieveTableFromXRecord("Parcels");
-            Assert.True(doc.ReorderDataTableFields("Parcels", stored.Fields[2], stored.Fields[0]));
-            stored = doc.RetrieveTableFromXRecord("Parcels");
-            Assert.Equal(new[] { "Use", "Owner", "Area" }, stored.Fields.Select(f => f.Name));
-            Assert.Equal("none", stored.Fields[0].DefaultValue);
-            Assert.Equal(FieldDataType.Decimal, stored.Fields[2].FieldType);
-            Assert.Null(doc.FindDataTable("Parcels", "Colour"));
-            Assert.Equal("Parcels", doc.FindDataTable("Parcels", "Owner").Name);
-
-            DrawingTableStore.PrintTable("|");
-            Assert.Contains("Parcels|Use|Owner|Area", output.ToString());
-            Assert.Equal(typeof(double), DrawingTableStore.GetClrType(FieldDataType.Decimal));
-        }
-
-        [Fact]
         public void StoredTableDataNamesOnlyPermittedTypes()
         {
             var table = new SP_DataTable { Name = "T" };

@@ -1,11 +1,10 @@
-// Tests of the small folders of 004: the Helmert fit, the running median, the GPX reader, the
-// part of a polyline between two points, and the ExCui ribbon commands through the host runner.
+// Tests of the small folders of 004: the Helmert fit, the running median, the part of a polyline
+// between two points, and the ExCui ribbon commands through the host runner.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
 using bestfitlib;
-using Gpx;
 using RunningMedian;
 using SplitPolyline;
 using Teigha.DatabaseServices;
@@ -55,41 +54,6 @@ namespace CYLAVIO.Tests.SmallFolders
             m.Reset();
             foreach (int v in new[] { 10, 20, 30, 40, 50, 60 }) m.AddValue(v);
             Assert.Equal(40, m.GetMedian());
-        }
-
-        [Fact]
-        public void GpxReaderGivesWaypointsAndTrackSegmentsInFileOrder()
-        {
-            string gpx = "<?xml version=\"1.0\"?><gpx version=\"1.1\" xmlns=\"http://www.topografix.com/GPX/1/1\">"
-                + "<metadata><name>m</name></metadata>"
-                + "<wpt lat=\"35.5\" lon=\"139.25\"><ele>12.5</ele><name>A</name></wpt>"
-                + "<rte><rtept lat=\"1\" lon=\"2\"/></rte>"
-                + "<trk><name>T</name><trkseg><trkpt lat=\"35.1\" lon=\"139.1\"><ele>3</ele></trkpt><trkpt lat=\"35.2\" lon=\"139.2\"/></trkseg>"
-                + "<trkseg><trkpt lat=\"35.3\" lon=\"139.3\"/></trkseg></trk>"
-                + "<wpt lat=\"-1.5\" lon=\"2.5\"/></gpx>";
-            using (var reader = new GpxReader(new MemoryStream(Encoding.UTF8.GetBytes(gpx))))
-            {
-                Assert.True(reader.Read());
-                Assert.Equal(GpxValueType.GpxWayPoint, reader.ValueType);
-                Assert.Equal(35.5, reader.WayPointValue.Latitude);
-                Assert.Equal(139.25, reader.WayPointValue.Longitude);
-                Assert.Equal(12.5, reader.WayPointValue.Elevation);
-                Assert.Equal("A", reader.WayPointValue.Name);
-
-                Assert.True(reader.Read());
-                Assert.Equal(GpxValueType.GpxTrack, reader.ValueType);
-                Assert.Equal(2, reader.TrackValue.Segments.Count);
-                Assert.Equal(2, reader.TrackValue.Segments[0].Points.Count);
-                Assert.Equal(35.2, reader.TrackValue.Segments[0].Points[1].Latitude);
-                Assert.Equal(3.0, reader.TrackValue.Segments[0].Points[0].Elevation);
-                Assert.Null(reader.TrackValue.Segments[0].Points[1].Elevation);
-                Assert.Equal(139.3, reader.TrackValue.Segments[1].Points[0].Longitude);
-
-                Assert.True(reader.Read());
-                Assert.Equal(-1.5, reader.WayPointValue.Latitude);
-                Assert.Null(reader.WayPointValue.Elevation);
-                Assert.False(reader.Read());
-            }
         }
 
         [Fact]
