@@ -28,14 +28,29 @@ namespace Teigha.DatabaseServices
 
     public class BulgeVertexCollection : List<BulgeVertex> { }
 
-    /// <summary>One boundary of a hatch: a polyline (vertices with bulges) in the hatch's plane.</summary>
+    /// <summary>One boundary of a hatch, kept as vertices with bulges in the hatch's plane: a
+    /// polyline loop, or an edge loop whose edges are the lines and arcs between the vertices.</summary>
     public class HatchLoop
     {
         public HatchLoop(HatchLoopTypes loopType) { LoopType = loopType; }
         public HatchLoopTypes LoopType { get; set; }
-        public bool IsPolyline => true;
+        public bool IsPolyline => (LoopType & HatchLoopTypes.Polyline) != 0;
         public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();
-        public Curve2dCollection Curves => new Curve2dCollection();
+
+        public Curve2dCollection Curves
+        {
+            get
+            {
+                var curves = new Curve2dCollection();
+                for (int i = 0; i < Polyline.Count; i++)
+                {
+                    Point2d a = Polyline[i].Vertex, b = Polyline[(i + 1) % Polyline.Count].Vertex;
+                    double bulge = Polyline[i].Bulge;
+                    curves.Add(bulge == 0 ? (Curve2d)new LineSegment2d(a, b) : new CircularArc2d(a, b, bulge, bulge < 0));
+                }
+                return curves;
+            }
+        }
     }
 
     /// <summary>A hatch: its pattern and its boundary loops, each kept as a polyline.</summary>
@@ -72,7 +87,9 @@ namespace Teigha.DatabaseServices
         /// <summary>Adds a loop from closed curves of the database (lines, arcs, circles, polylines).</summary>
         public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds)
         {
-            var loop = new HatchLoop(loopType | HatchLoopTypes.Polyline);
+            // Polylines make a polyline loop; lines, arcs and circles an edge loop.
+            bool polylines = dbObjIds.Cast<ObjectId>().All(id => id.Obj is Polyline);
+            var loop = new HatchLoop(polylines ? loopType | HatchLoopTypes.Polyline : loopType);
             var segs = new List<Seg>();
             foreach (ObjectId id in dbObjIds) segs.AddRange(((Curve)id.Obj).Segs());
             var u = Seg.AxisX(Normal); var v = Normal.GetNormal().CrossProduct(u);

@@ -55,7 +55,17 @@ namespace Teigha.DatabaseServices
         /// <summary>Whether the curve ends where it starts (a polyline: whether it is marked closed).</summary>
         internal virtual bool ClosedCurve => StartPoint.IsEqualTo(EndPoint);
         public virtual bool IsPeriodic => false;
-        public bool IsPlanar => true;
+        /// <summary>Whether the curve's lines and arcs lie in one plane.</summary>
+        public bool IsPlanar
+        {
+            get
+            {
+                var pts = Segs().SelectMany(s => new[] { s.At(0), s.At(0.25), s.At(0.5), s.At(1) }).ToList();
+                Vector3d normal = new Vector3d();
+                for (int i = 2; i < pts.Count && normal.Length < 1e-9; i++) normal = (pts[1] - pts[0]).CrossProduct(pts[i] - pts[0]);
+                return normal.Length < 1e-9 || pts.All(p => Math.Abs((p - pts[0]).DotProduct(normal.GetNormal())) < 1e-9);
+            }
+        }
 
         /// <summary>The area enclosed by the curve closed back to its start.</summary>
         public virtual double Area => Math.Abs(Seg.SignedArea(Segs(), PlaneNormal));

@@ -192,8 +192,6 @@ namespace Teigha.DatabaseServices
             return ids;
         }
 
-        public ObjectIdCollection GetAnonymousBlockIds() => new ObjectIdCollection();
-
         /// <summary>Enumerates the ids of the block's entities (erased ones left out).</summary>
         public BlockTableRecordEnumerator GetEnumerator() => new BlockTableRecordEnumerator(entities.Where(id => !id.IsErased).ToList());
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

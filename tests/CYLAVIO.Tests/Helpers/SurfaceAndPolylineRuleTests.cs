@@ -55,5 +55,33 @@ namespace CYLAVIO.Tests.Helpers
             Assert.Equal(new[] { new Point2d(0, 5), new Point2d(2, 7), new Point2d(4, 5), new Point2d(4, 0), new Point2d(0, 0) },
                 System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, region.NumberOfVertices), i => region.GetPoint2dAt(i)));
         }
+        [Fact]
+        public void HatchBoundariesComeBackAsPolylinesOrAsTheirEdges()
+        {
+            // A hatch of a polyline gives the polyline back; one of a circle gives its edges, arcs
+            // that go all round it.
+            var db = new Database(true, true);
+            Curve[] Boundary(Curve outline)
+            {
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                    ObjectId id = ms.AppendEntity(outline);
+                    tr.AddNewlyCreatedDBObject(outline, true);
+                    var hatch = new Hatch();
+                    ms.AppendEntity(hatch);
+                    tr.AddNewlyCreatedDBObject(hatch, true);
+                    hatch.AppendLoop(HatchLoopTypes.Outermost, new ObjectIdCollection { id });
+                    tr.Commit();
+                    return hatch.GetBoundary().ToArray();
+                }
+            }
+            Polyline square = Open(0, 0, 4, 0, 4, 4, 0, 4);
+            square.Closed = true;
+            Assert.Equal(16, Assert.IsType<Polyline>(Assert.Single(Boundary(square))).Area, 6);
+            Curve[] edges = Boundary(new Circle(new Point3d(1, 2, 0), Vector3d.ZAxis, 3));
+            Assert.All(edges, e => Assert.Equal(3, Assert.IsType<Arc>(e).Radius, 6));
+            Assert.Equal(6 * System.Math.PI, System.Linq.Enumerable.Sum(edges, e => ((Arc)e).Length), 6);
+        }
     }
 }
