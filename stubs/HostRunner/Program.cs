@@ -90,7 +90,8 @@ namespace HostRunner
             catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
         }
 
-        /// <summary>Each [CommandMethod] of the plug-in by its global name.</summary>
+        /// <summary>Each [CommandMethod] of the plug-in by its global name and, as the host files it
+        /// too, its local name.</summary>
         private static Dictionary<string, MethodInfo> Commands(Type[] types)
         {
             var commands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
@@ -104,7 +105,11 @@ namespace HostRunner
                     IEnumerable<CommandMethodAttribute> attributes;
                     try { attributes = m.GetCustomAttributes<CommandMethodAttribute>(false); }
                     catch (System.Exception) { continue; }
-                    foreach (CommandMethodAttribute a in attributes) commands[a.GlobalName] = m;
+                    foreach (CommandMethodAttribute a in attributes)
+                {
+                    commands[a.GlobalName] = m;
+                    if (!string.IsNullOrEmpty(a.LocalizedNameId)) commands[a.LocalizedNameId] = m;
+                }
                 }
             }
             return commands;

@@ -145,7 +145,10 @@ namespace CYLAVIO.Commands
                     List<Entity> entityList = CYLAVIO.Analysis.Query.ConvertToRegion(polylineResult);
 
                     foreach (Entity entityRegion in entityList)
+                    {
                         CYLAVIO.Modify.Entity.ChangeLayer(entityRegion, Settings.Layers.BUFFER, null);
+                        CYLAVIO.Modify.Entity.AddToCurrentSpace(entityRegion);
+                    }
                 }
                 else
                 {

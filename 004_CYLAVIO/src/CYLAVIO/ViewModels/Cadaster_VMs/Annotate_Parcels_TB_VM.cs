@@ -21,5 +21,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
         public Action RequestClose { get; set; }
         public string Suffix { get; set; }
         public string txtAngle { get; set; }
+        /// <summary>The number box: the first lot's label, and its number when it is one.</summary>
+        public string txtNumber { get => LotName; set { LotName = value; LotNumber = int.TryParse(value, out int number) ? number : 0; } }
     }
 }

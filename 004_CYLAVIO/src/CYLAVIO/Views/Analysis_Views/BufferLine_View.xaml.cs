@@ -79,6 +79,8 @@ namespace CYLAVIO.Views.Analysis_Views
 
     private void click_close(object sender, RoutedEventArgs e) { Close(); }
 
+    private void click_ok(object sender, RoutedEventArgs e) { vm.DrawBuffers(); }
+
     /// <summary>
     /// Restyles the drop-down border only when the item count exceeds the stored threshold; both
     /// template lookups depend on part names in the applied template.

@@ -38,6 +38,8 @@ namespace CYLAVIO.Views.Analysis_Views
       Focus();
     }
 
+    private void click_ok(object sender, RoutedEventArgs e) { vm.DeleteSelected(); }
+
     /// <summary>
     /// Cancelling disposes every block in the model before closing, so the list cannot be used
     /// after this window is dismissed.

@@ -1,0 +1,141 @@
+// The analysis, cadaster, Bing and QR jobs behind their windows, run from what each window's
+// button starts (the view model's member or the method its handler calls) on a drawing of the
+// host stand-in, past the licence check of their commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CYLAVIO.Commands;
+using CYLAVIO.Extensions;
+using CYLAVIO.Models.Cadaster;
+using CYLAVIO.Models.Carto;
+using CYLAVIO.Views.Analysis_Views;
+using CYLAVIO.Views.Cadaster_Views;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Commands
+{
+    [Collection("Console")]
+    public class AnalysisJobTests
+    {
+        private static Database NewDrawing()
+        {
+            Console.SetOut(new StringWriter());
+            return Application.DocumentManager.Add("").Database;
+        }
+
+        private static ObjectId Add(Database db, Entity ent)
+        {
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                ObjectId id = ms.AppendEntity(ent);
+                tr.AddNewlyCreatedDBObject(ent, true);
+                tr.Commit();
+                return id;
+            }
+        }
+
+        private static Polyline Pline(bool closed, params double[] xy)
+        {
+            var pl = new Polyline();
+            for (int i = 0; i < xy.Length; i += 2) pl.AddVertexAt(i / 2, new Point2d(xy[i], xy[i + 1]), 0, 0, 0);
+            pl.Closed = closed;
+            return pl;
+        }
+
+        private static List<T> ModelSpace<T>(Database db) where T : Entity
+        {
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
+                return ms.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<T>().ToList();
+            }
+        }
+
+        [Fact]
+        public void BufferLineOkDrawsTheBandOfEachPickedPolyline()
+        {
+            // BFL_SP: OK buffers the picked polylines on the buffer layer the command made. The
+            // window's options read hidden strings (all empty), so the option is the first: both
+            // sides.
+            Database db = NewDrawing();
+            CYLAVIO.Drawing.createLayer(CYLAVIO.Settings.Layers.BUFFER, false, 3);
+            ObjectId id = Add(db, Pline(false, 0, 0, 10, 0));
+            var vm = new BufferLineModel(new[] { id }) { SelectedOption = "", Distance = 2, Round = false };
+            bool closed = false;
+            vm.CloseAction = () => closed = true;
+            vm.DrawBuffers();
+
+            Polyline band = ModelSpace<Polyline>(db).Single(p => p.ObjectId != id);
+            Assert.Equal(CYLAVIO.Settings.Layers.BUFFER, band.Layer);
+            Assert.True(band.Closed);
+            Assert.Equal(40, band.Area, 6);
+            Assert.Equal(-2, band.GeometricExtents.MinPoint.Y, 6);
+            Assert.Equal(2, band.GeometricExtents.MaxPoint.Y, 6);
+            Assert.True(closed);
+        }
+
+        [Fact]
+        public void DeleteBlocksOkDeletesTheInsertsOfTheTickedBlocksOnly()
+        {
+            // DLB_SP: the window lists the drawing's blocks; OK deletes every insert of the ticked
+            // ones while deleting is ticked.
+            Database db = NewDrawing();
+            ObjectId Block(string name)
+            {
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                    var btr = new BlockTableRecord { Name = name };
+                    ObjectId btrId = bt.Add(btr);
+                    tr.AddNewlyCreatedDBObject(btr, true);
+                    tr.Commit();
+                    return btrId;
+                }
+            }
+            ObjectId tree = Block("TREE"), rock = Block("ROCK");
+            ObjectId tree1 = Add(db, new BlockReference(new Point3d(0, 0, 0), tree));
+            ObjectId tree2 = Add(db, new BlockReference(new Point3d(5, 0, 0), tree));
+            ObjectId rock1 = Add(db, new BlockReference(new Point3d(9, 0, 0), rock));
+
+            List<BlockInfo> blocks = BlocksAndData.GetAllBlockNames(Application.DocumentManager.MdiActiveDocument, Path.GetTempPath());
+            var vm = new DelBlocksModel(blocks, true);
+            vm.DeleteSelected();
+            Assert.False(tree1.IsErased || rock1.IsErased);
+
+            blocks.Single(b => b.name == "TREE").isSelected = true;
+            vm.DeleteBlocks = false;
+            vm.DeleteSelected();
+            Assert.False(tree1.IsErased);
+
+            vm.DeleteBlocks = true;
+            vm.DeleteSelected();
+            Assert.True(tree1.IsErased && tree2.IsErased);
+            Assert.False(rock1.IsErased);
+        }
+
+        [Fact]
+        public void SubdivisionOkDrawsTheLotsOfTheChosenSide()
+        {
+            // DDY_SP: the command splits the parcel in two by the wall; OK cuts the left part into
+            // as many equal plots as asked and draws them for good.
+            Database db = NewDrawing();
+            var floor = new SP_Polyline(Pline(true, 0, 0, 20, 0, 20, 10, 0, 10));
+            var wall = new SP_Polyline(Pline(false, 10, -5, 10, 15));
+            List<SP_Polyline> halves = floor.divideIntoTwo(wall, true);
+            Assert.Equal(2, halves.Count);
+
+            var vm = new SubdivisionModel(halves[0], halves[1], wall, new Point3d(10, -5, 0)) { IsLeftSide = true, IsLeftPlots = true, LeftPlots = 4 };
+            vm.OkCommand.Execute(null);
+
+            List<Polyline> lots = ModelSpace<Polyline>(db);
+            Assert.Equal(4, lots.Count);
+            Assert.All(lots, lot => Assert.Equal(halves[1].getArea() / 4, lot.Area, 3));
+        }
+    }
+}
