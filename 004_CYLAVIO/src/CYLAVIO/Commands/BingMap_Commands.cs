@@ -130,6 +130,7 @@ namespace CYLAVIO.Commands
             {
                 // The last chosen output path is kept in a static field shared by later calls.
                 currentPath = filePath;
+                Singletons.BingMapCommands.LastImagePath = filePath;
 
                 // launch view to screenshot/import imagery
                 var bnm_view = new Bing_View(_minC, _maxC, (proj, lannodex), bbox, filePath);

@@ -376,6 +376,12 @@ namespace CYLAVIO.Commands
 
                     myT.Commit();
                 }
+                // The clipped layout is plotted to the chosen file before it is deleted.
+                using (Transaction plotT = db.TransactionManager.StartTransaction())
+                {
+                    plotLayout(doc, (Layout)plotT.GetObject(idLayout, OpenMode.ForRead), pdfPath);
+                    plotT.Commit();
+                }
                 // The saved layout has to be made current before CPDR_Layout is deleted, because
                 // the current layout cannot be deleted.
                 Application.SetSystemVariable("CLAYOUT", "SAV_Layout");
@@ -493,77 +499,7 @@ namespace CYLAVIO.Commands
                         // added below even when nothing was plotted for it.
                         if (PlotFactory.ProcessPlotState == ProcessPlotState.NotPlotting)
                         {
-                              PlotEngine previewEngine = PlotFactory.CreatePublishEngine();
-
-                              PlotInfo pi = new PlotInfo();
-                              pi.Layout = layout.ObjectId;
-
-                              // The layout is made current before its settings are copied and
-                              // validated for plotting.
-                              LayoutManager.Current.CurrentLayout = layout.LayoutName;
-
-                              PlotSettings ps = new PlotSettings(layout.ModelType);
-                              ps.CopyFrom(layout);
-
-                              PlotSettingsValidator acPSV = PlotSettingsValidator.Current;
-
-                              PlotConfigManager.RefreshList(RefreshCode.All);
-
-                              acPSV.SetPlotType(ps, Teigha.DatabaseServices.PlotType.Layout);
-                              acPSV.SetUseStandardScale(ps, true);
-                              acPSV.SetStdScaleType(ps, Teigha.DatabaseServices.StdScaleType.StdScale1To1);
-                              acPSV.SetPlotCentered(ps, true);
-
-                              // Every page is forced onto the PDF device at full-bleed A4,
-                              // whatever the layout's own media is.
-                              acPSV.SetPlotConfigurationName(ps, "DWG To PDF.pc3", "ISO_full_bleed_A4_(297.00_x_210.00_MM)");
-
-                              acPSV.SetPlotViewName(ps, CYLAVIO.Settings.Resources.PDF_VIEW_NAME);
-
-                              acPSV.RefreshLists(ps);     
-               
-                              pi.OverrideSettings = ps;
-
-                        
-                              PlotInfoValidator piv1 = new PlotInfoValidator()
-                              {
-                                MediaMatchingPolicy = LanlaZa.PlottingServices.MatchingPolicy.MatchEnabled
-                              };
-
-                              piv1.Validate(pi);
-
-                              // A failure while plotting one page is caught here. Its temporary
-                              // file may then be absent, and the reader in mergeFiles would throw
-                              // on it.
-                              try
-                              {
-                                  PlotEngine engine = PlotFactory.CreatePublishEngine();
-
-                                  engine.BeginPlot(null, null);
-
-                                  PlotConfig config = pi.ValidatedConfig;
-                                  config.IsPlotToFile = true;
-
-                                  engine.BeginDocument(pi, doc.Name, null, 1, true, personalNumberBinder);
-
-                                  PlotPageInfo ppi = new PlotPageInfo();
-
-                                  engine.BeginPage(ppi, pi, true, null);
-
-                                  engine.BeginGenerateGraphics(null);
-                                  engine.EndGenerateGraphics(null);
-
-                                  engine.EndPage(null);
-                                  engine.EndDocument(null);
-
-                                  engine.EndPlot(null);
-
-                                  engine.Dispose();
-                                  engine = null;
-                              }
-                              catch (System.Exception)
-                              {
-                              }
+                              plotLayout(doc, layout, personalNumberBinder);
                         }
                         // The files are collected in the order they will appear in the merged PDF.
                         pdfFiles.Add(personalNumberBinder);
@@ -592,6 +528,84 @@ namespace CYLAVIO.Commands
             finally
             {
                 Application.SetSystemVariable(Sys.CmdNames.cpdr, varVal);
+            }
+        }
+
+        /// <summary>
+        /// The plot steps: the layout plotted to the file on the PDF device at full-bleed A4.
+        /// </summary>
+        internal static void plotLayout(Document doc, Teigha.DatabaseServices.Layout layout, string personalNumberBinder)
+        {
+            PlotEngine previewEngine = PlotFactory.CreatePublishEngine();
+
+            PlotInfo pi = new PlotInfo();
+            pi.Layout = layout.ObjectId;
+
+            // The layout is made current before its settings are copied and
+            // validated for plotting.
+            LayoutManager.Current.CurrentLayout = layout.LayoutName;
+
+            PlotSettings ps = new PlotSettings(layout.ModelType);
+            ps.CopyFrom(layout);
+
+            PlotSettingsValidator acPSV = PlotSettingsValidator.Current;
+
+            PlotConfigManager.RefreshList(RefreshCode.All);
+
+            acPSV.SetPlotType(ps, Teigha.DatabaseServices.PlotType.Layout);
+            acPSV.SetUseStandardScale(ps, true);
+            acPSV.SetStdScaleType(ps, Teigha.DatabaseServices.StdScaleType.StdScale1To1);
+            acPSV.SetPlotCentered(ps, true);
+
+            // Every page is forced onto the PDF device at full-bleed A4,
+            // whatever the layout's own media is.
+            acPSV.SetPlotConfigurationName(ps, "DWG To PDF.pc3", "ISO_full_bleed_A4_(297.00_x_210.00_MM)");
+
+            acPSV.SetPlotViewName(ps, CYLAVIO.Settings.Resources.PDF_VIEW_NAME);
+
+            acPSV.RefreshLists(ps);     
+
+            pi.OverrideSettings = ps;
+
+
+            PlotInfoValidator piv1 = new PlotInfoValidator()
+            {
+              MediaMatchingPolicy = LanlaZa.PlottingServices.MatchingPolicy.MatchEnabled
+            };
+
+            piv1.Validate(pi);
+
+            // A failure while plotting one page is caught here. Its temporary
+            // file may then be absent, and the reader in mergeFiles would throw
+            // on it.
+            try
+            {
+                PlotEngine engine = PlotFactory.CreatePublishEngine();
+
+                engine.BeginPlot(null, null);
+
+                PlotConfig config = pi.ValidatedConfig;
+                config.IsPlotToFile = true;
+
+                engine.BeginDocument(pi, doc.Name, null, 1, true, personalNumberBinder);
+
+                PlotPageInfo ppi = new PlotPageInfo();
+
+                engine.BeginPage(ppi, pi, true, null);
+
+                engine.BeginGenerateGraphics(null);
+                engine.EndGenerateGraphics(null);
+
+                engine.EndPage(null);
+                engine.EndDocument(null);
+
+                engine.EndPlot(null);
+
+                engine.Dispose();
+                engine = null;
+            }
+            catch (System.Exception)
+            {
             }
         }
 
@@ -812,6 +826,8 @@ namespace CYLAVIO.Commands
                     }
                 }
 
+                // The host pastes the clipboard's image at the picked point as an OLE object.
+                insertQrCodeOle(string.Concat("_PASTECLIP ", p3d.X.ToString(System.Globalization.CultureInfo.InvariantCulture), ",", p3d.Y.ToString(System.Globalization.CultureInfo.InvariantCulture), " ")).Wait();
 
 
                 Document acDoc = Application.DocumentManager.MdiActiveDocument;

@@ -47,6 +47,13 @@ namespace CYLAVIO.Views.Bing_Views
             RadioOption4.Content = "Option 4";
             RadioOption5.Content = "Option 5";
 
+            RadioOption1.Checked += (s, e) => ViewModel.ZoomLevel = zoomLevels[0];
+            RadioOption2.Checked += (s, e) => ViewModel.ZoomLevel = zoomLevels[1];
+            RadioOption3.Checked += (s, e) => ViewModel.ZoomLevel = zoomLevels[2];
+            RadioOption4.Checked += (s, e) => ViewModel.ZoomLevel = zoomLevels[3];
+            RadioOption5.Checked += (s, e) => ViewModel.ZoomLevel = zoomLevels[4];
+            RadioOption3.IsChecked = true;
+
             this.DataContext = ViewModel;
 
             // Close this window when the view model has finished its work
@@ -126,11 +133,11 @@ namespace CYLAVIO.Views.Bing_Views
 
                 double resolution = ViewModel.MapSourceMeridian.GetResolution(ViewModel.ZoomLevel);
                 // The world file is named from the tile Id and placed in the folder of the last
-                // saved image, not in tile.FilePath. LastImagePath must be set, or
+                // saved image, beside the tile's image. LastImagePath must be set, or
                 // Path.GetDirectoryName has nothing to combine with.
                 string imagePath = Path.Combine(
                     Path.GetDirectoryName(BingMapCommands.LastImagePath),
-                    string.Concat(tile.ID, ".png"));
+                    string.Concat(tile.ID, ".pgw"));
 
                 tile.writeWorldFile(resolution, imagePath);
             });
@@ -139,6 +146,7 @@ namespace CYLAVIO.Views.Bing_Views
             // only when the whole loop is done. The call runs on the UI thread, so the window is
             // unresponsive until then.
             ViewModel.StatusMessage = "Downloads finished";
+            ViewModel.PlaceImages();
         }
     }
 }
