@@ -83,6 +83,7 @@ namespace Singletons
 
 			// 选择数据表
 			var data_view = new AttachData_View(table_list, "separator", true);
+			Application.ShowModalWindow(data_view);
 		}
 		[CommandMethod("DeATTBL_SP")]
 		public static void DetachTableData()
@@ -106,6 +107,7 @@ namespace Singletons
 
 			// 选择数据表
 			var data_view = new AttachData_View(table_list, "separator", false);
+			Application.ShowModalWindow(data_view);
 		}
 		[CommandMethod("DFTBL_SP")]
 		public static void DefineTable()
@@ -122,6 +124,7 @@ namespace Singletons
 			var table_list = document.RetrieveTablesFromXRecord();
 			// 设置数据
 			var file_view = new DefineTable_View(table_list);
+			Application.ShowModalWindow(file_view);
 		}
 		[CommandMethod("ReadODTables")]
 		public static void ReadOdTables()

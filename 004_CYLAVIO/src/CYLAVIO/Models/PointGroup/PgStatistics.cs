@@ -40,27 +40,19 @@ namespace CYLAVIO.Models.PointGroup
             };
 
         /// <summary>
-        /// Shows or hides, as the group's Visible says, the point blocks of the active drawing that
-        /// carry a point-group entry in their extension dictionary.
+        /// Shows or hides, as the group's Visible says, the group's point blocks in the active
+        /// drawing (those whose point-group entry holds the group's id).
         /// </summary>
         public static void TogglePointGroup(PointGroup pg)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
+            List<ObjectId> ids = CYLAVIO.Helpers.PointGroupHelper.GetObjectidCollection(pg);
             using (doc.LockDocument())
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
-                foreach (ObjectId id in ms)
-                {
-                    if (!(tr.GetObject(id, OpenMode.ForRead) is BlockReference br) || br.ExtensionDictionary.IsNull)
-                        continue;
-                    var dict = (DBDictionary)tr.GetObject(br.ExtensionDictionary, OpenMode.ForRead);
-                    if (!dict.Contains(PointGroupSettings.PointGroupEntryName))
-                        continue;
-                    br.UpgradeOpen();
-                    br.Visible = pg.Visible;
-                }
+                foreach (ObjectId id in ids)
+                    ((BlockReference)tr.GetObject(id, OpenMode.ForWrite)).Visible = pg.Visible;
                 tr.Commit();
             }
         }

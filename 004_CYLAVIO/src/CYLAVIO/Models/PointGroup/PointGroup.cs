@@ -124,6 +124,9 @@ namespace CYLAVIO.Models.PointGroup
             set => ID = value;
         }
 
+        /// <summary>The group's points as the manager's details grid binds them.</summary>
+        public List<CogoPoint> Points => points;
+
         public string Description
         {
             get => _description;

@@ -21,5 +21,10 @@ namespace CYLAVIO.Views.DataModel_Views
 
         }
 
+        private void okButton_Click(object sender, RoutedEventArgs e)
+        {
+            _viewModel.Ok();
+        }
+
     }
 }

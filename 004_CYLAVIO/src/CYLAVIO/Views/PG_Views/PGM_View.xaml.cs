@@ -182,6 +182,39 @@ namespace CYLAVIO.Views.PG_Views
             EntryPoint.pgmVM.RefreshPointGroups();
         }
 
+        // The ribbon items act on the group picked in the list (Mostrar todos: on every group).
+        private void SaveAs_Click(object sender, RoutedEventArgs e)
+        {
+            PointGroupHelper.ExportPointsUsingDialog(pgmVM.SelectedPointGroup?.points);
+        }
+
+        private void ShowAll_Click(object sender, RoutedEventArgs e)
+        {
+            foreach (PointGroup pg in pgmVM.PointGroups)
+                SetVisible(pg, true);
+        }
+
+        private void ShowGroup_Click(object sender, RoutedEventArgs e) => SetVisible(pgmVM.SelectedPointGroup, true);
+
+        private void HideGroup_Click(object sender, RoutedEventArgs e) => SetVisible(pgmVM.SelectedPointGroup, false);
+
+        private static void SetVisible(PointGroup pg, bool visible)
+        {
+            if (pg == null)
+                return;
+            pg.Visible = visible;
+            PgStatistics.TogglePointGroup(pg);
+        }
+
+        private void DeleteGroup_Click(object sender, RoutedEventArgs e)
+        {
+            PointGroup pntGroup = pgmVM.SelectedPointGroup;
+            if (pntGroup == null || MessageBox.Show(LanguageManager.GetString("Eliminar_grupo") + " '" + pntGroup.Name + "'?", "Eliminar", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
+                return;
+            pntGroup.DeletePointGroup();
+            pgmVM.RefreshPointGroups();
+        }
+
         private void Close_Click(object sender, RoutedEventArgs e)
         {
             Close();
