@@ -332,10 +332,16 @@ namespace Singletons
 
                         if (Galangal.AreEqual(skk, "")) return;
                         
-                        // The temp path and page size are worked out but not used further.
+                        // The zoomed view is captured at the page size into a temp file, which is
+                        // packed with the window's corners, turned to latitude and longitude, as
+                        // the KMZ's ground overlay.
                         string tempPath = InstanceHolder0039.Combine(SingletonHolder0198.GetTempPath(), StringTable.ReadInternedString(179352));
 
                         System.Windows.Size MyPageSize = InstanceHolder0785.GetPageSize(SingletonHolder12517.GetCurrentLayout(document));
+                        using (Bitmap view = document.CapturePreviewImage((uint)MyPageSize.Width, (uint)MyPageSize.Height))
+                            view.Save(tempPath, System.Drawing.Imaging.ImageFormat.Png);
+                        List<CYLAVIO.Models.Geodetic.LatLon> corners = BlockExporter.ToLatLonList(new List<CYLAVIO.Models.Geodetic.projXY> { Sentinel0143.Create(ex.MinPoint.X, ex.MinPoint.Y), Sentinel0143.Create(ex.MaxPoint.X, ex.MaxPoint.Y) }, projection, unit);
+                        ExportKmz(skk, tempPath, corners[1].lon, corners[0].lat, corners[1].lat, corners[0].lon);
                     }
                 }
             }

@@ -30,6 +30,16 @@ namespace LanlaZa.ApplicationServices
         /// <summary>Gives the drawing's window the keyboard; the stand-in host has no window.</summary>
         public void SetFocus() { }
 
+        /// <summary>The host's picture of the drawing's current view, width by height pixels. The
+        /// stand-in host has no screen, so nothing is drawn on it: it comes back blank (white).</summary>
+        public System.Drawing.Bitmap CapturePreviewImage(uint width, uint height)
+        {
+            var bitmap = new System.Drawing.Bitmap((int)width, (int)height);
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                graphics.Clear(System.Drawing.Color.White);
+            return bitmap;
+        }
+
         /// <summary>The stand-in host runs one command at a time on one thread, so the lock only
         /// marks the span it is held.</summary>
         public DocumentLock LockDocument() => new DocumentLock();

@@ -12,10 +12,13 @@ namespace CYLAVIO.ViewModels.CRS_VMs
         }
         public ImageGeoref_VM(string imagePath)
         {
+            this.imagePath = imagePath;
         }
         public Action CloseAction { get; set; }
+        /// <summary>The picture file the window georeferences.</summary>
         public string imagePath { get; set; }
-        public ObservableCollection<DatumPoint> images { get; set; }
+        /// <summary>The control points picked or read so far.</summary>
+        public ObservableCollection<DatumPoint> images { get; set; } = new ObservableCollection<DatumPoint>();
         public double[] transformParameters { get; set; }
     }
 }

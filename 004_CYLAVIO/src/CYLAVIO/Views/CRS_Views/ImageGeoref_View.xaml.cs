@@ -80,6 +80,23 @@ namespace CYLAVIO.Views.CRS_Views
             Close();
         }
 
+        /// <summary>
+        /// As Preview, but the stretched image is kept: it is attached where the fit of the
+        /// control points puts it, and the window closes.
+        /// </summary>
+        private void click_ok(object sender, RoutedEventArgs e)
+        {
+            string output_img = Path.ChangeExtension(ImageViewModel.imagePath, "_georef.tif");
+            var (okay, p) = GeometryHelpers.RunGeodeticTransform(ImageViewModel.imagePath, output_img, ImageViewModel.transformParameters, ImageViewModel.images.ToList());
+            ClearTransients();
+            if (okay)
+            {
+                ImageViewModel.transformParameters = p;
+                GeometryHelpers.ComputeImageReference(ImageViewModel.imagePath, output_img, p.ToList());
+            }
+            Close();
+        }
+
         private void getGCPsOnScreen(object sender, RoutedEventArgs e)
         {
             Document acCurDoc = Application.DocumentManager.MdiActiveDocument;
