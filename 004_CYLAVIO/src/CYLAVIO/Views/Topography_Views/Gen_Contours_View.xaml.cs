@@ -57,6 +57,10 @@ namespace CYLAVIO.Views.Topography_Views
             // the model close the dialog without a direct reference to the window.
             if (_vm.CloseAction == null)
                 _vm.CloseAction = new Action(Close);
+            // The surfaces to contour are listed by name; the first is chosen until another is picked.
+            TemplateComboBox.ItemsSource = tds;
+            TemplateComboBox.DisplayMemberPath = "Name";
+            TemplateComboBox.SelectedIndex = 0;
         }
 
         private void click_close(object sender, RoutedEventArgs e)
@@ -340,6 +344,9 @@ namespace CYLAVIO.Views.Topography_Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            // The contours are drawn from the faces of the surface chosen in the list.
+            TriFace.RecordName = (TemplateComboBox.SelectedItem as TinDataset)?.Name;
+            TopographyCommands.DrawContours();
         }
 
         private void GradientColor_Click(object sender, RoutedEventArgs e)

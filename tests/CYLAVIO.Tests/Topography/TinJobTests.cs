@@ -1,0 +1,84 @@
+// The jobs the contour dialog and the TIN manager's buttons start, run on a surface of the host
+// stand-in's drawing the way the program stores one: triangular faces tagged with the TIN extended
+// data (application, surface name, lowest and highest elevation, flag).
+using System;
+using System.IO;
+using System.Linq;
+using CYLAVIO.Helpers;
+using CYLAVIO.Models.Topography;
+using CYLAVIO.Settings;
+using LanlaZa.ApplicationServices;
+using Singletons;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Topography
+{
+    [Collection("Console")]
+    public class TinJobTests
+    {
+        private static Database NewDrawing(string input = "")
+        {
+            Console.SetIn(new StringReader(input));
+            Console.SetOut(new StringWriter());
+            return Application.DocumentManager.Add("").Database;
+        }
+
+        // A 20 x 20 square of two faces on layer TIN_North, rising from 10 in the west to 30 in the east.
+        private static ObjectId[] AddSurface(Database db, string name)
+        {
+            var corners = new[] { new Point3d(0, 0, 10), new Point3d(20, 0, 30), new Point3d(20, 20, 30), new Point3d(0, 20, 10) };
+            var faces = new[] { new Face(corners[0], corners[1], corners[2], corners[2], true, true, true, true),
+                                new Face(corners[0], corners[2], corners[3], corners[3], true, true, true, true) };
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                var ids = faces.Select(f =>
+                {
+                    f.Layer = "0";
+                    ObjectId id = ms.AppendEntity(f);
+                    tr.AddNewlyCreatedDBObject(f, true);
+                    f.XData = new ResultBuffer(new TypedValue(1001, XdataApps.xDataTinApp), new TypedValue(1000, name),
+                        new TypedValue(1040, 10.0), new TypedValue(1040, 30.0), new TypedValue(1070, 0));
+                    return id;
+                }).ToArray();
+                tr.Commit();
+                return ids;
+            }
+        }
+
+        private static int ModelSpaceCount(Database db)
+        {
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+                return ((BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead)).Cast<ObjectId>().Count();
+        }
+
+        [Fact]
+        public void ContourOkDrawsFromTheChosenSurface()
+        {
+            Database db = NewDrawing();
+            AddSurface(db, "North");
+            TriFace.RecordName = "North";
+            TopographyCommands.DrawContours();
+            Assert.Equal(2, ModelSpaceCount(db));
+        }
+
+        [Fact]
+        public void RaiseLowerShiftsTheSurfaceAndItsRecord()
+        {
+            Database db = NewDrawing();
+            ObjectId[] ids = AddSurface(db, "North");
+            TinMetadataHelper.StoreTINMetadata("North", "North", "0", 10, 30, 2, 4, new Point3d(0, 0, 10), new Point3d(20, 20, 30), 400, 0, 0, 0);
+            TinCommands2.ApplyElevationOffset("North", 2.5);
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var f = (Face)tr.GetObject(ids[0], OpenMode.ForRead);
+                Assert.Equal(new Point3d(20, 0, 32.5), f.GetVertexAt(1));
+            }
+            var meta = TinMetadataHelper.ReadTINMetadata("North");
+            Assert.Equal((12.5, 32.5), (meta.MinZ, meta.MaxZ));
+        }
+    }
+}
