@@ -7,6 +7,7 @@ using System.Linq;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
+using CYLAVIO.Views.Topography_Views;
 using LanlaZa.ApplicationServices;
 using Singletons;
 using Teigha.DatabaseServices;
@@ -80,5 +81,35 @@ namespace CYLAVIO.Tests.Topography
             var meta = TinMetadataHelper.ReadTINMetadata("North");
             Assert.Equal((12.5, 32.5), (meta.MinZ, meta.MaxZ));
         }
-    }
+    
+        [Fact]
+        public void ManagerExtractsOutlinesAndDeletesTheSelectedSurface()
+        {
+            Database db = NewDrawing();
+            ObjectId[] north = AddSurface(db, "North");
+            ObjectId[] south = AddSurface(db, "South");
+            // The manager's list, as the window shows it; the buttons act on the surface selected.
+            TinDataset tds = TinCommands2.LoadTinDatasets().Single(t => t.Name == "North");
+
+            // Extract points: each corner once.
+            var points = ModelSpaceManager_CMD.ExtractPoints(tds);
+            Assert.Equal(4, points.Count);
+            Assert.Contains(new Point3d(20, 20, 30), points);
+
+            // Delineate boundary: a closed 3D polyline round the square, two sides level, two rising 20.
+            ModelSpaceManager_CMD.DeliniateTinBoundary(tds);
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
+                var outline = ms.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<Polyline3d>().Single();
+                Assert.True(outline.Closed);
+                Assert.Equal(40 + 2 * Math.Sqrt(800), outline.Length, 6);
+            }
+
+            // Delete: the surface's faces go, the other surface's stay.
+            Assert.True(ModelSpaceManager_CMD.DeleteTinFromModel(tds.drawingFile));
+            Assert.All(north, id => Assert.True(id.IsErased));
+            Assert.All(south, id => Assert.False(id.IsErased));
+        }
+}
 }

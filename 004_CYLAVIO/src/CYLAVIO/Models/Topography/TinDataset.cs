@@ -444,7 +444,7 @@ namespace CYLAVIO.Models.Topography
 		public string GetSourceFile() => Name;
 
 		/// <summary>The ids of the surface's faces in the drawing.</summary>
-		public Teigha.DatabaseServices.ObjectIdCollection Faces => CYLAVIO.Helpers.TinMetadataHelper.getTriangleIdsByGUIDNoLock(drawingFile);
+		public Teigha.DatabaseServices.ObjectIdCollection Faces => CYLAVIO.Helpers.Tin_Helper.getTriangleIds(drawingFile);
 
 		public Teigha.DatabaseServices.ObjectIdCollection GetTinFacesObjectIds() => Faces;
 

@@ -16,8 +16,7 @@ namespace CYLAVIO.Views.Topography_Views
 {
     /// <summary>
     /// The operations the TIN manager window runs on the selected surface. A surface is keyed by
-    /// its drawingFile: the key of its record in the TIN metadata dictionary, which also finds its
-    /// faces.
+    /// its drawingFile: its name, which its faces carry in their TIN extended data.
     /// </summary>
     public static class ModelSpaceManager_CMD
     {
@@ -49,7 +48,7 @@ namespace CYLAVIO.Views.Topography_Views
             bool deleted = false;
             using (doc.LockDocument())
             {
-                ObjectIdCollection faceIds = TinMetadataHelper.getTriangleIdsByGUIDNoLock(tinKey);
+                ObjectIdCollection faceIds = Tin_Helper.getTriangleIds(tinKey);
                 using (Transaction tr = db.TransactionManager.StartTransaction())
                 {
                     foreach (ObjectId id in faceIds)
@@ -106,7 +105,7 @@ namespace CYLAVIO.Views.Topography_Views
                 tr.Commit();
             }
             if (settings == null) return;
-            TinCommands2.BuildElevationLegend(settings, TinMetadataHelper.getTriangleIdsByGUIDNoLock(tinKey));
+            TinCommands2.BuildElevationLegend(settings, Tin_Helper.getTriangleIds(tinKey));
         }
 
         /// <summary>Draws the outline of the surface as a closed 3D polyline through its border vertices.</summary>
@@ -118,7 +117,7 @@ namespace CYLAVIO.Views.Topography_Views
             using (doc.LockDocument())
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                foreach (ObjectId id in TinMetadataHelper.getTriangleIdsByGUIDNoLock(tds.drawingFile))
+                foreach (ObjectId id in tds.Faces)
                 {
                     if (tr.GetObject(id, OpenMode.ForRead) is Face face)
                         triangles.Add(new[] { face.GetVertexAt(0), face.GetVertexAt(1), face.GetVertexAt(2) });
