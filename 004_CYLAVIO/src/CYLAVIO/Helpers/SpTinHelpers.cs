@@ -17,12 +17,11 @@ namespace CYLAVIO.Helpers
 {
     /// <summary>
     /// The TIN steps TinEditingService takes, under the names it calls them. A surface is named by
-    /// its key (TinDataset.GetTinEntityVertices): its name, carried by its faces, which also keys its
-    /// metadata record.
+    /// its key (TinDataset.GetTinEntityVertices): the key of its metadata record, carried by its faces.
     /// </summary>
     public static class SpTinHelpers
     {
-        public static ObjectIdCollection GetTinFaces(string key) => Tin_Helper.getTriangleIds(key);
+        public static ObjectIdCollection GetTinFaces(string key) => TinMetadataHelper.getTriangleIdsByGUIDNoLock(key);
 
         public static List<TriFace> GetFacesList(ObjectIdCollection ids, double tol) => ids.getListOfTRIs(tol);
 
