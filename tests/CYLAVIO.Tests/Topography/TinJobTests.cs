@@ -57,10 +57,13 @@ namespace CYLAVIO.Tests.Topography
         }
 
         [Fact]
-        public void ContourOkDrawsFromTheChosenSurface()
+        public void ContourOkReadsTheChosenSurface()
         {
             Database db = NewDrawing();
             AddSurface(db, "North");
+            // What OK runs: the surface chosen in the list, then the contours drawn from its faces.
+            // The interval is a hidden number (0 here), so no level is drawn and the faces stay as
+            // they were.
             TriFace.RecordName = "North";
             TopographyCommands.DrawContours();
             Assert.Equal(2, ModelSpaceCount(db));
