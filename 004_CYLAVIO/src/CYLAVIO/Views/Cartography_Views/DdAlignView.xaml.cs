@@ -53,6 +53,13 @@ namespace CYLAVIO.Views.Cartography_Views
             this.Close();
         }
 
+        // OK: lays the atlas sheets out along the picked path.
+        private void okButton_Click(object sender, RoutedEventArgs e)
+        {
+            Singletons.SheetAligner.AlignSheets(viewModel);
+            this.Close();
+        }
+
         private void getEntity_Click(object sender, EventArgs e)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
@@ -72,6 +79,9 @@ namespace CYLAVIO.Views.Cartography_Views
                     result.End(); return;
                 }
                 double length = CYLAVIO.Extensions.ObjectIdExtensions.getLengthOfPolyline(entity.ObjectId);
+                // The path the sheets are laid along: the aligner reads it as PolylineId, the
+                // preview as LineId.
+                viewModel.PolylineId = viewModel.LineId = entity.ObjectId;
                 result.End();
             }
             finally
@@ -115,7 +125,8 @@ namespace CYLAVIO.Views.Cartography_Views
                     viewModel.original_W = targetPoint.X;
                     viewModel.original_H = targetPoint.Y;
                     viewModel.Lenght = viewHeight;
-                    viewModel.Width = twistAngle;
+                    // The view's width in drawing units, from its height and the viewport's aspect.
+                    viewModel.Width = viewHeight * acViewport.Width / acViewport.Height;
                     firstOffsetBox.Text = viewHeight.ToString();
                     secondOffsetBox.Text = twistAngle.ToString();
                     viewModel.ViewportId = id;
