@@ -382,8 +382,33 @@ public partial class DDAtlas_View : Window
 
     }
 
+    /// <summary>
+    /// OK: draws every sheet of the atlas into model space, from the values gathered as the model
+    /// preview gathers them, and closes the dialog.
+    /// </summary>
     private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
     {
+        TBLR mapExtent_TBLR = new TBLR(dd_VM.viewTop, dd_VM.mapBottom, dd_VM.viewLeft, dd_VM.mapRight);
+        Point3d mapExtent = new Point3d(dd_VM.mapEasting, dd_VM.mapNorthing, 0);
+
+        LabelSettings lbl = new LabelSettings();
+        lbl.totalSheets = dd_VM.totalSheets;
+        lbl.firstSheet = dd_VM.firstSheet;
+        lbl.Exsheets = dd_VM.Exsheets;
+        lbl.showMapNumber = dd_VM.showMapNumber;
+        lbl.mapNumber = dd_VM.mapNumber;
+        lbl.showMapIndex = dd_VM.showMapIndex;
+        lbl.locateMapIndex = dd_VM.locateMapIndex;
+        lbl.texScale = dd_VM.texScale;
+        lbl.showScale = dd_VM.showScale;
+        lbl.locateScale = dd_VM.locateScale;
+        lbl.showGrid = dd_VM.showGrid;
+        lbl.pageWidth = dd_VM.pageWidth;
+        lbl.pageHeight = dd_VM.pageHeight;
+        lbl.mapOrigin = new Point3d(dd_VM.mapEasting, dd_VM.mapNorthing, 0);
+
+        SheetGridBuilder.DrawAtlasSheets(dd_VM, mapExtent_TBLR, dd_VM.pageHeight, dd_VM.pageWidth, mapExtent, dd_VM.mapScale, dd_VM.previewName, dd_VM.SingleSnapPoint, lbl);
+        Close();
     }
 
     private void getSheetNumberLocation_Click(object sender, System.EventArgs e)
