@@ -87,10 +87,12 @@ namespace LanlaZa.ApplicationServices
             window.Show();
         }
 
-        /// <summary>The host sets its folder variables at start: ROAMINGAPPDATA is the user's roaming application data folder.</summary>
+        /// <summary>The host sets its folder variables at start: ROAMINGAPPDATA is the user's roaming application data folder;
+        /// and its defaults: BACKGROUNDPLOT 2 (publish in the background, plot in the foreground).</summary>
         static Application()
         {
             systemVariables["ROAMINGAPPDATA"] = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            systemVariables["BACKGROUNDPLOT"] = (short)2;
         }
     }
 

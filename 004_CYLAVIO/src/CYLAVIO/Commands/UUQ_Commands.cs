@@ -450,9 +450,8 @@ namespace CYLAVIO.Commands
                             Teigha.DatabaseServices.DBDictionaryEntry entry = iterator.Current;
 
 
-                            // Only the entry with the key SAV_Layout is ever matched, so at most
-                            // one layout can be collected.
-                            if (String.Equals(entry.Key, "SAV_Layout"))
+                            // Every paper layout is read: the model tab holds no atlas page.
+                            if (!String.Equals(entry.Key, "Model"))
                             {
                                 Teigha.DatabaseServices.Layout layout = (Teigha.DatabaseServices.Layout)tr.GetObject(entry.Value, OpenMode.ForRead);
 
