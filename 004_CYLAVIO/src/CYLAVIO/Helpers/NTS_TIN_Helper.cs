@@ -28,17 +28,13 @@ namespace CYLAVIO.Helpers
             var factory = new GeometryFactory();
             var coords = new List<Coordinate>();
 
-            // Only every fourth vertex (0, 4, 8, ...) is sampled, so a 10-vertex polyline gives
-            // vertices 0, 4 and 8; the last vertex is kept only when its index is a multiple of
-            // four.
-            for (int i = 0; i < poly.NumberOfVertices; i += 4)
+            for (int i = 0; i < poly.NumberOfVertices; i++)
             {
                 var coord = poly.GetPoint3dAt(i);
                 coords.Add(new Coordinate(coord.X, coord.Y));
             }
 
-            // A LineString needs at least two points, so a polyline with four or fewer vertices
-            // yields no faces.
+            // A LineString needs at least two points.
             if (coords.Count < 2) return results;
             var line = factory.CreateLineString(coords.ToArray());
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CYLAVIO.Enums;
 using CYLAVIO.Models.Topography;
 
@@ -7,8 +8,12 @@ namespace CYLAVIO.ViewModels.Topography_VMs
 {
     public class XSEC_Cont_VM
     {
+        // The section lines of the alignments it is opened with are the ones sectioned; no
+        // control of the window sets the scales, so the sections are drawn at true scale.
         public XSEC_Cont_VM(List<Alignment> alignments, bool lines3D)
         {
+            XSEC_LINES = alignments.SelectMany(a => Singletons.CrossSectionBuilder.GetSectionLines(a.Name)).ToList();
+            Hor_Scale = Ver_Scale = 1.0;
         }
         public int Chain_Digits { get; set; }
         public bool DrawGrid { get; set; }

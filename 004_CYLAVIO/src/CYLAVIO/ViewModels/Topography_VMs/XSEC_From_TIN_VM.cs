@@ -8,11 +8,14 @@ namespace CYLAVIO.ViewModels.Topography_VMs
 {
     public class XSEC_From_TIN_VM
     {
+        // No control of the window sets the scales, so the sections are drawn at true scale.
         public XSEC_From_TIN_VM(List<string> alignments, List<string> tins)
         {
+            HorizontalScale = VerticalScale = 1.0;
         }
         public XSEC_From_TIN_VM(List<string> alignments, List<TinDataset> tins)
         {
+            HorizontalScale = VerticalScale = 1.0;
         }
         public string Align { get; set; }
         public string CSVposPath { get; set; }

@@ -86,6 +86,7 @@ namespace CYLAVIO.Views.Topography_Views
             // must be assigned before the ScaleComboBox binding can resolve.
             XConts_vm = new XSEC_Cont_VM(alignNames, Lines3D);
             DataContext = XConts_vm;
+            ExportButton.Click += (s, e) => CrossSectionBuilder.DrawCrossSections(XConts_vm);
 
             var Comboboxes = new List<string>();
             Comboboxes.Add("None");

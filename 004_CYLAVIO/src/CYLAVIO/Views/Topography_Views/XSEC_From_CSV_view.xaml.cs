@@ -54,6 +54,7 @@ namespace CYLAVIO.Views.Topography_Views
             // resolve against it once DataContext is assigned.
             vm = new XSectionViewModel(xsecs);
             this.DataContext = vm;
+            ConfirmButton.Click += (s, e) => CrossSectionBuilder.PlaceSectionsAtPick(vm);
 
             var options = new List<string>
             {

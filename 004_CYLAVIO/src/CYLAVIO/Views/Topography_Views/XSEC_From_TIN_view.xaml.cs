@@ -216,6 +216,17 @@ namespace CYLAVIO.Views.Topography_Views
             exportButton.IsEnabled = true;
         }
 
+        /// <summary>
+        /// Sections the chosen alignment's section lines on the chosen surface's faces.
+        /// </summary>
+        private void exportButton_Click(object sender, RoutedEventArgs e)
+        {
+            _vm._XSECLINEs = CrossSectionBuilder.GetSectionLines(alignmentComboBox.SelectedItem as string);
+            object tin = tinComboBox.SelectedItem;
+            _vm._TINIds = CYLAVIO.Helpers.TinMetadataHelper.getTriangleIdsByGUIDNoLock((tin as TinDataset)?.drawingFile ?? tin as string).Cast<Teigha.DatabaseServices.ObjectId>().ToList();
+            CrossSectionBuilder.ExportCrossSections(_vm);
+        }
+
         private void TxtNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
             exportButton.IsEnabled = true;

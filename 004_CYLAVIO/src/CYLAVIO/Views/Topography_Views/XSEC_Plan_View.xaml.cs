@@ -35,6 +35,10 @@ public partial class XSEC_Plan_View : Window
 
         config_VM = new XSecPlanViewModel(xsecs, aligns);
         DataContext = config_VM;
+        // The sections are placed along the alignment chosen here.
+        AlignmentCombo.ItemsSource = aligns;
+        AlignmentCombo.SelectedIndex = 0;
+        ApplyButton.Click += (s, e) => { config_VM.ObjID = CrossSectionDrawer.GetPolylineId(AlignmentCombo.SelectedItem as string); CrossSectionBuilder.ExportProfile(config_VM); };
         // Hands the view model a way to close this window, without replacing a Close delegate it
         // already holds.
         if (config_VM.Close is null) config_VM.Close=Close;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CYLAVIO.Enums;
 using CYLAVIO.Models.Topography;
 
 namespace CYLAVIO.Views.Topography_Views
@@ -8,8 +9,17 @@ namespace CYLAVIO.Views.Topography_Views
     {
         public XSectionViewModel(List<XSection> xsecs)
         {
+            XSections = xsecs;
         }
         public Action CloseAction { get; set; }
         public string labelPosition { get; set; }
+        // What CrossSectionBuilder.PlaceSectionsAtPick lays out, and how; no control of the window
+        // sets the direction, gaps or grid, and HorizontalGap reaches the drawer as its vertical
+        // scale, so it starts at true scale.
+        public List<XSection> XSections { get; }
+        public PlotDirection Direction { get; set; }
+        public double HorizontalGap { get; set; } = 1.0;
+        public double VerticalGap { get; set; }
+        public bool IncludeGrid { get; set; }
     }
 }

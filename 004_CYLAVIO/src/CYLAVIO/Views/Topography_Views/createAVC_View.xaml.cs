@@ -36,6 +36,7 @@ namespace CYLAVIO.Views.Topography_Views
 
             _viewModel = new AvcViewModel(tds);
             DataContext = _viewModel;
+            ExportButton.Click += (s, e) => TopographyCommands.ComputeCutFillVolumes();
             // Assigns CloseAction only when the view model has none, so one set elsewhere is kept.
             // It lets the view model close this window.
             if (_viewModel.CloseAction == null)
