@@ -290,7 +290,9 @@ namespace SharpKml.Dom
 
     public class LineString : Geometry
     {
-        internal override XElement ToXml() => GeometryXml("LineString");
+        public CoordinateCollection Coordinates { get; set; }
+
+        internal override XElement ToXml() => GeometryXml("LineString", Coordinates?.ToXml());
     }
 
     public class Polygon : Geometry

@@ -43,6 +43,57 @@ namespace Singletons
         }
 
         /// <summary>
+        /// Writes the picked entities to a KML file: points and texts as placemarks, curves and
+        /// hatch outlines as rings or lines in their entity's colour. Drawing X and Y are projected
+        /// to latitude and longitude; Z is kept as the altitude.
+        /// </summary>
+        public static void ExportEntitiesToKml(string fileName, ObjectId[] objectIds, Projection projection, UnitLANNODEX unit)
+        {
+            List<Placemark> placemarks = new List<Placemark>();
+            List<KMLPoly> polygons = new List<KMLPoly>();
+            Database database = Application.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction transaction = database.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId id in FilterObjectIdsByClass(objectIds, RXObject.GetClass(typeof(Entity))))
+                {
+                    ExportEntityToKml((Entity)transaction.GetObject(id, OpenMode.ForRead), transaction, ref placemarks, ref polygons, projection, unit, Matrix3d.Identity);
+                }
+                transaction.Commit();
+            }
+            var document = new SharpKml.Dom.Document();
+            var styleIds = new HashSet<string>();
+            foreach (Placemark placemark in placemarks)
+            {
+                document.AddFeature(placemark);
+            }
+            foreach (KMLPoly polygon in polygons)
+            {
+                var coordinates = new CoordinateCollection();
+                foreach (Point3d point in polygon.points)
+                {
+                    LatLon geo = new projXY(point.X, point.Y).ToLatLon(projection, unit);
+                    coordinates.Add(new Vector(geo.lat, geo.lon, point.Z));
+                }
+                // One style per colour, named after its RGB value.
+                string styleId = polygon.acColor.Rgb.ToString("x6");
+                if (styleIds.Add(styleId))
+                {
+                    document.AddStyle(new Style { Id = styleId, Line = new LineStyle { Color = new Color32(255, polygon.acColor.Blue, polygon.acColor.Green, polygon.acColor.Red) } });
+                }
+                document.AddFeature(new Placemark
+                {
+                    Geometry = polygon.isClosed
+                        ? new Polygon { OuterBoundary = new OuterBoundary { LinearRing = new LinearRing { Coordinates = coordinates } } }
+                        : (Geometry)new LineString { Coordinates = coordinates },
+                    StyleUrl = new Uri("#" + styleId, UriKind.Relative)
+                });
+            }
+            var serializer = new Serializer();
+            serializer.Serialize(new Kml { Feature = document });
+            File.WriteAllText(fileName, serializer.Xml);
+        }
+
+        /// <summary>
         /// Keeps the ids whose class is the given class or derives from it, in their original
         /// order; an empty input gives an empty array.
         /// </summary>
@@ -145,7 +196,7 @@ namespace Singletons
                         {
                             Coordinate = new Vector(Geo.lat, Geo.lon, Point.Z)
                         },
-                        StyleUrl = new Uri("", UriKind.Absolute)
+                        StyleUrl = new Uri("", UriKind.Relative)
                     });
                     return;
                 }

@@ -1,12 +1,13 @@
 using System;
 using System.Runtime.CompilerServices;
-using Services;
+using CYLAVIO;
+using CYLAVIO.Views.Export_Views;
 
 namespace Singletons;
 
 internal partial class BlockAttributeExporter
 {
-	public static void ExportBlockAttributes(ExportRequest request)
+	public static void ExportBlockAttributes(ExportBlocks_VM request)
 	{
 		BlockNameFilter filter = new BlockNameFilter();
 		filter.Target = request;

@@ -40,8 +40,8 @@ namespace Singletons
                 return;
             }
 
-            Line baseLine = new Line();
-            // A true result from the jig ends the command, and the line is then never measured.
+            Line baseLine = GetCoordinates();
+            // A cancelled pick gives no line and ends the command.
             if (Singleton125.RunJig(baseLine, null))
                 return;
 

@@ -13,6 +13,15 @@ namespace CYLAVIO.ViewModels.Bing_VMs
         }
         public ObservableCollection<MosaicImage> Images { get; set; }
         public Action RequestFinish { get; set; }
+
+        /// <summary>
+        /// Warps the ticked images into one mosaic at outputPath, then closes the window.
+        /// </summary>
+        public void Confirm(string outputPath)
+        {
+            Singletons.ContourImporter.GetMosaicSize(Images.Where(i => i.Use).Select(i => i.Path).ToList(), outputPath);
+            RequestFinish();
+        }
     }
 
     /// <summary>An image of the drawing offered for the mosaic, and whether it is used.</summary>

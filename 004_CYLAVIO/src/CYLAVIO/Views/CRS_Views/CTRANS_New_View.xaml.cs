@@ -44,6 +44,7 @@ namespace CYLAVIO.Views.CRS_Views
             // Lets the view model close the window, unless it already has a close action of its
             // own.
             if (cRSTransToolsVM.CloseAction == null) cRSTransToolsVM.CloseAction = new Action(Close);
+            okButton.Click += (s, e) => cRSTransToolsVM.Transform();
         }
 
         private void click_close(object sender, RoutedEventArgs e)

@@ -37,6 +37,7 @@ namespace CYLAVIO.Views.CRS_Views
             // otherwise the view model closes this window.
             if (viewModelChangeUnits.CloseAction == null)
                 viewModelChangeUnits.CloseAction = new Action(this.Close);
+            ConfirmButton.Click += (s, e) => viewModelChangeUnits.cmdOK.Execute(null);
         }
 
         /// <summary>

@@ -52,6 +52,7 @@ namespace CYLAVIO.Views.CRS_Views
             // action.
             if (vm.CloseAction == null)
                 vm.CloseAction = new Action(Close);
+            okButton.Click += (s, e) => vm.cmdOK.Execute(null);
         }
 
 

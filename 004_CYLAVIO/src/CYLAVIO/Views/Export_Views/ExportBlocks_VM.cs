@@ -8,7 +8,9 @@ namespace CYLAVIO.Views.Export_Views
     {
         public ExportBlocks_VM(List<BlockInfo> blocks)
         {
+            Blocks = blocks;
         }
+        public List<BlockInfo> Blocks { get; set; }
         public Action RestoreBufCommand { get; set; }
         public BlockInfo SelectedBlock { get; set; }
     }

@@ -26,6 +26,7 @@ namespace CYLAVIO.Views.Export_Views
             _vm.SelectedBlock = imageData.First();
             // An already set command is kept; otherwise invoking it closes this window.
             if (_vm.RestoreBufCommand is null) _vm.RestoreBufCommand = new Action(Close);
+            ExportButton.Click += (s, e) => BlockAttributeExporter.ExportBlockAttributes(_vm);
         }
 
         private void click_close(object sender, RoutedEventArgs e)

@@ -6,6 +6,8 @@ using Singletons;
 using CYLAVIO.Models;
 using CYLAVIO.ViewModels;
 using CYLAVIO.ViewModels.Export_VMs;
+using LanlaZa.EditorInput;
+using Application = LanlaZa.ApplicationServices.Application;
 
 namespace CYLAVIO.Views.Export_Views
 {
@@ -38,12 +40,32 @@ namespace CYLAVIO.Views.Export_Views
             // set by the view model is kept rather than replaced.
             if (mainVM.LayerOperations == null)
                 mainVM.LayerOperations = new Action(Close);
+            actionButton.Click += click_export;
         }
         #endregion
         #region SelectClick
         private void click_close(object sender, RoutedEventArgs e)
         {
+            Close();
+        }
 
+        /// <summary>
+        /// The user picks the entities in the drawing while the window steps aside, then names the
+        /// KML file; cancelling either ends without writing.
+        /// </summary>
+        private void click_export(object sender, RoutedEventArgs e)
+        {
+            Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
+            PromptSelectionResult selection;
+            using (EditorUserInteraction interaction = editor.StartUserInteraction(this))
+            {
+                selection = editor.GetSelection();
+                interaction.End();
+            }
+            if (selection.Status != PromptStatus.OK) return;
+            string fileName = Kestrel.ShowSaveDialog("kml", "", Title);
+            if (fileName == "") return;
+            mainVM.Export(fileName, selection.Value.GetObjectIds());
         }
         #endregion
         #region Localization

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -59,6 +60,18 @@ namespace CYLAVIO.Views.Export_Views
             // The model is given this window's Close only when it has no selector of its own, so
             // one that is already set is never replaced.
             if (vm.ssSelector == null) vm.ssSelector = Close;
+            ExportButton.Click += click_export;
+        }
+
+        /// <summary>
+        /// Names the shapefile, then writes the objects picked on screen; the window binds none of
+        /// the model's column options, so no extra columns are handed on.
+        /// </summary>
+        private void click_export(object sender, RoutedEventArgs e)
+        {
+            vm.FilePath = Kestrel.ShowSaveDialog("shp", "", Title);
+            if (vm.FilePath == "") return;
+            BlockAttributeExporter.ExportShapes(new List<CYLAVIO.Models.SHP.shpField>(), vm);
         }
 
         /// <summary>

@@ -35,6 +35,11 @@ namespace CYLAVIO.Views.OnlineMap_Views
 
             if (viewmodel.RequestFinish == null)
                 viewmodel.RequestFinish = () => this.Close();
+            ConfirmButton.Click += (s, e) =>
+            {
+                string outputPath = Singletons.Kestrel.ShowSaveDialog("tif", "", this.Title);
+                if (outputPath != "") viewmodel.Confirm(outputPath);
+            };
 
         }
 
