@@ -115,7 +115,7 @@ namespace Singletons
                         if (appendToDatabase == true)
                         {
                             btr.AppendEntity(blockRef);
-                            tr.AddNewlyCreatedDBObject(blockRef, false);
+                            tr.AddNewlyCreatedDBObject(blockRef, true);
                             var xdataBuffer = new ResultBuffer();
                             // Group code 1001 names the registered application and must come
                             // before the 1000 string values it owns.

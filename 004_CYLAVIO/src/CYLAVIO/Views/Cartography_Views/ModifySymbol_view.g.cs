@@ -34,6 +34,7 @@ namespace CYLAVIO.Views.Cartography_Views {
 
         private void getDialogueResult_Click(object sender, EventArgs e) {
             vm.DialogResult = true;
+            SymbolPlacer.ReplaceSymbolBlock(vm.Id, vm.Symbol, vm.Size, vm.Scale);
             Close();
         }
 

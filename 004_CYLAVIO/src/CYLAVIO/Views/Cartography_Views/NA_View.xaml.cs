@@ -78,6 +78,51 @@ namespace CYLAVIO.Views.Cartography_Views
             this.Close();
         }
 
+        /// <summary>
+        /// OK: in select-only mode the picked arrow goes back to the caller; otherwise the arrow's
+        /// block is placed at a picked point, or in place of the arrow being modified.
+        /// </summary>
+        private void confirm_Click(object sender, RoutedEventArgs e)
+        {
+            nvm.Name = this.settingsList.SelectedItem as string;
+            nvm.Scale = Convert.ToDouble(this.scaleText.Text);
+            nvm.Rotation = Convert.ToDouble(this.rotationText.Text);
+            if (nvm.JustSelect)
+            {
+                nvm.UrlSourcePath = nvm.Arrows[this.settingsList.SelectedIndex].filePath;
+                nvm.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(nvm.UrlSourcePath));
+                nvm.Size = nvm.Scale;
+                nvm.IsConfirmed = true;
+                nvm.CloseAction();
+                return;
+            }
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            Teigha.Geometry.Point3d position;
+            if (!nvm.Id.IsNull)
+            {
+                // The arrow being modified is replaced by the new one at its position.
+                using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+                {
+                    var old = (BlockReference)tr.GetObject(nvm.Id, OpenMode.ForWrite);
+                    position = old.Position;
+                    old.Erase();
+                    tr.Commit();
+                }
+            }
+            else
+            {
+                using (EditorUserInteraction userInteraction = doc.Editor.StartUserInteraction(this))
+                {
+                    PromptPointResult ppr = doc.Editor.GetPoint("\nNorth arrow position: ");
+                    if (ppr.Status != PromptStatus.OK)
+                        return;
+                    position = ppr.Value;
+                }
+            }
+            Singletons.SymbolPlacer.InsertBlock(Settings.Paths.NorthArrowDwgFilePath, nvm.Name, position, nvm.Scale, nvm.Rotation * Math.PI / 180);
+            nvm.CloseAction();
+        }
+
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         private void getDialogueResult_Click(object sender, EventArgs e)
         {
