@@ -44,7 +44,7 @@ namespace Singletons
             }
             else
             {
-                insertionPoint = new Point3d(scaleBar.InsertionCoordinates);
+                insertionPoint = scaleBar.InsertionCoordinates;
                 // With a stored point there is no prompt, and this drawing is made the working
                 // database. Helpers such as GetLinetypeId read from the working database.
                 HostApplicationServices.WorkingDatabase = db;

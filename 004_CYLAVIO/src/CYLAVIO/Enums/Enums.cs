@@ -37,7 +37,8 @@ namespace CYLAVIO.Enums
         DecimalDegrees,
         DegMinSec,
         Radians,
-        Gradients
+        Gradients,
+        Mils
     }
 
     public enum BearingType

@@ -34,8 +34,9 @@ namespace CYLAVIO.Helpers
 			var finished = false;
 			var vertices = 0;
 
-			// The loop keeps dragging until the jig reports Error or two leader vertices have been
-			// started. A Cancel status counts as placing a vertex rather than quitting.
+			// The loop keeps dragging until the jig reports Error or a leader vertex has been
+			// started after the picked point. A Cancel status counts as placing that vertex rather
+			// than quitting, and ends the leader.
 			while (!finished && (!first || vertices < 1))
 			{
 				var pr = ed.Drag(Text);
@@ -49,12 +50,12 @@ namespace CYLAVIO.Helpers
 					vertices++;
 				}
 
-				finished = pr.Status == PromptStatus.Error || vertices == 2;
+				finished = pr.Status == PromptStatus.Error || vertices == 1;
 				if (finished) Text.RefreshLeaderLine();
 			}
 
-			// The entity is only added to model space when the loop ended through Error or the
-			// second vertex; in every other case nothing is written to the drawing.
+			// The entity is only added to model space when the loop ended through Error or that
+			// vertex; in every other case nothing is written to the drawing.
 			if (finished)
 			{
 				using (var tr = db.TransactionManager.StartTransaction())
@@ -99,7 +100,7 @@ namespace CYLAVIO.Helpers
 					vertices++;
 				}
 
-				finished = pr.Status == PromptStatus.Error || vertices == 2;
+				finished = pr.Status == PromptStatus.Error || vertices == 1;
 				if (finished) Text.RefreshLeaderLine();
 			}
 
@@ -173,16 +174,16 @@ namespace CYLAVIO.Helpers
 
 		public static void LabelEntities(LabelSegments_VM vm)
 		{
-			var contType = vm.SelectedContentType;
+			var contType = vm.SelectedLabelContentType;
 			var bf = vm.SelectedBearingFormat;
 			var tO = vm.SelectedTextOrientation;
 			var lP = vm.SelectedLabelPosition;
 			var alp = vm.SelectedArcLabelPosition;
 			var type = vm.SelectedBearingType;
-			var th = vm.SelectedTextHeight;
-			var precision = vm.SelectedPrecision;
-			var scalefactor = vm.SelectedScaleFactor;
-			var ll = vm.SelectedLabelLayer;
+			var th = vm.textHeight;
+			var precision = vm.precision;
+			var scalefactor = vm.ScaleFactor;
+			var ll = vm.SelectedLayer;
 			var prefix = vm.Prefix;
 			var suffix = vm.Suffix;
 			var delimiter = vm.Delimiter;
@@ -192,8 +193,8 @@ namespace CYLAVIO.Helpers
 			var db = doc.Database;
 			var ed = doc.Editor;
 
-			DBHelper.SetDimStyleTextProperties(db, vm.SelectedTextStyle, true);
-			var tsid = DBHelper.GetTextStyleID(db, vm.SelectedTextStyle);
+			DBHelper.SetDimStyleTextProperties(db, vm.SelectedTsName, true);
+			var tsid = DBHelper.GetTextStyleID(db, vm.SelectedTsName);
 			// DXF group 0 filters by entity type. Only lines and lightweight polylines can be
 			// picked, so the arc branch below only runs if an arc gets through this filter some
 			// other way.
@@ -224,13 +225,13 @@ namespace CYLAVIO.Helpers
 							if (polyline.NumberOfVertices > 1)
 							{
 								// Letters advance per segment only when the content type is
-								// Arc_Length.
-								var labelArcs = (vm.SelectedContentType == LabelContentType.Arc_Length) ? true:false;
-								LabelPolySegments(polyline, contType, bf, type, tO, lP, alp, th, ll, scalefactor, prefix, suffix, delimiter, tsid, precision, startChar: vm.StartChar, aplha: labelArcs, increment: vm.Increment);
+								// Distances.
+								var labelArcs = (vm.SelectedLabelContentType == LabelContentType.Distances) ? true:false;
+								LabelPolySegments(polyline, contType, bf, type, tO, lP, alp, th, ll, scalefactor, prefix, suffix, delimiter, tsid, precision, startChar: vm.startChar, aplha: labelArcs, increment: vm.Increment);
 							}
 						}
                         else if (entity is Line line)
-							LabelLine(line, contType, bf, type, tO, lP, th, ll, scalefactor, prefix, suffix, delimiter, tsid, precision, startChar: vm.StartChar, increment: vm.Increment);
+							LabelLine(line, contType, bf, type, tO, lP, th, ll, scalefactor, prefix, suffix, delimiter, tsid, precision, startChar: vm.startChar, increment: vm.Increment);
 
                         else if (entity is Arc2 arc)
 						{
@@ -238,7 +239,7 @@ namespace CYLAVIO.Helpers
 							// Half of EndParam is taken as the arc midpoint, which assumes the
 							// parameter runs from 0 to EndParam.
 							var midP = arc.GetPointAtParameter(arc.EndParam / 2);
-							LabelArc(l, arc.Length, midP, contType, bf, type, tO, lP, alp, th, ll, scalefactor, prefix, suffix, delimiter, tsid, precision, startCharNum: vm.StartChar);
+							LabelArc(l, arc.Length, midP, contType, bf, type, tO, lP, alp, th, ll, scalefactor, prefix, suffix, delimiter, tsid, precision, startCharNum: vm.startChar);
 						}
 					}
 					
@@ -307,7 +308,7 @@ namespace CYLAVIO.Helpers
 			var l = new Line(start, end);
 			double th = textHeight;
 
-			// The offset side flips when the line runs right to left, so Inside and Outside stay
+			// The offset side flips when the line runs right to left, so AboveSegment and BelowSegment stay
 			// on the same visual side whatever the drawing direction.
 			if (l.StartPoint.X > l.EndPoint.X) th = -th;
 
@@ -315,7 +316,7 @@ namespace CYLAVIO.Helpers
 			if (l.Length == 0) return;
 
 			//offset the line
-			if (lP == LabelPosition.Inside)
+			if (lP == LabelPosition.AboveSegment)
 			{
 				using (var oL = (Line)l.GetOffsetCurves(th)[0])
 				{
@@ -323,7 +324,7 @@ namespace CYLAVIO.Helpers
 					l.EndPoint = oL.EndPoint;
 				}
 			}
-			else if (lP == LabelPosition.Outside)
+			else if (lP == LabelPosition.BelowSegment)
 			{
 				using (var oL = (Line)l.GetOffsetCurves(-th)[0])
 				{
@@ -349,7 +350,7 @@ namespace CYLAVIO.Helpers
 					var length = Math.Round(l.Length, precision) * scalefactor;
 					bearingStr = pStr + length + suffix;
 				
-					if (contType == LabelContentType.Arc_Length)
+					if (contType == LabelContentType.Distances)
 					{
 						txt = bearingStr;
 					}
@@ -357,34 +358,32 @@ namespace CYLAVIO.Helpers
 					{
 						txt = Annotation_Helper.GetBearingString(l, bf, type, precision);
 					}
-					else if (contType == LabelContentType.Text_Bearing)
+					else if (contType == LabelContentType.DistancesAndBearings)
 					{
 						txt = bearingStr + delimiter + Annotation_Helper.GetBearingString(l, bf, type, precision);
 					}
-					else if (contType == LabelContentType.Bearing_Text)
+					else if (contType == LabelContentType.BearingsAndDistances)
 					{
 						txt = Annotation_Helper.GetBearingString(l, bf, type, precision) + delimiter + bearingStr;
 					}
-					else if (contType == LabelContentType.NumericSuffix)
+					else if (contType == LabelContentType.RunningNumbers)
 					{
 						txt = startNum.ToString();
 						startNum += increment;
 					}
-					else if (contType == LabelContentType.Character)
+					else if (contType == LabelContentType.RunningCharacters)
 					{
 						txt = startChar;
 					}	
 
-				// The text is set up here but never appended to any block table record in this
-				// method.
 				dbText.TextString = txt;
 				dbText.Height = textHeight;
 				dbText.Layer = LabelLayer;
 
-				if (tO == TextOrientation.BottomTop) dbText.Rotation = 0;
-				else if (tO == TextOrientation.LeftRight)
+				if (tO == TextOrientation.Upright) dbText.Rotation = 0;
+				else if (tO == TextOrientation.Aligned)
 				{
-					// LeftRight turns text pointing into the right half-plane back by π. Angles in
+					// Aligned turns text pointing into the right half-plane back by π. Angles in
 					// (π/2, 3π/2] are kept as they are.
 					if (rotAngle <= (Math.PI * 0.5) || rotAngle > (Math.PI * 1.5))
 						rotAngle -= Math.PI;
@@ -402,7 +401,8 @@ namespace CYLAVIO.Helpers
 				label.Dispose();
 			}
 			start = end;
-			dbText.TextString = "";
+			// The label goes into the current space.
+			CYLAVIO.Modify.Entity.AddToCurrentSpace(dbText);
 
 		}
 		public static void LabelArc(Line line, double arcLength, Point3d arcMid, LabelContentType contType, BearingFormat bf, BearingType type, TextOrientation tO, LabelPosition lP, ArcLabelPosition alp, double textHeight, string LabelLayer, double scalefactor, string prefix, string suffix, string delimiter, ObjectId tsId, int precision = 2, int startNum = 1, string startCharNum = "A", int increment = 1)
@@ -411,16 +411,16 @@ namespace CYLAVIO.Helpers
 			Point3d end = line.EndPoint;
 			var dbText = new DBText();
 
-			// Any position other than CtoE or StoE leaves a default Line with both points at the
+			// Any position other than MidPointOfArc or MidpointOfChord leaves a default Line with both points at the
 			// origin.
 			var l = new Line();
-			if (alp == ArcLabelPosition.CtoE)
+			if (alp == ArcLabelPosition.MidPointOfArc)
 			{
-				// The CtoE chord is centred on the arc midpoint and spans twice the chord vector:
+				// The MidPointOfArc chord is centred on the arc midpoint and spans twice the chord vector:
 				// arcMid ± Delta.
 				l = new Line(arcMid - line.Delta, arcMid + line.Delta);
 			}
-			else if (alp == ArcLabelPosition.StoE)
+			else if (alp == ArcLabelPosition.MidpointOfChord)
 			{
 				l = new Line(start, end);
 			}
@@ -429,7 +429,7 @@ namespace CYLAVIO.Helpers
 
 			if (l.StartPoint.X > l.EndPoint.X) th = -th;
 
-			if (lP == LabelPosition.Inside)
+			if (lP == LabelPosition.AboveSegment)
 			{
 				using (var oL = (Line)l.GetOffsetCurves(th)[0])
 				{
@@ -437,7 +437,7 @@ namespace CYLAVIO.Helpers
 					l.EndPoint = oL.EndPoint;
 				}
 			}
-			else if (lP == LabelPosition.Outside)
+			else if (lP == LabelPosition.BelowSegment)
 			{
 				using (var oL = (Line)l.GetOffsetCurves(-th)[0])
 				{
@@ -460,7 +460,7 @@ namespace CYLAVIO.Helpers
 					var length = Math.Round(arcLength, precision) * scalefactor;
 					bearingStr = pStr + length + suffix;
 
-					if (contType == LabelContentType.Arc_Length)
+					if (contType == LabelContentType.Distances)
 					{
 						txt = bearingStr;
 					}
@@ -468,21 +468,21 @@ namespace CYLAVIO.Helpers
 					{
 						txt = Annotation_Helper.GetBearingString(l, bf, type, precision);
 					}
-					else if (contType == LabelContentType.Text_Bearing)
+					else if (contType == LabelContentType.DistancesAndBearings)
 					{
 						txt = bearingStr + delimiter + Annotation_Helper.GetBearingString(l, bf, type, precision);
 					}
-					else if (contType == LabelContentType.Bearing_Text)
+					else if (contType == LabelContentType.BearingsAndDistances)
 					{
 						txt = Annotation_Helper.GetBearingString(l, bf, type, precision) + delimiter + bearingStr;
 					}
-					else if (contType == LabelContentType.NumericSuffix)
+					else if (contType == LabelContentType.RunningNumbers)
 					{
 						// The post-increment only changes the local copy; LabelPolySegments
 						// advances the shared counter itself.
 						txt = startNum++.ToString();
 					}
-					else if (contType == LabelContentType.Character)
+					else if (contType == LabelContentType.RunningCharacters)
 					{
 						txt = startCharNum;
 					}
@@ -492,8 +492,8 @@ namespace CYLAVIO.Helpers
 				dbText.Height = textHeight;
 				dbText.Layer = LabelLayer;
 
-				if (tO == TextOrientation.BottomTop) dbText.Rotation = 0;
-				else if (tO == TextOrientation.LeftRight)
+				if (tO == TextOrientation.Upright) dbText.Rotation = 0;
+				else if (tO == TextOrientation.Aligned)
 				{
 					if (rotAngle <= (Math.PI * 0.5) || rotAngle > (Math.PI * 1.5))
 						rotAngle -= Math.PI;
@@ -510,7 +510,7 @@ namespace CYLAVIO.Helpers
 			{
 				label.Dispose();
 			}
-			dbText.TextString = "";
+			CYLAVIO.Modify.Entity.AddToCurrentSpace(dbText);
 
 		}
 		#endregion
@@ -529,14 +529,14 @@ namespace CYLAVIO.Helpers
 			// the sum fall in (π/2, 5π/2].
 			if (angle >= (Math.PI * 2)) angle -= (Math.PI * 2);
 
-			if (type == BearingType.Azimuth)
+			if (type == BearingType.WholeCircle)
 			{
-				if (format == BearingFormat.Degrees)
+				if (format == BearingFormat.DecimalDegrees)
 				{
 					double num = Math.Round(angle * 180 / Math.PI, precision);
 					s = (num.ToString() + "\u00b0");
 				}
-				else if (format == BearingFormat.Gons)
+				else if (format == BearingFormat.Gradients)
 				{
 					// Gons scale a full turn to 400: π/2 gives 100.
 					double num = Math.Round(angle * 400 / (Math.PI * 2), precision);
@@ -554,12 +554,12 @@ namespace CYLAVIO.Helpers
 					s = string.Format("{0}\u00b0{1}'{2}\"", deg.Degrees, deg.Minutes, Math.Round(deg.Seconds, precision));
 				}
 			}
-			else if (type == BearingType.Quadrant)
+			else if (type == BearingType.Reduced)
 			{
 				// The quadrant boundaries are exact comparisons, so a near-cardinal value such as
 				// 89.9999999 falls into the NE branch instead of producing "E".
 				double newAngle = angle * 360 / (Math.PI * 2);
-				if (format == BearingFormat.Degrees)
+				if (format == BearingFormat.DecimalDegrees)
 				{
 					if (newAngle == 0) s = "N";
 					else if (newAngle > 0 && newAngle < 90) s = "N" + Math.Round(newAngle, precision) + "\u00b0" + "E";

@@ -707,8 +707,10 @@ namespace CYLAVIO.ViewModels
             Settings.defaultLblpSettings.startNum = startNum;
             Settings.defaultLblpSettings.suffix = Suffix;
             Settings.defaultLblpSettings.textOrientation = SelectedTextOrientation;
-            // The dialog closes only after all settings have been written.
+            // The dialog closes only after all settings have been written; the segments the user
+            // picks are then labelled with them.
             CloseAction();
+            Helpers.Annotation_Helper.LabelEntities(this);
         }
 
         public Action CloseAction { get; set; }

@@ -53,6 +53,7 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             InitializeComponent();
             vm = sbVm == null ? new ViewModels.Cartography_VMs.ScaleBarVM(justSelect) : sbVm;
+            vm.JustSelect = justSelect;
 
             this.Title = SlotHolder076.FormatValue(StringTable.ReadInternedString(66281));
             OkButton.Content = SlotHolder076.FormatValue(StringTable.ReadInternedString(33642));
@@ -167,6 +168,24 @@ namespace CYLAVIO.Views.Cartography_Views
                 this.vm.Close();
             }
             this.vm.SelectBtnClicked = ResourceConstants.ReadInt32(39524) != 0;
+            // Outside the select-only use the bar is drawn; a bar being modified is replaced by
+            // the new one at its place.
+            if (!this.vm.JustSelect)
+            {
+                if (!this.vm.Id.IsNull)
+                {
+                    Teigha.DatabaseServices.Database db = Application.DocumentManager.MdiActiveDocument.Database;
+                    using (Teigha.DatabaseServices.Transaction tr = db.TransactionManager.StartTransaction())
+                    {
+                        var old = (Teigha.DatabaseServices.BlockReference)tr.GetObject(this.vm.Id, Teigha.DatabaseServices.OpenMode.ForWrite);
+                        this.vm.InsertionCoordinates = old.Position;
+                        this.vm.HasInsertionPoint = true;
+                        old.Erase();
+                        tr.Commit();
+                    }
+                }
+                SymbolPlacer.InsertScaleBar(this.vm, out System.Collections.Generic.List<Teigha.DatabaseServices.Entity> entities);
+            }
         }
 
         private void ComboBox_Loaded(object sender, System.Windows.RoutedEventArgs e)
