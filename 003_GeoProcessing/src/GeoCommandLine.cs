@@ -174,6 +174,7 @@ namespace GeoProcessing
                             {
                                 worker.CancelAsync();
                             }
+                            System.Threading.Thread.Sleep(250);
                         }
                         break;
 
@@ -292,22 +293,14 @@ namespace GeoProcessing
                         double right = Convert.ToDouble(args[7]);
                         double top = Convert.ToDouble(args[8]);
                         // World file layout: [0] is pixel width, [3] is pixel height (normally
-                        // negative), and [4]/[5] are the upper-left X/Y. The int cast truncates
-                        // toward zero, which snaps the extent to the pixel grid. Example: origin X
-                        // 100, pixel width 0.5, left 103.2 gives column (3.2/0.5)=6.4→6, so
-                        // snappedLeft = 100+6*0.5 = 103.
-                        int leftColumn = (int)((left - worldFile[4]) / worldFile[0]);
-                        // The absolute value of [3] is used, so rows count downward from the top
-                        // whether [3] is stored negative or positive.
-                        int topRow = (int)((worldFile[5] - top) / Math.Abs(worldFile[3]));
-                        double snappedLeft = worldFile[4] + leftColumn * worldFile[0];
-                        double snappedTop = worldFile[5] - topRow * Math.Abs(worldFile[3]);
+                        // negative), and [4]/[5] are the centre of the upper-left pixel.
                         double pixelWidth = worldFile[0];
                         double pixelHeight = Math.Abs(worldFile[3]);
                         WarpRasterToExtent(clipInput, clipOutput, left, bottom, right, top, pixelWidth, pixelHeight, worldFile);
-                        // The output world file keeps the input's pixel sizes and uses the snapped
-                        // corner, not the requested one, so it lines up with the source grid.
-                        WriteWorldFile(clipOutputWorldFile, worldFile[0], worldFile[3], snappedLeft, snappedTop);
+                        // The output world file keeps the input's pixel sizes and gives the centre
+                        // of the cut raster's upper-left pixel, whose corner is the requested
+                        // left/top.
+                        WriteWorldFile(clipOutputWorldFile, worldFile[0], worldFile[3], left + pixelWidth / 2, top - pixelHeight / 2);
                         Console.WriteLine("Output: " + clipOutput);
                         break;
 
@@ -448,9 +441,10 @@ namespace GeoProcessing
             {
                 for (int col = 0; col < targetWidth; col += 1)  // 遍歷目標影像的每一列  
                 {
-                    // 使用逆矩陣計算目標影像座標對應到的原影像座標  
-                    double srcX = invA * (col + minX) + invB * (row + minY) + invE;  // 計算對應的 x 座標  
-                    double srcY = invC * (col + minX) + invD * (row + minY) + invF;  // 計算對應的 y 座標  
+                    // 使用逆矩陣計算目標影像座標對應到的原影像座標 (at the pixel's centre, so a
+                    // turn or flip maps it inside the source pixel, not onto its far edge)
+                    double srcX = invA * (col + 0.5 + minX) + invB * (row + 0.5 + minY) + invE;  // 計算對應的 x 座標  
+                    double srcY = invC * (col + 0.5 + minX) + invD * (row + 0.5 + minY) + invF;  // 計算對應的 y 座標  
 
                     // 如果計算出的座標位於原影像範圍內，則將對應的像素色彩複製到新影像  
                     if (srcX >= 0 && srcX < width && srcY >= 0 && srcY < height)
@@ -488,8 +482,9 @@ namespace GeoProcessing
             }
             else
             {
-                double left = worldFile[4];
-                double top = worldFile[5];
+                // The image's edges lie half a pixel outside the centre of its upper-left pixel.
+                double left = worldFile[4] - worldFile[0] / 2;
+                double top = worldFile[5] - worldFile[3] / 2;
                 // The right/bottom edges come from origin plus size times pixel size. With a
                 // negative [3], bottom ends up below top, which is what the yMin < bottom test
                 // assumes.
@@ -679,7 +674,7 @@ namespace GeoProcessing
             {
                 writer.WriteLine(values[0]);
                 writer.WriteLine(values[3]);
-                writer.WriteLine(values[0]);
+                writer.WriteLine(values[2]);
                 writer.WriteLine(values[1]);
                 writer.WriteLine(values[4]);
                 writer.WriteLine(values[5]);
@@ -955,6 +950,7 @@ namespace GeoProcessing
 
             clippedLayer.Dispose();//清理記憶體
             clippedSource.Dispose();//清理記憶體
+            contourSource.Dispose();//清理記憶體
             clipGeometry.Dispose();//清理記憶體
 
             layer.Dispose(); //清理記憶體
@@ -963,19 +959,18 @@ namespace GeoProcessing
         }
 
         /// <summary>
-        /// Builds contour levels on multiples of interval that are strictly above ceil(minValue)
-        /// and at or below floor(maxValue). Example: min 12.3, max 57.8, interval 10: start 13,
-        /// shift 10-3=7, levels 20,30,40,50. When start is already a multiple, the first level is
-        /// one interval above it.
+        /// Builds contour levels on multiples of interval that are strictly above minValue and at
+        /// or below maxValue. Example: min 12.3, max 57.8, interval 10: shift 10-2.3=7.7, levels
+        /// 20,30,40,50. When min is already a multiple, the first level is one interval above it.
         /// </summary>
         public static System.Collections.Generic.List<double> GenerateContourLevels(double minValue, double maxValue, double interval, double offset = 0)
         {
             System.Collections.Generic.List<double> levels = new System.Collections.Generic.List<double>();
 
-            double start = System.Math.Ceiling(minValue);
+            double start = minValue;
             double shift = interval - start % interval;
 
-            double end = System.Math.Floor(maxValue);
+            double end = maxValue;
             double level = start + offset + shift;
 
             while (level <= end)
@@ -1048,8 +1043,8 @@ namespace GeoProcessing
             var values = new System.Collections.Generic.Dictionary<string, object>
             {
                 { "FileName", path },
-                { "Left Bottom", System.Math.Round(left, 4) + "   " + System.Math.Round(top, 4) },
-                { "Right Top", System.Math.Round(right, 4) + "   " + System.Math.Round(bottom, 4) },
+                { "Left Bottom", System.Math.Round(left, 4) + "   " + System.Math.Round(bottom, 4) },
+                { "Right Top", System.Math.Round(right, 4) + "   " + System.Math.Round(top, 4) },
                 { "Resolution_X", width },
                 { "Resolution_Y", height },
                 { "Cell Size_X", cellSizeX },
@@ -1326,6 +1321,7 @@ namespace GeoProcessing
 
                 clippedLayer.Dispose();
                 clippedSource.Dispose();
+                contourSource.Dispose();
                 dataset.Dispose();
             }
             catch (System.Exception ex)

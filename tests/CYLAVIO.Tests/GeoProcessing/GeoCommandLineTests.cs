@@ -59,15 +59,15 @@ namespace CYLAVIO.Tests.GeoProcessing
             return path;
         }
 
-        private static string PointsFile(string folder)
+        private static string PointsFile(string folder, double rise = 1)
         {
-            // A 11 x 11 lattice, 10 m apart, on the plane z = 100 + x/10 + y/100 (local x, y).
+            // A 11 x 11 lattice, 10 m apart, on the plane z = 100 + (x/10 + y/100) * rise (local x, y).
             List<string> lines = new List<string>();
             for (int i = 0; i <= 10; i++)
             {
                 for (int j = 0; j <= 10; j++)
                 {
-                    lines.Add((1000 + i * 10) + "," + (2000 + j * 10) + "," + (100 + i + j * 0.1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    lines.Add((1000 + i * 10) + "," + (2000 + j * 10) + "," + (100 + (i + j * 0.1) * rise).ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             string path = Path.Combine(folder, "points.csv");
@@ -104,8 +104,8 @@ namespace CYLAVIO.Tests.GeoProcessing
         {
             string folder = GdalBindingTests.NewFolder();
             JObject json = JObject.Parse(Run(folder, "-getattr", SmallRaster(folder, "dem.tif")));
-            Assert.Equal("1000   2000", (string)json["Left Bottom"]);
-            Assert.Equal("1020   1985", (string)json["Right Top"]);
+            Assert.Equal("1000   1985", (string)json["Left Bottom"]);
+            Assert.Equal("1020   2000", (string)json["Right Top"]);
             Assert.Equal(4, (int)json["Resolution_X"]);
             Assert.Equal(3, (int)json["Resolution_Y"]);
             Assert.Equal(5.0, (double)json["Cell Size_Y"]);
@@ -159,6 +159,8 @@ namespace CYLAVIO.Tests.GeoProcessing
             Run(folder, "-get_contour", PointsFile(folder));
             List<Feature> contours = ReadFeatures(Path.Combine(folder, "test.shp"));
             Assert.True(contours.Select(f => f.GetFieldAsDouble("Elev")).Distinct().Count() >= 8);
+            // The uncut contours are kept in con.shp, whose data source is closed so it reads back.
+            Assert.True(ReadFeatures(Path.Combine(folder, "con.shp")).Count >= contours.Count);
             foreach (Feature contour in contours)
             {
                 Geometry line = contour.GetGeometryRef();
@@ -169,6 +171,9 @@ namespace CYLAVIO.Tests.GeoProcessing
                     Assert.InRange(line.GetY(i), 2000.0 - 1e-6, 2100.0 + 1e-6);
                 }
             }
+            // A site with less than a metre of relief still gets its ten steps.
+            Run(folder, "-get_contour", PointsFile(folder, 0.05));
+            Assert.True(ReadFeatures(Path.Combine(folder, "test.shp")).Select(f => f.GetFieldAsDouble("Elev")).Distinct().Count() >= 8);
             Directory.Delete(folder, true);
         }
 
@@ -176,9 +181,16 @@ namespace CYLAVIO.Tests.GeoProcessing
         public void WarpWritesOnePointPerPixelCornerInsideThePolygon()
         {
             string folder = GdalBindingTests.NewFolder();
-            Run(folder, "-warp", SmallRaster(folder, "dem.tif"), "999_2001;1011_2001;1011_1989;999_1989");
+            string raster = SmallRaster(folder, "dem.tif");
+            Run(folder, "-warp", raster, "999_2001;1011_2001;1011_1989;999_1989");
             List<Feature> points = ReadFeatures(Path.Combine(folder, "my_points.shp"));
             Assert.Equal(new double[] { 1, 2, 3, 5, 6, 7, 9, 10, 11 }, points.Select(p => p.GetFieldAsDouble("Z")).OrderBy(z => z));
+            // The main thread waits for the worker's completion line before the program ends (a
+            // loop without a pause let it end first in about one run of five).
+            for (int run = 0; run < 12; run++)
+            {
+                Assert.Contains("Done!. Result = done", Run(folder, "-warp", raster, ""));
+            }
             Directory.Delete(folder, true);
         }
 
@@ -193,6 +205,8 @@ namespace CYLAVIO.Tests.GeoProcessing
             List<Feature> contours = ReadFeatures(Path.Combine(folder, "my_con.shp"));
             Assert.Equal(1.5, Assert.Single(contours).GetFieldAsDouble("Elev"));
             Assert.Equal(1010.0, contours[0].GetGeometryRef().GetX(0), 3);
+            // All the lines, uncut, stay in my_points.shp, whose data source is closed so it reads back.
+            Assert.Equal(new[] { 1.5, 2.5 }, ReadFeatures(Path.Combine(folder, "my_points.shp")).Select(f => f.GetFieldAsDouble("Elev")).OrderBy(z => z));
             Directory.Delete(folder, true);
         }
 
@@ -211,7 +225,7 @@ namespace CYLAVIO.Tests.GeoProcessing
             dataset.GetRasterBand(1).ReadRaster(0, 1, 8, 1, row, 8, 1, 0, 0);
             Assert.Equal(new double[] { 5, 6, 7, 8, 105, 106, 107, 108 }, row);
             dataset.Dispose();
-            Assert.Equal(new[] { "1000", "2000", "1000", "5", "0", "-5" }, File.ReadAllLines(Path.ChangeExtension(merged, "json")));
+            Assert.Equal(new[] { "1000", "2000", "0", "5", "0", "-5" }, File.ReadAllLines(Path.ChangeExtension(merged, "json")));
             Directory.Delete(folder, true);
         }
 
@@ -220,7 +234,8 @@ namespace CYLAVIO.Tests.GeoProcessing
         {
             string folder = GdalBindingTests.NewFolder();
             string raster = SmallRaster(folder, "dem.tif");
-            File.WriteAllLines(Path.Combine(folder, "dem.tfw"), new[] { "5", "0", "0", "-5", "1000", "2000" });
+            // A standard world file: lines 5 and 6 hold the centre of the upper-left pixel.
+            File.WriteAllLines(Path.Combine(folder, "dem.tfw"), new[] { "5", "0", "0", "-5", "1002.5", "1997.5" });
             string clipped = Path.Combine(folder, "cut.tif");
             Assert.Contains("Output: " + clipped, Run(folder, "-clip", raster, clipped, "1005", "1985", "1015", "1995"));
             Dataset dataset = OSGeo.GDAL.Gdal.Open(clipped, Access.GA_ReadOnly);
@@ -228,7 +243,11 @@ namespace CYLAVIO.Tests.GeoProcessing
             dataset.GetRasterBand(1).ReadRaster(0, 0, 2, 2, values, 2, 2, 0, 0);
             Assert.Equal(new double[] { 6, 7, 10, 11 }, values);
             dataset.Dispose();
-            Assert.Equal(new[] { "5.0000000000", "0", "0", "-5.0000000000", "1005.0000000000", "1995.0000000000" }, File.ReadAllLines(Path.Combine(folder, "cut.tfw")));
+            Assert.Equal(new[] { "5.0000000000", "0", "0", "-5.0000000000", "1007.5000000000", "1992.5000000000" }, File.ReadAllLines(Path.Combine(folder, "cut.tfw")));
+            // The whole image, edge to edge, lies inside the image.
+            string whole = Path.Combine(folder, "whole.tif");
+            Assert.Contains("Output: " + whole, Run(folder, "-clip", raster, whole, "1000", "1985", "1020", "2000"));
+            Assert.Equal(new[] { "1002.5000000000", "1997.5000000000" }, File.ReadAllLines(Path.Combine(folder, "whole.tfw")).Skip(4));
             Directory.Delete(folder, true);
         }
 
@@ -260,14 +279,31 @@ namespace CYLAVIO.Tests.GeoProcessing
             Assert.Equal(300u, FreeImage.GetResolutionX(warped));
             Assert.Equal(new byte[] { 180, 200, 7 }, new[] { corner.rgbRed, corner.rgbGreen, corner.rgbBlue });
             FreeImage.Unload(warped);
+
+            // A quarter turn moves every pixel: none is lost and no white edge is added.
+            Assert.Equal("1", Run(folder, "-png", input, output, "0,-1,0,1,0,0").Trim());
+            warped = FreeImage.Load(FREE_IMAGE_FORMAT.FIF_BMP, output, FREE_IMAGE_LOAD_FLAGS.DEFAULT);
+            List<int> turned = new List<int>();
+            for (uint y = 0; y < FreeImage.GetHeight(warped); y++)
+            {
+                for (uint x = 0; x < FreeImage.GetWidth(warped); x++)
+                {
+                    FreeImage.GetPixelColor(warped, x, y, out RGBQUAD color);
+                    turned.Add(color.rgbRed * 1000 + color.rgbGreen);
+                }
+            }
+            FreeImage.Unload(warped);
+            Assert.Equal(Enumerable.Range(0, 12).Select(i => i % 4 * 60 * 1000 + i / 4 * 100).OrderBy(c => c), turned.OrderBy(c => c));
             Directory.Delete(folder, true);
         }
 
         [Fact]
-        public void ContourLevelsAreMultiplesOfTheIntervalStrictlyAboveTheRoundedMinimum()
+        public void ContourLevelsAreMultiplesOfTheIntervalStrictlyAboveTheMinimum()
         {
             Assert.Equal(new List<double> { 20, 30, 40, 50 }, (List<double>)Call("GenerateContourLevels", 12.3, 57.8, 10.0, 0.0));
             Assert.Equal(new List<double> { 20, 30 }, (List<double>)Call("GenerateContourLevels", 10.0, 30.0, 10.0, 0.0));
+            // A level between the minimum and the next whole number is kept.
+            Assert.Equal(new List<double> { 20, 30, 40, 50 }, (List<double>)Call("GenerateContourLevels", 19.5, 57.8, 10.0, 0.0));
         }
 
         [Fact]
