@@ -84,8 +84,7 @@ namespace DotNetExamples {
 
                 // Create a second panel with a row holding one button.
                 var panel2 = RibbonPanel.Create();
-                // This panel gets no ElementID before registering, so the registry's ID-based
-                // duplicate check and lookup for it rest on its default ID.
+                panel2.ElementID = "The_Panel2";
                 CuiMacroRegistry.Instance().Add(panel2);
                 panel2.Name = "The_Panel2";
                 panel2.CommandLine = string.Format("^C^C{0} ", panel2.Name);
@@ -135,6 +134,11 @@ namespace DotNetExamples {
                     // Remove looks up the registered element by its ElementID and strips it from
                     // the workspace and profile.
                     ExCUI.CuiMacroRegistry.Instance().Remove(oElPanel);
+                }
+
+                MenuMacroBase oElPanel2 = profile.Elements.Find("The_Panel2");
+                if (oElPanel2 != null) {
+                    ExCUI.CuiMacroRegistry.Instance().Remove(oElPanel2);
                 }
 
                 MenuMacroBase oElTab = profile.Elements.Find("The_Tab");

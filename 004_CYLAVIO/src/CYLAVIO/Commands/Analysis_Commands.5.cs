@@ -45,7 +45,7 @@ namespace CYLAVIO.Commands
             TypedValue[] tvsource = new TypedValue[1];
             // The DXF start-type filter limits the pick to these four kinds. Other types that are
             // not handled below are never selected.
-            tvsource.SetValue(new TypedValue((int)DxfCode.Start, "POLYLINE,CIRCLE,LINE,ARC"), 0);
+            tvsource.SetValue(new TypedValue((int)DxfCode.Start, "LWPOLYLINE,CIRCLE,LINE,ARC"), 0);
             SelectionFilter sespFilter_Source = new SelectionFilter(tvsource);
 
             PromptSelectionResult res;

@@ -37,7 +37,7 @@ namespace CYLAVIO.Commands
             }
             PromptSelectionOptions selOpts = new PromptSelectionOptions();
             TypedValue[] filList = new TypedValue[1] {
-                new TypedValue((int)DxfCode.Operator, "<OR")
+                new TypedValue((int)DxfCode.Start, "POINT,INSERT")
             };
             SelectionFilter filter = new SelectionFilter(filList);
             PromptSelectionResult selRes = ed.GetSelection(selOpts, filter);

@@ -68,13 +68,7 @@ namespace CYLAVIO.Commands
                     var obj = tr.GetObject(saString, OpenMode.ForRead);
                     Entity objectHolder = (Entity)obj;
 
-                    // Each selected polyline is swapped for the object that owns it, and that
-                    // owner is what gets grouped, measured and reported; the "as" cast gives null
-                    // if the owner is not an Entity.
-                    var Zero = tr.GetObject(objectHolder.OwnerId, OpenMode.ForRead) as Entity;
-
-
-                    allEntity.Add(Zero);
+                    allEntity.Add(objectHolder);
                 }
 
 

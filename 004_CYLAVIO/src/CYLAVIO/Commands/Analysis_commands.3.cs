@@ -41,7 +41,7 @@ namespace CYLAVIO.Commands
 
             TypedValue[] filterlist =
             {
-                new TypedValue((int)DxfCode.Start, "LINE,LWPOLYLINE,POLYLINE,SPLINE,ARC,ELLIPSE,CIRCLE,MLEADER")
+                new TypedValue((int)DxfCode.Start, "POINT,INSERT")
             };
 
             PromptSelectionResult ssPrompt = EditorCmd.GetSelection(ed, SelectionFilter.CreateFilter(filterlist));

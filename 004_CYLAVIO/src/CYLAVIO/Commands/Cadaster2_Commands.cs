@@ -728,12 +728,14 @@ namespace CYLAVIO.Commands
                     }
                 }
 
-                // Plots smaller than the minimum area are passed to HandleError with the boundary
-                // setting and the xdata filter.
+                // Every plot is drawn on the boundary layer with the xdata filter; plots smaller
+                // than the minimum area go through HandleError, which draws them in red.
                 foreach (SP_Polyline area in data)
                 {
                     if (area.getArea() < Settings.XdataApps.INDI_PLOT_MIN_AREA)
                         area.HandleError(Settings.Cadaster_Settings.PLOT_BOUNDARY, filter);
+                    else
+                        area.getPolyline(true).AppendXData(Settings.Cadaster_Settings.PLOT_BOUNDARY, filter);
                 }
 
 

@@ -1,0 +1,76 @@
+// Faults mended in commands of CYLAVIO/Commands, through the code behind their licence checks.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CYLAVIO.Commands;
+using CYLAVIO.Models.Cadaster;
+using DotNetExamples;
+using LanlaZa.ApplicationServices;
+using LanlaZa.Internal.Windows;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Commands
+{
+    [Collection("Console")]
+    public class CommandFaultTests
+    {
+        private static List<Polyline> ModelSpacePolylines(Database db)
+        {
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
+                List<Polyline> list = ms.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<Polyline>().ToList();
+                tr.Commit();
+                return list;
+            }
+        }
+
+        [Fact]
+        public void FrontageDivisionDrawsEveryPlot()
+        {
+            Console.SetOut(new StringWriter());
+            Database db = Application.DocumentManager.Add("").Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
+                var boundary = new LayerTableRecord { Name = CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY };
+                layers.Add(boundary);
+                tr.AddNewlyCreatedDBObject(boundary, true);
+                tr.Commit();
+            }
+            var lot = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 20, 0), new Point3d(0, 20, 0) });
+            // The front runs along the lot's south side, with a vertex every unit: SplitPolylines
+            // takes the distance along the front as the index of its segment.
+            var front = new SP_Polyline(Enumerable.Range(0, 11).Select(x => new Point3d(x, 0, 0)).ToList());
+            Cadaster2_Commands.doDFG_CuttingAction(lot, front, 2.5, false);
+            List<Polyline> plots = ModelSpacePolylines(db);
+            // Three cuts at 2.5, 5 and 7.5 along the front give four plots, each drawn (not only those
+            // under the minimum area) as a closed outline on the boundary layer.
+            Assert.Equal(4, plots.Count);
+            Assert.All(plots, p => Assert.True(p.Closed && p.Layer == CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY));
+        }
+
+        [Fact]
+        public void RibbonTabDeleteTakesBothPanelsSoCreateAddsThemOnce()
+        {
+            // The commands run as the host runner runs them; the profile they change is read here.
+            Console.SetOut(new StringWriter());
+            Application.DocumentManager.Add("");
+            CuiProfile profile = CuiProfile.GetCurrent();
+            for (int round = 0; round < 2; round++)
+            {
+                ExCUI.ExCuiCreateRibbonTab();
+                Assert.Equal(2, profile.RibbonPanels.Count());
+                Assert.Equal(2, profile.ActiveWorkspace.Panels.Count());
+                ExCUI.ExCuiDeleteRibbonTab();
+                Assert.Empty(profile.RibbonPanels);
+                Assert.Empty(profile.ActiveWorkspace.Panels);
+                Assert.Empty(profile.RibbonTabs);
+            }
+        }
+    }
+}
