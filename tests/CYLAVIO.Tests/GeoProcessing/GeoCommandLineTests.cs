@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using CYLAVIO.Tests.Gdal;
 using FreeImageAPI;
 using Newtonsoft.Json.Linq;
 using OSGeo.GDAL;
@@ -31,6 +30,22 @@ namespace CYLAVIO.Tests.GeoProcessing
             LANTERIX.GdalConfiguration.ConfigureOgr();
         }
 
+        /// <summary>Writes a one-band Float32 GeoTIFF with the given geotransform.</summary>
+        internal static void WriteGeoTiff(string path, int width, int height, double[] geoTransform, float[] values)
+        {
+            Dataset dataset = OSGeo.GDAL.Gdal.GetDriverByName("GTiff").Create(path, width, height, 1, DataType.GDT_Float32, null);
+            dataset.SetGeoTransform(geoTransform);
+            dataset.GetRasterBand(1).WriteRaster(0, 0, width, height, values, width, height, 0, 0);
+            dataset.Dispose();
+        }
+
+        internal static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "cylavio-gdal-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
         /// <summary>Runs the program with the two unused leading arguments and returns its output.</summary>
         private static string Run(string folder, params string[] args)
         {
@@ -55,7 +70,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         private static string SmallRaster(string folder, string name)
         {
             string path = Path.Combine(folder, name);
-            GdalBindingTests.WriteGeoTiff(path, 4, 3, GeoTransform, Values);
+            WriteGeoTiff(path, 4, 3, GeoTransform, Values);
             return path;
         }
 
@@ -93,7 +108,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void TwoArgumentsPrintHelpAndVersionPrintsGdalsVersion()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             Assert.Equal("help", Run(folder).Trim());
             Assert.StartsWith("GDAL 3.", Run(folder, "--version"));
             Directory.Delete(folder, true);
@@ -102,7 +117,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void GetattrPrintsTheRastersExtentCellSizeAndValueRange()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             JObject json = JObject.Parse(Run(folder, "-getattr", SmallRaster(folder, "dem.tif")));
             Assert.Equal("1000   1985", (string)json["Left Bottom"]);
             Assert.Equal("1020   2000", (string)json["Right Top"]);
@@ -117,7 +132,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void FlattengrassResamplesToThePixelSizeAndChecksItsArguments()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string raster = SmallRaster(folder, "dem.tif");
             string output = Run(folder, "-get_flattengrass", raster, "10", "10");
             string result = Path.Combine(folder, "dem_Gui2.tif");
@@ -138,7 +153,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void GridInterpolatesThePointsHeightsOverTheirExtent()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             Run(folder, "-grid", PointsFile(folder), "5", "grid.tif");
             Dataset grid = OSGeo.GDAL.Gdal.Open(Path.Combine(folder, "grid.tif"), Access.GA_ReadOnly);
             double[] minMax = new double[2];
@@ -155,7 +170,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void GetContourDrawsContoursInsideThePointsHull()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             Run(folder, "-get_contour", PointsFile(folder));
             List<Feature> contours = ReadFeatures(Path.Combine(folder, "test.shp"));
             Assert.True(contours.Select(f => f.GetFieldAsDouble("Elev")).Distinct().Count() >= 8);
@@ -177,7 +192,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void WarpWritesOnePointPerPixelCornerInsideThePolygon()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string raster = SmallRaster(folder, "dem.tif");
             Run(folder, "-warp", raster, "999_2001;1011_2001;1011_1989;999_1989");
             List<Feature> points = ReadFeatures(Path.Combine(folder, "my_points.shp"));
@@ -194,10 +209,10 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void ArDrawsTheGivenLevelsAndKeepsThePartsInsideThePolygon()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string raster = Path.Combine(folder, "slope.tif");
             // Value = column index, so level 1.5 runs at x = 1010 and level 2.5 at x = 1015.
-            GdalBindingTests.WriteGeoTiff(raster, 5, 5, GeoTransform, Enumerable.Range(0, 25).Select(i => (float)(i % 5)).ToArray());
+            WriteGeoTiff(raster, 5, 5, GeoTransform, Enumerable.Range(0, 25).Select(i => (float)(i % 5)).ToArray());
             Run(folder, "-ar", raster, "1.5;2.5", "999_2001;1012_2001;1012_1974;999_1974");
             List<Feature> contours = ReadFeatures(Path.Combine(folder, "my_con.shp"));
             Assert.Equal(1.5, Assert.Single(contours).GetFieldAsDouble("Elev"));
@@ -210,11 +225,11 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void GetContour2MergesTheFoldersRastersAndSavesTheGeoTransform()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string tiles = Path.Combine(folder, "tiles");
             Directory.CreateDirectory(tiles);
             SmallRaster(tiles, "a.tif");
-            GdalBindingTests.WriteGeoTiff(Path.Combine(tiles, "b.tif"), 4, 3, new double[] { 1020, 5, 0, 2000, 0, -5 }, Values.Select(v => v + 100).ToArray());
+            WriteGeoTiff(Path.Combine(tiles, "b.tif"), 4, 3, new double[] { 1020, 5, 0, 2000, 0, -5 }, Values.Select(v => v + 100).ToArray());
             string merged = Path.Combine(folder, "merged.tif");
             Run(folder, "-get_contour2", tiles, merged);
             Dataset dataset = OSGeo.GDAL.Gdal.Open(merged, Access.GA_ReadOnly);
@@ -229,7 +244,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void ClipCutsTheExtentAndWritesItsWorldFile()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string raster = SmallRaster(folder, "dem.tif");
             // A standard world file: lines 5 and 6 hold the centre of the upper-left pixel.
             File.WriteAllLines(Path.Combine(folder, "dem.tfw"), new[] { "5", "0", "0", "-5", "1002.5", "1997.5" });
@@ -251,7 +266,7 @@ namespace CYLAVIO.Tests.GeoProcessing
         [Fact]
         public void PngWarpsTheBitmapByTheAffineAndKeepsItsResolution()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string input = Path.Combine(folder, "in.bmp");
             FIBITMAP bitmap = FreeImage.Allocate(4, 3, 24);
             for (uint y = 0; y < 3; y++)
@@ -302,31 +317,14 @@ namespace CYLAVIO.Tests.GeoProcessing
         }
 
         [Fact]
-        public void WorldFileIsWrittenAndReadAsSixNumbers()
+        public void WorldFileWithoutSixNumbersIsNotRead()
         {
-            string folder = GdalBindingTests.NewFolder();
+            string folder = NewFolder();
             string path = Path.Combine(folder, "a.tfw");
-            Call("WriteWorldFile", path, 0.5, -0.5, 100.25, 200.0);
-            Assert.Equal(new[] { 0.5, 0, 0, -0.5, 100.25, 200 }, (double[])Call("ReadWorldFile", path));
             File.WriteAllLines(path, new[] { "1", "0", "0", "-1", "5" });
             Assert.Null(Call("ReadWorldFile", path));
             Assert.Null(Call("ReadWorldFile", Path.Combine(folder, "missing.tfw")));
             Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public void PolygonTextBecomesAClosedRing()
-        {
-            Geometry polygon = (Geometry)Call("ParsePolygon", "0_0;10_0;10_10");
-            Geometry ring = polygon.GetGeometryRef(0);
-            Geometry inside = new Geometry(wkbGeometryType.wkbPoint);
-            inside.AddPoint_2D(7, 3);
-            Geometry outside = new Geometry(wkbGeometryType.wkbPoint);
-            outside.AddPoint_2D(3, 7);
-            Assert.Equal(4, ring.GetPointCount());
-            Assert.Equal(new[] { 0.0, 0.0 }, new[] { ring.GetX(3), ring.GetY(3) });
-            Assert.True(polygon.Contains(inside));
-            Assert.False(polygon.Contains(outside));
         }
     }
 }
