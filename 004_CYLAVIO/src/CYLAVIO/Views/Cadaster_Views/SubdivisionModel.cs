@@ -101,12 +101,18 @@ namespace CYLAVIO.Views.Cadaster_Views
             {
                 List<double> areas = new List<double>();
                 // Each residual mode turns plot area and residual into a cut list.
-                // The model supplies LeftAreaPlots and LeftResidual, and no branch
-                // runs when the mode matches none listed.
+                // The model supplies LeftAreaPlots and LeftResidual, the whole plots
+                // of the area typed and what is left over, and no branch runs when
+                // the mode matches none listed.
+                LeftAreaPlots = (int)(LeftTotalArea / LeftPlotArea);
+                LeftResidual = LeftTotalArea - LeftAreaPlots * LeftPlotArea;
                 if (LeftResidualMode == ResidualMode.Separate)
                 {
                     for (var nn = 0; nn < LeftAreaPlots; nn++)
                         areas.Add(LeftPlotArea);
+                    // As on the right: with no residual the last cut is dropped, the
+                    // remaining piece being a full plot already.
+                    if (LeftResidual == 0) areas.RemoveAt(areas.Count - 1);
                     ppl = PolylineCutter.SplitPolyline(Left, Ppl, areas, POPT, 0);
                 }
                 else if (LeftResidualMode == ResidualMode.Split)
@@ -190,6 +196,8 @@ namespace CYLAVIO.Views.Cadaster_Views
             else if (IsRightArea)
             {
                 List<double> areas = new List<double>();
+                RightAreaPlots = (int)(RightTotalArea / RightPlotArea);
+                RightResidual = (int)(RightTotalArea - RightAreaPlots * RightPlotArea);
                 if (RightResidualMode == ResidualMode.Separate)
                 {
                     for (var nn = 0; nn < RightAreaPlots; nn++)
