@@ -9,14 +9,16 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
     {
         public UnitAPU AreaUnit { get; set; }
         public string Handle { get; set; }
-        public int Increment { get; set; }
-        public bool IsAlphabetic { get; set; }
+        /// <summary>The step between the labels of consecutive lots; the window has no box for it.</summary>
+        public int Increment { get; set; } = 1;
+        /// <summary>Lettered or numbered labels: the window's radio buttons set both, starting from the saved choice.</summary>
+        public bool IsAlphabetic { get; set; } = !CYLAVIO.Settings.Cadaster_Settings.NumericValue;
         public int LotNumber { get; set; }
         public string LotName { get; set; }
         public UnitLANNODEX LengthUnit { get; set; }
         public double TextSize { get; set; }
         public Teigha.Colors.Color TextColor { get; set; }
-        public bool NumericValue { get; set; }
+        public bool NumericValue { get; set; } = CYLAVIO.Settings.Cadaster_Settings.NumericValue;
         public string Prefix { get; set; }
         public Action RequestClose { get; set; }
         public string Suffix { get; set; }

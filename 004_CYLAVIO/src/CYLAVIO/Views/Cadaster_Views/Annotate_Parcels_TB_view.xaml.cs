@@ -68,11 +68,14 @@ namespace CYLAVIO.Views.Cadaster_Views
         private void RadioButton_Click(object sender, RoutedEventArgs e)
         {
             // Each radio click replaces the rule on the number binding, so the check always
-            // matches the current choice.
+            // matches the current choice, and tells the view model which labels to write: the
+            // first button numbers the lots, the second letters them.
             Binding binding = BindingOperations.GetBinding(this.NumberTextBox, TextBox.TextProperty);
             binding.ValidationRules.Clear();
             RadioButton rb = sender as RadioButton;
-            if (rb.Name == "rbtnAuto")
+            DataContext_Value.IsAlphabetic = rb == SecondRadioButton;
+            DataContext_Value.NumericValue = !DataContext_Value.IsAlphabetic;
+            if (DataContext_Value.IsAlphabetic)
             {
                 AutoAnnotateValidationRule validationRule = new AutoAnnotateValidationRule();
                 binding.ValidationRules.Add(validationRule);
