@@ -69,8 +69,9 @@ namespace CYLAVIO.Views.Cadaster_Views
                 // Convert.ToByte throws OverflowException when the colour index is negative or
                 // above 255.
                 byte rgbColors = Convert.ToByte(color);
-                int rgbHex = Convert.ToInt32(rgbColors);
-                // Example: an index of 5 gives rcolor 5.
+                int rgbHex = Teigha.Colors.EntityColor.LookUpRgb(rgbColors);
+                // The palette colour is packed as 0xRRGGBB, so rcolor takes the low (blue) byte
+                // and bcolor the red one; index 1 gives red 255.
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;
@@ -100,7 +101,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                 }
                 short color = obj.Color.ColorIndex;
                 byte rgbColors = Convert.ToByte(color);
-                int rgbHex = Convert.ToInt32(rgbColors);
+                int rgbHex = Teigha.Colors.EntityColor.LookUpRgb(rgbColors);
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;
@@ -132,7 +133,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                 }
                 short color = obj.Color.ColorIndex;
                 byte rgbColors = Convert.ToByte(color);
-                int rgbHex = Convert.ToInt32(rgbColors);
+                int rgbHex = Teigha.Colors.EntityColor.LookUpRgb(rgbColors);
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;
@@ -160,7 +161,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                 }
                 short color = obj.Color.ColorIndex;
                 byte rgbColors = Convert.ToByte(color);
-                int rgbHex = Convert.ToInt32(rgbColors);
+                int rgbHex = Teigha.Colors.EntityColor.LookUpRgb(rgbColors);
                 long rcolor = (long)(rgbHex & 0xFF);
                 long gcolor = (long)(rgbHex & 0xFF00) >> 8;
                 long bcolor = (long)(rgbHex & 0xFF0000) >> 16;

@@ -181,7 +181,7 @@ namespace CYLAVIO.Views.Cartography_Views
                 // Convert.ToByte throws OverflowException for any index above 255 or below 0.
                 short color = ((LanlaZa.Windows.ColorDialog)dialog).Color.ColorIndex;
                 byte b = Convert.ToByte(color);
-                int i = Convert.ToInt32(b);
+                int i = Teigha.Colors.EntityColor.LookUpRgb(b);
                 long red = i & 0xFF;
                 long green = (i >> 8) & 0xFF;
                 long blue = i >> 16;

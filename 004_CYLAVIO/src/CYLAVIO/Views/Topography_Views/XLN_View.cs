@@ -73,7 +73,7 @@ namespace CYLAVIO.Views.Topography_Views
             if (cd.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
             // BYLAYER, BYBLOCK and true colours are only reported on the command line. Only a
             // colour chosen by index changes the model.
-            if (!cd.Color.IsByColor)
+            if (!cd.Color.IsByAci)
             {
                 if (cd.Color.IsByLayer)
                 {
@@ -94,7 +94,7 @@ namespace CYLAVIO.Views.Topography_Views
                 // Convert.ToByte throws OverflowException when ColorIndex is outside 0 to 255, and
                 // that exception is not caught here.
                 byte colorByte = Convert.ToByte(lwcd);
-                int Acarc_AlFlt_Mask = Convert.ToInt32(colorByte);
+                int Acarc_AlFlt_Mask = Teigha.Colors.EntityColor.LookUpRgb(colorByte);
                 // The channels are read from the integer with masks and shifts: bits 0 to 7 give
                 // blue, bits 8 to 15 give green, and bits 16 and up give red.
                 long B = ((Acarc_AlFlt_Mask & 0x000000FF));
@@ -120,12 +120,12 @@ namespace CYLAVIO.Views.Topography_Views
             Button button = sender as Button;
             ColorDialog cd = new ColorDialog();
             if (cd.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
-            if (cd.Color.IsByColor)
+            if (cd.Color.IsByAci)
             {
                 short lwcd = cd.Color.ColorIndex;
                 // Convert.ToByte throws OverflowException when ColorIndex is outside 0 to 255.
                 byte colorByte = Convert.ToByte(lwcd);
-                int Acarc_AlFlt_Mask = Convert.ToInt32(colorByte);
+                int Acarc_AlFlt_Mask = Teigha.Colors.EntityColor.LookUpRgb(colorByte);
                 long B = ((Acarc_AlFlt_Mask & 0x000000FF));
                 long G = ((Acarc_AlFlt_Mask & 0x0000FF00) >> 8);
                 long R = (Acarc_AlFlt_Mask >> 16);
