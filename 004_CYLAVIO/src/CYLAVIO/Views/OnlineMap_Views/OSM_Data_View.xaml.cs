@@ -107,7 +107,8 @@ namespace CYLAVIO.Views.OnlineMap_Views
                     query += $"nwr[waterway]({bbox});";
                 if (ImportParks)
                     query += $"nwr[leisure=park]({bbox});";
-                query += ");out geom;";
+                // The recursion adds the nodes of the ways, which the decoder reads as elements.
+                query += ");(._;>;);out geom;";
 
                 var requestUrl = "https://overpass-api.de/api/interpreter?data=" + Uri.EscapeDataString(query);
 
@@ -196,7 +197,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
                 {
                     var pnts = new List<Point3d>();
                     var key = "";
-                    var isClosed = true;
+                    var isClosed = false;
                     var Name = string.Empty;
                     foreach (var node in element["nodes"])
                     {
@@ -207,10 +208,10 @@ namespace CYLAVIO.Views.OnlineMap_Views
                             pnts.Add(points[id]);
                     }
 
-                    //if first and last points are the same, the path is open
+                    //if first and last points are the same, the path is closed
                     if(pnts.Count > 1)
                         if(pnts.First().DistanceTo(pnts.Last()) < 0.00001)
-                            isClosed = false;
+                            isClosed = true;
 
                     var tg = element["tags"];
                     if (tg is JObject)
