@@ -492,16 +492,15 @@ namespace CYLAVIO.Views.CRS_Views
             Document acCurDoc = Application.DocumentManager.MdiActiveDocument;
             Database db  = acCurDoc.Database;
             Editor ed = acCurDoc.Editor;
-            // Preview needs at least three control points or an existing parameter set. With fewer
-            // than three points it still runs when transformParameters is set, so the parameter
-            // array is the real precondition for indexing [0]..[4] below.
+            // Preview needs at least three control points or an existing parameter set; the image
+            // is placed by the parameters the fit below returns.
             if (ImageViewModel.images.Count < 3 && ImageViewModel.transformParameters == null) { return; }
 
             // Path.ChangeExtension replaces only the last extension, so "site.png" becomes
             // "site._preview.tif" beside the source image. This file is deleted at the end of the
             // method whether or not the transform succeeded.
             string output_img = Path.ChangeExtension(ImageViewModel.imagePath, "_preview.tif");
-            bool okay = GeometryHelpers.RunGeodeticTransform(ImageViewModel.imagePath, output_img, ImageViewModel.transformParameters, ImageViewModel.images.ToList()).Item1;
+            var (okay, fitted) = GeometryHelpers.RunGeodeticTransform(ImageViewModel.imagePath, output_img, ImageViewModel.transformParameters, ImageViewModel.images.ToList());
             ClearTransients();
 
             if (okay)
@@ -515,7 +514,7 @@ namespace CYLAVIO.Views.CRS_Views
                     double heightUnits;
                     (pUnits, heightUnits) = DocumentExtensions.GetImagePixelSize(acCurDoc, ImageViewModel.imagePath);
 
-                    double[] transformParameter = ImageViewModel.transformParameters;
+                    double[] transformParameter = fitted;
                     double iorg_x;
                     double iorg_y;
                     (iorg_x, iorg_y) = GeometryHelpers.SolveAffineOffsets(transformParameter[0], transformParameter[1], transformParameter[2], transformParameter[3], transformParameter[4], transformParameter[5], pUnits, heightUnits);
