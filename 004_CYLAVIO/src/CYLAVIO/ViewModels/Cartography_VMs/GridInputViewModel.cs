@@ -80,11 +80,10 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
             MeridianMin = Properties.Settings.Default.MeridianMin;
             MeridianSec = Properties.Settings.Default.MeridianSec;
 
-            // Spacing is measured from the projection's East and North values to the first corner,
-            // not between the two corners, so the second corner does not affect the proposed axis
-            // spacing or the ratio below.
-            double xSpacing = Math.Abs(Projection.FalseEasting - firstCorner.X);
-            double ySpacing = Math.Abs(Projection.FalseNorthing - firstCorner.Y);
+            // Spacing is measured between the two picked corners, so the proposed axis spacing and
+            // the ratio below follow the rectangle the grid is drawn in.
+            double xSpacing = Math.Abs(secondCorner.X - firstCorner.X);
+            double ySpacing = Math.Abs(secondCorner.Y - firstCorner.Y);
             // MajorGridSize divides the span into that many major divisions; for example a 1000
             // unit span with MajorGridSize 4 proposes 250 per division. A zero setting yields
             // Infinity or NaN here.
