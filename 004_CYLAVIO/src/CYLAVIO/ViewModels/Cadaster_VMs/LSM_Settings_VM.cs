@@ -566,9 +566,9 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             // The dialog closes before the settings are applied. CloseAction must be set by the
             // view before OK can run, or this call throws.
             CloseAction();
-            // Text styles and label flags go only to Cadaster_Settings here. At startup they are
-            // read from the drawing record, or the style falls back to the first style in the
-            // list.
+            // Text styles go only to Cadaster_Settings and the drawing record here. At startup they
+            // are read from the drawing record, or the style falls back to the first style in the
+            // list; the label flags are also kept in the user settings below.
             Cadaster_Settings.TS_PARCEL = selTsParcelID;
             Cadaster_Settings.TS_AREA = selTsArea;
             Cadaster_Settings.TS_EDGE = selTsEdge;
@@ -591,6 +591,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
             ProcessOpenProject();
 
             //settings file
+            Properties.Settings.Default.placeParcelIdLabels = LabelParcelID;
             Properties.Settings.Default.placeAreaLabels = LabelArea;
             Properties.Settings.Default.placeEdgeLabels = LabelEdges;
             // A height of 0 saved here comes back as 2.0 on the next load.
