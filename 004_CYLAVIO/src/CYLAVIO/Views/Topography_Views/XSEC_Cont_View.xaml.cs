@@ -139,9 +139,10 @@ namespace CYLAVIO.Views.Topography_Views
             // The file dialog is shown on every checkbox click, before the checked state is
             // examined.
             var result = dlg.ShowDialog();
-            if (ExportCheckBox.IsChecked == true)
+            // Unticking the box turns the export off; ticking it exports to the file chosen.
+            if (ExportCheckBox.IsChecked != true)
             {
-                ExportCheckBox.IsChecked = true;
+                XConts_vm.IsChecked = false;
             }
             else
             {
@@ -153,7 +154,7 @@ namespace CYLAVIO.Views.Topography_Views
                 }
                 else
                 {
-                    ExportCheckBox.IsChecked = !false;
+                    ExportCheckBox.IsChecked = false;
                     XConts_vm.IsChecked = !true;
                 }
 
