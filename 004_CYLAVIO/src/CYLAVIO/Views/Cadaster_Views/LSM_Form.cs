@@ -20,9 +20,8 @@ namespace CYLAVIO.Views.Cadaster_Views
 
         /// <summary>
         /// Builds the panel: it picks the button icons and grid colours for the active theme, wires
-        /// the grid events and loads the lot list. The active document is captured once here. The
-        /// double-click handlers below select, zoom and highlight in that document, not in
-        /// whichever document is active when the click happens.
+        /// the grid events and loads the lot list. The double-click handlers below select, zoom
+        /// and highlight in the document active when the click happens, whose lots the list shows.
         /// </summary>
         public LSM_Form()
         {
@@ -149,7 +148,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                         {
                             // Order matters: the implied selection is set first, then the lot is
                             // zoomed into view with a 1.5 factor, then it is highlighted.
-                            activeDocument.Editor.SetImpliedSelection(selection);
+                            LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(selection);
                             LSMQueriesHelper.ZoomToLot(objectId, 1.5);
                             LSMQueriesHelper.HighlightLot(objectId);
                         }
@@ -176,7 +175,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                         Teigha.DatabaseServices.ObjectId[] selection = new Teigha.DatabaseServices.ObjectId[] { objectId };
                         try
                         {
-                            activeDocument.Editor.SetImpliedSelection(selection);
+                            LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(selection);
                             LSMQueriesHelper.ZoomToLot(objectId, 1.5);
                             LSMQueriesHelper.HighlightLot(objectId);
                         }
