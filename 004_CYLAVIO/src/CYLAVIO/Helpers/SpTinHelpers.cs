@@ -75,7 +75,8 @@ namespace CYLAVIO.Helpers
 
         /// <summary>
         /// Draws the mesh's faces (those whose centre lies inside boundary, if given) on the surface's
-        /// layer, tagged with its name and key, and stores its lowest and highest elevation.
+        /// layer, tagged as the TIN manager's list reads a surface (name, lowest and highest
+        /// elevation) and with its key, and stores its lowest and highest elevation.
         /// </summary>
         public static (double, double) UpdateTinQueryValues(IMesh mesh, TinMetadataHelper.TinMetadata meta, Point3dCollection boundary = null)
         {
@@ -90,6 +91,8 @@ namespace CYLAVIO.Helpers
             var xdata = new ResultBuffer(
                 new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.xDataTinApp),
                 new TypedValue((int)DxfCode.ExtendedDataAsciiString, meta.Name),
+                new TypedValue((int)DxfCode.ExtendedDataReal, meta.MinZ),
+                new TypedValue((int)DxfCode.ExtendedDataReal, meta.MaxZ),
                 new TypedValue((int)DxfCode.ExtendedDataAsciiString, meta.Guid));
             Drawing.drawFacesSingleClass(faces, meta.LayerName, xdata);
             TinMetadataHelper.StoreTINMetadata(meta);

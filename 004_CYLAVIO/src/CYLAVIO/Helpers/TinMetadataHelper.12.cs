@@ -24,7 +24,7 @@ namespace CYLAVIO.Helpers
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
             var ed = Application.DocumentManager.MdiActiveDocument.Editor;
-            // Keep the current CURSORSIZE so it can be restored once an edge has been found.
+            // Keep the current CURSORSIZE so it can be restored once the face has been picked.
             var originalCursor = Application.GetSystemVariable("CURSORSIZE");
             Application.SetSystemVariable("CURSORSIZE", 5);
 
@@ -33,6 +33,8 @@ namespace CYLAVIO.Helpers
             peo.AddAllowedClass(typeof(Teigha.DatabaseServices.Face), true);
 
             var per = ed.GetEntity(peo);
+            // The pick is over, so the cursor size is restored on every path that follows.
+            Application.SetSystemVariable("CURSORSIZE", originalCursor);
             // Only Cancel returns early. Any other non-OK status goes on to read xdata from the
             // ObjectId this result holds.
             if (per.Status == PromptStatus.Cancel)                    // user pressed Esc
@@ -128,9 +130,6 @@ namespace CYLAVIO.Helpers
                         finally { line?.Dispose(); }
                     }
                     tr.Commit();
-                    // The cursor size is restored only on this path. Every earlier return leaves
-                    // CURSORSIZE at 5.
-                    Application.SetSystemVariable("CURSORSIZE", originalCursor);
 
                     return closestSegment;
                 }

@@ -47,7 +47,7 @@ namespace CYLAVIO.Helpers
                         var triangles = ExtractTinFaces(faces);
 
                         // Use a HashSet for faster duplicate checks
-                        var unique = new HashSet<Point3d>(new PointToleranceComparer(6));
+                        var unique = new HashSet<Point3d>(new PointToleranceComparer(1e-6));
 
                         int totalFaces = triangles.Count;
                         for (int i = 0; i < totalFaces; i++)

@@ -61,9 +61,10 @@ namespace CYLAVIO.Helpers
                             {
                                 // A four-item XData buffer keeps the surface name as the second
                                 // field of its fourth item, split on character code 5; a shorter
-                                // buffer keeps it as the second item.
+                                // buffer, or a fourth item without that separator, keeps it as the
+                                // second item.
                                 segments = array[3].Value.ToString().Split(new char[] { (char)05 });
-                                name = segments[1];
+                                name = segments.Length > 1 ? segments[1] : array[1].Value.ToString();
                             } else if (array.Length >= 2)
                             {
                                 name = array[1].Value.ToString();
@@ -140,8 +141,9 @@ namespace CYLAVIO.Helpers
                                 {
                                     segments = array[3].Value.ToString().Split(new char[] { (char)05 });
                                     // The name is the second field after splitting on character
-                                    // code 5, so the fourth item must hold at least one separator.
-                                    name = segments[1];
+                                    // code 5; a fourth item without a separator (such as the
+                                    // highest elevation) leaves it as the second item.
+                                    name = segments.Length > 1 ? segments[1] : array[1].Value.ToString();
                                 } else if (array.Length >= 2)
                                 {
                                     name = array[1].Value.ToString();

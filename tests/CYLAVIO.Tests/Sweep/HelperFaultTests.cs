@@ -1,0 +1,102 @@
+// Faults of the helpers that the TIN manager, the segment labels and the 3D polyline offset rest
+// on, each run through the code the job's button or command calls, on a drawing of the host
+// stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CYLAVIO.Enums;
+using CYLAVIO.Helpers;
+using CYLAVIO.Models.Topography;
+using CYLAVIO.Settings;
+using CYLAVIO.Views.Topography_Views;
+using LanlaZa.ApplicationServices;
+using Singletons;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Sweep
+{
+    [Collection("Console")]
+    public class HelperFaultTests
+    {
+        private static Database NewDrawing(string input = "")
+        {
+            Console.SetIn(new StringReader(input));
+            Console.SetOut(new StringWriter());
+            return Application.DocumentManager.Add("").Database;
+        }
+
+        private static List<T> InModelSpace<T>(Database db) where T : DBObject
+        {
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+                return ((BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead))
+                    .Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<T>().ToList();
+        }
+
+        [Fact]
+        public void ManagerExtractsEveryVertexOfASurfaceTaggedWithFourValues()
+        {
+            Database db = NewDrawing();
+            // A 2 x 1 strip of four faces, vertices one unit apart, tagged (application, name,
+            // lowest, highest) as the manager's list reads a surface.
+            var p = new[] { new Point3d(0, 0, 10), new Point3d(1, 0, 11), new Point3d(2, 0, 12),
+                            new Point3d(0, 1, 13), new Point3d(1, 1, 14), new Point3d(2, 1, 15) };
+            var tris = new[] { (0, 1, 4), (0, 4, 3), (1, 2, 5), (1, 5, 4) };
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                foreach (var (a, b, c) in tris)
+                {
+                    var f = new Face(p[a], p[b], p[c], p[c], true, true, true, true);
+                    ms.AppendEntity(f);
+                    tr.AddNewlyCreatedDBObject(f, true);
+                    f.XData = new ResultBuffer(new TypedValue(1001, XdataApps.xDataTinApp), new TypedValue(1000, "North"),
+                        new TypedValue(1040, 10.0), new TypedValue(1040, 15.0));
+                }
+                tr.Commit();
+            }
+
+            TinDataset tds = TinCommands2.LoadTinDatasets().Single(t => t.Name == "North");
+            // Its faces are found by name (the fourth value holds no name field), and no vertex
+            // is merged with a neighbour one unit away.
+            List<Point3d> points = ModelSpaceManager_CMD.ExtractPoints(tds);
+            Assert.Equal(6, points.Count);
+            Assert.All(p, q => Assert.Contains(q, points));
+        }
+
+        [Fact]
+        public void EditedSurfaceIsRedrawnAsTheManagersListReadsIt()
+        {
+            Database db = NewDrawing();
+            var polygon = new TriangleNet.Geometry.Polygon();
+            polygon.Add(new TriangleNet.Geometry.Vertex(0, 0) { Z = 5 });
+            polygon.Add(new TriangleNet.Geometry.Vertex(10, 0) { Z = 7 });
+            polygon.Add(new TriangleNet.Geometry.Vertex(10, 10) { Z = 9 });
+            polygon.Add(new TriangleNet.Geometry.Vertex(0, 10) { Z = 6 });
+            var mesh = TriangleNet.Geometry.ExtensionMethods.Triangulate(polygon);
+            var meta = new TinMetadataHelper.TinMetadata { Name = "South", Guid = "South", LayerName = "TIN_South" };
+
+            // What an edit of the TIN manager ends with: the surface's faces drawn again.
+            SpTinHelpers.UpdateTinQueryValues(mesh, meta);
+
+            TinDataset tds = TinCommands2.LoadTinDatasets().Single(t => t.Name == "South");
+            Assert.Equal((5.0, 9.0), (tds.minZ, tds.maxZ));
+            Assert.Equal(2, tds.Faces.Count);
+        }
+
+        [Fact]
+        public void PickingAnEdgeToSwapRestoresTheCursorSize()
+        {
+            NewDrawing("*cancel*\n");
+            Application.SetSystemVariable("CURSORSIZE", 20);
+
+            // The swap-edges job's pick, cancelled.
+            Assert.Null(TinMetadataHelper.SelectEdgeFromFaceUsingPickedPoint("North"));
+
+            Assert.Equal(20, Application.GetSystemVariable("CURSORSIZE"));
+        }
+    }
+}
