@@ -88,6 +88,64 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
+        public void OffsetOfA3dPolylineKeepsEachVertexHeightAcrossAStraightRun()
+        {
+            Database db = NewDrawing();
+            ObjectId id;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                var pl = new Polyline3d(Poly3dType.SimplePoly, new Point3dCollection(), false);
+                id = ms.AppendEntity(pl);
+                tr.AddNewlyCreatedDBObject(pl, true);
+                // Three vertices in line along X, then a turn north.
+                foreach (var v in new[] { new Point3d(0, 0, 1), new Point3d(5, 0, 2), new Point3d(10, 0, 3), new Point3d(10, 10, 4) })
+                {
+                    var vertex = new PolylineVertex3d(v);
+                    pl.AppendVertex(vertex);
+                    tr.AddNewlyCreatedDBObject(vertex, true);
+                }
+                tr.Commit();
+            }
+
+            // What OFFPL3_SP runs past its licence check.
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                Poly3dOffsetHelper.CreateOffsetOf3dPolyline((Polyline3d)tr.GetObject(id, OpenMode.ForWrite), 1);
+                tr.Commit();
+            }
+
+            Polyline3d offset = InModelSpace<Polyline3d>(db).Single(p => p.ObjectId != id);
+            List<Point3d> vertices;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+                vertices = offset.Cast<ObjectId>().Select(v => ((PolylineVertex3d)tr.GetObject(v, OpenMode.ForRead)).Position).ToList();
+            Assert.Equal(new[] { 1.0, 2, 3, 4 }, vertices.Select(v => v.Z));
+            // The straight run's middle vertex is moved one unit to the side, like its ends.
+            Assert.Equal(5, vertices[1].X, 9);
+            Assert.Equal(1, Math.Abs(vertices[1].Y), 9);
+            Assert.Equal(vertices[0].Y, vertices[1].Y, 9);
+        }
+
+        [Fact]
+        public void SegmentLabelsReadLeftToRightAtTheChosenPrecision()
+        {
+            Database db = NewDrawing();
+            var pl = new Polyline();
+            pl.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
+            pl.AddVertexAt(1, new Point2d(1.24, 0), 0, 0, 0);
+            pl.AddVertexAt(2, new Point2d(1.24, 5), 0, 0, 0);
+            pl.AddVertexAt(3, new Point2d(0, 5), 0, 0, 0);
+
+            // Lengths in feet (scale 0.3048) to two decimals, aligned with the segments.
+            Annotation_Helper.LabelPolySegments(pl, LabelContentType.Distances, BearingFormat.DecimalDegrees, BearingType.WholeCircle, TextOrientation.Aligned, LabelPosition.OnSegment, ArcLabelPosition.MidPointOfArc, 1, "0", 0.3048, "", "", ",", ObjectId.Null, 2);
+
+            var labels = InModelSpace<DBText>(db);
+            Assert.Equal(new[] { "0.38", "1.52", "0.38" }, labels.Select(t => t.TextString));
+            // East and west runs both read left to right; the north run reads upwards.
+            Assert.Equal(new[] { 0, Math.PI / 2, 0 }, labels.Select(t => t.Rotation));
+        }
+
+        [Fact]
         public void PickingAnEdgeToSwapRestoresTheCursorSize()
         {
             NewDrawing("*cancel*\n");

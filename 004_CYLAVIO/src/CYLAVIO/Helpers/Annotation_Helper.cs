@@ -344,10 +344,9 @@ namespace CYLAVIO.Helpers
 					var txt = "";
 					string pStr = prefix;
 					string bearingStr;
-					// The length is rounded before it is scaled, so the scale factor can bring
-					// back digits beyond the chosen precision. For example, 1.235 at precision 2
-					// gives 1.24, and 1.24 × 0.3048 gives 0.377952.
-					var length = Math.Round(l.Length, precision) * scalefactor;
+					// The length is scaled, then rounded to the chosen precision. For example,
+					// 1.24 × 0.3048 at precision 2 gives 0.38.
+					var length = Math.Round(l.Length * scalefactor, precision);
 					bearingStr = pStr + length + suffix;
 				
 					if (contType == LabelContentType.Distances)
@@ -383,9 +382,9 @@ namespace CYLAVIO.Helpers
 				if (tO == TextOrientation.Upright) dbText.Rotation = 0;
 				else if (tO == TextOrientation.Aligned)
 				{
-					// Aligned turns text pointing into the right half-plane back by π. Angles in
-					// (π/2, 3π/2] are kept as they are.
-					if (rotAngle <= (Math.PI * 0.5) || rotAngle > (Math.PI * 1.5))
+					// Aligned turns text pointing into the left half-plane, angles in (π/2, 3π/2],
+					// back by π so it reads left to right; other angles are kept as they are.
+					if (rotAngle > (Math.PI * 0.5) && rotAngle <= (Math.PI * 1.5))
 						rotAngle -= Math.PI;
 					dbText.Rotation = rotAngle;
 				}
@@ -457,7 +456,7 @@ namespace CYLAVIO.Helpers
 					var txt = "";
 					string pStr = prefix;
 					string bearingStr;
-					var length = Math.Round(arcLength, precision) * scalefactor;
+					var length = Math.Round(arcLength * scalefactor, precision);
 					bearingStr = pStr + length + suffix;
 
 					if (contType == LabelContentType.Distances)
@@ -495,7 +494,7 @@ namespace CYLAVIO.Helpers
 				if (tO == TextOrientation.Upright) dbText.Rotation = 0;
 				else if (tO == TextOrientation.Aligned)
 				{
-					if (rotAngle <= (Math.PI * 0.5) || rotAngle > (Math.PI * 1.5))
+					if (rotAngle > (Math.PI * 0.5) && rotAngle <= (Math.PI * 1.5))
 						rotAngle -= Math.PI;
 					dbText.Rotation = rotAngle;
 				}

@@ -55,12 +55,10 @@ namespace CYLAVIO.Helpers
                 }
 
                 // Both offset segments are extended, so a corner still meets when the offset lines
-                // fall short of each other. Only the first intersection is used.
+                // fall short of each other. Only the first intersection is used; segments in line
+                // meet at the offset of their shared vertex.
                 Point3dCollection pt3ds = ls1.IntersectWith(ls2, Intersect.ExtendBoth);
-                if (pt3ds.Count > 0)
-                {
-                    polyline.Add(pt3ds[0]);
-                }
+                polyline.Add(pt3ds.Count > 0 ? pt3ds[0] : ls1.EndPoint);
             }
             polyline.Add(lines.Last().GetOffsetCurves(offset).EndPoint);
 
@@ -68,10 +66,8 @@ namespace CYLAVIO.Helpers
             {
                 // 拼完后保持跟带拐角的顶点一样的Z值
                 Point3d point = polyline[i];
-                // Index i of the offset list is matched to index i of the source vertices. This
-                // only lines up while every inner corner added exactly one intersection. A
-                // parallel pair that yields no intersection shifts later heights by one and can
-                // run past the end of points.
+                // Index i of the offset list is matched to index i of the source vertices: every
+                // inner corner adds exactly one point.
                 Point3d curvePoint = points[i];
                 polyline[i] = point.SetZ(curvePoint.Z);
             }
@@ -103,10 +99,7 @@ namespace CYLAVIO.Helpers
                 }
 
                 Point3dCollection pt3ds = ls1.IntersectWith(ls2, Intersect.ExtendBoth);
-                if (pt3ds.Count > 0)
-                {
-                    node.Add(pt3ds[0]);
-                }
+                node.Add(pt3ds.Count > 0 ? pt3ds[0] : ls1.EndPoint);
             }
             node.Add(lines.Last().GetOffsetCurves(offset).EndPoint);
 
