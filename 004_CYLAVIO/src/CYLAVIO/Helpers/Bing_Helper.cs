@@ -143,9 +143,9 @@ namespace CYLAVIO.Helpers
             string points = "";
             foreach (LatLon ll in llList)
             {
-                // Each point is written as "lat,lon,". The default culture formats the numbers, so
-                // a culture with a comma decimal separator would mix commas into the list.
-                points += ll.lat + "," + ll.lon + ",";
+                // Each point is written as "lat,lon,", the numbers with a decimal point whatever
+                // the culture, so they can't mix with the separating commas.
+                points += ll.lat.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + ll.lon.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             }
             // This drops the trailing comma. With an empty list, points is "" and Substring(0, -1)
             // throws before any request is sent.
@@ -187,9 +187,8 @@ namespace CYLAVIO.Helpers
                 // empty list throws an index error, which the WebException handler below does not
                 // catch.
                 var results = obj.resourceSets[0].resources[0].elevations;
-                // The loop keeps the values at even indexes only, so the returned list holds every
-                // other value in the response rather than one entry per input point.
-                for (int i = 0; i < results.Count(); i += 2)
+                // The response holds one elevation per input point, in order.
+                for (int i = 0; i < results.Count(); i += 1)
                 {
                     elev.Add(Convert.ToDouble(results[i]));
                 }
@@ -218,9 +217,9 @@ namespace CYLAVIO.Helpers
         /// </returns>
         public async static Task<double> getGeoidN(LatLon ll)
         {
-            // The coordinates go straight into the query string, formatted with the current
-            // culture.
-            string strMapArea = ll.lat + "," + ll.lon;
+            // The coordinates go straight into the query string, with a decimal point whatever
+            // the culture.
+            string strMapArea = ll.lat.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + ll.lon.ToString(System.Globalization.CultureInfo.InvariantCulture);
             string reqUrl = "https://dev.virtualearth.net/REST/v1/Elevation/List?points=" + strMapArea + "&heights=geoid&key=" + BingMapCommands.StatusMessage;
             // N stays 0 on any error. A returned 0 is therefore either a real geoid height or a
             // failed request.

@@ -50,7 +50,6 @@ namespace CYLAVIO.Helpers
         public static double[,] InvertMatrix(double[,] matrix)
         {
             int length = matrix.GetLength(0);
-            length += 1;
             double[,] IM = new double[length, 2 * length];
             double[,] RES;
             for (int i = 0; i < length; i += 1)

@@ -250,10 +250,9 @@ namespace CYLAVIO.Helpers
                                 Point3d offset = dbPoint.Position;
                                 point0 = new Point2d(offset.X, offset.Y); //オフセット位置を設定
                                 TriFace face = faceList.getPointTriFace(point0); //原点 (origin) を含む三角形を探す
-                                // A point outside every triangle ends the whole command here. The
-                                // transaction is then disposed without Commit, so nothing drawn so
-                                // far in this run is kept and no source is erased.
-                                if (face == null) return;
+                                // A point outside every triangle is skipped and, like a curve
+                                // with no profile, not erased; the others are still draped.
+                                if (face == null) continue;
                                 double h = face.getZ(point0); // Ｚ座標を計算する。
 
                                 Point3d p = new Point3d(dbPoint.Position.X, dbPoint.Position.Y, h); // 投影後の点位置
@@ -271,9 +270,8 @@ namespace CYLAVIO.Helpers
                                 Point3d offset = dbText.Position;
                                 point0 = new Point2d(offset.X, offset.Y); //オフセット位置を取得
                                 TriFace face = faceList.getPointTriFace(point0); //原点 (origin) を含む三角形を探す
-                                // As with points, a text outside the surface ends the command and
-                                // rolls back all earlier results from this run.
-                                if (face == null) return;
+                                // As with points, a text outside the surface is skipped.
+                                if (face == null) continue;
                                 double h = face.getZ(point0); // Ｚ座標を計算する。
 
                                 Point3d p = new Point3d(dbText.Position.X, dbText.Position.Y, h); // 投影後の点位置
@@ -292,9 +290,8 @@ namespace CYLAVIO.Helpers
                                 Point2d point2d = new Point2d(offset.X, offset.Y);
 
                                 TriFace face = pmlnList.getPointTriFace(point2d); //原点 (origin) を含む三角形を探す
-                                // As with points, a block outside the surface ends the command and
-                                // rolls back all earlier results from this run.
-                                if (face == null) return;
+                                // As with points, a block outside the surface is skipped.
+                                if (face == null) continue;
 
                                 double h = face.getZ(point2d); // Z 座標を計算する。
                                 Point3d p = new Point3d(brf.Position.X, brf.Position.Y, h); // 投影後の点位置
@@ -314,8 +311,6 @@ namespace CYLAVIO.Helpers
                             ent.Erase();//図形データ消去
                         }
                     }
-                    // Commit is reached only when every selected entity was handled without an
-                    // early return.
                     tr.Commit();
                 }
             }

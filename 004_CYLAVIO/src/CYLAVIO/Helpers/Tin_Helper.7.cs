@@ -242,7 +242,7 @@ namespace CYLAVIO.Helpers
 
         /// <summary>
         /// The contour is built only when bCtr has points, and it gets marker 1. An empty bCtr
-        /// gives a hull mesh of the points alone, and the segs list is never added to it.
+        /// gives a hull mesh of the points and break lines.
         /// </summary>
         public static IMesh GenerateMesh(List<Vertex> vertices, List<Segment> segs, List<Vertex> bCtr)
         {
@@ -266,6 +266,8 @@ namespace CYLAVIO.Helpers
                     Vertex vertex2 = item00;
                     poly.Add(vertex2);
                 }
+            //add segments
+            foreach (var seg in segs) poly.Add(seg, true);
             //create mesh
             QualityOptions qualityOptions = new QualityOptions();
             // Uses the same 20 degree and area 1 goals as the first overload, but conforming
