@@ -11,7 +11,7 @@ namespace Singletons
 {
     internal partial class BlockExporter
     {
-        public static void ExportScaledDrawing(double angle, Point3d origin, bool restoreElevation, bool exportCopy = false)
+        public static void ExportScaledDrawing(double scale, Point3d origin, bool restoreElevation, bool exportCopy = false)
         {
             Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 
@@ -20,7 +20,7 @@ namespace Singletons
             ObjectIdCollection ids = new ObjectIdCollection();
 
             //変換行列作成
-            var transform = Matrix3d.Displacement(origin.GetAsVector()) * Matrix3d.Rotation(angle, Vector3d.ZAxis, Point3d.Origin);
+            var transform = Matrix3d.Scaling(scale, origin);
 
             //min max取得用
             String dictName = StringTable.Lookup(23940);
@@ -68,8 +68,8 @@ namespace Singletons
                             case BlockReference br:
                                 {
                                     Point3d position = br.Position;
-                                    // The height is captured before the transform. Rotating about
-                                    // Z and moving by origin can shift Z by origin.Z.
+                                    // The height is captured before the transform. Scaling about
+                                    // origin scales Z as well.
                                     z_position = position.Z;
                                     break;
                                 }
@@ -98,10 +98,9 @@ namespace Singletons
                         //行列変換処理
                         Oxx.UpgradeOpen();
                         // The entity was opened for read, so it is upgraded to write just above,
-                        // because TransformBy needs write access. The matrix applies the rotation
-                        // first, about the world origin and the Z axis, and then the displacement
-                        // by origin. For example, with angle π/2 and origin (10,0,0), the point
-                        // (1,0,0) turns to (0,1,0) and then moves to (10,1,0).
+                        // because TransformBy needs write access. The matrix scales by scale about
+                        // origin. For example, with scale 2 and origin (10,0,0), the point (11,0,0)
+                        // moves to (12,0,0).
                         Oxx.TransformBy(transform);
 
                         //元の高さに戻すか
@@ -154,7 +153,7 @@ namespace Singletons
                     if (exportCopy == true)
                     {
                         //出力パス確認
-                        string file_path_check = Path.Combine(StringTable.Lookup(133776), StringTable.Lookup(133864));
+                        string file_path_check = SingletonHolder00616.GetSavePath(StringTable.Lookup(133776), StringTable.Lookup(133864));
                         // Returning here leaves the outer transaction without a commit. Disposing
                         // it then aborts it, so the moves made in the loop are dropped along with
                         // the export.

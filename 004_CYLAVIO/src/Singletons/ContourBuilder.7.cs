@@ -72,9 +72,10 @@ namespace Singletons
 
             double rangeStart = initial + limit;
             double rangeEnd = Math.Floor(end / step) * step;
-            // Adding step repeatedly in floating point drifts, so the last grid value can be
-            // skipped when it should equal rangeEnd.
-            for (double i = rangeStart; i <= rangeEnd; i += step)
+            // Adding step repeatedly in floating point drifts, so the end is compared with a
+            // millionth of a step to spare; else the last grid value, meant to equal rangeEnd,
+            // can land just above it and be skipped.
+            for (double i = rangeStart; i <= rangeEnd + step * 1e-6; i += step)
             {
                 // Rounding hides the drift: two decimals for steps below 1, whole numbers
                 // otherwise.

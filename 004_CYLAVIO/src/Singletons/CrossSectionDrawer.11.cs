@@ -99,10 +99,9 @@ namespace Singletons
             Teigha.Geometry.Point3d pt1;
             Teigha.Geometry.Point3d pt2;
             Teigha.Geometry.Point3d pt3;
-            // The loop variable advances by 5, so sections fall every 5 × space along the
-            // centerline, starting at 0. Example: length 100 and space 2 give num 50, and sections
-            // at 0, 10, 20 … 90.
-            for (int i = 0; i < num; i += 5)
+            // Sections fall every space along the centerline, starting at 0. Example: length 100
+            // and space 2 give num 50, and sections at 0, 2, 4 … 98.
+            for (int i = 0; i < num; i++)
             {
                 double xpt = i * space;
                 try
@@ -177,7 +176,7 @@ namespace Singletons
             Teigha.Geometry.Point3d pt1;
             Teigha.Geometry.Point3d pt2;
             Teigha.Geometry.Point3d pt3;
-            for (int i = 0; i < num; i += 5)
+            for (int i = 0; i < num; i++)
             {
                 double xpt = i * space;
                 try
