@@ -52,12 +52,9 @@ namespace Singletons
                 }
 
                 var projection = SingletonHolder02912.GetProjection(document);
-                // StatusMessage briefly holds the map key so the validation lambda below can read
-                // it; it is overwritten with the status text on the next line, but the lambda has
-                // already captured the field, not the value, so it sees the status text at run
-                // time.
+                // StatusMessage holds the map key, which the validation lambda below and the map
+                // requests read from it.
                 StatusMessage = SingletonHolder03914.GetBingKey();
-                StatusMessage = StringTable.ReadInternedString(178821);
                 bool isLoaded = ResourceConstants.ReadInt32(209456) != 0;
                 // The async key check is blocked on synchronously, so the command does not
                 // continue until validation has finished; isLoaded only holds the awaited result
@@ -227,11 +224,13 @@ namespace Singletons
                         ResourceConstants.ReadInt32(209500), ResourceConstants.ReadInt32(209504), ResourceConstants.ReadInt32(209508), ResourceConstants.ReadInt32(209512));
 
 
-                // The source bitmap keeps the file open until disposed; nothing here disposes it.
+                // The source bitmap keeps the file open until disposed, so it is disposed once the
+                // crop is saved.
                 Bitmap sourceImage = Holder0414.LoadBitmap(skk);
                 Bitmap croppedImage = SingletonHolder11820.Crop(sourceImage, croprectangle);
 
                 InstanceHolder1405.Save(croppedImage, StringTable.ReadInternedString(179229));                
+                sourceImage.Dispose();
             }
         }
 

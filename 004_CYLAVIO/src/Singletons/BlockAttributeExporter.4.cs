@@ -165,10 +165,10 @@ internal partial class BlockAttributeExporter
 							global::Singletons.Sentinel710.UpdateStatus(text2, percent);
 							// Cancelling returns straight away. The finally blocks still dispose
 							// the writer, the transaction and the document lock, but the commit
-							// below is skipped, and the close call at the end of the method is
-							// also skipped.
+							// below is skipped, so the progress window is closed here by hand.
 							if (global::Singletons.SharedHolder029.IsCancelled(progress))
 							{
+								global::Singletons.ProgressWindowCloser.Close(progress);
 								return;
 							}
 						}

@@ -126,14 +126,14 @@ namespace Singletons
                 {
                     ObjectId objectId = objectIds[index];
                     Entity entity = (Entity)transaction.GetObject(objectId, OpenMode.ForRead);
-                    // DBPoint entities contribute their position. Every other selected entity is
-                    // cast to BlockReference and contributes its insertion point.
+                    // DBPoint entities contribute their position and block references their
+                    // insertion point. Other entities the layer filter lets through add nothing.
                     if (entity is DBPoint)
                     {
                         DBPoint point = (DBPoint)entity;
                         points.Add(point.Position);
                     }
-                    else
+                    else if (entity is BlockReference)
                     {
                         BlockReference blockReference = (BlockReference)entity;
                         points.Add(blockReference.Position);

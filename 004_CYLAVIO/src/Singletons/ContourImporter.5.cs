@@ -31,7 +31,7 @@ namespace Singletons
             }
 
             string[] InputArray = { "--simulate", inputPath, "--output_folder", outputPath, "--settings" };
-            string arguments = string.Concat(InputArray);
+            string arguments = string.Join(" ", InputArray);
             System.Diagnostics.ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = toolPath;
             startInfo.Arguments = arguments;
@@ -90,7 +90,7 @@ namespace Singletons
             }
 
             string[] InputArray = { "--simulate", inputPath, "--output_folder", outputPath, "--settings" };
-            string arguments = string.Concat(InputArray);
+            string arguments = string.Join(" ", InputArray);
             System.Diagnostics.ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = toolPath;
             startInfo.Arguments = arguments;
@@ -183,7 +183,8 @@ namespace Singletons
                 if (ds == null)
                 {
                     MessageBox.Show($"Failed to open {file}");
-                    // Datasets opened before the failure are returned without being disposed.
+                    // Datasets opened before the failure are disposed before returning.
+                    foreach (Dataset opened in vrt_datasets) opened.Dispose();
                     return (width, height);
                 }
 

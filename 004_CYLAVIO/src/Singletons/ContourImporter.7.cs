@@ -33,14 +33,14 @@ namespace Singletons
             double maxX = extents.MaxPoint.X;
             double maxY = extents.MaxPoint.Y;
             // Arguments are passed in the gdal_grid command-line form; -outsize takes width then
-            // height, here given as rowCount then columnCount.
+            // height, here given as columnCount then rowCount.
             string[] gridArguments = { "-of",
                 "GTiff",
                 "-a",
                 "avg",
                 "-outsize",
-                rowCount.ToString(),
                 columnCount.ToString(),
+                rowCount.ToString(),
                 "-txe",
                 minX.ToString(),
                 maxX.ToString(),

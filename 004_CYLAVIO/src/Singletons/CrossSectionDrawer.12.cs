@@ -49,18 +49,19 @@ namespace Singletons
                     BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                     Polyline pl = (Polyline)trans.GetObject(polylineId, OpenMode.ForRead);
 
-                    // The line positions come from either a single interval or separate east and
-                    // west intervals. Both ways return the list that the loop draws.
+                    // The lines fall every interval from the start chainage, reaching either one
+                    // half width or separate left and right widths to the sides. Both ways return
+                    // the list that the loop draws.
                     if (viewModel.bFix)
                     {
                         double Interval = viewModel.Interval;
-                        xseclines = SampleSectionsByCount(pl, offset, Interval, viewModel.CorrdorWidth);
+                        xseclines = SampleSectionsByCount(pl, Interval, viewModel.CorrdorWidth, offset);
                     }
                     else
                     {
                         double einterval = viewModel.RightWidth;
                         double winterval = viewModel.LeftWidth;
-                        xseclines = SampleSectionsByRange(pl, offset, winterval, einterval, viewModel.CorrdorWidth);
+                        xseclines = SampleSectionsByRange(pl, viewModel.Interval, winterval, einterval, offset);
                     }
 
 
