@@ -37,9 +37,7 @@ namespace CYLAVIO
             else
                 pl.IntersectWith(l, Db.Intersect.OnBothOperands, int_pnts, IntPtr.Zero, IntPtr.Zero);
 
-            // The cleaned collection is not assigned back, so duplicates may remain here, unlike
-            // in the line overload.
-            GEOM.removeDuplicates(int_pnts);
+            int_pnts = GEOM.removeDuplicates(int_pnts);
             List<ModelPoint> intersections = new List<ModelPoint>();
             foreach (Gem.Point3d pnt in int_pnts)
             {

@@ -238,11 +238,10 @@ namespace CYLAVIO.Commands
                 // 1. Select points
                 TypedValue[] tvs = new TypedValue[]
                 {
-                    new TypedValue((int)DxfCode.Start, "POINT"),
+                    new TypedValue((int)DxfCode.Start, "POINT,INSERT"),
                 };
 
-                // The filter keeps only POINT entities, so every selected object should be a
-                // DBPoint and the BlockReference branch is not expected to run.
+                // The filter keeps points and block inserts; a block gives its insertion point.
                 PromptSelectionResult pointSelOpts = editor.SelectAll(new SelectionFilter(tvs));
 
                 if (pointSelOpts.Status != PromptStatus.OK)

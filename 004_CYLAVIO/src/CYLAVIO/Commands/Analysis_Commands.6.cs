@@ -42,7 +42,7 @@ namespace CYLAVIO.Commands
             }
             PromptSelectionOptions opts = new PromptSelectionOptions();
             TypedValue[] filList = new TypedValue[1] { new TypedValue((int)DxfCode.Start,
-            "*POINT") };
+            "POINT,INSERT") };
             SelectionFilter filter = new SelectionFilter(filList);
             PromptSelectionResult selRes = ed.GetSelection(opts, filter);
             if ((selRes.Status != PromptStatus.OK)) return;
@@ -68,8 +68,8 @@ namespace CYLAVIO.Commands
                     }
                     else
                     {
-                        // The filter only admits point-type entities, so anything that is not a
-                        // DBPoint is read as a block reference and its insertion point is used.
+                        // The filter admits points and block inserts, so anything that is not a
+                        // DBPoint is a block reference and its insertion point is used.
                         BlockReference bref = ent as BlockReference;
                         subps.Add(new CYLAVIO.Models.ModelPoint(bref.Position.X, bref.Position.Y, bref.Position.Z));
                     }

@@ -198,10 +198,8 @@ namespace CYLAVIO.Commands
                             }
                         }                        
                     }
-                    // TrimEnd removes any trailing characters from the set d, a, t, so it can also
-                    // strip such letters from the end of real content, not only one trailing
-                    // "data" separator.
-                    s = s.TrimEnd("data".ToCharArray());
+                    // Only the trailing "data" separator is removed, not letters of the last value.
+                    if (s.EndsWith("data")) s = s.Substring(0, s.Length - "data".Length);
                     tr.Commit();
                 }
                 // The clipboard is written only after the transaction commits, and an empty string

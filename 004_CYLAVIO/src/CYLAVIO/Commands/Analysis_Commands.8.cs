@@ -52,7 +52,7 @@ namespace CYLAVIO.Commands
                 LayerTable layerTable1 = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
 
                 /* Prepare the filter for the polylines */
-                TypedValue[] tvT1 = { new TypedValue((int)DxfCode.Start, "Polyline") };
+                TypedValue[] tvT1 = { new TypedValue((int)DxfCode.Start, "LWPOLYLINE,POLYLINE") };
                 SelectionFilter filterT1 = new SelectionFilter(tvT1);
 
                 PromptSelectionResult resultT1 = ed.SelectAll(filterT1);

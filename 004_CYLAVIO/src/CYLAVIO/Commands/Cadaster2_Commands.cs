@@ -656,7 +656,9 @@ namespace CYLAVIO.Commands
 
             var firstPoint = fe.StartPoint;
 
-            data = PolylineCutter.SplitPolylines(points, lot, fe, firstPoint, angle);
+            // SplitPolylines turns its cuts from the front's normal by an angle in radians, so the
+            // angle to the front, in degrees, goes in as its difference from 90 in radians.
+            data = PolylineCutter.SplitPolylines(points, lot, fe, firstPoint, (90d - angle) * Math.PI / 180d);
 
             // Too few plots ends with an alert and no adjustment.
             if (data.Count < Limits.MaximumLimit)
@@ -724,7 +726,7 @@ namespace CYLAVIO.Commands
                         double startDistance = cloneFe.GetDistAtPoint(point1);
                         ed.WriteMessage(Settings.XdataApps.TEST_Msg3, startDistance);
                         points = cloneFe.GetArcSegmentLengths(Width, startDistance);
-                        data = PolylineCutter.SplitPolylines(points, lot, fe, firstPoint, angle);
+                        data = PolylineCutter.SplitPolylines(points, lot, fe, firstPoint, (90d - angle) * Math.PI / 180d);
                     }
                 }
 

@@ -180,9 +180,9 @@ namespace CYLAVIO.Commands
             kmlWriter.Append(kmlImage);
 
             string kmzFile = LandInfo.FilePath(sfd.FileName);
-            // Update mode opens an existing archive and adds to it rather than replacing it.
-            // Entries with the same names can therefore pile up when the same target is exported
-            // again.
+            // An archive left from an earlier export is replaced, so its entries do not pile up
+            // beside the new ones.
+            File.Delete(kmzFile);
             using (ZipArchive archive = ZipFile.Open(kmzFile,ZipArchiveMode.Update))
             {
                 archive.CreateEntryFromFile(kmlPath, Path.GetFileName(kmlPath), CompressionLevel.Fastest);

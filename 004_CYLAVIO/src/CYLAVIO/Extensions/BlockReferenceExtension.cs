@@ -168,9 +168,9 @@ namespace CYLAVIO.Extensions {
             var db = HostApplicationServices.WorkingDatabase;
 
             using (Transaction trans = db.TransactionManager.StartTransaction()) {
-                // Each item is cast straight to AttributeReference, without going through
-                // trans.GetObject.
-                foreach (AttributeReference obj in attributeCollection) {
+                // The collection holds the attributes' ids, each opened here.
+                foreach (ObjectId id in attributeCollection) {
+                    AttributeReference obj = (AttributeReference)trans.GetObject(id, OpenMode.ForRead);
                     string val = obj.TextString;
                     string key = obj.Tag;
                     var at = new AttrInfo(key);

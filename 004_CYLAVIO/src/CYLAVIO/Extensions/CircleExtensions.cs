@@ -33,8 +33,8 @@ namespace CYLAVIO.Extensions {
             double ang = 2.0 * Math.PI / nodes;
             // The bulge is tan(angle/4), so for nodes = 4 it is tan(π/8) ≈ 0.414, and for nodes =
             // 2 it is 1.
+            // The vertices run anticlockwise, so the bulges are positive.
             double bul = Math.Tan(ang / 4.0);
-            bul = -bul;
             double currAng = ang;
             // The first vertex lies at angle 0, on the circle's +X side.
             Point3d pt = c.Center + new Vector3d(c.Radius, 0, 0);

@@ -44,8 +44,9 @@ namespace CYLAVIO.Extensions
                 splitted = values[Constants.ResultBuffer.Country].StrValue().Split(',');
                 var country = splitted[0];
 
-                splitted = values[Constants.ResultBuffer.Wkt].StrValue().Split(',');
-                wkt = splitted[0];
+                // The wkt holds commas of its own, so only its last comma starts the suffix.
+                wkt = values[Constants.ResultBuffer.Wkt].StrValue();
+                if (wkt.Contains(",")) wkt = wkt.Substring(0, wkt.LastIndexOf(','));
 
                 splitted = values[Constants.ResultBuffer.CRSCode].StrValue().Split(',');
                 var crsCode = splitted[0];
@@ -106,8 +107,9 @@ namespace CYLAVIO.Extensions
                 splitted = values[Constants.ResultBuffer.Country].StrValue().Split(',');
                 var country = splitted[0];
 
-                splitted = values[Constants.ResultBuffer.Wkt].StrValue().Split(',');
-                wkt = splitted[0];
+                // The wkt holds commas of its own, so only its last comma starts the suffix.
+                wkt = values[Constants.ResultBuffer.Wkt].StrValue();
+                if (wkt.Contains(",")) wkt = wkt.Substring(0, wkt.LastIndexOf(','));
 
                 splitted = values[Constants.ResultBuffer.CRSCode].StrValue().Split(',');
                 var crsCode = splitted[0];

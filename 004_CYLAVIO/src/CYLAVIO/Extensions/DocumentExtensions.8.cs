@@ -109,12 +109,12 @@ namespace CYLAVIO.Extensions
                     BlockTableRecord acBlkTblRec = (BlockTableRecord)tr.GetObject(
                         id: acBlkTbl[spaceName: BlockTableRecord.ModelSpace],
                         mode: OpenMode.ForWrite);
-                    // Shifts by the vector from insp to the origin, then scales about insp. The
-                    // order changes the result: with insp (10,0), SF 2 and a point at (12,0), the
-                    // shift gives (2,0) and the scaling gives 10 + (2 - 10) * 2 = -6, so (-6,0).
+                    // The entities are drawn about the origin: they are moved so the origin lands
+                    // on insp, then scaled about insp. With insp (10,0), SF 2 and a point at (2,0),
+                    // the shift gives (12,0) and the scaling gives 10 + (12 - 10) * 2 = 14.
                     foreach (Entity e in faces)
                     {
-                        e.TransformBy(matrix: Matrix3d.Displacement(displacement: insp.GetVectorTo(point: Point3d.Origin)));
+                        e.TransformBy(matrix: Matrix3d.Displacement(displacement: Point3d.Origin.GetVectorTo(point: insp)));
                         e.TransformBy(matrix: Matrix3d.Scaling(factor: SF, basePoint: insp));
                         if (e is DBText)
                         {

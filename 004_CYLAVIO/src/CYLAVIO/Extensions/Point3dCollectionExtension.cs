@@ -207,9 +207,6 @@ namespace CYLAVIO.Extensions
             {
                 elevationsList.Add(p.Z);
             }
-            // Repeated elevations count once. For Z values 10, 10 and 20, the mean is 15, not
-            // about 13.33.
-            elevationsList = elevationsList.Distinct().ToList();
             elevation = elevationsList.Sum() / elevationsList.Count;
             return elevation;
         }

@@ -209,9 +209,9 @@ namespace CYLAVIO.Extensions
         {
             List<pEdge> pEdges = new List<pEdge>();
 
-            // Steps by 2 as well; at the last vertex the end wraps to vertex 0 to give the closing
+            // One edge per vertex; at the last vertex the end wraps to vertex 0 to give the closing
             // segment.
-            for (int i = 0;  i < pline.NumberOfVertices; i += 2)
+            for (int i = 0;  i < pline.NumberOfVertices; i += 1)
             {
                 var i1 = (i==pline.NumberOfVertices-1?0:i+1);
                 Point3d start = pline.GetPoint3dAt(i);

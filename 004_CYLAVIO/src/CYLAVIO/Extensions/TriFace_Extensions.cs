@@ -335,9 +335,8 @@ namespace CYLAVIO.Extensions
             return ct;
         }
         /// <summary>
-        /// True only when the triangle's open outline crosses the boundary. A triangle wholly
-        /// inside or outside it returns false. The outline is not closed, so the edge from p3 back
-        /// to p1 is never tested.
+        /// True only when the triangle's outline crosses the boundary. A triangle wholly inside or
+        /// outside it returns false.
         /// </summary>
         public static bool doesIntersect(this TriFace cFC, Polyline boundary)
         {
@@ -346,6 +345,7 @@ namespace CYLAVIO.Extensions
             ply.AddVertexAt(0, new Point2d(cFC.Vertex1.X, cFC.Vertex1.Y), 0, 0, 0);
             ply.AddVertexAt(0, new Point2d(cFC.Vertex2.X, cFC.Vertex2.Y), 0, 0, 0);
             ply.AddVertexAt(0, new Point2d(cFC.Vertex3.X, cFC.Vertex3.Y), 0, 0, 0);
+            ply.Closed = true;
             using (ply)
             {
                 var plist = new Point3dCollection();
@@ -365,20 +365,19 @@ namespace CYLAVIO.Extensions
         }
 
         /// <summary>
-        /// Only p1 of each face is sampled, so the true minimum among p2 and p3 can be missed. An
-        /// empty list throws.
+        /// The lowest corner of all faces; an empty list throws.
         /// </summary>
         public static double getMinZ(this List<TriFace> faces)
         {
             var ct = new List<double>();
             foreach (var face in faces)
             {
-                ct.Add(face.Vertex1.Z);
+                ct.Add(Math.Min(face.Vertex1.Z, Math.Min(face.Vertex2.Z, face.Vertex3.Z)));
             }
             return ct.Min();
         }
         /// <summary>
-        /// Only p1 of each face is sampled, the same as getMinZ; an empty list throws.
+        /// The highest corner of all faces; an empty list throws.
         /// </summary>
         public static double getMaxZ(this List<TriFace> faces)
         {
@@ -386,7 +385,7 @@ namespace CYLAVIO.Extensions
 
             foreach (var face in faces)
             {
-                cts.Add(face.Vertex1.Z);
+                cts.Add(Math.Max(face.Vertex1.Z, Math.Max(face.Vertex2.Z, face.Vertex3.Z)));
 
             }
 

@@ -1,0 +1,166 @@
+// Faults mended in CYLAVIO/Commands, CYLAVIO/Extensions and the files of CYLAVIO's root, through the
+// first commit's own methods past the licence checks.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CYLAVIO.Commands;
+using CYLAVIO.Extensions;
+using CYLAVIO.Models;
+using CYLAVIO.Models.Cadaster;
+using CYLAVIO.Models.Topography;
+using LanlaZa.ApplicationServices;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace CYLAVIO.Tests.Sweep
+{
+    [Collection("Console")]
+    public class CommandAndExtensionFaultTests
+    {
+        private static Document NewDocument()
+        {
+            Console.SetOut(new StringWriter());
+            return Application.DocumentManager.Add("");
+        }
+
+        private static List<T> ModelSpace<T>(Database db) where T : Entity
+        {
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
+                List<T> list = ms.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<T>().ToList();
+                tr.Commit();
+                return list;
+            }
+        }
+
+        [Fact]
+        public void FrontageDivisionCutsSquareToTheFront()
+        {
+            Database db = NewDocument().Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
+                var boundary = new LayerTableRecord { Name = CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY };
+                layers.Add(boundary);
+                tr.AddNewlyCreatedDBObject(boundary, true);
+                tr.Commit();
+            }
+            var lot = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 20, 0), new Point3d(0, 20, 0) });
+            // A vertex every unit along the front, as SplitPolylines reads the distance along it
+            // as a segment index.
+            var front = new SP_Polyline(Enumerable.Range(0, 11).Select(x => new Point3d(x, 0, 0)).ToList());
+            // DFG_SP passes its right angle (90 degrees) on to the cut.
+            Cadaster2_Commands.doDFG_CuttingAction(lot, front, 2.5, false, 90d);
+            List<Polyline> plots = ModelSpace<Polyline>(db);
+            Assert.NotEmpty(plots);
+            // Cut at right angles to the front, every plot is a 2.5 by 20 strip.
+            Assert.All(plots, p =>
+            {
+                Extents3d box = p.GeometricExtents;
+                Assert.Equal(50, p.Area, 6);
+                Assert.Equal(2.5, box.MaxPoint.X - box.MinPoint.X, 6);
+                Assert.Equal(20, box.MaxPoint.Y - box.MinPoint.Y, 6);
+            });
+        }
+
+        [Fact]
+        public void BlockAttributesAreReadThroughTheirIds()
+        {
+            Database db = NewDocument().Database;
+            BlockReference reference;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                var definition = new BlockTableRecord { Name = "PT" };
+                ObjectId definitionId = table.Add(definition);
+                tr.AddNewlyCreatedDBObject(definition, true);
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                reference = new BlockReference(new Point3d(1, 2, 0), definitionId);
+                ms.AppendEntity(reference);
+                tr.AddNewlyCreatedDBObject(reference, true);
+                var attribute = new AttributeReference { Tag = "ELEVATION", TextString = "12.5" };
+                reference.AttributeCollection.AppendAttribute(attribute);
+                tr.AddNewlyCreatedDBObject(attribute, true);
+                tr.Commit();
+            }
+            // The shapefile export takes a block's attribute columns and values from here.
+            List<AttrInfo> attributes = reference.getAttrInfos();
+            AttrInfo only = Assert.Single(attributes);
+            Assert.Equal("ELEVATION", only.fullName);
+            Assert.Equal("12.5", only.Value);
+        }
+
+        [Fact]
+        public void CircleTurnedToPolylineKeepsItsArcs()
+        {
+            NewDocument();
+            var circle = new Circle(new Point3d(3, 4, 0), Vector3d.ZAxis, 2);
+            // The TIN draping draws a circle as 64 arcs; four show the same.
+            Polyline outline = circle.ToPolyline(4);
+            Assert.Equal(Math.PI * 4, outline.Area, 6);
+            for (int i = 0; i < 4; i++)
+                Assert.Equal(2, outline.GetPointAtParameter(i + 0.5).DistanceTo(circle.Center), 6);
+        }
+
+        [Fact]
+        public void TableDrawnAboutTheOriginLandsAtTheInsertionPoint()
+        {
+            Document doc = NewDocument();
+            // The line count and volume tables are built from the origin and inserted at the
+            // picked corner, scaled to the width asked.
+            var row = new Line(new Point3d(0, 0, 0), new Point3d(1, 0, 0));
+            doc.drawEntities(new List<Entity> { row }, new Point3d(10, 5, 0), 2);
+            Line drawn = Assert.Single(ModelSpace<Line>(doc.Database));
+            Assert.True(drawn.StartPoint.IsEqualTo(new Point3d(10, 5, 0)), drawn.StartPoint.ToString());
+            Assert.True(drawn.EndPoint.IsEqualTo(new Point3d(12, 5, 0)), drawn.EndPoint.ToString());
+        }
+
+        [Fact]
+        public void DrawingCoordinateSystemKeepsItsWkt()
+        {
+            Document doc = NewDocument();
+            const string wkt = "PROJCS[\"WGS 84 / UTM zone 33N\",GEOGCS[\"WGS 84\",DATUM[\"WGS_1984\",SPHEROID[\"WGS 84\",6378137,298.257223563,AUTHORITY[\"EPSG\",\"7030\"]],AUTHORITY[\"EPSG\",\"6326\"]],PRIMEM[\"Greenwich\",0,AUTHORITY[\"EPSG\",\"8901\"]],UNIT[\"degree\",0.0174532925199433,AUTHORITY[\"EPSG\",\"9122\"]],AUTHORITY[\"EPSG\",\"4326\"]],PROJECTION[\"Transverse_Mercator\"],PARAMETER[\"latitude_of_origin\",0],PARAMETER[\"central_meridian\",15],PARAMETER[\"scale_factor\",0.9996],PARAMETER[\"false_easting\",500000],PARAMETER[\"false_northing\",0],UNIT[\"metre\",1,AUTHORITY[\"EPSG\",\"9001\"]],AXIS[\"Easting\",EAST],AXIS[\"Northing\",NORTH],AUTHORITY[\"EPSG\",\"32633\"]]";
+            doc.SaveCRSinDWG("IT", "WGS 84 / UTM zone 33N", 32633, wkt, new UnitLANNODEX("m", 1));
+            // The save queues a regen for the host to run after the command; it is taken off the
+            // input here so no later prompt reads it.
+            Assert.Equal("REGEN", doc.Editor.GetString("\n").StringResult);
+            // Every command that works in the drawing's coordinate system reads it back here, and
+            // its projection is parsed from this wkt.
+            (Projection projection, UnitLANNODEX unit, string readWkt) = doc.getCurrentCRSFullData();
+            Assert.Equal(wkt, readWkt);
+            Assert.Equal(1, unit.LANNODEX);
+        }
+
+        [Fact]
+        public void SurfaceElevationsCountEveryCorner()
+        {
+            NewDocument();
+            // One face whose first corner is neither the lowest nor the highest: the TIN's range
+            // (its xdata and legend classes) spans all three corners.
+            var faces = new List<TriFace> { new TriFace(new Point3d(0, 0, 5), new Point3d(10, 0, 1), new Point3d(0, 10, 9)) };
+            Assert.Equal(1, faces.getMinZ());
+            Assert.Equal(9, faces.getMaxZ());
+            // The volume by level averages the corners of each part, the two cut corners at the
+            // level included: 10, 10 and 20 give 40/3.
+            var part = new Point3dCollection(new[] { new Point3d(0, 0, 10), new Point3d(1, 0, 10), new Point3d(0, 1, 20) });
+            Assert.Equal(40.0 / 3, part.getMeanElevationFromPoint3dCollection(), 9);
+        }
+
+        [Fact]
+        public void PathLeavingAFaceThroughItsClosingEdgeCrossesIt()
+        {
+            NewDocument();
+            var face = new TriFace(new Point3d(0, 0, 1), new Point3d(10, 0, 2), new Point3d(0, 10, 3));
+            // The path starts inside the face and leaves it across the edge from the third corner
+            // back to the first (x = 0), so the draping needs this face for its first stretch.
+            var path = new Polyline();
+            path.AddVertexAt(0, new Point2d(2, 2), 0, 0, 0);
+            path.AddVertexAt(1, new Point2d(-5, 2), 0, 0, 0);
+            Assert.True(face.doesIntersect(path));
+        }
+    }
+}
