@@ -8,8 +8,8 @@ namespace Singletons
 	internal partial class DrawingTableStore
 	{
 		/// <summary>
-		/// Gives the table to the selected entities that don't carry it yet; those that do keep
-		/// their own copy (AttachTableToSelection replaces it).
+		/// The detach of DeATTBL_SP (AttachData_View outside add mode): takes the table off the
+		/// selected entities that carry it; the others are left as they are.
 		/// </summary>
 		public static void AddFeatures(SP_DataTable value, SelectionSet selection)
 		{
@@ -17,17 +17,12 @@ namespace Singletons
 			using (doc.LockDocument())
 			using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
 			{
-				byte[] buffer = TableJsonSerializer.SerializeTable(value);
 				foreach (ObjectId id in selection.GetObjectIds())
 				{
 					var entity = tr.GetObject(id, OpenMode.ForWrite) as Entity;
-					if (entity == null) continue;
-					if (entity.ExtensionDictionary.IsNull) entity.CreateExtensionDictionary();
+					if (entity == null || entity.ExtensionDictionary.IsNull) continue;
 					var dict = (DBDictionary)tr.GetObject(entity.ExtensionDictionary, OpenMode.ForWrite);
-					if (dict.Contains(value.Name)) continue;
-					var xRecord = new Xrecord { Data = new ResultBuffer(new TypedValue((int)DxfCode.BinaryData, buffer)) };
-					dict.SetAt(value.Name, xRecord);
-					tr.AddNewlyCreatedDBObject(xRecord, true);
+					if (dict.Contains(value.Name)) dict.Remove(value.Name);
 				}
 				tr.Commit();
 			}

@@ -39,13 +39,14 @@ namespace Singletons
                     try
                     {
                         double distAtPoint = polyline.GetDistAtPoint(point3d);
-                        // The distance is cast to an int and passed as a segment index. This
-                        // equals the vertex index only when each segment is one unit long.
-                        SegmentType segmentType = polyline.GetSegmentType((int)distAtPoint);
+                        // The integer part of the parameter at the point is the index of the
+                        // segment holding it.
+                        int segmentIndex = (int)polyline.GetParameterAtPoint(point3d);
+                        SegmentType segmentType = polyline.GetSegmentType(segmentIndex);
                         bool flag = segmentType == SegmentType.Line;
                         if (flag)
                         {
-                            LineSegment3d segment = polyline.GetLineSegmentAt((int)distAtPoint);
+                            LineSegment3d segment = polyline.GetLineSegmentAt(segmentIndex);
                             Line line = new Line(segment.StartPoint, segment.EndPoint);
                             try
                             {
@@ -184,7 +185,7 @@ namespace Singletons
         }
 
         /// <summary>
-        /// Uses the working database, not doc. No colour is applied here, so color has no effect.
+        /// Uses the working database, not doc. Each polyline takes the colour index color.
         /// </summary>
         public static void AddPolylinesToModelSpace(Document doc, List<Polyline> p, int color)
         {
@@ -198,6 +199,7 @@ namespace Singletons
                 {
                     ObjectId item2 = blockTableRecord.AppendEntity(item);
                     transaction.AddNewlyCreatedDBObject(item, true);
+                    item.ColorIndex = color;
                 }
                 transaction.Commit();
             }

@@ -50,7 +50,7 @@ namespace Singletons
                             // PI/2, a quarter turn.
                             blockRef.Rotation = angle * Math.PI / 4;
                             btr.AppendEntity(blockRef);
-                            tr.AddNewlyCreatedDBObject(blockRef, false);
+                            tr.AddNewlyCreatedDBObject(blockRef, true);
                             blockRef.XData = xdata;
                         }
                         // Nothing is committed until every point is placed. An uncommitted

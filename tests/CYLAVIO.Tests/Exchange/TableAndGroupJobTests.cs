@@ -80,7 +80,7 @@ namespace CYLAVIO.Tests.Exchange
         }
 
         [Fact]
-        public void AttachGivesTheTableToThePickedObjectsAndAddKeepsWhatTheyCarry()
+        public void AttachGivesTheTableToThePickedObjects()
         {
             Console.SetOut(new StringWriter());
             Document doc = Application.DocumentManager.Add("");
@@ -97,14 +97,6 @@ namespace CYLAVIO.Tests.Exchange
             Assert.Equal("Diameter", TableOn(db, l1, "Pipes").Fields.Single().Name);
             Assert.NotNull(TableOn(db, l2, "Pipes"));
             Assert.Null(TableOn(db, l3, "Pipes"));
-
-            // DeATTBL_SP's Select Objects: objects that carry the table keep their own copy.
-            var other = new SP_DataTable { Name = "Pipes" };
-            other.Fields.Add(new SP_Field { Name = "Material", FieldType = FieldDataType.Text });
-            Console.SetIn(new StringReader(l1.Handle + " " + l3.Handle + "\n"));
-            DrawingTableStore.AddFeatures(other, doc.Editor.GetSelection().Value);
-            Assert.Equal("Diameter", TableOn(db, l1, "Pipes").Fields.Single().Name);
-            Assert.Equal("Material", TableOn(db, l3, "Pipes").Fields.Single().Name);
         }
 
         private static ObjectId PointBlock(Database db, ObjectId def, Point3d at, string group)
