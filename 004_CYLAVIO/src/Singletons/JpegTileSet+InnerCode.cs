@@ -106,13 +106,14 @@ namespace Singletons
 
             using (StreamWriter sw = File.CreateText(filepath))
             {
-                // With the "#" pattern, a value of zero is written as an empty line.
-                sw.WriteLine(dist_xCoord_by_true.ToString("#.#################"));
-                sw.WriteLine(dist_xCoord_by_geo.ToString("#.#################"));
-                sw.WriteLine(dist_yCoord_by_true.ToString("#.#################"));
-                sw.WriteLine(dist_yCoord_by_geo.ToString("#.#################"));
-                sw.WriteLine(origin_xCoord.ToString("#.#################"));
-                sw.WriteLine(origin_yCoord.ToString("#.#################"));
+                // The "0" before the point writes a value of zero as 0, not as an empty line
+                // the world-file reader could not parse.
+                sw.WriteLine(dist_xCoord_by_true.ToString("0.#################"));
+                sw.WriteLine(dist_xCoord_by_geo.ToString("0.#################"));
+                sw.WriteLine(dist_yCoord_by_true.ToString("0.#################"));
+                sw.WriteLine(dist_yCoord_by_geo.ToString("0.#################"));
+                sw.WriteLine(origin_xCoord.ToString("0.#################"));
+                sw.WriteLine(origin_yCoord.ToString("0.#################"));
             }
         }
     }

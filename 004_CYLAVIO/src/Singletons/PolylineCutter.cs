@@ -55,7 +55,7 @@ namespace Singletons
                            shift;
                 // Codes above 'Z' (90) wrap back into A..Z. The new shift becomes the carry for
                 // the next character to the left. For example, 'Y' plus 3 gives 92, which is
-                // stored as 'A' with a carry of 0 because (92-91)/26 is 0.
+                // stored as 'B' with a carry of 1 because (92-65)/26 is 1.
                 if (code > 90)
                 {
                     chars[
@@ -63,7 +63,7 @@ namespace Singletons
                         = (char) (65 + (code - 65)
                             % 26);
                     shift =
-                        (code - 91) / 26;
+                        (code - 65) / 26;
                     if (i == 0 && shift > 0)
                         return SingletonHolder11812.CreateString("ERR", new string(chars));
                 }

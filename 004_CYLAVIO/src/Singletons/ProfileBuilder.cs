@@ -354,10 +354,10 @@ namespace Singletons
                 // sample height.
                 contour.Elevation = 0.0;
                 intersections.Clear();
-                // With ExtendThis the contour is treated as extended past its ends. A contour that
-                // stops short of the section can therefore still yield points. A contour that
-                // crosses more than once adds one sample per crossing.
-                contour.IntersectWith(section, Intersect.ExtendThis, intersections, IntPtr.Zero, IntPtr.Zero);
+                // Only crossings on both the contour and the section count, so a contour that
+                // stops short of the section yields no point. A contour that crosses more than
+                // once adds one sample per crossing.
+                contour.IntersectWith(section, Intersect.OnBothOperands, intersections, IntPtr.Zero, IntPtr.Zero);
                 foreach (Point3d intersection in intersections)
                 {
                     ModelPoint point = new ModelPoint(intersection.X, intersection.Y, elevation);
@@ -382,7 +382,7 @@ namespace Singletons
                 intersections.Clear();
 
                 // Same procedure as the Line overload, with a polyline section.
-                contour.IntersectWith(section, Intersect.ExtendThis, intersections, IntPtr.Zero, IntPtr.Zero);
+                contour.IntersectWith(section, Intersect.OnBothOperands, intersections, IntPtr.Zero, IntPtr.Zero);
                 foreach (Point3d intersection in intersections)
                 {
                     ModelPoint point = new ModelPoint(intersection.X, intersection.Y, elevation);

@@ -212,7 +212,9 @@ namespace Singletons
             // CloseAction must be assigned by the view before the command runs. Otherwise this
             // call throws NullReferenceException, and nothing is exported.
             CloseAction();
-            double CoordinateSystemSF = CombinedSF;
+            // The combined factor is taken from the factors of the point as it now stands; the
+            // coordinate setters refresh those two, not CombinedSF.
+            double CoordinateSystemSF = ElevationSF * ProjSF;
             // The drawing is scaled by the combined factor about the chosen point.
             BlockExporter.ExportScaledDrawing(CoordinateSystemSF, new Point3d(locX, locY, locZ), true, true);
         }

@@ -130,9 +130,9 @@ namespace Singletons
 
             CYLAVIO.Commands.ConvexHull hull = new CYLAVIO.Commands.ConvexHull();
             List<baseline> hullLines = new List<baseline>();
-            // Only the size of the hull is kept here. The edges below are built from the points
-            // list by index.
-            int count = hull.Generate(points).Count;
+            // The edges below are built by index from the hull's vertices, in hull order.
+            points = hull.Generate(points);
+            int count = points.Count;
             List<baseline> working = new List<baseline>();
             // Each step joins a vertex to the next one. The separate step after the loop adds the
             // closing edge from the last vertex back to the first.
@@ -721,10 +721,9 @@ namespace Singletons
             entities.Add(border);
 
             Polyline gridLine = new Polyline();
-            // This divider uses sampleChars without multiplying by charWidth, unlike the other
-            // column positions.
-            gridLine.AddVertexAt(ResourceConstants.ReadInt32(64992), new Point2d(sampleChars, -rowHeight * headerRows), ResourceConstants.ReadDouble(64996), ResourceConstants.ReadDouble(65004), ResourceConstants.ReadDouble(65012));
-            gridLine.AddVertexAt(ResourceConstants.ReadInt32(65020), new Point2d(sampleChars, -tableHeight), ResourceConstants.ReadDouble(65024), ResourceConstants.ReadDouble(65032), ResourceConstants.ReadDouble(65040));
+            // The divider after the sample column, which is sampleChars characters wide.
+            gridLine.AddVertexAt(ResourceConstants.ReadInt32(64992), new Point2d(sampleChars * charWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(64996), ResourceConstants.ReadDouble(65004), ResourceConstants.ReadDouble(65012));
+            gridLine.AddVertexAt(ResourceConstants.ReadInt32(65020), new Point2d(sampleChars * charWidth, -tableHeight), ResourceConstants.ReadDouble(65024), ResourceConstants.ReadDouble(65032), ResourceConstants.ReadDouble(65040));
             gridLine.ColorIndex = gridColor;
             entities.Add(gridLine);
 

@@ -92,7 +92,7 @@ namespace Singletons
 
                     BlockReference br = new BlockReference(insertPoint, blkDef);
                     br.ScaleFactors = new Scale3d(scale, scale, scale);
-                    br.Rotation = rotation * 180.0 / Math.PI;
+                    br.Rotation = rotation * Math.PI / 180.0;
                     ms.AppendEntity(br);
                     tr.AddNewlyCreatedDBObject(br, true);
                     // With a null buffer the reference keeps no extended data; PlaceSymbolAtPrompt
@@ -200,10 +200,10 @@ namespace Singletons
                             {
                                 BlockReference blkRef = new BlockReference(point, blkDef);
                                 blkRef.ScaleFactors = new Scale3d(scale, scale, scale);
-                                // The same rotation expression is used in PlaceSymbolAt, so both
-                                // methods treat the rotation argument alike; PlaceSymbolAtPrompt
+                                // The rotation is given in degrees and turned into the radians
+                                // the reference holds, as in PlaceSymbolAt; PlaceSymbolAtPrompt
                                 // assigns it unchanged.
-                                blkRef.Rotation = rotation * 180.0 / Math.PI;
+                                blkRef.Rotation = rotation * Math.PI / 180.0;
                                 ObjectId id = ms.AppendEntity(blkRef);
                                 tr1.AddNewlyCreatedDBObject(blkRef, true);
                                 // Every new reference receives the same buffer instance.

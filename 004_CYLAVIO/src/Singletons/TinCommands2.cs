@@ -137,13 +137,12 @@ namespace Singletons
 
             ObjectIdCollection pointIds = Tin_Helper.getTriangleIds(pointsHandle);
             List<TriFace> pointFaceRead = pointIds.getListOfTRIs();
-            // Only the selected surface's points go into the triangulation below; the combined
-            // list built from both sets is never passed to the polygon.
+            // The surface's points and the points to be added go into the triangulation together.
             List<Point3d> points1 = tinFacesRead.getUniquePoints();
             List<Point3d> points2 = pointFaceRead.getUniquePoints();
             List<Point3d> combinedPoints = points1.Concat(points2).ToList();
             Polygon polygon = new Polygon();
-            foreach (Point3d point in points1)
+            foreach (Point3d point in combinedPoints)
             {
                 // Each point of the existing surface becomes three vertices at the same X, Y and
                 // Z, joined by three segments into a closed loop that collapses to one location.

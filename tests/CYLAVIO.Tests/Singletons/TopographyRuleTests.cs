@@ -66,9 +66,8 @@ namespace CYLAVIO.Tests.Singletons
             Console.SetOut(new StringWriter());
             Application.DocumentManager.Add("");
             // The section crosses the contours in plan: each crossing takes the contour's elevation,
-            // a contour stopping short of the section counts as extended, and the contours keep
-            // their own elevations afterwards.
-            var contours = new List<Polyline> { Pline(20, 0, 10, 100, 10), Pline(10, 0, 30, 40, 30) };
+            // and the contours keep their own elevations afterwards.
+            var contours = new List<Polyline> { Pline(20, 0, 10, 100, 10), Pline(10, 0, 30, 60, 30) };
             var section = new Line(new Point3d(50, 0, 0), new Point3d(50, 50, 0));
             List<ModelPoint> samples = ProfileBuilder.IntersectPolylines(contours, section);
             Assert.Equal(new[] { (50.0, 10.0, 20.0), (50.0, 30.0, 10.0) }, samples.Select(p => (Math.Round(p.x, 6), Math.Round(p.y, 6), p.ZCoordinate)));
