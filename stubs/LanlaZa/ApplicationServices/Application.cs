@@ -10,8 +10,6 @@ namespace LanlaZa.ApplicationServices
     {
         private static readonly Dictionary<string, object> systemVariables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-        private Application() { }
-
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 
         /// <summary>The host's frame window; the stand-in host has no native window, so its handle is zero.</summary>
@@ -48,23 +46,10 @@ namespace LanlaZa.ApplicationServices
         /// <summary>Redraws the document's window; the stand-in host has none to redraw.</summary>
         public static void RefreshScreen(Document document, string caller) { }
 
-        /// <summary>Handles the window messages waiting, as the host's message loop does.</summary>
-        public static void DoEvents() => System.Windows.Forms.Application.DoEvents();
-
         public static UIManager UIManager { get; } = new UIManager();
 
         /// <summary>The host's drawing windows, which tell the windows registered with them when one is loaded.</summary>
         public static DocumentWindowCollection DocumentWindow { get; } = new DocumentWindowCollection();
-
-        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form)
-        {
-            return form.ShowDialog();
-        }
-
-        public static void ShowModelessDialog(System.Windows.Forms.Form form)
-        {
-            form.Show();
-        }
 
         public static bool? ShowModalWindow(System.Windows.Window window)
         {
@@ -127,6 +112,5 @@ namespace LanlaZa.ApplicationServices
 
     public class BeginDoubleClickEventArgs : EventArgs
     {
-        internal BeginDoubleClickEventArgs() { }
     }
 }

@@ -131,16 +131,13 @@ namespace LanlaZa.ApplicationServices
 
     public class DocumentLockModeChangedEventArgs : EventArgs
     {
-        internal DocumentLockModeChangedEventArgs() { }
     }
 
     public class DocumentLockModeChangeVetoedEventArgs : EventArgs
     {
-        internal DocumentLockModeChangeVetoedEventArgs() { }
     }
 
     public class CommandEventArgs : EventArgs
     {
-        internal CommandEventArgs() { }
     }
 }

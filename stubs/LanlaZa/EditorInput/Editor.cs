@@ -128,8 +128,6 @@ namespace LanlaZa.EditorInput
             return new PromptIntegerResult(PromptStatus.OK, null, v);
         }
 
-        public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));
-
         /// <summary>Without AllowSpaces the answer ends at its first space.</summary>
         public PromptResult GetString(PromptStringOptions options)
         {

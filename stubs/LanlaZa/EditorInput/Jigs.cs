@@ -67,29 +67,14 @@ namespace LanlaZa.EditorInput
 
     public class PointMonitorEventArgs : EventArgs
     {
-        internal PointMonitorEventArgs(InputPointContext context) { Context = context; }
         public InputPointContext Context { get; }
 
         public void AppendToolTipText(string value) { }
     }
 
-    [Flags]
-    public enum PointHistoryBits { DidNotPick = 0, ObjectSnapped = 1 }
-
     public sealed class InputPointContext
     {
-        internal InputPointContext(PointHistoryBits history, Point3d rawPoint, Point3d computedPoint, Point3d objectSnappedPoint)
-        {
-            History = history;
-            RawPoint = rawPoint;
-            ComputedPoint = computedPoint;
-            ObjectSnappedPoint = objectSnappedPoint;
-        }
-
-        public PointHistoryBits History { get; }
         public Point3d RawPoint { get; }
-        public Point3d ComputedPoint { get; }
-        public Point3d ObjectSnappedPoint { get; }
 
         /// <summary>The entities under the cursor (the stand-in host has no cursor: those its input names).</summary>
         internal FullSubentityPath[] Picked { get; set; } = new FullSubentityPath[0];

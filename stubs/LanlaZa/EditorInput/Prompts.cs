@@ -21,8 +21,7 @@ namespace LanlaZa.EditorInput
         NullResponseAccepted = 1 << 3,
         NoNegativeResponseAccepted = 1 << 4,
         NoZeroResponseAccepted = 1 << 5,
-        DoNotUpdateCurrentValue = 1 << 6,
-        Accept = 1 << 7
+        DoNotUpdateCurrentValue = 1 << 6
     }
 
     public sealed class KeywordCollection
@@ -53,7 +52,6 @@ namespace LanlaZa.EditorInput
 
         public string Message { get; set; }
         public KeywordCollection Keywords { get; } = new KeywordCollection();
-        public bool AppendKeywordsToMessage { get; set; }
 
         /// <summary>The message, with the keywords given as their global names separated by spaces.</summary>
         public void SetMessageAndKeywords(string messageAndKeywords, string globalKeywords)

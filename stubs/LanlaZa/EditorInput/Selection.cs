@@ -41,8 +41,6 @@ namespace LanlaZa.EditorInput
 
         public static SelectionFilter CreateFilter(TypedValue[] value) => new SelectionFilter(value);
 
-        public TypedValue[] GetFilter() => (TypedValue[])values.Clone();
-
         internal bool Matches(Entity entity)
         {
             int i = 0;

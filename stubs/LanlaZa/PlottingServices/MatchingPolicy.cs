@@ -2,5 +2,5 @@
 // with the device's media.
 namespace LanlaZa.PlottingServices
 {
-    public enum MatchingPolicy { MatchDisabled, MatchEnabled }
+    public enum MatchingPolicy { MatchEnabled = 1 }
 }

@@ -10,7 +10,7 @@ using Teigha.DatabaseServices;
 
 namespace LanlaZa.PlottingServices
 {
-    public enum ProcessPlotState { NotPlotting = 0, ForegroundPlotting = 1, BackgroundPlotting = 2 }
+    public enum ProcessPlotState { NotPlotting = 0, ForegroundPlotting = 1 }
 
     /// <summary>Which message of the progress dialog a text is for (the callers give it as a number).</summary>
     public enum PlotMessageIndex { }

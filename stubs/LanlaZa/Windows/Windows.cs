@@ -43,8 +43,6 @@ namespace LanlaZa.Windows
     /// it keeps only its state.</summary>
     public class PaletteSet
     {
-        protected PaletteSet() { }
-
         public PaletteSet(string name, string cmd, Guid toolID) { }
 
         public PaletteSetStyles Style { get; set; }
