@@ -9,19 +9,14 @@ namespace OSGeo.OGR
 {
     public enum wkbGeometryType
     {
-        wkbUnknown = 0, wkbPoint = 1, wkbLineString = 2, wkbPolygon = 3, wkbMultiPoint = 4, wkbMultiLineString = 5, wkbMultiPolygon = 6, wkbGeometryCollection = 7, wkbLinearRing = 101,
+        wkbPoint = 1, wkbLineString = 2, wkbPolygon = 3, wkbMultiPoint = 4, wkbMultiLineString = 5, wkbMultiPolygon = 6, wkbLinearRing = 101,
         wkbPoint25D = unchecked((int)0x80000001), wkbLineString25D = unchecked((int)0x80000002), wkbPolygon25D = unchecked((int)0x80000003),
         wkbMultiPoint25D = unchecked((int)0x80000004), wkbMultiLineString25D = unchecked((int)0x80000005), wkbMultiPolygon25D = unchecked((int)0x80000006),
         wkbPointM = 2001, wkbLineStringM = 2002, wkbPolygonM = 2003, wkbMultiPointM = 2004, wkbMultiLineStringM = 2005, wkbMultiPolygonM = 2006,
         wkbPointZM = 3001, wkbLineStringZM = 3002, wkbPolygonZM = 3003, wkbMultiPointZM = 3004, wkbMultiLineStringZM = 3005, wkbMultiPolygonZM = 3006
     }
 
-    public enum FieldType { OFTInteger = 0, OFTReal = 2, OFTString = 4 }
-
-    /// <summary>Named by one file only in a using alias.</summary>
-    public class Attribute
-    {
-    }
+    public enum FieldType { OFTReal = 2 }
 
     public static class Ogr
     {
@@ -32,10 +27,6 @@ namespace OSGeo.OGR
             IntPtr handle = OgrNative.OGRGetDriverByName(name);
             return handle == IntPtr.Zero ? null : new Driver(handle);
         }
-
-        /// <summary>Opens a vector data source, for update when update is not 0; null when it
-        /// can't be opened.</summary>
-        public static DataSource Open(string path, int update) => DataSource.Wrap(OgrNative.OGROpen(path, update, IntPtr.Zero));
     }
 
     public class Driver
@@ -59,8 +50,6 @@ namespace OSGeo.OGR
         public static HandleRef getCPtr(DataSource dataSource) => new HandleRef(dataSource, dataSource == null ? IntPtr.Zero : dataSource.Handle);
 
         public int GetLayerCount() => OgrNative.OGR_DS_GetLayerCount(Handle);
-
-        public Layer GetLayerByIndex(int index) => Layer.Wrap(OgrNative.OGR_DS_GetLayer(Handle, index));
 
         public Layer GetLayerByName(string name) => Layer.Wrap(OgrNative.OGR_DS_GetLayerByName(Handle, name));
 
@@ -98,10 +87,6 @@ namespace OSGeo.OGR
             return srs == IntPtr.Zero ? null : new OSGeo.OSR.SpatialReference(srs);
         }
 
-        public string GetName() => GdalNative.Str(OgrNative.OGR_L_GetName(Handle));
-
-        public wkbGeometryType GetGeomType() => (wkbGeometryType)OgrNative.OGR_L_GetGeomType(Handle);
-
         public long GetFeatureCount(int force) => OgrNative.OGR_L_GetFeatureCount(Handle, force);
 
         public void ResetReading() => OgrNative.OGR_L_ResetReading(Handle);
@@ -128,10 +113,6 @@ namespace OSGeo.OGR
             ownsHandle = true;
         }
 
-        internal FieldDefn(IntPtr handle) { Handle = handle; }
-
-        public string GetName() => GdalNative.Str(OgrNative.OGR_Fld_GetNameRef(Handle));
-
         public void Dispose()
         {
             if (ownsHandle && Handle != IntPtr.Zero) OgrNative.OGR_Fld_Destroy(Handle);
@@ -146,10 +127,6 @@ namespace OSGeo.OGR
         public FeatureDefn(string name) { Handle = OgrNative.OGR_FD_Create(name); }
 
         internal FeatureDefn(IntPtr handle) { Handle = handle; }
-
-        public int GetFieldCount() => OgrNative.OGR_FD_GetFieldCount(Handle);
-
-        public FieldDefn GetFieldDefn(int index) => new FieldDefn(OgrNative.OGR_FD_GetFieldDefn(Handle, index));
     }
 
     public class Feature : IDisposable
@@ -169,15 +146,6 @@ namespace OSGeo.OGR
         public void SetField(string name, double value) => OgrNative.OGR_F_SetFieldDouble(Handle, OgrNative.OGR_F_GetFieldIndex(Handle, name), value);
 
         public double GetFieldAsDouble(int index) => OgrNative.OGR_F_GetFieldAsDouble(Handle, index);
-
-        public double GetFieldAsDouble(string name) => GetFieldAsDouble(OgrNative.OGR_F_GetFieldIndex(Handle, name));
-
-        public int GetFieldAsInteger(string name) => OgrNative.OGR_F_GetFieldAsInteger(Handle, OgrNative.OGR_F_GetFieldIndex(Handle, name));
-
-        public string GetFieldAsString(int index) => GdalNative.Str(OgrNative.OGR_F_GetFieldAsString(Handle, index));
-
-        /// <summary>The index of the named field, -1 when the feature has none.</summary>
-        public int GetFieldIndex(string name) => OgrNative.OGR_F_GetFieldIndex(Handle, name);
 
         public void Dispose()
         {
@@ -212,25 +180,12 @@ namespace OSGeo.OGR
         /// <summary>Adds a copy of the geometry (a ring to a polygon, a part to a collection).</summary>
         public int AddGeometry(Geometry other) => OgrNative.OGR_G_AddGeometry(Handle, other.Handle);
 
-        public wkbGeometryType GetGeometryType() => (wkbGeometryType)OgrNative.OGR_G_GetGeometryType(Handle);
-
         public int GetPointCount() => OgrNative.OGR_G_GetPointCount(Handle);
-
-        public double GetX(int index) => OgrNative.OGR_G_GetX(Handle, index);
-
-        public double GetY(int index) => OgrNative.OGR_G_GetY(Handle, index);
 
         public double GetZ(int index) => OgrNative.OGR_G_GetZ(Handle, index);
 
         /// <summary>Fills point[0..2] with the vertex's x, y and z.</summary>
         public void GetPoint(int index, double[] point) => OgrNative.OGR_G_GetPoint(Handle, index, out point[0], out point[1], out point[2]);
-
-        public int GetGeometryCount() => OgrNative.OGR_G_GetGeometryCount(Handle);
-
-        /// <summary>The part (ring, member) held inside this geometry, not a copy.</summary>
-        public Geometry GetGeometryRef(int index) => Wrap(OgrNative.OGR_G_GetGeometryRef(Handle, index), false);
-
-        public Geometry Clone() => Wrap(OgrNative.OGR_G_Clone(Handle), true);
 
         public Geometry ConvexHull() => Wrap(OgrNative.OGR_G_ConvexHull(Handle), true);
 
@@ -254,10 +209,8 @@ namespace OSGeo.OGR
 
         [DllImport(Lib)] internal static extern void OGRRegisterAll();
         [DllImport(Lib)] internal static extern IntPtr OGRGetDriverByName(string name);
-        [DllImport(Lib)] internal static extern IntPtr OGROpen(string path, int update, IntPtr driver);
         [DllImport(Lib)] internal static extern IntPtr OGR_Dr_CreateDataSource(IntPtr driver, string path, IntPtr options);
         [DllImport(Lib)] internal static extern int OGR_DS_GetLayerCount(IntPtr dataSource);
-        [DllImport(Lib)] internal static extern IntPtr OGR_DS_GetLayer(IntPtr dataSource, int index);
         [DllImport(Lib)] internal static extern IntPtr OGR_DS_GetLayerByName(IntPtr dataSource, string name);
         [DllImport(Lib)] internal static extern int OGR_DS_DeleteLayer(IntPtr dataSource, int index);
         [DllImport(Lib)] internal static extern IntPtr OGR_DS_CreateLayer(IntPtr dataSource, string name, IntPtr srs, int type, IntPtr options);
@@ -266,22 +219,9 @@ namespace OSGeo.OGR
         [DllImport(Lib)] internal static extern int OGR_L_CreateFeature(IntPtr layer, IntPtr feature);
         [DllImport(Lib)] internal static extern IntPtr OGR_L_GetLayerDefn(IntPtr layer);
         [DllImport(Lib)] internal static extern IntPtr OGR_L_GetSpatialRef(IntPtr layer);
-        [DllImport(Lib)] internal static extern int OGR_L_GetGeomType(IntPtr layer);
-        [DllImport(Lib)] internal static extern IntPtr OGR_L_GetName(IntPtr layer);
-        [DllImport(Lib)] internal static extern IntPtr OGR_Fld_GetNameRef(IntPtr field);
-        [DllImport(Lib)] internal static extern int OGR_FD_GetFieldCount(IntPtr definition);
-        [DllImport(Lib)] internal static extern IntPtr OGR_FD_GetFieldDefn(IntPtr definition, int index);
-        [DllImport(Lib)] internal static extern int OGR_F_GetFieldAsInteger(IntPtr feature, int index);
-        [DllImport(Lib)] internal static extern IntPtr OGR_F_GetFieldAsString(IntPtr feature, int index);
-        [DllImport(Lib)] internal static extern int OGR_G_GetGeometryType(IntPtr geometry);
         [DllImport(Lib)] internal static extern int OGR_G_GetPointCount(IntPtr geometry);
-        [DllImport(Lib)] internal static extern double OGR_G_GetX(IntPtr geometry, int index);
-        [DllImport(Lib)] internal static extern double OGR_G_GetY(IntPtr geometry, int index);
         [DllImport(Lib)] internal static extern double OGR_G_GetZ(IntPtr geometry, int index);
         [DllImport(Lib)] internal static extern void OGR_G_GetPoint(IntPtr geometry, int index, out double x, out double y, out double z);
-        [DllImport(Lib)] internal static extern int OGR_G_GetGeometryCount(IntPtr geometry);
-        [DllImport(Lib)] internal static extern IntPtr OGR_G_GetGeometryRef(IntPtr geometry, int index);
-        [DllImport(Lib)] internal static extern IntPtr OGR_G_Clone(IntPtr geometry);
         [DllImport(Lib)] internal static extern long OGR_L_GetFeatureCount(IntPtr layer, int force);
         [DllImport(Lib)] internal static extern void OGR_L_ResetReading(IntPtr layer);
         [DllImport(Lib)] internal static extern IntPtr OGR_L_GetNextFeature(IntPtr layer);

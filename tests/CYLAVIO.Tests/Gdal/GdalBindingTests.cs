@@ -84,22 +84,16 @@ namespace CYLAVIO.Tests.Gdal
             feature.Dispose();
             source.Dispose();
 
-            DataSource reopened = Ogr.Open(path, 0);
-            Layer readLayer = reopened.GetLayerByIndex(0);
-            Feature read = readLayer.GetNextFeature();
-            Geometry clipped = read.GetGeometryRef();
+            NetTopologySuite.Features.Feature read = Assert.Single(NetTopologySuite.IO.Esri.Shapefile.ReadAllFeatures(path));
+            NetTopologySuite.Geometries.Coordinate[] clipped = read.Geometry.Coordinates;
 
-            Assert.Equal(1, readLayer.GetFeatureCount(1));
-            Assert.Equal("Elev", readLayer.GetLayerDefn().GetFieldDefn(0).GetName());
-            Assert.Equal(42.5, read.GetFieldAsDouble("Elev"));
-            Assert.Equal(2, clipped.GetPointCount());
-            Assert.Equal(0, Math.Min(clipped.GetX(0), clipped.GetX(1)));
-            Assert.Equal(10, Math.Max(clipped.GetX(0), clipped.GetX(1)));
+            Assert.Equal(42.5, Convert.ToDouble(read.Attributes["Elev"]));
+            Assert.Equal(2, clipped.Length);
+            Assert.Equal(0, Math.Min(clipped[0].X, clipped[1].X));
+            Assert.Equal(10, Math.Max(clipped[0].X, clipped[1].X));
             Geometry inside = new Geometry(wkbGeometryType.wkbPoint);
             inside.AddPoint_2D(3, 3);
             Assert.True(square.Contains(inside));
-            read.Dispose();
-            reopened.Dispose();
             Directory.Delete(folder, true);
         }
     }
