@@ -8,8 +8,6 @@ namespace FreeImageAPI
 {
     public enum FREE_IMAGE_FORMAT { FIF_UNKNOWN = -1, FIF_BMP = 0, FIF_JPEG = 2, FIF_PNG = 13, FIF_TIFF = 18 }
 
-    public enum FREE_IMAGE_TYPE { FIT_UNKNOWN = 0, FIT_BITMAP = 1, FIT_FLOAT = 6 }
-
     public enum FREE_IMAGE_LOAD_FLAGS { DEFAULT = 0 }
 
     public enum FREE_IMAGE_SAVE_FLAGS { DEFAULT = 0 }
@@ -54,12 +52,6 @@ namespace FreeImageAPI
 
         public static uint GetBPP(FIBITMAP bitmap) => FreeImage_GetBPP(bitmap.Handle);
 
-        public static uint GetPitch(FIBITMAP bitmap) => FreeImage_GetPitch(bitmap.Handle);
-
-        public static IntPtr GetScanLine(FIBITMAP bitmap, int line) => FreeImage_GetScanLine(bitmap.Handle, line);
-
-        public static FREE_IMAGE_TYPE GetImageType(FIBITMAP bitmap) => FreeImage_GetImageType(bitmap.Handle);
-
         /// <summary>Horizontal resolution in dots per inch (FreeImage keeps dots per metre).</summary>
         public static uint GetResolutionX(FIBITMAP bitmap) => (uint)Math.Round(FreeImage_GetDotsPerMeterX(bitmap.Handle) * MetersPerInch);
 
@@ -82,9 +74,6 @@ namespace FreeImageAPI
         [DllImport(Lib)] private static extern uint FreeImage_GetWidth(IntPtr bitmap);
         [DllImport(Lib)] private static extern uint FreeImage_GetHeight(IntPtr bitmap);
         [DllImport(Lib)] private static extern uint FreeImage_GetBPP(IntPtr bitmap);
-        [DllImport(Lib)] private static extern uint FreeImage_GetPitch(IntPtr bitmap);
-        [DllImport(Lib)] private static extern IntPtr FreeImage_GetScanLine(IntPtr bitmap, int line);
-        [DllImport(Lib)] private static extern FREE_IMAGE_TYPE FreeImage_GetImageType(IntPtr bitmap);
         [DllImport(Lib)] private static extern uint FreeImage_GetDotsPerMeterX(IntPtr bitmap);
         [DllImport(Lib)] private static extern uint FreeImage_GetDotsPerMeterY(IntPtr bitmap);
         [DllImport(Lib)] private static extern void FreeImage_SetDotsPerMeterX(IntPtr bitmap, uint value);
