@@ -22,30 +22,10 @@ namespace TriangleNet.Geometry
         /// <summary>Values carried with the vertex (the project keeps the elevation in [0]); a point the mesh adds gets them interpolated, like Z.</summary>
         public double[] Attributes = new double[1];
 
-        public Vertex() { }
-
         public Vertex(double x, double y)
         {
             X = x;
             Y = y;
-        }
-
-        public Vertex(double x, double y, double z)
-        {
-            X = x;
-            Y = y;
-            Z = z;
-        }
-
-        public double Height
-        {
-            get { return Z; }
-            set { Z = value; }
-        }
-
-        public void SetZ(float z)
-        {
-            Z = z;
         }
 
         public override string ToString()
@@ -163,15 +143,6 @@ namespace TriangleNet.Geometry
         public static IMesh Triangulate(this IPolygon polygon, ConstraintOptions options, QualityOptions quality)
         {
             return Triangulator.Triangulate(polygon, options, quality);
-        }
-
-        /// <summary>Triangulates the segments' end points over their convex hull, keeping the segments.</summary>
-        public static IMesh Triangulate(this IEnumerable<Segment> segments)
-        {
-            var polygon = new Polygon();
-            foreach (var s in segments)
-                polygon.Add(s, true);
-            return Triangulator.Triangulate(polygon, new ConstraintOptions { Convex = true }, null);
         }
 
         /// <summary>
