@@ -9,12 +9,7 @@ namespace Teigha.Colors
         ByLayer = 0xC0,
         ByBlock = 0xC1,
         ByColor = 0xC2,
-        ByAci = 0xC3,
-        ByPen = 0xC4,
-        Foreground = 0xC5,
-        LayerOff = 0xC6,
-        LayerFrozen = 0xC7,
-        None = 0xC8
+        ByAci = 0xC3
     }
 
     public sealed class Color

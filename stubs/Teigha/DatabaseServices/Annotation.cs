@@ -10,13 +10,12 @@ using Teigha.Runtime;
 
 namespace Teigha.DatabaseServices
 {
-    public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }
-    public enum HatchObjectType { HatchObject = 0, GradientObject = 1 }
-    public enum HatchStyle { Normal = 0, Outer = 1, Ignore = 2 }
-    public enum GradientPatternType { PreDefinedGradient = 0, UserDefinedGradient = 1 }
+    public enum HatchPatternType { UserDefined = 0, PreDefined = 1 }
+    public enum HatchObjectType { GradientObject = 1 }
+    public enum GradientPatternType { }
     public enum HatchGradientAngleType { }
     [Flags]
-    public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2, Derived = 4, Textbox = 8, Outermost = 16, NotClosed = 32, SelfIntersecting = 64, TextIsland = 128, Duplicate = 256 }
+    public enum HatchLoopTypes { Polyline = 2, Outermost = 16 }
     public enum BooleanOperationType { BoolUnite = 0, BoolIntersect = 1, BoolSubtract = 2 }
 
     public struct BulgeVertex
@@ -65,9 +64,7 @@ namespace Teigha.DatabaseServices
         public string PatternName { get; private set; } = "SOLID";
         public double PatternScale { get; set; } = 1.0;
         public double PatternAngle { get; set; }
-        public double PatternSpace { get; set; } = 1.0;
         public bool Associative { get; set; }
-        public HatchStyle HatchStyle { get; set; }
         public HatchObjectType HatchObjectType { get; set; }
         public string GradientName { get; private set; } = string.Empty;
         public GradientPatternType GradientType { get; private set; }
@@ -126,21 +123,6 @@ namespace Teigha.DatabaseServices
                 result.Add(segs);
             }
             return result;
-        }
-
-        /// <summary>The outer loops' areas less the inner loops'.</summary>
-        public double Area
-        {
-            get
-            {
-                double area = 0;
-                for (int i = 0; i < loops.Count; i++)
-                {
-                    double a = Math.Abs(Seg.SignedArea(LoopSegs()[i], Normal));
-                    area += (loops[i].LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0 || i == 0 ? a : -a;
-                }
-                return area;
-            }
         }
 
         public void EvaluateHatch(bool underEstimateNumLines) { }
@@ -204,7 +186,6 @@ namespace Teigha.DatabaseServices
         }
 
         public double Area => Math.Abs(Seg.SignedArea(boundary, Normal));
-        public double Perimeter => boundary.Sum(s => s.Length);
 
         /// <summary>Unites, intersects or subtracts the other region into this one; the other is left empty.</summary>
         public void BooleanOperation(BooleanOperationType operation, Region otherRegion)
@@ -263,7 +244,7 @@ namespace Teigha.DatabaseServices
         public Point2d Centroid { get; }
     }
 
-    public enum CellAlignment { TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6, BottomLeft = 7, BottomCenter = 8, BottomRight = 9 }
+    public enum CellAlignment { }
 
     public class Cell
     {
@@ -272,61 +253,25 @@ namespace Teigha.DatabaseServices
         public double? TextHeight { get; set; }
         public CellAlignment? Alignment { get; set; }
         public Color ContentColor { get; set; }
-        public Color BackgroundColor { get; set; }
         public ObjectId BlockTableRecordId { get; set; }
-        public ObjectId TextStyleId { get; set; }
         internal Cell Copy() => (Cell)MemberwiseClone();
-
-        /// <summary>The cell's contents: the stand-in's cells hold one, at index 0.</summary>
-        public CellContentsCollection Contents => new CellContentsCollection(this);
-    }
-
-    public class CellContentsCollection
-    {
-        private readonly Cell cell;
-        internal CellContentsCollection(Cell cell) { this.cell = cell; }
-        public CellContent this[int index] => index == 0 ? new CellContent(cell) : throw Err.Status(ErrorStatus.OutOfRange);
-    }
-
-    public class CellContent
-    {
-        private readonly Cell cell;
-        internal CellContent(Cell cell) { this.cell = cell; }
-        public Color ContentColor { get => cell.ContentColor; set => cell.ContentColor = value; }
     }
 
     public class Row { public double Height { get; set; } }
     public class Column { public double Width { get; set; } }
 
-    /// <summary>Cells from a top left to a bottom right corner.</summary>
-    public class CellRange
-    {
-        private CellRange(int topRow, int leftColumn, int bottomRow, int rightColumn) { TopRow = topRow; LeftColumn = leftColumn; BottomRow = bottomRow; RightColumn = rightColumn; }
-        public static CellRange Create(Table table, int topRow, int leftColumn, int bottomRow, int rightColumn) => new CellRange(topRow, leftColumn, bottomRow, rightColumn);
-        public int TopRow { get; }
-        public int LeftColumn { get; }
-        public int BottomRow { get; }
-        public int RightColumn { get; }
-    }
-
-    /// <summary>All the table's cells; a value set here is set in each cell.</summary>
+    /// <summary>The table's cells by row and column.</summary>
     public class TableCells
     {
         private readonly Table table;
         internal TableCells(Table table) { this.table = table; }
         public Cell this[int row, int column] => table.CellAt(row, column);
-        private IEnumerable<Cell> All => Enumerable.Range(0, table.NumRows).SelectMany(r => Enumerable.Range(0, table.NumColumns).Select(c => table.CellAt(r, c)));
-        public CellAlignment? Alignment { set { foreach (var c in All) c.Alignment = value; } }
-        public ObjectId TextStyleId { set { foreach (var c in All) c.TextStyleId = value; } }
-        public double? TextHeight { set { foreach (var c in All) c.TextHeight = value; } }
     }
 
     public class TableRows : IEnumerable<Row>
     {
         private readonly Table table;
         internal TableRows(Table table) { this.table = table; }
-        public Row this[int index] => table.RowList[index];
-        public int Count => table.RowList.Count;
         public IEnumerator<Row> GetEnumerator() => table.RowList.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -336,7 +281,6 @@ namespace Teigha.DatabaseServices
         private readonly Table table;
         internal TableColumns(Table table) { this.table = table; }
         public Column this[int index] => table.ColumnList[index];
-        public int Count => table.ColumnList.Count;
         public IEnumerator<Column> GetEnumerator() => table.ColumnList.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -347,7 +291,6 @@ namespace Teigha.DatabaseServices
         private List<Row> rows = new List<Row>();
         private List<Column> columns = new List<Column>();
         private List<List<Cell>> cells = new List<List<Cell>>();
-        private List<CellRange> merged = new List<CellRange>();
 
         public Table() { Cells = new TableCells(this); Rows = new TableRows(this); Columns = new TableColumns(this); }
 
@@ -356,7 +299,6 @@ namespace Teigha.DatabaseServices
             rows = rows.Select(r => new Row { Height = r.Height }).ToList();
             columns = columns.Select(c => new Column { Width = c.Width }).ToList();
             cells = cells.Select(r => r.Select(c => c.Copy()).ToList()).ToList();
-            merged = new List<CellRange>(merged);
             Cells = new TableCells(this); Rows = new TableRows(this); Columns = new TableColumns(this);
         }
 
@@ -365,16 +307,12 @@ namespace Teigha.DatabaseServices
         internal Cell CellAt(int row, int column) => cells[row][column];
 
         public Point3d Position { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public ObjectId TableStyle { get; set; }
         public TableCells Cells { get; private set; }
         public TableRows Rows { get; private set; }
         public TableColumns Columns { get; private set; }
-        public int NumRows { get => rows.Count; set => SetSize(value, columns.Count); }
-        public int NumColumns { get => columns.Count; set => SetSize(rows.Count, value); }
         public double Width => columns.Sum(c => c.Width);
         public double Height => rows.Sum(r => r.Height);
-        public IList<CellRange> MergedCells => merged;
 
         public void SetSize(int rows, int columns)
         {
@@ -405,7 +343,6 @@ namespace Teigha.DatabaseServices
         public void DeleteRow(int row) { rows.RemoveAt(row); cells.RemoveAt(row); }
         public void SetRowHeight(double height) { foreach (var r in rows) r.Height = height; }
         public void SetColumnWidth(double width) { foreach (var c in columns) c.Width = width; }
-        public void MergeCells(CellRange range) => merged.Add(range);
         public void GenerateLayout() { }
 
         public override Extents3d GeometricExtents
@@ -421,8 +358,8 @@ namespace Teigha.DatabaseServices
         public override void TransformBy(Matrix3d transform) { Position = Position.TransformBy(transform); }
     }
 
-    public enum ContentType { NoneContent = 0, BlockContent = 1, MTextContent = 2, ToleranceContent = 3 }
-    public enum TextAlignmentType { LeftAlignment = 0, CenterAlignment = 1, RightAlignment = 2 }
+    public enum ContentType { BlockContent = 1, MTextContent = 2 }
+    public enum TextAlignmentType { LeftAlignment = 0 }
 
     /// <summary>A multileader: leaders (each with lines of vertices) to an MText or a block.</summary>
     public class MLeader : Entity
@@ -447,10 +384,7 @@ namespace Teigha.DatabaseServices
         public bool EnableDogleg { get; set; } = true;
         public double DoglegLength { get; set; }
         public bool EnableFrameText { get; set; }
-        public double ArrowSize { get; set; }
-        public ObjectId BlockContentId { get; set; }
         public Point3d BlockPosition { get; set; }
-        public Scale3d BlockScale { get; set; } = new Scale3d(1, 1, 1);
 
         /// <summary>A new leader; returns its index.</summary>
         public int AddLeader() { leaders.Add(new List<List<Point3d>>()); return leaders.Count - 1; }
@@ -463,14 +397,6 @@ namespace Teigha.DatabaseServices
             return nextLine++;
         }
 
-        /// <summary>A new leader with a line starting at the point; returns the line's index.</summary>
-        public int AddLeaderLine(Point3d point)
-        {
-            int line = AddLeaderLine(AddLeader());
-            Line(line).Add(point);
-            return line;
-        }
-
         private List<Point3d> Line(int leaderLineIndex)
         {
             if (!lineLeader.TryGetValue(leaderLineIndex, out int l)) throw Err.Status("InvalidIndex");
@@ -480,11 +406,7 @@ namespace Teigha.DatabaseServices
 
         public void AddFirstVertex(int leaderLineIndex, Point3d point) => Line(leaderLineIndex).Insert(0, point);
         public void AddLastVertex(int leaderLineIndex, Point3d point) => Line(leaderLineIndex).Add(point);
-        public void SetFirstVertex(int leaderLineIndex, Point3d point) { var l = Line(leaderLineIndex); if (l.Count == 0) l.Add(point); else l[0] = point; }
         public void SetLastVertex(int leaderLineIndex, Point3d point) { var l = Line(leaderLineIndex); if (l.Count == 0) l.Add(point); else l[l.Count - 1] = point; }
-        public Point3d GetFirstVertex(int leaderLineIndex) => Line(leaderLineIndex)[0];
-        public Point3d GetLastVertex(int leaderLineIndex) { var l = Line(leaderLineIndex); return l[l.Count - 1]; }
-        public int VerticesCount(int leaderLineIndex) => Line(leaderLineIndex).Count;
 
         /// <summary>The dogleg's direction: from the line's last vertex towards the content.</summary>
         public Vector3d GetDogleg(int leaderIndex)
@@ -518,15 +440,7 @@ namespace Teigha.DatabaseServices
 
     public abstract class Dimension : Entity
     {
-        public ObjectId DimensionStyle { get; set; }
-        public ObjectId TextStyleId { get; set; }
-        public string DimensionText { get; set; } = string.Empty;
         public Point3d TextPosition { get; set; }
-        public double TextRotation { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-
-        /// <summary>The measured value.</summary>
-        public abstract double Measurement { get; }
 
         internal abstract IEnumerable<Point3d> DefiningPoints { get; }
 
@@ -538,16 +452,9 @@ namespace Teigha.DatabaseServices
 
     public class AlignedDimension : Dimension
     {
-        public AlignedDimension() { }
-        public AlignedDimension(Point3d xLine1Point, Point3d xLine2Point, Point3d dimLinePoint, string dimensionText, ObjectId dimensionStyle)
-        {
-            XLine1Point = xLine1Point; XLine2Point = xLine2Point; DimLinePoint = dimLinePoint; DimensionText = dimensionText; DimensionStyle = dimensionStyle;
-        }
-
         public Point3d XLine1Point { get; set; }
         public Point3d XLine2Point { get; set; }
         public Point3d DimLinePoint { get; set; }
-        public override double Measurement => XLine1Point.DistanceTo(XLine2Point);
         internal override IEnumerable<Point3d> DefiningPoints => new[] { XLine1Point, XLine2Point, DimLinePoint };
 
         public override void TransformBy(Matrix3d transform)
@@ -559,30 +466,10 @@ namespace Teigha.DatabaseServices
 
     public class ArcDimension : Dimension
     {
-        public ArcDimension(Point3d centerPoint, Point3d xLine1Point, Point3d xLine2Point, Point3d arcPoint, string dimensionText, ObjectId dimensionStyle)
-        {
-            Center = centerPoint; XLine1Point = xLine1Point; XLine2Point = xLine2Point; ArcPoint = arcPoint;
-            DimensionText = dimensionText; DimensionStyle = dimensionStyle;
-        }
-
         public Point3d Center { get; set; }
         public Point3d XLine1Point { get; set; }
         public Point3d XLine2Point { get; set; }
         public Point3d ArcPoint { get; set; }
-
-        /// <summary>The length of the arc about Center from XLine1Point to XLine2Point on ArcPoint's side.</summary>
-        public override double Measurement
-        {
-            get
-            {
-                var a = XLine1Point - Center; var b = XLine2Point - Center; var m = ArcPoint - Center;
-                double a1 = Math.Atan2(a.Y, a.X), a2 = Math.Atan2(b.Y, b.X), am = Math.Atan2(m.Y, m.X);
-                double sweep = a2 - a1; while (sweep < 0) sweep += 2 * Math.PI;
-                double mid = am - a1; while (mid < 0) mid += 2 * Math.PI;
-                if (mid > sweep) sweep = 2 * Math.PI - sweep;
-                return a.Length * sweep;
-            }
-        }
 
         internal override IEnumerable<Point3d> DefiningPoints => new[] { Center, XLine1Point, XLine2Point, ArcPoint };
 
@@ -593,13 +480,10 @@ namespace Teigha.DatabaseServices
         }
     }
 
-    public enum ImageDisplayOptions { Show = 1, ShowUnAligned = 2, Clip = 4, Transparent = 8 }
-
     /// <summary>An image file: Load reads its size in pixels and its resolution.</summary>
     public class RasterImageDef : DBObject
     {
         public string SourceFileName { get; set; } = string.Empty;
-        public string ActiveFileName => SourceFileName;
         public bool IsLoaded { get; private set; }
         public Vector2d Size { get; private set; }
         public Vector2d ResolutionMMPerPixel { get; set; }
@@ -613,8 +497,6 @@ namespace Teigha.DatabaseServices
             }
             IsLoaded = true;
         }
-
-        public void Unload(bool modifyDatabase) { IsLoaded = false; }
 
         /// <summary>The image dictionary of the named objects dictionary, or null when there is none.</summary>
         public static ObjectId GetImageDictionary(Database database)
@@ -640,7 +522,6 @@ namespace Teigha.DatabaseServices
         public bool ShowImage { get; set; } = true;
         public bool ShowRotation { get; set; }
         public bool ImageTransparency { get; set; }
-        public ImageDisplayOptions DisplayOptions { get; set; } = ImageDisplayOptions.Show;
         public double ImageWidth => Orientation.Xaxis.Length;
         public double ImageHeight => Orientation.Yaxis.Length;
         private RasterImageDef Def => ImageDefId.IsNull ? throw Err.Status("NullObjectId") : (RasterImageDef)ImageDefId.Obj;
@@ -649,7 +530,6 @@ namespace Teigha.DatabaseServices
         /// <summary>The image's size in pixels and its pixels' size, from its definition.</summary>
         public double Width => Def.Size.X;
         public double Height => Def.Size.Y;
-        public Vector2d ResolutionMMPerPixel => Def.ResolutionMMPerPixel;
 
         public void AssociateRasterDef(RasterImageDef imageDef) { ImageDefId = imageDef.ObjectId; }
 
@@ -679,9 +559,6 @@ namespace Teigha.DatabaseServices
         public Scale3d ScaleFactors { get; set; } = new Scale3d(1.0);
     }
 
-    /// <summary>Images that the host counts references to, and OLE frames: kinds of raster image
-    /// that the callers pass over.</summary>
-    public class RasterImageRefCounted : RasterImage { }
     public class OleFrame : RasterImage { }
 
     /// <summary>An OLE frame (an embedded document shown as a picture); placed at its lower left corner.</summary>
@@ -690,7 +567,7 @@ namespace Teigha.DatabaseServices
         public Point3d Location => Orientation.Origin;
     }
 
-    public enum StdScaleType { ScaleToFit = 0, StdScale1To1 = 16 }
+    public enum StdScaleType { StdScale1To1 = 16 }
 
     /// <summary>A window of a paper layout onto model space.</summary>
     public class Viewport : Entity
@@ -707,7 +584,6 @@ namespace Teigha.DatabaseServices
         public bool Locked { get; set; }
         public bool NonRectClipOn { get; set; }
         public ObjectId NonRectClipEntityId { get; set; }
-        public StdScaleType StandardScale { get; set; }
 
         /// <summary>Model units shown per paper unit, from the view's height.</summary>
         public double CustomScale

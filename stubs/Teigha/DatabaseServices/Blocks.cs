@@ -124,7 +124,6 @@ namespace Teigha.DatabaseServices
         internal AttributeCollection(BlockReference owner) { this.owner = owner; }
 
         public int Count => owner.Attributes.Count;
-        public ObjectId this[int index] => owner.Attributes[index].ObjectId;
 
         /// <summary>Adds the attribute to the reference (and to its database).</summary>
         public ObjectId AppendAttribute(AttributeReference attributeToAdd)
@@ -140,18 +139,8 @@ namespace Teigha.DatabaseServices
 
     public static class SymbolUtilityServices
     {
-        public const string BlockModelSpaceName = "*Model_Space";
-        public const string BlockPaperSpaceName = "*Paper_Space";
-        public const string LayerZeroName = "0";
-        public const string LinetypeContinuousName = "Continuous";
-
         public static ObjectId GetBlockModelSpaceId(Database database) => ((BlockTable)database.BlockTableId.Obj)[BlockTableRecord.ModelSpace];
         public static ObjectId GetBlockPaperSpaceId(Database database) => ((BlockTable)database.BlockTableId.Obj)[BlockTableRecord.PaperSpace];
-        public static ObjectId GetLayerZeroId(Database database) => ((LayerTable)database.LayerTableId.Obj)["0"];
-        public static ObjectId GetLinetypeContinuousId(Database database) => database.ContinuousLinetype;
-        public static ObjectId GetLinetypeTableId(Database database) => database.LinetypeTableId;
-        public static bool IsBlockModelSpaceName(string name) => string.Equals(name, BlockModelSpaceName, StringComparison.OrdinalIgnoreCase);
-        public static bool IsBlockPaperSpaceName(string name) => name != null && name.StartsWith(BlockPaperSpaceName, StringComparison.OrdinalIgnoreCase);
 
         private const string Forbidden = "<>/\\\":;?*|,=`";
 
@@ -161,9 +150,5 @@ namespace Teigha.DatabaseServices
             if (string.IsNullOrEmpty(name) || name.Any(c => Forbidden.IndexOf(c) >= 0 && !(allowVerticalBar && c == '|')) || name.Trim().Length != name.Length)
                 throw Err.Status(ErrorStatus.InvalidInput);
         }
-
-        /// <summary>The name with each forbidden character made an underscore.</summary>
-        public static string RepairSymbolName(string oldName, bool allowVerticalBar)
-            => new string(oldName.Trim().Select(c => Forbidden.IndexOf(c) >= 0 && !(allowVerticalBar && c == '|') ? '_' : c).ToArray());
     }
 }

@@ -54,7 +54,6 @@ namespace Teigha.DatabaseServices
 
         /// <summary>Whether the curve ends where it starts (a polyline: whether it is marked closed).</summary>
         internal virtual bool ClosedCurve => StartPoint.IsEqualTo(EndPoint);
-        public virtual bool IsPeriodic => false;
         /// <summary>Whether the curve's lines and arcs lie in one plane.</summary>
         public bool IsPlanar
         {
@@ -149,31 +148,6 @@ namespace Teigha.DatabaseServices
             return best;
         }
 
-        /// <summary>The nearest point of the curve as seen along the direction.</summary>
-        public Point3d GetClosestPointTo(Point3d givenPoint, Vector3d direction, bool extend)
-        {
-            var n = direction.GetNormal();
-            Vector3d Flat(Vector3d v) => v - n * v.DotProduct(n);
-            var segs = Segs();
-            Point3d best = default; double bestD = double.MaxValue;
-            foreach (var s in segs)
-            {
-                double f;
-                if (!s.IsArc)
-                {
-                    var d = Flat(s.B - s.A);
-                    double l2 = d.DotProduct(d);
-                    f = l2 == 0 ? 0 : Flat(givenPoint - s.A).DotProduct(d) / l2;
-                    if (!extend) f = Math.Max(0, Math.Min(1, f));
-                }
-                else f = s.Closest(givenPoint - n * (givenPoint - s.C).DotProduct(n), extend);
-                var p = s.At(f);
-                double dist = Flat(p - givenPoint).Length;
-                if (dist < bestD) { best = p; bestD = dist; }
-            }
-            return best;
-        }
-
         /// <summary>dP/dparameter.</summary>
         public Vector3d GetFirstDerivative(double value)
         {
@@ -184,19 +158,6 @@ namespace Teigha.DatabaseServices
         }
 
         public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));
-
-        public Vector3d GetSecondDerivative(double value)
-        {
-            CheckParam(value);
-            SegOf(value, out int i, out double f);
-            var s = Segs()[i];
-            if (!s.IsArc) return new Vector3d(0, 0, 0);
-            double span = ParamOf(i, 1) - ParamOf(i, 0);
-            double t = s.A0 + s.Sweep * f;
-            return (s.U * Math.Cos(t) + s.V * Math.Sin(t)) * (-s.R * s.Sweep * s.Sweep / (span * span));
-        }
-
-        public Vector3d GetSecondDerivative(Point3d point) => GetSecondDerivative(GetParameterAtPoint(point));
 
         /// <summary>The curve moved the distance to its right (left when negative), looking along
         /// it in its plane: a line stays a line, an arc or circle changes radius, a polyline's
@@ -271,10 +232,6 @@ namespace Teigha.DatabaseServices
 
         /// <summary>Runs the start (or end) of the curve on to the point.</summary>
         public virtual void Extend(bool extendStart, Point3d toPoint) => throw Err.Status(ErrorStatus.NotApplicable);
-
-        public virtual void Extend(double newParameter) => throw Err.Status(ErrorStatus.NotApplicable);
-
-        public Plane GetPlane() => new Plane(StartPoint, PlaneNormal);
 
         public override void Explode(DBObjectCollection entitySet) => throw Err.Status(ErrorStatus.NotApplicable);
 

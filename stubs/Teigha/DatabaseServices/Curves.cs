@@ -20,7 +20,6 @@ namespace Teigha.DatabaseServices
         public override Point3d StartPoint { get => start; set => start = value; }
         public override Point3d EndPoint { get => end; set => end = value; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
         public Vector3d Delta => end - start;
         public double Length => start.DistanceTo(end);
         /// <summary>The direction's angle in the XY plane, 0 to 2pi.</summary>
@@ -56,12 +55,6 @@ namespace Teigha.DatabaseServices
         public override void ReverseCurve() { var t = start; start = end; end = t; }
 
         public override void Extend(bool extendStart, Point3d toPoint) { if (extendStart) start = toPoint; else end = toPoint; }
-
-        public override void Extend(double newParameter)
-        {
-            var d = Delta.GetNormal();
-            if (newParameter < 0) start = start + d * newParameter; else end = start + d * newParameter;
-        }
     }
 
     /// <summary>A circle; its parameter is the angle from its x axis.</summary>
@@ -73,11 +66,7 @@ namespace Teigha.DatabaseServices
         public Point3d Center { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public double Radius { get; set; }
-        public double Thickness { get; set; }
-        public double Diameter { get => 2 * Radius; set => Radius = value / 2; }
-        public double Circumference { get => 2 * Math.PI * Radius; set => Radius = value / (2 * Math.PI); }
         internal override bool ClosedCurve => true;
-        public override bool IsPeriodic => true;
 
         internal override List<Seg> Segs() => new List<Seg> { Seg.Arc(Center, Normal, Radius, 0, 2 * Math.PI) };
         internal override double ParamOf(int i, double f) => 2 * Math.PI * f;
@@ -122,7 +111,6 @@ namespace Teigha.DatabaseServices
         public Point3d Center { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public double Radius { get; set; }
-        public double Thickness { get; set; }
         public double StartAngle { get => startAngle; set => startAngle = Norm(value); }
         public double EndAngle { get => endAngle; set => endAngle = Norm(value); }
         public double TotalAngle { get { double t = endAngle - startAngle; return t <= 0 ? t + 2 * Math.PI : t; } }
@@ -193,11 +181,8 @@ namespace Teigha.DatabaseServices
         public double Elevation { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public double Thickness { get; set; }
-        public bool Plinegen { get; set; }
         public int NumberOfVertices => vertices.Count;
         public bool HasBulges => vertices.Any(v => v.Bulge != 0);
-        public bool IsOnlyLines => !HasBulges;
-        public bool HasWidth => vertices.Any(v => v.StartWidth != 0 || v.EndWidth != 0);
 
         /// <summary>The width of all pieces when they share one.</summary>
         public double ConstantWidth
@@ -321,15 +306,6 @@ namespace Teigha.DatabaseServices
         {
             var s = Piece(index, SegmentType.Arc);
             return new CircularArc2d(To2d(s.A), To2d(s.At(0.5)), To2d(s.B));
-        }
-
-        /// <summary>Whether the point lies on piece index (within the tolerance).</summary>
-        public bool OnSegmentAt(int index, Point2d pt2d, double value)
-        {
-            if (index < 0 || index >= SegmentCount) return false;
-            var s = Segs()[index];
-            var p = To3d(pt2d);
-            return s.At(s.Closest(p, false)).DistanceTo(p) <= Math.Max(value, 1e-9);
         }
 
         public override void TransformBy(Matrix3d transform)

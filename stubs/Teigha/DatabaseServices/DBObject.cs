@@ -27,7 +27,6 @@ namespace Teigha.DatabaseServices
         internal OpenMode OpenedAs { get; set; } = OpenMode.ForWrite;
         public bool IsWriteEnabled => OpenedAs == OpenMode.ForWrite;
         public bool IsReadEnabled => true;
-        public bool IsNewObject => Database == null;
 
         public void UpgradeOpen() { OpenedAs = OpenMode.ForWrite; }
         public void DowngradeOpen() { OpenedAs = OpenMode.ForRead; }
@@ -150,9 +149,6 @@ namespace Teigha.DatabaseServices
 
         /// <summary>Forgets an owned object made in an aborted transaction.</summary>
         internal virtual void DropChild(ObjectId id) { }
-
-        public void AssertWriteEnabled() { }
-        protected void AssertReadEnabled() { }
     }
 
     public abstract class Entity : DBObject
@@ -219,9 +215,7 @@ namespace Teigha.DatabaseServices
         public LineWeight LineWeight { get; set; } = LineWeight.ByLayer;
         public double LinetypeScale { get; set; } = 1.0;
         public bool Visible { get; set; } = true;
-        public string PlotStyleName { get; set; } = "ByLayer";
         public ObjectId BlockId => OwnerId;
-        public string BlockName => OwnerId.IsNull ? string.Empty : ((SymbolTableRecord)OwnerId.Obj).Name;
 
         /// <summary>Takes the current layer, linetype and color of the database.</summary>
         public void SetDatabaseDefaults() => SetDatabaseDefaults(Database ?? HostApplicationServices.WorkingDatabase);
@@ -278,39 +272,18 @@ namespace Teigha.DatabaseServices
         public void IntersectWith(Entity entityPointer, Intersect intersectType, Point3dCollection points, IntPtr thisGraphicSystemMarker, IntPtr otherGraphicSystemMarker)
             => Intersections.Find(this, entityPointer, intersectType, points);
 
-        public void IntersectWith(Entity entityPointer, Intersect intersectType, Point3dCollection points, long thisGraphicSystemMarker, long otherGraphicSystemMarker)
-            => Intersections.Find(this, entityPointer, intersectType, points);
-
         public void Highlight() { }
         public void Unhighlight() { }
         public void RecordGraphicsModified(bool setModified) { }
 
         /// <summary>Draws the entity at once: the stand-in host has no screen to draw on.</summary>
         public void Draw() { }
-
-        private HyperLinkCollection hyperlinks;
-        public HyperLinkCollection Hyperlinks => hyperlinks ?? (hyperlinks = new HyperLinkCollection());
-    }
-
-    /// <summary>A link an entity carries: its target (Name) and the text shown for it.</summary>
-    public class HyperLink
-    {
-        public string Name { get; set; } = string.Empty;
-        public string Description { get; set; } = string.Empty;
-    }
-
-    public class HyperLinkCollection
-    {
-        private readonly List<HyperLink> links = new List<HyperLink>();
-        /// <summary>Adds the link; gives its index.</summary>
-        public int Add(HyperLink value) { links.Add(value); return links.Count - 1; }
     }
 
     /// <summary>The path of nested ids from the outer block reference down to an entity.</summary>
     public struct FullSubentityPath
     {
         private readonly ObjectId[] ids;
-        public FullSubentityPath(ObjectId[] objectIds) { ids = objectIds; }
         public ObjectId[] GetObjectIds() => (ObjectId[])ids.Clone();
     }
 
@@ -318,25 +291,18 @@ namespace Teigha.DatabaseServices
 
     public enum LineWeight
     {
-        LineWeight000 = 0, LineWeight005 = 5, LineWeight009 = 9, LineWeight013 = 13, LineWeight015 = 15, LineWeight018 = 18,
-        LineWeight020 = 20, LineWeight025 = 25, LineWeight030 = 30, LineWeight035 = 35, LineWeight040 = 40, LineWeight050 = 50,
-        LineWeight053 = 53, LineWeight060 = 60, LineWeight070 = 70, LineWeight080 = 80, LineWeight090 = 90, LineWeight100 = 100,
-        LineWeight106 = 106, LineWeight120 = 120, LineWeight140 = 140, LineWeight158 = 158, LineWeight200 = 200, LineWeight211 = 211,
-        ByLayer = -1, ByBlock = -2, ByLineWeightDefault = -3
+        LineWeight013 = 13, LineWeight070 = 70, ByLayer = -1, ByLineWeightDefault = -3
     }
 
     /// <summary>One value of extended data, an xrecord or a filter: a DXF group code and its value.</summary>
     public struct TypedValue : IEquatable<TypedValue>
     {
-        public TypedValue(int typeCode) { TypeCode = (short)typeCode; Value = null; }
         public TypedValue(int typeCode, object value) { TypeCode = (short)typeCode; Value = value; }
         public short TypeCode { get; }
         public object Value { get; }
         public bool Equals(TypedValue other) => TypeCode == other.TypeCode && Equals(Value, other.Value);
         public override bool Equals(object obj) => obj is TypedValue tv && Equals(tv);
         public override int GetHashCode() => TypeCode ^ (Value?.GetHashCode() ?? 0);
-        public static bool operator ==(TypedValue a, TypedValue b) => a.Equals(b);
-        public static bool operator !=(TypedValue a, TypedValue b) => !a.Equals(b);
         public override string ToString() => "(" + TypeCode + "," + Value + ")";
     }
 
@@ -346,7 +312,6 @@ namespace Teigha.DatabaseServices
         public ResultBuffer() { }
         public ResultBuffer(params TypedValue[] values) { this.values.AddRange(values); }
         public void Add(TypedValue value) => values.Add(value);
-        public void Add(object value) => values.Add((TypedValue)value);
         public TypedValue[] AsArray() => values.ToArray();
         public ResultBufferEnumerator GetEnumerator() => new ResultBufferEnumerator(values);
         IEnumerator<TypedValue> IEnumerable<TypedValue>.GetEnumerator() => GetEnumerator();
@@ -371,17 +336,8 @@ namespace Teigha.DatabaseServices
     /// <summary>DXF group codes.</summary>
     public enum DxfCode
     {
-        Invalid = -9999, Operator = -4, FirstEntityId = -1, Start = 0, Text = 1, BlockName = 2, AttributeTag = 2, ShapeName = 2,
-        SymbolTableName = 2, MlineStyleName = 2, SymbolTableRecordName = 2, AttributePrompt = 3, TextFontFile = 3, Description = 3,
-        TextBigFontFile = 4, Handle = 5, LinetypeName = 6, TextStyleName = 7, LayerName = 8, CLShapeText = 9,
-        XCoordinate = 10, YCoordinate = 20, ZCoordinate = 30, Elevation = 38, Thickness = 39, Real = 40, TxtSize = 40,
-        Angle = 50, Color = 62, Int16 = 70, Int32 = 90, Subclass = 100, ControlString = 102, Normal = 210,
-        XrecordString = 300, SimpleString = 300, BinaryChunk = 310, Binary = 310, BinaryData = 310, ArbitraryHandle = 320,
-        SoftPointerId = 330, HardPointerId = 340, SoftOwnershipId = 350, HardOwnershipId = 360,
-        Comment = 999, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001, ExtendedDataControlString = 1002,
-        ExtendedDataLayerName = 1003, ExtendedDataBinaryChunk = 1004, ExtendedDataHandle = 1005, ExtendedDataXCoordinate = 1010,
-        ExtendedDataWorldXCoordinate = 1011, ExtendedDataWorldXDisp = 1012, ExtendedDataWorldXDir = 1013,
-        ExtendedDataReal = 1040, ExtendedDataDist = 1041, ExtendedDataScale = 1042, ExtendedDataInteger16 = 1070,
-        ExtendedDataInteger32 = 1071
+        Operator = -4, Start = 0, Text = 1, BlockName = 2, LayerName = 8, Real = 40, Int32 = 90, Subclass = 100,
+        BinaryChunk = 310, BinaryData = 310, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001,
+        ExtendedDataReal = 1040, ExtendedDataInteger16 = 1070, ExtendedDataInteger32 = 1071
     }
 }

@@ -9,18 +9,16 @@ using Teigha.Runtime;
 
 namespace Teigha.DatabaseServices
 {
-    public enum OpenMode { ForRead = 0, ForWrite = 1, ForNotify = 2 }
+    public enum OpenMode { ForRead = 0, ForWrite = 1 }
 
-    public enum DwgVersion { Current = 0, AC1015 = 23, AC1021 = 27, AC1024 = 29, AC1027 = 31, AC1032 = 33, Newest = 33 }
+    public enum DwgVersion { Current = 0, AC1015 = 23, AC1021 = 27, AC1024 = 29, AC1027 = 31, Newest = 33 }
 
-    public enum DuplicateRecordCloning { NotApplicable = 0, Ignore = 1, Replace = 2, MangleName = 4 }
+    public enum DuplicateRecordCloning { Ignore = 1, Replace = 2 }
 
     public sealed class Database : DisposableWrapper
     {
         private readonly Dictionary<long, DBObject> objects = new Dictionary<long, DBObject>();
         private long nextHandle = 1;
-
-        public Database() : this(true, true) { }
 
         /// <summary>With buildDefaultDrawing the database gets its tables, layer "0", the
         /// "Standard" text style, the "Continuous" linetype, model and paper space.</summary>
@@ -77,16 +75,11 @@ namespace Teigha.DatabaseServices
         public ObjectId Tablestyle { get; set; }
         public string Filename { get; internal set; } = string.Empty;
         public bool TileMode { get; set; } = true;
-        public int Pdmode { get; set; }
-        public double Pdsize { get; set; }
         public double Ltscale { get; set; } = 1.0;
         public double Textsize { get; set; } = 2.5;
         public int Dimzin { get; set; }
         public double Dimlfac { get; set; } = 1.0;
         public UnitsValue Insunits { get; set; }
-        public int Lunits { get; set; } = 2;
-        public int Luprec { get; set; } = 4;
-        public int Auprec { get; set; }
         public Point3d Extmin { get; private set; } = new Point3d(1e20, 1e20, 1e20);
         public Point3d Extmax { get; private set; } = new Point3d(-1e20, -1e20, -1e20);
         public Point3d Pextmin { get; private set; } = new Point3d(1e20, 1e20, 1e20);
@@ -120,17 +113,6 @@ namespace Teigha.DatabaseServices
                 if (ltypeName != "*") return;
             }
             if (ltypeName != "*") throw Err.Status("UndefinedLineType");
-        }
-
-        /// <summary>Copies the entities into the output database's model space, moved so that
-        /// basePoint goes to the origin.</summary>
-        public void Wblock(Database outputDb, ObjectIdCollection ids, Point3d basePoint, DuplicateRecordCloning drc)
-        {
-            var mapping = new IdMapping();
-            var ms = SymbolUtilityServices.GetBlockModelSpaceId(outputDb);
-            WblockCloneObjects(ids, ms, mapping, drc, false);
-            var move = Matrix3d.Displacement(Point3d.Origin - basePoint);
-            foreach (IdPair p in mapping) if (p.Value.Obj is Entity e && e.OwnerId == ms) e.TransformBy(move);
         }
 
         public void DxfOut(string fileName, int precision, DwgVersion dwgVer)
@@ -189,12 +171,6 @@ namespace Teigha.DatabaseServices
                 if (owner is BlockTableRecord btr && copy is Entity ent) mapping.Add(new IdPair(src, btr.AppendEntity(ent), true));
                 else if (owner is DBDictionary dict) mapping.Add(new IdPair(src, dict.SetAt(o.Handle.ToString(), copy), true));
             }
-        }
-
-        /// <summary>Same as WblockCloneObjects with the owner inside this database.</summary>
-        public void DeepCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, bool deferXlation)
-        {
-            WblockCloneObjects(identifiers, id, mapping, DuplicateRecordCloning.Ignore, deferXlation);
         }
 
         private static DBObject CloneInto(DBObject o, Database dest, IdMapping mapping, DuplicateRecordCloning cloning)
@@ -263,8 +239,6 @@ namespace Teigha.DatabaseServices
             throw new NotSupportedException("The stand-in database reads no drawing files.");
         }
 
-        public void CloseInput(bool closeFile) { }
-
         /// <summary>Gives the object a handle and an id in this database, owned by ownerId; inside
         /// a transaction the object is kept only if the transaction commits.</summary>
         internal ObjectId AddObject(DBObject obj, ObjectId ownerId)
@@ -294,9 +268,9 @@ namespace Teigha.DatabaseServices
         public DwgVersion OriginalFileVersion { get; internal set; } = DwgVersion.Newest;
     }
 
-    public enum UnitsValue { Undefined = 0, Inches = 1, Feet = 2, Miles = 3, Millimeters = 4, Centimeters = 5, Meters = 6, Kilometers = 7 }
+    public enum UnitsValue { Centimeters = 5 }
 
-    public enum FileOpenMode { OpenForReadAndReadShare = 1, OpenForReadAndWriteNoShare = 2, OpenForReadAndAllShare = 3, OpenTryForReadShare = 4 }
+    public enum FileOpenMode { }
 
     public abstract class HostApplicationServices
     {
@@ -330,7 +304,7 @@ namespace Teigha.DatabaseServices
         }
     }
 
-    public enum FindFileHint { Default = 0, FontFile = 1, CompiledShapeFile = 2, TrueTypeFontFile = 3, EmbeddedImageFile = 4, XRefDrawing = 5, PatternFile = 6 }
+    public enum FindFileHint { Default = 0 }
 
     /// <summary>Makes the stand-in's errors: the host's error code of that name, or InvalidInput
     /// with the name as message when the code is not there.</summary>
@@ -353,8 +327,6 @@ namespace Teigha.DatabaseServices
         public bool Equals(Handle other) => Value == other.Value;
         public override bool Equals(object obj) => obj is Handle h && h.Value == Value;
         public override int GetHashCode() => Value.GetHashCode();
-        public static bool operator ==(Handle a, Handle b) => a.Value == b.Value;
-        public static bool operator !=(Handle a, Handle b) => a.Value != b.Value;
     }
 
     /// <summary>Names one object of a database: it holds the object itself.</summary>
@@ -363,24 +335,13 @@ namespace Teigha.DatabaseServices
         internal readonly DBObject Obj;
         internal ObjectId(DBObject obj) { Obj = obj; }
 
-        /// <summary>Only the zero pointer names an object here: the null id.</summary>
-        public ObjectId(IntPtr id)
-        {
-            if (id != IntPtr.Zero) throw Err.Status("InvalidObjectId");
-            Obj = null;
-        }
-
         public static ObjectId Null => default;
         public bool IsNull => Obj == null;
         /// <summary>An id of an object that is (still) in a database.</summary>
         public bool IsValid => Obj != null && Obj.Database != null;
         public bool IsErased => Obj != null && Obj.IsErased;
-        public bool IsEffectivelyErased => IsErased || (Obj != null && !Obj.OwnerId.IsNull && Obj.OwnerId.IsEffectivelyErased);
-        public bool IsResident => IsValid;
-        public bool IsWellBehaved => IsValid;
         public Handle Handle => Obj?.Handle ?? default;
         public Database Database => Obj?.Database;
-        public Database OriginalDatabase => Database;
         public RXClass ObjectClass => Obj == null ? null : RXObject.GetClass(Obj.GetType());
         public long OldId => Obj == null ? 0 : Obj.Handle.Value;
 
@@ -394,8 +355,6 @@ namespace Teigha.DatabaseServices
             return tr != null ? tr.GetObject(this, mode, openErased, forceOpenOnLockedLayer) : Open(mode, openErased, forceOpenOnLockedLayer);
         }
 
-        [Obsolete("Use Transaction.GetObject")]
-        public DBObject Open(OpenMode mode) => Open(mode, false, false);
         [Obsolete("Use Transaction.GetObject")]
         public DBObject Open(OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
         {
@@ -412,8 +371,6 @@ namespace Teigha.DatabaseServices
         public int CompareTo(ObjectId other) => OldId.CompareTo(other.OldId);
         public static bool operator ==(ObjectId a, ObjectId b) => a.Equals(b);
         public static bool operator !=(ObjectId a, ObjectId b) => !a.Equals(b);
-        public static bool operator <(ObjectId a, ObjectId b) => a.OldId < b.OldId;
-        public static bool operator >(ObjectId a, ObjectId b) => a.OldId > b.OldId;
         public override string ToString() => Obj == null ? "(0)" : "(" + Obj.Handle.Value + ")";
     }
 
@@ -431,7 +388,6 @@ namespace Teigha.DatabaseServices
         public bool Contains(ObjectId value) => ids.Contains(value);
         public int IndexOf(ObjectId value) => ids.IndexOf(value);
         public void Clear() => ids.Clear();
-        public void CopyTo(ObjectId[] array, int index) => ids.CopyTo(array, index);
         public void Dispose() { }
         public IEnumerator<ObjectId> GetEnumerator() => ids.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => ids.GetEnumerator();
@@ -460,7 +416,6 @@ namespace Teigha.DatabaseServices
         public bool Contains(DBObject value) => items.Contains(value);
         public int IndexOf(DBObject value) => items.IndexOf(value);
         public void Clear() => items.Clear();
-        public void CopyTo(DBObject[] array, int index) => items.CopyTo(array, index);
         public void Dispose() { }
         public IEnumerator<DBObject> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
@@ -480,7 +435,6 @@ namespace Teigha.DatabaseServices
     public struct IdPair
     {
         public IdPair(ObjectId key, ObjectId value, bool isCloned) { Key = key; Value = value; IsCloned = isCloned; IsPrimary = true; IsOwnerXlated = true; }
-        public IdPair(ObjectId key, ObjectId value, bool isCloned, bool isPrimary, bool isOwnerXlated) { Key = key; Value = value; IsCloned = isCloned; IsPrimary = isPrimary; IsOwnerXlated = isOwnerXlated; }
         public ObjectId Key { get; }
         public ObjectId Value { get; }
         public bool IsCloned { get; }
@@ -495,7 +449,6 @@ namespace Teigha.DatabaseServices
         public Database DestinationDatabase { get; internal set; }
         public void Add(IdPair pair) => pairs[pair.Key] = pair;
         public IdPair this[ObjectId key] => pairs[key];
-        public bool Contains(ObjectId key) => pairs.ContainsKey(key);
         public void Dispose() { }
         public IEnumerator<IdPair> GetEnumerator() => pairs.Values.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -12,45 +12,33 @@ namespace Teigha.DatabaseServices
 {
     public class DBPoint : Entity
     {
-        public DBPoint() { }
         public DBPoint(Point3d position) { Position = position; }
 
         public Point3d Position { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
-        public double EcsRotation { get; set; }
 
         public override Extents3d GeometricExtents => new Extents3d(Position, Position);
         public override void TransformBy(Matrix3d transform) { Position = Position.TransformBy(transform); }
     }
 
-    /// <summary>A 3D face: four corners (the fourth equal to the third for a triangle) and which
-    /// edges show.</summary>
+    /// <summary>A 3D face: four corners (the fourth equal to the third for a triangle).</summary>
     public class Face : Entity
     {
         private Point3d[] corners = new Point3d[4];
-        private bool[] visible = { true, true, true, true };
-
-        public Face() { }
 
         public Face(Point3d pointer0, Point3d pointer1, Point3d pointer2, Point3d pointer3, bool e0vis, bool e1vis, bool e2vis, bool e3vis)
         {
             corners = new[] { pointer0, pointer1, pointer2, pointer3 };
-            visible = new[] { e0vis, e1vis, e2vis, e3vis };
         }
 
         public Face(Point3d pointer0, Point3d pointer1, Point3d pointer2, bool e0vis, bool e1vis, bool e2vis, bool e3vis)
             : this(pointer0, pointer1, pointer2, pointer2, e0vis, e1vis, e2vis, e3vis) { }
 
-        internal override void CopyLists() { corners = (Point3d[])corners.Clone(); visible = (bool[])visible.Clone(); }
+        internal override void CopyLists() { corners = (Point3d[])corners.Clone(); }
 
         public Point3d GetVertexAt(short index) => Corner(index);
         public Point3d GetVertexAt(int index) => Corner(index);
         public void SetVertexAt(short index, Point3d point) { Corner(index); corners[index] = point; }
         public void SetVertexAt(int index, Point3d point) { Corner(index); corners[index] = point; }
-        public bool IsEdgeVisibleAt(short index) => visible[index];
-        public void MakeEdgeVisibleAt(short index) => visible[index] = true;
-        public void MakeEdgeInvisibleAt(short index) => visible[index] = false;
 
         private Point3d Corner(int index)
         {
@@ -85,33 +73,21 @@ namespace Teigha.DatabaseServices
         public Surface NurbSurface() => throw Err.Status(ErrorStatus.NotImplementedYet);
     }
 
-    public enum Poly3dType { SimplePoly = 0, QuadSplinePoly = 1, CubicSplinePoly = 2 }
-    public enum Poly2dType { SimplePoly = 0, FitCurvePoly = 1, QuadSplinePoly = 2, CubicSplinePoly = 3 }
-    public enum Vertex2dType { SimpleVertex = 0, CurveFitVertex = 1, SplineCtlVertex = 2, SplineControlVertex = 2, SplineFitVertex = 3 }
-    public enum Vertex3dType { SimpleVertex = 0, ControlVertex = 1, FitVertex = 2 }
+    public enum Poly3dType { SimplePoly = 0 }
+    public enum Vertex2dType { SplineControlVertex = 2 }
 
     public class PolylineVertex3d : Entity
     {
-        public PolylineVertex3d() { }
         public PolylineVertex3d(Point3d point) { Position = point; }
         public Point3d Position { get; set; }
-        public Vertex3dType VertexType { get; set; }
         public override Extents3d GeometricExtents => new Extents3d(Position, Position);
         public override void TransformBy(Matrix3d transform) { Position = Position.TransformBy(transform); }
     }
 
     public class Vertex2d : Entity
     {
-        public Vertex2d() { }
-        public Vertex2d(Point3d point, double bulge, double startWidth, double endWidth, double tangent)
-        {
-            Position = point; Bulge = bulge; StartWidth = startWidth; EndWidth = endWidth; Tangent = tangent;
-        }
         public Point3d Position { get; set; }
         public double Bulge { get; set; }
-        public double StartWidth { get; set; }
-        public double EndWidth { get; set; }
-        public double Tangent { get; set; }
         public Vertex2dType VertexType { get; set; }
         public override Extents3d GeometricExtents => new Extents3d(Position, Position);
         public override void TransformBy(Matrix3d transform) { Position = Position.TransformBy(transform); }
@@ -207,19 +183,8 @@ namespace Teigha.DatabaseServices
 
     public class Polyline2d : VertexPolyline<Vertex2d>
     {
-        public Polyline2d() { }
-
-        public Polyline2d(Poly2dType type, Point3dCollection vertices, double elevation, bool closed, double startWidth, double endWidth, DoubleCollection bulges)
-        {
-            PolyType = type; Elevation = elevation; Closed = closed;
-            for (int i = 0; i < vertices.Count; i++)
-                Vertices.Add(new Vertex2d(vertices[i], bulges != null && i < bulges.Count ? bulges[i] : 0, startWidth, endWidth, 0));
-        }
-
-        public Poly2dType PolyType { get; set; }
         public double Elevation { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
         internal override Vector3d PlaneNormal => Normal;
 
         private Point3d At(Vertex2d v) => new Point3d(v.Position.X, v.Position.Y, Elevation);
@@ -286,8 +251,6 @@ namespace Teigha.DatabaseServices
     /// radius ratio; angles measured from the major axis.</summary>
     public class Ellipse : SampledCurve
     {
-        public Ellipse() { }
-
         public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
         {
             Set(center, unitNormal, majorAxis, radiusRatio, startAngle, endAngle);
@@ -342,14 +305,6 @@ namespace Teigha.DatabaseServices
         private List<double> knots = new List<double>();
         private List<double> weights = new List<double>();
 
-        public Spline() { }
-
-        public Spline(Point3dCollection point, int order, double fitTolerance)
-        {
-            foreach (Point3d p in point) fit.Add(p);
-            Degree = order;
-        }
-
         public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance)
         {
             Degree = degree;
@@ -366,12 +321,9 @@ namespace Teigha.DatabaseServices
 
         public int Degree { get; private set; }
         public int NumFitPoints => fit.Count;
-        public int NumControlPoints => control.Count;
         public bool HasFitData => fit.Count > 0;
         public Point3d GetFitPointAt(int index) => fit[index];
         public void SetFitPointAt(int index, Point3d point) => fit[index] = point;
-        public Point3d GetControlPointAt(int index) => control[index];
-        public void SetControlPointAt(int index, Point3d point) => control[index] = point;
 
         internal override double T0 => HasFitData ? 0 : knots[Degree];
         internal override double T1 => HasFitData ? Math.Max(1, fit.Count - 1) : knots[knots.Count - 1 - Degree];
@@ -435,22 +387,9 @@ namespace Teigha.DatabaseServices
         private List<Entity> items = new List<Entity>();
         internal override void CopyLists() { items = new List<Entity>(items); }
 
-        public ObjectId AppendVertex(PolyFaceMeshVertex vertexToAppend) => Append(vertexToAppend);
-        public ObjectId AppendFaceRecord(FaceRecord faceRecordToAppend) => Append(faceRecordToAppend);
-
-        private ObjectId Append(Entity e)
-        {
-            Database?.TransactionManager.TopTransaction?.Remember(this);
-            items.Add(e);
-            return Database == null ? ObjectId.Null : Database.AddObject(e, ObjectId);
-        }
-
         internal override void AddSubObjects() { foreach (var e in items) if (e.Database == null) Database.AddObject(e, ObjectId); }
         internal override void DetachSubObjects() { items = items.Select(e => (Entity)e.Clone()).ToList(); }
         internal override void DropChild(ObjectId id) => items.Remove(id.Obj as Entity);
-
-        public int NumVertices => items.OfType<PolyFaceMeshVertex>().Count();
-        public int NumFaces => items.OfType<FaceRecord>().Count();
 
         public IEnumerator GetEnumerator() => items.Where(e => !e.IsErased).Select(e => e.ObjectId).ToList().GetEnumerator();
 
@@ -485,8 +424,6 @@ namespace Teigha.DatabaseServices
 
     public class PolyFaceMeshVertex : Entity
     {
-        public PolyFaceMeshVertex() { }
-        public PolyFaceMeshVertex(Point3d position) { Position = position; }
         public Point3d Position { get; set; }
         public override Extents3d GeometricExtents => new Extents3d(Position, Position);
         public override void TransformBy(Matrix3d transform) { Position = Position.TransformBy(transform); }
@@ -495,12 +432,8 @@ namespace Teigha.DatabaseServices
     public class FaceRecord : Entity
     {
         private short[] index = new short[4];
-        public FaceRecord() { }
-        public FaceRecord(short vertex0, short vertex1, short vertex2, short vertex3) { index = new[] { vertex0, vertex1, vertex2, vertex3 }; }
         internal override void CopyLists() { index = (short[])index.Clone(); }
         public short GetVertexAt(short faceIndex) => index[faceIndex];
-        public void SetVertexAt(short faceIndex, short vertexIndex) => index[faceIndex] = vertexIndex;
-        public bool IsEdgeVisibleAt(short index) => this.index[index] > 0;
         internal override bool HasExtents => false;
     }
 

@@ -19,7 +19,6 @@ namespace Teigha.DatabaseServices
         internal override void CopyLists() { records = new List<ObjectId>(records); }
 
         public bool Has(string key) => Find(key) != null;
-        public bool Has(ObjectId id) => records.Contains(id) && !id.IsErased;
 
         private DBObject Find(string key)
         {
@@ -71,9 +70,6 @@ namespace Teigha.DatabaseServices
                 name = value;
             }
         }
-
-        public bool IsDependent => name.Contains("|");
-        public bool IsResolved => true;
     }
 
     public sealed class BlockTable : SymbolTable { }
@@ -82,47 +78,11 @@ namespace Teigha.DatabaseServices
     public sealed class LinetypeTable : SymbolTable { }
     public sealed class RegAppTable : SymbolTable { }
     public sealed class DimStyleTable : SymbolTable { }
-    public sealed class ViewTable : SymbolTable { }
     public sealed class RegAppTableRecord : SymbolTableRecord { }
     /// <summary>A dimension style: the dimension variables as set.</summary>
     public sealed class DimStyleTableRecord : SymbolTableRecord
     {
-        public int Dimadec { get; set; }
-        public bool Dimalt { get; set; }
-        public double Dimasz { get; set; } = 2.5;
-        public double Dimcen { get; set; } = 2.5;
-        public Color Dimclrd { get; set; } = Color.FromColorIndex(ColorMethod.ByBlock, 0);
-        public Color Dimclre { get; set; } = Color.FromColorIndex(ColorMethod.ByBlock, 0);
-        public Color Dimclrt { get; set; } = Color.FromColorIndex(ColorMethod.ByBlock, 0);
-        public int Dimdec { get; set; } = 2;
-        public char Dimdsep { get; set; } = ',';
-        public double Dimexe { get; set; } = 1.25;
-        public double Dimexo { get; set; } = 0.625;
-        public double Dimfxlen { get; set; } = 1;
-        public double Dimgap { get; set; } = 0.625;
-        public int Dimjust { get; set; }
-        public ObjectId Dimldrblk { get; set; }
-        public double Dimlfac { get; set; } = 1;
-        public int Dimlunit { get; set; } = 2;
-        public string Dimpost { get; set; } = string.Empty;
-        public double Dimrnd { get; set; }
-        public bool Dimsah { get; set; }
-        public double Dimscale { get; set; } = 1;
-        public bool Dimsd1 { get; set; }
-        public bool Dimsd2 { get; set; }
-        public bool Dimse1 { get; set; }
-        public bool Dimse2 { get; set; }
-        public bool Dimsoxd { get; set; }
-        public int Dimtad { get; set; }
-        public int Dimtfill { get; set; }
-        public bool Dimtih { get; set; }
-        public bool Dimtix { get; set; }
-        public int Dimtmove { get; set; }
-        public bool Dimtoh { get; set; }
-        public double Dimtvp { get; set; }
         public ObjectId Dimtxsty { get; set; }
-        public double Dimtxt { get; set; } = 2.5;
-        public int Dimzin { get; set; }
     }
 
     /// <summary>A block: its entities in drawing order (model and paper space are blocks too).</summary>
@@ -136,19 +96,13 @@ namespace Teigha.DatabaseServices
         internal override void CopyLists() { entities = new List<ObjectId>(entities); }
 
         public Point3d Origin { get; set; }
-        public string Comments { get; set; } = string.Empty;
         public ObjectId LayoutId { get; set; }
         public bool IsLayout => !LayoutId.IsNull;
         public bool IsAnonymous => Name.StartsWith("*") && !IsLayout;
         public bool IsFromExternalReference => false;
-        public bool IsFromOverlayReference => false;
 
         /// <summary>The stand-in reads no external drawings, so no block comes from one.</summary>
         public XrefStatus XrefStatus => IsFromExternalReference ? XrefStatus.Resolved : XrefStatus.NotAnXref;
-        public bool IsDynamicBlock => false;
-        public bool Explodable { get; set; } = true;
-        public UnitsValue Units { get; set; }
-        public BlockScaling BlockScaling { get; set; }
         public ObjectId DrawOrderTableId
         {
             get
@@ -159,8 +113,6 @@ namespace Teigha.DatabaseServices
             }
         }
         private ObjectId drawOrder;
-
-        public bool HasAttributeDefinitions => entities.Any(id => !id.IsErased && id.Obj is AttributeDefinition);
 
         /// <summary>Adds the entity to this block and to its database.</summary>
         public ObjectId AppendEntity(Entity entity)
@@ -195,25 +147,11 @@ namespace Teigha.DatabaseServices
         /// <summary>Enumerates the ids of the block's entities (erased ones left out).</summary>
         public BlockTableRecordEnumerator GetEnumerator() => new BlockTableRecordEnumerator(entities.Where(id => !id.IsErased).ToList());
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        public IEnumerable<ObjectId> IncludingErased => entities.ToList();
-
-        /// <summary>The preview image stored with the block: the stand-in's blocks store none.</summary>
-        public System.Drawing.Bitmap PreviewIcon { get; internal set; }
-
-        /// <summary>A thumbnail of the block as a bitmap handle. No renderer is rebuilt: the
-        /// stand-in's thumbnail is a blank bitmap of the size asked for.</summary>
-        public IntPtr BestThumbnailImage(int width, int height, object background, IntPtr device)
-        {
-            using (var bitmap = new System.Drawing.Bitmap(width, height)) return bitmap.GetHbitmap();
-        }
     }
 
-    public enum PlotType { Display = 0, Extents = 1, Limits = 2, View = 3, Window = 4, Layout = 5 }
+    public enum PlotType { Layout = 5 }
 
-    public enum XrefStatus { NotAnXref = 0, Resolved = 1, Unloaded = 2, Unreferenced = 3, FileNotFound = 4, Unresolved = 5 }
-
-    public enum BlockScaling { Any = 0, Uniform = 1 }
+    public enum XrefStatus { NotAnXref = 0, Resolved = 1 }
 
     public sealed class BlockTableRecordEnumerator : IEnumerator, IDisposable
     {
@@ -235,27 +173,17 @@ namespace Teigha.DatabaseServices
         public bool IsOff { get; set; }
         public bool IsFrozen { get; set; }
         public bool IsLocked { get; set; }
-        public bool IsPlottable { get; set; } = true;
-        public bool IsHidden { get; set; }
-        public string Description { get; set; } = string.Empty;
 
         /// <summary>Whether an entity of the database is on this layer.</summary>
         public bool IsUsed => Database != null && Database.Objects.Any(o => o is Entity e && !e.IsErased && string.Equals(e.Layer, Name, StringComparison.OrdinalIgnoreCase));
-
-        /// <summary>Sets IsUsed for the layers of the table (computed when read here).</summary>
-        public void GenerateUsageData() { }
     }
 
     public sealed class TextStyleTableRecord : SymbolTableRecord
     {
         public string FileName { get; set; } = string.Empty;
-        public string BigFontFileName { get; set; } = string.Empty;
         public double TextSize { get; set; }
         public double XScale { get; set; } = 1.0;
         public double ObliquingAngle { get; set; }
-        public double PriorSize { get; set; } = 2.5;
-        public bool IsShapeFile { get; set; }
-        public bool IsVertical { get; set; }
         public Teigha.GraphicsInterface.FontDescriptor Font { get; set; }
     }
 
@@ -265,8 +193,6 @@ namespace Teigha.DatabaseServices
         internal override void CopyLists() { dashes = new List<double>(dashes); }
 
         public string AsciiDescription { get; set; } = string.Empty;
-        public string Comments { get; set; } = string.Empty;
-        public bool IsScaledToFit { get; set; }
 
         public int NumDashes
         {
@@ -274,14 +200,6 @@ namespace Teigha.DatabaseServices
             set { while (dashes.Count < value) dashes.Add(0); if (dashes.Count > value) dashes.RemoveRange(value, dashes.Count - value); }
         }
 
-        /// <summary>The sum of the dashes' lengths (gaps counted as positive).</summary>
-        public double PatternLength
-        {
-            get => dashes.Sum(Math.Abs);
-            set { }
-        }
-
-        public double DashLengthAt(int index) => dashes[index];
         public void SetDashLengthAt(int index, double value) => dashes[index] = value;
     }
 
@@ -303,7 +221,6 @@ namespace Teigha.DatabaseServices
 
         public int Count => entries.Count(e => !e.Value.IsErased);
         public bool Contains(string searchKey) => IndexOf(searchKey) >= 0;
-        public bool Contains(ObjectId id) => entries.Any(e => e.Value == id && !id.IsErased);
 
         public ObjectId GetAt(string entryName)
         {
@@ -380,7 +297,6 @@ namespace Teigha.DatabaseServices
             get => data == null ? null : new ResultBuffer(data);
             set => data = value?.AsArray();
         }
-        public bool XlateReferences { get; set; } = true;
     }
 
     /// <summary>A named set of entities, kept in the group dictionary.</summary>
@@ -389,22 +305,15 @@ namespace Teigha.DatabaseServices
         private List<ObjectId> ids = new List<ObjectId>();
         internal override void CopyLists() { ids = new List<ObjectId>(ids); }
 
-        public Group() { }
         public Group(string description, bool selectable) { Description = description; Selectable = selectable; }
 
         public string Description { get; set; } = string.Empty;
         public bool Selectable { get; set; } = true;
         public string Name => OwnerId.IsNull ? string.Empty : ((DBDictionary)OwnerId.Obj).NameAt(ObjectId);
-        public bool IsAnonymous => Name.StartsWith("*");
-        public int NumEntities => ids.Count(id => !id.IsErased);
         public void Append(ObjectId id) { if (!ids.Contains(id)) ids.Add(id); }
         public void InsertAt(int index, ObjectId id) { if (!ids.Contains(id)) ids.Insert(index, id); }
         public void InsertAt(int index, ObjectIdCollection ids) { foreach (ObjectId id in ids) InsertAt(index++, id); }
         public void Append(ObjectIdCollection ids) { foreach (ObjectId id in ids) Append(id); }
-        public void Remove(ObjectId id) => ids.Remove(id);
-        public void Clear() => ids.Clear();
-        public bool Has(Entity entity) => ids.Contains(entity.ObjectId);
-        public ObjectId[] GetAllEntityIds() => ids.Where(id => !id.IsErased).ToArray();
     }
 
     /// <summary>The drawing order of a block's entities.</summary>
@@ -418,15 +327,11 @@ namespace Teigha.DatabaseServices
         internal void Append(ObjectId id) { if (order != null) order.Add(id); }
         internal override void DropChild(ObjectId id) { order?.Remove(id); }
 
-        public void MoveToTop(ObjectIdCollection objectIds) { foreach (ObjectId id in objectIds) { Order.Remove(id); Order.Add(id); } }
         public void MoveToBottom(ObjectIdCollection objectIds)
         {
             int at = 0;
             foreach (ObjectId id in objectIds) { Order.Remove(id); Order.Insert(at++, id); }
         }
-        public void MoveAbove(ObjectIdCollection objectIds, ObjectId target) { foreach (ObjectId id in objectIds) { Order.Remove(id); Order.Insert(Order.IndexOf(target) + 1, id); } }
-        public void MoveBelow(ObjectIdCollection objectIds, ObjectId target) { foreach (ObjectId id in objectIds) { Order.Remove(id); Order.Insert(Order.IndexOf(target), id); } }
-        public ObjectIdCollection GetFullDrawOrder(byte honorSortentsMask) => new ObjectIdCollection(Order.Where(id => !id.IsErased).ToArray());
     }
 
     /// <summary>A layout (model or a paper sheet) and the block that holds its entities.</summary>
@@ -434,7 +339,6 @@ namespace Teigha.DatabaseServices
     {
         public string LayoutName { get; set; } = string.Empty;
         public int TabOrder { get; set; }
-        public bool TabSelected { get; set; }
         public ObjectId BlockTableRecordId { get; set; }
         public override bool ModelType => BlockTableRecordId.IsValid && ((BlockTableRecord)BlockTableRecordId.Obj).Name == BlockTableRecord.ModelSpace;
 
@@ -455,8 +359,6 @@ namespace Teigha.DatabaseServices
 
         private static Database Db => HostApplicationServices.WorkingDatabase ?? throw Err.Status("NoDatabase");
         private static DBDictionary Layouts => (DBDictionary)Db.LayoutDictionaryId.Obj;
-
-        public int LayoutCount => Layouts.Count;
 
         public string CurrentLayout
         {

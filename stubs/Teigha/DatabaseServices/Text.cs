@@ -12,10 +12,8 @@ namespace Teigha.DatabaseServices
 
     public enum AttachmentPoint
     {
-        TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6,
-        BottomLeft = 7, BottomCenter = 8, BottomRight = 9, BaseLeft = 10, BaseCenter = 11, BaseRight = 12,
-        BaseAlign = 13, BottomAlign = 14, MiddleAlign = 15, TopAlign = 16, BaseFit = 17, BottomFit = 18,
-        MiddleFit = 19, TopFit = 20, BaseMid = 21, BottomMid = 22, MiddleMid = 23, TopMid = 24
+        TopLeft = 1, MiddleLeft = 4, BottomCenter = 8, BaseLeft = 10, BaseCenter = 11, BaseRight = 12,
+        BaseAlign = 13, BaseFit = 17, MiddleMid = 23
     }
 
     /// <summary>A line of text at Position (left end of the base line) or, when not left and
@@ -29,10 +27,7 @@ namespace Teigha.DatabaseServices
         public double Rotation { get; set; }
         public double WidthFactor { get; set; } = 1.0;
         public double Oblique { get; set; }
-        public double Thickness { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public bool IsMirroredInX { get; set; }
-        public bool IsMirroredInY { get; set; }
         public TextHorizontalMode HorizontalMode { get; set; }
         public TextVerticalMode VerticalMode { get; set; }
         public bool IsDefaultAlignment => HorizontalMode == TextHorizontalMode.TextLeft && VerticalMode == TextVerticalMode.TextBase;
@@ -48,8 +43,6 @@ namespace Teigha.DatabaseServices
             }
             set => textStyleId = value;
         }
-
-        public string TextStyleName => TextStyleId.IsNull ? string.Empty : ((SymbolTableRecord)TextStyleId.Obj).Name;
 
         /// <summary>Both alignment modes in one value.</summary>
         public AttachmentPoint Justify
@@ -148,9 +141,6 @@ namespace Teigha.DatabaseServices
         public string Prompt { get; set; } = string.Empty;
         public bool Invisible { get; set; }
         public bool Constant { get; set; }
-        public bool Verifiable { get; set; }
-        public bool Preset { get; set; }
-        public bool LockPositionInBlock { get; set; }
     }
 
     public class AttributeReference : DBText
@@ -183,13 +173,9 @@ namespace Teigha.DatabaseServices
         public double TextHeight { get; set; } = 2.5;
         public double Width { get; set; }
         public double Rotation { get; set; }
-        public double LineSpaceDistance { get; set; }
         public double LineSpacingFactor { get; set; } = 1.0;
         public AttachmentPoint Attachment { get; set; } = AttachmentPoint.TopLeft;
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public bool BackgroundFill { get; set; }
-        public bool UseBackgroundColor { get; set; }
-        public double BackgroundScaleFactor { get; set; } = 1.5;
         public ObjectId TextStyleId { get; set; }
 
         public Vector3d Direction

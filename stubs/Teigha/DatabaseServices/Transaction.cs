@@ -16,7 +16,6 @@ namespace Teigha.DatabaseServices
         internal TransactionManager(Database database) { this.database = database; }
 
         public Transaction TopTransaction => open.Count == 0 ? null : open[open.Count - 1];
-        public int NumberOfActiveTransactions => open.Count;
 
         public Transaction StartTransaction()
         {
@@ -25,25 +24,14 @@ namespace Teigha.DatabaseServices
             return tr;
         }
 
-        public Transaction StartOpenCloseTransaction() => StartTransaction();
-
         public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false, false);
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => GetObject(id, mode, openErased, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
         {
             if (TopTransaction == null) throw Err.Status("NoActiveTransactions");
             return TopTransaction.GetObject(id, mode, openErased, forceOpenOnLockedLayer);
         }
 
-        public void AddNewlyCreatedDBObject(DBObject obj, bool add)
-        {
-            if (TopTransaction == null) throw Err.Status("NoActiveTransactions");
-            TopTransaction.AddNewlyCreatedDBObject(obj, add);
-        }
-
         public void QueueForGraphicsFlush() { }
-        public void FlushGraphics() { }
-        public void EnableGraphicsFlush(bool doEnable) { }
 
         internal void End(Transaction tr)
         {

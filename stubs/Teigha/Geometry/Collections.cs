@@ -8,7 +8,6 @@ namespace Teigha.Geometry
     {
         public Point3dCollection() { }
         public Point3dCollection(IEnumerable<Point3d> points) : base(new List<Point3d>(points)) { }
-        public Point3d[] ToArray() => new List<Point3d>(this).ToArray();
         /// <summary>Adds the point; gives its index.</summary>
         public new int Add(Point3d value) { base.Add(value); return Count - 1; }
     }
@@ -17,7 +16,6 @@ namespace Teigha.Geometry
     {
         public Point2dCollection() { }
         public Point2dCollection(IEnumerable<Point2d> points) : base(new List<Point2d>(points)) { }
-        public Point2d[] ToArray() => new List<Point2d>(this).ToArray();
         /// <summary>Adds the point; gives its index.</summary>
         public new int Add(Point2d value) { base.Add(value); return Count - 1; }
     }
@@ -25,20 +23,16 @@ namespace Teigha.Geometry
     public class DoubleCollection : Collection<double>
     {
         public DoubleCollection() { }
-        public DoubleCollection(IEnumerable<double> values) : base(new List<double>(values)) { }
-        public double[] ToArray() => new List<double>(this).ToArray();
     }
 
     public class IntegerCollection : Collection<int>
     {
         public IntegerCollection() { }
         public IntegerCollection(IEnumerable<int> values) : base(new List<int>(values)) { }
-        public int[] ToArray() => new List<int>(this).ToArray();
     }
 
     public class Curve2dCollection : Collection<Curve2d>
     {
         public Curve2dCollection() { }
-        public Curve2dCollection(IEnumerable<Curve2d> curves) : base(new List<Curve2d>(curves)) { }
     }
 }

@@ -57,19 +57,6 @@ namespace Teigha.Geometry
     /// </summary>
     public class CircularArc2d : Curve2d
     {
-        public CircularArc2d(Point2d center, double radius)
-            : this(center, radius, 0, 2 * Math.PI, Vector2d.XAxis, false) { }
-
-        public CircularArc2d(Point2d center, double radius, double startAngle, double endAngle, Vector2d referenceVector, bool isClockWise)
-        {
-            Center = center;
-            Radius = radius;
-            StartAngle = startAngle;
-            EndAngle = endAngle;
-            ReferenceVector = referenceVector.GetNormal();
-            IsClockWise = isClockWise;
-        }
-
         /// <summary>The arc from startPoint through pointOnArc to endPoint.</summary>
         public CircularArc2d(Point2d startPoint, Point2d pointOnArc, Point2d endPoint)
         {
@@ -158,50 +145,11 @@ namespace Teigha.Geometry
             double sweep = EndAngle - StartAngle;
             return Radius * Radius * (sweep - Math.Sin(sweep)) / 2;
         }
-
-        /// <summary>Whether the point lies on the arc (on the circle, within the angles).</summary>
-        private bool IsOn(Point2d point, Tolerance tol)
-        {
-            if (Math.Abs(point.GetDistanceTo(Center) - Radius) > tol.EqualPoint) return false;
-            double t = GetParameterOf(point);
-            double e = Radius == 0 ? 0 : tol.EqualPoint / Radius;
-            return t <= EndAngle + e || t - 2 * Math.PI >= StartAngle - e;
-        }
-
-
-        /// <summary>The points where the arc meets the segment, or null when none.</summary>
-        public Point2d[] IntersectWith(LineSegment2d line)
-        {
-            Vector2d d = line.EndPoint - line.StartPoint, f = line.StartPoint - Center;
-            double a = d.LengthSqrd, b = 2 * f.DotProduct(d), c = f.LengthSqrd - Radius * Radius;
-            double disc = b * b - 4 * a * c;
-            if (a == 0 || disc < 0) return null;
-            var found = new List<Point2d>();
-            double sq = Math.Sqrt(disc);
-            foreach (double t in disc == 0 ? new[] { -b / (2 * a) } : new[] { (-b - sq) / (2 * a), (-b + sq) / (2 * a) })
-            {
-                Point2d p = line.StartPoint + d * t;
-                if (t >= -1e-12 && t <= 1 + 1e-12 && IsOn(p, new Tolerance(1e-9, 1e-9 * Math.Max(1, Radius)))) found.Add(p);
-            }
-            return found.Count == 0 ? null : found.ToArray();
-        }
     }
 
     /// <summary>An elliptical arc as a hatch loop holds it; its angles follow the CircularArc2d rule.</summary>
     public class EllipticalArc2d : Curve2d
     {
-        public EllipticalArc2d(Point2d center, Vector2d majorAxis, Vector2d minorAxis, double majorRadius, double minorRadius,
-            double startAngle, double endAngle)
-        {
-            Center = center;
-            MajorAxis = majorAxis.GetNormal();
-            MinorAxis = minorAxis.GetNormal();
-            MajorRadius = majorRadius;
-            MinorRadius = minorRadius;
-            StartAngle = startAngle;
-            EndAngle = endAngle;
-        }
-
         public Point2d Center { get; }
         public Vector2d MajorAxis { get; }
         public Vector2d MinorAxis { get; }
@@ -219,14 +167,6 @@ namespace Teigha.Geometry
         private readonly Point2d[] controlPoints;
         private readonly double[] knots;
         private readonly double[] weights;
-
-        public NurbCurve2d(int degree, Point2d[] controlPoints, double[] knots, double[] weights)
-        {
-            Degree = degree;
-            this.controlPoints = controlPoints;
-            this.knots = knots;
-            this.weights = weights ?? new double[0];
-        }
 
         public int Degree { get; }
         public int NumControlPoints => controlPoints.Length;

@@ -21,7 +21,6 @@ namespace Teigha.Geometry
         public Point3d StartPoint { get; }
         public Point3d EndPoint { get; }
         public double Length => StartPoint.DistanceTo(EndPoint);
-        public Vector3d Direction => (EndPoint - StartPoint).GetNormal();
     }
 
     /// <summary>

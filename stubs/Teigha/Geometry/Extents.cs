@@ -59,23 +59,8 @@ namespace Teigha.DatabaseServices
         public Point2d MinPoint { get; private set; }
         public Point2d MaxPoint { get; private set; }
 
-        public void Set(Point2d min, Point2d max) { MinPoint = min; MaxPoint = max; isSet = true; }
-
         // A new box holds no point yet: the first point added makes it.
         private bool isSet;
-
-        public void AddPoint(Point2d p)
-        {
-            if (!isSet) { Set(p, p); return; }
-            MinPoint = new Point2d(System.Math.Min(MinPoint.X, p.X), System.Math.Min(MinPoint.Y, p.Y));
-            MaxPoint = new Point2d(System.Math.Max(MaxPoint.X, p.X), System.Math.Max(MaxPoint.Y, p.Y));
-        }
-
-        public void AddExtents(Extents2d e)
-        {
-            AddPoint(e.MinPoint);
-            AddPoint(e.MaxPoint);
-        }
 
         public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
     }

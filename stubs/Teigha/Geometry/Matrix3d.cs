@@ -60,7 +60,6 @@ namespace Teigha.Geometry
         /// <summary>Takes plane coordinates (U, V, normal) to world coordinates.</summary>
         public static Matrix3d PlaneToWorld(Plane plane) => FromAxes(plane.PointOnPlane, plane.UAxis, plane.VAxis, plane.Normal);
         public static Matrix3d PlaneToWorld(Vector3d normal) => PlaneToWorld(new Plane(Point3d.Origin, normal));
-        public static Matrix3d WorldToPlane(Plane plane) => PlaneToWorld(plane).Inverse();
         public static Matrix3d WorldToPlane(Vector3d normal) => PlaneToWorld(normal).Inverse();
 
         /// <summary>Maps the first coordinate system onto the second.</summary>
@@ -128,17 +127,6 @@ namespace Teigha.Geometry
             m[0, 0] * v.X + m[0, 1] * v.Y + m[0, 2] * v.Z,
             m[1, 0] * v.X + m[1, 1] * v.Y + m[1, 2] * v.Z,
             m[2, 0] * v.X + m[2, 1] * v.Y + m[2, 2] * v.Z);
-
-        public static bool operator ==(Matrix3d a, Matrix3d b) => a.Equals(b);
-        public static bool operator !=(Matrix3d a, Matrix3d b) => !a.Equals(b);
-
-        public bool IsEqualTo(Matrix3d m) => IsEqualTo(m, Tolerance.Global);
-        public bool IsEqualTo(Matrix3d m, Tolerance tol)
-        {
-            for (int i = 0; i < 16; i++)
-                if (Math.Abs(this[i / 4, i % 4] - m[i / 4, i % 4]) > tol.EqualVector) return false;
-            return true;
-        }
 
         public bool Equals(Matrix3d m)
         {

@@ -25,9 +25,6 @@ namespace Teigha.Geometry
             VAxis = Normal.CrossProduct(UAxis);
         }
 
-        /// <summary>The plane through three points.</summary>
-        public Plane(Point3d p1, Point3d p2, Point3d p3) : this(p1, p2 - p1, p3 - p1) { }
-
         public static Plane XYPlane => new Plane();
 
         public Point3d PointOnPlane { get; }
@@ -44,13 +41,6 @@ namespace Teigha.Geometry
                 ? Vector3d.YAxis.CrossProduct(n)
                 : Vector3d.ZAxis.CrossProduct(n);
             return x.GetNormal();
-        }
-
-        public void GetCoordinateSystem(out Point3d origin, out Vector3d axis1, out Vector3d axis2)
-        {
-            origin = PointOnPlane;
-            axis1 = UAxis;
-            axis2 = VAxis;
         }
 
         public Matrix3d GetPlaneToWorldTransform() => Matrix3d.PlaneToWorld(this);

@@ -15,13 +15,8 @@ namespace Teigha.Geometry
 
         public double GetDistanceTo(Point2d p) => (p - this).Length;
         public Vector2d GetVectorTo(Point2d p) => p - this;
-        public Vector2d GetAsVector() => new Vector2d(X, Y);
         public Point2d GetMidPointTo(Point2d p) => new Point2d((X + p.X) / 2, (Y + p.Y) / 2);
         public Point2d Add(Vector2d v) => this + v;
-        public Point2d Subtract(Vector2d v) => this - v;
-        public Point2d MultiplyBy(double f) => new Point2d(X * f, Y * f);
-        public Point2d DivideBy(double f) => new Point2d(X / f, Y / f);
-        public double[] ToArray() => new[] { X, Y };
 
         public bool IsEqualTo(Point2d p) => IsEqualTo(p, Tolerance.Global);
         public bool IsEqualTo(Point2d p, Tolerance tol) => GetDistanceTo(p) <= tol.EqualPoint;
@@ -29,11 +24,6 @@ namespace Teigha.Geometry
         public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
         public static Point2d operator -(Point2d p, Vector2d v) => new Point2d(p.X - v.X, p.Y - v.Y);
         public static Vector2d operator -(Point2d a, Point2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
-        public static Point2d operator *(Point2d p, double f) => p.MultiplyBy(f);
-        public static Point2d operator *(double f, Point2d p) => p.MultiplyBy(f);
-        public static Point2d operator /(Point2d p, double f) => p.DivideBy(f);
-        public static bool operator ==(Point2d a, Point2d b) => a.Equals(b);
-        public static bool operator !=(Point2d a, Point2d b) => !a.Equals(b);
 
         public bool Equals(Point2d p) => X == p.X && Y == p.Y;
         public override bool Equals(object obj) => obj is Point2d p && Equals(p);

@@ -23,11 +23,8 @@ namespace Teigha.Geometry
         public Vector3d GetVectorTo(Point3d point) => point - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
         public Point3d Add(Vector3d v) => this + v;
-        public Point3d Subtract(Vector3d v) => this - v;
-        public Point3d MultiplyBy(double f) => new Point3d(X * f, Y * f, Z * f);
         public Point3d DivideBy(double f) => new Point3d(X / f, Y / f, Z / f);
         public Point3d TransformBy(Matrix3d m) => m * this;
-        public double[] ToArray() => new[] { X, Y, Z };
 
         /// <summary>The point in the plane's own coordinates after projecting it onto the plane.</summary>
         public Point2d Convert2d(Plane plane)
@@ -42,8 +39,6 @@ namespace Teigha.Geometry
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
         public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);
         public static Vector3d operator -(Point3d a, Point3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Point3d operator *(Point3d p, double f) => p.MultiplyBy(f);
-        public static Point3d operator *(double f, Point3d p) => p.MultiplyBy(f);
         public static Point3d operator /(Point3d p, double f) => p.DivideBy(f);
         public static bool operator ==(Point3d a, Point3d b) => a.Equals(b);
         public static bool operator !=(Point3d a, Point3d b) => !a.Equals(b);

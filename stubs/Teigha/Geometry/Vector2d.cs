@@ -12,7 +12,6 @@ namespace Teigha.Geometry
         public double Y { get; }
 
         public static Vector2d XAxis => new Vector2d(1, 0);
-        public static Vector2d YAxis => new Vector2d(0, 1);
 
         public double Length => Math.Sqrt(LengthSqrd);
         public double LengthSqrd => X * X + Y * Y;
@@ -31,12 +30,7 @@ namespace Teigha.Geometry
         /// <summary>The z part of the cross product: positive when v lies counter-clockwise of this.</summary>
         public double CrossProduct(Vector2d v) => X * v.Y - Y * v.X;
         public Vector2d Negate() => new Vector2d(-X, -Y);
-        public Vector2d Add(Vector2d v) => this + v;
-        public Vector2d Subtract(Vector2d v) => this - v;
-        public Vector2d MultiplyBy(double f) => this * f;
-        public Vector2d DivideBy(double f) => this / f;
         public Vector2d GetPerpendicularVector() => new Vector2d(-Y, X);
-        public double[] ToArray() => new[] { X, Y };
 
         /// <summary>The vector turned counter-clockwise by angle.</summary>
         public Vector2d RotateBy(double angle)
@@ -51,8 +45,6 @@ namespace Teigha.Geometry
             return l == 0 ? this : this / l;
         }
 
-        public Vector2d Normalize() => GetNormal();
-
         /// <summary>The angle between the two vectors, from 0 to pi.</summary>
         public double GetAngleTo(Vector2d v) => Math.Abs(Math.Atan2(CrossProduct(v), DotProduct(v)));
 
@@ -62,12 +54,9 @@ namespace Teigha.Geometry
 
         public static Vector2d operator +(Vector2d a, Vector2d b) => new Vector2d(a.X + b.X, a.Y + b.Y);
         public static Vector2d operator -(Vector2d a, Vector2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
-        public static Vector2d operator -(Vector2d v) => v.Negate();
         public static Vector2d operator *(Vector2d v, double f) => new Vector2d(v.X * f, v.Y * f);
         public static Vector2d operator *(double f, Vector2d v) => v * f;
         public static Vector2d operator /(Vector2d v, double f) => new Vector2d(v.X / f, v.Y / f);
-        public static bool operator ==(Vector2d a, Vector2d b) => a.Equals(b);
-        public static bool operator !=(Vector2d a, Vector2d b) => !a.Equals(b);
 
         public bool Equals(Vector2d v) => X == v.X && Y == v.Y;
         public override bool Equals(object obj) => obj is Vector2d v && Equals(v);

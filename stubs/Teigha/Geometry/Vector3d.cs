@@ -22,12 +22,8 @@ namespace Teigha.Geometry
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
         public Vector3d Negate() => new Vector3d(-X, -Y, -Z);
-        public Vector3d Add(Vector3d v) => this + v;
-        public Vector3d Subtract(Vector3d v) => this - v;
         public Vector3d MultiplyBy(double f) => this * f;
-        public Vector3d DivideBy(double f) => this / f;
         public Vector3d TransformBy(Matrix3d m) => m * this;
-        public double[] ToArray() => new[] { X, Y, Z };
 
         /// <summary>The unit vector of the same direction; a zero vector stays zero.</summary>
         public Vector3d GetNormal()
@@ -35,9 +31,6 @@ namespace Teigha.Geometry
             double l = Length;
             return l == 0 ? this : this / l;
         }
-
-        public Vector3d GetNormal(Tolerance tol) => GetNormal();
-        public Vector3d Normalize() => GetNormal();
 
         /// <summary>A vector at right angles to this one (the arbitrary-axis choice).</summary>
         public Vector3d GetPerpendicularVector() => Plane.ArbitraryXAxis(GetNormal()) * Length;
@@ -66,12 +59,8 @@ namespace Teigha.Geometry
             return a < 0 ? a + 2 * Math.PI : a;
         }
 
-        public Vector2d Convert2d(Plane plane) => new Vector2d(DotProduct(plane.UAxis), DotProduct(plane.VAxis));
-
         public bool IsParallelTo(Vector3d v) => IsParallelTo(v, Tolerance.Global);
         public bool IsParallelTo(Vector3d v, Tolerance tol) => GetNormal().CrossProduct(v.GetNormal()).Length <= tol.EqualVector;
-        public bool IsEqualTo(Vector3d v) => IsEqualTo(v, Tolerance.Global);
-        public bool IsEqualTo(Vector3d v, Tolerance tol) => (this - v).Length <= tol.EqualVector;
 
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);

@@ -19,9 +19,7 @@ namespace Teigha.GraphicsInterface
         DirectTopmost = 0,
         DirectShortTerm = 1,
         Highlight = 2,
-        Main = 3,
-        Sprite = 4,
-        Contrast = 5
+        Main = 3
     }
 
     public class TransientManager
@@ -52,9 +50,6 @@ namespace Teigha.GraphicsInterface
         /// <summary>Takes off every drawable shown in the mode and sub-mode; false when there was none.</summary>
         public bool EraseTransients(TransientDrawingMode mode, int subDrawingMode, IntegerCollection viewportNumbers) =>
             shown.RemoveAll(s => s.Mode == mode && s.SubDrawingMode == subDrawingMode) > 0;
-
-        /// <summary>Redraws a shown drawable: without a screen there is nothing to redraw.</summary>
-        public void UpdateTransient(Drawable drawable, IntegerCollection viewportNumbers) { }
     }
 
     public struct FontDescriptor

@@ -8,13 +8,7 @@ namespace Teigha.Runtime
     public enum CommandFlags
     {
         Modal = 0,
-        Transparent = 1,
         UsePickSet = 2,
-        Redraw = 4,
-        NoPerspective = 8,
-        NoMultiple = 16,
-        NoTileMode = 32,
-        NoPaperSpace = 64,
         Session = 0x200000
     }
 
@@ -58,6 +52,5 @@ namespace Teigha.Runtime
     public interface IExtensionApplication
     {
         void Initialize();
-        void Terminate();
     }
 }

@@ -7,18 +7,15 @@ namespace Teigha.Runtime
     public abstract class DisposableWrapper : IDisposable
     {
         private IntPtr unmanagedObject;
-        private bool autoDelete;
 
         protected DisposableWrapper() { }
 
         protected DisposableWrapper(IntPtr unmanagedPointer, bool autoDelete)
         {
             unmanagedObject = unmanagedPointer;
-            this.autoDelete = autoDelete;
         }
 
         public IntPtr UnmanagedObject => unmanagedObject;
-        public bool AutoDelete => autoDelete;
         public bool IsDisposed { get; private set; }
 
         public void Dispose()

@@ -3,11 +3,9 @@ namespace Teigha.Runtime
 {
     public enum ErrorStatus
     {
-        OK = 0,
         NotImplementedYet,
         NotApplicable,
         InvalidInput,
-        OutOfRange,
         WrongObjectType,
         CannotScaleNonUniformly,
         NotInvertible,
@@ -16,7 +14,6 @@ namespace Teigha.Runtime
 
     public class Exception : System.Exception
     {
-        public Exception() : this(ErrorStatus.UnknownException) { }
         public Exception(ErrorStatus errorStatus) : base(errorStatus.ToString()) { ErrorStatus = errorStatus; }
         public Exception(ErrorStatus errorStatus, string message) : base(message) { ErrorStatus = errorStatus; }
 

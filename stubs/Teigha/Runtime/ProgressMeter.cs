@@ -6,11 +6,9 @@ namespace Teigha.Runtime
     {
         private int limit, position;
 
-        public void Start() => Start(string.Empty);
         public void Start(string displayString) => position = 0;
         public void SetLimit(int max) => limit = max;
         public void MeterProgress() { if (position < limit) position++; }
-        public void Meter() => MeterProgress();
         public void Stop() => position = limit;
     }
 

@@ -3,10 +3,7 @@ namespace Teigha.UI
 {
     public enum MessageBoxResult
     {
-        None = 0,
         OK = 1,
-        Cancel = 2,
-        Yes = 6,
-        No = 7
+        Cancel = 2
     }
 }

@@ -192,8 +192,9 @@ namespace CYLAVIO.Tests.Cartography
 
             MLeader leader = InModelSpace<MLeader>(db).Single();
             Assert.Equal("5.000, 5.000, 0.000", leader.MText.Contents);
-            Assert.Equal(new Point3d(5, 5, 0), leader.GetFirstVertex(0));
-            Assert.Equal(new Point3d(20, 10, 0), leader.GetLastVertex(0));
+            // The leader runs from the picked point to the end point, where the text sits.
+            Assert.Equal(new Point3d(5, 5, 0), leader.GeometricExtents.MinPoint);
+            Assert.Equal(new Point3d(20, 10, 0), leader.GeometricExtents.MaxPoint);
         }
 
         [Fact]
@@ -207,7 +208,7 @@ namespace CYLAVIO.Tests.Cartography
             MLeader leader = InModelSpace<MLeader>(db).Single();
             // A drawing without a coordinate system is labelled with the point's X and Y.
             Assert.Equal("3.000\n4.000", leader.MText.Contents);
-            Assert.Equal(new Point3d(3, 4, 0), leader.GetFirstVertex(0));
+            Assert.Equal(new Point3d(3, 4, 0), leader.GeometricExtents.MinPoint);
         }
 
         [Fact]
