@@ -127,7 +127,7 @@ namespace CYLAVIO.Tests.Sweep
             doc.SaveCRSinDWG("IT", "WGS 84 / UTM zone 33N", 32633, wkt, new UnitLANNODEX("m", 1));
             // The save queues a regen for the host to run after the command; it is taken off the
             // input here so no later prompt reads it.
-            Assert.Equal("REGEN", doc.Editor.GetString("\n").StringResult);
+            Assert.Equal("REGEN", doc.Editor.GetString(new LanlaZa.EditorInput.PromptStringOptions("\n")).StringResult);
             // Every command that works in the drawing's coordinate system reads it back here, and
             // its projection is parsed from this wkt.
             (Projection projection, UnitLANNODEX unit, string readWkt) = doc.getCurrentCRSFullData();
