@@ -87,36 +87,36 @@ namespace CYLAVIO.Models
             var userData = new
             {
                 type = "FeatureCollection",
-                geometries = new List<object>()
+                features = new List<object>()
 
             };
             // Features come out grouped by kind: points, then polylines, then lines, then
             // polygons. The order of the Add calls across kinds is not kept.
-            userData.geometries.AddRange(Points.ConvertAll(point => (new
+            userData.features.AddRange(Points.ConvertAll(point => (new
             {
                 type = "Feature",
-                geometry = new { type = "Point", coordinates = (new List<double> { point.x, point.y }) },
+                geometry = new { type = "Point", coordinates = (new List<double> { point.Long, point.Lat }) },
                 properties = createSubDictionary(point.Properties)
             })));
-            userData.geometries.AddRange(Polylines.ConvertAll(polyline => new
+            userData.features.AddRange(Polylines.ConvertAll(polyline => new
             {
                 type = "Feature",
-                geometry = new { type = "LineString", coordinates = polyline.Points.ConvertAll(point => new List<double> { point.x, point.y }) },
+                geometry = new { type = "LineString", coordinates = polyline.Points.ConvertAll(point => new List<double> { point.Long, point.Lat }) },
                 properties = createSubDictionary(polyline.Properties)
             }));
 
             // Each two-point line becomes a two-position LineString, e.g. (0,0)-(5,2) gives
             // [[0,0],[5,2]].
-            userData.geometries.AddRange(Lines.ConvertAll(line =>
+            userData.features.AddRange(Lines.ConvertAll(line =>
             {
                 var coords = new List<List<double>>();
                 var firstpoint = new List<double>();
-                firstpoint.Add(line.StartPoint.x);
-                firstpoint.Add(line.StartPoint.y);
+                firstpoint.Add(line.StartPoint.Long);
+                firstpoint.Add(line.StartPoint.Lat);
                 coords.Add(firstpoint);
                 var secondpoint = new List<double>();
-                secondpoint.Add(line.EndPoint.x);
-                secondpoint.Add(line.EndPoint.y);
+                secondpoint.Add(line.EndPoint.Long);
+                secondpoint.Add(line.EndPoint.Lat);
                 coords.Add(secondpoint);
                 return new
                 {
@@ -126,10 +126,10 @@ namespace CYLAVIO.Models
                 };
             }));
 
-            userData.geometries.AddRange(Polygons.ConvertAll(polygon => new
+            userData.features.AddRange(Polygons.ConvertAll(polygon => new
             {
                 type = "Feature",
-                geometry = new { type = "Polygon", coordinates = polygon.Points.ConvertAll(point => new List<double> { point.x, point.y }) },
+                geometry = new { type = "Polygon", coordinates = new[] { polygon.Points.ConvertAll(point => new List<double> { point.Long, point.Lat }) } },
                 properties = createSubDictionary(polygon.Properties)
             }));
             // Overwrites any existing file at FilePath in full, or creates it. Nothing is kept

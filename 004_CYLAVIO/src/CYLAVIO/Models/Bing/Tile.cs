@@ -85,8 +85,8 @@ namespace CYLAVIO.Models.Bing
         }
 
         /// <summary>
-        /// Fills the bounding box and span fields that writeWorldFile needs, so it must finish
-        /// first. Errors are shown to the user and not thrown.
+        /// Fills the bounding box and span fields from the service's reply. Errors are shown to
+        /// the user and not thrown.
         /// </summary>
         public async Task<string> getBBOX(string mapURL)
         {
@@ -178,19 +178,16 @@ namespace CYLAVIO.Models.Bing
         public void writeWorldFile(double scaleX, string filePath)
         {
             double pixelsPerTile = this.TileWidth;
-            // The scaleX argument is always overwritten here, so the value passed in has no
-            // effect.
-            scaleX = lonSpan / pixelsPerTile;
             double xOut = 0.0;
             double yOut = 0.0;
-            // Latitude span is also divided by TileWidth, so north–south pixel size matches only
-            // when the image has as many rows as TileWidth.
-            double scaleY = latSpan / pixelsPerTile;
-            // World file coordinates refer to the centre of the top-left pixel, so the edge is
-            // shifted in by half a pixel, for example westLon 10.0 with scaleX 0.001 gives
-            // 10.0005.
-            double llx = westLon + (scaleX / 2.0);
-            double lly = northLat - (scaleY / 2.0);
+            // The tile is placed in the drawing's units: scaleX is the ground size of a pixel, and
+            // the kept image is TileWidth pixels high as well, so the pixels are square.
+            double scaleY = scaleX;
+            // World file coordinates refer to the centre of the top-left pixel, half a pixel in
+            // from the tile's edge around its centre (TileX, TileY): for example TileX 5000 with
+            // 800 pixels of 0.5 gives 4800.25.
+            double llx = TileX - pixelsPerTile / 2.0 * scaleX + (scaleX / 2.0);
+            double lly = TileY + pixelsPerTile / 2.0 * scaleY - (scaleY / 2.0);
             // Six lines in fixed order: x pixel size, two rotation terms, negative y pixel size,
             // then the x and y of the top-left pixel centre. Reordering breaks georeferencing.
             using (StreamWriter wldfile =  new StreamWriter(filePath))

@@ -244,7 +244,7 @@ namespace CYLAVIO.Models.Geodetic
                     res = prj.ComputeScaleFactor(pxy);
                 }
             } else if (projSys == crsPrefix.STEREO) {
-                StereoProj  prj = new StereoProj(pEll, sPrj.getLatOrJ0(), sPrj.getLongOrL0()); 
+                StereoProj  prj = new StereoProj(pEll, sPrj.getLongOrL0(), sPrj.getLatOrJ0()); 
                 res = prj.getGridScaleFactor(pxy,sPrj);
             }
             return res;

@@ -157,7 +157,7 @@ namespace CYLAVIO.Models.Geodetic
             double a = m_ellipsoid.a;
             double k0 = prj.getScaleFactor();
             // chi is the conformal latitude of the point, and chi1 is the conformal latitude of
-            // the value held in lat0.
+            // the origin.
             double chi = 2 * Math.Atan(Math.Tan(PI / 4 + lt / 2) * Math.Pow((1 - e * Math.Sin(lt)) / (1 + e * Math.Sin(lt)), e / 2)) - PI / 2;
             double m = Math.Cos(lt) / Math.Sqrt(1 - e * e * Math.Sin(lt) * Math.Sin(lt));
             double chi1 = 2 * Math.Atan(Math.Tan(PI / 4 + lat0 / 2) * Math.Pow((1 - e * Math.Sin(lat0)) / (1 + e * Math.Sin(lat0)), e / 2)) - PI / 2;

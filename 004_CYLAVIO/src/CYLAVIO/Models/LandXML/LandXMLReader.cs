@@ -73,28 +73,29 @@ namespace CYLAVIO.Models.LandXML
                             // name not in pointsByName throws KeyNotFoundException.
                             var parts = pf.Value.Split(' ');
                             var P1    = context.pointsByName[parts[0]];
-                            // Coordinates are three space-separated numbers. double.Parse reads
-                            // them with the current culture's number format.
+                            // Coordinates are three space-separated numbers, northing, easting and
+                            // elevation as LandXML orders them, so the first is Y and the second X.
+                            // double.Parse reads them with the current culture's number format.
                             var coords1 = P1.Coordinates.Split(' ');
                             var a = new LandXmlPoint(
-                                double.Parse(coords1[0]),
                                 double.Parse(coords1[1]),
+                                double.Parse(coords1[0]),
                                 double.Parse(coords1[2])
                             );
 
                             var P2    = context.pointsByName[parts[1]];
                             var coords2 = P2.Coordinates.Split(' ');
                             var b = new LandXmlPoint(
-                                double.Parse(coords2[0]),
                                 double.Parse(coords2[1]),
+                                double.Parse(coords2[0]),
                                 double.Parse(coords2[2])
                             );
 
                             var P3    = context.pointsByName[parts[2]];
                             var coords3 = P3.Coordinates.Split(' ');
                             var c = new LandXmlPoint(
-                                double.Parse(coords3[0]),
                                 double.Parse(coords3[1]),
+                                double.Parse(coords3[0]),
                                 double.Parse(coords3[2])
                             );
 

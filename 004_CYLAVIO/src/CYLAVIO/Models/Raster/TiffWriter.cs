@@ -39,8 +39,8 @@ namespace CYLAVIO.Models.Raster
         /// </summary>
         public void WriteGeoTIFF(double resolution)
         {
-            int width = points.GetLength(0);
-            int height = points.GetLength(1);
+            int width = points.GetLength(1);
+            int height = points.GetLength(0);
 
             // The extents come from the points' own coordinates, so the grid must hold no null
             // cells. The two constructors differ here: the list constructor fills every cell, but
@@ -63,6 +63,7 @@ namespace CYLAVIO.Models.Raster
                     tiff.SetField(TiffTag.IMAGELENGTH, height);
                     tiff.SetField(TiffTag.SAMPLESPERPIXEL, 1);
                     tiff.SetField(TiffTag.BITSPERSAMPLE, 32);
+                    tiff.SetField(TiffTag.SAMPLEFORMAT, SampleFormat.IEEEFP);
                     // TOPLEFT means the first scanline written is the northern edge. The tiepoint
                     // below uses maxY for the same reason.
                     tiff.SetField(TiffTag.ORIENTATION, Orientation.TOPLEFT);
@@ -73,9 +74,9 @@ namespace CYLAVIO.Models.Raster
                     tiff.SetField(TiffTag.FILLORDER, FillOrder.MSB2LSB);
                     tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK);
                     tiff.SetField(TiffTag.COMPRESSION, Compression.LZW);
-                    // The floating-point predictor only works together with 32-bit samples, which
-                    // are set above. It rearranges the float bytes so LZW compresses elevation
-                    // data better.
+                    // The floating-point predictor only works together with 32-bit float samples,
+                    // which are set above. It rearranges the float bytes so LZW compresses
+                    // elevation data better.
                     tiff.SetField(TiffTag.PREDICTOR, Predictor.FLOATINGPOINT);
 
                     // GDAL reads this tag as ASCII text. The text is formatted in the current
@@ -103,7 +104,7 @@ namespace CYLAVIO.Models.Raster
 
                         for (int col = 0; col < width; col += 1)
                         {
-                            var value = points[height - 1 - row, col].Z;
+                            var value = points[row, col].Z;
                             // Values are narrowed to float to match BITSPERSAMPLE 32. Precision
                             // beyond float is lost.
                             byte[] valueBytes = BitConverter.GetBytes((float)value);

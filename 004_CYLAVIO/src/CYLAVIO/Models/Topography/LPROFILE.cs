@@ -71,13 +71,14 @@ public class LPROFILE
                     progress.UpdateProgress(perc);
                 }
 
-                // Fixed 10-unit stations start at 10, so chainage 0 and the end point are covered
-                // only if a triangle crossing lands there.
-                var ccLength = 10;
+                // Fixed 10-unit stations from chainage 0, then the end point, so the whole
+                // alignment is covered wherever the triangles cross it.
+                var ccLength = 0;
                 for (; ccLength < alignment.Length; ccLength += 10)
                 {
                     ptColl.Add(alignment.GetPointAtDist(ccLength));
                 }
+                ptColl.Add(alignment.GetPointAtDist(alignment.Length));
 
                 // The second pass restarts the counter at 500, already beyond the point count for
                 // small inputs.
@@ -114,10 +115,8 @@ public class LPROFILE
                     progress.UpdateProgress(perc);
                 }
 
-                // With more than ten samples the list is sorted by chainage and duplicates at the
-                // same chainage keep only their first entry; at ten or fewer it stays in insertion
-                // order.
-                if (RLPairs.Count() > 10)
+                // The list is sorted by chainage and duplicates at the same chainage keep only
+                // their first entry.
                 {
                     RLPairs = RLPairs.OrderBy(p => p.Offset).ToList();
                     RLPairs = RLPairs.GroupBy(p => p.Offset).Select(c => c.FirstOrDefault()).ToList();

@@ -116,12 +116,12 @@ namespace CYLAVIO.Models.Topography
 
                 if (this.offElevPairs.Count > 1)
                 {
-                    this.offElevPairs = this.offElevPairs.OrderBy(o => o.elev).ToList();
+                    this.offElevPairs = this.offElevPairs.OrderBy(o => o.offset).ToList();
 
-                    // After sorting, only the first pair of each exact elevation is kept, so equal
-                    // elevations at different offsets collapse to one.
+                    // After sorting by offset, only the first pair of each exact offset is kept, so
+                    // a crossing found on the shared edge of two faces counts once.
                     this.offElevPairs = this.offElevPairs
-                        .GroupBy(o => o.elev)
+                        .GroupBy(o => o.offset)
                         .Select(g => g.First())
                         .ToList();
                 }

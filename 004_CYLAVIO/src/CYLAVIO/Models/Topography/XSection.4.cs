@@ -241,10 +241,9 @@ namespace CYLAVIO.Models.Topography
                 // Create an instance of the offElv class and add it to the list
                 if (elevationIntersection2 != code_defns.VOID_ELEV)
                 {
-                    // After the loop, currentOffset is the first step at or past the rounded
-                    // length. This offset is therefore zero or slightly negative. Worked example:
-                    // with length 50 and step 5 it is 50 - 50 = 0.
-                    var point = new offElv(end_dist - currentOffset, elevationIntersection2);
+                    // The end point lies at the line's full length from the start, so its offset
+                    // counted back from the end is 0 whatever the step.
+                    var point = new offElv(end_dist - sections.Length, elevationIntersection2);
                     point.setXY(endPt.X, endPt.Y);
                     this.offElevPairs.Add(point);
                 }

@@ -131,7 +131,7 @@ namespace CYLAVIO.Views.Bing_Views
                     await tile.fetchImage(tile.url, tile.MapUrl, tile.filePath);
                 }).ContinueWith(t => { }).Wait();
 
-                double resolution = ViewModel.MapSourceMeridian.GetResolution(ViewModel.ZoomLevel);
+                double resolution = ViewModel.MapSourceMeridian.GetResolution(ViewModel.ZoomLevel) / ViewModel.ProjectionData.Item2.LANNODEX;
                 // The world file is named from the tile Id and placed in the folder of the last
                 // saved image, beside the tile's image. LastImagePath must be set, or
                 // Path.GetDirectoryName has nothing to combine with.
