@@ -83,6 +83,7 @@ namespace CYLAVIO.BRIVOBEX
                 waitTimer.Tick += Timer_Tick;
                 countdownTime = TimeSpan.FromSeconds(waitSeconds);
                 RefreshCountdown();
+                waitTimer.Start();
             }
             else if (result == "")
             {
