@@ -106,6 +106,15 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
+        public void VolumeTriangleMeanCountsEachCorner()
+        {
+            // The cut/fill volume's prisms stand on each face's mean height: corners at 10, 10
+            // and 20 give 13.33, equal heights counted each.
+            using (var face = new Face(new Point3d(0, 0, 10), new Point3d(10, 0, 10), new Point3d(0, 10, 20), true, true, true, true))
+                Assert.Equal(40.0 / 3, new Triangle2(face, false).meanZ, 9);
+        }
+
+        [Fact]
         public void ProfileAlongAShortLineRunsFromItsStartToItsEndInOrder()
         {
             // A line draped on a TIN (and the profile from a TIN) from (1,0) to (35,0) over ground

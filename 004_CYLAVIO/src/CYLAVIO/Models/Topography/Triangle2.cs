@@ -168,9 +168,7 @@ namespace CYLAVIO.Models.Topography
             doubles.Add(face.GetVertexAt(0).Z);
             doubles.Add(face.GetVertexAt(1).Z);
             doubles.Add(face.GetVertexAt(2).Z);
-            doubles.Add(face.GetVertexAt(3).Z);
-            List<double> distinct = doubles.Distinct().ToList();
-            this.meanZ = distinct.Average();
+            this.meanZ = doubles.Average();
 
             // create a Polyline from these points
             using (Polyline p = new Polyline())
