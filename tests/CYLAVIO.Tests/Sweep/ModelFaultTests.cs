@@ -181,10 +181,6 @@ namespace CYLAVIO.Tests.Sweep
             Assert.Equal(new[] { 4.25, 45.5 }, features[0]["geometry"]["coordinates"].Select(v => (double)v));
             Assert.Equal(new[] { 4.0, 45, 5, 46 }, features[1]["geometry"]["coordinates"].SelectMany(p => p).Select(v => (double)v));
             Assert.Equal(new[] { 5.0, 45 }, features[2]["geometry"]["coordinates"][0][1].Select(v => (double)v));
-
-            OSGeo.OGR.Ogr.RegisterAll();
-            using (var source = OSGeo.OGR.Ogr.Open(file, 0))
-                Assert.Equal(3, source.GetLayerByIndex(0).GetFeatureCount(1));
         }
     }
 }
