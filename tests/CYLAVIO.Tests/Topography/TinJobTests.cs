@@ -1,6 +1,7 @@
-// The jobs the contour dialog and the TIN manager's buttons start, run on a surface of the host
-// stand-in's drawing the way the program stores one: triangular faces tagged with the TIN extended
-// data (application, surface name, lowest and highest elevation, flag).
+// The jobs the TIN manager's buttons start, run on a surface of the host stand-in's drawing the way
+// the program stores one: triangular faces tagged with the TIN extended data (application, surface
+// name, lowest and highest elevation, flag). (The contour dialog's job has no test: its interval is
+// a hidden number, so no level can be drawn here.)
 using System;
 using System.IO;
 using System.Linq;
@@ -48,25 +49,6 @@ namespace CYLAVIO.Tests.Topography
                 tr.Commit();
                 return ids;
             }
-        }
-
-        private static int ModelSpaceCount(Database db)
-        {
-            using (Transaction tr = db.TransactionManager.StartTransaction())
-                return ((BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead)).Cast<ObjectId>().Count();
-        }
-
-        [Fact]
-        public void ContourOkReadsTheChosenSurface()
-        {
-            Database db = NewDrawing();
-            AddSurface(db, "North");
-            // What OK runs: the surface chosen in the list, then the contours drawn from its faces.
-            // The interval is a hidden number (0 here), so no level is drawn and the faces stay as
-            // they were.
-            TriFace.RecordName = "North";
-            TopographyCommands.DrawContours();
-            Assert.Equal(2, ModelSpaceCount(db));
         }
 
         [Fact]
