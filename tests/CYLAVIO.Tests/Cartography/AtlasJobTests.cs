@@ -1,8 +1,9 @@
 // Tests of the atlas jobs the atlas windows start: the sheets laid along a path (DDL_SP's OK), a
-// layout per chosen sheet (SATL_SP's Apply) and the atlas's layouts plotted into one PDF (CPDF_SP's
-// Export). The windows can't open under Mono, so each test runs what the button runs with the
-// values the window gathers. (ATL_SP's OK, SheetGridBuilder.DrawAtlasSheets, first registers the
-// atlas application, whose name the hidden string table leaves empty and the drawing refuses.)
+// layout per chosen sheet (SATL_SP's Apply, SDDL_SP's Create) and the atlas's layouts plotted into
+// one PDF (CPDF_SP's Export). The windows can't open under Mono, so each test runs what the button
+// runs with the values the window gathers. (ATL_SP's OK, SheetGridBuilder.DrawAtlasSheets, first
+// registers the atlas application, whose name the hidden string table leaves empty and the drawing
+// refuses.)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -115,6 +116,46 @@ namespace CYLAVIO.Tests.Cartography
                 var vp = (Viewport)tr.GetObject(layout.GetViewports()[0], OpenMode.ForRead);
                 Assert.Equal(400, vp.Width, 9);
                 Assert.Equal(200, vp.Height, 9);
+                Assert.Equal(2, vp.CustomScale, 9);
+                Assert.Equal(new Point2d(300, 50), vp.ViewCenter);
+            }
+        }
+
+        [Fact]
+        public void AlignAtlasCreateGivesEachCheckedSheetItsTaggedLayout()
+        {
+            Database db = NewDrawing();
+            // Frames of 200 x 100 the align command laid out, each with its number text, and one
+            // frame of another align atlas.
+            foreach (var (x, name) in new[] { (0.0, "Route"), (200.0, "Route"), (400.0, "Canal") })
+            {
+                var tag = new[] { new TypedValue(1001, XdataApps.AlignAtlasAppName), new TypedValue(1000, name), new TypedValue(1000, ""), new TypedValue(1000, "") };
+                Add(db, Rectangle(x, 0, 200, 100), tag);
+                Add(db, new DBText { TextString = "1", Position = new Point3d(x + 100, 50, 0) }, tag);
+            }
+
+            var vm = new CreateAlignAtlasSheets_VM(new List<string> { "Route", "Canal" }) { DataDrivenScale = 500 };
+            bool closed = false;
+            vm.ViewCallback = () => closed = true;
+            Assert.Equal(2, vm.AlignSheets.Count);
+            vm.AlignSheets[1].isSelected = true;
+            vm.CreateCommand.Execute(null);
+
+            Assert.True(closed);
+            Assert.False(LayoutManager.Current.LayoutExists("Route_1"));
+            ObjectId layoutId = LayoutManager.Current.GetLayoutId("Route_2");
+            Assert.False(layoutId.IsNull);
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                // The tag as the PDF export and SheetAligner.ReadLayoutTag read it back: the align
+                // atlas app, then the atlas name. (ReadLayoutTag's index and match flag are hidden
+                // numbers, 0 here, so its own answer can't be asserted.)
+                var layout = (Layout)tr.GetObject(layoutId, OpenMode.ForRead);
+                TypedValue[] tag = layout.GetXDataForApplication(XdataApps.AlignAtlasAppName).AsArray();
+                Assert.Equal("Route", tag[1].Value);
+                // The page is the sheet at 2 paper units per drawing unit (1000 / 500).
+                var vp = (Viewport)tr.GetObject(layout.GetViewports()[0], OpenMode.ForRead);
+                Assert.Equal(400, vp.Width, 9);
                 Assert.Equal(2, vp.CustomScale, 9);
                 Assert.Equal(new Point2d(300, 50), vp.ViewCenter);
             }
