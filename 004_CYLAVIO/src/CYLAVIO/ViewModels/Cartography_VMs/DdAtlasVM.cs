@@ -68,10 +68,11 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         public double viewTop { get; set; }
         public double viewportCenter_X { get; set; }
         public double viewportCenter_Y { get; set; }
-        public double viewportHeight { get; set; }
+        /// <summary>The viewport picked gives the page the sheet grid is drawn on.</summary>
+        public double viewportHeight { get => pageHeight; set => pageHeight = value; }
         public ObjectId viewportId { get; set; }
         public string viewportScale { get; set; }
-        public double viewportWidth { get; set; }
+        public double viewportWidth { get => pageWidth; set => pageWidth = value; }
         public string vp_Layout { get; set; }
         public double xGridNumberMarginSpace { get; set; }
         public double yGridNumberMarginSpace { get; set; }
