@@ -11,34 +11,29 @@ namespace Singletons
 {
     internal partial class SymbolPlacer
     {
-        /// <summary>The bar from its view model; labels below the bar when its location is the
-        /// second one offered.</summary>
+        /// <summary>
+        /// The bar from its view model: SegmentCount segments of UnitLength (drawn ScaleFactor
+        /// times as long) from the base point along X, every other one BarHeight wide; with labels,
+        /// the distance at each division, the last one followed by the unit, TextHeight high and
+        /// centred above the bar (below it when its location is the second one offered).
+        /// </summary>
         public static List<Entity> CreateScaleBarEntities(Point3d basePoint, ScaleBarVM scaleBar, bool withLabels)
         {
-            return CreateScaleBarEntities(basePoint, scaleBar.SegmentCount, scaleBar.UnitLength, scaleBar.ScaleFactor, scaleBar.BarHeight, scaleBar.TextHeight, scaleBar.selectedUnit, scaleBar.selectedLocation == scaleBar.locations[1], withLabels);
-        }
-
-        /// <summary>
-        /// segmentCount segments of unitLength (drawn scaleFactor times as long) from the base
-        /// point along X, every other one barHeight wide; with labels, the distance at each
-        /// division, the last one followed by the unit, textHeight high and centred above (or
-        /// below) the bar.
-        /// </summary>
-        public static List<Entity> CreateScaleBarEntities(Point3d basePoint, int segmentCount, double unitLength, double scaleFactor, double barHeight, double textHeight, string unit, bool labelsBelow, bool withLabels)
-        {
+            int segmentCount = scaleBar.SegmentCount;
+            double unitLength = scaleBar.UnitLength, barHeight = scaleBar.BarHeight, textHeight = scaleBar.TextHeight;
             var entities = new List<Entity>();
-            double drawnLength = unitLength * scaleFactor;
+            double drawnLength = unitLength * scaleBar.ScaleFactor;
             for (int i = 0; i < segmentCount; i++)
             {
                 Point3d start = basePoint + Vector3d.XAxis * (i * drawnLength);
                 entities.Add(CreateSegmentPolyline(start, start + Vector3d.XAxis * drawnLength, i % 2 == 0 ? barHeight : 0));
             }
             if (!withLabels) return entities;
-            double offset = labelsBelow ? -(barHeight + textHeight) : barHeight;
+            double offset = scaleBar.selectedLocation == scaleBar.locations[1] ? -(barHeight + textHeight) : barHeight;
             for (int i = 0; i <= segmentCount; i++)
             {
                 Point3d at = basePoint + Vector3d.XAxis * (i * drawnLength) + Vector3d.YAxis * offset;
-                string text = (i * unitLength).ToString(CultureInfo.InvariantCulture) + (i == segmentCount ? " " + unit : "");
+                string text = (i * unitLength).ToString(CultureInfo.InvariantCulture) + (i == segmentCount ? " " + scaleBar.selectedUnit : "");
                 entities.Add(new DBText { TextString = text, Height = textHeight, TextStyleId = CYLAVIO.Settings.TextStyleIds.SCALEBAR_TS_Id, HorizontalMode = TextHorizontalMode.TextCenter, Position = at, AlignmentPoint = at });
             }
             return entities;

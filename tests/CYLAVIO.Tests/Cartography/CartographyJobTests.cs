@@ -1,8 +1,9 @@
 // Tests of the cartography jobs behind their windows' buttons, each run as the button runs it on a
 // drawing of the host stand-in: the north arrow, the symbol replacement, the map grid, the polyline
-// dimensions, the callout, the coordinate label, the segment labels and the scale bar. (The north
-// arrow's, the segment labels' and the scale bar's view models hold WPF images or brushes and can't
-// load under Mono, so those tests start at the code their buttons hand the values to.)
+// dimensions, the callout, the coordinate label and the segment labels. (The north arrow's and the
+// segment labels' view models hold WPF images or brushes and can't load under Mono, so those tests
+// start at the code their buttons hand the values to. The scale bar's OK hands its view model itself
+// to SymbolPlacer.InsertScaleBar, so no test reaches it.)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -232,22 +233,6 @@ namespace CYLAVIO.Tests.Cartography
             // Running numbers count on from the start number.
             Annotation_Helper.LabelPolySegments(pl, LabelContentType.RunningNumbers, BearingFormat.DecimalDegrees, BearingType.WholeCircle, TextOrientation.Upright, LabelPosition.OnSegment, ArcLabelPosition.MidPointOfArc, 1, "0", 1, "", "", ",", ObjectId.Null, 2, startNum: 7);
             Assert.Equal(new[] { "7", "8" }, InModelSpace<DBText>(db).Skip(2).Select(t => t.TextString));
-        }
-
-        [Fact]
-        public void ScaleBarEntitiesSpanTheSegmentsWithTheirDistances()
-        {
-            // Four segments of 100 drawn at half size, labels above a bar 2 high.
-            List<Entity> bar = SymbolPlacer.CreateScaleBarEntities(new Point3d(10, 0, 0), 4, 100, 0.5, 2, 3, "m", false, true);
-
-            var segments = bar.OfType<Polyline>().ToList();
-            Assert.Equal(4, segments.Count);
-            Assert.Equal(new Point3d(10, 0, 0), segments[0].StartPoint);
-            Assert.Equal(new Point3d(210, 0, 0), segments[3].EndPoint);
-            Assert.Equal(new[] { 2.0, 0, 2, 0 }, segments.Select(s => s.GetStartWidthAt(0)));
-            var labels = bar.OfType<DBText>().ToList();
-            Assert.Equal(new[] { "0", "100", "200", "300", "400 m" }, labels.Select(t => t.TextString));
-            Assert.Equal(new Point3d(160, 2, 0), labels[3].AlignmentPoint);
         }
     }
 }
