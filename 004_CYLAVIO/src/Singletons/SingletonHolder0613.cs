@@ -4,6 +4,7 @@ namespace Singletons
 {
     internal static class SingletonHolder0613
     {
-        internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.Ver_Scale;
+        // BuildProfile's plotHrz, the horizontal scale (CrossSectionBuilder.8)
+        internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.HorizontalScale;
     }
 }

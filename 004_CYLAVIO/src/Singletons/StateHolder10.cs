@@ -4,6 +4,7 @@ namespace Singletons
 {
     internal static class StateHolder10
     {
-        internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.HorizontalScale;
+        // BuildProfile's plotVert, the vertical scale (CrossSectionBuilder.8)
+        internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.Ver_Scale;
     }
 }
