@@ -23,24 +23,35 @@ namespace Singletons
         /// <summary>
         /// Lays the sections out from the base point, one DrawCrossSection each: side by side, one
         /// under the other, or in rows of the rounded square root of the count, 50 apart (the gap of
-        /// CrossSectionBuilder.19). plotVert is the vertical scale; the drawer has no horizontal one.
+        /// CrossSectionBuilder.19). plotVert is the vertical scale and plotHrz the horizontal one;
+        /// drawGrid draws each section's grid, and style names the text style of its text.
         /// </summary>
-        public static void BuildProfile(List<XSection> xsections, Point3d basePoint, PlotDirection direction, double plotVert, double plotHrz, bool doHatch, string style)
+        public static void BuildProfile(List<XSection> xsections, Point3d basePoint, PlotDirection direction, double plotVert, double plotHrz, bool drawGrid, string style)
         {
             if (xsections.Count == 0) return;
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             // The drawer puts its entities on these layers, which must exist.
             foreach (string layer in new[] { Layers.xSec_Table_Layer, Layers.xSec_Profile_Layer, Layers.xSec_GridLines_Layer, Layers.xSec_Border_Layer, Layers.xSec_NSL_Layer, Layers.xSec_GridText_Layer, Layers.xSec_Title_Layer })
                 db.AddLayer(layer, false, 7);
+            // The drawer writes its titles and grid text in these two styles, which nothing else sets.
+            TextStyleIds.XSEC_TS_TITLE_id = TextStyleIds.XSEC_TS_GRID_id = DBHelper.GetTextStyleID(db, style);
             double gap = 50.0;
             int perRow = Math.Max(1, (int)Math.Round(Math.Sqrt(xsections.Count)));
-            double stepX = xsections.Max(xs => xs.offElevPairs.Max(p => p.offset) - xs.offElevPairs.Min(p => p.offset)) + gap;
+            double stepX = xsections.Max(xs => xs.offElevPairs.Max(p => p.offset) - xs.offElevPairs.Min(p => p.offset)) * plotHrz + gap;
             double stepY = xsections.Max(xs => xs.offElevPairs.Max(p => p.elev) - xs.offElevPairs.Min(p => p.elev)) * plotVert + gap;
             for (int i = 0; i < xsections.Count; i++)
             {
                 int column = direction == PlotDirection.Horizontal ? i : direction == PlotDirection.Vertical ? 0 : i % perRow;
                 int row = direction == PlotDirection.Horizontal ? 0 : direction == PlotDirection.Vertical ? i : i / perRow;
-                DrawCrossSection(xsections[i], basePoint + new Vector3d(column * stepX, -row * stepY, 0), plotVert, 1.0, true, doHatch, xsections[i].name);
+                DrawCrossSection(xsections[i], basePoint + new Vector3d(column * stepX, -row * stepY, 0), plotVert, 1.0, true, drawGrid, xsections[i].name);
+                // The drawer has no horizontal scale: its block reference, the last entity it adds,
+                // is stretched along X by plotHrz about its insertion point.
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    BlockTableRecord modelSpace = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
+                    ((BlockReference)tr.GetObject(modelSpace.Cast<ObjectId>().Last(), OpenMode.ForWrite)).ScaleFactors = new Scale3d(plotHrz, 1.0, 1.0);
+                    tr.Commit();
+                }
             }
         }
 

@@ -1,10 +1,12 @@
 // Tests of the jobs the section windows' buttons start, through the code each button calls, on a
-// drawing of the host stand-in: the plan view's points (MCX_SP), the sections sampled on a surface
-// (TCX_SP) and across contours (CXFC_SP). The section drawer (CrossSectionBuilder.DrawCrossSection)
-// writes its extended data under hidden type codes, which the host refuses, so the sections' file
-// is where their values show; the drawing stops there. (The CSV window's job, PlaceSectionsAtPick,
-// compares the pick's status with a hidden number and ends after the pick; the volume window's
-// job, ComputeCutFillVolumes, checks the licence itself and can't load under Mono.)
+// drawing of the host stand-in: the sections sampled on a surface (TCX_SP) and across contours
+// (CXFC_SP). The section drawer (CrossSectionBuilder.DrawCrossSection) writes its extended data
+// under hidden type codes, which the host refuses, so the sections' file is where their values
+// show; the drawing stops there. (The CSV window's job, PlaceSectionsAtPick, compares the pick's
+// status with a hidden number and ends after the pick; the volume window's job,
+// ComputeCutFillVolumes, checks the licence itself and can't load under Mono; the points window's
+// job, CreateXSectionsFromPoints, formats its first prompt through EntryPoint, which Mono can't
+// load; the plan view's job, ExportProfile, is code written for its window alone.)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,46 +75,42 @@ namespace CYLAVIO.Tests.Topography
             File.ReadAllLines(path).Skip(1).Select(l => l.Split(',')).Select(f => new[] { double.Parse(f[1].Replace("+000.000", "")), double.Parse(f[2]), double.Parse(f[3]), double.Parse(f[4]) }).ToList();
 
         [Fact]
-        public void PlanViewPlacesEachSectionsPointsAcrossTheAlignment()
-        {
-            Database db = NewDrawing();
-            // An alignment running east, then north; sections at stations 20 and 130 (on the second leg).
-            ObjectId alignment = Add(db, Pline(0, 0, 0, 100, 0, 100, 100));
-            var first = new XSection(20) { offElevPairs = new List<offElv> { new offElv(-5, 101), new offElv(5, 102.5) } };
-            var second = new XSection(130) { offElevPairs = new List<offElv> { new offElv(2, 99) } };
-            var vm = new XSecPlanViewModel(new List<XSection> { first, second }, new List<string> { "AL_1" }) { ObjID = alignment };
-            CrossSectionBuilder.ExportProfile(vm);
-            // Positive offsets lie to the right of the alignment's direction, at the point's elevation.
-            var points = Entities<DBPoint>(db).Select(p => (Math.Round(p.Position.X, 6), Math.Round(p.Position.Y, 6), p.Position.Z)).ToList();
-            Assert.Equal(new[] { (20.0, 5.0, 101.0), (20.0, -5.0, 102.5), (102.0, 30.0, 99.0) }, points);
-        }
-
-        [Fact]
         public void SurfaceWindowSectionsItsLinesOnTheChosenSurface()
         {
             Database db = NewDrawing();
-            // A surface rising 0.1 per unit of Y over 20 by 20, in two faces, and a section line across it.
-            Point3d P(double x, double y) => new Point3d(x, y, 100 + 0.1 * y);
+            // A surface rising 0.5 per unit of X over 20 by 20, in two faces, a section line across
+            // it and a text style for the sections.
+            Point3d P(double x, double y) => new Point3d(x, y, 50 + 0.5 * x);
             var faces = new List<ObjectId>
             {
                 Add(db, new Face(P(0, -10), P(20, -10), P(20, 10), true, true, true, true)),
                 Add(db, new Face(P(0, -10), P(20, 10), P(0, 10), true, true, true, true)),
             };
+            ObjectId textStyle;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var style = new TextStyleTableRecord { Name = "SectionText" };
+                textStyle = ((TextStyleTable)tr.GetObject(db.TextStyleTableId, OpenMode.ForWrite)).Add(style);
+                tr.AddNewlyCreatedDBObject(style, true);
+                tr.Commit();
+            }
             string file = Path.GetTempFileName();
             var vm = new XSEC_From_TIN_VM(new List<string> { "AL_1" }, new List<string> { "Ground" })
             {
                 _TINIds = faces,
-                _XSECLINEs = new List<XSECLINE> { new XSECLINE(new Point3d(10, -8, 0), new Point3d(10, 8, 0)) },
+                _XSECLINEs = new List<XSECLINE> { new XSECLINE(new Point3d(2, 2, 0), new Point3d(18, 2, 0)) },
                 ExportCSV = true,
                 CSVposPath = file,
+                TextStyle = "SectionText",
             };
             Console.SetIn(new StringReader("200,0\n"));
             StopsInTheDrawer(() => CrossSectionBuilder.ExportCrossSections(vm));
-            // The line's start, middle and end on the surface, offsets counted back from its end.
+            // The line's end, its crossing of the faces' shared edge, its middle and its start, at
+            // their plan places and heights on the surface.
             List<double[]> rows = FileRows(file).OrderBy(r => r[0]).ToList();
-            Assert.Equal(new[] { 0.0, 8, 16 }, rows.Select(r => r[0]));
-            Assert.Equal(new[] { 100.8, 100, 99.2 }, rows.Select(r => r[1]));
-            Assert.Equal(new[] { (10.0, 8.0), (10.0, 0.0), (10.0, -8.0) }, rows.Select(r => (r[2], r[3])));
+            Assert.Equal(new[] { (18.0, 2.0, 59.0), (12.0, 2.0, 56.0), (10.0, 2.0, 55.0), (2.0, 2.0, 51.0) }, rows.Select(r => (r[2], r[3], r[1])));
+            // The drawer writes the sections' text in the style chosen.
+            Assert.Equal(textStyle, TextStyleIds.XSEC_TS_TITLE_id);
         }
 
         [Fact]

@@ -14,12 +14,12 @@ namespace CYLAVIO.Views.Topography_Views
         public Action CloseAction { get; set; }
         public string labelPosition { get; set; }
         // What CrossSectionBuilder.PlaceSectionsAtPick lays out, and how; no control of the window
-        // sets the direction, gaps or grid, and HorizontalGap reaches the drawer as its vertical
-        // scale, so it starts at true scale.
+        // sets the direction, gaps or grid, and HorizontalGap and VerticalGap reach the layout as
+        // its vertical and horizontal scales, so they start at true scale.
         public List<XSection> XSections { get; }
         public PlotDirection Direction { get; set; }
         public double HorizontalGap { get; set; } = 1.0;
-        public double VerticalGap { get; set; }
+        public double VerticalGap { get; set; } = 1.0;
         public bool IncludeGrid { get; set; }
     }
 }
