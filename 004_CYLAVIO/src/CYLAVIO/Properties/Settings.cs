@@ -444,9 +444,9 @@ namespace CYLAVIO.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
-        public string CC_inCRS_Cmpnt {
-            get { return ((string)(this["CC_inCRS_Cmpnt"])); }
+        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        public int CC_inCRS_Cmpnt {
+            get { return ((int)(this["CC_inCRS_Cmpnt"])); }
             set { this["CC_inCRS_Cmpnt"] = value; }
         }
 
@@ -472,9 +472,9 @@ namespace CYLAVIO.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
-        public string CC_outCRS_Cmpnt {
-            get { return ((string)(this["CC_outCRS_Cmpnt"])); }
+        [global::System.Configuration.DefaultSettingValueAttribute("1")]
+        public int CC_outCRS_Cmpnt {
+            get { return ((int)(this["CC_outCRS_Cmpnt"])); }
             set { this["CC_outCRS_Cmpnt"] = value; }
         }
 

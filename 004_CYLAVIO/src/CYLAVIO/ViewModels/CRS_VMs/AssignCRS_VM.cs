@@ -200,6 +200,25 @@ namespace CYLAVIO.ViewModels.CRS_VMs
             }
         }
         public bool isForTarget { get => _isForTarget; set => _isForTarget = value; }
+        /// <summary>The CRS name saved for the side this dialog picks (CC_inCRS or CC_outCRS).</summary>
+        public string settings { get; set; }
+        /// <summary>
+        /// Gives the dialog what its (country, name, isForTarget) constructor leaves unset: the
+        /// saved CRS as the current one, and the unit of the side's default component.
+        /// </summary>
+        public void BindWithSettings(AssignCRS_VM component)
+        {
+            currentCRS = settings;
+            selLANNODEX = component.selLANNODEX;
+        }
+        /// <summary>
+        /// The dialog stays above other windows while the focus is in it; GotFocus and LostFocus
+        /// bubble up from its controls, so moving between them sets this again.
+        /// </summary>
+        public void GotLostFocus(System.Windows.Window window, bool focus)
+        {
+            window.Topmost = focus;
+        }
         public bool justSelect { get => _justSelect; set => _justSelect = value; }
         public TOWGS84 toWGS84
         {

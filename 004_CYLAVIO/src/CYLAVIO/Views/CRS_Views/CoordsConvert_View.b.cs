@@ -43,7 +43,8 @@ namespace CYLAVIO.Views.CRS_Views
             toSuffixText.Text = StringTable.ReadInternedString(55029);
             closeButton.Content = StringTable.ReadInternedString(55046);
             // The view model is created only after every localized caption is set; the handlers
-            // store the chosen systems in it, so it must exist before any button is clicked.
+            // index its CRS_Components with saved settings, so it must exist before any button is
+            // clicked.
             DataContext = myVM = new CoordsConvert_ViewModel();
             // Only assigned when the view model has not set its own, so the view model can close
             // this window through CloseAction.
@@ -59,7 +60,11 @@ namespace CYLAVIO.Views.CRS_Views
             // output handler does no such step.
             CYLAVIO.Helpers.CC_Settings.inCRS = Properties.Settings.Default.CC_inCRS;
             assignCRSView host = new assignCRSView($"{StringTable.ReadInternedString(54717)}", Properties.Settings.Default.CC_inCRS_Def, Properties.Settings.Default.CC_inCRS, true);
+            host.vm.settings = Properties.Settings.Default.CC_inCRS;
 
+            // The saved component setting is used as a key into CRS_Components, so it must name an
+            // entry that exists there.
+            host.vm.BindWithSettings(myVM.CRS_Components[Properties.Settings.Default.CC_inCRS_Cmpnt]);
 
             host.Owner = this;
             bool? dView = host.ShowDialog();
@@ -84,7 +89,9 @@ namespace CYLAVIO.Views.CRS_Views
         {
             assignCRSView host = new assignCRSView($"{StringTable.ReadInternedString(54717)}", 
                                                     Properties.Settings.Default.CC_outCRS_Def, Properties.Settings.Default.CC_outCRS, false);
+            host.vm.settings = Properties.Settings.Default.CC_outCRS;
 
+            host.vm.BindWithSettings(myVM.CRS_Components[Properties.Settings.Default.CC_outCRS_Cmpnt]);
 
             host.Owner = this;
             bool? dView = host.ShowDialog();

@@ -134,6 +134,7 @@ namespace CYLAVIO.Views.CRS_Views
       void MainWindow_LostFocus(object sender, RoutedEventArgs e)
       {
          bool focus = false;
+         this.vm.GotLostFocus(this, focus);
       }
 
       private void click_close(object sender, RoutedEventArgs e)
@@ -144,6 +145,7 @@ namespace CYLAVIO.Views.CRS_Views
       void MainWindow_GotFocus(object sender, RoutedEventArgs e)
       {
          bool focus = true;
+         this.vm.GotLostFocus(this, focus);
       }
       // Event handlers for info popup
       private void btnInfo_Click(object sender, RoutedEventArgs e)
