@@ -55,8 +55,8 @@ namespace CYLAVIO.Commands
             {
                 highlightOverrule = new MyHighlightOverrule();
             }
-            // No overrule is registered here; this only enables global overruling, so the new
-            // instance acts only if it is registered elsewhere.
+            Overrule.AddOverrule(RXClass.GetClass(typeof(Line)), highlightOverrule, true);
+            Overrule.AddOverrule(RXClass.GetClass(typeof(Circle)), highlightOverrule, true);
             Overrule.Overruling = true;
         }
 
@@ -64,7 +64,11 @@ namespace CYLAVIO.Commands
         public static void TurnOffMyHighlight()
         {
             if (highlightOverrule != null)
+            {
+                Overrule.RemoveOverrule(RXClass.GetClass(typeof(Line)), highlightOverrule);
+                Overrule.RemoveOverrule(RXClass.GetClass(typeof(Circle)), highlightOverrule);
                 Overrule.Overruling = false;
+            }
         }
 
         /// <summary>
