@@ -161,7 +161,8 @@ namespace CYLAVIO.Views.PG_Views
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
 
-            object groupName = (sender as Button).CommandParameter;
+            // The list's button and the ribbon item both give the group's name as their CommandParameter.
+            object groupName = (sender as ICommandSource).CommandParameter;
 
             // Uses the shared view model on EntryPoint rather than the one passed to the
             // constructor; ToList takes a copy so the lookup does not enumerate the live
@@ -204,15 +205,6 @@ namespace CYLAVIO.Views.PG_Views
                 return;
             pg.Visible = visible;
             PgStatistics.TogglePointGroup(pg);
-        }
-
-        private void DeleteGroup_Click(object sender, RoutedEventArgs e)
-        {
-            PointGroup pntGroup = pgmVM.SelectedPointGroup;
-            if (pntGroup == null || MessageBox.Show(LanguageManager.GetString("Eliminar_grupo") + " '" + pntGroup.Name + "'?", "Eliminar", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
-                return;
-            pntGroup.DeletePointGroup();
-            pgmVM.RefreshPointGroups();
         }
 
         private void Close_Click(object sender, RoutedEventArgs e)
