@@ -1,7 +1,8 @@
 // Stands in for the CAD host's own program: it opens one empty drawing, loads the plug-in named on
 // the command line, calls its IExtensionApplication.Initialize, then reads standard input a line at
 // a time. A line naming a command runs it (a [CommandMethod] of the plug-in, or one of the host's
-// own: LINE, PLINE, CIRCLE, POINT, TEXT, LIST); the lines after it answer the command's prompts.
+// own: LINE, PLINE, CIRCLE, POINT, TEXT, LIST, PASTECLIP); the lines after it answer the command's
+// prompts.
 // With --list it prints the plug-in's commands instead.
 // Usage: mono HostRunner.exe [--list] <plug-in.dll> < script.txt
 using System;
@@ -20,6 +21,7 @@ namespace HostRunner
 {
     public static class Program
     {
+        [STAThread]
         public static int Main(string[] args)
         {
             bool list = args.Contains("--list");
@@ -127,7 +129,8 @@ namespace HostRunner
             ["CIRCLE"] = Circle,
             ["POINT"] = Point,
             ["TEXT"] = Text,
-            ["LIST"] = List
+            ["LIST"] = List,
+            ["PASTECLIP"] = PasteClip
         };
 
         private static Document Doc => Application.DocumentManager.MdiActiveDocument;
@@ -210,6 +213,29 @@ namespace HostRunner
             PromptResult s = Doc.Editor.GetString(new PromptStringOptions("\nEnter text: ") { AllowSpaces = true });
             if (s.Status != PromptStatus.OK) return;
             Append(new DBText { Position = p.Value, Height = h.Value, TextString = s.StringResult });
+        }
+
+        /// <summary>The clipboard's image pasted as an OLE frame, its corner at the point given, one
+        /// drawing unit a pixel.</summary>
+        private static void PasteClip()
+        {
+            PromptPointResult p = Doc.Editor.GetPoint("\nSpecify insertion point: ");
+            if (p.Status != PromptStatus.OK) return;
+            System.Drawing.Image image = System.Windows.Forms.Clipboard.GetImage() ?? MonoClipboardImage();
+            if (image == null)
+            {
+                Console.WriteLine("The clipboard holds no image.");
+                return;
+            }
+            Append(new Ole2Frame { Orientation = new CoordinateSystem3d(p.Value, new Vector3d(image.Width, 0, 0), new Vector3d(0, image.Height, 0)) });
+        }
+
+        /// <summary>Mono's X11 clipboard keeps an image it is given but hands it back to no one, not
+        /// even to its own process: it is read where Mono keeps it (null elsewhere).</summary>
+        private static System.Drawing.Image MonoClipboardImage()
+        {
+            object clipboard = typeof(System.Windows.Forms.Clipboard).Assembly.GetType("System.Windows.Forms.XplatUIX11")?.GetField("Clipboard", BindingFlags.Static | BindingFlags.NonPublic)?.GetValue(null);
+            return clipboard?.GetType().GetField("image_source", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(clipboard) as System.Drawing.Image;
         }
 
         private static string P(Point3d p) => string.Format(CultureInfo.InvariantCulture, "({0:0.####},{1:0.####},{2:0.####})", p.X, p.Y, p.Z);
