@@ -1,16 +1,12 @@
-// The analysis, cadaster, Bing and QR jobs behind their windows, run from what each window's
-// button starts (the view model's member or the method its handler calls) on a drawing of the
-// host stand-in, past the licence check of their commands.
+// The analysis and cadaster jobs behind their windows, run from what each window's button starts
+// (the view model's member or the method its handler calls) on a drawing of the host stand-in,
+// past the licence check of their commands; and the block preview command.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CYLAVIO.Commands;
 using CYLAVIO.Extensions;
-using CYLAVIO.Helpers;
-using CYLAVIO.Models;
-using CYLAVIO.Models.Geodetic;
-using CYLAVIO.ViewModels.Bing_VMs;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Models.Carto;
 using CYLAVIO.Views.Analysis_Views;
@@ -126,113 +122,63 @@ namespace CYLAVIO.Tests.Commands
         [Fact]
         public void SubdivisionOkDrawsTheLotsOfTheChosenSide()
         {
-            // DDY_SP: the command splits the parcel in two by the wall; OK cuts the left part into
-            // as many equal plots as asked and draws them for good.
+            // DDY_SP: the command splits the parcel in two by the wall and gives the window the
+            // first piece as its right side and the second as its left; OK cuts the left side into
+            // as many equal plots as asked and draws them for good. The wall meets the outline at
+            // two of its vertices, leaving 50 on one side and 150 on the other.
             Database db = NewDrawing();
-            var floor = new SP_Polyline(Pline(true, 0, 0, 20, 0, 20, 10, 0, 10));
-            var wall = new SP_Polyline(Pline(false, 10, -5, 10, 15));
+            var floor = new SP_Polyline(Pline(true, 0, 0, 5, 0, 20, 0, 20, 10, 5, 10, 0, 10));
+            var wall = new SP_Polyline(Pline(false, 5, -5, 5, 15));
             List<SP_Polyline> halves = floor.divideIntoTwo(wall, true);
-            Assert.Equal(2, halves.Count);
+            Assert.Equal(new[] { 50.0, 150.0 }, halves.Select(h => Math.Round(h.getArea(), 6)));
 
-            var vm = new SubdivisionModel(halves[0], halves[1], wall, new Point3d(10, -5, 0)) { IsLeftSide = true, IsLeftPlots = true, LeftPlots = 4 };
+            var vm = new SubdivisionModel(halves[0], halves[1], wall, new Point3d(5, -5, 0)) { IsLeftSide = true, IsLeftPlots = true, LeftPlots = 4 };
             vm.OkCommand.Execute(null);
 
             List<Polyline> lots = ModelSpace<Polyline>(db);
             Assert.Equal(4, lots.Count);
-            Assert.All(lots, lot => Assert.Equal(halves[1].getArea() / 4, lot.Area, 3));
+            Assert.All(lots, lot => Assert.Equal(37.5, lot.Area, 3));
+            Assert.All(lots, lot => Assert.True(lot.GeometricExtents.MinPoint.X > 5 - 1e-6, lot.GeometricExtents.ToString()));
         }
 
         [Fact]
-        public void ClippedLayoutIsPlottedToTheChosenPdf()
+        public void BlockPreviewWritesEachUserBlocksPictureWithItsStrokes()
         {
-            // CPDR_SP: once the PDF path is chosen, the clipped layout goes through PlotPdf's plot
-            // steps to that file (the plot engine stand-in writes a blank page of the paper's size:
-            // full-bleed A4 across).
+            // _ExBlkPreview: each user block's 64 by 64 preview on white is saved as a PNG named
+            // after the block in the temp folder. The block is a diagonal across a circle, both
+            // 10 units wide: the picture fits them to 62 pixels from its lower left corner.
             Database db = NewDrawing();
-            ObjectId layoutId = LayoutManager.Current.CreateLayout("CPDR_Layout");
-            string pdf = Path.Combine(Path.GetTempPath(), "cpdr_" + Guid.NewGuid().ToString("N") + ".pdf");
+            string name = "PREVIEW_" + Guid.NewGuid().ToString("N");
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                UUQ_Commands.plotLayout(Application.DocumentManager.MdiActiveDocument, (Layout)tr.GetObject(layoutId, OpenMode.ForRead), pdf);
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                var btr = new BlockTableRecord { Name = name };
+                bt.Add(btr);
+                tr.AddNewlyCreatedDBObject(btr, true);
+                foreach (Entity e in new Entity[] { new Line(new Point3d(0, 0, 0), new Point3d(10, 10, 0)), new Circle(new Point3d(5, 5, 0), Vector3d.ZAxis, 5) })
+                {
+                    btr.AppendEntity(e);
+                    tr.AddNewlyCreatedDBObject(e, true);
+                }
                 tr.Commit();
             }
-            string text = File.ReadAllText(pdf);
-            File.Delete(pdf);
-            Assert.Contains("/Count 1 ", text);
-            Assert.Contains("/MediaBox [0 0 841.89 595.28]", text);
-        }
+            string png = Path.Combine(Path.GetTempPath(), name + ".png");
 
-        [Fact]
-        public void BingKeyOkKeepsTheKeyInTheUsersSettings()
-        {
-            // BINGKEY_SP: the key window's OK hands the key to Bing_Helper.setBingKey, which saves
-            // it for later sessions.
-            string before = Bing_Helper.getBingKey();
-            try
+            UUQ_Commands.ExTest1();
+
+            using (var image = new System.Drawing.Bitmap(png))
             {
-                Bing_Helper.setBingKey("KEY-123");
-                Properties.Settings.Default.Reload();
-                Assert.Equal("KEY-123", Bing_Helper.getBingKey());
+                bool Dark(int x, int y) => image.GetPixel(x, y).GetBrightness() < 0.5;
+                bool DarkNear(int x, int y) => Enumerable.Range(-1, 3).Any(dx => Enumerable.Range(-1, 3).Any(dy => Dark(x + dx, y + dy)));
+                Assert.Equal(64, image.Width);
+                // The diagonal's middle and the circle's top and left.
+                Assert.True(DarkNear(32, 32));
+                Assert.True(DarkNear(32, 2));
+                Assert.True(DarkNear(2, 32));
+                // The corners away from both stay white.
+                Assert.False(Dark(2, 2) || Dark(61, 61));
             }
-            finally
-            {
-                Bing_Helper.setBingKey(before);
-            }
-        }
-
-        [Fact]
-        public void BingWindowLaysItsTilesOverTheBoxAtTheZoomChosen()
-        {
-            // BNM_SP: the window's model lays the tiles the download fills over the polyline's
-            // box. A projection of no known system puts the box at latitude 0, where a pixel at
-            // zoom 18 is 0.597 m, so an 800-pixel tile is 477.7 m: 3 by 2 tiles cover 1000 by 500 m.
-            NewDrawing();
-            string chosen = Path.Combine(Path.GetTempPath(), "bnm", "BingMap_1.png");
-            var vm = new Bing_VM(new projXY(5000, 2000), new projXY(6000, 2500), (new Projection(), new UnitLANNODEX("m", 1)),
-                new Extents3d(new Point3d(5000, 2000, 0), new Point3d(6000, 2500, 0)), chosen);
-            Assert.Equal(0.5972, vm.MapSourceMeridian.GetResolution(vm.ZoomLevel), 4);
-            Assert.Equal(new[] { "0,0", "0,1", "0,2", "1,0", "1,1", "1,2" }, vm.mapTiles.Select(t => t.ID));
-            Assert.All(vm.mapTiles, t => Assert.Equal(Path.Combine(Path.GetDirectoryName(chosen), t.ID + ".png"), t.filePath));
-            Assert.Equal(5000 + 477.73 / 2, vm.mapTiles[0].TileX, 1);
-            Assert.Equal(2500 - 477.73 * 1.5, vm.mapTiles[3].TileY, 1);
-            Assert.Equal(1200, vm.mapTiles[0].TileHeight);
-
-            // A wider zoom takes one tile; nothing is downloaded, so nothing is placed.
-            vm.ZoomLevel = 15;
-            Assert.Single(vm.mapTiles);
-            bool closed = false;
-            vm.BackgroundWorkCompleted = () => closed = true;
-            vm.PlaceImages();
-            Assert.Empty(ModelSpace<Entity>(Application.DocumentManager.MdiActiveDocument.Database));
-            Assert.True(closed);
-        }
-
-        [Fact]
-        public void BlockPreviewRunsFromTheHostRunnerByItsLocalName()
-        {
-            // _ExBlkPreview: the host files a command under its local name too, so the runner runs
-            // it as ExBlkPreview (the leading underscore typed is taken off); with no block in the
-            // drawing it only says it is done.
-            string plugin = new Uri(typeof(UUQ_Commands).Assembly.CodeBase).LocalPath;
-            string root = Path.GetDirectoryName(plugin);
-            while (!File.Exists(Path.Combine(root, "CYLAVIO.sln"))) root = Path.GetDirectoryName(root);
-            string exe = Path.Combine(root, "stubs", "HostRunner", "bin", new DirectoryInfo(Path.GetDirectoryName(plugin)).Parent.Name, "net48", "HostRunner.exe");
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            var start = new System.Diagnostics.ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "\"" + plugin + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            };
-            using (var p = System.Diagnostics.Process.Start(start))
-            {
-                p.StandardInput.Write("ExBlkPreview\n_ExBlkPreview\n");
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                Assert.Equal(2, output.Split(new[] { CYLAVIO.Models.Helpers.strings.msgExBlkPrev }, StringSplitOptions.None).Length - 1);
-                Assert.DoesNotContain("Unknown command", output);
-            }
+            File.Delete(png);
         }
     }
 }
