@@ -29,10 +29,12 @@ namespace LanlaZa.EditorInput
     }
 
     /// <summary>A list of DXF group codes and values that an entity must match: code 0 its type
-    /// (DXF name) and code 8 its layer, each a pattern with * and ? that may list alternatives
-    /// separated by commas; code -4 groups the items that follow with "&lt;OR", "&lt;AND", "&lt;NOT"
-    /// up to the closing "OR>", "AND>", "NOT>". Items outside a group must all match. Other codes
-    /// are not checked.</summary>
+    /// (DXF name), 1 its text, 2 its block name, 8 its layer, 100 one of its subclasses (AcDbEntity,
+    /// AcDbCurve, AcDbLine...) and 1000 one of its extended-data strings, each a pattern with * and ?
+    /// that may list alternatives separated by commas; code -4 groups the items that follow with
+    /// "&lt;OR", "&lt;AND", "&lt;NOT" up to the closing "OR>", "AND>", "NOT>". Items outside a group
+    /// must all match. An entity holding nothing under a code (a line's text, any other code) fails
+    /// it.</summary>
     public class SelectionFilter
     {
         private readonly TypedValue[] values;
@@ -70,14 +72,29 @@ namespace LanlaZa.EditorInput
             }
         }
 
-        private static bool Test(Entity entity, TypedValue v)
+        private static bool Test(Entity entity, TypedValue v) => Values(entity, v.TypeCode).Any(s => Like(s, v.Value));
+
+        private static IEnumerable<string> Values(Entity entity, int code)
         {
-            switch (v.TypeCode)
+            switch (code)
             {
-                case (int)DxfCode.Start: return Like(RXObject.GetClass(entity.GetType()).DxfName, v.Value);
-                case (int)DxfCode.LayerName: return Like(entity.Layer, v.Value);
-                default: return true;
+                case (int)DxfCode.Start: return new[] { RXObject.GetClass(entity.GetType()).DxfName };
+                case (int)DxfCode.Text: return entity is DBText text ? new[] { text.TextString } : entity is MText mtext ? new[] { mtext.Contents } : new string[0];
+                case (int)DxfCode.BlockName: return entity is BlockReference block ? new[] { block.Name } : new string[0];
+                case (int)DxfCode.LayerName: return new[] { entity.Layer };
+                case (int)DxfCode.Subclass: return Subclasses(entity);
+                case (int)DxfCode.ExtendedDataAsciiString:
+                    return (entity.XData?.AsArray() ?? new TypedValue[0]).Where(x => x.TypeCode == code).Select(x => Convert.ToString(x.Value));
+                default: return new string[0];
             }
+        }
+
+        /// <summary>The host's class names from the entity's class up to AcDbEntity: DBText is
+        /// AcDbText, Polyline3d AcDb3dPolyline.</summary>
+        private static IEnumerable<string> Subclasses(Entity entity)
+        {
+            for (Type t = entity.GetType(); t != typeof(DBObject); t = t.BaseType)
+                if (!t.IsGenericType) yield return "AcDb" + Regex.Replace(t.Name, @"^DB|^(.+)([23]d)$", "$2$1");
         }
 
         private static bool Like(string name, object pattern)

@@ -43,15 +43,27 @@ namespace CYLAVIO.Tests.Commands
                 tr.Commit();
             }
             var lot = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 20, 0), new Point3d(0, 20, 0) });
-            // The front runs along the lot's south side, with a vertex every unit: SplitPolylines
-            // takes the distance along the front as the index of its segment.
-            var front = new SP_Polyline(Enumerable.Range(0, 11).Select(x => new Point3d(x, 0, 0)).ToList());
-            Cadaster2_Commands.doDFG_CuttingAction(lot, front, 2.5, false);
-            List<Polyline> plots = ModelSpacePolylines(db);
-            // Three cuts at 2.5, 5 and 7.5 along the front give four plots, each drawn (not only those
-            // under the minimum area) as a closed outline on the boundary layer.
+            // The front is the lot's south side as one 10-unit segment: the cuts at 2.5, 5 and 7.5
+            // along it all lie on segment 0, found by the parameter at each cut point (the
+            // distance read as a segment index named segments 2, 5 and 7, so no cut was made).
+            var front = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0) });
+            // DFG_SP passes its right angle (90 degrees) on to the cut.
+            Cadaster2_Commands.doDFG_CuttingAction(lot, front, 2.5, false, 90d);
+            List<Polyline> plots = ModelSpacePolylines(db).OrderBy(p => p.GeometricExtents.MinPoint.X).ToList();
+            // Four plots, each drawn (not only those under the minimum area) as a closed outline on
+            // the boundary layer; cut at right angles to the front, each is a 2.5 by 20 strip, the
+            // cuts in turn along the front.
             Assert.Equal(4, plots.Count);
-            Assert.All(plots, p => Assert.True(p.Closed && p.Layer == CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY));
+            Assert.All(plots, p =>
+            {
+                Extents3d box = p.GeometricExtents;
+                Assert.True(p.Closed && p.Layer == CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY);
+                Assert.Equal(50, p.Area, 6);
+                Assert.Equal(2.5, box.MaxPoint.X - box.MinPoint.X, 6);
+                Assert.Equal(20, box.MaxPoint.Y - box.MinPoint.Y, 6);
+            });
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(2.5 * i, plots[i].GeometricExtents.MinPoint.X, 6);
         }
 
         [Fact]

@@ -38,36 +38,6 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
-        public void FrontageDivisionCutsSquareToTheFront()
-        {
-            Database db = NewDocument().Database;
-            using (Transaction tr = db.TransactionManager.StartTransaction())
-            {
-                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
-                var boundary = new LayerTableRecord { Name = CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY };
-                layers.Add(boundary);
-                tr.AddNewlyCreatedDBObject(boundary, true);
-                tr.Commit();
-            }
-            var lot = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 20, 0), new Point3d(0, 20, 0) });
-            // A vertex every unit along the front, as SplitPolylines reads the distance along it
-            // as a segment index.
-            var front = new SP_Polyline(Enumerable.Range(0, 11).Select(x => new Point3d(x, 0, 0)).ToList());
-            // DFG_SP passes its right angle (90 degrees) on to the cut.
-            Cadaster2_Commands.doDFG_CuttingAction(lot, front, 2.5, false, 90d);
-            List<Polyline> plots = ModelSpace<Polyline>(db);
-            Assert.NotEmpty(plots);
-            // Cut at right angles to the front, every plot is a 2.5 by 20 strip.
-            Assert.All(plots, p =>
-            {
-                Extents3d box = p.GeometricExtents;
-                Assert.Equal(50, p.Area, 6);
-                Assert.Equal(2.5, box.MaxPoint.X - box.MinPoint.X, 6);
-                Assert.Equal(20, box.MaxPoint.Y - box.MinPoint.Y, 6);
-            });
-        }
-
-        [Fact]
         public void BlockAttributesAreReadThroughTheirIds()
         {
             Database db = NewDocument().Database;
@@ -92,6 +62,41 @@ namespace CYLAVIO.Tests.Sweep
             AttrInfo only = Assert.Single(attributes);
             Assert.Equal("ELEVATION", only.fullName);
             Assert.Equal("12.5", only.Value);
+        }
+
+        [Fact]
+        public void BlocksAreSelectedByTheirName()
+        {
+            Database db = NewDocument().Database;
+            var placed = new List<(string, ObjectId)>();
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                foreach (string name in new[] { "TREE", "POLE" })
+                {
+                    var definition = new BlockTableRecord { Name = name };
+                    ObjectId definitionId = table.Add(definition);
+                    tr.AddNewlyCreatedDBObject(definition, true);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var reference = new BlockReference(new Point3d(i, 0, 0), definitionId);
+                        placed.Add((name, ms.AppendEntity(reference)));
+                        tr.AddNewlyCreatedDBObject(reference, true);
+                    }
+                }
+                // A text reading the name and a line hold no block name.
+                foreach (Entity other in new Entity[] { new DBText { TextString = "TREE" }, new Line(Point3d.Origin, new Point3d(1, 1, 0)) })
+                {
+                    ms.AppendEntity(other);
+                    tr.AddNewlyCreatedDBObject(other, true);
+                }
+                tr.Commit();
+            }
+            Assert.Equal(placed.Where(p => p.Item1 == "TREE").Select(p => p.Item2), UserInput.getSelectionSetBlocksFromModel("TREE", "<AND").GetObjectIds());
+            // The name may be a pattern listing names.
+            Assert.Equal(4, UserInput.getSelectionSetBlocksFromModel("TR*,POLE", "<AND").Count);
+            Assert.Null(UserInput.getSelectionSetBlocksFromModel("GATE", "<AND"));
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Faults mended in the Singletons classes D to Z (issue 23), each through the first commit's own
-// code: the frontage division's cuts and the polylines it adds, the letter codes of the parcel
+// code: the colour of the polylines the parcel cutter adds, the letter codes of the parcel
 // labels, the symbols placed at points, the detach of a data table, the world file of a mosaic and
 // the crossings of a section with the contours.
 using System;
@@ -47,29 +47,11 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
-        public void FrontageDivisionCutsAFrontOfLongSegmentsAndAddedPolylinesTakeTheirColour()
+        public void PolylinesAddedTogetherTakeTheirColour()
         {
             Console.SetOut(new StringWriter());
             Document doc = Application.DocumentManager.Add("");
             Database db = doc.Database;
-            using (Transaction tr = db.TransactionManager.StartTransaction())
-            {
-                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForWrite);
-                var boundary = new LayerTableRecord { Name = CYLAVIO.Settings.Cadaster_Settings.PLOT_BOUNDARY };
-                layers.Add(boundary);
-                tr.AddNewlyCreatedDBObject(boundary, true);
-                tr.Commit();
-            }
-            // The front is the lot's south side as one 10-unit segment: the cuts at 2.5, 5 and 7.5
-            // along it all lie on segment 0 (the distance read as an index named segments 2, 5
-            // and 7, which the front doesn't have, so no cut was made).
-            var lot = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 20, 0), new Point3d(0, 20, 0) });
-            var front = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0) });
-            Cadaster2_Commands.doDFG_CuttingAction(lot, front, 2.5, false);
-            List<Polyline> plots = ModelSpace<Polyline>(db);
-            Assert.Equal(4, plots.Count);
-            Assert.All(plots, p => Assert.True(p.Closed));
-
             // The polylines added together get the colour asked for.
             var square = new Polyline();
             foreach (var p in new[] { new Point2d(20, 0), new Point2d(21, 0), new Point2d(21, 1) })
