@@ -112,10 +112,12 @@ namespace CYLAVIO.Tests.Exchange
             var model = new ShapeExportModel("", new UnitLANNODEX("m", 1)) { FilePath = file, ShapeType = eShapeType.Polygon, SelectionSet = doc.Editor.SelectAll().Value };
 
             // The branches compare the shape type with numbers of the hidden table (all 0), so no
-            // record is written; the projection file after them is not reached.
-            Exception stop = Record.Exception(() => BlockAttributeExporter.ExportShapes(new List<shpField>(), model));
+            // record is written. After them it reads the projection parsed from the model's CRS
+            // text: the text is empty here and parses to none, so the export stops on its unit value
+            // and the projection file is not written.
+            var stop = Assert.Throws<NullReferenceException>(() => BlockAttributeExporter.ExportShapes(new List<shpField>(), model));
 
-            Assert.NotNull(stop);
+            Assert.Equal("Object reference not set to an instance of an object", stop.Message);
             Assert.True(File.Exists(Path.ChangeExtension(file, ".shx")) && File.Exists(Path.ChangeExtension(file, ".dbf")));
             Assert.False(File.Exists(Path.ChangeExtension(file, ".prj")));
             using (var shapes = new ShapeFile())
