@@ -140,6 +140,8 @@ namespace CYLAVIO.Tests.Exchange
                 Record(tr, nod, PointGroupSettings.PointGroupEntryName, new TypedValue((int)DxfCode.Text, "A"), new TypedValue((int)DxfCode.Text, "B"));
                 Record(tr, nod, "A" + PointGroupSettings.PointGroupSuffix, new TypedValue((int)DxfCode.Text, "first"),
                     new TypedValue((int)DxfCode.Text, "s"), new TypedValue((int)DxfCode.Text, "l"), new TypedValue((int)DxfCode.Text, "Group A"));
+                Record(tr, nod, "B" + PointGroupSettings.PointGroupSuffix, new TypedValue((int)DxfCode.Text, "second"),
+                    new TypedValue((int)DxfCode.Text, "s"), new TypedValue((int)DxfCode.Text, "l"), new TypedValue((int)DxfCode.Text, "Group B"));
                 tr.Commit();
             }
             ObjectId a1 = PointBlock(db, def, new Point3d(1, 2, 3), "A");
@@ -163,12 +165,15 @@ namespace CYLAVIO.Tests.Exchange
                 Assert.True(((Entity)tr.GetObject(b1, OpenMode.ForRead)).Visible);
             }
 
-            // Eliminar grupo erases the group's blocks; the refreshed list no longer holds it.
+            // Eliminar grupo erases the group's blocks and its settings record; the refreshed list
+            // no longer holds it, and the other group keeps its blocks.
             b.DeletePointGroup();
             vm.RefreshPointGroups();
             Assert.Equal(new[] { "A" }, vm.PointGroups.Select(g => g.ID));
             Assert.Equal(2, vm.TotalPoints);
-            Assert.True(b1.IsErased);
+            Assert.Equal((false, false, true), (a1.IsErased, a2.IsErased, b1.IsErased));
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+                Assert.False(((DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead)).Contains("B" + PointGroupSettings.PointGroupSuffix));
         }
     }
 }

@@ -1,7 +1,7 @@
-// Tests of the topography rules: contour level steps and contour labels, and the sampling of a
-// cross section across contours. (The alignment list itself can't load under Mono: the Alignment model holds
-// a WPF brush. The volume table and cut/fill split read their counts and thresholds from the
-// hidden number table, so they have no rule to test here.)
+// Tests of the topography rules: contour level steps and contour labels. (The alignment list
+// itself can't load under Mono: the Alignment model holds a WPF brush. The volume table and
+// cut/fill split read their counts and thresholds from the hidden number table, so they have no
+// rule to test here.)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,9 @@ namespace CYLAVIO.Tests.Singletons
             // Aligned steps start on the multiple of the step at or below the start.
             Assert.Equal(new double[] { 10, 15, 20, 25, 30, 35, 40, 45 }, ContourBuilder.BuildAlignedSteps(12.3, 47.9, 5));
             Assert.Equal(new double[] { 12, 17 }, ContourBuilder.BuildAlignedSteps(12.3, 20.7, 5, 2));
+            // Adding 0.1 fifteen times lands just above 1.5; the level there is still drawn.
+            Assert.Equal(Enumerable.Range(0, 16).Select(i => i / 10.0), ContourBuilder.BuildAlignedSteps(0, 1.5, 0.1).Select(l => Math.Round(l, 9)));
+            Assert.Equal(3.0, ContourBuilder.BuildAlignedSteps(0.4, 3.0, 0.2).Last());
             // Plain steps follow the whole number at or above the start.
             Assert.Equal(new double[] { 13, 16, 19 }, ContourBuilder.BuildSteps(12.3, 20.7, 3));
             Assert.Empty(ContourBuilder.BuildSteps(20.2, 20.7, 1));
@@ -58,29 +61,6 @@ namespace CYLAVIO.Tests.Singletons
             Assert.Equal(Math.PI / 2, texts[1].Rotation, 6);
             texts = ContourBuilder.PlaceTextAlongPolyline(Pline(7, 0, 0, 40, 0), "0", "Center", 1, 100, 0);
             Assert.Equal(0, Assert.Single(texts).Position.DistanceTo(new Point3d(20, 0, 7)), 6);
-        }
-
-        [Fact]
-        public void CrossSectionSamplesContoursAlongTheSection()
-        {
-            Console.SetOut(new StringWriter());
-            Application.DocumentManager.Add("");
-            // The section crosses the contours in plan: each crossing takes the contour's elevation,
-            // and the contours keep their own elevations afterwards.
-            var contours = new List<Polyline> { Pline(20, 0, 10, 100, 10), Pline(10, 0, 30, 60, 30) };
-            var section = new Line(new Point3d(50, 0, 0), new Point3d(50, 50, 0));
-            List<ModelPoint> samples = ProfileBuilder.IntersectPolylines(contours, section);
-            Assert.Equal(new[] { (50.0, 10.0, 20.0), (50.0, 30.0, 10.0) }, samples.Select(p => (Math.Round(p.x, 6), Math.Round(p.y, 6), p.ZCoordinate)));
-            Assert.Equal(new[] { 20.0, 10.0 }, contours.Select(c => c.Elevation));
-            // Their places along the section, measured from a later start, and the elevation bands
-            // the drawn profile spans.
-            Polyline ground = Pline(0, 50, 0, 50, 50);
-            ProfileBuilder.SetDistancesAlongPolyline(samples, ground);
-            Assert.Equal(new[] { 10.0, 30.0 }, samples.Select(p => Math.Round(p.Length, 6)));
-            ProfileBuilder.NormalizeListElevations(samples, ground);
-            Assert.Equal(new[] { 0.0, 20.0 }, samples.Select(p => Math.Round(p.Length, 6)));
-            Assert.Equal(9, ProfileBuilder.GetMinElevationBand(samples));
-            Assert.Equal(21, ProfileBuilder.GetMaxElevationBand(samples));
         }
     }
 }

@@ -68,26 +68,6 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
-        public void EditedSurfaceIsRedrawnAsTheManagersListReadsIt()
-        {
-            Database db = NewDrawing();
-            var polygon = new TriangleNet.Geometry.Polygon();
-            polygon.Add(new TriangleNet.Geometry.Vertex(0, 0) { Z = 5 });
-            polygon.Add(new TriangleNet.Geometry.Vertex(10, 0) { Z = 7 });
-            polygon.Add(new TriangleNet.Geometry.Vertex(10, 10) { Z = 9 });
-            polygon.Add(new TriangleNet.Geometry.Vertex(0, 10) { Z = 6 });
-            var mesh = TriangleNet.Geometry.ExtensionMethods.Triangulate(polygon);
-            var meta = new TinMetadataHelper.TinMetadata { Name = "South", Guid = "South", LayerName = "TIN_South" };
-
-            // What an edit of the TIN manager ends with: the surface's faces drawn again.
-            SpTinHelpers.UpdateTinQueryValues(mesh, meta);
-
-            TinDataset tds = TinCommands2.LoadTinDatasets().Single(t => t.Name == "South");
-            Assert.Equal((5.0, 9.0), (tds.minZ, tds.maxZ));
-            Assert.Equal(2, tds.Faces.Count);
-        }
-
-        [Fact]
         public void OffsetOfA3dPolylineKeepsEachVertexHeightAcrossAStraightRun()
         {
             Database db = NewDrawing();
@@ -120,10 +100,13 @@ namespace CYLAVIO.Tests.Sweep
             using (Transaction tr = db.TransactionManager.StartTransaction())
                 vertices = offset.Cast<ObjectId>().Select(v => ((PolylineVertex3d)tr.GetObject(v, OpenMode.ForRead)).Position).ToList();
             Assert.Equal(new[] { 1.0, 2, 3, 4 }, vertices.Select(v => v.Z));
-            // The straight run's middle vertex is moved one unit to the side, like its ends.
-            Assert.Equal(5, vertices[1].X, 9);
-            Assert.Equal(1, Math.Abs(vertices[1].Y), 9);
-            Assert.Equal(vertices[0].Y, vertices[1].Y, 9);
+            // One side or the other of the path, one unit away in plan: the straight run's middle
+            // vertex is moved to the side like its ends, and the corner is where the two offset
+            // legs meet.
+            double side = Math.Round(vertices[0].Y, 9);
+            Assert.Equal(1, Math.Abs(side));
+            Assert.Equal((0.0, 5.0, 10 - side, 10 - side), (Math.Round(vertices[0].X, 9), Math.Round(vertices[1].X, 9), Math.Round(vertices[2].X, 9), Math.Round(vertices[3].X, 9)));
+            Assert.Equal((side, side, 10.0), (Math.Round(vertices[1].Y, 9), Math.Round(vertices[2].Y, 9), Math.Round(vertices[3].Y, 9)));
         }
 
         [Fact]

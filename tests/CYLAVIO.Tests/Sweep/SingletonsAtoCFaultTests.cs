@@ -1,6 +1,7 @@
 // Faults of the Singletons files A to C that their comments told of as if meant: the section lines
-// along an alignment fell every fifth interval, the contour levels lost their last grid value to
-// floating-point drift, and the drawing scaling turned the drawing by its scale factor instead.
+// along an alignment fell every fifth interval, and the drawing scaling turned the drawing by its
+// scale factor instead. (The contour levels' drift is tested with their steps, in
+// Singletons/TopographyRuleTests.)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,16 +40,6 @@ namespace CYLAVIO.Tests.Sweep
                 List<XSECLINE> sideWidths = CrossSectionDrawer.SampleSectionsByRange(alignment, 10, 3, 4, 0);
                 Assert.Equal(Enumerable.Range(0, 11).Select(i => 10.0 * i), sideWidths.Select(l => Math.Round(l.chainage, 6)));
             }
-        }
-
-        [Fact]
-        public void ContourLevelsKeepTheLastGridValue()
-        {
-            // Adding 0.1 fifteen times lands just above 1.5; the level there is still drawn.
-            List<double> levels = ContourBuilder.BuildAlignedSteps(0, 1.5, 0.1);
-            Assert.Equal(16, levels.Count);
-            Assert.Equal(1.5, levels.Last());
-            Assert.Equal(3.0, ContourBuilder.BuildAlignedSteps(0.4, 3.0, 0.2).Last());
         }
 
         [Fact]

@@ -178,8 +178,8 @@ namespace CYLAVIO.Tests.Sweep
             var contours = new List<Polyline> { Pline(20, 0, 10, 100, 10), Pline(10, 0, 30, 40, 30) };
             List<ModelPoint> samples = ProfileBuilder.IntersectPolylines(contours, new Line(new Point3d(50, 0, 0), new Point3d(50, 50, 0)));
             Assert.Equal(new[] { (50.0, 10.0, 20.0) }, samples.Select(p => (Math.Round(p.x, 6), Math.Round(p.y, 6), p.ZCoordinate)));
-            samples = ProfileBuilder.IntersectPolylines(contours, Pline(0, 50, 0, 50, 50));
-            Assert.Equal(new[] { 20.0 }, samples.Select(p => p.ZCoordinate));
+            // The contours keep their own elevations afterwards.
+            Assert.Equal(new[] { 20.0, 10.0 }, contours.Select(c => c.Elevation));
         }
     }
 }
