@@ -14,8 +14,9 @@ namespace CYLAVIO.Tests.Cadaster
             var saved = CYLAVIO.Properties.Settings.Default;
             saved.thEdge = 0.15; saved.pointOffset = 0.15; saved.thArea = 1.25; saved.lypIdLayer = ""; saved.lypAreaLayer = "AREAS"; saved.nodArea = 3; saved.arcRadius = true;
             // The unit tables, read last, take their column types from the hidden string table, which
-            // gives none here.
-            Record.Exception(() => Cadaster_Settings.readSettings());
+            // gives none here: the read stops there, after the label settings.
+            var stop = Assert.Throws<System.ArgumentNullException>(() => Cadaster_Settings.readSettings());
+            Assert.Equal("dataType", stop.ParamName);
             Assert.Equal(0.60, Cadaster_Settings.thEdge);
             Assert.Equal(0.30, Cadaster_Settings.EdgeOffset);
             Assert.Equal(1.25, Cadaster_Settings.thPlotArea);

@@ -258,6 +258,11 @@ namespace CYLAVIO.Tests.GeoProcessing
             string whole = Path.Combine(folder, "whole.tif");
             Assert.Contains("Output: " + whole, Run(folder, "-clip", raster, whole, "1000", "1985", "1020", "2000"));
             Assert.Equal(new[] { "1002.5000000000", "1997.5000000000" }, File.ReadAllLines(Path.Combine(folder, "whole.tfw")).Skip(4));
+            // A world file of fewer than six numbers, or none, is not read, and nothing is cut.
+            File.WriteAllLines(Path.Combine(folder, "dem.tfw"), new[] { "5", "0", "0", "-5", "1002.5" });
+            Assert.Contains("世界檔案內容不足", Run(folder, "-clip", raster, Path.Combine(folder, "short.tif"), "1005", "1985", "1015", "1995"));
+            Assert.Contains("缺少世界檔案", Run(folder, "-clip", Path.Combine(folder, "none.tif"), Path.Combine(folder, "none2.tif"), "1005", "1985", "1015", "1995"));
+            Assert.False(File.Exists(Path.Combine(folder, "short.tif")) || File.Exists(Path.Combine(folder, "none2.tif")));
             Directory.Delete(folder, true);
         }
 
@@ -312,17 +317,6 @@ namespace CYLAVIO.Tests.GeoProcessing
         {
             Assert.Equal(new List<double> { 20, 30, 40, 50 }, (List<double>)Call("GenerateContourLevels", 12.3, 57.8, 10.0, 0.0));
             Assert.Equal(new List<double> { 20, 30 }, (List<double>)Call("GenerateContourLevels", 10.0, 30.0, 10.0, 0.0));
-        }
-
-        [Fact]
-        public void WorldFileWithoutSixNumbersIsNotRead()
-        {
-            string folder = NewFolder();
-            string path = Path.Combine(folder, "a.tfw");
-            File.WriteAllLines(path, new[] { "1", "0", "0", "-1", "5" });
-            Assert.Null(Call("ReadWorldFile", path));
-            Assert.Null(Call("ReadWorldFile", Path.Combine(folder, "missing.tfw")));
-            Directory.Delete(folder, true);
         }
     }
 }

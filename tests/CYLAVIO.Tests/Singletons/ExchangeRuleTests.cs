@@ -28,7 +28,8 @@ namespace CYLAVIO.Tests.Singletons
             Assert.Equal("F", DrawingTableStore.TableJsonSerializer.DeserializeTable(bytes).Fields.Single().Name);
 
             string foreign = "{\"$type\":\"System.IO.FileInfo, mscorlib\",\"Name\":\"T\"}";
-            Assert.Throws<JsonSerializationException>(() => DrawingTableStore.TableJsonSerializer.DeserializeTable(System.Text.Encoding.UTF8.GetBytes(foreign)));
+            var refused = Assert.Throws<JsonSerializationException>(() => DrawingTableStore.TableJsonSerializer.DeserializeTable(System.Text.Encoding.UTF8.GetBytes(foreign)));
+            Assert.Equal("Type 'System.IO.FileInfo, mscorlib' is not permitted in stored table data.", refused.Message);
         }
 
         [Fact]

@@ -52,6 +52,7 @@ namespace CYLAVIO.Tests.SmallFolders
             Assert.Equal(5, m.GetMedian());
 
             m.Reset();
+            Assert.Equal(0, m.GetMedian());
             foreach (int v in new[] { 10, 20, 30, 40, 50, 60 }) m.AddValue(v);
             Assert.Equal(40, m.GetMedian());
         }

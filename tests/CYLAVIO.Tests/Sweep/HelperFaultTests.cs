@@ -132,11 +132,14 @@ namespace CYLAVIO.Tests.Sweep
         public void PickingAnEdgeToSwapRestoresTheCursorSize()
         {
             NewDrawing("*cancel*\n");
+            var output = new StringWriter();
+            Console.SetOut(output);
             Application.SetSystemVariable("CURSORSIZE", 20);
 
             // The swap-edges job's pick, cancelled.
             Assert.Null(TinMetadataHelper.SelectEdgeFromFaceUsingPickedPoint("North"));
 
+            Assert.Contains("Operation cancelled!", output.ToString());
             Assert.Equal(20, Application.GetSystemVariable("CURSORSIZE"));
         }
     }
