@@ -148,9 +148,7 @@ namespace Singletons
             bool flag7 = tempCutted.Count > 1;
             if (flag7)
             {
-                // If the first piece of the last cut ends where the last kept piece ends, that
-                // piece was kept, so previos is the remainder. Otherwise the second piece is
-                // added.
+                // Whichever piece of the last cut was kept, previos is the remainder.
                 Vector3d v3 = tempCutted[0].EndPoint.GetVectorTo(pCutted.Last<SP_Polyline>().EndPoint);
                 bool flag8 = v3.Length < 0.01;
                 if (flag8)
@@ -159,7 +157,7 @@ namespace Singletons
                 }
                 else
                 {
-                    pCutted.Add(tempCutted[1]);
+                    pCutted.Add(previos);
                 }
             }
             return pCutted;

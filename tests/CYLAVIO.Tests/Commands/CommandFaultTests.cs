@@ -52,7 +52,7 @@ namespace CYLAVIO.Tests.Commands
             List<Polyline> plots = ModelSpacePolylines(db).OrderBy(p => p.GeometricExtents.MinPoint.X).ToList();
             // Four plots, each drawn (not only those under the minimum area) as a closed outline on
             // the boundary layer; cut at right angles to the front, each is a 2.5 by 20 strip, the
-            // cuts in turn along the front.
+            // cuts in turn along the front, the last remainder after the last cut.
             Assert.Equal(4, plots.Count);
             Assert.All(plots, p =>
             {
@@ -62,7 +62,7 @@ namespace CYLAVIO.Tests.Commands
                 Assert.Equal(2.5, box.MaxPoint.X - box.MinPoint.X, 6);
                 Assert.Equal(20, box.MaxPoint.Y - box.MinPoint.Y, 6);
             });
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 4; i++)
                 Assert.Equal(2.5 * i, plots[i].GeometricExtents.MinPoint.X, 6);
         }
 
