@@ -213,26 +213,30 @@ namespace CYLAVIO.Tests.Cartography
         }
 
         [Fact]
-        public void SegmentLabelsAreAddedForEachSegment()
+        public void SegmentLabelsReadLeftToRightAboveEachSegment()
         {
             Database db = NewDrawing();
             var pl = new Polyline();
             pl.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
-            pl.AddVertexAt(1, new Point2d(0, 10), 0, 0, 0);
-            pl.AddVertexAt(2, new Point2d(-9, 22), 0, 0, 0);
+            pl.AddVertexAt(1, new Point2d(1.24, 0), 0, 0, 0);
+            pl.AddVertexAt(2, new Point2d(1.24, 5), 0, 0, 0);
+            pl.AddVertexAt(3, new Point2d(0, 5), 0, 0, 0);
 
-            // Lengths, above the segments, aligned with them.
-            Annotation_Helper.LabelPolySegments(pl, LabelContentType.Distances, BearingFormat.DecimalDegrees, BearingType.WholeCircle, TextOrientation.Aligned, LabelPosition.AboveSegment, ArcLabelPosition.MidPointOfArc, 1, "0", 2, "", " m", ",", ObjectId.Null, 2);
+            // Lengths in feet (scale 0.3048) to two decimals, above the segments, aligned with them.
+            Annotation_Helper.LabelPolySegments(pl, LabelContentType.Distances, BearingFormat.DecimalDegrees, BearingType.WholeCircle, TextOrientation.Aligned, LabelPosition.AboveSegment, ArcLabelPosition.MidPointOfArc, 1, "0", 0.3048, "", " ft", ",", ObjectId.Null, 2);
             var labels = InModelSpace<DBText>(db);
-            Assert.Equal(new[] { "20 m", "30 m" }, labels.Select(t => t.TextString));
+            Assert.Equal(new[] { "0.38 ft", "1.52 ft", "0.38 ft" }, labels.Select(t => t.TextString));
             Assert.All(labels, t => Assert.Equal(1, t.Height));
-            // The first runs up the Y axis: its label is offset one text height to the side.
-            Assert.Equal(0, labels[0].Position.Y - 5, 9);
-            Assert.Equal(1, Math.Abs(labels[0].Position.X), 9);
+            // East and west runs both read left to right; the north run reads upwards.
+            Assert.Equal(new[] { 0, Math.PI / 2, 0 }, labels.Select(t => t.Rotation));
+            // Each label stands one text height off its segment, the east and west runs' on the same side.
+            Assert.Equal(1, Math.Abs(labels[0].Position.Y), 9);
+            Assert.Equal(labels[0].Position.Y, labels[2].Position.Y - 5, 9);
+            Assert.Equal(1, Math.Abs(labels[1].Position.X - 1.24), 9);
 
             // Running numbers count on from the start number.
             Annotation_Helper.LabelPolySegments(pl, LabelContentType.RunningNumbers, BearingFormat.DecimalDegrees, BearingType.WholeCircle, TextOrientation.Upright, LabelPosition.OnSegment, ArcLabelPosition.MidPointOfArc, 1, "0", 1, "", "", ",", ObjectId.Null, 2, startNum: 7);
-            Assert.Equal(new[] { "7", "8" }, InModelSpace<DBText>(db).Skip(2).Select(t => t.TextString));
+            Assert.Equal(new[] { "7", "8", "9" }, InModelSpace<DBText>(db).Skip(3).Select(t => t.TextString));
         }
     }
 }

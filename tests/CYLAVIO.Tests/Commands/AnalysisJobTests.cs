@@ -119,26 +119,40 @@ namespace CYLAVIO.Tests.Commands
             Assert.False(rock1.IsErased);
         }
 
-        [Fact]
-        public void SubdivisionOkDrawsTheLotsOfTheChosenSide()
+        // DDY_SP: the command splits the parcel in two by the wall and gives the window the first
+        // piece as its right side and the second as its left; OK cuts the side chosen in the mode
+        // chosen and draws the lots for good. The wall meets the outline at two of its vertices,
+        // leaving 50 on one side and 150 on the other.
+        private static List<Polyline> Subdivide(Action<SubdivisionModel> choose)
         {
-            // DDY_SP: the command splits the parcel in two by the wall and gives the window the
-            // first piece as its right side and the second as its left; OK cuts the left side into
-            // as many equal plots as asked and draws them for good. The wall meets the outline at
-            // two of its vertices, leaving 50 on one side and 150 on the other.
             Database db = NewDrawing();
             var floor = new SP_Polyline(Pline(true, 0, 0, 5, 0, 20, 0, 20, 10, 5, 10, 0, 10));
             var wall = new SP_Polyline(Pline(false, 5, -5, 5, 15));
             List<SP_Polyline> halves = floor.divideIntoTwo(wall, true);
             Assert.Equal(new[] { 50.0, 150.0 }, halves.Select(h => Math.Round(h.getArea(), 6)));
-
-            var vm = new SubdivisionModel(halves[0], halves[1], wall, new Point3d(5, -5, 0)) { IsLeftSide = true, IsLeftPlots = true, LeftPlots = 4 };
+            var vm = new SubdivisionModel(halves[0], halves[1], wall, new Point3d(5, -5, 0));
+            choose(vm);
             vm.OkCommand.Execute(null);
+            return ModelSpace<Polyline>(db);
+        }
 
-            List<Polyline> lots = ModelSpace<Polyline>(db);
-            Assert.Equal(4, lots.Count);
-            Assert.All(lots, lot => Assert.Equal(37.5, lot.Area, 3));
+        private static IEnumerable<double> Areas(List<Polyline> lots) => lots.Select(p => Math.Round(p.Area, 3)).OrderByDescending(a => a);
+
+        [Fact]
+        public void SubdivisionOkDrawsTheLotsOfTheChosenSide()
+        {
+            // Equal plots: the left side in four, all east of the wall.
+            List<Polyline> lots = Subdivide(vm => { vm.IsLeftSide = true; vm.IsLeftPlots = true; vm.LeftPlots = 4; });
+            Assert.Equal(new[] { 37.5, 37.5, 37.5, 37.5 }, Areas(lots));
             Assert.All(lots, lot => Assert.True(lot.GeometricExtents.MinPoint.X > 5 - 1e-6, lot.GeometricExtents.ToString()));
+
+            // Plot area: the model works out how many whole plots of the area typed fit and what is
+            // left over (nothing set them, so the left side drew nothing and the right one failed on
+            // an empty cut list); an exact fit gives no empty last lot.
+            lots = Subdivide(vm => { vm.IsRightSide = true; vm.IsRightArea = true; vm.RightPlotArea = 25; });
+            Assert.Equal(new[] { 25.0, 25 }, Areas(lots));
+            Assert.All(lots, lot => Assert.True(lot.GeometricExtents.MaxPoint.X < 5 + 1e-6, lot.GeometricExtents.ToString()));
+            Assert.Equal(new[] { 40.0, 40, 40, 30 }, Areas(Subdivide(vm => { vm.IsLeftSide = true; vm.IsLeftArea = true; vm.LeftPlotArea = 40; })));
         }
 
         [Fact]

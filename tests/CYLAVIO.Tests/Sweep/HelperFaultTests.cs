@@ -1,11 +1,9 @@
-// Faults of the helpers that the TIN manager, the segment labels and the 3D polyline offset rest
-// on, each run through the code the job's button or command calls, on a drawing of the host
-// stand-in.
+// Faults of the helpers that the TIN manager and the 3D polyline offset rest on, each run through
+// the code the job's button or command calls, on a drawing of the host stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CYLAVIO.Enums;
 using CYLAVIO.Helpers;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Settings;
@@ -107,25 +105,6 @@ namespace CYLAVIO.Tests.Sweep
             Assert.Equal(1, Math.Abs(side));
             Assert.Equal((0.0, 5.0, 10 - side, 10 - side), (Math.Round(vertices[0].X, 9), Math.Round(vertices[1].X, 9), Math.Round(vertices[2].X, 9), Math.Round(vertices[3].X, 9)));
             Assert.Equal((side, side, 10.0), (Math.Round(vertices[1].Y, 9), Math.Round(vertices[2].Y, 9), Math.Round(vertices[3].Y, 9)));
-        }
-
-        [Fact]
-        public void SegmentLabelsReadLeftToRightAtTheChosenPrecision()
-        {
-            Database db = NewDrawing();
-            var pl = new Polyline();
-            pl.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
-            pl.AddVertexAt(1, new Point2d(1.24, 0), 0, 0, 0);
-            pl.AddVertexAt(2, new Point2d(1.24, 5), 0, 0, 0);
-            pl.AddVertexAt(3, new Point2d(0, 5), 0, 0, 0);
-
-            // Lengths in feet (scale 0.3048) to two decimals, aligned with the segments.
-            Annotation_Helper.LabelPolySegments(pl, LabelContentType.Distances, BearingFormat.DecimalDegrees, BearingType.WholeCircle, TextOrientation.Aligned, LabelPosition.OnSegment, ArcLabelPosition.MidPointOfArc, 1, "0", 0.3048, "", "", ",", ObjectId.Null, 2);
-
-            var labels = InModelSpace<DBText>(db);
-            Assert.Equal(new[] { "0.38", "1.52", "0.38" }, labels.Select(t => t.TextString));
-            // East and west runs both read left to right; the north run reads upwards.
-            Assert.Equal(new[] { 0, Math.PI / 2, 0 }, labels.Select(t => t.Rotation));
         }
 
         [Fact]

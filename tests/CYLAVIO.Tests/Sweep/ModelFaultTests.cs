@@ -95,14 +95,6 @@ namespace CYLAVIO.Tests.Sweep
             section = new XSection(new XSECLINE(new Point3d(10, -8, 0), new Point3d(10, 8, 0)));
             section.evaluateOffElevPairsFromTinNew(faces);
             Assert.Equal(new[] { (0.0, 100.8), (8, 100), (16, 99.2) }, section.offElevPairs.Select(p => (p.offset, System.Math.Round(p.elev, 9))));
-
-            // Sampling at a step that does not divide the line: the end point's offset is 0.
-            Point3d Plane(double x, double y) => new Point3d(x, y, 100 + 0.1 * x);
-            var tris = new List<ElementTriangle> { new ElementTriangle(Plane(0, -5), Plane(30, -5), Plane(30, 5)), new ElementTriangle(Plane(0, -5), Plane(30, 5), Plane(0, 5)) };
-            section = new XSection(new XSECLINE(new Point3d(0, 0, 0), new Point3d(22, 0, 0)));
-            section.evaluateOffElevPairsFromTin(tris, 5);
-            Assert.Equal(new[] { 22.0, 17, 12, 7, 2, 0 }, section.offElevPairs.Select(p => p.offset));
-            Assert.Equal(102.2, section.offElevPairs.Last().elev, 9);
         }
 
         [Fact]

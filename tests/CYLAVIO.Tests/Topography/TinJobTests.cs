@@ -76,11 +76,7 @@ namespace CYLAVIO.Tests.Topography
             // The manager's list, as the window shows it; the buttons act on the surface selected.
             TinDataset tds = TinCommands2.LoadTinDatasets().Single(t => t.Name == "North");
 
-            // Extract points: each corner once.
-            var points = ModelSpaceManager_CMD.ExtractPoints(tds);
-            Assert.Equal(4, points.Count);
-            Assert.Contains(new Point3d(20, 20, 30), points);
-
+            // (Extract points is tested in HelperFaultTests.)
             // Delineate boundary: a closed 3D polyline round the square, two sides level, two rising 20.
             ModelSpaceManager_CMD.DeliniateTinBoundary(tds);
             using (Transaction tr = db.TransactionManager.StartTransaction())
