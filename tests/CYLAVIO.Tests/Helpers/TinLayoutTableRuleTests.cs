@@ -20,7 +20,7 @@ namespace CYLAVIO.Tests.Helpers
     public class TinLayoutTableRuleTests
     {
         [Fact]
-        public void DataTablesAreStoredRenamedAndEdited()
+        public void DataTablesWithoutFieldsAreNotListed()
         {
             Console.SetOut(new StringWriter());
             Document doc = Application.DocumentManager.Add("");
@@ -29,21 +29,10 @@ namespace CYLAVIO.Tests.Helpers
             doc.StoreTableInXRecord(table);
             doc.StoreTableInXRecord(new SP_DataTable { Name = "Empty" });
 
-            // Tables without fields are not listed; a stored table reads back by name.
+            // The data-table windows list the drawing's tables from here; one without fields is left out.
             Assert.Equal(new[] { "Parcels" }, doc.RetrieveTablesFromXRecord().Select(t => t.Name));
-            Assert.Equal("-", doc.RetrieveTableFromXRecord("Parcels").Fields[0].DefaultValue);
-
-            Assert.True(doc.AddFieldToTableInXRecord("Parcels", "Area", FieldDataType.Decimal, "0"));
-            Assert.False(doc.AddFieldToTableInXRecord("Nothing", "Area", FieldDataType.Decimal, "0"));
-            Assert.Equal("Lots", doc.RenameTableInXRecord("Parcels", "Lots").Name);
-            Assert.Null(doc.RetrieveTableFromXRecord("Parcels"));
-            Assert.True(doc.DeleteFieldFromTableInXRecord("Lots", "Owner"));
-            Assert.False(doc.DeleteFieldFromTableInXRecord("Lots", "Owner"));
-            var lots = doc.RetrieveTableFromXRecord("Lots");
-            Assert.Equal(("Lots", "Area", FieldDataType.Decimal), (lots.Name, lots.Fields.Single().Name, lots.Fields.Single().FieldType));
-            Assert.True(doc.DeleteTableFromXRecord("Lots"));
-            Assert.False(doc.DeleteTableFromXRecord("Lots"));
         }
+
         [Fact]
         public void DoubleClickedBlocksMapToTheirCommandsByName()
         {

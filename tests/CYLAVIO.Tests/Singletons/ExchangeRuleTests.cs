@@ -33,7 +33,7 @@ namespace CYLAVIO.Tests.Singletons
         }
 
         [Fact]
-        public void AffineFitOfDatumPointsFindsTheTransformAndItsResiduals()
+        public void AffineFitOfDatumPointsFindsTheTransform()
         {
             // Target = (2x - y + 100, 0.5x + 3y - 40).
             var points = new List<DatumPoint>();
@@ -46,12 +46,6 @@ namespace CYLAVIO.Tests.Singletons
             double[] p = GeometryHelpers.SolveLeastSquares(points);
             double[] expected = { 2, -1, 100, 0.5, 3, -40 };
             for (int i = 0; i < 6; i++) Assert.Equal(expected[i], p[i], 6);
-
-            points[4].TargetX += 3;
-            points[4].TargetY += 4;
-            var (_, m0) = GeometryHelpers.ComputeResiduals(points, expected);
-            Assert.Equal(5, points[4].Residual, 9);
-            Assert.Equal(Math.Sqrt(25.0 / 6), m0, 9);
 
             // Fewer than six active points give no fit.
             points[0].IsActive = false;

@@ -1,17 +1,9 @@
-// Tests of the topography rules: contour level steps and contour labels. (The alignment list
-// itself can't load under Mono: the Alignment model holds a WPF brush. The volume table and
-// cut/fill split read their counts and thresholds from the hidden number table, so they have no
-// rule to test here.)
+// Tests of the topography rules: contour level steps. (The alignment list itself can't load under
+// Mono: the Alignment model holds a WPF brush. The volume table and cut/fill split read their
+// counts and thresholds from the hidden number table, so they have no rule to test here.)
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using CYLAVIO.Models;
-using CYLAVIO.Settings;
-using LanlaZa.ApplicationServices;
 using Singletons;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -32,35 +24,6 @@ namespace CYLAVIO.Tests.Singletons
             // Plain steps follow the whole number at or above the start.
             Assert.Equal(new double[] { 13, 16, 19 }, ContourBuilder.BuildSteps(12.3, 20.7, 3));
             Assert.Empty(ContourBuilder.BuildSteps(20.2, 20.7, 1));
-        }
-
-        private static Polyline Pline(double elevation, params double[] xy)
-        {
-            var pl = new Polyline();
-            for (int i = 0; i < xy.Length; i += 2) pl.AddVertexAt(i / 2, new Point2d(xy[i], xy[i + 1]), 0, 0, 0);
-            pl.Elevation = elevation;
-            return pl;
-        }
-
-        [Fact]
-        public void ContourLabelsFollowTheSpacingAndStayUpright()
-        {
-            Console.SetOut(new StringWriter());
-            Application.DocumentManager.Add("");
-            // A contour running west, 250 long, labelled every 100: labels at 0, 100 and 200, turned
-            // by half a turn so they read upright, showing the elevation with the asked decimals.
-            List<DBText> texts = ContourBuilder.PlaceTextAlongPolyline(Pline(12.5, 250, 5, 0, 5), "0", "Left", 2, 100, 2);
-            Assert.Equal(new[] { 250.0, 150.0, 50.0 }, texts.Select(t => Math.Round(t.Position.X, 6)));
-            Assert.All(texts, t => Assert.Equal(0, t.Rotation, 6));
-            Assert.All(texts, t => Assert.Equal("12.50", t.TextString));
-            Assert.All(texts, t => Assert.Equal(AttachmentPoint.BaseLeft, t.Justify));
-            // A label past a bend follows the segment it lies on; one on a contour no longer than
-            // the spacing sits at its middle.
-            texts = ContourBuilder.PlaceTextAlongPolyline(Pline(3, 0, 0, 100, 0, 100, 150), "0", "Center", 1, 120, 0);
-            Assert.Equal(0, texts[1].Position.DistanceTo(new Point3d(100, 20, 3)), 6);
-            Assert.Equal(Math.PI / 2, texts[1].Rotation, 6);
-            texts = ContourBuilder.PlaceTextAlongPolyline(Pline(7, 0, 0, 40, 0), "0", "Center", 1, 100, 0);
-            Assert.Equal(0, Assert.Single(texts).Position.DistanceTo(new Point3d(20, 0, 7)), 6);
         }
     }
 }

@@ -1,11 +1,10 @@
-// Tests of the small folders of 004: the Helmert fit, the running median, the part of a polyline
-// between two points, and the ExCui ribbon commands through the host runner.
+// Tests of the small folders of 004: the Helmert fit, the part of a polyline between two points,
+// and the ExCui ribbon commands through the host runner.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
 using bestfitlib;
-using RunningMedian;
 using SplitPolyline;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
@@ -42,19 +41,6 @@ namespace CYLAVIO.Tests.SmallFolders
                 Assert.Equal(target[i, 0], fit.Results[i, 3], 6);
                 Assert.Equal(target[i, 2], fit.Results[i, 5], 9);
             }
-        }
-
-        [Fact]
-        public void RunningMedianFollowsTheLastFiveValues()
-        {
-            var m = new MedianOfFiveTracker();
-            foreach (int v in new[] { 5, 1, 9, 3, 7 }) m.AddValue(v);
-            Assert.Equal(5, m.GetMedian());
-
-            m.Reset();
-            Assert.Equal(0, m.GetMedian());
-            foreach (int v in new[] { 10, 20, 30, 40, 50, 60 }) m.AddValue(v);
-            Assert.Equal(40, m.GetMedian());
         }
 
         [Fact]

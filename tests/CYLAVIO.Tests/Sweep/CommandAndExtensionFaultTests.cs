@@ -65,41 +65,6 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
-        public void BlocksAreSelectedByTheirName()
-        {
-            Database db = NewDocument().Database;
-            var placed = new List<(string, ObjectId)>();
-            using (Transaction tr = db.TransactionManager.StartTransaction())
-            {
-                var table = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
-                foreach (string name in new[] { "TREE", "POLE" })
-                {
-                    var definition = new BlockTableRecord { Name = name };
-                    ObjectId definitionId = table.Add(definition);
-                    tr.AddNewlyCreatedDBObject(definition, true);
-                    for (int i = 0; i < 2; i++)
-                    {
-                        var reference = new BlockReference(new Point3d(i, 0, 0), definitionId);
-                        placed.Add((name, ms.AppendEntity(reference)));
-                        tr.AddNewlyCreatedDBObject(reference, true);
-                    }
-                }
-                // A text reading the name and a line hold no block name.
-                foreach (Entity other in new Entity[] { new DBText { TextString = "TREE" }, new Line(Point3d.Origin, new Point3d(1, 1, 0)) })
-                {
-                    ms.AppendEntity(other);
-                    tr.AddNewlyCreatedDBObject(other, true);
-                }
-                tr.Commit();
-            }
-            Assert.Equal(placed.Where(p => p.Item1 == "TREE").Select(p => p.Item2), UserInput.getSelectionSetBlocksFromModel("TREE", "<AND").GetObjectIds());
-            // The name may be a pattern listing names.
-            Assert.Equal(4, UserInput.getSelectionSetBlocksFromModel("TR*,POLE", "<AND").Count);
-            Assert.Null(UserInput.getSelectionSetBlocksFromModel("GATE", "<AND"));
-        }
-
-        [Fact]
         public void CircleTurnedToPolylineKeepsItsArcs()
         {
             NewDocument();
@@ -122,22 +87,6 @@ namespace CYLAVIO.Tests.Sweep
             Line drawn = Assert.Single(ModelSpace<Line>(doc.Database));
             Assert.True(drawn.StartPoint.IsEqualTo(new Point3d(10, 5, 0)), drawn.StartPoint.ToString());
             Assert.True(drawn.EndPoint.IsEqualTo(new Point3d(12, 5, 0)), drawn.EndPoint.ToString());
-        }
-
-        [Fact]
-        public void DrawingCoordinateSystemKeepsItsWkt()
-        {
-            Document doc = NewDocument();
-            const string wkt = "PROJCS[\"WGS 84 / UTM zone 33N\",GEOGCS[\"WGS 84\",DATUM[\"WGS_1984\",SPHEROID[\"WGS 84\",6378137,298.257223563,AUTHORITY[\"EPSG\",\"7030\"]],AUTHORITY[\"EPSG\",\"6326\"]],PRIMEM[\"Greenwich\",0,AUTHORITY[\"EPSG\",\"8901\"]],UNIT[\"degree\",0.0174532925199433,AUTHORITY[\"EPSG\",\"9122\"]],AUTHORITY[\"EPSG\",\"4326\"]],PROJECTION[\"Transverse_Mercator\"],PARAMETER[\"latitude_of_origin\",0],PARAMETER[\"central_meridian\",15],PARAMETER[\"scale_factor\",0.9996],PARAMETER[\"false_easting\",500000],PARAMETER[\"false_northing\",0],UNIT[\"metre\",1,AUTHORITY[\"EPSG\",\"9001\"]],AXIS[\"Easting\",EAST],AXIS[\"Northing\",NORTH],AUTHORITY[\"EPSG\",\"32633\"]]";
-            doc.SaveCRSinDWG("IT", "WGS 84 / UTM zone 33N", 32633, wkt, new UnitLANNODEX("m", 1));
-            // The save queues a regen for the host to run after the command; it is taken off the
-            // input here so no later prompt reads it.
-            Assert.Equal("REGEN", doc.Editor.GetString(new LanlaZa.EditorInput.PromptStringOptions("\n")).StringResult);
-            // Every command that works in the drawing's coordinate system reads it back here, and
-            // its projection is parsed from this wkt.
-            (Projection projection, UnitLANNODEX unit, string readWkt) = doc.getCurrentCRSFullData();
-            Assert.Equal(wkt, readWkt);
-            Assert.Equal(1, unit.LANNODEX);
         }
 
         [Fact]

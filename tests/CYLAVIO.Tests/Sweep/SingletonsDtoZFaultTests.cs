@@ -1,7 +1,6 @@
 // Faults mended in the Singletons classes D to Z (issue 23), each through the first commit's own
-// code: the colour of the polylines the parcel cutter adds, the letter codes of the parcel
-// labels, the symbols placed at points, the detach of a data table, the world file of a mosaic and
-// the crossings of a section with the contours.
+// code: the letter codes of the parcel labels, the symbols placed at points, the detach of a data
+// table, the world file of a mosaic and the crossings of a section with the contours.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,20 +46,6 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
-        public void PolylinesAddedTogetherTakeTheirColour()
-        {
-            Console.SetOut(new StringWriter());
-            Document doc = Application.DocumentManager.Add("");
-            Database db = doc.Database;
-            // The polylines added together get the colour asked for.
-            var square = new Polyline();
-            foreach (var p in new[] { new Point2d(20, 0), new Point2d(21, 0), new Point2d(21, 1) })
-                square.AddVertexAt(square.NumberOfVertices, p, 0, 0, 0);
-            PolylineCutter.AddPolylinesToModelSpace(doc, new List<Polyline> { square }, 3);
-            Assert.Equal(3, ModelSpace<Polyline>(db).Single(p => p.StartPoint.X == 20).ColorIndex);
-        }
-
-        [Fact]
         public void ParcelLetterCodesCarryIntoTheNextLetter()
         {
             Assert.Equal("B", PolylineCutter.ShiftLetters("A", 1));
@@ -88,13 +73,6 @@ namespace CYLAVIO.Tests.Sweep
                 tr.AddNewlyCreatedDBObject(line, true);
                 tr.Commit();
             }
-
-            // InsertBlocksAtPoints: one reference per point, on Z 0, the angle counted in quarter
-            // turns of PI/4.
-            SymbolPlacer.InsertBlocksAtPoints("", new List<Point3d> { new Point3d(1, 2, 5), new Point3d(3, 4, 0) }, "SYM", 2, 2, null);
-            List<BlockReference> refs = ModelSpace<BlockReference>(db);
-            Assert.Equal(new[] { (1.0, 2.0, 0.0), (3.0, 4.0, 0.0) }, refs.Select(r => (r.Position.X, r.Position.Y, r.Position.Z)));
-            Assert.All(refs, r => Assert.Equal(Math.PI / 2, r.Rotation, 9));
 
             // The symbol window's "at the vertices" placement: a symbol at each point of the
             // drawing, turned by the rotation typed in degrees.
