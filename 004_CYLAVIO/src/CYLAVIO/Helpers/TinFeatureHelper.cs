@@ -151,7 +151,7 @@ namespace CYLAVIO.Helpers
             // profile commands.
             Utils.AssureRegApp(XdataApps.xDataTinApp);
 
-            SelectionSet ss = UserInput.getSelectionSetFromUser("LWPOLYLINE,LINE,SPLINE,CIRCLE,ELLIPSE,TEXT,INSERT,POINT"); //プロジェクション解析対象の図形の選択
+            SelectionSet ss = ed.GetSelection(new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, "LWPOLYLINE,LINE,SPLINE,CIRCLE,ELLIPSE,TEXT,INSERT,POINT") })).Value; //プロジェクション解析対象の図形の選択
             if (ss == null) return;
             ObjectId[] idarray = ss.GetObjectIds();
 
