@@ -85,21 +85,26 @@ namespace CYLAVIO.Commands
 			app.progressWindow = new ProgressWindow();
 			app.progressWindow.btnCancel.IsEnabled = (Values.AllowCancel);
 			app.progressWindow.Title = "drough_test.png";
-			// This thread starts a dispatcher loop and does nothing else, so it keeps running
-			// after the command returns.
+			// This thread starts a dispatcher loop and does nothing else. Its dispatcher is shut
+			// down once the progress window closes.
 			System.Threading.Thread workerThread = new System.Threading.Thread(delegate ()
 			{
 				System.Windows.Threading.Dispatcher.Run();
 			});
 
 			workerThread.SetApartmentState(System.Threading.ApartmentState.MTA);
+			workerThread.IsBackground = true;
 			workerThread.Start();
+			app.bWorker.RunWorkerAsync();
 			// Invoke runs on the dispatcher that created progressWindow, which is the calling
 			// thread, so ShowDialog blocks this command until the window closes.
 			app.progressWindow.Dispatcher.Invoke(delegate ()
 			{
 				app.progressWindow.ShowDialog();
 			});
+			System.Windows.Threading.Dispatcher workerDispatcher = System.Windows.Threading.Dispatcher.FromThread(workerThread);
+			if (workerDispatcher != null)
+				workerDispatcher.InvokeShutdown();
 		}
 
 		private void bWorker_DoWork(object sender, DoWorkEventArgs e)
