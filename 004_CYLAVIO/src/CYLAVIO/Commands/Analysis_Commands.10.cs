@@ -93,8 +93,11 @@ namespace CYLAVIO.Commands
                         var newText = new DBText();
                         newText.TextString = text;
                         newText.Position = spot;
-                        // Only width factor and rotation are carried over; height, style, layer
-                        // and alignment take the new entity's defaults.
+                        // Width factor, rotation, height, style, layer and color are carried over;
+                        // alignment takes the new entity's default.
+                        newText.SetPropertiesFrom(textObject);
+                        newText.Height = textObject.Height;
+                        newText.TextStyleId = textObject.TextStyleId;
                         newText.WidthFactor = textObject.WidthFactor;
                         newText.Rotation = textRotation;
 
