@@ -27,10 +27,10 @@ namespace CYLAVIO.Commands
             Vector2d direction = circleCenterPoint - point;
             bool isRadiusNegative = (radius) < 0;
             Point2d midpoint = ((point + (circleCenterPoint - point) / 2));
-            // The sideways offset is radius times half the chord length, so radius acts as a
-            // bulge-like ratio: with a chord of 10 and radius 0.5 the third point sits 2.5 from
-            // the midpoint.
-            double halfHeight = (radius) * dist / 2;
+            // The sideways offset is the size of radius times half the chord length, so radius
+            // acts as a bulge-like ratio: with a chord of 10 and radius 0.5 the third point sits
+            // 2.5 from the midpoint.
+            double halfHeight = Math.Abs(radius) * dist / 2;
             Vector2d offsetVector = ((direction.RotateBy(Functions_General.DEG2RAD(90.0))));
             // A negative radius flips the offset to the other side of the chord, turning the arc
             // the other way.
@@ -105,7 +105,7 @@ namespace CYLAVIO.Commands
                     SelectionFilter filter1 = new SelectionFilter(filterlist1);
                     PromptSelectionResult acSSPrompt = ed.GetSelection(filter1);
                     // Check the status of the selection
-                    if (acSSPrompt.Status == PromptStatus.Cancel)
+                    if (acSSPrompt.Status != PromptStatus.OK)
                     {
                         return;
                     }
@@ -179,6 +179,11 @@ namespace CYLAVIO.Commands
                         // Each closed curve becomes one region; index 0 is then used as the
                         // accumulator.
                         RegionCollection = Region.CreateFromCurves(RegionCollection1);
+                        if (RegionCollection.Count == 0)
+                        {
+                            System.Windows.Forms.MessageBox.Show("Aus der Auswahl konnte keine Region erstellt werden!");
+                            return;
+                        }
                         Region unionRegion = (Region)RegionCollection[0];
                         for (int i=1; i<RegionCollection.Count; i++)
                         {
@@ -186,8 +191,8 @@ namespace CYLAVIO.Commands
                             // for the whole selection.
                             unionRegion.BooleanOperation(BooleanOperationType.BoolUnite, (Region)RegionCollection[i]);
                         }
-                        // Exploding the united region yields its boundary curves, each cast to
-                        // Polyline and added to model space.
+                        // Exploding the united region yields its boundary curves, each added to
+                        // model space.
                         DBObjectCollection CurveCollection = new DBObjectCollection(); unionRegion.Explode(CurveCollection);
                         // The temporary regions are disposed because they are never added to the
                         // database.
@@ -197,11 +202,12 @@ namespace CYLAVIO.Commands
                         }
                         foreach (DBObject obj in CurveCollection)
                         {
-                            Polyline polyMnt = (Polyline)obj;
+                            Entity polyMnt = (Entity)obj;
                             ObjectId PolyId = BlockTblRec.AppendEntity(polyMnt);
                             Tr.AddNewlyCreatedDBObject(polyMnt, true);
-                            // Each boundary is forced closed so the new outline encloses its area.
-                            polyMnt.Closed = true;
+                            // Each polyline boundary is forced closed so the new outline encloses its area.
+                            if (polyMnt is Polyline)
+                                ((Polyline)polyMnt).Closed = true;
                         }
                         if (addPointsToPolyline)
                         {
