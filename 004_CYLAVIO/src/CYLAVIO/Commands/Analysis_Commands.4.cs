@@ -100,7 +100,7 @@ namespace CYLAVIO.Commands
                             Polyline objPolyline = ent as Polyline;
                             // Polylines with fewer than 3 vertices are left out, so two-point
                             // lines get no buffer.
-                            if (objPolyline != null && objPolyline.NumberOfVertices >= 3) polylineListVertex.Add(objPolyline);
+                            if (objPolyline != null && objPolyline.NumberOfVertices >= 3) polylineListVertex.Add(objPolyline.Clone() as Polyline);
                         }
                         // These checks are separate ifs, not else-if; each entity matches at most
                         // one type, so only one branch adds to the list.
