@@ -335,8 +335,8 @@ namespace CYLAVIO.Commands
                 {
                     using (Polyline POLYLINE = aipd.TracePolyline)
                     {
-                        // Lists are replaced by the jig result only when the drag ends with OK; on
-                        // cancel they keep what the jig filled while dragging.
+                        // Lists are replaced by the jig result only when the drag ends with OK; a
+                        // cancelled drag returns null.
                         points = new List<Point2d>();
                         bulges = new List<double>();
                         for (int i = 0; i < POLYLINE.NumberOfVertices; i++)
@@ -346,11 +346,15 @@ namespace CYLAVIO.Commands
                         }
                     }
                 }
+                else
+                {
+                    return null;
+                }
             }
 
             Polyline tracedLine = new Polyline();
             // With no traced points an empty polyline is still returned and drawn, so callers get
-            // null only when the side point prompt is cancelled.
+            // null only when the side point prompt or the drag is cancelled.
             if (points.Count > 0)
             {
                 for (int i = 0; i < points.Count; i++)
@@ -831,8 +835,11 @@ namespace CYLAVIO.Commands
                 pStart = getBranchPoint.Value;
                 _transientGraphics = new TransientGraphics();
 
+                ed.PointMonitor -= handler;
                 handler = new PointMonitorEventHandler(MonitorHandler);
                 ed.PointMonitor += handler;
+                adoc.CommandEnded -= ecpp;
+                adoc.CommandEnded += ecpp;
 
                 ed.WriteMessage(Settings.XdataApps.TEST_MSG4);
 
@@ -849,6 +856,8 @@ namespace CYLAVIO.Commands
         {
             var adoc = Application.DocumentManager.MdiActiveDocument;
             var db = adoc.Database;
+            if (e.Context == null)
+                return;
             Point3d pEnd = e.Context.RawPoint;
 
             // The handler works on a fresh copy each time, disposed in finally, so the stored
