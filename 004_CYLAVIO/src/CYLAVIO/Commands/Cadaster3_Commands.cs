@@ -115,7 +115,7 @@ namespace CYLAVIO.Commands
                 // factor (first comma field each); otherwise a default unit with factor 1 is used.
                 // double.Parse uses the current culture, so a factor written with a different
                 // decimal separator throws.
-                if (rbArray.Length > 2)
+                if (rbArray.Length > 3)
                 {
                     string unitName = rbArray[2].Value.ToString().Split(',')[0];
                     double unitFactor = double.Parse(rbArray[3].Value.ToString().Split(',')[0]);
@@ -203,11 +203,11 @@ namespace CYLAVIO.Commands
             {
                 foreach (var edge in lot.edges)
                 {
-                    (Point3d, Point3d) edgeKeys = (edge.startPoint, edge.endPoint);
+                    (Point3d, Point3d) edgeKeys = edgeKey(edge.startPoint, edge.endPoint);
 
-                    // An edge counts as shared only when another lot has the same start and end in
-                    // the same order with exactly equal coordinates; an edge traversed in reverse
-                    // by a neighbour, or off by rounding, gets its own key and stays at 1.
+                    // An edge counts as shared only when another lot has the same two endpoints, in
+                    // either order, with exactly equal coordinates; an edge off by rounding gets its
+                    // own key and stays at 1.
                     if (sharedEdges.ContainsKey(edgeKeys))
                     {
                         var count = sharedEdges[edgeKeys];
@@ -228,7 +228,7 @@ namespace CYLAVIO.Commands
                 {
                     // The key always exists here because every edge was counted above. A lot with
                     // no edges passes the loop and is flagged as locked.
-                    if (sharedEdges[(edge.startPoint, edge.endPoint)] < 2)
+                    if (sharedEdges[edgeKey(edge.startPoint, edge.endPoint)] < 2)
                     {
                         isLockedParcel = false;
                         break;   
@@ -239,6 +239,12 @@ namespace CYLAVIO.Commands
             }
 
             HighlightLockedLots(lots);
+        }
+
+        private static (Point3d, Point3d) edgeKey(Point3d a, Point3d b)
+        {
+            bool aFirst = a.X < b.X || (a.X == b.X && (a.Y < b.Y || (a.Y == b.Y && a.Z <= b.Z)));
+            return aFirst ? (a, b) : (b, a);
         }
 
         public static void HighlightLockedLots(List<Lot> lots)
