@@ -88,8 +88,8 @@ namespace CYLAVIO.Commands
                             List<string> header = new List<string>();
                             header.Add(LangSupport.strArray.RefS);
                             header.Add(LangSupport.strArray.LOTa + " (" + measureToDo + ")");
-                            header.Add("X" + " (" + unitLANNODEX.ToString() + ")");
-                            header.Add("Y" + " (" + unitLANNODEX.ToString() + ")");
+                            header.Add("Edges" + " (" + unitLANNODEX.ToString() + ")");
+                            header.Add("X Y" + " (" + unitLANNODEX.ToString() + ")");
                             listOfLines.Add(header);
                         }
                         else if (strChoise.Equals(LangSupport.strArray.All))
