@@ -92,7 +92,7 @@ namespace CYLAVIO.Commands
                             (segIndex == 0 && lastSplit == lastSegment) ||
                             allSplitPoints.Contains(segIndex - 1) ||
                             allSplitPoints.Contains(segIndex + 1) ||
-                            segIndex == lastSegment;
+                            (segIndex == lastSegment && firstSplit == 0);
 
                         if (isNeighborProcessed)
                         {
@@ -243,7 +243,7 @@ namespace CYLAVIO.Commands
                         using (var bounds = CreateRegion(result))
                         using (var poester2 = CreateRegion(poly))
                         {
-                            if (poester2 == null)
+                            if (poester2 == null || bounds == null)
                                 return;
 
                             var ext = poester2.Area;
@@ -284,6 +284,9 @@ namespace CYLAVIO.Commands
 
                         double growth_factor = oneDistancePerCut;
 
+                        bool flipped = false;
+                        double previous_area = -1;
+
                         while (isDone)
                         {
                             // The offset distance is the current width times the direction sign
@@ -312,9 +315,16 @@ namespace CYLAVIO.Commands
                                     // without changing growth_factor.
                                     if (current_area == 0)
                                     {
+                                        if (flipped)
+                                        {
+                                            Tools.Common.Common.ShowMessage(Tools.Common.I18N.GetString(Tools.Common.I18N.Category.ERROR, 181632));
+                                            return;
+                                        }
+                                        flipped = true;
                                         offset = -offset;
                                         continue;
                                     }
+                                    flipped = false;
                                 }
                             }
                             catch (Teigha.Runtime.Exception teiEx)
@@ -323,12 +333,20 @@ namespace CYLAVIO.Commands
                                 ed.WriteMessage("\n{0}", Tools.Common.I18N.GetString(Tools.Common.I18N.Category.INFORMATION, 159019, teiEx.Message));
                                 return;
                             }
-                            // The loop ends only when the strip area is within TINY of the
-                            // requested area. It has no iteration cap.
+                            // The loop succeeds when the strip area is within TINY of the
+                            // requested area. It has no iteration cap; it stops when the area
+                            // no longer changes.
                             if (Math.Abs(totalWidth - current_area) <= Tools.Common.Common.TINY)
                             {
                                 break;
                             }
+
+                            if (Math.Abs(current_area - previous_area) <= Tools.Common.Common.TINY)
+                            {
+                                Tools.Common.Common.ShowMessage(Tools.Common.I18N.GetString(Tools.Common.I18N.Category.ERROR, 181632));
+                                return;
+                            }
+                            previous_area = current_area;
 
                             // Secant-style correction: the area still missing, spread along the
                             // frontline length, is the extra width to add. For a frontline of 50
