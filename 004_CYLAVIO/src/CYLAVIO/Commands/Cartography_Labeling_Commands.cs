@@ -150,11 +150,10 @@ namespace CYLAVIO.Commands
                     string coordString = EntryPoint.readLangValue(" Coordinates ") + "(" + Math.Round(pt.X, 3) + ", " + Math.Round(pt.Y, 3) + ", " + Math.Round(pt.Z, 3) + "m";
 
                     DBText txt2 = new DBText();
-                    txt2.VerticalMode = TextVerticalMode.TextVerticalMid;
-                    // Both labels share the same insertion point and vertical mode, so the
-                    // coordinate text is drawn over the elevation text and only its height
-                    // differs.
-                    txt2.Position = pt;
+                    txt2.VerticalMode = TextVerticalMode.TextTop;
+                    // The coordinate text hangs from a point one elevation text height below the
+                    // point, so it sits under the elevation text instead of over it.
+                    txt2.Position = pt - Vector3d.YAxis * textheight;
                     txt2.TextString = coordString;
                     // The coordinate text is sized as a factor of the elevation text height rather
                     // than set on its own, so changing GridTextSize rescales both labels.
