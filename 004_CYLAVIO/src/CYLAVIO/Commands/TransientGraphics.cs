@@ -30,6 +30,8 @@ namespace CYLAVIO.Commands
         public void UpdatePolylineSegment(Teigha.DatabaseServices.Polyline output, Point3d sp, Point3d ep)
         {
             // Works on a clone, so the caller's polyline keeps its vertices and color.
+            ClearTransientGraphics();
+            if (this.output != null) this.output.Dispose();
             this.output = (Polyline)output.Clone();
             this.output.AddVertexAt(this.output.NumberOfVertices, new Point2d(sp.X, sp.Y), 0, 0, 0);
             this.output.AddVertexAt(this.output.NumberOfVertices, new Point2d(ep.X, ep.Y), 0, 0, 0);
@@ -42,11 +44,9 @@ namespace CYLAVIO.Commands
             // example, sp (0,0) and ep (4,2) give (0,2) and (4,0).
             this.output.SetVertexAt(2, new Point2d(this.output.GetPoint2dAt(0).X, this.output.GetPoint2dAt(1).Y), 0, 0, 0);
             this.output.SetVertexAt(3, new Point2d(this.output.GetPoint2dAt(1).X, this.output.GetPoint2dAt(0).Y), 0, 0, 0);
-            output.Closed = false;
+            this.output.Closed = false;
             this.output.Color = Color.FromColorIndex((ColorMethod)ResourceConstants.ReadInt32(210972), (short)ResourceConstants.ReadInt32(210976));
             this.output.ConstantWidth = ResourceConstants.ReadDouble(210980);
-
-            ClearTransientGraphics();
 
             // The drawing mode and the viewport numbers come from resource constants, and the
             // empty collection is passed as the viewport list.
@@ -55,14 +55,14 @@ namespace CYLAVIO.Commands
 
         public void UpdateTransientPolyline(Teigha.DatabaseServices.Polyline output)
         {
+            ClearTransientGraphicsTracePoly();
+            if (transientOutput != null) transientOutput.Dispose();
             // Set the color and line weight for transient polyline
             this.transientOutput = output.Clone() as Teigha.DatabaseServices.Polyline;
             this.transientOutput.Color = Color.FromColorIndex((ColorMethod)ResourceConstants.ReadInt32(210996), (short)ResourceConstants.ReadInt32(211000));
             // The trace copy keeps the source width, unlike the segment preview, which takes a
             // width from a resource constant.
             this.transientOutput.ConstantWidth = output.ConstantWidth;
-
-            ClearTransientGraphicsTracePoly();
 
             transManager.AddTransient(transientOutput, (TransientDrawingMode)ResourceConstants.ReadInt32(211004), ResourceConstants.ReadInt32(211008), new IntegerCollection());
         }
@@ -71,11 +71,10 @@ namespace CYLAVIO.Commands
         {
             // No clone is made here, so the caller's polyline is recolored and is disposed along
             // with this object.
+            ClearTransientGraphics();
             this.output = output;
             this.output.Color = Color.FromColorIndex((ColorMethod)ResourceConstants.ReadInt32(211012), (short)ResourceConstants.ReadInt32(211016));
             this.output.ConstantWidth = ResourceConstants.ReadDouble(211020);
-
-            ClearTransientGraphics();
 
             transManager.AddTransient(this.output, (TransientDrawingMode)ResourceConstants.ReadInt32(211028), ResourceConstants.ReadInt32(211032), new IntegerCollection());
         }
@@ -113,6 +112,7 @@ namespace CYLAVIO.Commands
         {
             // Previews are erased before their entities are disposed.
             ClearTransientGraphics();
+            ClearTransientGraphicsTracePoly();
             if (output != null) output.Dispose();
             if (transientOutput != null) transientOutput.Dispose();
             if (transientDegenerate != null) transientDegenerate.Dispose();
