@@ -69,6 +69,7 @@ namespace CYLAVIO.Commands
                 // Clearing first stops an earlier overlay from staying on screen with no reference
                 // left to erase it.
                 ClearTransientRasterImage(ed);
+                DeleteTemporaryRasterImageDef(db);
 
                 // 임시 RasterImageDef 사전 항목 이름
                 string defNamePrefix = "TEMP_RASTER_";
@@ -154,6 +155,7 @@ namespace CYLAVIO.Commands
 
             // 지우기
             ClearTransientRasterImage(ed);
+            DeleteTemporaryRasterImageDef(doc.Database);
         }
 
 
