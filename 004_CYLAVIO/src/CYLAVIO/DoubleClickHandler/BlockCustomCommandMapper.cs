@@ -44,11 +44,11 @@ namespace CYLAVIO.DoubleClickHandler
                 return null;
 
             var entName = ReadEffectiveName(entId);
-            // The name is split at every '_' and '(' and only the second piece is the key, e.g.
-            // "X_FIRELINE(2)" gives "FIRELINE" and "A_B_C" gives "B".
-            var nameParts = entName.Split('_', '(');
-            // A name with no separator has no key and goes straight to the xdata test.
-            var keyNameWithoutPrefix = nameParts.Length > 1 ? nameParts[1] : null;  // remove the prefix  xxx_ZNCC, take out the key, or xxx_ZNCC(ZZZZ) ----> take out the (ZZZZ)
+            // The name is split at the first '_' and the rest, up to any '(', is the key, e.g.
+            // "X_FIRELINE(2)" gives "FIRELINE" and "A_B_C" gives "B_C".
+            var nameParts = entName.Split(new[] { '_' }, 2);
+            // A name with no '_' has no key and goes straight to the xdata test.
+            var keyNameWithoutPrefix = nameParts.Length > 1 ? nameParts[1].Split('(')[0] : null;  // remove the prefix  xxx_ZNCC, take out the key, or xxx_ZNCC(ZZZZ) ----> take out the (ZZZZ)
 
             //serch if the key...
             if (keyNameWithoutPrefix != null && cBlkEditCommands.ContainsKey(keyNameWithoutPrefix))
@@ -88,9 +88,8 @@ namespace CYLAVIO.DoubleClickHandler
 
             using (Transaction acTrans = (entId.Database.TransactionManager.StartTransaction()))
             {
-                // The object is opened ForWrite even though it is only read, so a block on a
-                // locked layer may make this open fail.
-                BlockReference dbBlockRef = acTrans.GetObject(entId, OpenMode.ForWrite) as BlockReference;
+                // The object is only read, so it is opened ForRead.
+                BlockReference dbBlockRef = acTrans.GetObject(entId, OpenMode.ForRead) as BlockReference;
                 if (dbBlockRef.IsDynamicBlock)
                 {
                     // Only the stamp block is named after its dynamic block definition; other
@@ -123,12 +122,12 @@ namespace CYLAVIO.DoubleClickHandler
 
             using (Transaction acTrans = (entId.Database.TransactionManager.StartTransaction()))
             {
-                BlockReference dbBlockRef = acTrans.GetObject(entId, OpenMode.ForWrite) as BlockReference;
+                BlockReference dbBlockRef = acTrans.GetObject(entId, OpenMode.ForRead) as BlockReference;
                 if (dbBlockRef.IsDynamicBlock)
                 {
                     if (dbBlockRef.Name == CYLAVIO.Settings.SpSettings.CYLAVIO_STAMP_BLOCK_NAME)
                     {
-                        var btr = acTrans.GetObject(dbBlockRef.DynamicBlockTableRecord, OpenMode.ForWrite) as BlockTableRecord;
+                        var btr = acTrans.GetObject(dbBlockRef.DynamicBlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
                         entName = btr.Name;
                     }
                     else
