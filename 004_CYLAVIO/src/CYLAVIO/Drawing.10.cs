@@ -36,15 +36,15 @@ namespace CYLAVIO
                 case "#0km+000.###":
                     strKm = (rd / 1000).ToString();
                     mm = rd % 1000;
-                    strM = mm.ToString();
+                    strM = mm.ToString("000");
                     strRd = String.Format("{0}km+{1}", strKm, strM);
                     break;
                 case "#0km+000.###;#;#":
                     strKm = (rd / 1000).ToString();
                     mm = rd % 1000;
-                    // Metres below 100 get one leading zero, so 12045 gives "12km+045".
+                    // Metres below 100 are zero-padded to three digits, so 12045 gives "12km+045".
                     if (mm < 100)
-                        strM = "0" + mm.ToString();
+                        strM = mm.ToString("000");
                     else
                         strM = mm.ToString();
                     strRd = String.Format("{0}km+{1}", strKm, strM);
@@ -52,8 +52,10 @@ namespace CYLAVIO
                 case "#0km+000.###;#;-#":
                     strKm = (rd / 1000).ToString();
                     mm = rd % 1000;
+                    if (rd < 0 && rd > -1000)
+                        strKm = "-0";
                     if (mm < 100)
-                        strM = "0" + mm.ToString();
+                        strM = Math.Abs(mm).ToString("000");
                     else if (mm >= 1000 || mm < 0)
                         strM = "0" + mm.ToString();
                     else
@@ -91,14 +93,14 @@ namespace CYLAVIO
                 case "#0km+000.###":
                     strKm = Math.Truncate(rd / 1000).ToString();
                     mm = (long)rd % 1000;
-                    strM = mm.ToString();
+                    strM = mm.ToString("000");
                     strRd = String.Format("{0}km+{1}", strKm, strM);
                     break;
                 case "#0km+000.###;#;#":
                     strKm = Math.Truncate(rd / 1000).ToString();
                     mm = (long)rd % 1000;
                     if (mm < 100)
-                        strM = "0" + mm.ToString();
+                        strM = mm.ToString("000");
                     else
                         strM = mm.ToString();
                     strRd = String.Format("{0}km+{1}", strKm, strM);
@@ -106,8 +108,10 @@ namespace CYLAVIO
                 case "#0km+000.###;#;-#":
                     strKm = Math.Truncate(rd / 1000).ToString();
                     mm = (long)rd % 1000;
+                    if (rd < 0 && rd > -1000)
+                        strKm = "-0";
                     if (mm < 100)
-                        strM = "0" + mm.ToString();
+                        strM = Math.Abs(mm).ToString("000");
                     else if (mm >= 1000 || mm < 0)
                         strM = "0" + mm.ToString();
                     else
