@@ -255,7 +255,7 @@ namespace CYLAVIO
                 // written, so a bad name leaves the drawing unchanged.
                 SymbolUtilityServices.ValidateSymbolName(GroupName, false);
 
-                Group acGroup = new Group(GroupName, false);
+                Group acGroup = new Group(GroupName, true);
                 acGroupDict.UpgradeOpen();
                 // SetAt stores the group under the name; the group has to be in the database
                 // before objects are inserted into it.
