@@ -96,9 +96,9 @@ namespace CYLAVIO
 				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
-					// pl is used after this transaction is disposed; the fit reads only its
+					// A copy of pl is used after this transaction is disposed; the fit reads only its
 					// vertices and extents.
-					pl = (Polyline)VaultHolder.GetObject(transaction, plId, (OpenMode)ResourceConstants.ReadInt32(22784));
+					pl = (Polyline)((Polyline)VaultHolder.GetObject(transaction, plId, (OpenMode)ResourceConstants.ReadInt32(22784))).Clone();
 					InstanceHolder11914.Commit(transaction);
 				}
 				finally
@@ -278,11 +278,9 @@ namespace CYLAVIO
 					SingletonHolder1186.SetFont(textStyleTableRecord2, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22892), ResourceConstants.ReadInt32(22896)));
 					Kestrel2.SetXScale(textStyleTableRecord2, width);
 					QuayHolder.SetTextSize(textStyleTableRecord2, height);
-					// The name and the table add are repeated on the existing record exactly as in
-					// the create branch.
+					// The name is repeated on the existing record as in the create branch; the
+					// record is already in the table.
 					SingletonHolder895.SetName(textStyleTableRecord2, name);
-					BlockRecordIdGetter.Add(value, textStyleTableRecord2);
-					EntityAdder.AddToTransaction(transaction, textStyleTableRecord2, ResourceConstants.ReadInt32(22900) != 0);
 				}
 				InstanceHolder11914.Commit(transaction);
 			}
