@@ -225,6 +225,15 @@ namespace CYLAVIO
             {
                 BlockTable acBlkTbl = acTrans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
                 BlockTableRecord acBlkTblRec = acTrans.GetObject(acBlkTbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                RegAppTable acRegAppTbl = acTrans.GetObject(db.RegAppTableId, OpenMode.ForRead) as RegAppTable;
+                if (!acRegAppTbl.Has("CAD2SM"))
+                {
+                    acRegAppTbl.UpgradeOpen();
+                    RegAppTableRecord acRegAppTblRec = new RegAppTableRecord();
+                    acRegAppTblRec.Name = "CAD2SM";
+                    acRegAppTbl.Add(acRegAppTblRec);
+                    acTrans.AddNewlyCreatedDBObject(acRegAppTblRec, true);
+                }
                 // Each index must lie in 0..NumberOfVertices-1, or GetPoint3dAt throws and the
                 // transaction is disposed uncommitted, so no markers at all are added. A repeated
                 // index adds a second circle at the same vertex.
@@ -236,6 +245,8 @@ namespace CYLAVIO
                     ac.Radius = 0.0;
                     acBlkTblRec.AppendEntity(ac);
                     acTrans.AddNewlyCreatedDBObject(ac, true);
+                    ac.XData = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, "CAD2SM"),
+                                                new TypedValue((int)DxfCode.ExtendedDataInteger32, nidx));
                     // The returned ids are what UnFlashNodes takes later to remove these markers.
                     nodes.Add(ac.ObjectId);
                 }
