@@ -19,6 +19,7 @@ namespace CYLAVIO
         public static Teigha.DatabaseServices.Extents3d drawTopoPoints(List<topoPoint> polys, ImportCSV_VM vm, string layerName = "0")
         {
             Teigha.DatabaseServices.Extents3d result = new Teigha.DatabaseServices.Extents3d();
+            bool hasExtents = false;
 
             // Get current document and database
             Database doc = Application.DocumentManager.MdiActiveDocument.Database;
@@ -73,7 +74,6 @@ namespace CYLAVIO
                             // Create a point
                             Point3d pt;
                             pt = new Point3d(p.x, p.y, p.z);
-                            result.AddPoint(pt);
                             Teigha.DatabaseServices.DBPoint topoPoint = new Teigha.DatabaseServices.DBPoint(pt);
                             // Define its layer
 
@@ -94,9 +94,17 @@ namespace CYLAVIO
                             catch (Teigha.Runtime.Exception)
                             {
                                 // A point whose layer cannot be set is skipped entirely: it gets
-                                // no xdata, is never appended, and does not advance the progress
-                                // counter, yet its position is already in the returned extents.
+                                // no xdata, is never appended, does not advance the progress
+                                // counter and is left out of the returned extents.
                                 continue;
+                            }
+
+                            if (hasExtents)
+                                result.AddPoint(pt);
+                            else
+                            {
+                                result = new Teigha.DatabaseServices.Extents3d(pt, pt);
+                                hasExtents = true;
                             }
 
                             // Add xData
