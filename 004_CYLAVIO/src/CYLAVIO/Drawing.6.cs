@@ -89,6 +89,7 @@ namespace CYLAVIO
                                     case 2:
                                         DBPoint pointEntity1 = Drawing.DrawDBPoint(point);
                                         pointEntity1.SetLayer(CYLAVIO.Settings.Layers.LYR_TINID_POINT);
+                                        exts.ZAdd(pointEntity1.Bounds.Value);
                                         ObjectId id2 = btr.AppendEntity(pointEntity1);
                                         trans.AddNewlyCreatedDBObject(pointEntity1, true);
                                         DBText dbText1 = new DBText();
