@@ -160,7 +160,7 @@ namespace CYLAVIO
                             if (progressWindow.IsCancelled)
                             {
                                 System.Windows.Forms.MessageBox.Show("User Cancelled");
-                                return ids;
+                                return new ObjectIdCollection();
                             }
                             Face face = triFace.toFace();
 
