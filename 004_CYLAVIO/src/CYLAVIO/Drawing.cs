@@ -135,7 +135,7 @@ namespace CYLAVIO
                             using (LayerTableRecord ltr = new LayerTableRecord())
                             {
                                 //set color
-                                ltr.Color = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByLayer, colorIndex);
+                                ltr.Color = Teigha.Colors.Color.FromColorIndex(Teigha.Colors.ColorMethod.ByAci, colorIndex);
                                 ltr.Name = layerName;
                                 lt.UpgradeOpen();
                                 ObjectId layerId = lt.Add(ltr);
@@ -192,14 +192,14 @@ namespace CYLAVIO
                 {
                     var pLine = t.GetObject(plineId, OpenMode.ForWrite) as Polyline;
                     bool notClosed;
-                    // A vertex-by-vertex match of the first and last points is used; a polyline
-                    // closed only through its Closed flag, with different end points, is rejected.
+                    // A polyline is accepted when its Closed flag is set or its first and last
+                    // points match.
                     if (!pLine.IsNull())
                     {
                         //the polyline must end where it starts
                         Point2d first = pLine.GetPoint2dAt(0);
                         Point2d last = pLine.GetPoint2dAt(pLine.NumberOfVertices - 1);
-                        notClosed = !first.IsEqualTo(last);
+                        notClosed = !pLine.Closed && !first.IsEqualTo(last);
                     }
                     else
                         notClosed = true;
@@ -245,8 +245,8 @@ namespace CYLAVIO
             }
         }
         /// <summary>
-        /// Appends an evaluated hatch to model space. The objectIds collection is filled but never
-        /// appended as a loop, and reassigning oid does not reach the caller since it is passed by
+        /// Appends an evaluated hatch to model space. The objectIds collection is appended as the
+        /// outer loop, and reassigning oid does not reach the caller since it is passed by
         /// value.
         /// </summary>
         public static void createHatch(ObjectId oid, bool visibility)
@@ -276,6 +276,7 @@ namespace CYLAVIO
                     hat.SetHatchPattern(HatchPatternType.UserDefined, "LINEHATCH");
                     // Colour indices normally run 0 to 256, and 401 lies outside that range.
                     hat.ColorIndex = 401;
+                    hat.AppendLoop(HatchLoopTypes.Outermost, objectIds);
                     hat.EvaluateHatch(true);
 
                     ObjectId hatid = currSpace.AppendEntity(hat);
