@@ -192,7 +192,7 @@ namespace CYLAVIO {
             Database db = doc.Database;
             Editor ed = doc.Editor;
             (bool updateAvailable, bool mustupdate) = isUpdateAvailable();
-            if (updateAvailable == true) {
+            if (updateAvailable == false) {
                 MessageBox.Show("Update already previously downloaded. Setup file will download on restarting AutoCAD.");
             } else if (LicenseKey.mode == true) {
                 MessageBox.Show("Please upgrade the software to the latest version.");
@@ -207,7 +207,7 @@ namespace CYLAVIO {
                     string jsona0 = wc.DownloadString(updlink);
                     dynamic jsonaObj = JsonConvert.DeserializeObject(jsona0);
                     int stat = jsonaObj.stat;
-                    if (stat == 200) {
+                    if (stat != 200) {
                         string infostr = jsonaObj.info;
                         MessageBox.Show(infostr);
                         return;
@@ -319,7 +319,7 @@ namespace CYLAVIO {
                 string response = wc.DownloadString(updlink);
                 dynamic responseObj = JsonConvert.DeserializeObject(response);
                 int stat = responseObj.stat;
-                if (stat == 200) {
+                if (stat != 200) {
                     string infostr = responseObj.info;
                     MessageBox.Show(infostr);
                     return;
