@@ -23,7 +23,7 @@ namespace CYLAVIO.Extensions
             using (Transaction acTrans = acCurDb.TransactionManager.StartTransaction())
             {
                 BlockTable blk = (BlockTable)acTrans.GetObject(acCurDb.BlockTableId, OpenMode.ForRead);
-                int total = 0;
+                int total = blk.Cast<ObjectId>().Count();
                 int count = 0;
                 poProgressDialog.SetMaxAdvance(total);
 
@@ -76,7 +76,7 @@ namespace CYLAVIO.Extensions
                                     finally
                                     {
                                         bmp.Dispose();
-                                        System.Drawing.Bitmap.FromHbitmap(btmp).Dispose();
+                                        NativeMethods.DeleteObject(btmp);
                                     }
                                 }
                             }
