@@ -31,7 +31,7 @@ namespace CYLAVIO.Extensions
                 // written and the empty result is returned.
                 if (msId.IsValid)
                 {
-                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForRead) as DBDictionary;
+                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
 
                     // Each table is stored under the key "CYLAVIO_Tables_" followed by its name, so
                     // the dictionary key and the stored Name must stay in step.
@@ -89,7 +89,7 @@ namespace CYLAVIO.Extensions
 
                 if (msId.IsValid)
                 {
-                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForRead) as DBDictionary;
+                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
 
                     if (nod.Contains("CYLAVIO_Tables_" + tableName))
                     {
@@ -128,7 +128,7 @@ namespace CYLAVIO.Extensions
 
                 if (msId.IsValid)
                 {
-                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForRead) as DBDictionary;
+                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
 
                     // A missing table returns false without throwing.
                     if (nod.Contains("CYLAVIO_Tables_" + tableName))
@@ -183,7 +183,7 @@ namespace CYLAVIO.Extensions
 
                 if (msId.IsValid)
                 {
-                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForRead) as DBDictionary;
+                    DBDictionary nod = t.GetObject(ms.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
 
                     if (nod.Contains("CYLAVIO_Tables_" + tableName))
                     {
