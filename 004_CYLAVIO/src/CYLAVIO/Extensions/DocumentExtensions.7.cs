@@ -56,8 +56,9 @@ namespace CYLAVIO.Extensions
                                 byte[] updatedData = DrawingTableStore.TableJsonSerializer.SerializeTable(existingTable);
 
                                 Xrecord updatedXrecord = new Xrecord();
-                                updatedXrecord.Data = new ResultBuffer(
-                                    new TypedValue((int)DxfCode.Binary, updatedData));
+                                TypedValue[] updatedValues = rb.AsArray();
+                                updatedValues[2] = new TypedValue((int)DxfCode.Binary, updatedData);
+                                updatedXrecord.Data = new ResultBuffer(updatedValues);
 
                                 ObjectId oldEntityInDictId = dictRtn.GetAt("TABLE_" + tableName);
                                 // SetAt on an existing key swaps in the new Xrecord under the same
@@ -190,7 +191,11 @@ namespace CYLAVIO.Extensions
                     {
                         DBDictionary dict = (DBDictionary)trans.GetObject(dbDict.GetAt(dictName), OpenMode.ForWrite);
                         dict.UpgradeOpen();
-                        dict.Erase();
+                        if (dict.Contains(xrecName))
+                        {
+                            DBObject xrec = trans.GetObject(dict.GetAt(xrecName), OpenMode.ForWrite);
+                            xrec.Erase();
+                        }
                     }
 
                     trans.Commit();
