@@ -316,9 +316,9 @@ namespace CYLAVIO.Extensions
             db.UpdateExt(true);
             try
             {
-                // PLINEGEN is compared with a resource constant to choose between the P-prefixed
-                // extents and the plain extents.
-                Extents3d ext = ((short)Application.GetSystemVariable("PLINEGEN") != ResourceConstants.ReadInt32(190724) ? new Extents3d(db.Pextmin, db.Pextmax) : new Extents3d(db.Extmin, db.Extmax));
+                // TILEMODE is compared with a resource constant to choose between the paper-space
+                // (P-prefixed) extents and the model-space extents.
+                Extents3d ext = ((short)Application.GetSystemVariable("TILEMODE") != ResourceConstants.ReadInt32(190724) ? new Extents3d(db.Pextmin, db.Pextmax) : new Extents3d(db.Extmin, db.Extmax));
 
                 ed.Zoom(ext);
             }
