@@ -29,9 +29,9 @@ namespace CYLAVIO.Extensions
                 {
                     var matWCS2DCS = new Matrix3d();
 
-                    // World-to-view transform: view plane, then target offset, then twist; its
+                    // View-to-world transform: view plane, then target offset, then twist; its
                     // inverse maps the box into view coordinates.
-                    matWCS2DCS = Matrix3d.WorldToPlane(acCurView.ViewDirection);
+                    matWCS2DCS = Matrix3d.PlaneToWorld(acCurView.ViewDirection);
                     matWCS2DCS = Matrix3d.Displacement(acCurView.Target - Point3d.Origin) * matWCS2DCS;
                     matWCS2DCS = Matrix3d.Rotation(-acCurView.ViewTwist, acCurView.ViewDirection, acCurView.Target) * matWCS2DCS;
 
