@@ -112,6 +112,7 @@ namespace CYLAVIO.Extensions
             face.AddVertexAt(0, new Point2d(cFC.GetVertexAt(Convert.ToInt16(1)).X, cFC.GetVertexAt(Convert.ToInt16(1)).Y), 0, 0, 0);
             face.AddVertexAt(0, new Point2d(cFC.GetVertexAt(Convert.ToInt16(2)).X, cFC.GetVertexAt(Convert.ToInt16(2)).Y), 0, 0, 0);
             face.AddVertexAt(0, new Point2d(cFC.GetVertexAt(Convert.ToInt16(3)).X, cFC.GetVertexAt(Convert.ToInt16(3)).Y), 0, 0, 0);
+            face.Closed = true;
             using (face)
             {
                 Point3dCollection collection = new Point3dCollection();
