@@ -35,16 +35,16 @@ namespace CYLAVIO.Extensions
                 #region
 
                 // Cut points are dropped to Z=0 to match the flat outline.
-                double s1 = ln.GetDistAtPoint(new Point3d(p1.X, p1.Y, 0));
-                double s2 = ln.GetDistAtPoint(new Point3d(p2.X, p2.Y, 0));
+                double s1 = ln.GetParameterAtPoint(new Point3d(p1.X, p1.Y, 0));
+                double s2 = ln.GetParameterAtPoint(new Point3d(p2.X, p2.Y, 0));
 
-                // A whole-number distance is taken as a corner, and a fractional one as a point
+                // A whole-number parameter is taken as a corner, and a fractional one as a point
                 // inside an edge.
                 if (s1 != Math.Floor(s1) && s2 != Math.Floor(s2))
                 {
-                    // The edge ends come from the whole distances either side of s1 and s2.
-                    Point3d ep1 = ln.GetPointAtDist((int)s1), ep2 = ln.GetPointAtDist((int)(s1 + 1));
-                    Point3d ep3 = ln.GetPointAtDist((int)s2), ep4 = ln.GetPointAtDist((int)(s2 + 1));
+                    // The edge ends come from the whole parameters either side of s1 and s2.
+                    Point3d ep1 = ln.GetPointAtParameter((int)s1), ep2 = ln.GetPointAtParameter((int)(s1 + 1));
+                    Point3d ep3 = ln.GetPointAtParameter((int)s2), ep4 = ln.GetPointAtParameter((int)(s2 + 1));
                     #region assign the fPts
 
                     // Projected ends matching a corner in plan are swapped for that corner, so the
@@ -84,17 +84,17 @@ namespace CYLAVIO.Extensions
                     // faces share the edge f4-f5.
                     if (s1 != Math.Floor(s1))
                     {
-                        f3 = ln.GetPointAtDist((int)s1);
+                        f3 = ln.GetPointAtParameter((int)s1);
                         f4 = p1;
-                        f5 = ln.GetPointAtDist((int)s2);
-                        f6 = ln.GetPointAtDist((int)(s1 + 1));
+                        f5 = ln.GetPointAtParameter((int)s2);
+                        f6 = ln.GetPointAtParameter((int)(s1 + 1));
                     }
                     else if (s2 != Math.Floor(s2))
                     {
-                        f3 = ln.GetPointAtDist((int)s2);
+                        f3 = ln.GetPointAtParameter((int)s2);
                         f4 = p2;
-                        f5 = ln.GetPointAtDist((int)s1);
-                        f6 = ln.GetPointAtDist((int)(s2 + 1));
+                        f5 = ln.GetPointAtParameter((int)s1);
+                        f6 = ln.GetPointAtParameter((int)(s2 + 1));
                     }
 
                     #region assign the fPts
