@@ -37,8 +37,8 @@ namespace CYLAVIO.Extensions
         double distanceFound = polyline.MyGetClosestPointTo(new Point3d(p1.X, p1.Y, 0.0));
         double distanceFound1 = polyline.MyGetClosestPointTo(new Point3d(p2.X, p2.Y, 0.0));
         // A whole-number parameter means the point sits exactly on a corner; this branch runs when
-        // either point does.
-        if (Math.Floor(distanceFound) == distanceFound || Math.Floor(distanceFound1) == distanceFound1)
+        // both points do.
+        if (Math.Floor(distanceFound) == distanceFound && Math.Floor(distanceFound1) == distanceFound1)
         {
           Point3d ps1P2;
           ps1P2 = new Point3d();
@@ -161,8 +161,8 @@ namespace CYLAVIO.Extensions
           eP = new Point3d();
           Point3d nP;
           nP = new Point3d();
-          // Only one of the two points can be on a corner here, since the first branch took any
-          // case with a corner point. That point (sP and bP) pairs with the far edge corners (eP
+          // Only one of the two points can be on a corner here, since the first branch took the
+          // case with both points on corners. That point (sP and bP) pairs with the far edge corners (eP
           // and nP).
           if (Math.Floor(distanceFound) == distanceFound)
           {
