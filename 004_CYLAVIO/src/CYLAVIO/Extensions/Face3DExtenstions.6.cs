@@ -72,7 +72,7 @@ namespace CYLAVIO.Extensions
             {
                 // The integer part of the parameter is the index of the segment's start vertex;
                 // e.g. 2.4 lies on the segment from vertex 2 to vertex 3.
-                double x = pl.GetParameterAtPoint(p);
+                double x = pl.GetParameterAtPoint(pl.GetClosestPointTo(p, false));
                 Point3d ptFirst = pl.GetPoint3dAt((int)Math.Floor(x));
                 Point3d ptSecond;
 
