@@ -70,17 +70,15 @@ namespace CYLAVIO.Extensions
 
             double yValue1 = line1.EndPoint.Y - line1.StartPoint.Y;
             double xValue1 = line1.EndPoint.X - line1.StartPoint.X;
-            // This is the slope dy/dx. Vertical lines divide by zero and give infinity or NaN. Two
-            // vertical lines then give infinity minus infinity, which is NaN, so they compare as
-            // not collinear.
-            equationValue1 = (yValue1 / xValue1);//y = m
-
             double yValue2 = line2.EndPoint.Y - line2.StartPoint.Y;
             double xValue2 = line2.EndPoint.X - line2.StartPoint.X;
-            equationValue2 = (yValue2 / xValue2);//y = m
-            // Only the slopes are compared. Parallel lines with an offset between them also return
-            // true.
-            return Math.Abs(equationValue1 - equationValue2) < 0.0000001;
+            // Sine of the angle between the two directions; zero when the lines are parallel,
+            // vertical lines included.
+            equationValue1 = (yValue1 * xValue2 - xValue1 * yValue2) / (line1.Length * line2.Length);
+            // Distance from the start of the second line to the first line; zero when both lie on
+            // the same straight line.
+            equationValue2 = ((line2.StartPoint.Y - line1.StartPoint.Y) * xValue1 - (line2.StartPoint.X - line1.StartPoint.X) * yValue1) / line1.Length;
+            return Math.Abs(equationValue1) < 0.0000001 && Math.Abs(equationValue2) < 0.0000001;
         }
 
         public static string getXdataLegendLayer(this Line l)
@@ -302,7 +300,7 @@ namespace CYLAVIO.Extensions
         /// <returns>double</returns>
         public static Double GetDistanceToPoint(this Line curve, Point3d pt)
         {
-            Point3d nearestPt = curve.GetClosestPointTo(pt, true);
+            Point3d nearestPt = curve.GetClosestPointTo(pt, false);
             double nearestParam = curve.GetParameterAtPoint(nearestPt);
             double dist = curve.GetDistanceAtParameter(nearestParam);
             double dist2 = curve.GetDistanceAtParameter(curve.StartParam);
