@@ -49,7 +49,7 @@ namespace CYLAVIO.Extensions
 
                 // Otherwise compute arc
                 var arc = pl.GetArcSegment2dAt(i);
-                double sweepDeg = Math.Abs(arc.StartAngle - arc.EndAngle);
+                double sweepDeg = Math.Abs(arc.StartAngle - arc.EndAngle) * 180.0 / Math.PI;
                 if (sweepDeg < 0.001) sweepDeg = 0.001;
 
                 int nSteps = Math.Max(1, (int)Math.Ceiling((sweepDeg / 90.0) * arcStepsPer90));
@@ -60,7 +60,7 @@ namespace CYLAVIO.Extensions
                 for (int s = 0; s <= nSteps; s += 1)
                 {
                     double t = (double)s / nSteps;
-                    double angle = arc.StartAngle + (arc.IsClockWise ? -1 : 1) * (sweepDeg * t);
+                    double angle = arc.StartAngle + (arc.IsClockWise ? -1 : 1) * (sweepDeg * Math.PI / 180.0 * t);
                     Point2d ptOnArc = arc.Center + Vector2d.XAxis.RotateBy(angle) * arc.Radius;
                     coords.Add(new Coordinate(ptOnArc.X, ptOnArc.Y));
                 }
@@ -96,7 +96,7 @@ namespace CYLAVIO.Extensions
                 );
             }
 
-            var noded = factory.BuildGeometry(nodes);
+            var noded = factory.BuildGeometry(nodes).Union();
 
             if (gridSnap > 0)                                                                                               // Snap to the grid
             {
@@ -135,7 +135,7 @@ namespace CYLAVIO.Extensions
                 {
                     var c = coords[i];   
                     var node = result.vertices.Add(
-                        new Point3d(c.X, c.Y, c.Z));
+                        new Point3d(c.X, c.Y, double.IsNaN(c.Z) ? 0.0 : c.Z));
                 }
             }
             return result;
@@ -242,14 +242,14 @@ namespace CYLAVIO.Extensions
                     factory.CreateLineString(
                         new[]
                         {
-                            new Coordinate(p1.X, p1.Y), 
-                            new Coordinate(p2.X, p2.Y)
+                            new CoordinateZ(p1.X, p1.Y, p1.Z), 
+                            new CoordinateZ(p2.X, p2.Y, p2.Z)
                         }
                     )
                 );
             }
 
-            var noded = factory.BuildGeometry(nodes);
+            var noded = factory.BuildGeometry(nodes).Union();
 
             if (gridSnap > 0)                                                                                               // Optionally snap to the grid
             {
@@ -284,7 +284,7 @@ namespace CYLAVIO.Extensions
             for (int i = 0; i < coords.Length - 1; i += 1)                                                                  // Convert back to SP_Polyline
             {
                 polyline.vertices.Add(
-                    new Point3d(coords[i].X, coords[i].Y, coords[i].Z));
+                    new Point3d(coords[i].X, coords[i].Y, double.IsNaN(coords[i].Z) ? 0.0 : coords[i].Z));
             }
 
             return polyline;
@@ -455,8 +455,8 @@ namespace CYLAVIO.Extensions
                 var coord1 = list1[i];
                 var coord2 = list2[i];
 
-                if (Math.Abs(coord1.X - coord2.X) < NtsDelaunator.Tolerance1 ||
-                    Math.Abs(coord1.Y - coord2.Y) < NtsDelaunator.Tolerance1)
+                if (Math.Abs(coord1.X - coord2.X) >= NtsDelaunator.Tolerance1 ||
+                    Math.Abs(coord1.Y - coord2.Y) >= NtsDelaunator.Tolerance1)
                 {
                     continue;
                 }
