@@ -255,8 +255,8 @@ namespace CYLAVIO.Extensions
         }
 
         /// <summary>
-        /// Returns the Face objects opened in this transaction. They are used after it has been
-        /// disposed.
+        /// Returns copies of the Face objects opened in this transaction, so they stay readable
+        /// after it has been disposed.
         /// </summary>
         public static List<Face> getListOfFaces(this ObjectIdCollection ids)
         {
@@ -273,7 +273,7 @@ namespace CYLAVIO.Extensions
                 foreach (ObjectId id in ids)
                 {
                     Face f = (Face)acTrans.GetObject(id, OpenMode.ForRead);
-                    tris.Add(f);
+                    tris.Add((Face)f.Clone());
                 }
                 acTrans.Commit();
             }
