@@ -634,8 +634,8 @@ namespace CYLAVIO.Extensions
         }
 
         /// <summary>
-        /// Writes parcel xdata as four 5001 (xdata application name) items: the parcel app name,
-        /// PlotID, area and units. Assigning XData replaces the entity's xdata for the application
+        /// Writes parcel xdata as the parcel app name (xdata application name item) followed by
+        /// three xdata string items: PlotID, area and units. Assigning XData replaces the entity's xdata for the application
         /// named in the first item.
         /// </summary>
         public static void setXdataForParcel(this ObjectId id,  string units,string PlotID = "NoLabel")
@@ -652,9 +652,9 @@ namespace CYLAVIO.Extensions
                     try 
                     {
                         Polyline pline = (Polyline)txn.GetObject(id, OpenMode.ForRead);
-                        ResultBuffer resbuf_t = new ResultBuffer(new TypedValue(5001, XdataApps.LOT_SD_XDataAppName),
-                                    new TypedValue(5001, PlotID),
-                                    new TypedValue(5001, pline.Area.ToString()), new TypedValue(5001, units));
+                        ResultBuffer resbuf_t = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName),
+                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, PlotID),
+                                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, pline.Area.ToString()), new TypedValue((int)DxfCode.ExtendedDataAsciiString, units));
 
                         pline.UpgradeOpen();
                         pline.XData = resbuf_t;
@@ -759,9 +759,9 @@ namespace CYLAVIO.Extensions
                 {
                     if (id.IsNull) return;
                     Polyline pline = (Polyline)txn.GetObject(id, OpenMode.ForRead);
-                    ResultBuffer resbuf_t = new ResultBuffer(new TypedValue(5001, XdataApps.LOT_SD_XDataAppName),
-                                new TypedValue(5001, newID),
-                                 new TypedValue(5001, pline.Area.ToString()), new TypedValue(5001, units));
+                    ResultBuffer resbuf_t = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName),
+                                new TypedValue((int)DxfCode.ExtendedDataAsciiString, newID),
+                                 new TypedValue((int)DxfCode.ExtendedDataAsciiString, pline.Area.ToString()), new TypedValue((int)DxfCode.ExtendedDataAsciiString, units));
                     pline.UpgradeOpen();
                     pline.XData = resbuf_t;
 
@@ -792,7 +792,7 @@ namespace CYLAVIO.Extensions
                         Entity pline = (Entity)txn.GetObject(id, OpenMode.ForRead);
                         pline.UpgradeOpen();
                         Entity xdataOwner = pline;
-                        TypedValue[] temp1 = { new TypedValue(5001, AppName) };
+                        TypedValue[] temp1 = { new TypedValue((int)DxfCode.ExtendedDataRegAppName, AppName) };
                         xdataOwner.XData = new ResultBuffer(temp1);
                         pline.DowngradeOpen();
                     }
@@ -874,7 +874,7 @@ namespace CYLAVIO.Extensions
 
                     pline.UpgradeOpen();
                     Entity xdataOwner = pline;
-                    TypedValue[] temp2 = { new TypedValue(5001, XdataApps.LOT_SD_XDataAppName) };
+                    TypedValue[] temp2 = { new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName) };
                     xdataOwner.XData = new ResultBuffer(temp2);
                     pline.DowngradeOpen();
                     txn.Commit();
