@@ -128,9 +128,9 @@ namespace CYLAVIO.Extensions
                 if (ent is Line)
                 {
                     var l = ent as Line;
-                    // Passing true extends the curve, so a point on the extension past an end also
-                    // counts as on the entity.
-                    var nrrPnt = l.GetClosestPointTo(p, true);
+                    // Passing false keeps the curve unextended, so a point on the extension past an
+                    // end does not count as on the entity.
+                    var nrrPnt = l.GetClosestPointTo(p, false);
                     // Both tolerances are 1e-6, so a point 1e-7 off the curve still counts as on
                     // it.
                     if (nrrPnt.IsEqualTo(p, new Tolerance(1e-6, 1e-6)))
@@ -141,7 +141,7 @@ namespace CYLAVIO.Extensions
                 {
                     // Check if the point is on a Polyline  
                     var l = ent as Polyline;
-                    var nrrPnt = l.GetClosestPointTo(p, true);
+                    var nrrPnt = l.GetClosestPointTo(p, false);
                     if (nrrPnt.IsEqualTo(p, new Tolerance(1e-6, 1e-6)))
                         returnVal = true;
                 }
@@ -149,7 +149,7 @@ namespace CYLAVIO.Extensions
                 {
                     // Check if the point is on an Arc  
                     Arc arc = ent as Arc;
-                    var nrrPnt = arc.GetClosestPointTo(p, true);
+                    var nrrPnt = arc.GetClosestPointTo(p, false);
                     if (nrrPnt.IsEqualTo(p, new Tolerance(1e-6, 1e-6)))
                         returnVal = true;
                 }
