@@ -78,14 +78,15 @@ namespace CYLAVIO.Extensions
                 }
                 else
                 {
-                    // Reversing flips the vertex order and the bulge signs of clipPoly; the bulge
-                    // is negated again below when it is copied.
-                    clipPoly.ReverseCurve();
-                    for (int i = numTo; i < numFrom; i = i + 1)
+                    // clipPoly is walked backwards from numFrom to just after numTo, each vertex
+                    // taking the negated bulge of the segment before it; it is then reversed in
+                    // place.
+                    for (int i = numFrom; i > numTo; i = i - 1)
                     {
-                        double bulge = -clipPoly.GetBulgeAt(i);
+                        double bulge = -clipPoly.GetBulgeAt(i - 1);
                         curve.AddVertexAt(curve.NumberOfVertices, clipPoly.GetPoint2dAt(i), bulge, 0, 0);
                     }
+                    clipPoly.ReverseCurve();
                 }
                 curve = curve.removeDuplicates();
 
@@ -153,21 +154,21 @@ namespace CYLAVIO.Extensions
             return sum > 0;
         }
         /// <summary>
-        /// The closing edge is not included here, and arc segments add a signed segment area in
-        /// place of the chord term. The sign convention is the opposite of IsClockwise.
+        /// The closing edge is included for closed polylines, and arc segments add their signed
+        /// segment area to the chord term. The sign convention is the opposite of IsClockwise.
         /// </summary>
         public static bool IsPolylineClockwise(Polyline polyline)
         {
             double sum = 0;
-            for (int i = 0, count = polyline.NumberOfVertices; i < count - 1; i += 1)
+            for (int i = 0, count = polyline.NumberOfVertices, last = polyline.Closed ? count : count - 1; i < last; i += 1)
             {
                 var pt1 = polyline.GetPoint2dAt(i);
-                var pt2 = polyline.GetPoint2dAt(i + 1);
+                var pt2 = polyline.GetPoint2dAt((i + 1) % count);
 
                 var bulge = polyline.GetBulgeAt(i);
                 if (Math.Abs(bulge) > 0)
                 {
-                    sum += ArcSegmentArea(pt1, pt2, bulge);
+                    sum += (pt2.X - pt1.X) * (pt2.Y + pt1.Y) - 2 * ArcSegmentArea(pt1, pt2, bulge);
                 }
                 else sum += (pt2.X - pt1.X) * (pt2.Y + pt1.Y);
 
