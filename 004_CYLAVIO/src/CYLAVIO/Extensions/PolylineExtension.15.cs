@@ -161,6 +161,7 @@ namespace CYLAVIO.Extensions {
             prm2 = pl.GetClosestPointTo(prm2, false);
             var prm1 = pl.GetParameterAtPoint(prm2);
             var intPrm1 = (int)Math.Floor(prm1);
+            if (prm1 == intPrm1) return intPrm1;
             var intPrm2 = (int)Math.Ceiling(prm1);
             //frac is the fraction of the segment lenght
             double frac = prm1 - intPrm1;
@@ -220,7 +221,7 @@ namespace CYLAVIO.Extensions {
             int startIndex = (int)Math.Floor(startParam);
             // The partial first piece is added only when startPt falls before the last vertex,
             // because a following vertex is needed.
-            if (startIndex < poly.NumberOfVertices - 1) {
+            if (startIndex < poly.NumberOfVertices - 1 && startParam != startIndex) {
                 var segStart = poly.GetPoint2dAt(startIndex);
                 var segEnd = poly.GetPoint2dAt(startIndex + 1);
                 double segBulge = poly.GetBulgeAt(startIndex);
@@ -234,11 +235,13 @@ namespace CYLAVIO.Extensions {
             }
             int endIndex = (int)Math.Floor(endParam);
             // The end point is added only when a segment follows it.
-            if (endIndex < poly.NumberOfVertices - 1) {
+            if (endIndex < poly.NumberOfVertices - 1 && endParam != endIndex) {
                 var segStart = poly.GetPoint2dAt(endIndex);
                 var segEnd = poly.GetPoint2dAt(endIndex + 1);
                 double segBulge = poly.GetBulgeAt(endIndex);
                 double endBulge = ComputeArcSweep(segStart, segEnd, endPt, segBulge);
+                if (endIndex >= startParam && result.NumberOfVertices > 0)
+                    result.SetBulgeAt(result.NumberOfVertices - 1, Math.Sign(segBulge) * GetBulgeAtFraction(segBulge, endParam - endIndex));
                 result.AddVertexAt(result.NumberOfVertices, new Point2d(endPt.X, endPt.Y), endBulge, 0, 0);
             }
             return result;
