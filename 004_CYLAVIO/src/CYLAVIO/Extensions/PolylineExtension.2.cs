@@ -154,7 +154,7 @@ namespace CYLAVIO.Extensions
                     int nums = (int)Math.Floor(arcLength) * 2 - 1;//每弧線的段數量
 
                     double h = (1 / (double)nums);
-                    d = Math.Tan(d / nums / 2);
+                    d = Math.Sign(b) * Math.Tan(d / nums / 4);
                     double p = (double)i + h;
                     Point3d pt = new Point3d();
                     for (int j = 0; j < nums; j++)
@@ -179,7 +179,7 @@ namespace CYLAVIO.Extensions
 
         public static void FilletAll(this Polyline pline, double radius)
         {
-            int index = (pline.Closed) ? 1 : 0;
+            int index = (pline.Closed) ? 0 : 1;
 
             for (int i = index; i < pline.NumberOfVertices - index; )
             {
@@ -207,9 +207,9 @@ namespace CYLAVIO.Extensions
             LineSegment2d w = pline.GetLineSegment2dAt(index);
             Vector2d e1 = v.StartPoint - v.EndPoint;
             Vector2d e2 = w.EndPoint -  w.StartPoint;
-            double dot = (Math.PI - e1.GetAngleTo(e2))/Math.PI;
+            double dot = (Math.PI - e1.GetAngleTo(e2));
 
-            double l = radius * Math.Tan(dot);
+            double l = radius * Math.Tan(dot / 2);
             // The trim distance must be nonzero and fit within both segments.
             if (l == 0 || l > v.Length || l > w.Length)
             {
@@ -217,8 +217,8 @@ namespace CYLAVIO.Extensions
                 return 0;
             }
 
-            Point2d start = v.EndPoint- e1.GetNormal() * l;
-            Point2d end1 = w.StartPoint - e2.GetNormal() * l;
+            Point2d start = v.EndPoint+ e1.GetNormal() * l;
+            Point2d end1 = w.StartPoint + e2.GetNormal() * l;
 
             double bulge = Math.Tan(dot / 4);
 
@@ -229,7 +229,7 @@ namespace CYLAVIO.Extensions
 
             // Inserting at index shifts the corner to index+1, and that corner is then moved to
             // end1.
-            pline.AddVertexAt(index, start, -bulge, 0, 0);
+            pline.AddVertexAt(index, start, bulge, 0, 0);
             pline.SetPointAt(index + 1, end1);
             return 1;
         }
