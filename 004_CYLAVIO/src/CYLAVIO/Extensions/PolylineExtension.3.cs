@@ -72,7 +72,7 @@ namespace CYLAVIO.Extensions
             double newBulge = Math.Tan(alpha / 2.0);
             // we need to get the winding direction of our arc
             #region do you want to know the winding direction?    
-            if (IsCollinear(segPrev.StartPoint, segPrev.EndPoint, segNext.EndPoint))
+            if (v.X * w.Y - v.Y * w.X < 0.0)
             { newBulge = -newBulge; }
             #endregion
             // first add the new vertex...
@@ -239,12 +239,12 @@ namespace CYLAVIO.Extensions
             double cy = 0.0;
             Point3d ResCent = new Point3d();
 
-            // The loop only covers segments between consecutive vertices; bulges are ignored, so
-            // arc segments count as straight chords.
-            for (int i = 0; i < polyline.NumberOfVertices - 1; i++)
+            // The loop covers every segment between consecutive vertices, including the closing
+            // one; bulges are ignored, so arc segments count as straight chords.
+            for (int i = 0; i < polyline.NumberOfVertices; i++)
             {
                 Point2d ptFrst = polyline.GetPoint2dAt(i);
-                Point2d ptNxt = polyline.GetPoint2dAt(i + 1);
+                Point2d ptNxt = polyline.GetPoint2dAt((i + 1) % polyline.NumberOfVertices);
 
                 // Shoelace formula to calculate the area of the polygon
                 double area = ptFrst.X * ptNxt.Y - ptNxt.X * ptFrst.Y;
