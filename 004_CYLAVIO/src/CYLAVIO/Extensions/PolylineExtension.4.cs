@@ -15,9 +15,9 @@ namespace CYLAVIO.Extensions
             double pX = 1 * (pl.Length);
             Point3d pt2 = pl.GetPointAtDist(0);
             Point3d pt1 = pl.GetPointAtDist(pX);
-            // pX is the full length, so this angle is the chord direction from the start point to
-            // the end point, not the direction of the first segment.
-            double angle = Math.Atan2(pt1.Y - pt2.Y, pt1.X - pt2.X);
+            // The angle is the tangent direction of the first segment at the start point.
+            Vector3d dirStart = pl.GetFirstDerivative(pl.StartParam);
+            double angle = Math.Atan2(dirStart.Y, dirStart.X);
 
             double newPtX1 = pt2.X - extDist * Math.Cos(angle);
             double newPtY1 = pt2.Y - extDist * Math.Sin(angle);
@@ -31,14 +31,15 @@ namespace CYLAVIO.Extensions
                 result.AddVertexAt(result.NumberOfVertices, pl.GetPoint2dAt(i), pl.GetBulgeAt(i), 0, 0);
             }
 
-            // Length - pX is 0, so this samples the start and end points again and gives the same
-            // chord angle as above.
+            // Length - pX is 0, so this samples the start and end points again; the angle is the
+            // tangent direction of the last segment at the end point.
             pt2 = pl.GetPointAtDist(pl.Length - pX);
             pt1 = pl.GetPointAtDist(pl.Length);
-            angle = Math.Atan2(pt1.Y - pt2.Y, pt1.X - pt2.X);
+            Vector3d dirEnd = pl.GetFirstDerivative(pl.EndParam);
+            angle = Math.Atan2(dirEnd.Y, dirEnd.X);
 
-            double newPtX = pt2.X + extDist * Math.Cos(angle);
-            double newPtY = pt2.Y + extDist * Math.Sin(angle);
+            double newPtX = pt1.X + extDist * Math.Cos(angle);
+            double newPtY = pt1.Y + extDist * Math.Sin(angle);
 
             result.AddVertexAt(result.NumberOfVertices, new Point2d(newPtX, newPtY), 0, 0, 0);
             return result;
