@@ -31,7 +31,7 @@ namespace CYLAVIO.Extensions
 
             // When round is set, this value is passed only to the vertices where the two chains
             // meet; every other vertex gets 0.
-            if (round) flagSqaure = 512;
+            if (round) flagSqaure = 1;
             if (flag == 1)
             {
                 prevSegment.AddVertexAt(0, outerPositive.GetPoint2dAt(0), flagSqaure, 0, 0);
@@ -172,9 +172,10 @@ namespace CYLAVIO.Extensions
             // out of 2 outputs give preference to the one where no exception is thrown
             if (inPos)
             {
-                // When the positive offset encloses at least the area of the source, the negative
-                // result is returned instead. Otherwise the positive one is kept.
-                output = (outerPositive.Area >= pl.Area) ? outerNegative : outerPositive;
+                // When the positive offset encloses at least the area of the source and the
+                // negative offset did not fail, the negative result is returned instead. Otherwise
+                // the positive one is kept.
+                output = (outerPositive.Area >= pl.Area && inNeg) ? outerNegative : outerPositive;
             }
             // if inPos is false the outer positive offset failed, so use the negative one
             else
