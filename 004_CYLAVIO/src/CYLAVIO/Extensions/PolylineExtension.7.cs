@@ -39,8 +39,8 @@ namespace CYLAVIO.Extensions
                         // point the same way.
                         threshold = Math.Abs(SegAngle - NextSegAngle);
                         if (i >= 1 && pline.GetSegmentType(i - 1) == SegmentType.Line
+                            && pline.GetSegmentType(i - 2) == SegmentType.Line
                             && pline.GetSegmentType(i - 1) == SegmentType.Line
-                            && pline.GetSegmentType(i) == SegmentType.Line
                             && (threshold <= 0.0001
                             || Math.Abs(threshold - Math.PI) <= 0.0001
                             || Math.Abs(threshold - 2 * Math.PI) <= 0.0001)
@@ -66,8 +66,8 @@ namespace CYLAVIO.Extensions
                     double NextSegAngle = pline.GetPoint3dAt(i2 - 1).GetVectorTo(pline.GetPoint3dAt(0)).AngleOnPlane(plane);
                     threshold = Math.Abs(SegAngle - NextSegAngle);
                     if (pline.GetSegmentType(i2 - 1) == SegmentType.Line
+                        && pline.GetSegmentType(i2 - 2) == SegmentType.Line
                         && pline.GetSegmentType(i2 - 1) == SegmentType.Line
-                        && pline.GetSegmentType(0) == SegmentType.Line
                         && (threshold <= 0.0001
                         || Math.Abs(threshold - Math.PI) <= 0.0001
                         || Math.Abs(threshold - 2 * Math.PI) <= 0.0001)
@@ -107,8 +107,8 @@ namespace CYLAVIO.Extensions
                         double NextSegAngle = pline.GetPoint3dAt(i - 1).GetVectorTo(pline.GetPoint3dAt(i)).AngleOnPlane(plane);
                         threshold = Math.Abs(SegAngle - NextSegAngle);
                         if (i >= 1 && pline.GetSegmentType(i - 1) == SegmentType.Line
+                            && pline.GetSegmentType(i - 2) == SegmentType.Line
                             && pline.GetSegmentType(i - 1) == SegmentType.Line
-                            && pline.GetSegmentType(i) == SegmentType.Line
                             && (threshold <= 0.0001
                                 || Math.Abs(threshold - Math.PI) <= 0.0001
                                 || Math.Abs(threshold - 2 * Math.PI) <= 0.0001)
@@ -129,8 +129,8 @@ namespace CYLAVIO.Extensions
                     double NextSegAngle = pline.GetPoint3dAt(i2 - 1).GetVectorTo(pline.GetPoint3dAt(0)).AngleOnPlane(plane);
                     threshold = Math.Abs(SegAngle - NextSegAngle);
                     if (pline.GetSegmentType(i2 - 1) == SegmentType.Line
+                        && pline.GetSegmentType(i2 - 2) == SegmentType.Line
                         && pline.GetSegmentType(i2 - 1) == SegmentType.Line
-                        && pline.GetSegmentType(0) == SegmentType.Line
                         && (threshold <= 0.0001
                             || Math.Abs(threshold - Math.PI) <= 0.0001
                             || Math.Abs(threshold - 2 * Math.PI) <= 0.0001)
