@@ -8,7 +8,7 @@ using Teigha.Geometry;
 
 namespace CYLAVIO.Extensions
 {
-    public static class PolylineExtension
+    public static partial class PolylineExtension
     {
         public static List<SP_Polyline> detachPolygonAreaGeneric(this SP_Polyline pl11, SP_Polyline cutpl, double area, Teigha.Geometry.Point3d p, double precision = 0.01)
         {
@@ -192,9 +192,9 @@ namespace CYLAVIO.Extensions
 
                                                        
 
-                    // With exactly two distinct intersections the strip is not re-measured, so dst
-                    // keeps its previous value and only the pass limit can end the loop.
-                    if (points.Count == 2)
+                    // Unless there are exactly two distinct intersections the strip is not re-measured,
+                    // so dst keeps its previous value and only the pass limit can end the loop.
+                    if (points.Count != 2)
                     {
                         if(w > stepMax)
                         {
@@ -215,7 +215,7 @@ namespace CYLAVIO.Extensions
                             step += 1;
                         }
 
-                        // bFind is set only on this path. Stopping through the precision test or
+                        // bFind is set on this path and by the precision test. Stopping through
                         // the pass limit leaves bFind false, and an empty list is returned.
                         if(step > 2)
                         {
@@ -225,6 +225,7 @@ namespace CYLAVIO.Extensions
 
                         if (Math.Abs(dst - area) <= precision)
                         {
+                            bFind = true;
                             break;
                         }
 
