@@ -69,9 +69,9 @@ namespace CYLAVIO.Extensions
                     // the crossing count is not inflated.
                     p3dc = p3dc.Distinct();
                     prevArea = maxArea;
-                    // The chord length is updated only when more than two distinct crossings are
+                    // The chord length is updated whenever at least two distinct crossings are
                     // found. Otherwise the previous length is kept, which is 1 on the first pass.
-                    if (p3dc.Count > 2)
+                    if (p3dc.Count >= 2)
                     {
                         length = p3dc.GetLength();
                     }
@@ -87,13 +87,13 @@ namespace CYLAVIO.Extensions
                         pll.IntersectWith(ll2, Intersect.ExtendThis, p3dc, IntPtr.Zero, IntPtr.Zero);
                     }
                     p3dc = p3dc.Distinct();
-                    // With exactly two crossings after the shift, the step is flipped and doubled
-                    // and applied with the opposite sign. The line therefore ends up three times
-                    // the first step from where it started, in the same direction.
-                    if (p3dc.Count == 2)
+                    // With fewer than two crossings after the shift, the line has left the parcel,
+                    // so the step is flipped and doubled and applied. The line therefore ends up
+                    // one step from where it started, on the other side.
+                    if (p3dc.Count < 2)
                     {
                         deltanew *= -2;
-                        if (iscol) ll = ll.Move(-deltanew); else ll = ll.Move(deltanew);
+                        if (iscol) ll = ll.Move(deltanew); else ll = ll.Move(-deltanew);
                     }
                     p3dc = new Point3dCollection();
                     using (Line ll3 = ll.Clone(SPApplication.Copy) as Line)
@@ -101,9 +101,9 @@ namespace CYLAVIO.Extensions
                         pll.IntersectWith(ll3, Intersect.ExtendThis, p3dc, IntPtr.Zero, IntPtr.Zero);
                     }
                     p3dc = p3dc.Distinct();
-                    // If there are still only two crossings, the area is not re-measured and the
+                    // If there are still fewer than two crossings, the area is not re-measured and the
                     // loop runs again from this line position. Only maxIter bounds this path.
-                    if (p3dc.Count == 2)
+                    if (p3dc.Count < 2)
                     {
                         if (iter > maxIter)
                         {
@@ -242,7 +242,7 @@ namespace CYLAVIO.Extensions
 
                     p3dc = p3dc.Distinct();
                     prevArea = maxArea;
-                    if (p3dc.Count > 2)
+                    if (p3dc.Count >= 2)
                     {
                         length = p3dc.GetLength();
                     }
@@ -255,10 +255,10 @@ namespace CYLAVIO.Extensions
                         pll.IntersectWith(ll2, Intersect.ExtendThis, p3dc, IntPtr.Zero, IntPtr.Zero);
                     }
                     p3dc = p3dc.Distinct();
-                    if (p3dc.Count == 2)
+                    if (p3dc.Count < 2)
                     {
                         deltanew *= -2;
-                        if (iscol) ll = ll.Move(-deltanew); else ll = ll.Move(deltanew);
+                        if (iscol) ll = ll.Move(deltanew); else ll = ll.Move(-deltanew);
                     }
                     p3dc = new Point3dCollection();
                     using (Line ll3 = ll.Clone(SPApplication.Copy) as Line)
@@ -266,7 +266,7 @@ namespace CYLAVIO.Extensions
                         pll.IntersectWith(ll3, Intersect.ExtendThis, p3dc, IntPtr.Zero, IntPtr.Zero);
                     }
                     p3dc = p3dc.Distinct();
-                    if (p3dc.Count == 2)
+                    if (p3dc.Count < 2)
                     {
                         if (iter > maxIter)
                         {
@@ -274,7 +274,7 @@ namespace CYLAVIO.Extensions
                         }
                         else continue;
                     }
-                    // This keeps the last line that crossed the outline at more than two distinct
+                    // This keeps the last line that crossed the outline at two or more distinct
                     // points. The result stays null if no iteration got that far.
                     rres = ll;
                     SP_Polyline df = pl11.getNearPolygon(ll, iscol, area, (int)Math.Sign(sargn));
