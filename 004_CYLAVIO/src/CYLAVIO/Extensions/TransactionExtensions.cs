@@ -16,13 +16,15 @@ namespace CYLAVIO.Extensions
             // A default Extents3d is returned unchanged when no entity contributes, so an empty
             // input gives the default box.
             Extents3d extents = new Extents3d();
+            bool empty = true;
 
             foreach (ObjectId id in ids)
             {
                 if (tr.GetObject(id, OpenMode.ForRead) is Entity entity && entity != null)
                 {
                     // Sadece Entity türündeki nesneleri kullan
-                    extents.AddExtents(entity.GeometricExtents);
+                    if (empty) { extents = entity.GeometricExtents; empty = false; }
+                    else extents.AddExtents(entity.GeometricExtents);
                 }
             }
 
@@ -32,6 +34,7 @@ namespace CYLAVIO.Extensions
         public static Extents3d GetExtents(this Transaction tr, ObjectIdCollection ids)
         {
             Extents3d extents = new Extents3d();
+            bool empty = true;
 
             // ObjectIdCollection üzerinde doğrudan foreach kullan
             foreach (ObjectId id in ids)
@@ -46,7 +49,8 @@ namespace CYLAVIO.Extensions
                     {
                         // Entity nesnesinin extents'ini ekle
                         Extents3d entityExtents = entity.GeometricExtents;
-                        extents.AddExtents(entityExtents);
+                        if (empty) { extents = entityExtents; empty = false; }
+                        else extents.AddExtents(entityExtents);
                     }
                     catch (Teigha.Runtime.Exception)
                     {
