@@ -152,6 +152,7 @@ namespace CYLAVIO.Extensions {
             double result=0.0;
             var opts2 = new PromptDoubleOptions("\n" + message);
             opts2.DefaultValue = defaultValue;
+            opts2.UseDefaultValue = true;
             opts2.AllowArbitraryInput = true;
             opts2.AllowNegative = true;
             opts2.AllowNone= true;
@@ -161,7 +162,7 @@ namespace CYLAVIO.Extensions {
             {
                 return 0.0;
             }
-            // Values below min are raised to min; a cancelled or empty reply returns 0.0 even when
+            // Values below min are raised to min; a cancelled reply returns 0.0 even when
             // min is greater than zero.
             result = d.Value < min ? min : d.Value;
             return result;
@@ -173,12 +174,13 @@ namespace CYLAVIO.Extensions {
             int result = 0;
             var opts2 = new PromptIntegerOptions("\n" + message);
             opts2.DefaultValue = defaultValue;
+            opts2.UseDefaultValue = true;
             opts2.AllowArbitraryInput = true;
             opts2.AllowNegative = true;
             opts2.AllowNone = true;
             opts2.AllowZero = true;
             var d = ed.GetInteger(opts2);
-            // Cancel, empty input and keyword input all return 0, so callers cannot tell them from
+            // Cancel and keyword input return 0, so callers cannot tell them from
             // an entered 0.
             if (d.Status != PromptStatus.OK)
             {
