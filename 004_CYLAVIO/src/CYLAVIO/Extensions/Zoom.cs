@@ -36,8 +36,8 @@ namespace CYLAVIO.Extensions
             double maxNorthing = points.Max(p => p.Northing);
             double maxEasting = points.Max(p => p.Easting);
 
-            Point3d min = new Point3d(minNorthing, minEasting, 0);
-            Point3d max = new Point3d(maxNorthing, maxEasting, 0);
+            Point3d min = new Point3d(minEasting, minNorthing, 0);
+            Point3d max = new Point3d(maxEasting, maxNorthing, 0);
 
             // Add padding around the points
             min = min.TransformBy(Matrix3d.Displacement(new Vector3d(-1, -1, 0)));
