@@ -75,7 +75,7 @@ namespace CYLAVIO.Helpers
                     num2 += ResourceConstants.ReadInt32(98764);
                     // Whole original segments between the two cut points are copied with their own
                     // bulge and widths.
-                    for (int num10 = num6; num10 < num8; num10 += ResourceConstants.ReadInt32(98772))
+                    for (int num10 = num5 + 1; num10 < num8; num10 += ResourceConstants.ReadInt32(98772))
                     {
                         polyline.AddVertexAt(num2, pl.GetPoint2dAt(num10), pl.GetBulgeAt(num10), pl.GetStartWidthAt(num10), pl.GetEndWidthAt(num10));
                         num2 += ResourceConstants.ReadInt32(98768);
