@@ -40,8 +40,8 @@ namespace CYLAVIO.Helpers
             double labelMaxY = maxY + labelMargin;
 
             // Snap boundaries to nearest grid intervals relative to (0,0)
-            double snapStartX = Math.Floor(minX / spacingX) * spacingX;
-            double snapStartY = Math.Floor(minY / spacingY) * spacingY;
+            double snapStartX = Math.Ceiling(minX / spacingX) * spacingX;
+            double snapStartY = Math.Ceiling(minY / spacingY) * spacingY;
 
             // Outer margin rectangle
             Polyline outerBoundary = Utilities.createPolyline(
