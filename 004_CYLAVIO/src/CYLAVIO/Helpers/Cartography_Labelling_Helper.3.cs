@@ -152,9 +152,8 @@ namespace CYLAVIO.Helpers
                 }
 
                 double textXVal = (x1 + x2) / 2;
-                // Text sits a quarter of the band above maxY, not at the band's middle, although
-                // it is middle-centre attached.
-                double textYVal = maxY + labelBandHeight / 4;
+                // Text sits at the band's middle, matching its middle-centre attachment.
+                double textYVal = maxY + labelBandHeight / 2;
 
                 DBText valueText = CreateLabelText(columnValue,
                     new Point3d(textXVal, textYVal, 0.0),
