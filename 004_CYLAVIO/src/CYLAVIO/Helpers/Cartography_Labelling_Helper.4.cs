@@ -142,6 +142,15 @@ namespace CYLAVIO.Helpers
                     ObjectId idOutline2 = btr.AppendEntity(spline);
                     tr.AddNewlyCreatedDBObject(spline, true);
                 }
+                else
+                {
+                    var poly = new Polyline();
+                    for (int k = 0; k < pts.Count; k++)
+                        poly.AddVertexAt(k, new Point2d(pts[k].X, pts[k].Y), 0, 0, 0);
+                    poly.Layer = lineLayer;
+                    btr.AppendEntity(poly);
+                    tr.AddNewlyCreatedDBObject(poly, true);
+                }
 
                 // Top tick point
                 Point3d PointTicksTop = pts[cols - 1];
@@ -233,6 +242,15 @@ namespace CYLAVIO.Helpers
                     spline.Layer = lineLayer;
                     ObjectId idOutline2 = btr.AppendEntity(spline);
                     tr.AddNewlyCreatedDBObject(spline, true);
+                }
+                else
+                {
+                    var poly = new Polyline();
+                    for (int k = 0; k < pts.Count; k++)
+                        poly.AddVertexAt(k, new Point2d(pts[k].X, pts[k].Y), 0, 0, 0);
+                    poly.Layer = lineLayer;
+                    btr.AppendEntity(poly);
+                    tr.AddNewlyCreatedDBObject(poly, true);
                 }
 
                 // Left tick point
