@@ -44,6 +44,7 @@ namespace CYLAVIO.Helpers
             // applied.
             text.HorizontalMode = TextHorizontalMode.TextMid;
             text.Position = pt;
+            text.AlignmentPoint = pt;
             text.TextStyleId =TextStyleIds.CGRIDLABEL_TS_Id;
             // Justify is set last and overrides the horizontal mode set above, so ap decides the
             // final anchor of the label.
