@@ -24,7 +24,7 @@ namespace CYLAVIO.Helpers
 			Teigha.DatabaseServices.Transaction transaction = database.TransactionManager.StartTransaction();
 			try
 			{
-				BlockTable blockTable = (BlockTable)transaction.GetObject(database.BlockTableId, OpenMode.ForRead);
+				BlockTable blockTable = (BlockTable)transaction.GetObject(database.BlockTableId, OpenMode.ForWrite);
 				BlockTableRecord btr = new BlockTableRecord();
 				btr.Name = blockName;
 				BlockTableRecord blockTableRecord = btr;
@@ -62,9 +62,9 @@ namespace CYLAVIO.Helpers
 				double y = vm.InsertionPoint.Y;
 				double width = vm.Size.X;
 				double height = vm.Size.Y;
-				// The reference sits at the insertion point offset by the grid size, e.g.
-				// insertion (100, 50) with size (20, 10) gives (120, 60).
-				Point3d point = new Point3d(x + width, y + height, 0.0);
+				// The reference sits at the insertion point, which is also the block origin, e.g.
+				// insertion (100, 50) gives (100, 50) whatever the grid size.
+				Point3d point = new Point3d(x, y, 0.0);
 				BlockReference br = new BlockReference(point, btr2.ObjectId);
 				modelSpace.AppendEntity(br);
 				transaction.AddNewlyCreatedDBObject(br, true);
