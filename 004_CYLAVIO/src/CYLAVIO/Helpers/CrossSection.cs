@@ -57,8 +57,8 @@ namespace CYLAVIO.Helpers
         {
             var offelvs = new List<CYLAVIO.Models.Topography.offElv>();
             var startingWsel = 0.0;
-            // Starts at 1 and records the point before each step, so the last SurfaceLine point
-            // never becomes an offset; fewer than two points give an empty list.
+            // Starts at 1 and records the point before each step; the last SurfaceLine point is
+            // added after the loop. Fewer than two points give an empty list.
             for (var i = 1; i < SurfaceLine.Count; i = i + 1)
             {
                 var distBtwn = SurfaceLine[i - 1].toPoint2D().GetDistanceTo(SurfaceLine[i].toPoint2D());
@@ -67,8 +67,16 @@ namespace CYLAVIO.Helpers
                 offelv.Y = SurfaceLine[i - 1].Y;
                 offelvs.Add(offelv);
                 // Offsets are cumulative plan distances, e.g. points 3 apart then 4 apart give
-                // offsets 0 and 3.
+                // offsets 0, 3 and 7.
                 startingWsel = startingWsel + distBtwn;
+            }
+            if (SurfaceLine.Count > 1)
+            {
+                var lastPoint = SurfaceLine[SurfaceLine.Count - 1];
+                var lastOffelv = new CYLAVIO.Models.Topography.offElv(startingWsel, lastPoint.Z);
+                lastOffelv.X = lastPoint.X;
+                lastOffelv.Y = lastPoint.Y;
+                offelvs.Add(lastOffelv);
             }
             var result = new CYLAVIO.Models.Topography.XSection(offelvs, ResourceConstants.ReadDouble(99676));
             result.setDescription($"{StreamId} {Station}");
