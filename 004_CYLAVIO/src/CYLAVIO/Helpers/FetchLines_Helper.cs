@@ -265,10 +265,13 @@ namespace CYLAVIO.Helpers
             var inter = new Point3dCollection();
             using (Line lineB = new Line(fl.P1, fl.P2))
             {
-                // Intersect.ExtendArgument lets the shoreline polyline be extended to find hits.
+                // Intersect.ExtendThis lets this line be extended to find hits.
                 // The caller only supplies a direction, so P2 does not need to reach the shore.
-                lineB.IntersectWith(pl, Intersect.ExtendArgument, inter, new IntPtr(0), new IntPtr(0));
+                lineB.IntersectWith(pl, Intersect.ExtendThis, inter, new IntPtr(0), new IntPtr(0));
                 inter = inter.RemoveDuplicatesNew(Tolerance.Global);
+                // The extended line also meets the shore behind P1; only hits toward P2 are kept.
+                foreach (Point3d p in inter.Cast<Point3d>().ToList())
+                    if ((p - lineB.StartPoint).DotProduct(lineB.Delta) <= 0) inter.Remove(p);
 
                 if (inter.Count > 0)
                 {
@@ -344,10 +347,12 @@ namespace CYLAVIO.Helpers
                 var pt = damline.GetPointAtDist(i * dist);
                 result.Add(pt);
 
-                // bpt and apt are the points at the floor and ceiling of pt's station, one unit
-                // apart. They give a short local chord of the axis around pt.
-                var bpt = damline.GetPointAtDist((int)Math.Floor(damline.GetDistAtPoint(pt)));
-                var apt = damline.GetPointAtDist((int)Math.Ceiling(damline.GetDistAtPoint(pt)));
+                // bpt and apt are whole-number stations one unit apart at pt's station. They give
+                // a short local chord of the axis around pt.
+                var s = (int)Math.Floor(damline.GetDistAtPoint(pt));
+                if (s + 1 > damline.Length) s -= 1;
+                var bpt = damline.GetPointAtDist(s);
+                var apt = damline.GetPointAtDist(s + 1);
                 var t = new Line(bpt, apt);
 
                 double a = t.GetDistAtPoint(t.GetClosestPointTo(pt, false));
@@ -431,14 +436,14 @@ namespace CYLAVIO.Helpers
                 newLines.Add(i);
             }
 
-            foreach(var a in diss)
+            foreach(var a in newLines)
             {
-                newNumbers.Add(a);
+                newNumbers.Add(a.Sum(x => x.Length));
             }
 
-            // The winning index is looked up in a list filled from diss, then used on a list
-            // filled from the lines bag. The two bags are enumerated separately.
-            var index = newNumbers.IndexOf(diss.Max());
+            // The winning index is looked up in a list of sums taken from newLines, then used
+            // on newLines itself, so both follow one enumeration.
+            var index = newNumbers.IndexOf(newNumbers.Max());
             result = newLines.ElementAt(index);
             return result;
         }
@@ -491,9 +496,9 @@ namespace CYLAVIO.Helpers
                 newLines.Add(a);
             }
 
-            foreach(var a in diss)
+            foreach(var a in newLines)
             {
-                newNumbers.Add(a);
+                newNumbers.Add(a.Length);
             }
 
             if (newNumbers.Count > 0)
