@@ -115,7 +115,7 @@ namespace CYLAVIO.Helpers
         public static (Geometry Outer, List<Geometry> separatedOuters) ExtractPolygonRings(Geometry geometry)
         {
             // We will return the outer Geometry object for the first ring,
-            // and a list of all rings as Geometry objects.
+            // and a list of the inner rings as Geometry objects.
 
             // The outer ring geometry is always rings[0]
             Geometry outerGeometry = geometry.GetGeometryRef(0);
@@ -123,9 +123,9 @@ namespace CYLAVIO.Helpers
             // List to store the rings
             List<Geometry> separatedOuters = new List<Geometry>();
 
-            // Loop through every ring
+            // Loop through every inner ring
             var geomCount = geometry.GetGeometryCount();
-            for (int i = 0; i < geomCount; i++)
+            for (int i = 1; i < geomCount; i++)
             {
                 // Get the geometry reference for the current ring
                 Geometry currentRingGeometry = geometry.GetGeometryRef(i);
@@ -173,8 +173,8 @@ namespace CYLAVIO.Helpers
             {
                 double x = ring.GetX(i);
                 double y = ring.GetY(i);
-                // Z is read only from 2.5D polygon rings; any other geometry type gets z = 0.
-                double z = ring.GetGeometryType() == wkbGeometryType.wkbPolygon25D ? ring.GetZ(i) : 0.0;
+                // Z is read only from rings that carry Z; any other ring gets z = 0.
+                double z = ring.GetCoordinateDimension() == 3 ? ring.GetZ(i) : 0.0;
                 int index = points.Add(new Point3d(x, y, z));
             }
             return points;
@@ -187,8 +187,8 @@ namespace CYLAVIO.Helpers
         {
             shpPolygon shpPolygon = new shpPolygon(); // 創建新的 Outer 對象
             // A polygon is flagged isOuter only when it has rings in innerGeomList; since
-            // ExtractPolygonRings puts every ring, including the first, into that list, any
-            // polygon with at least one ring gets true.
+            // ExtractPolygonRings puts only the rings after the first into that list, only
+            // polygons with holes get true.
             shpPolygon.isOuter = innerGeomList.Count > 0;
             shpPolygon.points = CreatePoint3dCollection(geometry);
 
@@ -305,7 +305,7 @@ namespace CYLAVIO.Helpers
                                 double height = 0.01;
                                 // TryParse writes 0 into height on failure, so an unparsable value
                                 // gives 0, not the 0.01 set just before.
-                                bool parsed = double.TryParse(GetFeatureField(feature, heightFieldName).Trim(), out height);
+                                bool parsed = double.TryParse((GetFeatureField(feature, heightFieldName) ?? "").Trim(), out height);
                                 polyline.height = height;
                             }
                             if (colorignFieldName != "")
@@ -335,7 +335,7 @@ namespace CYLAVIO.Helpers
                                 {
                                     double x = ring.GetX(i);
                                     double y = ring.GetY(i);
-                                    double z = ring.GetGeometryType() == wkbGeometryType.wkbPolygon25D ? ring.GetZ(i) : 0.0;
+                                    double z = ring.GetCoordinateDimension() == 3 ? ring.GetZ(i) : 0.0;
                                     int index = polygonPoints.Add(new Point3d(x, y, z));
                                 }
 
@@ -344,8 +344,8 @@ namespace CYLAVIO.Helpers
                                 if (heightFieldName != "")
                                 {
                                     double height = 0.01;
-                                    bool parsed = double.TryParse(GetFeatureField(feature, heightFieldName).Trim(), out height);
-                                    polyLine.height = height;
+                                    bool parsed = double.TryParse((GetFeatureField(feature, heightFieldName) ?? "").Trim(), out height);
+                                    polyLine.height = parsed ? height : 0.01;
                                 }
                                 if (colorignFieldName != "")
                                 {
@@ -405,20 +405,20 @@ namespace CYLAVIO.Helpers
 
                     // Single points take their attributes from fixed field names in ExtractPoint,
                     // while multipoint parts take them from the dialog settings below.
-                    if (geometry.GetGeometryType() == wkbGeometryType.wkbPoint)
+                    if (geometry.GetGeometryType() == wkbGeometryType.wkbPoint || geometry.GetGeometryType() == wkbGeometryType.wkbPoint25D)
                     {
                         shapePoints.Add(ExtractPoint(geometry, feature, layer.GetName()));
                     }
-                    else if (geometry.GetGeometryType() == wkbGeometryType.wkbMultiPoint)
+                    else if (geometry.GetGeometryType() == wkbGeometryType.wkbMultiPoint || geometry.GetGeometryType() == wkbGeometryType.wkbMultiPoint25D)
                     {
                         for (int i = 0; i < geometry.GetGeometryCount(); i++)
                         {
                             Geometry point = geometry.GetGeometryRef(i);
                             double x = point.GetX(0);
                             double y = point.GetY(0);
-                            // Z is read only if the part's type is the 2.5D multipoint type;
+                            // Z is read only if the part's type is the 2.5D point type;
                             // otherwise it is 0.
-                            double z = point.GetGeometryType() == wkbGeometryType.wkbMultiPoint25D ? point.GetZ(0) : 0.0;
+                            double z = point.GetGeometryType() == wkbGeometryType.wkbPoint25D ? point.GetZ(0) : 0.0;
 
                             ShapePoint shapePoint = new ShapePoint(x, y, z);
                             if (vm.IsUseHeightField)
