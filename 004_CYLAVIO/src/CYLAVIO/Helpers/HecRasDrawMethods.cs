@@ -37,9 +37,10 @@ namespace CYLAVIO.Helpers
 
                 BlockTable bt = trx.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
                 BlockTableRecord btr = trx.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-                // The polyline is built from the reach points; the transaction is never committed
+                // The polyline is built from the reach points; the transaction is committed
                 // here.
                 Polyline poly = reach.XY.addReachPolyline3D(true);
+                trx.Commit();
 
             }
         }
