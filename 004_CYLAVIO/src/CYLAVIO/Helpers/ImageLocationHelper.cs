@@ -121,22 +121,30 @@ namespace CYLAVIO.Helpers
                 if (rasterDictId == ObjectId.Null)
                     rasterDictId = RasterImageDef.CreateImageDictionary(db);
                 DBDictionary dict = tr.GetObject(rasterDictId, OpenMode.ForRead) as DBDictionary;
-                // Definitions are keyed by file name without extension, so a second image with the
-                // same base name reuses the first one's source file.
-                if (dict.Contains(imageName))
+                // Definitions are keyed by file name without extension; an image from another
+                // source with the same base name gets a numbered key of its own.
+                string imagePathToUse = isRelativePath
+                    ? System.IO.Path.Combine(relativeFolder, System.IO.Path.GetFileName(imagePath))
+                    : imagePath;
+                string defKey = imageName;
+                int defNo = 1;
+                while (dict.Contains(defKey) && !string.Equals(
+                    (tr.GetObject(dict.GetAt(defKey), OpenMode.ForRead) as RasterImageDef)?.SourceFileName,
+                    imagePathToUse, StringComparison.OrdinalIgnoreCase))
                 {
-                    imageDefId = dict.GetAt(imageName);
+                    defKey = imageName + "_" + defNo++;
+                }
+                if (dict.Contains(defKey))
+                {
+                    imageDefId = dict.GetAt(defKey);
                 }
                 else
                 {
                     dict.UpgradeOpen();
-                    string imagePathToUse = isRelativePath
-                        ? System.IO.Path.Combine(relativeFolder, System.IO.Path.GetFileName(imagePath))
-                        : imagePath;
 
                     RasterImageDef rasterDef = new RasterImageDef();
                     rasterDef.SourceFileName = imagePathToUse;
-                    imageDefId = dict.SetAt(imageName, rasterDef);
+                    imageDefId = dict.SetAt(defKey, rasterDef);
                     rasterDef.AssertWriteEnabled();
                     tr.AddNewlyCreatedDBObject(rasterDef, true);
                 }
@@ -160,8 +168,12 @@ namespace CYLAVIO.Helpers
                 BlockTable blckTbl = tr2.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
                 BlockTableRecord modelSpace = tr2.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
                 BlockTableRecord imageBtr = new BlockTableRecord();
-                // Every call adds a block with this same name, so the image blocks share one name.
-                imageBtr.Name = "CYLAVIO_BTR";
+                // Every call adds a block of its own, numbered when the base name is already taken.
+                string btrName = "CYLAVIO_BTR";
+                int btrNo = 1;
+                while (blckTbl.Has(btrName))
+                    btrName = "CYLAVIO_BTR" + btrNo++;
+                imageBtr.Name = btrName;
                 ObjectId imageBtrId = blckTbl.Add(imageBtr);
                 tr2.AddNewlyCreatedDBObject(imageBtr, true);
                 // create the raster image
