@@ -53,16 +53,15 @@ namespace CYLAVIO.Helpers
             };
 
             Feature[] features = ShapeReader.ReadAll(shapefilePath, sharedOptions);
-            // Indexing the first feature throws on a file with no records, so the field list and
-            // count need at least one feature.
-            Feature firstFeature = features[0];
+            // A file with no records has no first feature, so its field list stays empty.
+            Feature firstFeature = features.Length > 0 ? features[0] : null;
 
             // The shape type comes from the file header, separately from the features read above.
             shapefileInfo.GeometryType = Shapefile.GetShapeType(shapefilePath).ToString();
             shapefileInfo.TotalRecords = features.Length;
 
             // Get field information from the first feature's attributes
-            string[] attributesNames = firstFeature.Attributes.GetNames();
+            string[] attributesNames = firstFeature?.Attributes.GetNames() ?? new string[0];
             foreach (string attributeName in attributesNames)
             {
                 shapefileInfo.columnNames.Add(attributeName);
@@ -260,7 +259,7 @@ namespace CYLAVIO.Helpers
             {
                 // A value that does not parse gives elevation 0; when no height field is named,
                 // Elevation keeps its default.
-                shpPolygon.Elevation = double.TryParse(feature.Attributes.GetOptionalValue(heightField).ToString(), out double elev) ? elev : 0.0;
+                shpPolygon.Elevation = double.TryParse(feature.Attributes.GetOptionalValue(heightField)?.ToString(), out double elev) ? elev : 0.0;
             }
 
             // Set drawing properties
@@ -273,7 +272,7 @@ namespace CYLAVIO.Helpers
 
 
             // Set contour layer
-            shpPolygon.ContourLayer = (layerField?.Length > 0) ? feature.Attributes.GetOptionalValue(layerField).ToString() : "Cadastre";
+            shpPolygon.ContourLayer = (layerField?.Length > 0) ? feature.Attributes.GetOptionalValue(layerField)?.ToString() ?? "Cadastre" : "Cadastre";
 
             // Excel Settings
             shpPolygon.AddAttribute("fromExcel", (vm.fromFileExcel ? "True" : "False"));
@@ -293,14 +292,14 @@ namespace CYLAVIO.Helpers
                 shpPolygon.AddAttribute("Shape_Area", GetAttributeValue(feature, "Shape_Area") ?? "N/A");
 
 
-                // Each of these falls back to a fixed text only when no field is chosen; a chosen
-                // field is read and converted to text directly.
-                shpPolygon.AddAttribute("EasementLayer", !String.IsNullOrWhiteSpace(vm.selectedEasementLayerField) ? feature.Attributes.GetOptionalValue(vm.selectedEasementLayerField).ToString() : "PROPERTY");
-                shpPolygon.AddAttribute("LotNumber", !String.IsNullOrWhiteSpace(vm.selectedLotNumberField) ? feature.Attributes.GetOptionalValue(vm.selectedLotNumberField).ToString() : "N/A");
-                shpPolygon.AddAttribute("PlanNumber", !String.IsNullOrWhiteSpace(vm.selectedPlanNumberField) ? feature.Attributes.GetOptionalValue(vm.selectedPlanNumberField).ToString() : "N/A");
+                // Each of these falls back to a fixed text when no field is chosen or the chosen
+                // field has no value for the feature.
+                shpPolygon.AddAttribute("EasementLayer", !String.IsNullOrWhiteSpace(vm.selectedEasementLayerField) ? feature.Attributes.GetOptionalValue(vm.selectedEasementLayerField)?.ToString() ?? "PROPERTY" : "PROPERTY");
+                shpPolygon.AddAttribute("LotNumber", !String.IsNullOrWhiteSpace(vm.selectedLotNumberField) ? feature.Attributes.GetOptionalValue(vm.selectedLotNumberField)?.ToString() ?? "N/A" : "N/A");
+                shpPolygon.AddAttribute("PlanNumber", !String.IsNullOrWhiteSpace(vm.selectedPlanNumberField) ? feature.Attributes.GetOptionalValue(vm.selectedPlanNumberField)?.ToString() ?? "N/A" : "N/A");
                 // The sequence value passes through THelpers.DoubleValue before it is stored as
                 // text.
-                shpPolygon.AddAttribute("seqNumber", !String.IsNullOrWhiteSpace(vm.selectedSeqNumberField) ? THelpers.DoubleValue(feature.Attributes.GetOptionalValue(vm.selectedSeqNumberField).ToString()).ToString() : "N/A");
+                shpPolygon.AddAttribute("seqNumber", !String.IsNullOrWhiteSpace(vm.selectedSeqNumberField) && feature.Attributes.GetOptionalValue(vm.selectedSeqNumberField)?.ToString() is string seqText ? THelpers.DoubleValue(seqText).ToString() : "N/A");
 
 
             }
