@@ -37,8 +37,10 @@ namespace CYLAVIO.Helpers
 
             TypedValue[] filters =
             {
+                new TypedValue((int)DxfCode.Operator, "<OR"),
                 new TypedValue((int)DxfCode.Start, "LWPOLYLINE"),
                 new TypedValue((int)DxfCode.Start, "POLYLINE"),
+                new TypedValue((int)DxfCode.Operator, "OR>"),
                 new TypedValue((int)DxfCode.Operator, "<OR"),
                 new TypedValue((int)DxfCode.LayerName, "Survey*"),
                 new TypedValue((int)DxfCode.LayerName, "Design*"),
@@ -49,7 +51,7 @@ namespace CYLAVIO.Helpers
             SelectionFilter filter = new SelectionFilter(filters);
             PromptSelectionResult selection = ed.GetSelection(promptOptions, filter);
 
-            if (selection.Status == PromptStatus.Cancel)
+            if (selection.Status != PromptStatus.OK)
             {
                 return;
             }
@@ -63,8 +65,8 @@ namespace CYLAVIO.Helpers
             List<Polyline> plines = new List<Polyline>();
             List<Polyline3d> pl3ds = new List<Polyline3d>();
 
-            // Objects are only sorted into lightweight and 3D lists here. Polylines of other kinds
-            // are dropped.
+            // Objects are sorted into lightweight and 3D lists and stay open in this transaction
+            // while their points are read. Polylines of other kinds are dropped.
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
                 foreach (SelectedObject selectionObject in ss)
@@ -80,14 +82,13 @@ namespace CYLAVIO.Helpers
                             pl3ds.Add(pl3d);
                     }
                 }
+                // The generator dialog only opens when at least one polyline of a handled kind was
+                // picked.
+                if (plines.Count > 0 || pl3ds.Count > 0)
+                {
+                    AddPointsFromPolylinesInPointGroup(plines, pl3ds, pointGroupName);
+                }
                 tr.Commit();
-            }
-
-            // The generator dialog only opens when at least one polyline of a handled kind was
-            // picked.
-            if (plines.Count > 0 || pl3ds.Count > 0)
-            {
-                AddPointsFromPolylinesInPointGroup(plines, pl3ds, pointGroupName);
             }
         }
 
@@ -464,12 +465,12 @@ namespace CYLAVIO.Helpers
                             j++;
                         }
 
-                        // Custom elevation takes priority over max, and max over min. Max and Min
-                        // throw InvalidOperationException when no vertex of the polyline was
-                        // sampled.
+                        // Custom elevation takes priority over max, and max over min. When no
+                        // vertex of the polyline was sampled, Max and Min give 0, which no point
+                        // then uses.
                         double el = isCustomEl ? elevation :
-                            isMaxEl ? elevations.Max() :
-                            isMinEl ? elevations.Min() : 0;
+                            isMaxEl ? elevations.DefaultIfEmpty().Max() :
+                            isMinEl ? elevations.DefaultIfEmpty().Min() : 0;
 
                         foreach (Point3d p3d in dic)
                         {
