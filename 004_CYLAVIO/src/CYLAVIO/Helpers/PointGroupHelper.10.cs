@@ -81,7 +81,7 @@ namespace CYLAVIO.Helpers
 
 
 					double y = Math.Round(pt.PZ, vm.Precision);
-					string z = y.ToString("F" + vm.Precision.ToString());
+					string z = y.ToString("F" + vm.Precision.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 					// Takes exactly Precision digits after the point: 12.347 at precision 2 gives
 					// "12.35" and then "35". At precision 0 there is no point, so IndexOf gives -1
 					// and the substring is empty.
