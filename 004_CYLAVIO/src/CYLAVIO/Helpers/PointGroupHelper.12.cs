@@ -48,9 +48,10 @@ namespace CYLAVIO.Helpers
             using (var process = new Process() { StartInfo = processInfo })
             {
                 process.Start();
+                Task<string> errorTask = process.StandardError.ReadToEndAsync();
 
                 // The loop ends only when the converter closes standard output; standard error is
-                // redirected but never read.
+                // read in the background so the converter never blocks on it.
                 while (!process.StandardOutput.EndOfStream)
                 {
                     if (cancellationToken.IsCancellationRequested)
@@ -68,6 +69,13 @@ namespace CYLAVIO.Helpers
                     {
                         progress.Report(pct);
                     }
+                }
+
+                process.WaitForExit();
+                string errorText = await errorTask;
+                if (process.ExitCode != 0)
+                {
+                    throw new InvalidOperationException("Converter exited with code " + process.ExitCode + ": " + errorText);
                 }
 
                 // The converter leaves its results in this fixed file under the project folder, so
