@@ -81,7 +81,10 @@ namespace CYLAVIO.Helpers
             using (Process exe = new Process())
             {
                 exe.StartInfo = psi;
+                File.Delete(outputPath);
                 exe.Start();
+                // Drain standard error so the converter cannot block on a full pipe.
+                Task<string> errorTask = exe.StandardError.ReadToEndAsync();
 
                 // The loop only checks cancellation between lines, so a converter that stops
                 // printing delays the kill until its next line or its exit.
@@ -100,6 +103,10 @@ namespace CYLAVIO.Helpers
                     if (int.TryParse(line, out int percent))
                         progress.Report(percent);
                 }
+
+                exe.WaitForExit();
+                if (exe.ExitCode != 0 || !File.Exists(outputPath))
+                    return null;
             }
 
             return outputPath;
