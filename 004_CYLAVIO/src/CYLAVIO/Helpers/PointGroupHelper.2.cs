@@ -57,15 +57,15 @@ namespace CYLAVIO.Helpers
                     if (units.Length > 1)
                     {
                         string lannodexName = ((string)units[1].Value).Split('/')[0];
-                        string[] convertFactorArr = ((string)units[1].Value).Split('<');
+                        string[] convertFactorArr = ((string)units[1].Value).Split('/').Last().Split('<');
                         double mt = Convert.ToDouble(convertFactorArr[0]);
                         unitLannodex = new Models.UnitLANNODEX(lannodexName, mt);
                     }
                     else
                     {
-                        // With a single "myunits" entry the factor is 0, which makes the false
-                        // easting and northing division below infinite or NaN.
-                        unitLannodex = new Models.UnitLANNODEX(unitName, 0);
+                        // With a single "myunits" entry the factor comes from the drawing's
+                        // unit info.
+                        unitLannodex = new Models.UnitLANNODEX(unitName, unitLannodex.LANNODEX);
                     }
 
                     Models.Projection start2d = Models.Projection.CreateProjection(unitName);
