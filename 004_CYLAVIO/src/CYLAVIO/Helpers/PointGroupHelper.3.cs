@@ -83,15 +83,15 @@ namespace CYLAVIO.Helpers
                         // Coordinates use the invariant culture, so a decimal point is always '.'
                         // and never collides with the comma separator under a locale that writes
                         // decimal commas. Y0 is written before X0, matching the header order.
-                        string line = point.ID + delimiter +
+                        string line = QuoteCsvField(point.ID, delimiter) + delimiter +
                                       point.Y0.ToString(CultureInfo.InvariantCulture) + delimiter +
                                       point.X0.ToString(CultureInfo.InvariantCulture) + delimiter +
                                       point.Z.ToString(CultureInfo.InvariantCulture) + delimiter +
-                                      point.SurveyDescription;
+                                      QuoteCsvField(point.SurveyDescription, delimiter);
 
                         // When SurveyDescription is empty or null, the trailing separator is
                         // trimmed, so the line ends after the elevation. Separator characters at
-                        // the end of the description itself are stripped as well.
+                        // the end of an unquoted description itself are stripped as well.
                         writer.WriteLine(line.TrimEnd(delimiter.ToCharArray()));
                     }
                 }
@@ -110,6 +110,16 @@ namespace CYLAVIO.Helpers
                     MessageBoxButton.OK,
                     MessageBoxImage.Error);
             }
+        }
+
+        private static string QuoteCsvField(object value, string delimiter)
+        {
+            string text = value == null ? string.Empty : value.ToString();
+            if (delimiter == "," && text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+            {
+                return "\"" + text.Replace("\"", "\"\"") + "\"";
+            }
+            return text;
         }
 
     }
