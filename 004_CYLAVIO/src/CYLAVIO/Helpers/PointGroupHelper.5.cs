@@ -28,7 +28,9 @@ namespace CYLAVIO.Helpers
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Editor ed = doc.Editor;
             SelectionFilter filter = new SelectionFilter(new TypedValue[]
-                { new TypedValue((int)DxfCode.Operator, "<or") });
+                { new TypedValue((int)DxfCode.Operator, "<or"),
+                  new TypedValue((int)DxfCode.Start, "*"),
+                  new TypedValue((int)DxfCode.Operator, "or>") });
             PromptSelectionOptions opts = new PromptSelectionOptions();
             opts.MessageForAdding = $"{Environment.NewLine} Select Entities to import from :  ";
             PromptSelectionResult res = ed.GetSelection(opts, filter);
@@ -122,7 +124,7 @@ namespace CYLAVIO.Helpers
             using (DocumentLock acLckDoc = doc.LockDocument())
             using (Transaction acTrans = db.TransactionManager.StartTransaction())
             {
-                DBDictionary dictionary = (DBDictionary)acTrans.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForWrite);
+                DBDictionary dictionary = (DBDictionary)acTrans.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead);
                 List<TypedValue> lstDbxGroupNames = new List<TypedValue>();
                 dictionary.UpgradeOpen();
                 if (dictionary.Contains(name))
