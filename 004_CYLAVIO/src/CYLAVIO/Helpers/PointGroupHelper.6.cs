@@ -63,7 +63,7 @@ namespace CYLAVIO.Helpers
                     else
                     {
                         Xrecord xRecord = new Xrecord();
-                        xRecord.Data = new ResultBuffer(new TypedValue(1070, pgNumber));
+                        xRecord.Data = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataAsciiString, pgNumber));
                         nod.SetAt(pgEntryName, xRecord);
 
                         // Each new Xrecord is registered with the transaction right after SetAt,
@@ -159,6 +159,14 @@ namespace CYLAVIO.Helpers
                     
                     DBDictionary nod = (DBDictionary)t.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForWrite);
                     
+                    if (nod.Contains(PointGroupSettings.PointGroupEntryName))
+                    {
+                        Xrecord indexRecord = (Xrecord)t.GetObject(nod.GetAt(PointGroupSettings.PointGroupEntryName), OpenMode.ForRead);
+                        if (indexRecord.Data != null)
+                            foreach (TypedValue tv in indexRecord.Data.AsArray())
+                                suffixes.Add(tv.Value.ToString());
+                    }
+
                     foreach (var suffix in suffixes)
                     {
                         var pgSuffix = suffix + PointGroupSettings.PointGroupSuffix;
