@@ -15,10 +15,9 @@ namespace CYLAVIO.Helpers
     public static partial class PointGroupHelper
     {
         /// <summary>
-        /// Reports whether the point blocks are shown. pointGroupName is never read here, so every
-        /// model-space block with a point-group entry in its extension dictionary is checked,
-        /// whatever group it names. If several such blocks differ, the last one visited decides the
-        /// result.
+        /// Reports whether the point blocks are shown. Only model-space blocks whose point-group
+        /// entry in the extension dictionary names pointGroupName are checked. If several such
+        /// blocks differ, the last one visited decides the result.
         /// </summary>
         public static bool checkVisibility(string pointGroupName)
         {
@@ -81,7 +80,9 @@ namespace CYLAVIO.Helpers
                                     // The value is overwritten for each matching block rather than
                                     // combined. The result therefore depends on model-space order
                                     // and not on all blocks agreeing.
-                                    status = entity.Visible;
+                                    Xrecord entry_eed = (Xrecord)acTrans.GetObject(extDictionary.GetAt(pointGroupEntryName), OpenMode.ForRead);
+                                    if (entry_eed.Data != null && entry_eed.Data.AsArray().Any(tv => tv.TypeCode == (int)DxfCode.ExtendedDataAsciiString && pointGroupName.Equals(tv.Value as string)))
+                                        status = entity.Visible;
                                 }
                             }
                         }
@@ -133,7 +134,7 @@ namespace CYLAVIO.Helpers
                     foreach (ObjectId acObjId in acBlkTblRec)
                     {
                         // List all blocks
-                        Entity entity = acTrans.GetObject(acObjId, OpenMode.ForWrite) as Entity;
+                        Entity entity = acTrans.GetObject(acObjId, OpenMode.ForRead) as Entity;
                         BlockReference br = entity as BlockReference;
 
                         //check if br is not null
@@ -221,7 +222,7 @@ namespace CYLAVIO.Helpers
                     foreach (ObjectId acObjId in acBlkTblRec)
                     {
                         // List all blocks
-                        Entity entity = acTrans.GetObject(acObjId, OpenMode.ForWrite) as Entity;
+                        Entity entity = acTrans.GetObject(acObjId, OpenMode.ForRead) as Entity;
                         BlockReference br = entity as BlockReference;
 
                         //check if br is not null
