@@ -108,6 +108,7 @@ namespace CYLAVIO.Helpers
                 scriptProcess.StartInfo = runner;
 
                 bool rc = scriptProcess.Start();
+                scriptProcess.BeginErrorReadLine();
                 // Standard output is read to the end before the process is disposed, so the
                 // converter's whole JSON reply is captured first.
                 string output = scriptProcess.StandardOutput.ReadToEnd();
@@ -285,6 +286,8 @@ namespace CYLAVIO.Helpers
                     progressWindow.updateProgress("Post processing...");
                     var dictionary = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(output);
                     List<TiffPoint> tpts = PointGroupHelper.loadTiffPoints(dictionary, vm.BoundaryId, progressWindow);
+                    List<CogoPoint> dpts = PointGroupHelper.ConvertTiffPointsToCogoPoints(tpts);
+                    bool success = AutoCAD.Mthd_SPDPntGrp_Create(EntryPoint.pgmVM.selectedPointGroup, dpts, PointGroup.PointGroupCreationType.NEW, "");
                 }
 
                 progressWindow.closeProgressBar();
