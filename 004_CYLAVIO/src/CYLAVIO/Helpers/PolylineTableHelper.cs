@@ -41,14 +41,13 @@ namespace CYLAVIO.Helpers
             table.SetColumnWidth(2 * s);
             table.Position = p;
 
-            // Only rows 0 to 4 get explicit heights, so the indexing needs at least three data
-            // entries; fewer rows than five throw here. Rows after 4 keep the 0.5 * s default set
-            // above.
+            // Row 0 is the title and row 1 the header; data rows, where present, keep the 0.5 * s
+            // height set above.
             table.Rows[0].Height = 2 * s;
             table.Rows[1].Height = 1.5 * s;
-            table.Rows[2].Height = 1.5 * s;
-            table.Rows[3].Height = 1.5 * s;
-            table.Rows[4].Height = 1.5 * s;
+            if (table.Rows.Count > 2) table.Rows[2].Height = .5 * s;
+            if (table.Rows.Count > 3) table.Rows[3].Height = .5 * s;
+            if (table.Rows.Count > 4) table.Rows[4].Height = .5 * s;
 
             // Widths scale with tableScale; at s = 2 the table is 9 + 16 + 16 + 22 + 22 + 22 = 107
             // units wide.
