@@ -67,10 +67,13 @@ namespace CYLAVIO.Helpers
                 }
             }
 
-            // Min throws InvalidOperationException if no pixel passed the filter, including images
-            // that are not FIT_FLOAT.
-            minIntensity = xyza.Min();
-            maxIntensity = xyza.Max();
+            // If no pixel passed the filter, including images that are not FIT_FLOAT, the running
+            // values are kept.
+            if (xyza.Count > 0)
+            {
+                minIntensity = xyza.Min();
+                maxIntensity = xyza.Max();
+            }
 
             return (minIntensity, maxIntensity);
         }
@@ -156,13 +159,13 @@ namespace CYLAVIO.Helpers
            double currY = resSizeY / 2;
            for(var y = 0; y < resRows; y++)
            {
-                int currYIndex = (int)Math.Floor(currY / pixelSizeY);
+                int currYIndex = Math.Min((int)Math.Floor(currY / pixelSizeY), pointsArray.Count - 1);
                 for(var x = 0; x < resCols; x++)
                 {
-                    int currXIndex = (int)Math.Floor(currX / pixelSizeX);
+                    int currXIndex = Math.Min((int)Math.Floor(currX / pixelSizeX), pointsArray[currYIndex].Count - 1);
 
                     // The result is in the same row-major order as ResamplePoints(startX, ...), so
-                    // the two lists pair up by index. The index can pass the last row or column
+                    // the two lists pair up by index. The index is held to the last row or column
                     // when a partial last cell is rounded up.
                     res.Add(pointsArray[currYIndex][currXIndex]);
 
@@ -395,8 +398,8 @@ namespace CYLAVIO.Helpers
             var ys = points.Select(p => p.Y).Distinct().OrderBy(y => y).ToList();
 
             // Assume grid is regular: compute X and Y step sizes
-            double xStep = xs.Count > 1 ? Math.Abs(xs[1] - xs[0]) : 0;
-            double yStep = ys.Count > 1 ? Math.Abs(ys[1] - ys[0]) : 0;
+            double xStep = xs.Count > 1 ? Math.Abs(xs[1] - xs[0]) : double.PositiveInfinity;
+            double yStep = ys.Count > 1 ? Math.Abs(ys[1] - ys[0]) : double.PositiveInfinity;
 
             // ToDictionary throws on two points with identical X and Y.
             var pointLookup = points.ToDictionary(p => (p.X, p.Y), p => p);
