@@ -112,9 +112,9 @@ namespace CYLAVIO.Helpers
                     result.AddVertexAt(
                         k,
                         new Point2d(point3.X, point3.Y),
-                        0,
-                        pl.GetStartWidthAt(i1),
-                        pl.GetEndWidthAt(i1)
+                        pl.GetBulgeAt(i1 % pl.NumberOfVertices),
+                        pl.GetStartWidthAt(i1 % pl.NumberOfVertices),
+                        pl.GetEndWidthAt(i1 % pl.NumberOfVertices)
                         );
                     k += 1;
 
@@ -123,7 +123,7 @@ namespace CYLAVIO.Helpers
                 {
                     result.AddVertexAt(k,
                         new Point2d(p2.X, p2.Y),
-                        0,
+                        pl.GetBulgeAt(startIndex2),
                         pl.GetStartWidthAt(startIndex2),
                         pl.GetEndWidthAt(startIndex2)
                         );
@@ -200,19 +200,22 @@ namespace CYLAVIO.Helpers
                             Point3d middle = pl.GetPointAtParameter((startParam2 + startIndex2) / 2);
                             bulge = StraightSegmentsHelper.GetBulge(p2, point2, middle, bulge);
                         }
-                        result.AddVertexAt(idx,
-                            new Point2d(point2.X, point2.Y),
-                            bulge,
-                            pl.GetStartWidthAt(startIndex2),
-                            pl.GetEndWidthAt(startIndex2)
-                            );
-                        idx += 1;
+                        if (endIndex1 <= startIndex2)
+                        {
+                            result.AddVertexAt(idx,
+                                new Point2d(point2.X, point2.Y),
+                                bulge,
+                                pl.GetStartWidthAt(startIndex2),
+                                pl.GetEndWidthAt(startIndex2)
+                                );
+                            idx += 1;
+                        }
                         // A cut point inside a segment takes the widths of the next vertex.
                         result.AddVertexAt(idx,
                             new Point2d(p2.X, p2.Y),
                             0,
-                            pl.GetStartWidthAt(startIndex2 + 1),
-                            pl.GetEndWidthAt(startIndex2 + 1)
+                            pl.GetStartWidthAt((startIndex2 + 1) % pl.NumberOfVertices),
+                            pl.GetEndWidthAt((startIndex2 + 1) % pl.NumberOfVertices)
                             );
                         idx += 1;
                     }
@@ -298,8 +301,8 @@ namespace CYLAVIO.Helpers
                             idx,
                             new Point2d(p1.X, p1.Y),
                             0,
-                            pl.GetStartWidthAt(startIndex1 + 1),
-                            pl.GetEndWidthAt(startIndex1 + 1)
+                            pl.GetStartWidthAt((startIndex1 + 1) % pl.NumberOfVertices),
+                            pl.GetEndWidthAt((startIndex1 + 1) % pl.NumberOfVertices)
                             );
                         idx += 1;
                     }
@@ -327,7 +330,7 @@ namespace CYLAVIO.Helpers
         /// </summary>
         public static double GetBulge(Point3d p1, Point3d p2, Point3d arcMid, double bulge)
         {
-            Point3d middle = new Point3d((p1.X + p2.X) / 2, (p1.Y + p2.Y) / 2, 0);
+            Point3d middle = new Point3d((p1.X + p2.X) / 2, (p1.Y + p2.Y) / 2, (p1.Z + p2.Z) / 2);
             double middleHeight = arcMid.DistanceTo(middle);
             double chord = p1.DistanceTo(p2);
             // The sagitta is the distance from the arc mid point to the chord mid point.
