@@ -99,9 +99,12 @@ namespace CYLAVIO.Helpers
             bool inside = false;
             using (var testLine = new Line(mid, regionCenter))
             {
-                // The ray is stretched past the region's centre by half its length; for example,
-                // mid (0,0) and centre (10,0) give an end at (15,0).
-                testLine.EndPoint = testLine.EndPoint + testLine.Delta * 0.5;
+                // The ray is stretched past the region's centre by the diagonal of the region's
+                // extents, so its end always lies outside the region.
+                var ext = region.GeometricExtents;
+                var reach = ext.MinPoint.DistanceTo(ext.MaxPoint);
+                if (testLine.Delta.Length > 0)
+                    testLine.EndPoint = regionCenter + testLine.Delta.GetNormal() * reach;
 
                 var points = new Point3dCollection();
                 testLine.IntersectWith(region, Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
