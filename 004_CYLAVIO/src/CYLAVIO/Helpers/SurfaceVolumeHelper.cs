@@ -359,7 +359,7 @@ namespace CYLAVIO.Helpers
             List<CoordinateZ> combinedCoordinateDictionary;
 
             // Create coordinates from intersection
-            if (showProgress)
+            if (intersectionPoly != ObjectId.Null)
             {
                 Point3dCollection points = intersectionPoly.GetPointsInPolyline();
                 foreach (Point3d point3d in points)
