@@ -15,7 +15,7 @@ namespace CYLAVIO.Helpers
             double _e2 = e * e;
             // Gaussian mean radius of curvature at the origin; with e = 0 it reduces to a.
             double _ra = a * Math.Sqrt(1 - _e2) / (1 - _e2 * Math.Sin(latitudeOfOrigin) * Math.Sin(latitudeOfOrigin));
-            double _rb = Math.Sqrt(1 + _e2 / (1 - _e2) * Math.Cos(latitudeOfOrigin) * Math.Cos(latitudeOfOrigin));
+            double _rb = Math.Sqrt(1 + _e2 / (1 - _e2) * Math.Pow(Math.Cos(latitudeOfOrigin), 4));
             double _k = Math.Asin(Math.Sin(latitudeOfOrigin) / _rb);
             double _K0 = Math.Log(Math.Tan(Math.PI / 4 + _k / 2)) - _rb * Math.Log(Math.Tan(Math.PI / 4 + latitudeOfOrigin / 2)) + _rb * e / 2 * Math.Log((1 + e * Math.Sin(latitudeOfOrigin)) / (1 - e * Math.Sin(latitudeOfOrigin)));
 
@@ -33,7 +33,7 @@ namespace CYLAVIO.Helpers
 
             double _e2 = e * e;
             double _ra = a * Math.Sqrt(1 - _e2) / (1 - _e2 * Math.Sin(latitudeOfOrigin) * Math.Sin(latitudeOfOrigin));
-            double _rb = Math.Sqrt(1 + _e2 / (1 - _e2) * Math.Cos(latitudeOfOrigin) * Math.Cos(latitudeOfOrigin));
+            double _rb = Math.Sqrt(1 + _e2 / (1 - _e2) * Math.Pow(Math.Cos(latitudeOfOrigin), 4));
             double _k = Math.Asin(Math.Sin(latitudeOfOrigin) / _rb);
             double _K0 = Math.Log(Math.Tan(Math.PI / 4 + _k / 2)) - _rb * Math.Log(Math.Tan(Math.PI / 4 + latitudeOfOrigin / 2)) + _rb * e / 2 * Math.Log((1 + e * Math.Sin(latitudeOfOrigin)) / (1 - e * Math.Sin(latitudeOfOrigin)));
 
@@ -70,7 +70,7 @@ namespace CYLAVIO.Helpers
 
             double _e2 = e * e;
             double _ra = a * Math.Sqrt(1 - _e2) / (1 - _e2 * Math.Sin(latitudeOfOrigin) * Math.Sin(latitudeOfOrigin));
-            double _rb = Math.Sqrt(1 + _e2 / (1 - _e2) * Math.Cos(latitudeOfOrigin) * Math.Cos(latitudeOfOrigin));
+            double _rb = Math.Sqrt(1 + _e2 / (1 - _e2) * Math.Pow(Math.Cos(latitudeOfOrigin), 4));
             double _k = Math.Asin(Math.Sin(latitudeOfOrigin) / _rb);
             double _K0 = Math.Log(Math.Tan(Math.PI / 4 + _k / 2)) - _rb * Math.Log(Math.Tan(Math.PI / 4 + latitudeOfOrigin / 2)) + _rb * e / 2 * Math.Log((1 + e * Math.Sin(latitudeOfOrigin)) / (1 - e * Math.Sin(latitudeOfOrigin)));
 
