@@ -76,10 +76,9 @@ namespace CYLAVIO.Helpers
 
             public int GetHashCode(Point3d p)
             {
-                // Hashing exact coordinates means two points within tolerance can hash
-                // differently; Z is not used.
-                var h = p.X.GetHashCode();
-                return h ^ p.Y.GetHashCode();
+                // A shared hash keeps points within tolerance in the same bucket; Equals decides
+                // the match.
+                return 0;
             }
         }
 
