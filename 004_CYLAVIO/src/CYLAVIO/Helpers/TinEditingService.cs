@@ -685,7 +685,7 @@ namespace CYLAVIO.Helpers
 
                 if (constraintSegments.Count > 0)
                 {
-                    foreach (var segment in constraintSegments)
+                    foreach (var segment in KeepBorderSegments(constraintSegments))
                         polygon.Add(segment, true);
                 }
 
@@ -748,6 +748,25 @@ namespace CYLAVIO.Helpers
             // Refresh the view
             doc.Editor.Regen();
             Application.MainWindow.Focus();
+        }
+
+        // Keeps only the edges that belong to a single face, i.e. the outer border of the faces.
+        private static List<Segment> KeepBorderSegments(List<Segment> segments)
+        {
+            return segments
+                .GroupBy(s => EdgeKey(s))
+                .Where(g => g.Count() == 1)
+                .Select(g => g.First())
+                .ToList();
+        }
+
+        private static (double, double, double, double) EdgeKey(Segment s)
+        {
+            var a = s.GetVertex(0);
+            var b = s.GetVertex(1);
+            return (a.X < b.X || (a.X == b.X && a.Y <= b.Y))
+                ? (a.X, a.Y, b.X, b.Y)
+                : (b.X, b.Y, a.X, a.Y);
         }
     }
 }
