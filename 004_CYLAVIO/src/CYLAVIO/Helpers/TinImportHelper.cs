@@ -56,7 +56,7 @@ namespace CYLAVIO.Helpers
                 psi.FileName = dem2tinPath;
                 // The selected path is wrapped in quotes so a path containing spaces reaches the
                 // converter as one argument; the remaining switches are passed exactly as written.
-                psi.Arguments = $"\"{openFileDialog.FileName}\" - outformat=json5 -export";
+                psi.Arguments = $"\"{openFileDialog.FileName}\" -outformat=json5 -export";
                 psi.RedirectStandardOutput = true;
                 // Output redirection requires UseShellExecute to be false; with the shell enabled,
                 // Start would throw.
