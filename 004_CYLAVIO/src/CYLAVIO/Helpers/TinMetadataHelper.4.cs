@@ -48,6 +48,7 @@ namespace CYLAVIO.Helpers
                     if (gridVertices.TryGetValue((keyX, keyY), out Vertex vertex) == false)
                     {
                         var newVertex = new Vertex(point.X, point.Y);
+                        newVertex.ID = verticesById.Count;
                         newVertex.Z = point.Z;
                         vertex = newVertex;
                         polygon.Add(vertex);
