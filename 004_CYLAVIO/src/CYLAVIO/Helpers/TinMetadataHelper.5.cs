@@ -91,7 +91,7 @@ namespace CYLAVIO.Helpers
 
             // The existing surface names are passed in so the dialog can compare the new name
             // against them.
-            TIN_Settings dialog = new TIN_Settings(vm, PluginData.Geog_CoordSys_Selection, true, tmVM.Surfaces.Select(x => x.SurfaceName).ToList());
+            TIN_Settings dialog = new TIN_Settings(vm, PluginData.Geog_CoordSys_Selection, true, tmVM != null ? tmVM.Surfaces.Select(x => x.SurfaceName).ToList() : new List<string>());
             var result = dialog.ShowDialog();
             if (dialog.ViewModel == null || dialog.ViewModel.userCancelled == true)
                 return;
