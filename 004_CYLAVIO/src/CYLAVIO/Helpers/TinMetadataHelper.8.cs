@@ -172,8 +172,13 @@ public static partial class TinMetadataHelper
             clippedFaces = allFaces;
         }
 
-        // Min and Max throw on an empty sequence, so a boundary that excludes every face throws
+        // Min and Max throw on an empty sequence, so a boundary that excludes every face stops
         // here, before anything is drawn or stored.
+        if (clippedFaces.Count == 0)
+        {
+            acDoc.Editor.WriteMessage($"No triangles lie inside the boundary.{Environment.NewLine}");
+            return (double.NaN, double.NaN);
+        }
         double min = clippedFaces.Min(s => s.MinZ);
         double max = clippedFaces.Max(s => s.MaxZ);
 
