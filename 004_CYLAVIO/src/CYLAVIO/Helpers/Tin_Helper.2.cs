@@ -256,9 +256,14 @@ namespace CYLAVIO.Helpers
             List<ObjectId> existIds = null;
 
             Database blankDb = Drawing_Helper.getBlankDB();
-            // When this lookup succeeds, the method returns an empty list straight away and no
-            // faces are scanned.
-            if (Drawing_Helper.TryFindTinExistingByStyle(blankDb, out (List<string> NamesExist, List<ObjectId> NameIds) nmTpl)) return tinNames_Slopes;
+            // When this lookup succeeds, the method returns the info of the found TINs straight
+            // away and no faces are scanned.
+            if (Drawing_Helper.TryFindTinExistingByStyle(blankDb, out (List<string> NamesExist, List<ObjectId> NameIds) nmTpl))
+            {
+                foreach (ObjectId tinId in nmTpl.NameIds)
+                    tinNames_Slopes.Add(getTinInfo(tinId));
+                return tinNames_Slopes;
+            }
 
             ObjectIdCollection pfaces = Autodesk_Helper.GetPFaces(blankDb);
 
