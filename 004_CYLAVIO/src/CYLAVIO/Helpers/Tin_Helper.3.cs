@@ -39,8 +39,8 @@ namespace CYLAVIO.Helpers
                 else
                 {
                     tinName = (string)xDataValue[1].Value;
-                    x = Convert.ToDouble((string)xDataValue[1].Value);
-                    y = Convert.ToDouble((string)xDataValue[2].Value);
+                    x = Convert.ToDouble((string)xDataValue[2].Value);
+                    y = Convert.ToDouble((string)xDataValue[3].Value);
                 }
             }
 
@@ -64,8 +64,8 @@ namespace CYLAVIO.Helpers
             }
             else
             {
-                return ((string)xDataValue[1].Value, Convert.ToDouble(xDataValue[1].Value),
-                    Convert.ToDouble(xDataValue[2].Value));
+                return ((string)xDataValue[1].Value, Convert.ToDouble(xDataValue[2].Value),
+                    Convert.ToDouble(xDataValue[3].Value));
             }
         }
 
