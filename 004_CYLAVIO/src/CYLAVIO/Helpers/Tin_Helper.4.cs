@@ -39,8 +39,8 @@ namespace CYLAVIO.Helpers
             Editor acEd = acDoc.Editor;
             string tinLayer = vm.TinLayer;
             // Offset added to every vertex elevation: 1.0 when the drawing units are millimetres,
-            // otherwise 25.4.
-            double oneMillimeter = acCurDb.Insunits == UnitsValue.Millimeters ? 1.0 : 25.4;
+            // otherwise 1/25.4.
+            double oneMillimeter = acCurDb.Insunits == UnitsValue.Millimeters ? 1.0 : 1.0 / 25.4;
 
             List<Segment> segs = new List<Segment>();
             List<Vertex> verts = new List<Vertex>();
@@ -99,11 +99,10 @@ namespace CYLAVIO.Helpers
                             // polyline
                             using (Polyline pl = pline.Clone() as Polyline)
                             {
-                                // Steps by two and stops two short of the vertex count, so only
-                                // every other segment is read and the last segments are skipped.
+                                // Every segment between consecutive vertices is read.
                                 // Only the start vertex of each segment is added to verts; segs
                                 // carries both ends.
-                                for (int i = 0; i < pl.NumberOfVertices - 2; i += 2)
+                                for (int i = 0; i < pl.NumberOfVertices - 1; i++)
                                 {
                                     LineSegment3d line = pl.GetLineSegmentAt(i);
 
