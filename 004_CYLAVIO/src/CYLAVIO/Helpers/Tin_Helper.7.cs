@@ -95,6 +95,30 @@ namespace CYLAVIO.Helpers
                     poly.Add(seg, true);
                 }
             }
+            //add boundary: each corner takes its height from the unbounded mesh's triangle it lies on;
+            //corners off the surface are left out
+            IMesh hull = boundary != null && boundary.NumberOfVertices > 2 ? GenerateMesh(vertices, segs, (Polyline)null) : null;
+            if (hull != null)
+            {
+                var faces = new List<CYLAVIO.Models.Topography.TriFace>();
+                foreach (var t in hull.Triangles)
+                {
+                    Vertex a = t.GetVertex(0), b = t.GetVertex(1), c = t.GetVertex(2);
+                    faces.Add(new CYLAVIO.Models.Topography.TriFace(new Point3d(a.X, a.Y, a.Z), new Point3d(b.X, b.Y, b.Z), new Point3d(c.X, c.Y, c.Z)));
+                }
+                var bPts = new List<Vertex>();
+                for (int i = 0; i < boundary.NumberOfVertices; i++)
+                {
+                    Point2d bp = boundary.GetPoint2dAt(i);
+                    var face = faces.Find(f => f.Contains2D(bp));
+                    if (face != null) bPts.Add(new Vertex(bp.X, bp.Y) { Z = face.InterpolateZ(bp.X, bp.Y) });
+                }
+                if (bPts.Count > 2)
+                {
+                    poly.Add(new Contour(bPts, 1, false), false);
+                    constraintOptions.Convex = false;
+                }
+            }
             //create mesh
             QualityOptions qualityOptions = new QualityOptions();
             qualityOptions.SteinerPoints = 1000;
@@ -257,7 +281,8 @@ namespace CYLAVIO.Helpers
             if (bCtr.Count > 0)
             { 
                 Contour ctr = new Contour(bCtr, 1, true);
-                poly.Add(ctr,  true);
+                poly.Add(ctr,  false);
+                constraintOptions.Convex = false;
             }
             //add points
             if (vertices.Count > 0)
