@@ -30,7 +30,7 @@ namespace CYLAVIO.Helpers
 			{
 				foreach (var seg in segs)
 				{
-					polygon.Add(seg);
+					polygon.Add(seg, true);
 				}
 			}
 
@@ -195,7 +195,7 @@ namespace CYLAVIO.Helpers
 				Point3d p0 = new Point3d(v0.X, v0.Y, v0.Z);
 				Point3d p1 = new Point3d(v1.X, v1.Y, v1.Z);
 				Point3d p2 = new Point3d(v2.X, v2.Y, v2.Z);
-				if(p0.Y != p1.Y && p0.Y!=p2.Y && p2.Y==p1.Y)
+				if((p1.X - p0.X) * (p2.Y - p0.Y) - (p2.X - p0.X) * (p1.Y - p0.Y) != 0)
 				{
 					var t = new TriFace(p0, p1, p2);
 					Point3d p = t.getCentroid();
