@@ -53,9 +53,9 @@ namespace CYLAVIO.Helpers
                         continue;
                     if (System.IO.Path.GetFileName(imageDefinition.SourceFileName) == "")
                         continue;
-                    // Only file names are compared, not folders, and the match is by substring.
+                    // Only file names are compared, not folders, ignoring case.
                     // The first matching image in model space wins.
-                    if (System.IO.Path.GetFileName(imageDefinition.SourceFileName).Contains(System.IO.Path.GetFileName(imageFilePath)))
+                    if (string.Equals(System.IO.Path.GetFileName(imageDefinition.SourceFileName), System.IO.Path.GetFileName(imageFilePath), StringComparison.OrdinalIgnoreCase))
                     {
                         rasterImage = acRasObj;
                         break;
@@ -84,11 +84,11 @@ namespace CYLAVIO.Helpers
                 // (100,0) over a width of 200 gives 0.5.
                 var pixeSizeX = col0Vec.X / imageWidth;
                 var pixeSizeY = col0Vec.Y / imageWidth;
-                var rotationX = col1Vec.X / imageHeight;
+                var rotationX = -col1Vec.X / imageHeight;
                 // This is negated so that rows run downward. For example, a Yaxis of (0,50) over a
                 // height of 100 gives -0.5.
                 var rotationY = -col1Vec.Y / imageHeight;
-                var topLeft = origin + (col0Vec * (1 / imageWidth)) + (col1Vec * ((imageHeight - 1) / imageHeight));
+                var topLeft = origin + (col0Vec * (0.5 / imageWidth)) + (col1Vec * ((imageHeight - 0.5) / imageHeight));
                 var easting = topLeft.X;
                 var northing = topLeft.Y;
                 //create file
