@@ -101,9 +101,9 @@ namespace CYLAVIO.Models
                     byte colorId = System.BitConverter.GetBytes(acadcolor)[0];
                     var intColor = Convert.ToInt32(colorId);
 
-                    long Blue = intColor & 0xff;
-                    long Green = (intColor & 0xff00) >> 8;
-                    long Red = intColor >> 16;
+                    long Blue = lyrColor.Blue;
+                    long Green = lyrColor.Green;
+                    long Red = lyrColor.Red;
 
                     // Index 7 takes its own branch; its values are black only when all three
                     // channels are 255.
