@@ -73,7 +73,7 @@ namespace CYLAVIO.Models.ArcShapeFile
                             if (includeTimestamp)
                                 fieldData = myDate.ToString("yyyy-MM-dd HH:mm:ss");
                             else
-                                fieldData = myDate.ToString("yyyy-MM-dd");
+                                fieldData = myDate.ToString("yyyyMMdd");
                             break;
                         case 9:
                             fieldData = fld.Value.ToString().PadRight(fld.Width);
@@ -118,11 +118,11 @@ namespace CYLAVIO.Models.ArcShapeFile
                             }
                             if (fieldData.Contains(dbfDecimalSeparator))
                             {
-                                fieldWidth = fld.Decimals;
+                                fieldWidth = fieldData.Length - fieldData.IndexOf(dbfDecimalSeparator) - dbfDecimalSeparator.Length;
                             }
                             else
                             {
-                                fieldWidth = fieldData.Length - fieldData.IndexOf(dbfDecimalSeparator);
+                                fieldWidth = fld.Decimals;
                             }
                             // A negative result means there are more fractional digits than the
                             // column allows, and the extra digits are cut from the end.
