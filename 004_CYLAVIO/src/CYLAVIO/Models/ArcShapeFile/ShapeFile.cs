@@ -232,7 +232,7 @@ namespace CYLAVIO.Models.ArcShapeFile
                         continue;
                     }
 
-                    // A value that cannot be converted leaves the new field's value unchanged, and
+                    // A value that cannot be converted leaves the new field's value empty, and
                     // the row is still written.
                     try
                     {
@@ -286,6 +286,7 @@ namespace CYLAVIO.Models.ArcShapeFile
                     }
                     catch
                     {
+                        fieldNew.Value = null;
                     }
                 }
                 /// <summary>
