@@ -4,6 +4,7 @@ using OSGeo.OSR;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Threading;
@@ -86,7 +87,7 @@ namespace CYLAVIO.Models.Bing
 
         /// <summary>
         /// Reads exactly six lines in world-file order: scaleX, rotation, rotation, scaleY, X, Y.
-        /// Lines are parsed with the current culture.
+        /// Lines are parsed with the invariant culture.
         /// </summary>
         public static WorldFile readJgwFile(string filePath)
         {
@@ -96,7 +97,7 @@ namespace CYLAVIO.Models.Bing
             {
                 for (int i = 0; i < 6; i += 1)
                 {
-                    fileData.Add(Convert.ToDouble(r.ReadLine()));
+                    fileData.Add(Convert.ToDouble(r.ReadLine(), CultureInfo.InvariantCulture));
                 }
                 r.Close();
             }
