@@ -192,15 +192,15 @@ namespace CYLAVIO.Models.Bing
             // then the x and y of the top-left pixel centre. Reordering breaks georeferencing.
             using (StreamWriter wldfile =  new StreamWriter(filePath))
             {
-                // Formatted with the current culture, so a comma decimal separator can appear in
-                // the file.
-                wldfile.WriteLine(String.Format("{0}", (object)scaleX));
-                wldfile.WriteLine(String.Format("{0}", (object)xOut));
-                wldfile.WriteLine(String.Format("{0}", (object)yOut));
+                // Formatted with the invariant culture, so the decimal separator is always a dot
+                // in the file.
+                wldfile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}", (object)scaleX));
+                wldfile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}", (object)xOut));
+                wldfile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}", (object)yOut));
                 // Negated because image rows run downward while latitude falls toward the south.
-                wldfile.WriteLine(String.Format("{0}", (object)(-scaleY)));
-                wldfile.WriteLine(String.Format("{0}", (object)llx));
-                wldfile.WriteLine(String.Format("{0}", (object)lly));
+                wldfile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}", (object)(-scaleY)));
+                wldfile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}", (object)llx));
+                wldfile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}", (object)lly));
             }
         }
 
