@@ -66,10 +66,9 @@ namespace CYLAVIO.Models
                             // window. Features already processed stay in the lists.
                             return "Cancelled by User";
                         }
-                        // A feature with no geometry makes geom null, so the indexer below throws.
-                        // The catch turns that into the file-error message.
+                        // A feature with no geometry is skipped, but it still counts towards progress.
                         JToken geom = feature["geometry"];
-                        string geomType = Conversions.ToString(geom["type"]);
+                        string geomType = geom == null || geom.Type == JTokenType.Null ? "" : Conversions.ToString(geom["type"]);
                         // Unrecognised geometry types add nothing, but they still count towards
                         // progress.
                         switch (geomType ?? "")
@@ -329,14 +328,14 @@ namespace CYLAVIO.Models
         {
             bool flag = true;
             string FilePath = this.FilePath;
-            // The file is read again here, separately from ReadGeoJSONFile.
-            string fileContents = System.IO.File.ReadAllText(FilePath);
             // DateParseHandling.None keeps date-like strings as strings, so Newtonsoft.Json does
             // not convert them while parsing.
             JsonSerializerSettings settings = new Newtonsoft.Json.JsonSerializerSettings { Converters = new[] { new GeoJSON.Net.Converters.GeometryConverter() }, DateParseHandling = Newtonsoft.Json.DateParseHandling.None };
 
             try
             {
+                // The file is read again here, separately from ReadGeoJSONFile.
+                string fileContents = System.IO.File.ReadAllText(FilePath);
                 // Validation succeeds only if deserializing with GeometryConverter and parsing as
                 // a JObject both succeed. Any exception makes the method return false.
                 var geoInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<IGeoJSONObject>(fileContents, settings);
