@@ -78,7 +78,8 @@ namespace CYLAVIO.Models.Geodetic
             if (projSys == crsPrefix.UTM)
             {
                 projectUTM utm = sEllipsoid.getProjection();
-                LatLon oLL = utm.backwardProject(input, sPrj);
+                // backwardProject takes the projection's own units, so the metres are divided back.
+                LatLon oLL = utm.backwardProject(new projXY(input.X / sPrj.getUnitFactor(), input.Y / sPrj.getUnitFactor()), sPrj);
                 // The point has to be cartesian before the datum shift, because
                 // CartesianPoint.Transform works on XYZ, not on latitude and longitude.
                 CartesianPoint sXyz = TransverseMercatorConverter.ToCartesian(oLL, sEllipsoid);
@@ -117,7 +118,7 @@ namespace CYLAVIO.Models.Geodetic
                     p1.Fifth = sPrj.getLongOrL0();
                     p1.Third = sPrj.getLSP1();
                     p1.Fourth = sPrj.getLSP2();
-                    ProjectionConverter prj = new ProjectionConverter(iEllipsoid, p1);
+                    ProjectionConverter prj = new ProjectionConverter(sEllipsoid, p1);
                     oLL = prj.ToLatLon(input);
                 }
                 CartesianPoint sXyz = TransverseMercatorConverter.ToCartesian(oLL, sEllipsoid);
