@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Globalization;
 using System.Linq;
 
 #endregion // Using Directives
@@ -44,19 +45,19 @@ namespace CYLAVIO.Models.Geodetic
             // Splitting on commas first means a value can never carry a comma, so each number must
             // use a decimal separator other than comma. Null input throws here.
             string[] parts = text.Split(separators);
-            // Parsing follows the current culture, so a value like "-87.5" reads as intended only
-            // where the decimal separator is a period. Surrounding spaces are accepted; an empty
+            // Parsing uses the invariant culture, so a value like "-87.5" reads as intended
+            // whatever the current culture. Surrounding spaces are accepted; an empty
             // field throws FormatException.
-            DX = double.Parse(parts[0]);
-            DY = double.Parse(parts[1]);
-            DZ = double.Parse(parts[2]);
-            RX = double.Parse(parts[3]);
-            RY = double.Parse(parts[4]);
-            RZ = double.Parse(parts[5]);
+            DX = double.Parse(parts[0], CultureInfo.InvariantCulture);
+            DY = double.Parse(parts[1], CultureInfo.InvariantCulture);
+            DZ = double.Parse(parts[2], CultureInfo.InvariantCulture);
+            RX = double.Parse(parts[3], CultureInfo.InvariantCulture);
+            RY = double.Parse(parts[4], CultureInfo.InvariantCulture);
+            RZ = double.Parse(parts[5], CultureInfo.InvariantCulture);
             // Exactly seven fields are read: fewer throws IndexOutOfRangeException, and any extra
             // fields are ignored. For example, "-87,-98,-121,0,0,0,0" gives DX=-87, DY=-98,
             // DZ=-121 and no rotation or scale.
-            SC = double.Parse(parts[6]);
+            SC = double.Parse(parts[6], CultureInfo.InvariantCulture);
         }
 
         /// <summary>
