@@ -223,7 +223,7 @@ namespace CYLAVIO.Models.Geodetic
             // Ignore lots of forward and backward errors for supported projections
             double UsFt = prj.LinearUnit;
             LatLon ll = new LatLon(0, 0);
-            (double lt, double ln) = InverseUtm(Datum.a, Datum.e, prj.LatOrigin, prj.LonOrigin, prj.ScaleFactor, pxy.fx, pxy.fy, prj.FalseEasting*UsFt, prj.FalseNorthing*UsFt);
+            (double lt, double ln) = InverseUtm(Datum.a, Datum.e, prj.LatOrigin, prj.LonOrigin, prj.ScaleFactor, pxy.fx*UsFt, pxy.fy*UsFt, prj.FalseEasting*UsFt, prj.FalseNorthing*UsFt);
             // This stores the projection's origin longitude so that a later getGridScaleFactor
             // call measures from this meridian.
             CentralMeridian = prj.LonOrigin;
