@@ -54,13 +54,11 @@ namespace CYLAVIO.Models.KML
         {
             Teigha.DatabaseServices.Polyline pl = new Teigha.DatabaseServices.Polyline();
 
-            // Only every second entry of points is read, so a collection of 6 points yields
-            // vertices from indices 0, 2 and 4; odd entries are skipped.
-            for (int i = 0; i < points.Count; i += 2)
+            // Every entry of points is read in order and becomes one vertex.
+            for (int i = 0; i < points.Count; i++)
             {
                 Point3d p = points[i];
-                // The vertex index passed is i, which grows by 2, so the first call uses 0 and the
-                // next uses 2 while the polyline then holds only one vertex.
+                // The vertex index passed is i, which matches the number of vertices added so far.
                 pl.AddVertexAt(i, new Point2d(p.X, p.Y), 0, 0, 0);
             }
 
