@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using Teigha.Geometry;
 using Teigha.DatabaseServices;
 using CYLAVIO.Models.Geodetic;
@@ -32,7 +33,7 @@ namespace CYLAVIO.Models.KML
 			for (int i = 0; i < N; i += 1)
 			{
 				string[] ccc = cc[i].Split(',');
-			 	Point3d p = new Point3d(Convert.ToDouble(ccc[0]), Convert.ToDouble(ccc[1]), Convert.ToDouble(ccc[2]));
+			 	Point3d p = new Point3d(Convert.ToDouble(ccc[0], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[1], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[2], CultureInfo.InvariantCulture));
 				vertexColl.Add(p);
 				// The 2D polyline drops Z but keeps the same vertex order and count as vertexColl,
 				// so index i matches in both.
@@ -52,7 +53,7 @@ namespace CYLAVIO.Models.KML
 			for (int i = 0; i < N; i += 1)
 			{
 				string[] ccc = cc[i].Split(',');
-				Point3d p = new Point3d(Convert.ToDouble(ccc[0]), Convert.ToDouble(ccc[1]), Convert.ToDouble(ccc[2]));
+				Point3d p = new Point3d(Convert.ToDouble(ccc[0], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[1], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[2], CultureInfo.InvariantCulture));
 				int ip = vertexColl.Add(p);
 				pline2D.AddVertexAt(i, new Point2d(p.X, p.Y), 0, 0, 0);
 			}
@@ -130,10 +131,10 @@ namespace CYLAVIO.Models.KML
 
 		public void setColorIndex ()
         {
-			// Colours are read as eight hex digits with the first two skipped, e.g. "ff0000ff"
-			// yields "#0000ff"; a null colour maps to index 0.
-			this.lineColorIndex =  (this.lineColor == null  ? 0 :   Convert.ToInt32( GenerateColorIndex ("#" + this.lineColor.Substring(2, 6), 1) ));
-			this.fillColorIndex = (this.polyColor == null ? 0 : Convert.ToInt32( GenerateColorIndex ("#" + this.polyColor.Substring(2, 6), 1) )) ;
+			// Colours are read as eight hex digits in aabbggrr order with alpha skipped, e.g. "ff0000ff"
+			// yields "#ff0000"; a null colour maps to index 0.
+			this.lineColorIndex =  (this.lineColor == null  ? 0 :   Convert.ToInt32( GenerateColorIndex ("#" + this.lineColor.Substring(6, 2) + this.lineColor.Substring(4, 2) + this.lineColor.Substring(2, 2), 1) ));
+			this.fillColorIndex = (this.polyColor == null ? 0 : Convert.ToInt32( GenerateColorIndex ("#" + this.polyColor.Substring(6, 2) + this.polyColor.Substring(4, 2) + this.polyColor.Substring(2, 2), 1) )) ;
 		}
         
     }
