@@ -33,7 +33,7 @@ namespace CYLAVIO.Models
             // Namespace suffixes, for example 4, 8, 12.
             iWKT += 4;
             WKTNode.AttributeName = AttributeName;
-            WKTNode.TagName = AttributeValue.Replace(StringTable.ReadInternedString(31558), "");
+            WKTNode.TagName = AttributeValue?.Replace(StringTable.ReadInternedString(31558), "");
             WKTNode.ParentName = AttributeRetained;
             WKTNode.Children = WKTNodes;
             // The node's Namespace extends the parent's, so it records the path from the root down
