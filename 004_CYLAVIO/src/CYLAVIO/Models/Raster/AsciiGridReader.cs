@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 namespace CYLAVIO.Models.Raster
 {
@@ -31,10 +32,10 @@ namespace CYLAVIO.Models.Raster
                 // ヘッダー情報の取得
                 NCols = int.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]);
                 NRows = int.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]);
-                XllCorner = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]);
-                YllCorner = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]);
-                CellSize = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]);
-                NoDataValue = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]);
+                XllCorner = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
+                YllCorner = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
+                CellSize = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
+                NoDataValue = double.Parse(sr.ReadLine().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
 
                 // グリッドサイズの検証（各セルはファイル内で少なくとも1文字を占める）
                 if (NRows < 0 || NCols < 0 || (long)NRows * NCols > sr.BaseStream.Length)
@@ -55,7 +56,7 @@ namespace CYLAVIO.Models.Raster
                     {
                         // The no-data marker is stored as an ordinary z value and is not filtered
                         // out here.
-                        double z = double.Parse(values[j]);
+                        double z = double.Parse(values[j], CultureInfo.InvariantCulture);
                         double x = XllCorner + (j * CellSize);
                         // Row 0 is the top row of the file (the northern edge), so y counts down
                         // from the top. With NRows 100, YllCorner 500 and CellSize 2, row 0 gets y
