@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -66,18 +67,18 @@ namespace CYLAVIO.Models.Raster
                 sw.WriteLine($"ncols {nCols}");
                 sw.WriteLine($"nrows {nRows}");
                 // The corner is the lowest point coordinate itself, not shifted by half a cell.
-                sw.WriteLine($"xllcorner {originX}");
-                sw.WriteLine($"yllcorner {originY}");
-                sw.WriteLine($"cellsize {this.cellSize}");
-                sw.WriteLine($"NODATA_value {this.nodataValue}");
+                sw.WriteLine($"xllcorner {originX.ToString(CultureInfo.InvariantCulture)}");
+                sw.WriteLine($"yllcorner {originY.ToString(CultureInfo.InvariantCulture)}");
+                sw.WriteLine($"cellsize {this.cellSize.ToString(CultureInfo.InvariantCulture)}");
+                sw.WriteLine($"NODATA_value {this.nodataValue.ToString(CultureInfo.InvariantCulture)}");
 
                 for (int r = 0; r < nRows; r++)
                 {
                     for (int c = 0; c < nCols; c++)
                     {
-                        // Values are written in the current culture's format and separated by
+                        // Values are written in the invariant culture's format and separated by
                         // single spaces with no trailing space.
-                        sw.Write(grid[r, c] + (c < nCols - 1 ? " " : ""));
+                        sw.Write(grid[r, c].ToString(CultureInfo.InvariantCulture) + (c < nCols - 1 ? " " : ""));
                     }
                     sw.WriteLine();
                 }
