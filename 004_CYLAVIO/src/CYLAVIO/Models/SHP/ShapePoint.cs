@@ -41,7 +41,7 @@ namespace CYLAVIO.Models.SHP
 
         public void setZ(double z)
         {
-            this.Z = this.elevation;
+            this.Z = z;
         }
     }
 }
