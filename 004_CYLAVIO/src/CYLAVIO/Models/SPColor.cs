@@ -188,9 +188,9 @@ namespace CYLAVIO.Models
             byte r;
             byte g;
             byte b;
-            // Only colours whose method code equals 0xc3 use the true RGB components, or white for
-            // ByLayer and ByBlock.
-            if (Convert.ToInt16(clr.ColorMethod) == 0xc3)
+            // Index colours (method code 0xc3) and true colours use their RGB components, and
+            // ByLayer and ByBlock give white.
+            if (Convert.ToInt16(clr.ColorMethod) == 0xc3 || clr.IsByColor || clr.IsByLayer || clr.IsByBlock)
             {
                 if (clr.IsByLayer)
                 {
