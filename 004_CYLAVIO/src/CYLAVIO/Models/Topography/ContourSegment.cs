@@ -64,10 +64,8 @@ namespace CYLAVIO.Models.Topography
                 ePoint = new Point2d(points[lastEdge.EndIndex].X, points[lastEdge.EndIndex].Y);
                 minZ = points[lastEdge.StartIndex].Z;
                 maxZ = points[lastEdge.EndIndex].Z;
-                // An endpoint lying exactly on z is shifted 2000 below it, so that the division
-                // further down does not produce a zero ratio.
-                minZ = Math.Abs(minZ - this.z) == 0 ? minZ - 2000 : minZ;
-                maxZ = Math.Abs(maxZ - this.z) == 0 ? maxZ - 2000 : maxZ;
+                // An endpoint lying exactly on z gives a ratio of 0 or 1 in the division further
+                // down, which places the point on that endpoint.
                 if (minZ == maxZ)
                 {
                     Vector2d dir = sPoint.GetVectorTo(ePoint);
@@ -85,6 +83,8 @@ namespace CYLAVIO.Models.Topography
                     pl.AddVertexAt(pl.NumberOfVertices, pp, 0, 0, 0);
                 }
             }
+            for (int k = isClosed ? 0 : 1; k < edges.Count; k++)
+                pl.AddVertexAt(pl.NumberOfVertices, getInterpolatedPointOnEdge(edges[k], this.z), 0, 0, 0);
             return pl;
         }
 
@@ -211,9 +211,11 @@ namespace CYLAVIO.Models.Topography
                         if (pnts.Count > 0)
                         {
                             var iPnt = pnts[0];
-                            // GetZ interpolates on X alone. The height is undefined when line1 is
-                            // vertical in plan, because the X difference is then zero.
-                            var d3 = GetZ(iPnt.X, line1);
+                            // The height is interpolated on line1's wider plan axis, so a line1
+                            // vertical in plan is interpolated on Y.
+                            var d3 = Math.Abs(line1.EndPoint.X - line1.StartPoint.X) >= Math.Abs(line1.EndPoint.Y - line1.StartPoint.Y)
+                                ? GetZ(iPnt.X, line1)
+                                : line1.StartPoint.Z + (line1.EndPoint.Z - line1.StartPoint.Z) * (iPnt.Y - line1.StartPoint.Y) / (line1.EndPoint.Y - line1.StartPoint.Y);
                             var newLocaction = new Edge2();
                             newLocaction.s = intersectedPoint;
                             newLocaction.e = new Point3d(iPnt.X, iPnt.Y, d3);
