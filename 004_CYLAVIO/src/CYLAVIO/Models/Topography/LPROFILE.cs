@@ -312,7 +312,7 @@ public class LPROFILE
 
     /// <summary>
     /// Interpolates Z by extending a line from vertex A through p to meet edge BC in plan, taking Z
-    /// along BC at that meet, then along A to that meet at p.X.
+    /// along BC at that meet, then along A to that meet at p, each on its wider plan axis.
     /// </summary>
     public double getZ(EleTri tri, Teigha.Geometry.Point3d p)
     {
@@ -346,12 +346,16 @@ public class LPROFILE
 
             ln2.StartPoint = B;
             ln2.EndPoint = C;
-            var z2 = GetZ(oPt.X, ln2.StartPoint.X, ln2.EndPoint.X, ln2.StartPoint.Z, ln2.EndPoint.Z);
+            var z2 = Math.Abs(ln2.EndPoint.X - ln2.StartPoint.X) >= Math.Abs(ln2.EndPoint.Y - ln2.StartPoint.Y)
+                ? GetZ(oPt.X, ln2.StartPoint.X, ln2.EndPoint.X, ln2.StartPoint.Z, ln2.EndPoint.Z)
+                : GetZ(oPt.Y, ln2.StartPoint.Y, ln2.EndPoint.Y, ln2.StartPoint.Z, ln2.EndPoint.Z);
 
 
             using (var ln3 = new Line(A, new Point3d(oPt.X, oPt.Y, z2)))
             {
-                var z = GetZ(p.X, ln3.StartPoint.X, ln3.EndPoint.X, ln3.StartPoint.Z, ln3.EndPoint.Z);
+                var z = Math.Abs(ln3.EndPoint.X - ln3.StartPoint.X) >= Math.Abs(ln3.EndPoint.Y - ln3.StartPoint.Y)
+                    ? GetZ(p.X, ln3.StartPoint.X, ln3.EndPoint.X, ln3.StartPoint.Z, ln3.EndPoint.Z)
+                    : GetZ(p.Y, ln3.StartPoint.Y, ln3.EndPoint.Y, ln3.StartPoint.Z, ln3.EndPoint.Z);
                 return z;
             }
         }
@@ -359,7 +363,7 @@ public class LPROFILE
 
 
     /// <summary>
-    /// Linear interpolation on X only; when x1 equals x2 and x equals x1 the factor is 0/0 and z1
+    /// Linear interpolation on a single plan coordinate; when x1 equals x2 and x equals x1 the factor is 0/0 and z1
     /// is returned, while a non-zero numerator gives infinity, which callers reject.
     /// </summary>
     public double GetZ(double x, double x1, double x2, double z1, double z2)
