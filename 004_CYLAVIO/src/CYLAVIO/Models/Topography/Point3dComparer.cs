@@ -38,10 +38,9 @@ namespace CYLAVIO.Models.Topography
             d = pnt.Z;
             int zHash = d.GetHashCode();
 
-            // Equal points within tolerance can hash differently, since each coordinate is hashed
-            // exactly; sets and dictionaries using this comparer may then keep near-duplicates
-            // apart.
-            return xHash ^ yHash ^ zHash;
+            // Points equal within tolerance may differ in each exact coordinate hash, so a
+            // constant is returned; lookups stay correct but grow linear with the count of points.
+            return 0;
         }
     }
 
