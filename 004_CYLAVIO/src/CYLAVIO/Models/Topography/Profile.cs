@@ -126,10 +126,9 @@ namespace CYLAVIO.Models.Topography
             double lastRd = prfpoints.First().RadialDistance;
             
 
-            // Steps by two, so this gives one label per pair of consecutive intervals. With
-            // distances 0, 5, 10, 15 it gives (2.5, 5) and (10, 10), and the label sits at the
-            // midpoint.
-            for (int i = 1; i < prfpoints.Count; i += 2)
+            // Gives one label per interval between consecutive points. With distances 0, 5, 10,
+            // 15 it gives (2.5, 5), (7.5, 5) and (12.5, 5), and the label sits at the midpoint.
+            for (int i = 1; i < prfpoints.Count; i++)
             {
                 double currentRd = prfpoints[i].RadialDistance;
                 double currentDist = currentRd - lastRd;
@@ -150,9 +149,9 @@ namespace CYLAVIO.Models.Topography
             double lastRd = prfpoints.First().RadialDistance;
 
 
-            // Takes every second point from index 2. With points at 0, 10, 20 and heights 100,
-            // 100, 102 it gives a slope of 2% labelled at x = 10.
-            for (int i = 2; i < prfpoints.Count; i += 2)
+            // Takes each pair of consecutive points. With points at 0, 10, 20 and heights 100,
+            // 100, 102 it gives 0% labelled at x = 5 and 20% labelled at x = 15.
+            for (int i = 1; i < prfpoints.Count; i++)
             {
                 double currentRd = prfpoints[i].RadialDistance;
                 double currentZ = prfpoints[i].Height;
@@ -284,9 +283,9 @@ namespace CYLAVIO.Models.Topography
                 currentRD += intv;
             }
 
-            // Appends the resampled points to the originals instead of replacing them, so the list
-            // holds both sets and is no longer sorted. With minRD 0, maxRD 10 and intv 5, three
-            // points are added at 0, 5 and 10.
+            // Replaces the original points, so only the resampled points remain. With minRD 0,
+            // maxRD 10 and intv 5, the points are at 0, 5 and 10.
+            prfpoints = new List<profilePoint>();
             prfpoints.AddRange(newPoints);
         }
 
