@@ -6,6 +6,7 @@ using CYLAVIO.Enums;
 using System.Xml.Linq;
 using System.Drawing;
 using System.IO;
+using System.Globalization;
 using Singletons;
 
 namespace CYLAVIO.Models.Topography
@@ -120,7 +121,7 @@ namespace CYLAVIO.Models.Topography
         public void InitializeDefaults()
         {
             // ColorTranslator.ToWin32 packs the colour as 0x00BBGGRR. White is 0x00FFFFFF, so bkgr
-            // is 16777215, and that number goes into two default entries below.
+            // is 16777215.
             int bkgr =System.Drawing.ColorTranslator.ToWin32( System.Drawing.Color.White);
 
             // Every value below is read back through Session.Read_TypeSet, so the file must hold
@@ -162,8 +163,8 @@ namespace CYLAVIO.Models.Topography
                     new XElement(StringTable.ReadInternedString(96040), StringTable.ReadInternedString(24639)),
                     new XElement(StringTable.ReadInternedString(98290), StringTable.ReadInternedString(58192)),
                     new XElement(StringTable.ReadInternedString(96155), StringTable.ReadInternedString(29082)),
-                    new XElement(StringTable.ReadInternedString(98309), (double)bkgr),
-                    new XElement(StringTable.ReadInternedString(96207), bkgr.ToString()),
+                    new XElement(StringTable.ReadInternedString(98309), ResourceConstants.ReadDouble(156624)),
+                    new XElement(StringTable.ReadInternedString(96207), ResourceConstants.ReadDouble(156632)),
                     new XElement(StringTable.ReadInternedString(98334), StringTable.ReadInternedString(109242)),
                     new XElement(StringTable.ReadInternedString(98359), StringTable.ReadInternedString(163554)),
                     new XElement(StringTable.ReadInternedString(98386), StringTable.ReadInternedString(163547)),
@@ -199,71 +200,68 @@ namespace CYLAVIO.Models.Topography
             // missing or malformed value throws, and every property after it stays unset.
             Title_Enabled = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97749)));
             TitleLayer = Session.Read_TypeSet(StringTable.ReadInternedString(97713));
-            // double.Parse and int.Parse here use the current culture. If a value was stored with
-            // a decimal point, parsing can fail, or read a different number, on a machine whose
-            // decimal separator is a comma.
-            TitleTH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97734)));
+            // double.Parse here uses the invariant culture, so a value stored with a decimal point
+            // reads the same on every machine. int.Parse uses the current culture.
+            TitleTH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97734)), CultureInfo.InvariantCulture);
             // Only an exact, case-sensitive match of the stored text to this one string selects
             // the first enum value. Any other text, including an unknown one, falls through to the
             // second value, so a bad file entry never throws here.
             titleLocation = (TitleLocation)(Session.Read_TypeSet(StringTable.ReadInternedString(95819)) == StringTable.ReadInternedString(36583) ? ResourceConstants.ReadInt32(156408) : ResourceConstants.ReadInt32(156404));
             BorderLayer = Session.Read_TypeSet(StringTable.ReadInternedString(97776));
             ProfileLineLayer = Session.Read_TypeSet(StringTable.ReadInternedString(97799));
-            ProfileLineThickness = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97832)));
+            ProfileLineThickness = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97832)), CultureInfo.InvariantCulture);
             HGRID_Enabled = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97873)));
             VGRID_Enabled = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97952)));
             HGRID_Layer = Session.Read_TypeSet(StringTable.ReadInternedString(97900));
             VGRID_Layer = Session.Read_TypeSet(StringTable.ReadInternedString(97979));
-            HGRID_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97923)));
-            VGRID_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98025)));
+            HGRID_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97923)), CultureInfo.InvariantCulture);
+            VGRID_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98025)), CultureInfo.InvariantCulture);
             // Same rule as titleLocation: an exact match gives one VGridStyle, and any other text
             // gives the other.
             VGRID_Style = (VGridStyle)(Session.Read_TypeSet(StringTable.ReadInternedString(98002)) == StringTable.ReadInternedString(96488) ? ResourceConstants.ReadInt32(156416) : ResourceConstants.ReadInt32(156412));
-            VTickSize = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98054)));
+            VTickSize = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98054)), CultureInfo.InvariantCulture);
             VertAxisLabel = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98073)));
-            VLabel_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(95734)));
-            VLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(95765)));
+            VLabel_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(95734)), CultureInfo.InvariantCulture);
+            VLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(95765)), CultureInfo.InvariantCulture);
             VLabelLayer = Session.Read_TypeSet(StringTable.ReadInternedString(98100));
             HorizAxisLabel = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98123)));
             ShowDataTable = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98152)));
             HLabelLayer = Session.Read_TypeSet(StringTable.ReadInternedString(98179));
             // The same key is read again further down. Both assignments store the same text, so
             // the second one only raises PropertyChanged a second time.
-            HLabel_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98202)));
-            HLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98233)));
-            HTickSize = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98252)));
+            HLabel_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98202)), CultureInfo.InvariantCulture);
+            HLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98233)), CultureInfo.InvariantCulture);
+            HTickSize = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98252)), CultureInfo.InvariantCulture);
             HLabelNOD = int.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98271)));
             ChainageFormat = Session.Read_TypeSet(StringTable.ReadInternedString(96040));
-            HLabel_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98202)));
-            RowHeight = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98290)));
+            HLabel_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98202)), CultureInfo.InvariantCulture);
+            RowHeight = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98290)), CultureInfo.InvariantCulture);
             showRDLabels = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98334)));
             RDLabel_Layer = Session.Read_TypeSet(StringTable.ReadInternedString(98359));
-            RDLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98386)));
+            RDLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98386)), CultureInfo.InvariantCulture);
             RDLabelIndex = int.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98407)));
             showElevationLabels = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98432)));
             ElevationLabel_Layer = Session.Read_TypeSet(StringTable.ReadInternedString(98471));
-            ElevationLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98512)));
+            ElevationLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98512)), CultureInfo.InvariantCulture);
             ElevationLabelIndex = int.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98547)));
             showIntDist = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98586)));
             IntDistLabelIndex = int.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98609)));
             IntDistLabelLayer = Session.Read_TypeSet(StringTable.ReadInternedString(98644));
-            IntDistLabelTH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98679)));
+            IntDistLabelTH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98679)), CultureInfo.InvariantCulture);
             showSlope = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98708)));
             slopeLabelIndex = int.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98727)));
             SlopeLabel_Layer = Session.Read_TypeSet(StringTable.ReadInternedString(98758));
-            SlopeLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98791)));
-            VerticalScale = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(96155)));
-            // This key was written as (double)bkgr, so on a fresh file it holds 16777215 (see
-            // bkgr). XElement stores doubles in invariant format, so the text is "16777215" and
-            // double.Parse reads it back as 16777215.0.
-            VerticalExag = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98309)));
-            // This key was written as bkgr.ToString(), so on a fresh file it also yields
-            // 16777215.0. The two keys above store the same number in two different ways.
-            annoScale = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(96207)));
-            LeftPadding = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98818)));
-            RightPadding = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98841)));
-            AboveMaxElevation = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98901)));
-            BelowDatum = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98866)));
+            SlopeLabel_TH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98791)), CultureInfo.InvariantCulture);
+            VerticalScale = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(96155)), CultureInfo.InvariantCulture);
+            // On a fresh file this key holds the same constant that Defaults uses for
+            // VerticalExag. XElement stores doubles in invariant format.
+            VerticalExag = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98309)), CultureInfo.InvariantCulture);
+            // On a fresh file this key holds the same constant that Defaults uses for annoScale.
+            annoScale = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(96207)), CultureInfo.InvariantCulture);
+            LeftPadding = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98818)), CultureInfo.InvariantCulture);
+            RightPadding = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98841)), CultureInfo.InvariantCulture);
+            AboveMaxElevation = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98901)), CultureInfo.InvariantCulture);
+            BelowDatum = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98866)), CultureInfo.InvariantCulture);
             // The option lists are assigned after all the values. On an instance built by the
             // parameterless constructor, these lists are still null while the values above are
             // being set. Views bound to both the list and the selected value get the list last.
@@ -319,8 +317,8 @@ namespace CYLAVIO.Models.Topography
             ChainageFormat = StringTable.ReadInternedString(24639);
             RowHeight = ResourceConstants.ReadDouble(156608);
             // VerticalScale, VerticalExag and annoScale come from constants here. In
-            // InitializeDefaults, the last two come from the two keys seeded with bkgr, so the two
-            // default paths can give different values.
+            // InitializeDefaults, the last two come from two keys seeded with these same constants,
+            // so on a fresh file both default paths give the same values.
             VerticalScale = ResourceConstants.ReadDouble(156616);
             VerticalExag = ResourceConstants.ReadDouble(156624);
             annoScale = ResourceConstants.ReadDouble(156632);
