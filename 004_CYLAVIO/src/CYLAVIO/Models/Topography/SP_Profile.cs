@@ -68,7 +68,7 @@ namespace CYLAVIO.Models.Topography
         {
             // The loop needs a positive interval. With zero or a negative interval the position
             // never passes profileLength and the loop does not end.
-            offElvs.Clear();
+            var samples = new List<offElv>();
             double position;
 
             // Samples run from 0 in steps of interval. For example, profileLength 10 and interval
@@ -76,13 +76,15 @@ namespace CYLAVIO.Models.Topography
             for (position = 0; position <= profileLength; position += interval)
             {
                 double elevation = InterpolateElevation(position);
-                offElvs.Add(new offElv(position, elevation));
+                samples.Add(new offElv(position, elevation));
             }
             // Add length of the profile
             position = InterpolateElevation(profileLength);
             // The end sample is always appended, so when profileLength is an exact multiple of
             // interval the last offset appears twice.
-            offElvs.Add(new offElv(profileLength, position));
+            samples.Add(new offElv(profileLength, position));
+            offElvs.Clear();
+            offElvs.AddRange(samples);
         }
         /// <summary>
         /// Lineair interpoleer offset/elevation pairs (based on RD)
