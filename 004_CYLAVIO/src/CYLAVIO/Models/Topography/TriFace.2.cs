@@ -72,7 +72,7 @@ namespace CYLAVIO.Models.Topography
             // end points are raised.
             this.length = new Point2d(sp.X, sp.Y).GetDistanceTo(new Point2d(ep.X, ep.Y));
             this.center = new Point3d((sp.X + ep.X) / 2, (sp.Y + ep.Y) / 2, 0.0);
-            Vector3d toCenter = sp.GetVectorTo(this.center);
+            Vector3d toCenter = sp.GetVectorTo(new Point3d(this.center.X, this.center.Y, sp.Z));
             this.leftOff = toCenter.Length;
             this.rightOff = this.length - this.leftOff;
             // chainage is never set in this constructor, so it is still 0 and totalOff always
