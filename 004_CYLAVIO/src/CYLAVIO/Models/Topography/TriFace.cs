@@ -373,8 +373,8 @@ namespace CYLAVIO.Models.Topography
         }
 
         /// <summary>
-        /// Lookup uses exact Point3d equality. If one vertex is missing, the indices set before it
-        /// keep their new values and the rest keep their old ones.
+        /// Lookup uses exact Point3d equality. If one vertex is missing, the lookup's exception is
+        /// passed on to the caller.
         /// </summary>
         public void setIndices(System.Collections.Concurrent.ConcurrentDictionary<Teigha.Geometry.Point3d, int> hs)
         {
@@ -386,6 +386,7 @@ namespace CYLAVIO.Models.Topography
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
 
