@@ -75,9 +75,9 @@ namespace CYLAVIO.Models.Topography
                     along = toCr.Length;
                     pl = toCr.GetPointAtDist(toCr.Length);
                     slopeAt = getSlopeCrosOff(triang, new Point2d(pl.X, pl.Y));
-                    // Unlike the loop, this check rejects only -1, so -2 and 9999 can still be
+                    // Like the loop, this check rejects -1, -2 and 9999, so none of them is
                     // added here.
-                    if (slopeAt != -1)
+                    if (slopeAt != -1 && slopeAt != -2 && slopeAt != 9999)
                     {
                         offElv oEnd = new offElv(axisLen - along, slopeAt);
                         oEnd.setXY(pl.X, pl.Y);
@@ -88,7 +88,7 @@ namespace CYLAVIO.Models.Topography
                     along = toCr.Length / 2;
                     pl = toCr.GetPointAtDist(along);
                     slopeAt = getSlopeCrosOff(triang, new Point2d(pl.X, pl.Y));
-                    if (slopeAt != -1)
+                    if (slopeAt != -1 && slopeAt != -2 && slopeAt != 9999)
                     {
                         offElv oMid = new offElv(axisLen - along, slopeAt);
                         oMid.setXY(pl.X, pl.Y);
@@ -99,7 +99,7 @@ namespace CYLAVIO.Models.Topography
                     along = 0;
                     pl = toCr.GetPointAtDist(along);
                     slopeAt = getSlopeCrosOff(triang, new Point2d(pl.X, pl.Y));
-                    if (slopeAt != -1)
+                    if (slopeAt != -1 && slopeAt != -2 && slopeAt != 9999)
                     {
                         offElv oStart = new offElv(axisLen - along, slopeAt);
                         oStart.setXY(pl.X, pl.Y);
