@@ -116,7 +116,7 @@ namespace CYLAVIO.Models.Topography
                     Point3d pt_at = line.GetPointAtParameter(line.EndParam);
                     double elev_at = this.getTriangleForPoint(triang, new Point2d(pt_at.X, pt_at.Y));
 
-                    if (elev_at != Constants.ELEV_UNDEFINED)
+                    if (elev_at != Constants.ELEV_UNDEFINED && elev_at != Constants.ELEV_INVALID && elev_at != Constants.ELEV_NODATA)
                     {
                         offElv end_point = new offElv(xsec_length - line_position_acc, elev_at);
                         end_point.setXY(pt_at.X, pt_at.Y);
@@ -130,7 +130,7 @@ namespace CYLAVIO.Models.Topography
                     pt_at = line.GetPointAtParameter(line_position_acc);
                     elev_at = this.getTriangleForPoint(triang, new Point2d(pt_at.X, pt_at.Y));
 
-                    if (elev_at != Constants.ELEV_UNDEFINED)
+                    if (elev_at != Constants.ELEV_UNDEFINED && elev_at != Constants.ELEV_INVALID && elev_at != Constants.ELEV_NODATA)
                     {
                         offElv mid_point = new offElv(xsec_length - line_position_acc, elev_at);
                         mid_point.setXY(pt_at.X, pt_at.Y);
@@ -142,7 +142,7 @@ namespace CYLAVIO.Models.Topography
                     pt_at = line.GetPointAtParameter(line_position_acc);
                     elev_at = this.getTriangleForPoint(triang, new Point2d(pt_at.X, pt_at.Y));
 
-                    if (elev_at != Constants.ELEV_UNDEFINED)
+                    if (elev_at != Constants.ELEV_UNDEFINED && elev_at != Constants.ELEV_INVALID && elev_at != Constants.ELEV_NODATA)
                     {
                         offElv start_point = new offElv(xsec_length - line_position_acc, elev_at);
                         start_point.setXY(pt_at.X, pt_at.Y);
@@ -163,13 +163,13 @@ namespace CYLAVIO.Models.Topography
                 if (this.alluvium_ant_xsecs.Count > 0)
                 {
                     // Sorting by elevation first means the grouping below keeps, for each
-                    // elevation, the pair that came first in collection order. Pairs sharing an
-                    // elevation collapse to one, whatever their offsets.
+                    // offset and elevation, the pair that came first in collection order. Pairs
+                    // sharing both offset and elevation collapse to one.
                     this.alluvium_ant_xsecs = this.alluvium_ant_xsecs.OrderBy(o => o.elev).ToList();
 
                     this.alluvium_ant_xsecs = this.alluvium_ant_xsecs
        
-        .GroupBy(obj => obj.elev)  // Group by elevation
+        .GroupBy(obj => new { obj.offset, obj.elev })  // Group by offset and elevation
         .Select(group => group.First())  // Select the first item in each group
         .ToList();
                 }
