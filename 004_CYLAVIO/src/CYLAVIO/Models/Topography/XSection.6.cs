@@ -166,9 +166,9 @@ namespace CYLAVIO.Models.Topography
 
 
             Point3dCollection point3DCollection = new Point3dCollection();
-            // OnBothOperands reports only hits within both segments. With no hit, pk stays at the
-            // origin.
-            line.IntersectWith(line2, Intersect.OnBothOperands, point3DCollection, IntPtr.Zero, IntPtr.Zero);
+            // ExtendThis extends the ray from vertex 1 past p but keeps the edge bounded. With no
+            // hit, pk stays at the origin.
+            line.IntersectWith(line2, Intersect.ExtendThis, point3DCollection, IntPtr.Zero, IntPtr.Zero);
             Point3d pk = new Point3d();
             if (point3DCollection.Count > 0)
             {
@@ -205,7 +205,7 @@ namespace CYLAVIO.Models.Topography
 
 
             Point3dCollection point3DCollection = new Point3dCollection();
-            line.IntersectWith(line2, Intersect.OnBothOperands, point3DCollection, IntPtr.Zero, IntPtr.Zero);
+            line.IntersectWith(line2, Intersect.ExtendThis, point3DCollection, IntPtr.Zero, IntPtr.Zero);
             Point3d pk = new Point3d();
             if (point3DCollection.Count > 0)
             {
