@@ -76,9 +76,9 @@ namespace CYLAVIO.Models
                     // differs from the next start by any rounding adds no vertex.
                     if (baseliner1.EndPnt.x == bsls1.StartPnt.x && baseliner1.EndPnt.y == bsls1.StartPnt.y)
                     {
-                        // Insert index i, not the vertex count, decides where each matched end
+                        // The vertex count, not index i, decides where each matched end
                         // lands in the polyline.
-                        p.AddVertexAt(i, new Point2d(baseliner1.EndPnt.x, baseliner1.EndPnt.y), 0, 0, 0);
+                        p.AddVertexAt(p.NumberOfVertices, new Point2d(baseliner1.EndPnt.x, baseliner1.EndPnt.y), 0, 0, 0);
                         break;
                     }
                 }
@@ -195,7 +195,7 @@ namespace CYLAVIO.Models
             }
             else if (deltax < 0 & deltay < 0)
             {
-                slope = Math.PI - (deltay / deltax);
+                slope = deltay / deltax;
                 psin = Math.Abs(Math.Atan(slope)) + 3.14;
                 pslope = psin - (1.57);
             }
