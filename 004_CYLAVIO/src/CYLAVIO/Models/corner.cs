@@ -40,7 +40,8 @@ namespace CYLAVIO.Models
                 return;
                 }
             // Both calls read pt1 and pt2 as well as pointOfIntersection, so those points must
-            // already hold the segment ends at the corner.
+            // already hold the far segment ends.
+            setpt1pt2();
             setDxDySign();
             halfAngle = getExactHalfAngle();
             }
@@ -150,15 +151,15 @@ namespace CYLAVIO.Models
             // IsEqualTo compares within the default Teigha tolerance, so an endpoint that nearly
             // touches the corner still counts as the corner point.
             if (point.IsEqualTo(pointOfIntersection))
-                pt1 = line1.StartPoint;
-            else
                 pt1 = line1.EndPoint;
+            else
+                pt1 = line1.StartPoint;
 
             point = this.line2.StartPoint;
             if (point.IsEqualTo(pointOfIntersection))
-                pt2 = line2.StartPoint;
-            else
                 pt2 = line2.EndPoint;
+            else
+                pt2 = line2.StartPoint;
             }
         public double GetHalfAngle(Teigha.Geometry.LineSegment2d line1, Teigha.Geometry.LineSegment2d line2)
             {
@@ -183,7 +184,6 @@ namespace CYLAVIO.Models
                 // Each direction is negated where needed, as the branch requires, before the two
                 // angles are averaged.
                 v = line1.Direction;
-                v = v.Negate();
                 var startpoint = v.Angle;
                 v = line2.Direction;
                 v = v.Negate();
