@@ -164,6 +164,8 @@ namespace CYLAVIO.ViewModels.Bing_VMs
             set
             {
                 _selectedZoom = value;
+                _mission.ZoomLevel = value;
+                UpdateTileCount(_mission.TopLeft, _mission.BottomRight);
                 OnPropertyChanged(nameof(SelectedZoom));
             }
         }
