@@ -120,7 +120,7 @@ namespace CYLAVIO.ViewModels.CRS_VMs
             actualLANNODEX = prj.unitValue;
         }
         /// <summary>
-        /// No unit is assigned, so selLANNODEX stays at whatever the setters leave behind.
+        /// The default unit is assigned after the CRS, because its setter needs the loaded projection.
         /// </summary>
         public AssignCRS_VM(string country, string name, bool isForTarget)
         {
@@ -128,6 +128,7 @@ namespace CYLAVIO.ViewModels.CRS_VMs
             fillUnits();
             selectedCountry = country;
             selectedCRS = name;
+            selLANNODEX = lannodexList.Where(u => u.Name == R.view_WrEditCRS_Caradj_Caradj_WrEditCRS_selLANNODEX0).FirstOrDefault();
             this.isForTarget = isForTarget;
             prj = LoadDatum(wktString);
             setDatumInfo();
@@ -438,13 +439,13 @@ namespace CYLAVIO.ViewModels.CRS_VMs
         }
         /// <summary>
         /// This loads the lookup table into _db, which the country and CRS setters query, so it
-        /// must run before selectedCountry is assigned. Each distinct country code is added in
+        /// must run before selectedCountry is assigned. Each distinct country is added in
         /// upper case.
         /// </summary>
         public void fillContries()
         {
             _db = BlockExporter.LoadLookupTable();
-            var countries = _db.Rows.Cast<DataRow>().Select(c => c["CountryCode"]).Distinct();
+            var countries = _db.Rows.Cast<DataRow>().Select(c => c["Country"]).Distinct();
             foreach (var ch in countries)
                 Countries.Add(ch.ToString().ToUpper());
         }
@@ -508,10 +509,12 @@ namespace CYLAVIO.ViewModels.CRS_VMs
         /// <summary>
         /// Each dictionary is replaced rather than cleared, so repeated calls never hit duplicate
         /// keys in Add, and the property change tells the bindings that a new instance is present.
-        /// toWGS84 and selLANNODEX must already be set.
+        /// Nothing is rebuilt while selLANNODEX is unset, and toWGS84 must already be set.
         /// </summary>
         public void setDatumInfo()
         {
+            if (selLANNODEX.Name == null)
+                return;
             datumInfo = new Dictionary<string, object>();
             datumInfo.Add(R.view_WrEditCRS_Caradj_Caradj_WrEditCRS_WrEditCRS_lblDatum, prj.datum);
             datumInfo.Add(R.view_WrEditCRS_Caradj_Caradj_WrEditCRS_WrEditCRS_lblEllipsoid, prj.ellipsoid);
