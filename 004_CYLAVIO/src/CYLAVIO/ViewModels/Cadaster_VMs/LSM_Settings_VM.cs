@@ -27,7 +27,7 @@ namespace CYLAVIO.ViewModels.Cadaster_VMs
     /// the drawing or the saved user settings. commandOK then pushes the choices into
     /// Cadaster_Settings and writes most of them back to the user settings.
     /// </summary>
-    public class LSM_Settings_VM
+    public class LSM_Settings_VM : INotifyPropertyChanged
     {
         #region MetaData
 
