@@ -18,7 +18,7 @@ namespace CYLAVIO
 
             // Both limits are inclusive: with MinDistance 5 and MaxDistance 50, 5 and 50 pass and
             // 4.9 fails.
-            if (x < Convert.ToDouble(Bounds.MinDistance) || x > Convert.ToDouble(Bounds.MaxDistance))
+            if (!res || x < Convert.ToDouble(Bounds.MinDistance) || x > Convert.ToDouble(Bounds.MaxDistance))
             {
                 var message = "The distance is incorrect. distance should be between " + Convert.ToDouble(Bounds.MinDistance) + " - " + Convert.ToDouble(Bounds.MaxDistance) + "!";
                 return new ValidationResult(false, message);
