@@ -56,6 +56,19 @@ namespace CYLAVIO.Tests.Helpers
                 System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, region.NumberOfVertices), i => region.GetPoint2dAt(i)));
         }
         [Fact]
+        public void GridRowsUnderAValleyProfileKeepTheirPiecesOnBothSlopes()
+        {
+            // A V-shaped ground line 40 high over a 100-wide base, grid spacing 1: the highest row
+            // that meets both slopes (y 39.6) keeps its piece on each side of the valley.
+            Polyline profile = Open(0, 40, 25, 22.5, 50, 5, 75, 22.5, 100, 40);
+            var lines = Style_Helper.GetHorizontalGridLines(profile, new Line(new Point3d(0, 0, 0), new Point3d(100, 0, 0)), 1);
+            var topRow = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(lines, l => System.Math.Abs(l.StartPoint.Y - 39.6) < 1e-6));
+            Assert.Equal(2, topRow.Count);
+            Assert.Equal(0, topRow[0].StartPoint.X, 6);
+            Assert.Equal(100, topRow[1].EndPoint.X, 6);
+        }
+
+        [Fact]
         public void HatchBoundariesComeBackAsPolylinesOrAsTheirEdges()
         {
             // A hatch of a polyline gives the polyline back; one of a circle gives its edges, arcs
