@@ -57,12 +57,12 @@ namespace Singletons
 
             // The order of the lines is fixed by the world-file layout: A, D, B, E, then the X and
             // Y of the top-left pixel.
-            sw.WriteLine(ewScale);
-            sw.WriteLine("-" + f_dis);
-            sw.WriteLine(f_dis);
-            sw.WriteLine(nsScale);
-            sw.WriteLine(bbXy1.X);
-            sw.WriteLine(bbXy1.Y);
+            sw.WriteLine(ewScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            sw.WriteLine("-" + f_dis.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            sw.WriteLine(f_dis.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            sw.WriteLine(nsScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            sw.WriteLine(bbXy1.X.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            sw.WriteLine(bbXy1.Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
             sw.Close();
         }
 
@@ -108,12 +108,12 @@ namespace Singletons
             {
                 // The "0" before the point writes a value of zero as 0, not as an empty line
                 // the world-file reader could not parse.
-                sw.WriteLine(dist_xCoord_by_true.ToString("0.#################"));
-                sw.WriteLine(dist_xCoord_by_geo.ToString("0.#################"));
-                sw.WriteLine(dist_yCoord_by_true.ToString("0.#################"));
-                sw.WriteLine(dist_yCoord_by_geo.ToString("0.#################"));
-                sw.WriteLine(origin_xCoord.ToString("0.#################"));
-                sw.WriteLine(origin_yCoord.ToString("0.#################"));
+                sw.WriteLine(dist_xCoord_by_true.ToString("0.#################", System.Globalization.CultureInfo.InvariantCulture));
+                sw.WriteLine(dist_xCoord_by_geo.ToString("0.#################", System.Globalization.CultureInfo.InvariantCulture));
+                sw.WriteLine(dist_yCoord_by_true.ToString("0.#################", System.Globalization.CultureInfo.InvariantCulture));
+                sw.WriteLine(dist_yCoord_by_geo.ToString("0.#################", System.Globalization.CultureInfo.InvariantCulture));
+                sw.WriteLine(origin_xCoord.ToString("0.#################", System.Globalization.CultureInfo.InvariantCulture));
+                sw.WriteLine(origin_yCoord.ToString("0.#################", System.Globalization.CultureInfo.InvariantCulture));
             }
         }
     }

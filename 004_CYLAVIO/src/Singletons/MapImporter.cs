@@ -433,12 +433,12 @@ namespace Singletons
             using (StreamWriter writer = new StreamWriter(filePath))
             {
                 // write world file
-                writer.WriteLine(pixelWidth.ToString(StringTable.ReadInternedString(146739)));                    // pixel size X
+                writer.WriteLine(pixelWidth.ToString(StringTable.ReadInternedString(146739), System.Globalization.CultureInfo.InvariantCulture));                    // pixel size X
                 writer.WriteLine(StringTable.ReadInternedString(89553));                         // rotation
                 writer.WriteLine(StringTable.ReadInternedString(89553));                         // rotation
-                writer.WriteLine((-pixelHeight).ToString(StringTable.ReadInternedString(146739)));                // pixel size Y
-                writer.WriteLine(minX.ToString(StringTable.ReadInternedString(146739)));                    // top-left X
-                writer.WriteLine(maxY.ToString(StringTable.ReadInternedString(146739)));                    // top-left Y
+                writer.WriteLine((-pixelHeight).ToString(StringTable.ReadInternedString(146739), System.Globalization.CultureInfo.InvariantCulture));                // pixel size Y
+                writer.WriteLine(minX.ToString(StringTable.ReadInternedString(146739), System.Globalization.CultureInfo.InvariantCulture));                    // top-left X
+                writer.WriteLine(maxY.ToString(StringTable.ReadInternedString(146739), System.Globalization.CultureInfo.InvariantCulture));                    // top-left Y
             }
         }
 

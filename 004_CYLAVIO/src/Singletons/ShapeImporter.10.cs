@@ -146,7 +146,7 @@ namespace Singletons
             {
                 for (int index = ResourceConstants.ReadInt32(101616); index < ResourceConstants.ReadInt32(101624); index += ResourceConstants.ReadInt32(101620))
                 {
-                    values.Add(Convert.ToDouble(reader.ReadLine()));
+                    values.Add(Convert.ToDouble(reader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture));
                 }
                 reader.Close();
             }

@@ -127,7 +127,7 @@ namespace Singletons
 					// used below throws IndexOutOfRangeException, and a non-numeric part fails in
 					// the double parse.
 					string[] array = StringSplitter.Split(SingletonHolder06815.FormatMessage(InstanceHolder80.GetValue(xelement2)), SingletonHolder0448.ToSeparators(StringTable.ReadInternedString(29358)));
-					kmlPoint item = StaticHolder1256.CreateKmlPoint(InstanceHolder0154.ParseDouble(array[ResourceConstants.ReadInt32(100120)]), InstanceHolder0154.ParseDouble(array[ResourceConstants.ReadInt32(100124)]), InstanceHolder0154.ParseDouble(array[ResourceConstants.ReadInt32(100128)]), text);
+					kmlPoint item = StaticHolder1256.CreateKmlPoint(double.Parse(array[ResourceConstants.ReadInt32(100120)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100124)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100128)], System.Globalization.CultureInfo.InvariantCulture), text);
 					InstanceHolder00415.SetName(item, text);
 					Alcove.AddKmlPoint(list, item);
 				}

@@ -138,7 +138,7 @@ namespace CYLAVIO.Models.KML
             foreach (string c in coordinateList.Trim().Split(' '))
             {
                 string[] ccc = c.Split(',');
-                pnts.Add(new Point3d(System.Convert.ToDouble(ccc[0]), System.Convert.ToDouble(ccc[1]), System.Convert.ToDouble(ccc[2])));
+                pnts.Add(new Point3d(System.Convert.ToDouble(ccc[0], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToDouble(ccc[1], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToDouble(ccc[2], System.Globalization.CultureInfo.InvariantCulture)));
             }
         }
     }
