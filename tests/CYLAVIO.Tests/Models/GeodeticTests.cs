@@ -32,6 +32,15 @@ namespace CYLAVIO.Tests.Models
         }
 
         [Fact]
+        public void UtmGridScaleFactorInFeetIsTheCentralMeridiansScale()
+        {
+            // A UTM zone 17N grid in US survey feet: a point on its central meridian (the false
+            // easting, 1640416.667 ft = 500000 m) has the scale factor 0.9996.
+            var prj = new CYLAVIO.Models.Projection { projectedSystem = "NAD83 / UTM zone 17N (ftUS)", semiMajorAxis = 6378137, flattening = 298.257222101, centerMeridian = -81, falseEasting = 1640416.667, scaleFactor = 0.9996, unitValue = 0.3048006096012192 };
+            Assert.Equal(0.9996, prj.getGridScaleFactor(new projXY(1640416.667, 14763750)), 6);
+        }
+
+        [Fact]
         public void ObliqueStereographicForwardAndBack()
         {
             // Bessel 1841 with the Dutch national grid's origin; 53N 6E lies at 196105.28 E, 557057.74 N.
