@@ -109,8 +109,8 @@ namespace CYLAVIO.Views.Cadaster_Views
             using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
             {
                 Entity lot = (Entity)tr.GetObject(id, OpenMode.ForWrite);
-                lot.XData = new ResultBuffer(new TypedValue(5001, XdataApps.LOT_SD_XDataAppName), new TypedValue(5001, name ?? ""),
-                    new TypedValue(5001, area), new TypedValue(5001, areaProperty));
+                lot.XData = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName), new TypedValue((int)DxfCode.ExtendedDataAsciiString, name ?? ""),
+                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, area), new TypedValue((int)DxfCode.ExtendedDataAsciiString, areaProperty));
                 tr.Commit();
             }
         }
