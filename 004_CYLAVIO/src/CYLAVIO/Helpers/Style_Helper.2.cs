@@ -3,6 +3,7 @@ using CYLAVIO.Models.Topography;
 using Singletons;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace CYLAVIO.Helpers
@@ -43,83 +44,83 @@ namespace CYLAVIO.Helpers
 
                     BorderLayer = el.Element(StringTable.ReadInternedString(97776))?.Value,
                     TitleLayer = el.Element(StringTable.ReadInternedString(97713))?.Value,
-                    TitleTH = double.Parse(el.Element(StringTable.ReadInternedString(97734))?.Value ?? StringTable.ReadInternedString(24620)),
+                    TitleTH = double.Parse(el.Element(StringTable.ReadInternedString(97734))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     Title_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97749))?.Value ?? StringTable.ReadInternedString(153067)),
                     titleLocation = (TitleLocation)(el.Element(StringTable.ReadInternedString(95819))?.Value == StringTable.ReadInternedString(36583) ? ResourceConstants.ReadInt32(156408) : ResourceConstants.ReadInt32(156404)),
 
                     ProfileLineLayer = el.Element(StringTable.ReadInternedString(97799))?.Value,
-                    ProfileLineThickness = double.Parse(el.Element(StringTable.ReadInternedString(97832))?.Value ?? StringTable.ReadInternedString(24620)),
+                    ProfileLineThickness = double.Parse(el.Element(StringTable.ReadInternedString(97832))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     HGRID_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97873))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     HGRID_Layer = el.Element(StringTable.ReadInternedString(97900))?.Value,
-                    HGRID_Interval = double.Parse(el.Element(StringTable.ReadInternedString(97923))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HGRID_Interval = double.Parse(el.Element(StringTable.ReadInternedString(97923))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     VGRID_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97952))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     VGRID_Layer = el.Element(StringTable.ReadInternedString(97979))?.Value,
-                    VGRID_Interval = double.Parse(el.Element(StringTable.ReadInternedString(98025))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VGRID_Interval = double.Parse(el.Element(StringTable.ReadInternedString(98025))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
 
                     VGRID_Style = (VGridStyle)(el.Element(StringTable.ReadInternedString(98002))?.Value == StringTable.ReadInternedString(96488) ? ResourceConstants.ReadInt32(156416) : ResourceConstants.ReadInt32(156412)),
 
-                    VTickSize = double.Parse(el.Element(StringTable.ReadInternedString(98054))?.Value ?? StringTable.ReadInternedString(24620)),
+                    VTickSize = double.Parse(el.Element(StringTable.ReadInternedString(98054))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     VertAxisLabel = bool.Parse(el.Element(StringTable.ReadInternedString(98073))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     BarrowLayer = el.Element(StringTable.ReadInternedString(153078))?.Value,
                     ShowHatch = bool.Parse(el.Attribute(StringTable.ReadInternedString(153115))?.Value ?? StringTable.ReadInternedString(153166)),
 
-                    MajorVGridSpacing = double.Parse(el.Element(StringTable.ReadInternedString(95713))?.Value ?? StringTable.ReadInternedString(24620)),
-                    VLabel_Interval = double.Parse(el.Element(StringTable.ReadInternedString(95734))?.Value ?? StringTable.ReadInternedString(24620)),
-                    VLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(95765))?.Value ?? StringTable.ReadInternedString(24620)),
+                    MajorVGridSpacing = double.Parse(el.Element(StringTable.ReadInternedString(95713))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    VLabel_Interval = double.Parse(el.Element(StringTable.ReadInternedString(95734))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    VLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(95765))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
 
                     VLabelLayer = el.Element(StringTable.ReadInternedString(98100))?.Value,
                     HorizAxisLabel = bool.Parse(el.Element(StringTable.ReadInternedString(98123))?.Value ?? StringTable.ReadInternedString(153067)),
                     ShowDataTable = bool.Parse(el.Element(StringTable.ReadInternedString(98152))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     HLabelLayer = el.Element(StringTable.ReadInternedString(98179))?.Value,
-                    HLabel_Interval = double.Parse(el.Element(StringTable.ReadInternedString(98202))?.Value ?? StringTable.ReadInternedString(24620)),
-                    HLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98233))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HLabel_Interval = double.Parse(el.Element(StringTable.ReadInternedString(98202))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    HLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98233))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
 
                     HLabelNOD = int.Parse(el.Element(StringTable.ReadInternedString(98271))?.Value ?? StringTable.ReadInternedString(24620)),
                     OffsetLabelPrecision = int.Parse(el.Element(StringTable.ReadInternedString(153175))?.Value ?? StringTable.ReadInternedString(24620)),
 
-                    HTickSize = double.Parse(el.Element(StringTable.ReadInternedString(98252))?.Value ?? StringTable.ReadInternedString(24620)),
+                    HTickSize = double.Parse(el.Element(StringTable.ReadInternedString(98252))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
 
                     ChainageFormat = el.Element(StringTable.ReadInternedString(96040))?.Value,
-                    RowHeight = double.Parse(el.Element(StringTable.ReadInternedString(98290))?.Value ?? StringTable.ReadInternedString(24620)),
-                    VerticalScale = double.Parse(el.Element(StringTable.ReadInternedString(96155))?.Value ?? StringTable.ReadInternedString(24620)),
-                    VerticalExag = double.Parse(el.Element(StringTable.ReadInternedString(98309))?.Value ?? StringTable.ReadInternedString(24620)),
-                    annoScale = double.Parse(el.Element(StringTable.ReadInternedString(96207))?.Value ?? StringTable.ReadInternedString(24620)),
+                    RowHeight = double.Parse(el.Element(StringTable.ReadInternedString(98290))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    VerticalScale = double.Parse(el.Element(StringTable.ReadInternedString(96155))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    VerticalExag = double.Parse(el.Element(StringTable.ReadInternedString(98309))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    annoScale = double.Parse(el.Element(StringTable.ReadInternedString(96207))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
 
                     showRDLabels = bool.Parse(el.Element(StringTable.ReadInternedString(98334))?.Value ?? StringTable.ReadInternedString(153067)),
                     ShowCenterLine = bool.Parse(el.Element(StringTable.ReadInternedString(153194))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     RDLabel_Layer = el.Element(StringTable.ReadInternedString(98359))?.Value,
                     CenterLineLayer = el.Element(StringTable.ReadInternedString(153217))?.Value,
-                    RDLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98386))?.Value ?? StringTable.ReadInternedString(24620)),
-                    CenterLineWeight = double.Parse(el.Element(StringTable.ReadInternedString(153246))?.Value ?? StringTable.ReadInternedString(24620)),
+                    RDLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98386))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    CenterLineWeight = double.Parse(el.Element(StringTable.ReadInternedString(153246))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     RDLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98407))?.Value ?? StringTable.ReadInternedString(24620)),
                     showElevationLabels = bool.Parse(el.Element(StringTable.ReadInternedString(98432))?.Value ?? StringTable.ReadInternedString(153067)),
 
                     ElevationLabel_Layer = el.Element(StringTable.ReadInternedString(98471))?.Value,
                     LeaderLayer = el.Element(StringTable.ReadInternedString(153267))?.Value,
-                    ElevationLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98512))?.Value ?? StringTable.ReadInternedString(24620)),
+                    ElevationLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98512))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     ElevationLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98547))?.Value ?? StringTable.ReadInternedString(24620)),
                     showIntDist = bool.Parse(el.Element(StringTable.ReadInternedString(98586))?.Value ?? StringTable.ReadInternedString(153067)),
                     IntDistLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98609))?.Value ?? StringTable.ReadInternedString(24620)),
 
                     IntDistLabelLayer = el.Element(StringTable.ReadInternedString(98644))?.Value,
                     FontFamily = el.Element(StringTable.ReadInternedString(153310))?.Value,
-                    IntDistLabelTH = double.Parse(el.Element(StringTable.ReadInternedString(98679))?.Value ?? StringTable.ReadInternedString(24620)),
+                    IntDistLabelTH = double.Parse(el.Element(StringTable.ReadInternedString(98679))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     showSlope = bool.Parse(el.Element(StringTable.ReadInternedString(98708))?.Value ?? StringTable.ReadInternedString(153067)),
                     slopeLabelIndex = int.Parse(el.Element(StringTable.ReadInternedString(98727))?.Value ?? StringTable.ReadInternedString(24620)),
 
                     SlopeLabel_Layer = el.Element(StringTable.ReadInternedString(98758))?.Value,
                     PointStyle = el.Element(StringTable.ReadInternedString(153347))?.Value,
 
-                    SlopeLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98791))?.Value ?? StringTable.ReadInternedString(24620)),
-                    LeftPadding = double.Parse(el.Element(StringTable.ReadInternedString(98818))?.Value ?? StringTable.ReadInternedString(24620)),
-                    RightPadding = double.Parse(el.Element(StringTable.ReadInternedString(98841))?.Value ?? StringTable.ReadInternedString(24620)),
-                    BelowDatum = double.Parse(el.Element(StringTable.ReadInternedString(98866))?.Value ?? StringTable.ReadInternedString(24620)),
-                    AboveMaxElevation = double.Parse(el.Element(StringTable.ReadInternedString(98901))?.Value ?? StringTable.ReadInternedString(24620)),
+                    SlopeLabel_TH = double.Parse(el.Element(StringTable.ReadInternedString(98791))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    LeftPadding = double.Parse(el.Element(StringTable.ReadInternedString(98818))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    RightPadding = double.Parse(el.Element(StringTable.ReadInternedString(98841))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    BelowDatum = double.Parse(el.Element(StringTable.ReadInternedString(98866))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
+                    AboveMaxElevation = double.Parse(el.Element(StringTable.ReadInternedString(98901))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
 
                     LabelNODList = new List<int>
                     {
