@@ -201,15 +201,15 @@ namespace CYLAVIO.Models.Topography
         {
             try
             {
-                // Keys must match the stored points exactly. Each index is read separately, so if
-                // a later lookup fails, the earlier indices keep their new values and the later
-                // ones keep their previous values.
+                // Keys must match the stored points exactly. If a lookup fails, its exception is
+                // passed on to the caller.
                 this.Index1 = ys[p1];
                 this.Index2 = ys[p2];
                 this.Index3 = ys[p3];
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
