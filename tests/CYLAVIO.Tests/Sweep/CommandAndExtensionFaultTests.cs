@@ -116,5 +116,64 @@ namespace CYLAVIO.Tests.Sweep
             path.AddVertexAt(1, new Point2d(-5, 2), 0, 0, 0);
             Assert.True(face.doesIntersect(path));
         }
+
+        [Fact]
+        public void NewLayerTakesTheColourAsked()
+        {
+            Document doc = NewDocument();
+            // The line table commands make their layer with a colour index.
+            Drawing.createLayer("CYL_COLOUR_3", false, 3);
+            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+            {
+                var lt = (LayerTable)tr.GetObject(doc.Database.LayerTableId, OpenMode.ForRead);
+                var layer = (LayerTableRecord)tr.GetObject(lt["CYL_COLOUR_3"], OpenMode.ForRead);
+                Assert.Equal(3, layer.Color.ColorIndex);
+            }
+        }
+
+        [Fact]
+        public void StakeLabelPadsTheMetresToThreeDigits()
+        {
+            // The section titles label a chainage with its kilometres and three-digit metres.
+            Assert.Equal("12km+005", Drawing.getRdString(12005L, "#0km+000.###;#;#"));
+        }
+
+        [Fact]
+        public void LotAddedInTheLotPanelKeepsItsParcelData()
+        {
+            Database db = NewDocument().Database;
+            var lot = new Polyline();
+            lot.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
+            lot.AddVertexAt(1, new Point2d(10, 0), 0, 0, 0);
+            lot.AddVertexAt(2, new Point2d(10, 10), 0, 0, 0);
+            lot.AddVertexAt(3, new Point2d(0, 10), 0, 0, 0);
+            lot.Closed = true;
+            ObjectId id;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                id = ms.AppendEntity(lot);
+                tr.AddNewlyCreatedDBObject(lot, true);
+                tr.Commit();
+            }
+            // The lot panel's Add writes the parcel xdata that the lot list and the area edits read.
+            CYLAVIO.Views.Cadaster_Views.LSMQueriesHelper.AddLot(id, "Area m", "P1");
+            Assert.Equal(("P1", "100", "Area m"), id.GetParcelNameAndPosition());
+        }
+
+        [Fact]
+        public void BoundaryArcIsFollowedInTheNtsRing()
+        {
+            NewDocument();
+            // A 10 x 10 square whose top side bulges out in a half circle of radius 5.
+            var outline = new Polyline();
+            outline.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
+            outline.AddVertexAt(1, new Point2d(10, 0), 0, 0, 0);
+            outline.AddVertexAt(2, new Point2d(10, 10), 1, 0, 0);
+            outline.AddVertexAt(3, new Point2d(0, 10), 0, 0, 0);
+            outline.Closed = true;
+            var area = new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(NTS_Extensions.ToNtsClosedRing(outline)));
+            Assert.Equal(100 + Math.PI * 12.5, area.Area, 0);
+        }
     }
 }

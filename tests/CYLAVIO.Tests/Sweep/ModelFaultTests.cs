@@ -131,6 +131,15 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
+        public void ProfileDistanceBandLabelsEachIntervalBetweenPoints()
+        {
+            // The profile drawing's distance band (Profile.getIntDistPairs): points at 0, 5, 10
+            // and 15 give one label a gap, at its middle, each reading 5.
+            var profile = new Profile(new List<profilePoint> { new profilePoint(0, 100), new profilePoint(5, 101), new profilePoint(10, 102), new profilePoint(15, 103) });
+            Assert.Equal(new[] { (2.5, 5.0), (7.5, 5.0), (12.5, 5.0) }, profile.getIntDistPairs().Select(p => (p.RD, p.elevation)));
+        }
+
+        [Fact]
         public void LandXmlPointsAreReadNorthingFirst()
         {
             // LandXML gives each point as northing, easting, elevation, as the LandXML export
