@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
@@ -54,9 +55,10 @@ namespace CYLAVIO.ViewModels.PG_VMs
         }
         private string FormatValue(string value)
         {
-            // Uses the current culture, so "1,5" may count as numeric and be left bare; anything
-            // parseable as a double, including "NaN", is emitted unquoted.
-            if (double.TryParse(value, out _))
+            // Uses the invariant culture, so only a finite number with a '.' decimal mark is
+            // emitted unquoted.
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double number)
+                && !double.IsNaN(number) && !double.IsInfinity(number))
                 return value;
             // Doubles embedded single quotes so O'Brien becomes 'O''Brien'; a null value yields
             // ''.
