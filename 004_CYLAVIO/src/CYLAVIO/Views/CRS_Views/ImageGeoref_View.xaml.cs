@@ -86,6 +86,7 @@ namespace CYLAVIO.Views.CRS_Views
         /// </summary>
         private void click_ok(object sender, RoutedEventArgs e)
         {
+            if (ImageViewModel.images.Count(d => d.IsActive) < 6) { return; }
             string output_img = Path.ChangeExtension(ImageViewModel.imagePath, "_georef.tif");
             var (okay, p) = GeometryHelpers.RunGeodeticTransform(ImageViewModel.imagePath, output_img, ImageViewModel.transformParameters, ImageViewModel.images.ToList());
             ClearTransients();
@@ -492,9 +493,9 @@ namespace CYLAVIO.Views.CRS_Views
             Document acCurDoc = Application.DocumentManager.MdiActiveDocument;
             Database db  = acCurDoc.Database;
             Editor ed = acCurDoc.Editor;
-            // Preview needs at least three control points or an existing parameter set; the image
-            // is placed by the parameters the fit below returns.
-            if (ImageViewModel.images.Count < 3 && ImageViewModel.transformParameters == null) { return; }
+            // Preview needs at least six active control points, the fewest the fit below takes
+            // (it refits every time); the image is placed by the parameters that fit returns.
+            if (ImageViewModel.images.Count(d => d.IsActive) < 6) { return; }
 
             // Path.ChangeExtension replaces only the last extension, so "site.png" becomes
             // "site._preview.tif" beside the source image. This file is deleted at the end of the
