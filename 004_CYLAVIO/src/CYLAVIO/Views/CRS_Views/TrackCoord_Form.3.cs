@@ -104,7 +104,7 @@ public partial class TrackCoord_Form : UserControl
                     double longitude = latLon.lon;
                     // Invariant culture keeps the decimal point as "." on locales that use a
                     // comma, so the comma stays the only separator in the query.
-                    var text = string.Format(CultureInfo.InvariantCulture, "?q={0},{1}", longitude, latitude);
+                    var text = string.Format(CultureInfo.InvariantCulture, "?q={0},{1}", latitude, longitude);
                     string htmlPath = Path.Combine(Path.GetTempPath(), "html.html");
                     File.WriteAllText(htmlPath, text);
                     // The path is quoted so that a temp folder containing spaces reaches the
