@@ -63,7 +63,8 @@ namespace CYLAVIO.Views.CRS_Views
                 }
             }
 
-            return string.Format("{0},{1}'{2}\"", degrees, minutes, seconds.ToString(string.Format("D{0}", decimalPlaces)));
+            string sign = (decimalDegrees < 0 && degrees == 0) ? "-" : "";
+            return string.Format("{0}{1},{2}'{3}\"", sign, degrees, minutes, seconds.ToString(string.Format("D{0}", decimalPlaces)));
         }
         public void UpdateTargetCRS(bool visibility, string name)
         {
