@@ -128,9 +128,6 @@ namespace CYLAVIO.Views.Cadaster_Views
                 }
             }
 
-            TextBox ts = sender as TextBox;
-            view.Left_Plots = Validation.GetHasError(ts);
-            view.Left_List = !Validation.GetHasError(ts);
 
         }
 
@@ -214,7 +211,7 @@ namespace CYLAVIO.Views.Cadaster_Views
 
             var reg = new Regex(Environment.NewLine);
             var s = reg.Replace(text, Environment.NewLine);
-            var r = s.Split(Environment.NewLine.ToCharArray());
+            var r = s.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
             var list = r[0];
             // The first line's tab-separated cells set how many columns are read from every line.
@@ -276,10 +273,13 @@ namespace CYLAVIO.Views.Cadaster_Views
         }
         private void DataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            // CellEditEnding fires before the edited value is committed to the item, so this sum
-            // may not yet include the cell being edited.
-            view.Items_check = view.Items.Sum(d => d.Distance);
-            view.RemainingDistance = view.TotalDistance - view.Items.Sum(d => d.Distance);
+            // CellEditEnding fires before the edited value is committed to the item, so the sum
+            // is deferred until the commit has run.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                view.Items_check = view.Items.Sum(d => d.Distance);
+                view.RemainingDistance = view.TotalDistance - view.Items.Sum(d => d.Distance);
+            }), System.Windows.Threading.DispatcherPriority.Background);
         }
         /// <summary>
         /// Pushing the box text back to the source re-runs its validation when the mode changes.
