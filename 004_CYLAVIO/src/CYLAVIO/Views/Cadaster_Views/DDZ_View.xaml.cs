@@ -227,10 +227,9 @@ namespace CYLAVIO.Views.Cadaster_Views
         private void Paste_Click(object sender, RoutedEventArgs e)
         {
             var clip = Clipboard.GetText();
-            var cleanRegex = new Regex(@"\s");
-            // Every whitespace character, tabs and newlines included, is removed before splitting.
-            // As a result lineFields and columnsArray each hold one element, and the whole
-            // clipboard text becomes a single row.
+            var cleanRegex = new Regex(@"[^\S\n\t]");
+            // Every whitespace character except tabs and newlines is removed before splitting,
+            // so each line of the clipboard text becomes its own row.
             string cleanText = cleanRegex.Replace(clip.Trim(), "");
             var lineFields = cleanText.Split(new[] { '\n' });
             var columnsArray = lineFields[0].Split(new[] { '\t' });
@@ -240,6 +239,7 @@ namespace CYLAVIO.Views.Cadaster_Views
                 var line = lineFields[i];
                 var fieldsCurrentLine = line.Split(new[] { '\t' });
                 var dataTransferObj = new AreaUnit();
+                var parsed = true;
                 // The loop is bounded by both the first line's column count and the current line's
                 // field count. Every column writes to Area, so when there are several, the last
                 // field wins.
@@ -249,13 +249,21 @@ namespace CYLAVIO.Views.Cadaster_Views
                     if (propWeAreUpdatingOnDataTransObj != null)
                     {
                         // Convert.ChangeType parses with the current culture and throws on text
-                        // that is not a number, and that exception is not caught here. Empty
-                        // clipboard text also reaches this point as an empty string.
-                        var value = Convert.ChangeType(fieldsCurrentLine[j], propWeAreUpdatingOnDataTransObj.PropertyType);
-                        propWeAreUpdatingOnDataTransObj.SetValue(dataTransferObj, value);
+                        // that is not a number; such a line is skipped. Empty clipboard text
+                        // also reaches this point as an empty string.
+                        try
+                        {
+                            var value = Convert.ChangeType(fieldsCurrentLine[j], propWeAreUpdatingOnDataTransObj.PropertyType);
+                            propWeAreUpdatingOnDataTransObj.SetValue(dataTransferObj, value);
+                        }
+                        catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+                        {
+                            parsed = false;
+                        }
                     }
                 }
-                dtoCollection.Add(dataTransferObj);
+                if (parsed)
+                    dtoCollection.Add(dataTransferObj);
             }
         }
         private void ClearAll_Click(object sender, RoutedEventArgs e)
@@ -279,8 +287,11 @@ namespace CYLAVIO.Views.Cadaster_Views
         }
         private void DataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            ddzViewModel.otklonenie = ddzViewModel.DDZList.Sum(a => a.Area);
-            ddzViewModel.difference = ddzViewModel.del_plot_s - ddzViewModel.DDZList.Sum(a => a.Area);
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                ddzViewModel.otklonenie = ddzViewModel.DDZList.Sum(a => a.Area);
+                ddzViewModel.difference = ddzViewModel.del_plot_s - ddzViewModel.DDZList.Sum(a => a.Area);
+            }));
         }
 
         private void Left_Plots_Checked(object sender, RoutedEventArgs e)
