@@ -248,13 +248,13 @@ namespace CYLAVIO.Views.Cartography_Views
                 vm.indexPlanX = pt1.X < pt2.X ? pt1.X : pt2.X;
                 vm.indexPlanY = pt1.Y < pt2.Y ? pt1.Y : pt2.Y;
                 vm.indexPlanWidth = Math.Abs(pt2.X - pt1.X);
-                // The height comes from the picked width times frame width over frame height, so
+                // The height comes from the picked width times frame height over frame width, so
                 // the picked height is ignored. A width of 100 with a 400 by 200 frame gives a
-                // height of 200. A frame height of 0 gives an infinite or NaN result.
+                // height of 50. A frame width of 0 gives an infinite or NaN result.
                 vm.indexPlanHeight =
                     vm.indexPlanWidth *
-                    (vm.AtlasFrame_Width /
-                     vm.AtlasFrame_Height);
+                    (vm.AtlasFrame_Height /
+                     vm.AtlasFrame_Width);
                 // The index plan is turned on only once both corners have been picked.
                 vm.indexPlan = true;
                 doclock.End();
