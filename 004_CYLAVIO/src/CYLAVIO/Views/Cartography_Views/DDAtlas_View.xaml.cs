@@ -746,6 +746,10 @@ public partial class DDAtlas_View : Window
             CalcSheetsButton.IsEnabled = false;
             OkButton.IsEnabled = false;
         }
+        else
+        {
+            CalcSheetsButton.IsEnabled = true;
+        }
     }
 
     /// <summary>
