@@ -246,10 +246,9 @@ namespace CYLAVIO.Views.Cartography_Views
                 promptEntityOptions.AddAllowedClass(typeof(Teigha.DatabaseServices.Viewport), ResourceConstants.ReadInt32(39548) != 0);
 
                 // GetEntity runs while the dialog is hidden by StartUserInteraction, so the user
-                // can pick in the drawing; only Cancel stops here, other non-OK statuses fall
-                // through with the returned ObjectId.
+                // can pick in the drawing; any status other than OK stops here.
                 var entityResult = ed.GetEntity(promptEntityOptions);
-                if (entityResult.Status == LanlaZa.EditorInput.PromptStatus.Cancel)
+                if (entityResult.Status != LanlaZa.EditorInput.PromptStatus.OK)
                     return;
 
                 var id = entityResult.ObjectId;
