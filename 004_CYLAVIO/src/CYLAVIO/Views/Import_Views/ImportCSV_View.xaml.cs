@@ -158,7 +158,7 @@ namespace CYLAVIO.Views.Import_Views
             if (e.EditAction == DataGridEditAction.Commit)
             {
                 DataGrid grid = (DataGrid)sender;
-                int EditedRowIndex = e.Row.GetIndex();
+                int EditedRowIndex = currectPageNumber * PageSize + e.Row.GetIndex();
 
 
                 DataRowView dataRowView = (DataRowView)grid.SelectedItem;
