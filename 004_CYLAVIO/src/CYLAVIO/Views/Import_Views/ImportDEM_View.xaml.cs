@@ -248,7 +248,7 @@ namespace CYLAVIO.Views.Import_Views
                 if(tag.IsChecked == true)
                 {
                     vm.makeGridSizeSquare(vm.xSize);
-                    FirstNumberBox.Text = SecondNumberBox.Text;
+                    SecondNumberBox.Text = FirstNumberBox.Text;
                 }
             }
         }
@@ -265,7 +265,7 @@ namespace CYLAVIO.Views.Import_Views
 
 
         /// <summary>
-        /// Despite the name, this clears the preview: it refreshes each transient with the empty
+        /// Despite the name, this clears the preview: it erases each transient with the empty
         /// integer collection, then disposes the entity. Calling it when no preview exists does
         /// nothing.
         /// </summary>
@@ -275,7 +275,7 @@ namespace CYLAVIO.Views.Import_Views
             {
                 foreach (DBObject ent in ents)
                 {
-                    tsm.UpdateTransient(ent, ints);
+                    tsm.EraseTransient(ent, ints);
                     ent.Dispose();
                 }
             }
