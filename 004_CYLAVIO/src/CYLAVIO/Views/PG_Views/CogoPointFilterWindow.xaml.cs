@@ -222,9 +222,8 @@ namespace CYLAVIO.Views.PG_Views
                 inputText = "'" + inputText;
             if (insertKind == InsertKind.Text)
             {
-                // Text values are wrapped in quotes only when the first field name found is
-                // "Text"; DetermineFieldName tries POINT, then AREA, then Text, so a query that
-                // mentions POINT and Text gets the value unquoted.
+                // Text values are wrapped in quotes only when the field name that occurs last in
+                // the query is "Text", so the value follows the field it belongs to.
                 string fieldName = DetermineFieldName(cleanedText);
                 if (fieldName == "Text")
                 {
@@ -256,28 +255,30 @@ namespace CYLAVIO.Views.PG_Views
         }
 
         /// <summary>
-        /// Returns the first known field name that occurs in the query string, or null if none does.
+        /// Returns the known field name that occurs last in the query string, or null if none does.
         /// </summary>
         /// <param name="queryString"></param>
         /// <returns></returns>
         private string DetermineFieldName(string queryString)
         {
             string[] possibleFieldNames = { "POINT", "AREA", "Text" };
+            string lastFieldName = null;
+            int lastIndex = -1;
             foreach (var fieldName in possibleFieldNames)
             {
                 // A match is a plain case-sensitive substring test, so a field name inside a value
                 // or another word also counts; "Text" does not match "TEXT".
                 if (queryString.Contains(fieldName))
                 {
-                    return fieldName;
-                }
-                var fieldNameLastIndex = queryString.LastIndexOf(fieldName);
-                if (fieldNameLastIndex >= 0)
-                {
-                    return fieldName;
+                    var fieldNameLastIndex = queryString.LastIndexOf(fieldName);
+                    if (fieldNameLastIndex > lastIndex)
+                    {
+                        lastIndex = fieldNameLastIndex;
+                        lastFieldName = fieldName;
+                    }
                 }
             }
-            return null;
+            return lastFieldName;
         }
 
         /// <summary>
