@@ -154,9 +154,8 @@ namespace CYLAVIO.Views.Topography_Views
                 list.Add(item);
             }
             List<Alignment> list2 = Enumerable.ToList(Enumerable.Where(list, (Alignment a) => a.Name.Trim() == ""));
-            // The check fires only when more than one alignment has a blank name; a single blank
-            // name passes on to the repeat check.
-            if (Enumerable.Count(list2) > 1)
+            // The check fires when any alignment has a blank name.
+            if (Enumerable.Count(list2) > 0)
             {
                 Util.Msgbox(LanguageManager.GetString("ExistingAlignments"));
                 viewModel.isDataValid = false;
