@@ -297,10 +297,19 @@ namespace CYLAVIO.Views.Topography_Views
             BindingExpression bindingExpression6 = this.LayerTextBox.GetBindingExpression(TextBox.TextProperty);
             if (bindingExpression6 != null)
                 bindingExpression6.ValidateWithoutUpdate();
-            // After revalidating, only the single height box is consulted here. Errors in the
-            // interval fields are picked up by the next text change.
+            // After revalidating, only the interval-related boxes are consulted here.
             this.OkButton.IsEnabled = true;
-            if (Validation.GetHasError(SingleHeightTextBox))
+            if (Validation.GetHasError(IntervalTextBox))
+                this.OkButton.IsEnabled = false;
+            if (Validation.GetHasError(MinorTextBox))
+                this.OkButton.IsEnabled = false;
+            if (Validation.GetHasError(MajorTextBox))
+                this.OkButton.IsEnabled = false;
+            if (Validation.GetHasError(LabelTextBox))
+                this.OkButton.IsEnabled = false;
+            if (Validation.GetHasError(GradientTextBox))
+                this.OkButton.IsEnabled = false;
+            if (Validation.GetHasError(LayerTextBox))
                 this.OkButton.IsEnabled = false;
         }
 
