@@ -97,6 +97,11 @@ namespace CYLAVIO.Views.Topography_Views
                 context.Export4Csv = false;
                 PlotButton.IsEnabled = true;
             }
+            else if (ExportCheckBox.IsChecked != true)
+            {
+                context.Export4Csv = false;
+                PlotButton.IsEnabled = true;
+            }
             else
             {
                 // FilePath is only replaced when the user confirms a file; a cancelled dialog
