@@ -250,11 +250,15 @@ namespace CYLAVIO.Views.Topography_Views
                 if (Validation.GetHasError(this.LabelHeightTextBox)) this.OkButton.IsEnabled = false;
                 if (Validation.GetHasError(this.LabelCaptionTextBox)) this.OkButton.IsEnabled = false;
                 if (Validation.GetHasError(this.LabelUnitTextBox)) this.OkButton.IsEnabled = false;
-                // The precision field is checked only while it is Visible, so a hidden field
-                // cannot keep OK disabled.
+                // The precision and Z fields are checked only while they are Visible, so a hidden
+                // field cannot keep OK disabled.
                 if (this.LabelPrecisionTextBox.Visibility == System.Windows.Visibility.Visible)
                 {
                     if (Validation.GetHasError(this.LabelPrecisionTextBox)) this.OkButton.IsEnabled = false;
+                }
+                if (this.LabelAngleTextBox.Visibility == System.Windows.Visibility.Visible)
+                {
+                    if (Validation.GetHasError(this.LabelAngleTextBox)) this.OkButton.IsEnabled = false;
                 }
             }
         }
@@ -280,8 +284,8 @@ namespace CYLAVIO.Views.Topography_Views
             dlg.Filter = CYLAVIO.Resources.Language.ExcelFileFilter;
             dlg.Title = CYLAVIO.Resources.Language.Export;
             // ShowDialog returns a nullable bool. Only true means a file name was chosen; false
-            // and null are both treated as cancelled.
-            bool? b = dlg.ShowDialog();
+            // and null are both treated as cancelled. Unticking the box asks for no file.
+            bool? b = this.ExportCheckBox.IsChecked == true ? dlg.ShowDialog() : false;
 
             if (b == true)
             {
