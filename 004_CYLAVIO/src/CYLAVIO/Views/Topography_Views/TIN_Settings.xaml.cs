@@ -83,12 +83,12 @@ namespace CYLAVIO.Views.Topography_Views
             if (string.IsNullOrEmpty(ValueTextBox.Text)) CloseButton.IsEnabled = false;
         }
         private void Close(object sender, RoutedEventArgs e) {
-            // With no list of names, as after the dictionary constructor, the confirm button never
-            // closes the dialog.
-            if (tinNames == null) return;
+            // With no list of names, as after the dictionary constructor, no name counts as
+            // already used.
+            List<string> usedNames = tinNames ?? new List<string>();
             // A name already in the list is refused and the dialog stays open; the empty-name
             // check runs only after this.
-            if (tinNames.Contains(ViewModel.label_name)) {
+            if (usedNames.Contains(ViewModel.label_name)) {
                 LanlaZa.ApplicationServices.Application.ShowAlertDialog(LanguageManager.GetString("name_used") + "name" + ViewModel.label_name + "name" + LanguageManager.GetString("already_used"));
             } else if (ViewModel.label_name == "") {
                 LanlaZa.ApplicationServices.Application.ShowAlertDialog(LanguageManager.GetString("enter_name"));
