@@ -239,7 +239,7 @@ namespace CYLAVIO.Views.Topography_Views
             // Setting the source to null first forces the ListView to rebind, even when the same
             // collection instance would otherwise be assigned.
             TinListView.ItemsSource = null;
-            TinListView.ItemsSource = tins;
+            TinListView.ItemsSource = VM.TINS;
         }
 
         private void RaiseLowerTIN_Click(object sender, RoutedEventArgs e)
@@ -498,10 +498,7 @@ namespace CYLAVIO.Views.Topography_Views
         {
             Document doc = IApp.DocumentManager.MdiActiveDocument;
             SelectedTinDataset = VM.SelectedTinDataset;
-            if (SelectedTinDataset != null)
-            {
-                VM.FillTinsIntoCombo(doc);
-            }
+            VM.FillTinsIntoCombo(doc);
         }
 
         private void UpgradeOldTin_click(object sender, RoutedEventArgs e)
