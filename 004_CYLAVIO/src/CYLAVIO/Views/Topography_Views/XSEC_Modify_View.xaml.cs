@@ -56,7 +56,7 @@ namespace CYLAVIO.Views.Topography_Views
                         ThirdOptionCheckBox.Visibility = Visibility.Hidden;
                     }
                 }
-                else
+                else if (v.Length > 5)
                 {
                     Text = Convert.ToString(v[5].Value);
                     if (Convert.ToString(Text) == "nothave")
@@ -121,7 +121,7 @@ namespace CYLAVIO.Views.Topography_Views
             var dialog = new SaveFileDialog();
             dialog.Title = "导出CSV";
             dialog.Filter = "CSV Files|*.csv";
-            bool? answer = dialog.ShowDialog();
+            bool? answer = ExportCheckBox.IsChecked == true ? dialog.ShowDialog() : false;
             if (answer == true)
             {
                 _Modify_Controller.Model._data._filename = dialog.FileName;
