@@ -33,6 +33,7 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
         set
         {
             _selectedPointsView = value;
+            OnPropertyChanged();
         }
     }
 
@@ -100,11 +101,10 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
     }
     private void FilterSelectedPoints()
     {
-        // The view is rebuilt rather than refreshed, and the setter raises no change notification,
-        // so bindings to SelectedPointsView keep the earlier instance.
+        // The view is rebuilt rather than refreshed, and the setter raises change notification,
+        // so bindings to SelectedPointsView pick up the new instance.
         SelectedPointsView = new ListCollectionView(Points as IList);
-        // Both branches return true, so this filter shows every point whether or not it is in
-        // SelectedPoints.
+        // This filter shows only points that are in SelectedPoints.
         SelectedPointsView.Filter = obj =>
         {
             // Always include points that are currently in the SelectedPoints collection.
@@ -113,7 +113,7 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
                 return true;
             }
 
-            return true; // Allow all points to be displayed.
+            return false; // Hide points that are not selected.
         };
 
         SelectedPointsView.Refresh();
@@ -153,8 +153,8 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
     }
     private void FilterPoints()
     {
-        // Selection is reset before the test; the matching branch below adds nothing, so
-        // SelectedPoints stays empty after filtering.
+        // Selection is reset before the test; the matching branch below flags and adds each
+        // matching point.
         SelectedPoints.Clear();
         foreach (var point in Points)
         {
@@ -163,6 +163,8 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
                 FilterControls(point.Easting, EastingFilter, EastingValue) &&
                 FilterControls(point.Elevation, ElevationFilter, ElevationValue))
             {
+                point.IsSelected = true;
+                SelectedPoints.Add(point);
             }
         }
         // Counts IsSelected flags, not SelectedPoints, so the shown total can differ from the
