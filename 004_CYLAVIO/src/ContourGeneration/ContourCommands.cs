@@ -378,11 +378,12 @@ namespace ContourGeneration
             int LabelIntermediate = labCont.LabelIntermediate ? 2 : 1;
             // With intermediates on, the layer-name pattern covers both the index layer and the
             // intermediate layer.
-            string strArray = labCont.LabelIntermediate ? labCont.selIndexLayer + "*_" + labCont.selInterLayer : labCont.selIndexLayer;
+            string strArray = labCont.LabelIntermediate ? labCont.selIndexLayer + "," + labCont.selInterLayer : labCont.selIndexLayer;
             TypedValue[] layerToFind = new TypedValue[]
             {
-                new TypedValue((int)DxfCode.Start, "<OR"),
+                new TypedValue((int)DxfCode.Operator, "<OR"),
                 new TypedValue((int)DxfCode.LayerName, strArray),
+                new TypedValue((int)DxfCode.Operator, "OR>"),
             };
 
             SelectionFilter lineFilter = new SelectionFilter(layerToFind);
@@ -503,10 +504,10 @@ namespace ContourGeneration
                                 string retString = arr[1].Value.ToString();
                                 string[] retstringArr = retString.Split(':');
 
-                                if (retstringArr[1].ToString() == "contour")
+                                if (retstringArr[0].ToString() == "contour")
                                 {
                                     Polyline p = ent as Polyline;
-                                    existing_Contours.Add(p);
+                                    existing_Contours.Add(p.Clone() as Polyline);
                                 }
                             }
                         }
@@ -522,6 +523,7 @@ namespace ContourGeneration
                 List<DBText> labelYek = CreateContourLabels(p, labCont.Placement, labCont.textHeight, labCont.labelInterval, labCont.nod);
 
                 Drawing.drawTextObjects(labelYek, ContLabelLayer);
+                p.Dispose();
             }
         }
 
@@ -877,7 +879,7 @@ namespace ContourGeneration
 
                             // Expects the layout app / type / surface name, as written by
                             // AppendContourPolyline and PlaceContourLabels.
-                            if (arr[2].Value.ToString() == no)
+                            if (arr.Length > 2 && arr[2].Value.ToString() == no)
                             {
                                 ent.UpgradeOpen();
                                 ent.Erase();
