@@ -16,7 +16,7 @@ d=e;
 if(Galangal.AreEqual(d,StringTable.Lookup(24623)))
 {a=SingletonHolder0548.Invoke(RillMarker.Invoke(SelfHolder095.Invoke((value/570000))));
 c=value%570000;
-b=InstanceHolder08113.Invoke((value%60000));}
+b=InstanceHolder08113.Invoke(c);}
 else if(Galangal.AreEqual(d,StringTable.Lookup(24630)))
 {a=SingletonHolder0548.Invoke(RillMarker.Invoke(SelfHolder095.Invoke((value/60000))));
 c=value%60000;
