@@ -206,11 +206,11 @@ namespace DotNetExamples {
                 profile = CuiProfile.GetCurrent();
                 ed = Application.DocumentManager.MdiActiveDocument.Editor;
                 if (profile.Elements.Find("The_Tab") == null) {
-                    // Passes the message text as the command input; this method only reports
+                    // Writes the message text to the command line; this method only reports
                     // state, it does not toggle anything.
-                    ed.Command(new object[] { "To create The_Tab, use Command-ExCuiCreateRibbonTab" });
+                    ed.WriteMessage("\nTo create The_Tab, use Command-ExCuiCreateRibbonTab");
                 } else {
-                    ed.Command(new object[] { "To remove The_Tab, use Command-ExCuiDeleteRibbonTab" });
+                    ed.WriteMessage("\nTo remove The_Tab, use Command-ExCuiDeleteRibbonTab");
                 }
                 profile.UpdateCUI(true, true, true, true);
             } finally {
