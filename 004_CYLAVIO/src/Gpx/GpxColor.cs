@@ -12,9 +12,9 @@ namespace Gpx
         DarkRed = 0xff8b0000,
         DarkGreen = 0xff008b00,
         /// <summary>
-        /// This value has alpha 0x8b and blue 0x00, unlike the other opaque entries.
+        /// This value has alpha 0xff, red and green 0x8b and blue 0x00, like the other opaque entries.
         /// </summary>
-        DarkYellow = 0x8b8b0000,
+        DarkYellow = 0xff8b8b00,
         DarkBlue = 0xff00008b,
         DarkMagenta = 0xff8b008b,
         DarkCyan = 0xff008b8b,
