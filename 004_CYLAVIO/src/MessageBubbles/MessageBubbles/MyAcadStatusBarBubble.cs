@@ -70,8 +70,15 @@ namespace MessageBubbles.MessageBubbles
             // Clean up
             Gssoft.Gscad.ApplicationServices.Application.StatusBar.TrayItems.Remove(trayItem);
             // Frees the window and removes the tray item so the next ShowBubbleWndow starts clean.
-            acadBubbleWindow.Dispose();
-            acadBubbleWindow = null;
+            var closedWindow = sender as TrayItemBubbleWindow;
+            if (closedWindow != null)
+            {
+                closedWindow.Dispose();
+            }
+            if (ReferenceEquals(acadBubbleWindow, closedWindow))
+            {
+                acadBubbleWindow = null;
+            }
         }
     }
 }
