@@ -62,12 +62,12 @@ public static class PolylineUtils
             // between vertices 2 and 3.
             int segIndex = (int)(Math.Floor(currentParam));
             // Если выходим за пределы кривой, выходим
-            if (segIndex >= clone.NumberOfVertices - 1)
+            if (segIndex >= (clone.Closed ? clone.NumberOfVertices : clone.NumberOfVertices - 1))
                 break;
 
             // Исходный сегмент
             Point3d start3d = clone.GetPoint3dAt(segIndex);
-            Point3d end3d = clone.GetPoint3dAt(segIndex + 1);
+            Point3d end3d = clone.GetPoint3dAt((segIndex + 1) % clone.NumberOfVertices);
             double bulge = clone.GetBulgeAt(segIndex);
 
             // Локальные параметры t0..t1 для данного кусочка
