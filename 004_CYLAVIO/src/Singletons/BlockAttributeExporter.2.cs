@@ -134,9 +134,9 @@ namespace Singletons
                 Kml.Placemark footprintPlacemark = new Kml.Placemark();
                 footprintPlacemark.Name = "";
                 footprintPlacemark.Geometry = polygon;
-                // The style URL is the bare style id, which resolves to the style added to this
-                // same document.
-                footprintPlacemark.StyleUrl = new Uri(footprintStyle.Id, UriKind.Relative);
+                // The style URL is the style id as a fragment, which resolves to the style added
+                // to this same document.
+                footprintPlacemark.StyleUrl = new Uri("#" + footprintStyle.Id, UriKind.Relative);
                 kmlDoc.AddFeature(footprintPlacemark);
                 KmlBase.Serializer serializer = new KmlBase.Serializer();
                 serializer.Serialize(kml);
