@@ -77,7 +77,7 @@ namespace Singletons
                                     if (SharedHolder029.IsCancelled(progress)) return;
                                     SingletonHolder1398.AddRange(attributes, SingletonHolder01812.GetAttributes(distinctBlock));
                                 }
-                                foreach (CYLAVIO.Models.AttrInfo attribute in attributes)
+                                foreach (CYLAVIO.Models.AttrInfo attribute in attributes.GroupBy(item => Sentinel0342.GetTag(item)).Select(group => group.First()))
                                 {
                                     InstanceHolder13611.AddField(Holder0214.GetFields(shapeFile), Sentinel0342.GetTag(attribute), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91612));
                                 }
@@ -408,14 +408,17 @@ namespace Singletons
                                     DBObjectCollection regions = SingletonHolder03814.CreateRegions(curves);
                                     // Only the first region built from the hatch boundary is used,
                                     // and only the first piece of its explosion. If that piece is
-                                    // not a Polyline, the cast yields null, and that null is what
-                                    // gets added to the list.
+                                    // not a Polyline, the cast yields null and the hatch is
+                                    // skipped.
                                     DBObjectCollection exploded = StaticHolder0566.Explode(SingletonHolder06115.GetItem(regions, ResourceConstants.ReadInt32(91824)) as Region);
                                     Polyline outline = SingletonHolder06115.GetItem(exploded, ResourceConstants.ReadInt32(91828)) as Polyline;
                                     // A polyline exploded from a region does not carry the hatch's
                                     // elevation, so it is set here from the hatch.
-                                    Sentinel0612.SetElevation(outline, Sentinel982.GetElevation(hatch));
-                                    SingletonHolder13112.Add(polygons, outline);
+                                    if (NullChecker.AreNotEqual(outline, null))
+                                    {
+                                        Sentinel0612.SetElevation(outline, Sentinel982.GetElevation(hatch));
+                                        SingletonHolder13112.Add(polygons, outline);
+                                    }
                                 }
                             }
 
