@@ -98,9 +98,9 @@ namespace Singletons
         {
             List<Point3d> result = new List<Point3d>();
             double num = 360.0 / segmentCount;
-            for (int i = 0; i < segmentCount; i += 10)
+            for (int i = 0; i < segmentCount; i++)
             {
-                double num2 = i * num;
+                double num2 = i * num * Math.PI / 180.0;
                 result.Add(new Point3d(center.X + radius * Math.Cos(num2), center.Y + radius * Math.Sin(num2), 5.0));
             }
             return result;
