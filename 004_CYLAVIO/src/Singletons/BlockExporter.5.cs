@@ -56,10 +56,10 @@ namespace Singletons {
 
             if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
                 var parameters = default(DoubleSextet);
-                // Unlike ToProjected, no Tablet factor is applied here, so the two directions get
-                // different offsets unless Tablet is 1.
-                parameters.Value1 = Sentinel1192.Invoke(projection);
-                parameters.Value2 = FalseNorthing.Invoke(projection);
+                // As in ToProjected, the first two values are multiplied by Tablet, so both
+                // directions use the same offsets.
+                parameters.Value1 = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value2 = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
                 parameters.Value5 = StaticHolder107.Invoke(projection);
                 parameters.Value4 = InstanceHolder564.Invoke(projection);
                 parameters.Value3 = InstanceHolder0026.Invoke(projection);
@@ -69,9 +69,9 @@ namespace Singletons {
                 result = projector.XYToLatLon(point);
             } else if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
                 var measurements = default(Measurements);
-                // Left unscaled, for the same reason as the first branch.
-                measurements.First = Sentinel1192.Invoke(projection);
-                measurements.Second = FalseNorthing.Invoke(projection);
+                // Scaled by Tablet, as in the first branch.
+                measurements.First = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                measurements.Second = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
                 measurements.Sixth = StaticHolder107.Invoke(projection);
                 measurements.Fifth = InstanceHolder564.Invoke(projection);
                 measurements.Third = SingletonHolder10112.Invoke(projection);
