@@ -94,11 +94,13 @@ namespace Singletons
                             }
                         }
                         catch (Teigha.Runtime.Exception ex){
-                            // Only one exception message is reported to the user. Every other
-                            // Teigha exception ends the method silently, and in both cases the
+                            // One known exception message gets its own report. Every other
+                            // Teigha exception reports its own message, and in both cases the
                             // transaction rolls back.
                             if(Galangal.AreEqual(InstanceHolder118.GetExceptionMessage(ex),StringTable.ReadInternedString(133931))){
                                 SlotHolder046.ReportError(StringTable.ReadInternedString(133954));
+                            }else{
+                                SlotHolder046.ReportError(InstanceHolder118.GetExceptionMessage(ex));
                             }
                             return;
                         }
@@ -186,9 +188,11 @@ namespace Singletons
                             }
                         }
                         catch (Teigha.Runtime.Exception ex){
-                            // Other exception messages end the method with no message to the user.
+                            // Other exception messages are reported to the user as they are.
                             if(Galangal.AreEqual(InstanceHolder118.GetExceptionMessage(ex),StringTable.ReadInternedString(133931))){
                                 SlotHolder046.ReportError(StringTable.ReadInternedString(133954));
+                            }else{
+                                SlotHolder046.ReportError(InstanceHolder118.GetExceptionMessage(ex));
                             }
                             return;
                         }
