@@ -160,10 +160,10 @@ namespace Singletons
                         if (file_path_check.Equals(""))
                             return;
 
-                        // The target database is built empty, without a default drawing and
-                        // without a document. It holds only the cloned objects and the dictionary
-                        // added below.
-                        using (Teigha.DatabaseServices.Database databaseForNew = new Teigha.DatabaseServices.Database(false, true))
+                        // The target database is built with a default drawing, so it has a model
+                        // space, and without a document. It holds the cloned objects and the
+                        // dictionary added below.
+                        using (Teigha.DatabaseServices.Database databaseForNew = new Teigha.DatabaseServices.Database(true, true))
                         {
                             //エンティティを新しいファイルへコピー
                             database.WblockCloneObjects(ids, databaseForNew.CurrentSpaceId, new IdMapping(), DuplicateRecordCloning.Replace, false);
@@ -293,7 +293,13 @@ namespace Singletons
             int row = 0;
             foreach (string line in lines)
             {
-                // Every line needs at least four fields. Otherwise indexing fields[3] throws.
+                // A blank line keeps its row of zeros.
+                if (String.IsNullOrWhiteSpace(line))
+                {
+                    row = row + 1;
+                    continue;
+                }
+                // Every other line needs at least four fields. Otherwise indexing fields[3] throws.
                 string[] fields = line.Split(new Char[] { ',' });
                 // Fields 2 and 3 become columns 1 and 2. For example, "a,b,1.5,2.0" gives the row
                 // {0, 1.5, 2.0, 0}. Double.Parse uses the current culture, so the decimal
