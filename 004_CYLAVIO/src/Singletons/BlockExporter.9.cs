@@ -100,7 +100,7 @@ namespace Singletons
                 double E;
                 double ZeroMeasure;
                 double z;
-                if (int.TryParse(data2[0], out ID) && double.TryParse(data2[1], out N) && double.TryParse(data2[2], out E) && double.TryParse(data2[3], out ZeroMeasure) && double.TryParse(data2[4], out z)) { { DatumPoint p = new DatumPoint(ID, N, E, ZeroMeasure, z); matchDPTs.Add(p); } }
+                if (data2.Count >= 5 && int.TryParse(data2[0], out ID) && double.TryParse(data2[1], out N) && double.TryParse(data2[2], out E) && double.TryParse(data2[3], out ZeroMeasure) && double.TryParse(data2[4], out z)) { { DatumPoint p = new DatumPoint(ID, N, E, ZeroMeasure, z); matchDPTs.Add(p); } }
                 else { return false; }
             }
             return true;
