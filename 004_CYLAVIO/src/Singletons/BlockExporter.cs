@@ -177,7 +177,9 @@ namespace Singletons{
                 string[] s1=Extension.Split(new char[]{(char)95});
                 // Each of the first seven pieces must parse as a double under the current culture,
                 // or the method returns null. The "None" value set when there are no EXTENSION
-                // children does not parse, so that input also ends in null.
+                // children is not parsed.
+                if(wktNodes!=null&&wktNodes.Children.Count>0)
+                {
                 double d1=Convert.ToDouble(s1[0]);
                 double d2=Convert.ToDouble(s1[1]);
                 double d3=Convert.ToDouble(s1[2]);
@@ -185,6 +187,7 @@ namespace Singletons{
                 double d5=Convert.ToDouble(s1[4]);
                 double d6=Convert.ToDouble(s1[5]);
                 double d7=Convert.ToDouble(s1[6]);
+                }
                 prj.PROJCS_EXTENSION.Add(Extension);
                 return prj;
             }catch(Exception){return null;}
