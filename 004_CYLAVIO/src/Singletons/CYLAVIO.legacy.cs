@@ -44,14 +44,12 @@ namespace Singletons
 
                 var polyLine = new TD.Polyline();
                 // Only a polyline on the layer named by the profile style is used; a polyline on
-                // another layer is kept in polyLine but the loop moves on.
+                // another layer is skipped and the loop moves on.
                 foreach (TD.DBObject entity in val)
                 {
                     if (entity is TD.Polyline)
                     {
-                        polyLine = entity as TD.Polyline;
-
-                        if (polyLine.Layer != pStyle.Name) continue;
+                        if (((TD.Polyline)entity).Layer != pStyle.Name) continue;
                         // The exploded entities are disposed with the collection, so the match is
                         // cloned to survive val.Dispose().
                         polyLine = entity.Clone() as TD.Polyline;
