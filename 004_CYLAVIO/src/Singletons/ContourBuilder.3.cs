@@ -345,9 +345,9 @@ namespace Singletons
                     string layerName = "";
                     int type = ResourceConstants.ReadInt32(80652);
 
-                    if (model.UseRange)
+                    if (model.UseRange || model.UseSingleLevel)
                     {
-                        if (model.UseElevationColors)
+                        if (model.UseRange && model.UseElevationColors)
                         {
                             layerName = model.ColorLayerName;
                             // The colour is interpolated from the segment level within the
@@ -376,7 +376,7 @@ namespace Singletons
                                 }
                             }
                         }
-                        else if (model.UseMajorMinor)
+                        else if (model.UseRange && model.UseMajorMinor)
                         {
                             // A level aligned to Interval × MajorEvery gets one type value and the
                             // rest get another. Type 0 selects the major layer below.
