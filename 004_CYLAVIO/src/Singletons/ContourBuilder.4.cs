@@ -59,13 +59,18 @@ namespace Singletons
                 // The label text is the polyline's start value formatted to the requested number
                 // of decimals.
                 SharedHolder076.SetText(firstLabel, Ledger4.FormatValue(ref startValue, InstanceHolder06410.Format(StringTable.ReadInternedString(29429), decimals)));
-                Point3d intervalPoint = SharedHolder1072.GetPointAtDistance(polyline, interval);
-                LabelAnchor intervalAnchor = InstanceHolder00713.CreateAnchor(intervalPoint);
-                SentinelOneHundredSix.SetDistance(intervalAnchor, interval);
-                LabelAnchor secondLabel = intervalAnchor;
-                startValue = SingletonHolder1189.GetStartValue(polyline);
-                SharedHolder076.SetText(secondLabel, Ledger4.FormatValue(ref startValue, InstanceHolder06410.Format(StringTable.ReadInternedString(29429), decimals)));
-                Banner3.Add(anchors, intervalAnchor);
+                Banner3.Add(anchors, startAnchor);
+                for (int labelIndex = 1; labelIndex <= labelCount; labelIndex++)
+                {
+                    double distance = Math.Min(interval * labelIndex, Sentinel0973.GetLength(polyline));
+                    Point3d intervalPoint = SharedHolder1072.GetPointAtDistance(polyline, distance);
+                    LabelAnchor intervalAnchor = InstanceHolder00713.CreateAnchor(intervalPoint);
+                    SentinelOneHundredSix.SetDistance(intervalAnchor, distance);
+                    LabelAnchor secondLabel = intervalAnchor;
+                    startValue = SingletonHolder1189.GetStartValue(polyline);
+                    SharedHolder076.SetText(secondLabel, Ledger4.FormatValue(ref startValue, InstanceHolder06410.Format(StringTable.ReadInternedString(29429), decimals)));
+                    Banner3.Add(anchors, intervalAnchor);
+                }
                 foreach (LabelAnchor anchor in anchors)
                 {
                     // An anchor on the first vertex takes its angle from the segment running
