@@ -148,6 +148,7 @@ namespace Singletons
 					text.TextString = Convert.ToString(ipnt.Text);
 					text.Justify = attachment;
 					text.Position = ipnt.Point;
+					if (attachment != AttachmentPoint.BaseLeft) text.AlignmentPoint = ipnt.Point;
 					text.Height = textHeight;
 					text.Rotation = Convert.ToDouble(ipnt.Rotation);
 					var dbText = text;
