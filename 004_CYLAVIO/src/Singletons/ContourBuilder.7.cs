@@ -77,9 +77,9 @@ namespace Singletons
             // can land just above it and be skipped.
             for (double i = rangeStart; i <= rangeEnd + step * 1e-6; i += step)
             {
-                // Rounding hides the drift: two decimals for steps below 1, whole numbers
-                // otherwise.
-                numbers.Add(step < 1 ? Math.Round(i, 2) : Math.Round(i, 0));
+                // Rounding hides the drift: two decimals for steps below 1 or not whole,
+                // whole numbers otherwise.
+                numbers.Add(step < 1 || step % 1 != 0 ? Math.Round(i, 2) : Math.Round(i, 0));
             }
 
             return numbers;
@@ -161,7 +161,7 @@ namespace Singletons
             ResultBuffer rb = new ResultBuffer();
             rb.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, CYLAVIO.Settings.XdataApps.ContXDataApp));
             // Example: oldId 255 is stored as "FF".
-            rb.Add(new TypedValue((int)DxfCode.ExtendedDataInteger32, String.Format("{0:X}", oldId)));
+            rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, String.Format("{0:X}", oldId)));
             rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, label));
 
             // Start a transaction
