@@ -45,15 +45,15 @@ namespace Singletons
 
             // Only the layer set for the chosen mode is created. The flag order here must match
             // the branch order in the loop, which checks blnMinorContours first. If both flags are
-            // set, the loop uses the minor layers that were never created here.
-            if (vm.blnCreateContours == true)
-            {
-                ObjectId ids = LayerHandler.CreateContourLayers(acCurDb, major10Layer, true, false);
-            }
-            else if (vm.blnMinorContours == true)
+            // set, the minor layers are created, as the loop uses them.
+            if (vm.blnMinorContours == true)
             {
                 LayerHandler.CreateContourLayers(acCurDb, major2Layer, false, false);
                 ObjectId ids1 = LayerHandler.CreateContourLayers(acCurDb, minorLayer, true, true);
+            }
+            else if (vm.blnCreateContours == true)
+            {
+                ObjectId ids = LayerHandler.CreateContourLayers(acCurDb, major10Layer, true, false);
             }
             else
             {
