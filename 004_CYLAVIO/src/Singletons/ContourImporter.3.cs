@@ -146,6 +146,9 @@ namespace Singletons
                         SharedHolder0742.SetCancel(e, ResourceConstants.ReadInt32(94480) != 0);
                         return ResourceConstants.ReadInt32(94484) != 0;
                     }
+                    // stderr is read in the background from here on, so its pipe cannot fill
+                    // while stdout is read below.
+                    var standardErrorTask = Sentinel0222.GetStandardError(runningProcess).ReadToEndAsync();
                     // Only the first output line is parsed for progress; a non-numeric line is
                     // ignored without a report.
                     string outputLine = InstanceHolder09014.ReadLine(SingletonHolder0332.GetStandardOutput(runningProcess));
@@ -154,11 +157,10 @@ namespace Singletons
                     {
                         SingletonHolder1093.ReportProgress(bgw, progress);
                     }
-                    // Wait for exit before reading the remaining output. With both streams
-                    // redirected, a large stderr output can fill its pipe while this code waits.
-                    InstanceHolder10914.WaitForExit(runningProcess);
+                    // Both streams are drained before waiting for exit.
                     string standardOutput = StateHolder007.ReadToEnd(SingletonHolder0332.GetStandardOutput(runningProcess));
-                    string standardError = StateHolder007.ReadToEnd(Sentinel0222.GetStandardError(runningProcess));
+                    InstanceHolder10914.WaitForExit(runningProcess);
+                    string standardError = standardErrorTask.Result;
                     SingletonHolder11220.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139062), standardOutput));
                     SingletonHolder11220.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139087), standardError));
                     // A non-success exit code shows the code and stderr to the user; both streams
