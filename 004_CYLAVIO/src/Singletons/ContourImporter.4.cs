@@ -151,11 +151,12 @@ namespace Singletons
                 try
                 {
                     SlotHolder042.Call(process);
-                    InstanceHolder10914.Call(process);
-                    // Standard output and standard error are read only after the wait call, and
+                    // Standard output and standard error are read to the end before the wait call, and
                     // both are logged before the exit code is checked.
+                    Task<string> errorTask = Task.Run(() => StateHolder007.Call(Sentinel0222.Call(process)));
                     string output = StateHolder007.Call(SingletonHolder332.Call(process));
-                    string error = StateHolder007.Call(Sentinel0222.Call(process));
+                    string error = errorTask.Result;
+                    InstanceHolder10914.Call(process);
                     SingletonHolder11220.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139062), output));
                     SingletonHolder11220.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139087), error));
                     // The exit code is compared as unsigned, so a negative exit code counts as
