@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using OSGeo.GDAL;
@@ -29,7 +30,7 @@ namespace Singletons
 				value4.ToString(),
 				"-a_nodata"
 			};
-			string tempPath = "/vsimem/burned.tif";
+			string tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			Dataset warped = Gdal.Warp(tempPath, new Dataset[] { source }, new GDALWarpAppOptions(options), null, null);
 			if (warped == null)
 			{
@@ -39,6 +40,7 @@ namespace Singletons
 			source.Dispose();
 			string outputPath = imagePath;
 			CopyDatasetToFormat(warped, outputPath);
+			warped.Dispose();
 			File.Delete(imagePath);
 			File.Move(tempPath, imagePath);
 			Dataset result = Gdal.Open(imagePath, Access.GA_Update);
@@ -95,8 +97,8 @@ namespace Singletons
 				writer.WriteLine(geoTransform[4]); // D (вращение по Y) 
 				writer.WriteLine(geoTransform[2]); // В (вращение по Х)
 				writer.WriteLine(geoTransform[5]); // Е (высота пиксела по Y) отрицательная = сверху вниз
-				writer.WriteLine(geoTransform[0]); // C (X начального пиксела)
-				writer.WriteLine(geoTransform[3]); // F (Y начального пиксела)
+				writer.WriteLine(geoTransform[0] + geoTransform[1] / 2 + geoTransform[2] / 2); // C (X начального пиксела)
+				writer.WriteLine(geoTransform[3] + geoTransform[4] / 2 + geoTransform[5] / 2); // F (Y начального пиксела)
 			}
 			finally
 			{
@@ -155,7 +157,7 @@ namespace Singletons
 				double[] result = new double[7];
 				for (int index = 0; index < 7; index++)
 				{
-					result[index] = double.Parse(parts[index]);
+					result[index] = double.Parse(parts[index], CultureInfo.InvariantCulture);
 				}
 				return result;
 			}
