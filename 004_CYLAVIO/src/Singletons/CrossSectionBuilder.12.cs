@@ -120,8 +120,8 @@ namespace Singletons
                             double num4 = InstanceHolder0047.GetEasting(offElev);
                             double num5 = SingletonHolder07914.GetNorthing(offElev);
                             // With station 12, offset 5 and elevation 7.25 the line reads
-                            // "12|5|0.7.25".
-                            string value = StaticHolder121.Format("{0}|{1}|0.{2}", num, num2, num3);
+                            // "12|5|7.25".
+                            string value = StaticHolder121.Format("{0}|{1}|{2}", num, num2, num3);
                             SingletonHolder0042.WriteLine(streamWriter, value);
                         }
                     }
@@ -248,7 +248,7 @@ namespace Singletons
                                 // Without soil the lines use the same pipe layout as
                                 // WriteElevationReport, even though a comma header was written
                                 // above.
-                                value2 = StaticHolder121.Format("{0}|{1}|0.{2}", num, num2, num3);
+                                value2 = StaticHolder121.Format("{0}|{1}|{2}", num, num2, num3);
                             }
                             SingletonHolder0042.WriteLine(streamWriter, value2);
                         }
