@@ -239,7 +239,7 @@ namespace Singletons
                             // formats five fields, the other adds the point code as a sixth.
                             if ((_ProfLineData.auto_p_flg ? 1 : 0) == ResourceConstants.ReadInt32(148768))
                             {
-                                string _convet4DataPt = "_datapt";
+                                string _convet4DataPt = _datapt;
                                 object[] _convet4Pars = new object[5];
                                 _convet4Pars[0] = _slice;
                                 _convet4Pars[1] = _offset;
@@ -250,7 +250,7 @@ namespace Singletons
                             }
                             else
                             {
-                                string _convet4DataPt = "_datapt";
+                                string _convet4DataPt = _datapt;
                                 object[] _convet4Pars = new object[6];
                                 _convet4Pars[0] = _slice;
                                 _convet4Pars[1] = _offset;
