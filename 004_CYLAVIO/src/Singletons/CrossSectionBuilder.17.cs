@@ -170,6 +170,7 @@ namespace Singletons {
                     RB.Add(new TypedValue(1000, gggg.baseLevel.ToString()));
                     RB.Add(new TypedValue(1000, viewModel.AlignmentName));
                     RB.Add(new TypedValue(1000, gggg.station.ToString()));
+                    RB.Add(new TypedValue(1000, viewModel.Scale.ToString() + "/" + gggg_x.ToString() + "/" + DYU.ToString() + "/" + GRD.ToString() + "/" + SL));
                     MS.AppendEntity(PC);
                     // XData is set after the reference is appended to model space, so it has a
                     // database to register the application in.
