@@ -146,9 +146,10 @@ namespace Singletons
                 }
                 if (leftOffset < ResourceConstants.ReadDouble(139048))
                 {
-                    // When leftOffset is below the threshold, a second pass walks down from
-                    // rightLimit, so lines are also drawn on the side the first loop skipped.
-                    for (var gridX = (int)StaticHolder1062.Apply(rightLimit); (!(gridX >= leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(139124); gridX -= gridInterval)
+                    // When leftOffset is below the threshold, a second pass walks down from one
+                    // interval below start, so lines are also drawn on the side the first loop
+                    // skipped.
+                    for (var gridX = start - gridInterval; (!(gridX >= leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(139124); gridX -= gridInterval)
                     {
                         zero = new Point2d(gridX - leftOffset, ResourceConstants.ReadDouble(139056));
                         top = new Point2d(gridX - leftOffset, graphTop);
@@ -161,9 +162,9 @@ namespace Singletons
                         list.Add(polyline4);
                     }
                 }
-                // The row step is gridInterval * verticalScale truncated to int. It must come to
-                // at least 1, or gridY never advances.
-                for (var gridY = ResourceConstants.ReadInt32(139128); (gridY > (int)graphTop ? 1 : 0) == ResourceConstants.ReadInt32(139200); gridY += (int)(gridInterval * verticalScale))
+                // The row step is gridInterval * verticalScale truncated to int, held at no less
+                // than 1 so gridY always advances.
+                for (var gridY = ResourceConstants.ReadInt32(139128); (gridY > (int)graphTop ? 1 : 0) == ResourceConstants.ReadInt32(139200); gridY += Math.Max(1, (int)(gridInterval * verticalScale)))
                 {
                     zero = new Point2d(ResourceConstants.ReadDouble(139132), gridY);
                     top = new Point2d(sectionWidth, gridY);
@@ -179,7 +180,7 @@ namespace Singletons
 
             // The elevation scale uses the same truncated vertical step as the grid rows, so each
             // label lines up with a row. It runs to height plus a fixed margin.
-            for (var num3 = ResourceConstants.ReadInt32(139204); num3 < (int)height + ResourceConstants.ReadInt32(139384); num3 += (int)(gridInterval * verticalScale))
+            for (var num3 = ResourceConstants.ReadInt32(139204); num3 < (int)height + ResourceConstants.ReadInt32(139384); num3 += Math.Max(1, (int)(gridInterval * verticalScale)))
             {
                 zero = new Point2d(ResourceConstants.ReadDouble(139208), num3);
                 var dbtext = new DBText();
