@@ -159,12 +159,12 @@ namespace Singletons
                SingletonHolder12319.SetNormal(gridLine, ResourceConstants.ReadInt32(141064));
                InstanceHolder552.AddEntity(entities, gridLine);
             }
-            // For sections starting on the negative side, a second pass steps left from endOffset
-            // by gridInterval, drawing further vertical lines while they stay at or above
-            // startOffset.
+            // For sections starting on the negative side, a second pass steps left from one
+            // interval below firstOffset by gridInterval, drawing further vertical lines while
+            // they stay at or above startOffset.
             if (startOffset < ResourceConstants.ReadDouble(141072))
             {
-               var leftOffset = (int)StaticHolder1062.Evaluate(endOffset);
+               var leftOffset = firstOffset - gridInterval;
                for (; (!(leftOffset >= startOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141148); leftOffset -= gridInterval)
                {
                   SingletonHolder133.Assign(ref lineStart, leftOffset - startOffset, ResourceConstants.ReadDouble(141080));
@@ -179,9 +179,9 @@ namespace Singletons
                }
             }
             var gridLevel = ResourceConstants.ReadInt32(141152);
-            // Horizontal grid lines step up by the truncated scaled interval until they pass
-            // tableHeight. If the interval truncates to zero, the loop never ends.
-            for (; (gridLevel > (int)tableHeight ? 1 : 0) == ResourceConstants.ReadInt32(141224); gridLevel += (int)(gridInterval * verticalScale))
+            // Horizontal grid lines step up by the truncated scaled interval, held at no less
+            // than 1, until they pass tableHeight.
+            for (; (gridLevel > (int)tableHeight ? 1 : 0) == ResourceConstants.ReadInt32(141224); gridLevel += Math.Max(1, (int)(gridInterval * verticalScale)))
             {
                SingletonHolder133.Assign(ref lineStart, ResourceConstants.ReadDouble(141156), gridLevel);
                SingletonHolder133.Assign(ref lineEnd, tableWidth, gridLevel);
@@ -197,7 +197,7 @@ namespace Singletons
          // Elevation labels run to the requested height plus a margin, not to tableHeight. Each
          // label shows datum plus the level divided by verticalScale, which turns drawing units
          // back into real elevations.
-         for (var labelLevel = ResourceConstants.ReadInt32(141228); labelLevel < (int)height + ResourceConstants.ReadInt32(141408); labelLevel += (int)(gridInterval * verticalScale))
+         for (var labelLevel = ResourceConstants.ReadInt32(141228); labelLevel < (int)height + ResourceConstants.ReadInt32(141408); labelLevel += Math.Max(1, (int)(gridInterval * verticalScale)))
          {
             SingletonHolder133.Assign(ref lineStart, ResourceConstants.ReadDouble(141232), labelLevel);
             var label = SingletonHolder1005.Create2();
