@@ -305,9 +305,9 @@ namespace Singletons
                             {
                                 if (lineC != null) lineC.Dispose();
                             }
-                            // Vertical lines here step by ElevationGridInterval, unlike the branch
-                            // above, which uses OffsetGridInterval.
-                            wleft += settings.ElevationGridInterval;
+                            // Vertical lines here step by OffsetGridInterval, like the branch
+                            // above.
+                            wleft += settings.OffsetGridInterval;
                         }
                         while (wleft < width);
 
@@ -315,10 +315,10 @@ namespace Singletons
                         // end of the ground line is always tied to the frame bottom even when it
                         // falls between grid steps.
                         offElv st = xSection.OffsetElevations.Last();
-                        // This X uses st.Offset without subtracting StartOffset, unlike the
-                        // ground-line vertices.
-                        ms = Point3d.Origin + new Vector3d((st.Offset + leftExtension) * hFactor, ResourceConstants.ReadDouble(143588), ResourceConstants.ReadDouble(143596));
-                        me = Point3d.Origin + new Vector3d((st.Offset + leftExtension) * hFactor, frameHeight, ResourceConstants.ReadDouble(143604));
+                        // This X subtracts StartOffset from st.Offset, like the ground-line
+                        // vertices.
+                        ms = Point3d.Origin + new Vector3d((leftExtension + -xSection.StartOffset + st.Offset) * hFactor, ResourceConstants.ReadDouble(143588), ResourceConstants.ReadDouble(143596));
+                        me = Point3d.Origin + new Vector3d((leftExtension + -xSection.StartOffset + st.Offset) * hFactor, frameHeight, ResourceConstants.ReadDouble(143604));
                         Line lastLine = new Line(ms, me);
 
                         try
@@ -498,10 +498,9 @@ namespace Singletons
                             }
 
                             ms = Point3d.Origin + new Vector3d(ResourceConstants.ReadDouble(143860), -(labelGap + rowTop), ResourceConstants.ReadDouble(143868));
-                            // frameWidth has already been scaled by hFactor, so multiplying it by
-                            // hFactor again makes this row line longer than the frame unless
-                            // hFactor is 1.
-                            me = Point3d.Origin + new Vector3d(frameWidth * hFactor, -(labelGap + rowTop), ResourceConstants.ReadDouble(143876));
+                            // frameWidth has already been scaled by hFactor, so it is used as is
+                            // and this row line matches the frame width.
+                            me = Point3d.Origin + new Vector3d(frameWidth, -(labelGap + rowTop), ResourceConstants.ReadDouble(143876));
                             Line rowLine = new Line(ms, me);
                             rowLine.Layer = settings.FrameLayer;
                             block.AppendEntity(rowLine);
@@ -562,7 +561,7 @@ namespace Singletons
                             }
                         }
                         ms = Point3d.Origin + new Vector3d(ResourceConstants.ReadDouble(143976), -(labelGap + rowTop), ResourceConstants.ReadDouble(143984));
-                        me = Point3d.Origin + new Vector3d(frameWidth * hFactor, -(labelGap + rowTop), ResourceConstants.ReadDouble(143992));
+                        me = Point3d.Origin + new Vector3d(frameWidth, -(labelGap + rowTop), ResourceConstants.ReadDouble(143992));
                         Line rowLine = new Line(ms, me);
                         rowLine.Layer = settings.FrameLayer;
                         block.AppendEntity(rowLine);
@@ -593,8 +592,8 @@ namespace Singletons
                 if (settings.ShowLabelTable)
                 {
                     // The table's left edge sits one header height beyond the leftmost recorded
-                    // label or header X. headerXs must be non-empty here, or Min throws.
-                    double tableLeft = headerXs.Min() - settings.HeaderHeight;
+                    // label or header X. With nothing recorded, the frame's left edge is used.
+                    double tableLeft = headerXs.DefaultIfEmpty(0d).Min() - settings.HeaderHeight;
                     // The table depth covers the base rows and gaps plus one RowHeight for each
                     // optional row that is shown.
                     tableDepth = settings.RowHeight * ResourceConstants.ReadDouble(144056) + settings.LabelGap * ResourceConstants.ReadDouble(144064);
