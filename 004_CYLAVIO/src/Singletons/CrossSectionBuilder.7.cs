@@ -51,7 +51,7 @@ namespace Singletons
 
             // The cast drops the fractional part of the spacing, so 2.5 becomes 2. Every offset
             // loop below advances by this integer, not by gridSpacing itself.
-            int step = (int)gridSpacing;                                                                           // Grid step
+            int step = Math.Max(1, (int)gridSpacing);                                                              // Grid step
             double sectionExtent = Sentinel204.Get(section);
             // Both extremes come from the same point list through different selectors. The
             // centre-line mark, the centre labels and the side labels all test these two values.
@@ -222,7 +222,8 @@ namespace Singletons
                     // The first pass starts at the base offset, or at a fixed start value when the
                     // base offset is below this bound. It then walks right in whole steps up to
                     // the rounded-up right limit.
-                    for (int gridOffset = baseOffset < ResourceConstants.ReadDouble(144804) ? ResourceConstants.ReadInt32(144812) : (int)baseOffset;
+                    int firstOffset = baseOffset < ResourceConstants.ReadDouble(144804) ? ResourceConstants.ReadInt32(144812) : (int)baseOffset;
+                    for (int gridOffset = firstOffset;
                          gridOffset <= (int)Math.Ceiling(rightLimit);
                          gridOffset += step)
                     {
@@ -239,13 +240,12 @@ namespace Singletons
                         transaction.AddNewlyCreatedDBObject(gridLine, true);
                     }
 
-                    // When the base offset is below the bound, a second pass walks left from the
-                    // right limit down to the base offset. This adds lines aligned to the right
-                    // edge that the forward pass may not hit. Where both passes reach the same
-                    // offset, two lines are drawn there.
+                    // When the base offset is below the bound, a second pass walks left from one
+                    // step below the first pass's start down to the base offset, so the lines on
+                    // the negative side keep the first pass's spacing and none is drawn twice.
                     if (baseOffset < ResourceConstants.ReadDouble(144892))
                     {
-                        for (int gridOffset = (int)Math.Ceiling(rightLimit); gridOffset >= baseOffset; gridOffset -= step)
+                        for (int gridOffset = firstOffset - step; gridOffset >= baseOffset; gridOffset -= step)
                         {
                             lineStart = new Point2d(gridOffset - baseOffset, ResourceConstants.ReadDouble(144900));
                             lineEnd = new Point2d(gridOffset - baseOffset, panelHeight);
@@ -263,7 +263,7 @@ namespace Singletons
 
                     // The horizontal lines start from a fixed value and go up in steps of the
                     // truncated scaled row height, until they reach the truncated panel height.
-                    for (int gridElevation = ResourceConstants.ReadInt32(144976); gridElevation <= (int)panelHeight; gridElevation += (int)(step * verticalScale))
+                    for (int gridElevation = ResourceConstants.ReadInt32(144976); gridElevation <= (int)panelHeight; gridElevation += Math.Max(1, (int)(step * verticalScale)))
                     {
                         lineStart = new Point2d(ResourceConstants.ReadDouble(144980), gridElevation);
                         lineEnd = new Point2d(panelWidth, gridElevation);
@@ -280,7 +280,7 @@ namespace Singletons
                 }
 
                 // ==================== Elevation labels ===========================
-                for (int labelElevation = ResourceConstants.ReadInt32(145056); labelElevation < (int)height + ResourceConstants.ReadInt32(145248); labelElevation += (int)(step * verticalScale))
+                for (int labelElevation = ResourceConstants.ReadInt32(145056); labelElevation < (int)height + ResourceConstants.ReadInt32(145248); labelElevation += Math.Max(1, (int)(step * verticalScale)))
                 {
                     lineStart = new Point2d(ResourceConstants.ReadDouble(145060), labelElevation);
                     DBText elevationText = new DBText();
