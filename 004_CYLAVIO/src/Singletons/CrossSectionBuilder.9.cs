@@ -33,11 +33,10 @@ namespace Singletons
                 searchSTR = searchSTR + xSEC_CONT.Surface_Layers[i] + ",";
             }
 
-            TypedValue[] typedValues = new TypedValue[4];
-            typedValues[0] = new TypedValue((int)DxfCode.Start, "LWPOLYLINE");
-            typedValues[1] = new TypedValue((int)DxfCode.LayerName, "XSEC_CHAIN_LINE");
-            typedValues[2] = new TypedValue((int)DxfCode.Int16, 8);
-            typedValues[3] = new TypedValue((int)DxfCode.LayerName, searchSTR);
+            TypedValue[] typedValues = new TypedValue[3];
+            typedValues[0] = new TypedValue((int)DxfCode.Start, "POLYLINE");
+            typedValues[1] = new TypedValue((int)DxfCode.Int16, 8);
+            typedValues[2] = new TypedValue((int)DxfCode.LayerName, searchSTR);
             PromptPointOptions ppo = new PromptPointOptions("\n" + App.PropertyManager.GetCommand("addprofilepoint"));
             PromptPointResult pointResult = ed.GetPoint(ppo);
 
