@@ -86,12 +86,11 @@ namespace Singletons
                 insertionPoint = ptResult.Value;
             }
 
-            // The selected label style names are joined with spaces into a single filter value.
-            // The string keeps a trailing space.
+            // The selected label style names are joined with commas into a single filter value.
             string badstyles = "";
             for (int i = 0; i < thisPFCvm.wlSelectedProfileLabelStyles.Count(); i += 1)
             {
-                badstyles += thisPFCvm.wlSelectedProfileLabelStyles[i] + " ";
+                badstyles += (i > 0 ? "," : "") + thisPFCvm.wlSelectedProfileLabelStyles[i];
             }
 
             double offsetDistance = ResourceConstants.ReadDouble(109144);
@@ -139,7 +138,8 @@ namespace Singletons
                         pw.Hide();
                         return;
                     }
-                    Polyline pline = (Polyline)tr.GetObject(item.ObjectId, OpenMode.ForRead);
+                    Polyline pline = tr.GetObject(item.ObjectId, OpenMode.ForRead) as Polyline;
+                    if (pline == null) { progCount += 1; continue; }
                     Point3dCollection intPts = new Point3dCollection();
                     // The clone is flattened to the section's elevation so the two curves meet in
                     // one plane and IntersectWith finds their crossings. The original contour's
@@ -220,25 +220,28 @@ namespace Singletons
                         // Distances here are measured along the start extension from the section's
                         // start point outward, so the smallest one is the contour nearest the
                         // section start. If every selected object missed the extension,
-                        // startPoints is empty and Min throws.
-                        var LowestPoint = startPoints.Min(pp => pp.distance);
-                        var LowestProfilePoint = startPoints.Where(pp => pp.distance == LowestPoint).FirstOrDefault();
-                        // Run from the first real profile point back to that outside contour:
-                        // minStation to reach the section start, plus the contour's distance
-                        // beyond it. Example: minStation 4, contour 3 beyond the start, gives a
-                        // run of 7.
-                        var LowDist = minStation + LowestProfilePoint.distance;
-                        var LEElev = profile.prfpoints.Where(pp => pp.distance == minStation).FirstOrDefault().Height;
-                        // Grade between the first real point and the outside contour, taken over
-                        // that combined run. Heights 10 and 17 over a run of 7 give a slope of 1
-                        // per unit.
-                        var slope = (LowestProfilePoint.Height - LEElev) / LowDist;
+                        // startPoints is empty and no point is forced.
+                        if (startPoints.Count > 0)
+                        {
+                            var LowestPoint = startPoints.Min(pp => pp.distance);
+                            var LowestProfilePoint = startPoints.Where(pp => pp.distance == LowestPoint).FirstOrDefault();
+                            // Run from the first real profile point back to that outside contour:
+                            // minStation to reach the section start, plus the contour's distance
+                            // beyond it. Example: minStation 4, contour 3 beyond the start, gives a
+                            // run of 7.
+                            var LowDist = minStation + LowestProfilePoint.distance;
+                            var LEElev = profile.prfpoints.Where(pp => pp.distance == minStation).FirstOrDefault().Height;
+                            // Grade between the first real point and the outside contour, taken over
+                            // that combined run. Heights 10 and 17 over a run of 7 give a slope of 1
+                            // per unit.
+                            var slope = (LowestProfilePoint.Height - LEElev) / LowDist;
 
-                        // The forced point is placed at the station read here, with a height
-                        // interpolated on that grade across minStation. Its X and Y come from the
-                        // outside contour crossing, not from the section start.
-                        profile.prfpoints.Add(new profilePoint(ResourceConstants.ReadDouble(109292), LEElev + slope * minStation,
-                            LowestProfilePoint.X, LowestProfilePoint.Y));
+                            // The forced point is placed at the station read here, with a height
+                            // interpolated on that grade across minStation. Its X and Y come from the
+                            // outside contour crossing, not from the section start.
+                            profile.prfpoints.Add(new profilePoint(ResourceConstants.ReadDouble(109292), LEElev + slope * minStation,
+                                LowestProfilePoint.X, LowestProfilePoint.Y));
+                        }
                     }
                 }
                 // Forcing the end runs only when the last crossing falls short of the section
@@ -274,22 +277,25 @@ namespace Singletons
                             }
                             tr.Commit();
                         }
-                        var LowestPoint = endPoints.Min(pp => pp.distance);
-                        var LowestProfilePoint = endPoints.Where(pp => pp.distance == LowestPoint).FirstOrDefault();
-                        // Run from the last real profile point to the outside contour beyond the
-                        // end: the unfilled tail of the section plus the contour's distance along
-                        // the end extension. Example: length 100, maxStation 95, contour 2 beyond
-                        // the end, gives a run of 7.
-                        var LowDist = LowestProfilePoint.distance + (section.Length - maxStation);
-                        var HEElev = profile.prfpoints.Where(pp => pp.distance == maxStation).FirstOrDefault().Height;
-                        var slope = (LowestProfilePoint.Height - HEElev) / LowDist;
+                        if (endPoints.Count > 0)
+                        {
+                            var LowestPoint = endPoints.Min(pp => pp.distance);
+                            var LowestProfilePoint = endPoints.Where(pp => pp.distance == LowestPoint).FirstOrDefault();
+                            // Run from the last real profile point to the outside contour beyond the
+                            // end: the unfilled tail of the section plus the contour's distance along
+                            // the end extension. Example: length 100, maxStation 95, contour 2 beyond
+                            // the end, gives a run of 7.
+                            var LowDist = LowestProfilePoint.distance + (section.Length - maxStation);
+                            var HEElev = profile.prfpoints.Where(pp => pp.distance == maxStation).FirstOrDefault().Height;
+                            var slope = (LowestProfilePoint.Height - HEElev) / LowDist;
 
-                        // The forced point always sits at the full section length, so after this
-                        // the profile reaches the section end. Its height is interpolated across
-                        // only the unfilled tail.
-                        profile.prfpoints.Add(new profilePoint(section.Length,
-                            HEElev + slope * (section.Length - maxStation),
-                            LowestProfilePoint.X, LowestProfilePoint.Y));
+                            // The forced point always sits at the full section length, so after this
+                            // the profile reaches the section end. Its height is interpolated across
+                            // only the unfilled tail.
+                            profile.prfpoints.Add(new profilePoint(section.Length,
+                                HEElev + slope * (section.Length - maxStation),
+                                LowestProfilePoint.X, LowestProfilePoint.Y));
+                        }
                     }
                 }
                 #endregion
