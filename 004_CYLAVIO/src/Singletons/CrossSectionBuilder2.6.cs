@@ -1,6 +1,7 @@
 using CYLAVIO;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using CYLAVIO.Models.Topography;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
@@ -28,7 +29,7 @@ internal partial class CrossSectionBuilder2
             ObjectId tS_XSEC_Grid_Id = Settings.TextStyleIds.XSEC_TS_GRID_id;
             // This is one grid spacing in drawing units, truncated to an int. For example,
             // gridStep 5 at scale 0.5 gives 2.5, which becomes 2. The level loops step by this
-            // value, so gridStep * scale must be at least 1 for them to advance.
+            // value, or by 1 when it truncates to less than 1.
             int dist_between_reg = (int)(gridStep * scale);
             // Rounds the height up and adds one spacing of headroom above the top level. For
             // example, 12.3 with a spacing of 2 gives 15. Every later vertical extent uses this
@@ -98,9 +99,9 @@ internal partial class CrossSectionBuilder2
             ResultBuffer r = new ResultBuffer();
             r.Add(new TypedValue(ResourceConstants.ReadInt32(111600), CYLAVIO.Settings.XdataApps.xdataXLSECapp));
             r.Add(new TypedValue(ResourceConstants.ReadInt32(111604), baseLevel));
-            // The center is stored as X, a comma, then Y, each formatted with the default
-            // ToString.
-            r.Add(new TypedValue(ResourceConstants.ReadInt32(111608), center.X.ToString() + "," + center.Y.ToString()));
+            // The center is stored as X, a comma, then Y, each formatted with the invariant
+            // culture.
+            r.Add(new TypedValue(ResourceConstants.ReadInt32(111608), center.X.ToString(CultureInfo.InvariantCulture) + "," + center.Y.ToString(CultureInfo.InvariantCulture)));
             profileLine.XData = r;
 
             // Initialize points to draw grid
@@ -131,7 +132,7 @@ internal partial class CrossSectionBuilder2
 
                 // Stops below the adjusted height, so no line is drawn on the top edge of the
                 // table.
-                for (int j = ResourceConstants.ReadInt32(111716); j < (int)height; j += (int)(gridStep * scale))
+                for (int j = ResourceConstants.ReadInt32(111716); j < (int)height; j += Math.Max(1, (int)(gridStep * scale)))
                 {
                     dir_v = new Point2d(ResourceConstants.ReadDouble(111720), j);
                     dir_h = new Point2d(width + ResourceConstants.ReadDouble(111728), j);
@@ -150,7 +151,7 @@ internal partial class CrossSectionBuilder2
             Point2d tick_p = default(Point2d);
             // Uses the same spacing as the horizontal grid lines, so each level label sits on a
             // grid line whether or not the grid is drawn.
-            for (int i = ResourceConstants.ReadInt32(111796); i < (int)height; i += (int)(gridStep * scale))
+            for (int i = ResourceConstants.ReadInt32(111796); i < (int)height; i += Math.Max(1, (int)(gridStep * scale)))
             {
                 dir_v = new Point2d(ResourceConstants.ReadDouble(111800), i);
                 dir_h = new Point2d(width, i);
