@@ -128,7 +128,7 @@ namespace Singletons
 		/// <summary>
 		/// Rebuilds a profile from the polyline inside a block reference. Station is the polyline X
 		/// offset from basePoint divided by horizontalScale, plus startStation. Elevation is the Y
-		/// offset, with no vertical scaling applied. For example, with X 250, base X 50, horizontal
+		/// offset divided by verticalScale. For example, with X 250, base X 50, horizontal
 		/// scale 2 and start station 1000, the station is 1100.
 		/// </summary>
 		public static Profile ReadProfileFromBlock(ObjectId blockId, Point3d basePoint, string profileName, double horizontalScale, double startStation, double verticalScale)
@@ -188,7 +188,7 @@ namespace Singletons
 					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
 					double station = (Quassia.GetX(ref point2d) - SingletonHolder1395.GetX(ref basePoint)) / horizontalScale + startStation;
 					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
-					double elevation = Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint);
+					double elevation = (Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint)) / verticalScale;
 					Journal.AddPoint(list, SingletonHolder07111.CreatePoint(elevation, station));
 				}
 				result = InstanceHolder10412.CreateProfile(list);
