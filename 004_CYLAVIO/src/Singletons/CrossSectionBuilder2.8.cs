@@ -57,21 +57,19 @@ namespace Singletons
                     foreach (DBObject item in dbo)
                     {
                         // The loop stops at the first polyline on the style's layer. If none is on
-                        // that layer, pl3d keeps the last polyline seen, or the empty new Polyline
-                        // when the block holds none.
-                        if (item is Polyline)
+                        // that layer, pl3d keeps the empty new Polyline.
+                        if (item is Polyline && (item as Polyline).Layer.Equals(ProfileStyle.layerfromStyle(profileStyle)))
                         {
                             pl3d = item as Polyline;
-                            if (pl3d.Layer.Equals(ProfileStyle.layerfromStyle(profileStyle)))
-                                break;
+                            break;
                         }
                     }
                 }
 
-                Point2d start = pl3d.GetPoint2dAt(2);        // Gets 2D vertex
+                Point2d start = pl3d.NumberOfVertices > 2 ? pl3d.GetPoint2dAt(2) : Point2d.Origin;        // Gets 2D vertex
 
                 double diffX = (start.X - profStart.X) / scale;   // calculates horizontal distance / scale
-                Point2d end = pl3d.GetPoint2dAt(0);        // Gets 2D vertex
+                Point2d end = pl3d.NumberOfVertices > 0 ? pl3d.GetPoint2dAt(0) : Point2d.Origin;        // Gets 2D vertex
                 double diffY = (end.Y - profStart.Y);     // calculates vertical distance
 
                 List<profilePoint> surfacePoints = new List<profilePoint>();
@@ -84,7 +82,7 @@ namespace Singletons
                     // Only the horizontal distance is divided by the scale factor. For example,
                     // vertex X 1250, start X 1000 and scale 50 give 250 / 50 = 5, plus horOffset.
                     double hor = (pt.X - profStart.X) / scale + horOffset;
-                    double vert = pt.Y - profStart.Y - System.Convert.ToDouble(profileStyle);
+                    double vert = pt.Y - profStart.Y + elevOffset;
 
                     // The profilePoint constructor takes elevation first and distance second.
                     surfacePoints.Add(new profilePoint(vert, hor));
