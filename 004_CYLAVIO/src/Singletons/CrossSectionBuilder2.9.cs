@@ -329,8 +329,8 @@ namespace Singletons
 							// end of the data, which may fall between regular steps.
 							// Enumerable.Last throws when prfpoints is empty.
 							profilePoint lastPoint = Enumerable.Last(profile.prfpoints);
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
 							Line lastProbe = NookToken.CreateLine(start, end);
 							try
 							{
@@ -515,9 +515,8 @@ namespace Singletons
 									pairEnumerator.Dispose();
 								}
 								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113980), -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113988)));
-								// This border's X end multiplies width by horizontalScale a second
-								// time, unlike the frame.
-								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
+								// This border's X end is the frame width, like the frame.
+								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
 								Line bandBorder = NookToken.CreateLine(start, end);
 								MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								InstanceHolder0295.AppendEntity(block, bandBorder);
@@ -593,7 +592,7 @@ namespace Singletons
 								}
 							}
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114096), -(bandHeight + offset), ResourceConstants.ReadDouble(114104)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
 							Line bandBorder = NookToken.CreateLine(start, end);
 							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, bandBorder);
@@ -663,7 +662,7 @@ namespace Singletons
 								pairEnumerator.Dispose();
 							}
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114244), -offset, ResourceConstants.ReadDouble(114252)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -offset, ResourceConstants.ReadDouble(114260)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114260)));
 							Line bandBorder = NookToken.CreateLine(start, end);
 							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, bandBorder);
@@ -720,7 +719,7 @@ namespace Singletons
 								pairEnumerator.Dispose();
 							}
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114404), -offset, ResourceConstants.ReadDouble(114412)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width * horizontalScale, -offset, ResourceConstants.ReadDouble(114420)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114420)));
 							Line bandBorder = NookToken.CreateLine(start, end);
 							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, bandBorder);
