@@ -251,7 +251,7 @@ namespace Singletons
             // Handle h1 is stored as its string form under group 1000, so a reader has to parse it
             // back into a handle.
             TpVs[2] = new TypedValue(1000, h1.ToString());
-            TpVs[3] = new TypedValue(1071, pAngle);
+            TpVs[3] = new TypedValue(1040, pAngle);
 
             ResultBuffer rb = new ResultBuffer(TpVs);
             XdataWriter.Write(idpLine, rb);
