@@ -27,11 +27,11 @@ namespace Singletons
 			double chartHeight = ResourceConstants.ReadDouble(132248);
 			double chartWidth = ResourceConstants.ReadDouble(132256);
 			double elevationStep = ResourceConstants.ReadDouble(132264);
-			// The lower elevation bound comes from one selector and the upper bound from a
-			// different one. Both then feed the same vertical scale, so changing either selector
+			// The lower and upper elevation bounds both come from the elevation selector. Both
+			// then feed the same vertical scale, so changing either selector
 			// moves the whole elevation axis.
 			double minElevation = volumes.Min(new Func<SectionVolume, double>(Selectors.Instance.ElevationOfFace));
-			double maxElevation = volumes.Max(new Func<SectionVolume, double>(Selectors.Instance.AreaOfFace));
+			double maxElevation = volumes.Max(new Func<SectionVolume, double>(Selectors.Instance.ElevationOfFace));
 			// Both bounds are passed through a helper with the elevation step. Every grid line
 			// below is measured from bottomElevation, so the grid assumes these two bounds sit on
 			// multiples of the step.
