@@ -64,10 +64,9 @@ namespace Singletons {
             // Only a surface name longer than the threshold widens the second column, to its
             // length plus a margin. Shorter names keep the default character count.
             if (MIStringsLength > ResourceConstants.ReadInt32(133332)) { secondColChars = MIStringsLength + ResourceConstants.ReadInt32(133336); }
-            // The first column width stays a character count here. It is never multiplied by
-            // charWidth, while the second column is, so the two columns are measured in different
-            // units.
-            double firstColWidth = StringsMaxNo;
+            // The first column width is multiplied by charWidth here, as the second column is, so
+            // the two columns are measured in the same units.
+            double firstColWidth = StringsMaxNo * charWidth;
 
             int columnToDraw = ResourceConstants.ReadInt32(133340);
             // Compare mode uses a different row count. This count sets the table height and the
@@ -75,7 +74,7 @@ namespace Singletons {
             if (iscompare) { columnToDraw = ResourceConstants.ReadInt32(133344); }
 
             // Text alignment points are passed through the current UCS matrix before they are set.
-            // Polyline vertices are not, so they stay in plain table coordinates.
+            // Polylines are passed through the same matrix when they are put on the table layer.
             var mt_wcs2ucs = SingletonHolder0659.GetCurrentUcs(SingletonHolder1052.GetEditor(doc));
 
             var ents = new List<Entity>();
@@ -83,9 +82,9 @@ namespace Singletons {
             int valueColor = ResourceConstants.ReadInt32(133352);
             int cutColor = SingletonHolder07016.GetColorIndex(InstanceHolder01810.GetCutColor(setting));
             int fillColor = SingletonHolder07016.GetColorIndex(StaticHolder1335.GetFillColor(setting));
-            // Example: firstColWidth 20 and secondColChars 30 with charWidth 2 give TableWidth (20
-            // + 30) * 2 = 100.
-            double TableWidth = (firstColWidth + secondColChars) * charWidth;
+            // Example: firstColWidth 40 and secondColChars 30 with charWidth 2 give TableWidth 40
+            // + 30 * 2 = 100.
+            double TableWidth = firstColWidth + secondColChars * charWidth;
             // Example: 7 rows at rowH 5 give TableHeight 35. The table spans y = 0 down to y =
             // -35.
             double TableHeight = columnToDraw * rowH;
@@ -245,10 +244,10 @@ namespace Singletons {
                 SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134204));
                 ents.Add(txt);
 
-                // The second column's x is firstColWidth * charWidth plus a fraction of the second
-                // column's width. Those units differ from the border and divider, which use
-                // firstColWidth without charWidth.
-                SingletonHolder133.Set(ref symbolPt, firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134212), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134220) - rowH / ResourceConstants.ReadDouble(134228));
+                // The second column's x is firstColWidth plus a fraction of the second column's
+                // width. These are the same units as the border and divider, which also use
+                // firstColWidth.
+                SingletonHolder133.Set(ref symbolPt, firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134212), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134220) - rowH / ResourceConstants.ReadDouble(134228));
                 CurrPlObj = StaticHolder0332.CreatePolyline();
                 SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134236), symbolPt, ResourceConstants.ReadDouble(134240), symbolSize, symbolSize);
                 SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134248), SingletonHolder0455.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134252))), ResourceConstants.ReadDouble(134260), symbolSize, symbolSize);
@@ -270,7 +269,7 @@ namespace Singletons {
             VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
             SingletonHolder12319.SetNormal(txt, valueColor);
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134372));
-            pt = new Point3d(firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134376), -rowH * headerRows - rowH / ResourceConstants.ReadDouble(134384), ResourceConstants.ReadDouble(134392));
+            pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134376), -rowH * headerRows - rowH / ResourceConstants.ReadDouble(134384), ResourceConstants.ReadDouble(134392));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             InstanceHolder14.SetTextString(txt, HAStr);
             SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134400));
@@ -280,7 +279,7 @@ namespace Singletons {
             VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
             SingletonHolder12319.SetNormal(txt, valueColor);
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134408));
-            pt = new Point3d(firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134412), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134420) - rowH / ResourceConstants.ReadDouble(134428), ResourceConstants.ReadDouble(134436));
+            pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134412), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134420) - rowH / ResourceConstants.ReadDouble(134428), ResourceConstants.ReadDouble(134436));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             InstanceHolder14.SetTextString(txt, VAStr);
             SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134444));
@@ -290,7 +289,7 @@ namespace Singletons {
             VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
             SingletonHolder12319.SetNormal(txt, valueColor);
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134452));
-            pt = new Point3d(firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134456), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134464) - rowH / ResourceConstants.ReadDouble(134472), ResourceConstants.ReadDouble(134480));
+            pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134456), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134464) - rowH / ResourceConstants.ReadDouble(134472), ResourceConstants.ReadDouble(134480));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             // Each value is rounded before it is formatted, so the drawing shows the rounded
             // figure rather than the stored one.
@@ -303,7 +302,7 @@ namespace Singletons {
             VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
             SingletonHolder12319.SetNormal(txt, valueColor);
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134500));
-            pt = new Point3d(firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134504), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134512) - rowH / ResourceConstants.ReadDouble(134520), ResourceConstants.ReadDouble(134528));
+            pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134504), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134512) - rowH / ResourceConstants.ReadDouble(134520), ResourceConstants.ReadDouble(134528));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             value = InstanceHolder1248.Round(InstanceHolder082.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
@@ -314,7 +313,7 @@ namespace Singletons {
             VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
             SingletonHolder12319.SetNormal(txt, valueColor);
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134548));
-            pt = new Point3d(firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134552), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134560) - rowH / ResourceConstants.ReadDouble(134568), ResourceConstants.ReadDouble(134576));
+            pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134552), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134560) - rowH / ResourceConstants.ReadDouble(134568), ResourceConstants.ReadDouble(134576));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             value = InstanceHolder1248.Round(InstanceHolder292.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
@@ -325,7 +324,7 @@ namespace Singletons {
             VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
             SingletonHolder12319.SetNormal(txt, valueColor);
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134596));
-            pt = new Point3d(firstColWidth * charWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134600), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134608) - rowH / ResourceConstants.ReadDouble(134616), ResourceConstants.ReadDouble(134624));
+            pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134600), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134608) - rowH / ResourceConstants.ReadDouble(134616), ResourceConstants.ReadDouble(134624));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             value = InstanceHolder1248.Round(Holder0964.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
@@ -336,6 +335,7 @@ namespace Singletons {
                 // Every entity is put on the table layer just before insertion. Any entity added
                 // after this loop would miss that layer.
                 MarkerType055.SetCenter(e, CYLAVIO.Settings.Layers.LYR_LineTableData);
+                if (e is Polyline) { e.TransformBy(mt_wcs2ucs); }
             }
 
             // Insert the table scaled to the requested width and group it
