@@ -48,8 +48,8 @@ namespace Singletons {
             polyline = new Teigha.DatabaseServices.Polyline();
             // Vertical separators start at the bottom of the header band, so the title area above
             // them spans the full width undivided.
-            polyline.AddVertexAt(ResourceConstants.ReadInt32(134852), new Teigha.Geometry.Point2d(firstColumnSpan, -rowHeight * headerRows), ResourceConstants.ReadDouble(134856), ResourceConstants.ReadDouble(134864), ResourceConstants.ReadDouble(134872));
-            polyline.AddVertexAt(ResourceConstants.ReadInt32(134880), new Teigha.Geometry.Point2d(firstColumnSpan, -tableHeight), ResourceConstants.ReadDouble(134884), ResourceConstants.ReadDouble(134892), ResourceConstants.ReadDouble(134900));
+            polyline.AddVertexAt(ResourceConstants.ReadInt32(134852), new Teigha.Geometry.Point2d(firstColumnSpan * columnWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(134856), ResourceConstants.ReadDouble(134864), ResourceConstants.ReadDouble(134872));
+            polyline.AddVertexAt(ResourceConstants.ReadInt32(134880), new Teigha.Geometry.Point2d(firstColumnSpan * columnWidth, -tableHeight), ResourceConstants.ReadDouble(134884), ResourceConstants.ReadDouble(134892), ResourceConstants.ReadDouble(134900));
             polyline.ColorIndex = gridColor;
             entities.Add(polyline);
             polyline = new Teigha.DatabaseServices.Polyline();
@@ -87,8 +87,8 @@ namespace Singletons {
             // so changing those divisors moves the title off the center.
             Teigha.Geometry.Point3d position = new Teigha.Geometry.Point3d(
                 tableWidth / ResourceConstants.ReadDouble(135172), -rowHeight * headerRows / ResourceConstants.ReadDouble(135180), ResourceConstants.ReadDouble(135188));
-            // Text positions are built in UCS coordinates and converted to world here, while
-            // polyline vertices are passed as plain 2D points and placed only by the final insert.
+            // Text positions are built in UCS coordinates and converted to world here; the
+            // polylines are passed through the same matrix before the final insert.
             Catalog2.Place(titleText, position.TransformBy(ucs));
             titleText.TextString = StringTable.ReadInternedString(161290);
             titleText.Height = ResourceConstants.ReadDouble(135196);
@@ -98,7 +98,7 @@ namespace Singletons {
             firstHeader.ColorIndex = ResourceConstants.ReadInt32(135204);
             firstHeader.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135208);
             position = new Teigha.Geometry.Point3d(
-                firstColumnSpan / ResourceConstants.ReadDouble(135212), -rowHeight * headerRows - rowHeight / ResourceConstants.ReadDouble(135220), ResourceConstants.ReadDouble(135228));
+                firstColumnSpan * columnWidth / ResourceConstants.ReadDouble(135212), -rowHeight * headerRows - rowHeight / ResourceConstants.ReadDouble(135220), ResourceConstants.ReadDouble(135228));
             Catalog2.Place(firstHeader, position.TransformBy(ucs));
             firstHeader.TextString = StringTable.ReadInternedString(102202);
             firstHeader.Height = ResourceConstants.ReadDouble(135236);
@@ -173,6 +173,7 @@ namespace Singletons {
                 // entity, including the outline with its own color, ends up on the table data
                 // layer.
                 entity.Layer = CYLAVIO.Settings.Layers.LYR_LineTableData;
+                if (entity is Teigha.DatabaseServices.Polyline) { entity.TransformBy(ucs); }
             }
             // The finished table is scaled so that its drawn width equals scale; for a table 40
             // units wide and a scale of 20 the factor is 0.5. A zero tableWidth makes the factor
