@@ -23,8 +23,8 @@ namespace Singletons
             double rowHeight=ResourceConstants.ReadDouble(135556);
             int col2Width=ResourceConstants.ReadInt32(135572);
             int col3Width=ResourceConstants.ReadInt32(135576);
-            // Text positions are passed through the current UCS matrix before insertion. Polyline
-            // vertices are given as plain 2D points and do not go through this matrix.
+            // Text positions are passed through the current UCS matrix before insertion. Polylines
+            // go through the same matrix when they are put on the table layer.
             var transform=Application.DocumentManager.MdiActiveDocument.Editor.CurrentUserCoordinateSystem;
 
             var ents=new List<Entity>();
@@ -47,8 +47,8 @@ namespace Singletons
             Polyline pline1=new Polyline();
             // The column divider starts below the title band (rowHeight*titleRows), so the title
             // spans the full width.
-            pline1.AddVertexAt(ResourceConstants.ReadInt32(135736),new Point2d(col1Width,-rowHeight*titleRows),ResourceConstants.ReadDouble(135740),ResourceConstants.ReadDouble(135748),ResourceConstants.ReadDouble(135756));
-            pline1.AddVertexAt(ResourceConstants.ReadInt32(135764),new Point2d(col1Width,-hgt),ResourceConstants.ReadDouble(135768),ResourceConstants.ReadDouble(135776),ResourceConstants.ReadDouble(135784));
+            pline1.AddVertexAt(ResourceConstants.ReadInt32(135736),new Point2d(col1Width*widthFactor,-rowHeight*titleRows),ResourceConstants.ReadDouble(135740),ResourceConstants.ReadDouble(135748),ResourceConstants.ReadDouble(135756));
+            pline1.AddVertexAt(ResourceConstants.ReadInt32(135764),new Point2d(col1Width*widthFactor,-hgt),ResourceConstants.ReadDouble(135768),ResourceConstants.ReadDouble(135776),ResourceConstants.ReadDouble(135784));
             pline1.ColorIndex=lineColour;
             ents.Add(pline1);
             Polyline pline2=new Polyline();
@@ -97,7 +97,7 @@ namespace Singletons
             DescBlock2.Justify=(AttachmentPoint)ResourceConstants.ReadInt32(136092);
             // The header cells share one Y value inside the header row. Each X value is the left
             // edge of its column plus a share of that column's width.
-            DescBlock2.Position=((new Point3d(col1Width/ResourceConstants.ReadDouble(136096),-rowHeight*titleRows-rowHeight/ResourceConstants.ReadDouble(136104),ResourceConstants.ReadDouble(136112))).TransformBy(transform));
+            DescBlock2.Position=((new Point3d(col1Width*widthFactor/ResourceConstants.ReadDouble(136096),-rowHeight*titleRows-rowHeight/ResourceConstants.ReadDouble(136104),ResourceConstants.ReadDouble(136112))).TransformBy(transform));
             DescBlock2.TextString="Fill";
             DescBlock2.Height=ResourceConstants.ReadDouble(136120);
             ents.Add(DescBlock2);
@@ -158,6 +158,7 @@ namespace Singletons
             // alike, lands on the table data layer.
             foreach (var ent in ents) {
                 ent.Layer=CYLAVIO.Settings.Layers.LYR_LineTableData;
+                if(ent is Polyline){ ent.TransformBy(transform); }
             }
             // Turns the requested scale into a factor that makes the inserted table scale units
             // wide. For example, wid 200 and scale 50 give 0.25, so the table ends up 50 wide.
