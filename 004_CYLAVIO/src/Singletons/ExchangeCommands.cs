@@ -505,18 +505,25 @@ namespace Singletons
                 char[] crsSeparator = new char[ReadInt32(216364)];
                 crsSeparator[ReadInt32(216368)] = (char)ReadInt32(216372);
                 string crsText = crsLine.Split(crsSeparator)[ReadInt32(216376)].ToString();
-                // This command reads the unit and scale entries without the length check used by
-                // the other exports, so the record must hold them.
+                // Older records may hold only the CRS entry. The unit and scale entries are read
+                // only when the record holds them; otherwise a fixed unit is used.
                 Projection projection = BlockExporter.ParseProjection(crsText);
-                string unitLine = values[ReadInt32(216380)].Value.ToString();
-                char[] unitSeparator = new char[ReadInt32(216384)];
-                unitSeparator[ReadInt32(216388)] = (char)ReadInt32(216392);
-                string unitName = unitLine.Split(unitSeparator)[ReadInt32(216396)].ToString();
-                string scaleLine = values[ReadInt32(216400)].Value.ToString();
-                char[] scaleSeparator = new char[ReadInt32(216404)];
-                scaleSeparator[ReadInt32(216408)] = (char)ReadInt32(216412);
-                double metersPerUnit = Convert.ToDouble(scaleLine.Split(scaleSeparator)[ReadInt32(216416)].ToString());
-                modelUnitsLANNODEX = new UnitLANNODEX(unitName, metersPerUnit);
+                if (values.Length > Math.Max(ReadInt32(216380), ReadInt32(216400)))
+                {
+                    string unitLine = values[ReadInt32(216380)].Value.ToString();
+                    char[] unitSeparator = new char[ReadInt32(216384)];
+                    unitSeparator[ReadInt32(216388)] = (char)ReadInt32(216392);
+                    string unitName = unitLine.Split(unitSeparator)[ReadInt32(216396)].ToString();
+                    string scaleLine = values[ReadInt32(216400)].Value.ToString();
+                    char[] scaleSeparator = new char[ReadInt32(216404)];
+                    scaleSeparator[ReadInt32(216408)] = (char)ReadInt32(216412);
+                    double metersPerUnit = Convert.ToDouble(scaleLine.Split(scaleSeparator)[ReadInt32(216416)].ToString());
+                    modelUnitsLANNODEX = new UnitLANNODEX(unitName, metersPerUnit);
+                }
+                else
+                {
+                    modelUnitsLANNODEX = new UnitLANNODEX(ReadInternedString(76348), ReadDouble(216160));
+                }
                 // Unlike the other exports, the view gets the raw CRS text; the parsed projection
                 // above is not passed on.
                 Export_SHP_View shpView = new Export_SHP_View(crsText, modelUnitsLANNODEX);
