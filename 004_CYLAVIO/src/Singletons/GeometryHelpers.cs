@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -47,6 +48,7 @@ internal class GeometryHelpers {
     }
     using (Transaction transaction = workingDatabase.TransactionManager.StartTransaction()) {
     DBDictionary dBDictionary = (DBDictionary)transaction.GetObject(RasterImageDef.GetImageDictionary(workingDatabase), OpenMode.ForWrite);
+    List<ObjectId> removedIds = new List<ObjectId>();
     using (DbDictionaryEnumerator dictionaryEnumerator = dBDictionary.GetEnumerator()) {
     while (dictionaryEnumerator.MoveNext()) {
     DBDictionaryEntry val = dictionaryEnumerator.Current;
@@ -56,10 +58,13 @@ internal class GeometryHelpers {
     // yields null for entries that are not image definitions.
     if (imageName == val2.SourceFileName) {
     val2.Erase();
-    // The entry is removed from the dictionary while the enumerator is still walking it.
-    dBDictionary.Remove(internalObjectId);
+    // The entry is removed from the dictionary once the enumeration has finished.
+    removedIds.Add(internalObjectId);
     }
     }
+    }
+    foreach (ObjectId removedId in removedIds) {
+    dBDictionary.Remove(removedId);
     }
     transaction.Commit();
     }
@@ -343,8 +348,8 @@ internal class GeometryHelpers {
     array[4] = num5;
     array[5] = num6;
     // Values are joined with ", " and sent to the script as one quoted argument. Formatting
-    // follows the current culture.
-    string arguments = string.Join(", ", array);
+    // uses the invariant culture.
+    string arguments = string.Join(", ", array.Select((double v) => v.ToString(CultureInfo.InvariantCulture)));
     // python.exe is expected beside this assembly. The script path is relative, so it resolves
     // against the process working directory.
     string text = Assembly.GetExecutingAssembly().Location;
@@ -362,11 +367,11 @@ internal class GeometryHelpers {
     StartInfo = processStartInfo2
     };
     process.Start();
-    // Output is read line by line while the process runs. Any line that parses as an integer
+    // Output is read line by line until the stream ends. Any line that parses as an integer
     // overwrites the flag, so the last such line decides, and only the value 1 counts as
     // stretched.
-    while (!process.HasExited) {
-    string line = process.StandardOutput.ReadLine();
+    string line;
+    while ((line = process.StandardOutput.ReadLine()) != null) {
     int status;
     if (int.TryParse(line, out status)) {
         flag = status == 1;
