@@ -82,7 +82,7 @@ namespace Singletons
             Polyline poly = this.Entity as Polyline;
             // Only vertex 1 follows the cursor; vertices 0 and 2 stay on the start point, so the
             // path runs start, marker, start.
-            poly.SetPointAt(1, new Point2d(currentPnt.TransformBy(pln.GetPlaneToWorldTransform()).X, currentPnt.TransformBy(pln.GetPlaneToWorldTransform()).Y));
+            poly.SetPointAt(1, new Point2d(currentPnt.X, currentPnt.Y));
             poly.Closed = false;
 
             return true;
