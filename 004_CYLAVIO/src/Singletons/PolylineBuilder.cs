@@ -343,7 +343,7 @@ namespace Singletons
 			InstanceHolder1288.Dispose(circularArc2);
 			// Too few intersections means the end points lie farther apart than the circles can
 			// reach, so no arc is made.
-			if (intersectPoints.Length < ResourceConstants.ReadInt32(96368))
+			if (intersectPoints == null || intersectPoints.Length < ResourceConstants.ReadInt32(96368))
 			{
 				Holder020.WriteMessage(ed, StringTable.ReadInternedString(141976));
 				return _3rdArc;
