@@ -41,7 +41,7 @@ namespace Singletons
             InstanceHolder1262.SetCurrentUcs(editor, Summit.GetMatrix());
             LanlaZa.EditorInput.PromptPointOptions pointOptions = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(185783))));
             LanlaZa.EditorInput.PromptPointResult pointResult = SharedHolder055.GetPoint(editor, pointOptions);
-            if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(217072) ? 1 : 0) == ResourceConstants.ReadInt32(217076)) return;
+            if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(217072) ? 1 : 0) == ResourceConstants.ReadInt32(217076)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
             Teigha.Geometry.Point3d startPoint = SingletonHolder14011.GetValue(pointResult);
             Teigha.Geometry.Point3d endPoint = default(Teigha.Geometry.Point3d);
             LanlaZa.EditorInput.PromptEntityOptions entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35398))));
@@ -49,7 +49,7 @@ namespace Singletons
             Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Teigha.DatabaseServices.Polyline).TypeHandle), ResourceConstants.ReadInt32(217080) != 0);
             SelfHolder123.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217084) != 0);
             LanlaZa.EditorInput.PromptEntityResult entityResult = StaticHolder0336.GetEntity(editor, entityOptions);
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217088) ? 1 : 0) == ResourceConstants.ReadInt32(217092)) return;
+            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217088) ? 1 : 0) == ResourceConstants.ReadInt32(217092)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
             // This first outline is the start of the chain and the seed for the first preview.
             Teigha.DatabaseServices.ObjectId boundaryId = SingletonHolder12610.GetObjectId(entityResult);
 
@@ -99,7 +99,7 @@ namespace Singletons
 
                     // A cancelled or failed pick leaves the command, and the aborted transaction
                     // removes the preview.
-                    if ((int)SingletonHolder0408.GetDoubleStatus(selectResult) == ResourceConstants.ReadInt32(217132)) return;
+                    if ((int)SingletonHolder0408.GetDoubleStatus(selectResult) == ResourceConstants.ReadInt32(217132)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
                     if (Galangal.AreEqual(SingletonHolder0726.GetStringResult(selectResult), StringTable.ReadInternedString(125307))) keepSelecting = ResourceConstants.ReadInt32(217136) != 0;
                     // Undo. The current preview is erased, the last piece is dropped, and the
                     // preview is rebuilt from what remains.
@@ -202,7 +202,7 @@ namespace Singletons
                 Teigha.DatabaseServices.Line endLine = InstanceHolder130.GetLine(lastPoint);
                 // A null line means the end pick was cancelled. The command returns and the
                 // preview is discarded.
-                if (Singleton125.AreEqual(endLine, null)) return;
+                if (Singleton125.AreEqual(endLine, null)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
                 endPoint = InstanceHolder05812.GetEndPoint(endLine);
             }
 
@@ -228,9 +228,9 @@ namespace Singletons
                     Teigha.Geometry.Point2d firstVertex = vertices.First();
                     // If the path starts where endPoint is, the path is treated as closed, and the
                     // cut index comes from the vertex count. Otherwise the parameter of endPoint
-                    // along the path is rounded to a vertex index. For example, a point at
-                    // parameter 3.6 rounds to 4, and 3.4 rounds to 3.
-                    int lastIndex = !MarkerType068.IsEqualTo(ref firstVertex, SingletonHolder13416.ToPoint2d(endPoint)) ? Sentinel0642.ToInt32(Juniper5.Round(InstanceHolder0726.GetParameterAtPoint(pathPolyline, endPoint))) : SlotHolder061.GetCount(vertices) - ResourceConstants.ReadInt32(217236);
+                    // along the path is rounded down to a vertex index. For example, a point at
+                    // parameter 3.6 or 3.4 gives 3.
+                    int lastIndex = !MarkerType068.IsEqualTo(ref firstVertex, SingletonHolder13416.ToPoint2d(endPoint)) ? Sentinel0642.ToInt32(Juniper5.Floor(InstanceHolder0726.GetParameterAtPoint(pathPolyline, endPoint))) : SlotHolder061.GetCount(vertices) - ResourceConstants.ReadInt32(217236);
                     // Copies the path's vertices up to the cut index.
                     for (int index = ResourceConstants.ReadInt32(217240); (index > lastIndex ? 1 : 0) == ResourceConstants.ReadInt32(217276); index += ResourceConstants.ReadInt32(217272))
                     {
@@ -255,8 +255,8 @@ namespace Singletons
                 EntityAdder.AddToTransaction(resultTransaction, resultPolyline, ResourceConstants.ReadInt32(217364) != 0);
                 InstanceHolder11914.Commit(resultTransaction);
             }
-            // The UCS is set back only on this path. Earlier returns after the UCS change do not
-            // reach this line.
+            // The UCS is set back here on this path. Earlier returns after the UCS change set it
+            // back before returning.
             InstanceHolder1262.SetCurrentUcs(editor, savedUcs);
         }
     }
