@@ -32,12 +32,12 @@ namespace Singletons
             peo_Raster.SetRejectMessage(Message_EY.Get_Prompt_Message(35398));
             peo_Raster.AddAllowedClass(typeof(Line), true);
             PromptEntityResult res1 = ed.GetEntity(peo_Raster);
-            if (res1.Status == PromptStatus.Cancel) return;
+            if (res1.Status != PromptStatus.OK) return;
             PromptEntityOptions peo_Bisector = new PromptEntityOptions(Message_EY.Get_Prompt_Message(185875));
             peo_Bisector.SetRejectMessage(Message_EY.Get_Prompt_Message(185894));
             peo_Bisector.AddAllowedClass(typeof(Line), true);
             PromptEntityResult res2 = ed.GetEntity(peo_Bisector);
-            if (res2.Status == PromptStatus.Cancel) return;
+            if (res2.Status != PromptStatus.OK) return;
             ObjectId Object_Raster = res1.ObjectId;
             ObjectId Object_Distance = res2.ObjectId;
             using (Transaction Tr = db.TransactionManager.StartTransaction())
