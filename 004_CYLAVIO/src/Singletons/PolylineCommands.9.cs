@@ -62,16 +62,22 @@ namespace Singletons {
         pts = new Point3dCollection();
         l1.IntersectWith(cir, Intersect.OnBothOperands, pts, IntPtr.Zero, IntPtr.Zero);
         // Each line meets the circle at up to two points. Any point lying at the crossing is
-        // skipped, which assumes a second point exists.
+        // skipped; if no second point exists, null is returned.
         Point3d stPt = pts[0];
         if (stPt.DistanceTo(iPt) < ResourceConstants.ReadDouble(220324))
+        {
+            if (pts.Count < 2) { cir.Dispose(); return null; }
             stPt = pts[1];
+        }
 
         pts = new Point3dCollection();
         l2.IntersectWith(cir, Intersect.OnBothOperands, pts, IntPtr.Zero, IntPtr.Zero);
         Point3d edPt = pts[0];
         if (edPt.DistanceTo(iPt) < ResourceConstants.ReadDouble(220344))
+        {
+            if (pts.Count < 2) { cir.Dispose(); return null; }
             edPt = pts[1];
+        }
 
         var va = stPt - center;
         var vb = edPt - center;
@@ -140,13 +146,19 @@ namespace Singletons {
         l1.IntersectWith(cir, Intersect.OnBothOperands, pts, IntPtr.Zero, IntPtr.Zero);
         Point3d stPt = pts[0];
         if (stPt.DistanceTo(iPt) < ResourceConstants.ReadDouble(220488))
+        {
+            if (pts.Count < 2) { cir.Dispose(); return (0,new Point2d(),new Point2d()); }
             stPt = pts[1];
+        }
 
         pts = new Point3dCollection();
         l2.IntersectWith(cir, Intersect.OnBothOperands, pts, IntPtr.Zero, IntPtr.Zero);
         Point3d edPt = pts[0];
         if (edPt.DistanceTo(iPt) < ResourceConstants.ReadDouble(220508))
+        {
+            if (pts.Count < 2) { cir.Dispose(); return (0,new Point2d(),new Point2d()); }
             edPt = pts[1];
+        }
         cir.Dispose();
 
         var va = stPt - center;
