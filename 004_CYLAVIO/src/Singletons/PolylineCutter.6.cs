@@ -144,7 +144,7 @@ namespace Singletons
                 pntcollectionTEMP = InstanceHolder0077.Create();
                 pntcollectionTEMP = ToPoint3dCollection(StaticHolder007.GetIntersections(polyline, cutLine));
                 // Area is measured only when the intersection count differs from the configured
-                // value. Otherwise the loop runs again without checking any exit condition.
+                // value. Otherwise only the loop-count limit is checked before the loop runs again.
                 if (InstanceHolder06113.Count(pntcollectionTEMP) != ResourceConstants.ReadInt32(68604))
                 {
                     tempLine = SplitPolyline(polyline, cutLine, ifleft, targetArea, GetSign(checkSpaceAway));
@@ -173,6 +173,10 @@ namespace Singletons
                     {
                         break;
                     }
+                }
+                else if (loopCheck > loopCheckMAX)
+                {
+                    break;
                 }
             }
             nearPlol = StaticHolder0332.CreatePolyline();
