@@ -100,6 +100,7 @@ namespace Singletons {
                         SingletonHolder10612.Add(list4, ValeMarker.GetAt(list2, j));
                     }
                     SingletonHolder10612.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68792) + ResourceConstants.ReadInt32(68796)));
+                    i = Sentinel1172.GetCount(list2);
                 }
                 i2 += ResourceConstants.ReadInt32(68800);
             }
