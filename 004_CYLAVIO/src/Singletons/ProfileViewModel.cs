@@ -44,14 +44,15 @@ namespace Singletons
 
             // The stored settings come in two layouts, told apart by whether entry 5 is empty.
             // When it is not, entries 2 to 10 each hold "value:suffix" text and only the part
-            // before the first colon is used; entries 0 and 1 are not read here.
+            // before the first colon is used (before the last one for the path in entry 3);
+            // entries 0 and 1 are not read here.
             if (values[5].Value.ToString() != "")
             {
                 string text = values[3].Value.ToString();
-                // Split on ':' keeps the text before the first colon, so "C" from "C:\data.csv"
-                // would be lost; a path holding a colon cannot survive this layout.
+                // The path keeps everything before the last colon, so a drive letter such as
+                // the "C:" in "C:\data.csv" survives this layout.
                 string[] array = text.Split(new char[] { ':' });
-                csvFilePath = array[0];
+                csvFilePath = text.LastIndexOf(':') >= 0 ? text.Substring(0, text.LastIndexOf(':')) : array[0];
                 string s = values[2].Value.ToString();
                 string[] array2 = s.Split(new char[] { ':' });
                 LabelInterval = Convert.ToDouble(array2[0]);
