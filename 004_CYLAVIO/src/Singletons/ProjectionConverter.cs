@@ -119,12 +119,17 @@ namespace Singletons
             double phi0 = DegreesToRadians(parameters.Fifth);
 
             double m0 = Cos(phi0) / Sqrt(1.0 - e * e * Sin(phi0) * Sin(phi0));
-            // Here n is taken from the origin latitude alone, as in the one-parallel form. It does
-            // not use the Third and Fourth parallels that ToProjected uses.
-            double n = Sin(phi0);
+            // Here n is taken from the Third and Fourth parallels, as in ToProjected.
+            double phi1 = DegreesToRadians(parameters.Third);
+            double phi2 = DegreesToRadians(parameters.Fourth);
+            double m1 = Cos(phi1) / Sqrt(1.0 - e * e * Sin(phi1) * Sin(phi1));
+            double m2 = Cos(phi2) / Sqrt(1.0 - e * e * Sin(phi2) * Sin(phi2));
+            double t1 = Tan(Pi / 4.0 - phi1 / 2.0) / Pow((1.0 - e * Sin(phi1)) / (1.0 + e * Sin(phi1)), e / 2.0);
+            double t2 = Tan(Pi / 4.0 - phi2 / 2.0) / Pow((1.0 - e * Sin(phi2)) / (1.0 + e * Sin(phi2)), e / 2.0);
+            double n = (Log(m1) - Log(m2)) / (Log(t1) - Log(t2));
             double t0 = Tan(Pi / 4.0 - phi0 / 2.0) / Pow((1.0 - e * Sin(phi0)) / (1.0 + e * Sin(phi0)), e / 2.0);
 
-            double F = m0 / (n * Pow(t0, n));
+            double F = m1 / (n * Pow(t1, n));
             double rho0 = ellipsoid.a * F * Pow(t0, n) * ResourceConstants.ReadDouble(181420);
 
             double dx = point.x - parameters.First;
@@ -146,7 +151,7 @@ namespace Singletons
 
             // k = sqrt(1 - e²·sin²φ) · ρ · n / (a · cos φ), with the ρ found for the recovered
             // latitude.
-            double scale = Sqrt(1.0 - Pow(e, 2.0) * Pow(Sin(lat), 2.0)) * rhoLat * Sin(phi0) / (ellipsoid.a * Cos(lat));
+            double scale = Sqrt(1.0 - Pow(e, 2.0) * Pow(Sin(lat), 2.0)) * rhoLat * n / (ellipsoid.a * Cos(lat));
             return scale;
         }
 
