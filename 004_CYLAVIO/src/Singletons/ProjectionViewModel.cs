@@ -28,12 +28,12 @@ namespace Singletons {
             selTargetLANNODEX = lannodexList.Where(unit => unit.strip() == StringTable.ReadInternedString(76348)).FirstOrDefault();
             var filterParts = new string[ResourceConstants.ReadInt32(55408)];
             filterParts[ResourceConstants.ReadInt32(55412)] = StringTable.ReadInternedString(89906);
-            filterParts[ResourceConstants.ReadInt32(55416)] = crs;
+            filterParts[ResourceConstants.ReadInt32(55416)] = crs?.Replace("'", "''");
             filterParts[ResourceConstants.ReadInt32(55420)] = StringTable.ReadInternedString(89929);
-            filterParts[ResourceConstants.ReadInt32(55424)] = Country;
+            filterParts[ResourceConstants.ReadInt32(55424)] = Country?.Replace("'", "''");
             filterParts[ResourceConstants.ReadInt32(55428)] = StringTable.ReadInternedString(89958);
             // The filter is the two literal pieces joined around crs and Country; a quote inside
-            // either value changes the DataTable expression.
+            // either value is doubled so it stays part of the DataTable string literal.
             var filter = string.Concat(filterParts);
             currentCRS = crs;
             // Takes the first matching row; an empty match throws here, so crs and country must
