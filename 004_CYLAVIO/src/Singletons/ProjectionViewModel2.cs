@@ -53,7 +53,7 @@ namespace Singletons
             // The lookup depends on projData, which LoadUniqueValues filled above, so that call
             // must stay first. If no row matches, dataRows is empty and the [0] index below throws
             // IndexOutOfRangeException.
-            DataRow[] dataRows = projData.Select(filter);
+            DataRow[] dataRows = projData.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["WKT_COLUMN"]).StartsWith(filter, StringComparison.Ordinal)).ToArray();
             wktString = Convert.ToString(dataRows[0]["WKT_COLUMN"]);
             EPSGCode = Convert.ToInt32(dataRows[0]["EPSG_COLUMN"]);
             // These setters run before prj is assigned on the next line, so their prj null checks
