@@ -102,6 +102,7 @@ namespace Singletons
                         // Extents are taken after the detach but still inside the transaction,
                         // while the image object is open.
                         extents = Sentinel302.GetExtents(image);
+                        transaction.Commit();
                     }
                     // The view is built after the transaction is disposed and receives only the
                     // file name and the extents value.
