@@ -86,6 +86,7 @@ namespace Singletons
             Teigha.DatabaseServices.Database db = doc.Database;
             LanlaZa.EditorInput.Editor editor = doc.Editor;
             Teigha.DatabaseServices.Extents3d extents = default(Teigha.DatabaseServices.Extents3d);
+            bool hasExtents = false;
 
             Teigha.Runtime.ProgressMeter meter = new Teigha.Runtime.ProgressMeter();
             meter.SetLimit(points.Count);
@@ -104,7 +105,8 @@ namespace Singletons
                 {
                     // Extents are gathered as each point is appended, so the final zoom covers
                     // exactly the imported points.
-                    extents.AddExtents(point.GeometricExtents);
+                    if (hasExtents) extents.AddExtents(point.GeometricExtents);
+                    else { extents = point.GeometricExtents; hasExtents = true; }
                     Teigha.DatabaseServices.ObjectId pointId = modelSpace.AppendEntity(point);
                     tr.AddNewlyCreatedDBObject(point, true);
                     // The layer is assigned by name, so the layer must already exist in the
