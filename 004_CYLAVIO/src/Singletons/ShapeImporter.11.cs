@@ -134,7 +134,7 @@ namespace Singletons
 				string text2 = Sentinel653.FormatPoints(boundary);
 				SingletonHolder05018.Regen(editor);
 				string text3 = Cobalt.GetHandle(ref ownerId).ToString();
-				StaticHolder1046.SendStringToExecute(document, StringFormatter.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
+				StaticHolder1046.SendStringToExecute(document, string.Concat(StringFormatter.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), text2), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
 			}
 			return result;
 		}
