@@ -15,7 +15,7 @@ namespace Singletons
 			List<PointLabel> labels = new List<PointLabel>();
 			CYLAVIO.ViewModels.Import_VMs.Import_SHP_VM vm = viewModel;
 			string text;
-			if (vm.Block_Name == null && vm.Block_Name != "")
+			if (string.IsNullOrEmpty(vm.Block_Name))
 			{
 				text = StringTable.ReadInternedString(1827);
 			}
