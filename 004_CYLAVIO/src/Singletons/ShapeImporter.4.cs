@@ -51,7 +51,7 @@ namespace Singletons
                     {
                         // The TryParse result is ignored, so a value that does not parse leaves
                         // LabelSize at 0.
-                        double.TryParse(shapefile.Columns[labelColumnIndex].Value.ToString(), out double labelSize);
+                        double.TryParse(shapefile.Columns[labelColumnIndex].Value?.ToString(), out double labelSize);
                         polyLine.LabelSize = labelSize;
                     }
                     if (rotationColumn != "")
@@ -87,8 +87,8 @@ namespace Singletons
         }
 
         /// <summary>
-        /// Pairs each point with its value from AttribColumn. A null value there throws on
-        /// ToString.
+        /// Pairs each point with its value from AttribColumn. A null value there becomes an
+        /// empty string.
         /// </summary>
         public static List<(DBPoint, string)> ReadLabelPoints(ShapeFile shapefile, string AttribColumn = "'")
         {
@@ -108,7 +108,7 @@ namespace Singletons
                 CenterPoint = new Point3d(shapefile.GetEasting(), shapefile.GetNorthing(), 0);
 
                 DBPoint dbPoint = new DBPoint(CenterPoint);
-                string AttribValue = shapefile.Columns[AttribColumn].Value.ToString();
+                string AttribValue = shapefile.Columns[AttribColumn].Value?.ToString() ?? "";
 
                 dbPoints.Add((dbPoint, AttribValue));
                 pm.MeterProgress();
