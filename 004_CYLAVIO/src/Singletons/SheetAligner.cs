@@ -336,14 +336,16 @@ namespace Singletons {
 							System.ValueTuple<bool, string> matchResult = ReadLayoutTag(layoutId, atlasName);
 							bool isMatch = matchResult.Item1;
 							if(isMatch) {
-								// Deletion goes through the layout manager by name while the
-								// dictionary is still being enumerated.
-								InstanceHolder04114.DeleteLayout(Zephyr.GetLayoutManager(), layoutName);
+								// Matching layouts are deleted by name through the layout manager
+								// once enumeration of the dictionary has finished.
 								int removedIndex = Mantle4.Add(removedIds, layoutId);
 							}
 						}
 					} finally {
 						if(layoutEnumerator != null) SingletonHolder10811.Dispose2(layoutEnumerator);
+					}
+					foreach(Teigha.DatabaseServices.ObjectId removedId in removedIds) {
+						InstanceHolder04114.DeleteLayout(Zephyr.GetLayoutManager(), ReadLayoutTag(removedId, atlasName).Item2);
 					}
 					InstanceHolder11914.Commit(transaction);
 				} finally {
