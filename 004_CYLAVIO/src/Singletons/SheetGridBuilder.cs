@@ -358,6 +358,10 @@ namespace Singletons
                                     // Text height is the sheet value read at this step divided by
                                     // a constant, so the numbers scale with the sheet.
                                     SingletonHolder12722.SetHeight(dbText, Sentinel473.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
+                                    Extents3d frameExtents = Sentinel302.GetExtents(es);
+                                    Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);
+                                    Point3d frameOpposite = SlotHolder111.GetOppositeCorner(ref frameExtents);
+                                    dbText.Position = new Point3d((InstanceHolder0562.GetX(ref frameCorner) + InstanceHolder0562.GetX(ref frameOpposite)) / 2.0, (SingletonHolder1395.GetY(ref frameCorner) + SingletonHolder1395.GetY(ref frameOpposite)) / 2.0, 0.0);
                                     MarkerType055.SetCenter(dbText, Layers.DPLayer);
                                     SingletonHolder12319.SetNormal(dbText, ResourceConstants.ReadInt32(87808));
                                     ObjectId id2 = InstanceHolder0295.AppendEntity(modelSpace, dbText);
@@ -591,6 +595,10 @@ namespace Singletons
                                     InstanceHolder14.SetTextString(dBText1, InstanceHolder12.ToText(ref sheetNumber));
                                     SingletonHolder10521.SetRotation(dbText, SingletonHolder0535.GetValue(cartoSheet));
                                     SingletonHolder12722.SetHeight(dbText, Sentinel473.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
+                                    Extents3d frameExtents = Sentinel302.GetExtents(polyline);
+                                    Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);
+                                    Point3d frameOpposite = SlotHolder111.GetOppositeCorner(ref frameExtents);
+                                    dbText.Position = new Point3d((InstanceHolder0562.GetX(ref frameCorner) + InstanceHolder0562.GetX(ref frameOpposite)) / 2.0, (SingletonHolder1395.GetY(ref frameCorner) + SingletonHolder1395.GetY(ref frameOpposite)) / 2.0, 0.0);
                                     MarkerType055.SetCenter(dbText, Layers.SheetsLayer);
                                     SingletonHolder1123.SetColor(dbText, color);
                                     VelvetBeacon.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
@@ -614,6 +622,10 @@ namespace Singletons
                     if ((int)SingletonHolder0408.GetDoubleStatus(promptResult) == ResourceConstants.ReadInt32(88612))
                     {
                         TransactionAbort.Abort(transaction);
+                    }
+                    else
+                    {
+                        InstanceHolder11914.Commit(transaction);
                     }
                 }
             }
