@@ -238,7 +238,7 @@ namespace Singletons
                 // Convert.ToByte throws for indexes above 255.
                 short colorIndex = color.ColorIndex;
                 byte colorByte = Convert.ToByte(colorIndex);
-                int colorInt = Convert.ToInt32(colorByte);
+                int colorInt = Convert.ToInt32(EntityColor.LookUpRgb(colorByte));
                 long red2 = colorInt & 0x0000FF;
                 long green2 = (colorInt & 0x00FF00) >> 8;
                 long blue2 = colorInt >> 16;
