@@ -149,7 +149,7 @@ namespace Singletons
                 double textHeight = ResourceConstants.ReadDouble(73424);
                 double symbolLength = ResourceConstants.ReadDouble(73432);
 
-                var ucs = SingletonHolder0659.GetUcsMatrix(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())));
+                var ucs = Matrix3d.Identity;
                 var entities = SingletonHolder0015.CreateEntityList();
 
                 // The legend width grows with the longest label code, and the whole width is
@@ -239,7 +239,7 @@ namespace Singletons
                 SingletonHolder12319.SetNormal(title, ResourceConstants.ReadInt32(73820));
                 SingletonHolder0943.SetJustify(title, (AttachmentPoint)ResourceConstants.ReadInt32(73824));
                 // The title is placed relative to the legend width and the header band. Like every
-                // point in the block, it is moved into the current UCS before it is used.
+                // point in the block, it is given in the block's own coordinates.
                 point = new Point3d(legendWidth / ResourceConstants.ReadDouble(73828), -rowHeight * headerRows / ResourceConstants.ReadDouble(73836), ResourceConstants.ReadDouble(73844));
                 Catalog2.SetAlignmentPoint(title, SingletonHolder1148.TransformBy(ref point, ucs));
                 InstanceHolder14.SetText(title, InstanceHolder0799.GetTitle(legend));
