@@ -30,8 +30,8 @@ namespace Singletons
             // The returned id and message are not read below; the loop looks the block up again by
             // name, so an import failure shows up there as a missing record.
             ObjectId blockId = GetOrImportBlock(database, sDWGFilePath, sBlockName, out sMessage);
-            // Loop control, read from a stored value. Only a declined placement clears it below,
-            // which ends the repeated placing.
+            // Loop control, read from a stored value. A declined placement or a missing block clears
+            // it below, which ends the repeated placing.
             bool flag = ResourceConstants.ReadInt32(75428) != 0;
             do
             {
@@ -100,6 +100,10 @@ namespace Singletons
                             // disposed and this last reference is not added.
                             break;
                         }
+                    }
+                    else
+                    {
+                        flag = ResourceConstants.ReadInt32(75532) != 0;
                     }
                     InstanceHolder11914.Commit(transaction);
                 }
@@ -177,6 +181,7 @@ namespace Singletons
                 // Any read failure is turned into a message that includes the path, and no
                 // exception leaves this method.
                 sMessage = InstanceHolder06410.Concat(StringTable.ReadInternedString(129598), sDWGFilePath);
+                SingletonHolder10811.Dispose2(dbExt);
                 return ResourceConstants.ReadInt32(75576) != 0;
             }
             Transaction tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(dbExt));
@@ -207,7 +212,7 @@ namespace Singletons
                 InstanceHolder11914.Commit(tr);
                 return ResourceConstants.ReadInt32(75600) != 0;
             }
-            finally { if (tr != null) SingletonHolder10811.Dispose2(tr); }
+            finally { if (tr != null) SingletonHolder10811.Dispose2(tr); SingletonHolder10811.Dispose2(dbExt); }
         }
 
         /// <summary>
