@@ -31,6 +31,7 @@ namespace Singletons
             PromptEntityOptions entityOptions = new PromptEntityOptions(StringTable.ReadInternedString(23821) + SlotHolder076.FormatValue(StringTable.ReadInternedString(128972)));
             entityOptions.SetRejectMessage(StringTable.ReadInternedString(23821) + SlotHolder076.FormatValue(StringTable.ReadInternedString(128989)));
             entityOptions.AddAllowedClass(typeof(Polyline), ResourceConstants.ReadInt32(69624) != 0);
+            entityOptions.AddAllowedClass(typeof(Line), ResourceConstants.ReadInt32(69624) != 0);
             entityOptions.AllowNone = ResourceConstants.ReadInt32(69628) != 0;
             PromptEntityResult entityResult = editor.GetEntity(entityOptions);
             if (((int)entityResult.Status == ResourceConstants.ReadInt32(69632)) == (ResourceConstants.ReadInt32(69636) != 0))
