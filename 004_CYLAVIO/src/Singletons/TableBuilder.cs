@@ -107,6 +107,8 @@ namespace Singletons
             var lL = lineExt.MinPoint;
             var uR = lineExt.MaxPoint;
             var dataT = TransposeTable(newData2);
+            if (dataT == null)
+                return null;
 
             var charCount = new List<int>();
             try
@@ -153,7 +155,7 @@ namespace Singletons
 
                 var T = lL;
 
-                for (var i = 1; i < newData2.Count - 1; i += 2)
+                for (var i = 1; i < newData2.Count - 1; i += 1)
                 {
                     T = T.Add(new Vector3d(0, Height, 1));
                     var B1 = T.Add(new Vector3d(width, 0, 1));
@@ -165,7 +167,7 @@ namespace Singletons
                 }
 
                 T = lL;
-                for (var i = 1; i < charCount.Count - 1; i += 1)
+                for (var i = 0; i < charCount.Count - 1; i += 1)
                 {
                     T = T.Add(new Vector3d(charCount[i] * fullWidth, 0, 1));
                     var B2 = T.Add(new Vector3d(0, totalHeight, 1));
@@ -208,7 +210,7 @@ namespace Singletons
                         txt.TextString = newData2[i][j];
                         txt.Justify = AttachmentPoint.BaseLeft;
                         txt.Position = p;
-                        txt.Height = lineHeight;
+                        txt.Height = charHeight;
                         txt.TextStyleId = Settings.TextStyleIds.XSEC_TS_TabledId;
                         var cell = txt;
                         cell.Layer = Settings.Layers.LYR_TableData;
@@ -305,7 +307,7 @@ namespace Singletons
                     var northingCell = imTable.Cells[r, 2];
                     value = loc.ImtNorthing;
                     northingCell.TextString = value.ToString("0.000");
-                    imTable.Cells[r, 3].TextString = FormatDms(loc.ImtChainage);
+                    imTable.Cells[r, 3].TextString = loc.ImtChainage.ToString("0.000");
                     imTable.Cells[r, 4].TextString = FormatDms(loc.ImtFlightHeading);
                     for (int c = 0; c < numCol; ++c)
                     {
