@@ -91,8 +91,9 @@ namespace Singletons {
                         ? ResourceConstants.ReadInt32(115300)
                         : (header[ResourceConstants.ReadInt32(115292)] == ResourceConstants.ReadInt32(115296) ? 1 : 0);
                     if (isGif != 0) {
-                        // There is no seek here. These reads rely on the position left by the
-                        // header read, which must end exactly at the GIF logical screen size.
+                        // The logical screen size follows the six-byte GIF signature and version,
+                        // so the stream is moved there before the two little-endian reads.
+                        stream.Seek(6, SeekOrigin.Begin);
                         int width = reader.ReadUInt16();
                         int height = reader.ReadUInt16();
                         return (width, height);
@@ -181,9 +182,10 @@ namespace Singletons {
                 ushort tag = littleEndian ? reader.ReadUInt16() : ReadBigEndianUInt16(reader);
                 ushort fieldType = littleEndian ? reader.ReadUInt16() : ReadBigEndianUInt16(reader);
                 uint valueCount = littleEndian ? reader.ReadUInt32() : ReadBigEndianUInt32(reader);
-                // The value field is always read as 32 bits, whatever the field type says. The
-                // dimension tags are taken from it directly.
+                // The value field is always read as 32 bits, whatever the field type says. A
+                // big-endian short value sits in the high half and is shifted down.
                 uint value = littleEndian ? reader.ReadUInt32() : ReadBigEndianUInt32(reader);
+                if (!littleEndian && fieldType == 3) value >>= 16;
                 if (tag == ResourceConstants.ReadInt32(115492)) width = (int)value;
                 if (tag == ResourceConstants.ReadInt32(115496)) height = (int)value;
                 // The method returns as soon as both dimensions have been seen, so entries after
