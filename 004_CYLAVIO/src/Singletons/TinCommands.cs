@@ -121,7 +121,13 @@ namespace Singletons
                 }
 
                 // Min and Max throw on an empty sequence, so an empty face set ends the command
-                // here before any file is written.
+                // here with a message before any file is written.
+                if (!faces.Any())
+                {
+                    ed.WriteMessage("\n" + Translator.Translate("No faces found"));
+                    return;
+                }
+
                 double minZ = faces.Min(f =>
                 {
                     var p1 = f.P1;
