@@ -116,7 +116,7 @@ namespace Singletons
                 // position depends on this order.
                 ResultBuffer rb = new ResultBuffer();
                 rb.Add(new TypedValue(1001, CYLAVIO.Settings.XdataApps.xDataTinApp));
-                rb.Add(new TypedValue(1040, TIN_Settings.ViewModel.surfaceName));
+                rb.Add(new TypedValue(1000, TIN_Settings.ViewModel.surfaceName));
                 rb.Add(new TypedValue(1040, newMinEdgeLen));
                 rb.Add(new TypedValue(1040, newMaxEdgeLen));
                 rb.Add(new TypedValue(1071, newValueType));
@@ -198,7 +198,7 @@ namespace Singletons
 
             ResultBuffer rb = new ResultBuffer();
             rb.Add(new TypedValue(1001, CYLAVIO.Settings.XdataApps.xDataTinApp));
-            rb.Add(new TypedValue(1040, TIN_Settings.ViewModel.surfaceName));
+            rb.Add(new TypedValue(1000, TIN_Settings.ViewModel.surfaceName));
             rb.Add(new TypedValue(1040, newMinEdgeLen));
             rb.Add(new TypedValue(1040, newMaxEdgeLen));
             rb.Add(new TypedValue(1071, newValueType));
