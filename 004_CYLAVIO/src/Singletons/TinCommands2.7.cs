@@ -149,8 +149,10 @@ namespace Singletons
             ObjectId polylineId = pPtRes.ObjectId;
             Teigha.DatabaseServices.Line line = polylineId.GetObject(OpenMode.ForRead) as Teigha.DatabaseServices.Line;
             // Only a Line gives a value here. For a Polyline or Polyline3d the cast above yields
-            // null.
-            Teigha.DatabaseServices.Polyline pl = LineToPolyline(line);
+            // null, so those are taken from the entity itself.
+            Teigha.DatabaseServices.Polyline pl = line != null ? LineToPolyline(line)
+                : polylineId.GetObject(OpenMode.ForRead) is Teigha.DatabaseServices.Polyline3d ? p3dColToPolyline(polylineId.GetPoints())
+                : polylineId.GetObject(OpenMode.ForRead) as Teigha.DatabaseServices.Polyline;
 
             List<TriFace> tin_faces = Save_data.get_vertices_from_ObjectIdCollection(tinObjects, null);
             ObjectIdCollection col = GetInnerPoints(pl, tin_id);
