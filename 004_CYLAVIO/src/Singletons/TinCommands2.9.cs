@@ -235,8 +235,8 @@ namespace Singletons
                         bool onSecond = Sentinel012.Touches(neighbour2, p);
                         bool onThird = Sentinel012.Touches(neighbour3, p);
                         // If more than one neighbour touches the point, the last one checked wins:
-                        // third over second over first; if none touches it, the neighbour stays a
-                        // new empty face.
+                        // third over second over first; if none touches it (a boundary edge), only
+                        // the face itself is split.
                         if (onFirst) neighbour = neighbour1;
                         if (onSecond) neighbour = neighbour2;
                         if (onThird) neighbour = neighbour3;
@@ -247,8 +247,11 @@ namespace Singletons
                         p = new Point3d(p.X, p.Y, elev);
                         newFaces.Add(InstanceHolder0792.Build(ft, p, a1, a2, a3));
 
-                        (Point3d b1, Point3d b2, Point3d b3) = SingletonHolder1045.SplitPoints(neighbour, p);
-                        newFaces.Add(InstanceHolder0792.Build(neighbour, p, b1, b2, b3));
+                        if (onFirst || onSecond || onThird)
+                        {
+                            (Point3d b1, Point3d b2, Point3d b3) = SingletonHolder1045.SplitPoints(neighbour, p);
+                            newFaces.Add(InstanceHolder0792.Build(neighbour, p, b1, b2, b3));
+                        }
 
                         CollectFaceTriangles(rb, InstanceHolder01312.GetObjectId(ft), newFaces);
                     }
