@@ -82,9 +82,14 @@ namespace Singletons
                 return;
             }
 
-            // The polyline is read outside the transaction below; its start and end define the
-            // baseline used for the coefficients.
-            Polyline _poly = db.TransactionManager.GetObject(objId, OpenMode.ForRead) as Polyline;
+            // The polyline is read in its own transaction and copied for use after it ends; its
+            // start and end define the baseline used for the coefficients.
+            Polyline _poly;
+            using (Transaction polyTrans = db.TransactionManager.StartTransaction())
+            {
+                _poly = (polyTrans.GetObject(objId, OpenMode.ForRead) as Polyline)?.Clone() as Polyline;
+                polyTrans.Commit();
+            }
             BaselineCheck.CheckBaselineClosure(_poly);
             ModelPoint firstPoint = new ModelPoint(_poly.StartPoint.X, _poly.StartPoint.Y);
             ModelPoint lastPoint = new ModelPoint(_poly.EndPoint.X, _poly.EndPoint.Y);
