@@ -114,7 +114,7 @@ namespace Singletons
                     Entity entity = (Entity)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(229320));
 
                     // regular due to terrain sections
-                    if (entity is Polyline || entity is Spline || entity is Line || entity is Circle)
+                    if (entity is Polyline || entity is Spline || entity is Line || entity is Circle || entity is Ellipse)
                     {
                         Polyline poly = StaticHolder0332.CreatePolyline();
 
@@ -196,9 +196,9 @@ namespace Singletons
                             TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
                             // Points, texts and blocks are placed on the hole faces collected from
                             // the surface table, not on the faces found along the curves; when no
-                            // face lies under the location, the whole command ends here, and
-                            // nothing is committed because the commit is never reached.
-                            if (face == null) return;
+                            // face lies under the location, this entity is skipped and left in
+                            // the drawing.
+                            if (face == null) continue;
                             double elevation = SingletonHolder06617.GetElevation(face, location);
                             position = MapleVault.GetPosition(point);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
@@ -215,7 +215,7 @@ namespace Singletons
                             Point3d position = SharedHolder039.GetPosition(text);
                             location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
                             TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
-                            if (face == null) return;
+                            if (face == null) continue;
                             double elevation = SingletonHolder06617.GetElevation(face, location);
                             position = SharedHolder039.GetPosition(text);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
@@ -232,7 +232,7 @@ namespace Singletons
                             Point3d position = SingletonHolder120.GetPosition(block);
                             location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
                             TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
-                            if (face == null) return;
+                            if (face == null) continue;
                             double elevation = SingletonHolder06617.GetElevation(face, location);
                             position = SingletonHolder120.GetPosition(block);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
