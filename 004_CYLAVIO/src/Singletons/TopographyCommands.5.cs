@@ -58,22 +58,21 @@ namespace Singletons
             var profile_list = new List<profilePoint>();
             double startChainage = 0000.0;
 
-            // Walks every second vertex, adding a point for vertex i-2 and advancing chainage by
-            // the plan distance to vertex i. A polyline with fewer than three vertices leaves the
-            // list empty.
-            for (int i = 2; i < XLAvertices3d.Count; i += 2)
+            // Walks every vertex, adding a point for vertex i and advancing chainage by the plan
+            // distance to vertex i+1. A polyline with no vertices leaves the list empty.
+            for (int i = 0; i < XLAvertices3d.Count; i++)
             {
-                var cogoPoint_2d = new Point2d(XLAvertices3d[i - 2].X, XLAvertices3d[i - 2].Y);
+                var cogoPoint_2d = new Point2d(XLAvertices3d[i].X, XLAvertices3d[i].Y);
                 // Chainage is horizontal only, so Z is ignored here. For example, (0,0,10) to
                 // (3,4,12) adds 5.0, not the 3D length.
-                double pointIncrement = cogoPoint_2d.GetDistanceTo(new Point2d(XLAvertices3d[i].X, XLAvertices3d[i].Y));
+                double pointIncrement = i + 1 < XLAvertices3d.Count ? cogoPoint_2d.GetDistanceTo(new Point2d(XLAvertices3d[i + 1].X, XLAvertices3d[i + 1].Y)) : 0.0;
                 double fullchainage = startChainage;
 
                 // The elevation comes from the vertex's Z and the chainage is the total before
                 // this step, so the first point is always at chainage 0.
-                var vertex_profile = new profilePoint(fullchainage, XLAvertices3d[i - 2].Z);
-                vertex_profile.X = XLAvertices3d[i - 2].X;
-                vertex_profile.Y = XLAvertices3d[i - 2].Y;
+                var vertex_profile = new profilePoint(fullchainage, XLAvertices3d[i].Z);
+                vertex_profile.X = XLAvertices3d[i].X;
+                vertex_profile.Y = XLAvertices3d[i].Y;
                 profile_list.Add(vertex_profile);
                 startChainage = startChainage + pointIncrement;
             }
