@@ -54,9 +54,9 @@ namespace Singletons
                 filterlist[0] = new TypedValue((int)DxfCode.LayerName, TopoLayers.XSEC);
                 SelectionFilter filter = new SelectionFilter(filterlist);
                 PromptSelectionResult prSLResult = ed.GetSelection(prSLoption, filter);
-                // Only an Error status ends the command. A cancelled or empty selection goes on
-                // with the value it has, which may be null.
-                if (prSLResult.Status == PromptStatus.Error) { return; }
+                // Any status other than OK ends the command, so a cancelled or empty selection
+                // stops here.
+                if (prSLResult.Status != PromptStatus.OK) { return; }
                 SelectionSet pLset = prSLResult.Value;
 
                 Line bLine = doc.CheckedSetBaseLine();
@@ -152,6 +152,7 @@ namespace Singletons
                     xs.setData(offsetElevationPoints);
                     xs.alignToTGL();
 
+                    if (!xs.getOffsets().Any()) return;
                     double maxE = xs.getOffsets().Max(o => o.Elevation);
                     // Only the minimum elevation is rounded, and neither maxE nor minE is used
                     // further on.
