@@ -52,8 +52,8 @@ namespace Singletons
             var lineFeature = LineAlignment.SelectObject();
             if (lineFeature == null) return;
 
-            // A line feature with length 8 is turned away with a message before anything is moved.
-            if (lineFeature.Length == 8)
+            // A line feature with length 0 is turned away with a message before anything is moved.
+            if (lineFeature.Length == 0)
             {
                 ed.WriteMessage(SystemstrReturn(23821, SystemstrReturn(132089)));
                 return;
