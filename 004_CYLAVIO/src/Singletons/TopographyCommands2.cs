@@ -726,7 +726,8 @@ namespace Singletons
 							}
 							// The merge returns two lists. In the first, only Polygon items are
 							// drawn. In the second, MultiPolygon items are split into their parts
-							// and Polygon items are drawn whole.
+							// and Polygon items are drawn whole, each ring (shell or hole) as its
+							// own polyline.
 							ValueTuple<List<Geometry>, List<Geometry>> valueTuple = InstanceHolder0120.Merge(list);
 							List<Geometry> list2 = valueTuple.Item1;
 							List<Geometry> list3 = valueTuple.Item2;
@@ -778,17 +779,22 @@ namespace Singletons
 										for (int k = ResourceConstants.ReadInt32(223412); k < GeometryCountProvider.GetCount(geometry2); k += ResourceConstants.ReadInt32(223460))
 										{
 											NetTopologySuite.Geometries.Polygon polygon2 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, k);
-											Polyline polyline2 = StaticHolder0332.CreatePolyline();
-											Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(polygon2);
-											for (int m = ResourceConstants.ReadInt32(223416); m < coordinates2.Length; m += ResourceConstants.ReadInt32(223444))
+											// The shell and each hole of the part are drawn as separate
+											// closed polylines, so a hole is not joined to its shell.
+											foreach (LineString ring in new[] { polygon2.ExteriorRing }.Concat(polygon2.InteriorRings))
 											{
-												Coordinate coordinate2 = coordinates2[m];
-												SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
+												Polyline polyline2 = StaticHolder0332.CreatePolyline();
+												Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(ring);
+												for (int m = ResourceConstants.ReadInt32(223416); m < coordinates2.Length; m += ResourceConstants.ReadInt32(223444))
+												{
+													Coordinate coordinate2 = coordinates2[m];
+													SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
+												}
+												Sage2.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
+												ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
+												EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223452) != 0);
+												SingletonHolder12319.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
 											}
-											Sage2.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
-											ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
-											EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223452) != 0);
-											SingletonHolder12319.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
 										}
 									}
 									else
@@ -796,17 +802,21 @@ namespace Singletons
 										bool flag6 = geometry2 is NetTopologySuite.Geometries.Polygon;
 										if (flag6)
 										{
-											Polyline polyline3 = StaticHolder0332.CreatePolyline();
-											Coordinate[] coordinates3 = InstanceHolder10212.GetCoordinates(geometry2);
-											for (int n = ResourceConstants.ReadInt32(223464); n < coordinates3.Length; n += ResourceConstants.ReadInt32(223492))
+											NetTopologySuite.Geometries.Polygon polygon4 = (NetTopologySuite.Geometries.Polygon)geometry2;
+											foreach (LineString ring in new[] { polygon4.ExteriorRing }.Concat(polygon4.InteriorRings))
 											{
-												Coordinate coordinate3 = coordinates3[n];
-												SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate3), Sentinel0373.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
+												Polyline polyline3 = StaticHolder0332.CreatePolyline();
+												Coordinate[] coordinates3 = InstanceHolder10212.GetCoordinates(ring);
+												for (int n = ResourceConstants.ReadInt32(223464); n < coordinates3.Length; n += ResourceConstants.ReadInt32(223492))
+												{
+													Coordinate coordinate3 = coordinates3[n];
+													SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate3), Sentinel0373.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
+												}
+												Sage2.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
+												ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
+												EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223500) != 0);
+												SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
 											}
-											Sage2.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
-											ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
-											EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223500) != 0);
-											SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
 										}
 									}
 								}
@@ -879,11 +889,11 @@ namespace Singletons
 							{
 								ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
 								// Model space is reached by opening the block table and its record
-								// through their ids, not through the transaction used for the
+								// through their ids, in the same transaction used for the
 								// selected entities.
-								BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223548)) as BlockTable;
+								BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223548)) as BlockTable;
 								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-								BlockTableRecord blockTableRecord = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223552)) as BlockTableRecord;
+								BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223552)) as BlockTableRecord;
 								GeometryFactory geometryFactory = SlotHolder125.CreateFactory();
 								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
 								try
@@ -1080,9 +1090,9 @@ namespace Singletons
 						try
 						{
 							ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
-							BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
+							BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
 							blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-							BlockTableRecord blockTableRecord2 = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
+							BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
 							List<Entity> list2 = SingletonHolder0015.CreateEntityList();
 							IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
 							try
@@ -1357,9 +1367,18 @@ namespace Singletons
 								while (InstanceHolder075.MoveNext2(explodedEnumerator))
 								{
 									DBObject dbobject2 = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(explodedEnumerator);
-									// Every exploded piece is cast to Polyline. A piece of another
-									// curve type would throw here and roll back the whole command.
-									Polyline polyline9 = (Polyline)dbobject2;
+									// Pieces that are not polylines, such as lines and arcs, are
+									// added as they are with the same colour. Only polylines get
+									// the closed flag.
+									Polyline polyline9 = dbobject2 as Polyline;
+									if (polyline9 == null)
+									{
+										Entity piece = (Entity)dbobject2;
+										InstanceHolder0295.AppendEntity(blockTableRecord2, piece);
+										EntityAdder.AddToTransaction(transaction, piece, ResourceConstants.ReadInt32(223908) != 0);
+										SingletonHolder12319.SetNormal(piece, ResourceConstants.ReadInt32(223912));
+										continue;
+									}
 									ObjectId obId5 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline9);
 									EntityAdder.AddToTransaction(transaction, polyline9, ResourceConstants.ReadInt32(223908) != 0);
 									SingletonHolder12319.SetNormal(polyline9, ResourceConstants.ReadInt32(223912));
@@ -1439,9 +1458,9 @@ namespace Singletons
 							try
 							{
 								ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
-								BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
+								BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
 								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-								BlockTableRecord blockTableRecord2 = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
+								BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
 								LineString lineString = StaticHolder0602.ToLineString(polyline);
 								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
 								try
@@ -1469,6 +1488,7 @@ namespace Singletons
 											list.Clear();
 											SingletonHolder1085.Add(list, polygon);
 											List<Geometry> list2 = SingletonHolder0055.CreateList();
+											bool piecesWritten = false;
 											List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list);
 											try
 											{
@@ -1504,6 +1524,7 @@ namespace Singletons
 														bool flag12 = GeometryCountProvider.GetCount(geometry2) > ResourceConstants.ReadInt32(223976);
 														if (flag12)
 														{
+															piecesWritten = true;
 															for (int i = ResourceConstants.ReadInt32(223980); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(224024))
 															{
 																NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, i);
@@ -1531,8 +1552,9 @@ namespace Singletons
 												enumerator3.Dispose();
 											}
 											// The same intersection test decides the erase, so the
-											// parcel is removed only when the line crosses it.
-											bool flag10 = SingletonHolder08017.Intersects(polygon, lineString);
+											// parcel is removed only when the line crosses it and
+											// split pieces were written.
+											bool flag10 = SingletonHolder08017.Intersects(polygon, lineString) && piecesWritten;
 											if (flag10)
 											{
 												// The parcel was opened for reading, so it must be
@@ -1673,9 +1695,9 @@ namespace Singletons
 									try
 									{
 										ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
-										BlockTable blockTable = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
+										BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
 										blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-										BlockTableRecord blockTableRecord2 = StaticHolder0154.Open(ref blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
+										BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
 										List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list3);
 										try
 										{
