@@ -202,7 +202,7 @@ namespace TelbeFen.Views
                     // An ACI index lies in 0 to 255, so Convert.ToByte does not overflow here.
                     short c = cd.Color.ColorIndex;
                     byte x = Convert.ToByte(c);
-                    int xx = Convert.ToInt32(x);
+                    int xx = cd.Color.ColorValue.ToArgb();
 
                     long red = (xx & 0xFF);
                     long green = ((xx >> 8) & 0xFF);
@@ -240,7 +240,7 @@ namespace TelbeFen.Views
                 {
                     short c = cd.Color.ColorIndex;
                     byte x = Convert.ToByte(c);
-                    int xx = Convert.ToInt32(x);
+                    int xx = cd.Color.ColorValue.ToArgb();
 
                     long red = (xx & 0xFF);
                     long green = ((xx >> 8) & 0xFF);
@@ -274,7 +274,7 @@ namespace TelbeFen.Views
                 {
                     short c = cd.Color.ColorIndex;
                     byte x = Convert.ToByte(c);
-                    int xx = Convert.ToInt32(x);
+                    int xx = cd.Color.ColorValue.ToArgb();
 
                     long red = (xx & 0xFF);
                     long green = ((xx >> 8) & 0xFF);
@@ -308,7 +308,7 @@ namespace TelbeFen.Views
                 {
                     short c = cd.Color.ColorIndex;
                     byte x = Convert.ToByte(c);
-                    int xx = Convert.ToInt32(x);
+                    int xx = cd.Color.ColorValue.ToArgb();
 
                     long red = (xx & 0xFF);
                     long green = ((xx >> 8) & 0xFF);
