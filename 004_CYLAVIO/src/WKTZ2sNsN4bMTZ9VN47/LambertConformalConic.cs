@@ -113,11 +113,11 @@ namespace WKTZ2sNsN4bMTZ9VN47
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public projXY ProjectLocalFrame(LatLon point)
         {
-            // The radius of curvature in the meridian, M = a(1-e²)/(1-e² sin²φ)^1.5, is taken at
-            // the origin here and at the point on the next line. They are used directly as grid
-            // radii.
-            double n1 = ellipsoid.a * (1 - ellipsoid.e * ellipsoid.e) / Math.Pow(1.0 - ellipsoid.e * ellipsoid.e * Math.Sin(ToRadians(parameters.LatitudeOfOrigin)) * Math.Sin(ToRadians(parameters.LatitudeOfOrigin)), 1.5);
-            double kb2 = ellipsoid.a * (1 - ellipsoid.e * ellipsoid.e) / Math.Pow(1.0 - ellipsoid.e * ellipsoid.e * Math.Sin(ToRadians(point.lat)) * Math.Sin(ToRadians(point.lat)), 1.5);
+            // The grid radius of the origin parallel, N0·cot(lat0), is taken here. The point's
+            // grid radius on the next line subtracts the meridian arc from the origin to the
+            // point.
+            double n1 = ellipsoid.a / Math.Sqrt(1.0 - ellipsoid.e * ellipsoid.e * Math.Sin(ToRadians(parameters.LatitudeOfOrigin)) * Math.Sin(ToRadians(parameters.LatitudeOfOrigin))) / Math.Tan(ToRadians(parameters.LatitudeOfOrigin));
+            double kb2 = n1 - (MeridianArcLength(point.lat) - MeridianArcLength(parameters.LatitudeOfOrigin));
             double n2 = Math.Sin(ToRadians(parameters.LatitudeOfOrigin));
             double n3 = n2 * ToRadians(point.lon - parameters.CentralMeridian);
             // This is only written to debug output and does not affect the returned point.
