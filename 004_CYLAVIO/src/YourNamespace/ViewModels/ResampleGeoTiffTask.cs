@@ -74,7 +74,7 @@ namespace YourNamespace.ViewModels
                 datasets[0] = HandleRef.ToIntPtr(inputDatasetHandle);
                 GCHandle datasetsHandle = GCHandle.Alloc(datasets, GCHandleType.Pinned);
 
-                outputDataset = Gdal.Warp(outputFilePath, new Dataset[] { inputDataset }, warpOptions, new Gdal.GDALProgressFuncDelegate(DatasetOnPercentChanged), null);
+                outputDataset = Gdal.Warp(outputFilePath, new Dataset[] { inputDataset }, warpOptions, new Gdal.GDALProgressFuncDelegate((complete, message, data) => DatasetOnPercentChanged(complete, message, GCHandle.ToIntPtr(handle))), null);
                 datasetsHandle.Free();
 
                 if (outputDataset == null)
