@@ -302,8 +302,8 @@ namespace CYLAVIO.Views.Cadaster_Views
 
         /// <summary>
         /// Loading, unloading and cell edit all recompute both totals so the summary stays in step
-        /// with adds, deletes and edits. In CellEditEnding the edited value may not be committed
-        /// yet, so the sum can lag one edit.
+        /// with adds, deletes and edits. CellEditEnding fires before the edited value is committed,
+        /// so there the sums are deferred until the commit has run.
         /// </summary>
         private void DataGrid_UnloadingRow(object sender, DataGridRowEventArgs e)
         {
@@ -325,10 +325,13 @@ namespace CYLAVIO.Views.Cadaster_Views
 
         private void DataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            ViewModel.LT_Area_T = ViewModel.LP_Plots.Sum(A => A.Area);
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                ViewModel.LT_Area_T = ViewModel.LP_Plots.Sum(A => A.Area);
 
-            ViewModel.LT_Area_R =
-                ViewModel.LeftTotalArea - ViewModel.LP_Plots.Sum(A => A.Area);
+                ViewModel.LT_Area_R =
+                    ViewModel.LeftTotalArea - ViewModel.LP_Plots.Sum(A => A.Area);
+            }));
         }
 
         /// <summary>
@@ -433,9 +436,12 @@ namespace CYLAVIO.Views.Cadaster_Views
 
         private void rDataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            ViewModel.RT_Area_R = ViewModel.LS_Plots.Sum(A => A.Area);
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                ViewModel.RT_Area_R = ViewModel.LS_Plots.Sum(A => A.Area);
 
-            ViewModel.RT_Area_T = ViewModel.RightTotalArea - ViewModel.LS_Plots.Sum(A => A.Area);
+                ViewModel.RT_Area_T = ViewModel.RightTotalArea - ViewModel.LS_Plots.Sum(A => A.Area);
+            }));
         }
 
         // Left
