@@ -48,9 +48,12 @@ namespace Singletons
                 using (System.Diagnostics.Process toolProcess = process)
                 {
                     bool started = toolProcess.Start();
-                    toolProcess.WaitForExit();
+                    // Both streams are read to the end before the wait, stderr in the background,
+                    // so the tool cannot block on a full pipe.
+                    var errorTask = toolProcess.StandardError.ReadToEndAsync();
                     string output = toolProcess.StandardOutput.ReadToEnd();
-                    string error = toolProcess.StandardError.ReadToEnd();
+                    string error = errorTask.Result;
+                    toolProcess.WaitForExit();
 
                     Console.WriteLine("Output from DSLens tool:\n" + output); //Write the output.
                     Console.WriteLine("Error: " + error);
@@ -106,9 +109,12 @@ namespace Singletons
                 using (System.Diagnostics.Process toolProcess = process)
                 {
                     bool started = toolProcess.Start();
-                    toolProcess.WaitForExit();
+                    // Both streams are read to the end before the wait, stderr in the background,
+                    // so the tool cannot block on a full pipe.
+                    var errorTask = toolProcess.StandardError.ReadToEndAsync();
                     string output = toolProcess.StandardOutput.ReadToEnd();
-                    string error = toolProcess.StandardError.ReadToEnd();
+                    string error = errorTask.Result;
+                    toolProcess.WaitForExit();
 
                     Console.WriteLine("Output from DSLens tool:\n" + output); //Write the output.
                     Console.WriteLine("Error: " + error);
