@@ -138,12 +138,11 @@ namespace Singletons
                     returnlist.Add(p_pl);
                 }
 
-                // The step is (int)(length * scale). If length * scale is below 1, the step
-                // truncates to 0 and this loop never ends. The same precondition holds for the
-                // level-label loop below.
+                // The step is (int)(length * scale), held at no less than 1 so the loop always
+                // advances. The level-label loop below steps the same way.
                 for (yp = ResourceConstants.ReadInt32(110028);
                      yp < (int)sheet_y;
-                     yp += (int)(length * scale))
+                     yp += System.Math.Max(1, (int)(length * scale)))
                 {
                     SingletonHolder133.InitPoint(ref st_ch_pt, ResourceConstants.ReadDouble(110032), yp);
                     SingletonHolder133.InitPoint(ref e_ch_pt, sheet_x + ResourceConstants.ReadDouble(110040), yp);
@@ -161,7 +160,7 @@ namespace Singletons
             Point2d p_t;
             Line p_tick;
             Point2d tick_base = new Point2d();
-            for (yp = ResourceConstants.ReadInt32(110108); yp < (int)sheet_y; yp += (int)(length * scale))
+            for (yp = ResourceConstants.ReadInt32(110108); yp < (int)sheet_y; yp += System.Math.Max(1, (int)(length * scale)))
             {
                 SingletonHolder133.InitPoint(ref st_ch_pt, ResourceConstants.ReadDouble(110112), yp);
                 SingletonHolder133.InitPoint(ref e_ch_pt, sheet_x, yp);
