@@ -1,6 +1,7 @@
 namespace Singletons
 {
     using System;
+    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Drawing;
     using System.Drawing.Imaging;
@@ -256,6 +257,7 @@ namespace Singletons
 
             System.Drawing.Image[,] tiles = new System.Drawing.Image[width, height];
             List<Task> tasks = new List<Task>();
+            ConcurrentQueue<string> failures = new ConcurrentQueue<string>();
 
             progress.Start(StringTable.ReadInternedString(197794));
             progress.SetLimit(totalTiles);
@@ -284,9 +286,9 @@ namespace Singletons
                                 bytes = await DownloadBytesAsync(url);
                                 if (bytes != null) break;
                             }
-                            catch (Teigha.Runtime.Exception ex)
+                            catch (System.Exception ex)
                             {
-                                editor.WriteMessage(string.Format(StringTable.ReadInternedString(202421), tileX, tileY, zoomLevel, ex.Message));
+                                failures.Enqueue(string.Format(StringTable.ReadInternedString(202421), tileX, tileY, zoomLevel, ex.Message));
                             }
                             attempt++;
                             // The backoff grows as a power of the attempt number times a base
@@ -302,12 +304,15 @@ namespace Singletons
                                 // Each task writes only its own cell of the tile array, so the
                                 // writes do not overlap. Failed tiles stay null and are skipped
                                 // when stitching, which leaves that area of the image blank.
-                                tiles[tileX - startTileX, tileY - startTileY] = System.Drawing.Image.FromStream(ms);
+                                using (var img = System.Drawing.Image.FromStream(ms))
+                                {
+                                    tiles[tileX - startTileX, tileY - startTileY] = new Bitmap(img);
+                                }
                             }
                         }
                         else
                         {
-                            editor.WriteMessage(string.Format(
+                            failures.Enqueue(string.Format(
                                 StringTable.ReadInternedString(202504),
                                 ResourceConstants.ReadInt32(236960),
                                 tileX,
@@ -329,6 +334,10 @@ namespace Singletons
 
             // Every tile task must finish before stitching, because the array is read below.
             await Task.WhenAll(tasks);
+            foreach (var message in failures)
+            {
+                editor.WriteMessage(message);
+            }
 
             progress.Stop();
 
@@ -382,9 +391,8 @@ namespace Singletons
             projXY bottomLeftXY = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, projectionInfo.Item1, bottomLeft, projectionInfo.Item2);
 
             string worldFilePath = Path.ChangeExtension(filePath, StringTable.ReadInternedString(123050));
-            // The world file is written from the lat/lon corners. The projected points computed
-            // above are not passed to it.
-            WriteWorldFile(worldFilePath, topLeftLat, topLeftLon, topRightLon, bottomLeftLat, pixelWidth, pixelHeight);
+            // The world file is written from the projected corners computed above.
+            WriteWorldFile(worldFilePath, topLeftXY.Y, topLeftXY.X, topRightXY.X, bottomLeftXY.Y, pixelWidth, pixelHeight);
             editor.WriteMessage(StringTable.ReadInternedString(198077));
         }
 
@@ -407,13 +415,13 @@ namespace Singletons
         }
 
         /// <summary>
-        /// Writes a world file for the specified image from its lat/lon extents.
+        /// Writes a world file for the specified image from its projected extents.
         /// </summary>
         /// <param name="filePath">Target world file path.</param>
-        /// <param name="maxY">Top latitude.</param>
-        /// <param name="minX">Left longitude.</param>
-        /// <param name="right">Right longitude.</param>
-        /// <param name="bottom">Bottom latitude.</param>
+        /// <param name="maxY">Top Y.</param>
+        /// <param name="minX">Left X.</param>
+        /// <param name="right">Right X.</param>
+        /// <param name="bottom">Bottom Y.</param>
         /// <param name="columns">Total columns.</param>
         /// <param name="rows">Total rows.</param>
         private static void WriteWorldFile(
