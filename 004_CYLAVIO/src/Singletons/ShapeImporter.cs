@@ -123,11 +123,10 @@ namespace Singletons
 				List<XElement> list3 = SharedHolder054.FindElements(xelement, ns + StringTable.ReadInternedString(145154)).ToList<XElement>();
 				foreach (XElement xelement2 in list3)
 				{
-					// The coordinate text is split into parts; fewer parts than the highest index
-					// used below throws IndexOutOfRangeException, and a non-numeric part fails in
-					// the double parse.
+					// The coordinate text is split into parts; a missing altitude part is taken as
+					// zero, and a non-numeric part fails in the double parse.
 					string[] array = StringSplitter.Split(SingletonHolder06815.FormatMessage(InstanceHolder80.GetValue(xelement2)), SingletonHolder0448.ToSeparators(StringTable.ReadInternedString(29358)));
-					kmlPoint item = StaticHolder1256.CreateKmlPoint(double.Parse(array[ResourceConstants.ReadInt32(100120)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100124)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100128)], System.Globalization.CultureInfo.InvariantCulture), text);
+					kmlPoint item = StaticHolder1256.CreateKmlPoint(double.Parse(array[ResourceConstants.ReadInt32(100120)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100124)], System.Globalization.CultureInfo.InvariantCulture), (array.Length > ResourceConstants.ReadInt32(100128)) ? double.Parse(array[ResourceConstants.ReadInt32(100128)], System.Globalization.CultureInfo.InvariantCulture) : 0.0, text);
 					InstanceHolder00415.SetName(item, text);
 					Alcove.AddKmlPoint(list, item);
 				}
