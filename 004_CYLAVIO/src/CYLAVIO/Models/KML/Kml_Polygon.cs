@@ -130,7 +130,7 @@ namespace CYLAVIO.Models.KML
             return pt;
         }
 
-        /// <summary>Reads the space-separated "x,y,z" tuples of a KML coordinates text, as kmlPolyline does.</summary>
+        /// <summary>Reads the space-separated "x,y[,z]" tuples of a KML coordinates text, as kmlPolyline does.</summary>
         public kmlPolygon(string coordinateList)
         {
             this.name = "";
@@ -138,7 +138,7 @@ namespace CYLAVIO.Models.KML
             foreach (string c in coordinateList.Trim().Split(' '))
             {
                 string[] ccc = c.Split(',');
-                pnts.Add(new Point3d(System.Convert.ToDouble(ccc[0], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToDouble(ccc[1], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToDouble(ccc[2], System.Globalization.CultureInfo.InvariantCulture)));
+                pnts.Add(new Point3d(System.Convert.ToDouble(ccc[0], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToDouble(ccc[1], System.Globalization.CultureInfo.InvariantCulture), ccc.Length > 2 ? System.Convert.ToDouble(ccc[2], System.Globalization.CultureInfo.InvariantCulture) : 0));
             }
         }
     }

@@ -25,15 +25,15 @@ namespace CYLAVIO.Models.KML
 			this.name = "";
 			vertexColl = new Point3dCollection();
 
-			// Coordinates are space-separated tuples of "x,y,z"; each tuple needs all three parts
-			// or ccc[2] throws, and a double space yields an empty tuple that fails to parse.
+			// Coordinates are space-separated tuples of "x,y[,z]"; a missing z is taken as zero,
+			// and a double space yields an empty tuple that fails to parse.
 			string[] cc = coordinateList.Trim().Split(' ');
 			int N = Enumerable.Count<string>(cc);
 			this.pline2D = new Polyline();
 			for (int i = 0; i < N; i += 1)
 			{
 				string[] ccc = cc[i].Split(',');
-			 	Point3d p = new Point3d(Convert.ToDouble(ccc[0], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[1], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[2], CultureInfo.InvariantCulture));
+			 	Point3d p = new Point3d(Convert.ToDouble(ccc[0], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[1], CultureInfo.InvariantCulture), ccc.Length > 2 ? Convert.ToDouble(ccc[2], CultureInfo.InvariantCulture) : 0);
 				vertexColl.Add(p);
 				// The 2D polyline drops Z but keeps the same vertex order and count as vertexColl,
 				// so index i matches in both.
@@ -53,7 +53,7 @@ namespace CYLAVIO.Models.KML
 			for (int i = 0; i < N; i += 1)
 			{
 				string[] ccc = cc[i].Split(',');
-				Point3d p = new Point3d(Convert.ToDouble(ccc[0], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[1], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[2], CultureInfo.InvariantCulture));
+				Point3d p = new Point3d(Convert.ToDouble(ccc[0], CultureInfo.InvariantCulture), Convert.ToDouble(ccc[1], CultureInfo.InvariantCulture), ccc.Length > 2 ? Convert.ToDouble(ccc[2], CultureInfo.InvariantCulture) : 0);
 				int ip = vertexColl.Add(p);
 				pline2D.AddVertexAt(i, new Point2d(p.X, p.Y), 0, 0, 0);
 			}
