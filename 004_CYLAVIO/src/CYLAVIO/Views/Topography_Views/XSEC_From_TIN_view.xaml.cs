@@ -250,9 +250,10 @@ namespace CYLAVIO.Views.Topography_Views
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Title = "Export Scaled Grid File";
             saveFileDialog.Filter = "GDAL Vector Files (*.csv; *.gpkg; *.shp)|*.csv;*.gpkg;*.shp";
-            bool? result = saveFileDialog.ShowDialog();
+            bool? result = exportCheckBox.IsChecked == true ? saveFileDialog.ShowDialog() : false;
 
-            // A cancelled or closed dialog returns null or false; both count as no file chosen.
+            // A cancelled or closed dialog returns null or false; both count as no file chosen,
+            // as does unticking the box, which opens no dialog.
             if (result ?? false)
             {
                 // The export path is stored before the flag is raised, so ExportCSV never becomes

@@ -49,8 +49,9 @@ namespace CYLAVIO.Views.Topography_Views
         }
 
         /// <summary>
-        /// Raised by ThirdCheckBox's Click in the XAML, so each click on that box opens the save
-        /// dialog. Cancelling clears CreateFile but leaves any earlier textFilePath in place.
+        /// Raised by ThirdCheckBox's Click in the XAML, so each click that ticks that box opens the
+        /// save dialog. Cancelling or unticking clears CreateFile but leaves any earlier
+        /// textFilePath in place.
         /// </summary>
         private void Export_Click(object sender, EventArgs e)
         {
@@ -59,7 +60,7 @@ namespace CYLAVIO.Views.Topography_Views
             dialog.Filter = "Excel documents (.xlsx)|*.xlsx";
 
             // ShowDialog returns bool?, and only true counts as a chosen file.
-            var result = dialog.ShowDialog();
+            var result = ThirdCheckBox.IsChecked == true ? dialog.ShowDialog() : false;
             if (result == true)
             {
                 _viewModel.textFilePath = dialog.FileName;
