@@ -25,5 +25,11 @@ namespace CYLAVIO.Tests.Singletons
             Assert.Equal(new double[] { 13, 16, 19 }, ContourBuilder.BuildSteps(12.3, 20.7, 3));
             Assert.Empty(ContourBuilder.BuildSteps(20.2, 20.7, 1));
         }
+
+        [Fact]
+        public void ContourLevelsOfAStepOfTwoAndAHalfKeepTheirHalves()
+        {
+            Assert.Equal(new double[] { 10, 12.5, 15, 17.5, 20 }, ContourBuilder.BuildAlignedSteps(11, 21, 2.5));
+        }
     }
 }

@@ -1,7 +1,8 @@
 // Faults of the Singletons files A to C that their comments told of as if meant: the section lines
-// along an alignment fell every fifth interval, and the drawing scaling turned the drawing by its
-// scale factor instead. (The contour levels' drift is tested with their steps, in
-// Singletons/TopographyRuleTests.)
+// along an alignment fell every fifth interval, the drawing scaling turned the drawing by its
+// scale factor instead, the control-point readers threw on a blank or short line, and an
+// alignment's length was tagged under an integer code. (The contour levels' drift is tested with
+// their steps, in Singletons/TopographyRuleTests.)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,34 @@ namespace CYLAVIO.Tests.Sweep
         }
 
         [Fact]
+        public void AlignmentTagKeepsTheLengthAsAReal()
+        {
+            // The alignment window tags each alignment's polyline with its name, handle and
+            // length; the length is a real, so it goes under the real code 1040, not the 32-bit
+            // integer code 1071.
+            Console.SetOut(new StringWriter());
+            Database db = Application.DocumentManager.Add("").Database;
+            ObjectId plId;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                Polyline pl = Pline(0, 0, 12.5, 0);
+                plId = ms.AppendEntity(pl);
+                tr.AddNewlyCreatedDBObject(pl, true);
+                tr.Commit();
+            }
+
+            CrossSectionDrawer.SetAlignmentXdata(plId.Handle, plId, "AL_1", 12.5);
+
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                TypedValue[] values = tr.GetObject(plId, OpenMode.ForRead).GetXDataForApplication(CYLAVIO.Settings.XdataApps.xdataAlignApp).AsArray();
+                Assert.Equal(new TypedValue(1000, "AL_1"), values[1]);
+                Assert.Equal(new TypedValue(1040, 12.5), values[3]);
+            }
+        }
+
+        [Fact]
         public void DrawingScalingScalesAboutTheChosenPoint()
         {
             // The grid-to-ground and change-units windows scale the drawing by their factor about a
@@ -72,6 +101,32 @@ namespace CYLAVIO.Tests.Sweep
                 var pl = (Polyline)tr.GetObject(plId, OpenMode.ForRead);
                 Assert.Equal(0, pl.GetPoint2dAt(1).GetDistanceTo(new Point2d(18, 6)), 6);
             }
+        }
+
+        [Fact]
+        public void ControlPointGridReadsAFileWithABlankLine()
+        {
+            // The control-point transformation reads its source and target points with this
+            // reader; a blank line (here the one before the end) keeps its row of zeros.
+            string file = Path.Combine(Path.GetTempPath(), "cylavio-grid-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, "1,a,10,20\n2,b,30,40\n\n");
+
+            double[,] grid = BlockExporter.ReadNumericGrid(file);
+
+            Assert.Equal(3, grid.GetLength(0));
+            Assert.Equal(new double[] { 10, 20, 30, 40, 0, 0 }, new[] { grid[0, 1], grid[0, 2], grid[1, 1], grid[1, 2], grid[2, 1], grid[2, 2] });
+        }
+
+        [Fact]
+        public void DatumPointFileWithAShortLineIsRefused()
+        {
+            // The datum-point command reports a bad file when this reader answers false.
+            string file = Path.Combine(Path.GetTempPath(), "cylavio-datum-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "1_100_200_10_20\n2_300_400\n");
+            var points = new List<CYLAVIO.Models.Geodetic.DatumPoint>();
+
+            Assert.False(BlockExporter.TryReadDatumPoints(file, ref points));
+            Assert.Single(points);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Faults mended in the Singletons classes D to Z (issue 23), each through the first commit's own
 // code: the letter codes of the parcel labels, the symbols placed at points, the detach of a data
-// table, the world file of a mosaic and the crossings of a section with the contours.
+// table, the world file of a mosaic, the crossings of a section with the contours and the offset
+// corner dragged by the rotated rectangle command.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ using CYLAVIO.Models;
 using CYLAVIO.Models.Cadaster;
 using CYLAVIO.Models.DataModel;
 using LanlaZa.ApplicationServices;
+using LanlaZa.EditorInput;
 using Singletons;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
@@ -136,6 +138,21 @@ namespace CYLAVIO.Tests.Sweep
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void OffsetDragPutsTheCornerAtTheOffsetPoint()
+        {
+            Console.SetIn(new StringReader("3,2,0\n"));
+            Console.SetOut(new StringWriter());
+            Document doc = Application.DocumentManager.Add("");
+            // RAT3_SP's second drag: the cursor 2 units left of the line (0,0)-(10,0) puts the
+            // corner 2 units off the line's end, at (10,2), the corner drawn into the drawing.
+            var jig = new LineOffsetJig(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), Matrix3d.Identity);
+            Assert.Equal(PromptStatus.OK, doc.Editor.Drag(jig).Status);
+            Point2d corner = ((Polyline)jig.GetEntity()).GetPoint2dAt(1);
+            jig.Dispose();
+            Assert.Equal((10.0, 2.0), (Math.Round(corner.X, 9), Math.Round(corner.Y, 9)));
         }
 
         private static Polyline Pline(double elevation, params double[] xy)
