@@ -760,8 +760,8 @@ namespace Singletons
             titleText.ColorIndex = ResourceConstants.ReadInt32(65304);
             titleText.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(65308);
             Point3d position = new Point3d(tableWidth / ResourceConstants.ReadDouble(65312), -rowHeight * headerRows / ResourceConstants.ReadDouble(65320), ResourceConstants.ReadDouble(65328));
-            // Each text alignment point is moved by the UCS here, while the polylines are left in
-            // local coordinates. Both are then passed to InsertEntities together.
+            // Each text alignment point is moved by the UCS here; the polylines are passed through
+            // the same matrix below. Both are then passed to InsertEntities together.
             titleText.AlignmentPoint = position.TransformBy(ucs);
             titleText.TextString = SlotHolder076.FormatValue(StringTable.ReadInternedString(126419));
             titleText.Height = ResourceConstants.ReadDouble(65336);
@@ -840,6 +840,7 @@ namespace Singletons
             foreach (Entity entity in entities)
             {
                 entity.Layer = CYLAVIO.Settings.Layers.LYR_LineTableData;
+                if (entity is Polyline) { entity.TransformBy(ucs); }
             }
 
             // The layout is built at unit scale and then scaled uniformly. A target width of 100
