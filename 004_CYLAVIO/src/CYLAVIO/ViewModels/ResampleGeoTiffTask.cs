@@ -10,7 +10,7 @@ using System.Threading;
 using System.Windows;
 using Point = Teigha.Geometry.Point3d;
 
-namespace YourNamespace.ViewModels
+namespace CYLAVIO.ViewModels
 {
     public class ResampleGeoTiffTask : IProgressTask
     {

@@ -1,4 +1,4 @@
-namespace VgsX5HNKyVQSFkxtTaJ
+namespace CYLAVIO.Models.Geodetic
 {
     /// <summary>
     /// The parameters of a conic projection as LambertConformalConic reads them: angles in degrees,

@@ -3,7 +3,7 @@ using Singletons;
 using System;
 using System.Diagnostics;
 
-namespace WKTZ2sNsN4bMTZ9VN47
+namespace CYLAVIO.Models.Geodetic
 {
     /// <summary>
     /// Projects between latitude/longitude in degrees and a conic conformal grid with one standard
@@ -13,7 +13,7 @@ namespace WKTZ2sNsN4bMTZ9VN47
     internal class LambertConformalConic
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public LambertConformalConic(Ellipsoid ellipsoid, VgsX5HNKyVQSFkxtTaJ.ProjectionParameters parameters)
+        public LambertConformalConic(Ellipsoid ellipsoid, ProjectionParameters parameters)
         {
             this.ellipsoid = ellipsoid;
             this.parameters = parameters;
@@ -21,7 +21,7 @@ namespace WKTZ2sNsN4bMTZ9VN47
 
         public static double Pi = Math.PI;
         Ellipsoid ellipsoid;
-        VgsX5HNKyVQSFkxtTaJ.ProjectionParameters parameters;
+        ProjectionParameters parameters;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public projXY Project(LatLon point)
