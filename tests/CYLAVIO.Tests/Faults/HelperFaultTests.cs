@@ -15,7 +15,7 @@ using Teigha.Geometry;
 using Xunit;
 using Assert = Xunit.Assert;
 
-namespace CYLAVIO.Tests.Sweep
+namespace CYLAVIO.Tests.Faults
 {
     [Collection("Console")]
     public class HelperFaultTests

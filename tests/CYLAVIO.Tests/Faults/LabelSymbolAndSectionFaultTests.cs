@@ -1,4 +1,4 @@
-// Faults mended in the Singletons classes D to Z (issue 23), each through the first commit's own
+// Faults mended in the Singletons classes, each through the first commit's own
 // code: the letter codes of the parcel labels, the symbols placed at points, the detach of a data
 // table, the world file of a mosaic, the crossings of a section with the contours and the offset
 // corner dragged by the rotated rectangle command.
@@ -19,10 +19,10 @@ using Teigha.Geometry;
 using Xunit;
 using Assert = Xunit.Assert;
 
-namespace CYLAVIO.Tests.Sweep
+namespace CYLAVIO.Tests.Faults
 {
     [Collection("Console")]
-    public class SingletonsDtoZFaultTests
+    public class LabelSymbolAndSectionFaultTests
     {
         private static ObjectId Add(Database db, Entity ent)
         {

@@ -1,4 +1,4 @@
-// Faults of the models that a comment told of as if they were meant (issue 23): each test runs the
+// Faults of the models that a comment told of as if they were meant: each test runs the
 // model code a job rests on and checks the file, entities or values it gives.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ using Teigha.Geometry;
 using Xunit;
 using Assert = Xunit.Assert;
 
-namespace CYLAVIO.Tests.Sweep
+namespace CYLAVIO.Tests.Faults
 {
     [Collection("Console")]
     public class ModelFaultTests

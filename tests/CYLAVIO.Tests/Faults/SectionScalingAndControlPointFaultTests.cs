@@ -1,4 +1,4 @@
-// Faults of the Singletons files A to C that their comments told of as if meant: the section lines
+// Faults of the Singletons files that their comments told of as if meant: the section lines
 // along an alignment fell every fifth interval, the drawing scaling turned the drawing by its
 // scale factor instead, the control-point readers threw on a blank or short line, and an
 // alignment's length was tagged under an integer code. (The contour levels' drift is tested with
@@ -15,10 +15,10 @@ using Teigha.Geometry;
 using Xunit;
 using Assert = Xunit.Assert;
 
-namespace CYLAVIO.Tests.Sweep
+namespace CYLAVIO.Tests.Faults
 {
     [Collection("Console")]
-    public class SingletonsAtoCFaultTests
+    public class SectionScalingAndControlPointFaultTests
     {
         private static Polyline Pline(params double[] xy)
         {

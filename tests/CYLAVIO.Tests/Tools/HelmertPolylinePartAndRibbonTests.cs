@@ -1,4 +1,4 @@
-// Tests of the small folders of 004: the Helmert fit, the part of a polyline between two points,
+// The Helmert fit, the part of a polyline between two points,
 // and the ExCui ribbon commands through the host runner.
 using System;
 using System.Diagnostics;
@@ -10,9 +10,9 @@ using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Xunit;
 
-namespace CYLAVIO.Tests.SmallFolders
+namespace CYLAVIO.Tests.Tools
 {
-    public class SmallFoldersTests
+    public class HelmertPolylinePartAndRibbonTests
     {
         [Fact]
         public void HelmertFitFindsShiftRotationScaleAndHeightOffset()
