@@ -15,15 +15,15 @@ using Teigha.Geometry;
 namespace Singletons
 {
     // The jobs of the section windows' buttons, in plain form: the versions of these methods in
-    // CrossSectionBuilder.9, .14, .15 and .19 are left out (they read section members this version's
-    // model has not). They draw with DrawCrossSection (CrossSectionBuilder.7) and write with the
-    // reports of CrossSectionBuilder.12.
+    // CrossSectionBuilder.TerrainSections, .SurfaceExport, .PlanExport and .SectionLayout are left out (they read section members this version's
+    // model has not). They draw with DrawCrossSection (CrossSectionBuilder.SectionBlock) and write with the
+    // reports of CrossSectionBuilder.ElevationReports.
     internal partial class CrossSectionBuilder
     {
         /// <summary>
         /// Lays the sections out from the base point, one DrawCrossSection each: side by side, one
         /// under the other, or in rows of the rounded square root of the count, 50 apart (the gap of
-        /// CrossSectionBuilder.19). plotVert is the vertical scale and plotHrz the horizontal one;
+        /// CrossSectionBuilder.SectionLayout). plotVert is the vertical scale and plotHrz the horizontal one;
         /// drawGrid draws each section's grid, and style names the text style of its text.
         /// </summary>
         public static void BuildProfile(List<XSection> xsections, Point3d basePoint, PlotDirection direction, double plotVert, double plotHrz, bool drawGrid, string style)

@@ -1,7 +1,7 @@
 namespace Singletons
 {
     /// <summary>
-    /// A caption by section and key (SymbolPlacer.4 prompts with one): its text is the key's
+    /// A caption by section and key (SymbolPlacer.ScaleBarInsert prompts with one): its text is the key's
     /// through the language manager, which gives the key back, as the project ships no
     /// translation table.
     /// </summary>

@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class SingletonHolder0613
     {
-        // BuildProfile's plotHrz, the horizontal scale (CrossSectionBuilder.8)
+        // BuildProfile's plotHrz, the horizontal scale (CrossSectionBuilder.PointSections)
         internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.HorizontalScale;
     }
 }

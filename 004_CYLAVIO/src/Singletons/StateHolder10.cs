@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class StateHolder10
     {
-        // BuildProfile's plotVert, the vertical scale (CrossSectionBuilder.8)
+        // BuildProfile's plotVert, the vertical scale (CrossSectionBuilder.PointSections)
         internal static double Invoke(XSEC_From_Points_VM viewModel) => viewModel.Ver_Scale;
     }
 }

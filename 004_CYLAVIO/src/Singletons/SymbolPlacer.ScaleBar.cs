@@ -1,4 +1,4 @@
-// The scale bar's entities, which InsertScaleBar and BuildScaleBarEntities (SymbolPlacer.4) take
+// The scale bar's entities, which InsertScaleBar and BuildScaleBarEntities (SymbolPlacer.ScaleBarInsert) take
 // from a CreateScaleBarEntities that no file holds, written from those calls and the bar's
 // settings in its view model.
 using System.Collections.Generic;

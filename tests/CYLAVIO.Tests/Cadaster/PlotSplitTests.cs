@@ -1,4 +1,4 @@
-// Tests of the plot division of PolylineCutter.3: areas cut off a lot one after the other,
+// Tests of the plot division of PolylineCutter.MileageSplits: areas cut off a lot one after the other,
 // parallel to a cut line, the rest kept as the last plot.
 using System.Collections.Generic;
 using System.Linq;

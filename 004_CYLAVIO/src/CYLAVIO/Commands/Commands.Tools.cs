@@ -1,4 +1,4 @@
-// The common helpers the parallel-area command (Cadaster_Commands.7) calls under another
+// The common helpers the parallel-area command (Cadaster_Commands.ParallelArea) calls under another
 // version's names, written from its calls.
 using System;
 using LanlaZa.ApplicationServices;

@@ -185,7 +185,7 @@ namespace CYLAVIO.Settings
         public static string PointAlignment = "PointAlignment";
     }
 
-    /// <summary>The line count text style's height and width factor, as another version's line count command creates it (Analysis_Commands.8: height 0, width 1).</summary>
+    /// <summary>The line count text style's height and width factor, as another version's line count command creates it (Analysis_Commands.LinetypeCount: height 0, width 1).</summary>
     public static class FontSizes
     {
         public static double LineCountTextSize = 0.0;

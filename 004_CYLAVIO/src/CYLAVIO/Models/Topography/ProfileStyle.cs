@@ -473,7 +473,7 @@ namespace CYLAVIO.Models.Topography
         public int SLOPClr { get; set; }
 
         // Colour and linetype of the profile line and the colour, interval and size of its
-        // height points, reported by the profile style query of TopographyCommands.13.
+        // height points, reported by the profile style query of TopographyCommands.ProfileStyles.
         public int Line_Colour { get; set; }
         public string Line_Type { get; set; }
         public int HPPT_Colour { get; set; }

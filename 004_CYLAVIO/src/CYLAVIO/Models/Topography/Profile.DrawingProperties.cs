@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace CYLAVIO.Models.Topography
 {
     // Members the profile commands set on a profile and no file holds, written from their calls
-    // (TopographyCommands.5, .11 and .13).
+    // (TopographyCommands.CrossSections, .GroundProfile and .ProfileStyles).
     public partial class Profile
     {
         public enum DisplayModePlan { DisplayMode_PlanHidden, DisplayMode_PlanVisible }

@@ -5,16 +5,16 @@ using Teigha.Geometry;
 
 namespace CYLAVIO.Models.Topography
 {
-    // Members the section pieces (XSection.2, .4, .7) read and no file holds, written from their
+    // Members the section pieces (XSection.TinEvaluation, .LabelPairs, .TriangleElevation) read and no file holds, written from their
     // calls.
     public partial class XSection
     {
-        // Set by the TIN evaluation (XSection.2): spans of the pairs between the toes and the
+        // Set by the TIN evaluation (XSection.TinEvaluation): spans of the pairs between the toes and the
         // road width.
         public double offElvInsideToeTopOff_MaxOffset, offElvInsideToeTopOff_MaxElv;
         public double offElvInsideToeBottomOff_MaxOffset, offElvInsideToeBottomOff_MaxElv;
         public double width_roadway;
-        // Set by evaluateOffElevPairsFromTin and setProperties (XSection.4).
+        // Set by evaluateOffElevPairsFromTin and setProperties (XSection.LabelPairs).
         public double pipeDist, maxLowerAreaDist, minLowerAreaElev, maxLowerAreaElev, area;
         // Highest and lowest pair of the section, found by evaluateCrestToe.
         public offElv crest, toe;
