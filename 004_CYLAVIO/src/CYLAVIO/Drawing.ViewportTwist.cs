@@ -16,29 +16,29 @@ namespace CYLAVIO
 		{
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Database database = XenonBeacon.GetDatabase(document);
-			ObjectId objectId = StaticHolder1115.GetLayoutId(layoutName);
-			Polyline pl = InstanceHolder08011.CreatePolyline(pnts);
+			ObjectId objectId = LayoutIdFinder.GetLayoutId(layoutName);
+			Polyline pl = PointsToPolylineConverter.CreatePolyline(pnts);
 			try
 			{
-				Line line = Sentinel113.CreateLine();
+				Line line = EmptyLineFactory.CreateLine();
 				try
 				{
-					StaticHolder0045.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22764)));
-					SingletonHolder12611.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22768)));
+					LineStartPointSetter.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22764)));
+					LineEndPointSetter.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22768)));
 					Viewport vp = null;
-					ObjectId objectIdVp = Holder0415.CreateObjectId();
-					LanlaZa.ApplicationServices.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+					ObjectId objectIdVp = NullObjectIdFactory.CreateObjectId();
+					LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 					try
 					{
 						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
 							Layout layout = (VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(22772)) as Layout);
-							ObjectIdCollection viewportIds = Sentinel532.GetViewports(layout);
+							ObjectIdCollection viewportIds = LayoutViewportIdsReader.GetViewports(layout);
 							// Viewports are picked by position in the layout's viewport list, so
 							// the result depends on the order that list returns.
 							vp = (VaultHolder.GetObject(transaction, ObjectIdAt.Get(viewportIds, ResourceConstants.ReadInt32(22776)), (OpenMode)ResourceConstants.ReadInt32(22780)) as Viewport);
-							objectIdVp = Holder0294.GetObjectId(vp);
+							objectIdVp = DbObjectIdReader.GetObjectId(vp);
 							InstanceHolder11914.Commit(transaction);
 						}
 						finally
@@ -58,7 +58,7 @@ namespace CYLAVIO
 					}
 					// Runs after the lock and transaction are released, because ZoomAndFixViewport
 					// switches the current layout and opens its own transactions.
-					Profile2.ZoomAndFixViewport(objectIdVp, pl, layoutName);
+					ViewportZoomFixer.ZoomAndFixViewport(objectIdVp, pl, layoutName);
 				}
 				finally
 				{
@@ -108,22 +108,22 @@ namespace CYLAVIO
 						SingletonHolder10811.Dispose2(transaction);
 					}
 				}
-				layoutId = StaticHolder1115.GetLayoutId(layoutName);
-				line = Sentinel113.CreateLine();
-				StaticHolder0045.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22788)));
-				SingletonHolder12611.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22792)));
+				layoutId = LayoutIdFinder.GetLayoutId(layoutName);
+				line = EmptyLineFactory.CreateLine();
+				LineStartPointSetter.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22788)));
+				LineEndPointSetter.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22792)));
 				value = null;
-				objectIdVp = Holder0415.CreateObjectId();
-				LanlaZa.ApplicationServices.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+				objectIdVp = NullObjectIdFactory.CreateObjectId();
+				LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 				try
 				{
 					Transaction transaction2 = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 					try
 					{
 						Layout layout = (VaultHolder.GetObject(transaction2, layoutId, (OpenMode)ResourceConstants.ReadInt32(22796)) as Layout);
-						ObjectIdCollection viewportIds = Sentinel532.GetViewports(layout);
+						ObjectIdCollection viewportIds = LayoutViewportIdsReader.GetViewports(layout);
 						value = (VaultHolder.GetObject(transaction2, ObjectIdAt.Get(viewportIds, ResourceConstants.ReadInt32(22800)), (OpenMode)ResourceConstants.ReadInt32(22804)) as Viewport);
-						objectIdVp = Holder0294.GetObjectId(value);
+						objectIdVp = DbObjectIdReader.GetObjectId(value);
 						InstanceHolder11914.Commit(transaction2);
 					}
 					finally
@@ -142,7 +142,7 @@ namespace CYLAVIO
 					}
 				}
 				// Runs outside the document lock, like the point overload.
-				Profile2.ZoomAndFixViewport(objectIdVp, pl, layoutName);
+				ViewportZoomFixer.ZoomAndFixViewport(objectIdVp, pl, layoutName);
 			}
 			catch (Teigha.Runtime.Exception)
 			{
@@ -155,13 +155,13 @@ namespace CYLAVIO
 		/// </summary>
 		public static void ZoomAndFixViewport(ObjectId vpId, Polyline pl, string layoutName)
 		{
-			Database database = SingletonHolder01115.GetDatabase();
-			SingletonHolder05413.SetCurrentLayout(Zephyr.GetLayoutManager(), layoutName);
-			Line line = Sentinel113.CreateLine();
+			Database database = WorkingDatabaseGetter.GetDatabase();
+			CurrentLayoutSwitcher.SetCurrentLayout(Zephyr.GetLayoutManager(), layoutName);
+			Line line = EmptyLineFactory.CreateLine();
 			try
 			{
-				StaticHolder0045.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22808)));
-				SingletonHolder12611.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22812)));
+				LineStartPointSetter.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22808)));
+				LineEndPointSetter.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22812)));
 				ViewportClipBinder.TwistViewport(vpId, line);
 			}
 			finally
@@ -175,22 +175,22 @@ namespace CYLAVIO
 			try
 			{
 				Viewport viewport = (Viewport)VaultHolder.GetObject(transaction, vpId, (OpenMode)ResourceConstants.ReadInt32(22816));
-				StaticHolder0665.UpgradeOpen(viewport);
+				DbObjectModificationAccess.UpgradeOpen(viewport);
 				// Builds the world-to-display transform from the viewport's view direction, target
 				// and negated twist, then inverts it so the frame's extents can be measured in the
 				// viewport's own axes.
-				Matrix3d wcs2dcs = FieldHolder.PlaneToWorld(InstanceHolder029.GetViewDirection(viewport));
-				wcs2dcs = Singleton56.Multiply(SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(ViewportCenter.GetViewTarget(viewport), SingletonHolder0415.GetOrigin())), wcs2dcs);
-				wcs2dcs = Singleton56.Multiply(InstanceHolder0826.Rotation(-Vault2.GetTwistAngle(viewport), InstanceHolder029.GetViewDirection(viewport), ViewportCenter.GetViewTarget(viewport)), wcs2dcs);
-				wcs2dcs = CedarHolder2.Inverse(ref wcs2dcs);
-				Extents3d ext = Sentinel302.GetGeometricExtents(pl);
+				Matrix3d wcs2dcs = FieldHolder.PlaneToWorld(ViewportDirectionReader.GetViewDirection(viewport));
+				wcs2dcs = Matrix3dMultiplier.Multiply(SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(ViewportCenter.GetViewTarget(viewport), SingletonHolder0415.GetOrigin())), wcs2dcs);
+				wcs2dcs = Matrix3dMultiplier.Multiply(RotationMatrixFactory.Rotation(-ViewportTwistAngleGetter.GetTwistAngle(viewport), ViewportDirectionReader.GetViewDirection(viewport), ViewportCenter.GetViewTarget(viewport)), wcs2dcs);
+				wcs2dcs = Matrix3dInverter.Inverse(ref wcs2dcs);
+				Extents3d ext = EntityExtentsReader.GetGeometricExtents(pl);
 				// The view height is the distance between two frame vertices, so the frame edge
 				// between them fills the viewport's height.
-				Vector2d vector = Holder0712.Subtract(InstanceHolder1258.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22820)), InstanceHolder1258.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22824)));
-				double magnitude = InstanceHolder1096.GetLength(ref vector);
+				Vector2d vector = Point2dSubtractor.Subtract(InstanceHolder1258.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22820)), InstanceHolder1258.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22824)));
+				double magnitude = Vector2dLengthReader.GetLength(ref vector);
 				// After this transform the extents are axis-aligned in the view, so their midpoint
 				// becomes the view centre.
-				SingletonHolder0682.TransformBy(ref ext, wcs2dcs);
+				ExtentsTransformer.TransformBy(ref ext, wcs2dcs);
 				Point3d corner = SingletonHolder1204.GetMaxPoint(ref ext);
 				double xMax = InstanceHolder0562.GetX(ref corner);
 				corner = SlotHolder111.GetMinPoint(ref ext);
@@ -202,9 +202,9 @@ namespace CYLAVIO
 				corner = SlotHolder111.GetMinPoint(ref ext);
 				Point2d center = default(Point2d);
 				SingletonHolder133.Initialize(ref center, centerX, (yMax + SingletonHolder1395.GetY(ref corner)) * ResourceConstants.ReadDouble(22836));
-				Holder0372.SetViewHeight(viewport, magnitude);
-				Sentinel1365.SetViewCenter(viewport, center);
-				SingletonHolder55.UpdateDisplay(viewport);
+				ViewportViewHeightSetter.SetViewHeight(viewport, magnitude);
+				ViewportCenterSetter.SetViewCenter(viewport, center);
+				ViewportDisplayUpdater.UpdateDisplay(viewport);
 				InstanceHolder11914.Commit(transaction);
 			}
 			finally
@@ -221,20 +221,20 @@ namespace CYLAVIO
 			// The view target is a point along the reference line at a fixed fraction of its
 			// length; with a divisor of 2, a 100-unit line gives the point 50 units from its
 			// start.
-			Point3d center = SharedHolder1072.GetPointAtDist(line, InstanceHolder1007.GetLength(line) / ResourceConstants.ReadDouble(22844));
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(SingletonHolder1414.GetDatabase(ref vpId)));
+			Point3d center = SharedHolder1072.GetPointAtDist(line, LineLengthReader.GetLength(line) / ResourceConstants.ReadDouble(22844));
+			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(ObjectIdDatabaseGetter.GetDatabase(ref vpId)));
 			try
 			{
 				Viewport viewport = (Viewport)VaultHolder.GetObject(transaction, vpId, (OpenMode)ResourceConstants.ReadInt32(22852));
-				StaticHolder0665.UpgradeOpen(viewport);
-				StaticHolder1005.SetOn(viewport, ResourceConstants.ReadInt32(22856) != 0);
+				DbObjectModificationAccess.UpgradeOpen(viewport);
+				ViewportOnSetter.SetOn(viewport, ResourceConstants.ReadInt32(22856) != 0);
 				// Looks straight down the Z axis, so the twist alone sets the on-screen rotation.
-				Sentinel1312.SetViewDirection(viewport, StateHolder1262.GetZAxis());
-				SingletonHolder07211.SetViewTarget(viewport, center);
-				Sentinel1365.SetViewCenter(viewport, GraniteVault.GetOrigin());
+				ViewportDirectionSetter.SetViewDirection(viewport, ZAxisVectorGetter.GetZAxis());
+				ViewportTargetSetter.SetViewTarget(viewport, center);
+				ViewportCenterSetter.SetViewCenter(viewport, GraniteVault.GetOrigin());
 				// The twist is a constant minus the line's angle in the XY plane, which rotates
 				// that edge onto a fixed screen direction.
-				Nettle.SetTwistAngle(viewport, ResourceConstants.ReadDouble(22860) - InstanceHolder00915.GetAngle(line));
+				Nettle.SetTwistAngle(viewport, ResourceConstants.ReadDouble(22860) - LineAngleReader.GetAngle(line));
 				InstanceHolder11914.Commit(transaction);
 			}
 			finally
@@ -257,30 +257,30 @@ namespace CYLAVIO
 			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
-				TextStyleTable value = (VaultHolder.GetObject(transaction, SingletonHolder803.GetTextStyleTableId(database), (OpenMode)ResourceConstants.ReadInt32(22868)) as TextStyleTable);
-				StaticHolder0665.UpgradeOpen(value);
+				TextStyleTable value = (VaultHolder.GetObject(transaction, TextStyleTableIdGetter.GetTextStyleTableId(database), (OpenMode)ResourceConstants.ReadInt32(22868)) as TextStyleTable);
+				DbObjectModificationAccess.UpgradeOpen(value);
 				// Has returns a bool; it is turned into 0 or 1 and compared with a stored constant
 				// to choose between the create branch and the update branch.
-				if ((InstanceHolder04712.Has(value, name) ? 1 : 0) == ResourceConstants.ReadInt32(22872))
+				if ((SymbolTableNameChecker.Has(value, name) ? 1 : 0) == ResourceConstants.ReadInt32(22872))
 				{
-					TextStyleTableRecord textStyleTableRecord = SentinelHolder056.CreateTextStyleRecord();
-					SingletonHolder1186.SetFont(textStyleTableRecord, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22876), ResourceConstants.ReadInt32(22880)));
-					Kestrel2.SetXScale(textStyleTableRecord, width);
+					TextStyleTableRecord textStyleTableRecord = TextStyleRecordFactory.CreateTextStyleRecord();
+					TextStyleFontSetter.SetFont(textStyleTableRecord, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22876), ResourceConstants.ReadInt32(22880)));
+					TextStyleWidthFactorSetter.SetXScale(textStyleTableRecord, width);
 					QuayHolder.SetTextSize(textStyleTableRecord, height);
-					SingletonHolder895.SetName(textStyleTableRecord, name);
+					SymbolRecordNameSetter.SetName(textStyleTableRecord, name);
 					BlockRecordIdGetter.Add(value, textStyleTableRecord);
 					EntityAdder.AddToTransaction(transaction, textStyleTableRecord, ResourceConstants.ReadInt32(22884) != 0);
 				}
 				else
 				{
 					TextStyleTableRecord textStyleTableRecord2 = (TextStyleTableRecord)VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(value, name), (OpenMode)ResourceConstants.ReadInt32(22888));
-					StaticHolder0665.UpgradeOpen(textStyleTableRecord2);
-					SingletonHolder1186.SetFont(textStyleTableRecord2, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22892), ResourceConstants.ReadInt32(22896)));
-					Kestrel2.SetXScale(textStyleTableRecord2, width);
+					DbObjectModificationAccess.UpgradeOpen(textStyleTableRecord2);
+					TextStyleFontSetter.SetFont(textStyleTableRecord2, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22892), ResourceConstants.ReadInt32(22896)));
+					TextStyleWidthFactorSetter.SetXScale(textStyleTableRecord2, width);
 					QuayHolder.SetTextSize(textStyleTableRecord2, height);
 					// The name is repeated on the existing record as in the create branch; the
 					// record is already in the table.
-					SingletonHolder895.SetName(textStyleTableRecord2, name);
+					SymbolRecordNameSetter.SetName(textStyleTableRecord2, name);
 				}
 				InstanceHolder11914.Commit(transaction);
 			}

@@ -48,7 +48,7 @@ namespace MessageBubbles
                     var doc = CADApplication.DocumentManager.MdiActiveDocument;
                     // Runs only when a document is active; with none open the command is dropped
                     // silently.
-                    if (doc != null) Singletons.StaticHolder1046.SendStringToExecute(doc, this.acadCommand, true, true, true);
+                    if (doc != null) Singletons.CommandStringSender.SendStringToExecute(doc, this.acadCommand, true, true, true);
                 }
                 // Clicking also raises BalloonTipClosed on some systems; the null check lets
                 // whichever handler runs second do nothing.

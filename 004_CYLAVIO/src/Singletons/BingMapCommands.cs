@@ -43,25 +43,25 @@ namespace Singletons
                 // The map view needs the drawing's stored coordinate record; without it the error
                 // is reported and the coordinate setup command runs instead, so the user can set
                 // it up and rerun.
-                ResultBuffer resultBuffer = Holder0685.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                if (Sentinel1132.IsNull(resultBuffer, null))
+                ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+                if (ResultBufferIdentityComparer.IsNull(resultBuffer, null))
                 {
                     SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
                     RasterImportCommands.RunAcsCommand();
                     return;
                 }
 
-                var projection = SingletonHolder02912.GetProjection(document);
+                var projection = DocumentProjectionReader.GetProjection(document);
                 // StatusMessage holds the map key, which the validation lambda below and the map
                 // requests read from it.
-                StatusMessage = SingletonHolder03914.GetBingKey();
+                StatusMessage = BingMapsKeyReader.GetBingKey();
                 bool isLoaded = ResourceConstants.ReadInt32(209456) != 0;
                 // The async key check is blocked on synchronously, so the command does not
                 // continue until validation has finished; isLoaded only holds the awaited result
                 // after Wait returns.
-                Sentinel0293.Wait(PebbleToken.ContinueWith(Xenon.Run(async () =>
+                BlockingTaskWaiter.Wait(PebbleToken.ContinueWith(Xenon.Run(async () =>
                     {
-                        isLoaded = await InstanceHolder0136.ValidateKeyAsync(StatusMessage);
+                        isLoaded = await BingKeyValidator.ValidateKeyAsync(StatusMessage);
                     }), t =>
                     {
                     }));
@@ -72,51 +72,51 @@ namespace Singletons
                
                     else
                     {
-                        PromptEntityOptions optionsPe = InstanceHolder0992.Create(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
+                        PromptEntityOptions optionsPe = EntityPromptOptionsFactory.Create(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
                         PromptMessageSetter.SetRejectMessage(optionsPe, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(36538))));
 
                     // Restrict input to polyline objects.
-                    Holder0315.AddAllowedClass(optionsPe, typeof(Polyline), ResourceConstants.ReadInt32(209464) != 0);
+                    AllowedEntityClassAdder.AddAllowedClass(optionsPe, typeof(Polyline), ResourceConstants.ReadInt32(209464) != 0);
 
 
             // Only polylines pass the allowed-class filter set above; any other pick is refused
             // with the reject message.
-            PromptEntityResult entityResult = StaticHolder0336.GetEntity(editor, optionsPe);
+            PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, optionsPe);
                     
                     // Ensure a polyline was selected.
                     if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(209468) ? 1 : 0) == ResourceConstants.ReadInt32(209472)) return;
 
                     // Get the polyline.
                     Polyline polyObj = StaticHolder0332.CreatePolyline();
-                    ObjectId selId = SingletonHolder12610.GetObjectId(entityResult);
+                    ObjectId selId = PickedEntityIdGetter.GetObjectId(entityResult);
                     Extents3d extents = default(Extents3d);
                     // The polyline is cloned inside the transaction so its geometry can still be
                     // read after the transaction is committed and disposed.
                     using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                     {
                         Polyline pline = (Polyline) VaultHolder.GetObject(transaction, selId, (OpenMode)ResourceConstants.ReadInt32(209476));
-                        polyObj = Holder0194.Clone(pline) as Polyline;
+                        polyObj = DbObjectCloner.Clone(pline) as Polyline;
                         InstanceHolder11914.Commit(transaction);
                     }
 
                     // Extents are taken from the clone; their X and Y corners become the projected
                     // bounding box handed to the map view.
-                    extents = Sentinel302.GetGeometricExtents(polyObj);
+                    extents = EntityExtentsReader.GetGeometricExtents(polyObj);
                     Point minPoint = SlotHolder111.GetMinPoint(ref extents);
                     Point maxPoint = SingletonHolder1204.GetMaxPoint(ref extents);
 
-                    CYLAVIO.Models.Geodetic.projXY minPt = Sentinel0143.Create(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
-                    CYLAVIO.Models.Geodetic.projXY maxPt = Sentinel0143.Create(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
+                    CYLAVIO.Models.Geodetic.projXY minPt = ProjXyFactory.Create(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
+                    CYLAVIO.Models.Geodetic.projXY maxPt = ProjXyFactory.Create(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
                     // The vertex list is read here but not passed on to the view.
-                    Point2dCollection vertices = InstanceHolder0033.GetVertices(polyObj);
+                    Point2dCollection vertices = PolylinePoint2dCollector.GetVertices(polyObj);
                     
                     #region New Dialog - Select Template Type
                     // Both an empty path and a path that fails validation end the command without
                     // opening the view; only a valid file is kept in LastImagePath.
-                    string skk = SingletonHolder00616.SelectFile(StringTable.ReadInternedString(178982), SlotHolder076.FormatValue(StringTable.ReadInternedString(178989)));
-                    if (SlotHolder045.AreNotEqual(skk, ""))
+                    string skk = SaveFilePathPrompter.SelectFile(StringTable.ReadInternedString(178982), SlotHolder076.FormatValue(StringTable.ReadInternedString(178989)));
+                    if (StringDifferenceChecker.AreNotEqual(skk, ""))
                     {
-                        if ((InstanceHolder077.Validate(document, skk) ? 1 : 0) == ResourceConstants.ReadInt32(209480))
+                        if ((ImageFileInUseChecker.Validate(document, skk) ? 1 : 0) == ResourceConstants.ReadInt32(209480))
                         {
                             LastImagePath = skk;
                             // The view gets both projected corners and the raw extents, together
@@ -142,8 +142,8 @@ namespace Singletons
             Database database = XenonBeacon.GetDatabase(MyDoc);
             Editor ed = SingletonHolder1052.GetEditor(MyDoc);
 
-            string bingKey = SingletonHolder03914.GetBingKey();
-            CYLAVIO.Views.Bing_Views.BingKey_View window = SingletonHolder07011.CreateKeyView(bingKey);
+            string bingKey = BingMapsKeyReader.GetBingKey();
+            CYLAVIO.Views.Bing_Views.BingKey_View window = BingKeyViewFactory.CreateKeyView(bingKey);
             bool? imOk = WrenToken.ShowDialog(window);
         }
 
@@ -153,7 +153,7 @@ namespace Singletons
         public static void BuildSourceUrl()
         {
             string Folder = StringTable.ReadInternedString(179047);
-            string SaveFile = InstanceHolder0039.Combine(StateHolder99.GetDirectoryName(Folder), SingletonHolder11812.CreateString(InstanceHolder51.GetFileName(Folder), StringTable.ReadInternedString(123977)));
+            string SaveFile = InstanceHolder0039.Combine(StateHolder99.GetDirectoryName(Folder), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileName(Folder), StringTable.ReadInternedString(123977)));
         }
 
         /// <summary>
@@ -166,31 +166,31 @@ namespace Singletons
             Database database = XenonBeacon.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
 
-            StatusMessage = SingletonHolder03914.GetBingKey();
+            StatusMessage = BingMapsKeyReader.GetBingKey();
             // Without the stored coordinate record there is no projection to convert with, so the
             // command stops.
-            ResultBuffer resultBuffer = Holder0685.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-            if (Sentinel1132.IsNull(resultBuffer, null))
+            ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+            if (ResultBufferIdentityComparer.IsNull(resultBuffer, null))
             {
                 SlotHolder046.ReportError(StringTable.ReadInternedString(179106));
                 return;
             }
          
-            var (projection, unitLANNODEX) = SingletonHolder02912.GetProjection(document);
-            ObjectId id = SingletonHolder11516.SelectEntity(StringTable.ReadInternedString(179189));
+            var (projection, unitLANNODEX) = DocumentProjectionReader.GetProjection(document);
+            ObjectId id = PolylinePickPrompter.SelectEntity(StringTable.ReadInternedString(179189));
             // A null ObjectId means nothing was picked, so the command ends quietly.
-            if (Sentinel1114.AreEqual(id, Holder0415.GetNull())) return;
-            Polyline polyline = InstanceHolder0865.OpenObject(id) as Polyline;
+            if (ObjectIdEqualityChecker.AreEqual(id, NullObjectIdFactory.GetNull())) return;
+            Polyline polyline = DbObjectReadOpener.OpenObject(id) as Polyline;
             // Vertices are sampled with a fixed numeric setting before projection; every sampled
             // point costs one height in the request below.
-            List<CYLAVIO.Models.Geodetic.projXY> polyPts = SingletonHolder061.GetVertices(polyline, ResourceConstants.ReadDouble(209484));
+            List<CYLAVIO.Models.Geodetic.projXY> polyPts = PolylineIntervalSampler.GetVertices(polyline, ResourceConstants.ReadDouble(209484));
             List<CYLAVIO.Models.Geodetic.LatLon> polyPtsGeo = BlockExporter.ToLatLonList(polyPts, projection, unitLANNODEX);
-            List<double> retLodsMaxLode = SharedHolder068.CreateList();
+            List<double> retLodsMaxLode = DoubleValueListCreator.CreateList();
             // Blocks until the async height lookup returns; the list starts empty so a lookup that
             // leaves it unchanged prints nothing.
-            Sentinel0293.Wait(PebbleToken.ContinueWith(Xenon.Run(async () =>
+            BlockingTaskWaiter.Wait(PebbleToken.ContinueWith(Xenon.Run(async () =>
             {
-                retLodsMaxLode = await SingletonHolder14012.GetHeightsAsync(polyPtsGeo);
+                retLodsMaxLode = await BingElevationFetcher.GetHeightsAsync(polyPtsGeo);
             }), t =>
             {
             }));
@@ -205,7 +205,7 @@ namespace Singletons
                         // format string, one line per point.
                         object[] args = new object[ResourceConstants.ReadInt32(209492)];
                         args[ResourceConstants.ReadInt32(209496)] = line;
-                        SingletonHolder11321.WriteMessage(editor, StringTable.ReadInternedString(129480), args);
+                        EditorMessageWriter.WriteMessage(editor, StringTable.ReadInternedString(129480), args);
                     }
             }
         }
@@ -216,9 +216,9 @@ namespace Singletons
         /// </summary>
         public static void SaveScreenshot()
         {            
-            string skk = SingletonHolder12322.PromptFileName(StringTable.ReadInternedString(179222), SlotHolder076.FormatValue(StringTable.ReadInternedString(178989)));
+            string skk = SaveFileNamePrompter.PromptFileName(StringTable.ReadInternedString(179222), SlotHolder076.FormatValue(StringTable.ReadInternedString(178989)));
             Rectangle croprectangle = default;
-            if (SlotHolder045.AreNotEqual(skk, ""))
+            if (StringDifferenceChecker.AreNotEqual(skk, ""))
             {
                 RectangleInitializer.Initialize(ref croprectangle,
                         ResourceConstants.ReadInt32(209500), ResourceConstants.ReadInt32(209504), ResourceConstants.ReadInt32(209508), ResourceConstants.ReadInt32(209512));
@@ -226,10 +226,10 @@ namespace Singletons
 
                 // The source bitmap keeps the file open until disposed, so it is disposed once the
                 // crop is saved.
-                Bitmap sourceImage = Holder0414.LoadBitmap(skk);
-                Bitmap croppedImage = SingletonHolder11820.Crop(sourceImage, croprectangle);
+                Bitmap sourceImage = BitmapFileLoader.LoadBitmap(skk);
+                Bitmap croppedImage = BingImageCropper.Crop(sourceImage, croprectangle);
 
-                InstanceHolder1405.Save(croppedImage, StringTable.ReadInternedString(179229));                
+                BitmapFileSaver.Save(croppedImage, StringTable.ReadInternedString(179229));                
                 sourceImage.Dispose();
             }
         }
@@ -242,7 +242,7 @@ namespace Singletons
         public static double CalculateScale(int dpi, double scale)
         {
             double tileSize = scale;
-            double resolution = ResourceConstants.ReadDouble(209516) * SingletonHolder243.Cos(tileSize * ResourceConstants.ReadDouble(209524) / ResourceConstants.ReadDouble(209532)) / SingletonHolder11012.Pow(ResourceConstants.ReadDouble(209540), dpi);
+            double resolution = ResourceConstants.ReadDouble(209516) * CosineCalculator.Cos(tileSize * ResourceConstants.ReadDouble(209524) / ResourceConstants.ReadDouble(209532)) / PowerCalculator.Pow(ResourceConstants.ReadDouble(209540), dpi);
 
             // The width and height products are computed but only the resolution is returned.
             int w = ResourceConstants.ReadInt32(209548);
@@ -264,15 +264,15 @@ namespace Singletons
             double e = ResourceConstants.ReadDouble(209556);
             double b = ResourceConstants.ReadDouble(209564);
 
-            using (StreamWriter writer = InstanceHolder07012.CreateWriter(filepath))
+            using (StreamWriter writer = PathStreamWriterFactory.CreateWriter(filepath))
             {
                 string format = StringTable.ReadInternedString(179306);
-                SingletonHolder0042.WriteLine(writer, InstanceHolder06410.Format(format, hox));
-                SingletonHolder0042.WriteLine(writer, InstanceHolder06410.Format(format, e));
-                SingletonHolder0042.WriteLine(writer, InstanceHolder06410.Format(format, b));
-                SingletonHolder0042.WriteLine(writer, InstanceHolder06410.Format(format, -hoy));
-                SingletonHolder0042.WriteLine(writer, InstanceHolder06410.Format(format, a));
-                SingletonHolder0042.WriteLine(writer, InstanceHolder06410.Format(format, d));
+                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, hox));
+                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, e));
+                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, b));
+                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, -hoy));
+                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, a));
+                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, d));
             }
             
         }
@@ -286,7 +286,7 @@ namespace Singletons
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             // The command runs only when the document check returns false.
-            if (!Singleton125.CheckDocument(document, null))
+            if (!ObjectReferenceComparer.CheckDocument(document, null))
             {
                 Editor editor = SingletonHolder1052.GetEditor(document);
 
@@ -296,8 +296,8 @@ namespace Singletons
                 }
                 else
                 {
-                    ResultBuffer resultBuffer = Holder0685.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                    if (Sentinel1132.IsNull(resultBuffer, null))
+                    ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+                    if (ResultBufferIdentityComparer.IsNull(resultBuffer, null))
                     {
                         SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
                     }
@@ -308,38 +308,38 @@ namespace Singletons
                         // changes.
                         if (((int)SingletonHolder0408.GetDoubleStatus(complexPointInputResult) == ResourceConstants.ReadInt32(209576) ? 1 : 0) == ResourceConstants.ReadInt32(209580)) return;
 
-                        PromptCornerOptions cornerOptions = SingletonHolder664.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(179332))), SingletonHolder14011.GetValue(complexPointInputResult));
-                        PromptPointResult compMID = InstanceHolder0546.GetCorner(editor, cornerOptions);
+                        PromptCornerOptions cornerOptions = PromptCornerOptionsFactory.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(179332))), PromptPointValueGetter.GetValue(complexPointInputResult));
+                        PromptPointResult compMID = EditorCornerPrompter.GetCorner(editor, cornerOptions);
                         if (((int)SingletonHolder0408.GetDoubleStatus(compMID) == ResourceConstants.ReadInt32(209584) ? 1 : 0) == ResourceConstants.ReadInt32(209588)) return;
 
-                        Point ptF = SingletonHolder14011.GetValue(complexPointInputResult);
-                        Point ptT = SingletonHolder14011.GetValue(compMID);
+                        Point ptF = PromptPointValueGetter.GetValue(complexPointInputResult);
+                        Point ptT = PromptPointValueGetter.GetValue(compMID);
         
                         // Sorting the corners with Min and Max gives a valid box whichever
                         // direction the window is dragged; Z comes from fixed constants.
-                        Extents3d ex = default; InstanceHolder734.Initialize(ref ex, new Point(SingletonHolder0857.Min(InstanceHolder0562.GetX(ref ptF), InstanceHolder0562.GetX(ref ptT)), 
-                            SingletonHolder0857.Min(SingletonHolder1395.GetY(ref ptF), SingletonHolder1395.GetY(ref ptT)), ResourceConstants.ReadDouble(209592)),
-                                    new Point(InstanceHolder324.Max(InstanceHolder0562.GetX(ref ptF), InstanceHolder0562.GetX(ref ptT)), 
-                                    InstanceHolder324.Max(SingletonHolder1395.GetY(ref ptF), SingletonHolder1395.GetY(ref ptT)), ResourceConstants.ReadDouble(209600)));
+                        Extents3d ex = default; Extents3dInitializer.Initialize(ref ex, new Point(SmallerValuePicker.Min(InstanceHolder0562.GetX(ref ptF), InstanceHolder0562.GetX(ref ptT)), 
+                            SmallerValuePicker.Min(SingletonHolder1395.GetY(ref ptF), SingletonHolder1395.GetY(ref ptT)), ResourceConstants.ReadDouble(209592)),
+                                    new Point(DoubleMaximumPicker.Max(InstanceHolder0562.GetX(ref ptF), InstanceHolder0562.GetX(ref ptT)), 
+                                    DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref ptF), SingletonHolder1395.GetY(ref ptT)), ResourceConstants.ReadDouble(209600)));
                         // The view changes before the file prompt, so cancelling the file prompt
                         // still leaves the new zoom in place.
                         ZoomToExtents(ex);
 
-                        var (projection, unit) = SingletonHolder02912.GetProjection(document);
+                        var (projection, unit) = DocumentProjectionReader.GetProjection(document);
 
-                        string skk = SingletonHolder00616.SelectFile(StringTable.ReadInternedString(179345), StringTable.ReadInternedString(136326));
+                        string skk = SaveFilePathPrompter.SelectFile(StringTable.ReadInternedString(179345), StringTable.ReadInternedString(136326));
 
                         if (Galangal.AreEqual(skk, "")) return;
                         
                         // The zoomed view is captured at the page size into a temp file, which is
                         // packed with the window's corners, turned to latitude and longitude, as
                         // the KMZ's ground overlay.
-                        string tempPath = InstanceHolder0039.Combine(SingletonHolder0198.GetTempPath(), StringTable.ReadInternedString(179352));
+                        string tempPath = InstanceHolder0039.Combine(TempFolderPathGetter.GetTempPath(), StringTable.ReadInternedString(179352));
 
-                        System.Windows.Size MyPageSize = InstanceHolder0785.GetPageSize(SingletonHolder12517.GetCurrentLayout(document));
+                        System.Windows.Size MyPageSize = LayoutPaperSizeReader.GetPageSize(CurrentLayoutGetter.GetCurrentLayout(document));
                         using (Bitmap view = document.CapturePreviewImage((uint)MyPageSize.Width, (uint)MyPageSize.Height))
                             view.Save(tempPath, System.Drawing.Imaging.ImageFormat.Png);
-                        List<CYLAVIO.Models.Geodetic.LatLon> corners = BlockExporter.ToLatLonList(new List<CYLAVIO.Models.Geodetic.projXY> { Sentinel0143.Create(ex.MinPoint.X, ex.MinPoint.Y), Sentinel0143.Create(ex.MaxPoint.X, ex.MaxPoint.Y) }, projection, unit);
+                        List<CYLAVIO.Models.Geodetic.LatLon> corners = BlockExporter.ToLatLonList(new List<CYLAVIO.Models.Geodetic.projXY> { ProjXyFactory.Create(ex.MinPoint.X, ex.MinPoint.Y), ProjXyFactory.Create(ex.MaxPoint.X, ex.MaxPoint.Y) }, projection, unit);
                         ExportKmz(skk, tempPath, corners[1].lon, corners[0].lat, corners[1].lat, corners[0].lon);
                     }
                 }
@@ -362,21 +362,21 @@ namespace Singletons
             point = SlotHolder111.GetMinPoint(ref extents);
             double y = SingletonHolder1395.GetY(ref point);
             point = SingletonHolder1204.GetMaxPoint(ref extents);
-            InstanceHolder0159.SetCenterPoint(viewTableRecord, new Point2d(viewWidth, (y + SingletonHolder1395.GetY(ref point)) / ResourceConstants.ReadDouble(209616)));
+            ViewCenterPointSetter.SetCenterPoint(viewTableRecord, new Point2d(viewWidth, (y + SingletonHolder1395.GetY(ref point)) / ResourceConstants.ReadDouble(209616)));
             ViewTableRecord viewTableRecord3 = viewTableRecord;
             point = SingletonHolder1204.GetMaxPoint(ref extents);
             double val = SingletonHolder1395.GetY(ref point);
             point = SlotHolder111.GetMinPoint(ref extents);
-            SingletonHolder0466.SetHeight(viewTableRecord3, val - SingletonHolder1395.GetY(ref point));
+            ViewRecordHeightSetter.SetHeight(viewTableRecord3, val - SingletonHolder1395.GetY(ref point));
             ViewTableRecord viewTableRecord4 = viewTableRecord;
             point = SingletonHolder1204.GetMaxPoint(ref extents);
             double val2 = InstanceHolder0562.GetX(ref point);
             point = SlotHolder111.GetMinPoint(ref extents);
-            SingletonHolder05510.SetWidth(viewTableRecord4, val2 - InstanceHolder0562.GetX(ref point));
-            SingletonHolder1337.SetDirection(viewTableRecord, StateHolder1262.GetDirection());
-            InstanceHolder1376.SetTarget(viewTableRecord, SingletonHolder0415.GetTarget());
+            ViewRecordWidthSetter.SetWidth(viewTableRecord4, val2 - InstanceHolder0562.GetX(ref point));
+            ViewDirectionSetter.SetDirection(viewTableRecord, ZAxisVectorGetter.GetDirection());
+            ViewRecordTargetSetter.SetTarget(viewTableRecord, SingletonHolder0415.GetTarget());
             ViewTableRecord pViewTableRecord = viewTableRecord;
-            InstanceHolder10214.SetCurrentView(editor, pViewTableRecord);
+            EditorCurrentViewSetter.SetCurrentView(editor, pViewTableRecord);
         }
 
         /// <summary>
@@ -388,17 +388,17 @@ namespace Singletons
         {
             // The new bitmap's pixel format is cast from a constant; it needs an alpha channel, or
             // the transparent pixels come out opaque.
-            Bitmap myImageTransparent = StaticHolder0806.CreateBitmap(StateHolder1222.GetWidth(myImage), BitmapHeightReader.GetHeight(myImage), (System.Drawing.Imaging.PixelFormat)ResourceConstants.ReadInt32(209624));
+            Bitmap myImageTransparent = PixelFormatBitmapFactory.CreateBitmap(ImageWidthGetter.GetWidth(myImage), BitmapHeightReader.GetHeight(myImage), (System.Drawing.Imaging.PixelFormat)ResourceConstants.ReadInt32(209624));
 
             for (int y = ResourceConstants.ReadInt32(209628); y < BitmapHeightReader.GetHeight(myImage); y += ResourceConstants.ReadInt32(209640))
             {
-                for (int x = ResourceConstants.ReadInt32(209632); x < StateHolder1222.GetWidth(myImage); x += ResourceConstants.ReadInt32(209636))
+                for (int x = ResourceConstants.ReadInt32(209632); x < ImageWidthGetter.GetWidth(myImage); x += ResourceConstants.ReadInt32(209636))
                 {
-                    Color currentPixel = InstanceHolder0519.GetPixel(myImage, x, y);
-                    if (SlotHolder115.ToArgb(ref currentPixel) == SlotHolder115.ToArgb(ref color))
-                        SingletonHolder0173.SetPixel(myImageTransparent, x, y, StaticHolder067.GetTransparent());
+                    Color currentPixel = BitmapPixelReader.GetPixel(myImage, x, y);
+                    if (DrawingColorArgbConverter.ToArgb(ref currentPixel) == DrawingColorArgbConverter.ToArgb(ref color))
+                        BitmapPixelSetter.SetPixel(myImageTransparent, x, y, TransparentColorGetter.GetTransparent());
                     else
-                        SingletonHolder0173.SetPixel(myImageTransparent, x, y, currentPixel);
+                        BitmapPixelSetter.SetPixel(myImageTransparent, x, y, currentPixel);
                 }
             }
 
@@ -411,7 +411,7 @@ namespace Singletons
         private static Color GetBackgroundColor(Bitmap bmp)
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            return StaticHolder1164.GetDefaultColor();
+            return WhiteDefaultColorGetter.GetDefaultColor();
         }
 
         /// <summary>
@@ -420,24 +420,24 @@ namespace Singletons
         /// </summary>
         private static Color GetMostCommonColor(Bitmap bmp)
         {
-            Dictionary<Color, int> colorCounts = Sentinel1232.CreateDictionary();
+            Dictionary<Color, int> colorCounts = ColorCountDictionaryFactory.CreateDictionary();
 
             for (int y = ResourceConstants.ReadInt32(209644); y < BitmapHeightReader.GetHeight(bmp); y += ResourceConstants.ReadInt32(209664))
             {
-                for (int x = ResourceConstants.ReadInt32(209648); x < StateHolder1222.GetWidth(bmp); x += ResourceConstants.ReadInt32(209660))
+                for (int x = ResourceConstants.ReadInt32(209648); x < ImageWidthGetter.GetWidth(bmp); x += ResourceConstants.ReadInt32(209660))
                 {
-                    Color pixelColor = InstanceHolder0519.GetPixel(bmp, x, y);
-                    if (Holder0404.ContainsKey(colorCounts, pixelColor))
-                        Holder0545.SetItem(colorCounts, pixelColor, SingletonHolder0315.GetItem(colorCounts, pixelColor) + ResourceConstants.ReadInt32(209652));
+                    Color pixelColor = BitmapPixelReader.GetPixel(bmp, x, y);
+                    if (ColorTallyKeyChecker.ContainsKey(colorCounts, pixelColor))
+                        ColorTallySetter.SetItem(colorCounts, pixelColor, ColorCountDictionaryReader.GetItem(colorCounts, pixelColor) + ResourceConstants.ReadInt32(209652));
                     else
-                        Holder0545.SetItem(colorCounts, pixelColor, ResourceConstants.ReadInt32(209656));
+                        ColorTallySetter.SetItem(colorCounts, pixelColor, ResourceConstants.ReadInt32(209656));
                 }
             }
 
             // First() throws on a zero-sized bitmap, because no colours are ever counted.
-            KeyValuePair<Color, int> mostCommonColor = colorCounts.OrderByDescending(pair => Ingot3.GetValue(ref pair)).First();
+            KeyValuePair<Color, int> mostCommonColor = colorCounts.OrderByDescending(pair => ColorTallyValueReader.GetValue(ref pair)).First();
 
-            return InstanceHolder0657.GetKey(ref mostCommonColor);
+            return ColorTallyKeyReader.GetKey(ref mostCommonColor);
         }
 
         /// <summary>
@@ -447,28 +447,28 @@ namespace Singletons
         /// </summary>
         public static void ExportKmz(string kmzFilePath, string kmlFilePath, double rightBottomLongitude, double rightBottomLatitude, double latituda, double longituda)
         {
-            XNamespace kmlnamespace = InstanceHolder08813.GetNamespace(StringTable.ReadInternedString(166541));
-            XName kml = Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166534));
-            XName docname = Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166671));
+            XNamespace kmlnamespace = XmlNamespaceFactory.GetNamespace(StringTable.ReadInternedString(166541));
+            XName kml = XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166534));
+            XName docname = XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166671));
             object[] docName = new object[ResourceConstants.ReadInt32(209668)];
             // Array slots are filled by constant indexes, so the overlay and box indexes must
             // match the slot counts used when each array is created.
-            docName[ResourceConstants.ReadInt32(209672)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179397));
+            docName[ResourceConstants.ReadInt32(209672)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179397));
             int overlayIndex = ResourceConstants.ReadInt32(209676);
-            XName groundoverlay = Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166766));
+            XName groundoverlay = XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166766));
             object[] groundOverlay = new object[ResourceConstants.ReadInt32(209680)];
-            groundOverlay[ResourceConstants.ReadInt32(209684)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179422));
-            groundOverlay[ResourceConstants.ReadInt32(209688)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166845)), SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(26505)), StringTable.ReadInternedString(179455)));
+            groundOverlay[ResourceConstants.ReadInt32(209684)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179422));
+            groundOverlay[ResourceConstants.ReadInt32(209688)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166845)), SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26505)), StringTable.ReadInternedString(179455)));
             int boxIndex = ResourceConstants.ReadInt32(209692);
-            XName latLonBox = Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166854));
+            XName latLonBox = XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166854));
             object[] latLonbox = new object[ResourceConstants.ReadInt32(209696)];
             // The four box edges take latituda, rightBottomLongitude, longituda and
             // rightBottomLatitude in that element order, so swapping the arguments swaps the box
             // edges.
-            latLonbox[ResourceConstants.ReadInt32(209700)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166726)), latituda);
-            latLonbox[ResourceConstants.ReadInt32(209704)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166737)), rightBottomLongitude);
-            latLonbox[ResourceConstants.ReadInt32(209708)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166748)), longituda);
-            latLonbox[ResourceConstants.ReadInt32(209712)] = SingletonHolder04114.CreateElement(Marble2.GetName(kmlnamespace, StringTable.ReadInternedString(166757)), rightBottomLatitude);
+            latLonbox[ResourceConstants.ReadInt32(209700)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166726)), latituda);
+            latLonbox[ResourceConstants.ReadInt32(209704)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166737)), rightBottomLongitude);
+            latLonbox[ResourceConstants.ReadInt32(209708)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166748)), longituda);
+            latLonbox[ResourceConstants.ReadInt32(209712)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166757)), rightBottomLatitude);
             groundOverlay[boxIndex] = FernSentinel.CreateElement(latLonBox, latLonbox);
             docName[overlayIndex] = FernSentinel.CreateElement(groundoverlay, groundOverlay);
             XElement kmlDoc = SingletonHolder04114.CreateElement(kml,
@@ -476,27 +476,27 @@ namespace Singletons
                                                     );
             // The archive is written straight to the target file using the mode constant, so the
             // file's earlier contents depend on that mode.
-            using (FileStream zipOriginalFile = StateHolder1312.OpenFile(kmzFilePath, (System.IO.FileMode)ResourceConstants.ReadInt32(209716)))
+            using (FileStream zipOriginalFile = FileStreamCreator.OpenFile(kmzFilePath, (System.IO.FileMode)ResourceConstants.ReadInt32(209716)))
             {
-                using (ZipArchive archive = StaticHolder106.CreateArchive(zipOriginalFile, (System.IO.Compression.ZipArchiveMode)ResourceConstants.ReadInt32(209720)))
+                using (ZipArchive archive = ZipArchiveFactory.CreateArchive(zipOriginalFile, (System.IO.Compression.ZipArchiveMode)ResourceConstants.ReadInt32(209720)))
                 {
                     // The KML entry is written and closed before the image entry is opened,
                     // because a ZipArchive in create mode allows only one open entry stream at a
                     // time.
-                    ZipArchiveEntry kmlFile = InstanceHolder1359.CreateEntry(archive, StringTable.ReadInternedString(135404));
+                    ZipArchiveEntry kmlFile = ZipArchiveEntryCreator.CreateEntry(archive, StringTable.ReadInternedString(135404));
                     Stream stream;
                     using (stream = SentinelThirtyFour.Open(kmlFile))
                     {
-                        using (StreamWriter writer = StaticHolder0066.CreateWriter(stream))
-                            InstanceHolder0920.Write(writer, SingletonHolder06815.FormatMessage(kmlDoc));
+                        using (StreamWriter writer = StreamWriterFactory.CreateWriter(stream))
+                            StreamTextWriter.Write(writer, SingletonHolder06815.FormatMessage(kmlDoc));
                     }
                     // This entry name must match the icon href set in the overlay, or viewers will
                     // not find the image.
-                    ZipArchiveEntry imageEntry = InstanceHolder1359.CreateEntry(archive, StringTable.ReadInternedString(179455));
+                    ZipArchiveEntry imageEntry = ZipArchiveEntryCreator.CreateEntry(archive, StringTable.ReadInternedString(179455));
                     using (stream = SentinelThirtyFour.Open(imageEntry))
                     {
-                        using (FileStream imageStream = SingletonHolder1159.OpenRead(kmlFilePath))
-                            SingletonHolder10919.CopyTo(imageStream, stream);
+                        using (FileStream imageStream = FileReadStreamOpener.OpenRead(kmlFilePath))
+                            StreamCopier.CopyTo(imageStream, stream);
                     }
                 }
             }

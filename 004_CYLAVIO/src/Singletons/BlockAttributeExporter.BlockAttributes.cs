@@ -27,12 +27,12 @@ internal partial class BlockAttributeExporter
 		}
 		// The progress window is created before the document lock is taken. Every exit after this
 		// point should close it, either at the end of the method or on the empty-match branch.
-		ProgressWindowService progress = global::Singletons.SingletonHolder13015.Create();
+		ProgressWindowService progress = global::Singletons.ProgressWindowServiceFactory.Create();
 		string text2 = global::Singletons.SlotHolder076.FormatValue(StringTable.ReadInternedString(136357));
 		global::Singletons.ProgressMessageSetter.SetMessage(progress, text2);
 		// The document stays locked for the whole read and write. The lock is released in the
 		// outer finally, after the transaction has been disposed.
-		global::LanlaZa.ApplicationServices.DocumentLock documentLock = global::Singletons.SingletonHolder02316.LockDocument(document);
+		global::LanlaZa.ApplicationServices.DocumentLock documentLock = global::Singletons.DocumentLocker.LockDocument(document);
 		try
 		{
 			global::Singletons.BlockAttributeExporter.BlockLookup lookup = new global::Singletons.BlockAttributeExporter.BlockLookup();
@@ -51,12 +51,12 @@ internal partial class BlockAttributeExporter
 				// When no block matches, the progress window is closed here by hand, because
 				// returning from inside the try skips the close at the end of the method. No file
 				// writer has been created at this point.
-				if (global::Singletons.SelfHolder135.Count(matchingBlocks) == global::Singletons.ResourceConstants.ReadInt32(91528))
+				if (global::Singletons.BlockReferenceListCounter.Count(matchingBlocks) == global::Singletons.ResourceConstants.ReadInt32(91528))
 				{
 					global::Singletons.ProgressWindowCloser.Close(progress);
 					return;
 				}
-				global::System.IO.StreamWriter writer = global::Singletons.InstanceHolder07012.CreateWriter(text);
+				global::System.IO.StreamWriter writer = global::Singletons.PathStreamWriterFactory.CreateWriter(text);
 				try
 				{
 					global::System.Collections.Generic.List<string> headers = global::Singletons.SlotHolder074.CreateList();
@@ -64,8 +64,8 @@ internal partial class BlockAttributeExporter
 					// only. Rows for blocks with more, fewer or differently ordered attributes
 					// still get every one of their own values, so their columns can drift out of
 					// line with the header.
-					global::Teigha.DatabaseServices.BlockReference firstBlock = global::Singletons.Holder1142.ElementAt(matchingBlocks, global::Singletons.ResourceConstants.ReadInt32(91532));
-					global::System.Collections.IEnumerator enumerator = global::Singletons.MarkerType085.GetEnumerator(global::Singletons.AttributeCollectionAccess.GetAttributeCollection(firstBlock));
+					global::Teigha.DatabaseServices.BlockReference firstBlock = global::Singletons.BlockReferenceListItemGetter.ElementAt(matchingBlocks, global::Singletons.ResourceConstants.ReadInt32(91532));
+					global::System.Collections.IEnumerator enumerator = global::Singletons.AttributeEnumeratorGetter.GetEnumerator(global::Singletons.AttributeCollectionAccess.GetAttributeCollection(firstBlock));
 					global::Teigha.DatabaseServices.ObjectId item;
 					global::Teigha.DatabaseServices.AttributeReference attribute;
 					System.IDisposable disposable;
@@ -73,9 +73,9 @@ internal partial class BlockAttributeExporter
 					{
 						while (global::Singletons.InstanceHolder075.MoveNext2(enumerator))
 						{
-							item = (global::Teigha.DatabaseServices.ObjectId)global::Singletons.SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							item = (global::Teigha.DatabaseServices.ObjectId)global::Singletons.EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 							attribute = (global::Teigha.DatabaseServices.AttributeReference)(object)global::Singletons.VaultHolder.GetObject(lookup.transaction, item, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91536));
-							global::Singletons.InstanceHolder0495.AddItem(headers, global::Singletons.SingletonHolder12819.GetTag(attribute));
+							global::Singletons.StringListAdder.AddItem(headers, global::Singletons.AttributeTagGetter.GetTag(attribute));
 						}
 					}
 					finally
@@ -92,13 +92,13 @@ internal partial class BlockAttributeExporter
 					// separator. The same separator goes between the X, Y and Z values in each
 					// row.
 					string text3 = StringTable.ReadInternedString(136368);
-					global::System.Collections.Generic.List<string>.Enumerator enumerator2 = global::Singletons.SingletonHolder215.GetEnumerator(headers);
+					global::System.Collections.Generic.List<string>.Enumerator enumerator2 = global::Singletons.AttributeHeaderEnumeratorGetter.GetEnumerator(headers);
 					string text4;
 					try
 					{
-						while (global::Singletons.Rampart5.MoveNext(ref enumerator2))
+						while (global::Singletons.StringListEnumeratorAdvancer.MoveNext(ref enumerator2))
 						{
-							text4 = global::Singletons.StateHolder04.GetCurrent(ref enumerator2);
+							text4 = global::Singletons.AttributeHeaderEnumeratorReader.GetCurrent(ref enumerator2);
 							text3 = global::Singletons.StringFormatter.Concat(text3, StringTable.ReadInternedString(29358), text4);
 						}
 					}
@@ -106,17 +106,17 @@ internal partial class BlockAttributeExporter
 					{
 						enumerator2.Dispose();
 					}
-					global::Singletons.SingletonHolder0042.WriteLine(writer, text3);
-					int total = global::Singletons.SelfHolder135.Count(matchingBlocks);
+					global::Singletons.StreamLineWriter.WriteLine(writer, text3);
+					int total = global::Singletons.BlockReferenceListCounter.Count(matchingBlocks);
 					int num = global::Singletons.ResourceConstants.ReadInt32(91540);
-					global::System.Collections.Generic.List<global::Teigha.DatabaseServices.BlockReference>.Enumerator enumerator3 = global::Singletons.SingletonHolder09814.GetEnumerator(matchingBlocks);
+					global::System.Collections.Generic.List<global::Teigha.DatabaseServices.BlockReference>.Enumerator enumerator3 = global::Singletons.BlockReferenceEnumeratorFactory.GetEnumerator(matchingBlocks);
 					try
 					{
-						while (global::Singletons.SingletonHolder20.MoveNext(ref enumerator3))
+						while (global::Singletons.BlockReferenceEnumeratorAdvancer.MoveNext(ref enumerator3))
 						{
 							global::Teigha.DatabaseServices.BlockReference block = global::Singletons.Hemlock.GetCurrent(ref enumerator3);
 							string line = "";
-							global::Teigha.Geometry.Point3d position = global::Singletons.SingletonHolder120.GetPosition(block);
+							global::Teigha.Geometry.Point3d position = global::Singletons.BlockPositionGetter.GetPosition(block);
 							// values holds the X, Y and Z texts alternating with separators. The
 							// array size and indices come from read constants, so they must stay
 							// consistent with one another.
@@ -130,18 +130,18 @@ internal partial class BlockAttributeExporter
 							coordinate = global::Singletons.SingletonHolder51.GetZ(ref position);
 							values[global::Singletons.ResourceConstants.ReadInt32(91564)] = global::Singletons.DoubleBoxer.Format(ref coordinate);
 							line = global::Singletons.UrsaToken.Concat(values);
-							global::System.Collections.IEnumerator enumerator4 = global::Singletons.MarkerType085.GetEnumerator(global::Singletons.AttributeCollectionAccess.GetAttributeCollection(block));
+							global::System.Collections.IEnumerator enumerator4 = global::Singletons.AttributeEnumeratorGetter.GetEnumerator(global::Singletons.AttributeCollectionAccess.GetAttributeCollection(block));
 							try
 							{
 								while (global::Singletons.InstanceHolder075.MoveNext2(enumerator4))
 								{
-									global::Teigha.DatabaseServices.ObjectId item2 = (global::Teigha.DatabaseServices.ObjectId)global::Singletons.SingletonHolder05114.GetCurrentSelectedObject(enumerator4);
+									global::Teigha.DatabaseServices.ObjectId item2 = (global::Teigha.DatabaseServices.ObjectId)global::Singletons.EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator4);
 									global::Teigha.DatabaseServices.AttributeReference blockAttribute = (global::Teigha.DatabaseServices.AttributeReference)(object)global::Singletons.VaultHolder.GetObject(lookup.transaction, item2, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91568));
 									// Attribute values are appended in the order of the block's
 									// own attribute collection, each after its own separator
 									// string. This separator is read from a different index than
 									// the coordinate separator.
-									line = global::Singletons.StringFormatter.Concat(line, StringTable.ReadInternedString(132369), global::Singletons.SingletonHolder923.GetTextString(blockAttribute));
+									line = global::Singletons.StringFormatter.Concat(line, StringTable.ReadInternedString(132369), global::Singletons.DbTextStringGetter.GetTextString(blockAttribute));
 								}
 							}
 							finally
@@ -152,7 +152,7 @@ internal partial class BlockAttributeExporter
 									global::Singletons.SingletonHolder10811.Dispose2(disposable);
 								}
 							}
-							global::Singletons.SingletonHolder0042.WriteLine(writer, line);
+							global::Singletons.StreamLineWriter.WriteLine(writer, line);
 							num += global::Singletons.ResourceConstants.ReadInt32(91572);
 							// Progress is the count of rows written so far over the number of
 							// matching blocks, scaled by a read constant; with 50 blocks and a
@@ -161,12 +161,12 @@ internal partial class BlockAttributeExporter
 							// zero. total cannot be zero here, because an empty match list
 							// returned earlier.
 							double percent = (double)num / (double)total * (double)global::Singletons.ResourceConstants.ReadDouble(91576);
-							global::Singletons.Sentinel904.SetProgress(progress, (int)percent);
-							global::Singletons.Sentinel710.UpdateStatus(text2, percent);
+							global::Singletons.ProgressWindowUpdater.SetProgress(progress, (int)percent);
+							global::Singletons.StatusBarProgressReporter.UpdateStatus(text2, percent);
 							// Cancelling returns straight away. The finally blocks still dispose
 							// the writer, the transaction and the document lock, but the commit
 							// below is skipped, so the progress window is closed here by hand.
-							if (global::Singletons.SharedHolder029.IsCancelled(progress))
+							if (global::Singletons.ProgressCancellationChecker.IsCancelled(progress))
 							{
 								global::Singletons.ProgressWindowCloser.Close(progress);
 								return;
@@ -222,12 +222,12 @@ internal partial class BlockAttributeExporter
 	/// </summary>
 	public static global::Gpx.GpxTrackPoint ToGpxTrackPoint(global::Teigha.Geometry.Point3d point, global::CYLAVIO.Models.Projection projection, global::CYLAVIO.Models.UnitLANNODEX unit)
 	{
-		global::CYLAVIO.Models.Geodetic.projXY projected = global::Singletons.Sentinel0143.CreateProjXY(global::Singletons.InstanceHolder0562.GetX(ref point), global::Singletons.SingletonHolder1395.GetY(ref point));
+		global::CYLAVIO.Models.Geodetic.projXY projected = global::Singletons.ProjXyFactory.CreateProjXY(global::Singletons.InstanceHolder0562.GetX(ref point), global::Singletons.SingletonHolder1395.GetY(ref point));
 		global::CYLAVIO.Models.Geodetic.LatLon latLon = global::Singletons.PalmHolder.ToLatLon(projected, projection, unit);
 		global::Gpx.GpxTrackPoint trackPoint = global::Singletons.CoveHolder.Create();
 		global::Singletons.Station.SetLatitude(trackPoint, latLon.lat);
-		global::Singletons.InstanceHolder153.SetLongitude(trackPoint, latLon.lon);
-		global::Singletons.SharedHolder078.SetElevation(trackPoint, (double?)global::Singletons.SingletonHolder51.GetZ(ref point));
+		global::Singletons.GpxTrackPointLongitudeSetter.SetLongitude(trackPoint, latLon.lon);
+		global::Singletons.GpxTrackPointElevationSetter.SetElevation(trackPoint, (double?)global::Singletons.SingletonHolder51.GetZ(ref point));
 		return trackPoint;
 	}
 }

@@ -22,30 +22,30 @@ namespace Singletons
 		/// </summary>
 		public static void ExportPoints(string filePath, List<CogoPoint> points, Projection projection, UnitLANNODEX units)
 		{
-			Kml kml = Sentinel614.CreateKml();
-			Document document = InstanceHolder11118.CreateDocument();
+			Kml kml = KmlRootFactory.CreateKml();
+			Document document = KmlDocumentFactory.CreateDocument();
 			KmlDocumentAdder.SetFeature(kml, document);
-			IconStyle iconStyle = SingletonHolder11512.CreateIconStyle();
-			Holder0602.SetIcon(iconStyle, SlotHolder137.CreateIconLink(null));
-			Style style = InstanceHolder0044.CreateStyle();
+			IconStyle iconStyle = KmlIconStyleFactory.CreateIconStyle();
+			KmlIconStyleIconSetter.SetIcon(iconStyle, KmlIconLinkFactory.CreateIconLink(null));
+			Style style = KmlStyleFactory.CreateStyle();
 			Rampart.SetId(style, StringTable.ReadInternedString(134474));
-			Sentinel77.SetIconStyle(style, iconStyle);
+			KmlIconStyleSetter.SetIconStyle(style, iconStyle);
 			ContainerStyleAdder.AddStyle(document, style);
-			Folder folder = SingletonHolder1142.CreateFolder();
-			StaticHolder0422.SetName(folder, StringTable.ReadInternedString(101456));
-			SingletonHolder0803.AddFeature(document, folder);
-			using (ProgressWindowService progressWindowService = SingletonHolder13015.CreateProgressWindow())
+			Folder folder = KmlFolderFactory.CreateFolder();
+			KmlFeatureNameSetter.SetName(folder, StringTable.ReadInternedString(101456));
+			KmlFeatureAppender.AddFeature(document, folder);
+			using (ProgressWindowService progressWindowService = ProgressWindowServiceFactory.CreateProgressWindow())
 			{
 				ProgressMessageSetter.SetText(progressWindowService, SlotHolder076.FormatValue(StringTable.ReadInternedString(135467)));
 				try
 				{
-					int num = SingletonHolder1374.GetCount(points);
+					int num = KmlExportPointCounter.GetCount(points);
 					int num2 = ResourceConstants.ReadInt32(90836);
 					foreach (CogoPoint cogoPoint in points)
 					{
 						// Cancellation is checked before each point, and returning here leaves the
 						// file unwritten while the finally block still closes the progress window.
-						if (SharedHolder029.IsCancelled(progressWindowService))
+						if (ProgressCancellationChecker.IsCancelled(progressWindowService))
 						{
 							Umbra.SetMessage(progressWindowService, StringTable.ReadInternedString(135476));
 							return;
@@ -53,54 +53,54 @@ namespace Singletons
 						// Grid X and Y are projected to latitude and longitude with the chosen
 						// projection and units, while Z is passed through unchanged as the
 						// elevation.
-						projXY projXY = Sentinel0143.CreateProjXY(ChordMap.GetX(cogoPoint), SingletonHolder0118.GetY(cogoPoint));
+						projXY projXY = ProjXyFactory.CreateProjXY(ChordMap.GetX(cogoPoint), CogoPointNorthingGetter.GetY(cogoPoint));
 						LatLon latLon = PalmHolder.ToLatLon(projXY, projection, units);
-						Placemark placemark = SingletonHolder0817.CreatePlacemark();
+						Placemark placemark = KmlPlacemarkFactory.CreatePlacemark();
 						// The name is set to empty first and is only given the point's name once
 						// its extended data has been built below.
-						StaticHolder0422.SetName(placemark, "");
+						KmlFeatureNameSetter.SetName(placemark, "");
 						Placemark placemark2 = placemark;
-						Point point = SingletonHolder13615.CreatePoint();
-						Holder0172.SetCoordinate(point, SingletonHolder13910.CreateVector(latLon.lat, latLon.lon, PointZReader.GetZ(cogoPoint)));
-						MapleAnchor2.SetGeometry(placemark2, point);
+						Point point = SharpKmlPointFactory.CreatePoint();
+						KmlPointCoordinateSetter.SetCoordinate(point, KmlVectorFactory.CreateVector(latLon.lat, latLon.lon, PointZReader.GetZ(cogoPoint)));
+						PlacemarkGeometrySetter.SetGeometry(placemark2, point);
 						Placemark placemark3 = placemark;
-						ExtendedData extendedData = SlotHolder130.CreateExtendedData();
-						Data data = SingletonHolder1269.CreateData();
-						InstanceHolder0176.SetName(data, StringTable.ReadInternedString(135493));
-						SingletonHolder1104.SetValue(data, SingletonHolder06815.FormatMessage(IrisCache.GetPointName(cogoPoint)));
+						ExtendedData extendedData = KmlExtendedDataFactory.CreateExtendedData();
+						Data data = KmlDataFactory.CreateData();
+						KmlDataNameSetter.SetName(data, StringTable.ReadInternedString(135493));
+						KmlDataValueSetter.SetValue(data, SingletonHolder06815.FormatMessage(IrisCache.GetPointName(cogoPoint)));
 						Data data2 = data;
-						InstanceHolder11618.AddData(extendedData, data2);
-						Data data3 = SingletonHolder1269.CreateData();
-						InstanceHolder0176.SetName(data3, StringTable.ReadInternedString(135534));
+						KmlExtendedDataAdder.AddData(extendedData, data2);
+						Data data3 = KmlDataFactory.CreateData();
+						KmlDataNameSetter.SetName(data3, StringTable.ReadInternedString(135534));
 						Data data4 = data3;
 						// The same variable is reused for X, Y and Z because the formatter takes
 						// its value by reference.
 						double num3 = ChordMap.GetX(cogoPoint);
-						SingletonHolder1104.SetValue(data4, Ledger4.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
+						KmlDataValueSetter.SetValue(data4, DoubleToTextFormatter.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
 						data2 = data3;
-						InstanceHolder11618.AddData(extendedData, data2);
-						Data data5 = SingletonHolder1269.CreateData();
-						InstanceHolder0176.SetName(data5, StringTable.ReadInternedString(135578));
+						KmlExtendedDataAdder.AddData(extendedData, data2);
+						Data data5 = KmlDataFactory.CreateData();
+						KmlDataNameSetter.SetName(data5, StringTable.ReadInternedString(135578));
 						Data data6 = data5;
-						num3 = SingletonHolder0118.GetY(cogoPoint);
-						SingletonHolder1104.SetValue(data6, Ledger4.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
+						num3 = CogoPointNorthingGetter.GetY(cogoPoint);
+						KmlDataValueSetter.SetValue(data6, DoubleToTextFormatter.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
 						data2 = data5;
-						InstanceHolder11618.AddData(extendedData, data2);
-						Data data7 = SingletonHolder1269.CreateData();
-						InstanceHolder0176.SetName(data7, StringTable.ReadInternedString(135611));
+						KmlExtendedDataAdder.AddData(extendedData, data2);
+						Data data7 = KmlDataFactory.CreateData();
+						KmlDataNameSetter.SetName(data7, StringTable.ReadInternedString(135611));
 						Data data8 = data7;
 						num3 = PointZReader.GetZ(cogoPoint);
-						SingletonHolder1104.SetValue(data8, Ledger4.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
+						KmlDataValueSetter.SetValue(data8, DoubleToTextFormatter.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
 						data2 = data7;
-						InstanceHolder11618.AddData(extendedData, data2);
-						Data data9 = SingletonHolder1269.CreateData();
-						InstanceHolder0176.SetName(data9, StringTable.ReadInternedString(135646));
-						SingletonHolder1104.SetValue(data9, SingletonHolder06815.FormatMessage(Brook2.GetDescription(cogoPoint)));
+						KmlExtendedDataAdder.AddData(extendedData, data2);
+						Data data9 = KmlDataFactory.CreateData();
+						KmlDataNameSetter.SetName(data9, StringTable.ReadInternedString(135646));
+						KmlDataValueSetter.SetValue(data9, SingletonHolder06815.FormatMessage(CogoPointDescriptionReader.GetDescription(cogoPoint)));
 						data2 = data9;
-						InstanceHolder11618.AddData(extendedData, data2);
-						StaticHolder0422.SetName(placemark3, IrisCache.GetPointName(cogoPoint));
-						Singleton22.SetExtendedData(placemark3, extendedData);
-						SingletonHolder0803.AddFeature(folder, placemark3);
+						KmlExtendedDataAdder.AddData(extendedData, data2);
+						KmlFeatureNameSetter.SetName(placemark3, IrisCache.GetPointName(cogoPoint));
+						PlacemarkExtendedDataSetter.SetExtendedData(placemark3, extendedData);
+						KmlFeatureAppender.AddFeature(folder, placemark3);
 						int num4 = num2 + ResourceConstants.ReadInt32(90840);
 						num2 = num4;
 						// The progress window is updated only at fixed step intervals or on the
@@ -111,22 +111,22 @@ namespace Singletons
 							// The percentage is scaled from the processed count over the total, so
 							// the final point gives the full value and never more.
 							int percentComplete = (int)(ResourceConstants.ReadDouble(90852) * num2 / num);
-							Sentinel904.SetProgress(progressWindowService, percentComplete);
-							Umbra.SetMessage(progressWindowService, SingletonHolder05512.Format(StringTable.ReadInternedString(135685), num2, num));
+							ProgressWindowUpdater.SetProgress(progressWindowService, percentComplete);
+							Umbra.SetMessage(progressWindowService, TwoArgumentFormatter.Format(StringTable.ReadInternedString(135685), num2, num));
 						}
 					}
 					// A cancel requested after the loop ends still stops the export before
 					// anything is written, so a cancelled run leaves no output file.
-					if (SharedHolder029.IsCancelled(progressWindowService))
+					if (ProgressCancellationChecker.IsCancelled(progressWindowService))
 					{
 						return;
 					}
-					Serializer serializer = InstanceHolder11718.CreateSerializer();
-					InstanceHolder03910.Serialize(serializer, kml);
-					string text = SingletonHolder04917.GetXml(serializer);
+					Serializer serializer = KmlSerializerFactory.CreateSerializer();
+					KmlElementSerializer.Serialize(serializer, kml);
+					string text = KmlSerializerXmlGetter.GetXml(serializer);
 					// The extension comparison decides the format: a match writes the XML text as
 					// is, and anything else is zipped as a KMZ.
-					if (InstanceHolder03111.AreEqual(SentinelHolder111.GetExtension(filePath), StringTable.ReadInternedString(24036), (StringComparison)ResourceConstants.ReadInt32(90860)))
+					if (StringComparisonEqualityChecker.AreEqual(FileExtensionExtractor.GetExtension(filePath), StringTable.ReadInternedString(24036), (StringComparison)ResourceConstants.ReadInt32(90860)))
 					{
 						NimbusAnchor.WriteAllText(filePath, text);
 					}
@@ -134,25 +134,25 @@ namespace Singletons
 					{
 						// The XML is encoded to bytes once and copied into a single archive entry,
 						// so the KMZ holds exactly one document.
-						byte[] bytes = SingletonHolder13017.GetBytes(MoorMarker.GetEncoding(), text);
+						byte[] bytes = EncodingByteConverter.GetBytes(MoorMarker.GetEncoding(), text);
 						using (MemoryStream memoryStream = MemoryStreamFactory.Create(bytes))
 						{
 							// The nested using blocks dispose the entry stream before the archive,
 							// and the archive before the file, so the zip is completed before the
 							// file is closed.
-							using (FileStream fileStream = StateHolder1312.CreateFileStream(filePath, (FileMode)ResourceConstants.ReadInt32(90864)))
+							using (FileStream fileStream = FileStreamCreator.CreateFileStream(filePath, (FileMode)ResourceConstants.ReadInt32(90864)))
 							{
-								using (ZipArchive zipArchive = StaticHolder106.CreateZipArchive(fileStream, (ZipArchiveMode)ResourceConstants.ReadInt32(90868)))
+								using (ZipArchive zipArchive = ZipArchiveFactory.CreateZipArchive(fileStream, (ZipArchiveMode)ResourceConstants.ReadInt32(90868)))
 								{
-									using (Stream stream = SentinelThirtyFour.OpenEntry(InstanceHolder1359.CreateEntry(zipArchive, StringTable.ReadInternedString(135404))))
+									using (Stream stream = SentinelThirtyFour.OpenEntry(ZipArchiveEntryCreator.CreateEntry(zipArchive, StringTable.ReadInternedString(135404))))
 									{
-										SingletonHolder10919.CopyTo(memoryStream, stream);
+										StreamCopier.CopyTo(memoryStream, stream);
 									}
 								}
 							}
 						}
 					}
-					Sentinel904.SetProgress(progressWindowService, ResourceConstants.ReadInt32(90872));
+					ProgressWindowUpdater.SetProgress(progressWindowService, ResourceConstants.ReadInt32(90872));
 					Umbra.SetMessage(progressWindowService, StringTable.ReadInternedString(135746));
 				}
 				finally
@@ -165,7 +165,7 @@ namespace Singletons
 			// The folder is looked up after the progress window has closed, so the prompt that
 			// follows is never shown beneath it.
 			string folder2 = FindFirstExistingPath();
-			DialogResult dialogResult = SelfHolder080.ShowMessage(StringTable.ReadInternedString(56844),
+			DialogResult dialogResult = WinFormsMessageBoxPresenter.ShowMessage(StringTable.ReadInternedString(56844),
 				StringTable.ReadInternedString(56935),
 				(MessageBoxButtons)ResourceConstants.ReadInt32(90876), (MessageBoxIcon)ResourceConstants.ReadInt32(90880));
 			if ((int)dialogResult == ResourceConstants.ReadInt32(90884))
@@ -178,7 +178,7 @@ namespace Singletons
 				}
 				catch (Exception ex)
 				{
-					SelfHolder080.ShowMessage(SingletonHolder11812.CreateString(StringTable.ReadInternedString(57946), InstanceHolder118.GetExceptionMessage(ex)), StringTable.ReadInternedString(55286), (MessageBoxButtons)ResourceConstants.ReadInt32(90888), (MessageBoxIcon)ResourceConstants.ReadInt32(90892));
+					WinFormsMessageBoxPresenter.ShowMessage(SingletonHolder11812.CreateString(StringTable.ReadInternedString(57946), ExceptionMessageReader.GetExceptionMessage(ex)), StringTable.ReadInternedString(55286), (MessageBoxButtons)ResourceConstants.ReadInt32(90888), (MessageBoxIcon)ResourceConstants.ReadInt32(90892));
 				}
 			}
 		}
@@ -189,13 +189,13 @@ namespace Singletons
 		/// </summary>
 		public static bool HasUniformAxes(Matrix3d matrix)
 		{
-			CoordinateSystem3d coordinateSystem3d = SingletonHolder334.GetCoordinateSystem(ref matrix);
-			Vector3d axis = InstanceHolder0963.GetXAxis(ref coordinateSystem3d);
-			double num = SingletonHolder0514.GetLength(ref axis);
-			axis = SingletonHolder07210.GetYAxis(ref coordinateSystem3d);
-			double num2 = SingletonHolder0514.GetLength(ref axis);
+			CoordinateSystem3d coordinateSystem3d = MatrixCoordinateSystemGetter.GetCoordinateSystem(ref matrix);
+			Vector3d axis = CoordinateSystemXAxisReader.GetXAxis(ref coordinateSystem3d);
+			double num = Vector3dLengthReader.GetLength(ref axis);
+			axis = CoordinateSystemYAxisGetter.GetYAxis(ref coordinateSystem3d);
+			double num2 = Vector3dLengthReader.GetLength(ref axis);
 			axis = Flagon.GetZAxis(ref coordinateSystem3d);
-			double num3 = SingletonHolder0514.GetLength(ref axis);
+			double num3 = Vector3dLengthReader.GetLength(ref axis);
 			// X is compared with Y and then Y with Z; if X and Y already differ, the constant
 			// result is returned without checking Z.
 			return EmberVault2.Abs(num - num2) < ResourceConstants.ReadDouble(91496) ? EmberVault2.Abs(num2 - num3) < ResourceConstants.ReadDouble(91504) : ResourceConstants.ReadInt32(91512) != 0;

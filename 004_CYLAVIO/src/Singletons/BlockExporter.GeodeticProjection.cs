@@ -7,32 +7,32 @@ namespace Singletons {
         public static CYLAVIO.Models.Geodetic.projXY ToProjected(CYLAVIO.Models.Geodetic.LatLon latLon, CYLAVIO.Models.Projection projection, CYLAVIO.Models.Geodetic.Ellipsoid ellipsoid) {
             var result = BeatClock.Create();
 
-            var projectionKind = InstanceHolder404.Invoke(projection);
-            var projectionName = SelfHolder028.Invoke(projectionKind);
+            var projectionKind = ProjectionKindReader.Invoke(projection);
+            var projectionName = TextUpperCaseConverter.Invoke(projectionKind);
 
             // The projection name picks the projector; the first match wins, so the two compared
             // strings must stay distinct.
-            if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
+            if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
                 var parameters = default(DoubleSextet);
                 // In this direction, the first two values are multiplied by Tablet to scale them
                 // to drawing units. The other values pass through unscaled.
-                parameters.Value1 = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value1 = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
                 parameters.Value2 = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
-                parameters.Value5 = StaticHolder107.Invoke(projection);
-                parameters.Value4 = InstanceHolder564.Invoke(projection);
-                parameters.Value3 = InstanceHolder0026.Invoke(projection);
+                parameters.Value5 = ProjectionCentralMeridianReader.Invoke(projection);
+                parameters.Value4 = ProjectionOriginLatitudeReader.Invoke(projection);
+                parameters.Value3 = ProjectionScaleFactorReader.Invoke(projection);
 
                 var projector = new TransverseMercatorProjection(ellipsoid, parameters);
 
                 result = projector.LatLonToXY(latLon);
-            } else if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
+            } else if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
                 var measurements = default(Measurements);
-                measurements.First = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                measurements.First = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
                 measurements.Second = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
-                measurements.Sixth = StaticHolder107.Invoke(projection);
-                measurements.Fifth = InstanceHolder564.Invoke(projection);
-                measurements.Third = SingletonHolder10112.Invoke(projection);
-                measurements.Fourth = StateHolder092.Invoke(projection);
+                measurements.Sixth = ProjectionCentralMeridianReader.Invoke(projection);
+                measurements.Fifth = ProjectionOriginLatitudeReader.Invoke(projection);
+                measurements.Third = FirstStandardParallelGetter.Invoke(projection);
+                measurements.Fourth = ProjectionSecondParallelReader.Invoke(projection);
 
                 var converter = new ProjectionConverter(ellipsoid, measurements);
 
@@ -48,34 +48,34 @@ namespace Singletons {
         public static CYLAVIO.Models.Geodetic.LatLon ToGeodetic(CYLAVIO.Models.Geodetic.projXY point, CYLAVIO.Models.Projection projection, CYLAVIO.Models.Geodetic.Ellipsoid ellipsoid) {
 
             // Returned as is when the projection type matches neither branch.
-            var result = InstanceHolder0842.Create(ResourceConstants.ReadDouble(86188), ResourceConstants.ReadDouble(86196));
+            var result = LatLonFactory.Create(ResourceConstants.ReadDouble(86188), ResourceConstants.ReadDouble(86196));
 
 
-            var projectionKind = InstanceHolder404.Invoke(projection);
-            var projectionName = SelfHolder028.Invoke(projectionKind);
+            var projectionKind = ProjectionKindReader.Invoke(projection);
+            var projectionName = TextUpperCaseConverter.Invoke(projectionKind);
 
-            if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
+            if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
                 var parameters = default(DoubleSextet);
                 // As in ToProjected, the first two values are multiplied by Tablet, so both
                 // directions use the same offsets.
-                parameters.Value1 = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value1 = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
                 parameters.Value2 = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
-                parameters.Value5 = StaticHolder107.Invoke(projection);
-                parameters.Value4 = InstanceHolder564.Invoke(projection);
-                parameters.Value3 = InstanceHolder0026.Invoke(projection);
+                parameters.Value5 = ProjectionCentralMeridianReader.Invoke(projection);
+                parameters.Value4 = ProjectionOriginLatitudeReader.Invoke(projection);
+                parameters.Value3 = ProjectionScaleFactorReader.Invoke(projection);
 
                 var projector = new TransverseMercatorProjection(ellipsoid, parameters);
 
                 result = projector.XYToLatLon(point);
-            } else if (MarkerType117.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
+            } else if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
                 var measurements = default(Measurements);
                 // Scaled by Tablet, as in the first branch.
-                measurements.First = Sentinel1192.Invoke(projection) * Tablet.Invoke(projection);
+                measurements.First = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
                 measurements.Second = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
-                measurements.Sixth = StaticHolder107.Invoke(projection);
-                measurements.Fifth = InstanceHolder564.Invoke(projection);
-                measurements.Third = SingletonHolder10112.Invoke(projection);
-                measurements.Fourth = StateHolder092.Invoke(projection);
+                measurements.Sixth = ProjectionCentralMeridianReader.Invoke(projection);
+                measurements.Fifth = ProjectionOriginLatitudeReader.Invoke(projection);
+                measurements.Third = FirstStandardParallelGetter.Invoke(projection);
+                measurements.Fourth = ProjectionSecondParallelReader.Invoke(projection);
 
                 var converter = new ProjectionConverter(ellipsoid, measurements);
 

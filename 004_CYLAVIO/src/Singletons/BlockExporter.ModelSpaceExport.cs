@@ -21,38 +21,38 @@ namespace Singletons
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             var editor = SingletonHolder1052.GetEditor(document);
             var database = XenonBeacon.GetDatabase(document);
-            var ids = StaticHolder140.CreateObjectIdCollection();
+            var ids = ObjectIdCollectionFactory.CreateObjectIdCollection();
             var dictionaryName = StringTable.ReadInternedString(23940);
             var regAppName = StringTable.ReadInternedString(23959);
             // The document lock is held for the whole run, including the export, because entities
             // are opened and changed through the current drawing's transaction.
-            using (var locker = SingletonHolder02316.LockDocument(document))
+            using (var locker = DocumentLocker.LockDocument(document))
             using (var tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
             {
                 BlockTable blockTable;
                 BlockTableRecord modelSpace = default(Teigha.DatabaseServices.BlockTableRecord);
                 ObjectId recordId = InstanceHolder0532.GetBlockTableId(database);
-                blockTable = StaticHolder0154.OpenObject(ref recordId, (OpenMode)ResourceConstants.ReadInt32(86204)) as BlockTable;
+                blockTable = ObjectIdOpener.OpenObject(ref recordId, (OpenMode)ResourceConstants.ReadInt32(86204)) as BlockTable;
                 recordId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-                modelSpace = StaticHolder0154.OpenObject(ref recordId, (OpenMode)ResourceConstants.ReadInt32(86208)) as BlockTableRecord;
+                modelSpace = ObjectIdOpener.OpenObject(ref recordId, (OpenMode)ResourceConstants.ReadInt32(86208)) as BlockTableRecord;
                 // The ids are copied into a separate collection so that later cloning and
                 // iteration do not walk the block table record while its entities are being
                 // changed.
                 var modelSpaceIds = ((IEnumerable)modelSpace).Cast<ObjectId>();
-                ids = InstanceHolder12315.ToObjectIdCollection(modelSpaceIds.ToArray());
+                ids = ObjectIdArrayToCollectionConverter.ToObjectIdCollection(modelSpaceIds.ToArray());
                 var progressMessage = SlotHolder076.FormatValue(StringTable.ReadInternedString(133721));
                 var total = BellTree.GetCount(ids);
                 var done = ResourceConstants.ReadInt32(86212);
                 var meter = JadeHolder.CreateProgressMeter();
-                Holder0975.SetLimit(meter, BellTree.GetCount(ids));
-                SingletonHolder12216.Start(meter, StringTable.ReadInternedString(133721));
+                ProgressMeterLimitSetter.SetLimit(meter, BellTree.GetCount(ids));
+                ProgressMeterStarter.Start(meter, StringTable.ReadInternedString(133721));
 
-                IEnumerator idEnumerator = StaticHolder0755.GetEnumerator(ids);
+                IEnumerator idEnumerator = ObjectIdEnumeratorGetter.GetEnumerator(ids);
                 try
                 {
                     while (InstanceHolder075.MoveNext2(idEnumerator))
                     {
-                        ObjectId id = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(idEnumerator);
+                        ObjectId id = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(idEnumerator);
                         var entity = VaultHolder.GetObject(tr, id, (OpenMode)ResourceConstants.ReadInt32(86216)) as Entity;
                         // Elevation values are read before the transform so they can be written
                         // back afterwards. A transform with a Z component would otherwise shift
@@ -60,21 +60,21 @@ namespace Singletons
                         double elevation = ResourceConstants.ReadDouble(86220);
                         // Stays empty for every entity except Polyline3d, which keeps one value
                         // per vertex instead of a single elevation.
-                        List<double> vertexElevations = SharedHolder068.CreateDoubleList();
+                        List<double> vertexElevations = DoubleValueListCreator.CreateDoubleList();
                         // The type checks run in this order, and the restore block after the
                         // transform uses the same order, so each entity keeps the elevation
                         // captured for its own type.
                         if ((entity is BlockReference))
                         {
                             BlockReference blockReference = (BlockReference)entity;
-                            Point3d position = SingletonHolder120.GetPosition(blockReference);
+                            Point3d position = BlockPositionGetter.GetPosition(blockReference);
                             elevation = SingletonHolder51.GetZ(ref position);
 
                         }
                         else if ((entity is Polyline))
                         {
                             Polyline polyline = (Polyline)entity;
-                            elevation = SingletonHolder1189.GetElevation(polyline);
+                            elevation = PolylineDisplayPropertyReader.GetElevation(polyline);
 
                         }
                         else if ((entity is Teigha.DatabaseServices.DBPoint))
@@ -87,12 +87,12 @@ namespace Singletons
                         else if ((entity is Polyline3d))
                         {
                             Teigha.DatabaseServices.Polyline3d polyline3d = entity as Teigha.DatabaseServices.Polyline3d;
-                            vertexElevations = StaticHolder092.GetVertexElevations(tr, polyline3d);
+                            vertexElevations = Polyline3dElevationReader.GetVertexElevations(tr, polyline3d);
                         }
 
                         // The entity was opened for reading above. It has to be upgraded before
                         // TransformBy can change it.
-                        StaticHolder0665.UpgradeOpen(entity);
+                        DbObjectModificationAccess.UpgradeOpen(entity);
                         // Matrix3d multiplication is not commutative, so the order first, second,
                         // third must stay as written.
                         Matrix3d combinedTransform = SentinelSixtyEight.Multiply(ref firstTransform, secondTransform);
@@ -102,19 +102,19 @@ namespace Singletons
                             Polyline polyline = (Polyline)entity;
                             // The restored elevation is rounded, so a polyline can end slightly
                             // off its original height.
-                            Sentinel0612.SetElevation(polyline, InstanceHolder1248.Round(elevation, ResourceConstants.ReadInt32(86228)));
+                            PolylineDisplayPropertySetter.SetElevation(polyline, InstanceHolder1248.Round(elevation, ResourceConstants.ReadInt32(86228)));
 
                         }
                         else if (entity is BlockReference)
                         {
                             BlockReference blockReference = (BlockReference)entity;
                             BlockReference target = blockReference;
-                            Point3d position = SingletonHolder120.GetPosition(blockReference);
+                            Point3d position = BlockPositionGetter.GetPosition(blockReference);
                             double x = InstanceHolder0562.GetX(ref position);
-                            position = SingletonHolder120.GetPosition(blockReference);
+                            position = BlockPositionGetter.GetPosition(blockReference);
                             // Only X and Y are taken from the transformed insertion point. Z is
                             // replaced by the captured elevation.
-                            SingletonHolder13611.SetPosition(target, new Point3d(x, SingletonHolder1395.GetY(ref position), elevation));
+                            BlockPositionSetter.SetPosition(target, new Point3d(x, SingletonHolder1395.GetY(ref position), elevation));
 
                         }
                         else if (entity is Teigha.DatabaseServices.DBPoint)
@@ -124,7 +124,7 @@ namespace Singletons
                             Point3d position = MapleVault.GetPosition(dbPoint);
                             double x = InstanceHolder0562.GetX(ref position);
                             position = MapleVault.GetPosition(dbPoint);
-                            SingletonHolder0672.SetPosition(target, new Point3d(x, SingletonHolder1395.GetY(ref position), elevation));
+                            DbPointPositionSetter.SetPosition(target, new Point3d(x, SingletonHolder1395.GetY(ref position), elevation));
 
                         }
                         else if (entity is Polyline3d)
@@ -132,19 +132,19 @@ namespace Singletons
                             Teigha.DatabaseServices.Polyline3d polyline3d = entity as Teigha.DatabaseServices.Polyline3d;
                             // Writes back the per-vertex heights captured before the transform.
                             // This relies on the vertex count being unchanged by TransformBy.
-                            Sentinel1182.SetVertexElevations(tr, polyline3d, vertexElevations);
+                            Polyline3dVertexElevationWriter.SetVertexElevations(tr, polyline3d, vertexElevations);
                         }
 
-                        StaticHolder0486.MeterProgress(meter);
+                        ProgressMeterStepper.MeterProgress(meter);
                         done += ResourceConstants.ReadInt32(86232);
                         // With total zero this divides by zero, but the loop body never runs when
                         // there are no ids, so the line is not reached.
                         var percent = (double)done / (double)total * ResourceConstants.ReadDouble(86236);
-                        Sentinel710.ReportProgress(progressMessage, percent);
+                        StatusBarProgressReporter.ReportProgress(progressMessage, percent);
                         // Pumping events during the loop keeps the progress display and screen
                         // responsive on large drawings.
-                        InstanceHolder10714.ProcessEvents();
-                        Holder0775.UpdateScreen();
+                        PendingUiEventsProcessor.ProcessEvents();
+                        WinFormsEventPump.UpdateScreen();
                     }
                 }
                 finally
@@ -155,18 +155,18 @@ namespace Singletons
                     if (disposable != null) SingletonHolder10811.Dispose2(disposable);
                 }
 
-                InstanceHolder1045.Stop(meter);
+                ProgressMeterStopper.Stop(meter);
                 if (saveToFile)
                 {
-                    var exportPath = SingletonHolder00616.PromptSaveFileName(StringTable.ReadInternedString(133776), SlotHolder076.FormatValue(StringTable.ReadInternedString(133783)));
+                    var exportPath = SaveFilePathPrompter.PromptSaveFileName(StringTable.ReadInternedString(133776), SlotHolder076.FormatValue(StringTable.ReadInternedString(133783)));
                     // An empty path means the user cancelled the save dialog. Nothing is exported,
                     // although the entities have already been transformed in the open transaction.
                     if (Galangal.AreEqual(exportPath, "")) return;
-                    if (SingletonHolder12415.FileExists(exportPath))
+                    if (FileExistenceChecker.FileExists(exportPath))
                     {
                         // A file that exists and is locked cannot be overwritten, so the export
                         // stops with an error before any database is created.
-                        if (InstanceHolder33.IsFileLocked(exportPath))
+                        if (FileLockChecker.IsFileLocked(exportPath))
                         {
                             SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(133800)));
                             return;
@@ -175,57 +175,57 @@ namespace Singletons
                     }
 
                     meter = JadeHolder.CreateProgressMeter();
-                    Holder0975.SetLimit(meter, ResourceConstants.ReadInt32(86244));
-                    SingletonHolder12216.Start(meter, StringTable.ReadInternedString(133817));
-                    StaticHolder0486.MeterProgress(meter);
-                    var exportDatabase = SingletonHolder02518.CreateDatabase(ResourceConstants.ReadInt32(86248) != 0, ResourceConstants.ReadInt32(86252) != 0);
+                    ProgressMeterLimitSetter.SetLimit(meter, ResourceConstants.ReadInt32(86244));
+                    ProgressMeterStarter.Start(meter, StringTable.ReadInternedString(133817));
+                    ProgressMeterStepper.MeterProgress(meter);
+                    var exportDatabase = DrawingDatabaseFactory.CreateDatabase(ResourceConstants.ReadInt32(86248) != 0, ResourceConstants.ReadInt32(86252) != 0);
                     using (exportDatabase)
                     {
                         // The moved entities are cloned into the new database before its
                         // transaction starts. The export transaction therefore sees them when it
                         // adds the dictionary and the Xrecord.
-                        Sentinel0802.CloneObjects(database, exportDatabase, ids, SingletonHolder0415.GetTargetOwnerId(), (Teigha.DatabaseServices.DuplicateRecordCloning)ResourceConstants.ReadInt32(86256));
+                        ModelSpaceWblockCloner.CloneObjects(database, exportDatabase, ids, SingletonHolder0415.GetTargetOwnerId(), (Teigha.DatabaseServices.DuplicateRecordCloning)ResourceConstants.ReadInt32(86256));
                         var exportTr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(exportDatabase));
                         using (exportTr)
                         {
-                            var namedObjects = (DBDictionary)VaultHolder.GetObject(exportTr, SingletonHolder0697.GetNamedObjectsDictionaryId(exportDatabase), (OpenMode)ResourceConstants.ReadInt32(86260));
+                            var namedObjects = (DBDictionary)VaultHolder.GetObject(exportTr, NamedObjectsDictionaryIdGetter.GetNamedObjectsDictionaryId(exportDatabase), (OpenMode)ResourceConstants.ReadInt32(86260));
                             DBDictionary appDictionary;
-                            if (StaticHolder0892.Contains(namedObjects, dictionaryName))
+                            if (DictionaryKeyChecker.Contains(namedObjects, dictionaryName))
                             {
                                 // The named dictionary is reused if the export database already
                                 // has it. It is created only when missing, so a repeated name is
                                 // never added twice.
-                                appDictionary = (DBDictionary)VaultHolder.GetObject(exportTr, SingletonHolder13317.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86264));
+                                appDictionary = (DBDictionary)VaultHolder.GetObject(exportTr, DictionaryEntryIdGetter.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86264));
 
                             }
                             else
                             {
-                                appDictionary = SingletonHolder10611.CreateDictionary();
+                                appDictionary = DbDictionaryFactory.CreateDictionary();
                                 // The named objects dictionary is opened for reading and must be
                                 // upgraded before SetAt can add an entry.
-                                StaticHolder0665.UpgradeOpen(namedObjects);
-                                var appDictionaryId = Sentinel005.SetAt(namedObjects, dictionaryName, appDictionary);
+                                DbObjectModificationAccess.UpgradeOpen(namedObjects);
+                                var appDictionaryId = DbDictionaryEntrySetter.SetAt(namedObjects, dictionaryName, appDictionary);
                                 EntityAdder.AddToTransaction(exportTr, appDictionary, ResourceConstants.ReadInt32(86268) != 0);
                             }
 
                             Xrecord xrecord;
-                            if (StaticHolder0892.Contains(appDictionary, regAppName))
+                            if (DictionaryKeyChecker.Contains(appDictionary, regAppName))
                             {
                                 // This lookup goes through the current drawing's transaction, not
                                 // exportTr, even though the dictionary belongs to the export
                                 // database.
-                                xrecord = (Xrecord)VaultHolder.GetObject(tr, SingletonHolder13317.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86272));
+                                xrecord = (Xrecord)VaultHolder.GetObject(tr, DictionaryEntryIdGetter.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86272));
 
                             }
                             else
                             {
-                                xrecord = SingletonHolder01117.CreateXrecord();
-                                if ((InstanceHolder12411.IsWriteEnabled(appDictionary) ? 1 : 0) == ResourceConstants.ReadInt32(86276))
+                                xrecord = XrecordFactory.CreateXrecord();
+                                if ((DbObjectWriteEnabledChecker.IsWriteEnabled(appDictionary) ? 1 : 0) == ResourceConstants.ReadInt32(86276))
                                 {
-                                    var writableDictionary = (DBObject)VaultHolder.GetObject(exportTr, Holder0294.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86280));
+                                    var writableDictionary = (DBObject)VaultHolder.GetObject(exportTr, DbObjectIdReader.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86280));
                                 }
 
-                                var xrecordId = Sentinel005.SetAt(appDictionary, regAppName, xrecord);
+                                var xrecordId = DbDictionaryEntrySetter.SetAt(appDictionary, regAppName, xrecord);
                                 EntityAdder.AddToTransaction(exportTr, xrecord, ResourceConstants.ReadInt32(86284) != 0);
                             }
 
@@ -237,43 +237,43 @@ namespace Singletons
                             InstanceHolder11914.Commit(exportTr);
                         }
 
-                        SingletonHolder001.SaveAs(exportDatabase, exportPath, (Teigha.DatabaseServices.DwgVersion)ResourceConstants.ReadInt32(86288));
+                        DrawingDatabaseSaver.SaveAs(exportDatabase, exportPath, (Teigha.DatabaseServices.DwgVersion)ResourceConstants.ReadInt32(86288));
                     }
                 }
                 else
                 {
                     // Same dictionary-and-Xrecord logic as the export branch, but applied to the
                     // current drawing inside the main transaction.
-                    DBDictionary namedObjects = (DBDictionary)VaultHolder.GetObject(tr, SingletonHolder0697.GetNamedObjectsDictionaryId(database), (OpenMode)ResourceConstants.ReadInt32(86292));
+                    DBDictionary namedObjects = (DBDictionary)VaultHolder.GetObject(tr, NamedObjectsDictionaryIdGetter.GetNamedObjectsDictionaryId(database), (OpenMode)ResourceConstants.ReadInt32(86292));
                     DBDictionary appDictionary;
-                    if (StaticHolder0892.Contains(namedObjects, dictionaryName))
+                    if (DictionaryKeyChecker.Contains(namedObjects, dictionaryName))
                     {
-                        appDictionary = (DBDictionary)VaultHolder.GetObject(tr, SingletonHolder13317.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86296));
+                        appDictionary = (DBDictionary)VaultHolder.GetObject(tr, DictionaryEntryIdGetter.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86296));
 
                     }
                     else
                     {
-                        appDictionary = SingletonHolder10611.CreateDictionary();
-                        StaticHolder0665.UpgradeOpen(namedObjects);
-                        Sentinel005.SetAt(namedObjects, dictionaryName, appDictionary);
+                        appDictionary = DbDictionaryFactory.CreateDictionary();
+                        DbObjectModificationAccess.UpgradeOpen(namedObjects);
+                        DbDictionaryEntrySetter.SetAt(namedObjects, dictionaryName, appDictionary);
                         EntityAdder.AddToTransaction(tr, appDictionary, ResourceConstants.ReadInt32(86300) != 0);
                     }
 
                     Xrecord xrecord;
-                    if (StaticHolder0892.Contains(appDictionary, regAppName))
+                    if (DictionaryKeyChecker.Contains(appDictionary, regAppName))
                     {
-                        xrecord = (Xrecord)VaultHolder.GetObject(tr, SingletonHolder13317.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86304));
+                        xrecord = (Xrecord)VaultHolder.GetObject(tr, DictionaryEntryIdGetter.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86304));
 
                     }
                     else
                     {
-                        xrecord = SingletonHolder01117.CreateXrecord();
-                        if ((InstanceHolder12411.IsWriteEnabled(appDictionary) ? 1 : 0) == ResourceConstants.ReadInt32(86308))
+                        xrecord = XrecordFactory.CreateXrecord();
+                        if ((DbObjectWriteEnabledChecker.IsWriteEnabled(appDictionary) ? 1 : 0) == ResourceConstants.ReadInt32(86308))
                         {
-                            var writableDictionary = (DBObject)VaultHolder.GetObject(tr, Holder0294.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86312));
+                            var writableDictionary = (DBObject)VaultHolder.GetObject(tr, DbObjectIdReader.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86312));
                         }
 
-                        var xrecordId = Sentinel005.SetAt(appDictionary, regAppName, xrecord);
+                        var xrecordId = DbDictionaryEntrySetter.SetAt(appDictionary, regAppName, xrecord);
                         EntityAdder.AddToTransaction(tr, xrecord, ResourceConstants.ReadInt32(86316) != 0);
                     }
 
@@ -285,7 +285,7 @@ namespace Singletons
 
                 // Stops the progress meter, which in the export branch was started a second time
                 // for the save.
-                InstanceHolder1045.Stop(meter);
+                ProgressMeterStopper.Stop(meter);
             }
         }
     }

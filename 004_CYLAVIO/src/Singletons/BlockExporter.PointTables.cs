@@ -87,9 +87,9 @@ namespace Singletons
                                 DataRow newRow = table.NewRow();
                                 newRow[ResourceConstants.ReadInt32(83108)] = cols[ResourceConstants.ReadInt32(83112)];
                                 newRow[ResourceConstants.ReadInt32(83116)] = double.Parse(cols[ResourceConstants.ReadInt32(83120)], CultureInfo.InvariantCulture);
-                                // The third column goes through Sentinel1213.ParseValue, and any
+                                // The third column goes through CultureDoubleParser.ParseValue, and any
                                 // exception it raises only skips this row.
-                                newRow[ResourceConstants.ReadInt32(83124)] = Sentinel1213.ParseValue(cols[ResourceConstants.ReadInt32(83128)], CultureInfo.InvariantCulture);
+                                newRow[ResourceConstants.ReadInt32(83124)] = CultureDoubleParser.ParseValue(cols[ResourceConstants.ReadInt32(83128)], CultureInfo.InvariantCulture);
                                 table.Rows.Add(newRow);
                             }
                             catch (Exception) { }
@@ -107,7 +107,7 @@ namespace Singletons
         /// </summary>
         public static CYLAVIO.Models.Projection ParseProjection2(string definition)
         {
-            string projdef = SharedHolder0562.Normalize(definition);
+            string projdef = WholeFileTextReader.Normalize(definition);
             projdef = projdef.Replace(StringTable.ReadInternedString(132363), "");
             projdef = projdef.Replace(StringTable.ReadInternedString(23821), "");
             projdef = projdef.Replace(StringTable.ReadInternedString(132366), "");
@@ -124,7 +124,7 @@ namespace Singletons
             LanlaZa.ApplicationServices.Document dwg = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             CYLAVIO.Models.Projection proj1 = null;
             CYLAVIO.Models.UnitLANNODEX unit1 = default;
-            Teigha.DatabaseServices.ResultBuffer rbProj = Holder0685.ReadData(dwg, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+            Teigha.DatabaseServices.ResultBuffer rbProj = DocumentXrecordReader.ReadData(dwg, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
             // With no stored data the unit stays default instead of taking the fallback unit
             // below.
             if (rbProj == null) return (null, default);

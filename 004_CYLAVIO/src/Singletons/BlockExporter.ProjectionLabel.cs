@@ -28,12 +28,12 @@ namespace Singletons
             double value;
             // matches[...] is indexed before any count check, so projectionText must yield at
             // least one match for the first pattern or this throws.
-            if ((MarkerType117.Invoke(matches[ResourceConstants.ReadInt32(83220)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83224))
+            if ((TextContainmentChecker.Invoke(matches[ResourceConstants.ReadInt32(83220)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83224))
             {
                 string prefix = StringTable.ReadInternedString(127483);
-                string unitName = Meadow6.Invoke(ref unit);
+                string unitName = MeasureUnitNameReader.Invoke(ref unit);
                 string separator = StringTable.ReadInternedString(127496);
-                value = InstanceHolder0069.Invoke(ref unit);
+                value = LinearUnitFactorReader.Invoke(ref unit);
                 replacement = prefix + unitName + separator + value.ToString();
                 result = Regex.Replace(projectionText, pattern, replacement);
             }
@@ -42,12 +42,12 @@ namespace Singletons
             // same.
             if (matches.Count > ResourceConstants.ReadInt32(83228))
             {
-                if ((MarkerType117.Invoke(matches[ResourceConstants.ReadInt32(83232)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83236))
+                if ((TextContainmentChecker.Invoke(matches[ResourceConstants.ReadInt32(83232)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83236))
                 {
                     string prefix = StringTable.ReadInternedString(127483);
-                    string unitName = Meadow6.Invoke(ref unit);
+                    string unitName = MeasureUnitNameReader.Invoke(ref unit);
                     string separator = StringTable.ReadInternedString(127496);
-                    value = InstanceHolder0069.Invoke(ref unit);
+                    value = LinearUnitFactorReader.Invoke(ref unit);
                     replacement = prefix + unitName + separator + value.ToString();
                     result = Regex.Replace(projectionText, pattern, replacement);
                 }
@@ -60,8 +60,8 @@ namespace Singletons
                 pattern = StringTable.ReadInternedString(132739);
             // Both offsets are the projection's raw offset scaled by Tablet over the unit factor;
             // with Tablet 1 and a factor of 1000, an offset of 500000 becomes 500.
-            double eastingValue = Tablet.Invoke(projection) / InstanceHolder0069.Invoke(ref unit) * Sentinel1192.Invoke(projection);
-            double northingValue = Tablet.Invoke(projection) / InstanceHolder0069.Invoke(ref unit) * FalseNorthing.Invoke(projection);
+            double eastingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * ProjectionFalseEastingReader.Invoke(projection);
+            double northingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * FalseNorthing.Invoke(projection);
             string eastingLabel = StringTable.ReadInternedString(127613);
             // Rounding happens before formatting, so the stored text carries a fixed number of
             // decimals no matter how many the division produces.
@@ -78,14 +78,14 @@ namespace Singletons
             replacement = northingLabel + value.ToString() + StringTable.ReadInternedString(127666);
             result = Regex.Replace(result, pattern, replacement);
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83264), StringTable.ReadInternedString(132959) + result));
-            data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83268), StringTable.ReadInternedString(132968) + Meadow6.Invoke(ref unit)));
+            data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83268), StringTable.ReadInternedString(132968) + MeasureUnitNameReader.Invoke(ref unit)));
             // The unit factor is stored next to the unit name so a reader of the data can undo the
             // scaling applied to the offsets.
-            value = InstanceHolder0069.Invoke(ref unit);
+            value = LinearUnitFactorReader.Invoke(ref unit);
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83272), StringTable.ReadInternedString(132979) + value.ToString()));
             // Attaches the buffer to the active document under a fixed pair of names; this method
             // and the variant differ only in the first name used here.
-            SingletonHolder00710.Invoke(document, StringTable.ReadInternedString(132988), StringTable.ReadInternedString(23959), data);
+            DocumentXrecordWriter.Invoke(document, StringTable.ReadInternedString(132988), StringTable.ReadInternedString(23959), data);
             // Runs after the data is stored so it acts on the document in its updated state.
             GulchMarker.Invoke(document);
         }
@@ -107,23 +107,23 @@ namespace Singletons
             MatchCollection matches = Regex.Matches(projectionText, pattern);
             double value;
             // As in AddProjectionLabel, at least one match of the first pattern is required here.
-            if ((MarkerType117.Invoke(matches[ResourceConstants.ReadInt32(83288)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83292))
+            if ((TextContainmentChecker.Invoke(matches[ResourceConstants.ReadInt32(83288)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83292))
             {
                 string prefix = StringTable.ReadInternedString(127483);
-                string unitName = Meadow6.Invoke(ref unit);
+                string unitName = MeasureUnitNameReader.Invoke(ref unit);
                 string separator = StringTable.ReadInternedString(127496);
-                value = InstanceHolder0069.Invoke(ref unit);
+                value = LinearUnitFactorReader.Invoke(ref unit);
                 replacement = prefix + unitName + separator + value.ToString();
                 result = Regex.Replace(projectionText, pattern, replacement);
             }
             if (matches.Count > ResourceConstants.ReadInt32(83296))
             {
-                if ((MarkerType117.Invoke(matches[ResourceConstants.ReadInt32(83300)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83304))
+                if ((TextContainmentChecker.Invoke(matches[ResourceConstants.ReadInt32(83300)].Value, StringTable.ReadInternedString(132726)) ? 1 : 0) == ResourceConstants.ReadInt32(83304))
                 {
                     string prefix = StringTable.ReadInternedString(127483);
-                    string unitName = Meadow6.Invoke(ref unit);
+                    string unitName = MeasureUnitNameReader.Invoke(ref unit);
                     string separator = StringTable.ReadInternedString(127496);
-                    value = InstanceHolder0069.Invoke(ref unit);
+                    value = LinearUnitFactorReader.Invoke(ref unit);
                     replacement = prefix + unitName + separator + value.ToString();
                     result = Regex.Replace(projectionText, pattern, replacement);
                 }
@@ -132,8 +132,8 @@ namespace Singletons
                 pattern = StringTable.ReadInternedString(127506);
             else
                 pattern = StringTable.ReadInternedString(132739);
-            double eastingValue = Tablet.Invoke(projection) / InstanceHolder0069.Invoke(ref unit) * Sentinel1192.Invoke(projection);
-            double northingValue = Tablet.Invoke(projection) / InstanceHolder0069.Invoke(ref unit) * FalseNorthing.Invoke(projection);
+            double eastingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * ProjectionFalseEastingReader.Invoke(projection);
+            double northingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * FalseNorthing.Invoke(projection);
             string eastingLabel = StringTable.ReadInternedString(127613);
             value = Math.Round(eastingValue, ResourceConstants.ReadInt32(83316));
             replacement = eastingLabel + value.ToString() + StringTable.ReadInternedString(127666);
@@ -145,10 +145,10 @@ namespace Singletons
             replacement = northingLabel + value.ToString() + StringTable.ReadInternedString(127666);
             result = Regex.Replace(result, pattern, replacement);
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83332), StringTable.ReadInternedString(132959) + result));
-            data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83336), StringTable.ReadInternedString(132968) + Meadow6.Invoke(ref unit)));
-            value = InstanceHolder0069.Invoke(ref unit);
+            data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83336), StringTable.ReadInternedString(132968) + MeasureUnitNameReader.Invoke(ref unit)));
+            value = LinearUnitFactorReader.Invoke(ref unit);
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83340), StringTable.ReadInternedString(132979) + value.ToString()));
-            SingletonHolder00710.Invoke(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959), data);
+            DocumentXrecordWriter.Invoke(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959), data);
             GulchMarker.Invoke(document);
         }
         /// <summary>

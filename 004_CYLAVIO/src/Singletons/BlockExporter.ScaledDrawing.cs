@@ -28,7 +28,7 @@ namespace Singletons
 
             // The record data is read once, before the document is locked. The same buffer is
             // written to the new file or to the open drawing, depending on exportCopy.
-            ResultBuffer data = Holder0685.GetCurrentFilerByObjectId(doc, StringTable.Lookup(23940), StringTable.Lookup(23959));
+            ResultBuffer data = DocumentXrecordReader.GetCurrentFilerByObjectId(doc, StringTable.Lookup(23940), StringTable.Lookup(23959));
 
             using (DocumentLock docLock = doc.LockDocument())
             {
@@ -153,7 +153,7 @@ namespace Singletons
                     if (exportCopy == true)
                     {
                         //出力パス確認
-                        string file_path_check = SingletonHolder00616.GetSavePath(StringTable.Lookup(133776), StringTable.Lookup(133864));
+                        string file_path_check = SaveFilePathPrompter.GetSavePath(StringTable.Lookup(133776), StringTable.Lookup(133864));
                         // Returning here leaves the outer transaction without a commit. Disposing
                         // it then aborts it, so the moves made in the loop are dropped along with
                         // the export.

@@ -12,14 +12,14 @@ namespace Singletons
             var editor= SingletonHolder1052.GetEditor(document);
             Database mainDatabase= XenonBeacon.GetDatabase(document);
             // The document stays locked until the transaction and any save below are finished.
-            using(LanlaZa.ApplicationServices.DocumentLock dLock= SingletonHolder02316.LockDocument(document)){
+            using(LanlaZa.ApplicationServices.DocumentLock dLock= DocumentLocker.LockDocument(document)){
                 using(Transaction tr= SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(mainDatabase))){/*事务*/
                     BlockTable bt;
                     BlockTableRecord btr;
                     ObjectId tableId = InstanceHolder0532.GetBlockTableId(mainDatabase);
-                    bt = StaticHolder0154.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86320)) as BlockTable;/*块表*/
+                    bt = ObjectIdOpener.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86320)) as BlockTable;/*块表*/
                     tableId = InstanceHolder0493.GetBlockRecordId(bt, BlockTableRecord.ModelSpace);
-                    btr = StaticHolder0154.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86324)) as BlockTableRecord;/*块表记录*/
+                    btr = ObjectIdOpener.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86324)) as BlockTableRecord;/*块表记录*/
                     foreach(ObjectId id in ids){
                         Entity ent= VaultHolder.GetObject(tr, id, (OpenMode)ResourceConstants.ReadInt32(86328)) as Entity;
                         // Z is read before the transform so the original height can be written
@@ -31,13 +31,13 @@ namespace Singletons
                         if (ent is BlockReference) 
                         {
                             BlockReference blkRef = (BlockReference)ent;
-                            var position = SingletonHolder120.GetPosition(blkRef);
+                            var position = BlockPositionGetter.GetPosition(blkRef);
                             z = SingletonHolder51.GetZ(ref position);
                         }
                         else if (ent is Polyline)/*如果是多段线*/
                         {
                             Polyline pl = (Polyline)ent;
-                            z = SingletonHolder1189.GetElevation(pl);
+                            z = PolylineDisplayPropertyReader.GetElevation(pl);
                         }
                         else if (ent is DBPoint)/*如果是点对象*/
                         {
@@ -46,7 +46,7 @@ namespace Singletons
                             z = SingletonHolder51.GetZ(ref position);
                         }
                         //matrix计算
-                        StaticHolder0665.UpgradeOpen(ent);
+                        DbObjectModificationAccess.UpgradeOpen(ent);
                         // The product is base × normal × image, and with column-vector matrices
                         // the rightmost one acts first. The image matrix is applied to the entity,
                         // then normal, then base. Reordering the factors changes the result.
@@ -56,16 +56,16 @@ namespace Singletons
                             Polyline pl= (Polyline)ent;
                             // The transform may have moved the polyline out of its plane. The
                             // saved elevation is reapplied, passed through Scale first.
-                            Sentinel0612.SetElevation(pl, InstanceHolder1248.Scale(z, ResourceConstants.ReadInt32(86340)));
+                            PolylineDisplayPropertySetter.SetElevation(pl, InstanceHolder1248.Scale(z, ResourceConstants.ReadInt32(86340)));
                         }else if(ent is BlockReference){/*如果是块引用*/
                             BlockReference blkRef= (BlockReference)ent;
-                            var position = SingletonHolder120.GetPosition(blkRef);
+                            var position = BlockPositionGetter.GetPosition(blkRef);
                             var z1 = InstanceHolder0562.GetX(ref position);
-                            position = SingletonHolder120.GetPosition(blkRef);
+                            position = BlockPositionGetter.GetPosition(blkRef);
                             // X and Y come from the transformed position and Z from the value
                             // saved before the transform. The entity is moved in plan but keeps
                             // its height.
-                            SingletonHolder13611.SetPosition(blkRef, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
+                            BlockPositionSetter.SetPosition(blkRef, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
                         }else if(ent is DBPoint){/*如果是点对象*/
                             DBPoint dbPnt= ent as DBPoint;
                             var position= MapleVault.GetPosition(dbPnt);
@@ -73,34 +73,34 @@ namespace Singletons
                             position = MapleVault.GetPosition(dbPnt);
                             // Same rule as for block references: keep the new X and Y and put back
                             // the old Z.
-                            SingletonHolder0672.SetPosition(dbPnt, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
+                            DbPointPositionSetter.SetPosition(dbPnt, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
                         }
                     }
                     // In the copy branch the transaction is never committed. Disposing it discards
                     // the edits in the open drawing. The clone runs while the transaction is still
                     // open, so the new file gets the transformed objects.
                     if(saveCopy){/*如果开启对象拷贝并另存*/
-                        string path = SingletonHolder00616.GetSavePath(StringTable.ReadInternedString(133776), StringTable.ReadInternedString(133864));
+                        string path = SaveFilePathPrompter.GetSavePath(StringTable.ReadInternedString(133776), StringTable.ReadInternedString(133864));
                         try{
                             // An empty path means the user gave no file name. Returning here
                             // leaves the transaction uncommitted, so the drawing is left
                             // unchanged.
                             if (Galangal.AreEqual(path, "")) return;
-                            using (Database destDb = SingletonHolder02518.CreateDatabase(ResourceConstants.ReadInt32(86344)!=0, ResourceConstants.ReadInt32(86348)!=0)){/*新建数据库*/
+                            using (Database destDb = DrawingDatabaseFactory.CreateDatabase(ResourceConstants.ReadInt32(86344)!=0, ResourceConstants.ReadInt32(86348)!=0)){/*新建数据库*/
                                 // Only the given ids are cloned, into a fresh database. Their
                                 // owners and referenced records come along with them.
-                                Sentinel0802.WblockCloneObjects(mainDatabase, destDb, ids, SingletonHolder0415.CreateIdMapping(), (DuplicateRecordCloning)ResourceConstants.ReadInt32(86352));
-                                SingletonHolder001.SaveAs(destDb, path, (DwgVersion)ResourceConstants.ReadInt32(86356));
+                                ModelSpaceWblockCloner.WblockCloneObjects(mainDatabase, destDb, ids, SingletonHolder0415.CreateIdMapping(), (DuplicateRecordCloning)ResourceConstants.ReadInt32(86352));
+                                DrawingDatabaseSaver.SaveAs(destDb, path, (DwgVersion)ResourceConstants.ReadInt32(86356));
                             }
                         }
                         catch (Teigha.Runtime.Exception ex){
                             // One known exception message gets its own report. Every other
                             // Teigha exception reports its own message, and in both cases the
                             // transaction rolls back.
-                            if(Galangal.AreEqual(InstanceHolder118.GetExceptionMessage(ex),StringTable.ReadInternedString(133931))){
+                            if(Galangal.AreEqual(ExceptionMessageReader.GetExceptionMessage(ex),StringTable.ReadInternedString(133931))){
                                 SlotHolder046.ReportError(StringTable.ReadInternedString(133954));
                             }else{
-                                SlotHolder046.ReportError(InstanceHolder118.GetExceptionMessage(ex));
+                                SlotHolder046.ReportError(ExceptionMessageReader.GetExceptionMessage(ex));
                             }
                             return;
                         }
@@ -117,34 +117,34 @@ namespace Singletons
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             var editor= SingletonHolder1052.GetEditor(document);
             Database mainDatabase= XenonBeacon.GetDatabase(document);
-            ObjectIdCollection objsToCloneIds= StaticHolder140.CreateObjectIdCollection();/*用于存储要另存的对象*/
-            using(LanlaZa.ApplicationServices.DocumentLock dLock= SingletonHolder02316.LockDocument(document)){
+            ObjectIdCollection objsToCloneIds= ObjectIdCollectionFactory.CreateObjectIdCollection();/*用于存储要另存的对象*/
+            using(LanlaZa.ApplicationServices.DocumentLock dLock= DocumentLocker.LockDocument(document)){
                 using(Transaction tr= SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(mainDatabase))){/*事务*/
                     BlockTable bt;
                     BlockTableRecord btr;
                     ObjectId tableId = InstanceHolder0532.GetBlockTableId(mainDatabase);
-                    bt = StaticHolder0154.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86360)) as BlockTable;/*块表*/
+                    bt = ObjectIdOpener.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86360)) as BlockTable;/*块表*/
                     tableId = InstanceHolder0493.GetBlockRecordId(bt, BlockTableRecord.ModelSpace);
-                    btr = StaticHolder0154.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86364)) as BlockTableRecord;/*块表记录*/
+                    btr = ObjectIdOpener.GetObject(ref tableId, (OpenMode)ResourceConstants.ReadInt32(86364)) as BlockTableRecord;/*块表记录*/
                     // Every entity in model space is gathered here, not a user selection.
                     System.Collections.Generic.IEnumerable<Teigha.DatabaseServices.ObjectId> result = btr.Cast<ObjectId>();
                     // The ids are copied into an array before the loop. The collection being
                     // iterated then no longer depends on the model space record while its entities
                     // are opened and changed. The same collection is later used for the clone.
-                    objsToCloneIds= InstanceHolder12315.CreateObjectIdCollection(result.ToArray());
+                    objsToCloneIds= ObjectIdArrayToCollectionConverter.CreateObjectIdCollection(result.ToArray());
                     foreach(ObjectId id in objsToCloneIds){
                         Entity ent= VaultHolder.GetObject(tr, id, (OpenMode)ResourceConstants.ReadInt32(86368)) as Entity;
                         double z = ResourceConstants.ReadDouble(86372);
                         if (ent is BlockReference) 
                         {
                             BlockReference blkRef = (BlockReference)ent;
-                            var position = SingletonHolder120.GetPosition(blkRef);
+                            var position = BlockPositionGetter.GetPosition(blkRef);
                             z = SingletonHolder51.GetZ(ref position);
                         }
                         else if (ent is Polyline)/*如果是多段线*/
                         {
                             Polyline pl = (Polyline)ent;
-                            z = SingletonHolder1189.GetElevation(pl);
+                            z = PolylineDisplayPropertyReader.GetElevation(pl);
                         }
                         else if (ent is DBPoint)/*如果是点对象*/
                         {
@@ -153,46 +153,46 @@ namespace Singletons
                             z = SingletonHolder51.GetZ(ref position);
                         }
                         //matrix计算
-                        StaticHolder0665.UpgradeOpen(ent);
+                        DbObjectModificationAccess.UpgradeOpen(ent);
                         // Same order as in ExportSelection: image is applied first, then normal,
                         // then base.
                         Matrix3d matrix = SentinelSixtyEight.Multiply(ref baseMatrix, normalMatrix);
                         Holder0334.TransformBy(ent, SentinelSixtyEight.Multiply(ref matrix, imageMatrix));
                         if(ent is Polyline){/*如果是多段线*/
                             Polyline pl= (Polyline)ent;
-                            Sentinel0612.SetElevation(pl, InstanceHolder1248.Scale(z, ResourceConstants.ReadInt32(86380)));
+                            PolylineDisplayPropertySetter.SetElevation(pl, InstanceHolder1248.Scale(z, ResourceConstants.ReadInt32(86380)));
                         }else if(ent is BlockReference){/*如果是块引用*/
                             BlockReference blkRef= (BlockReference)ent;
-                            var position = SingletonHolder120.GetPosition(blkRef);
+                            var position = BlockPositionGetter.GetPosition(blkRef);
                             var z1 = InstanceHolder0562.GetX(ref position);
-                            position = SingletonHolder120.GetPosition(blkRef);
-                            SingletonHolder13611.SetPosition(blkRef, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
+                            position = BlockPositionGetter.GetPosition(blkRef);
+                            BlockPositionSetter.SetPosition(blkRef, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
                         }else if(ent is DBPoint){/*如果是点对象*/
                             DBPoint dbPnt= ent as DBPoint;
                             var position = MapleVault.GetPosition(dbPnt);
                             var z1 = InstanceHolder0562.GetX(ref position);
                             position = MapleVault.GetPosition(dbPnt);
-                            SingletonHolder0672.SetPosition(dbPnt, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
+                            DbPointPositionSetter.SetPosition(dbPnt, new Point3d(z1, SingletonHolder1395.GetY(ref position), z));
                         }
                     }
                     // In this branch the edits to model space are only kept in the saved copy. The
                     // uncommitted transaction rolls them back in the open drawing.
                     if(saveCopy){/*如果开启对象拷贝并另存*/
-                        string path = SingletonHolder00616.GetSavePath(StringTable.ReadInternedString(133776), StringTable.ReadInternedString(133864));
+                        string path = SaveFilePathPrompter.GetSavePath(StringTable.ReadInternedString(133776), StringTable.ReadInternedString(133864));
                         try{
                             // With an empty path the method returns and the edits are discarded.
                             if (Galangal.AreEqual(path, "")) return;
-                            using (Database destDb = SingletonHolder02518.CreateDatabase(ResourceConstants.ReadInt32(86384)!=0, ResourceConstants.ReadInt32(86388)!=0)){/*新建数据库*/
-                                Sentinel0802.WblockCloneObjects(mainDatabase, destDb, objsToCloneIds, SingletonHolder0415.CreateIdMapping(), (DuplicateRecordCloning)ResourceConstants.ReadInt32(86392));
-                                SingletonHolder001.SaveAs(destDb, path, (DwgVersion)ResourceConstants.ReadInt32(86396));
+                            using (Database destDb = DrawingDatabaseFactory.CreateDatabase(ResourceConstants.ReadInt32(86384)!=0, ResourceConstants.ReadInt32(86388)!=0)){/*新建数据库*/
+                                ModelSpaceWblockCloner.WblockCloneObjects(mainDatabase, destDb, objsToCloneIds, SingletonHolder0415.CreateIdMapping(), (DuplicateRecordCloning)ResourceConstants.ReadInt32(86392));
+                                DrawingDatabaseSaver.SaveAs(destDb, path, (DwgVersion)ResourceConstants.ReadInt32(86396));
                             }
                         }
                         catch (Teigha.Runtime.Exception ex){
                             // Other exception messages are reported to the user as they are.
-                            if(Galangal.AreEqual(InstanceHolder118.GetExceptionMessage(ex),StringTable.ReadInternedString(133931))){
+                            if(Galangal.AreEqual(ExceptionMessageReader.GetExceptionMessage(ex),StringTable.ReadInternedString(133931))){
                                 SlotHolder046.ReportError(StringTable.ReadInternedString(133954));
                             }else{
-                                SlotHolder046.ReportError(InstanceHolder118.GetExceptionMessage(ex));
+                                SlotHolder046.ReportError(ExceptionMessageReader.GetExceptionMessage(ex));
                             }
                             return;
                         }

@@ -2,7 +2,7 @@ namespace Singletons
 {
     internal static class Cabinet
     {
-        // Forward Lambert conformal conic (one standard parallel, at the origin latitude), the counterpart of StaticHolder1145.Inverse: latitude and longitude in radians to grid x, y.
+        // Forward Lambert conformal conic (one standard parallel, at the origin latitude), the counterpart of LambertConicInverseProjector.Inverse: latitude and longitude in radians to grid x, y.
         internal static (double, double) Forward(double lat, double lon, double falseEasting, double falseNorthing, double a, double e, double lon0, double lat0)
         {
             double n = System.Math.Sin(lat0);

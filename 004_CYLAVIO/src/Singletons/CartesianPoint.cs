@@ -42,9 +42,9 @@ namespace Singletons
             double y = point.Y;
             double z = point.Z;
             CartesianPoint result = new CartesianPoint();
-            result.X = (scale) * (y * (SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(rz) - InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz)) + z * (SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz) + InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(rz)) + x * SingletonHolder243.Cos(ry) * SingletonHolder243.Cos(rz)) + dx;
-            result.Y = (scale) * (y * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz) + SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(rz)) + z * (InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(rz) - SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz)) - x * SingletonHolder243.Cos(ry) * InstanceHolder0257.Sin(rz)) + dy;
-            result.Z = (scale) * (-y * InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(ry) + z * SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(ry) - x * InstanceHolder0257.Sin(ry)) + dz;
+            result.X = (scale) * (y * (CosineCalculator.Cos(rx) * SineCalculator.Sin(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + z * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + SineCalculator.Sin(rx) * SineCalculator.Sin(rz)) + x * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz)) + dx;
+            result.Y = (scale) * (y * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz)) + z * (SineCalculator.Sin(rx) * CosineCalculator.Cos(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) - x * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz)) + dy;
+            result.Z = (scale) * (-y * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry) + z * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry) - x * SineCalculator.Sin(ry)) + dz;
             return result;
         }
         /// <summary>
@@ -76,9 +76,9 @@ namespace Singletons
                 // Each axis adds its own stored constant to this scale, so the three axes may be
                 // scaled differently.
                 scale = (trf.SC) / ResourceConstants.ReadDouble(0x2BC3C);
-                result.X = (scale + ResourceConstants.ReadDouble(0x2BC44)) * (y * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz) + SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(rz)) + z * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(rz) - SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz)) + x * SingletonHolder243.Cos(ry) * SingletonHolder243.Cos(rz)) + dx;
-                result.Y = (scale + ResourceConstants.ReadDouble(0x2BC4C)) * (y * (SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(rz) - InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz)) + z * (SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz) + InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(rz)) - x * SingletonHolder243.Cos(ry) * InstanceHolder0257.Sin(rz)) + dy;
-                result.Z = (scale + ResourceConstants.ReadDouble(0x2BC54)) * (-y * InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(ry) + z * SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(ry) + x * InstanceHolder0257.Sin(ry)) + dz;
+                result.X = (scale + ResourceConstants.ReadDouble(0x2BC44)) * (y * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + z * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + x * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz)) + dx;
+                result.Y = (scale + ResourceConstants.ReadDouble(0x2BC4C)) * (y * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) + z * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) - x * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz)) + dy;
+                result.Z = (scale + ResourceConstants.ReadDouble(0x2BC54)) * (-y * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry) + z * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry) + x * SineCalculator.Sin(ry)) + dz;
             }
             else
             {
@@ -93,11 +93,11 @@ namespace Singletons
                 // stays orthogonal, so if you edit the forward terms, you must edit these in step.
                 // Each axis also divides by its own constant plus scale. If that sum is zero,
                 // double arithmetic yields infinity or NaN rather than throwing an exception.
-                result.X = (shiftedX * SingletonHolder243.Cos(ry) * SingletonHolder243.Cos(rz) - shiftedY * SingletonHolder243.Cos(ry) * InstanceHolder0257.Sin(rz) + shiftedZ * InstanceHolder0257.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BC5C) + scale);
+                result.X = (shiftedX * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz) - shiftedY * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz) + shiftedZ * SineCalculator.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BC5C) + scale);
 
-                result.Y = (shiftedX * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz) + SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(rz)) + shiftedY * (SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(rz) - InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz)) - shiftedZ * InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC64) + scale);
+                result.Y = (shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + shiftedY * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) - shiftedZ * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC64) + scale);
 
-                result.Z = (shiftedX * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(rz) - SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz)) + shiftedY * (SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz) + InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(rz)) + shiftedZ * SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC6C) + scale);
+                result.Z = (shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + shiftedY * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) + shiftedZ * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC6C) + scale);
             }
             return result;
         }
@@ -126,9 +126,9 @@ namespace Singletons
             // This replaces the scale from the line above before it is ever read. It is the same
             // pattern as the forward branch of the bool overload.
             scale = sourceTrf.SC / ResourceConstants.ReadDouble(0x2BC84);
-            result.X = (scale + ResourceConstants.ReadDouble(0x2BC8C)) * (y * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz) + SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(rz)) + z * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(rz) - SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz)) + x * SingletonHolder243.Cos(ry) * SingletonHolder243.Cos(rz)) + dx;
-            result.Y = (scale + ResourceConstants.ReadDouble(0x2BC94)) * (y * (SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(rz) - InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz)) + z * (SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz) + InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(rz)) - x * SingletonHolder243.Cos(ry) * InstanceHolder0257.Sin(rz)) + dy;
-            result.Z = (scale + ResourceConstants.ReadDouble(0x2BC9C)) * (-y * InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(ry) + z * SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(ry) + x * InstanceHolder0257.Sin(ry)) + dz;
+            result.X = (scale + ResourceConstants.ReadDouble(0x2BC8C)) * (y * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + z * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + x * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz)) + dx;
+            result.Y = (scale + ResourceConstants.ReadDouble(0x2BC94)) * (y * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) + z * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) - x * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz)) + dy;
+            result.Z = (scale + ResourceConstants.ReadDouble(0x2BC9C)) * (-y * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry) + z * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry) + x * SineCalculator.Sin(ry)) + dz;
 
             // The forward result must be copied into x, y and z before the fields of result are
             // overwritten below. Otherwise the inverse stage would read values it has half
@@ -153,9 +153,9 @@ namespace Singletons
             double shiftedY = y - dy;
             double shiftedZ = z - dz;
 
-            result.X = ((shiftedX * SingletonHolder243.Cos(ry) * SingletonHolder243.Cos(rz) - shiftedY * SingletonHolder243.Cos(ry) * InstanceHolder0257.Sin(rz) + shiftedZ * InstanceHolder0257.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BCAC) + scale));
-            result.Y = ((shiftedX * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz) + SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(rz)) + shiftedY * (SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(rz) - InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz)) - shiftedZ * InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCB4) + scale));
-            result.Z = ((shiftedX * (InstanceHolder0257.Sin(rx) * InstanceHolder0257.Sin(rz) - SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * SingletonHolder243.Cos(rz)) + shiftedY * (SingletonHolder243.Cos(rx) * InstanceHolder0257.Sin(ry) * InstanceHolder0257.Sin(rz) + InstanceHolder0257.Sin(rx) * SingletonHolder243.Cos(rz)) + shiftedZ * SingletonHolder243.Cos(rx) * SingletonHolder243.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCBC) + scale));
+            result.X = ((shiftedX * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz) - shiftedY * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz) + shiftedZ * SineCalculator.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BCAC) + scale));
+            result.Y = ((shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + shiftedY * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) - shiftedZ * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCB4) + scale));
+            result.Z = ((shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + shiftedY * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) + shiftedZ * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCBC) + scale));
 
             return result;
         }

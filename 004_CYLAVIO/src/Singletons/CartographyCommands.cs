@@ -56,16 +56,16 @@ namespace Singletons
                     // symbol xdata under that name.
                     StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
 
-                    SelectionSet ss = SharedHolder035.SelectObjects(StringTable.ReadInternedString(34889));
+                    SelectionSet ss = UserSelectionSetPrompter.SelectObjects(StringTable.ReadInternedString(34889));
 
                     // The list starts empty, so a selection that yields no usable points ends up
                     // in the count check below rather than as null.
-                    List<topoPoint> sp_pts = SingletonHolder1312.CreatePointList();
+                    List<topoPoint> sp_pts = TopoPointListFactory.CreatePointList();
                     if (ss != null)
                     {
                         // A cancelled or empty selection returns at once, without a message and
                         // without finishing the command.
-                        sp_pts = Jasper3.ReadPoints(ss);
+                        sp_pts = SelectionTopoPointReader.ReadPoints(ss);
                     }
                     else return;
 
@@ -105,7 +105,7 @@ namespace Singletons
             }
             else
             {
-                CYLAVIO.Views.Cartography_Views.InsertSymbol_View window = SingletonHolder12212.CreateView();
+                CYLAVIO.Views.Cartography_Views.InsertSymbol_View window = InsertSymbolViewFactory.CreateView();
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }
@@ -133,9 +133,9 @@ namespace Singletons
             {
                 // A null id means nothing was picked. The command then returns quietly, without a
                 // dialog or a finish call.
-                ObjectId obj_id = InstanceHolder0672.GetSelectedId(ed);
-                if (Sentinel1114.AreEqual(obj_id, Holder0415.GetNullId())) return;
-                CYLAVIO.Views.Cartography_Views.ModifySymbol_view window = SelfHolder008.CreateView(obj_id);
+                ObjectId obj_id = PickedEntityIdReader.GetSelectedId(ed);
+                if (ObjectIdEqualityChecker.AreEqual(obj_id, NullObjectIdFactory.GetNullId())) return;
+                CYLAVIO.Views.Cartography_Views.ModifySymbol_view window = ModifySymbolViewFactory.CreateView(obj_id);
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }
@@ -179,12 +179,12 @@ namespace Singletons
                 // The app is registered again here because the arrow being edited may come from a
                 // drawing where it was never registered in this session.
                 StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_NA_XDataAppName);
-                ObjectId obj_id = InstanceHolder0672.GetSelectedId(ed);
-                if (Sentinel1114.AreEqual(obj_id, Holder0415.GetNullId())) return;
+                ObjectId obj_id = PickedEntityIdReader.GetSelectedId(ed);
+                if (ObjectIdEqualityChecker.AreEqual(obj_id, NullObjectIdFactory.GetNullId())) return;
                 // The stored scale, rotation and name are read from the picked arrow and passed to
                 // the dialog as text. The dialog opens with the arrow's current values, and obj_id
                 // tells it which entity to update.
-                CYLAVIO.Drawing.NorthArrowProp naProp = Holder1334.ReadProperties(obj_id);
+                CYLAVIO.Drawing.NorthArrowProp naProp = NorthArrowPropertiesReader.ReadProperties(obj_id);
                 string rotationTxt = naProp.rotation.ToString();
                 string scaleTxt = naProp.scale.ToString();
                 string name = naProp.name;
@@ -209,8 +209,8 @@ namespace Singletons
             {
                 // This runs before the scale-bar dialog is built, so anything it prepares is ready
                 // when the view is created.
-                Session2.Run();
-                CYLAVIO.Views.Cartography_Views.ScaleBarView window = SingletonHolder0049.CreateView();
+                ScaleBarSettingsPreparer.Run();
+                CYLAVIO.Views.Cartography_Views.ScaleBarView window = ScaleBarWindowCreator.CreateView();
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }
@@ -227,8 +227,8 @@ namespace Singletons
             }
             else
             {
-                ObjectId obj_id = InstanceHolder0672.GetSelectedId(ed);
-                if (Sentinel1114.AreEqual(obj_id, Holder0415.GetNullId())) return;
+                ObjectId obj_id = PickedEntityIdReader.GetSelectedId(ed);
+                if (ObjectIdEqualityChecker.AreEqual(obj_id, NullObjectIdFactory.GetNullId())) return;
                 // The scale-bar settings live in xdata under the scale-bar app name. The locals
                 // below hold fallback values for when that xdata is not used.
                 ResultBuffer xRec = XdataReader.Read(obj_id, CYLAVIO.Settings.XdataApps.carto_SB_XDataAppName);
@@ -243,26 +243,26 @@ namespace Singletons
                 double TEXT_ELEVATION = ResourceConstants.ReadDouble(213480);
                 double SUFFIX_BASE_ELEV = ResourceConstants.ReadDouble(213488);
 
-                if (StaticHolder019.IsSame(xRec, null))
+                if (ResultBufferInequalityChecker.IsSame(xRec, null))
                 {
                     // Each field is read from a fixed position in the xdata array. The positions
                     // must match the order in which the scale-bar writer stores them, or values
                     // land in the wrong field. A short array would throw here.
-                    TypedValue[] data = InstanceHolder00913.GetTypedValues(xRec);
+                    TypedValue[] data = ResultBufferArrayConverter.GetTypedValues(xRec);
                     TEXT_STYLE_NAME = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213496)]));
                     // Numeric fields are stored as text and parsed back. Text that is not a number
                     // makes the parse calls fail rather than fall back to the default.
-                    TICKER_INTERVAL = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213500)])));
-                    TICKER_UP_COUNT = SingletonHolder09618.ParseInt(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213504)])));
-                    TICKER_DOWN_COUNT = SingletonHolder09618.ParseInt(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213508)])));
+                    TICKER_INTERVAL = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213500)])));
+                    TICKER_UP_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213504)])));
+                    TICKER_DOWN_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213508)])));
                     USER_LABEL_RIGHT = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213512)]));
                     USER_LABEL_LEFT = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213516)]));
-                    SUFFIX_BASE_ELEV = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213520)])));
-                    TEXT_ELEVATION = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213524)])));
+                    SUFFIX_BASE_ELEV = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213520)])));
+                    TEXT_ELEVATION = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213524)])));
                 }
                 // The dialog gets obj_id so it edits the existing bar instead of inserting a new
                 // one. The stored flag after it selects that behaviour.
-                CYLAVIO.Views.Cartography_Views.ScaleBarView window = SingletonHolder393.CreateView(obj_id, ResourceConstants.ReadInt32(213528) != 0, TEXT_STYLE_NAME, TICKER_UP_COUNT, TICKER_DOWN_COUNT, TICKER_INTERVAL, USER_LABEL_LEFT, USER_LABEL_RIGHT, SUFFIX_BASE_ELEV, TEXT_ELEVATION);
+                CYLAVIO.Views.Cartography_Views.ScaleBarView window = ScaleBarViewFactory.CreateView(obj_id, ResourceConstants.ReadInt32(213528) != 0, TEXT_STYLE_NAME, TICKER_UP_COUNT, TICKER_DOWN_COUNT, TICKER_INTERVAL, USER_LABEL_LEFT, USER_LABEL_RIGHT, SUFFIX_BASE_ELEV, TEXT_ELEVATION);
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }
@@ -294,7 +294,7 @@ namespace Singletons
                 else
                 {
                     StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdata_CARTO_LEGEND);
-                    CYLAVIO.Views.Cartography_Views.LegendView window = Holder0774.CreateView();
+                    CYLAVIO.Views.Cartography_Views.LegendView window = EmptyLegendViewFactory.CreateView();
                     bool? result = SingletonHolder01611.ShowDialog(window);
                     CommandFinisher.Finish();
                 }
@@ -308,10 +308,10 @@ namespace Singletons
 
             // The legend is edited by picking it. An empty pick ends the command without a
             // message.
-            ObjectId obj_id = InstanceHolder0672.GetSelectedId(ed);
-            if (Sentinel1114.AreEqual(obj_id, Holder0415.GetNullId())) return;
+            ObjectId obj_id = PickedEntityIdReader.GetSelectedId(ed);
+            if (ObjectIdEqualityChecker.AreEqual(obj_id, NullObjectIdFactory.GetNullId())) return;
 
-            CYLAVIO.Views.Cartography_Views.LegendView window = SingletonHolder23.CreateView(obj_id);
+            CYLAVIO.Views.Cartography_Views.LegendView window = LegendViewFactory.CreateView(obj_id);
             bool? result = SingletonHolder01611.ShowDialog(window);
             CommandFinisher.Finish();
         }
@@ -337,11 +337,11 @@ namespace Singletons
                 return;
             }
 
-            PlotSettingsValidator oPsv = InstanceHolder91.GetValidator();
+            PlotSettingsValidator oPsv = PlotSettingsValidatorGetter.GetValidator();
 
             // The document is locked here because the atlas commands call this method from session
             // context. Without the lock, writes to the layouts would be refused.
-            DocumentLock lock1 = SingletonHolder02316.LockDocument(doc);
+            DocumentLock lock1 = DocumentLocker.LockDocument(doc);
 
             try
             {
@@ -350,22 +350,22 @@ namespace Singletons
                 Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
                 try
                 {
-                    DBDictionary oLayoutsDict = VaultHolder.GetObject(trans, StaticHolder1412.GetLayoutDictionaryId(db), (OpenMode)ResourceConstants.ReadInt32(213544)) as DBDictionary;
+                    DBDictionary oLayoutsDict = VaultHolder.GetObject(trans, LayoutDictionaryIdGetter.GetLayoutDictionaryId(db), (OpenMode)ResourceConstants.ReadInt32(213544)) as DBDictionary;
                     DbDictionaryEnumerator dictEnumer = DictionaryEnumeratorFactory.GetEnumerator2(oLayoutsDict);
                     try
                     {
-                        while (Holder0952.MoveNext2(dictEnumer))
+                        while (DbDictionaryEnumeratorMover.MoveNext2(dictEnumer))
                         {
-                            DBDictionaryEntry de = SingletonHolder08112.ReadEntry(dictEnumer);
-                            string layoutName = SingletonHolder02414.GetEntryId(ref de);
+                            DBDictionaryEntry de = DictionaryEnumeratorEntryReader.ReadEntry(dictEnumer);
+                            string layoutName = DictionaryEntryKeyGetter.GetEntryId(ref de);
                             // Layouts whose names do not match the stored pattern are left exactly
                             // as they are.
-                            if (SlotHolder045.IsMatch(layoutName, StringTable.ReadInternedString(24217)))
+                            if (StringDifferenceChecker.IsMatch(layoutName, StringTable.ReadInternedString(24217)))
                             {
-                                ObjectId idLayout = SharedHolder0762.GetLayoutId(layoutName);
+                                ObjectId idLayout = LayoutIdByNameFinder.GetLayoutId(layoutName);
                                 Layout layout = (Layout)VaultHolder.GetObject(trans, idLayout, (OpenMode)ResourceConstants.ReadInt32(213548));
 
-                                if (((int)SingletonHolder233.GetLayoutState(layout) == ResourceConstants.ReadInt32(213552) ? 1 : 0) == ResourceConstants.ReadInt32(213556))
+                                if (((int)LayoutPaperUnitsGetter.GetLayoutState(layout) == ResourceConstants.ReadInt32(213552) ? 1 : 0) == ResourceConstants.ReadInt32(213556))
                                 {
                                     try
                                     {
@@ -376,27 +376,27 @@ namespace Singletons
                                     }
                                     catch (Teigha.Runtime.Exception ex)
                                     {
-                                        Holder020.WriteMessage(ed, InstanceHolder118.GetExceptionMessage(ex));
+                                        Holder020.WriteMessage(ed, ExceptionMessageReader.GetExceptionMessage(ex));
                                     }
 
                                     // The layout's own block record is opened, so only entities
                                     // drawn on this layout are transformed. Model space is not
                                     // affected by this loop.
-                                    BlockTableRecord ms_blktr = (BlockTableRecord)VaultHolder.GetObject(trans, InstanceHolder0655.GetBlockTableRecordId(layout), (OpenMode)ResourceConstants.ReadInt32(213564));
-                                    BlockTableRecordEnumerator blkEnumer_ms = InstanceHolder332.GetEnumerator(ms_blktr);
+                                    BlockTableRecord ms_blktr = (BlockTableRecord)VaultHolder.GetObject(trans, LayoutBlockRecordIdReader.GetBlockTableRecordId(layout), (OpenMode)ResourceConstants.ReadInt32(213564));
+                                    BlockTableRecordEnumerator blkEnumer_ms = BlockRecordEntityEnumeratorGetter.GetEnumerator(ms_blktr);
 
                                     try
                                     {
-                                        while (InstanceHolder0689.MoveNext(blkEnumer_ms))
+                                        while (BlockRecordEnumeratorMover.MoveNext(blkEnumer_ms))
                                         {
-                                            ObjectId ms_id = Sentinel108.GetCurrent(blkEnumer_ms);
+                                            ObjectId ms_id = ObjectIdEnumeratorCurrentReader.GetCurrent(blkEnumer_ms);
                                             Entity ms_ent = (Entity)VaultHolder.GetObject(trans, ms_id, (OpenMode)ResourceConstants.ReadInt32(213568));
-                                            StaticHolder0665.Prepare(ms_ent);
+                                            DbObjectModificationAccess.Prepare(ms_ent);
                                             // Each entity is prepared and then transformed by one
                                             // matrix, built from a stored factor and the origin.
                                             // Every entity on the layout therefore gets the same
                                             // transformation about the same point.
-                                            Holder0334.TransformBy(ms_ent, SingletonHolder07613.CreateMatrix(ResourceConstants.ReadDouble(213572), SingletonHolder0415.GetOrigin()));
+                                            Holder0334.TransformBy(ms_ent, ScalingMatrixFactory.CreateMatrix(ResourceConstants.ReadDouble(213572), SingletonHolder0415.GetOrigin()));
                                         }
                                     }
                                     finally
@@ -432,7 +432,7 @@ namespace Singletons
 
             // The regen comes after the lock and transaction are released, so the display shows
             // the committed geometry.
-            SingletonHolder05018.Regen(ed);
+            DrawingRegenerator.Regen(ed);
             CommandFinisher.Finish();
         }
 
@@ -472,9 +472,9 @@ namespace Singletons
                     // Shared state is reset first, then the layouts are cleared, and only then are
                     // the sheet names read. This way the dialog lists sheets from the freshly
                     // cleared layouts.
-                    InstanceHolder0109.Reset();
+                    PolylineCutterResetter.Reset();
                     ClearPlotLayouts();
-                    List<string> sheetNames = InstanceHolder0723.ReadSheetNames();
+                    List<string> sheetNames = LayoutNameLister.ReadSheetNames();
                     CYLAVIO.Views.Cartography_Views.DDAtlas_View window = AtlasViewHolder.CreateView(sheetNames);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                     CommandFinisher.Finish();
@@ -488,7 +488,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "XATL_SP", null, CommandFlags.Modal, null, "https://help.vendor.example/cylavio/docs/spcadhelp/cartography/xatl/", "Import Raster Image")]
         public static void DeleteAtlas()
         {
-            Database db = SingletonHolder01115.GetDatabase();
+            Database db = WorkingDatabaseGetter.GetDatabase();
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
@@ -504,9 +504,9 @@ namespace Singletons
             {
                 // With no atlas files there is nothing to delete. The error is reported and the
                 // command returns without calling finish.
-                if (SingletonHolder06515.Count(file_list) > ResourceConstants.ReadInt32(213592))
+                if (FileListCounter.Count(file_list) > ResourceConstants.ReadInt32(213592))
                 {
-                    CYLAVIO.Views.Cartography_Views.DeleteAtlas_View window = Holder101.CreateView(file_list);
+                    CYLAVIO.Views.Cartography_Views.DeleteAtlas_View window = DeleteAtlasViewFactory.CreateView(file_list);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                 }
                 else
@@ -531,13 +531,13 @@ namespace Singletons
             }
             else
             {
-                InstanceHolder0109.Reset();
+                PolylineCutterResetter.Reset();
                 // When no sheet names exist, the error is shown and the atlas insert command runs
                 // next. The user is taken straight to creating the layouts the sheets depend on.
                 List<string> sheetNames = SheetDrawingHelper.GetSheetNames();
-                if (InstanceHolder05110.Count(sheetNames) > ResourceConstants.ReadInt32(213600))
+                if (GenericListCounter.Count(sheetNames) > ResourceConstants.ReadInt32(213600))
                 {
-                    CYLAVIO.Views.Cartography_Views.CreateDDAtlasSheets_View window = SingletonHolder0358.CreateView(sheetNames);
+                    CYLAVIO.Views.Cartography_Views.CreateDDAtlasSheets_View window = AtlasSheetsViewFactory.CreateView(sheetNames);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                 }
                 else
@@ -566,20 +566,20 @@ namespace Singletons
             {
                 // The order here is reset, clear layouts, register the align-atlas app, then read
                 // names. This matches InsertAtlas, so the dialog sees cleared layouts.
-                InstanceHolder0109.Reset();
+                PolylineCutterResetter.Reset();
 
                 ClearPlotLayouts();
 
                 StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
 
-                List<string> ctbFileNames = InstanceHolder0723.ReadSheetNames();
+                List<string> ctbFileNames = LayoutNameLister.ReadSheetNames();
                 List<string> sectionNames = CrossSectionDrawer.GetSectionNames();
 
                 // Without cross sections there is nothing to lay out. The user is sent to the
                 // import command to bring some in.
-                if (InstanceHolder05110.Count(sectionNames) > ResourceConstants.ReadInt32(213608))
+                if (GenericListCounter.Count(sectionNames) > ResourceConstants.ReadInt32(213608))
                 {
-                    CYLAVIO.Views.Cartography_Views.DdAlignView window = Sentinel0672.CreateView(ctbFileNames, sectionNames);
+                    CYLAVIO.Views.Cartography_Views.DdAlignView window = DdAlignViewFactory.CreateView(ctbFileNames, sectionNames);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                 }
                 else
@@ -604,16 +604,16 @@ namespace Singletons
             }
             else
             {
-                InstanceHolder0109.Reset();
+                PolylineCutterResetter.Reset();
 
                 // Each fallback runs the step before it. If there are no align sheets, data-driven
                 // layouts are offered, and that command in turn can lead to the import when no
                 // sections exist.
                 List<string> ctbFileNames = SheetAligner.GetAlignSheetNames();
 
-                if (InstanceHolder05110.Count(ctbFileNames) > ResourceConstants.ReadInt32(213616))
+                if (GenericListCounter.Count(ctbFileNames) > ResourceConstants.ReadInt32(213616))
                 {
-                    CYLAVIO.Views.Cartography_Views.CreateAlignAtlasSheets_View window = InstanceHolder02211.CreateView(ctbFileNames);
+                    CYLAVIO.Views.Cartography_Views.CreateAlignAtlasSheets_View window = AlignAtlasSheetsViewFactory.CreateView(ctbFileNames);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                 }
                 else
@@ -628,7 +628,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "CPDF_SP", null, CommandFlags.Modal, null, "https://help.vendor.example/cylavio/docs/spcadhelp/cartography/cpdf/", "Import Raster Image")]
         public static void CreateAtlasPdf()
         {
-            Database db = SingletonHolder01115.GetDatabase();
+            Database db = WorkingDatabaseGetter.GetDatabase();
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
@@ -641,7 +641,7 @@ namespace Singletons
                 // The file list is taken before the drawing is saved. The dialog works from that
                 // snapshot.
                 List<ValueTuple<string, bool>> file_list = SheetAligner.GetAtlasFiles();
-                DocumentLock lock1 = SingletonHolder02316.LockDocument(doc);
+                DocumentLock lock1 = DocumentLocker.LockDocument(doc);
                 try
                 {
                     try
@@ -649,12 +649,12 @@ namespace Singletons
                         // The drawing is saved under its current name before the PDF dialog opens,
                         // so the atlas is built from what is on disk. If the save fails, the error
                         // is logged and the command stops with no dialog.
-                        CedarAnchor.SaveAs(XenonBeacon.GetDatabase(doc), SingletonHolder02413.GetName(doc), ResourceConstants.ReadInt32(213624) != 0, (DwgVersion)ResourceConstants.ReadInt32(213628), SingletonHolder02717.GetSecurityParameters(XenonBeacon.GetDatabase(doc)));
+                        CedarAnchor.SaveAs(XenonBeacon.GetDatabase(doc), DocumentNameGetter.GetName(doc), ResourceConstants.ReadInt32(213624) != 0, (DwgVersion)ResourceConstants.ReadInt32(213628), DrawingSecurityParametersGetter.GetSecurityParameters(XenonBeacon.GetDatabase(doc)));
                     }
                     catch (Teigha.Runtime.Exception ex)
                     {
                         SlotHolder046.ReportError(StringTable.ReadInternedString(182066));
-                        SingletonHolder11220.LogException(SingletonHolder06815.FormatMessage(InstanceHolder118.GetExceptionMessage(ex)));
+                        DebugMessageLogger.LogException(SingletonHolder06815.FormatMessage(ExceptionMessageReader.GetExceptionMessage(ex)));
                         return;
                     }
                 }
@@ -666,7 +666,7 @@ namespace Singletons
                 }
 
                 // With no atlas files, an error is reported and no dialog is shown.
-                if (SingletonHolder06515.Count(file_list) > ResourceConstants.ReadInt32(213632))
+                if (FileListCounter.Count(file_list) > ResourceConstants.ReadInt32(213632))
                 {
                     CYLAVIO.Views.Cartography_Views.CreateAtlasPDF_View window = Offer.CreateView(file_list);
                     bool? result = SingletonHolder01611.ShowDialog(window);
@@ -693,43 +693,43 @@ namespace Singletons
             try
             {
                 LayoutManager layoutMgr = Zephyr.GetCurrent();
-                Layout layout = VaultHolder.GetObject(trans, InstanceHolder04310.GetLayoutId(layoutMgr, SharedHolder025.GetCurrentLayout(layoutMgr)), (OpenMode)ResourceConstants.ReadInt32(213636)) as Layout;
+                Layout layout = VaultHolder.GetObject(trans, LayoutManagerIdFinder.GetLayoutId(layoutMgr, CurrentLayoutNameGetter.GetCurrentLayout(layoutMgr)), (OpenMode)ResourceConstants.ReadInt32(213636)) as Layout;
 
-                PlotInfo plotInfo = SingletonHolder1344.Create();
-                SingletonHolder12416.SetLayout(plotInfo, Holder0294.GetObjectId(layout));
+                PlotInfo plotInfo = PlotInfoFactory.Create();
+                PlotInfoLayoutSetter.SetLayout(plotInfo, DbObjectIdReader.GetObjectId(layout));
 
                 // The new settings are created with the layout's model-or-paper flag and then
                 // filled from the layout. The overrides below apply only to this plot, not to the
                 // stored layout.
-                PlotSettings plotSettings = SingletonHolder12211.Create(StaticHolder1075.IsModelType(layout));
-                Upland3.CopyFrom(plotSettings, layout);
+                PlotSettings plotSettings = PlotSettingsFactory.Create(ModelLayoutChecker.IsModelType(layout));
+                PlotSettingsLayoutCopier.CopyFrom(plotSettings, layout);
 
-                PlotSettingsValidator oPsv = InstanceHolder91.GetValidator();
-                StateHolder39.SetPlotType(oPsv, plotSettings, (PlotType)ResourceConstants.ReadInt32(213640));
-                SharedHolder086.SetUseStandardScale(oPsv, plotSettings, ResourceConstants.ReadInt32(213644) != 0);
-                InstanceHolder864.SetStdScaleType(oPsv, plotSettings, (StdScaleType)ResourceConstants.ReadInt32(213648));
+                PlotSettingsValidator oPsv = PlotSettingsValidatorGetter.GetValidator();
+                PlotTypeSetter.SetPlotType(oPsv, plotSettings, (PlotType)ResourceConstants.ReadInt32(213640));
+                PlotStandardScaleSetter.SetUseStandardScale(oPsv, plotSettings, ResourceConstants.ReadInt32(213644) != 0);
+                PlotStdScaleTypeSetter.SetStdScaleType(oPsv, plotSettings, (StdScaleType)ResourceConstants.ReadInt32(213648));
 
                 Extents2d plotArea = default(Extents2d);
                 // The plot window is fixed by four stored coordinates. It does not come from the
                 // layout's own extents.
-                InstanceHolder0925.Initialize(ref plotArea, ResourceConstants.ReadDouble(213652), ResourceConstants.ReadDouble(213660), ResourceConstants.ReadDouble(213668), ResourceConstants.ReadDouble(213676));
-                Holder0094.SetPlotWindowArea(oPsv, plotSettings, plotArea);
+                Extents2dInitializer.Initialize(ref plotArea, ResourceConstants.ReadDouble(213652), ResourceConstants.ReadDouble(213660), ResourceConstants.ReadDouble(213668), ResourceConstants.ReadDouble(213676));
+                PlotWindowAreaSetter.SetPlotWindowArea(oPsv, plotSettings, plotArea);
                 PlotCentering.SetPlotCentered(oPsv, plotSettings, ResourceConstants.ReadInt32(213684) != 0);
                 Compass.SetPlotConfigurationName(oPsv, plotSettings, StringTable.ReadInternedString(125924), StringTable.ReadInternedString(182204));
 
                 // The overrides must be set on plotInfo before validation. The validator checks
                 // the device and media against these settings.
-                Sentinel0352.SetOverrideSettings(plotInfo, plotSettings);
+                PlotInfoOverrideSetter.SetOverrideSettings(plotInfo, plotSettings);
 
-                PlotInfoValidator plotInfoValidator = SingletonHolder02614.Create();
-                InstanceHolder139.SetMatchingPolicy(plotInfoValidator, (MatchingPolicy)ResourceConstants.ReadInt32(213688));
-                MarkerType042.Validate(plotInfoValidator, plotInfo);
+                PlotInfoValidator plotInfoValidator = PlotInfoValidatorFactory.Create();
+                PlotMediaMatchingPolicySetter.SetMatchingPolicy(plotInfoValidator, (MatchingPolicy)ResourceConstants.ReadInt32(213688));
+                PlotInfoValidationRunner.Validate(plotInfoValidator, plotInfo);
 
                 // Plotting goes ahead only when the process plot state equals a stored value. In
                 // any other state the method returns and nothing is plotted.
-                if ((int)Singleton35.GetProcessPlotState() == ResourceConstants.ReadInt32(213692))
+                if ((int)PlotProcessStateGetter.GetProcessPlotState() == ResourceConstants.ReadInt32(213692))
                 {
-                    PlotEngine plotEngine = InstanceHolder1249.CreatePublishEngine();
+                    PlotEngine plotEngine = PlotPublishEngineFactory.CreatePublishEngine();
                     try
                     {
                         PlotProgressDialog progress = Plume.Create(ResourceConstants.ReadInt32(213696) != 0, ResourceConstants.ReadInt32(213700), ResourceConstants.ReadInt32(213704) != 0);
@@ -741,45 +741,45 @@ namespace Singletons
                             DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213720), StringTable.ReadInternedString(182334));
                             DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213724), StringTable.ReadInternedString(182371));
 
-                            InstanceHolder093.SetLowerPlotProgressRange(progress, ResourceConstants.ReadInt32(213728));
-                            Sentinel1247.SetUpperPlotProgressRange(progress, ResourceConstants.ReadInt32(213732));
-                            SingletonHolder00418.SetPlotProgressPos(progress, ResourceConstants.ReadInt32(213736));
+                            PlotProgressRangeSetter.SetLowerPlotProgressRange(progress, ResourceConstants.ReadInt32(213728));
+                            PlotUpperProgressRangeSetter.SetUpperPlotProgressRange(progress, ResourceConstants.ReadInt32(213732));
+                            PlotProgressPositionSetter.SetPlotProgressPos(progress, ResourceConstants.ReadInt32(213736));
 
-                            MarkerType096.OnBeginPlot(progress);
-                            InstanceHolder0494.SetIsVisible(progress, ResourceConstants.ReadInt32(213740) != 0);
+                            PlotBeginNotifier.OnBeginPlot(progress);
+                            PlotProgressVisibilitySetter.SetIsVisible(progress, ResourceConstants.ReadInt32(213740) != 0);
                             // The engine calls must nest exactly. BeginPlot comes first, then
                             // BeginDocument, then BeginPage, then graphics generation, and they
                             // close in reverse order with EndPage, EndDocument and EndPlot.
                             // Skipping or reordering a pair leaves the engine in a broken state.
-                            InstanceHolder13212.BeginPlot(plotEngine, progress, null);
+                            PlotEnginePlotStarter.BeginPlot(plotEngine, progress, null);
 
-                            InstanceHolder116.BeginDocument(plotEngine, plotInfo, SingletonHolder02413.GetName(doc), null, ResourceConstants.ReadInt32(213744), ResourceConstants.ReadInt32(213748) != 0, StringTable.ReadInternedString(182400));
+                            PlotEngineDocumentStarter.BeginDocument(plotEngine, plotInfo, DocumentNameGetter.GetName(doc), null, ResourceConstants.ReadInt32(213744), ResourceConstants.ReadInt32(213748) != 0, StringTable.ReadInternedString(182400));
 
                             // The sheet message is built from the document name, a separator and
                             // the layout name, and is set before the sheet begins.
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213752), SingletonHolder08317.Concat(StringTable.ReadInternedString(182419), SingletonHolder02413.GetName(doc), StringTable.ReadInternedString(100471), SingletonHolder08318.GetLayoutName(layout)));
+                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213752), FourPartConcatenator.Concat(StringTable.ReadInternedString(182419), DocumentNameGetter.GetName(doc), StringTable.ReadInternedString(100471), LayoutNameReader.GetLayoutName(layout)));
 
                             Sage.OnBeginSheet(progress);
-                            InstanceHolder352.SetLowerSheetProgressRange(progress, ResourceConstants.ReadInt32(213756));
-                            SelfHolder017.SetUpperSheetProgressRange(progress, ResourceConstants.ReadInt32(213760));
-                            SingletonHolder0972.SetSheetProgressPos(progress, ResourceConstants.ReadInt32(213764));
+                            PlotSheetLowerRangeSetter.SetLowerSheetProgressRange(progress, ResourceConstants.ReadInt32(213756));
+                            PlotSheetUpperRangeSetter.SetUpperSheetProgressRange(progress, ResourceConstants.ReadInt32(213760));
+                            SheetProgressPositionSetter.SetSheetProgressPos(progress, ResourceConstants.ReadInt32(213764));
 
-                            PlotPageInfo pageInfo = InstanceHolder212.Create();
+                            PlotPageInfo pageInfo = PlotPageInfoFactory.Create();
                             // Only one page is produced. The flag passed here tells the engine
                             // whether this page is the last one.
                             Vista.BeginPage(plotEngine, pageInfo, plotInfo, ResourceConstants.ReadInt32(213768) != 0, null);
-                            SingletonHolder1205.BeginGenerateGraphics(plotEngine, null);
-                            Opal3.EndGenerateGraphics(plotEngine, null);
-                            SingletonHolder0489.EndPage(plotEngine, null);
+                            PlotGraphicsStarter.BeginGenerateGraphics(plotEngine, null);
+                            PlotEngineGraphicsFinisher.EndGenerateGraphics(plotEngine, null);
+                            PlotPageEnder.EndPage(plotEngine, null);
 
-                            SingletonHolder0972.SetSheetProgressPos(progress, ResourceConstants.ReadInt32(213772));
-                            InstanceHolder11810.OnEndSheet(progress);
+                            SheetProgressPositionSetter.SetSheetProgressPos(progress, ResourceConstants.ReadInt32(213772));
+                            PlotSheetEndNotifier.OnEndSheet(progress);
 
-                            SentinelHolder002.EndDocument(plotEngine, null);
+                            PlotEngineDocumentFinisher.EndDocument(plotEngine, null);
 
-                            SingletonHolder00418.SetPlotProgressPos(progress, ResourceConstants.ReadInt32(213776));
-                            Sentinel0972.OnEndPlot(progress);
-                            SelfHolder016.EndPlot(plotEngine, null);
+                            PlotProgressPositionSetter.SetPlotProgressPos(progress, ResourceConstants.ReadInt32(213776));
+                            PlotEndNotifier.OnEndPlot(progress);
+                            PlotEnginePlotFinisher.EndPlot(plotEngine, null);
                         }
                         finally
                         {
@@ -823,15 +823,15 @@ namespace Singletons
                 bool hasProjection = ResourceConstants.ReadInt32(213808) != 0;
                 // The projection is read from a named dictionary entry in the drawing. When the
                 // entry is absent, the callout dialog opens without projection data.
-                ResultBuffer projData = Holder0685.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                if (Sentinel1132.IsNull(projData, null))
+                ResultBuffer projData = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+                if (ResultBufferIdentityComparer.IsNull(projData, null))
                 {
                     hasProjection = ResourceConstants.ReadInt32(213812) != 0;
                 }
 
                 if (hasProjection)
                 {
-                    TypedValue[] data = InstanceHolder00913.GetTypedValues(projData);
+                    TypedValue[] data = ResultBufferArrayConverter.GetTypedValues(projData);
                     // Only the first token of the projection text is kept as the projection name.
                     // If the stored text is missing the separator, the whole string is used.
                     string projText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213816)]));
@@ -857,24 +857,24 @@ namespace Singletons
                         parts = StringSplitter.Split(factorText, factorSeparators);
                         // The factor is the token after splitting and is parsed as a double. A
                         // non-numeric value makes the parse fail and stops the command.
-                        double unitFactor = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(213876)]));
+                        double unitFactor = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(213876)]));
 
-                        SingletonHolder1217.Initialize(ref unit, unitName, unitFactor);
+                        DrawingUnitInitializer.Initialize(ref unit, unitName, unitFactor);
                     }
                     else
                     {
-                        SingletonHolder1217.Initialize(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(213880));
+                        DrawingUnitInitializer.Initialize(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(213880));
                     }
 
                     Projection projection = BlockExporter.ParseProjection(projName);
-                    CYLAVIO.Views.Cartography_Views.CallOut_View window = StaticHolder0964.CreateView(hasProjection, projection, unit);
+                    CYLAVIO.Views.Cartography_Views.CallOut_View window = CallOutViewFactory.CreateView(hasProjection, projection, unit);
                     // The projection branch opens its dialog through a different helper from the
                     // other branch.
                     bool? result = WrenToken.ShowDialog(window);
                 }
                 else
                 {
-                    CYLAVIO.Views.Cartography_Views.CallOut_View window = SharedHolder125.CreateView(hasProjection);
+                    CYLAVIO.Views.Cartography_Views.CallOut_View window = CallOutWindowCreator.CreateView(hasProjection);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                 }
                 CommandFinisher.Finish();
@@ -896,7 +896,7 @@ namespace Singletons
             {
                 // Labelling polylines needs only the licence. Everything else is handled inside
                 // the dialog.
-                CYLAVIO.Views.Cartography_Views.LabelSegments_View window = Holder0912.CreateView();
+                CYLAVIO.Views.Cartography_Views.LabelSegments_View window = LabelSegmentsViewFactory.CreateView();
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }

@@ -27,7 +27,7 @@ namespace Singletons
             if (model.ReplaceExisting)
                 RemoveLabelsMatching(model.Name);
 
-            ObjectIdCollection faceIds = Holder1065.GetFaceIds(model.SourceLayer.Name);
+            ObjectIdCollection faceIds = TinFaceIdCollector.GetFaceIds(model.SourceLayer.Name);
             double interval = model.Interval;
             var triangles = new List<Triangle2>();
             var vertices = new Point3dCollection();
@@ -93,7 +93,7 @@ namespace Singletons
             meter.SetLimit(triangles.Count);
 
             // Distinct vertices, sorted by X and then by Y
-            Point3dCollection uniqueVertices = SingletonHolder12822.RemoveDuplicates(vertices,
+            Point3dCollection uniqueVertices = PointDuplicateRemover.RemoveDuplicates(vertices,
                 new Tolerance(ResourceConstants.ReadDouble(80420), ResourceConstants.ReadDouble(80428)));
             var vertexArray = new Point3d[uniqueVertices.Count];
             uniqueVertices.CopyTo(vertexArray, ResourceConstants.ReadInt32(80436));
@@ -111,27 +111,27 @@ namespace Singletons
             {
                 if (model.UseRange)
                 {
-                    Glacier3.CreateLayer(acCurDb, model.MajorLayerName, ResourceConstants.ReadInt32(80440) != 0, model.MajorLayerColor);
-                    Glacier3.CreateLayer(acCurDb, model.MinorLayerName, ResourceConstants.ReadInt32(80444) != 0, model.MinorLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.MajorLayerName, ResourceConstants.ReadInt32(80440) != 0, model.MajorLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.MinorLayerName, ResourceConstants.ReadInt32(80444) != 0, model.MinorLayerColor);
                 }
                 else if (model.UseSingleLevel)
                 {
                     // The layer name is written back to the model, so the later branches and the
                     // polyline creation use this generated name.
                     model.ContourLayerName = SingletonHolder06815.FormatMessage(model.Name) + StringTable.ReadInternedString(29131) + model.Elevation.ToString();
-                    Glacier3.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80448) != 0, model.ContourLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80448) != 0, model.ContourLayerColor);
                 }
             }
             if (model.UseSingleLayer)
             {
                 if (model.UseRange)
                 {
-                    Glacier3.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80452) != 0, model.ContourLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80452) != 0, model.ContourLayerColor);
                 }
                 else
                 {
                     model.ContourLayerName = SingletonHolder06815.FormatMessage(model.Name) + StringTable.ReadInternedString(29131) + model.Elevation.ToString();
-                    Glacier3.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80456) != 0, model.ContourLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80456) != 0, model.ContourLayerColor);
                 }
             }
             // Levels are aligned steps between the minimum and maximum elevation, spaced by
@@ -148,16 +148,16 @@ namespace Singletons
                     // With elevation colours, the range list is rebuilt with a different last
                     // argument, replacing the one from the range step above.
                     levels = BuildAlignedSteps(model.MinElevation, model.MaxElevation, interval, ResourceConstants.ReadDouble(80468));
-                    Glacier3.CreateLayer(acCurDb, model.ColorLayerName, ResourceConstants.ReadInt32(80476) != 0, model.ColorLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.ColorLayerName, ResourceConstants.ReadInt32(80476) != 0, model.ColorLayerColor);
                 }
                 else
                 {
                     model.ContourLayerName = SingletonHolder06815.FormatMessage(model.Name) + StringTable.ReadInternedString(29131) + model.Elevation.ToString();
-                    Glacier3.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80480) != 0, model.ContourLayerColor);
+                    ColoredLayerCreator.CreateLayer(acCurDb, model.ContourLayerName, ResourceConstants.ReadInt32(80480) != 0, model.ContourLayerColor);
                 }
             }
             if (model.AddLabels)
-                Glacier3.CreateLayer(acCurDb, model.LabelLayerName, ResourceConstants.ReadInt32(80484) != 0, model.LabelLayerColor);
+                ColoredLayerCreator.CreateLayer(acCurDb, model.LabelLayerName, ResourceConstants.ReadInt32(80484) != 0, model.LabelLayerColor);
 
             // Lowers the vertices that lie exactly on a contour level
             foreach (double level in levels)
@@ -184,9 +184,9 @@ namespace Singletons
 
                 done += ResourceConstants.ReadInt32(80512);
                 double percent = (double)done / (double)total * ResourceConstants.ReadDouble(80516);
-                Sentinel710.UpdateProgress(message, percent);
-                InstanceHolder10714.Refresh();
-                Holder0775.DoEvents();
+                StatusBarProgressReporter.UpdateProgress(message, percent);
+                PendingUiEventsProcessor.Refresh();
+                WinFormsEventPump.DoEvents();
             }
             meter.Stop();
 
@@ -220,9 +220,9 @@ namespace Singletons
 
                 done += ResourceConstants.ReadInt32(80528);
                 double percent = (double)done / (double)total * ResourceConstants.ReadDouble(80532);
-                Sentinel710.UpdateProgress(message, percent);
-                InstanceHolder10714.Refresh();
-                Holder0775.DoEvents();
+                StatusBarProgressReporter.UpdateProgress(message, percent);
+                PendingUiEventsProcessor.Refresh();
+                WinFormsEventPump.DoEvents();
             }
             meter.Stop();
 
@@ -241,9 +241,9 @@ namespace Singletons
 
                 done += ResourceConstants.ReadInt32(80544);
                 double percent = (double)done / (double)total * ResourceConstants.ReadDouble(80548);
-                Sentinel710.UpdateProgress(message, percent);
-                InstanceHolder10714.Refresh();
-                Holder0775.DoEvents();
+                StatusBarProgressReporter.UpdateProgress(message, percent);
+                PendingUiEventsProcessor.Refresh();
+                WinFormsEventPump.DoEvents();
             }
             meter.Stop();
 
@@ -421,7 +421,7 @@ namespace Singletons
 
                 done += ResourceConstants.ReadInt32(80748);
                 double percent = (double)done / (double)total * ResourceConstants.ReadDouble(80752);
-                Sentinel710.UpdateProgress(message, percent);
+                StatusBarProgressReporter.UpdateProgress(message, percent);
                 meter.MeterProgress();
             }
             meter.Stop();

@@ -26,18 +26,18 @@ namespace Singletons
             (Teigha.Geometry.Point3d, Teigha.Geometry.Point3d)[] edges;
             System.Collections.Generic.List<Teigha.Geometry.Point3d> crossings;
 
-            Teigha.Geometry.Point3d vertex = Sentinel983.Invoke(face);
+            Teigha.Geometry.Point3d vertex = TriFaceFirstVertexReader.Invoke(face);
             // A vertex within tolerance of the level is shifted off it in Z before use. Later
             // edges then see a strict crossing instead of a touch, so a vertex on the contour does
             // not give two equal crossings from the two edges that share it.
             if (!(System.Math.Abs(vertex.Z - level) < ResourceConstants.ReadDouble(82248))) { p1 = vertex; }
             else { p1 = new Teigha.Geometry.Point3d(vertex.X, vertex.Y, vertex.Z + ResourceConstants.ReadDouble(82256)); }
             
-            vertex = Sentinel272.Invoke(face);
+            vertex = TriFaceSecondVertexReader.Invoke(face);
             if (!(System.Math.Abs(vertex.Z - level) < ResourceConstants.ReadDouble(82264))) { p2 = vertex; }
             else { p2 = new Teigha.Geometry.Point3d(vertex.X, vertex.Y, vertex.Z + ResourceConstants.ReadDouble(82272)); }
             
-            vertex = InstanceHolder09911.Invoke(face);
+            vertex = TriFaceThirdVertexReader.Invoke(face);
             if (!(System.Math.Abs(vertex.Z - level) < ResourceConstants.ReadDouble(82280))) { p3 = vertex; }
             else { p3 = new Teigha.Geometry.Point3d(vertex.X, vertex.Y, vertex.Z + ResourceConstants.ReadDouble(82288)); }
             
@@ -70,7 +70,7 @@ namespace Singletons
             // A segment is produced only when the crossing count equals the configured value. Any
             // other count yields an empty list.
             if (crossings.Count == ResourceConstants.ReadInt32(82352))
-                segments.Add(Sentinel0763.Invoke(crossings[ResourceConstants.ReadInt32(82356)], crossings[ResourceConstants.ReadInt32(82360)]));
+                segments.Add(ContourSegmentFactory.Invoke(crossings[ResourceConstants.ReadInt32(82356)], crossings[ResourceConstants.ReadInt32(82360)]));
             return segments;
         }
         
@@ -81,9 +81,9 @@ namespace Singletons
         public static CYLAVIO.Helpers.ContSegment BuildContourSegment(CYLAVIO.Models.Topography.TriFace face, double level) {
             System.Collections.Generic.List<Teigha.Geometry.Point3d> points = new System.Collections.Generic.List<Teigha.Geometry.Point3d>();
             (Teigha.Geometry.Point3d, Teigha.Geometry.Point3d)[] edges = new (Teigha.Geometry.Point3d, Teigha.Geometry.Point3d)[ResourceConstants.ReadInt32(82380)];
-            edges[ResourceConstants.ReadInt32(82384)] = (Sentinel983.Invoke(face), Sentinel272.Invoke(face));
-            edges[ResourceConstants.ReadInt32(82388)] = (Sentinel272.Invoke(face), InstanceHolder09911.Invoke(face));
-            edges[ResourceConstants.ReadInt32(82392)] = (InstanceHolder09911.Invoke(face), Sentinel983.Invoke(face));
+            edges[ResourceConstants.ReadInt32(82384)] = (TriFaceFirstVertexReader.Invoke(face), TriFaceSecondVertexReader.Invoke(face));
+            edges[ResourceConstants.ReadInt32(82388)] = (TriFaceSecondVertexReader.Invoke(face), TriFaceThirdVertexReader.Invoke(face));
+            edges[ResourceConstants.ReadInt32(82392)] = (TriFaceThirdVertexReader.Invoke(face), TriFaceFirstVertexReader.Invoke(face));
             for (int index = ResourceConstants.ReadInt32(82396); index < edges.Length; index += ResourceConstants.ReadInt32(82488))
             {
                 (Teigha.Geometry.Point3d, Teigha.Geometry.Point3d) edge = edges[index];
@@ -103,7 +103,7 @@ namespace Singletons
                     points.Add(new Teigha.Geometry.Point3d(x, y, level));
                 }
             }
-            if (points.Count == ResourceConstants.ReadInt32(82492)) return Sentinel0763.Invoke(points[ResourceConstants.ReadInt32(82496)], points[ResourceConstants.ReadInt32(82500)]);
+            if (points.Count == ResourceConstants.ReadInt32(82492)) return ContourSegmentFactory.Invoke(points[ResourceConstants.ReadInt32(82496)], points[ResourceConstants.ReadInt32(82500)]);
             else return null;
         }
     }

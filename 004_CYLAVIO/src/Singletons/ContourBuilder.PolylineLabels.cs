@@ -22,12 +22,12 @@ namespace Singletons
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Database database = XenonBeacon.GetDatabase(document);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
-            List<DBText> texts = InstanceHolder944.CreateTextList();
-            List<LabelAnchor> anchors = InstanceHolder0828.CreateAnchorList();
+            List<DBText> texts = DbTextListFactory.CreateTextList();
+            List<LabelAnchor> anchors = LabelAnchorListFactory.CreateAnchorList();
             // The spacing comes from the polyline's total length divided by a fixed count, so
             // labels spread evenly however long the line is. Any interval the caller passes in is
             // replaced here.
-            interval = Sentinel0973.GetLength(polyline) / ResourceConstants.ReadDouble(81120);
+            interval = PolylineLengthMeasurer.GetLength(polyline) / ResourceConstants.ReadDouble(81120);
             // lastVertex is the vertex count reduced by a constant. It is used as the index of the
             // final vertex in the end-of-line check and as the loop bound below.
             int lastVertex = InstanceHolder035.GetVertexCount(polyline) - ResourceConstants.ReadInt32(81128);
@@ -49,37 +49,37 @@ namespace Singletons
             }
             // Only a polyline longer than the interval gets labels at distances. Otherwise a
             // single label goes at a point partway along the line.
-            if (Sentinel0973.GetLength(polyline) > interval)
+            if (PolylineLengthMeasurer.GetLength(polyline) > interval)
             {
-                int labelCount = Sentinel0642.ToInt32(Juniper5.Floor(Sentinel0973.GetLength(polyline) / interval));
-                LabelAnchor startAnchor = InstanceHolder00713.CreateAnchor(SharedHolder1072.GetPointAtDistance(polyline, ResourceConstants.ReadDouble(81132)));
+                int labelCount = DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(PolylineLengthMeasurer.GetLength(polyline) / interval));
+                LabelAnchor startAnchor = LabelAnchorFactory.CreateAnchor(SharedHolder1072.GetPointAtDistance(polyline, ResourceConstants.ReadDouble(81132)));
                 SentinelOneHundredSix.SetDistance(startAnchor, ResourceConstants.ReadDouble(81140));
                 LabelAnchor firstLabel = startAnchor;
-                double startValue = SingletonHolder1189.GetStartValue(polyline);
+                double startValue = PolylineDisplayPropertyReader.GetStartValue(polyline);
                 // The label text is the polyline's start value formatted to the requested number
                 // of decimals.
-                SharedHolder076.SetText(firstLabel, Ledger4.FormatValue(ref startValue, InstanceHolder06410.Format(StringTable.ReadInternedString(29429), decimals)));
-                Banner3.Add(anchors, startAnchor);
+                LabelAnchorTextSetter.SetText(firstLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
+                LabelAnchorListAdder.Add(anchors, startAnchor);
                 for (int labelIndex = 1; labelIndex <= labelCount; labelIndex++)
                 {
-                    double distance = Math.Min(interval * labelIndex, Sentinel0973.GetLength(polyline));
+                    double distance = Math.Min(interval * labelIndex, PolylineLengthMeasurer.GetLength(polyline));
                     Point3d intervalPoint = SharedHolder1072.GetPointAtDistance(polyline, distance);
-                    LabelAnchor intervalAnchor = InstanceHolder00713.CreateAnchor(intervalPoint);
+                    LabelAnchor intervalAnchor = LabelAnchorFactory.CreateAnchor(intervalPoint);
                     SentinelOneHundredSix.SetDistance(intervalAnchor, distance);
                     LabelAnchor secondLabel = intervalAnchor;
-                    startValue = SingletonHolder1189.GetStartValue(polyline);
-                    SharedHolder076.SetText(secondLabel, Ledger4.FormatValue(ref startValue, InstanceHolder06410.Format(StringTable.ReadInternedString(29429), decimals)));
-                    Banner3.Add(anchors, intervalAnchor);
+                    startValue = PolylineDisplayPropertyReader.GetStartValue(polyline);
+                    LabelAnchorTextSetter.SetText(secondLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
+                    LabelAnchorListAdder.Add(anchors, intervalAnchor);
                 }
                 foreach (LabelAnchor anchor in anchors)
                 {
                     // An anchor on the first vertex takes its angle from the segment running
                     // toward the next vertex.
-                    if (SingletonHolder0792.PointsEqual(SelfHolder077.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81148))))
+                    if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81148))))
                     {
-                        using (Line firstSegment = NookToken.CreateLine(SelfHolder077.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81152))))
+                        using (Line firstSegment = NookToken.CreateLine(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81152))))
                         {
-                            double angle = InstanceHolder00915.GetAngleDegrees(firstSegment);
+                            double angle = LineAngleReader.GetAngleDegrees(firstSegment);
                             // Every branch applies the same range test and remapping formula, so
                             // all labels follow one orientation rule whichever segment supplies
                             // the angle.
@@ -90,14 +90,14 @@ namespace Singletons
                             StraitMarker.SetRotation(anchor, angle);
                         }
                     }
-                    else if (SingletonHolder0792.PointsEqual(SelfHolder077.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, lastVertex)))
+                    else if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, lastVertex)))
                     {
                         // At the last vertex, the segment is drawn from the previous vertex to the
                         // anchor. This keeps the direction consistent with the polyline's vertex
                         // order.
-                        using (Line lastSegment = NookToken.CreateLine(SingletonHolder1197.GetVertexPoint(polyline, lastVertex - ResourceConstants.ReadInt32(81192)), SelfHolder077.GetPosition(anchor)))
+                        using (Line lastSegment = NookToken.CreateLine(SingletonHolder1197.GetVertexPoint(polyline, lastVertex - ResourceConstants.ReadInt32(81192)), LabelAnchorPointReader.GetPosition(anchor)))
                         {
-                            double lastAngle = InstanceHolder00915.GetAngleDegrees(lastSegment);
+                            double lastAngle = LineAngleReader.GetAngleDegrees(lastSegment);
                             if (lastAngle > ResourceConstants.ReadDouble(81196) ? lastAngle < ResourceConstants.ReadDouble(81204) : ResourceConstants.ReadInt32(81212) != 0)
                             {
                                 lastAngle = ResourceConstants.ReadDouble(81216) - (ResourceConstants.ReadDouble(81224) - lastAngle);
@@ -112,11 +112,11 @@ namespace Singletons
                         bool onVertex = ResourceConstants.ReadInt32(81232) != 0;
                         for (int vertexIndex = ResourceConstants.ReadInt32(81236); vertexIndex < lastVertex; vertexIndex += ResourceConstants.ReadInt32(81284))
                         {
-                            if (SingletonHolder0792.PointsEqual(SelfHolder077.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex)))
+                            if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex)))
                             {
-                                using (Line vertexSegment = NookToken.CreateLine(SelfHolder077.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex + ResourceConstants.ReadInt32(81240))))
+                                using (Line vertexSegment = NookToken.CreateLine(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex + ResourceConstants.ReadInt32(81240))))
                                 {
-                                    double vertexAngle = InstanceHolder00915.GetAngleDegrees(vertexSegment);
+                                    double vertexAngle = LineAngleReader.GetAngleDegrees(vertexSegment);
                                     if (vertexAngle > ResourceConstants.ReadDouble(81244) ? vertexAngle < ResourceConstants.ReadDouble(81252) : ResourceConstants.ReadInt32(81260) != 0)
                                     {
                                         vertexAngle = ResourceConstants.ReadDouble(81264) - (ResourceConstants.ReadDouble(81272) - vertexAngle);
@@ -137,12 +137,12 @@ namespace Singletons
                                 // example, a parameter of 2.4 gives a segment from vertex 2 to
                                 // vertex 3. A whole-number parameter makes floor and ceiling
                                 // equal, which gives a zero-length line.
-                                double parameter = InstanceHolder0726.GetParameterAtPoint(polyline, SelfHolder077.GetPosition(anchor));
-                                Point3d segmentStart = SingletonHolder1197.GetVertexPoint(polyline, Sentinel0642.ToInt32(Juniper5.Floor(parameter)));
-                                Point3d segmentEnd = SingletonHolder1197.GetVertexPoint(polyline, Sentinel0642.ToInt32(StaticHolder1062.Ceiling(parameter)));
+                                double parameter = CurveParameterAtPointReader.GetParameterAtPoint(polyline, LabelAnchorPointReader.GetPosition(anchor));
+                                Point3d segmentStart = SingletonHolder1197.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(parameter)));
+                                Point3d segmentEnd = SingletonHolder1197.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(CeilingRounder.Ceiling(parameter)));
                                 using (Line segment = NookToken.CreateLine(segmentStart, segmentEnd))
                                 {
-                                    double segmentAngle = InstanceHolder00915.GetAngleDegrees(segment);
+                                    double segmentAngle = LineAngleReader.GetAngleDegrees(segment);
                                     if (segmentAngle > ResourceConstants.ReadDouble(81292) ? segmentAngle < ResourceConstants.ReadDouble(81300) : ResourceConstants.ReadInt32(81308) != 0)
                                     {
                                         segmentAngle = ResourceConstants.ReadDouble(81312) - (ResourceConstants.ReadDouble(81320) - segmentAngle);
@@ -157,36 +157,36 @@ namespace Singletons
             }
             else
             {
-                Point3d middlePoint = SharedHolder1072.GetPointAtDistance(polyline, Sentinel0973.GetLength(polyline) / ResourceConstants.ReadDouble(81328));
-                LabelAnchor middleAnchor = InstanceHolder00713.CreateAnchor(middlePoint);
+                Point3d middlePoint = SharedHolder1072.GetPointAtDistance(polyline, PolylineLengthMeasurer.GetLength(polyline) / ResourceConstants.ReadDouble(81328));
+                LabelAnchor middleAnchor = LabelAnchorFactory.CreateAnchor(middlePoint);
                 LabelAnchor middleLabel = middleAnchor;
-                double startValue = SingletonHolder1189.GetStartValue(polyline);
-                SharedHolder076.SetText(middleLabel, Ledger4.FormatValue(ref startValue, InstanceHolder06410.Format(StringTable.ReadInternedString(29429), decimals)));
-                Banner3.Add(anchors, middleAnchor);
+                double startValue = PolylineDisplayPropertyReader.GetStartValue(polyline);
+                LabelAnchorTextSetter.SetText(middleLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
+                LabelAnchorListAdder.Add(anchors, middleAnchor);
             }
             // Each anchor yields exactly one DBText. This method does not append the texts to the
             // drawing database; the caller receives them and must add them.
             foreach (LabelAnchor labelAnchor in anchors)
             {
-                ResultBuffer xdata = SingletonHolder11420.CreateResultBuffer();
+                ResultBuffer xdata = ResultBufferFactory.CreateResultBuffer();
                 // The application name has to be the first entry in the extended data. Without it,
                 // the values that follow are not attached under any application.
                 InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(81352), XdataApps.ContXDataApp));
                 InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(81356), StringTable.ReadInternedString(132110)));
                 DBText text = SingletonHolder1005.Create2();
-                InstanceHolder14.SetTextString(text, SingletonHolder06815.FormatMessage(SentinelHolder109.GetText(labelAnchor)));
+                InstanceHolder14.SetTextString(text, SingletonHolder06815.FormatMessage(LabelAnchorTextReader.GetText(labelAnchor)));
                 // The justification is set before the alignment point, because alignment only
                 // takes effect for non-default justifications.
                 SingletonHolder0943.SetJustify(text, attachment);
-                Catalog2.SetAlignmentPoint(text, SelfHolder077.GetPosition(labelAnchor));
+                Catalog2.SetAlignmentPoint(text, LabelAnchorPointReader.GetPosition(labelAnchor));
                 SingletonHolder12722.SetHeight(text, textHeight);
                 // The rotation is copied from the anchor. If an anchor was never given an angle
                 // above, its default value is used.
-                SingletonHolder884.SetRotation(text, SingletonHolder932.GetRotation(labelAnchor));
+                TextRotationSetter.SetRotation(text, LabelAnchorAngleGetter.GetRotation(labelAnchor));
                 DBText label = text;
                 MarkerType055.SetCenter(label, layerName);
                 Yoke.SetXData(label, xdata);
-                SharedHolder018.Add(texts, label);
+                TextLabelListAppender.Add(texts, label);
             }
             return texts;
         }

@@ -21,16 +21,16 @@ namespace Singletons
             context.Segments = new HashSet<ContSegment>();
             // Index from every endpoint to the segments touching it. A segment is listed under
             // both of its ends, so a chain can continue from either side.
-            var pointSegments = new Dictionary<Point2d, List<ContSegment>>(Sentinel292.Invoke(ResourceConstants.ReadDouble(82504)));
+            var pointSegments = new Dictionary<Point2d, List<ContSegment>>(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82504)));
             foreach (ContSegment segment in segments)
             {
                 if ((pointSegments.ContainsKey(Wheat.Apply(segment)) ? 1 : 0) == ResourceConstants.ReadInt32(82512))
                 {
                     pointSegments.Add(Wheat.Apply(segment), new List<ContSegment>());
                 }
-                if ((pointSegments.ContainsKey(InstanceHolder08012.Apply(segment)) ? 1 : 0) == ResourceConstants.ReadInt32(82516)) pointSegments.Add(InstanceHolder08012.Apply(segment), new List<ContSegment>());
+                if ((pointSegments.ContainsKey(ContourSegmentEnd2dReader.Apply(segment)) ? 1 : 0) == ResourceConstants.ReadInt32(82516)) pointSegments.Add(ContourSegmentEnd2dReader.Apply(segment), new List<ContSegment>());
                 pointSegments[Wheat.Apply(segment)].Add(segment);
-                pointSegments[InstanceHolder08012.Apply(segment)].Add(segment);
+                pointSegments[ContourSegmentEnd2dReader.Apply(segment)].Add(segment);
             }
             // Segments already taken by an earlier chain are skipped, so each chain starts only
             // from a segment no other chain has used.
@@ -44,7 +44,7 @@ namespace Singletons
                 }
                 var points = new List<Point2d>();
                 var startPoint = Wheat.Apply(segment);
-                var endPoint = InstanceHolder08012.Apply(segment);
+                var endPoint = ContourSegmentEnd2dReader.Apply(segment);
                 points.Add(startPoint);
                 points.Add(endPoint);
                 chain.SegmentSet.Segments.Add(segment);
@@ -69,7 +69,7 @@ namespace Singletons
                     chain.SegmentSet.Segments.Add(next);
                     // The neighbour may point either way. If its first end matches the current
                     // point we move to its other end, otherwise to its first end.
-                    var nextPoint = SingletonHolder10410.Invoke(Sentinel292.Invoke(ResourceConstants.ReadDouble(82520)), Wheat.Apply(next), chain.Point) ? InstanceHolder08012.Apply(next) : Wheat.Apply(next);
+                    var nextPoint = Point2dEqualityTester.Invoke(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82520)), Wheat.Apply(next), chain.Point) ? ContourSegmentEnd2dReader.Apply(next) : Wheat.Apply(next);
                     points.Add(nextPoint);
                     chain.Point = nextPoint;
                 }
@@ -90,7 +90,7 @@ namespace Singletons
                         break;
                     }
                     chain.SegmentSet.Segments.Add(previous);
-                    var previousPoint = SingletonHolder10410.Invoke(Sentinel292.Invoke(ResourceConstants.ReadDouble(82532)), Wheat.Apply(previous), chain.Point) ? InstanceHolder08012.Apply(previous) : Wheat.Apply(previous);
+                    var previousPoint = Point2dEqualityTester.Invoke(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82532)), Wheat.Apply(previous), chain.Point) ? ContourSegmentEnd2dReader.Apply(previous) : Wheat.Apply(previous);
                     // Points found while walking backward are put in front, which keeps the whole
                     // list in path order.
                     points.Insert(ResourceConstants.ReadInt32(82540), previousPoint);

@@ -23,8 +23,8 @@ namespace Singletons
                 // complete is a fraction, so it is scaled here and truncated to an int percent for
                 // the worker.
                 int percent = (int)(complete * ResourceConstants.ReadDouble(233552));
-                SingletonHolder1093.ReportProgress(Worker, percent);
-                return StaticHolder1316.IsCancellationPending(Worker) ? ResourceConstants.ReadInt32(233564) : ResourceConstants.ReadInt32(233560);
+                WorkerProgressReporter.ReportProgress(Worker, percent);
+                return WorkerCancellationChecker.IsCancellationPending(Worker) ? ResourceConstants.ReadInt32(233564) : ResourceConstants.ReadInt32(233560);
             }
         }
 
@@ -54,24 +54,24 @@ namespace Singletons
                     {
                         // Cancellation is read from the progress window, not the background
                         // worker, so it takes effect even while no progress callback is running.
-                        if (SharedHolder029.IsCancelled(Scope.ProgressWindow))
+                        if (ProgressCancellationChecker.IsCancelled(Scope.ProgressWindow))
                         {
                             try
                             {
                                 // A failed kill is only logged; the break below still runs, so
                                 // watching stops either way.
-                                Sentinel146.Kill(Process);
-                                SingletonHolder08113.WriteLine(StringTable.ReadInternedString(197500));
+                                ProcessKiller.Kill(Process);
+                                ConsoleMessageWriter.WriteLine(StringTable.ReadInternedString(197500));
                             }
                             catch (Exception exkill)
                             {
-                                SingletonHolder08113.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(197581), InstanceHolder118.GetExceptionMessage(exkill)));
+                                ConsoleMessageWriter.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(197581), ExceptionMessageReader.GetExceptionMessage(exkill)));
                             }
                             break;
                         }
                         // Polls at a fixed interval instead of blocking on the process, so a
                         // cancel is seen between exit checks.
-                        SingletonHolder155.Sleep(ResourceConstants.ReadInt32(233576));
+                        ThreadSleeper.Sleep(ResourceConstants.ReadInt32(233576));
                     }
                 }
                 catch (InvalidOperationException)
@@ -90,8 +90,8 @@ namespace Singletons
             internal int ReportProgress(double complete, IntPtr message, IntPtr data)
             {
                 int percent = (int)(complete * ResourceConstants.ReadDouble(233584));
-                SingletonHolder1093.ReportProgress(Worker, percent);
-                return StaticHolder1316.IsCancellationPending(Worker) ? ResourceConstants.ReadInt32(233596) : ResourceConstants.ReadInt32(233592);
+                WorkerProgressReporter.ReportProgress(Worker, percent);
+                return WorkerCancellationChecker.IsCancellationPending(Worker) ? ResourceConstants.ReadInt32(233596) : ResourceConstants.ReadInt32(233592);
             }
         }
 
@@ -99,7 +99,7 @@ namespace Singletons
         {
             string sourceFolder = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string fileName = StateHolder99.GetDirectoryName(sourceFolder);
-            string tempToken = SingletonHolder0198.CreateToken();
+            string tempToken = TempFolderPathGetter.CreateToken();
             string outputFile = InstanceHolder0039.Combine(fileName, StringTable.ReadInternedString(138014));
             // The min and max corners are read again for each coordinate because the point is
             // passed by ref and reassigned between reads.
@@ -112,7 +112,7 @@ namespace Singletons
             point = SingletonHolder1204.GetMaxPoint(ref extents);
             double maxY = SingletonHolder1395.GetY(ref point);
 
-            ProcessStartInfo startInfo = SingletonHolder0353.CreateStartInfo(outputFile);
+            ProcessStartInfo startInfo = ProcessLaunchInfoFactory.CreateStartInfo(outputFile);
             // The converter gets the input path, the output path and the XY bounding box of the
             // extents; Z is not passed.
             object[] arguments = new object[ResourceConstants.ReadInt32(233600)];
@@ -122,18 +122,18 @@ namespace Singletons
             arguments[ResourceConstants.ReadInt32(233616)] = minY;
             arguments[ResourceConstants.ReadInt32(233620)] = maxX;
             arguments[ResourceConstants.ReadInt32(233624)] = maxY;
-            StaticHolder1385.SetArguments(startInfo, InstanceHolder09712.Format(StringTable.ReadInternedString(138989), arguments));
-            InstanceHolder163.SetFlag(startInfo, ResourceConstants.ReadInt32(233628) != 0);
-            SelfHolder003.SetFlag(startInfo, ResourceConstants.ReadInt32(233632) != 0);
-            InstanceHolder0386.SetFlag(startInfo, ResourceConstants.ReadInt32(233636) != 0);
-            SingletonHolder13219.SetFlag(startInfo, ResourceConstants.ReadInt32(233640) != 0);
+            ProcessArgumentsSetter.SetArguments(startInfo, MultiArgStringFormatter.Format(StringTable.ReadInternedString(138989), arguments));
+            ShellExecuteFlagSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233628) != 0);
+            StdOutRedirectSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233632) != 0);
+            StdErrRedirectSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233636) != 0);
+            ProcessNoWindowSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233640) != 0);
 
-            int exitCode = StringLength.GetLength(SentinelHolder054.GetText(startInfo));
-            Process process = SingletonHolder05116.CreateProcess();
+            int exitCode = StringLength.GetLength(ProcessArgumentsReader.GetText(startInfo));
+            Process process = ExternalProcessFactory.CreateProcess();
             // The start info, including its arguments and flags, is attached before Start, since
             // it has to be in place when the process launches.
-            MarkerType038.SetStartInfo(process, startInfo);
-            SlotHolder042.Start(process);
+            ProcessStartInfoAssigner.SetStartInfo(process, startInfo);
+            ProcessStarter.Start(process);
             while ((Lilac.HasExited(process) ? 1 : 0) == ResourceConstants.ReadInt32(233644))
             {
             }

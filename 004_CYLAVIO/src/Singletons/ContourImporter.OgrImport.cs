@@ -28,9 +28,9 @@ namespace Singletons
                 Teigha.DatabaseServices.BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94376)) as Teigha.DatabaseServices.BlockTableRecord;
                 // GetNextFeature returns null once the layer is exhausted; an empty layer commits
                 // a transaction that added nothing.
-                while ((feature = SingletonHolder0185.GetNextFeature(ogrLayer)) != null)
+                while ((feature = OgrNextFeatureReader.GetNextFeature(ogrLayer)) != null)
                 {
-                    Geometry geom = StateHolder019.GetGeometryRef(feature);
+                    Geometry geom = OgrFeatureGeometryGetter.GetGeometryRef(feature);
                     // Features without geometry are skipped but still disposed below, so native
                     // feature handles are released on both paths.
                     if (geom != null)
@@ -38,13 +38,13 @@ namespace Singletons
                         Teigha.DatabaseServices.Polyline polyline = ConvertToPolyline(geom);
                         // Applies the database defaults (layer, color, linetype) before the entity
                         // is appended, so each polyline takes the drawing's current settings.
-                        SingletonHolder0859.SetDatabaseDefaults(polyline);
+                        EntityDefaultsApplier.SetDatabaseDefaults(polyline);
                         Teigha.DatabaseServices.ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
                         // The polyline must be registered with the transaction after AppendEntity;
                         // otherwise it would not be tracked for commit.
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(94380) != 0);
                     }
-                    SingletonHolder09218.DisposeFeature(feature);
+                    OgrFeatureDisposer.DisposeFeature(feature);
                 }
                 // Commit runs only if the loop finishes; an exception skips it, and disposing an
                 // uncommitted transaction discards the appended polylines.
@@ -66,7 +66,7 @@ namespace Singletons
             int vertexCount = ResourceConstants.ReadInt32(94384);
             // The loop bound is re-read from the geometry on every pass; a geometry with zero
             // points yields an empty polyline.
-            for (; vertexCount < ZephyrHolder2.GetPointCount(ogrGeom); vertexCount += ResourceConstants.ReadInt32(94424))
+            for (; vertexCount < OgrPointCounter.GetPointCount(ogrGeom); vertexCount += ResourceConstants.ReadInt32(94424))
             {
                 double[] coordinates = new double[ResourceConstants.ReadInt32(94388)];
                 // GetPoint fills the buffer with the vertex coordinates; only X and Y become the
@@ -79,7 +79,7 @@ namespace Singletons
                 // A polyline carries a single elevation, so each pass overwrites it; the Z of the
                 // last point is the one that remains. This is correct for a contour, where all
                 // points share one height.
-                Sentinel0612.SetElevation(polyline, SingletonHolder0110.GetZ(ogrGeom, vertexCount));
+                PolylineDisplayPropertySetter.SetElevation(polyline, OgrGeometryZReader.GetZ(ogrGeom, vertexCount));
             }
             return polyline;
         }
@@ -104,7 +104,7 @@ namespace Singletons
             string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
             // If the tool is missing, the user is shown its path and the method returns before any
             // process is started.
-            if (SingletonHolder12415.FileExists(toolPath) == (ResourceConstants.ReadInt32(94428) != 0))
+            if (FileExistenceChecker.FileExists(toolPath) == (ResourceConstants.ReadInt32(94428) != 0))
             {
                 MessageBoxShower.Show(SingletonHolder11812.CreateString(StringTable.ReadInternedString(138936), toolPath));
                 return ResourceConstants.ReadInt32(94432) != 0;
@@ -119,55 +119,55 @@ namespace Singletons
             formatArgs[ResourceConstants.ReadInt32(94460)] = maxY;
             // The format string places the input path, output path and the four extent values, in
             // the order given by the argument indices above.
-            string arguments = InstanceHolder09712.FormatString(argumentFormat, formatArgs);
+            string arguments = MultiArgStringFormatter.FormatString(argumentFormat, formatArgs);
             ProcessStartInfo startInfo = ProcessStartInfoFactory.Create();
             RampartToken.SetFileName(startInfo, toolPath);
-            StaticHolder1385.SetArguments(startInfo, arguments);
+            ProcessArgumentsSetter.SetArguments(startInfo, arguments);
             // Redirecting the output streams requires UseShellExecute to be false; these flags set
             // up that combination.
-            InstanceHolder163.SetUseShellExecute(startInfo, ResourceConstants.ReadInt32(94464) != 0);
-            SelfHolder003.SetRedirectStandardOutput(startInfo, ResourceConstants.ReadInt32(94468) != 0);
-            InstanceHolder0386.SetRedirectStandardError(startInfo, ResourceConstants.ReadInt32(94472) != 0);
-            SingletonHolder13219.SetCreateNoWindow(startInfo, ResourceConstants.ReadInt32(94476) != 0);
+            ShellExecuteFlagSetter.SetUseShellExecute(startInfo, ResourceConstants.ReadInt32(94464) != 0);
+            StdOutRedirectSetter.SetRedirectStandardOutput(startInfo, ResourceConstants.ReadInt32(94468) != 0);
+            StdErrRedirectSetter.SetRedirectStandardError(startInfo, ResourceConstants.ReadInt32(94472) != 0);
+            ProcessNoWindowSetter.SetCreateNoWindow(startInfo, ResourceConstants.ReadInt32(94476) != 0);
             ProcessStartInfo processStartInfo = startInfo;
             try
             {
-                Process process = SingletonHolder05116.CreateProcess();
-                MarkerType038.SetStartInfo(process, processStartInfo);
+                Process process = ExternalProcessFactory.CreateProcess();
+                ProcessStartInfoAssigner.SetStartInfo(process, processStartInfo);
                 Process runningProcess = process;
                 try
                 {
-                    bool started = SlotHolder042.Start(runningProcess);
+                    bool started = ProcessStarter.Start(runningProcess);
                     // Cancellation is checked only once, right after start. A cancel requested
                     // later is not seen until the process exits.
-                    if (StaticHolder1316.IsCancellationPending(bgw))
+                    if (WorkerCancellationChecker.IsCancellationPending(bgw))
                     {
-                        Sentinel146.Kill(runningProcess);
-                        SharedHolder0742.SetCancel(e, ResourceConstants.ReadInt32(94480) != 0);
+                        ProcessKiller.Kill(runningProcess);
+                        BackgroundWorkCancelSetter.SetCancel(e, ResourceConstants.ReadInt32(94480) != 0);
                         return ResourceConstants.ReadInt32(94484) != 0;
                     }
                     // stderr is read in the background from here on, so its pipe cannot fill
                     // while stdout is read below.
-                    var standardErrorTask = Sentinel0222.GetStandardError(runningProcess).ReadToEndAsync();
+                    var standardErrorTask = ProcessStdErrReader.GetStandardError(runningProcess).ReadToEndAsync();
                     // Only the first output line is parsed for progress; a non-numeric line is
                     // ignored without a report.
-                    string outputLine = InstanceHolder09014.ReadLine(SingletonHolder0332.GetStandardOutput(runningProcess));
+                    string outputLine = TextLineReader.ReadLine(ProcessStdoutStreamGetter.GetStandardOutput(runningProcess));
                     int progress = default;
-                    if (StaticHolder1072.TryParse(outputLine, ref progress))
+                    if (IntegerTextParser.TryParse(outputLine, ref progress))
                     {
-                        SingletonHolder1093.ReportProgress(bgw, progress);
+                        WorkerProgressReporter.ReportProgress(bgw, progress);
                     }
                     // Both streams are drained before waiting for exit.
-                    string standardOutput = StateHolder007.ReadToEnd(SingletonHolder0332.GetStandardOutput(runningProcess));
-                    InstanceHolder10914.WaitForExit(runningProcess);
+                    string standardOutput = StreamContentReader.ReadToEnd(ProcessStdoutStreamGetter.GetStandardOutput(runningProcess));
+                    ProcessExitWaiter.WaitForExit(runningProcess);
                     string standardError = standardErrorTask.Result;
-                    SingletonHolder11220.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139062), standardOutput));
-                    SingletonHolder11220.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139087), standardError));
+                    DebugMessageLogger.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139062), standardOutput));
+                    DebugMessageLogger.LogException(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139087), standardError));
                     // A non-success exit code shows the code and stderr to the user; both streams
                     // have been logged already either way.
-                    if ((InstanceHolder32.GetExitCode(runningProcess) == ResourceConstants.ReadInt32(94488)) == (ResourceConstants.ReadInt32(94492) != 0))
+                    if ((ProcessExitCodeReader.GetExitCode(runningProcess) == ResourceConstants.ReadInt32(94488)) == (ResourceConstants.ReadInt32(94492) != 0))
                     {
-                        MessageBoxShower.Show(SingletonHolder05512.FormatString(StringTable.ReadInternedString(139110), InstanceHolder32.GetExitCode(runningProcess), standardError));
+                        MessageBoxShower.Show(TwoArgumentFormatter.FormatString(StringTable.ReadInternedString(139110), ProcessExitCodeReader.GetExitCode(runningProcess), standardError));
                         return ResourceConstants.ReadInt32(94496) != 0;
                     }
                     return ResourceConstants.ReadInt32(94500) != 0;
@@ -179,7 +179,7 @@ namespace Singletons
             }
             catch (Exception ex)
             {
-                MessageBoxShower.Show(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139235), InstanceHolder118.GetExceptionMessage(ex)));
+                MessageBoxShower.Show(SingletonHolder11812.CreateString(StringTable.ReadInternedString(139235), ExceptionMessageReader.GetExceptionMessage(ex)));
                 return ResourceConstants.ReadInt32(94504) != 0;
             }
         }
@@ -192,9 +192,9 @@ namespace Singletons
         {
             string assemblyLocation = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string assemblyDirectory = StateHolder99.GetDirectoryName(assemblyLocation);
-            string tempPath = SingletonHolder0198.GetTempPath();
+            string tempPath = TempFolderPathGetter.GetTempPath();
             string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
-            ProcessStartInfo info = SingletonHolder0353.CreateStartInfo(toolPath);
+            ProcessStartInfo info = ProcessLaunchInfoFactory.CreateStartInfo(toolPath);
             ProcessStartInfo infoWithArgs = info;
             string[] argumentParts = new string[ResourceConstants.ReadInt32(94508)];
             argumentParts[ResourceConstants.ReadInt32(94512)] = StringTable.ReadInternedString(139332);
@@ -204,34 +204,34 @@ namespace Singletons
             argumentParts[ResourceConstants.ReadInt32(94528)] = StringTable.ReadInternedString(31558);
             // The argument string is the concatenation of the fixed fragments and the two paths,
             // in index order.
-            StaticHolder1385.SetArguments(infoWithArgs, UrsaToken.Concat(argumentParts));
-            InstanceHolder163.SetUseShellExecute(info, ResourceConstants.ReadInt32(94532) != 0);
-            SelfHolder003.SetRedirectStandardOutput(info, ResourceConstants.ReadInt32(94536) != 0);
-            InstanceHolder0386.SetRedirectStandardError(info, ResourceConstants.ReadInt32(94540) != 0);
-            SingletonHolder13219.SetCreateNoWindow(info, ResourceConstants.ReadInt32(94544) != 0);
+            ProcessArgumentsSetter.SetArguments(infoWithArgs, UrsaToken.Concat(argumentParts));
+            ShellExecuteFlagSetter.SetUseShellExecute(info, ResourceConstants.ReadInt32(94532) != 0);
+            StdOutRedirectSetter.SetRedirectStandardOutput(info, ResourceConstants.ReadInt32(94536) != 0);
+            StdErrRedirectSetter.SetRedirectStandardError(info, ResourceConstants.ReadInt32(94540) != 0);
+            ProcessNoWindowSetter.SetCreateNoWindow(info, ResourceConstants.ReadInt32(94544) != 0);
             ProcessStartInfo startInfo = info;
-            int argumentsLength = StringLength.GetLength(SentinelHolder054.GetArguments(startInfo));
-            Process process = SingletonHolder05116.CreateProcess();
-            MarkerType038.SetStartInfo(process, startInfo);
+            int argumentsLength = StringLength.GetLength(ProcessArgumentsReader.GetArguments(startInfo));
+            Process process = ExternalProcessFactory.CreateProcess();
+            ProcessStartInfoAssigner.SetStartInfo(process, startInfo);
             Process runningProcess = process;
-            bool started = SlotHolder042.Start(runningProcess);
+            bool started = ProcessStarter.Start(runningProcess);
             int progress = default;
             // The loop polls HasExited. ReadLine blocks until the tool writes a line, so progress
             // and cancel checks only run once per output line.
             while (Lilac.HasExited(runningProcess) == (ResourceConstants.ReadInt32(94552) != 0))
             {
-                if (StaticHolder1316.IsCancellationPending(bgw))
+                if (WorkerCancellationChecker.IsCancellationPending(bgw))
                 {
                     // On cancellation the tool is killed and e.Cancel is set, so the worker
                     // reports the run as cancelled.
-                    Sentinel146.Kill(runningProcess);
-                    SharedHolder0742.SetCancel(e, ResourceConstants.ReadInt32(94548) != 0);
+                    ProcessKiller.Kill(runningProcess);
+                    BackgroundWorkCancelSetter.SetCancel(e, ResourceConstants.ReadInt32(94548) != 0);
                     break;
                 }
-                string outputLine = InstanceHolder09014.ReadLine(SingletonHolder0332.GetStandardOutput(runningProcess));
-                if (StaticHolder1072.TryParse(outputLine, ref progress))
+                string outputLine = TextLineReader.ReadLine(ProcessStdoutStreamGetter.GetStandardOutput(runningProcess));
+                if (IntegerTextParser.TryParse(outputLine, ref progress))
                 {
-                    SingletonHolder1093.ReportProgress(bgw, progress);
+                    WorkerProgressReporter.ReportProgress(bgw, progress);
                 }
             }
         }
@@ -243,11 +243,11 @@ namespace Singletons
         public static string CreateRectangleDataSource(double minX, double minY, double maxX, double maxY)
         {
             // The file name is fixed, so each call targets the same temp path.
-            string value = InstanceHolder0039.CombinePath(SingletonHolder0198.GetTempPath(), StringTable.ReadInternedString(139353));
-            Driver driver = Sentinel075.GetDriverByName(StringTable.ReadInternedString(138848));
-            DataSource dataSource = SentinelHolder053.CreateDataSource(driver, value, new string[ResourceConstants.ReadInt32(94556)]);
+            string value = InstanceHolder0039.CombinePath(TempFolderPathGetter.GetTempPath(), StringTable.ReadInternedString(139353));
+            Driver driver = OgrDriverFinder.GetDriverByName(StringTable.ReadInternedString(138848));
+            DataSource dataSource = OgrDataSourceCreator.CreateDataSource(driver, value, new string[ResourceConstants.ReadInt32(94556)]);
             Layer layer = ValeHolder.CreateLayer(dataSource, StringTable.ReadInternedString(139386), null, (wkbGeometryType)ResourceConstants.ReadInt32(94560), new string[ResourceConstants.ReadInt32(94564)]);
-            Geometry ring = SingletonHolder11322.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94568));
+            Geometry ring = OgrGeometryFactory.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94568));
             // The ring runs counter-clockwise from (minX,minY) and repeats that first point at the
             // end to close it. For example, the extent 0,0 to 10,5 gives
             // (0,0),(10,0),(10,5),(0,5),(0,0).
@@ -256,19 +256,19 @@ namespace Singletons
             MosaicHolder.AddPoint2D(ring, maxX, maxY);
             MosaicHolder.AddPoint2D(ring, minX, maxY);
             MosaicHolder.AddPoint2D(ring, minX, minY);
-            Geometry polygon = SingletonHolder11322.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94572));
+            Geometry polygon = OgrGeometryFactory.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94572));
             int addResult = GeometryContainmentSetter.AddGeometry(polygon, ring);
-            FeatureDefn featureDefn = InstanceHolder08114.GetLayerDefn(layer);
-            Feature feature = InstanceHolder1318.CreateFeature(featureDefn);
-            int setResult = InstanceHolder026.SetGeometry(feature, polygon);
-            InstanceHolder1106.AddFeature(layer, feature);
+            FeatureDefn featureDefn = OgrLayerDefnReader.GetLayerDefn(layer);
+            Feature feature = OgrFeatureFactory.CreateFeature(featureDefn);
+            int setResult = OgrFeatureGeometrySetter.SetGeometry(feature, polygon);
+            OgrFeatureAdder.AddFeature(layer, feature);
             // The feature and geometries are disposed before the data source. Disposing the data
             // source last flushes the layer to disk, and only then is the path returned.
-            SingletonHolder09218.DisposeFeature(feature);
+            OgrFeatureDisposer.DisposeFeature(feature);
             Chart.DisposeGeometry(polygon);
             Chart.DisposeGeometry(ring);
-            SingletonHolder0323.DisposeLayer(layer);
-            Ingot2.DisposeDataSource(dataSource);
+            OgrLayerDisposer.DisposeLayer(layer);
+            OgrDataSourceDisposer.DisposeDataSource(dataSource);
             return value;
         }
     }

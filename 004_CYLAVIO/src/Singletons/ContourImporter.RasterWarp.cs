@@ -20,10 +20,10 @@ namespace Singletons
             // opened dataset.
             string geoTransformSource = InstanceHolder01512.Invoke(inputPath, StringTable.ReadInternedString(123050));
             double[] geoTransform = ParseGeoTransform(geoTransformSource);
-            Dataset baseDs = InstanceHolder05513.Invoke(inputPath, (Access)ResourceConstants.ReadInt32(94576));
+            Dataset baseDs = GdalDatasetOpener.Invoke(inputPath, (Access)ResourceConstants.ReadInt32(94576));
             if (baseDs == null)
             {
-                SingletonHolder08113.Invoke(StringTable.ReadInternedString(2672));
+                ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(2672));
                 return;
             }
 
@@ -42,10 +42,10 @@ namespace Singletons
             double imageMaxY = geoTransform[ResourceConstants.ReadInt32(94656)];
             // The image right edge is the left edge plus the per-column x step times the column
             // count. With a left of 500, a step of 0.5 and 400 columns, that gives 700.
-            double imageMaxX = imageMinX + geoTransform[ResourceConstants.ReadInt32(94660)] * Willow4.Call(baseDs);
+            double imageMaxX = imageMinX + geoTransform[ResourceConstants.ReadInt32(94660)] * GdalRasterWidthGetter.Call(baseDs);
             // The image bottom is the top edge plus the per-row y step times the row count. With a
             // top of 1000, a step of -0.5 and 200 rows, that gives 900.
-            double imageMinY = imageMaxY + geoTransform[ResourceConstants.ReadInt32(94664)] * SentinelHolder115.Call(baseDs);
+            double imageMinY = imageMaxY + geoTransform[ResourceConstants.ReadInt32(94664)] * RasterRowCountReader.Call(baseDs);
 
             CreateRectangleDataSource(minX, minY, maxX, maxY);
 
@@ -66,22 +66,22 @@ namespace Singletons
              DoubleBoxer.Invoke(ref pixelWidth), DoubleBoxer.Invoke(ref pixelHeight),
             StringTable.ReadInternedString(139518), StringTable.ReadInternedString(139551)
             };
-            GDALWarpAppOptions options = SingletonHolder06915.Invoke(warpArgs);
+            GDALWarpAppOptions options = GdalWarpOptionsFactory.Invoke(warpArgs);
 
             // The warp writes into a new file at outputPath, using the single opened source
             // dataset.
-            Dataset resultDs = SingletonHolder823.Invoke(outputPath, new[] { baseDs }, options, null, null);//生成新影像
+            Dataset resultDs = GdalWarpRunner.Invoke(outputPath, new[] { baseDs }, options, null, null);//生成新影像
 
             if (resultDs == null)
             {
-                SingletonHolder08113.Invoke(StringTable.ReadInternedString(139572));
+                ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(139572));
                 return;
             }
 
             // 关闭资源
-            SingletonHolder10022.Call(baseDs);
-            SingletonHolder10022.Call(resultDs);
-            SingletonHolder08113.Invoke(StringTable.ReadInternedString(139623));
+            GdalDatasetDisposer.Call(baseDs);
+            GdalDatasetDisposer.Call(resultDs);
+            ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(139623));
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Singletons
             stateMachine.Extents = extents;
             stateMachine.State = ResourceConstants.ReadInt32(94732);
             stateMachine.Builder.Start<ConversionStateMachine>(ref stateMachine);
-            return StaticHolder0946.Invoke(ref stateMachine.Builder);
+            return AsyncBuilderTaskGetter.Invoke(ref stateMachine.Builder);
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Singletons
             string toolPath = InstanceHolder0039.Invoke(toolDirectory, StringTable.ReadInternedString(138014));
             // If the tool is not found at the expected path, the user is told that path and the
             // tool is not run.
-            if ((SingletonHolder12415.Invoke(toolPath) ? 1 : 0) == ResourceConstants.ReadInt32(94736))
+            if ((FileExistenceChecker.Invoke(toolPath) ? 1 : 0) == ResourceConstants.ReadInt32(94736))
             {
                 MessageBoxShower.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(138936), toolPath));
                 return ResourceConstants.ReadInt32(94740) != 0;
@@ -136,35 +136,35 @@ namespace Singletons
             formatArgs[ResourceConstants.ReadInt32(94760)] = minY;
             formatArgs[ResourceConstants.ReadInt32(94764)] = maxX;
             formatArgs[ResourceConstants.ReadInt32(94768)] = maxY;
-            string arguments = InstanceHolder09712.Invoke(argumentFormat, formatArgs);
+            string arguments = MultiArgStringFormatter.Invoke(argumentFormat, formatArgs);
             ProcessStartInfo startInfo = ProcessStartInfoFactory.Invoke();
             RampartToken.Call(startInfo, toolPath);
-            StaticHolder1385.Call(startInfo, arguments);
-            InstanceHolder163.Call(startInfo, ResourceConstants.ReadInt32(94772) != 0);
-            SelfHolder003.Call(startInfo, ResourceConstants.ReadInt32(94776) != 0);
-            InstanceHolder0386.Call(startInfo, ResourceConstants.ReadInt32(94780) != 0);
-            SingletonHolder13219.Call(startInfo, ResourceConstants.ReadInt32(94784) != 0);
+            ProcessArgumentsSetter.Call(startInfo, arguments);
+            ShellExecuteFlagSetter.Call(startInfo, ResourceConstants.ReadInt32(94772) != 0);
+            StdOutRedirectSetter.Call(startInfo, ResourceConstants.ReadInt32(94776) != 0);
+            StdErrRedirectSetter.Call(startInfo, ResourceConstants.ReadInt32(94780) != 0);
+            ProcessNoWindowSetter.Call(startInfo, ResourceConstants.ReadInt32(94784) != 0);
             try
             {
-                Process process = SingletonHolder05116.Invoke();
-                MarkerType038.Call(process, startInfo);
+                Process process = ExternalProcessFactory.Invoke();
+                ProcessStartInfoAssigner.Call(process, startInfo);
                 try
                 {
-                    SlotHolder042.Call(process);
+                    ProcessStarter.Call(process);
                     // Standard output and standard error are read to the end before the wait call, and
                     // both are logged before the exit code is checked.
-                    Task<string> errorTask = Task.Run(() => StateHolder007.Call(Sentinel0222.Call(process)));
-                    string output = StateHolder007.Call(SingletonHolder332.Call(process));
+                    Task<string> errorTask = Task.Run(() => StreamContentReader.Call(ProcessStdErrReader.Call(process)));
+                    string output = StreamContentReader.Call(ProcessStandardOutputGetter.Call(process));
                     string error = errorTask.Result;
-                    InstanceHolder10914.Call(process);
-                    SingletonHolder11220.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139062), output));
-                    SingletonHolder11220.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139087), error));
+                    ProcessExitWaiter.Call(process);
+                    DebugMessageLogger.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139062), output));
+                    DebugMessageLogger.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139087), error));
                     // The exit code is compared as unsigned, so a negative exit code counts as
                     // larger than any non-negative limit and is reported as a failure together
                     // with the error text.
-                    if ((uint)InstanceHolder32.Call(process) > (uint)ResourceConstants.ReadInt32(94788))
+                    if ((uint)ProcessExitCodeReader.Call(process) > (uint)ResourceConstants.ReadInt32(94788))
                     {
-                        MessageBoxShower.Invoke(SingletonHolder05512.Invoke(StringTable.ReadInternedString(139110), InstanceHolder32.Call(process), error));
+                        MessageBoxShower.Invoke(TwoArgumentFormatter.Invoke(StringTable.ReadInternedString(139110), ProcessExitCodeReader.Call(process), error));
                         return ResourceConstants.ReadInt32(94792) != 0;
                     }
                     return ResourceConstants.ReadInt32(94796) != 0;
@@ -178,7 +178,7 @@ namespace Singletons
             }
             catch (Exception ex)
             {
-                MessageBoxShower.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139235), InstanceHolder118.Call(ex)));
+                MessageBoxShower.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(139235), ExceptionMessageReader.Call(ex)));
                 return ResourceConstants.ReadInt32(94800) != 0;
             }
         }

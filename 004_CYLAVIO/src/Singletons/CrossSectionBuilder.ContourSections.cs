@@ -16,7 +16,7 @@ namespace Singletons
             LanlaZa.EditorInput.Editor editor = document.Editor;
             // This runs before the point prompt, so it also happens when the user cancels.
             StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
-            int lineCount = SingletonHolder1311.Invoke(viewModel).Count;
+            int lineCount = ContourSectionLinesReader.Invoke(viewModel).Count;
             int processed = ResourceConstants.ReadInt32(146704);
             LanlaZa.EditorInput.PromptPointOptions pointOptions = new LanlaZa.EditorInput.PromptPointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
             LanlaZa.EditorInput.PromptPointResult pointResult = editor.GetPoint(pointOptions);
@@ -27,17 +27,17 @@ namespace Singletons
             Teigha.Geometry.Point3d insertionPoint = pointResult.Value;
             // The progress window here has no using block, so each exit path must close it
             // explicitly.
-            ProgressWindowService progress = SingletonHolder13015.Invoke();
+            ProgressWindowService progress = ProgressWindowServiceFactory.Invoke();
             string progressMessage = SlotHolder076.FormatValue(StringTable.ReadInternedString(160643));
             ProgressMessageSetter.Invoke(progress, progressMessage);
             List<CYLAVIO.Models.Topography.XSection> sections = new List<CYLAVIO.Models.Topography.XSection>();
-            List<CYLAVIO.Models.Topography.ProfileStyle> profileStyles = Sentinel343.Invoke(SingletonHolder10013.Invoke());
+            List<CYLAVIO.Models.Topography.ProfileStyle> profileStyles = ProfileStyleLoader.Invoke(TypesetLocationGetter.Invoke());
             // FirstOrDefault yields null when no style matches, and that null is passed on as is.
             CYLAVIO.Models.Topography.ProfileStyle hiddenStyle = profileStyles.FirstOrDefault(ElevationSelectors.Instance.IsHiddenStyle);
-            Sentinel902.Invoke(hiddenStyle, StringTable.ReadInternedString(24620));
-            foreach (CYLAVIO.Models.Topography.XSECLINE line in SingletonHolder1311.Invoke(viewModel))
+            ProfileChainageFormatSetter.Invoke(hiddenStyle, StringTable.ReadInternedString(24620));
+            foreach (CYLAVIO.Models.Topography.XSECLINE line in ContourSectionLinesReader.Invoke(viewModel))
             {
-                if (SharedHolder029.Invoke(progress))
+                if (ProgressCancellationChecker.Invoke(progress))
                 {
                     ProgressWindowCloser.Invoke(progress);
                     editor.WriteMessage(StringTable.ReadInternedString(148211));
@@ -46,31 +46,31 @@ namespace Singletons
                 CYLAVIO.Models.Topography.XSection section = BuildXSection(line, viewModel.Lines, ResourceConstants.ReadDouble(146716));
                 // Sections with too few points are skipped without any message, but they still
                 // advance the progress counter.
-                if (SingletonHolder02618.Invoke(section).Count > ResourceConstants.ReadInt32(146724))
+                if (SectionOffsetElevationReader.Invoke(section).Count > ResourceConstants.ReadInt32(146724))
                 {
-                    SingletonHolder02618.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevations);
-                    Sentinel0523.Invoke(section, StringFormatter.Invoke(Holder1114.Invoke(viewModel), InstanceHolder07110.Invoke((long)InstanceHolder1248.Invoke(InstanceHolder05310.Invoke(section), ResourceConstants.ReadInt32(146728)), SingletonHolder0842.Invoke(viewModel)), OasisMarker.Invoke(viewModel)));
-                    SingletonHolder544.Invoke(section);
+                    SectionOffsetElevationReader.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevations);
+                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(ContourSectionPrefixReader.Invoke(viewModel), ChainageTextFormatter.Invoke((long)InstanceHolder1248.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146728)), ContourSectionChainageDigitsGetter.Invoke(viewModel)), OasisMarker.Invoke(viewModel)));
+                    XSectionPropertyUpdater.Invoke(section);
                     CobaltHolder.Invoke(section);
                     ProfileAssigner.Invoke(section, ResourceConstants.ReadDouble(146732), ResourceConstants.ReadInt32(146740));
                     // The equality test is the reverse of the one in the points version. A
                     // constant decides the result when the value differs from the stored one.
-                    bool keepSection = Sentinel204.Invoke(section) != ResourceConstants.ReadDouble(146744)
+                    bool keepSection = SectionMinElevationReader.Invoke(section) != ResourceConstants.ReadDouble(146744)
                         ? ResourceConstants.ReadInt32(146756) != 0
-                        : SingletonHolder02618.Invoke(section).Count > ResourceConstants.ReadInt32(146752);
+                        : SectionOffsetElevationReader.Invoke(section).Count > ResourceConstants.ReadInt32(146752);
                     if (keepSection)
                     {
                         sections.Add(section);
                     }
                     // The hidden style is applied to every section that passed the point-count
                     // check, whether or not it was kept.
-                    SingletonHolder01717.Invoke(section, hiddenStyle);
+                    SectionStyleAssigner.Invoke(section, hiddenStyle);
                 }
                 processed += ResourceConstants.ReadInt32(146760);
                 double percent = (double)processed / (double)lineCount * ResourceConstants.ReadDouble(146764);
                 // The message is set again on each pass, before the percentage is updated.
                 Umbra.Invoke(progress, progressMessage);
-                Sentinel904.Invoke(progress, (int)percent);
+                ProgressWindowUpdater.Invoke(progress, (int)percent);
             }
             ProgressWindowCloser.Invoke(progress);
             if (sections.Count == ResourceConstants.ReadInt32(146772))
@@ -83,14 +83,14 @@ namespace Singletons
                 // be written without them.
                 if (SingletonHolder09210.Invoke(viewModel))
                 {
-                    BuildProfile(sections, insertionPoint, SingletonHolder00113.Invoke(viewModel), InstanceHolder0784.Invoke(viewModel), Holder0403.Invoke(viewModel), Sentinel067.Invoke(viewModel), StaticHolder0464.Invoke(viewModel));
+                    BuildProfile(sections, insertionPoint, ContourSectionPlotDirectionGetter.Invoke(viewModel), ContourSectionVScaleReader.Invoke(viewModel), ContourSectionHScaleReader.Invoke(viewModel), SectionContourGridOptionReader.Invoke(viewModel), ContourSectionTextStyleReader.Invoke(viewModel));
                 }
-                bool writeReport = !InstanceHolder10516.Invoke(viewModel)
+                bool writeReport = !ContourSectionReportFlagReader.Invoke(viewModel)
                     ? ResourceConstants.ReadInt32(146780) != 0
-                    : (SingletonHolder09412.Invoke(InstanceHolder0163.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146776);
+                    : (EmptyTextChecker.Invoke(ContourSectionReportPathReader.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146776);
                 if (writeReport)
                 {
-                    WriteElevationReportWithOption(InstanceHolder0163.Invoke(viewModel), sections, ResourceConstants.ReadInt32(146784) != 0);
+                    WriteElevationReportWithOption(ContourSectionReportPathReader.Invoke(viewModel), sections, ResourceConstants.ReadInt32(146784) != 0);
                 }
             }
         }

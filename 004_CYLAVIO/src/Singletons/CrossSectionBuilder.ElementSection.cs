@@ -29,40 +29,40 @@ namespace Singletons
 			// Text styles and the surface-profile style are applied before any geometry is
 			// computed, so the drawn profile uses them.
 			CrossSectionBuilder2.ApplyTextStyles();
-			List<CYLAVIO.Models.Topography.ProfileStyle> styles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+			List<CYLAVIO.Models.Topography.ProfileStyle> styles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
 			var matches = from s in styles
 					where s.Name == CYLAVIO.Models.Topography.SPH_Profile.XSECProfileType.SurfaceProfile
 					select s;
 
 			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
-			Sentinel902.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
+			ProfileChainageFormatSetter.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
 			CYLAVIO.Models.Topography.XSECLINE xsecLine = Fjord.CalculateXsecLine(p1, p2);
-			Polyline sectionLine = Sentinel893.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
+			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
 			try
 			{
 				// Only points picked out by the section line and the surface name are used. When
 				// there are too few of them, nothing is drawn and Finish is not called.
-				ObjectIdCollection pointIds = InstanceHolder0776.FilterPoints(sectionLine, surfaceName);
+				ObjectIdCollection pointIds = TinFacesAlongPolylineFinder.FilterPoints(sectionLine, surfaceName);
 				if (BellTree.Count(pointIds) > ResourceConstants.ReadInt32(142624))
 				{
-					List<CYLAVIO.Models.ElementTriangle> triangles = Sentinel0153.ToElementTriangles(pointIds);
-					CYLAVIO.Models.Topography.XSection section = Sentinel91.InitializeXsecData(xsecLine);
-                    SingletonHolder0567.CalculateSection(section, triangles);
+					List<CYLAVIO.Models.ElementTriangle> triangles = FaceIdsToElementTriangleConverter.ToElementTriangles(pointIds);
+					CYLAVIO.Models.Topography.XSection section = XSectionFromLineFactory.InitializeXsecData(xsecLine);
+                    SectionTinSampler.CalculateSection(section, triangles);
 					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142628), ResourceConstants.ReadInt32(142636));
-					SingletonHolder0807.SetVerticalScale(section, ResourceConstants.ReadDouble(142640));
+					SectionVerticalScaleSetter.SetVerticalScale(section, ResourceConstants.ReadDouble(142640));
 					// Drawing goes ahead only when the computed section holds more
 					// offset/elevation pairs than the stored threshold.
-					if (InstanceHolder064.GetCount(SingletonHolder02618.GetOffElvData(section)) > ResourceConstants.ReadInt32(142648))
+					if (OffElvListCounter.GetCount(SectionOffsetElevationReader.GetOffElvData(section)) > ResourceConstants.ReadInt32(142648))
 					{
 						// The offset/elevation pairs are replaced by a copy ordered by elevation,
 						// lowest first. This happens before the name is set and the profile is
 						// drawn.
-						InstanceHolder0516.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SingletonHolder02618.GetOffElvData(section)
+						SectionOffElvSetter.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SectionOffsetElevationReader.GetOffElvData(section)
 																																		orderby p.elev
 																																		select p));
-						Sentinel0523.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), surfaceName, StringTable.ReadInternedString(30767)));
-						PromptPointOptions pointOptions = StaticHolder0575.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
-						PromptPointResult pointResult = SharedHolder055.GetPoint(ed, pointOptions);
+						SectionNameSetter.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), surfaceName, StringTable.ReadInternedString(30767)));
+						PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
+						PromptPointResult pointResult = EditorPointPrompter.GetPoint(ed, pointOptions);
 						// The prompt status is compared against stored values. If the user does
 						// not supply a point, the command returns without drawing, and the finally
 						// block still disposes the temporary section line.
@@ -70,8 +70,8 @@ namespace Singletons
 						{
 							return;
 						}
-						Point3d insertPoint = SingletonHolder14011.GetValue(pointResult);
-						SingletonHolder01717.DrawSectionProfile(section, profileStyle);
+						Point3d insertPoint = PromptPointValueGetter.GetValue(pointResult);
+						SectionStyleAssigner.DrawSectionProfile(section, profileStyle);
 						DrawCrossSection(section, insertPoint, ResourceConstants.ReadDouble(142660));
 					}
 					CommandFinisher.Finish();

@@ -13,10 +13,10 @@ namespace Singletons
             /// This and StationElevation share one selector and always return the same value.
             /// </summary>
             internal double ElevationOf(offElv offset) =>
-                InstanceHolder0572.Invoke(offset);
+                OffElvElevationReader.Invoke(offset);
 
             internal double StationElevation(offElv offset) =>
-                InstanceHolder0572.Invoke(offset);
+                OffElvElevationReader.Invoke(offset);
 
             internal double ElevationOfOther(offElv offset) =>
                 StaticHolder0314.Invoke(offset);
@@ -49,28 +49,28 @@ namespace Singletons
                 // The value is copied into a local first because Compare takes it by ref, so the
                 // call cannot write into the sample.
                 var elevation = StaticHolder0314.Invoke(offset);
-                return MarkerType080.Compare(ref elevation, StaticHolder0314.Invoke(other));
+                return DoubleOrderComparer.Compare(ref elevation, StaticHolder0314.Invoke(other));
             }
 
             internal double SectionWidth(XSection section) =>
-                Sentinel204.Invoke(section);
+                SectionMinElevationReader.Invoke(section);
 
             internal double SectionOffset(XSection section) =>
-                StaticHolder1162.Invoke(section);
+                XSectionChainageReader.Invoke(section);
 
             /// <summary>
             /// The style value is matched against an interned string from the table. IsVisibleStyle
             /// and IsDashedStyle run the same test.
             /// </summary>
             internal bool IsHiddenStyle(ProfileStyle style) =>
-                Galangal.AreEqual(SharedHolder007.Invoke(style), StringTable.ReadInternedString(99176));
+                Galangal.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
 
             internal int CompareElevations(offElv offset, offElv other)
             {
                 // This uses the same selector and order as CompareElevation, so both give the same
                 // ordering.
                 var elevation = StaticHolder0314.Invoke(offset);
-                return MarkerType080.Compare(ref elevation, StaticHolder0314.Invoke(other));
+                return DoubleOrderComparer.Compare(ref elevation, StaticHolder0314.Invoke(other));
             }
 
             internal double ElevationOfSample(offElv offset) =>
@@ -89,7 +89,7 @@ namespace Singletons
                 StaticHolder0314.Invoke(offset);
 
             internal int ComparePoints(ModelPoint first, ModelPoint second) =>
-                MarkerType080.Compare(ref first.Distance, second.Distance);
+                DoubleOrderComparer.Compare(ref first.Distance, second.Distance);
 
             /// <summary>
             /// The match is exact equality against a stored constant, so a nearly equal value does
@@ -106,14 +106,14 @@ namespace Singletons
                 StaticHolder0314.Invoke(offset);
 
             internal bool IsVisibleStyle(ProfileStyle style) =>
-                Galangal.AreEqual(SharedHolder007.Invoke(style), StringTable.ReadInternedString(99176));
+                Galangal.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
 
             /// <summary>
-            /// This uses SingletonHolder12516, the same value ReferenceFilter matches on, and not
+            /// This uses OffElvDesignElevationReader, the same value ReferenceFilter matches on, and not
             /// the StaticHolder0314 value the other elevation helpers return.
             /// </summary>
             internal double ElevationOfLimit(offElv offset) =>
-                SingletonHolder12516.Invoke(offset);
+                OffElvDesignElevationReader.Invoke(offset);
 
             /// <summary>
             /// First throws InvalidOperationException on an empty group. Use FirstOrDefaultInGroup
@@ -135,7 +135,7 @@ namespace Singletons
                 StaticHolder0314.Invoke(offset);
 
             internal string LabelOfLine(XSECLINE line) =>
-                Sentinel022.Invoke(line);
+                SectionLineGroupNameReader.Invoke(line);
 
             /// <summary>
             /// An empty group yields null, so callers must handle a missing line.
@@ -156,16 +156,16 @@ namespace Singletons
             /// This reads the same value as SectionWidth.
             /// </summary>
             internal double SectionLeft(XSection section) =>
-                Sentinel204.Invoke(section);
+                SectionMinElevationReader.Invoke(section);
 
             internal double SectionRight(XSection section) =>
-                StaticHolder1162.Invoke(section);
+                XSectionChainageReader.Invoke(section);
 
             internal double SectionCenter(XSection section) =>
-                StaticHolder1162.Invoke(section);
+                XSectionChainageReader.Invoke(section);
 
             internal bool IsDashedStyle(ProfileStyle style) =>
-                Galangal.AreEqual(SharedHolder007.Invoke(style), StringTable.ReadInternedString(99176));
+                Galangal.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
         }
 
         private sealed class ElevationBounds
@@ -214,12 +214,12 @@ namespace Singletons
             public offElv Reference;
 
             /// <summary>
-            /// Both sides go through SingletonHolder12516, not StaticHolder0314. A sample matches
+            /// Both sides go through OffElvDesignElevationReader, not StaticHolder0314. A sample matches
             /// the reference by that value even where their other elevations differ.
             /// </summary>
             internal bool MatchesReference(offElv offset) =>
-                SingletonHolder12516.Invoke(offset) ==
-                SingletonHolder12516.Invoke(Reference);
+                OffElvDesignElevationReader.Invoke(offset) ==
+                OffElvDesignElevationReader.Invoke(Reference);
         }
 
         private sealed class BoundaryFilter
@@ -232,9 +232,9 @@ namespace Singletons
             /// combined with an integer constant before the comparison.
             /// </summary>
             internal bool IsOutsideBoundary(XSection section) =>
-                (!(InstanceHolder05310.Invoke(section) <=
+                (!(SectionStationReader.Invoke(section) <=
                  InstanceHolder1248.Combine(
-                     Sentinel0973.Invoke(Boundary),
+                     PolylineLengthMeasurer.Invoke(Boundary),
                      ResourceConstants.ReadInt32(234532)
                  )) ? 1 : 0) ==
                 ResourceConstants.ReadInt32(234536);

@@ -40,13 +40,13 @@ namespace Singletons
 
                 // An existing block of this name is left as it is, so changing the definitions
                 // below only affects drawings that do not have the block yet.
-                if (InstanceHolder04712.Has(bt, blockName) == false)
+                if (SymbolTableNameChecker.Has(bt, blockName) == false)
                 {
-                    BlockTableRecord record = Holder0195.CreateBlockRecord();
+                    BlockTableRecord record = BlockTableRecordFactory.CreateBlockRecord();
                     try
                     {
-                        SingletonHolder895.SetName(record, blockName);
-                        InstanceHolder04411.SetOrigin(record, new Point3d(0, 0, 0));
+                        SymbolRecordNameSetter.SetName(record, blockName);
+                        BlockRecordOriginSetter.SetOrigin(record, new Point3d(0, 0, 0));
 
                         // The positions are relative to the block origin (0,0,0). The angle
                         // attribute sits near the left edge, and the station and elevation
@@ -72,7 +72,7 @@ namespace Singletons
 
                         // The block table was opened for read, so it has to be upgraded to write
                         // before the new record can be added to it.
-                        StaticHolder0665.UpgradeOpen(bt);
+                        DbObjectModificationAccess.UpgradeOpen(bt);
                         BlockRecordIdGetter.Add(bt, record);
                         // The new record must be handed to the transaction so that it is committed
                         // along with it.
@@ -105,29 +105,29 @@ namespace Singletons
         {
             try
             {
-                StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath);
+                StreamWriter streamWriter = PathStreamWriterFactory.CreateWriter(filePath);
                 try
                 {
                     foreach (XSection xSection in list)
                     {
-                        foreach (CYLAVIO.Models.Topography.offElv offElev in SingletonHolder02618.GetPoints(xSection))
+                        foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
                             // The station belongs to the section, so every point of one section
                             // repeats the same value.
-                            double num = InstanceHolder05310.GetStation(xSection);
+                            double num = SectionStationReader.GetStation(xSection);
                             double num2 = StaticHolder0314.GetOffset(offElev);
-                            double num3 = InstanceHolder0572.GetElevation(offElev);
-                            double num4 = InstanceHolder0047.GetEasting(offElev);
-                            double num5 = SingletonHolder07914.GetNorthing(offElev);
+                            double num3 = OffElvElevationReader.GetElevation(offElev);
+                            double num4 = OffElvEastingReader.GetEasting(offElev);
+                            double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
                             // With station 12, offset 5 and elevation 7.25 the line reads
                             // "12|5|7.25".
-                            string value = StaticHolder121.Format("{0}|{1}|{2}", num, num2, num3);
-                            SingletonHolder0042.WriteLine(streamWriter, value);
+                            string value = CompositeStringFormatter.Format("{0}|{1}|{2}", num, num2, num3);
+                            StreamLineWriter.WriteLine(streamWriter, value);
                         }
                     }
                     // The finally block disposes the writer again, and a second dispose after
                     // Close does nothing for a StreamWriter.
-                    Holder0965.Close(streamWriter);
+                    StreamWriterCloser.Close(streamWriter);
                 }
                 finally
                 {
@@ -137,7 +137,7 @@ namespace Singletons
             }
             catch (IOException ex)
             {
-                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", InstanceHolder118.GetExceptionMessage(ex)));
+                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", ExceptionMessageReader.GetExceptionMessage(ex)));
             }
         }
 
@@ -149,24 +149,24 @@ namespace Singletons
         {
             try
             {
-                StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath);
+                StreamWriter streamWriter = PathStreamWriterFactory.CreateWriter(filePath);
                 try
                 {
-                    string value = InstanceHolder09712.Format("点号,0+000.000,X,Y,Z,左宽,右宽,左坡,右坡", Array.Empty<object>());
-                    SingletonHolder0042.WriteLine(streamWriter, value);
+                    string value = MultiArgStringFormatter.Format("点号,0+000.000,X,Y,Z,左宽,右宽,左坡,右坡", Array.Empty<object>());
+                    StreamLineWriter.WriteLine(streamWriter, value);
 
                     foreach (XSection xSection in list)
                     {
-                        foreach (CYLAVIO.Models.Topography.offElv offElev in SingletonHolder02618.GetPoints(xSection))
+                        foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
-                            double num = InstanceHolder05310.GetStation(xSection);
+                            double num = SectionStationReader.GetStation(xSection);
                             double num2 = StaticHolder0314.GetOffset(offElev);
-                            double num3 = InstanceHolder0572.GetElevation(offElev);
-                            double num4 = InstanceHolder0047.GetEasting(offElev);
-                            double num5 = SingletonHolder07914.GetNorthing(offElev);
-                            string text = Sentinel0572.GetLeftWidth(offElev);
-                            string text2 = Holder0395.GetLeftSlope(offElev);
-                            string text3 = InstanceHolder1084.GetRightWidth(offElev);
+                            double num3 = OffElvElevationReader.GetElevation(offElev);
+                            double num4 = OffElvEastingReader.GetEasting(offElev);
+                            double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
+                            string text = OffsetElevationCodeReader.GetLeftWidth(offElev);
+                            string text2 = OffElvPidReader.GetLeftSlope(offElev);
+                            string text3 = OffElvElevationTextReader.GetRightWidth(offElev);
                             // With station 12, offset 5 and elevation 7.25 the line starts
                             // "12,5+000.000,7.250". The ":0.000" slots always show three decimals.
                             string format = "{0},{1}+000.000,{2:0.000},{3:0.000},{4:0.000},{5},{6},{7},{8}";
@@ -181,11 +181,11 @@ namespace Singletons
                             array[5] = text;
                             array[6] = text3;
                             array[7] = text2;
-                            string value2 = InstanceHolder09712.Format(format, array);
-                            SingletonHolder0042.WriteLine(streamWriter, value2);
+                            string value2 = MultiArgStringFormatter.Format(format, array);
+                            StreamLineWriter.WriteLine(streamWriter, value2);
                         }
                     }
-                    Holder0965.Close(streamWriter);
+                    StreamWriterCloser.Close(streamWriter);
                 }
                 finally
                 {
@@ -195,7 +195,7 @@ namespace Singletons
             }
             catch (IOException ex)
             {
-                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", InstanceHolder118.GetExceptionMessage(ex)));
+                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", ExceptionMessageReader.GetExceptionMessage(ex)));
             }
         }
 
@@ -207,26 +207,26 @@ namespace Singletons
         {
             try
             {
-                StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath);
+                StreamWriter streamWriter = PathStreamWriterFactory.CreateWriter(filePath);
                 try
                 {
                     string value;
                     if (hasSoil)
-                        value = InstanceHolder09712.Format("点,里程,松土,石方,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
+                        value = MultiArgStringFormatter.Format("点,里程,松土,石方,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
                     else
-                        value = InstanceHolder09712.Format("点,里程,X,Y,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
+                        value = MultiArgStringFormatter.Format("点,里程,X,Y,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
 
-                    SingletonHolder0042.WriteLine(streamWriter, value);
+                    StreamLineWriter.WriteLine(streamWriter, value);
 
                     foreach (XSection xSection in list)
                     {
-                        foreach (CYLAVIO.Models.Topography.offElv offElev in SingletonHolder02618.GetPoints(xSection))
+                        foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
-                            double num = InstanceHolder05310.GetStation(xSection);
+                            double num = SectionStationReader.GetStation(xSection);
                             double num2 = StaticHolder0314.GetOffset(offElev);
-                            double num3 = InstanceHolder0572.GetElevation(offElev);
-                            double num4 = InstanceHolder0047.GetEasting(offElev);
-                            double num5 = SingletonHolder07914.GetNorthing(offElev);
+                            double num3 = OffElvElevationReader.GetElevation(offElev);
+                            double num4 = OffElvEastingReader.GetEasting(offElev);
+                            double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
                             // The "" value is only a default, because both branches always assign
                             // it.
                             string value2 = "";
@@ -241,19 +241,19 @@ namespace Singletons
                                 values[2] = num3;
                                 values[3] = num4;
                                 values[4] = num5;
-                                value2 = InstanceHolder09712.Format("{0},{1}+000.000,{2},{3},{4},{5},{6},{7},{8},{9}", values);
+                                value2 = MultiArgStringFormatter.Format("{0},{1}+000.000,{2},{3},{4},{5},{6},{7},{8},{9}", values);
                             }
                             else
                             {
                                 // Without soil the lines use the same pipe layout as
                                 // WriteElevationReport, even though a comma header was written
                                 // above.
-                                value2 = StaticHolder121.Format("{0}|{1}|{2}", num, num2, num3);
+                                value2 = CompositeStringFormatter.Format("{0}|{1}|{2}", num, num2, num3);
                             }
-                            SingletonHolder0042.WriteLine(streamWriter, value2);
+                            StreamLineWriter.WriteLine(streamWriter, value2);
                         }
                     }
-                    Holder0965.Close(streamWriter);
+                    StreamWriterCloser.Close(streamWriter);
                 }
                 finally
                 {
@@ -263,7 +263,7 @@ namespace Singletons
             }
             catch (IOException ex)
             {
-                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", InstanceHolder118.GetExceptionMessage(ex)));
+                SlotHolder046.ReportError(SingletonHolder11812.CreateString("ob_error" + ": ", ExceptionMessageReader.GetExceptionMessage(ex)));
             }
         }
     }

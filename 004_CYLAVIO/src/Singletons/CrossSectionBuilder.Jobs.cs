@@ -92,13 +92,13 @@ namespace Singletons
         /// </summary>
         public static void ExportCrossSections(XSEC_From_TIN_VM vm)
         {
-            List<TriFace> faces = SlotHolder100.ToTriFaces(new ObjectIdCollection(vm._TINIds.ToArray()), 0.0);
+            List<TriFace> faces = TriFaceListBuilder.ToTriFaces(new ObjectIdCollection(vm._TINIds.ToArray()), 0.0);
             List<XSection> sections = new List<XSection>();
             foreach (XSECLINE line in vm._XSECLINEs)
             {
-                using (Polyline sectionLine = Sentinel893.EntityToPolyline(NookToken.CreatePolyline(line.sp, line.ep)))
+                using (Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(NookToken.CreatePolyline(line.sp, line.ep)))
                 {
-                    List<TriFace> crossed = SingletonHolder06812.GetCommonTriangles(sectionLine, faces);
+                    List<TriFace> crossed = PolylineTinFaceFinder.GetCommonTriangles(sectionLine, faces);
                     if (crossed.Count == 0) continue;
                     XSection section = new XSection(line);
                     section.evaluateOffElevPairsFromTinNew(crossed);

@@ -12,10 +12,10 @@ internal partial class CrossSectionBuilder
 		int fileNumber = ResourceConstants.ReadInt32(138376);
 		LanlaZa.ApplicationServices.Document document = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
 		Teigha.DatabaseServices.Database database = document.Database;
-		presenter.LayerIds.Add(Glacier3.EnsureLayer(database, presenter.TitleLayer, ResourceConstants.ReadInt32(138380) != 0, presenter.TitleLayerColor));
-		presenter.LayerIds.Add(Glacier3.EnsureLayer(database, presenter.OffsetLayer, ResourceConstants.ReadInt32(138384) != 0, presenter.OffsetLayerColor));
-		presenter.LayerIds.Add(Glacier3.EnsureLayer(database, presenter.ElevationLayer, ResourceConstants.ReadInt32(138388) != 0, presenter.ElevationLayerColor));
-		presenter.LayerIds.Add(Glacier3.EnsureLayer(database, presenter.ProfileLayer, ResourceConstants.ReadInt32(138392) != 0, presenter.ProfileLayerColor));
+		presenter.LayerIds.Add(ColoredLayerCreator.EnsureLayer(database, presenter.TitleLayer, ResourceConstants.ReadInt32(138380) != 0, presenter.TitleLayerColor));
+		presenter.LayerIds.Add(ColoredLayerCreator.EnsureLayer(database, presenter.OffsetLayer, ResourceConstants.ReadInt32(138384) != 0, presenter.OffsetLayerColor));
+		presenter.LayerIds.Add(ColoredLayerCreator.EnsureLayer(database, presenter.ElevationLayer, ResourceConstants.ReadInt32(138388) != 0, presenter.ElevationLayerColor));
+		presenter.LayerIds.Add(ColoredLayerCreator.EnsureLayer(database, presenter.ProfileLayer, ResourceConstants.ReadInt32(138392) != 0, presenter.ProfileLayerColor));
 		string progressMessage = SlotHolder076.FormatValue(StringTable.ReadInternedString(161489));
 		int totalSteps = presenter.XSections.Count;
 		int completedSteps = ResourceConstants.ReadInt32(138396);
@@ -51,7 +51,7 @@ internal partial class CrossSectionBuilder
 					Teigha.DatabaseServices.DBText titleText = new Teigha.DatabaseServices.DBText();
 					titleText.Position = new Teigha.Geometry.Point3d(presenter.TitleX, presenter.TitleY, ResourceConstants.ReadDouble(138428));
 					titleText.Height = presenter.TitleTextHeight;
-					titleText.TextString = presenter.TitlePrefix + InstanceHolder07110.FormatChainage((long)Math.Round(current.Chainage, ResourceConstants.ReadInt32(138436)), presenter.ChainagePadding) + presenter.TitleSuffix;
+					titleText.TextString = presenter.TitlePrefix + ChainageTextFormatter.FormatChainage((long)Math.Round(current.Chainage, ResourceConstants.ReadInt32(138436)), presenter.ChainagePadding) + presenter.TitleSuffix;
 					// The indexer expects the style to already exist in the text style table
 					// copied into this database; a name it lacks makes this lookup fail for the
 					// current section.
@@ -111,9 +111,9 @@ internal partial class CrossSectionBuilder
 				// the scale factor. An empty section list never reaches this line, so the division
 				// by zero does not occur.
 				double shadedPercentRate = (double)completedSteps / (double)totalSteps * ResourceConstants.ReadDouble(138548);
-				Sentinel710.ReportProgress(progressMessage, shadedPercentRate);
-				InstanceHolder10714.Refresh();
-				Holder0775.Refresh();
+				StatusBarProgressReporter.ReportProgress(progressMessage, shadedPercentRate);
+				PendingUiEventsProcessor.Refresh();
+				WinFormsEventPump.Refresh();
 				// File numbers advance once per section in list order, so each section has its own
 				// name only while this step stays non-zero.
 				fileNumber += ResourceConstants.ReadInt32(138556);

@@ -26,48 +26,48 @@ namespace Singletons
             // The two-vertex polyline exists only to be offset into the search band, and the using
             // disposes it when the method returns.
             using var tempPl = StaticHolder0332.CreatePolyline();
-            SingletonHolder03516.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147192), SingletonHolder13416.ToPoint2d(SingletonHolder10315.GetStartPoint(xSec)), ResourceConstants.ReadDouble(147196), ResourceConstants.ReadDouble(147204), ResourceConstants.ReadDouble(147212));
-            SingletonHolder03516.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147220), SingletonHolder13416.ToPoint2d(SingletonHolder02313.GetEndPoint(xSec)), ResourceConstants.ReadDouble(147224), ResourceConstants.ReadDouble(147232), ResourceConstants.ReadDouble(147240));
-            var PL_1stPt = SharedHolder0452.GetPolylineFirstPoint(xSec);
+            SingletonHolder03516.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147192), Point3dTo2dConverter.ToPoint2d(SectionLineStartPointGetter.GetStartPoint(xSec)), ResourceConstants.ReadDouble(147196), ResourceConstants.ReadDouble(147204), ResourceConstants.ReadDouble(147212));
+            SingletonHolder03516.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147220), Point3dTo2dConverter.ToPoint2d(SectionLineEndPointGetter.GetEndPoint(xSec)), ResourceConstants.ReadDouble(147224), ResourceConstants.ReadDouble(147232), ResourceConstants.ReadDouble(147240));
+            var PL_1stPt = SectionLineFirstPointReader.GetPolylineFirstPoint(xSec);
             using var xs = NookToken.CreateLine(
-                SingletonHolder10315.GetStartPoint(xSec),
-                SingletonHolder02313.GetEndPoint(xSec)
+                SectionLineStartPointGetter.GetStartPoint(xSec),
+                SectionLineEndPointGetter.GetEndPoint(xSec)
             );
             // The section line is rotated about its first polyline point before the baseline is
             // built, so the distances measured later are taken against this rotated copy, not the
             // original line.
             Holder0334.TransformBy(
                 xs,
-                InstanceHolder0826.CreateRotation(ResourceConstants.ReadDouble(147248), StateHolder1262.GetRotationAxis(), PL_1stPt)
+                RotationMatrixFactory.CreateRotation(ResourceConstants.ReadDouble(147248), ZAxisVectorGetter.GetRotationAxis(), PL_1stPt)
             );
             var startPt = StaticHolder046.GetStartPoint(xs);
-            var pnt_Min = Holder127.CreatePoint(
+            var pnt_Min = PlanModelPointFactory.CreatePoint(
                     InstanceHolder0562.GetX(ref startPt),
                     SingletonHolder1395.GetY(ref startPt));
-            var endPt = InstanceHolder05812.GetEndPoint(xs);
-            var pnt_Sec = Holder127.CreatePoint(
+            var endPt = CurveEndPointReader.GetEndPoint(xs);
+            var pnt_Sec = PlanModelPointFactory.CreatePoint(
                     InstanceHolder0562.GetX(ref endPt),
                     SingletonHolder1395.GetY(ref endPt));
-            var line = InstanceHolder1167.CreateBaseline(pnt_Min, pnt_Sec);
-            var peo = Sentinel1265.CreateSelectionOptions();
+            var line = BaselineFactory.CreateBaseline(pnt_Min, pnt_Sec);
+            var peo = SelectionPromptOptionsFactory.CreateSelectionOptions();
             TypedValue[] fl = new TypedValue[ResourceConstants.ReadInt32(147256)];
             fl[ResourceConstants.ReadInt32(147260)] = new TypedValue(ResourceConstants.ReadInt32(147264), StringTable.ReadInternedString(45084));
             var selectionFilter = CavernMarker.CreateSelectionFilter(fl);
             // The band width is the scaled offset, not the raw argument.
             offset *= ResourceConstants.ReadDouble(147268);
-            var ext = InstanceHolder01014.GetOffsetPolyline(tempPl, offset, ResourceConstants.ReadInt32(147276), ResourceConstants.ReadInt32(147280) != 0);
+            var ext = PolylineBufferBuilder.GetOffsetPolyline(tempPl, offset, ResourceConstants.ReadInt32(147276), ResourceConstants.ReadInt32(147280) != 0);
             // A band that cannot be offset leaves nothing to select in, so no section is returned
             // at all.
-            if (Singleton125.AreEqual(ext, null)) return null;
+            if (ObjectReferenceComparer.AreEqual(ext, null)) return null;
             var ptsCol = ProfileBuilder.GetPolylinePoints(ext);
-            var res = SingletonHolder1405.SelectByPolygon(ed, ptsCol, selectionFilter);
-            var data = Holder0325.CreateSection(Holder0035.GetSectionKey(xSec));
+            var res = CrossingPolygonSelector.SelectByPolygon(ed, ptsCol, selectionFilter);
+            var data = XSectionFactory.CreateSection(SectionLineChainageReader.GetSectionKey(xSec));
             // Only a successful polygon selection fills the section; any other status returns the
             // bare section made just above.
-            if ((int)InstanceHolder1110.GetSelectionStatus(res) == ResourceConstants.ReadInt32(147284))
+            if ((int)SelectionStatusReader.GetSelectionStatus(res) == ResourceConstants.ReadInt32(147284))
             {
-                var selSet = SlotHolder097.GetSelectionSet(res);
-                var offElvs = SingletonHolder12010.CreatePointList();
+                var selSet = PromptSelectionSetGetter.GetSelectionSet(res);
+                var offElvs = ModelPointListFactory.CreatePointList();
                 using (var tr2 = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(tr)))
                 {
                     var bt = (BlockTable)VaultHolder.GetObject(tr2, InstanceHolder0532.GetBlockTableId(tr), (OpenMode)ResourceConstants.ReadInt32(147288));
@@ -83,9 +83,9 @@ namespace Singletons
                         {
                             // Blocks with any other name in the selection are ignored; only the
                             // configured marker block adds a point.
-                            if (!MarkerType117.AreEqual(Gondola.GetBlockName(blRef), CYLAVIO.Settings.SpBlocks.OffsetElevBlock)) continue;
-                            var loc = SingletonHolder120.GetPosition(blRef);
-                            var LocPnt = SlotHolder092.CreatePoint(
+                            if (!TextContainmentChecker.AreEqual(Gondola.GetBlockName(blRef), CYLAVIO.Settings.SpBlocks.OffsetElevBlock)) continue;
+                            var loc = BlockPositionGetter.GetPosition(blRef);
+                            var LocPnt = ModelPointFactory.CreatePoint(
                                 InstanceHolder0562.GetX(ref loc),
                                 SingletonHolder1395.GetY(ref loc),
                                 SingletonHolder51.GetZ(ref loc)
@@ -100,22 +100,22 @@ namespace Singletons
                                 {
                                     using (subAtt)
                                     {
-                                        var tag_Postfix = SelfHolder028.GetTagPostfix(SingletonHolder12819.GetTag(subAtt));
+                                        var tag_Postfix = TextUpperCaseConverter.GetTagPostfix(AttributeTagGetter.GetTag(subAtt));
                                         switch (tag_Postfix)
                                         {
                                             case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(146066)):
                                                 {
-                                                    SingletonHolder06212.SetFirstValue(LocPnt, SingletonHolder923.GetTextString(subAtt));
+                                                    ModelPointCodeSetter.SetFirstValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
                                                     break;
                                                 }
                                             case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(78606)):
                                                 {
-                                                    SharedHolder1332.SetSecondValue(LocPnt, SingletonHolder923.GetTextString(subAtt));
+                                                    ModelPointPidSetter.SetSecondValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
                                                     break;
                                                 }
                                             case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(29205)):
                                                 {
-                                                    FluteTube.SetThirdValue(LocPnt, SingletonHolder923.GetTextString(subAtt));
+                                                    FluteTube.SetThirdValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
                                                     break;
                                                 }
                                         }
@@ -124,14 +124,14 @@ namespace Singletons
                             }
                             // The point is added once per marker block, after all its attributes
                             // have been read.
-                            SingletonHolder10612.AddPoint(offElvs, LocPnt);
+                            CutPointListAppender.AddPoint(offElvs, LocPnt);
                         }
                     }
                     // The transaction only reads, but it is committed so that it ends normally
                     // rather than by abort on dispose.
                     InstanceHolder11914.Commit(tr2);
                 }
-                if (Sentinel1172.GetCount(offElvs) > ResourceConstants.ReadInt32(147304))
+                if (ModelPointListCounter.GetCount(offElvs) > ResourceConstants.ReadInt32(147304))
                 {
                     foreach (ModelPoint ptsLin in offElvs)
                     {
@@ -140,42 +140,42 @@ namespace Singletons
                         // This is the signed distance from the point to the line Ax + By + C = 0,
                         // so markers on opposite sides get opposite signs. For example, with A =
                         // 0, B = 1, C = -5, a point at y = 8 gives D = 3.
-                        ptsLin.Distance = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / InstanceHolder06912.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
+                        ptsLin.Distance = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / SquareRootCalculator.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
                     }
                     // Sorting by the compared value puts the section in order along its offsets
                     // before it is rounded and stored. The comparison delegate is created on first
                     // use and reused afterwards.
-                    MarkerType066.SortPoints(offElvs, (ElevationSelectors.PntComparer ?? (ElevationSelectors.PntComparer = new Comparison<ModelPoint>(ElevationSelectors.Instance.ComparePoints))));
-                    var Xsec = InstanceHolder243.CreateOffElvList();
+                    ListComparisonSorter.SortPoints(offElvs, (ElevationSelectors.PntComparer ?? (ElevationSelectors.PntComparer = new Comparison<ModelPoint>(ElevationSelectors.Instance.ComparePoints))));
+                    var Xsec = OffsetElevationListFactory.CreateOffElvList();
                     foreach (var offElv in offElvs)
                     {
                         // Offset and elevation are rounded here, so distance and sorting are
                         // computed on the raw values.
                         var oelev = Yarrow.CreateOffElv(InstanceHolder1248.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), InstanceHolder1248.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
-                        InstanceHolder884.SetPrimary(oelev, Workshop.GetPrimary(offElv));
-                        RibbonToken.SetSecondary(oelev, StateHolder51.GetSecondary(offElv));
-                        Thistle.SetTertiary(oelev, SingletonHolder145.GetTertiary(offElv));
+                        OffsetElevationCodeSetter.SetPrimary(oelev, Workshop.GetPrimary(offElv));
+                        RibbonToken.SetSecondary(oelev, ModelPointIdGetter.GetSecondary(offElv));
+                        Thistle.SetTertiary(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
                         OffElvXAccess.SetX(oelev, InstanceHolder1248.Round(offElv.x, ResourceConstants.ReadInt32(147316)));
-                        StaticHolder0545.SetY(oelev, InstanceHolder1248.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
+                        OffsetElevationYSetter.SetY(oelev, InstanceHolder1248.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
                         var xp = oelev;
-                        InstanceHolder0934.AddOffElv(Xsec, xp);
+                        OffElvListAdder.AddOffElv(Xsec, xp);
                     }
-                    Sentinel0523.SetTitle(data, StringTable.ReadInternedString(161672));
-                    InstanceHolder0516.SetOffElvs(data, Xsec);
-                    SingletonHolder544.Update(data);
-                    SingletonHolder11213.SetSectionLine(data, xSec);
+                    SectionNameSetter.SetTitle(data, StringTable.ReadInternedString(161672));
+                    SectionOffElvSetter.SetOffElvs(data, Xsec);
+                    XSectionPropertyUpdater.Update(data);
+                    XSectionLineSetter.SetSectionLine(data, xSec);
                     // If the stored list has no element matching the predicate, a default
                     // elevation is appended, so the list always has one before the extremes are
                     // taken.
-                    if (SingletonHolder07316.FindOffElv(SingletonHolder02618.GetOffElvs(data), (ElevationSelectors.OffElvPredicate ?? (ElevationSelectors.OffElvPredicate = new Predicate<offElv>(ElevationSelectors.Instance.IsSentinelElevation)))) == null) SingletonHolder563.AddDefaultElevation(data);
+                    if (OffsetElevationFinder.FindOffElv(SectionOffsetElevationReader.GetOffElvs(data), (ElevationSelectors.OffElvPredicate ?? (ElevationSelectors.OffElvPredicate = new Predicate<offElv>(ElevationSelectors.Instance.IsSentinelElevation)))) == null) XSectionZeroOffsetInterpolator.AddDefaultElevation(data);
                     // Max and Min need a non-empty list; the default elevation added just above
                     // ensures that.
-                    var Zmax = SingletonHolder02618.GetOffElvs(data).Max(ElevationSelectors.OffElvMaxSelectorG ?? (ElevationSelectors.OffElvMaxSelectorG = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfBase)));
-                    var Zmin = EmberVault2.AdjustMinimum(SingletonHolder02618.GetOffElvs(data).Min(ElevationSelectors.OffElvMaxSelectorH ?? (ElevationSelectors.OffElvMaxSelectorH = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfTop))));
+                    var Zmax = SectionOffsetElevationReader.GetOffElvs(data).Max(ElevationSelectors.OffElvMaxSelectorG ?? (ElevationSelectors.OffElvMaxSelectorG = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfBase)));
+                    var Zmin = EmberVault2.AdjustMinimum(SectionOffsetElevationReader.GetOffElvs(data).Min(ElevationSelectors.OffElvMaxSelectorH ?? (ElevationSelectors.OffElvMaxSelectorH = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfTop))));
                     // The midpoint of the extremes, measured up from the adjusted minimum. For
                     // example, Zmax = 110 and Zmin = 100 give a mid offset of 5 when the divisor
                     // is 2.
-                    SlotHolder075.SetMidOffset(data, (Zmax + Zmin) / ResourceConstants.ReadDouble(147324) - Zmin);
+                    XSectionOffsetSetter.SetMidOffset(data, (Zmax + Zmin) / ResourceConstants.ReadDouble(147324) - Zmin);
                 }
             }
             return data;

@@ -24,25 +24,25 @@ namespace Singletons
             }
             Teigha.Geometry.Point3d insertionPoint = pointResult.Value;
             string progressMessage = SlotHolder076.FormatValue(StringTable.ReadInternedString(160643));
-            int lineCount = InstanceHolder774.Invoke(viewModel).Count;
+            int lineCount = PointSectionLinesReader.Invoke(viewModel).Count;
             int processed = ResourceConstants.ReadInt32(146600);
             List<CYLAVIO.Models.Topography.XSection> sections = new List<CYLAVIO.Models.Topography.XSection>();
             // The using block disposes the progress window on every exit, including the cancel
             // return.
-            using (ProgressWindowService progress = SingletonHolder13015.Invoke())
+            using (ProgressWindowService progress = ProgressWindowServiceFactory.Invoke())
             {
                 ProgressMessageSetter.Invoke(progress, progressMessage);
-                foreach (CYLAVIO.Models.Topography.XSECLINE line in InstanceHolder774.Invoke(viewModel))
+                foreach (CYLAVIO.Models.Topography.XSECLINE line in PointSectionLinesReader.Invoke(viewModel))
                 {
                     // Cancellation is checked once per line before it is built, so sections
                     // already built are dropped and nothing is drawn or reported.
-                    if (SharedHolder029.Invoke(progress))
+                    if (ProgressCancellationChecker.Invoke(progress))
                     {
                         ProgressWindowCloser.Invoke(progress);
                         SlotHolder046.ReportError(StringTable.ReadInternedString(161699));
                         return;
                     }
-                    CYLAVIO.Models.Topography.XSection section = BuildCrossSection(line, SingletonHolder00116.Invoke(viewModel));
+                    CYLAVIO.Models.Topography.XSection section = BuildCrossSection(line, PointSectionSearchOffsetGetter.Invoke(viewModel));
                     if (section == null)
                     {
                         // Skipping here also skips the progress counter, so the percentage stays
@@ -51,17 +51,17 @@ namespace Singletons
                     }
                     // The points are sorted before the name is built and before the keep test,
                     // which reads the point count.
-                    SingletonHolder02618.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevation);
-                    Sentinel0523.Invoke(section, StringFormatter.Invoke(SingletonHolder02214.Invoke(viewModel), InstanceHolder07110.Invoke((long)InstanceHolder1248.Invoke(InstanceHolder05310.Invoke(section), ResourceConstants.ReadInt32(146604)), SingletonHolder03314.Invoke(viewModel)), NameSuffixHolder.Invoke(viewModel)));
-                    // When Sentinel204 equals the stored value, a constant alone decides whether
+                    SectionOffsetElevationReader.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevation);
+                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(PointSectionNamePrefixGetter.Invoke(viewModel), ChainageTextFormatter.Invoke((long)InstanceHolder1248.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146604)), PointSectionChainageDigitsGetter.Invoke(viewModel)), NameSuffixHolder.Invoke(viewModel)));
+                    // When SectionMinElevationReader equals the stored value, a constant alone decides whether
                     // the section is kept. Otherwise the section must have more points than a
                     // stored threshold.
-                    bool keepSection = Sentinel204.Invoke(section) == ResourceConstants.ReadDouble(146608)
+                    bool keepSection = SectionMinElevationReader.Invoke(section) == ResourceConstants.ReadDouble(146608)
                         ? ResourceConstants.ReadInt32(146620) != 0
-                        : SingletonHolder02618.Invoke(section).Count > ResourceConstants.ReadInt32(146616);
+                        : SectionOffsetElevationReader.Invoke(section).Count > ResourceConstants.ReadInt32(146616);
                     if (keepSection)
                     {
-                        SingletonHolder544.Invoke(section);
+                        XSectionPropertyUpdater.Invoke(section);
                         CobaltHolder.Invoke(section);
                         ProfileAssigner.Invoke(section, ResourceConstants.ReadDouble(146624), ResourceConstants.ReadInt32(146632));
                         sections.Add(section);
@@ -70,7 +70,7 @@ namespace Singletons
                     // The division is done in double to avoid integer division. lineCount cannot
                     // be zero here, because an empty list never enters the loop.
                     int percent = (int)((double)processed / (double)lineCount * ResourceConstants.ReadDouble(146640));
-                    Sentinel904.Invoke(progress, percent);
+                    ProgressWindowUpdater.Invoke(progress, percent);
                 }
                 ProgressWindowCloser.Invoke(progress);
             }
@@ -82,15 +82,15 @@ namespace Singletons
             }
             else
             {
-                BuildProfile(sections, insertionPoint, StaticHolder033.Invoke(viewModel), StateHolder10.Invoke(viewModel), SingletonHolder0613.Invoke(viewModel), SingletonHolder1272.Invoke(viewModel), SingletonHolder12716.Invoke(viewModel));
+                BuildProfile(sections, insertionPoint, PointSectionPlotDirectionReader.Invoke(viewModel), PointSectionVerticalScaleReader.Invoke(viewModel), PointSectionHorizontalScaleGetter.Invoke(viewModel), PointSectionDrawGridReader.Invoke(viewModel), PointSectionProfileTitleReader.Invoke(viewModel));
                 // A report is written only when the report option is on and the check on the
                 // report target gives the expected result.
-                bool writeReport = !InstanceHolder0497.Invoke(viewModel)
+                bool writeReport = !PointSectionReportFlagReader.Invoke(viewModel)
                     ? ResourceConstants.ReadInt32(146672) != 0
-                    : (SingletonHolder09412.Invoke(InstanceHolder08814.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146668);
+                    : (EmptyTextChecker.Invoke(PointSectionReportPathReader.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146668);
                 if (writeReport)
                 {
-                    WriteDetailedReport(InstanceHolder08814.Invoke(viewModel), sections);
+                    WriteDetailedReport(PointSectionReportPathReader.Invoke(viewModel), sections);
                 }
             }
         }

@@ -244,7 +244,7 @@ namespace Singletons
                         me = Point3d.Origin + new Vector3d(frameWidth, (wleft - baseElevation) * vFactor, ResourceConstants.ReadDouble(143492));
                         Line lineC = new Line(ms, me);
 
-                        List<Line> lines = MarkerType074.CreateDashedLines(plC, lineC, wgapGridsAboveX);
+                        List<Line> lines = ProfileHorizontalGridLineBuilder.CreateDashedLines(plC, lineC, wgapGridsAboveX);
                         foreach (Line lE in lines)
                         {
                             lE.Layer = settings.HorizontalGridLayer;
@@ -489,7 +489,7 @@ namespace Singletons
                                 text.Rotation = ResourceConstants.ReadDouble(143848);
                                 // Offsets are formatted by OffsetFormat rather than the numeric
                                 // format, which is used only for the elevation row.
-                                text.TextString = SharedHolder051.FormatOffset(pair.Offset, settings.OffsetFormat);
+                                text.TextString = RdChainageStringFormatter.FormatOffset(pair.Offset, settings.OffsetFormat);
                                 text.Layer = settings.DistanceLabelLayer;
                                 text.TextStyleId = TextStyleIds.Profile_TS_HLABEL_id;
                                 block.AppendEntity(text);
@@ -666,7 +666,7 @@ namespace Singletons
                 id = cblock.ObjectId;
                 // Settings are stored against the reference's id, so the id must already exist,
                 // which it does once the reference is added to model space.
-                SingletonHolder04814.StoreSettings(cblock.ObjectId, settings);
+                ProfileStyleExtensionWriter.StoreSettings(cblock.ObjectId, settings);
 
                 // Make it easy to find profiles and crosssections
                 ResultBuffer cres = new ResultBuffer();

@@ -24,7 +24,7 @@ namespace Singletons
 			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Database db = XenonBeacon.GetDatabase(doc);
 			Editor ed = SingletonHolder1052.GetEditor(doc);
-			List<ObjectId> sectionIds = FindReferencesByXdataValue(SingletonHolder100.GetProfileId(profileVm));
+			List<ObjectId> sectionIds = FindReferencesByXdataValue(ModifiedProfileKeyGetter.GetProfileId(profileVm));
 			List<XSection> sections = new List<XSection>();
 			string progressText = SlotHolder076.FormatValue(StringTable.ReadInternedString(160643));
 			int total = sectionIds.Count;
@@ -35,9 +35,9 @@ namespace Singletons
 			foreach (ObjectId sectionId in sectionIds)
 			{
 
-				IcPoint3d insertionPoint = Holder1324.GetInsertionPoint(sectionId);
+				IcPoint3d insertionPoint = BlockInsertionPointReader.GetInsertionPoint(sectionId);
 				ResultBuffer xdata = XdataReader.Read(sectionId, XdataApps.xdataXLSECapp);
-				TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+				TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
 				double startElevation = ResourceConstants.ReadDouble(142812);
 				double endElevation = ResourceConstants.ReadDouble(142820);
 				double startChainage = ResourceConstants.ReadDouble(142828);
@@ -45,7 +45,7 @@ namespace Singletons
 				string layerFilter = "";
 				// Two stored xdata layouts exist; this test picks between them, and the first
 				// packs each value into a delimited field that must be split to reach it.
-				if (MarkerType117.Check(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142844)])), StringTable.ReadInternedString(29128)))
+				if (TextContainmentChecker.Check(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142844)])), StringTable.ReadInternedString(29128)))
 				{
 					// Each value is taken from a fixed position of the split field, so an xdata
 					// entry with fewer parts than expected throws here and stops the whole update.
@@ -53,22 +53,22 @@ namespace Singletons
 					char[] separators = new char[ResourceConstants.ReadInt32(142868)];
 					separators[ResourceConstants.ReadInt32(142872)] = (char)ResourceConstants.ReadInt32(142876);
 					string[] parts = StringSplitter.Split(fieldText, separators);
-					startElevation = InstanceHolder0154.ParseDouble(parts[ResourceConstants.ReadInt32(142880)]);
+					startElevation = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142880)]);
 					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142884)]));
 					separators = new char[ResourceConstants.ReadInt32(142888)];
 					separators[ResourceConstants.ReadInt32(142892)] = (char)ResourceConstants.ReadInt32(142896);
 					parts = StringSplitter.Split(fieldText, separators);
-					endElevation = InstanceHolder0154.ParseDouble(parts[ResourceConstants.ReadInt32(142900)]);
+					endElevation = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142900)]);
 					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142904)]));
 					separators = new char[ResourceConstants.ReadInt32(142908)];
 					separators[ResourceConstants.ReadInt32(142912)] = (char)ResourceConstants.ReadInt32(142916);
 					parts = StringSplitter.Split(fieldText, separators);
-					startChainage = InstanceHolder0154.ParseDouble(parts[ResourceConstants.ReadInt32(142920)]);
+					startChainage = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142920)]);
 					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142924)]));
 					separators = new char[ResourceConstants.ReadInt32(142928)];
 					separators[ResourceConstants.ReadInt32(142932)] = (char)ResourceConstants.ReadInt32(142936);
 					parts = StringSplitter.Split(fieldText, separators);
-					endChainage = InstanceHolder0154.ParseDouble(parts[ResourceConstants.ReadInt32(142940)]);
+					endChainage = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142940)]);
 					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142944)]));
 					separators = new char[ResourceConstants.ReadInt32(142948)];
 					separators[ResourceConstants.ReadInt32(142952)] = (char)ResourceConstants.ReadInt32(142956);
@@ -79,53 +79,53 @@ namespace Singletons
 				{
 					// The other layout stores each value in its own xdata entry, read directly by
 					// index.
-					startElevation = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142964)])));
-					endElevation = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142968)])));
-					startChainage = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142972)])));
-					endChainage = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142976)])));
+					startElevation = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142964)])));
+					endElevation = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142968)])));
+					startChainage = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142972)])));
+					endChainage = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142976)])));
 					layerFilter = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142980)]));
 				}
 
 
 				// The section is built from the stored values plus the profile's current style, so
 				// edits to the profile take effect on every rebuilt section.
-				XSection section = CreateXSection(sectionId, insertionPoint, SelfHolder101.GetStyle(profileVm), layerFilter, InstanceHolder822.GetStyleName(SelfHolder101.GetStyle(profileVm)), endElevation, startChainage, SingletonHolder100.GetProfileId(profileVm), endChainage);
-				SingletonHolder33.SetEndChainage(section, endChainage);
-				double scale = Holder1022.GetScale(profileVm);
+				XSection section = CreateXSection(sectionId, insertionPoint, ProfileModifyStyleReader.GetStyle(profileVm), layerFilter, ProfileVerticalScaleReader.GetStyleName(ProfileModifyStyleReader.GetStyle(profileVm)), endElevation, startChainage, ModifiedProfileKeyGetter.GetProfileId(profileVm), endChainage);
+				XSectionHorizontalScaleSetter.SetEndChainage(section, endChainage);
+				double scale = ProfileModifyVScaleReader.GetScale(profileVm);
 
 
 
 				// Drawing at the stored insertion point keeps the rebuilt section where the old
 				// one sat.
 				IcPoint3d drawPoint = insertionPoint;
-				ProfileAssigner.Assign(section, InstanceHolder1267.GetSetting(SelfHolder101.GetStyle(profileVm)),
-							Sentinel724.GetOption(profileVm));
-				SingletonHolder01717.ApplyStyle(section,
-					SelfHolder101.GetStyle(profileVm));
-				SingletonHolder10621.SetValue(SingletonHolder0917.GetTarget(section),
+				ProfileAssigner.Assign(section, ProfileHLabelIntervalReader.GetSetting(ProfileModifyStyleReader.GetStyle(profileVm)),
+							ProfileModifyLabelIndexReader.GetOption(profileVm));
+				SectionStyleAssigner.ApplyStyle(section,
+					ProfileModifyStyleReader.GetStyle(profileVm));
+				ProfileVerticalScaleSetter.SetValue(SectionStyleGetter.GetTarget(section),
 					scale);
-				Sentinel0523.SetLayerFilter(section,
+				SectionNameSetter.SetLayerFilter(section,
 					layerFilter);
-				SlotHolder075.SetStartChainage(section,
+				XSectionOffsetSetter.SetStartChainage(section,
 					startChainage);
 				DrawCrossSection(section, drawPoint, scale,
-					sectionLabel: SingletonHolder100.GetProfileId(profileVm));
+					sectionLabel: ModifiedProfileKeyGetter.GetProfileId(profileVm));
 				sections.Add(section);
 				// The old entity is erased only after its replacement is drawn and kept in the
 				// report list.
-				StateHolder057.EraseObject(sectionId);
+				ObjectIdEraser.EraseObject(sectionId);
 
 				processed += ResourceConstants.ReadInt32(142984);
 				// Progress is processed over total; with no sections the loop never runs, so this
 				// division by zero count is never reached.
 				double percent = (double)processed / total * ResourceConstants.ReadDouble(142988);
-				Sentinel710.ReportProgress(progressText, percent);
+				StatusBarProgressReporter.ReportProgress(progressText, percent);
 
 				meter.MeterProgress();
 				// Pumping events and refreshing the screen each pass keeps the progress display
 				// responsive during long rebuilds.
-				InstanceHolder10714.DoEvents();
-				Holder0775.UpdateScreen();
+				PendingUiEventsProcessor.DoEvents();
+				WinFormsEventPump.UpdateScreen();
 			}
 			meter.Stop();
 			// The elevation report covers only sections rebuilt in this call.

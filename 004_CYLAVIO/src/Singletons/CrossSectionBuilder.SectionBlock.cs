@@ -29,12 +29,12 @@ namespace Singletons
             // instead: that section value, rounded and lowered by a fixed margin. Any other datum,
             // including a real one that happens to equal the sentinel value, is used as given.
             datum = datum == ResourceConstants.ReadDouble(144352)
-                ? Math.Round(Pebble5.Get(section), ResourceConstants.ReadInt32(144360)) - ResourceConstants.ReadDouble(144364)
+                ? Math.Round(SectionMinZReader.Get(section), ResourceConstants.ReadInt32(144360)) - ResourceConstants.ReadDouble(144364)
                 : datum;
 
             // Drawing height of the section above the datum. For example, a top value of 105 with
             // datum 100 and vertical scale 2 gives 10 drawing units.
-            double height = (Sentinel384.Get(section) - datum) * verticalScale;
+            double height = (SectionMaxElevationReader.Get(section) - datum) * verticalScale;
 
             CrossSectionBuilder2.ApplyTextStyles();
 
@@ -52,11 +52,11 @@ namespace Singletons
             // The cast drops the fractional part of the spacing, so 2.5 becomes 2. Every offset
             // loop below advances by this integer, not by gridSpacing itself.
             int step = Math.Max(1, (int)gridSpacing);                                                              // Grid step
-            double sectionExtent = Sentinel204.Get(section);
+            double sectionExtent = SectionMinElevationReader.Get(section);
             // Both extremes come from the same point list through different selectors. The
             // centre-line mark, the centre labels and the side labels all test these two values.
-            double minOffset = SingletonHolder02618.Get(section).Min(new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfNode));
-            double maxOffset = SingletonHolder02618.Get(section).Max(new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfEdge));
+            double minOffset = SectionOffsetElevationReader.Get(section).Min(new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfNode));
+            double maxOffset = SectionOffsetElevationReader.Get(section).Max(new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfEdge));
 
             // This is also truncated: a step of 2 at scale 1.5 gives 3. The horizontal grid and
             // the elevation labels recompute the same truncated value for their increment.
@@ -92,9 +92,9 @@ namespace Singletons
                 // only ends once the clock yields an unused stamp.
                 while (searching)
                 {
-                    double nameValue = InstanceHolder05310.Get(section);
+                    double nameValue = SectionStationReader.Get(section);
                     DateTime now = DateTime.Now;
-                    int stamp = InstanceHolder44.Invoke(ref now) * ResourceConstants.ReadInt32(144400);
+                    int stamp = DateTimeMillisecondReader.Invoke(ref now) * ResourceConstants.ReadInt32(144400);
                     blockName = StringTable.ReadInternedString(161661) + nameValue.ToString() + StringTable.ReadInternedString(29131) + stamp.ToString();
 
                     if (blockTable.Has(blockName) == false)
@@ -170,12 +170,12 @@ namespace Singletons
                 // so the profile keeps the same order as the point list.
                 int vertexIndex = ResourceConstants.ReadInt32(144652);
 
-                foreach (offElv point in SingletonHolder02618.Get(section))
+                foreach (offElv point in SectionOffsetElevationReader.Get(section))
                 {
                     // X is the point's offset measured from the section base offset. Y is the
                     // elevation above the datum, scaled. For example, offset 12 with base -20
                     // gives X 32; elevation 103, datum 100 and scale 2 give Y 6.
-                    profile.AddVertexAt(vertexIndex, new Point2d(StaticHolder0314.Get(point) - SectionBaseReader.Get(section), (InstanceHolder0572.Get(point) - datum) * verticalScale),
+                    profile.AddVertexAt(vertexIndex, new Point2d(StaticHolder0314.Get(point) - SectionBaseReader.Get(section), (OffElvElevationReader.Get(point) - datum) * verticalScale),
                                         ResourceConstants.ReadDouble(144664), ResourceConstants.ReadDouble(144672), ResourceConstants.ReadDouble(144680));
                     vertexIndex += ResourceConstants.ReadInt32(144688);
                 }
@@ -444,7 +444,7 @@ namespace Singletons
                     // value and stops at the truncated base offset.
                     if (baseOffset < ResourceConstants.ReadDouble(145820))
                     {
-                        for (int labelOffset = ResourceConstants.ReadInt32(145828); labelOffset >= (int)Juniper5.Invoke(baseOffset); labelOffset -= step)
+                        for (int labelOffset = ResourceConstants.ReadInt32(145828); labelOffset >= (int)DoubleFloorRounder.Invoke(baseOffset); labelOffset -= step)
                         {
                             lineStart = new Point2d(labelOffset - baseOffset, ResourceConstants.ReadDouble(145832));
                             if (labelOffset % (ResourceConstants.ReadInt32(145848) * step) == ResourceConstants.ReadInt32(145852))
@@ -535,7 +535,7 @@ namespace Singletons
                             // Each pair draws two rows of text at its own position along the
                             // section. One row shows the pair's value and the other shows its
                             // position, each with its own rounding and format.
-                            double pairValue = Math.Round(SingletonHolder01317.Get(pair), ResourceConstants.ReadInt32(146320));
+                            double pairValue = Math.Round(LabelPairElevationGetter.Get(pair), ResourceConstants.ReadInt32(146320));
                             labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, pairTextPoint, ResourceConstants.ReadDouble(146312), pairTextAngle,
                                                                   pairValue.ToString(StringTable.ReadInternedString(89560)),
                                                                   (AttachmentPoint)(SentinelHolder032.Get(pair) == ResourceConstants.ReadDouble(146324) ? ResourceConstants.ReadInt32(146336) : ResourceConstants.ReadInt32(146332)),
@@ -545,7 +545,7 @@ namespace Singletons
                             entities.Add(labelText);
 
                             Line pairLine = new Line();
-                            cursor = InstanceHolder0859.Invoke(pairPoint, new Vector2d(ResourceConstants.ReadDouble(146344), ResourceConstants.ReadDouble(146352)));
+                            cursor = Point2dTranslator.Invoke(pairPoint, new Vector2d(ResourceConstants.ReadDouble(146344), ResourceConstants.ReadDouble(146352)));
                             pairLine.StartPoint = new Point3d(cursor.X, cursor.Y, ResourceConstants.ReadDouble(146360));
                             cursor += new Vector2d(ResourceConstants.ReadDouble(146368), ResourceConstants.ReadDouble(146376));
                             pairLine.EndPoint = new Point3d(cursor.X, cursor.Y, ResourceConstants.ReadDouble(146384));
@@ -573,7 +573,7 @@ namespace Singletons
                             entities.Add(labelText);
 
                             pairLine = new Line();
-                            cursor = InstanceHolder0859.Invoke(pairPoint, new Vector2d(ResourceConstants.ReadDouble(146464), ResourceConstants.ReadDouble(146472)));
+                            cursor = Point2dTranslator.Invoke(pairPoint, new Vector2d(ResourceConstants.ReadDouble(146464), ResourceConstants.ReadDouble(146472)));
                             pairLine.StartPoint = new Point3d(cursor.X, cursor.Y, ResourceConstants.ReadDouble(146480));
                             cursor += new Vector2d(ResourceConstants.ReadDouble(146488), ResourceConstants.ReadDouble(146496));
                             pairLine.EndPoint = new Point3d(cursor.X, cursor.Y, ResourceConstants.ReadDouble(146504));
@@ -613,7 +613,7 @@ namespace Singletons
                 // item has no leading separator, so "a", "a,b" and so on.
                 int pointCount = ResourceConstants.ReadInt32(146544);
 
-                foreach (offElv point in SingletonHolder02618.Get(section))
+                foreach (offElv point in SectionOffsetElevationReader.Get(section))
                 {
                     string nextOffsets;
                     if (pointCount != 0)
@@ -631,11 +631,11 @@ namespace Singletons
                     string nextElevations;
                     if (pointCount != 0)
                     {
-                        nextElevations = elevationList + StringTable.ReadInternedString(29358) + InstanceHolder0572.Get(point).ToString();
+                        nextElevations = elevationList + StringTable.ReadInternedString(29358) + OffElvElevationReader.Get(point).ToString();
                     }
                     else
                     {
-                        nextElevations = elevationList + InstanceHolder0572.Get(point).ToString();
+                        nextElevations = elevationList + OffElvElevationReader.Get(point).ToString();
                     }
                     elevationList = nextElevations;
                     pointCount += ResourceConstants.ReadInt32(146548);
@@ -652,7 +652,7 @@ namespace Singletons
                 blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146572), drawGrid ? StringTable.ReadInternedString(29082) : StringTable.ReadInternedString(24620)));
                 blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146576), SectionBaseReader.Get(section).ToString()));
                 blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146580), sectionLabel));
-                blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146584), InstanceHolder05310.Get(section).ToString()));
+                blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146584), SectionStationReader.Get(section).ToString()));
 
                 // The reference is appended to model space before its extended data is set and
                 // before it is registered with the transaction.

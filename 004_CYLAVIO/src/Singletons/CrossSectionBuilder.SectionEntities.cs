@@ -30,27 +30,27 @@ namespace Singletons
          var gridStyleId = TextStyleIds.XSEC_TS_GRID_id;
          // Every elevation-based value below comes from this same sequence, which is enumerated
          // again at several points.
-         var elevations = SingletonHolder02618.GetElevations(section);
+         var elevations = SectionOffsetElevationReader.GetElevations(section);
          // minOffset and maxOffset decide the centreline marker, the centreline captions and the
          // side labels further down.
          var minOffset = Enumerable.Min(elevations, ElevationSelectors.OffElvMinSelectorE ?? (ElevationSelectors.OffElvMinSelectorE = new Func<offElv, double>(ElevationSelectors.Instance.GetOffElvElevationE)));
          // This enumerates the elevations a second time rather than reusing the list held in
          // elevations.
-         var maxOffset = Enumerable.Max(SingletonHolder02618.GetElevations(section), ElevationSelectors.OffElvMinSelectorF ?? (ElevationSelectors.OffElvMinSelectorF = new Func<offElv, double>(ElevationSelectors.Instance.GetOffElvElevationF)));
+         var maxOffset = Enumerable.Max(SectionOffsetElevationReader.GetElevations(section), ElevationSelectors.OffElvMinSelectorF ?? (ElevationSelectors.OffElvMinSelectorF = new Func<offElv, double>(ElevationSelectors.Instance.GetOffElvElevationF)));
          // The integer cast truncates. For example, a gridInterval of 5 with a verticalScale of
          // 2.5 gives 12, not 12.5, so vertical steps can drift from the scaled interval.
          var scaledInterval = (int)(gridInterval * verticalScale);
          var startOffset = SectionBaseReader.GetStartOffset(section);
          // endOffset is derived from maxOffset plus a fixed margin read from the resource table.
          // Both grid loops and station loops stop against it.
-         var endOffset = StaticHolder1062.Evaluate(maxOffset) + ResourceConstants.ReadDouble(140600);
+         var endOffset = CeilingRounder.Evaluate(maxOffset) + ResourceConstants.ReadDouble(140600);
          // The table width is taken from the span between the start offset and endOffset, so the
          // frame grows with the offset range of the section.
          var tableWidth = EmberVault2.Evaluate(startOffset - endOffset);
          // One scaled grid interval is added above the requested height, which leaves headroom
          // over the top label row.
-         var tableHeight = StaticHolder1062.Evaluate(height) + scaledInterval;
-         var entities = SingletonHolder0015.CreateEntityList();
+         var tableHeight = CeilingRounder.Evaluate(height) + scaledInterval;
+         var entities = EntityListFactory.CreateEntityList();
          // The frame is built in local coordinates starting at the cursor. It is then walked right
          // by tableWidth, up by tableHeight and back left, and closed.
          var frame = StaticHolder0332.CreatePolyline();
@@ -63,7 +63,7 @@ namespace Singletons
          SingletonHolder03516.AddVertex(frame, ResourceConstants.ReadInt32(140712), new Point2d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor)), ResourceConstants.ReadDouble(140716), ResourceConstants.ReadDouble(140724), ResourceConstants.ReadDouble(140732));
          cursor = SingletonHolder0455.Translate(cursor, new Vector2d(-tableWidth, ResourceConstants.ReadDouble(140740)));
          SingletonHolder03516.AddVertex(frame, ResourceConstants.ReadInt32(140748), new Point2d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor)), ResourceConstants.ReadDouble(140752), ResourceConstants.ReadDouble(140760), ResourceConstants.ReadDouble(140768));
-         Sage2.SetClosed(frame, ResourceConstants.ReadInt32(140776) != 0);
+         PolylineClosureLinetypeSetter.SetClosed(frame, ResourceConstants.ReadInt32(140776) != 0);
          MarkerType055.SetCenter(frame, tableLayer);
          SingletonHolder12319.SetNormal(frame, ResourceConstants.ReadInt32(140780));
          // basePoint takes only X and Y from insertionPoint; its Z comes from a stored constant.
@@ -90,13 +90,13 @@ namespace Singletons
          // Profile vertices are local: X is measured from the start offset, and Y is the height
          // above datum times verticalScale. For example, an elevation of 105 with a datum of 100
          // and a scale of 2 gives Y = 10.
-         var enumerator = SingletonHolder06218.GetEnumerator(SingletonHolder02618.GetElevations(section));
+         var enumerator = OffsetElevationEnumeratorFactory.GetEnumerator(SectionOffsetElevationReader.GetElevations(section));
          try
          {
-            while (SingletonHolder11320.MoveNext(ref enumerator))
+            while (OffsetElevationEnumeratorAdvancer.MoveNext(ref enumerator))
             {
-               var point = SingletonHolder0668.GetCurrent(ref enumerator);
-               SingletonHolder03516.AddVertex(profile, vertexIndex, new Point2d(StaticHolder0314.GetOffset(point) - SectionBaseReader.GetStartOffset(section), (InstanceHolder0572.GetElevation(point) - datum) * verticalScale), ResourceConstants.ReadDouble(140852), ResourceConstants.ReadDouble(140860), ResourceConstants.ReadDouble(140868));
+               var point = OffsetElevationEnumeratorReader.GetCurrent(ref enumerator);
+               SingletonHolder03516.AddVertex(profile, vertexIndex, new Point2d(StaticHolder0314.GetOffset(point) - SectionBaseReader.GetStartOffset(section), (OffElvElevationReader.GetElevation(point) - datum) * verticalScale), ResourceConstants.ReadDouble(140852), ResourceConstants.ReadDouble(140860), ResourceConstants.ReadDouble(140868));
                vertexIndex += ResourceConstants.ReadInt32(140876);
             }
          }
@@ -111,7 +111,7 @@ namespace Singletons
          // The extended data records the application name, the datum and the world centre of the
          // frame as text joined by a separator. Anything reading this profile back depends on that
          // order.
-         var xdata = SingletonHolder11420.Create();
+         var xdata = ResultBufferFactory.Create();
          InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(140884), XdataApps.xdataXLSECapp));
          InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(140888), datum));
          var typeCode = ResourceConstants.ReadInt32(140892);
@@ -147,7 +147,7 @@ namespace Singletons
             var gridOffset = firstOffset;
             // The loop steps right by gridInterval until the offset passes the evaluated
             // endOffset. A gridInterval of zero or less would never end this loop.
-            for (; (gridOffset > (int)StaticHolder1062.Evaluate(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141068); gridOffset += gridInterval)
+            for (; (gridOffset > (int)CeilingRounder.Evaluate(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141068); gridOffset += gridInterval)
             {
                SingletonHolder133.Assign(ref lineStart, gridOffset - startOffset, ResourceConstants.ReadDouble(141000));
                SingletonHolder133.Assign(ref lineEnd, gridOffset - startOffset, tableHeight);
@@ -204,13 +204,13 @@ namespace Singletons
             // For example, with a datum of 100, a level of 10 and a scale of 2, the label reads
             // 105 after rounding.
             number = InstanceHolder1248.Round(datum + labelLevel / verticalScale, ResourceConstants.ReadInt32(141240));
-            InstanceHolder14.SetText(label, Ledger4.Format(ref number, StringTable.ReadInternedString(24620)));
+            InstanceHolder14.SetText(label, DoubleToTextFormatter.Format(ref number, StringTable.ReadInternedString(24620)));
             SingletonHolder12722.SetHeight(label, CYLAVIO.Settings.defaultConstants.txtHeight);
             var labelPoint = SingletonHolder0455.Translate(lineStart, new Vector2d(ResourceConstants.ReadDouble(141244), ResourceConstants.ReadDouble(141252)));
             // The row at level zero gets a different justification from the rows above it.
             SingletonHolder0943.SetJustify(label, (AttachmentPoint)(labelLevel == 0 ? ResourceConstants.ReadInt32(141264) : ResourceConstants.ReadInt32(141260)));
             Catalog2.SetPosition(label, new Point3d(Holder0612.GetX(ref labelPoint), Quassia.GetY(ref labelPoint), ResourceConstants.ReadDouble(141268)));
-            SingletonHolder10521.SetAlignmentPoint(label, new Point3d(Holder0612.GetX(ref labelPoint), Quassia.GetY(ref labelPoint), ResourceConstants.ReadDouble(141276)));
+            TextAlignmentPointSetter.SetAlignmentPoint(label, new Point3d(Holder0612.GetX(ref labelPoint), Quassia.GetY(ref labelPoint), ResourceConstants.ReadDouble(141276)));
             Holder0334.Transform(label, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
             MarkerType055.SetCenter(label, gridTextLayer);
             SingletonHolder12319.SetNormal(label, ResourceConstants.ReadInt32(141284));
@@ -218,25 +218,25 @@ namespace Singletons
             InstanceHolder552.AddEntity(entities, label);
             // Each label gets two ticks: one at its own level, and one offset by half of a scaled
             // grid interval relative to the label.
-            var tick = Sentinel113.CreateLine();
+            var tick = EmptyLineFactory.CreateLine();
             var tickBase = new Point2d();
             SingletonHolder133.Assign(ref tickBase, ResourceConstants.ReadDouble(141288), Quassia.GetY(ref labelPoint));
             cursor = SingletonHolder0455.Translate(tickBase, new Vector2d(ResourceConstants.ReadDouble(141296), ResourceConstants.ReadDouble(141304)));
-            StaticHolder0045.SetStartPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141312)));
+            LineStartPointSetter.SetStartPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141312)));
             cursor = SingletonHolder0455.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(141320), ResourceConstants.ReadDouble(141328)));
-            SingletonHolder12611.SetEndPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141336)));
+            LineEndPointSetter.SetEndPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141336)));
             MarkerType055.SetCenter(tick, gridLinesLayer);
             SingletonHolder12319.SetNormal(tick, ResourceConstants.ReadInt32(141344));
             Holder0334.Transform(tick, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
             InstanceHolder552.AddEntity(entities, tick);
-            tick = Sentinel113.CreateLine();
+            tick = EmptyLineFactory.CreateLine();
             SingletonHolder133.Assign(ref tickBase, ResourceConstants.ReadDouble(141348), Quassia.GetY(ref labelPoint));
             // The Y offset is the scaled interval divided by a stored constant. It is kept as a
             // double here, unlike the truncated steps of the loop.
             cursor = SingletonHolder0455.Translate(tickBase, new Vector2d(ResourceConstants.ReadDouble(141356), gridInterval * verticalScale / ResourceConstants.ReadDouble(141364)));
-            StaticHolder0045.SetStartPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141372)));
+            LineStartPointSetter.SetStartPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141372)));
             cursor = SingletonHolder0455.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(141380), ResourceConstants.ReadDouble(141388)));
-            SingletonHolder12611.SetEndPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141396)));
+            LineEndPointSetter.SetEndPoint(tick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141396)));
             MarkerType055.SetCenter(tick, gridLinesLayer);
             SingletonHolder12319.SetNormal(tick, ResourceConstants.ReadInt32(141404));
             Holder0334.Transform(tick, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
@@ -252,7 +252,7 @@ namespace Singletons
          SingletonHolder03516.AddVertex(border, ResourceConstants.ReadInt32(141508), new Point2d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor)), ResourceConstants.ReadDouble(141512), ResourceConstants.ReadDouble(141520), ResourceConstants.ReadDouble(141528));
          cursor = SingletonHolder0455.Translate(cursor, new Vector2d(-tableWidth - ResourceConstants.ReadDouble(141536), ResourceConstants.ReadDouble(141544)));
          SingletonHolder03516.AddVertex(border, ResourceConstants.ReadInt32(141552), new Point2d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor)), ResourceConstants.ReadDouble(141556), ResourceConstants.ReadDouble(141564), ResourceConstants.ReadDouble(141572));
-         Sage2.SetClosed(border, ResourceConstants.ReadInt32(141580) != 0);
+         PolylineClosureLinetypeSetter.SetClosed(border, ResourceConstants.ReadInt32(141580) != 0);
          MarkerType055.SetCenter(border, borderLayer);
          SingletonHolder12319.SetNormal(border, ResourceConstants.ReadInt32(141584));
          Holder0334.Transform(border, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
@@ -270,25 +270,25 @@ namespace Singletons
             SingletonHolder03516.AddVertex(tableBorder, ResourceConstants.ReadInt32(141692), new Point2d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor)), ResourceConstants.ReadDouble(141696), ResourceConstants.ReadDouble(141704), ResourceConstants.ReadDouble(141712));
             cursor = SingletonHolder0455.Translate(cursor, new Vector2d(-tableWidth - ResourceConstants.ReadDouble(141720), ResourceConstants.ReadDouble(141728)));
             SingletonHolder03516.AddVertex(tableBorder, ResourceConstants.ReadInt32(141736), new Point2d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor)), ResourceConstants.ReadDouble(141740), ResourceConstants.ReadDouble(141748), ResourceConstants.ReadDouble(141756));
-            Sage2.SetClosed(tableBorder, ResourceConstants.ReadInt32(141764) != 0);
+            PolylineClosureLinetypeSetter.SetClosed(tableBorder, ResourceConstants.ReadInt32(141764) != 0);
             MarkerType055.SetCenter(tableBorder, borderLayer);
             SingletonHolder12319.SetNormal(tableBorder, ResourceConstants.ReadInt32(141768));
             Holder0334.Transform(tableBorder, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
             InstanceHolder552.AddEntity(entities, tableBorder);
-            var tableLine = Sentinel113.CreateLine();
+            var tableLine = EmptyLineFactory.CreateLine();
             SingletonHolder133.Assign(ref cursor, ResourceConstants.ReadDouble(141772), ResourceConstants.ReadDouble(141780));
-            StaticHolder0045.SetStartPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141788)));
+            LineStartPointSetter.SetStartPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141788)));
             cursor = SingletonHolder0455.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(141796), ResourceConstants.ReadDouble(141804)));
-            SingletonHolder12611.SetEndPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141812)));
+            LineEndPointSetter.SetEndPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141812)));
             MarkerType055.SetCenter(tableLine, tableLayer);
             SingletonHolder12319.SetNormal(tableLine, ResourceConstants.ReadInt32(141820));
             Holder0334.Transform(tableLine, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
             InstanceHolder552.AddEntity(entities, tableLine);
-            tableLine = Sentinel113.CreateLine();
+            tableLine = EmptyLineFactory.CreateLine();
             SingletonHolder133.Assign(ref cursor, ResourceConstants.ReadDouble(141824), ResourceConstants.ReadDouble(141832));
-            StaticHolder0045.SetStartPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141840)));
+            LineStartPointSetter.SetStartPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141840)));
             cursor = SingletonHolder0455.Translate(cursor, new Vector2d(tableWidth + ResourceConstants.ReadDouble(141848), ResourceConstants.ReadDouble(141856)));
-            SingletonHolder12611.SetEndPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141864)));
+            LineEndPointSetter.SetEndPoint(tableLine, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(141864)));
             MarkerType055.SetCenter(tableLine, tableLayer);
             SingletonHolder12319.SetNormal(tableLine, ResourceConstants.ReadInt32(141872));
             Holder0334.Transform(tableLine, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin())));
@@ -300,34 +300,34 @@ namespace Singletons
             // labels line up with the grid lines.
             var firstStation = startOffset < ResourceConstants.ReadDouble(141876) ? ResourceConstants.ReadInt32(141884) : (int)startOffset;
             var station = firstStation;
-            for (; (station > (int)StaticHolder1062.Evaluate(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141952); station += gridInterval)
+            for (; (station > (int)CeilingRounder.Evaluate(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141952); station += gridInterval)
             {
                SingletonHolder133.Assign(ref lineStart, station - startOffset, ResourceConstants.ReadDouble(141888));
                // Every station that is a multiple of a fixed count of intervals gets the first
                // text placement and justification; the others get the second.
                if (station % (ResourceConstants.ReadInt32(141904) * gridInterval) == ResourceConstants.ReadInt32(141908))
                {
-                  InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(141912), ResourceConstants.ReadDouble(141920), SingletonHolder03816.Format(ref station, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(141928), gridStyleId));
+                  InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(141912), ResourceConstants.ReadDouble(141920), IntegerTextFormatter.Format(ref station, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(141928), gridStyleId));
                }
                else
                {
-                  InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(141932), ResourceConstants.ReadDouble(141940), SingletonHolder03816.Format(ref station, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(141948), gridStyleId));
+                  InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(141932), ResourceConstants.ReadDouble(141940), IntegerTextFormatter.Format(ref station, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(141948), gridStyleId));
                }
             }
             if (startOffset < ResourceConstants.ReadDouble(141956))
             {
                var leftStation = ResourceConstants.ReadInt32(141964);
                // A gridInterval of zero or less would never end this loop.
-               for (; (leftStation < (int)Juniper5.Evaluate(startOffset) ? 1 : 0) == ResourceConstants.ReadInt32(142032); leftStation -= gridInterval)
+               for (; (leftStation < (int)DoubleFloorRounder.Evaluate(startOffset) ? 1 : 0) == ResourceConstants.ReadInt32(142032); leftStation -= gridInterval)
                {
                   SingletonHolder133.Assign(ref lineStart, leftStation - startOffset, ResourceConstants.ReadDouble(141968));
                   if (leftStation % (ResourceConstants.ReadInt32(141984) * gridInterval) == ResourceConstants.ReadInt32(141988))
                   {
-                     InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(141992), ResourceConstants.ReadDouble(142000), SingletonHolder03816.Format(ref leftStation, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(142008), gridStyleId));
+                     InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(141992), ResourceConstants.ReadDouble(142000), IntegerTextFormatter.Format(ref leftStation, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(142008), gridStyleId));
                   }
                   else
                   {
-                     InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(142012), ResourceConstants.ReadDouble(142020), SingletonHolder03816.Format(ref leftStation, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(142028), gridStyleId));
+                     InstanceHolder552.AddEntity(entities, InstanceHolder0525.CreateText(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(142012), ResourceConstants.ReadDouble(142020), IntegerTextFormatter.Format(ref leftStation, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(142028), gridStyleId));
                   }
                }
             }
@@ -362,43 +362,43 @@ namespace Singletons
             var labelSize = ResourceConstants.ReadDouble(142392);
             // Each label pair writes a rounded value and its offset in two rows, with a tick under
             // each. The text at one particular offset value gets its own justification.
-            var pairs = InstanceHolder214.GetEnumerator(section.LabelPairs);
+            var pairs = LabelPairEnumeratorGetter.GetEnumerator(section.LabelPairs);
             try
             {
-               while (StateHolder28.MoveNext(ref pairs))
+               while (LabelPairEnumeratorAdvancer.MoveNext(ref pairs))
                {
-                  var pair = InstanceHolder0732.GetCurrent(ref pairs);
+                  var pair = LabelPairEnumeratorReader.GetCurrent(ref pairs);
                   var pairPoint = new Point2d();
                   SingletonHolder133.Assign(ref pairPoint, SentinelHolder032.GetOffset(pair), ResourceConstants.ReadDouble(142400));
                   var textPosition = SingletonHolder0455.Translate(pairPoint, new Vector2d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142408)));
-                  number = InstanceHolder1248.Round(SingletonHolder01317.GetValue(pair), ResourceConstants.ReadInt32(142424));
-                  var pairText = InstanceHolder0525.CreateText(nslLayer, basePoint, textPosition, ResourceConstants.ReadDouble(142416), labelSize, Ledger4.Format(ref number, StringTable.ReadInternedString(89560)), (AttachmentPoint)(SentinelHolder032.GetOffset(pair) == ResourceConstants.ReadDouble(142428) ? ResourceConstants.ReadInt32(142440) : ResourceConstants.ReadInt32(142436)), gridStyleId);
+                  number = InstanceHolder1248.Round(LabelPairElevationGetter.GetValue(pair), ResourceConstants.ReadInt32(142424));
+                  var pairText = InstanceHolder0525.CreateText(nslLayer, basePoint, textPosition, ResourceConstants.ReadDouble(142416), labelSize, DoubleToTextFormatter.Format(ref number, StringTable.ReadInternedString(89560)), (AttachmentPoint)(SentinelHolder032.GetOffset(pair) == ResourceConstants.ReadDouble(142428) ? ResourceConstants.ReadInt32(142440) : ResourceConstants.ReadInt32(142436)), gridStyleId);
                   InstanceHolder552.AddEntity(entities, pairText);
-                  var pairTick = Sentinel113.CreateLine();
-                  cursor = InstanceHolder0859.Translate(pairPoint, new Vector2d(ResourceConstants.ReadDouble(142444), ResourceConstants.ReadDouble(142452)));
-                  StaticHolder0045.SetStartPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142460)));
+                  var pairTick = EmptyLineFactory.CreateLine();
+                  cursor = Point2dTranslator.Translate(pairPoint, new Vector2d(ResourceConstants.ReadDouble(142444), ResourceConstants.ReadDouble(142452)));
+                  LineStartPointSetter.SetStartPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142460)));
                   cursor = SingletonHolder0455.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(142468), ResourceConstants.ReadDouble(142476)));
-                  SingletonHolder12611.SetEndPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142484)));
+                  LineEndPointSetter.SetEndPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142484)));
                   MarkerType055.SetCenter(pairTick, tableLayer);
                   SingletonHolder12319.SetNormal(pairTick, ResourceConstants.ReadInt32(142492));
                   // Tick lines are drawn at the raw pair offset. They are shifted by minus the
                   // start offset through this displacement instead, whereas the text positions
                   // were shifted directly.
-                  Holder0334.Transform(pairTick, SingletonHolder1078.Displacement(SingletonHolder0707.Add(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin()), new Vector3d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142496), ResourceConstants.ReadDouble(142504)))));
+                  Holder0334.Transform(pairTick, SingletonHolder1078.Displacement(VectorSumCalculator.Add(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin()), new Vector3d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142496), ResourceConstants.ReadDouble(142504)))));
                   InstanceHolder552.AddEntity(entities, pairTick);
                   SingletonHolder133.Assign(ref pairPoint, SentinelHolder032.GetOffset(pair), ResourceConstants.ReadDouble(142512));
                   textPosition = SingletonHolder0455.Translate(pairPoint, new Vector2d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142520)));
                   number = InstanceHolder1248.Round(SentinelHolder032.GetOffset(pair), ResourceConstants.ReadInt32(142536));
-                  pairText = InstanceHolder0525.CreateText(nslLayer, basePoint, textPosition, ResourceConstants.ReadDouble(142528), labelSize, Ledger4.Format(ref number, StringTable.ReadInternedString(29420)), (AttachmentPoint)(SentinelHolder032.GetOffset(pair) == ResourceConstants.ReadDouble(142540) ? ResourceConstants.ReadInt32(142552) : ResourceConstants.ReadInt32(142548)), gridStyleId);
+                  pairText = InstanceHolder0525.CreateText(nslLayer, basePoint, textPosition, ResourceConstants.ReadDouble(142528), labelSize, DoubleToTextFormatter.Format(ref number, StringTable.ReadInternedString(29420)), (AttachmentPoint)(SentinelHolder032.GetOffset(pair) == ResourceConstants.ReadDouble(142540) ? ResourceConstants.ReadInt32(142552) : ResourceConstants.ReadInt32(142548)), gridStyleId);
                   InstanceHolder552.AddEntity(entities, pairText);
-                  pairTick = Sentinel113.CreateLine();
-                  cursor = InstanceHolder0859.Translate(pairPoint, new Vector2d(ResourceConstants.ReadDouble(142556), ResourceConstants.ReadDouble(142564)));
-                  StaticHolder0045.SetStartPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142572)));
+                  pairTick = EmptyLineFactory.CreateLine();
+                  cursor = Point2dTranslator.Translate(pairPoint, new Vector2d(ResourceConstants.ReadDouble(142556), ResourceConstants.ReadDouble(142564)));
+                  LineStartPointSetter.SetStartPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142572)));
                   cursor = SingletonHolder0455.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(142580), ResourceConstants.ReadDouble(142588)));
-                  SingletonHolder12611.SetEndPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142596)));
+                  LineEndPointSetter.SetEndPoint(pairTick, new Point3d(Holder0612.GetX(ref cursor), Quassia.GetY(ref cursor), ResourceConstants.ReadDouble(142596)));
                   MarkerType055.SetCenter(pairTick, tableLayer);
                   SingletonHolder12319.SetNormal(pairTick, ResourceConstants.ReadInt32(142604));
-                  Holder0334.Transform(pairTick, SingletonHolder1078.Displacement(SingletonHolder0707.Add(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin()), new Vector3d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142608), ResourceConstants.ReadDouble(142616)))));
+                  Holder0334.Transform(pairTick, SingletonHolder1078.Displacement(VectorSumCalculator.Add(SingletonHolder02813.Subtract(basePoint, SingletonHolder0415.Origin()), new Vector3d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142608), ResourceConstants.ReadDouble(142616)))));
                   InstanceHolder552.AddEntity(entities, pairTick);
                }
             }

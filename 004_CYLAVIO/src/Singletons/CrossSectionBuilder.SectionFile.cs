@@ -18,7 +18,7 @@ namespace Singletons
 		public static List<XSection> LoadCrossSections(string filePath)
 		{
 			List<XSection> sections = Holder1322.cb2603c5fecef6b8f9effeb25ba4bab3c();
-			List<offElv> points = InstanceHolder243.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			List<offElv> points = OffsetElevationListFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 			List<ProfileStyle> styles;
 			ProfileStyle style;
 			List<offElv> stations;
@@ -26,19 +26,19 @@ namespace Singletons
 			{
 				using (StreamReader reader = StaticHolder006.cb2603c5fecef6b8f9effeb25ba4bab3c(filePath))
 				{
-					string header = InstanceHolder09014.c1a8c568b5b03345b26cc839fbae76844(reader);
+					string header = TextLineReader.c1a8c568b5b03345b26cc839fbae76844(reader);
 					char[] headerSeparators = new char[ResourceConstants.ReadInt32(147332)];
 					headerSeparators[ResourceConstants.ReadInt32(147336)] = (char)ResourceConstants.ReadInt32(147340);
 					List<string> headerFields = System.Linq.Enumerable.ToList<string>(StringSplitter.Split(header, headerSeparators));
 					// The code column is read only when the header has more fields than the
 					// threshold, so a file's layout is decided once from its header and every data
 					// row is assumed to match it.
-					bool hasCodeColumn = InstanceHolder05110.c1a8c568b5b03345b26cc839fbae76844(headerFields) > ResourceConstants.ReadInt32(147344);
+					bool hasCodeColumn = GenericListCounter.c1a8c568b5b03345b26cc839fbae76844(headerFields) > ResourceConstants.ReadInt32(147344);
 					// The loop runs until the reader signals end of input; the header was consumed
 					// before, so it is never parsed as a point.
 					while ((SingletonHolder910.c1a8c568b5b03345b26cc839fbae76844(reader) ? 1 : 0) == ResourceConstants.ReadInt32(147376))
 					{
-						string line = InstanceHolder09014.c1a8c568b5b03345b26cc839fbae76844(reader);
+						string line = TextLineReader.c1a8c568b5b03345b26cc839fbae76844(reader);
 						char[] separators = new char[ResourceConstants.ReadInt32(147348)];
 						separators[ResourceConstants.ReadInt32(147352)] = (char)ResourceConstants.ReadInt32(147356);
 						List<string> fields = System.Linq.Enumerable.ToList<string>(StringSplitter.Split(line, separators));
@@ -46,15 +46,15 @@ namespace Singletons
 						// so no partial set of points is ever turned into sections.
 						try
 						{
-							double station = InstanceHolder0154.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147360)));
-							double offset = InstanceHolder0154.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147364)));
-							double elevation = InstanceHolder0154.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147368)));
+							double station = DoubleTextParser.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147360)));
+							double offset = DoubleTextParser.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147364)));
+							double elevation = DoubleTextParser.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147368)));
 							// Files without the code column give every point an empty code.
 							string code = hasCodeColumn ? SingletonHolder06815.FormatMessage(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147372))) : "";
 							offElv point = Yarrow.cb2603c5fecef6b8f9effeb25ba4bab3c(offset, elevation);
-							InstanceHolder884.c1a8c568b5b03345b26cc839fbae76844(point, code);
+							OffsetElevationCodeSetter.c1a8c568b5b03345b26cc839fbae76844(point, code);
 							Holder0754.c1a8c568b5b03345b26cc839fbae76844(point, station);
-							InstanceHolder0934.c1a8c568b5b03345b26cc839fbae76844(points, point);
+							OffElvListAdder.c1a8c568b5b03345b26cc839fbae76844(points, point);
 						}
 						catch (Exception)
 						{
@@ -69,21 +69,21 @@ namespace Singletons
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(161816)));
 				return sections;
 			}
-			styles = Sentinel343.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder10013.cb2603c5fecef6b8f9effeb25ba4bab3c());
+			styles = ProfileStyleLoader.cb2603c5fecef6b8f9effeb25ba4bab3c(TypesetLocationGetter.cb2603c5fecef6b8f9effeb25ba4bab3c());
 			// Only the first style passing the visibility test is used, and every section built
 			// below gets that same style. If none passes, the style is null.
 			style = System.Linq.Enumerable.FirstOrDefault<ProfileStyle>(System.Linq.Enumerable.Where<ProfileStyle>(styles, new System.Func<ProfileStyle, bool>(ElevationSelectors.Instance.IsVisibleStyle)));
-			Sentinel902.c1a8c568b5b03345b26cc839fbae76844(style, StringTable.ReadInternedString(24620));
+			ProfileChainageFormatSetter.c1a8c568b5b03345b26cc839fbae76844(style, StringTable.ReadInternedString(24620));
 			// Grouping and keeping the first of each group yields one representative point per
 			// distinct key; each representative then drives one section.
 			stations = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Select<System.Linq.IGrouping<double, offElv>, offElv>(System.Linq.Enumerable.GroupBy<offElv, double>(points, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfLimit)), new System.Func<System.Linq.IGrouping<double, offElv>, offElv>(ElevationSelectors.Instance.FirstInGroup)));
-			List<offElv>.Enumerator enumerator = SingletonHolder06218.c1a8c568b5b03345b26cc839fbae76844(stations);
+			List<offElv>.Enumerator enumerator = OffsetElevationEnumeratorFactory.c1a8c568b5b03345b26cc839fbae76844(stations);
 			try
 			{
-				while (SingletonHolder11320.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator))
+				while (OffsetElevationEnumeratorAdvancer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator))
 				{
 					ReferenceFilter filter = new ReferenceFilter();
-					filter.Reference = SingletonHolder0668.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
+					filter.Reference = OffsetElevationEnumeratorReader.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
 					// The filter captures the representative so that only points matching it go
 					// into this section.
 					List<offElv> sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Where<offElv>(points, new System.Func<offElv, bool>(filter.MatchesReference)));
@@ -93,14 +93,14 @@ namespace Singletons
 					// Points are ordered descending by this key before being assigned, so the
 					// section's vertex order does not depend on the file's row order.
 					sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.OrderByDescending<offElv, double>(sectionPoints, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfVertex)));
-					XSection section = Holder0325.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder12516.c1a8c568b5b03345b26cc839fbae76844(filter.Reference));
-					InstanceHolder0516.c1a8c568b5b03345b26cc839fbae76844(section, sectionPoints);
-					double sectionStation = SingletonHolder12516.c1a8c568b5b03345b26cc839fbae76844(filter.Reference);
+					XSection section = XSectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c(OffElvDesignElevationReader.c1a8c568b5b03345b26cc839fbae76844(filter.Reference));
+					SectionOffElvSetter.c1a8c568b5b03345b26cc839fbae76844(section, sectionPoints);
+					double sectionStation = OffElvDesignElevationReader.c1a8c568b5b03345b26cc839fbae76844(filter.Reference);
 					// The section name combines a fixed text with the section's station, so two
 					// files with the same stations produce the same names.
-					Sentinel0523.c1a8c568b5b03345b26cc839fbae76844(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref sectionStation)));
-					SingletonHolder01717.c1a8c568b5b03345b26cc839fbae76844(section, style);
-					SingletonHolder544.c1a8c568b5b03345b26cc839fbae76844(section);
+					SectionNameSetter.c1a8c568b5b03345b26cc839fbae76844(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref sectionStation)));
+					SectionStyleAssigner.c1a8c568b5b03345b26cc839fbae76844(section, style);
+					XSectionPropertyUpdater.c1a8c568b5b03345b26cc839fbae76844(section);
 					CobaltHolder.c1a8c568b5b03345b26cc839fbae76844(section);
 					// These steps run after points and style are set, and the section is added to
 					// the result only after all of them.
@@ -131,12 +131,12 @@ namespace Singletons
 				ElevationSelectors.XSecLineGroupPicker = groupPicker = new System.Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE>(ElevationSelectors.Instance.FirstLineInGroup);
 			}
 			List<XSECLINE> distinctLines = System.Linq.Enumerable.ToList<XSECLINE>(System.Linq.Enumerable.Select<System.Linq.IGrouping<string, XSECLINE>, XSECLINE>(System.Linq.Enumerable.GroupBy<XSECLINE, string>(lines, new System.Func<XSECLINE, string>(ElevationSelectors.Instance.LabelOfLine)), groupPicker));
-			List<XSECLINE>.Enumerator enumerator = SingletonHolder03115.c1a8c568b5b03345b26cc839fbae76844(distinctLines);
+			List<XSECLINE>.Enumerator enumerator = SectionLineEnumeratorFactory.c1a8c568b5b03345b26cc839fbae76844(distinctLines);
 			try
 			{
 				XSECLINE line;
-				for (; Holder015.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator); InstanceHolder0495.AddItem(labels, Sentinel022.c1a8c568b5b03345b26cc839fbae76844(line)))
-					line = SentinelHolder088.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
+				for (; SectionLineEnumeratorMover.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator); StringListAdder.AddItem(labels, SectionLineGroupNameReader.c1a8c568b5b03345b26cc839fbae76844(line)))
+					line = SectionLineEnumeratorCurrentReader.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
 			}
 			finally
 			{
@@ -153,8 +153,8 @@ namespace Singletons
 		public static void UpdateCrossSectionLine(ObjectId lineId)
 		{
 			Line line = SingletonHolder254.cb2603c5fecef6b8f9effeb25ba4bab3c(lineId) as Line;
-			ResultBuffer xdata = SingletonHolder03316.ReadXData(line, CYLAVIO.Settings.XdataApps.xdataXLNapp);
-			TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+			ResultBuffer xdata = ApplicationXDataReader.ReadXData(line, CYLAVIO.Settings.XdataApps.xdataXLNapp);
+			TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
 			string text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147600)]));
 			char[] separators = new char[ResourceConstants.ReadInt32(147604)];
 			separators[ResourceConstants.ReadInt32(147608)] = (char)ResourceConstants.ReadInt32(147612);
@@ -162,11 +162,11 @@ namespace Singletons
 			string handle = parts[ResourceConstants.ReadInt32(147616)];
 			ObjectId polylineId = SingletonHolder01613.cb2603c5fecef6b8f9effeb25ba4bab3c(handle);
 			Polyline polyline = SingletonHolder254.cb2603c5fecef6b8f9effeb25ba4bab3c(polylineId) as Polyline;
-			Point3dCollection intersections = InstanceHolder0077.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			Point3dCollection intersections = Point3dCollectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 			// Collects the intersection points of the polyline and the line; only the first is
 			// used below.
 			Locker.c1a8c568b5b03345b26cc839fbae76844(polyline, line, (Intersect)ResourceConstants.ReadInt32(147620), intersections, System.IntPtr.Zero, System.IntPtr.Zero);
-			if (InstanceHolder06113.c1a8c568b5b03345b26cc839fbae76844(intersections) > ResourceConstants.ReadInt32(147624))
+			if (Point3dCollectionCounter.c1a8c568b5b03345b26cc839fbae76844(intersections) > ResourceConstants.ReadInt32(147624))
 			{
 				double polylineDistance = ResourceConstants.ReadDouble(147628);
 				double lineDistance = ResourceConstants.ReadDouble(147636);
@@ -177,9 +177,9 @@ namespace Singletons
 				try
 				{
 					polylinePoint = SentinelOneHundredThirtyFour.c1a8c568b5b03345b26cc839fbae76844(polyline, CollectionItemGetter.c1a8c568b5b03345b26cc839fbae76844(intersections, ResourceConstants.ReadInt32(147644)), ResourceConstants.ReadInt32(147648) != 0);
-					polylineDistance = Holder0434.c1a8c568b5b03345b26cc839fbae76844(polyline, polylinePoint);
+					polylineDistance = CurveDistAtPointGetter.c1a8c568b5b03345b26cc839fbae76844(polyline, polylinePoint);
 					linePoint = SentinelOneHundredThirtyFour.c1a8c568b5b03345b26cc839fbae76844(line, CollectionItemGetter.c1a8c568b5b03345b26cc839fbae76844(intersections, ResourceConstants.ReadInt32(147652)), ResourceConstants.ReadInt32(147656) != 0);
-					lineDistance = Holder0434.c1a8c568b5b03345b26cc839fbae76844(line, linePoint);
+					lineDistance = CurveDistAtPointGetter.c1a8c568b5b03345b26cc839fbae76844(line, linePoint);
 				}
 				catch (Teigha.Runtime.Exception)
 				{
@@ -190,9 +190,9 @@ namespace Singletons
 				{
 					// The line is upgraded for write only when its current state requires it,
 					// before its xdata is replaced.
-					if ((InstanceHolder12411.c1a8c568b5b03345b26cc839fbae76844(line) ? 1 : 0) == ResourceConstants.ReadInt32(147660))
+					if ((DbObjectWriteEnabledChecker.c1a8c568b5b03345b26cc839fbae76844(line) ? 1 : 0) == ResourceConstants.ReadInt32(147660))
 					{
-						StaticHolder0665.c1a8c568b5b03345b26cc839fbae76844(line);
+						DbObjectModificationAccess.c1a8c568b5b03345b26cc839fbae76844(line);
 					}
 					int valueIndex = ResourceConstants.ReadInt32(147664);
 					int typeCode = ResourceConstants.ReadInt32(147668);
@@ -208,7 +208,7 @@ namespace Singletons
 					newParts[ResourceConstants.ReadInt32(147704)] = StringTable.ReadInternedString(29128);
 					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref lineDistance);
 					values[valueIndex] = new TypedValue(typeCode, UrsaToken.cb2603c5fecef6b8f9effeb25ba4bab3c(newParts));
-					ResultBuffer newXdata = SingletonHolder11420.cb2603c5fecef6b8f9effeb25ba4bab3c();
+					ResultBuffer newXdata = ResultBufferFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 					// The rebuilt buffer carries only two of the original typed values, so any
 					// further entries in the old xdata are dropped.
 					InstanceHolder67.c1a8c568b5b03345b26cc839fbae76844(newXdata, values[ResourceConstants.ReadInt32(147712)]);

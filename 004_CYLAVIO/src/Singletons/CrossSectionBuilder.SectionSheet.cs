@@ -30,13 +30,13 @@ namespace Singletons
             var gridTextStyleId = CYLAVIO.Settings.TextStyleIds.XSEC_TS_GRID_id;
             // Every position below is relative to the section base (SectionBaseReader.Read) and to
             // the datum, then moved into the drawing by one shared displacement.
-            List<offElv> sectionPoints = SingletonHolder02618.GetPoints(xSection);
+            List<offElv> sectionPoints = SectionOffsetElevationReader.GetPoints(xSection);
             // minOffset and maxOffset are the extremes of the section points under the two
             // selectors. The centre-line and side-label tests further down compare against them.
             var minOffset = sectionPoints.Min(new Func<offElv, double>(ElevationSelectors.Instance.GetOffElvElevationA));
             // The points are fetched again here rather than reusing sectionPoints, so GetPoints
             // must return the same set on each call or the two extremes will disagree.
-            var maxOffset = SingletonHolder02618.GetPoints(xSection).Max(new Func<offElv, double>(ElevationSelectors.Instance.GetOffElvElevationB));
+            var maxOffset = SectionOffsetElevationReader.GetPoints(xSection).Max(new Func<offElv, double>(ElevationSelectors.Instance.GetOffElvElevationB));
             // This is truncated to int. For example, gridInterval 5 and verticalScale 1.5 give
             // 7.5, which becomes 7. It is the row spacing and the extra headroom added above the
             // frame.
@@ -44,13 +44,13 @@ namespace Singletons
             var leftOffset = SectionBaseReader.Read(xSection);
             // rightLimit is the right edge of the graph in offset units. The grid and offset-label
             // loops stop at it.
-            var rightLimit = StaticHolder1062.Apply(maxOffset) + ResourceConstants.ReadDouble(138576);
+            var rightLimit = CeilingRounder.Apply(maxOffset) + ResourceConstants.ReadDouble(138576);
             // sectionWidth is the drawn width of the frame. The border, the table and the
             // horizontal grid lines all extend from it, so they stay aligned with the frame.
             var sectionWidth = EmberVault2.Apply(leftOffset - rightLimit);
             // graphTop is the height of every vertical line, so the frame, grid, centre line and
             // border share one top edge one vertical step above height.
-            var graphTop = StaticHolder1062.Apply(height) + verticalStep;
+            var graphTop = CeilingRounder.Apply(height) + verticalStep;
             var list = new List<Entity>();
 
             // The outer frame is built in local coordinates starting at the origin and walked as
@@ -87,12 +87,12 @@ namespace Singletons
             // Vertices are appended in the order GetPoints yields them, so the profile is drawn in
             // that order. An empty point list gives a polyline with no vertices, although Min and
             // Max above would already have thrown.
-            foreach (offElv point in SingletonHolder02618.GetPoints(xSection))
+            foreach (offElv point in SectionOffsetElevationReader.GetPoints(xSection))
             {
                 // x is the point's offset minus the section base. y is the height above datum
                 // times verticalScale. For example, elevation 105, datum 100 and scale 2 give y =
                 // 10.
-                profileLine.AddVertexAt(vertexIndex, new Point2d(StaticHolder0314.GetOffset(point) - SectionBaseReader.Read(xSection), (InstanceHolder0572.GetElevation(point) - datum) * verticalScale), ResourceConstants.ReadDouble(138828), ResourceConstants.ReadDouble(138836), ResourceConstants.ReadDouble(138844));
+                profileLine.AddVertexAt(vertexIndex, new Point2d(StaticHolder0314.GetOffset(point) - SectionBaseReader.Read(xSection), (OffElvElevationReader.GetElevation(point) - datum) * verticalScale), ResourceConstants.ReadDouble(138828), ResourceConstants.ReadDouble(138836), ResourceConstants.ReadDouble(138844));
                 vertexIndex += ResourceConstants.ReadInt32(138852);
             }
             profileLine.Layer = profile;
@@ -132,7 +132,7 @@ namespace Singletons
                 var start = leftOffset < ResourceConstants.ReadDouble(138964) ? ResourceConstants.ReadInt32(138972) : (int)leftOffset;
                 // The loop runs while the comparison result equals the stored flag, stepping
                 // gridInterval each time. gridInterval must be positive or the loop never ends.
-                for (var gridX = start; (gridX > (int)StaticHolder1062.Apply(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139044); gridX += gridInterval)
+                for (var gridX = start; (gridX > (int)CeilingRounder.Apply(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139044); gridX += gridInterval)
                 {
                     zero = new Point2d(gridX - leftOffset, ResourceConstants.ReadDouble(138976));
                     top = new Point2d(gridX - leftOffset, graphTop);
@@ -289,7 +289,7 @@ namespace Singletons
                 // The offset labels use the same start rule and step as the vertical grid lines,
                 // so each label falls under a grid line when both are drawn.
                 var num5 = leftOffset < ResourceConstants.ReadDouble(139852) ? ResourceConstants.ReadInt32(139860) : (int)leftOffset;
-                for (var num6 = num5; (num6 > (int)StaticHolder1062.Apply(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139928); num6 += gridInterval)
+                for (var num6 = num5; (num6 > (int)CeilingRounder.Apply(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139928); num6 += gridInterval)
                 {
                     zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139864));
                     // Every Nth interval, where N is the stored multiplier, gets a different text
@@ -308,7 +308,7 @@ namespace Singletons
                 {
                     // When leftOffset is below the threshold, labels also run downward from a
                     // fixed start until they pass the adjusted leftOffset.
-                    for (var num6 = ResourceConstants.ReadInt32(139940); (num6 < (int)Juniper5.Apply(leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(140008); num6 -= gridInterval)
+                    for (var num6 = ResourceConstants.ReadInt32(139940); (num6 < (int)DoubleFloorRounder.Apply(leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(140008); num6 -= gridInterval)
                     {
                         zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139944));
                         if (num6 % (ResourceConstants.ReadInt32(139960) * gridInterval) == ResourceConstants.ReadInt32(139964))
@@ -366,12 +366,12 @@ namespace Singletons
                     // the text, and is added into the displacement for the tick lines.
                     var location = new Point2d(SentinelHolder032.GetOffset(labelPair), ResourceConstants.ReadDouble(140376));
                     var labelPosition = location + new Vector2d(-SectionBaseReader.Read(xSection), ResourceConstants.ReadDouble(140384));
-                    var elevationValue = Math.Round(SingletonHolder01317.GetValue(labelPair), ResourceConstants.ReadInt32(140400));
+                    var elevationValue = Math.Round(LabelPairElevationGetter.GetValue(labelPair), ResourceConstants.ReadInt32(140400));
                     // A label whose offset equals the stored value gets a different justification
                     // from the others. This is an exact floating-point comparison.
                     list.Add(InstanceHolder0525.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140392), num11, elevationValue.ToString(StringTable.ReadInternedString(89560)), (AttachmentPoint)(SentinelHolder032.GetOffset(labelPair) == ResourceConstants.ReadDouble(140404) ? ResourceConstants.ReadInt32(140416) : ResourceConstants.ReadInt32(140412)), gridTextStyleId));
                     var line2 = new Line();
-                    v = InstanceHolder0859.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140420), ResourceConstants.ReadDouble(140428)));
+                    v = Point2dTranslator.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140420), ResourceConstants.ReadDouble(140428)));
                     line2.StartPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140436));
                     v = v + new Vector2d(ResourceConstants.ReadDouble(140444), ResourceConstants.ReadDouble(140452));
                     line2.EndPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140460));
@@ -388,7 +388,7 @@ namespace Singletons
                     var offsetValue = Math.Round(SentinelHolder032.GetOffset(labelPair), ResourceConstants.ReadInt32(140512));
                     list.Add(InstanceHolder0525.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140504), num11, offsetValue.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(SentinelHolder032.GetOffset(labelPair) == ResourceConstants.ReadDouble(140516) ? ResourceConstants.ReadInt32(140528) : ResourceConstants.ReadInt32(140524)), gridTextStyleId));
                     var line3 = new Line();
-                    v = InstanceHolder0859.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140532), ResourceConstants.ReadDouble(140540)));
+                    v = Point2dTranslator.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140532), ResourceConstants.ReadDouble(140540)));
                     line3.StartPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140548));
                     v = v + new Vector2d(ResourceConstants.ReadDouble(140556), ResourceConstants.ReadDouble(140564));
                     line3.EndPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140572));

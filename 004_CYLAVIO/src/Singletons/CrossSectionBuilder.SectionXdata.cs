@@ -21,27 +21,27 @@ namespace Singletons {
             double startStation = AlignmentHolder.GetStartStation(alignment);
             // The document is locked before the transaction starts and released after the
             // transaction is disposed, so every edit to the line happens under the lock.
-            IcEntities.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+            IcEntities.DocumentLock documentLock = DocumentLocker.LockDocument(document);
             try {
                 Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try {
                     Line line = VaultHolder.GetObject(transaction, lineId, (OpenMode)ResourceConstants.ReadInt32(147720)) as Line;
                     // Opened for write here because the start and end points are rewritten next.
-                    StaticHolder0665.UpgradeOpen(line);
+                    DbObjectModificationAccess.UpgradeOpen(line);
                     Point3d point = StaticHolder046.GetStartPoint(line);
                     double startX = InstanceHolder0562.GetX(ref point);
                     point = StaticHolder046.GetStartPoint(line);
                     // X and Y are kept and only Z is replaced, so the line is flattened before it
                     // is intersected with the alignment.
-                    StaticHolder0045.SetStartPoint(line, new Point3d(startX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(147724)));
-                    point = InstanceHolder05812.GetEndPoint(line);
+                    LineStartPointSetter.SetStartPoint(line, new Point3d(startX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(147724)));
+                    point = CurveEndPointReader.GetEndPoint(line);
                     double endX = InstanceHolder0562.GetX(ref point);
-                    point = InstanceHolder05812.GetEndPoint(line);
-                    SingletonHolder12611.SetEndPoint(line, new Point3d(endX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(147732)));
+                    point = CurveEndPointReader.GetEndPoint(line);
+                    LineEndPointSetter.SetEndPoint(line, new Point3d(endX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(147732)));
                     // The existing xdata can be in one of two layouts, told apart only by the
                     // number of values it holds.
-                    ResultBuffer xdata = SingletonHolder03316.ReadXData(line, XdataApps.xdataXLNapp);
-                    TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+                    ResultBuffer xdata = ApplicationXDataReader.ReadXData(line, XdataApps.xdataXLNapp);
+                    TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
                     string sectionName = "";
                     string sectionCode = "";
                     string sectionLabel = "";
@@ -61,11 +61,11 @@ namespace Singletons {
                         sectionName = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147776)]));
                         sectionCode = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147780)]));
                         sectionLabel = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147784)]));
-                        sectionOffset = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147788)])));
+                        sectionOffset = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147788)])));
                     }
-                    ObjectId polylineId = SharedHolder0222.GetPolylineId(alignment);
+                    ObjectId polylineId = AlignmentObjectIdGetter.GetPolylineId(alignment);
                     Polyline polyline = VaultHolder.GetObject(transaction, polylineId, (OpenMode)ResourceConstants.ReadInt32(147792)) as Polyline;
-                    Point3dCollection intersections = InstanceHolder0077.CreatePointCollection();
+                    Point3dCollection intersections = Point3dCollectionFactory.CreatePointCollection();
                     // Intersections are collected into a fresh collection, so an earlier call
                     // leaves nothing behind in it.
                     Locker.IntersectWith(polyline, line, (Intersect)ResourceConstants.ReadInt32(147796), intersections, IntPtr.Zero, IntPtr.Zero);
@@ -73,32 +73,32 @@ namespace Singletons {
                     // alignment, and they are still written to the xdata.
                     double station = ResourceConstants.ReadDouble(147800);
                     double distance = ResourceConstants.ReadDouble(147808);
-                    if (InstanceHolder06113.GetCount(intersections) > ResourceConstants.ReadInt32(147816)) {
+                    if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(147816)) {
                         // Sorting happens only when there are enough points for the order to
                         // matter; the loop below uses just the first point in the resulting order.
-                        if (InstanceHolder06113.GetCount(intersections) > ResourceConstants.ReadInt32(147820)) intersections = Monitor.SortPoints(intersections);
+                        if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(147820)) intersections = Monitor.SortPoints(intersections);
                         IEnumerator enumerator = PointEnumeratorProvider.GetEnumerator(intersections);
                         try {
                             while (InstanceHolder075.MoveNext2(enumerator)) {
-                                Point3d intersection = (Point3d)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+                                Point3d intersection = (Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
                                 // The intersection is projected back onto the line and then onto
                                 // the polyline, so the station is measured at a point lying on
                                 // both.
                                 Point3d onLine = SentinelOneHundredThirtyFour.GetClosestPointTo(line, intersection, ResourceConstants.ReadInt32(147824) != 0);
                                 point = StaticHolder046.GetStartPoint(line);
-                                double distanceFromStart = InstanceHolder522.DistanceTo(ref point, onLine);
+                                double distanceFromStart = Point3dDistanceMeasurer.DistanceTo(ref point, onLine);
                                 Point3d onAlignment = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, onLine, ResourceConstants.ReadInt32(147828) != 0);
                                 // The distance along the polyline starts at zero, so the
                                 // alignment's start station is added to give a true station. For
                                 // example, 35.2 along the polyline with a start station of 1000
                                 // gives 1035.2.
-                                station = Holder0434.GetDistAtPoint(polyline, onAlignment) + startStation;
+                                station = CurveDistAtPointGetter.GetDistAtPoint(polyline, onAlignment) + startStation;
                                 try {
                                     // If measuring the distance along the line throws, the
                                     // exception is swallowed and the distance keeps its earlier
                                     // value.
                                     Point3d closest = SentinelOneHundredThirtyFour.GetClosestPointTo(line, onLine, ResourceConstants.ReadInt32(147840) != 0);
-                                    distance = SingletonHolder610.GetDistAtPoint(line, closest);
+                                    distance = LineDistanceAtPointGetter.GetDistAtPoint(line, closest);
                                 } catch (Teigha.Runtime.Exception) {
                                 }
                                 // Only the first intersection is used; any further crossings are
@@ -111,7 +111,7 @@ namespace Singletons {
                         }
                     }
                     // The line is opened for write again before its xdata is replaced.
-                    StaticHolder0665.UpgradeOpen(line);
+                    DbObjectModificationAccess.UpgradeOpen(line);
                     TypedValue[] newValues = new TypedValue[ResourceConstants.ReadInt32(147844)];
                     // The registered application name must be the first entry, because xdata
                     // entries are grouped under their application.
@@ -121,9 +121,9 @@ namespace Singletons {
                     newValues[ResourceConstants.ReadInt32(147872)] = new TypedValue(ResourceConstants.ReadInt32(147876), DoubleBoxer.Box(ref station));
                     // The alignment is referenced by its handle text rather than its ObjectId,
                     // because a handle stays the same when the drawing is saved and reopened.
-                    newValues[ResourceConstants.ReadInt32(147880)] = new TypedValue(ResourceConstants.ReadInt32(147884), Channel2.GetHandle(polyline).ToString());
+                    newValues[ResourceConstants.ReadInt32(147880)] = new TypedValue(ResourceConstants.ReadInt32(147884), DbObjectHandleReader.GetHandle(polyline).ToString());
                     newValues[ResourceConstants.ReadInt32(147888)] = new TypedValue(ResourceConstants.ReadInt32(147892), DoubleBoxer.Box(ref distance));
-                    ResultBuffer newXdata = InstanceHolder0503.CreateResultBuffer(newValues);
+                    ResultBuffer newXdata = TypedValueResultBufferFactory.CreateResultBuffer(newValues);
                     Yoke.SetXData(line, newXdata);
                     InstanceHolder11914.Commit(transaction);
                 } finally {
@@ -138,31 +138,31 @@ namespace Singletons {
         /// Nothing is stored unless the loop finishes and the commit is reached.
         /// </summary>
         public static void WriteXsecLinesXdata(List<XSECLINE> sectionLines, string alignmentName, ObjectId alignmentId) {
-            Database database = SingletonHolder01115.GetDatabase();
+            Database database = WorkingDatabaseGetter.GetDatabase();
             Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
             try {
-                List<XSECLINE>.Enumerator enumerator = SingletonHolder03115.GetEnumerator(sectionLines);
+                List<XSECLINE>.Enumerator enumerator = SectionLineEnumeratorFactory.GetEnumerator(sectionLines);
                 try {
-                    while (Holder015.MoveNext(ref enumerator)) {
-                        XSECLINE sectionLine = SentinelHolder088.GetCurrent(ref enumerator);
+                    while (SectionLineEnumeratorMover.MoveNext(ref enumerator)) {
+                        XSECLINE sectionLine = SectionLineEnumeratorCurrentReader.GetCurrent(ref enumerator);
                         // The entity is opened, then upgraded for write, so each section line's
                         // xdata can be replaced.
-                        Entity entity = (Entity)VaultHolder.GetObject(transaction, InstanceHolder07811.GetObjectId(sectionLine), (OpenMode)ResourceConstants.ReadInt32(148080));
-                        StaticHolder0665.UpgradeOpen(entity);
+                        Entity entity = (Entity)VaultHolder.GetObject(transaction, SectionLineIdReader.GetObjectId(sectionLine), (OpenMode)ResourceConstants.ReadInt32(148080));
+                        DbObjectModificationAccess.UpgradeOpen(entity);
                         TypedValue[] values = new TypedValue[ResourceConstants.ReadInt32(148084)];
                         values[ResourceConstants.ReadInt32(148088)] = new TypedValue(ResourceConstants.ReadInt32(148092), XdataApps.xdataXLNapp);
                         values[ResourceConstants.ReadInt32(148096)] = new TypedValue(ResourceConstants.ReadInt32(148100), alignmentName);
-                        values[ResourceConstants.ReadInt32(148104)] = new TypedValue(ResourceConstants.ReadInt32(148108), Sentinel022.GetName(sectionLine));
-                        double station = Holder0035.GetStation(sectionLine);
+                        values[ResourceConstants.ReadInt32(148104)] = new TypedValue(ResourceConstants.ReadInt32(148108), SectionLineGroupNameReader.GetName(sectionLine));
+                        double station = SectionLineChainageReader.GetStation(sectionLine);
                         values[ResourceConstants.ReadInt32(148112)] = new TypedValue(ResourceConstants.ReadInt32(148116), DoubleBoxer.Box(ref station));
-                        ObjectId lineId = InstanceHolder07811.GetObjectId(sectionLine);
+                        ObjectId lineId = SectionLineIdReader.GetObjectId(sectionLine);
                         // The line's own handle is stored next to the alignment handle, so the
                         // record names both ends of the link.
                         values[ResourceConstants.ReadInt32(148120)] = new TypedValue(ResourceConstants.ReadInt32(148124), Cobalt.GetHandle(ref lineId).ToString());
-                        double offset = SelfHolder110.GetOffset(sectionLine);
+                        double offset = SectionLineLeftOffsetReader.GetOffset(sectionLine);
                         values[ResourceConstants.ReadInt32(148128)] = new TypedValue(ResourceConstants.ReadInt32(148132), DoubleBoxer.Box(ref offset));
                         values[ResourceConstants.ReadInt32(148136)] = new TypedValue(ResourceConstants.ReadInt32(148140), Cobalt.GetHandle(ref alignmentId).ToString());
-                        ResultBuffer xdata = InstanceHolder0503.CreateResultBuffer(values);
+                        ResultBuffer xdata = TypedValueResultBufferFactory.CreateResultBuffer(values);
                         Yoke.SetXData(entity, xdata);
                     }
                 } finally {
@@ -182,10 +182,10 @@ namespace Singletons {
         /// ownership of the returned object.
         /// </summary>
         public static AttributeDefinition CreateAttributeDefinition(Point3d position, String prompt, String tag, int colorIndex, double height) {
-            AttributeDefinition definition = Singleton94.Create();
-            SingletonHolder10521.SetPosition(definition, position);
-            InstanceHolder10018.SetFlag(definition, ResourceConstants.ReadInt32(148144) != 0);
-            InstanceHolder12413.SetPrompt(definition, prompt);
+            AttributeDefinition definition = AttributeDefinitionFactory.Create();
+            TextAlignmentPointSetter.SetPosition(definition, position);
+            AttributeInvisibleSetter.SetFlag(definition, ResourceConstants.ReadInt32(148144) != 0);
+            AttributeDefinitionPromptSetter.SetPrompt(definition, prompt);
             TagHolder.SetTag(definition, tag);
             InstanceHolder14.SetTextString(definition, StringTable.ReadInternedString(146073));
             SingletonHolder12722.SetHeight(definition, height);

@@ -31,44 +31,44 @@ namespace Singletons
 			Database db = XenonBeacon.GetDatabase(doc);
 			Editor ed = SingletonHolder1052.GetEditor(doc);
 			CrossSectionBuilder2.ApplyTextStyles();
-			List<CYLAVIO.Models.Topography.ProfileStyle> styles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+			List<CYLAVIO.Models.Topography.ProfileStyle> styles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
 			var matches = from s in styles
 					where s.Name == CYLAVIO.Models.Topography.SPH_Profile.XSECProfileType.SurfaceProfile
 					select s;
 
 			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
-			Sentinel902.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
+			ProfileChainageFormatSetter.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
 			CYLAVIO.Models.Topography.XSECLINE xsecLine = Fjord.CalculateXsecLine(p1, p2);
-			Polyline sectionLine = Sentinel893.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
+			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
 			try
 			{
-				ObjectIdCollection triangleIds = Singleton113.ToObjectIdCollection(InstanceHolder13210.GetTriangleIds(tinDataset));
-				List<CYLAVIO.Models.Topography.TriFace> triangles = SlotHolder100.ToTriFaces(triangleIds, ResourceConstants.ReadDouble(142668));
+				ObjectIdCollection triangleIds = TinTriangleIdLookup.ToObjectIdCollection(TinDatasetGuidReader.GetTriangleIds(tinDataset));
+				List<CYLAVIO.Models.Topography.TriFace> triangles = TriFaceListBuilder.ToTriFaces(triangleIds, ResourceConstants.ReadDouble(142668));
 				// Only triangles that the section line shares are passed on. If the count is not
 				// above the stored threshold, the command ends quietly.
-				List<CYLAVIO.Models.Topography.TriFace> sectionTriangles = SingletonHolder06812.GetCommonTriangles(sectionLine, triangles);
-				if (SingletonHolder1336.Count(sectionTriangles) > ResourceConstants.ReadInt32(142676))
+				List<CYLAVIO.Models.Topography.TriFace> sectionTriangles = PolylineTinFaceFinder.GetCommonTriangles(sectionLine, triangles);
+				if (TriangleListCounter.Count(sectionTriangles) > ResourceConstants.ReadInt32(142676))
 				{
-					CYLAVIO.Models.Topography.XSection section = Sentinel91.InitializeXsecData(xsecLine);
+					CYLAVIO.Models.Topography.XSection section = XSectionFromLineFactory.InitializeXsecData(xsecLine);
 					SentinelSix.CalculateSection(section, sectionTriangles);
 					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142680), ResourceConstants.ReadInt32(142688));
-					SingletonHolder0807.SetVerticalScale(section, ResourceConstants.ReadDouble(142692));
-					if (InstanceHolder064.GetCount(SingletonHolder02618.GetOffElvData(section)) > ResourceConstants.ReadInt32(142700))
+					SectionVerticalScaleSetter.SetVerticalScale(section, ResourceConstants.ReadDouble(142692));
+					if (OffElvListCounter.GetCount(SectionOffsetElevationReader.GetOffElvData(section)) > ResourceConstants.ReadInt32(142700))
 					{
-						InstanceHolder0516.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SingletonHolder02618.GetOffElvData(section)
+						SectionOffElvSetter.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SectionOffsetElevationReader.GetOffElvData(section)
 																																		orderby p.elev
 																																		select p));
 						// The section name is built from the dataset's name rather than from a
 						// surface name.
-						Sentinel0523.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), StaticHolder125.GetName(tinDataset), StringTable.ReadInternedString(30767)));
-						PromptPointOptions pointOptions = StaticHolder0575.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
-						PromptPointResult pointResult = SharedHolder055.GetPoint(ed, pointOptions);
+						SectionNameSetter.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), TinDatasetNameGetter.GetName(tinDataset), StringTable.ReadInternedString(30767)));
+						PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
+						PromptPointResult pointResult = EditorPointPrompter.GetPoint(ed, pointOptions);
 						if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142704) ? 1 : 0) == ResourceConstants.ReadInt32(142708))
 						{
 							return;
 						}
-						Point3d insertPoint = SingletonHolder14011.GetValue(pointResult);
-						SingletonHolder01717.DrawSectionProfile(section, profileStyle);
+						Point3d insertPoint = PromptPointValueGetter.GetValue(pointResult);
+						SectionStyleAssigner.DrawSectionProfile(section, profileStyle);
 						DrawCrossSection(section, insertPoint, ResourceConstants.ReadDouble(142712));
 					}
 					CommandFinisher.Finish();
@@ -90,7 +90,7 @@ namespace Singletons
 		public static CYLAVIO.Models.Topography.XSection BuildCrossSectionFromPolyline(ObjectId profileId, Point3d basePoint, string sectionName, double verticalScale, double baseElevation, double startOffset, string tag = "", double koefencr = -1)
 		{
 			CYLAVIO.Models.Topography.XSection xSection = Marlin.CreateXSection();
-			Database db = SingletonHolder01115.GetDatabase();
+			Database db = WorkingDatabaseGetter.GetDatabase();
 			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
 			try
 			{
@@ -99,29 +99,29 @@ namespace Singletons
 				// The profile is read as a block reference, so the id must point to an inserted
 				// profile block and not to a bare polyline.
 				BlockReference blockRef = (BlockReference)VaultHolder.GetObject(transaction, profileId, (OpenMode)ResourceConstants.ReadInt32(142728));
-				ResultBuffer resultBuffer = SingletonHolder03316.ReadXData(blockRef, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
-				TypedValue[] typedValues = InstanceHolder00913.GetTypedValues(resultBuffer);
+				ResultBuffer resultBuffer = ApplicationXDataReader.ReadXData(blockRef, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+				TypedValue[] typedValues = ResultBufferArrayConverter.GetTypedValues(resultBuffer);
 				double sourceScale = ResourceConstants.ReadDouble(142732);
-				DBObjectCollection exploded = SingletonHolder0142.CreateObjectCollection();
-				Sentinel1323.Explode(blockRef, exploded);
+				DBObjectCollection exploded = DbObjectCollectionFactory.CreateObjectCollection();
+				EntityExploder.Explode(blockRef, exploded);
 				Polyline profileLine = StaticHolder0332.CreatePolyline();
-				System.Collections.IEnumerator enumerator = SharedHolder093.GetEnumerator(exploded);
+				System.Collections.IEnumerator enumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(exploded);
 				try
 				{
 					while (InstanceHolder075.MoveNext2(enumerator))
 					{
-						DBObject dbObject = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+						DBObject dbObject = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						// Only polylines are considered, and the loop stops at the first one whose
 						// tested property matches the profile layer setting. Before a match,
 						// profileLine holds the most recent polyline seen.
 						if (dbObject is Polyline)
 						{
 							profileLine = dbObject as Polyline;
-							if (Galangal.AreEqual(SingletonHolder05017.GetCenter(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
+							if (Galangal.AreEqual(EntityLayerNameGetter.GetCenter(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
 							{
 								// The match is cloned so that it outlives the exploded fragments,
 								// which are all disposed just below.
-								profileLine = Holder0194.Clone(dbObject) as Polyline;
+								profileLine = DbObjectCloner.Clone(dbObject) as Polyline;
 								break;
 							}
 						}
@@ -137,8 +137,8 @@ namespace Singletons
 						SingletonHolder10811.Dispose2(disposable);
 					}
 				}
-				InstanceHolder1288.DisposeObject(exploded);
-				List<CYLAVIO.Models.Topography.offElv> vertices = InstanceHolder243.CreateOffElvList();
+				DisposableReleaser.DisposeObject(exploded);
+				List<CYLAVIO.Models.Topography.offElv> vertices = OffsetElevationListFactory.CreateOffElvList();
 				// The total length is the difference in X between the last vertex and the first
 				// vertex.
 				Point2d vertex = InstanceHolder1258.GetPoint2dAt(profileLine, InstanceHolder035.GetNumberOfVertices(profileLine) - ResourceConstants.ReadInt32(142740));
@@ -157,21 +157,21 @@ namespace Singletons
 					// with startOffset. For example, X 135 with base X 100 and start offset 20
 					// gives 135 - 100 + 20 = 55.
 					double offset = Holder0612.GetX(ref vertex) - InstanceHolder0562.GetX(ref basePoint) + startOffset;
-					InstanceHolder0934.Add(vertices, Yarrow.CreateOffElv(offset, elevation));
+					OffElvListAdder.Add(vertices, Yarrow.CreateOffElv(offset, elevation));
 				}
-				InstanceHolder1288.DisposeObject(profileLine);
+				DisposableReleaser.DisposeObject(profileLine);
 				// The section is rebuilt from the collected vertices, so the earlier empty section
 				// object is replaced.
-				xSection = SingletonHolder05016.NewXsecData(vertices, startOffset);
-				double heightRange = (Sentinel384.GetMaxElevation(xSection) - baseElevation) * verticalScale;
-				double minElevation = Sentinel204.GetMinElevation(xSection);
+				xSection = CrossSectionDataFactory.NewXsecData(vertices, startOffset);
+				double heightRange = (SectionMaxElevationReader.GetMaxElevation(xSection) - baseElevation) * verticalScale;
+				double minElevation = SectionMinElevationReader.GetMinElevation(xSection);
 				double maxCoverage = heightRange * CYLAVIO.Settings.defaultConstants.maxZ_CoverageRatio;
 				double lowest = minElevation;
 				double datum = baseElevation;
-				Sentinel0523.SetSectionName(xSection, sectionName);
-				SingletonHolder33.SetSourceScale(xSection, sourceScale);
-				SingletonHolder0807.SetVerticalScale(xSection, verticalScale);
-				InstanceHolder05810.SetElevationTolerance(xSection, ResourceConstants.ReadDouble(142756));
+				SectionNameSetter.SetSectionName(xSection, sectionName);
+				XSectionHorizontalScaleSetter.SetSourceScale(xSection, sourceScale);
+				SectionVerticalScaleSetter.SetVerticalScale(xSection, verticalScale);
+				SectionDesignElevationSetter.SetElevationTolerance(xSection, ResourceConstants.ReadDouble(142756));
 				// Commit runs only when every step above succeeds. If one throws, the finally
 				// block disposes the transaction without committing it.
 				InstanceHolder11914.Commit(transaction);

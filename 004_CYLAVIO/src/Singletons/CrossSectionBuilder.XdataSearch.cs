@@ -15,7 +15,7 @@ namespace Singletons
         /// </summary>
         static public List<ObjectId> FindReferencesByXdataValue(string value)
         {
-            List<ObjectId> result = SingletonHolder0339.CreateList();
+            List<ObjectId> result = ObjectIdListFactory.CreateList();
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Teigha.DatabaseServices.Database thisDrawing = XenonBeacon.GetDatabase(document);
             LanlaZa.EditorInput.Editor acDocEd = SingletonHolder1052.GetEditor(document);
@@ -25,33 +25,33 @@ namespace Singletons
                 Teigha.DatabaseServices.BlockTable acBlkTbl = VaultHolder.GetObject(acTrans, InstanceHolder0532.GetBlockTableId(thisDrawing), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148824)) as Teigha.DatabaseServices.BlockTable;
                 Teigha.DatabaseServices.BlockTableRecord acBlkTblRec = VaultHolder.GetObject(acTrans, InstanceHolder0493.GetBlockRecordId(acBlkTbl, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148828)) as Teigha.DatabaseServices.BlockTableRecord;
 
-                var enumerator = InstanceHolder332.GetEnumerator(acBlkTblRec);
+                var enumerator = BlockRecordEntityEnumeratorGetter.GetEnumerator(acBlkTblRec);
                 try
                 {
-                    while (InstanceHolder0689.MoveNext(enumerator))
+                    while (BlockRecordEnumeratorMover.MoveNext(enumerator))
                     {
-                        Teigha.DatabaseServices.ObjectId objId = Sentinel108.GetCurrent(enumerator);
+                        Teigha.DatabaseServices.ObjectId objId = ObjectIdEnumeratorCurrentReader.GetCurrent(enumerator);
                         Teigha.DatabaseServices.Entity ent = (Teigha.DatabaseServices.Entity)VaultHolder.GetObject(acTrans, objId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148832));
                         // Erased entities still show up while iterating the block record, so they
                         // are filtered out before their type or data is read.
-                        if ((StaticHolder0972.IsErased(ent) ? 1 : 0) == ResourceConstants.ReadInt32(148836))
+                        if ((ErasedObjectChecker.IsErased(ent) ? 1 : 0) == ResourceConstants.ReadInt32(148836))
                         {
                             if (ent is Teigha.DatabaseServices.BlockReference)
                             {
                                 var br = ent as Teigha.DatabaseServices.BlockReference;
-                                if (SingletonHolder1362.IsEqual(Gondola.GetName(br), StringTable.ReadInternedString(162246)))
+                                if (StringEqualityChecker.IsEqual(Gondola.GetName(br), StringTable.ReadInternedString(162246)))
                                 {
-                                    var rb = SingletonHolder03316.ReadXData(br, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+                                    var rb = ApplicationXDataReader.ReadXData(br, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
                                     // Only references that carry data for the survey application
                                     // are examined further. Others are skipped without error.
-                                    if (StaticHolder019.IsSame(rb, null))
+                                    if (ResultBufferInequalityChecker.IsSame(rb, null))
                                     {
-                                        var data = InstanceHolder00913.GetTypedValues(rb);
+                                        var data = ResultBufferArrayConverter.GetTypedValues(rb);
                                         string fieldname = "";
                                         // One entry shape packs several details into a single
                                         // string, while the other stores the field on its own. The
                                         // check picks which entry to read.
-                                        if (MarkerType117.Contains(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(148840)])), StringTable.ReadInternedString(29128)))
+                                        if (TextContainmentChecker.Contains(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(148840)])), StringTable.ReadInternedString(29128)))
                                         {
                                             string toSplit = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(148844)]));
                                             string n = toSplit;
@@ -72,7 +72,7 @@ namespace Singletons
                                         // is visited a single time during the scan.
                                         if (Galangal.AreEqual(value, fieldname))
                                         {
-                                            SharedHolder010.Add(result, Holder0294.GetObjectId(br));
+                                            BlockIdListAppender.Add(result, DbObjectIdReader.GetObjectId(br));
                                         }
 
                                     }

@@ -40,42 +40,42 @@ namespace Singletons
             {
                 // The comparison goes through Galangal.AreEqual on the value read from the style,
                 // not through the == operator.
-                return Galangal.AreEqual(SharedHolder007.Read(style), StringTable.ReadInternedString(99176));
+                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal bool MatchesSecondaryStyle(ProfileStyle style)
             {
-                return Galangal.AreEqual(SharedHolder007.Read(style), StringTable.ReadInternedString(99176));
+                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal bool MatchesHiddenStyle(ProfileStyle style)
             {
-                return Galangal.AreEqual(SharedHolder007.Read(style), StringTable.ReadInternedString(99176));
+                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal double ReadElevation(profilePoint point)
             {
-                return InstanceHolder027.Read(point);
+                return ProfilePointDistanceReader.Read(point);
             }
 
             internal double ReadDistance(profilePoint point)
             {
-                return InstanceHolder027.Read(point);
+                return ProfilePointDistanceReader.Read(point);
             }
 
             internal double ReadChainage(profilePoint point)
             {
-                return InstanceHolder027.Read(point);
+                return ProfilePointDistanceReader.Read(point);
             }
 
             internal double ReadSlope(profilePoint point)
             {
-                return InstanceHolder027.Read(point);
+                return ProfilePointDistanceReader.Read(point);
             }
 
             internal bool MatchesLabelledStyle(ProfileStyle style)
             {
-                return Galangal.AreEqual(SharedHolder007.Read(style), StringTable.ReadInternedString(99176));
+                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal double ReadLabelPosition(LabelPair pair)
@@ -100,22 +100,22 @@ namespace Singletons
 
             internal double ReadPointOffset(profilePoint point)
             {
-                return Sentinel1337.Read(point);
+                return ProfilePointHeightReader.Read(point);
             }
 
             internal double ReadPointStation(profilePoint point)
             {
-                return Sentinel1337.Read(point);
+                return ProfilePointHeightReader.Read(point);
             }
 
             internal double ReadPointHeight(profilePoint point)
             {
-                return InstanceHolder027.Read(point);
+                return ProfilePointDistanceReader.Read(point);
             }
 
             internal double ReadPointWidth(profilePoint point)
             {
-                return InstanceHolder027.Read(point);
+                return ProfilePointDistanceReader.Read(point);
             }
         }
 
@@ -137,12 +137,12 @@ namespace Singletons
             /// </summary>
             internal bool MatchesRangeStart(profilePoint point)
             {
-                return InstanceHolder027.Read(point) == LowerBound;
+                return ProfilePointDistanceReader.Read(point) == LowerBound;
             }
 
             internal bool MatchesRangeEnd(profilePoint point)
             {
-                return InstanceHolder027.Read(point) == UpperBound;
+                return ProfilePointDistanceReader.Read(point) == UpperBound;
             }
             public double UpperBound;
         }
@@ -161,7 +161,7 @@ namespace Singletons
 
             internal bool MatchesTargetValue(profilePoint point)
             {
-                return InstanceHolder027.Read(point) == TargetValue;
+                return ProfilePointDistanceReader.Read(point) == TargetValue;
             }
         }
 
@@ -179,7 +179,7 @@ namespace Singletons
 
             internal bool MatchesExpectedValue(profilePoint point)
             {
-                return InstanceHolder027.Read(point) == ExpectedValue;
+                return ProfilePointDistanceReader.Read(point) == ExpectedValue;
             }
         }
     }

@@ -72,15 +72,15 @@ internal partial class CrossSectionBuilder2
 			var acdb = acDoc.Database;
 
 			//calculate elevations to insert for vertical axis
-			double totalElvDif = Sentinel1227.GetMaxElevation(profile)-Singleton33.GetMinElevation(profile);
+			double totalElvDif = ProfileMaxElevationReader.GetMaxElevation(profile)-ProfileMinElevationGetter.GetMinElevation(profile);
 
-			double vertival_Label_Interval = InstanceHolder113.GetLabelInterval(profile);
+			double vertival_Label_Interval = ProfileLengthReader.GetLabelInterval(profile);
 			double coveredElvDif = totalElvDif*CYLAVIO.Settings.defaultConstants.maxZ_CoverageRatio;
 			double startElv = vertival_Label_Interval;
 			// When the coverage ratio is above 1, coveredElvDif exceeds totalElvDif. The extra
 			// range is then split below the minimum elevation, so the base starts lower than the
 			// lowest point.
-			double eachStepElv = Juniper5.Round(Singleton33.GetMinElevation(profile) - (coveredElvDif-totalElvDif)/ResourceConstants.ReadDouble(109468));
+			double eachStepElv = DoubleFloorRounder.Round(ProfileMinElevationGetter.GetMinElevation(profile) - (coveredElvDif-totalElvDif)/ResourceConstants.ReadDouble(109468));
 			List<Entity> entsToLegend = BuildCrossSectionEntities(profile, coveredElvDif, startElv, insPoint, eachStepElv, isSymbolicLegend, reductionLevel, false, ResourceConstants.ReadDouble(109480));
 			
 			// Styles are created or refreshed before the transaction so the style ids are current
@@ -94,12 +94,12 @@ internal partial class CrossSectionBuilder2
 				BlockTableRecord xLegendSymBtr = new BlockTableRecord();
 
 				string blockNamePrefix = StringTable.ReadInternedString(150997);
-				string profileTitle = SingletonHolder00218.GetTitle(profile);
+				string profileTitle = ProfileNameGetter.GetTitle(profile);
 				string blockNameSeparator = StringTable.ReadInternedString(29131);
 				// A time-derived part is appended to the name so repeated draws of the same
 				// profile title get separate block definitions.
 				DateTime time1 = DateTime.Now;
-				int timein64 = InstanceHolder44.GetTimePart(ref time1);
+				int timein64 = DateTimeMillisecondReader.GetTimePart(ref time1);
 				string defSymBlockName = blockNamePrefix + profileTitle + blockNameSeparator + timein64.ToString();
 				xLegendSymBtr.Name = defSymBlockName;
 
@@ -126,13 +126,13 @@ internal partial class CrossSectionBuilder2
 				// The application name must come first in the buffer. That app must already be
 				// registered, or assigning XData fails.
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109512), CYLAVIO.Settings.XdataApps.xdataXLSECapp));
-				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109524), SingletonHolder00218.GetTitle(profile)));
+				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109524), ProfileNameGetter.GetTitle(profile)));
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109528), StringTable.ReadInternedString(29082)));
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109532), eachStepElv.ToString()));
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109536), reductionLevel.ToString()));
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109540), StringTable.ReadInternedString(29082)));
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109544), StringTable.ReadInternedString(29082)));
-				double profileLength = InstanceHolder07511.GetLength(profile);
+				double profileLength = ProfileStartChainageReader.GetLength(profile);
 				xSPCADreb.Add(new TypedValue(ResourceConstants.ReadInt32(109548), profileLength.ToString()));
 
 				// Entities must be appended to their owner before AddNewlyCreatedDBObject

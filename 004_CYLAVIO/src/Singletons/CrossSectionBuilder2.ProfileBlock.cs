@@ -32,13 +32,13 @@ namespace Singletons
             // Label Heights and Horizontal Space Allowance //
             double HorizontalSpaceAllowanceMult = CYLAVIO.Settings.defaultConstants.maxZ_CoverageRatio;
             
-            double labels_allowance_Xposer = Sentinel1227.Get(profile) - Singleton33.Get(profile);
+            double labels_allowance_Xposer = ProfileMaxElevationReader.Get(profile) - ProfileMinElevationGetter.Get(profile);
             var HorizontalMaximum = labels_allowance_Xposer * HorizontalSpaceAllowanceMult;
-            var HorizontalMinimum = InstanceHolder113.Get(profile);
+            var HorizontalMinimum = ProfileLengthReader.Get(profile);
 
             // TextRightmostX is computed once and then both passed to BuildCrossSection and stored
             // in the extended data, so the recorded value matches what was drawn.
-            var TextRightmostX = Juniper5.Invoke(Singleton33.Get(profile) - (HorizontalMaximum - labels_allowance_Xposer) / ResourceConstants.ReadDouble(109556));
+            var TextRightmostX = DoubleFloorRounder.Invoke(ProfileMinElevationGetter.Get(profile) - (HorizontalMaximum - labels_allowance_Xposer) / ResourceConstants.ReadDouble(109556));
 
             var entitiesToBeDrawn = BuildCrossSection(
                                         profile,
@@ -64,9 +64,9 @@ namespace Singletons
                 BlockTable bt = tr.GetObject(db.BlockTableId, (OpenMode)ResourceConstants.ReadInt32(109572)) as BlockTable;
                 BlockTableRecord btr = tr.GetObject(bt[BlockTableRecord.ModelSpace], (OpenMode)ResourceConstants.ReadInt32(109576)) as BlockTableRecord;
                 var newLayer = new BlockTableRecord();
-                var profileName = SingletonHolder00218.Get(profile);
+                var profileName = ProfileNameGetter.Get(profile);
                 var now = DateTime.Now;
-                var stamp = InstanceHolder44.Invoke(ref now);
+                var stamp = DateTimeMillisecondReader.Invoke(ref now);
                 // A timestamp is added to the block name so repeated runs on the same profile
                 // create distinct block definitions instead of colliding in the block table.
                 var newBlockName = "Profile_" + profileName + "_" + stamp.ToString();
@@ -116,13 +116,13 @@ namespace Singletons
                     pndprfpts_spacer += ResourceConstants.ReadInt32(109596);
                 }
 
-                resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109600), SingletonHolder00218.Get(profile)));
+                resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109600), ProfileNameGetter.Get(profile)));
                 resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109604), StringTable.ReadInternedString(29082)));
                 resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109608), TextRightmostX.ToString()));
                 resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109612), drawnHorMultFac.ToString()));
                 resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109616), StringTable.ReadInternedString(29082)));
                 resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109620), StringTable.ReadInternedString(29082)));
-                resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109624), InstanceHolder07511.Get(profile).ToString()));
+                resBuff.Add(new TypedValue(ResourceConstants.ReadInt32(109624), ProfileStartChainageReader.Get(profile).ToString()));
 
 
                 // The reference is appended to model space before its extended data is assigned

@@ -41,21 +41,21 @@ namespace Singletons
 				// The file lists pairs in ascending label value, not in position order. A profile
 				// with pairs at values 12, 5 and 9 is written in the order 5, 9, 12.
 				profile.LabelPairs = Enumerable.ToList<LabelPair>(Enumerable.OrderBy<LabelPair, double>(profile.LabelPairs, CrossSectionBuilder2.DelegateCache.LabelValue ?? (CrossSectionBuilder2.DelegateCache.LabelValue = new Func<LabelPair, double>(CrossSectionBuilder2.DelegateCache.Instance.ReadLabelValue))));
-				using (StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath))
+				using (StreamWriter streamWriter = PathStreamWriterFactory.CreateWriter(filePath))
 				{
 					foreach (LabelPair labelPair in profile.LabelPairs)
 					{
 						double first = SentinelHolder032.ReadFirstValue(labelPair);
-						double second = SingletonHolder01317.ReadSecondValue(labelPair);
-						string value = SingletonHolder05512.FormatPair(StringTable.ReadInternedString(144824), Ledger4.FormatNumber(ref first, StringTable.ReadInternedString(29420)), Ledger4.FormatNumber(ref second, StringTable.ReadInternedString(29420)));
-						SingletonHolder0042.WriteLine(streamWriter, value);
+						double second = LabelPairElevationGetter.ReadSecondValue(labelPair);
+						string value = TwoArgumentFormatter.FormatPair(StringTable.ReadInternedString(144824), DoubleToTextFormatter.FormatNumber(ref first, StringTable.ReadInternedString(29420)), DoubleToTextFormatter.FormatNumber(ref second, StringTable.ReadInternedString(29420)));
+						StreamLineWriter.WriteLine(streamWriter, value);
 					}
-					Holder0965.Close(streamWriter);
+					StreamWriterCloser.Close(streamWriter);
 				}
 			}
 			catch (IOException ex)
 			{
-				SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(125577), InstanceHolder118.GetExceptionMessage(ex)));
+				SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(125577), ExceptionMessageReader.GetExceptionMessage(ex)));
 			}
 		}
 
@@ -67,29 +67,29 @@ namespace Singletons
 		{
 			try
 			{
-				using (StreamWriter streamWriter = InstanceHolder07012.CreateWriter(filePath))
+				using (StreamWriter streamWriter = PathStreamWriterFactory.CreateWriter(filePath))
 				{
 					foreach (profilePoint point in profile.prfpoints)
 					{
-						double first = InstanceHolder027.ReadValue(point);
-						double second = Sentinel1337.ReadValue(point);
-						double third = SentinelHolder058.ReadValue(point);
+						double first = ProfilePointDistanceReader.ReadValue(point);
+						double second = ProfilePointHeightReader.ReadValue(point);
+						double third = ProfilePointXReader.ReadValue(point);
 						double fourth = PointValueReader.ReadValue(point);
 						string format = StringTable.ReadInternedString(151023);
 						object[] value = new object[ResourceConstants.ReadInt32(113016)];
-						value[ResourceConstants.ReadInt32(113020)] = Ledger4.FormatNumber(ref first, StringTable.ReadInternedString(29420));
-						value[ResourceConstants.ReadInt32(113024)] = Ledger4.FormatNumber(ref second, StringTable.ReadInternedString(29420));
-						value[ResourceConstants.ReadInt32(113028)] = Ledger4.FormatNumber(ref third, StringTable.ReadInternedString(29420));
-						value[ResourceConstants.ReadInt32(113032)] = Ledger4.FormatNumber(ref fourth, StringTable.ReadInternedString(29420));
-						string value2 = InstanceHolder09712.FormatValues(format, value);
-						SingletonHolder0042.WriteLine(streamWriter, value2);
+						value[ResourceConstants.ReadInt32(113020)] = DoubleToTextFormatter.FormatNumber(ref first, StringTable.ReadInternedString(29420));
+						value[ResourceConstants.ReadInt32(113024)] = DoubleToTextFormatter.FormatNumber(ref second, StringTable.ReadInternedString(29420));
+						value[ResourceConstants.ReadInt32(113028)] = DoubleToTextFormatter.FormatNumber(ref third, StringTable.ReadInternedString(29420));
+						value[ResourceConstants.ReadInt32(113032)] = DoubleToTextFormatter.FormatNumber(ref fourth, StringTable.ReadInternedString(29420));
+						string value2 = MultiArgStringFormatter.FormatValues(format, value);
+						StreamLineWriter.WriteLine(streamWriter, value2);
 					}
-					Holder0965.Close(streamWriter);
+					StreamWriterCloser.Close(streamWriter);
 				}
 			}
 			catch (IOException ex)
 			{
-				SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(125577), InstanceHolder118.GetExceptionMessage(ex)));
+				SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(125577), ExceptionMessageReader.GetExceptionMessage(ex)));
 			}
 		}
 
@@ -103,16 +103,16 @@ namespace Singletons
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Database database = XenonBeacon.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
-			Profile csec = SingletonHolder05618.GetProfile(viewModel);
-			double x = Holder1022.ReadValue(viewModel);
-			Point3d elevationStartPoint = SharedHolder024.GetStartPoint(viewModel);
-			Sentinel141.Assign(csec, Holder0154.ReadValue(viewModel));
-			StaticHolder0023.Assign(csec, StringTable.ReadInternedString(151054));
-			SingletonHolder10916.Assign(csec, InstanceHolder1267.Convert(SelfHolder101.ReadValue(viewModel)), Sentinel724.ReadValue(viewModel));
-			SingletonHolder1153.Assign(csec, SelfHolder101.ReadValue(viewModel));
-			SingletonHolder10621.Assign(StaticHolder1243.GetTarget(csec), x);
-			StateHolder057.Apply(SentinelNine.ReadValue(viewModel));
-			ProfileNameSetter.SetName(csec, SingletonHolder01816.ReadValue(viewModel));
+			Profile csec = ModifiedProfileGetter.GetProfile(viewModel);
+			double x = ProfileModifyVScaleReader.ReadValue(viewModel);
+			Point3d elevationStartPoint = ProfileModifyStartPointGetter.GetStartPoint(viewModel);
+			ProfileStartChainageApplier.Assign(csec, ProfileModifyStartElevationReader.ReadValue(viewModel));
+			ProfileNamePropertySetter.Assign(csec, StringTable.ReadInternedString(151054));
+			ProfileLabelPairSetter.Assign(csec, ProfileHLabelIntervalReader.Convert(ProfileModifyStyleReader.ReadValue(viewModel)), ProfileModifyLabelIndexReader.ReadValue(viewModel));
+			ProfileStyleAssigner.Assign(csec, ProfileModifyStyleReader.ReadValue(viewModel));
+			ProfileVerticalScaleSetter.Assign(StaticHolder1243.GetTarget(csec), x);
+			ObjectIdEraser.Apply(SentinelNine.ReadValue(viewModel));
+			ProfileNameSetter.SetName(csec, ProfileModifyNameReader.ReadValue(viewModel));
 			// Drawing comes before the label export because ExportLabelPairs reorders and
 			// deduplicates csec.LabelPairs.
 			DrawProfile(csec, elevationStartPoint);
@@ -133,34 +133,34 @@ namespace Singletons
 		/// </summary>
 		public static Profile ReadProfileFromBlock(ObjectId blockId, Point3d basePoint, string profileName, double horizontalScale, double startStation, double verticalScale)
 		{
-			Database database = SingletonHolder01115.GetDatabase();
-			Profile result = SingletonHolder0248.CreateProfile();
+			Database database = WorkingDatabaseGetter.GetDatabase();
+			Profile result = ProfileModelFactory.CreateProfile();
 			using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 			{
 				BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113036)) as BlockTable;
 				BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113040)) as BlockTableRecord;
 				BlockReference blockReference = (BlockReference)VaultHolder.GetObject(transaction, blockId, (OpenMode)ResourceConstants.ReadInt32(113044));
 				// The block's xdata is read into arrayValues but is not used for the points below.
-				ResultBuffer rb = SingletonHolder03316.ReadXData(blockReference, XdataApps.xdataXLSECapp);
-				TypedValue[] arrayValues = InstanceHolder00913.GetTypedValues(rb);
+				ResultBuffer rb = ApplicationXDataReader.ReadXData(blockReference, XdataApps.xdataXLSECapp);
+				TypedValue[] arrayValues = ResultBufferArrayConverter.GetTypedValues(rb);
 				Polyline polyline = StaticHolder0332.CreatePolyline();
-				using (DBObjectCollection dbobjectCollection = SingletonHolder0142.CreateObjectCollection())
+				using (DBObjectCollection dbobjectCollection = DbObjectCollectionFactory.CreateObjectCollection())
 				{
 					// Explode yields copies of the block's entities. The search stops at the first
 					// polyline on the profile layer. If none matches, the last polyline found is
 					// used. If there is no polyline at all, the empty polyline created above is
 					// used.
-					Sentinel1323.Explode(blockReference, dbobjectCollection);
-					IEnumerator enumerator = SharedHolder093.GetEnumerator(dbobjectCollection);
+					EntityExploder.Explode(blockReference, dbobjectCollection);
+					IEnumerator enumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection);
 					try
 					{
 						while (InstanceHolder075.MoveNext2(enumerator))
 						{
-							DBObject dbobject = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							DBObject dbobject = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 							if (dbobject is Polyline)
 							{
 								polyline = (dbobject as Polyline);
-								if (Galangal.AreEqual(SingletonHolder05017.GetCenter(polyline), Layers.xSec_Profile_Layer))
+								if (Galangal.AreEqual(EntityLayerNameGetter.GetCenter(polyline), Layers.xSec_Profile_Layer))
 								{
 									break;
 								}
@@ -189,9 +189,9 @@ namespace Singletons
 					double station = (Quassia.GetX(ref point2d) - SingletonHolder1395.GetX(ref basePoint)) / horizontalScale + startStation;
 					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
 					double elevation = (Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint)) / verticalScale;
-					Journal.AddPoint(list, SingletonHolder07111.CreatePoint(elevation, station));
+					Journal.AddPoint(list, ProfilePointFactory.CreatePoint(elevation, station));
 				}
-				result = InstanceHolder10412.CreateProfile(list);
+				result = ProfileFromPointsFactory.CreateProfile(list);
 				ProfileNameSetter.SetName(result, profileName);
 				Notice.Apply(result, ResourceConstants.ReadDouble(113064));
 				InstanceHolder11914.Commit(transaction);

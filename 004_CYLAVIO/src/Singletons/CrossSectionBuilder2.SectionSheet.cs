@@ -37,7 +37,7 @@ namespace Singletons
             int v_legnth = (int)(length * scale);
             // sheet_y is overwritten here. Every later use of sheet_y, including grid limits,
             // border height and title position, uses the extended value.
-            sheet_y = StaticHolder1062.Normalize(sheet_y) + v_legnth;
+            sheet_y = CeilingRounder.Normalize(sheet_y) + v_legnth;
 
 
             List<Entity> returnlist = new List<Entity>();
@@ -54,7 +54,7 @@ namespace Singletons
             bp = SingletonHolder0455.Offset(bp, new Vector2d(-sheet_x, ResourceConstants.ReadDouble(109764)));
             SingletonHolder03516.AddVertex(p_bdr, ResourceConstants.ReadInt32(109772), new Point2d(Holder0612.GetX(ref bp), Quassia.GetY(ref bp)), ResourceConstants.ReadDouble(109776), ResourceConstants.ReadDouble(109784), ResourceConstants.ReadDouble(109792));
 
-            Sage2.SetClosed(p_bdr, ResourceConstants.ReadInt32(109800) != 0);
+            PolylineClosureLinetypeSetter.SetClosed(p_bdr, ResourceConstants.ReadInt32(109800) != 0);
 
             MarkerType055.SetCenter(p_bdr, Table_Layer);
             SingletonHolder12319.SetNormal(p_bdr, ResourceConstants.ReadInt32(109804));
@@ -87,7 +87,7 @@ namespace Singletons
             {
                 // Only heights are scaled; offsets are not. Height 105, Mid_level 100 and scale 2
                 // give a local Y of 10.
-                SingletonHolder03516.AddVertex(p_prof, j, new Point2d(InstanceHolder027.GetX(prfpt), (Sentinel1337.GetHeight(prfpt) - Mid_level) * scale),
+                SingletonHolder03516.AddVertex(p_prof, j, new Point2d(ProfilePointDistanceReader.GetX(prfpt), (ProfilePointHeightReader.GetHeight(prfpt) - Mid_level) * scale),
                               ResourceConstants.ReadDouble(109860), ResourceConstants.ReadDouble(109868), ResourceConstants.ReadDouble(109876));
                 j += ResourceConstants.ReadInt32(109884);
             }
@@ -97,7 +97,7 @@ namespace Singletons
             // point's offset sits at the sheet's local origin. prof.prfpoints must therefore hold
             // that entry. The same shift is repeated for every label and leader so they stay in
             // line with the ground line.
-            Holder0334.TransformBy(p_prof, SingletonHolder1078.Displacement(SingletonHolder0707.Add(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin()), new Vector3d(-InstanceHolder027.GetX(StaticHolder0734.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(109892))), ResourceConstants.ReadDouble(109896), ResourceConstants.ReadDouble(109904)))));
+            Holder0334.TransformBy(p_prof, SingletonHolder1078.Displacement(VectorSumCalculator.Add(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin()), new Vector3d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(109892))), ResourceConstants.ReadDouble(109896), ResourceConstants.ReadDouble(109904)))));
             // The XData records the app name, the datum level Mid_level, and the border midpoint
             // as "x", separator, "y" text. This lets later code map drawing Y back to levels
             // without rebuilding the sheet.
@@ -169,14 +169,14 @@ namespace Singletons
                 // This reverses the vertical scaling used for the ground line. With Mid_level 100,
                 // yp 20 and scale 2, the label reads 110.
                 bf = InstanceHolder1248.Round(Mid_level + yp / scale, ResourceConstants.ReadInt32(110120));
-                InstanceHolder14.SetText(DBt, Ledger4.Format(ref bf, StringTable.ReadInternedString(29420)));
+                InstanceHolder14.SetText(DBt, DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(29420)));
                 SingletonHolder12722.SetHeight(DBt, CYLAVIO.Settings.defaultConstants.txtHeight);
                 p_t = SingletonHolder0455.Offset(st_ch_pt, new Vector2d(ResourceConstants.ReadDouble(110124), ResourceConstants.ReadDouble(110132)));
                 // The bottom label at yp 0 uses a different attachment, which keeps it from
                 // hanging below the frame.
                 SingletonHolder0943.SetJustify(DBt, (AttachmentPoint)(yp == 0 ? ResourceConstants.ReadInt32(110144) : ResourceConstants.ReadInt32(110140)));
                 Catalog2.SetPosition(DBt, new Point3d(Holder0612.GetX(ref p_t), Quassia.GetY(ref p_t), ResourceConstants.ReadDouble(110148)));
-                SingletonHolder10521.SetAlignmentPoint(DBt, new Point3d(Holder0612.GetX(ref p_t), Quassia.GetY(ref p_t), ResourceConstants.ReadDouble(110156)));
+                TextAlignmentPointSetter.SetAlignmentPoint(DBt, new Point3d(Holder0612.GetX(ref p_t), Quassia.GetY(ref p_t), ResourceConstants.ReadDouble(110156)));
                 Holder0334.TransformBy(DBt, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
                 MarkerType055.SetCenter(DBt, GridText_Layer);
                 SingletonHolder12319.SetNormal(DBt, ResourceConstants.ReadInt32(110164));
@@ -186,9 +186,9 @@ namespace Singletons
                 p_tick = new Line();
                 SingletonHolder133.InitPoint(ref tick_base, ResourceConstants.ReadDouble(110168), Quassia.GetY(ref p_t));
                 e1 = SingletonHolder0455.Offset(tick_base, new Vector2d(ResourceConstants.ReadDouble(110176), ResourceConstants.ReadDouble(110184)));
-                StaticHolder0045.SetStartPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110192)));
+                LineStartPointSetter.SetStartPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110192)));
                 e1 = SingletonHolder0455.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(110200), ResourceConstants.ReadDouble(110208)));
-                SingletonHolder12611.SetEndPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110216)));
+                LineEndPointSetter.SetEndPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110216)));
                 MarkerType055.SetCenter(p_tick, GridLines_Layer);
                 SingletonHolder12319.SetNormal(p_tick, ResourceConstants.ReadInt32(110224));
                 Holder0334.TransformBy(p_tick, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
@@ -199,9 +199,9 @@ namespace Singletons
                 // This tick's vertical offset grows with the scaled step, so it stays proportional
                 // when scale or length changes.
                 e1 = SingletonHolder0455.Offset(tick_base, new Vector2d(ResourceConstants.ReadDouble(110236), length * scale / ResourceConstants.ReadDouble(110244)));
-                StaticHolder0045.SetStartPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110252)));
+                LineStartPointSetter.SetStartPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110252)));
                 e1 = SingletonHolder0455.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(110260), ResourceConstants.ReadDouble(110268)));
-                SingletonHolder12611.SetEndPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110276)));
+                LineEndPointSetter.SetEndPoint(p_tick, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110276)));
                 MarkerType055.SetCenter(p_tick, GridLines_Layer);
                 SingletonHolder12319.SetNormal(p_tick, ResourceConstants.ReadInt32(110284));
                 Holder0334.TransformBy(p_tick, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
@@ -219,7 +219,7 @@ namespace Singletons
             SingletonHolder03516.AddVertex(p_line2, ResourceConstants.ReadInt32(110384), new Point2d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1)), ResourceConstants.ReadDouble(110388), ResourceConstants.ReadDouble(110396), ResourceConstants.ReadDouble(110404));
             e1 = SingletonHolder0455.Offset(e1, new Vector2d(-sheet_x - ResourceConstants.ReadDouble(110412), ResourceConstants.ReadDouble(110420)));
             SingletonHolder03516.AddVertex(p_line2, ResourceConstants.ReadInt32(110428), new Point2d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1)), ResourceConstants.ReadDouble(110432), ResourceConstants.ReadDouble(110440), ResourceConstants.ReadDouble(110448));
-            Sage2.SetClosed(p_line2, ResourceConstants.ReadInt32(110456) != 0);
+            PolylineClosureLinetypeSetter.SetClosed(p_line2, ResourceConstants.ReadInt32(110456) != 0);
             MarkerType055.SetCenter(p_line2, Border_Layer);
             SingletonHolder12319.SetNormal(p_line2, ResourceConstants.ReadInt32(110460));
             Holder0334.TransformBy(p_line2, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
@@ -248,7 +248,7 @@ namespace Singletons
                 SingletonHolder03516.AddVertex(p_line3, ResourceConstants.ReadInt32(110612),
                     new Point2d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1)),
                     ResourceConstants.ReadDouble(110616), ResourceConstants.ReadDouble(110624), ResourceConstants.ReadDouble(110632));
-                Sage2.SetClosed(p_line3, ResourceConstants.ReadInt32(110640) != 0);
+                PolylineClosureLinetypeSetter.SetClosed(p_line3, ResourceConstants.ReadInt32(110640) != 0);
                 MarkerType055.SetCenter(p_line3, Border_Layer);
                 SingletonHolder12319.SetNormal(p_line3, ResourceConstants.ReadInt32(110644));
                 Holder0334.TransformBy(p_line3, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
@@ -256,27 +256,27 @@ namespace Singletons
 
                 Line p_row = new Line();
                 SingletonHolder133.InitPoint(ref e1, ResourceConstants.ReadDouble(110648), ResourceConstants.ReadDouble(110656));
-                StaticHolder0045.SetStartPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110664)));
+                LineStartPointSetter.SetStartPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110664)));
                 e1 = SingletonHolder0455.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(110672), ResourceConstants.ReadDouble(110680)));
-                SingletonHolder12611.SetEndPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110688)));
+                LineEndPointSetter.SetEndPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110688)));
                 MarkerType055.SetCenter(p_row, Table_Layer);
                 Holder0334.TransformBy(p_row, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
                 returnlist.Add(p_row);
 
                 p_row = new Line();
                 SingletonHolder133.InitPoint(ref e1, ResourceConstants.ReadDouble(110696), ResourceConstants.ReadDouble(110704));
-                StaticHolder0045.SetStartPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110712)));
+                LineStartPointSetter.SetStartPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110712)));
                 e1 = SingletonHolder0455.Offset(e1, new Vector2d(sheet_x + ResourceConstants.ReadDouble(110720), ResourceConstants.ReadDouble(110728)));
-                SingletonHolder12611.SetEndPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110736)));
+                LineEndPointSetter.SetEndPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110736)));
                 MarkerType055.SetCenter(p_row, Table_Layer);
                 Holder0334.TransformBy(p_row, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
                 returnlist.Add(p_row);
 
                 p_row = new Line();
                 SingletonHolder133.InitPoint(ref e1, ResourceConstants.ReadDouble(110744), ResourceConstants.ReadDouble(110752));
-                StaticHolder0045.SetStartPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110760)));
+                LineStartPointSetter.SetStartPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110760)));
                 e1 = SingletonHolder0455.Offset(e1, new Vector2d(sheet_x + ResourceConstants.ReadDouble(110768), ResourceConstants.ReadDouble(110776)));
-                SingletonHolder12611.SetEndPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110784)));
+                LineEndPointSetter.SetEndPoint(p_row, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(110784)));
                 MarkerType055.SetCenter(p_row, Table_Layer);
                 Holder0334.TransformBy(p_row, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin())));
                 returnlist.Add(p_row);
@@ -286,7 +286,7 @@ namespace Singletons
             // height. Its width is a fraction of sheet_x.
             SingletonHolder133.InitPoint(ref e1, sheet_x / ResourceConstants.ReadDouble(110792), sheet_y + ResourceConstants.ReadDouble(110800));
             returnlist.Add(InstanceHolder0525.CreateText(Title_Layer, base_pt, e1, ResourceConstants.ReadDouble(110808), sheet_x * ResourceConstants.ReadDouble(110816),
-                SingletonHolder00218.GetTitle(prof), (AttachmentPoint)ResourceConstants.ReadInt32(110824), xsectable_titleS_id));
+                ProfileNameGetter.GetTitle(prof), (AttachmentPoint)ResourceConstants.ReadInt32(110824), xsectable_titleS_id));
             double labpad = ResourceConstants.ReadDouble(110860);
 
             if (inc_lbls)
@@ -307,41 +307,41 @@ namespace Singletons
                 foreach (LabelPair lp in prof.LabelPairs)
                 {
                     SingletonHolder133.InitPoint(ref lbl_pt, SentinelHolder032.GetOffset(lp), ResourceConstants.ReadDouble(110972));
-                    lbl_loc = SingletonHolder0455.Offset(lbl_pt, new Vector2d(-InstanceHolder027.GetX(StaticHolder0734.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(110980))), ResourceConstants.ReadDouble(110984)));
-                    bf = InstanceHolder1248.Round(SingletonHolder01317.GetLevel(lp), ResourceConstants.ReadInt32(111000));
+                    lbl_loc = SingletonHolder0455.Offset(lbl_pt, new Vector2d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(110980))), ResourceConstants.ReadDouble(110984)));
+                    bf = InstanceHolder1248.Round(LabelPairElevationGetter.GetLevel(lp), ResourceConstants.ReadInt32(111000));
                     returnlist.Add(InstanceHolder0525.CreateText(NSL_Layer, base_pt, lbl_loc, ResourceConstants.ReadDouble(110992), labpad,
-                         Ledger4.Format(ref bf, StringTable.ReadInternedString(89560)),
+                         DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(89560)),
                          (AttachmentPoint)(SentinelHolder032.GetOffset(lp) == ResourceConstants.ReadDouble(111004)
                         ? ResourceConstants.ReadInt32(111016) : ResourceConstants.ReadInt32(111012)), xsectable_grid_id));
 
                     p_line5 = new Line();
-                    e1 = InstanceHolder0859.Offset(lbl_pt, new Vector2d(ResourceConstants.ReadDouble(111020), ResourceConstants.ReadDouble(111028)));
-                    StaticHolder0045.SetStartPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111036)));
+                    e1 = Point2dTranslator.Offset(lbl_pt, new Vector2d(ResourceConstants.ReadDouble(111020), ResourceConstants.ReadDouble(111028)));
+                    LineStartPointSetter.SetStartPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111036)));
                     e1 = SingletonHolder0455.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(111044), ResourceConstants.ReadDouble(111052)));
-                    SingletonHolder12611.SetEndPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111060)));
+                    LineEndPointSetter.SetEndPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111060)));
                     MarkerType055.SetCenter(p_line5, Table_Layer);
                     SingletonHolder12319.SetNormal(p_line5, ResourceConstants.ReadInt32(111068));
-                    Holder0334.TransformBy(p_line5, SingletonHolder1078.Displacement(SingletonHolder0707.Add(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin()), new Vector3d(-InstanceHolder027.GetX(StaticHolder0734.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111072))), ResourceConstants.ReadDouble(111076), ResourceConstants.ReadDouble(111084)))));
+                    Holder0334.TransformBy(p_line5, SingletonHolder1078.Displacement(VectorSumCalculator.Add(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin()), new Vector3d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111072))), ResourceConstants.ReadDouble(111076), ResourceConstants.ReadDouble(111084)))));
                     returnlist.Add(p_line5);
 
                     SingletonHolder133.InitPoint(ref lbl_pt, SentinelHolder032.GetOffset(lp), ResourceConstants.ReadDouble(111092));
-                    lbl_loc = SingletonHolder0455.Offset(lbl_pt, new Vector2d(-InstanceHolder027.GetX(StaticHolder0734.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111100))), ResourceConstants.ReadDouble(111104)));
+                    lbl_loc = SingletonHolder0455.Offset(lbl_pt, new Vector2d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111100))), ResourceConstants.ReadDouble(111104)));
                     // The chainage shown is the local offset plus the profile's start chainage.
                     // Offset 12.5 with start chainage 1000 gives 1012.5.
-                    bf = InstanceHolder1248.Round(SentinelHolder032.GetOffset(lp) + InstanceHolder07511.GetStartChainage(prof), ResourceConstants.ReadInt32(111120));
+                    bf = InstanceHolder1248.Round(SentinelHolder032.GetOffset(lp) + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111120));
                     returnlist.Add(InstanceHolder0525.CreateText(NSL_Layer, base_pt, lbl_loc, ResourceConstants.ReadDouble(111112), labpad,
-                         Ledger4.Format(ref bf, StringTable.ReadInternedString(29420)),
+                         DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(29420)),
                          (AttachmentPoint)(SentinelHolder032.GetOffset(lp) == ResourceConstants.ReadDouble(111124)
                         ? ResourceConstants.ReadInt32(111136) : ResourceConstants.ReadInt32(111132)), xsectable_grid_id));
 
                     p_line5 = new Line();
-                    e1 = InstanceHolder0859.Offset(lbl_pt, new Vector2d(ResourceConstants.ReadDouble(111140), ResourceConstants.ReadDouble(111148)));
-                    StaticHolder0045.SetStartPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111156)));
+                    e1 = Point2dTranslator.Offset(lbl_pt, new Vector2d(ResourceConstants.ReadDouble(111140), ResourceConstants.ReadDouble(111148)));
+                    LineStartPointSetter.SetStartPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111156)));
                     e1 = SingletonHolder0455.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(111164), ResourceConstants.ReadDouble(111172)));
-                    SingletonHolder12611.SetEndPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111180)));
+                    LineEndPointSetter.SetEndPoint(p_line5, new Point3d(Holder0612.GetX(ref e1), Quassia.GetY(ref e1), ResourceConstants.ReadDouble(111180)));
                     MarkerType055.SetCenter(p_line5, Table_Layer);
                     SingletonHolder12319.SetNormal(p_line5, ResourceConstants.ReadInt32(111188));
-                    Holder0334.TransformBy(p_line5, SingletonHolder1078.Displacement(SingletonHolder0707.Add(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin()), new Vector3d(-InstanceHolder027.GetX(StaticHolder0734.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111192))), ResourceConstants.ReadDouble(111196), ResourceConstants.ReadDouble(111204)))));
+                    Holder0334.TransformBy(p_line5, SingletonHolder1078.Displacement(VectorSumCalculator.Add(SingletonHolder02813.Subtract(base_pt, SingletonHolder0415.Origin()), new Vector3d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111192))), ResourceConstants.ReadDouble(111196), ResourceConstants.ReadDouble(111204)))));
                     returnlist.Add(p_line5);
                 }
             }
@@ -353,34 +353,34 @@ namespace Singletons
                 // Marks run from the start of the section in steps of a multiple of length,
                 // stopping before the profile length. A mark exactly at the end is left to the
                 // final label.
-                for (pd = ResourceConstants.ReadDouble(111212); pd < InstanceHolder113.GetLength(prof); pd += length * ResourceConstants.ReadInt32(111284))
+                for (pd = ResourceConstants.ReadDouble(111212); pd < ProfileLengthReader.GetLength(prof); pd += length * ResourceConstants.ReadInt32(111284))
                 {
                     SingletonHolder133.InitPoint(ref ch_pt, pd, ResourceConstants.ReadDouble(111220));
                     // (int)pd truncates before the modulo, so a fractional pd is tested on its
                     // whole part. Marks on the larger multiple get their own size and attachment.
                     if ((int)pd % (ResourceConstants.ReadInt32(111228) * length) == ResourceConstants.ReadInt32(111232))
                     {
-                        bf = InstanceHolder1248.Round(pd + InstanceHolder07511.GetStartChainage(prof), ResourceConstants.ReadInt32(111252));
+                        bf = InstanceHolder1248.Round(pd + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111252));
                         returnlist.Add(InstanceHolder0525.CreateText(GridText_Layer, base_pt, ch_pt,
                          ResourceConstants.ReadDouble(111236), ResourceConstants.ReadDouble(111244),
-                         Ledger4.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111256), xsectable_grid_id));
+                         DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111256), xsectable_grid_id));
                     }
                     else
                     {
-                        bf = InstanceHolder1248.Round(pd + InstanceHolder07511.GetStartChainage(prof), ResourceConstants.ReadInt32(111276));
+                        bf = InstanceHolder1248.Round(pd + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111276));
                         returnlist.Add(InstanceHolder0525.CreateText(GridText_Layer, base_pt, ch_pt,
                             ResourceConstants.ReadDouble(111260), ResourceConstants.ReadDouble(111268),
-                            Ledger4.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111280), xsectable_grid_id));
+                            DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111280), xsectable_grid_id));
                     }
                 }
 
                 // The end chainage is always labelled, even when the profile length is not a whole
                 // step.
-                SingletonHolder133.InitPoint(ref end_pt, InstanceHolder113.GetLength(prof), ResourceConstants.ReadDouble(111288));
-                bf = InstanceHolder1248.Round(InstanceHolder113.GetLength(prof) + InstanceHolder07511.GetStartChainage(prof), ResourceConstants.ReadInt32(111312));
+                SingletonHolder133.InitPoint(ref end_pt, ProfileLengthReader.GetLength(prof), ResourceConstants.ReadDouble(111288));
+                bf = InstanceHolder1248.Round(ProfileLengthReader.GetLength(prof) + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111312));
                 returnlist.Add(InstanceHolder0525.CreateText(GridText_Layer, base_pt, end_pt,
                      ResourceConstants.ReadDouble(111296), ResourceConstants.ReadDouble(111304),
-                     Ledger4.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111316), xsectable_grid_id));
+                     DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111316), xsectable_grid_id));
             }
 
             // The ground line is appended last, after every frame, grid and label entity.

@@ -18,22 +18,22 @@ namespace Singletons
 		/// </summary>
 		public static void DrawProfile(Profile profile, Point3d insertionPoint)
 		{
-			Database database = SingletonHolder01115.GetDatabase();
-			double bandHeight = Holder117.GetValue(StaticHolder1243.GetStyle(profile));
-			double rightMargin = StaticHolder0233.GetValue(StaticHolder1243.GetStyle(profile));
-			double leftMargin = SingletonHolder12518.GetValue(StaticHolder1243.GetStyle(profile));
+			Database database = WorkingDatabaseGetter.GetDatabase();
+			double bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
+			double rightMargin = ProfileRightPaddingReader.GetValue(StaticHolder1243.GetStyle(profile));
+			double leftMargin = ProfileLeftPaddingReader.GetValue(StaticHolder1243.GetStyle(profile));
 			double horizontalScale = ResourceConstants.ReadDouble(113116);
-			double verticalScale = InstanceHolder822.GetValue(StaticHolder1243.GetStyle(profile));
+			double verticalScale = ProfileVerticalScaleReader.GetValue(StaticHolder1243.GetStyle(profile));
 			List<profilePoint> points = profile.prfpoints;
 			// minElevation and maxElevation are read through different accessors. They are not
 			// guaranteed to come from the same point field, so elevationRange may not be a simple
 			// max minus min of one value.
-			double minElevation = Juniper5.Apply(Enumerable.Min(points, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointOffset)));
-			double maxElevation = StaticHolder1062.Apply(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + SingletonHolder09710.GetValue(StaticHolder1243.GetStyle(profile));
+			double minElevation = DoubleFloorRounder.Apply(Enumerable.Min(points, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointOffset)));
+			double maxElevation = CeilingRounder.Apply(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + BelowDatumDistanceGetter.GetValue(StaticHolder1243.GetStyle(profile));
 			// baseElevation is the lowest ground value lowered by a style margin. The ground line
 			// and every horizontal grid and label loop are measured from this value. For example,
 			// a minimum of 102.4 with a margin of 2 gives a datum of 100.4.
-			double baseElevation = Juniper5.Apply(minElevation) - FernHolder.GetValue(StaticHolder1243.GetStyle(profile));
+			double baseElevation = DoubleFloorRounder.Apply(minElevation) - FernHolder.GetValue(StaticHolder1243.GetStyle(profile));
 			double minStation = Enumerable.Min(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointHeight));
 			double maxStation = Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointWidth));
 			double elevationRange = maxElevation - minElevation;
@@ -61,27 +61,27 @@ namespace Singletons
 			// Entities later assign these names, so each name must already exist when it is used.
 			// The optional layers below are created only when the band or label that uses them is
 			// enabled.
-			SingletonHolder0087.EnsureLayer(database, StateHolder14.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113148) != 0, (short)ResourceConstants.ReadInt32(113152));
+			SingletonHolder0087.EnsureLayer(database, ProfileTitleLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113148) != 0, (short)ResourceConstants.ReadInt32(113152));
 			SingletonHolder0087.EnsureLayer(database, ProfileStyleNameReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113156) != 0, (short)ResourceConstants.ReadInt32(113160));
-			SingletonHolder0087.EnsureLayer(database, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113164) != 0, (short)ResourceConstants.ReadInt32(113168));
-			SingletonHolder0087.EnsureLayer(database, Sentinel1297.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113172) != 0, (short)ResourceConstants.ReadInt32(113176));
-			SingletonHolder0087.EnsureLayer(database, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113180) != 0, (short)ResourceConstants.ReadInt32(113184));
-			SingletonHolder0087.EnsureLayer(database, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113188) != 0, (short)ResourceConstants.ReadInt32(113192));
-			SingletonHolder0087.EnsureLayer(database, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113196) != 0, (short)ResourceConstants.ReadInt32(113200));
-			if (StaticHolder0426.IsEnabled(StaticHolder1243.GetStyle(profile)))
-				SingletonHolder0087.EnsureLayer(database, InstanceHolder10417.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113204) != 0, (short)ResourceConstants.ReadInt32(113208));
-			if ((Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113212))
+			SingletonHolder0087.EnsureLayer(database, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113164) != 0, (short)ResourceConstants.ReadInt32(113168));
+			SingletonHolder0087.EnsureLayer(database, ProfileElevationLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113172) != 0, (short)ResourceConstants.ReadInt32(113176));
+			SingletonHolder0087.EnsureLayer(database, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113180) != 0, (short)ResourceConstants.ReadInt32(113184));
+			SingletonHolder0087.EnsureLayer(database, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113188) != 0, (short)ResourceConstants.ReadInt32(113192));
+			SingletonHolder0087.EnsureLayer(database, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113196) != 0, (short)ResourceConstants.ReadInt32(113200));
+			if (ProfileVerticalAxisLabelReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+				SingletonHolder0087.EnsureLayer(database, ProfileVLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113204) != 0, (short)ResourceConstants.ReadInt32(113208));
+			if ((ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113212))
 				SingletonHolder0087.EnsureLayer(database, MarbleHolder.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113216) != 0, (short)ResourceConstants.ReadInt32(113220));
-			if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile)))
-				SingletonHolder0087.EnsureLayer(database, SingletonHolder1207.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113224) != 0, (short)ResourceConstants.ReadInt32(113228));
-			if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile)))
-				SingletonHolder0087.EnsureLayer(database, Sentinel110.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113232) != 0, (short)ResourceConstants.ReadInt32(113236));
+			if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+				SingletonHolder0087.EnsureLayer(database, ProfileIntDistLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113224) != 0, (short)ResourceConstants.ReadInt32(113228));
+			if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
+				SingletonHolder0087.EnsureLayer(database, ProfileSlopeLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113232) != 0, (short)ResourceConstants.ReadInt32(113236));
 
-			List<double> labelExtents = SharedHolder068.Create();
+			List<double> labelExtents = DoubleValueListCreator.Create();
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			// The document lock must be held while the database is modified from outside a command
 			// context. It is released last, after the transaction has been disposed.
-			LanlaZa.ApplicationServices.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+			LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try
 			{
 				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
@@ -89,18 +89,18 @@ namespace Singletons
 				{
 					BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113240)) as BlockTable;
 					BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113244)) as BlockTableRecord;
-					BlockTableRecord block = Holder0195.Create();
+					BlockTableRecord block = BlockTableRecordFactory.Create();
 
 					string namePrefix = StringTable.ReadInternedString(150997);
 					// Characters in the profile name are replaced before the name is used in the
 					// block name, because some characters are not allowed in block table names.
-					string profileName = SingletonHolder06815.FormatMessage(SingletonHolder873.Replace(SingletonHolder00218.GetName(profile), (char)ResourceConstants.ReadInt32(113248), (char)ResourceConstants.ReadInt32(113252)));
+					string profileName = SingletonHolder06815.FormatMessage(CharacterReplacer.Replace(ProfileNameGetter.GetName(profile), (char)ResourceConstants.ReadInt32(113248), (char)ResourceConstants.ReadInt32(113252)));
 					string nameSuffix = StringTable.ReadInternedString(29131);
 					DateTime now = Clock.GetNow();
-					int number = InstanceHolder44.Read(ref now);
+					int number = DateTimeMillisecondReader.Read(ref now);
 					// This first name is written to the block only as a provisional value. The
 					// loop below builds the real name and overwrites it.
-					SingletonHolder895.SetName(block, SingletonHolder08317.Concat(namePrefix, profileName, nameSuffix, InstanceHolder12.ToText(ref number)));
+					SymbolRecordNameSetter.SetName(block, FourPartConcatenator.Concat(namePrefix, profileName, nameSuffix, InstanceHolder12.ToText(ref number)));
 					bool nameTaken = ResourceConstants.ReadInt32(113256) != 0;
 					string blockName = "";
 					// The loop retries with a time-based number multiplied by a random factor
@@ -108,23 +108,23 @@ namespace Singletons
 					// free name is found, so the block is never added under a duplicate name.
 					while (nameTaken)
 					{
-						Random random = InstanceHolder04.CreateRandom();
+						Random random = RandomGeneratorFactory.CreateRandom();
 						int factor = Talon.Next(random, ResourceConstants.ReadInt32(113260), ResourceConstants.ReadInt32(113264));
 						string prefix = StringTable.ReadInternedString(150997);
-						string name = SingletonHolder06815.FormatMessage(SingletonHolder873.Replace(SingletonHolder00218.GetName(profile), (char)ResourceConstants.ReadInt32(113268), (char)ResourceConstants.ReadInt32(113272)));
+						string name = SingletonHolder06815.FormatMessage(CharacterReplacer.Replace(ProfileNameGetter.GetName(profile), (char)ResourceConstants.ReadInt32(113268), (char)ResourceConstants.ReadInt32(113272)));
 						string suffix = StringTable.ReadInternedString(29131);
 						now = Clock.GetNow();
-						number = InstanceHolder44.Read(ref now) * factor;
-						blockName = SingletonHolder08317.Concat(prefix, name, suffix, InstanceHolder12.ToText(ref number));
-						if ((InstanceHolder04712.Contains(blockTable, blockName) ? 1 : 0) == ResourceConstants.ReadInt32(113276))
+						number = DateTimeMillisecondReader.Read(ref now) * factor;
+						blockName = FourPartConcatenator.Concat(prefix, name, suffix, InstanceHolder12.ToText(ref number));
+						if ((SymbolTableNameChecker.Contains(blockTable, blockName) ? 1 : 0) == ResourceConstants.ReadInt32(113276))
 						{
 							nameTaken = ResourceConstants.ReadInt32(113280) != 0;
 						}
 					}
-					SingletonHolder895.SetName(block, blockName);
+					SymbolRecordNameSetter.SetName(block, blockName);
 					// The block table is opened for read and must be upgraded before a new record
 					// can be added.
-					StaticHolder0665.UpgradeOpen(blockTable);
+					DbObjectModificationAccess.UpgradeOpen(blockTable);
 					// The record is added to the block table and to the transaction before any
 					// entity is appended. Appending to a record that is not yet in the database
 					// would fail.
@@ -137,8 +137,8 @@ namespace Singletons
 					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113332), new Point2d(width, ResourceConstants.ReadDouble(113336)), ResourceConstants.ReadDouble(113344), ResourceConstants.ReadDouble(113352), ResourceConstants.ReadDouble(113360));
 					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113368), new Point2d(width, height), ResourceConstants.ReadDouble(113372), ResourceConstants.ReadDouble(113380), ResourceConstants.ReadDouble(113388));
 					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113396), new Point2d(ResourceConstants.ReadDouble(113400), height), ResourceConstants.ReadDouble(113408), ResourceConstants.ReadDouble(113416), ResourceConstants.ReadDouble(113424));
-					Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(113432) != 0);
-					MarkerType055.SetCenter(polyline, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+					PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(113432) != 0);
+					MarkerType055.SetCenter(polyline, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 					InstanceHolder0295.AppendEntity(block, polyline);
 					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113436) != 0);
 
@@ -147,16 +147,16 @@ namespace Singletons
 					// Vertices are inserted at the current vertex count, which appends them in
 					// list order. The ground line therefore follows the order of prfpoints, and
 					// that list is expected to be sorted by station.
-					List<profilePoint>.Enumerator pointEnumerator = SingletonHolder1004.GetEnumerator(profile.prfpoints);
+					List<profilePoint>.Enumerator pointEnumerator = ProfilePointEnumeratorFactory.GetEnumerator(profile.prfpoints);
 					try
 					{
-						while (SingletonHolder04812.MoveNext(ref pointEnumerator))
+						while (ProfilePointEnumeratorAdvancer.MoveNext(ref pointEnumerator))
 						{
-							profilePoint point = SingletonHolder12422.GetCurrent(ref pointEnumerator);
+							profilePoint point = ProfilePointEnumeratorReader.GetCurrent(ref pointEnumerator);
 							// The X value is shifted so that minStation lands at leftMargin. For
 							// example, station 120 with minStation 100, a margin of 20 and a scale
 							// of 0.5 gives X = 20.
-							SingletonHolder03516.AddVertex(polyline, InstanceHolder035.GetVertexCount(polyline), new Point2d((leftMargin + InstanceHolder027.GetValue(point) - minStation) * horizontalScale, (Sentinel1337.GetValue(point) - baseElevation) * verticalScale), ResourceConstants.ReadDouble(113440), lineWidth, lineWidth);
+							SingletonHolder03516.AddVertex(polyline, InstanceHolder035.GetVertexCount(polyline), new Point2d((leftMargin + ProfilePointDistanceReader.GetValue(point) - minStation) * horizontalScale, (ProfilePointHeightReader.GetValue(point) - baseElevation) * verticalScale), ResourceConstants.ReadDouble(113440), lineWidth, lineWidth);
 						}
 					}
 					finally
@@ -168,33 +168,33 @@ namespace Singletons
 					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113448) != 0);
 
 					// Title
-					string title = SingletonHolder00218.GetName(profile);
-					CYLAVIO.Enums.TitleLocation titleLocation = MarkerType018.GetTitleLocation(StaticHolder1243.GetStyle(profile));
+					string title = ProfileNameGetter.GetName(profile);
+					CYLAVIO.Enums.TitleLocation titleLocation = ProfileTitleLocationReader.GetTitleLocation(StaticHolder1243.GetStyle(profile));
 					// If the title location matches neither case, the title stays at the origin.
 					Point3d titlePosition = default(Point3d);
 					if ((int)titleLocation == ResourceConstants.ReadInt32(113452))
 					{
-						titleOffset += InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113456);
+						titleOffset += ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113456);
 						SingletonHolder07616.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113464), height + titleOffset, ResourceConstants.ReadDouble(113472));
 					}
 					else if ((int)titleLocation == ResourceConstants.ReadInt32(113480))
 					{
-						if (Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
 							// Below the frame the title is pushed down by the height of each
 							// enabled band, so it clears all of them. The order of the additions
 							// does not matter, but each enabled band has to be counted.
-							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113484) * bandHeight;
-							if (StateHolder1092.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113492) * bandHeight;
-							if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
-							if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
-							titleOffset += InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113500);
+							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113484) * bandHeight;
+							if (ProfileElevationLabelVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113492) * bandHeight;
+							if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+							if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+							titleOffset += ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113500);
 						}
 						else
 						{
-							titleOffset += Holder117.GetValue(StaticHolder1243.GetStyle(profile));
-							titleOffset += Sentinel792.GetValue(StaticHolder1243.GetStyle(profile));
-							titleOffset += InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113508);
+							titleOffset += ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
+							titleOffset += ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+							titleOffset += ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113508);
 						}
 						// A negative Y places the title below the bands. The X value is a fraction
 						// of the frame width.
@@ -203,27 +203,27 @@ namespace Singletons
 					DBText titleText = SingletonHolder1005.Create2();
 					SingletonHolder0943.SetJustify(titleText, (AttachmentPoint)ResourceConstants.ReadInt32(113532));
 					Catalog2.SetPosition(titleText, titlePosition);
-					SingletonHolder10521.SetAlignmentPoint(titleText, titlePosition);
-					SingletonHolder12722.SetHeight(titleText, InstanceHolder1037.GetValue(StaticHolder1243.GetStyle(profile)));
+					TextAlignmentPointSetter.SetAlignmentPoint(titleText, titlePosition);
+					SingletonHolder12722.SetHeight(titleText, ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
 					// A fallback text is used when the profile has no name, so the title is never
 					// given a null string.
 					InstanceHolder14.SetTextString(titleText, title ?? StringTable.ReadInternedString(151054));
-					MarkerType055.SetCenter(titleText, StateHolder14.GetLayerName(StaticHolder1243.GetStyle(profile)));
+					MarkerType055.SetCenter(titleText, ProfileTitleLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 					VelvetBeacon.SetTextStyle(titleText, CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id);
 					InstanceHolder0295.AppendEntity(block, titleText);
 					EntityAdder.AddToTransaction(transaction, titleText, ResourceConstants.ReadInt32(113536) != 0);
 					// Alignment is adjusted only after the text is appended and added to the
 					// transaction. Justified text needs its database to compute its position.
-					InstanceHolder422.AdjustAlignment(titleText, database);
+					DbTextAlignmentAdjuster.AdjustAlignment(titleText, database);
 
 					Point3d start = default(Point3d);
 					Point3d end = default(Point3d);
 					double level = ResourceConstants.ReadDouble(113540);
 
 					// Horizontal grid
-					if (InstanceHolder0789.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileHGridFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 					{
-						if ((Sentinel0903.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113548))
+						if ((ProfileHClipChecker.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113548))
 						{
 							level = baseElevation;
 							// This is a do-while loop, so at least one grid line is always drawn
@@ -234,10 +234,10 @@ namespace Singletons
 								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113552), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113560)));
 								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113568)));
 								Line gridLine = NookToken.CreateLine(start, end);
-								MarkerType055.SetCenter(gridLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								InstanceHolder0295.AppendEntity(block, gridLine);
 								EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113576) != 0);
-								level += SingletonHolder0749.GetValue(StaticHolder1243.GetStyle(profile));
+								level += VerticalGridIntervalGetter.GetValue(StaticHolder1243.GetStyle(profile));
 							} while (level < maxElevation);
 						}
 						else
@@ -250,14 +250,14 @@ namespace Singletons
 							// In this mode the grid lines are produced from the ground polyline
 							// and a base line at the datum. polyline must still be the ground line
 							// at this point, not the frame.
-							List<Line> gridLines = MarkerType074.Build(polyline, baseLine, spacing);
-							List<Line>.Enumerator lineEnumerator = SingletonHolder0614.GetEnumerator(gridLines);
+							List<Line> gridLines = ProfileHorizontalGridLineBuilder.Build(polyline, baseLine, spacing);
+							List<Line>.Enumerator lineEnumerator = GridLineEnumeratorFactory.GetEnumerator(gridLines);
 							try
 							{
-								while (InstanceHolder0905.MoveNext(ref lineEnumerator))
+								while (GridLineEnumeratorMover.MoveNext(ref lineEnumerator))
 								{
 									Line gridLine = Zedoary.GetCurrent(ref lineEnumerator);
-									MarkerType055.SetCenter(gridLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									MarkerType055.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 									InstanceHolder0295.AppendEntity(block, gridLine);
 									EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113604) != 0);
 								}
@@ -266,14 +266,14 @@ namespace Singletons
 							{
 								lineEnumerator.Dispose();
 							}
-							level += SingletonHolder0749.GetValue(StaticHolder1243.GetStyle(profile));
+							level += VerticalGridIntervalGetter.GetValue(StaticHolder1243.GetStyle(profile));
 						}
 					}
 
 					// Vertical grid
-					if (Sentinel1016.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileVerticalGridChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
 					{
-						if ((InstanceHolder012.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113608))
+						if ((ProfileVClipFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113608))
 						{
 							level = leftMargin;
 							double current, limit;
@@ -285,12 +285,12 @@ namespace Singletons
 								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(level * horizontalScale, ResourceConstants.ReadDouble(113612), ResourceConstants.ReadDouble(113620)));
 								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(level * horizontalScale, height, ResourceConstants.ReadDouble(113628)));
 								Line stationLine = NookToken.CreateLine(start, end);
-								MarkerType055.SetCenter(stationLine, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								InstanceHolder0295.AppendEntity(block, stationLine);
 								EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113636) != 0);
 								level += Linden.GetValue(StaticHolder1243.GetStyle(profile));
 								current = level;
-								limit = StaticHolder1062.Apply(stationRange - rightMargin);
+								limit = CeilingRounder.Apply(stationRange - rightMargin);
 							} while ((!(current <= limit) ? 1 : 0) == ResourceConstants.ReadInt32(113640));
 						}
 						else
@@ -306,12 +306,12 @@ namespace Singletons
 								Line probe = NookToken.CreateLine(start, end);
 								try
 								{
-									Point3dCollection intersections = InstanceHolder0077.Create();
+									Point3dCollection intersections = Point3dCollectionFactory.Create();
 									Locker.IntersectWith(polyline, probe, (Intersect)ResourceConstants.ReadInt32(113684), intersections, IntPtr.Zero, IntPtr.Zero);
-									if (InstanceHolder06113.GetCount(intersections) > ResourceConstants.ReadInt32(113688))
+									if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(113688))
 									{
 										Line stationLine = NookToken.CreateLine(start, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(113692)));
-										MarkerType055.SetCenter(stationLine, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										MarkerType055.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
 										InstanceHolder0295.AppendEntity(block, stationLine);
 										EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113696) != 0);
 									}
@@ -322,24 +322,24 @@ namespace Singletons
 									// here explicitly.
 									if (probe != null) SingletonHolder10811.Dispose2(probe);
 								}
-								level += SingletonHolder0749.GetValue(StaticHolder1243.GetStyle(profile));
+								level += VerticalGridIntervalGetter.GetValue(StaticHolder1243.GetStyle(profile));
 							} while (level < stationRange);
 
 							// An extra probe at the last point's station closes the grid at the
 							// end of the data, which may fall between regular steps.
 							// Enumerable.Last throws when prfpoints is empty.
 							profilePoint lastPoint = Enumerable.Last(profile.prfpoints);
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((InstanceHolder027.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
+							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((ProfilePointDistanceReader.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
+							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((ProfilePointDistanceReader.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
 							Line lastProbe = NookToken.CreateLine(start, end);
 							try
 							{
-								Point3dCollection lastIntersections = InstanceHolder0077.Create();
+								Point3dCollection lastIntersections = Point3dCollectionFactory.Create();
 								Locker.IntersectWith(polyline, lastProbe, (Intersect)ResourceConstants.ReadInt32(113724), lastIntersections, IntPtr.Zero, IntPtr.Zero);
-								if (InstanceHolder06113.GetCount(lastIntersections) > ResourceConstants.ReadInt32(113728))
+								if (Point3dCollectionCounter.GetCount(lastIntersections) > ResourceConstants.ReadInt32(113728))
 								{
 									Line lastLine = NookToken.CreateLine(start, CollectionItemGetter.GetItem(lastIntersections, ResourceConstants.ReadInt32(113732)));
-									MarkerType055.SetCenter(lastLine, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									MarkerType055.SetCenter(lastLine, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
 									InstanceHolder0295.AppendEntity(block, lastLine);
 									EntityAdder.AddToTransaction(transaction, lastLine, ResourceConstants.ReadInt32(113736) != 0);
 								}
@@ -352,15 +352,15 @@ namespace Singletons
 					}
 
 					// Elevation labels
-					if (StaticHolder0426.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileVerticalAxisLabelReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 					{
-						double labelHeight = SingletonHolder0824.GetValue(StaticHolder1243.GetStyle(profile));
+						double labelHeight = VerticalLabelTextHeightGetter.GetValue(StaticHolder1243.GetStyle(profile));
 						string formatPrefix = StringTable.ReadInternedString(130339);
-						number = StateHolder116.GetCount(StaticHolder1243.GetStyle(profile));
+						number = ProfileVerticalLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile));
 						string elevationFormat = SingletonHolder11812.CreateString(formatPrefix, InstanceHolder12.ToText(ref number));
 						// Each label column records its leftmost X in labelExtents. The band frame
 						// later uses the first entry, so the order of these additions matters.
-						SingletonHolder00816.Add(labelExtents, -AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)));
+						LabelExtentValueAppender.Add(labelExtents, -AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)));
 						List<string> elevationTexts = SlotHolder074.CreateList();
 						level = baseElevation;
 						do
@@ -368,7 +368,7 @@ namespace Singletons
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113740), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113748)));
 							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113756)));
 							Line tick = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(tick, SingletonHolder05218.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							MarkerType055.SetCenter(tick, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, tick);
 							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113764) != 0);
 							DBText label = SingletonHolder1005.Create2();
@@ -376,34 +376,34 @@ namespace Singletons
 							// not overlap the bottom edge of the frame.
 							SingletonHolder0943.SetJustify(label, (AttachmentPoint)(level == baseElevation ? ResourceConstants.ReadInt32(113772) : ResourceConstants.ReadInt32(113768)));
 							Catalog2.SetPosition(label, end);
-							SingletonHolder10521.SetAlignmentPoint(label, end);
+							TextAlignmentPointSetter.SetAlignmentPoint(label, end);
 							SingletonHolder12722.SetHeight(label, labelHeight);
 							// Every formatted label is also collected in elevationTexts.
-							InstanceHolder0495.AddItem(elevationTexts, Ledger4.Format(ref level, elevationFormat));
-							InstanceHolder14.SetTextString(label, Ledger4.Format(ref level, elevationFormat));
-							MarkerType055.SetCenter(label, InstanceHolder10417.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							StringListAdder.AddItem(elevationTexts, DoubleToTextFormatter.Format(ref level, elevationFormat));
+							InstanceHolder14.SetTextString(label, DoubleToTextFormatter.Format(ref level, elevationFormat));
+							MarkerType055.SetCenter(label, ProfileVLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							VelvetBeacon.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id);
 							InstanceHolder0295.AppendEntity(block, label);
 							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113776) != 0);
-							InstanceHolder422.AdjustAlignment(label, database);
+							DbTextAlignmentAdjuster.AdjustAlignment(label, database);
 							level += FontFamilyCache.GetValue(StaticHolder1243.GetStyle(profile));
 						} while (level < maxElevation);
 					}
 
 					// Elevation axis header
-					if (Fennel2.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileVAxisHeaderFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 					{
 						int columns;
 						double headerHeight = HeaderHeightHolder.GetValue(StaticHolder1243.GetStyle(profile));
-						double labelHeight = SingletonHolder0824.GetValue(StaticHolder1243.GetStyle(profile));
-						if (StaticHolder0426.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						double labelHeight = VerticalLabelTextHeightGetter.GetValue(StaticHolder1243.GetStyle(profile));
+						if (ProfileVerticalAxisLabelReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							number = Sentinel0642.ToInt(StaticHolder1062.Apply(Sentinel1227.GetValue(profile)));
+							number = DoubleToInt32Rounder.ToInt(CeilingRounder.Apply(ProfileMaxElevationReader.GetValue(profile)));
 							// The header column is estimated from the digit count of a rounded
 							// value, plus the decimals and a constant. For example, 1234.5 with 2
 							// decimals gives 4 + 2 + the constant, and the header's X offset grows
 							// with that count.
-							columns = StringLength.GetLength(InstanceHolder12.ToText(ref number)) + StateHolder116.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113784);
+							columns = StringLength.GetLength(InstanceHolder12.ToText(ref number)) + ProfileVerticalLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113784);
 							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-(AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)) + columns * labelHeight * ResourceConstants.ReadDouble(113788)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113796) * verticalScale, ResourceConstants.ReadDouble(113804)));
 						}
 						else
@@ -414,28 +414,28 @@ namespace Singletons
 						DBText header = SingletonHolder1005.Create2();
 						// The header's X value is added to labelExtents after the label column's X
 						// value.
-						SingletonHolder00816.Add(labelExtents, InstanceHolder0562.GetX(ref end));
+						LabelExtentValueAppender.Add(labelExtents, InstanceHolder0562.GetX(ref end));
 						SingletonHolder0943.SetJustify(header, (AttachmentPoint)ResourceConstants.ReadInt32(113840));
 						Catalog2.SetPosition(header, end);
-						SingletonHolder10521.SetAlignmentPoint(header, end);
-						SingletonHolder884.SetRotation(header, ResourceConstants.ReadDouble(113844));
+						TextAlignmentPointSetter.SetAlignmentPoint(header, end);
+						TextRotationSetter.SetRotation(header, ResourceConstants.ReadDouble(113844));
 						SingletonHolder12722.SetHeight(header, headerHeight);
-						InstanceHolder14.SetTextString(header, Garnet2.GetText(StaticHolder1243.GetStyle(profile)));
-						MarkerType055.SetCenter(header, InstanceHolder10417.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						InstanceHolder14.SetTextString(header, ProfileVAxisHeaderTextReader.GetText(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(header, ProfileVLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						VelvetBeacon.SetTextStyle(header, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
 						InstanceHolder0295.AppendEntity(block, header);
 						EntityAdder.AddToTransaction(transaction, header, ResourceConstants.ReadInt32(113852) != 0);
-						InstanceHolder422.AdjustAlignment(header, database);
+						DbTextAlignmentAdjuster.AdjustAlignment(header, database);
 					}
 
 					// Bands
 					double bandOffset = ResourceConstants.ReadDouble(113856);
 					double value;
-					if ((Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113864))
+					if ((ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113864))
 					{
-						double chainageHeight = Sentinel792.GetValue(StaticHolder1243.GetStyle(profile));
+						double chainageHeight = ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
 						string chainagePrefix = StringTable.ReadInternedString(130339);
-						number = InstanceHolder1377.GetCount(StaticHolder1243.GetStyle(profile));
+						number = ProfileHLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile));
 						string chainageFormat = SingletonHolder11812.CreateString(chainagePrefix, InstanceHolder12.ToText(ref number));
 						level = ResourceConstants.ReadDouble(113868);
 						// Ticks and labels below the frame start at the band height. The label
@@ -446,68 +446,68 @@ namespace Singletons
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113876), ResourceConstants.ReadDouble(113884)));
 							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, -bandHeight, ResourceConstants.ReadDouble(113892)));
 							Line tick = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(tick, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							MarkerType055.SetCenter(tick, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, tick);
 							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113900) != 0);
 							DBText label = SingletonHolder1005.Create2();
 							end = InstanceHolder0676.Add(end, new Vector3d(ResourceConstants.ReadDouble(113904), -bandHeight * ResourceConstants.ReadDouble(113912), ResourceConstants.ReadDouble(113920)));
 							SingletonHolder0943.SetJustify(label, (AttachmentPoint)ResourceConstants.ReadInt32(113928));
 							Catalog2.SetPosition(label, end);
-							SingletonHolder10521.SetAlignmentPoint(label, end);
+							TextAlignmentPointSetter.SetAlignmentPoint(label, end);
 							SingletonHolder12722.SetHeight(label, chainageHeight);
-							value = level + InstanceHolder07511.GetValue(profile);
-							InstanceHolder14.SetTextString(label, Ledger4.Format(ref value, chainageFormat));
+							value = level + ProfileStartChainageReader.GetValue(profile);
+							InstanceHolder14.SetTextString(label, DoubleToTextFormatter.Format(ref value, chainageFormat));
 							MarkerType055.SetCenter(label, MarbleHolder.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							VelvetBeacon.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
 							InstanceHolder0295.AppendEntity(block, label);
 							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113932) != 0);
-							InstanceHolder422.AdjustAlignment(label, database);
-							level += InstanceHolder1267.GetValue(StaticHolder1243.GetStyle(profile));
+							DbTextAlignmentAdjuster.AdjustAlignment(label, database);
+							level += ProfileHLabelIntervalReader.GetValue(StaticHolder1243.GetStyle(profile));
 						} while (level < stationRange - leftMargin);
 					}
 					else
 					{
-						double rowHeight = StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+						double rowHeight = ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
 						List<LabelPair> labelPairs = profile.LabelPairs;
 						string formatPrefix = StringTable.ReadInternedString(130339);
-						number = InstanceHolder1377.GetCount(StaticHolder1243.GetStyle(profile));
+						number = ProfileHLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile));
 						string valueFormat = SingletonHolder11812.CreateString(formatPrefix, InstanceHolder12.ToText(ref number));
 						if (labelPairs != null)
 						{
 							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile)))
 							{
-								int rows = InstanceHolder0814.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
+								int rows = ProfileChainageLabelIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
 								// This is the depth of the first band for the given row count. For
 								// example, with 2 rows, a row height of 5 and a band height of 3,
 								// the sum is 10 + 6 + 3 = 19 when the subtracted constant is 1.
 								bandOffset = rows * rowHeight + rows * bandHeight + (rows - ResourceConstants.ReadInt32(113940)) * bandHeight;
-								List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(labelPairs);
+								List<LabelPair>.Enumerator pairEnumerator = LabelPairEnumeratorGetter.GetEnumerator(labelPairs);
 								try
 								{
-									while (StateHolder28.MoveNext(ref pairEnumerator))
+									while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 									{
-										LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+										LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
 										// Pair stations are absolute, so the profile's starting
 										// station is subtracted to place them in local X. Bands
 										// three and four below skip this subtraction.
-										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -bandOffset, ResourceConstants.ReadDouble(113944)));
-										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113952)));
+										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -bandOffset, ResourceConstants.ReadDouble(113944)));
+										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113952)));
 										Line bandLine = NookToken.CreateLine(start, end);
-										MarkerType055.SetCenter(bandLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										MarkerType055.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 										InstanceHolder0295.AppendEntity(block, bandLine);
 										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(113960) != 0);
 										DBText bandText = SingletonHolder1005.Create2();
 										SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(113964));
 										Catalog2.SetPosition(bandText, start);
-										SingletonHolder10521.SetAlignmentPoint(bandText, start);
-										SingletonHolder12722.SetHeight(bandText, Sentinel792.GetValue(StaticHolder1243.GetStyle(profile)));
-										SingletonHolder884.SetRotation(bandText, ResourceConstants.ReadDouble(113968));
-										InstanceHolder14.SetTextString(bandText, SharedHolder051.Format(SentinelHolder032.GetValue(pair), InstanceHolder0606.GetText(StaticHolder1243.GetStyle(profile))));
-										MarkerType055.SetCenter(bandText, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										TextAlignmentPointSetter.SetAlignmentPoint(bandText, start);
+										SingletonHolder12722.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+										TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(113968));
+										InstanceHolder14.SetTextString(bandText, RdChainageStringFormatter.Format(SentinelHolder032.GetValue(pair), ProfileChainageFormatReader.GetText(StaticHolder1243.GetStyle(profile))));
+										MarkerType055.SetCenter(bandText, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 										VelvetBeacon.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
 										InstanceHolder0295.AppendEntity(block, bandText);
 										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(113976) != 0);
-										InstanceHolder422.AdjustAlignment(bandText, database);
+										DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 									}
 								}
 								finally
@@ -518,31 +518,31 @@ namespace Singletons
 								// This border's X end is the frame width, like the frame.
 								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
 								Line bandBorder = NookToken.CreateLine(start, end);
-								MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								InstanceHolder0295.AppendEntity(block, bandBorder);
 								EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114004) != 0);
-								if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+								if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 								{
 									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114008)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114012)) + rowHeight / ResourceConstants.ReadDouble(114020) + bandHeight), ResourceConstants.ReadDouble(114028)));
 									DBText bandHeader = SingletonHolder1005.Create2();
 									SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114036));
 									Catalog2.SetPosition(bandHeader, start);
-									SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
-									SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
-									SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114040));
-									InstanceHolder14.SetTextString(bandHeader, SingletonHolder03913.GetText(StaticHolder1243.GetStyle(profile)));
-									MarkerType055.SetCenter(bandHeader, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
+									SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+									TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114040));
+									InstanceHolder14.SetTextString(bandHeader, ChainageBandHeaderGetter.GetText(StaticHolder1243.GetStyle(profile)));
+									MarkerType055.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 									VelvetBeacon.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
 									InstanceHolder0295.AppendEntity(block, bandHeader);
 									EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114048) != 0);
-									InstanceHolder422.AdjustAlignment(bandHeader, database);
+									DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 									// Extents may fail on text that cannot be measured. In that
 									// case the extent is skipped and no error is raised.
 									try
 									{
-										Extents3d extents = Sentinel302.GetExtents(bandHeader);
+										Extents3d extents = EntityExtentsReader.GetExtents(bandHeader);
 										Point3d maxPoint = SlotHolder111.GetMaxPoint(ref extents);
-										SingletonHolder00816.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
+										LabelExtentValueAppender.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
 									}
 									catch (Teigha.Runtime.Exception)
 									{
@@ -551,39 +551,39 @@ namespace Singletons
 							}
 						}
 
-						if (StateHolder1092.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileElevationLabelVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							int rows = Holder1223.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
+							int rows = ProfileElevationLabelIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
 							// Same depth formula as the first band, using this band's own row
 							// count.
 							double offset = rows * rowHeight + rows * bandHeight + (rows - ResourceConstants.ReadInt32(114056)) * bandHeight;
 							if (labelPairs != null)
 							{
-								List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(labelPairs);
+								List<LabelPair>.Enumerator pairEnumerator = LabelPairEnumeratorGetter.GetEnumerator(labelPairs);
 								try
 								{
-									while (StateHolder28.MoveNext(ref pairEnumerator))
+									while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 									{
-										LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
-										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -offset, ResourceConstants.ReadDouble(114060)));
-										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - InstanceHolder07511.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114068)));
+										LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
+										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -offset, ResourceConstants.ReadDouble(114060)));
+										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114068)));
 										Line bandLine = NookToken.CreateLine(start, end);
-										MarkerType055.SetCenter(bandLine, InstanceHolder0146.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										MarkerType055.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 										InstanceHolder0295.AppendEntity(block, bandLine);
 										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(114076) != 0);
 										DBText bandText = SingletonHolder1005.Create2();
 										SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114080));
 										Catalog2.SetPosition(bandText, start);
-										SingletonHolder10521.SetAlignmentPoint(bandText, start);
-										SingletonHolder12722.SetHeight(bandText, Sentinel792.GetValue(StaticHolder1243.GetStyle(profile)));
-										SingletonHolder884.SetRotation(bandText, ResourceConstants.ReadDouble(114084));
-										value = SingletonHolder01317.GetValue(pair);
-										InstanceHolder14.SetTextString(bandText, Ledger4.Format(ref value, valueFormat));
-										MarkerType055.SetCenter(bandText, Sentinel1297.GetLayerName(StaticHolder1243.GetStyle(profile)));
+										TextAlignmentPointSetter.SetAlignmentPoint(bandText, start);
+										SingletonHolder12722.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+										TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(114084));
+										value = LabelPairElevationGetter.GetValue(pair);
+										InstanceHolder14.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
+										MarkerType055.SetCenter(bandText, ProfileElevationLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 										VelvetBeacon.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
 										InstanceHolder0295.AppendEntity(block, bandText);
 										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114092) != 0);
-										InstanceHolder422.AdjustAlignment(bandText, database);
+										DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 									}
 								}
 								finally
@@ -594,29 +594,29 @@ namespace Singletons
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114096), -(bandHeight + offset), ResourceConstants.ReadDouble(114104)));
 							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
 							Line bandBorder = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114120) != 0);
-							if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 							{
 								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114124)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114128)) + rowHeight / ResourceConstants.ReadDouble(114136) + bandHeight), ResourceConstants.ReadDouble(114144)));
 								DBText bandHeader = SingletonHolder1005.Create2();
 								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114152));
 								Catalog2.SetPosition(bandHeader, start);
-								SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
-								SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
-								SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114156));
-								InstanceHolder14.SetTextString(bandHeader, SingletonHolder04315.GetText(StaticHolder1243.GetStyle(profile)));
-								MarkerType055.SetCenter(bandHeader, Sentinel1297.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
+								SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114156));
+								InstanceHolder14.SetTextString(bandHeader, ElevationBandHeaderGetter.GetText(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandHeader, ProfileElevationLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								VelvetBeacon.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
 								InstanceHolder0295.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114164) != 0);
-								InstanceHolder422.AdjustAlignment(bandHeader, database);
+								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 								try
 								{
-									Extents3d extents = Sentinel302.GetExtents(bandHeader);
+									Extents3d extents = EntityExtentsReader.GetExtents(bandHeader);
 									Point3d maxPoint = SlotHolder111.GetMaxPoint(ref extents);
-									SingletonHolder00816.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
+									LabelExtentValueAppender.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
 								}
 								catch (Teigha.Runtime.Exception)
 								{
@@ -624,37 +624,37 @@ namespace Singletons
 							}
 						}
 
-						if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							List<LabelPair> thirdPairs = SingletonHolder27.GetLabelPairs(profile);
+							List<LabelPair> thirdPairs = ProfileIntDistPairsGetter.GetLabelPairs(profile);
 							// bandHeight is read again from the style. This has no effect on the
 							// value, but later code depends on it holding the style value.
-							bandHeight = Holder117.GetValue(StaticHolder1243.GetStyle(profile));
-							int rows = InstanceHolder0888.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
+							bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
+							int rows = ProfileStyleSlopeIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
 							// With more than the threshold number of rows, the offset stacks fixed
 							// multiples of the row and band heights plus the extra rows. Otherwise
 							// it is simply rows * rowHeight.
 							double offset = rows > ResourceConstants.ReadInt32(114172) ? ResourceConstants.ReadDouble(114176) * rowHeight + ResourceConstants.ReadDouble(114184) * bandHeight + ResourceConstants.ReadDouble(114192) * bandHeight + (rows - ResourceConstants.ReadInt32(114200)) * rowHeight + bandHeight : rows * rowHeight;
-							List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(thirdPairs);
+							List<LabelPair>.Enumerator pairEnumerator = LabelPairEnumeratorGetter.GetEnumerator(thirdPairs);
 							try
 							{
-								while (StateHolder28.MoveNext(ref pairEnumerator))
+								while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 								{
-									LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+									LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
 									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight), ResourceConstants.ReadDouble(114204)));
 									end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114212)), ResourceConstants.ReadDouble(114220)));
 									DBText bandText = SingletonHolder1005.Create2();
 									SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114228));
 									Catalog2.SetPosition(bandText, end);
-									SingletonHolder10521.SetAlignmentPoint(bandText, end);
-									SingletonHolder12722.SetHeight(bandText, SingletonHolder09813.GetValue(StaticHolder1243.GetStyle(profile)));
-									SingletonHolder884.SetRotation(bandText, ResourceConstants.ReadDouble(114232));
-									value = SingletonHolder01317.GetValue(pair);
-									InstanceHolder14.SetTextString(bandText, Ledger4.Format(ref value, valueFormat));
-									MarkerType055.SetCenter(bandText, SingletonHolder1207.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									TextAlignmentPointSetter.SetAlignmentPoint(bandText, end);
+									SingletonHolder12722.SetHeight(bandText, IntervalDistanceLabelHeightGetter.GetValue(StaticHolder1243.GetStyle(profile)));
+									TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(114232));
+									value = LabelPairElevationGetter.GetValue(pair);
+									InstanceHolder14.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
+									MarkerType055.SetCenter(bandText, ProfileIntDistLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 									InstanceHolder0295.AppendEntity(block, bandText);
 									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114240) != 0);
-									InstanceHolder422.AdjustAlignment(bandText, database);
+									DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 								}
 							}
 							finally
@@ -664,54 +664,54 @@ namespace Singletons
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114244), -offset, ResourceConstants.ReadDouble(114252)));
 							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114260)));
 							Line bandBorder = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114268) != 0);
-							if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 							{
 								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114272), -(rows * rowHeight), ResourceConstants.ReadDouble(114280)));
 								DBText bandHeader = SingletonHolder1005.Create2();
 								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114288));
 								Catalog2.SetPosition(bandHeader, start);
-								SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
-								SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
-								SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114292));
-								InstanceHolder14.SetTextString(bandHeader, SentinelHolder101.GetText(StaticHolder1243.GetStyle(profile)));
-								MarkerType055.SetCenter(bandHeader, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
+								SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114292));
+								InstanceHolder14.SetTextString(bandHeader, ProfileChainageHeaderReader.GetText(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								InstanceHolder0295.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114300) != 0);
-								InstanceHolder422.AdjustAlignment(bandHeader, database);
+								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 							}
 						}
 
-						if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							List<LabelPair> fourthPairs = InstanceHolder1286.GetLabelPairs(profile);
-							bandHeight = Holder117.GetValue(StaticHolder1243.GetStyle(profile));
-							int rows = StaticHolder0703.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
+							List<LabelPair> fourthPairs = ProfileLabelPairsReader.GetLabelPairs(profile);
+							bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
+							int rows = ProfileSlopeLabelIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
 							double offset = rows > ResourceConstants.ReadInt32(114308) ? ResourceConstants.ReadDouble(114312) * rowHeight + ResourceConstants.ReadDouble(114320) * bandHeight + ResourceConstants.ReadDouble(114328) * bandHeight + (rows - ResourceConstants.ReadInt32(114336)) * rowHeight + bandHeight : rows * rowHeight;
-							List<LabelPair>.Enumerator pairEnumerator = InstanceHolder214.GetEnumerator(fourthPairs);
+							List<LabelPair>.Enumerator pairEnumerator = LabelPairEnumeratorGetter.GetEnumerator(fourthPairs);
 							try
 							{
-								while (StateHolder28.MoveNext(ref pairEnumerator))
+								while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 								{
-									LabelPair pair = InstanceHolder0732.GetCurrent(ref pairEnumerator);
+									LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
 									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114340)), ResourceConstants.ReadDouble(114348)));
 									end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114356)), ResourceConstants.ReadDouble(114364)));
 									DBText bandText = SingletonHolder1005.Create2();
 									SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114372));
 									Catalog2.SetPosition(bandText, end);
-									SingletonHolder10521.SetAlignmentPoint(bandText, end);
-									SingletonHolder12722.SetHeight(bandText, StaticHolder0235.GetValue(StaticHolder1243.GetStyle(profile)));
+									TextAlignmentPointSetter.SetAlignmentPoint(bandText, end);
+									SingletonHolder12722.SetHeight(bandText, ProfileSlopeTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
 									// The rotation depends on the sign or threshold of the pair's
 									// value.
-									SingletonHolder884.SetRotation(bandText, SingletonHolder01317.GetValue(pair) > ResourceConstants.ReadDouble(114376) ? ResourceConstants.ReadDouble(114392) : ResourceConstants.ReadDouble(114384));
-									value = SingletonHolder01317.GetValue(pair);
-									InstanceHolder14.SetTextString(bandText, SingletonHolder11812.CreateString(Ledger4.Format(ref value, valueFormat), StringTable.ReadInternedString(151069)));
-									MarkerType055.SetCenter(bandText, Sentinel110.GetLayerName(StaticHolder1243.GetStyle(profile)));
+									TextRotationSetter.SetRotation(bandText, LabelPairElevationGetter.GetValue(pair) > ResourceConstants.ReadDouble(114376) ? ResourceConstants.ReadDouble(114392) : ResourceConstants.ReadDouble(114384));
+									value = LabelPairElevationGetter.GetValue(pair);
+									InstanceHolder14.SetTextString(bandText, SingletonHolder11812.CreateString(DoubleToTextFormatter.Format(ref value, valueFormat), StringTable.ReadInternedString(151069)));
+									MarkerType055.SetCenter(bandText, ProfileSlopeLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 									InstanceHolder0295.AppendEntity(block, bandText);
 									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114400) != 0);
-									InstanceHolder422.AdjustAlignment(bandText, database);
+									DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 								}
 							}
 							finally
@@ -721,98 +721,98 @@ namespace Singletons
 							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114404), -offset, ResourceConstants.ReadDouble(114412)));
 							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114420)));
 							Line bandBorder = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(bandBorder, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+							MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 							InstanceHolder0295.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114428) != 0);
-							if (SingletonHolder962.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 							{
 								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114432), -(rows * rowHeight), ResourceConstants.ReadDouble(114440)));
 								DBText bandHeader = SingletonHolder1005.Create2();
 								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114448));
 								Catalog2.SetPosition(bandHeader, start);
-								SingletonHolder10521.SetAlignmentPoint(bandHeader, start);
-								SingletonHolder12722.SetHeight(bandHeader, InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile)));
-								SingletonHolder884.SetRotation(bandHeader, ResourceConstants.ReadDouble(114452));
-								InstanceHolder14.SetTextString(bandHeader, SingletonHolder582.GetText(StaticHolder1243.GetStyle(profile)));
-								MarkerType055.SetCenter(bandHeader, Sentinel1063.GetLayerName(StaticHolder1243.GetStyle(profile)));
+								TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
+								SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114452));
+								InstanceHolder14.SetTextString(bandHeader, ProfileSlopeHeaderReader.GetText(StaticHolder1243.GetStyle(profile)));
+								MarkerType055.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 								InstanceHolder0295.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114460) != 0);
-								InstanceHolder422.AdjustAlignment(bandHeader, database);
+								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 							}
 						}
 					}
 
 					// Band frame
 					double bandsDepth = ResourceConstants.ReadDouble(114464);
-					if (Holder003.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 					{
 						// The left frame axis sits one header height to the left of the first
 						// entry in labelExtents. If no label or header added an entry, the list is
 						// empty.
-						double axisX = ListFirstValue.Evaluate(labelExtents) - InstanceHolder12911.GetValue(StaticHolder1243.GetStyle(profile));
+						double axisX = ListFirstValue.Evaluate(labelExtents) - ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
 						// The band depth is derived from row and band heights. It grows by one row
 						// for each optional band that is enabled.
-						bandsDepth = StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114472) + Holder117.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114480);
-						if (SlotHolder040.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						bandsDepth = ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114472) + ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114480);
+						if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							bandsDepth += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+							bandsDepth += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
 						}
-						if (Sentinel1267.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							bandsDepth += StaticHolder1036.GetValue(StaticHolder1243.GetStyle(profile));
+							bandsDepth += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
 						}
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114488), ResourceConstants.ReadDouble(114496), ResourceConstants.ReadDouble(114504)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114512), -bandsDepth, ResourceConstants.ReadDouble(114520)));
 						Line frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114528) != 0);
 
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, ResourceConstants.ReadDouble(114532), ResourceConstants.ReadDouble(114540)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -bandsDepth, ResourceConstants.ReadDouble(114548)));
 						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114556) != 0);
 
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114560)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114568)));
 						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114576) != 0);
 
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114580)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114588), height, ResourceConstants.ReadDouble(114596)));
 						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114604) != 0);
 
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, ResourceConstants.ReadDouble(114608), ResourceConstants.ReadDouble(114616)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114624), ResourceConstants.ReadDouble(114632), ResourceConstants.ReadDouble(114640)));
 						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114648) != 0);
 
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114652)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114660), -bandsDepth, ResourceConstants.ReadDouble(114668)));
 						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114676) != 0);
 
 						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114680), -bandsDepth / ResourceConstants.ReadDouble(114688), ResourceConstants.ReadDouble(114696)));
 						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth / ResourceConstants.ReadDouble(114704), ResourceConstants.ReadDouble(114712)));
 						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, SingletonHolder543.GetLayerName(StaticHolder1243.GetStyle(profile)));
+						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
 						InstanceHolder0295.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114720) != 0);
 					}
 
 					// Block reference with profile data
-					BlockReference reference = SingletonHolder03515.CreateReference(SingletonHolder0415.GetOrigin(), blockId);
+					BlockReference reference = BlockReferenceCreator.CreateReference(SingletonHolder0415.GetOrigin(), blockId);
 					// The reference is created at the origin and then displaced by insertionPoint
 					// minus the origin. The block contents stay relative to the origin.
 					Holder0334.Transform(reference, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(insertionPoint, SingletonHolder0415.GetOrigin())));
@@ -820,16 +820,16 @@ namespace Singletons
 					EntityAdder.AddToTransaction(transaction, reference, ResourceConstants.ReadInt32(114724) != 0);
 					// The style is stored against the reference's id, so the reference must
 					// already be in the database at this point.
-					SingletonHolder04814.Save(Holder0294.GetObjectId(reference), StaticHolder1243.GetStyle(profile));
-					ResultBuffer xdata = SingletonHolder11420.Create();
+					ProfileStyleExtensionWriter.Save(DbObjectIdReader.GetObjectId(reference), StaticHolder1243.GetStyle(profile));
+					ResultBuffer xdata = ResultBufferFactory.Create();
 					// The first xdata item must name the registered application. The other values
 					// follow in a fixed order, and readers depend on that order.
 					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114728), CYLAVIO.Settings.XdataApps.xdataXLSECapp));
-					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114732), SingletonHolder00218.GetName(profile)));
-					value = Sentinel444.GetValue(profile);
+					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114732), ProfileNameGetter.GetName(profile)));
+					value = ProfileStartRdReader.GetValue(profile);
 					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114736), DoubleBoxer.ToValue(ref value)));
 					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114740), DoubleBoxer.ToValue(ref baseElevation)));
-					value = InstanceHolder07511.GetValue(profile);
+					value = ProfileStartChainageReader.GetValue(profile);
 					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114744), DoubleBoxer.ToValue(ref value)));
 					Yoke.SetXData(reference, xdata);
 					// Nothing is saved unless the transaction is committed. If an exception is

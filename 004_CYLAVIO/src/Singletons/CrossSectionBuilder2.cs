@@ -42,9 +42,9 @@ namespace Singletons
 
             // Triangles are picked by the outline and TIN name here, so no FacesInside filtering
             // follows.
-            var tinIds = InstanceHolder0776.FilterPoints(outline, tinName);
+            var tinIds = TinFacesAlongPolylineFinder.FilterPoints(outline, tinName);
             var lprofile = new LPROFILE(StringTable.ReadInternedString(47457) + tinName + StringTable.ReadInternedString(30767), outline);
-            var triFaceSets = SlotHolder100.ToTriFaces(tinIds, ResourceConstants.ReadDouble(108724));
+            var triFaceSets = TriFaceListBuilder.ToTriFaces(tinIds, ResourceConstants.ReadDouble(108724));
             lprofile.evaluateOffElevPairsFromTin(triFaceSets);
 
             // No sampled elevations means nothing can be drawn, so the user is told and the
@@ -62,7 +62,7 @@ namespace Singletons
             profile.setLabelPairs(ResourceConstants.ReadDouble(108764), ResourceConstants.ReadInt32(108772));
 
             // Get profile styles
-            var profileStyles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+            var profileStyles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
             // FirstOrDefault leaves Style null when no stored style has the W2MM id.
             var normalStyle = profileStyles.Where(ps => ps.Name == SPH_Profile.XSECProfileType.SurfaceProfile).FirstOrDefault();
 
@@ -92,11 +92,11 @@ namespace Singletons
             if (pmtRslt.Status != PromptStatus.OK) return;
 
             var pt = pmtRslt.Value;
-            var allTines = Singleton113.ToObjectIdCollection(InstanceHolder13210.GetTriangleIds(selectedTinSurface));
-            var triFaceSets = SlotHolder100.ToTriFaces(allTines, ResourceConstants.ReadDouble(108784));
+            var allTines = TinTriangleIdLookup.ToObjectIdCollection(TinDatasetGuidReader.GetTriangleIds(selectedTinSurface));
+            var triFaceSets = TriFaceListBuilder.ToTriFaces(allTines, ResourceConstants.ReadDouble(108784));
             // Only faces inside the outline are passed to Calculate, because GetTIN returns the
             // whole surface.
-            var insideFaces = SingletonHolder06812.GetCommonTriangles(outline, triFaceSets);
+            var insideFaces = PolylineTinFaceFinder.GetCommonTriangles(outline, triFaceSets);
 
             // The null-conditional only guards the name; DisplayName below and Data_tin above are
             // read without a null check.
@@ -116,7 +116,7 @@ namespace Singletons
             profile.setLabelPairs(ResourceConstants.ReadDouble(108824), ResourceConstants.ReadInt32(108832));
 
             // Get profile styles
-            var profileStyles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+            var profileStyles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
             var normalStyle = profileStyles.Where(ps => ps.Name == SPH_Profile.XSECProfileType.SurfaceProfile).FirstOrDefault();
 
             profile.style = normalStyle;
@@ -138,9 +138,9 @@ namespace Singletons
             CYLAVIO.Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
             var outline = VM.OutlineId.getEntity() as Teigha.DatabaseServices.Polyline;
-            var allTines = Singleton113.ToObjectIdCollection(InstanceHolder13210.GetTriangleIds(VM.SelectedTin));
-            var triFaceSets = SlotHolder100.ToTriFaces(allTines, ResourceConstants.ReadDouble(108836));
-            var insideFaces = SingletonHolder06812.GetCommonTriangles(outline, triFaceSets);
+            var allTines = TinTriangleIdLookup.ToObjectIdCollection(TinDatasetGuidReader.GetTriangleIds(VM.SelectedTin));
+            var triFaceSets = TriFaceListBuilder.ToTriFaces(allTines, ResourceConstants.ReadDouble(108836));
+            var insideFaces = PolylineTinFaceFinder.GetCommonTriangles(outline, triFaceSets);
 
             // Returns without a message when no triangle lies inside the outline, unlike the
             // empty-elevation case below.
@@ -178,7 +178,7 @@ namespace Singletons
             profile.name = StringTable.ReadInternedString(150713) + VM.ProfileName;
 
             // Get profile styles
-            var profileStyles = Sentinel343.GetProfileStyles(SingletonHolder10013.GetStyleSource());
+            var profileStyles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
             var normalStyle = profileStyles.Where(ps => ps.Name == SPH_Profile.XSECProfileType.SurfaceProfile).FirstOrDefault();
 
             profile.style = normalStyle;

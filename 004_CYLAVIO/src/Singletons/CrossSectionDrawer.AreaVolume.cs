@@ -11,8 +11,8 @@ namespace Singletons
         public static (double, double) ComputeRange(Point3dCollection firstPoints, Point3dCollection secondPoints, double level, bool option)
         {
             // Only firstEnd and secondStart feed the selection; the other two values are unused.
-            var (firstStart, firstEnd) = SingletonHolder603.Compute(firstPoints);
-            var (secondStart, secondEnd) = SingletonHolder603.Compute(secondPoints);
+            var (firstStart, firstEnd) = PointElevationRangeCalculator.Compute(firstPoints);
+            var (secondStart, secondEnd) = PointElevationRangeCalculator.Compute(secondPoints);
 
             // These starting values are always overwritten by one of the two branches below.
             double baseValue = ResourceConstants.ReadDouble(132112);
@@ -26,15 +26,15 @@ namespace Singletons
                 ResourceConstants.ReadInt32(132148) :
                 ((!(EmberVault2.Compute(secondStart - level) <= ResourceConstants.ReadDouble(132136)) ? 1 : 0) == ResourceConstants.ReadInt32(132144) ? 1 : 0)) != 0)
             {
-                baseValue = StaticHolder0692.Compute(firstPoints);
-                double factor = SingletonHolder043.Compute(firstPoints, level, option);
-                scaledValue = factor * StaticHolder0692.Compute(firstPoints);
+                baseValue = PointCollectionAreaCalculator.Compute(firstPoints);
+                double factor = MeanElevationAboveBelowCalculator.Compute(firstPoints, level, option);
+                scaledValue = factor * PointCollectionAreaCalculator.Compute(firstPoints);
             }
             else
             {
-                baseValue = StaticHolder0692.Compute(secondPoints);
-                double factor = SingletonHolder043.Compute(secondPoints, level, option);
-                scaledValue = factor * StaticHolder0692.Compute(secondPoints);
+                baseValue = PointCollectionAreaCalculator.Compute(secondPoints);
+                double factor = MeanElevationAboveBelowCalculator.Compute(secondPoints, level, option);
+                scaledValue = factor * PointCollectionAreaCalculator.Compute(secondPoints);
             }
 
             return (baseValue, scaledValue);
@@ -45,8 +45,8 @@ namespace Singletons
         /// </summary>
         public static (double, double) ComputeRange(Point3dCollection firstPoints, Point3dCollection secondPoints, double level)
         {
-            var (firstStart, firstEnd) = SingletonHolder603.Compute(firstPoints);
-            var (secondStart, secondEnd) = SingletonHolder603.Compute(secondPoints);
+            var (firstStart, firstEnd) = PointElevationRangeCalculator.Compute(firstPoints);
+            var (secondStart, secondEnd) = PointElevationRangeCalculator.Compute(secondPoints);
 
             double baseValue = ResourceConstants.ReadDouble(132152);
             double scaledValue = ResourceConstants.ReadDouble(132160);
@@ -55,15 +55,15 @@ namespace Singletons
                 ResourceConstants.ReadInt32(132188) :
                 ((!(EmberVault2.Compute(secondStart - level) <= ResourceConstants.ReadDouble(132176)) ? 1 : 0) == ResourceConstants.ReadInt32(132184) ? 1 : 0)) != 0)
             {
-                baseValue = StaticHolder0692.Compute(firstPoints);
-                double factor = SingletonHolder06818.Compute(firstPoints, level);
-                scaledValue = factor * StaticHolder0692.Compute(firstPoints);
+                baseValue = PointCollectionAreaCalculator.Compute(firstPoints);
+                double factor = PointMeanElevationCalculator.Compute(firstPoints, level);
+                scaledValue = factor * PointCollectionAreaCalculator.Compute(firstPoints);
             }
             else
             {
-                baseValue = StaticHolder0692.Compute(secondPoints);
-                double factor = SingletonHolder06818.Compute(secondPoints, level);
-                scaledValue = factor * StaticHolder0692.Compute(secondPoints);
+                baseValue = PointCollectionAreaCalculator.Compute(secondPoints);
+                double factor = PointMeanElevationCalculator.Compute(secondPoints, level);
+                scaledValue = factor * PointCollectionAreaCalculator.Compute(secondPoints);
             }
 
             return (baseValue, scaledValue);

@@ -18,20 +18,20 @@ namespace Singletons {
             var db = XenonBeacon.GetDatabase(doc);
 
             // Table Layer and Text Style
-            SentinelHolder127.EnsureLayer(db, CYLAVIO.Settings.Layers.LYR_LineTableData, ResourceConstants.ReadInt32(133248) != 0, ResourceConstants.ReadInt32(133252) != 0);
+            NamedLayerEnsurer.EnsureLayer(db, CYLAVIO.Settings.Layers.LYR_LineTableData, ResourceConstants.ReadInt32(133248) != 0, ResourceConstants.ReadInt32(133252) != 0);
             // The text style id is stored in a shared setting rather than a local, and every text
             // entity below reads it back from there. This assignment must stay before the first
             // text is created.
             CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = Hawthorn.GetObjectId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(133256) != 0, ResourceConstants.ReadInt32(133260) != 0, ResourceConstants.ReadDouble(133264), ResourceConstants.ReadDouble(133272)));
 
             // Setup Table Data
-            Point3d outpt = InstanceHolder542.GetInsertionPoint(setting);
+            Point3d outpt = TinCompareCenterPointReader.GetInsertionPoint(setting);
             // The requested width is only used at insertion time. The table is first laid out in
             // its own units, and the ratio to this width becomes the insertion scale.
-            double targetWidth = StaticHolder0793.GetTableWidth(setting);
-            bool iscompare = SingletonHolder04115.GetIsCompare(setting);
-            string HAStr = StaticHolder125.GetName(MarkerType017.GetFirstSurface(setting));
-            string VAStr = StaticHolder125.GetName(StaticHolder0123.GetSecondSurface(setting));
+            double targetWidth = CompareTinTableWidthReader.GetTableWidth(setting);
+            bool iscompare = TinCompareModeChecker.GetIsCompare(setting);
+            string HAStr = TinDatasetNameGetter.GetName(TinCompareFirstSurfaceReader.GetFirstSurface(setting));
+            string VAStr = TinDatasetNameGetter.GetName(CompareTinSecondSurfaceReader.GetSecondSurface(setting));
             // These label strings feed only the width calculation. The drawn labels are built
             // again from the same table keys further down, so a change to one label has to be made
             // in both places.
@@ -75,13 +75,13 @@ namespace Singletons {
 
             // Text alignment points are passed through the current UCS matrix before they are set.
             // Polylines are passed through the same matrix when they are put on the table layer.
-            var mt_wcs2ucs = SingletonHolder0659.GetCurrentUcs(SingletonHolder1052.GetEditor(doc));
+            var mt_wcs2ucs = CurrentUcsMatrixGetter.GetCurrentUcs(SingletonHolder1052.GetEditor(doc));
 
             var ents = new List<Entity>();
             int labelColor = ResourceConstants.ReadInt32(133348);
             int valueColor = ResourceConstants.ReadInt32(133352);
-            int cutColor = SingletonHolder07016.GetColorIndex(InstanceHolder01810.GetCutColor(setting));
-            int fillColor = SingletonHolder07016.GetColorIndex(StaticHolder1335.GetFillColor(setting));
+            int cutColor = ColourIndexResolver.GetColorIndex(TinCompareCutColorReader.GetCutColor(setting));
+            int fillColor = ColourIndexResolver.GetColorIndex(CompareTinFillColorReader.GetFillColor(setting));
             // Example: firstColWidth 40 and secondColChars 30 with charWidth 2 give TableWidth 40
             // + 30 * 2 = 100.
             double TableWidth = firstColWidth + secondColChars * charWidth;
@@ -98,7 +98,7 @@ namespace Singletons {
             SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133400), new Point2d(TableWidth, ResourceConstants.ReadDouble(133404)), ResourceConstants.ReadDouble(133412), ResourceConstants.ReadDouble(133420), ResourceConstants.ReadDouble(133428));
             SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133436), new Point2d(TableWidth, -TableHeight), ResourceConstants.ReadDouble(133440), ResourceConstants.ReadDouble(133448), ResourceConstants.ReadDouble(133456));
             SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133464), new Point2d(ResourceConstants.ReadDouble(133468), -TableHeight), ResourceConstants.ReadDouble(133476), ResourceConstants.ReadDouble(133484), ResourceConstants.ReadDouble(133492));
-            Sage2.SetClosed(CurrPlObj, ResourceConstants.ReadInt32(133500) != 0);
+            PolylineClosureLinetypeSetter.SetClosed(CurrPlObj, ResourceConstants.ReadInt32(133500) != 0);
             SingletonHolder12319.SetNormal(CurrPlObj, ResourceConstants.ReadInt32(133504));
             ents.Add(CurrPlObj);
 
@@ -293,7 +293,7 @@ namespace Singletons {
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
             // Each value is rounded before it is formatted, so the drawing shows the rounded
             // figure rather than the stored one.
-            double value = InstanceHolder1248.Round(Sentinel974.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
+            double value = InstanceHolder1248.Round(CutFillVolumeCutReader.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
             SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134492));
             ents.Add(txt);
@@ -304,7 +304,7 @@ namespace Singletons {
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134500));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134504), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134512) - rowH / ResourceConstants.ReadDouble(134520), ResourceConstants.ReadDouble(134528));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            value = InstanceHolder1248.Round(InstanceHolder082.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
+            value = InstanceHolder1248.Round(FillAreaReader.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
             SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134540));
             ents.Add(txt);
@@ -315,7 +315,7 @@ namespace Singletons {
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134548));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134552), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134560) - rowH / ResourceConstants.ReadDouble(134568), ResourceConstants.ReadDouble(134576));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            value = InstanceHolder1248.Round(InstanceHolder292.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
+            value = InstanceHolder1248.Round(VolumeRecordCutVolumeGetter.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
             SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134588));
             ents.Add(txt);
@@ -326,7 +326,7 @@ namespace Singletons {
             SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134596));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134600), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134608) - rowH / ResourceConstants.ReadDouble(134616), ResourceConstants.ReadDouble(134624));
             Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            value = InstanceHolder1248.Round(Holder0964.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
+            value = InstanceHolder1248.Round(FillVolumeReader.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
             InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
             SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134636));
             ents.Add(txt);
@@ -342,13 +342,13 @@ namespace Singletons {
             double scale = targetWidth / TableWidth;
             // Insertion applies the point and scale to all entities together. This is why the
             // table is drawn at the origin in its own units.
-            var tableIds = SingletonHolder13717.InsertEntities(doc, ents, outpt, scale);
+            var tableIds = EntityBatchInserter.InsertEntities(doc, ents, outpt, scale);
             string groupPrefix = StringTable.ReadInternedString(161243);
             var created_time = Clock.GetNow();
             // The time stamp is appended to the prefix to form the group name. Tables inserted
             // within one stamp unit of each other would be given the same name.
-            int stamp = InstanceHolder44.GetStamp(ref created_time);
-            InstanceHolder30.CreateGroup(tableIds, SingletonHolder11812.CreateString(groupPrefix, InstanceHolder12.Format(ref stamp)));
+            int stamp = DateTimeMillisecondReader.GetStamp(ref created_time);
+            ObjectIdGroupCreator.CreateGroup(tableIds, SingletonHolder11812.CreateString(groupPrefix, InstanceHolder12.Format(ref stamp)));
         }
     }
 }

@@ -33,15 +33,15 @@ namespace Singletons
 			{
 				foreach (TriFace item in list)
 				{
-					ceilArea2d += InstanceHolder0843.Invoke(item);
+					ceilArea2d += TriFacePlanAreaReader.Invoke(item);
 					Point3dCollection corners = new Point3dCollection();
-					corners.Add(Sentinel983.Invoke(item));
-					corners.Add(Sentinel272.Invoke(item));
-					corners.Add(InstanceHolder09911.Invoke(item));
+					corners.Add(TriFaceFirstVertexReader.Invoke(item));
+					corners.Add(TriFaceSecondVertexReader.Invoke(item));
+					corners.Add(TriFaceThirdVertexReader.Invoke(item));
 					// Depth is taken for the three corners against the threshold; byReference
 					// selects how it is measured and is the same flag used for every ceiling part.
-					double depth = SingletonHolder043.Call(corners, parameters.threshold, byReference);
-					ceilArea3d += depth * InstanceHolder0843.Invoke(item);
+					double depth = MeanElevationAboveBelowCalculator.Call(corners, parameters.threshold, byReference);
+					ceilArea3d += depth * TriFacePlanAreaReader.Invoke(item);
 				}
 			}
 			// Second pass: faces that IsInUpperBand accepts are cut at the threshold into two
@@ -49,15 +49,15 @@ namespace Singletons
 			list = faces.Where(parameters.IsInUpperBand).ToList();
 			foreach (TriFace item2 in list)
 			{
-				(Point3dCollection firstPart, Point3dCollection secondPart) = BuildCornerPoints(Sentinel983.Invoke(item2), Sentinel272.Invoke(item2), InstanceHolder09911.Invoke(item2), parameters.threshold);
+				(Point3dCollection firstPart, Point3dCollection secondPart) = BuildCornerPoints(TriFaceFirstVertexReader.Invoke(item2), TriFaceSecondVertexReader.Invoke(item2), TriFaceThirdVertexReader.Invoke(item2), parameters.threshold);
 				// The skip test reads its outcome from stored values, so whether a face with an
 				// empty first part is kept depends on the second part's count.
 				if ((firstPart.Count != 0) ? (ResourceConstants.ReadInt32(131180) != 0) : (secondPart.Count == ResourceConstants.ReadInt32(131176)))
 				{
 					continue;
 				}
-				var (firstMin, firstMax) = SingletonHolder603.Call(firstPart);
-				var (secondMin, secondMax) = SingletonHolder603.Call(secondPart);
+				var (firstMin, firstMax) = PointElevationRangeCalculator.Call(firstPart);
+				var (secondMin, secondMax) = PointElevationRangeCalculator.Call(secondPart);
 				// Split parts add to the ceiling totals only while byReference is set; when it is
 				// clear, this pass adds nothing.
 				if (byReference)
@@ -73,8 +73,8 @@ namespace Singletons
 							firstTriangle.Add(firstPart[ResourceConstants.ReadInt32(131188)]);
 							firstTriangle.Add(firstPart[ResourceConstants.ReadInt32(131192)]);
 							firstTriangle.Add(firstPart[ResourceConstants.ReadInt32(131196)]);
-							double depth = SingletonHolder043.Call(firstTriangle, parameters.threshold, byReference);
-							double area = StaticHolder0692.Call(firstTriangle);
+							double depth = MeanElevationAboveBelowCalculator.Call(firstTriangle, parameters.threshold, byReference);
+							double area = PointCollectionAreaCalculator.Call(firstTriangle);
 							ceilArea2d += area;
 							double volume = depth * area;
 							ceilArea3d += volume;
@@ -82,17 +82,17 @@ namespace Singletons
 							secondTriangle.Add(firstPart[ResourceConstants.ReadInt32(131200)]);
 							secondTriangle.Add(firstPart[ResourceConstants.ReadInt32(131204)]);
 							secondTriangle.Add(firstPart[ResourceConstants.ReadInt32(131208)]);
-							depth = SingletonHolder043.Call(secondTriangle, parameters.threshold, byReference);
-							area = StaticHolder0692.Call(secondTriangle);
+							depth = MeanElevationAboveBelowCalculator.Call(secondTriangle, parameters.threshold, byReference);
+							area = PointCollectionAreaCalculator.Call(secondTriangle);
 							ceilArea2d += area;
 							volume = depth * area;
 							ceilArea3d += volume;
 						}
 						else
 						{
-							double area = StaticHolder0692.Call(firstPart);
+							double area = PointCollectionAreaCalculator.Call(firstPart);
 							ceilArea2d += area;
-							double depth = SingletonHolder043.Call(firstPart, parameters.threshold, byReference);
+							double depth = MeanElevationAboveBelowCalculator.Call(firstPart, parameters.threshold, byReference);
 							ceilArea3d += area * depth;
 						}
 					}
@@ -109,8 +109,8 @@ namespace Singletons
 							firstTriangle.Add(secondPart[ResourceConstants.ReadInt32(131216)]);
 							firstTriangle.Add(secondPart[ResourceConstants.ReadInt32(131220)]);
 							firstTriangle.Add(secondPart[ResourceConstants.ReadInt32(131224)]);
-							double depth = SingletonHolder043.Call(firstTriangle, parameters.threshold, byReference);
-							double area = StaticHolder0692.Call(firstTriangle);
+							double depth = MeanElevationAboveBelowCalculator.Call(firstTriangle, parameters.threshold, byReference);
+							double area = PointCollectionAreaCalculator.Call(firstTriangle);
 							ceilArea2d += area;
 							double volume = depth * area;
 							ceilArea3d += volume;
@@ -118,17 +118,17 @@ namespace Singletons
 							secondTriangle.Add(secondPart[ResourceConstants.ReadInt32(131228)]);
 							secondTriangle.Add(secondPart[ResourceConstants.ReadInt32(131232)]);
 							secondTriangle.Add(secondPart[ResourceConstants.ReadInt32(131236)]);
-							depth = SingletonHolder043.Call(secondTriangle, parameters.threshold, byReference);
-							area = StaticHolder0692.Call(secondTriangle);
+							depth = MeanElevationAboveBelowCalculator.Call(secondTriangle, parameters.threshold, byReference);
+							area = PointCollectionAreaCalculator.Call(secondTriangle);
 							ceilArea2d += area;
 							volume = depth * area;
 							ceilArea3d += volume;
 						}
 						else
 						{
-							double area = StaticHolder0692.Call(secondPart);
+							double area = PointCollectionAreaCalculator.Call(secondPart);
 							ceilArea2d += area;
-							double depth = SingletonHolder043.Call(secondPart, parameters.threshold, byReference);
+							double depth = MeanElevationAboveBelowCalculator.Call(secondPart, parameters.threshold, byReference);
 							ceilArea3d += area * depth;
 						}
 					}
@@ -144,13 +144,13 @@ namespace Singletons
 			{
 				foreach (TriFace item3 in list)
 				{
-					floorArea2d += InstanceHolder0843.Invoke(item3);
+					floorArea2d += TriFacePlanAreaReader.Invoke(item3);
 					Point3dCollection corners = new Point3dCollection();
-					corners.Add(Sentinel983.Invoke(item3));
-					corners.Add(Sentinel272.Invoke(item3));
-					corners.Add(InstanceHolder09911.Invoke(item3));
-					double depth = SingletonHolder043.Call(corners, parameters.threshold, byReference);
-					floorArea3d += depth * InstanceHolder0843.Invoke(item3);
+					corners.Add(TriFaceFirstVertexReader.Invoke(item3));
+					corners.Add(TriFaceSecondVertexReader.Invoke(item3));
+					corners.Add(TriFaceThirdVertexReader.Invoke(item3));
+					double depth = MeanElevationAboveBelowCalculator.Call(corners, parameters.threshold, byReference);
+					floorArea3d += depth * TriFacePlanAreaReader.Invoke(item3);
 				}
 			}
 			// Fourth pass: split parts whose lowest point lies below the threshold go to the floor
@@ -158,13 +158,13 @@ namespace Singletons
 			list = faces.Where(parameters.IsOutsideBand).ToList();
 			foreach (TriFace item4 in list)
 			{
-				(Point3dCollection firstPart, Point3dCollection secondPart) = BuildCornerPoints(Sentinel983.Invoke(item4), Sentinel272.Invoke(item4), InstanceHolder09911.Invoke(item4), parameters.threshold);
+				(Point3dCollection firstPart, Point3dCollection secondPart) = BuildCornerPoints(TriFaceFirstVertexReader.Invoke(item4), TriFaceSecondVertexReader.Invoke(item4), TriFaceThirdVertexReader.Invoke(item4), parameters.threshold);
 				if ((firstPart.Count != 0) ? (ResourceConstants.ReadInt32(131260) != 0) : (secondPart.Count == ResourceConstants.ReadInt32(131256)))
 				{
 					continue;
 				}
-				var (firstMin, firstMax) = SingletonHolder603.Call(firstPart);
-				var (secondMin, secondMax) = SingletonHolder603.Call(secondPart);
+				var (firstMin, firstMax) = PointElevationRangeCalculator.Call(firstPart);
+				var (secondMin, secondMax) = PointElevationRangeCalculator.Call(secondPart);
 				// The first part is preferred, and the second is used only when the first has no
 				// point below the threshold.
 				if (firstMin < parameters.threshold)
@@ -175,8 +175,8 @@ namespace Singletons
 						firstTriangle.Add(firstPart[ResourceConstants.ReadInt32(131268)]);
 						firstTriangle.Add(firstPart[ResourceConstants.ReadInt32(131272)]);
 						firstTriangle.Add(firstPart[ResourceConstants.ReadInt32(131276)]);
-						double depth = SingletonHolder043.Call(firstTriangle, parameters.threshold, byReference);
-						double area = StaticHolder0692.Call(firstTriangle);
+						double depth = MeanElevationAboveBelowCalculator.Call(firstTriangle, parameters.threshold, byReference);
+						double area = PointCollectionAreaCalculator.Call(firstTriangle);
 						floorArea2d += area;
 						double volume = depth * area;
 						floorArea3d += volume;
@@ -184,17 +184,17 @@ namespace Singletons
 						secondTriangle.Add(firstPart[ResourceConstants.ReadInt32(131280)]);
 						secondTriangle.Add(firstPart[ResourceConstants.ReadInt32(131284)]);
 						secondTriangle.Add(firstPart[ResourceConstants.ReadInt32(131288)]);
-						depth = SingletonHolder043.Call(secondTriangle, parameters.threshold, byReference);
-						area = StaticHolder0692.Call(secondTriangle);
+						depth = MeanElevationAboveBelowCalculator.Call(secondTriangle, parameters.threshold, byReference);
+						area = PointCollectionAreaCalculator.Call(secondTriangle);
 						floorArea2d += area;
 						volume = depth * area;
 						floorArea3d += volume;
 					}
 					else
 					{
-						double area = StaticHolder0692.Call(firstPart);
+						double area = PointCollectionAreaCalculator.Call(firstPart);
 						floorArea2d += area;
-						double depth = SingletonHolder043.Call(firstPart, parameters.threshold, byReference);
+						double depth = MeanElevationAboveBelowCalculator.Call(firstPart, parameters.threshold, byReference);
 						floorArea3d += area * depth;
 					}
 				}
@@ -210,8 +210,8 @@ namespace Singletons
 						firstTriangle.Add(secondPart[ResourceConstants.ReadInt32(131296)]);
 						firstTriangle.Add(secondPart[ResourceConstants.ReadInt32(131300)]);
 						firstTriangle.Add(secondPart[ResourceConstants.ReadInt32(131304)]);
-						double depth = SingletonHolder043.Call(firstTriangle, parameters.threshold, byReference);
-						double area = StaticHolder0692.Call(firstTriangle);
+						double depth = MeanElevationAboveBelowCalculator.Call(firstTriangle, parameters.threshold, byReference);
+						double area = PointCollectionAreaCalculator.Call(firstTriangle);
 						floorArea2d += area;
 						double volume = depth * area;
 						floorArea3d += volume;
@@ -219,17 +219,17 @@ namespace Singletons
 						secondTriangle.Add(secondPart[ResourceConstants.ReadInt32(131308)]);
 						secondTriangle.Add(secondPart[ResourceConstants.ReadInt32(131312)]);
 						secondTriangle.Add(secondPart[ResourceConstants.ReadInt32(131316)]);
-						depth = SingletonHolder043.Call(secondTriangle, parameters.threshold, byReference);
-						area = StaticHolder0692.Call(secondTriangle);
+						depth = MeanElevationAboveBelowCalculator.Call(secondTriangle, parameters.threshold, byReference);
+						area = PointCollectionAreaCalculator.Call(secondTriangle);
 						floorArea2d += area;
 						volume = depth * area;
 						floorArea3d += volume;
 					}
 					else
 					{
-						double area = StaticHolder0692.Call(secondPart);
+						double area = PointCollectionAreaCalculator.Call(secondPart);
 						floorArea2d += area;
-						double depth = SingletonHolder043.Call(secondPart, parameters.threshold, byReference);
+						double depth = MeanElevationAboveBelowCalculator.Call(secondPart, parameters.threshold, byReference);
 						floorArea3d += area * depth;
 					}
 				}

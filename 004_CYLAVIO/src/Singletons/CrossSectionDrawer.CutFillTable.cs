@@ -138,7 +138,7 @@ namespace Singletons {
                 // Math.Round uses banker's rounding for midpoints by default, and value.ToString()
                 // formats with the current culture, so the decimal separator follows the user's
                 // locale.
-                value = Math.Round(StaticHolder002.GetFirst(records[index]), ResourceConstants.ReadInt32(135416));
+                value = Math.Round(CutFillElevationGetter.GetFirst(records[index]), ResourceConstants.ReadInt32(135416));
                 firstCell.TextString = value.ToString();
                 firstCell.Height = ResourceConstants.ReadDouble(135420);
                 entities.Add(firstCell);
@@ -151,7 +151,7 @@ namespace Singletons {
                 Catalog2.Place(secondCell, position.TransformBy(ucs));
                 // Each column reads its figure through its own accessor. A record is indexed by
                 // position, so the collection must not change while the table is being built.
-                value = Math.Round(StaticHolder1393.GetSecond(records[index]), ResourceConstants.ReadInt32(135464));
+                value = Math.Round(CutFillVolumeGetter.GetSecond(records[index]), ResourceConstants.ReadInt32(135464));
                 secondCell.TextString = value.ToString();
                 secondCell.Height = ResourceConstants.ReadDouble(135468);
                 entities.Add(secondCell);
@@ -162,7 +162,7 @@ namespace Singletons {
                 position = new Teigha.Geometry.Point3d(
                     firstColumnSpan * columnWidth + secondColumnSpan * columnWidth + thirdColumnSpan * columnWidth / ResourceConstants.ReadDouble(135484), -rowHeight * headerRows - rowHeight * (index + ResourceConstants.ReadInt32(135492)) - rowHeight / ResourceConstants.ReadDouble(135496), ResourceConstants.ReadDouble(135504));
                 Catalog2.Place(thirdCell, position.TransformBy(ucs));
-                value = Math.Round(Sentinel1105.GetThird(records[index]), ResourceConstants.ReadInt32(135512));
+                value = Math.Round(CutFillRecordFillVolumeReader.GetThird(records[index]), ResourceConstants.ReadInt32(135512));
                 thirdCell.TextString = value.ToString();
                 thirdCell.Height = ResourceConstants.ReadDouble(135516);
                 entities.Add(thirdCell);
@@ -182,13 +182,13 @@ namespace Singletons {
             LanlaZa.ApplicationServices.Document document = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             // All entities go in as one insertion at insertionPoint with the computed factor. The
             // returned ids are what the naming step below groups together.
-            Teigha.DatabaseServices.ObjectIdCollection ids = SingletonHolder13717.Insert(document, entities, insertionPoint, insertScale);
+            Teigha.DatabaseServices.ObjectIdCollection ids = EntityBatchInserter.Insert(document, entities, insertionPoint, insertScale);
             string prefix = StringTable.ReadInternedString(126509);
             System.DateTime now = Clock.Now();
-            int stamp = InstanceHolder44.GetComponent(ref now);
+            int stamp = DateTimeMillisecondReader.GetComponent(ref now);
             // The set name is the prefix followed by a number taken from the current time, so the
             // name changes with each call made at a different time.
-            InstanceHolder30.Assign(ids, prefix + stamp.ToString());
+            ObjectIdGroupCreator.Assign(ids, prefix + stamp.ToString());
         }
     }
 }

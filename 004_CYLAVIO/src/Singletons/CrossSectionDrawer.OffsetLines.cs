@@ -33,10 +33,10 @@ namespace Singletons
             // The first point moves forward from basePoint and the second moves back by the same
             // amount. With an offset of 0, both get basePoint's X and Y. A negative offset swaps
             // the sides.
-            firstX = baseX + offset * SingletonHolder243.Cos(angle);
-            firstY = baseY + offset * InstanceHolder0257.Sin(angle);
-            secondX = baseX - offset * SingletonHolder243.Cos(angle);
-            secondY = baseY - offset * InstanceHolder0257.Sin(angle);
+            firstX = baseX + offset * CosineCalculator.Cos(angle);
+            firstY = baseY + offset * SineCalculator.Sin(angle);
+            secondX = baseX - offset * CosineCalculator.Cos(angle);
+            secondY = baseY - offset * SineCalculator.Sin(angle);
             // This overwrites the reference points, so the line built below no longer relates to
             // lineStart or lineEnd.
             SingletonHolder07616.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137940));
@@ -64,12 +64,12 @@ namespace Singletons
             double firstX, firstY, secondX, secondY;
             double baseX = InstanceHolder0562.GetX(ref basePoint);
             double baseY = SingletonHolder1395.GetY(ref basePoint);
-            firstX = baseX + leftOffset * SingletonHolder243.Cos(angle);
-            firstY = baseY + leftOffset * InstanceHolder0257.Sin(angle);
+            firstX = baseX + leftOffset * CosineCalculator.Cos(angle);
+            firstY = baseY + leftOffset * SineCalculator.Sin(angle);
             // rightOffset is subtracted, so a positive value lands opposite leftOffset. Passing
             // equal values matches the single-offset overload.
-            secondX = baseX - rightOffset * SingletonHolder243.Cos(angle);
-            secondY = baseY - rightOffset * InstanceHolder0257.Sin(angle);
+            secondX = baseX - rightOffset * CosineCalculator.Cos(angle);
+            secondY = baseY - rightOffset * SineCalculator.Sin(angle);
             SingletonHolder07616.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137972));
             SingletonHolder07616.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137980));
             line = NookToken.CreateLine(startPoint, endPoint);

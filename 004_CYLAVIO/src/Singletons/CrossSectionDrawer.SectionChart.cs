@@ -22,8 +22,8 @@ namespace Singletons
 		{
 			// The current UCS matrix is read once and used to place every text entity, so the
 			// labels follow the active coordinate system.
-			Matrix3d ucs = SingletonHolder0659.c1a8c568b5b03345b26cc839fbae76844(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())));
-			List<Entity> entities = SingletonHolder0015.CreateEntityList();
+			Matrix3d ucs = CurrentUcsMatrixGetter.c1a8c568b5b03345b26cc839fbae76844(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())));
+			List<Entity> entities = EntityListFactory.CreateEntityList();
 			double chartHeight = ResourceConstants.ReadDouble(132248);
 			double chartWidth = ResourceConstants.ReadDouble(132256);
 			double elevationStep = ResourceConstants.ReadDouble(132264);
@@ -75,12 +75,12 @@ namespace Singletons
 			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132384), new Point2d(chartWidth, ResourceConstants.ReadDouble(132388)), ResourceConstants.ReadDouble(132396), ResourceConstants.ReadDouble(132404), ResourceConstants.ReadDouble(132412));
 			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132420), new Point2d(chartWidth, chartHeight), ResourceConstants.ReadDouble(132424), ResourceConstants.ReadDouble(132432), ResourceConstants.ReadDouble(132440));
 			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132448), new Point2d(ResourceConstants.ReadDouble(132452), chartHeight), ResourceConstants.ReadDouble(132460), ResourceConstants.ReadDouble(132468), ResourceConstants.ReadDouble(132476));
-			Sage2.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132484) != 0);
+			PolylineClosureLinetypeSetter.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132484) != 0);
 			SingletonHolder12319.SetNormal(frame, ResourceConstants.ReadInt32(132488));
 			InstanceHolder552.AddEntity(entities, frame);
 
-			Point3dCollection firstPoints = InstanceHolder0077.cb2603c5fecef6b8f9effeb25ba4bab3c();
-			Point3dCollection secondPoints = InstanceHolder0077.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			Point3dCollection firstPoints = Point3dCollectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			Point3dCollection secondPoints = Point3dCollectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 			// Both profiles share the same y for each item, so the point at index i in each
 			// collection belongs to the same input row. The input order sets the order of the
 			// polyline vertices.
@@ -89,13 +89,13 @@ namespace Singletons
 				// The y value is measured from minElevation and shifted up by baseOffset, so the
 				// lowest item sits at baseOffset rather than at the frame bottom.
 				double itemY = baseOffset + (CellValueGetter.c1a8c568b5b03345b26cc839fbae76844(item) - minElevation) / verticalScale;
-				Point3d firstPoint = new Point3d(Sentinel0942.c1a8c568b5b03345b26cc839fbae76844(item) / firstScale / firstFactor, itemY, ResourceConstants.ReadDouble(132544));
-				SharedHolder131.c1a8c568b5b03345b26cc839fbae76844(firstPoints, firstPoint);
-				Point3d secondPoint = new Point3d(SharedHolder0312.c1a8c568b5b03345b26cc839fbae76844(item) / secondScale / secondFactor, itemY, ResourceConstants.ReadDouble(132552));
-				SharedHolder131.c1a8c568b5b03345b26cc839fbae76844(secondPoints, secondPoint);
+				Point3d firstPoint = new Point3d(SectionVolumeAreaReader.c1a8c568b5b03345b26cc839fbae76844(item) / firstScale / firstFactor, itemY, ResourceConstants.ReadDouble(132544));
+				Point3dCollectionAppender.c1a8c568b5b03345b26cc839fbae76844(firstPoints, firstPoint);
+				Point3d secondPoint = new Point3d(SectionVolumeValueReader.c1a8c568b5b03345b26cc839fbae76844(item) / secondScale / secondFactor, itemY, ResourceConstants.ReadDouble(132552));
+				Point3dCollectionAppender.c1a8c568b5b03345b26cc839fbae76844(secondPoints, secondPoint);
 			}
 
-			Polyline firstLine = InstanceHolder08011.cb2603c5fecef6b8f9effeb25ba4bab3c(firstPoints);
+			Polyline firstLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(firstPoints);
 			SingletonHolder12319.SetNormal(firstLine, ResourceConstants.ReadInt32(132560));
 			// The first line is first transformed by a vector ending at chartWidth and then by an
 			// operation built from two points on the right edge x = chartWidth. Its x values are
@@ -104,7 +104,7 @@ namespace Singletons
 			Holder0334.c1a8c568b5b03345b26cc839fbae76844(firstLine, SingletonHolder1078.cb2603c5fecef6b8f9effeb25ba4bab3c(new Vector3d(chartWidth, ResourceConstants.ReadDouble(132564), ResourceConstants.ReadDouble(132572))));
 			Holder0334.c1a8c568b5b03345b26cc839fbae76844(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
 			InstanceHolder552.AddEntity(entities, firstLine);
-			Polyline secondLine = InstanceHolder08011.cb2603c5fecef6b8f9effeb25ba4bab3c(secondPoints);
+			Polyline secondLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(secondPoints);
 			SingletonHolder12319.SetNormal(secondLine, ResourceConstants.ReadInt32(132604));
 			InstanceHolder552.AddEntity(entities, secondLine);
 
@@ -170,7 +170,7 @@ namespace Singletons
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132768), chartHeight / ResourceConstants.ReadDouble(132776), ResourceConstants.ReadDouble(132784));
 			Catalog2.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, StringTable.ReadInternedString(29205));
-			SingletonHolder884.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132792));
+			TextRotationSetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132792));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132800));
 			InstanceHolder552.AddEntity(entities, rightAxisTitle);
 
@@ -181,7 +181,7 @@ namespace Singletons
 			position = new Point3d(ResourceConstants.ReadDouble(132816), chartHeight / ResourceConstants.ReadDouble(132824), ResourceConstants.ReadDouble(132832));
 			Catalog2.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, StringTable.ReadInternedString(29205));
-			SingletonHolder884.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132840));
+			TextRotationSetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132840));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132848));
 			InstanceHolder552.AddEntity(entities, leftAxisTitle);
 
@@ -192,9 +192,9 @@ namespace Singletons
 			elevation = elevationStep;
 			while (elevation < topElevation - bottomElevation)
 			{
-				Line gridLine = Sentinel113.cb2603c5fecef6b8f9effeb25ba4bab3c();
-				StaticHolder0045.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(ResourceConstants.ReadDouble(132856), elevation / verticalScale, ResourceConstants.ReadDouble(132864)));
-				SingletonHolder12611.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(chartWidth + ResourceConstants.ReadDouble(132872), elevation / verticalScale, ResourceConstants.ReadDouble(132880)));
+				Line gridLine = EmptyLineFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+				LineStartPointSetter.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(ResourceConstants.ReadDouble(132856), elevation / verticalScale, ResourceConstants.ReadDouble(132864)));
+				LineEndPointSetter.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(chartWidth + ResourceConstants.ReadDouble(132872), elevation / verticalScale, ResourceConstants.ReadDouble(132880)));
 				SingletonHolder12319.SetNormal(gridLine, ResourceConstants.ReadInt32(132888));
 				InstanceHolder552.AddEntity(entities, gridLine);
 
@@ -245,9 +245,9 @@ namespace Singletons
 			// chartWidth / divisionCount apart.
 			for (int division = ResourceConstants.ReadInt32(133012); division < divisionCount; division += ResourceConstants.ReadInt32(133124))
 			{
-				Line tickLine = Sentinel113.cb2603c5fecef6b8f9effeb25ba4bab3c();
-				StaticHolder0045.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133016), ResourceConstants.ReadDouble(133024)));
-				SingletonHolder12611.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133032), ResourceConstants.ReadDouble(133040)));
+				Line tickLine = EmptyLineFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+				LineStartPointSetter.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133016), ResourceConstants.ReadDouble(133024)));
+				LineEndPointSetter.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133032), ResourceConstants.ReadDouble(133040)));
 				SingletonHolder12319.SetNormal(tickLine, ResourceConstants.ReadInt32(133048));
 				InstanceHolder552.AddEntity(entities, tickLine);
 
@@ -304,7 +304,7 @@ namespace Singletons
 			// scale of 0.25.
 			double blockScale = targetWidth / chartWidth;
 			ImgCAD.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			SingletonHolder13717.cb2603c5fecef6b8f9effeb25ba4bab3c(document, entities, location, blockScale);
+			EntityBatchInserter.cb2603c5fecef6b8f9effeb25ba4bab3c(document, entities, location, blockScale);
 		}
 	}
 }

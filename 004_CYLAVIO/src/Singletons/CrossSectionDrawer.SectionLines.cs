@@ -32,8 +32,8 @@ namespace Singletons
             // Removal runs before the new sections are built, so redrawing the same alignment
             // leaves no duplicate lines or labels.
             RemoveExistingSections(polylineId, xsecTag, viewModel.selAlignementName);
-            Glacier3.CreateLayer(db, viewModel.xlineLayer, ResourceConstants.ReadInt32(137396) != 0, viewModel.acColor);
-            Glacier3.CreateLayer(db, viewModel.xlineTextLayer, ResourceConstants.ReadInt32(137400) != 0, viewModel.acTextColor);
+            ColoredLayerCreator.CreateLayer(db, viewModel.xlineLayer, ResourceConstants.ReadInt32(137396) != 0, viewModel.acColor);
+            ColoredLayerCreator.CreateLayer(db, viewModel.xlineTextLayer, ResourceConstants.ReadInt32(137400) != 0, viewModel.acTextColor);
 
             List<XSECLINE> xseclines = new List<XSECLINE>();
 
@@ -149,11 +149,11 @@ namespace Singletons
                             // The percentage uses the full count, skipped stations included. With
                             // 50 stations and 10 drawn, this gives 20.
                             var percent = (((double)counter) / ((double)count)) * 100;
-                            Sentinel710.ReportProgress(lb1, percent);
-                            InstanceHolder10714.UpdateStatus();
+                            StatusBarProgressReporter.ReportProgress(lb1, percent);
+                            PendingUiEventsProcessor.UpdateStatus();
                             // Pending messages are handled on each step so the progress display
                             // refreshes during long runs.
-                            Holder0775.ProcessMessages();
+                            WinFormsEventPump.ProcessMessages();
                         }
                     }
                     pm.Stop();
@@ -209,7 +209,7 @@ namespace Singletons
             }
             else if(dx < ResourceConstants.ReadDouble(137676) && dy < ResourceConstants.ReadDouble(137684)) //QUAD3
             {
-                tany = Sentinel1363.Compute(ResourceConstants.ReadDouble(137692)) - dy / dx;
+                tany = AngleTangentCalculator.Compute(ResourceConstants.ReadDouble(137692)) - dy / dx;
                 var r = EmberVault2.Compute(Math.Atan(tany)) + ResourceConstants.ReadDouble(137700);
                 angle = r - ResourceConstants.ReadDouble(137708);
             }

@@ -141,7 +141,7 @@ namespace Singletons
                 LblMatchingLineCount2.ColorIndex=ResourceConstants.ReadInt32(136312);
                 LblMatchingLineCount2.Justify=(AttachmentPoint)ResourceConstants.ReadInt32(136316);
                 LblMatchingLineCount2.Position=((new Point3d(col1Width*widthFactor+col2Width*widthFactor/ResourceConstants.ReadDouble(136320),-rowHeight*titleRows-rowHeight*(dc+ResourceConstants.ReadInt32(136328))-rowHeight/ResourceConstants.ReadDouble(136332),ResourceConstants.ReadDouble(136340))).TransformBy(transform));
-                LblMatchingLineCount2.TextString=Math.Round(Sentinel0942.GetValue(volumes[dc]),ResourceConstants.ReadInt32(136348)).ToString();
+                LblMatchingLineCount2.TextString=Math.Round(SectionVolumeAreaReader.GetValue(volumes[dc]),ResourceConstants.ReadInt32(136348)).ToString();
                 LblMatchingLineCount2.Height=ResourceConstants.ReadDouble(136352);
                 ents.Add(LblMatchingLineCount2);
 
@@ -150,7 +150,7 @@ namespace Singletons
                 LblMatchingLineCount3.ColorIndex=ResourceConstants.ReadInt32(136360);
                 LblMatchingLineCount3.Justify=(AttachmentPoint)ResourceConstants.ReadInt32(136364);
                 LblMatchingLineCount3.Position=((new Point3d(col1Width*widthFactor+col2Width*widthFactor+col3Width*widthFactor/ResourceConstants.ReadDouble(136368),-rowHeight*titleRows-rowHeight*(dc+ResourceConstants.ReadInt32(136376))-rowHeight/ResourceConstants.ReadDouble(136380),ResourceConstants.ReadDouble(136388))).TransformBy(transform));
-                LblMatchingLineCount3.TextString=Math.Round(SharedHolder0312.GetValue(volumes[dc]),ResourceConstants.ReadInt32(136396)).ToString();
+                LblMatchingLineCount3.TextString=Math.Round(SectionVolumeValueReader.GetValue(volumes[dc]),ResourceConstants.ReadInt32(136396)).ToString();
                 LblMatchingLineCount3.Height=ResourceConstants.ReadDouble(136400);
                 ents.Add(LblMatchingLineCount3);
             }
@@ -166,13 +166,13 @@ namespace Singletons
             Document doc=Application.DocumentManager.MdiActiveDocument;
             // The returned ids are the ones that get grouped. Only entities in ents become part of
             // the group.
-            ObjectIdCollection results = SingletonHolder13717.Insert(doc, ents, insertPoint, scale);
+            ObjectIdCollection results = EntityBatchInserter.Insert(doc, ents, insertPoint, scale);
             string groupPrefix="CYLAVIO_LtLT";
             DateTime now=DateTime.Now;
             // The stamp is derived from the current time and makes the group name differ between
             // calls. Two calls with the same stamp would request the same group name.
-            int stamp=InstanceHolder44.GetStamp(ref now);
-            InstanceHolder30.CreateGroup(results, groupPrefix+stamp.ToString());
+            int stamp=DateTimeMillisecondReader.GetStamp(ref now);
+            ObjectIdGroupCreator.CreateGroup(results, groupPrefix+stamp.ToString());
         }
     }
 }

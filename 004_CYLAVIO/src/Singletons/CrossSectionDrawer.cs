@@ -15,19 +15,19 @@ namespace Singletons
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Database database = XenonBeacon.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
-            PromptPointOptions pointOptions = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
-            PromptPointResult firstResult = SharedHolder055.GetPoint(editor, pointOptions);
+            PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
+            PromptPointResult firstResult = EditorPointPrompter.GetPoint(editor, pointOptions);
             // Leaves before anything is drawn or written when the status test on the first pick
             // matches, so no partial output exists.
             if (((int)SingletonHolder0408.GetDoubleStatus(firstResult) == ResourceConstants.ReadInt32(131044) ? 1 : 0) == ResourceConstants.ReadInt32(131048)) return;
-            Point3d firstCorner = SingletonHolder14011.GetValue(firstResult);
+            Point3d firstCorner = PromptPointValueGetter.GetValue(firstResult);
             // The corner prompt is anchored at the first corner, so the user drags a rectangle
             // from it.
-            PromptCornerOptions cornerOptions = SingletonHolder664.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33710))), firstCorner);
-            PromptPointResult secondResult = InstanceHolder0546.GetCorner(editor, cornerOptions);
+            PromptCornerOptions cornerOptions = PromptCornerOptionsFactory.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33710))), firstCorner);
+            PromptPointResult secondResult = EditorCornerPrompter.GetCorner(editor, cornerOptions);
             // Same early exit for the second corner; the first corner is simply discarded.
             if (((int)SingletonHolder0408.GetDoubleStatus(secondResult) == ResourceConstants.ReadInt32(131052) ? 1 : 0) == ResourceConstants.ReadInt32(131056)) return;
-            Point3d secondCorner = SingletonHolder14011.GetValue(secondResult);
+            Point3d secondCorner = PromptPointValueGetter.GetValue(secondResult);
             double width, height;
             Point3d framePoint = default, basePoint = default;
             // Corners sharing an X or a Y give a rectangle with no width or height, so only a
@@ -42,11 +42,11 @@ namespace Singletons
                 // width 6 and height 4.
                 width = EmberVault2.Abs(InstanceHolder0562.GetX(ref firstCorner) - InstanceHolder0562.GetX(ref secondCorner));
                 height = EmberVault2.Abs(SingletonHolder1395.GetY(ref firstCorner) - SingletonHolder1395.GetY(ref secondCorner));
-                SingletonHolder07616.Set(ref framePoint, SingletonHolder0857.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), InstanceHolder324.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131064));
-                SingletonHolder07616.Set(ref basePoint, InstanceHolder324.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SingletonHolder0857.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131072));
+                SingletonHolder07616.Set(ref framePoint, SmallerValuePicker.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131064));
+                SingletonHolder07616.Set(ref basePoint, DoubleMaximumPicker.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SmallerValuePicker.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131072));
                 basePoint = InstanceHolder0676.Add(basePoint, new Vector3d(ResourceConstants.ReadDouble(131080), ResourceConstants.ReadDouble(131088), ResourceConstants.ReadDouble(131096)));
                 basePoint = firstCorner;
-                if (InstanceHolder0778.GetDrawSection(viewModel))
+                if (AboveBelowDrawSectionReader.GetDrawSection(viewModel))
                 {
                     // The scale grows in proportion to the picked width, so the section's offset
                     // follows the rectangle size. Width is never zero here because of the check
@@ -55,13 +55,13 @@ namespace Singletons
                     // At this point basePoint equals the first corner, so the section origin is
                     // measured from that pick, shifted along Y by the scaled amount.
                     Point3d sectionOrigin = InstanceHolder0676.Add(basePoint, new Vector3d(ResourceConstants.ReadDouble(131112), ResourceConstants.ReadDouble(131120) * scale, ResourceConstants.ReadDouble(131128)));
-                    DrawCrossSection(SingletonHolder068.GetItems(viewModel), sectionOrigin, width);
+                    DrawCrossSection(CutFillRecordsGetter.GetItems(viewModel), sectionOrigin, width);
                 }
                 // Writing the records does not depend on drawing. When both are chosen, drawing
                 // runs first and both use the same view-model items.
-                if (SingletonHolder12520.GetWriteRecords(viewModel))
+                if (AboveBelowWriteRecordsReader.GetWriteRecords(viewModel))
                 {
-                    WriteCutFillRecords(SingletonHolder068.GetItems(viewModel), Ingot.GetFilePath(viewModel));
+                    WriteCutFillRecords(CutFillRecordsGetter.GetItems(viewModel), Ingot.GetFilePath(viewModel));
                 }
             }
         }

@@ -46,29 +46,29 @@ namespace Singletons
 			}
 			else
 			{
-				bool drawingReady = SharedHolder116.CheckDrawing(database);
+				bool drawingReady = DrawingSavedChecker.CheckDrawing(database);
 				if ((drawingReady ? 1 : 0) == ResourceConstants.ReadInt32(224196))
 				{
 					SlotHolder046.ReportError(StringTable.ReadInternedString(190102));
 				}
 				else
 				{
-					InstanceHolder1057.SelectImageFolder();
+					ImageFolderDialogShower.SelectImageFolder();
 					// Projection settings live in this xdata. When it is null, the drawing has no
 					// coordinate setup, and the import cannot place photos.
-					ResultBuffer xdata = Holder0685.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-					if (Sentinel1132.IsNull(xdata, null))
+					ResultBuffer xdata = DocumentXrecordReader.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+					if (ResultBufferIdentityComparer.IsNull(xdata, null))
 					{
 						SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 					}
 					else
 					{
-						(Projection, UnitLANNODEX) settings = SingletonHolder02912.GetProjectionSettings(document);
+						(Projection, UnitLANNODEX) settings = DocumentProjectionReader.GetProjectionSettings(document);
 						Projection projection = settings.Item1;
 						UnitLANNODEX unitLANNODEX = settings.Item2;
 						// The projection and units read from the drawing are passed in so picked
 						// locations can be converted for this drawing.
-						ImportLocation_View view = InstanceHolder09814.CreateImportLocationView(projection, unitLANNODEX);
+						ImportLocation_View view = ImportLocationViewFactory.CreateImportLocationView(projection, unitLANNODEX);
 						SingletonHolder01611.ShowDialog(view);
 					}
 				}
@@ -86,40 +86,40 @@ namespace Singletons
 			}
 			else
 			{
-				OsmSerializer serializer = StaticHolder0832.CreateSerializer();
+				OsmSerializer serializer = OsmSerializerFactory.CreateSerializer();
 				string path = StringTable.ReadInternedString(190169);
 				try
 				{
 					// Any failure while reading or summarising the file lands in the catch below.
 					// The message is printed and nothing is changed in the drawing.
-					OsmDataSet dataSet = InstanceHolder394.Deserialize(serializer, path);
+					OsmDataSet dataSet = OsmFileDeserializer.Deserialize(serializer, path);
 					Holder020.WriteMessage(editor, StringTable.ReadInternedString(190234));
-					Holder020.WriteMessage(editor, InstanceHolder06410.Format(StringTable.ReadInternedString(190295), (object)Holder1342.GetCount(DataSetNodeAccessor.GetNodes(dataSet))));
+					Holder020.WriteMessage(editor, StringConcatFormatter.Format(StringTable.ReadInternedString(190295), (object)OsmNodeCounter.GetCount(DataSetNodeAccessor.GetNodes(dataSet))));
 					string totalFormat = StringTable.ReadInternedString(190332);
-					Dictionary<string, Dictionary<string, List<OsmFeature>>> features = SingletonHolder49.GetFeatures(dataSet);
+					Dictionary<string, Dictionary<string, List<OsmFeature>>> features = OsmCategorizedFeatureGetter.GetFeatures(dataSet);
 					// The total counts features across every category and every tag list.
-					Holder020.WriteMessage(editor, InstanceHolder06410.Format(totalFormat, (object)features.Sum(entry => InstanceHolder0886.GetValue(ref entry).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair))))));
+					Holder020.WriteMessage(editor, StringConcatFormatter.Format(totalFormat, (object)features.Sum(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair))))));
 					Holder020.WriteMessage(editor, StringTable.ReadInternedString(190375));
 					// Categories are listed largest first, using the same per-category sum that is
 					// printed for each one.
-					IEnumerator<KeyValuePair<string, Dictionary<string, List<OsmFeature>>>> categories = SlotHolder051.GetEnumerator(SingletonHolder49.GetFeatures(dataSet).OrderByDescending(entry => InstanceHolder0886.GetValue(ref entry).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair)))));
+					IEnumerator<KeyValuePair<string, Dictionary<string, List<OsmFeature>>>> categories = OsmCategoryEnumeratorGetter.GetEnumerator(OsmCategorizedFeatureGetter.GetFeatures(dataSet).OrderByDescending(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair)))));
 					try
 					{
 						while (InstanceHolder075.MoveNext2(categories))
 						{
 							KeyValuePair<string, Dictionary<string, List<OsmFeature>>> category = PairEnumeratorCurrent.GetCurrent(categories);
-							Holder020.WriteMessage(editor, StringFormatter.Concat(StringTable.ReadInternedString(190416), SelfHolder028.ToDisplayText(Singleton87.GetKey(ref category)), StringTable.ReadInternedString(127666)));
-							Holder020.WriteMessage(editor, InstanceHolder06410.Format(StringTable.ReadInternedString(190421), (object)InstanceHolder0886.GetValue(ref category).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair)))));
+							Holder020.WriteMessage(editor, StringFormatter.Concat(StringTable.ReadInternedString(190416), TextUpperCaseConverter.ToDisplayText(KeyValuePairKeyGetter.GetKey(ref category)), StringTable.ReadInternedString(127666)));
+							Holder020.WriteMessage(editor, StringConcatFormatter.Format(StringTable.ReadInternedString(190421), (object)OsmCategoryValueReader.GetValue(ref category).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair)))));
 							// Only the largest tag groups are listed for each category. The rest
 							// still count toward the category total printed above.
-							IEnumerable<KeyValuePair<string, List<OsmFeature>>> topTags = InstanceHolder0886.GetValue(ref category).OrderByDescending(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair))).Take(ResourceConstants.ReadInt32(224208));
-							IEnumerator<KeyValuePair<string, List<OsmFeature>>> tags = InstanceHolder342.GetEnumerator(topTags);
+							IEnumerable<KeyValuePair<string, List<OsmFeature>>> topTags = OsmCategoryValueReader.GetValue(ref category).OrderByDescending(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair))).Take(ResourceConstants.ReadInt32(224208));
+							IEnumerator<KeyValuePair<string, List<OsmFeature>>> tags = OsmTagGroupEnumeratorGetter.GetEnumerator(topTags);
 							try
 							{
 								while (InstanceHolder075.MoveNext2(tags))
 								{
 									KeyValuePair<string, List<OsmFeature>> tag = FernBeacon.GetCurrent(tags);
-									Holder020.WriteMessage(editor, SingletonHolder05512.Format(StringTable.ReadInternedString(190460), HazelHolder.GetKey(ref tag), (object)RavenSlot.GetCount(HearthToken.GetValue(ref tag))));
+									Holder020.WriteMessage(editor, TwoArgumentFormatter.Format(StringTable.ReadInternedString(190460), HazelHolder.GetKey(ref tag), (object)RavenSlot.GetCount(HearthToken.GetValue(ref tag))));
 								}
 							}
 							finally
@@ -137,7 +137,7 @@ namespace Singletons
 				}
 				catch (Exception ex)
 				{
-					Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(190499), InstanceHolder118.GetExceptionMessage(ex)));
+					Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(190499), ExceptionMessageReader.GetExceptionMessage(ex)));
 				}
 			}
 		}
@@ -154,8 +154,8 @@ namespace Singletons
 			}
 			else
 			{
-				List<string> list = Sentinel354.GetImagePaths(document);
-				Mosaic_View view = SingletonHolder0913.CreateMosaicView(list);
+				List<string> list = RasterImagePathCollector.GetImagePaths(document);
+				Mosaic_View view = MosaicViewFactory.CreateMosaicView(list);
 				SingletonHolder01611.ShowDialog(view);
 			}
 		}
@@ -175,8 +175,8 @@ namespace Singletons
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
 				return;
 			}
-			ResultBuffer xdata = Holder0685.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-			if (Sentinel1132.IsNull(xdata, null))
+			ResultBuffer xdata = DocumentXrecordReader.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+			if (ResultBufferIdentityComparer.IsNull(xdata, null))
 			{
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 				// When the coordinate setup is missing, the ACS command is started so the user can
@@ -184,13 +184,13 @@ namespace Singletons
 				RasterImportCommands.RunAcsCommand();
 				return;
 			}
-			(Projection, UnitLANNODEX) settings = SingletonHolder02912.GetProjectionSettings(document);
-			PromptEntityOptions entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
+			(Projection, UnitLANNODEX) settings = DocumentProjectionReader.GetProjectionSettings(document);
+			PromptEntityOptions entityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
 			PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(36538))));
 			// Selection is limited to Polyline entities. Any other entity gets the reject message
 			// set above.
-			Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(236268) != 0);
-			PromptEntityResult entityResult = StaticHolder0336.GetEntity(editor, entityOptions);
+			AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(236268) != 0);
+			PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
 			// A status other than the expected one, including a cancel, ends the command without
 			// changes.
 			if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(236272) ? 1 : 0) == ResourceConstants.ReadInt32(236276))
@@ -198,7 +198,7 @@ namespace Singletons
 				return;
 			}
 			Polyline boundary = StaticHolder0332.CreatePolyline();
-			ObjectId boundaryId = SingletonHolder12610.GetObjectId(entityResult);
+			ObjectId boundaryId = PickedEntityIdGetter.GetObjectId(entityResult);
 			Extents3d extents = default(Extents3d);
 			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
@@ -206,7 +206,7 @@ namespace Singletons
 				// The entity is only valid while the transaction is open. It is cloned so the
 				// boundary can still be read after the transaction is disposed below.
 				Polyline selected = (Polyline)VaultHolder.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(236280));
-				boundary = Holder0194.Clone(selected) as Polyline;
+				boundary = DbObjectCloner.Clone(selected) as Polyline;
 				InstanceHolder11914.Commit(transaction);
 			}
 			finally
@@ -218,19 +218,19 @@ namespace Singletons
 			}
 			// Extents are taken from the clone, so they match the boundary as it was selected.
 			// Later edits to the drawing entity do not affect them.
-			extents = Sentinel302.GetGeometricExtents(boundary);
-			PromptDoubleOptions sizeOptions = StaticHolder0315.CreateDoubleOptions(StringTable.ReadInternedString(201740));
-			InstanceHolder1210.SetDefaultValue(sizeOptions, ResourceConstants.ReadDouble(236288));
-			SingletonHolder0828.SetUseDefaultValue(sizeOptions, ResourceConstants.ReadInt32(236296) != 0);
-			Holder011.SetAllowNone(sizeOptions, ResourceConstants.ReadInt32(236300) != 0);
-			SingletonHolder1283.SetAllowNegative(sizeOptions, ResourceConstants.ReadInt32(236304) != 0);
-			StaticHolder113.SetAllowZero(sizeOptions, ResourceConstants.ReadInt32(236308) != 0);
-			PromptDoubleResult sizeResult = StaticHolder0604.GetDouble(editor, sizeOptions);
+			extents = EntityExtentsReader.GetGeometricExtents(boundary);
+			PromptDoubleOptions sizeOptions = PromptDoubleOptionsFactory.CreateDoubleOptions(StringTable.ReadInternedString(201740));
+			PromptDoubleDefaultSetter.SetDefaultValue(sizeOptions, ResourceConstants.ReadDouble(236288));
+			PromptDefaultUsageSetter.SetUseDefaultValue(sizeOptions, ResourceConstants.ReadInt32(236296) != 0);
+			NumberPromptAllowNoneSetter.SetAllowNone(sizeOptions, ResourceConstants.ReadInt32(236300) != 0);
+			NegativeInputAllowanceSetter.SetAllowNegative(sizeOptions, ResourceConstants.ReadInt32(236304) != 0);
+			ZeroInputAllowanceSetter.SetAllowZero(sizeOptions, ResourceConstants.ReadInt32(236308) != 0);
+			PromptDoubleResult sizeResult = EditorDoublePrompter.GetDouble(editor, sizeOptions);
 			if (((int)SingletonHolder0408.GetDoubleStatus(sizeResult) == ResourceConstants.ReadInt32(236312) ? 1 : 0) == ResourceConstants.ReadInt32(236316))
 			{
 				return;
 			}
-			double tileSize = SingletonHolder410.GetDoubleValue(sizeResult);
+			double tileSize = PromptDoubleValueGetter.GetDoubleValue(sizeResult);
 			// The same value is passed for tile width and height, so every tile is square in
 			// drawing units. The grid covers the whole bounding box of the boundary, not just its
 			// outline.
@@ -242,38 +242,38 @@ namespace Singletons
 			{
 				return;
 			}
-			PromptIntegerOptions zoomOptions = StateHolder118.CreateIntegerOptions(StringTable.ReadInternedString(201812));
-			SingletonHolder0139.SetDefaultValue(zoomOptions, ResourceConstants.ReadInt32(236328));
-			SingletonHolder0828.SetUseDefaultValue(zoomOptions, ResourceConstants.ReadInt32(236332) != 0);
-			Holder011.SetAllowNone(zoomOptions, ResourceConstants.ReadInt32(236336) != 0);
-			SingletonHolder1283.SetAllowNegative(zoomOptions, ResourceConstants.ReadInt32(236340) != 0);
-			StaticHolder113.SetAllowZero(zoomOptions, ResourceConstants.ReadInt32(236344) != 0);
-			PromptIntegerResult zoomResult = SingletonHolder792.GetInteger(editor, zoomOptions);
+			PromptIntegerOptions zoomOptions = PromptIntegerOptionsFactory.CreateIntegerOptions(StringTable.ReadInternedString(201812));
+			IntegerPromptDefaultSetter.SetDefaultValue(zoomOptions, ResourceConstants.ReadInt32(236328));
+			PromptDefaultUsageSetter.SetUseDefaultValue(zoomOptions, ResourceConstants.ReadInt32(236332) != 0);
+			NumberPromptAllowNoneSetter.SetAllowNone(zoomOptions, ResourceConstants.ReadInt32(236336) != 0);
+			NegativeInputAllowanceSetter.SetAllowNegative(zoomOptions, ResourceConstants.ReadInt32(236340) != 0);
+			ZeroInputAllowanceSetter.SetAllowZero(zoomOptions, ResourceConstants.ReadInt32(236344) != 0);
+			PromptIntegerResult zoomResult = EditorIntegerPrompter.GetInteger(editor, zoomOptions);
 			if (((int)SingletonHolder0408.GetDoubleStatus(zoomResult) == ResourceConstants.ReadInt32(236348) ? 1 : 0) == ResourceConstants.ReadInt32(236352))
 			{
 				return;
 			}
 			// Zoom values outside the accepted range are rejected with a message before any
 			// request is made.
-			if ((InstanceHolder754.GetIntegerValue(zoomResult) < ResourceConstants.ReadInt32(236356) ? ResourceConstants.ReadInt32(236364) : (InstanceHolder754.GetIntegerValue(zoomResult) > ResourceConstants.ReadInt32(236360) ? 1 : 0)) != 0)
+			if ((PromptIntegerValueReader.GetIntegerValue(zoomResult) < ResourceConstants.ReadInt32(236356) ? ResourceConstants.ReadInt32(236364) : (PromptIntegerValueReader.GetIntegerValue(zoomResult) > ResourceConstants.ReadInt32(236360) ? 1 : 0)) != 0)
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(201869));
 				return;
 			}
-			int zoomLevel = InstanceHolder754.GetIntegerValue(zoomResult);
+			int zoomLevel = PromptIntegerValueReader.GetIntegerValue(zoomResult);
 			int tileIndex = ResourceConstants.ReadInt32(236368);
 			string format = StringTable.ReadInternedString(201902);
-			int count = SingletonHolder02211.GetCount(tiles);
+			int count = TileExtentsCounter.GetCount(tiles);
 			// The user sees the tile count before any download starts, because the number of
 			// requests grows with tile count.
-			DialogResult answer = SelfHolder080.ShowMessageBox(SingletonHolder08317.Concat(format, InstanceHolder12.ToText(ref count), InstanceHolder0569.GetNewLine(), StringTable.ReadInternedString(201937)), StringTable.ReadInternedString(109866), (MessageBoxButtons)ResourceConstants.ReadInt32(236372), (MessageBoxIcon)ResourceConstants.ReadInt32(236376));
+			DialogResult answer = WinFormsMessageBoxPresenter.ShowMessageBox(FourPartConcatenator.Concat(format, InstanceHolder12.ToText(ref count), NewLineProvider.GetNewLine(), StringTable.ReadInternedString(201937)), StringTable.ReadInternedString(109866), (MessageBoxButtons)ResourceConstants.ReadInt32(236372), (MessageBoxIcon)ResourceConstants.ReadInt32(236376));
 			if ((int)answer == ResourceConstants.ReadInt32(236380))
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(201984));
 				return;
 			}
-			ProgressForm progressForm = Sentinel314.CreateProgressForm();
-			SingletonHolder0102.Show(progressForm);
+			ProgressForm progressForm = ProgressFormFactory.CreateProgressForm();
+			ProgressFormShower.Show(progressForm);
 			try
 			{
 				int completed = ResourceConstants.ReadInt32(236384);
@@ -281,21 +281,21 @@ namespace Singletons
 				List<Extents3d>.Enumerator tileEnumerator = DeltaFrame.GetEnumerator(tiles);
 				try
 				{
-					while (SelfHolder073.MoveNext(ref tileEnumerator))
+					while (ExtentsListEnumeratorAdvancer.MoveNext(ref tileEnumerator))
 					{
-						Extents3d tile = SingletonHolder082.GetCurrent(ref tileEnumerator);
+						Extents3d tile = TileExtentsEnumeratorReader.GetCurrent(ref tileEnumerator);
 						Point3d minPoint = SlotHolder111.GetMinPoint(ref tile);
 						Point3d maxPoint = SingletonHolder1204.GetMaxPoint(ref tile);
-						projXY lowerLeft = Sentinel0143.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
-						projXY upperRight = Sentinel0143.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
+						projXY lowerLeft = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
+						projXY upperRight = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
 						// The render call takes a north-west and a south-east corner. North-west
 						// comes from min X and max Y, and south-east from max X and min Y. This
 						// holds only while projected Y increases northward.
-						projXY upperLeft = Sentinel0143.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref maxPoint));
-						projXY lowerRight = Sentinel0143.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref minPoint));
+						projXY upperLeft = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref maxPoint));
+						projXY lowerRight = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref minPoint));
 						LatLon northWest = PalmHolder.ToLatLon(upperLeft, settings.Item1, settings.Item2);
 						LatLon southEast = PalmHolder.ToLatLon(lowerRight, settings.Item1, settings.Item2);
-						Point2dCollection vertices = InstanceHolder0033.GetVertices(boundary);
+						Point2dCollection vertices = PolylinePoint2dCollector.GetVertices(boundary);
 						// Each file is named from the running tile index, so file names follow the
 						// order of the tile list.
 						string filePath = InstanceHolder0039.Combine(folder, SingletonHolder11812.CreateString(InstanceHolder12.ToText(ref tileIndex), StringTable.ReadInternedString(28268)));
@@ -315,10 +315,10 @@ namespace Singletons
 						parts[ResourceConstants.ReadInt32(236412)] = InstanceHolder12.ToText(ref tileIndex);
 						parts[ResourceConstants.ReadInt32(236416)] = StringTable.ReadInternedString(60001);
 						int partIndex = ResourceConstants.ReadInt32(236420);
-						int tileCount = SingletonHolder02211.GetCount(tiles);
+						int tileCount = TileExtentsCounter.GetCount(tiles);
 						parts[partIndex] = InstanceHolder12.ToText(ref tileCount);
 						parts[ResourceConstants.ReadInt32(236424)] = StringTable.ReadInternedString(202020);
-						SingletonHolder425.UpdateProgress(progressForm, percent, UrsaToken.Concat(parts));
+						ProgressFormUpdater.UpdateProgress(progressForm, percent, UrsaToken.Concat(parts));
 						// The index advances after the progress text is built, so the text names
 						// the tile that has just finished.
 						tileIndex = tileIndex + ResourceConstants.ReadInt32(236428);
@@ -332,7 +332,7 @@ namespace Singletons
 			finally
 			{
 				// The progress form is closed even when a render throws, so it is not left open.
-				InstanceHolder0242.Close(progressForm);
+				WinFormCloser.Close(progressForm);
 			}
 		}
 
@@ -346,30 +346,30 @@ namespace Singletons
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
 				return;
 			}
-			ResultBuffer xdata = Holder0685.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-			if (Sentinel1132.IsNull(xdata, null))
+			ResultBuffer xdata = DocumentXrecordReader.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+			if (ResultBufferIdentityComparer.IsNull(xdata, null))
 			{
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 				RasterImportCommands.RunAcsCommand();
 				return;
 			}
-			(Projection, UnitLANNODEX) settings = SingletonHolder02912.GetProjectionSettings(document);
-			PromptEntityOptions entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
+			(Projection, UnitLANNODEX) settings = DocumentProjectionReader.GetProjectionSettings(document);
+			PromptEntityOptions entityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
 			PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(36538))));
-			Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(236060) != 0);
-			PromptEntityResult entityResult = StaticHolder0336.GetEntity(editor, entityOptions);
+			AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(236060) != 0);
+			PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
 			if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(236064) ? 1 : 0) == ResourceConstants.ReadInt32(236068))
 			{
 				return;
 			}
-			ObjectId boundaryId = SingletonHolder12610.GetObjectId(entityResult);
+			ObjectId boundaryId = PickedEntityIdGetter.GetObjectId(entityResult);
 			Extents3d extents = default(Extents3d);
 			Polyline boundary = StaticHolder0332.CreatePolyline();
 			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
 				Polyline selected = (Polyline)VaultHolder.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(236072));
-				boundary = Holder0194.Clone(selected) as Polyline;
+				boundary = DbObjectCloner.Clone(selected) as Polyline;
 				InstanceHolder11914.Commit(transaction);
 			}
 			finally
@@ -381,14 +381,14 @@ namespace Singletons
 			}
 			// The query area is the boundary's bounding box, not its exact outline. South-west and
 			// north-east corners come from min and max points.
-			extents = Sentinel302.GetGeometricExtents(boundary);
+			extents = EntityExtentsReader.GetGeometricExtents(boundary);
 			Point3d minPoint = SlotHolder111.GetMinPoint(ref extents);
 			Point3d maxPoint = SingletonHolder1204.GetMaxPoint(ref extents);
-			projXY lowerLeft = Sentinel0143.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
-			projXY upperRight = Sentinel0143.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
+			projXY lowerLeft = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
+			projXY upperRight = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
 			LatLon southWest = PalmHolder.ToLatLon(lowerLeft, settings.Item1, settings.Item2);
 			LatLon northEast = PalmHolder.ToLatLon(upperRight, settings.Item1, settings.Item2);
-			OSM_Data_View view = StaticHolder0442.CreateOsmDataView(southWest.lat, southWest.lon, northEast.lat, northEast.lon, settings.Item1, settings.Item2);
+			OSM_Data_View view = OsmDataViewFactory.CreateOsmDataView(southWest.lat, southWest.lon, northEast.lat, northEast.lon, settings.Item1, settings.Item2);
 			WrenToken.ShowDialog(view);
 		}
 
@@ -400,9 +400,9 @@ namespace Singletons
 		private static Polyline CreatePolylineFromKml(KMLPoly kmlPoly)
 		{
 			Polyline polyline = StaticHolder0332.CreatePolyline();
-			for (int i = ResourceConstants.ReadInt32(224228); i < SingletonHolder02013.GetCount(InstanceHolder13714.GetPoints(kmlPoly)); i += ResourceConstants.ReadInt32(224256))
+			for (int i = ResourceConstants.ReadInt32(224228); i < Point3dCountReader.GetCount(KmlPolyPointsReader.GetPoints(kmlPoly)); i += ResourceConstants.ReadInt32(224256))
 			{
-				Point3d point = Sentinel0772.GetAt(InstanceHolder13714.GetPoints(kmlPoly), i);
+				Point3d point = PointListItemGetter.GetAt(KmlPolyPointsReader.GetPoints(kmlPoly), i);
 				SingletonHolder03516.AddVertexAt(polyline, i, new Point2d(InstanceHolder0562.GetX(ref point), SingletonHolder1395.GetY(ref point)), ResourceConstants.ReadDouble(224232), ResourceConstants.ReadDouble(224240), ResourceConstants.ReadDouble(224248));
 			}
 			return polyline;
@@ -414,8 +414,8 @@ namespace Singletons
 		/// </summary>
 		private static async Task<List<KMLPoly>> GetKmlPolysAsync(double southLatitude, double westLongitude, double northLatitude, double eastLongitude, string queryText, Projection projection, UnitLANNODEX units)
 		{
-			List<KMLPoly> polys = SingletonHolder09815.CreateList();
-			TRF trf = new TRF(Holder0834.GetDatum(projection));
+			List<KMLPoly> polys = KmlPolyListCreator.CreateList();
+			TRF trf = new TRF(ProjectionDatumCrsReader.GetDatum(projection));
 			string format = StringTable.ReadInternedString(200961);
 			// The argument positions must match the placeholders in the format string. Query text
 			// comes first, then south, west, north and east.
@@ -425,18 +425,18 @@ namespace Singletons
 			args[ResourceConstants.ReadInt32(235820)] = westLongitude;
 			args[ResourceConstants.ReadInt32(235824)] = northLatitude;
 			args[ResourceConstants.ReadInt32(235828)] = eastLongitude;
-			string query = InstanceHolder09712.Format(format, args);
+			string query = MultiArgStringFormatter.Format(format, args);
 			// The query is escaped as a whole, because it contains characters that are not valid
 			// in a URL.
-			string url = SingletonHolder11812.CreateString(StringTable.ReadInternedString(48579), SingletonHolder642.EscapeDataString(query));
-			HttpClient client = InstanceHolder1327.CreateClient();
+			string url = SingletonHolder11812.CreateString(StringTable.ReadInternedString(48579), UriDataEscaper.EscapeDataString(query));
+			HttpClient client = PlainHttpClientCreator.CreateClient();
 			try
 			{
 				try
 				{
-					string response = await InstanceHolder0234.GetStringAsync(client, url);
-					JObject json = InstanceHolder1294.Parse(response);
-					IEnumerator<JToken> elements = Holder1383.GetEnumerator(Moss.GetItem(json, StringTable.ReadInternedString(48736)));
+					string response = await HttpStringDownloader.GetStringAsync(client, url);
+					JObject json = JsonObjectParser.Parse(response);
+					IEnumerator<JToken> elements = JTokenEnumeratorFactory.GetEnumerator(Moss.GetItem(json, StringTable.ReadInternedString(48736)));
 					try
 					{
 						while (InstanceHolder075.MoveNext2(elements))
@@ -444,32 +444,32 @@ namespace Singletons
 							JToken element = EnumeratorCurrent.GetCurrent(elements);
 							// An element is used only when its type field equals the given value
 							// and it has the node list read below. All other elements are skipped.
-							if ((!Galangal.AreEqual(SingletonHolder06815.FormatMessage(InstanceHolder12213.GetItem(element, StringTable.ReadInternedString(26432))), StringTable.ReadInternedString(945)) ? ResourceConstants.ReadInt32(235840) : (InstanceHolder12213.GetItem(element, StringTable.ReadInternedString(147053)) != null ? 1 : 0)) != 0)
+							if ((!Galangal.AreEqual(SingletonHolder06815.FormatMessage(JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(26432))), StringTable.ReadInternedString(945)) ? ResourceConstants.ReadInt32(235840) : (JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(147053)) != null ? 1 : 0)) != 0)
 							{
-								List<Point3d> points = SingletonHolder1066.CreatePointList();
+								List<Point3d> points = Point3dListFactory.CreatePointList();
 								double height = ResourceConstants.ReadDouble(235844);
-								JToken tags = InstanceHolder12213.GetItem(element, StringTable.ReadInternedString(48753));
+								JToken tags = JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(48753));
 								// The tags object can be missing, so it is checked before its
 								// height entry is read.
-								JToken heightToken = (tags != null) ? InstanceHolder12213.GetItem(tags, StringTable.ReadInternedString(27568)) : null;
+								JToken heightToken = (tags != null) ? JsonTokenItemReader.GetItem(tags, StringTable.ReadInternedString(27568)) : null;
 								if (heightToken != null)
 								{
-									InstanceHolder0994.TryParse(SingletonHolder06815.FormatMessage(InstanceHolder12213.GetItem(InstanceHolder12213.GetItem(element, StringTable.ReadInternedString(48753)), StringTable.ReadInternedString(27568))), out height);
+									DoubleTextTryParser.TryParse(SingletonHolder06815.FormatMessage(JsonTokenItemReader.GetItem(JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(48753)), StringTable.ReadInternedString(27568))), out height);
 								}
-								IEnumerator<JToken> nodes = Holder1383.GetEnumerator(InstanceHolder12213.GetItem(element, StringTable.ReadInternedString(147053)));
+								IEnumerator<JToken> nodes = JTokenEnumeratorFactory.GetEnumerator(JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(147053)));
 								try
 								{
 									while (InstanceHolder075.MoveNext2(nodes))
 									{
 										JToken node = EnumeratorCurrent.GetCurrent(nodes);
-										double latitude = (double)SingletonHolder502.GetValue(InstanceHolder12213.GetItem(node, StringTable.ReadInternedString(27554)));
-										double longitude = (double)SingletonHolder502.GetValue(InstanceHolder12213.GetItem(node, StringTable.ReadInternedString(27561)));
-										LatLon latLon = InstanceHolder0842.CreateLatLon(latitude, longitude);
+										double latitude = (double)JsonTokenValueReader.GetValue(JsonTokenItemReader.GetItem(node, StringTable.ReadInternedString(27554)));
+										double longitude = (double)JsonTokenValueReader.GetValue(JsonTokenItemReader.GetItem(node, StringTable.ReadInternedString(27561)));
+										LatLon latLon = LatLonFactory.CreateLatLon(latitude, longitude);
 										projXY xy = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, projection, latLon, units);
 										// Every point is placed at a fixed Z. The parsed height is
 										// not written into the points.
-										Point3d point = new Point3d(SingletonHolder693.GetX(xy), SingletonHolder0711.GetY(xy), ResourceConstants.ReadDouble(235852));
-										InstanceHolder0304.Add(points, point);
+										Point3d point = new Point3d(ProjectedPointEastingGetter.GetX(xy), ProjectedPointNorthingGetter.GetY(xy), ResourceConstants.ReadDouble(235852));
+										Point3dListAdder.Add(points, point);
 									}
 								}
 								finally
@@ -481,9 +481,9 @@ namespace Singletons
 								}
 								// Elements with too few projected points are left out, so no
 								// degenerate polygons are added.
-								if (SingletonHolder02013.GetCount(points) > ResourceConstants.ReadInt32(235864))
+								if (Point3dCountReader.GetCount(points) > ResourceConstants.ReadInt32(235864))
 								{
-									SentinelHolder106.Add(polys, OrchardMarker.CreateKmlPoly(points));
+									KmlPolyListAdder.Add(polys, OrchardMarker.CreateKmlPoly(points));
 								}
 							}
 						}
@@ -498,7 +498,7 @@ namespace Singletons
 				}
 				catch (Teigha.Runtime.Exception ex)
 				{
-					Holder020.WriteMessage(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())), SingletonHolder11812.CreateString(StringTable.ReadInternedString(177056), InstanceHolder118.GetExceptionMessage(ex)));
+					Holder020.WriteMessage(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())), SingletonHolder11812.CreateString(StringTable.ReadInternedString(177056), ExceptionMessageReader.GetExceptionMessage(ex)));
 				}
 			}
 			finally
@@ -537,40 +537,40 @@ namespace Singletons
 			/// </summary>
 			internal void OnCancelClicked(object sender, System.Windows.RoutedEventArgs e)
 			{
-				Sentinel1206.Cancel(CancellationSource);
-				SingletonHolder06913.SetEnabled(ProgressWindow, ResourceConstants.ReadInt32(235800) != 0);
+				CancellationRequester.Cancel(CancellationSource);
+				ProgressWindowEnabler.SetEnabled(ProgressWindow, ResourceConstants.ReadInt32(235800) != 0);
 			}
 
 			internal void ReportProgressOnUi(int value)
 			{
 				// Progress callbacks can arrive off the UI thread, so the update is sent through
 				// the window's dispatcher.
-				DispatcherInvoker.Invoke(Holder104.GetDispatcher(ProgressWindow), new Action(() => SingletonHolder02511.SetProgress(ProgressWindow, value)));
+				DispatcherInvoker.Invoke(ProgressWindowDispatcherReader.GetDispatcher(ProgressWindow), new Action(() => ProgressWindowBarUpdater.SetProgress(ProgressWindow, value)));
 			}
 
 			internal async Task RunProgressAsync()
 			{
 				// The box is read from the view model when the load starts. Later edits to the
 				// view model do not change the running request.
-				LoadedResult = await InstanceHolder0239.LoadOsmDataAsync(InstanceHolder124.GetSouth(ViewModel), Birch2.GetWest(ViewModel), InstanceHolder13314.GetNorth(ViewModel), InstanceHolder01610.GetEast(ViewModel), ProgressReporter, SingletonHolder03118.GetToken(CancellationSource));
+				LoadedResult = await OsmDataDownloader.LoadOsmDataAsync(OsmImportSouthBoundReader.GetSouth(ViewModel), OsmWestBoundReader.GetWest(ViewModel), OsmImportNorthBoundReader.GetNorth(ViewModel), OsmEastBoundReader.GetEast(ViewModel), ProgressReporter, CancellationTokenGetter.GetToken(CancellationSource));
 			}
 
-			internal void HideProgressWindow() => SingletonHolder0066.Close(ProgressWindow);
+			internal void HideProgressWindow() => ProgressWindowDismisser.Close(ProgressWindow);
 
-			internal void CloseProgressWindow() => SingletonHolder0066.Close(ProgressWindow);
+			internal void CloseProgressWindow() => ProgressWindowDismisser.Close(ProgressWindow);
 
-			internal void DismissProgressWindow() => SingletonHolder0066.Close(ProgressWindow);
+			internal void DismissProgressWindow() => ProgressWindowDismisser.Close(ProgressWindow);
 
 			internal void UpdateProgress(int value, string message)
 			{
 				// Updates after the service has closed are ignored, so late progress reports do
 				// not touch a closed window.
-				if (SharedHolder029.IsClosed(ProgressService))
+				if (ProgressCancellationChecker.IsClosed(ProgressService))
 				{
 					return;
 				}
 				Umbra.SetMessage(ProgressService, ProgressMessage);
-				Sentinel904.SetProgress(ProgressService, value);
+				ProgressWindowUpdater.SetProgress(ProgressService, value);
 			}
 		}
 	}

@@ -14,7 +14,7 @@ namespace Singletons
 		{
 			// Point2d is a struct, so storing it before the ref call keeps the caller's point.
 			this.Point = point;
-			Length = SingletonHolder163.Apply(ref point, otherPoint);
+			Length = Point2dDistanceCalculator.Apply(ref point, otherPoint);
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace Singletons
             }
             // The georeference record must exist before any export. Without it the user is told so
             // and sent to the coordinate-system command instead.
-            ResultBuffer geoData = Holder0685.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
+            ResultBuffer geoData = DocumentXrecordReader.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
             if (geoData == null)
             {
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(23966)));
@@ -137,7 +137,7 @@ namespace Singletons
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(159045)));
                 return;
             }
-            ResultBuffer geoData = Holder0685.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
+            ResultBuffer geoData = DocumentXrecordReader.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
             if (geoData == null)
             {
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(23966)));
@@ -235,8 +235,8 @@ namespace Singletons
                                 Polyline pline = ent.Clone() as Polyline;
                                 // Bulged segments are replaced by straight pieces first, because
                                 // GeoJSON has no arc segments and only vertices are exported.
-                                if (pline.HasBulges) pline = SingletonHolder12320.FlattenBulges(pline);
-                                Point2dCollection vertices = InstanceHolder0033.GetPoints(pline);
+                                if (pline.HasBulges) pline = PolylineBulgeReducer.FlattenBulges(pline);
+                                Point2dCollection vertices = PolylinePoint2dCollector.GetPoints(pline);
                                 // An open polyline becomes a LineString-style feature. A closed
                                 // one becomes a polygon whose ring is closed explicitly below.
                                 if (!pline.Closed)
@@ -267,9 +267,9 @@ namespace Singletons
                                 Arc arc = ent as Arc;
                                 // Arcs are turned into a polyline first and always exported as an
                                 // open line, never as a polygon.
-                                Polyline arcPline = InstanceHolder09414.ToPolyline(arc).Clone() as Polyline;
-                                if (arcPline.HasBulges) arcPline = SingletonHolder12320.FlattenBulges(arcPline);
-                                Point2dCollection arcVertices = InstanceHolder0033.GetPoints(arcPline);
+                                Polyline arcPline = ArcToPolylineConverter.ToPolyline(arc).Clone() as Polyline;
+                                if (arcPline.HasBulges) arcPline = PolylineBulgeReducer.FlattenBulges(arcPline);
+                                Point2dCollection arcVertices = PolylinePoint2dCollector.GetPoints(arcPline);
                                 JSONPolyline jsonPolyline = new JSONPolyline();
                                 foreach (Point2d pt in arcVertices)
                                     jsonPolyline.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(215968) != 0));
@@ -282,8 +282,8 @@ namespace Singletons
                                 // Splines and ellipses share one conversion. Whether a polygon or
                                 // a line comes out depends only on the Closed flag of the
                                 // converted polyline.
-                                Polyline curvePline = SingletonHolder12510.ToPolyline(ent).Clone() as Polyline;
-                                Point2dCollection curveVertices = InstanceHolder0033.GetPoints(curvePline);
+                                Polyline curvePline = EntityPolylineConverter.ToPolyline(ent).Clone() as Polyline;
+                                Point2dCollection curveVertices = PolylinePoint2dCollector.GetPoints(curvePline);
                                 if (!curvePline.Closed)
                                 {
                                     JSONPolyline jsonPolyline = new JSONPolyline();
@@ -309,8 +309,8 @@ namespace Singletons
                                 Circle circle = ent as Circle;
                                 // The second argument controls how the circle is turned into a
                                 // polyline. Output is a polygon only if the result reports Closed.
-                                Polyline circlePline = SingletonHolder08316.ToPolyline(circle, ReadInt32(216000));
-                                Point2dCollection circleVertices = InstanceHolder0033.GetPoints(circlePline);
+                                Polyline circlePline = CircleSegmentedPolylineConverter.ToPolyline(circle, ReadInt32(216000));
+                                Point2dCollection circleVertices = PolylinePoint2dCollector.GetPoints(circlePline);
                                 if (!circlePline.Closed)
                                 {
                                     JSONPolyline jsonPolyline = new JSONPolyline();
@@ -337,7 +337,7 @@ namespace Singletons
                                 // The hatch boundary curves are built into regions. Only one
                                 // region is exported, so a hatch with several separate loops
                                 // yields a single polygon.
-                                List<Curve> boundaries = Holder1075.GetBoundaryCurves(hatch);
+                                List<Curve> boundaries = HatchBoundaryCurveReader.GetBoundaryCurves(hatch);
                                 DBObjectCollection curveCollection = new DBObjectCollection();
                                 foreach (Curve curve in boundaries)
                                     curveCollection.Add(curve);
@@ -348,7 +348,7 @@ namespace Singletons
                                 {
                                     Region region = regions[ReadInt32(216032)] as Region;
                                     Polyline regionPline = Zinc.ToPolyline(region);
-                                    Point2dCollection regionVertices = InstanceHolder0033.GetPoints(regionPline);
+                                    Point2dCollection regionVertices = PolylinePoint2dCollector.GetPoints(regionPline);
                                     JSONPolygon jsonPolygon = new JSONPolygon();
                                     foreach (Point2d pt in regionVertices)
                                         jsonPolygon.AddPoint(new JSONPoint(pt.X, pt.Y, ReadInt32(216036) != 0));
@@ -369,8 +369,8 @@ namespace Singletons
                                 Polyline3d poly3d = ent as Polyline3d;
                                 // The 3D polyline is flattened to 2D. Elevations are dropped, as
                                 // in every other branch, which reads only X and Y.
-                                Polyline flatPline = Nimbus4.ToPolyline(poly3d);
-                                Point2dCollection flatVertices = InstanceHolder0033.GetPoints(flatPline);
+                                Polyline flatPline = Polyline3dFlattener.ToPolyline(poly3d);
+                                Point2dCollection flatVertices = PolylinePoint2dCollector.GetPoints(flatPline);
                                 if (!flatPline.Closed)
                                 {
                                     JSONPolyline jsonPolyline = new JSONPolyline();
@@ -439,7 +439,7 @@ namespace Singletons
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(159045)));
                 return;
             }
-            ResultBuffer geoData = Holder0685.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
+            ResultBuffer geoData = DocumentXrecordReader.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
             if (geoData == null)
             {
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(23966)));
@@ -492,7 +492,7 @@ namespace Singletons
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(159045)));
                 return;
             }
-            ResultBuffer geoData = Holder0685.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
+            ResultBuffer geoData = DocumentXrecordReader.ReadRecord(doc, ReadInternedString(23940), ReadInternedString(23959));
             if (geoData == null)
             {
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(23966)));
@@ -757,7 +757,7 @@ namespace Singletons
             }
             // The names are only used to make sure the drawing has blocks. The view then receives
             // the full block data with thumbnails.
-            List<string> blockNames = InstanceHolder0647.GetBlockNames().ToList();
+            List<string> blockNames = DrawingBlockNameLister.GetBlockNames().ToList();
             if (blockNames.Count == ReadInt32(216580))
             {
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(185490)));
@@ -784,7 +784,7 @@ namespace Singletons
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(ReadInternedString(159045)));
                 return;
             }
-            (Projection projection, UnitLANNODEX modelUnitsLANNODEX, string crsName) = SelfHolder129.GetGeoreference(doc);
+            (Projection projection, UnitLANNODEX modelUnitsLANNODEX, string crsName) = DocumentCrsDataReader.GetGeoreference(doc);
             if (projection == null)
             {
                 SlotHolder046.ReportError(ReadInternedString(185519));

@@ -29,14 +29,14 @@ namespace Singletons
             reporter.Worker = worker;
             try
             {
-                string text = SingletonHolder0198.Invoke();
-                string text2 = InstanceHolder0039.Invoke(text, SingletonHolder11812.CreateString(InstanceHolder51.Invoke(sourcePath), StringTable.ReadInternedString(2645)));
+                string text = TempFolderPathGetter.Invoke();
+                string text2 = InstanceHolder0039.Invoke(text, SingletonHolder11812.CreateString(FileBaseNameExtractor.Invoke(sourcePath), StringTable.ReadInternedString(2645)));
                 // A null dataset means the source could not be opened, so the method stops before
                 // any warp options are built.
-                Dataset dataset = InstanceHolder05513.Invoke(sourcePath, (Access)ResourceConstants.ReadInt32(93792));
+                Dataset dataset = GdalDatasetOpener.Invoke(sourcePath, (Access)ResourceConstants.ReadInt32(93792));
                 if (dataset == null)
                 {
-                    SingletonHolder08113.Invoke(StringTable.ReadInternedString(2672));
+                    ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(2672));
                     return null;
                 }
                 string[] array = new string[ResourceConstants.ReadInt32(93796)];
@@ -50,7 +50,7 @@ namespace Singletons
                 array[ResourceConstants.ReadInt32(93820)] = StringTable.ReadInternedString(2754);
                 array[ResourceConstants.ReadInt32(93824)] = StringTable.ReadInternedString(2759);
                 string[] warpArgs = array;
-                GDALWarpAppOptions warpOptions = SingletonHolder06915.Invoke(warpArgs);
+                GDALWarpAppOptions warpOptions = GdalWarpOptionsFactory.Invoke(warpArgs);
                 // The callback is handed to the warp call, so progress and cancellation reach the
                 // worker while the warp is running.
                 Gdal.GDALProgressFuncDelegate progressCallback = new Gdal.GDALProgressFuncDelegate(reporter.ReportProgress);
@@ -58,32 +58,32 @@ namespace Singletons
                 sources[ResourceConstants.ReadInt32(93832)] = dataset;
                 // The output file is text2, built from the source path, so repeated imports of the
                 // same source write to the same file name.
-                Dataset dataset2 = SingletonHolder823.Invoke(text2, sources, warpOptions, progressCallback, null);
+                Dataset dataset2 = GdalWarpRunner.Invoke(text2, sources, warpOptions, progressCallback, null);
                 if (dataset2 == null)
                 {
-                    SingletonHolder08113.Invoke(StringTable.ReadInternedString(2776));
+                    ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(2776));
                     return null;
                 }
                 // Cancellation is checked only after the warp returns. On cancel the work args are
                 // flagged, the output dataset is released and null is returned.
-                if (StaticHolder1316.Call(reporter.Worker))
+                if (WorkerCancellationChecker.Call(reporter.Worker))
                 {
-                    SharedHolder0742.Call(workArgs, ResourceConstants.ReadInt32(93836) != 0);
-                    SingletonHolder10022.Call(dataset2);
+                    BackgroundWorkCancelSetter.Call(workArgs, ResourceConstants.ReadInt32(93836) != 0);
+                    GdalDatasetDisposer.Call(dataset2);
                     return null;
                 }
                 // Both datasets are released on success, so the warped file is complete before its
                 // path goes back to the caller.
-                SingletonHolder10022.Call(dataset);
-                SingletonHolder10022.Call(dataset2);
-                SingletonHolder08113.Invoke(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2833), text2));
+                GdalDatasetDisposer.Call(dataset);
+                GdalDatasetDisposer.Call(dataset2);
+                ConsoleMessageWriter.Invoke(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2833), text2));
                 return text2;
             }
             catch (Exception ex)
             {
                 // Exceptions are reported rather than thrown, so a failed warp shows up for the
                 // caller only as a null path.
-                SingletonHolder08113.Invoke(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2888), InstanceHolder118.GetExceptionMessage(ex)));
+                ConsoleMessageWriter.Invoke(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2888), ExceptionMessageReader.GetExceptionMessage(ex)));
             }
             return null;
         }
@@ -100,13 +100,13 @@ namespace Singletons
             // extents3d stays default when no raster is placed, so the later merges start from an
             // empty extent.
             Extents3d extents3d = default(Extents3d);
-            if (StateHolder90.Call(importVm))
+            if (DemPlaceRasterReader.Call(importVm))
             {
-                ElevationLegend elevationLegend = InstanceHolder0184.Invoke();
+                ElevationLegend elevationLegend = DefaultElevationLegendFactory.Invoke();
                 string text = SingletonHolder08617.Call(SingletonHolder10820.Call(importVm));
                 // rasterPath is resolved against the drawing database before either the plain,
                 // colour-ramp or third placement branch runs.
-                string rasterPath = SentinelHolder127.Invoke(database, SingletonHolder08617.Call(SingletonHolder10820.Call(importVm)), ResourceConstants.ReadInt32(93840) != 0, ResourceConstants.ReadInt32(93844) != 0);
+                string rasterPath = NamedLayerEnsurer.Invoke(database, SingletonHolder08617.Call(SingletonHolder10820.Call(importVm)), ResourceConstants.ReadInt32(93840) != 0, ResourceConstants.ReadInt32(93844) != 0);
                 if (SingletonHolder10321.Call(SingletonHolder10820.Call(importVm)))
                 {
                     extents3d = SingletonHolder0202.Invoke(importVm._tiffPoints, SingletonHolder08617.Call(SingletonHolder10820.Call(importVm)), InstanceHolder08112.Call(SingletonHolder10820.Call(importVm)));
@@ -121,46 +121,46 @@ namespace Singletons
                 }
                 // Zooms to the placed raster. A final zoom covering every object happens at the
                 // end.
-                Gallery3.Invoke(editor, extents3d);
+                EditorExtentsZoomer.Invoke(editor, extents3d);
             }
             // The surface is built only when the point count is above the configured threshold,
             // since a triangulation needs enough points.
             if (CollectionCounts.Call(importVm._tiffPoints) > ResourceConstants.ReadInt32(93848))
             {
-                if (SingletonHolder0111.Call(importVm))
+                if (DemTriangulationOptionReader.Call(importVm))
                 {
                     // The extended-data application name is registered before any xdata that uses
                     // it is attached to the faces.
                     StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
-                    ObjectIdCollection objectIdCollection = StaticHolder140.Invoke();
+                    ObjectIdCollection objectIdCollection = ObjectIdCollectionFactory.Invoke();
                     double num = InstanceHolder133.Call(importVm);
                     // The triangles come from the same points used for raster placement, and the
                     // face builders below draw them.
-                    List<TriFace> list = SingletonHolder0539.Invoke(importVm._tiffPoints, num, SharedHolder1312.Call(importVm), SentinelHolder076.Call(importVm));
-                    ElevationLegend elevationLegend2 = InstanceHolder0184.Invoke();
+                    List<TriFace> list = SingletonHolder0539.Invoke(importVm._tiffPoints, num, DemImportMinEdgeLengthGetter.Call(importVm), DemMaxEdgeLengthReader.Call(importVm));
+                    ElevationLegend elevationLegend2 = DefaultElevationLegendFactory.Invoke();
                     string text2 = Shipment.Call(SingletonHolder372.Call(importVm));
-                    SentinelHolder127.Invoke(database, Shipment.Call(SingletonHolder372.Call(importVm)), ResourceConstants.ReadInt32(93852) != 0, ResourceConstants.ReadInt32(93856) != 0);
+                    NamedLayerEnsurer.Invoke(database, Shipment.Call(SingletonHolder372.Call(importVm)), ResourceConstants.ReadInt32(93852) != 0, ResourceConstants.ReadInt32(93856) != 0);
                     // Each surface style writes the same xdata header: app name, a value from the
                     // settings, then min Z and max Z. Code that reads it back depends on that
                     // order.
-                    if (Sentinel372.Call(SingletonHolder372.Call(importVm)))
+                    if (TinPlainStyleChecker.Call(SingletonHolder372.Call(importVm)))
                     {
                         int value = ResourceConstants.ReadInt32(93860);
-                        ResultBuffer resultBuffer = SingletonHolder11420.Invoke();
+                        ResultBuffer resultBuffer = ResultBufferFactory.Invoke();
                         InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93864), CYLAVIO.Settings.XdataApps.xDataTinApp));
-                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93868), Sentinel523.Call(SingletonHolder372.Call(importVm))));
+                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93868), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
                         InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93872), DoubleBoxer.Invoke(ref importVm.minZ)));
                         InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93876), DoubleBoxer.Invoke(ref importVm.maxZ)));
                         InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93880), InstanceHolder12.Invoke(ref value)));
                         ResultBuffer resultBuffer2 = resultBuffer;
-                        objectIdCollection = Sentinel1186.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), resultBuffer2);
+                        objectIdCollection = TinFaceSingleClassDrawer.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), resultBuffer2);
                     }
-                    else if (StateHolder062.Call(SingletonHolder372.Call(importVm)))
+                    else if (TinColorRampStyleReader.Call(SingletonHolder372.Call(importVm)))
                     {
-                        int num2 = SingletonHolder04214.Call(SingletonHolder372.Call(importVm));
-                        ResultBuffer resultBuffer3 = SingletonHolder11420.Invoke();
+                        int num2 = TinColourClassCountGetter.Call(SingletonHolder372.Call(importVm));
+                        ResultBuffer resultBuffer3 = ResultBufferFactory.Invoke();
                         InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93884), CYLAVIO.Settings.XdataApps.xDataTinApp));
-                        InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93888), Sentinel523.Call(SingletonHolder372.Call(importVm))));
+                        InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93888), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
                         InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93892), DoubleBoxer.Invoke(ref importVm.minZ)));
                         InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93896), DoubleBoxer.Invoke(ref importVm.maxZ)));
                         ResultBuffer resultBuffer4 = resultBuffer3;
@@ -170,25 +170,25 @@ namespace Singletons
                         string text3 = InstanceHolder12.Invoke(ref num2);
                         string value2 = StringTable.ReadInternedString(29358);
                         ResultBuffer resultBuffer6;
-                        int num4 = StateHolder19.Call(SingletonHolder372.Call(importVm));
+                        int num4 = TinColorRampIndexReader.Call(SingletonHolder372.Call(importVm));
                         InstanceHolder67.Call(resultBuffer4, new TypedValue(num3, StringFormatter.Invoke(text3, value2, InstanceHolder12.Invoke(ref num4))));
                         resultBuffer6 = resultBuffer3;
                         // The legend layer is created or updated before the faces are drawn, so
                         // the ramp legend has somewhere to go.
                         SingletonHolder0087.Invoke(database, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(93904) != 0, (short)ResourceConstants.ReadInt32(93908));
-                        objectIdCollection = Sentinel0123.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), SingletonHolder372.Call(importVm).selColorRamp, resultBuffer6, ResourceConstants.ReadInt32(93912) != 0, SingletonHolder04214.Call(SingletonHolder372.Call(importVm)));
+                        objectIdCollection = TinFaceColorRampDrawer.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), SingletonHolder372.Call(importVm).selColorRamp, resultBuffer6, ResourceConstants.ReadInt32(93912) != 0, TinColourClassCountGetter.Call(SingletonHolder372.Call(importVm)));
                     }
-                    else if (SelfHolder089.Call(SingletonHolder372.Call(importVm)))
+                    else if (TinElevationStyleChecker.Call(SingletonHolder372.Call(importVm)))
                     {
                         int value3 = ResourceConstants.ReadInt32(93916);
-                        ResultBuffer resultBuffer7 = SingletonHolder11420.Invoke();
+                        ResultBuffer resultBuffer7 = ResultBufferFactory.Invoke();
                         InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93920), CYLAVIO.Settings.XdataApps.xDataTinApp));
-                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93924), Sentinel523.Call(SingletonHolder372.Call(importVm))));
+                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93924), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
                         InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93928), DoubleBoxer.Invoke(ref importVm.minZ)));
                         InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93932), DoubleBoxer.Invoke(ref importVm.maxZ)));
                         InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93936), SingletonHolder11812.CreateString(InstanceHolder12.Invoke(ref value3), StringTable.ReadInternedString(138775))));
                         ResultBuffer resultBuffer8 = resultBuffer7;
-                        objectIdCollection = SingletonHolder06318.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), importVm.minZ, importVm.maxZ, resultBuffer8);
+                        objectIdCollection = TinGradientFaceDrawer.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), importVm.minZ, importVm.maxZ, resultBuffer8);
                     }
                     // Refreshes the model shown for the current document once the surface entities
                     // exist.
@@ -202,10 +202,10 @@ namespace Singletons
             }
             // The contour and surface extents are merged into the raster extent, so the final zoom
             // covers everything that was created.
-            StaticHolder128.Invoke(ref extents3d, InstanceHolder11011.Call(importVm));
-            StaticHolder128.Invoke(ref extents3d, Sentinel46.Call(importVm));
+            ExtentsMerger.Invoke(ref extents3d, InstanceHolder11011.Call(importVm));
+            ExtentsMerger.Invoke(ref extents3d, DemSurfaceExtentsReader.Call(importVm));
             // The zoom uses a configured margin factor around the merged extent.
-            Singleton122.Invoke(extents3d, ResourceConstants.ReadDouble(93940));
+            ExtentsZoomer.Invoke(extents3d, ResourceConstants.ReadDouble(93940));
         }
     }
 }

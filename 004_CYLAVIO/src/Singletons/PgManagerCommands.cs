@@ -39,22 +39,22 @@ namespace Singletons
             {
                 try
                 {
-                    EntryPoint.pgmVM = SingletonHolder0599.CreateViewModel(SingletonHolder0802.GetApplication());
-                    EntryPoint.pgmView = StaticHolder0962.CreateView(EntryPoint.pgmVM);
+                    EntryPoint.pgmVM = PgmViewModelFactory.CreateViewModel(SingletonHolder0802.GetApplication());
+                    EntryPoint.pgmView = PgmViewFactory.CreateView(EntryPoint.pgmVM);
                 }
                 catch (Teigha.Runtime.Exception ex)
                 {
-                    SlotHolder046.ReportError(InstanceHolder118.GetExceptionMessage(ex));
+                    SlotHolder046.ReportError(ExceptionMessageReader.GetExceptionMessage(ex));
                 }
             }
             // Re-attaches the active drawing on every call so a reused manager follows the current
             // document.
-            InstanceHolder1133.AttachDocument(EntryPoint.pgmVM, document);
-            if (InstanceHolder573.CheckValues(SlotHolder079.GetCurrentValue(EntryPoint.pgmVM), SentinelHolder048.GetValue(document)))
+            PgmViewModelDocumentSetter.AttachDocument(EntryPoint.pgmVM, document);
+            if (DrawingNameMismatchChecker.CheckValues(PgmDocumentNameReader.GetCurrentValue(EntryPoint.pgmVM), DocumentNameReader.GetValue(document)))
             {
-                InstanceHolder1133.AttachDocument(EntryPoint.pgmVM, document);
+                PgmViewModelDocumentSetter.AttachDocument(EntryPoint.pgmVM, document);
             }
-            SingletonHolder11517.ShowView(EntryPoint.pgmView);
+            ModelessWindowShower.ShowView(EntryPoint.pgmView);
         }
     }
 }

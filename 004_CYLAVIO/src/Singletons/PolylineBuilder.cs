@@ -30,18 +30,18 @@ namespace Singletons
 			// The start point is written as the first vertex, dropping its Z, so the outline
 			// always opens at startPoint whatever the strips contain.
 			SingletonHolder03516.AddVertexAt(result3dpline, ResourceConstants.ReadInt32(95572), new Point2d(InstanceHolder0562.GetX(ref startPoint), SingletonHolder1395.GetY(ref startPoint)), ResourceConstants.ReadDouble(95576), ResourceConstants.ReadDouble(95584), ResourceConstants.ReadDouble(95592));
-			var borderPoly = Drift3.GetItem(listTrianglePoly3d, ResourceConstants.ReadInt32(95600));
+			var borderPoly = PolylineListItemGetter.GetItem(listTrianglePoly3d, ResourceConstants.ReadInt32(95600));
 			// The border strip is taken out so the foreach below walks only the strips that follow
 			// it.
-			SingletonHolder10313.Remove(listTrianglePoly3d, borderPoly);
+			PolylineListRemover.Remove(listTrianglePoly3d, borderPoly);
 			Polyline _1thPart = StaticHolder0332.CreatePolyline();
 			// The closing strip is set aside only when the count test passes; otherwise _1thPart
 			// stays an empty polyline and the closing block below is skipped by its vertex count
 			// check.
-			if ((SingletonHolder00918.GetCount(listTrianglePoly3d) < ResourceConstants.ReadInt32(95604) ? 1 : 0) == ResourceConstants.ReadInt32(95608))
+			if ((PolylineListCounter.GetCount(listTrianglePoly3d) < ResourceConstants.ReadInt32(95604) ? 1 : 0) == ResourceConstants.ReadInt32(95608))
 			{
-				_1thPart = Drift3.GetItem(listTrianglePoly3d, SingletonHolder00918.GetCount(listTrianglePoly3d) - ResourceConstants.ReadInt32(95612));
-				SingletonHolder10313.Remove(listTrianglePoly3d, _1thPart);
+				_1thPart = PolylineListItemGetter.GetItem(listTrianglePoly3d, PolylineListCounter.GetCount(listTrianglePoly3d) - ResourceConstants.ReadInt32(95612));
+				PolylineListRemover.Remove(listTrianglePoly3d, _1thPart);
 			}
 
 			int breakPoint = ResourceConstants.ReadInt32(95616);
@@ -51,7 +51,7 @@ namespace Singletons
 			{
 				// The parameter of startPoint on the border strip is turned into a starting vertex
 				// index, so the border is copied only from where the start point lies.
-				int startIndex = Sentinel0642.ToInt32(StaticHolder1062.Apply(InstanceHolder0726.GetParameterAtPoint(borderPoly, startPoint)));
+				int startIndex = DoubleToInt32Rounder.ToInt32(CeilingRounder.Apply(CurveParameterAtPointReader.GetParameterAtPoint(borderPoly, startPoint)));
 				for (int i = startIndex; i < InstanceHolder035.GetNumberOfVertices(borderPoly); i += ResourceConstants.ReadInt32(95648))
 				{
 					SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(borderPoly, i), ResourceConstants.ReadDouble(95620), ResourceConstants.ReadDouble(95628), ResourceConstants.ReadDouble(95636));
@@ -104,12 +104,12 @@ namespace Singletons
 				{
 					// The parameter of endPoint on the closing strip limits how far that strip is
 					// copied, so the outline stops at endPoint.
-					int endIndex = Sentinel0642.ToInt32(Juniper5.Apply(InstanceHolder0726.GetParameterAtPoint(_1thPart, endPoint)));
+					int endIndex = DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Apply(CurveParameterAtPointReader.GetParameterAtPoint(_1thPart, endPoint)));
 					// The gap between the last joint and the first vertex of the closing strip
 					// decides which starting index is used, in the same way as the joint test
 					// above.
-					Vector2d direction = Holder0712.Subtract(_2ndPoint, beforePoint3d);
-					if (EmberVault2.Abs(InstanceHolder1096.Measure(ref direction)) > ResourceConstants.ReadDouble(95780))
+					Vector2d direction = Point2dSubtractor.Subtract(_2ndPoint, beforePoint3d);
+					if (EmberVault2.Abs(Vector2dLengthReader.Measure(ref direction)) > ResourceConstants.ReadDouble(95780))
 					{
 						for (int l = ResourceConstants.ReadInt32(95788); (l > endIndex ? 1 : 0) == ResourceConstants.ReadInt32(95824); l += ResourceConstants.ReadInt32(95820))
 						{
@@ -128,8 +128,8 @@ namespace Singletons
 				}
 				catch (Teigha.Runtime.Exception)
 				{
-					Vector2d direction = Holder0712.Subtract(_2ndPoint, beforePoint3d);
-					if (EmberVault2.Abs(InstanceHolder1096.Measure(ref direction)) > ResourceConstants.ReadDouble(95868))
+					Vector2d direction = Point2dSubtractor.Subtract(_2ndPoint, beforePoint3d);
+					if (EmberVault2.Abs(Vector2dLengthReader.Measure(ref direction)) > ResourceConstants.ReadDouble(95868))
 					{
 						for (int l = ResourceConstants.ReadInt32(95876); l < InstanceHolder035.GetNumberOfVertices(_1thPart); l += ResourceConstants.ReadInt32(95908))
 						{
@@ -148,7 +148,7 @@ namespace Singletons
 				}
 				// endPoint is always written last, so the outline ends on it even when the copied
 				// vertices stop short.
-				SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, SingletonHolder13416.ToPoint2d(endPoint), ResourceConstants.ReadDouble(95948), ResourceConstants.ReadDouble(95956), ResourceConstants.ReadDouble(95964));
+				SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, Point3dTo2dConverter.ToPoint2d(endPoint), ResourceConstants.ReadDouble(95948), ResourceConstants.ReadDouble(95956), ResourceConstants.ReadDouble(95964));
 			}
 			return result3dpline;
 		}
@@ -164,12 +164,12 @@ namespace Singletons
 			int isUpperNodes = InstanceHolder035.GetNumberOfVertices(polyline);
 			// The vertices are copied into a point collection so they can be removed while the
 			// original polyline stays untouched.
-			Point3dCollection bulgeStartEnd = InstanceHolder0077.CreatePointCollection();
+			Point3dCollection bulgeStartEnd = Point3dCollectionFactory.CreatePointCollection();
 			Point2d firstPoint = InstanceHolder1258.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(95972));
 			Point2d endPoint = InstanceHolder1258.GetPoint2dAt(polyline, isUpperNodes - ResourceConstants.ReadInt32(95976));
 			for (int i = ResourceConstants.ReadInt32(95984); i < isUpperNodes; i += ResourceConstants.ReadInt32(95988))
 			{
-				SharedHolder131.Add(bulgeStartEnd, SingletonHolder1197.GetPoint3dAt(polyline, i));
+				Point3dCollectionAppender.Add(bulgeStartEnd, SingletonHolder1197.GetPoint3dAt(polyline, i));
 			}
 			Point3d gg = default(Point3d);
 			SingletonHolder07616.InitPoint3d(ref gg, Holder0612.GetX(ref firstPoint), Quassia.GetY(ref firstPoint), ResourceConstants.ReadDouble(95992));
@@ -178,21 +178,21 @@ namespace Singletons
 			int i3 = ResourceConstants.ReadInt32(96008);
 			// Looks at three points at a time, from i3 on; the loop stops once too few points
 			// remain after i3 to form a full triple.
-			while (InstanceHolder06113.GetCount(bulgeStartEnd) - i3 > ResourceConstants.ReadInt32(96076))
+			while (Point3dCollectionCounter.GetCount(bulgeStartEnd) - i3 > ResourceConstants.ReadInt32(96076))
 			{
 				Point3d firstPoint3d = CollectionItemGetter.GetItem(bulgeStartEnd, i3);
 				gh = CollectionItemGetter.GetItem(bulgeStartEnd, i3 + ResourceConstants.ReadInt32(96012));
 				gg = CollectionItemGetter.GetItem(bulgeStartEnd, i3 + ResourceConstants.ReadInt32(96016));
 				// Direction angles of the segments into and out of the middle point gh.
-				double gLongtitudeFirstPoint = InstanceHolder0595.GetAngle(firstPoint3d, gh);
-				double gLongtitudeEndPoint = InstanceHolder0595.GetAngle(gh, gg);
+				double gLongtitudeFirstPoint = PlanBearingCalculator.GetAngle(firstPoint3d, gh);
+				double gLongtitudeEndPoint = PlanBearingCalculator.GetAngle(gh, gg);
 				double length;
 				// When the two directions differ by a large amount, the turn is taken around the
 				// full circle, so directions that are close but lie on either side of zero are not
 				// seen as a wide turn.
 				if (EmberVault2.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint) > ResourceConstants.ReadDouble(96036))
 				{
-					length = SingletonHolder0857.Min(gLongtitudeFirstPoint, gLongtitudeEndPoint) + (ResourceConstants.ReadDouble(96044) - InstanceHolder324.Max(gLongtitudeFirstPoint, gLongtitudeEndPoint));
+					length = SmallerValuePicker.Min(gLongtitudeFirstPoint, gLongtitudeEndPoint) + (ResourceConstants.ReadDouble(96044) - DoubleMaximumPicker.Max(gLongtitudeFirstPoint, gLongtitudeEndPoint));
 				}
 				else
 				{
@@ -205,7 +205,7 @@ namespace Singletons
 					Vector3d segmentVector = SingletonHolder02813.Subtract(firstPoint3d, gh);
 					// Whether a long segment or a small turn removes the middle point is settled
 					// by the constants read here.
-					removeFlag = !(SingletonHolder0514.GetLength(ref segmentVector) <= maxLength)
+					removeFlag = !(Vector3dLengthReader.GetLength(ref segmentVector) <= maxLength)
 						? ResourceConstants.ReadInt32(96064)
 						: ((!(length <= maxAngle) ? 1 : 0) == ResourceConstants.ReadInt32(96060) ? 1 : 0);
 				}
@@ -217,7 +217,7 @@ namespace Singletons
 				{
 					// Removing gh leaves i3 where it is, so the next pass tests the same first
 					// point against the new neighbour; i3 moves on only when a point is kept.
-					InstanceHolder09214.Remove(bulgeStartEnd, gh);
+					Point3dCollectionRemover.Remove(bulgeStartEnd, gh);
 				}
 				else
 				{
@@ -243,12 +243,12 @@ namespace Singletons
 		/// </summary>
 		public static (List<Polyline> backBonePolylines, Arc backBoneArc) CreateArcPolylines(Arc arc, string direction, double width)
 		{
-			var backBonePolylines = MarkerType130.CreateList();
+			var backBonePolylines = PolylineListFactory.CreateList();
 			Polyline firstPart = StaticHolder0332.CreatePolyline();
 			Polyline secondPart = StaticHolder0332.CreatePolyline();
 			// The fillet runs through the two inner points and a point found by dividing the arc
 			// length, on a circle of the arc's own radius about its centre.
-			Arc filletArc = CreateFilletArc(SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96112)), SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96120)), SingletonHolder00414.GetRadius(arc), Thyme.GetCenter(arc),
+			Arc filletArc = CreateFilletArc(SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96112)), SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96120)), ArcRadiusGetter.GetRadius(arc), Thyme.GetCenter(arc),
 			SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) / ResourceConstants.ReadDouble(96128)));
 
 			// Each direction adds the piece at the arc start, the piece at the arc end, or both;
@@ -257,10 +257,10 @@ namespace Singletons
 			{
 				// The start piece runs from the arc start to a point that is a share of width
 				// along the arc, and width is used only as the end width of the first vertex.
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96136), SingletonHolder13416.ToPoint2d(StaticHolder046.GetStartPoint(arc)), ResourceConstants.ReadDouble(96140), ResourceConstants.ReadDouble(96148), width);
+				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96136), Point3dTo2dConverter.ToPoint2d(StaticHolder046.GetStartPoint(arc)), ResourceConstants.ReadDouble(96140), ResourceConstants.ReadDouble(96148), width);
 				var pointOnArc = SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96156));
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96164), SingletonHolder13416.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96168), ResourceConstants.ReadDouble(96176), ResourceConstants.ReadDouble(96184));
-				SingletonHolder13112.Add(backBonePolylines, firstPart);
+				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96164), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96168), ResourceConstants.ReadDouble(96176), ResourceConstants.ReadDouble(96184));
+				PolylineListAppender.Add(backBonePolylines, firstPart);
 			}
 			else if (Galangal.AreEqual(direction, StringTable.ReadInternedString(125307)))
 			{
@@ -268,21 +268,21 @@ namespace Singletons
 				pointOnArc = SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96192));
 				// The end piece uses width as the start width of its first vertex, so it tapers
 				// the other way from the start piece.
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96200), SingletonHolder13416.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96204), width, ResourceConstants.ReadDouble(96212));
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96220), SingletonHolder13416.ToPoint2d(InstanceHolder05812.GetEndPoint(arc)), ResourceConstants.ReadDouble(96224), ResourceConstants.ReadDouble(96232), ResourceConstants.ReadDouble(96240));
-				SingletonHolder13112.Add(backBonePolylines, firstPart);
+				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96200), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96204), width, ResourceConstants.ReadDouble(96212));
+				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96220), Point3dTo2dConverter.ToPoint2d(CurveEndPointReader.GetEndPoint(arc)), ResourceConstants.ReadDouble(96224), ResourceConstants.ReadDouble(96232), ResourceConstants.ReadDouble(96240));
+				PolylineListAppender.Add(backBonePolylines, firstPart);
 			}
 			else if (Galangal.AreEqual(direction, StringTable.ReadInternedString(71086)))
 			{
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96248), SingletonHolder13416.ToPoint2d(StaticHolder046.GetStartPoint(arc)), ResourceConstants.ReadDouble(96252), ResourceConstants.ReadDouble(96260), width);
+				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96248), Point3dTo2dConverter.ToPoint2d(StaticHolder046.GetStartPoint(arc)), ResourceConstants.ReadDouble(96252), ResourceConstants.ReadDouble(96260), width);
 				var pointOnArc = SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96268));
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96276), SingletonHolder13416.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96280), ResourceConstants.ReadDouble(96288), ResourceConstants.ReadDouble(96296));
-				SingletonHolder13112.Add(backBonePolylines, firstPart);
+				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96276), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96280), ResourceConstants.ReadDouble(96288), ResourceConstants.ReadDouble(96296));
+				PolylineListAppender.Add(backBonePolylines, firstPart);
 
 				pointOnArc = SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96304));
-				SingletonHolder03516.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96312), SingletonHolder13416.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96316), width, ResourceConstants.ReadDouble(96324));
-				SingletonHolder03516.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96332), SingletonHolder13416.ToPoint2d(InstanceHolder05812.GetEndPoint(arc)), ResourceConstants.ReadDouble(96336), ResourceConstants.ReadDouble(96344), ResourceConstants.ReadDouble(96352));
-				SingletonHolder13112.Add(backBonePolylines, secondPart);
+				SingletonHolder03516.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96312), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96316), width, ResourceConstants.ReadDouble(96324));
+				SingletonHolder03516.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96332), Point3dTo2dConverter.ToPoint2d(CurveEndPointReader.GetEndPoint(arc)), ResourceConstants.ReadDouble(96336), ResourceConstants.ReadDouble(96344), ResourceConstants.ReadDouble(96352));
+				PolylineListAppender.Add(backBonePolylines, secondPart);
 			}
 			return (backBonePolylines, filletArc);
 		}
@@ -296,31 +296,31 @@ namespace Singletons
 			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Editor ed = SingletonHolder1052.GetEditor(doc);
 			Arc _3rdArc = null;
-			Matrix3d m3d = SingletonHolder0659.GetCurrentUserCoordinateSystem(ed);
-			CoordinateSystem3d coordinateSystem = SingletonHolder334.GetCoordinateSystem3d(ref m3d);
+			Matrix3d m3d = CurrentUcsMatrixGetter.GetCurrentUserCoordinateSystem(ed);
+			CoordinateSystem3d coordinateSystem = MatrixCoordinateSystemGetter.GetCoordinateSystem3d(ref m3d);
 			Vector3d norm = Flagon.GetZAxis(ref coordinateSystem);
 			// Circles of radius d90degree about both end points, in the current UCS plane, are
 			// intersected; those points and l12 are worked out but never used to build the result.
-			CircularArc3d circularArc1 = Holder1104.CreateCircularArc(point1, norm, d90degree);
-			CircularArc3d circularArc2 = Holder1104.CreateCircularArc(point2, norm, d90degree);
+			CircularArc3d circularArc1 = CircularArc3dFactory.CreateCircularArc(point1, norm, d90degree);
+			CircularArc3d circularArc2 = CircularArc3dFactory.CreateCircularArc(point2, norm, d90degree);
 			Point3d[] intersectPoints = HarvestToken.IntersectWith(circularArc1, circularArc2);
-			InstanceHolder1288.Dispose(circularArc1);
-			InstanceHolder1288.Dispose(circularArc2);
+			DisposableReleaser.Dispose(circularArc1);
+			DisposableReleaser.Dispose(circularArc2);
 			CircularArc3d circularArc3;
-			circularArc3 = Holder1104.CreateCircularArc(singleDataP3d, norm, d90degree);
+			circularArc3 = CircularArc3dFactory.CreateCircularArc(singleDataP3d, norm, d90degree);
 			double l1 = ArcDistanceCalculator.GetDistanceTo(circularArc3, point1);
 			double l2 = ArcDistanceCalculator.GetDistanceTo(circularArc3, point2);
 			double l12 = (l1 + l2) * ResourceConstants.ReadDouble(96360);
-			InstanceHolder1288.Dispose(circularArc3);
+			DisposableReleaser.Dispose(circularArc3);
 
 			// The result comes only from the three-point arc; both start and end angles are moved
 			// by the same angle, so the sweep is kept.
-			CircularArc3d arc = StaticHolder0716.CreateThreePointArc(point1, perpenDicularP3d, point2);
-			Vector3d vSub = SingletonHolder13612.GetReferenceVector(arc);
-			double _RestRadious = StaticHolder0906.GetAngleTo(ref vSub, Anise.GetVector
-				(Sentinel784.GetCenter(arc), InstanceHolder0976.GetNormal(arc)));
-			_3rdArc = InstanceHolder873.CreateArc(Sentinel784.GetCenter(arc), InstanceHolder0976.GetNormal(arc),
-				InstanceHolder02913.GetRadius(arc), InstanceHolder1147.GetStartAngle(arc) + _RestRadious, SingletonHolder183.GetEndAngle(arc) + _RestRadious);
+			CircularArc3d arc = ThreePointArcFactory.CreateThreePointArc(point1, perpenDicularP3d, point2);
+			Vector3d vSub = ArcReferenceVectorGetter.GetReferenceVector(arc);
+			double _RestRadious = VectorAngleCalculator.GetAngleTo(ref vSub, Anise.GetVector
+				(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc)));
+			_3rdArc = CenterNormalArcFactory.CreateArc(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc),
+				CircularArcRadiusReader.GetRadius(arc), CircularArcStartAngleReader.GetStartAngle(arc) + _RestRadious, ArcEndAngleGetter.GetEndAngle(arc) + _RestRadious);
 			return _3rdArc;
 		}
 
@@ -333,14 +333,14 @@ namespace Singletons
 			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Editor ed = SingletonHolder1052.GetEditor(doc);
 			Arc _3rdArc = null;
-			Matrix3d m3d = SingletonHolder0659.GetCurrentUserCoordinateSystem(ed);
-			CoordinateSystem3d coordinateSystem = SingletonHolder334.GetCoordinateSystem3d(ref m3d);
+			Matrix3d m3d = CurrentUcsMatrixGetter.GetCurrentUserCoordinateSystem(ed);
+			CoordinateSystem3d coordinateSystem = MatrixCoordinateSystemGetter.GetCoordinateSystem3d(ref m3d);
 			Vector3d norm = Flagon.GetZAxis(ref coordinateSystem);
-			CircularArc3d circularArc1 = Holder1104.CreateCircularArc(point1, norm, d90degree);
-			CircularArc3d circularArc2 = Holder1104.CreateCircularArc(point2, norm, d90degree);
+			CircularArc3d circularArc1 = CircularArc3dFactory.CreateCircularArc(point1, norm, d90degree);
+			CircularArc3d circularArc2 = CircularArc3dFactory.CreateCircularArc(point2, norm, d90degree);
 			Point3d[] intersectPoints = HarvestToken.IntersectWith(circularArc1, circularArc2);
-			InstanceHolder1288.Dispose(circularArc1);
-			InstanceHolder1288.Dispose(circularArc2);
+			DisposableReleaser.Dispose(circularArc1);
+			DisposableReleaser.Dispose(circularArc2);
 			// Too few intersections means the end points lie farther apart than the circles can
 			// reach, so no arc is made.
 			if (intersectPoints == null || intersectPoints.Length < ResourceConstants.ReadInt32(96368))
@@ -351,25 +351,25 @@ namespace Singletons
 			Point3d p3d = intersectPoints[ResourceConstants.ReadInt32(96372)];
 			Vector3d vSub1 = SingletonHolder02813.Subtract(point1, p3d);
 			Vector3d vSub2 = SingletonHolder02813.Subtract(point2, p3d);
-			Vector3d VCross3 = SingletonHolder00217.CrossProduct(ref vSub1, vSub2);
+			Vector3d VCross3 = VectorCrossProductCalculator.CrossProduct(ref vSub1, vSub2);
 			// The sign of the cross product against the UCS normal picks the intersection lying on
 			// the same side of the chord for each call.
-			if (InstanceHolder05214.DotProduct(ref VCross3, norm) < ResourceConstants.ReadDouble(96376))
+			if (Vector3dDotCalculator.DotProduct(ref VCross3, norm) < ResourceConstants.ReadDouble(96376))
 			{
 				p3d = intersectPoints[ResourceConstants.ReadInt32(96384)];
 			}
-			CircularArc3d circularArc3 = Holder1104.CreateCircularArc(p3d, norm, d90degree);
+			CircularArc3d circularArc3 = CircularArc3dFactory.CreateCircularArc(p3d, norm, d90degree);
 			double l1 = ArcDistanceCalculator.GetDistanceTo(circularArc3, point1);
 			double l2 = ArcDistanceCalculator.GetDistanceTo(circularArc3, point2);
 			double l12 = (l1 + l2) * ResourceConstants.ReadDouble(96388);
-			InstanceHolder1288.Dispose(circularArc3);
+			DisposableReleaser.Dispose(circularArc3);
 
-			CircularArc3d arc = StaticHolder0716.CreateThreePointArc(point1, singleDataP3d, point2);
-			VCross3 = SingletonHolder13612.GetReferenceVector(arc);
-			double _RestRadious = StaticHolder0906.GetAngleTo(ref VCross3, Anise.GetVector
-				(Sentinel784.GetCenter(arc), InstanceHolder0976.GetNormal(arc)));
-			_3rdArc = InstanceHolder873.CreateArc(Sentinel784.GetCenter(arc), InstanceHolder0976.GetNormal(arc),
-				InstanceHolder02913.GetRadius(arc), InstanceHolder1147.GetStartAngle(arc) + _RestRadious, SingletonHolder183.GetEndAngle(arc) + _RestRadious);
+			CircularArc3d arc = ThreePointArcFactory.CreateThreePointArc(point1, singleDataP3d, point2);
+			VCross3 = ArcReferenceVectorGetter.GetReferenceVector(arc);
+			double _RestRadious = VectorAngleCalculator.GetAngleTo(ref VCross3, Anise.GetVector
+				(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc)));
+			_3rdArc = CenterNormalArcFactory.CreateArc(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc),
+				CircularArcRadiusReader.GetRadius(arc), CircularArcStartAngleReader.GetStartAngle(arc) + _RestRadious, ArcEndAngleGetter.GetEndAngle(arc) + _RestRadious);
 			return _3rdArc;
 		}
 
@@ -386,22 +386,22 @@ namespace Singletons
 			{
 				int breakPoint = ResourceConstants.ReadInt32(96400);
 				SingletonHolder03516.AddVertexAt(tranformed, ResourceConstants.ReadInt32(96404), InstanceHolder1258.GetPoint2dAt(sourcePolyline, ResourceConstants.ReadInt32(96408)), ResourceConstants.ReadDouble(96412), ResourceConstants.ReadDouble(96420), ResourceConstants.ReadDouble(96428));
-				for (int i = ResourceConstants.ReadInt32(96436); i < InstanceHolder0529.GetCount(arcs); i += ResourceConstants.ReadInt32(96500))
+				for (int i = ResourceConstants.ReadInt32(96436); i < ArcListCounter.GetCount(arcs); i += ResourceConstants.ReadInt32(96500))
 				{
-					Point3d dPoint = StaticHolder046.GetStartPoint(Holder133.GetItem(arcs, i));
+					Point3d dPoint = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					double ug = InstanceHolder0562.GetX(ref dPoint);
-					dPoint = StaticHolder046.GetStartPoint(Holder133.GetItem(arcs, i));
+					dPoint = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d firstPoint = default(Point2d);
 					SingletonHolder133.InitPoint2d(ref firstPoint, ug, SingletonHolder1395.GetY(ref dPoint));
-					dPoint = InstanceHolder05812.GetEndPoint(Holder133.GetItem(arcs, i));
+					dPoint = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					double ug1 = InstanceHolder0562.GetX(ref dPoint);
-					dPoint = InstanceHolder05812.GetEndPoint(Holder133.GetItem(arcs, i));
+					dPoint = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d endPoint = default(Point2d);
 					SingletonHolder133.InitPoint2d(ref endPoint, ug1, SingletonHolder1395.GetY(ref dPoint));
-					double bulge = Sentinel1363.Tan(SingletonHolder0862.GetTotalAngle(Holder133.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96440));
+					double bulge = AngleTangentCalculator.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96440));
 					// Clockwise arcs get a negative bulge, because a positive bulge draws
 					// counterclockwise.
-					if ((InstanceHolder673.IsClockwise(Holder133.GetItem(arcs, i)) ? 1 : 0) == ResourceConstants.ReadInt32(96448))
+					if ((ArcClockwiseChecker.IsClockwise(ArcListItemGetter.GetItem(arcs, i)) ? 1 : 0) == ResourceConstants.ReadInt32(96448))
 					{
 						bulge = -bulge;
 					}
@@ -422,21 +422,21 @@ namespace Singletons
 				// comes from a constant; the bulge here is never negated, so arc direction is not
 				// taken into account.
 				int breakPointVertex = ResourceConstants.ReadInt32(96532);
-				for (int i = ResourceConstants.ReadInt32(96536); i < InstanceHolder0529.GetCount(arcs); i += ResourceConstants.ReadInt32(96596))
+				for (int i = ResourceConstants.ReadInt32(96536); i < ArcListCounter.GetCount(arcs); i += ResourceConstants.ReadInt32(96596))
 				{
-					Point3d fp = StaticHolder046.GetStartPoint(Holder133.GetItem(arcs, i));
+					Point3d fp = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					// first Point
 					double ug01 = InstanceHolder0562.GetX(ref fp);
-					fp = StaticHolder046.GetStartPoint(Holder133.GetItem(arcs, i));
+					fp = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d fp1 = default(Point2d);
 					SingletonHolder133.InitPoint2d(ref fp1, ug01, SingletonHolder1395.GetY(ref fp));
 					// endPoint
-					fp = InstanceHolder05812.GetEndPoint(Holder133.GetItem(arcs, i));
+					fp = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					double ug11 = InstanceHolder0562.GetX(ref fp);
-					fp = InstanceHolder05812.GetEndPoint(Holder133.GetItem(arcs, i));
+					fp = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d fp2 = default(Point2d);
 					SingletonHolder133.InitPoint2d(ref fp2, ug11, SingletonHolder1395.GetY(ref fp));
-					double bulge = Sentinel1363.Tan(SingletonHolder0862.GetTotalAngle(Holder133.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96540));
+					double bulge = AngleTangentCalculator.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96540));
 					SingletonHolder03516.AddVertexAt(
 						tranformed, breakPointVertex, fp1, bulge, ResourceConstants.ReadDouble(96548), ResourceConstants.ReadDouble(96556));
 					SingletonHolder03516.AddVertexAt(
@@ -444,7 +444,7 @@ namespace Singletons
 						ResourceConstants.ReadDouble(96568), ResourceConstants.ReadDouble(96576), ResourceConstants.ReadDouble(96584));
 					breakPointVertex += ResourceConstants.ReadInt32(96592);
 				}
-				Sage2.SetClosed(tranformed, ResourceConstants.ReadInt32(96600) != 0);
+				PolylineClosureLinetypeSetter.SetClosed(tranformed, ResourceConstants.ReadInt32(96600) != 0);
 			}
 			return tranformed;
 		}

@@ -23,35 +23,35 @@ namespace Singletons {
       if ((SingletonHolder07814.IsLicenseValid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(218404)) {
         Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(23907))));
       } else {
-        PromptDoubleOptions doubleOptions = StaticHolder0315.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186300))));
-        SingletonHolder1283.SetAllowNegative(doubleOptions, ResourceConstants.ReadInt32(218408) != 0);
-        StaticHolder113.SetAllowZero(doubleOptions, ResourceConstants.ReadInt32(218412) != 0);
+        PromptDoubleOptions doubleOptions = PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186300))));
+        NegativeInputAllowanceSetter.SetAllowNegative(doubleOptions, ResourceConstants.ReadInt32(218408) != 0);
+        ZeroInputAllowanceSetter.SetAllowZero(doubleOptions, ResourceConstants.ReadInt32(218412) != 0);
         // DefaultRotation is static, so the value entered in one run is offered as the default in
         // the next run during the same session.
-        InstanceHolder1210.SetDefaultValue(doubleOptions, DefaultRotation);
-        PromptDoubleResult doubleResult = StaticHolder0604.GetDouble(editor, doubleOptions);
+        PromptDoubleDefaultSetter.SetDefaultValue(doubleOptions, DefaultRotation);
+        PromptDoubleResult doubleResult = EditorDoublePrompter.GetDouble(editor, doubleOptions);
         if (((int)SingletonHolder0408.GetDoubleStatus(doubleResult) == ResourceConstants.ReadInt32(218416) ? 1 : 0) == ResourceConstants.ReadInt32(218420)) {
           return;
         }
-        DefaultRotation = SingletonHolder410.GetDoubleValue(doubleResult);
-        PromptPointOptions pointOptions = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186321))));
-        StaticHolder1276.SetAllowNone(pointOptions, ResourceConstants.ReadInt32(218424) != 0);
-        PromptPointResult pointResult = SharedHolder055.GetPoint(editor, pointOptions);
+        DefaultRotation = PromptDoubleValueGetter.GetDoubleValue(doubleResult);
+        PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186321))));
+        PointInputNoneAllowanceSetter.SetAllowNone(pointOptions, ResourceConstants.ReadInt32(218424) != 0);
+        PromptPointResult pointResult = EditorPointPrompter.GetPoint(editor, pointOptions);
         if ((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(218428)) {
-          Point3d firstPoint = SingletonHolder14011.GetPointValue(pointResult);
-          DeltaHolder2.SetMessage(pointOptions, SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186342))));
-          StaticHolder1276.SetAllowNone(pointOptions, ResourceConstants.ReadInt32(218432) != 0);
+          Point3d firstPoint = PromptPointValueGetter.GetPointValue(pointResult);
+          PromptOptionsMessageSetter.SetMessage(pointOptions, SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186342))));
+          PointInputNoneAllowanceSetter.SetAllowNone(pointOptions, ResourceConstants.ReadInt32(218432) != 0);
           // The base point draws a rubber-band line from the first pick while the second point is
           // being chosen.
           PromptUseDefaultSetter.SetBasePoint(pointOptions, firstPoint);
-          Sable2.SetUseBasePoint(pointOptions, ResourceConstants.ReadInt32(218436) != 0);
-          pointResult = SharedHolder055.GetPoint(editor, pointOptions);
+          PointPromptBasePointSetter.SetUseBasePoint(pointOptions, ResourceConstants.ReadInt32(218436) != 0);
+          pointResult = EditorPointPrompter.GetPoint(editor, pointOptions);
           if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(218440) ? 1 : 0) == ResourceConstants.ReadInt32(218444)) {
             return;
           }
           try {
-            Matrix3d ucs = SingletonHolder0659.GetCurrentUcs(editor);
-            Point3d secondPoint = SingletonHolder14011.GetPointValue(pointResult);
+            Matrix3d ucs = CurrentUcsMatrixGetter.GetCurrentUcs(editor);
+            Point3d secondPoint = PromptPointValueGetter.GetPointValue(pointResult);
             // Picked points come back in UCS coordinates. Both points are moved into world
             // coordinates before any geometry is built from them.
             firstPoint = SingletonHolder1148.TransformBy(ref firstPoint, ucs);
@@ -59,41 +59,41 @@ namespace Singletons {
             // The arc center is placed at the first point plus the scaled first-to-second vector,
             // and the radius is that vector's length, so the center and radius both follow from
             // the two picks.
-            Vector3d vector3d = Sentinel61.Scale(SingletonHolder0478.GetVectorTo(ref firstPoint, secondPoint), ResourceConstants.ReadDouble(218448));
-            Arc arc = InstanceHolder0387.CreateArc(InstanceHolder0676.AddVector(firstPoint, vector3d), SingletonHolder0514.GetLength(ref vector3d), ResourceConstants.ReadDouble(218456), ResourceConstants.ReadDouble(218464));
+            Vector3d vector3d = Vector3dScaler.Scale(PointToPointVectorGetter.GetVectorTo(ref firstPoint, secondPoint), ResourceConstants.ReadDouble(218448));
+            Arc arc = CenterRadiusArcFactory.CreateArc(InstanceHolder0676.AddVector(firstPoint, vector3d), Vector3dLengthReader.GetLength(ref vector3d), ResourceConstants.ReadDouble(218456), ResourceConstants.ReadDouble(218464));
             // The arc above is never appended to the database. The finally block below disposes it
             // however the command exits.
             try {
               ArcPointJig jig = new ArcPointJig(secondPoint, firstPoint, secondPoint);
-              PromptResult dragResult = StaticHolder0164.Drag(editor, jig);
+              PromptResult dragResult = EditorJigDragger.Drag(editor, jig);
               if (((int)SingletonHolder0408.GetDoubleStatus(dragResult) == ResourceConstants.ReadInt32(218472) ? 1 : 0) == ResourceConstants.ReadInt32(218476)) {
                 return;
               }
               Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
               try {
                 BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(218480));
-                BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(218484));
+                BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(218484));
                 // The jig's entity is the arc that actually gets used. Its length is checked
                 // before asking for the split option, so an arc that is too short ends the command
                 // with a message.
                 Arc arc2 = (Arc)jig.GetEntity();
-                if ((!(SingletonHolder0862.GetLength(arc2) >= ResourceConstants.ReadDouble(218488)) ? 1 : 0) == ResourceConstants.ReadInt32(218496)) {
+                if ((!(ArcMeasureReader.GetLength(arc2) >= ResourceConstants.ReadDouble(218488)) ? 1 : 0) == ResourceConstants.ReadInt32(218496)) {
                   Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186363))));
                   return;
                 }
-                PromptKeywordOptions keywordOptions = InstanceHolder893.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186384))));
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(141965));
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(125307));
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
+                PromptKeywordOptions keywordOptions = KeywordPromptOptionsFactory.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186384))));
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(141965));
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(125307));
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
                 // The last keyword added is also the default, so pressing Enter selects it.
-                SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
-                InstanceHolder0589.SetAllowNone(keywordOptions, ResourceConstants.ReadInt32(218500) != 0);
-                StateHolder54.SetAllowArbitraryInput(keywordOptions, ResourceConstants.ReadInt32(218504) != 0);
-                PromptResult keywordResult = Holder0765.GetKeyword(editor, keywordOptions);
+                DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
+                KeywordPromptAllowNoneSetter.SetAllowNone(keywordOptions, ResourceConstants.ReadInt32(218500) != 0);
+                KeywordArbitraryInputSetter.SetAllowArbitraryInput(keywordOptions, ResourceConstants.ReadInt32(218504) != 0);
+                PromptResult keywordResult = EditorKeywordPrompter.GetKeyword(editor, keywordOptions);
                 if (((int)SingletonHolder0408.GetDoubleStatus(keywordResult) == ResourceConstants.ReadInt32(218508) ? 1 : 0) == ResourceConstants.ReadInt32(218512)) {
                   return;
                 }
-                string s = SingletonHolder0726.GetStringResult(keywordResult);
+                string s = PromptStringResultGetter.GetStringResult(keywordResult);
                 (List<Polyline>, Arc) valueTuple = PolylineBuilder.CreateArcPolylines(arc2, s, DefaultRotation);
                 List<Polyline> item = valueTuple.Item1;
                 Arc item2 = valueTuple.Item2;
@@ -101,9 +101,9 @@ namespace Singletons {
                 // model space.
                 ObjectId arcId = InstanceHolder0295.AppendEntity(blockTableRecord, item2);
                 EntityAdder.AddToTransaction(transaction, item2, ResourceConstants.ReadInt32(218516) != 0);
-                List<Polyline>.Enumerator enumerator = InstanceHolder0914.GetEnumerator(item);
+                List<Polyline>.Enumerator enumerator = PolylineListEnumeratorFactory.GetEnumerator(item);
                 try {
-                  while (Holder121.MoveNext(ref enumerator)) {
+                  while (PolylineEnumeratorMover.MoveNext(ref enumerator)) {
                     Polyline current = RosterHolder.GetCurrent(ref enumerator);
                     ObjectId lwPolylineId = InstanceHolder0295.AppendEntity(blockTableRecord, current);
                     EntityAdder.AddToTransaction(transaction, current, ResourceConstants.ReadInt32(218520) != 0);
@@ -123,7 +123,7 @@ namespace Singletons {
               }
             }
           } catch (System.Exception ex) {
-            Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.Lookup(177056), InstanceHolder118.GetExceptionMessage(ex)));
+            Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.Lookup(177056), ExceptionMessageReader.GetExceptionMessage(ex)));
           }
         }
       }
@@ -142,23 +142,23 @@ namespace Singletons {
         values[ResourceConstants.ReadInt32(218532)] = new TypedValue(ResourceConstants.ReadInt32(218536), StringTable.Lookup(147750));
         values[ResourceConstants.ReadInt32(218540)] = new TypedValue(ResourceConstants.ReadInt32(218544), StringTable.Lookup(147767));
         values[ResourceConstants.ReadInt32(218548)] = new TypedValue(ResourceConstants.ReadInt32(218552), ResourceConstants.ReadInt32(218556));
-        PromptSelectionOptions selectionOptions = Sentinel1265.CreateSelectionOptions();
+        PromptSelectionOptions selectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
         SelectionFilter selectionFilter = CavernMarker.CreateSelectionFilter(values);
-        PromptSelectionResult selectionResult = InstanceHolder0829.GetSelection(editor, selectionOptions, selectionFilter);
-        if (((int)InstanceHolder1110.GetSelectionStatus(selectionResult) == ResourceConstants.ReadInt32(218560) ? 1 : 0) == ResourceConstants.ReadInt32(218564)) {
+        PromptSelectionResult selectionResult = SelectionWithOptionsPrompter.GetSelection(editor, selectionOptions, selectionFilter);
+        if (((int)SelectionStatusReader.GetSelectionStatus(selectionResult) == ResourceConstants.ReadInt32(218560) ? 1 : 0) == ResourceConstants.ReadInt32(218564)) {
           return;
         }
-        SelectionSet selectionSet = SlotHolder097.GetSelectionSet(selectionResult);
+        SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(selectionResult);
         // A single transaction covers every selected polyline, so all replacements are committed
         // together or none of them are.
         Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
         try {
           Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(218568)) as Teigha.DatabaseServices.BlockTable;
           Teigha.DatabaseServices.BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(218572)) as Teigha.DatabaseServices.BlockTableRecord;
-          System.Collections.IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+          System.Collections.IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
           try {
             while (InstanceHolder075.MoveNext2(enumerator)) {
-              SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+              SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
               double num = ResourceConstants.ReadDouble(218576);
               double num2 = ResourceConstants.ReadDouble(218584);
               Teigha.DatabaseServices.Polyline3d polyline3d = VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(218592)) as Teigha.DatabaseServices.Polyline3d;
@@ -169,14 +169,14 @@ namespace Singletons {
               Teigha.Geometry.Point3dCollection vertices = SampleAlongPolyline(polyline3d, num);
               // This string is read from the old polyline and later set on its replacement, so it
               // is carried over to the new entity.
-              string handleString = SingletonHolder05017.GetCenter(polyline3d);
+              string handleString = EntityLayerNameGetter.GetCenter(polyline3d);
               // The polyline was opened for reading. It has to be upgraded to write before it can
               // be erased.
-              StaticHolder0665.UpgradeOpen(polyline3d);
+              DbObjectModificationAccess.UpgradeOpen(polyline3d);
               // The old entity is erased before its replacement is created. Because both happen in
               // the same transaction, an exception later in the loop rolls back the erase too.
-              EmberHolder2.Erase(polyline3d);
-              Teigha.DatabaseServices.Polyline3d polyline3d2 = Sentinel047.CreatePolyline3d((Teigha.DatabaseServices.Poly3dType)ResourceConstants.ReadInt32(218596), vertices, ResourceConstants.ReadInt32(218600) != 0);
+              DbObjectEraser.Erase(polyline3d);
+              Teigha.DatabaseServices.Polyline3d polyline3d2 = Polyline3dFactory.CreatePolyline3d((Teigha.DatabaseServices.Poly3dType)ResourceConstants.ReadInt32(218596), vertices, ResourceConstants.ReadInt32(218600) != 0);
               MarkerType055.SetCenter(polyline3d2, handleString);
               Teigha.DatabaseServices.ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3d2);
               EntityAdder.AddToTransaction(transaction, polyline3d2, ResourceConstants.ReadInt32(218604) != 0);
@@ -207,17 +207,17 @@ namespace Singletons {
       Database database = XenonBeacon.GetDatabase(document);
       Editor editor = SingletonHolder1052.GetEditor(document);
       double span = ResourceConstants.ReadDouble(218608);
-      List<Point3d> list = SingletonHolder1066.CreatePointList();
+      List<Point3d> list = Point3dListFactory.CreatePointList();
       // This opens a transaction of its own, so it can also be called while the caller already has
       // one open, as ReplaceSelectedPolyline3ds does.
       Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
       try {
-        System.Collections.IEnumerator enumerator = Sentinel1145.GetVertexEnumerator(polyline);
+        System.Collections.IEnumerator enumerator = Polyline3dVertexEnumeratorGetter.GetVertexEnumerator(polyline);
         try {
           while (InstanceHolder075.MoveNext2(enumerator)) {
-            ObjectId objectId = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+            ObjectId objectId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
             Teigha.DatabaseServices.PolylineVertex3d polylineVertex3d = VaultHolder.GetObject(transaction, objectId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(218616)) as Teigha.DatabaseServices.PolylineVertex3d;
-            InstanceHolder0304.AddPoint(list, Holder0242.GetPosition(polylineVertex3d));
+            Point3dListAdder.AddPoint(list, PolylineVertex3dPositionReader.GetPosition(polylineVertex3d));
           }
         } finally {
           System.IDisposable disposable = enumerator as System.IDisposable;
@@ -228,7 +228,7 @@ namespace Singletons {
         // The vertex positions are copied into a list first so that both ends can be read after
         // the enumeration. A polyline with no vertices makes Last throw here, before anything is
         // committed.
-        Point3d point = Sentinel0772.GetAt(list, ResourceConstants.ReadInt32(218620));
+        Point3d point = PointListItemGetter.GetAt(list, ResourceConstants.ReadInt32(218620));
         double num = SingletonHolder51.GetZ(ref point);
         point = list.Last();
         double num2 = SingletonHolder51.GetZ(ref point);

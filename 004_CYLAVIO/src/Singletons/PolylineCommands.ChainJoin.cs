@@ -35,29 +35,29 @@ namespace Singletons
                 return;
             }
             // The current UCS is saved so it can be set back after the new outline is committed.
-            Teigha.Geometry.Matrix3d savedUcs = SingletonHolder0659.GetCurrentUcs(editor);
+            Teigha.Geometry.Matrix3d savedUcs = CurrentUcsMatrixGetter.GetCurrentUcs(editor);
             // Points are picked under this matrix, so startPoint and endPoint are in its
             // coordinates.
-            InstanceHolder1262.SetCurrentUcs(editor, Summit.GetMatrix());
-            LanlaZa.EditorInput.PromptPointOptions pointOptions = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(185783))));
-            LanlaZa.EditorInput.PromptPointResult pointResult = SharedHolder055.GetPoint(editor, pointOptions);
-            if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(217072) ? 1 : 0) == ResourceConstants.ReadInt32(217076)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
-            Teigha.Geometry.Point3d startPoint = SingletonHolder14011.GetValue(pointResult);
+            EditorUcsSetter.SetCurrentUcs(editor, Summit.GetMatrix());
+            LanlaZa.EditorInput.PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(185783))));
+            LanlaZa.EditorInput.PromptPointResult pointResult = EditorPointPrompter.GetPoint(editor, pointOptions);
+            if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(217072) ? 1 : 0) == ResourceConstants.ReadInt32(217076)) { EditorUcsSetter.SetCurrentUcs(editor, savedUcs); return; }
+            Teigha.Geometry.Point3d startPoint = PromptPointValueGetter.GetValue(pointResult);
             Teigha.Geometry.Point3d endPoint = default(Teigha.Geometry.Point3d);
-            LanlaZa.EditorInput.PromptEntityOptions entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35398))));
+            LanlaZa.EditorInput.PromptEntityOptions entityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35398))));
             PromptMessageSetter.SetMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35417))));
-            Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Teigha.DatabaseServices.Polyline).TypeHandle), ResourceConstants.ReadInt32(217080) != 0);
-            SelfHolder123.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217084) != 0);
-            LanlaZa.EditorInput.PromptEntityResult entityResult = StaticHolder0336.GetEntity(editor, entityOptions);
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217088) ? 1 : 0) == ResourceConstants.ReadInt32(217092)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
+            AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Teigha.DatabaseServices.Polyline).TypeHandle), ResourceConstants.ReadInt32(217080) != 0);
+            EntityPromptOptionSetter.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217084) != 0);
+            LanlaZa.EditorInput.PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
+            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217088) ? 1 : 0) == ResourceConstants.ReadInt32(217092)) { EditorUcsSetter.SetCurrentUcs(editor, savedUcs); return; }
             // This first outline is the start of the chain and the seed for the first preview.
-            Teigha.DatabaseServices.ObjectId boundaryId = SingletonHolder12610.GetObjectId(entityResult);
+            Teigha.DatabaseServices.ObjectId boundaryId = PickedEntityIdGetter.GetObjectId(entityResult);
 
             // selectedPolylines grows with every pick. chainPolylines is the list that undo and
             // reverse edit, and each preview is rebuilt from it.
-            List<Polyline> selectedPolylines = MarkerType130.CreateList();
+            List<Polyline> selectedPolylines = PolylineListFactory.CreateList();
             List<Teigha.Geometry.Point2d> vertices = PointListFactory.CreateList();
-            List<Polyline> chainPolylines = MarkerType130.CreateList();
+            List<Polyline> chainPolylines = PolylineListFactory.CreateList();
 
             // This transaction is never committed. Disposing it aborts it, so every preview
             // outline appended here goes away, whether the loop ends normally or returns early.
@@ -67,8 +67,8 @@ namespace Singletons
                 Teigha.DatabaseServices.BlockTableRecord modelSpace = VaultHolder.GetObject(previewTransaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(217100)) as Teigha.DatabaseServices.BlockTableRecord;
                 // The picked outline is the chain's first piece.
                 Teigha.DatabaseServices.Polyline joinedPolyline = VaultHolder.GetObject(previewTransaction, boundaryId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(217104)) as Teigha.DatabaseServices.Polyline;
-                SingletonHolder13112.AddItem(selectedPolylines, joinedPolyline);
-                SingletonHolder13112.AddItem(chainPolylines, joinedPolyline);
+                PolylineListAppender.AddItem(selectedPolylines, joinedPolyline);
+                PolylineListAppender.AddItem(chainPolylines, joinedPolyline);
                 // The join runs from startPoint to a vertex of the picked outline, found from its
                 // vertex count, which serves as the chain's current end.
                 joinedPolyline = PolylineBuilder.JoinPolylines(selectedPolylines, startPoint, SingletonHolder1197.GetPoint3dAt(joinedPolyline, InstanceHolder035.GetVertexCount(joinedPolyline) - ResourceConstants.ReadInt32(217108)));
@@ -76,57 +76,57 @@ namespace Singletons
                 // when the transaction aborts.
                 InstanceHolder0295.AppendEntity(modelSpace, joinedPolyline);
                 EntityAdder.AddToTransaction(previewTransaction, joinedPolyline, ResourceConstants.ReadInt32(217112) != 0);
-                SingletonHolder05018.UpdateScreen(editor);
+                DrawingRegenerator.UpdateScreen(editor);
 
                 bool keepSelecting = ResourceConstants.ReadInt32(217116) != 0;
 
                 // Prompts for later pieces. These options also carry the keywords used in the
                 // loop.
-                entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(46051))));
+                entityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(46051))));
                 PromptMessageSetter.SetMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35417))));
-                Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Teigha.DatabaseServices.Polyline).TypeHandle), ResourceConstants.ReadInt32(217120) != 0);
+                AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Teigha.DatabaseServices.Polyline).TypeHandle), ResourceConstants.ReadInt32(217120) != 0);
                 // The three keywords are the finish word (also the default), undo and reverse. The
                 // finish word is the only one that changes keepSelecting.
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
-                SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                SingletonHolder035.SetAppendKeywords(entityOptions, ResourceConstants.ReadInt32(217124) != 0);
-                SelfHolder123.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217128) != 0);
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
+                DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                EntityPromptAllowNoneSetter.SetAppendKeywords(entityOptions, ResourceConstants.ReadInt32(217124) != 0);
+                EntityPromptOptionSetter.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217128) != 0);
                 do
                 {
-                    LanlaZa.EditorInput.PromptEntityResult selectResult = StaticHolder0336.GetEntity(editor, entityOptions);
+                    LanlaZa.EditorInput.PromptEntityResult selectResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
 
                     // A cancelled or failed pick leaves the command, and the aborted transaction
                     // removes the preview.
-                    if ((int)SingletonHolder0408.GetDoubleStatus(selectResult) == ResourceConstants.ReadInt32(217132)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
-                    if (Galangal.AreEqual(SingletonHolder0726.GetStringResult(selectResult), StringTable.ReadInternedString(125307))) keepSelecting = ResourceConstants.ReadInt32(217136) != 0;
+                    if ((int)SingletonHolder0408.GetDoubleStatus(selectResult) == ResourceConstants.ReadInt32(217132)) { EditorUcsSetter.SetCurrentUcs(editor, savedUcs); return; }
+                    if (Galangal.AreEqual(PromptStringResultGetter.GetStringResult(selectResult), StringTable.ReadInternedString(125307))) keepSelecting = ResourceConstants.ReadInt32(217136) != 0;
                     // Undo. The current preview is erased, the last piece is dropped, and the
                     // preview is rebuilt from what remains.
-                    if (Galangal.AreEqual(SingletonHolder0726.GetStringResult(selectResult), StringTable.ReadInternedString(185802)))
+                    if (Galangal.AreEqual(PromptStringResultGetter.GetStringResult(selectResult), StringTable.ReadInternedString(185802)))
                     {
                         try
                         {
-                            Teigha.DatabaseServices.ObjectId joinedId = Holder0294.GetObjectId(joinedPolyline);
+                            Teigha.DatabaseServices.ObjectId joinedId = DbObjectIdReader.GetObjectId(joinedPolyline);
                             // The preview is erased only when it has an id, so a preview that
                             // never reached the database is left alone.
                             if ((ObjectIdIsNull.IsNull(ref joinedId) ? 1 : 0) == ResourceConstants.ReadInt32(217140))
                             {
-                                EmberHolder2.Erase(joinedPolyline);
-                                SingletonHolder05018.UpdateScreen(editor);
+                                DbObjectEraser.Erase(joinedPolyline);
+                                DrawingRegenerator.UpdateScreen(editor);
                             }
                             // After an undo only the finish keyword is offered again. The full
                             // keyword set comes back on the next outline pick.
                             KeywordClearer.Clear(QuagmireMarker.GetKeywords(entityOptions));
-                            SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
                             // When the chain is already empty, Last() throws. The catch below
                             // reports it, and the loop keeps prompting.
-                            SingletonHolder10313.RemoveItem(chainPolylines, chainPolylines.Last());
+                            PolylineListRemover.RemoveItem(chainPolylines, chainPolylines.Last());
                             // The new end is the last vertex of what is now the final piece.
                             joinedPolyline = PolylineBuilder.JoinPolylines(chainPolylines, startPoint, SingletonHolder1197.GetPoint3dAt(chainPolylines.Last(), InstanceHolder035.GetVertexCount(chainPolylines.Last()) - ResourceConstants.ReadInt32(217144)));
                             InstanceHolder0295.AppendEntity(modelSpace, joinedPolyline);
                             EntityAdder.AddToTransaction(previewTransaction, joinedPolyline, ResourceConstants.ReadInt32(217148) != 0);
-                            SingletonHolder05018.UpdateScreen(editor);
+                            DrawingRegenerator.UpdateScreen(editor);
                             continue;
                         }
                         catch
@@ -137,26 +137,26 @@ namespace Singletons
                     }
                     // Reverse. The last piece is replaced by a reversed clone, so the picked
                     // outline in the drawing is left as it was.
-                    if (Galangal.AreEqual(SingletonHolder0726.GetStringResult(selectResult), StringTable.ReadInternedString(185811)))
+                    if (Galangal.AreEqual(PromptStringResultGetter.GetStringResult(selectResult), StringTable.ReadInternedString(185811)))
                     {
-                        Teigha.DatabaseServices.ObjectId joinedId = Holder0294.GetObjectId(joinedPolyline);
+                        Teigha.DatabaseServices.ObjectId joinedId = DbObjectIdReader.GetObjectId(joinedPolyline);
                         if ((ObjectIdIsNull.IsNull(ref joinedId) ? 1 : 0) == ResourceConstants.ReadInt32(217152))
                         {
-                            EmberHolder2.Erase(joinedPolyline);
-                            SingletonHolder05018.UpdateScreen(editor);
+                            DbObjectEraser.Erase(joinedPolyline);
+                            DrawingRegenerator.UpdateScreen(editor);
                         }
                         // The clone is reversed rather than the original, because the original is
                         // open in the transaction and is still part of the drawing.
-                        var reversedPolyline = Holder0194.CloneObject(chainPolylines.Last()) as Polyline;
-                        Sentinel0533.ReverseCurve(reversedPolyline);
-                        SingletonHolder10313.RemoveItem(chainPolylines, chainPolylines.Last());
-                        SingletonHolder13112.AddItem(chainPolylines, reversedPolyline);
+                        var reversedPolyline = DbObjectCloner.CloneObject(chainPolylines.Last()) as Polyline;
+                        CurveDirectionReverser.ReverseCurve(reversedPolyline);
+                        PolylineListRemover.RemoveItem(chainPolylines, chainPolylines.Last());
+                        PolylineListAppender.AddItem(chainPolylines, reversedPolyline);
                         // Rejoining after the swap makes the chain continue from the other end of
                         // that piece.
                         joinedPolyline = PolylineBuilder.JoinPolylines(chainPolylines, startPoint, SingletonHolder1197.GetPoint3dAt(chainPolylines.Last(), InstanceHolder035.GetVertexCount(chainPolylines.Last()) - ResourceConstants.ReadInt32(217156)));
                         InstanceHolder0295.AppendEntity(modelSpace, joinedPolyline);
                         EntityAdder.AddToTransaction(previewTransaction, joinedPolyline, ResourceConstants.ReadInt32(217160) != 0);
-                        SingletonHolder05018.UpdateScreen(editor);
+                        DrawingRegenerator.UpdateScreen(editor);
                     }
                     else
                     {
@@ -165,24 +165,24 @@ namespace Singletons
                         if (keepSelecting)
                         {
                             KeywordClearer.Clear(QuagmireMarker.GetKeywords(entityOptions));
-                            SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                            SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
-                            SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
-                            SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                            SingletonHolder035.SetAppendKeywords(entityOptions, ResourceConstants.ReadInt32(217164) != 0);
-                            Teigha.DatabaseServices.Polyline pickedPolyline = VaultHolder.GetObject(previewTransaction, SingletonHolder12610.GetObjectId(selectResult), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(217168)) as Teigha.DatabaseServices.Polyline;
-                            SingletonHolder13112.AddItem(selectedPolylines, pickedPolyline);
-                            SingletonHolder13112.AddItem(chainPolylines, pickedPolyline);
+                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
+                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
+                            DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                            EntityPromptAllowNoneSetter.SetAppendKeywords(entityOptions, ResourceConstants.ReadInt32(217164) != 0);
+                            Teigha.DatabaseServices.Polyline pickedPolyline = VaultHolder.GetObject(previewTransaction, PickedEntityIdGetter.GetObjectId(selectResult), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(217168)) as Teigha.DatabaseServices.Polyline;
+                            PolylineListAppender.AddItem(selectedPolylines, pickedPolyline);
+                            PolylineListAppender.AddItem(chainPolylines, pickedPolyline);
                             // The chain is rejoined each time, so the preview always shows every
                             // piece from startPoint to the newest piece's end.
                             joinedPolyline = PolylineBuilder.JoinPolylines(chainPolylines, startPoint, SingletonHolder1197.GetPoint3dAt(pickedPolyline, InstanceHolder035.GetVertexCount(pickedPolyline) - ResourceConstants.ReadInt32(217172)));
                             InstanceHolder0295.AppendEntity(modelSpace, joinedPolyline);
                             EntityAdder.AddToTransaction(previewTransaction, joinedPolyline, ResourceConstants.ReadInt32(217176) != 0);
-                            SingletonHolder05018.UpdateScreen(editor);
+                            DrawingRegenerator.UpdateScreen(editor);
                         }
                         // Redraws the current preview, including after the finish keyword, when no
                         // new piece was added.
-                        Sentinel1316.Draw(joinedPolyline);
+                        EntityRedrawer.Draw(joinedPolyline);
                     }
                 } while (keepSelecting);
 
@@ -190,20 +190,20 @@ namespace Singletons
                 // the preview transaction and is discarded with it.
                 for (int vertexIndex = ResourceConstants.ReadInt32(217180); vertexIndex < InstanceHolder035.GetVertexCount(joinedPolyline); vertexIndex += ResourceConstants.ReadInt32(217184))
                 {
-                    InstanceHolder0956.AddPoint(vertices, InstanceHolder1258.GetPoint2dAt(joinedPolyline, vertexIndex));
+                    Point2dListAdder.AddPoint(vertices, InstanceHolder1258.GetPoint2dAt(joinedPolyline, vertexIndex));
                 }
-                SingletonHolder05018.UpdateScreen(editor);
+                DrawingRegenerator.UpdateScreen(editor);
 
-                pointOptions = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(185837))));
-                SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
-                SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
+                pointOptions = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(185837))));
+                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
+                DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
                 // The last vertex of the joined path is the base point for picking the end point.
                 Teigha.Geometry.Point3d lastPoint = SingletonHolder1197.GetPoint3dAt(joinedPolyline, InstanceHolder035.GetVertexCount(joinedPolyline) - ResourceConstants.ReadInt32(217188));
-                Teigha.DatabaseServices.Line endLine = InstanceHolder130.GetLine(lastPoint);
+                Teigha.DatabaseServices.Line endLine = BasePointLineJigger.GetLine(lastPoint);
                 // A null line means the end pick was cancelled. The command returns and the
                 // preview is discarded.
-                if (Singleton125.AreEqual(endLine, null)) { InstanceHolder1262.SetCurrentUcs(editor, savedUcs); return; }
-                endPoint = InstanceHolder05812.GetEndPoint(endLine);
+                if (ObjectReferenceComparer.AreEqual(endLine, null)) { EditorUcsSetter.SetCurrentUcs(editor, savedUcs); return; }
+                endPoint = CurveEndPointReader.GetEndPoint(endLine);
             }
 
             // The second transaction is the only one committed, so only resultPolyline stays in
@@ -230,7 +230,7 @@ namespace Singletons
                     // cut index comes from the vertex count. Otherwise the parameter of endPoint
                     // along the path is rounded down to a vertex index. For example, a point at
                     // parameter 3.6 or 3.4 gives 3.
-                    int lastIndex = !MarkerType068.IsEqualTo(ref firstVertex, SingletonHolder13416.ToPoint2d(endPoint)) ? Sentinel0642.ToInt32(Juniper5.Floor(InstanceHolder0726.GetParameterAtPoint(pathPolyline, endPoint))) : SlotHolder061.GetCount(vertices) - ResourceConstants.ReadInt32(217236);
+                    int lastIndex = !Point2dEqualityChecker.IsEqualTo(ref firstVertex, Point3dTo2dConverter.ToPoint2d(endPoint)) ? DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(CurveParameterAtPointReader.GetParameterAtPoint(pathPolyline, endPoint))) : PathVertexCounter.GetCount(vertices) - ResourceConstants.ReadInt32(217236);
                     // Copies the path's vertices up to the cut index.
                     for (int index = ResourceConstants.ReadInt32(217240); (index > lastIndex ? 1 : 0) == ResourceConstants.ReadInt32(217276); index += ResourceConstants.ReadInt32(217272))
                     {
@@ -239,7 +239,7 @@ namespace Singletons
                     }
                     // endPoint is added after the copied vertices, so the new outline ends exactly
                     // at the picked point.
-                    SingletonHolder03516.AddVertexAt(resultPolyline, vertexNumber, SingletonHolder13416.ToPoint2d(endPoint), ResourceConstants.ReadDouble(217280), ResourceConstants.ReadDouble(217288), ResourceConstants.ReadDouble(217296));
+                    SingletonHolder03516.AddVertexAt(resultPolyline, vertexNumber, Point3dTo2dConverter.ToPoint2d(endPoint), ResourceConstants.ReadDouble(217280), ResourceConstants.ReadDouble(217288), ResourceConstants.ReadDouble(217296));
                 }
                 catch (Teigha.Runtime.Exception)
                 {
@@ -248,7 +248,7 @@ namespace Singletons
                         SingletonHolder03516.AddVertexAt(resultPolyline, index, InstanceHolder1258.GetPoint2dAt(pathPolyline, index), ResourceConstants.ReadDouble(217308), ResourceConstants.ReadDouble(217316), ResourceConstants.ReadDouble(217324));
                         vertexNumber += ResourceConstants.ReadInt32(217332);
                     }
-                    SingletonHolder03516.AddVertexAt(resultPolyline, vertexNumber, SingletonHolder13416.ToPoint2d(endPoint), ResourceConstants.ReadDouble(217340), ResourceConstants.ReadDouble(217348), ResourceConstants.ReadDouble(217356));
+                    SingletonHolder03516.AddVertexAt(resultPolyline, vertexNumber, Point3dTo2dConverter.ToPoint2d(endPoint), ResourceConstants.ReadDouble(217340), ResourceConstants.ReadDouble(217348), ResourceConstants.ReadDouble(217356));
                 }
 
                 InstanceHolder0295.AppendEntity(resultModelSpace, resultPolyline);
@@ -257,7 +257,7 @@ namespace Singletons
             }
             // The UCS is set back here on this path. Earlier returns after the UCS change set it
             // back before returning.
-            InstanceHolder1262.SetCurrentUcs(editor, savedUcs);
+            EditorUcsSetter.SetCurrentUcs(editor, savedUcs);
         }
     }
 }

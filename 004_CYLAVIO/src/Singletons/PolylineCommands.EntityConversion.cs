@@ -31,9 +31,9 @@ namespace Singletons
 			}
 			TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(217532)];
 			array[ResourceConstants.ReadInt32(217536)] = new TypedValue(ResourceConstants.ReadInt32(217540), StringTable.ReadInternedString(185936));
-			PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+			PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
 			SelectionFilter filter = CavernMarker.CreateSelectionFilter(array);
-			PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
+			PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 			// The arc and circle segment counts start unset and are asked for at most once per
 			// run. The first arc or circle prompts, and every later one in the same selection
 			// reuses the answer.
@@ -41,14 +41,14 @@ namespace Singletons
 			int num3 = ResourceConstants.ReadInt32(217548);
 			// A cancelled or empty selection leaves the command before the document is locked or a
 			// transaction is started.
-			if (((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217552) ? 1 : 0) == ResourceConstants.ReadInt32(217556))
+			if (((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217552) ? 1 : 0) == ResourceConstants.ReadInt32(217556))
 			{
 				return;
 			}
 			bool flag = ResourceConstants.ReadInt32(217560) != 0;
-			ObjectId[] objectIds = SingletonHolder0263.GetObjectIds(SlotHolder097.GetSelectionSet(promptSelectionResult));
+			ObjectId[] objectIds = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 
-			DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+			DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try
 			{
 				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
@@ -69,7 +69,7 @@ namespace Singletons
 							Circle circle = entity as Circle;
 							if (num3 == ResourceConstants.ReadInt32(217580))
 							{
-								num3 = SingletonHolder11922.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186025)), ResourceConstants.ReadInt32(217584), ResourceConstants.ReadInt32(217588));
+								num3 = IntegerInputPrompter.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186025)), ResourceConstants.ReadInt32(217584), ResourceConstants.ReadInt32(217588));
 								if (num3 == ResourceConstants.ReadInt32(217592))
 								{
 									// This return leaves inside the transaction without
@@ -79,13 +79,13 @@ namespace Singletons
 									return;
 								}
 							}
-							polyline2 = SingletonHolder08316.CircleToPolyline(circle, num3);
+							polyline2 = CircleSegmentedPolylineConverter.CircleToPolyline(circle, num3);
 							flag = ResourceConstants.ReadInt32(217596) != 0;
 						}
 						else if (entity is Line)
 						{
 							Line line = entity as Line;
-							polyline2 = Sentinel893.LineToPolyline(line);
+							polyline2 = LineToPolylineConverter.LineToPolyline(line);
 							flag = ResourceConstants.ReadInt32(217600) != 0;
 						}
 						else if (entity is Ellipse)
@@ -97,7 +97,7 @@ namespace Singletons
 						else if (entity is Spline)
 						{
 							Spline spline = entity as Spline;
-							polyline2 = (Polyline)SelfHolder075.ToPolyline(spline);
+							polyline2 = (Polyline)SplineToPolylineConverter.ToPolyline(spline);
 							flag = ResourceConstants.ReadInt32(217608) != 0;
 						}
 						else if (entity is Arc)
@@ -105,7 +105,7 @@ namespace Singletons
 							Arc arc = entity as Arc;
 							if (num2 == ResourceConstants.ReadInt32(217612))
 							{
-								num2 = SingletonHolder11922.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186046)), ResourceConstants.ReadInt32(217616), ResourceConstants.ReadInt32(217620));
+								num2 = IntegerInputPrompter.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186046)), ResourceConstants.ReadInt32(217616), ResourceConstants.ReadInt32(217620));
 								if (num2 == ResourceConstants.ReadInt32(217624))
 								{
 									// Same as the circle prompt. Cancelling here also aborts all
@@ -115,7 +115,7 @@ namespace Singletons
 							}
 							// The arc conversion receives the entered count reduced by a fixed
 							// amount, unlike the circle, which receives the count as entered.
-							polyline2 = Holder0133.ArcToPolyline(arc, num2 - ResourceConstants.ReadInt32(217628));
+							polyline2 = ArcPolylineApproximator.ArcToPolyline(arc, num2 - ResourceConstants.ReadInt32(217628));
 							flag = ResourceConstants.ReadInt32(217632) != 0;
 						}
 						else if (entity is Region)
@@ -127,7 +127,7 @@ namespace Singletons
 						else if (entity is Polyline2d)
 						{
 							Polyline2d polyline2d = entity as Polyline2d;
-							polyline2 = (Polyline)SelfHolder075.ToPolyline(SingletonHolder04517.ToCurve(polyline2d));
+							polyline2 = (Polyline)SplineToPolylineConverter.ToPolyline(Polyline2dSplineGetter.ToCurve(polyline2d));
 							flag = ResourceConstants.ReadInt32(217640) != 0;
 						}
 						if (flag)
@@ -135,8 +135,8 @@ namespace Singletons
 							// The source was opened for write above. UpgradeOpen keeps the call
 							// valid if it comes back read-only. The original is erased before the
 							// replacement is appended to model space.
-							StaticHolder0665.UpgradeOpen(entity);
-							EmberHolder2.Erase(entity);
+							DbObjectModificationAccess.UpgradeOpen(entity);
+							DbObjectEraser.Erase(entity);
 							ObjectId objectId = InstanceHolder0295.AppendEntity(btr, polyline2);
 							// The new polyline has to be registered with the transaction so it is
 							// committed or aborted together with the erase.
@@ -183,48 +183,48 @@ namespace Singletons
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
 				return;
 			}
-			PromptDoubleOptions promptDoubleOptions = StaticHolder0315.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186067))));
+			PromptDoubleOptions promptDoubleOptions = PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186067))));
 
-			SingletonHolder1283.SetAllowNegative(promptDoubleOptions, ResourceConstants.ReadInt32(217660) != 0);
-			StaticHolder113.SetAllowZero(promptDoubleOptions, ResourceConstants.ReadInt32(217664) != 0);
+			NegativeInputAllowanceSetter.SetAllowNegative(promptDoubleOptions, ResourceConstants.ReadInt32(217660) != 0);
+			ZeroInputAllowanceSetter.SetAllowZero(promptDoubleOptions, ResourceConstants.ReadInt32(217664) != 0);
 			// EndWidth and MinimumScale are kept between runs and offered as defaults. The width
 			// is shown through one fixed ratio and stored back through another. Keep the two
 			// consistent so that accepting the default leaves EndWidth unchanged.
-			InstanceHolder1210.SetDefaultValue(promptDoubleOptions, EndWidth * ResourceConstants.ReadDouble(217668) / ResourceConstants.ReadDouble(217676));
-			PromptDoubleResult promptDoubleResult = StaticHolder0604.GetDouble(editor, promptDoubleOptions);
+			PromptDoubleDefaultSetter.SetDefaultValue(promptDoubleOptions, EndWidth * ResourceConstants.ReadDouble(217668) / ResourceConstants.ReadDouble(217676));
+			PromptDoubleResult promptDoubleResult = EditorDoublePrompter.GetDouble(editor, promptDoubleOptions);
 			if (((int)SingletonHolder0408.GetDoubleStatus(promptDoubleResult) == ResourceConstants.ReadInt32(217684) ? 1 : 0) == ResourceConstants.ReadInt32(217688))
 			{
 				return;
 			}
-			EndWidth = SingletonHolder410.GetDoubleValue(promptDoubleResult) * ResourceConstants.ReadDouble(217692) / ResourceConstants.ReadDouble(217700);
-			PromptDoubleOptions promptDoubleOptions2 = StaticHolder0315.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186088))));
-			SingletonHolder1283.SetAllowNegative(promptDoubleOptions2, ResourceConstants.ReadInt32(217708) != 0);
-			StaticHolder113.SetAllowZero(promptDoubleOptions2, ResourceConstants.ReadInt32(217712) != 0);
-			InstanceHolder1210.SetDefaultValue(promptDoubleOptions2, MinimumScale);
-			PromptDoubleResult promptDoubleResult2 = StaticHolder0604.GetDouble(editor, promptDoubleOptions2);
+			EndWidth = PromptDoubleValueGetter.GetDoubleValue(promptDoubleResult) * ResourceConstants.ReadDouble(217692) / ResourceConstants.ReadDouble(217700);
+			PromptDoubleOptions promptDoubleOptions2 = PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186088))));
+			NegativeInputAllowanceSetter.SetAllowNegative(promptDoubleOptions2, ResourceConstants.ReadInt32(217708) != 0);
+			ZeroInputAllowanceSetter.SetAllowZero(promptDoubleOptions2, ResourceConstants.ReadInt32(217712) != 0);
+			PromptDoubleDefaultSetter.SetDefaultValue(promptDoubleOptions2, MinimumScale);
+			PromptDoubleResult promptDoubleResult2 = EditorDoublePrompter.GetDouble(editor, promptDoubleOptions2);
 			if (((int)SingletonHolder0408.GetDoubleStatus(promptDoubleResult2) == ResourceConstants.ReadInt32(217716) ? 1 : 0) == ResourceConstants.ReadInt32(217720))
 			{
 				return;
 			}
 			// The tolerance is stored exactly as entered, with no conversion.
-			MinimumScale = SingletonHolder410.GetDoubleValue(promptDoubleResult2);
-			PromptSelectionOptions options = Sentinel1265.CreateSelectionOptions();
+			MinimumScale = PromptDoubleValueGetter.GetDoubleValue(promptDoubleResult2);
+			PromptSelectionOptions options = SelectionPromptOptionsFactory.CreateSelectionOptions();
 			TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(217724)];
 			array[ResourceConstants.ReadInt32(217728)] = new TypedValue(ResourceConstants.ReadInt32(217732), StringTable.ReadInternedString(67859));
 			SelectionFilter filter = CavernMarker.CreateSelectionFilter(array);
-			PromptSelectionResult promptSelectionResult = InstanceHolder0829.GetSelection(editor, options, filter);
-			if (((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217736) ? 1 : 0) == ResourceConstants.ReadInt32(217740))
+			PromptSelectionResult promptSelectionResult = SelectionWithOptionsPrompter.GetSelection(editor, options, filter);
+			if (((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217736) ? 1 : 0) == ResourceConstants.ReadInt32(217740))
 			{
 				return;
 			}
-			SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
+			SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 			string option = SlotHolder076.FormatValue(StringTable.ReadInternedString(186109));
-			int num2 = SingletonHolder03510.GetCount(selectionSet);
+			int num2 = SelectionSetCounter.GetCount(selectionSet);
 
 			int num3 = ResourceConstants.ReadInt32(217744);
 			ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
-			SingletonHolder12216.Start(progressMeter, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186109))));
-			Holder0975.SetLimit(progressMeter, SingletonHolder03510.GetCount(selectionSet));
+			ProgressMeterStarter.Start(progressMeter, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186109))));
+			ProgressMeterLimitSetter.SetLimit(progressMeter, SelectionSetCounter.GetCount(selectionSet));
 			int num4 = ResourceConstants.ReadInt32(217748);
 
 			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
@@ -232,50 +232,50 @@ namespace Singletons
 			{
 				BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead);
 				BlockTableRecord btr = (BlockTableRecord)VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), OpenMode.ForWrite);
-				IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+				IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 				try
 				{
 					while (InstanceHolder075.MoveNext2(enumerator))
 					{
-						SelectedObject id = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+						SelectedObject id = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						// The filter admits only lightweight polylines, so this direct cast relies
 						// on the filter built above.
 						Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(id), OpenMode.ForWrite);
 						// Layer, colour, linetype scale, linetype and extended data are read from
 						// the source before it is erased, then copied onto the rebuilt polyline.
-						string text = SingletonHolder05017.GetCenter(polyline);
+						string text = EntityLayerNameGetter.GetCenter(polyline);
 						int num5 = ZirconToken.GetNormal(polyline);
-						double num6 = SingletonHolder1189.GetScale(polyline);
-						ResultBuffer resultBuffer = SentinelHolder059.GetXData(polyline);
+						double num6 = PolylineDisplayPropertyReader.GetScale(polyline);
+						ResultBuffer resultBuffer = DbObjectXDataReader.GetXData(polyline);
 						// The polyline is rebuilt as a new entity instead of being edited in
 						// place, which is why its properties are carried over one by one.
 						Polyline polyline2 = PolylineBuilder.SimplifyPolyline(polyline, MinimumScale, EndWidth);
 						SingletonHolder12319.SetNormal(polyline2, num5);
 						MarkerType055.SetCenter(polyline2, text);
-						Sentinel0612.SetScale(polyline2, num6);
-						Sage2.SetLinetype(polyline2, Holder0945.GetLinetype(polyline));
-						if (StaticHolder019.IsSame(resultBuffer, null))
+						PolylineDisplayPropertySetter.SetScale(polyline2, num6);
+						PolylineClosureLinetypeSetter.SetLinetype(polyline2, PolylineLinetypeAndClosureReader.GetLinetype(polyline));
+						if (ResultBufferInequalityChecker.IsSame(resultBuffer, null))
 						{
 							Yoke.SetXData(polyline2, resultBuffer);
 						}
 						// The source is erased only after its replacement is fully set up, and the
 						// replacement is appended right after, so each pass leaves exactly one
 						// polyline.
-						StaticHolder0665.UpgradeOpen(polyline);
-						EmberHolder2.Erase(polyline);
+						DbObjectModificationAccess.UpgradeOpen(polyline);
+						DbObjectEraser.Erase(polyline);
 						ObjectId objectId = InstanceHolder0295.AppendEntity(btr, polyline2);
 						EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(217764) != 0);
 						num4 += ResourceConstants.ReadInt32(217768);
-						StaticHolder0486.MeterProgress(progressMeter);
+						ProgressMeterStepper.MeterProgress(progressMeter);
 						num3 += ResourceConstants.ReadInt32(217772);
 						// Percent of the selection done, for example 3 of 12 processed gives 0.25
 						// times the scale factor.
 						double percent = (double)num3 / (double)num2 * ResourceConstants.ReadDouble(217776);
-						Sentinel710.ShowProgress(option, percent);
+						StatusBarProgressReporter.ShowProgress(option, percent);
 						// Pumping messages and redrawing after every entity keeps the progress
 						// display live during long selections.
-						InstanceHolder10714.DoEvents();
-						Holder0775.UpdateScreen();
+						PendingUiEventsProcessor.DoEvents();
+						WinFormsEventPump.UpdateScreen();
 					}
 				}
 				finally
@@ -291,7 +291,7 @@ namespace Singletons
 
 				// The meter is stopped before the single commit. The rebuilt polylines become
 				// permanent only when that commit succeeds.
-				InstanceHolder1045.Stop(progressMeter);
+				ProgressMeterStopper.Stop(progressMeter);
 				InstanceHolder11914.Commit(transaction);
 			}
 			finally

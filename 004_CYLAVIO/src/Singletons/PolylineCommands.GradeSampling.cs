@@ -25,8 +25,8 @@ namespace Singletons
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Database database = XenonBeacon.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
-			Point3dCollection points = InstanceHolder0077.Create();
-			List<Point3d> vertices = SingletonHolder1066.Create();
+			Point3dCollection points = Point3dCollectionFactory.Create();
+			List<Point3d> vertices = Point3dListFactory.Create();
 			// These are only starting values; all three are overwritten inside the transaction
 			// before they are used.
 			double startZ = ResourceConstants.ReadDouble(218624);
@@ -39,16 +39,16 @@ namespace Singletons
 				// Vertices are read inside the transaction because each one is opened from its
 				// ObjectId. The enumerator is disposed in finally so it is released even if
 				// opening a vertex throws.
-				IEnumerator enumerator = Sentinel1145.GetEnumerator(polyline);
+				IEnumerator enumerator = Polyline3dVertexEnumeratorGetter.GetEnumerator(polyline);
 				try
 				{
 					while (InstanceHolder075.MoveNext2(enumerator))
 					{
 						ObjectId
-							vertexId = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							vertexId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						PolylineVertex3d
 							polylineVertex = VaultHolder.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218648)) as PolylineVertex3d;
-						InstanceHolder0304.Add(vertices, Holder0242.GetPosition(polylineVertex));
+						Point3dListAdder.Add(vertices, PolylineVertex3dPositionReader.GetPosition(polylineVertex));
 					}
 				}
 				finally
@@ -61,7 +61,7 @@ namespace Singletons
 					}
 				}
 				// An empty polyline fails here, because the list is indexed without a count check.
-				vertex = Sentinel0772.GetItem(vertices, ResourceConstants.ReadInt32(218652));
+				vertex = PointListItemGetter.GetItem(vertices, ResourceConstants.ReadInt32(218652));
 				startZ = SingletonHolder51.GetZ(ref vertex);
 				vertex = vertices.Last<Point3d>();
 				endZ = SingletonHolder51.GetZ(ref vertex);
@@ -72,7 +72,7 @@ namespace Singletons
 				slope = ((endZ - startZ) / divisor);
 				InstanceHolder11914.Commit(transaction);
 			}
-			SharedHolder131.Add(points, vertices[ResourceConstants.ReadInt32(218656)]);
+			Point3dCollectionAppender.Add(points, vertices[ResourceConstants.ReadInt32(218656)]);
 			Point3d previous = vertices[ResourceConstants.ReadInt32(218660)];
 			double distance = ResourceConstants.ReadDouble(218664);
 			for (int index = ResourceConstants.ReadInt32(218672); index < vertices.Count - ResourceConstants.ReadInt32(218680); index += ResourceConstants.ReadInt32(218676))
@@ -86,12 +86,12 @@ namespace Singletons
 				// The sample keeps the vertex's plan position and replaces only its Z.
 				Point3d
 					sample = new Point3d(InstanceHolder0562.GetX(ref current), SingletonHolder1395.GetY(ref current), elevation);
-				SharedHolder131.Add(points, sample);
+				Point3dCollectionAppender.Add(points, sample);
 				previous = current;
 			}
 			// The final point is the last vertex unchanged, so it keeps its own Z and is not
 			// recomputed from the grade.
-			SharedHolder131.Add(points, vertices.Last<Point3d>());
+			Point3dCollectionAppender.Add(points, vertices.Last<Point3d>());
 			return points;
 		}
 
@@ -107,20 +107,20 @@ namespace Singletons
 			Database database = XenonBeacon.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			double length = ResourceConstants.ReadDouble(218684);
-			List<Point3d> vertices = SingletonHolder1066.Create();
+			List<Point3d> vertices = Point3dListFactory.Create();
 			using (Transaction
 				transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 			{
-				IEnumerator enumerator = Sentinel1145.GetEnumerator(polyline);
+				IEnumerator enumerator = Polyline3dVertexEnumeratorGetter.GetEnumerator(polyline);
 				try
 				{
 					while (InstanceHolder075.MoveNext2(enumerator))
 					{
 						ObjectId
-							vertexId = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							vertexId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						PolylineVertex3d
 							polylineVertex = VaultHolder.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218692)) as PolylineVertex3d;
-						InstanceHolder0304.Add(vertices, Holder0242.GetPosition(polylineVertex));
+						Point3dListAdder.Add(vertices, PolylineVertex3dPositionReader.GetPosition(polylineVertex));
 					}
 				}
 				finally
@@ -153,7 +153,7 @@ namespace Singletons
 				second)
 		{
 			// Only X and Y enter the sum, so segments that differ only in Z add nothing.
-			double distance = InstanceHolder06912.Compute((InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) * (InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) + (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)) * (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)));
+			double distance = SquareRootCalculator.Compute((InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) * (InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) + (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)) * (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)));
 			return distance;
 		}
 
@@ -171,8 +171,8 @@ namespace Singletons
 			Database database = XenonBeacon.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool
-				firstCheck = Sentinel046.Evaluate(firstLine, secondLine);
-			InstanceHolder204.Evaluate(firstLine, secondLine, out bool secondCheck);
+				firstCheck = LineParallelismChecker.Evaluate(firstLine, secondLine);
+			LineCollinearityChecker.Evaluate(firstLine, secondLine, out bool secondCheck);
 			// Both checks are evaluated before either is tested, and the first one takes priority
 			// in the message shown.
 			if (firstCheck)
@@ -192,23 +192,23 @@ namespace Singletons
 			linePoint = StaticHolder046.GetStartPoint(firstLine);
 			Point2d
 				firstStart = new Point2d(firstStartX, SingletonHolder1395.GetY(ref linePoint));
-			linePoint = InstanceHolder05812.GetEndPoint(firstLine);
+			linePoint = CurveEndPointReader.GetEndPoint(firstLine);
 			double firstEndX = InstanceHolder0562.GetX(ref linePoint);
-			linePoint = InstanceHolder05812.GetEndPoint(firstLine);
+			linePoint = CurveEndPointReader.GetEndPoint(firstLine);
 			LineSegment2d
-				firstSegment = InstanceHolder0112.Create(firstStart, new Point2d(firstEndX, SingletonHolder1395.GetY(ref linePoint)));
+				firstSegment = LineSegment2dFactory.Create(firstStart, new Point2d(firstEndX, SingletonHolder1395.GetY(ref linePoint)));
 			linePoint = StaticHolder046.GetStartPoint(secondLine);
 			double secondStartX = InstanceHolder0562.GetX(ref linePoint);
 			linePoint = StaticHolder046.GetStartPoint(secondLine);
 			Point2d
 				secondStart = new Point2d(secondStartX, SingletonHolder1395.GetY(ref linePoint));
-			linePoint = InstanceHolder05812.GetEndPoint(secondLine);
+			linePoint = CurveEndPointReader.GetEndPoint(secondLine);
 			double secondEndX = InstanceHolder0562.GetX(ref linePoint);
-			linePoint = InstanceHolder05812.GetEndPoint(secondLine);
+			linePoint = CurveEndPointReader.GetEndPoint(secondLine);
 			LineSegment2d
-				secondSegment = InstanceHolder0112.Create(secondStart, new Point2d(secondEndX, SingletonHolder1395.GetY(ref linePoint)));
+				secondSegment = LineSegment2dFactory.Create(secondStart, new Point2d(secondEndX, SingletonHolder1395.GetY(ref linePoint)));
 			Point2d[]
-				intersections = InstanceHolder0876.IntersectWith(firstSegment, secondSegment);
+				intersections = LineSegment2dIntersector.IntersectWith(firstSegment, secondSegment);
 			// A null result means the two segments have no intersection, so there is no corner to
 			// round.
 			if (intersections == null)
@@ -217,16 +217,16 @@ namespace Singletons
 				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219084), GraniteVault.Create(), GraniteVault.Create());
 			}
 			corner
-				filletCorner = SingletonHolder314.Create(firstSegment, secondSegment);
+				filletCorner = SegmentCornerFactory.Create(firstSegment, secondSegment);
 			Point3d
 				centerPoint = StaticHolder046.GetStartPoint(firstLine);
 			Point3d
-				secondEndPoint = InstanceHolder05812.GetEndPoint(secondLine);
+				secondEndPoint = CurveEndPointReader.GetEndPoint(secondLine);
 			double
 				halfAngle = filletCorner.halfAngle;
 			Line
-				bisector = Sentinel113.Create();
-			StaticHolder0045.SetStartPoint(bisector, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219092)));
+				bisector = EmptyLineFactory.Create();
+			LineStartPointSetter.SetStartPoint(bisector, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219092)));
 			// The sign fields are overwritten after the corner is built, so any values Create set
 			// for them are discarded.
 			filletCorner.dySign = ResourceConstants.ReadInt32(219100);
@@ -235,9 +235,9 @@ namespace Singletons
 				offsetPoint = default(Point3d);
 			// The offset point lies at distance tolerance from the intersection, in the direction
 			// of halfAngle.
-			SingletonHolder07616.Construct(ref offsetPoint, Holder0612.GetX(ref filletCorner.pointOfIntersection) + tolerance * SingletonHolder243.Cos(halfAngle), Quassia.GetY(ref filletCorner.pointOfIntersection) + tolerance * InstanceHolder0257.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
-			SingletonHolder12611.SetEndPoint(bisector, offsetPoint);
-			bool fits = Holder1333.Evaluate(filletCorner, tolerance, offsetPoint);
+			SingletonHolder07616.Construct(ref offsetPoint, Holder0612.GetX(ref filletCorner.pointOfIntersection) + tolerance * CosineCalculator.Cos(halfAngle), Quassia.GetY(ref filletCorner.pointOfIntersection) + tolerance * SineCalculator.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
+			LineEndPointSetter.SetEndPoint(bisector, offsetPoint);
+			bool fits = FilletCornerLegChecker.Evaluate(filletCorner, tolerance, offsetPoint);
 			// The corner is rejected when the fit test's result equals the stored flag value. The
 			// user is told, and default points are returned.
 			if ((fits ? 1 : 0) == ResourceConstants.ReadInt32(219116))
@@ -246,17 +246,17 @@ namespace Singletons
 				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219120), GraniteVault.Create(), GraniteVault.Create());
 			}
 			CircularArc3d
-				arcGeometry = StaticHolder0716.Create(filletCorner.p1, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219128)), filletCorner.p2);
+				arcGeometry = ThreePointArcFactory.Create(filletCorner.p1, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219128)), filletCorner.p2);
 			Arc2
-				arc = SharedHolder005.Create(arcGeometry);
+				arc = GeArcToArcConverter.Create(arcGeometry);
 			double
-				ratio = (ResourceConstants.ReadDouble(219136) - SingletonHolder0862.Measure(arc)) / ResourceConstants.ReadDouble(219144);
+				ratio = (ResourceConstants.ReadDouble(219136) - ArcMeasureReader.Measure(arc)) / ResourceConstants.ReadDouble(219144);
 			double
-				trim = Sentinel1363.Apply(ratio / ResourceConstants.ReadDouble(219152));
+				trim = AngleTangentCalculator.Apply(ratio / ResourceConstants.ReadDouble(219152));
 			Point2d
-				firstTangent = SingletonHolder13416.ToPoint2d(filletCorner.p1);
+				firstTangent = Point3dTo2dConverter.ToPoint2d(filletCorner.p1);
 			Point2d
-				secondTangent = SingletonHolder13416.ToPoint2d(filletCorner.p2);
+				secondTangent = Point3dTo2dConverter.ToPoint2d(filletCorner.p2);
 			return new ValueTuple<double, Point2d, Point2d>(trim, firstTangent, secondTangent);
 		}
 	}

@@ -31,35 +31,35 @@ namespace Singletons {
                 return;
             }
 
-            PromptEntityOptions entityOptions = (InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187463)))));
+            PromptEntityOptions entityOptions = (EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187463)))));
 
             PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187474))));
 
             // The pick is limited to Polyline3d. The cast on the opened object below relies on
             // this filter, so widening the allowed class would make that cast throw.
-            Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline3d).TypeHandle), ResourceConstants.ReadInt32(221152) != 0);
-            SelfHolder123.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221156) != 0);
+            AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline3d).TypeHandle), ResourceConstants.ReadInt32(221152) != 0);
+            EntityPromptOptionSetter.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221156) != 0);
 
-            PromptEntityResult entityResult = (StaticHolder0336.GetEntity(editor, entityOptions));
+            PromptEntityResult entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
             // Any status other than the expected one, such as a cancel, ends the command before a
             // transaction starts, so there is nothing to undo.
             if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221160) ? 1 : 0) == ResourceConstants.ReadInt32(221164)) { return; }
 
-            PromptDoubleOptions doubleOptions = (StaticHolder0315.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187500)))));
+            PromptDoubleOptions doubleOptions = (PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187500)))));
 
             // Default, negative and zero handling for the distance come from stored constants.
             // Whether a zero or negative offset can reach OffsetPolyline therefore depends on
             // those values and not on this method.
-            InstanceHolder1210.SetDefaultValue(doubleOptions, ResourceConstants.ReadDouble(221168));
+            PromptDoubleDefaultSetter.SetDefaultValue(doubleOptions, ResourceConstants.ReadDouble(221168));
 
-            SingletonHolder0828.SetUseDefaultValue(doubleOptions, ResourceConstants.ReadInt32(221176) != 0);
+            PromptDefaultUsageSetter.SetUseDefaultValue(doubleOptions, ResourceConstants.ReadInt32(221176) != 0);
 
-            SingletonHolder1283.SetAllowNegative(doubleOptions, ResourceConstants.ReadInt32(221180) != 0);
+            NegativeInputAllowanceSetter.SetAllowNegative(doubleOptions, ResourceConstants.ReadInt32(221180) != 0);
 
-            StaticHolder113.SetAllowZero(doubleOptions, ResourceConstants.ReadInt32(221184) != 0);
+            ZeroInputAllowanceSetter.SetAllowZero(doubleOptions, ResourceConstants.ReadInt32(221184) != 0);
 
-            PromptDoubleResult doubleResult = (StaticHolder0604.GetDouble(editor, doubleOptions));
+            PromptDoubleResult doubleResult = (EditorDoublePrompter.GetDouble(editor, doubleOptions));
 
             // A cancelled or failed distance prompt returns here, so OffsetPolyline is only ever
             // called with a value the prompt accepted.
@@ -67,9 +67,9 @@ namespace Singletons {
                 return;
             }
 
-            Double offsetDistance = SingletonHolder410.GetDoubleValue(doubleResult);
+            Double offsetDistance = PromptDoubleValueGetter.GetDoubleValue(doubleResult);
 
-            ObjectId polylineId = SingletonHolder12610.GetObjectId(entityResult);
+            ObjectId polylineId = PickedEntityIdGetter.GetObjectId(entityResult);
 
             // The finally block disposes the transaction on every path. If OffsetPolyline throws,
             // Commit is skipped and disposal discards the change.
@@ -86,7 +86,7 @@ namespace Singletons {
 
                 // The polyline has to be opened in a mode that allows writing for this in-place
                 // change to stick. That mode comes from the constant used in the open call above.
-                SingletonHolder13314.OffsetPolyline(polyline3d, offsetDistance);
+                Polyline3dOffsetCreator.OffsetPolyline(polyline3d, offsetDistance);
 
                 InstanceHolder11914.Commit(transaction);
             }
@@ -114,18 +114,18 @@ namespace Singletons {
                 return;
             }
 
-            PromptEntityOptions entityOptions = (InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187513)))));
+            PromptEntityOptions entityOptions = (EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187513)))));
 
             PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187524))));
 
-            Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Arc).TypeHandle), ResourceConstants.ReadInt32(221212) != 0);
-            SelfHolder123.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221216) != 0);
+            AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Arc).TypeHandle), ResourceConstants.ReadInt32(221212) != 0);
+            EntityPromptOptionSetter.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221216) != 0);
 
-            PromptEntityResult entityResult = (StaticHolder0336.GetEntity(editor, entityOptions));
+            PromptEntityResult entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
             if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221220) ? 1 : 0) == ResourceConstants.ReadInt32(221224)) { return; }
 
-            ObjectId arcId = SingletonHolder12610.GetObjectId(entityResult);
+            ObjectId arcId = PickedEntityIdGetter.GetObjectId(entityResult);
 
             Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 
@@ -139,7 +139,7 @@ namespace Singletons {
                 // The complement is a new object that is not yet in the database. It has to be
                 // appended to model space and then registered with the transaction, in that order,
                 // before Commit; otherwise it is never saved.
-                Arc complementArc = (SingletonHolder013.CreateComplement((arc)));
+                Arc complementArc = (ArcComplementFactory.CreateComplement((arc)));
 
                 ObjectId complementArcId = (InstanceHolder0295.AppendEntity(modelSpace, complementArc));
 
@@ -174,32 +174,32 @@ namespace Singletons {
                 return;
             }
 
-            PromptEntityOptions entityOptions = (InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187537)))));
+            PromptEntityOptions entityOptions = (EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187537)))));
 
             // The reject message for the first pick is a plain table string, unlike the other
             // prompts, which are built through CreateString.
             PromptMessageSetter.SetRejectMessage(entityOptions, StringTable.ReadInternedString(126595));
 
-            Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(221248) != 0);
-            SelfHolder123.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221252) != 0);
+            AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(221248) != 0);
+            EntityPromptOptionSetter.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221252) != 0);
 
-            PromptEntityResult entityResult = (StaticHolder0336.GetEntity(editor, entityOptions));
+            PromptEntityResult entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
             if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221256) ? 1 : 0) == ResourceConstants.ReadInt32(221260)) { return; }
 
-            ObjectId firstPolylineId = SingletonHolder12610.GetObjectId(entityResult);
+            ObjectId firstPolylineId = PickedEntityIdGetter.GetObjectId(entityResult);
 
-            entityOptions = (InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187548)))));
+            entityOptions = (EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187548)))));
 
             PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187183))));
 
-            Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(221264) != 0);
-            SelfHolder123.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221268) != 0);
-            entityResult = (StaticHolder0336.GetEntity(editor, entityOptions));
+            AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(221264) != 0);
+            EntityPromptOptionSetter.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221268) != 0);
+            entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
             if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221272) ? 1 : 0) == ResourceConstants.ReadInt32(221276)) { return; }
 
-            ObjectId secondPolylineId = SingletonHolder12610.GetObjectId(entityResult);
+            ObjectId secondPolylineId = PickedEntityIdGetter.GetObjectId(entityResult);
 
             Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 
@@ -214,28 +214,28 @@ namespace Singletons {
 
                 // The work is done on clones, so reversing one of them below never changes the
                 // direction of the picked polylines in the drawing.
-                Polyline firstCopy = (Holder0194.CloneEntity(firstPolyline) as Polyline);
+                Polyline firstCopy = (DbObjectCloner.CloneEntity(firstPolyline) as Polyline);
 
-                Polyline secondCopy = (Holder0194.CloneEntity(secondPolyline) as Polyline);
+                Polyline secondCopy = (DbObjectCloner.CloneEntity(secondPolyline) as Polyline);
 
                 // One vertex count is picked from the two polylines and passed to
                 // CreateCenterPolyline, which uses it as the number of samples along both inputs.
-                int vertexCount = Sentinel23.SelectCount(InstanceHolder035.GetVertexCount(firstCopy), InstanceHolder035.GetVertexCount(secondCopy));
+                int vertexCount = IntMaximumPicker.SelectCount(InstanceHolder035.GetVertexCount(firstCopy), InstanceHolder035.GetVertexCount(secondCopy));
 
                 // The line from start to start and the line from end to end cross when the two
                 // polylines run in opposite directions. Reversing the second copy in that case
                 // makes points with the same index face each other, so the center line does not
                 // fold back on itself.
-                SPLine startLine = InstanceHolder0804.CreateLine(SingletonHolder1197.GetPointAt(firstCopy, ResourceConstants.ReadInt32(221296)), SingletonHolder1197.GetPointAt(secondCopy, ResourceConstants.ReadInt32(221300)));
+                SPLine startLine = SpLineFactory.CreateLine(SingletonHolder1197.GetPointAt(firstCopy, ResourceConstants.ReadInt32(221296)), SingletonHolder1197.GetPointAt(secondCopy, ResourceConstants.ReadInt32(221300)));
 
                 // The end point of the second line is read from the original second polyline and
                 // not from its copy. The two match here because nothing has been reversed yet.
-                SPLine endLine = InstanceHolder0804.CreateLine(SingletonHolder1197.GetPointAt(firstCopy, InstanceHolder035.GetVertexCount(firstCopy) - ResourceConstants.ReadInt32(221304)), SingletonHolder1197.GetPointAt(secondPolyline, InstanceHolder035.GetVertexCount(secondPolyline) - ResourceConstants.ReadInt32(221308)));
+                SPLine endLine = SpLineFactory.CreateLine(SingletonHolder1197.GetPointAt(firstCopy, InstanceHolder035.GetVertexCount(firstCopy) - ResourceConstants.ReadInt32(221304)), SingletonHolder1197.GetPointAt(secondPolyline, InstanceHolder035.GetVertexCount(secondPolyline) - ResourceConstants.ReadInt32(221308)));
 
                 // The copy is reversed only when the intersection count is above the stored
                 // threshold.
-                if (InstanceHolder06113.GetCount(InstanceHolder08311.IntersectWith(startLine, endLine, (Intersect)ResourceConstants.ReadInt32(221312))) > ResourceConstants.ReadInt32(221316)) {
-                    Sentinel0533.ReverseCurve(secondCopy);
+                if (Point3dCollectionCounter.GetCount(SpLineIntersector.IntersectWith(startLine, endLine, (Intersect)ResourceConstants.ReadInt32(221312))) > ResourceConstants.ReadInt32(221316)) {
+                    CurveDirectionReverser.ReverseCurve(secondCopy);
                 }
 
                 // Every line type name in the table is gathered, but the list is not read later in
@@ -244,17 +244,17 @@ namespace Singletons {
 
                 LinetypeTable linetypeTable = (LinetypeTable)(VaultHolder.GetObject(transaction, Jasper.GetLinetypeTableId(database), (OpenMode)ResourceConstants.ReadInt32(221320)));
 
-                SymbolTableEnumerator enumerator = InstanceHolder794.GetEnumerator(linetypeTable);
+                SymbolTableEnumerator enumerator = SymbolTableEnumeratorGetter.GetEnumerator(linetypeTable);
 
                 // The enumerator is disposed in its own finally block, so it is released even if
                 // opening a record fails partway through the loop.
                 try {
-                    while (InstanceHolder12412.MoveNext(enumerator)) {
-                        ObjectId linetypeId = Holder0984.GetCurrent(enumerator);
+                    while (NonGenericEnumeratorAdvancer.MoveNext(enumerator)) {
+                        ObjectId linetypeId = SymbolTableEnumeratorReader.GetCurrent(enumerator);
 
                         LinetypeTableRecord linetypeRecord = (LinetypeTableRecord)(VaultHolder.GetObject(transaction, linetypeId, (OpenMode)ResourceConstants.ReadInt32(221324)));
 
-                        InstanceHolder0495.AddItem(linetypeNames, StaticHolder004.GetName(linetypeRecord));
+                        StringListAdder.AddItem(linetypeNames, SymbolRecordNameGetter.GetName(linetypeRecord));
                     }
                 }
                 finally {
@@ -263,7 +263,7 @@ namespace Singletons {
                     }
                 }
                 // The stored double is passed through as a parameter of the center construction.
-                Polyline centerLine = InstanceHolder0947.CreateCenterPolyline(firstCopy, secondCopy, vertexCount, ResourceConstants.ReadDouble(221328));
+                Polyline centerLine = CenterlineBetweenPolylinesBuilder.CreateCenterPolyline(firstCopy, secondCopy, vertexCount, ResourceConstants.ReadDouble(221328));
 
                 ObjectId centerLineId = InstanceHolder0295.AppendEntity(modelSpace, centerLine);
 
@@ -273,7 +273,7 @@ namespace Singletons {
                 // named line type is looked up in the database that owns the entity. If that name
                 // is not defined in this drawing, setting it can fail before Commit is reached,
                 // and then nothing is saved.
-                InstanceHolder0288.SetLinetype(centerLine, StringTable.ReadInternedString(131566));
+                EntityLinetypeSetter.SetLinetype(centerLine, StringTable.ReadInternedString(131566));
                 InstanceHolder11914.Commit(transaction);
             }
             finally {

@@ -31,41 +31,41 @@ namespace Singletons
                 SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
                 return;
             }
-            PromptEntityOptions entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186130))));
+            PromptEntityOptions entityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186130))));
             PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186151))));
             // Only single-line text entities can be picked, so the clone below can be read as
             // DBText.
-            Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(DBText).TypeHandle), ResourceConstants.ReadInt32(217792) != 0);
-            SingletonHolder035.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217796) != 0);
-            SelfHolder123.SetAllowLocked(entityOptions, ResourceConstants.ReadInt32(217800) != 0);
-            PromptEntityResult entityResult = StaticHolder0336.GetEntity(ed, entityOptions);
+            AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(DBText).TypeHandle), ResourceConstants.ReadInt32(217792) != 0);
+            EntityPromptAllowNoneSetter.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217796) != 0);
+            EntityPromptOptionSetter.SetAllowLocked(entityOptions, ResourceConstants.ReadInt32(217800) != 0);
+            PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(ed, entityOptions);
             // Anything but a successful pick ends the command before a transaction is opened.
             if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217804) ? 1 : 0) == ResourceConstants.ReadInt32(217808)) return;
-            ObjectId textId = SingletonHolder12610.GetObjectId(entityResult);
+            ObjectId textId = PickedEntityIdGetter.GetObjectId(entityResult);
 
-            PromptDoubleOptions offsetOptions = StaticHolder0315.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186174))));
-            SingletonHolder1283.SetAllowNegative(offsetOptions, ResourceConstants.ReadInt32(217812) != 0);
-            StaticHolder113.SetAllowZero(offsetOptions, ResourceConstants.ReadInt32(217816) != 0);
-            InstanceHolder1210.SetDefaultValue(offsetOptions, ResourceConstants.ReadDouble(217820));
-            PromptDoubleResult offsetResult = StaticHolder0604.GetDouble(ed, offsetOptions);
+            PromptDoubleOptions offsetOptions = PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186174))));
+            NegativeInputAllowanceSetter.SetAllowNegative(offsetOptions, ResourceConstants.ReadInt32(217812) != 0);
+            ZeroInputAllowanceSetter.SetAllowZero(offsetOptions, ResourceConstants.ReadInt32(217816) != 0);
+            PromptDoubleDefaultSetter.SetDefaultValue(offsetOptions, ResourceConstants.ReadDouble(217820));
+            PromptDoubleResult offsetResult = EditorDoublePrompter.GetDouble(ed, offsetOptions);
             // A cancelled or failed distance prompt stops the command here.
             if (((int)SingletonHolder0408.GetDoubleStatus(offsetResult) == ResourceConstants.ReadInt32(217828) ? 1 : 0) == ResourceConstants.ReadInt32(217832)) return;
-            double offset = SingletonHolder410.GetDoubleValue(offsetResult);
+            double offset = PromptDoubleValueGetter.GetDoubleValue(offsetResult);
 
-            PromptKeywordOptions shapeOptions = InstanceHolder893.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186195))));
-            SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186216));
-            SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
-            InstanceHolder0589.SetAllowNone(shapeOptions, ResourceConstants.ReadInt32(217836) != 0);
-            StateHolder54.SetAllowArbitraryInput(shapeOptions, ResourceConstants.ReadInt32(217840) != 0);
-            SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
-            PromptResult shapeResult = Holder0765.GetKeywords(ed, shapeOptions);
+            PromptKeywordOptions shapeOptions = KeywordPromptOptionsFactory.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186195))));
+            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186216));
+            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
+            KeywordPromptAllowNoneSetter.SetAllowNone(shapeOptions, ResourceConstants.ReadInt32(217836) != 0);
+            KeywordArbitraryInputSetter.SetAllowArbitraryInput(shapeOptions, ResourceConstants.ReadInt32(217840) != 0);
+            DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
+            PromptResult shapeResult = EditorKeywordPrompter.GetKeywords(ed, shapeOptions);
             if (((int)SingletonHolder0408.GetDoubleStatus(shapeResult) == ResourceConstants.ReadInt32(217844) ? 1 : 0) == ResourceConstants.ReadInt32(217848)) return;
-            string shape = SingletonHolder0726.GetStringResult(shapeResult);
+            string shape = PromptStringResultGetter.GetStringResult(shapeResult);
             // An empty keyword result, as when Enter is pressed, is replaced by the default
             // keyword so the shape tests below still find a match.
-            if (Galangal.AreEqual(SingletonHolder0726.GetStringResult(shapeResult), ""))
+            if (Galangal.AreEqual(PromptStringResultGetter.GetStringResult(shapeResult), ""))
             {
-                shape = Rampart2.GetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions));
+                shape = DefaultKeywordReader.GetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions));
             }
 
             // All reading and writing of entities happens inside one transaction; it is disposed
@@ -76,12 +76,12 @@ namespace Singletons
                 DBText dbtext = VaultHolder.GetObject(tr, textId, (OpenMode)ResourceConstants.ReadInt32(217852)) as DBText;
                 // Working on a clone keeps the picked text untouched; only the copy has its
                 // rotation cleared before measuring.
-                DBText textCopy = Holder0194.Clone(dbtext) as DBText;
-                double rotation = InstanceHolder0049.GetRotation(textCopy);
+                DBText textCopy = DbObjectCloner.Clone(dbtext) as DBText;
+                double rotation = DbTextRotationReader.GetRotation(textCopy);
                 // The outline is built around an unrotated copy so the extents form a tight box
                 // aligned with the text; the original rotation is reapplied at the end.
-                SingletonHolder884.SetRotation(textCopy, ResourceConstants.ReadDouble(217856));
-                Extents3d extents = Sentinel302.GetGeometricExtents(textCopy);
+                TextRotationSetter.SetRotation(textCopy, ResourceConstants.ReadDouble(217856));
+                Extents3d extents = EntityExtentsReader.GetGeometricExtents(textCopy);
                 Polyline boundary;
                 Point2d lowerLeft = default(Point2d);
                 Point2d upperRight = default(Point2d);
@@ -103,14 +103,14 @@ namespace Singletons
                     SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217892), new Point2d(Holder0612.GetX(ref lowerLeft), Quassia.GetY(ref upperRight)), ResourceConstants.ReadDouble(217896), ResourceConstants.ReadDouble(217904), ResourceConstants.ReadDouble(217912));
                     SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217920), upperRight, ResourceConstants.ReadDouble(217924), ResourceConstants.ReadDouble(217932), ResourceConstants.ReadDouble(217940));
                     SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217948), new Point2d(Holder0612.GetX(ref upperRight), Quassia.GetY(ref lowerLeft)), ResourceConstants.ReadDouble(217952), ResourceConstants.ReadDouble(217960), ResourceConstants.ReadDouble(217968));
-                    Sage2.SetClosed(boundary, ResourceConstants.ReadInt32(217976) != 0);
+                    PolylineClosureLinetypeSetter.SetClosed(boundary, ResourceConstants.ReadInt32(217976) != 0);
                     // The rectangle is grown by offsetting its closed box with a negative
                     // distance; the first returned curve is taken as the outline. The sign that
                     // points outward depends on the vertex order used above.
-                    DBObjectCollection offsetCurves = Sentinel892.GetOffsetCurves(boundary, -offset);
+                    DBObjectCollection offsetCurves = CurveOffsetBuilder.GetOffsetCurves(boundary, -offset);
                     // This cast gives null if the first offset curve is not a polyline, and
                     // appending a null boundary below would fail.
-                    boundary = SingletonHolder06115.GetItem(offsetCurves, ResourceConstants.ReadInt32(217980)) as Polyline;
+                    boundary = DbObjectCollectionIndexer.GetItem(offsetCurves, ResourceConstants.ReadInt32(217980)) as Polyline;
                 }
                 else if (Galangal.AreEqual(shape, StringTable.ReadInternedString(186216)))
                 {
@@ -120,7 +120,7 @@ namespace Singletons
                     double height = Quassia.GetY(ref upperRight) - Quassia.GetY(ref lowerLeft);
                     // The bulge is the tangent of a quarter of the arc's included angle, and the
                     // same value is reused for every corner arc.
-                    double bulge = Sentinel1363.Tan(ResourceConstants.ReadDouble(217984));
+                    double bulge = AngleTangentCalculator.Tan(ResourceConstants.ReadDouble(217984));
                     // Rounded shape: straight edges run along the text box pushed out by the
                     // offset, and each corner is an arc of radius offset. Example: a 10 by 2 box
                     // with offset 1 gives an outline about 12 by 4 with quarter-circle corners.
@@ -144,18 +144,18 @@ namespace Singletons
                     SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218168), vertex, ResourceConstants.ReadDouble(218172), ResourceConstants.ReadDouble(218180), ResourceConstants.ReadDouble(218188));
                     vertex = SingletonHolder0455.Add(vertex, new Vector2d(ResourceConstants.ReadDouble(218196), -height));
                     SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218204), vertex, bulge, ResourceConstants.ReadDouble(218208), ResourceConstants.ReadDouble(218216));
-                    Sage2.SetClosed(boundary, ResourceConstants.ReadInt32(218224) != 0);
+                    PolylineClosureLinetypeSetter.SetClosed(boundary, ResourceConstants.ReadInt32(218224) != 0);
                 }
                 BlockTable blockTable = VaultHolder.GetObject(tr, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(218228)) as BlockTable;
                 BlockTableRecord modelSpace = VaultHolder.GetObject(tr, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(218232)) as BlockTableRecord;
                 // The new outline must be in model space and registered with the transaction
                 // before it is committed.
                 InstanceHolder0295.AppendEntity(modelSpace, boundary); EntityAdder.AddToTransaction(tr, boundary, ResourceConstants.ReadInt32(218236) != 0);
-                StaticHolder0665.RecordGraphicsModified(boundary);
+                DbObjectModificationAccess.RecordGraphicsModified(boundary);
                 // Rotating about the text's position by its original rotation turns the outline to
                 // match the text; it runs after the outline is appended and built so the box from
                 // the unrotated copy lines up with the rotated text.
-                Holder0334.TransformBy(boundary, InstanceHolder0826.CreateRotation(rotation, StateHolder1262.GetZAxis(), SharedHolder039.GetPosition(dbtext)));
+                Holder0334.TransformBy(boundary, RotationMatrixFactory.CreateRotation(rotation, ZAxisVectorGetter.GetZAxis(), DbTextPositionGetter.GetPosition(dbtext)));
                 InstanceHolder11914.Commit(tr);
             }
             finally { if (tr != null) SingletonHolder10811.Dispose2(tr); }

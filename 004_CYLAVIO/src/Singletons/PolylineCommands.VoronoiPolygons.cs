@@ -210,7 +210,7 @@ namespace Singletons
                     currentProgress = currentProgress + 1;
                     double progress = (double)currentProgress / totalProgress * 100;
 
-                    Sentinel710.UpdateProgress(barObject, progress);
+                    StatusBarProgressReporter.UpdateProgress(barObject, progress);
                     progressMeter.MeterProgress();
                     // DoEvents pumps the message queue so that the progress display repaints
                     // during a long loop on the UI thread.

@@ -34,11 +34,11 @@ namespace Singletons
             }
             else
             {
-                Teigha.Geometry.Matrix3d ucs = SingletonHolder0659.GetUcsMatrix(editor);
-                Line line = InstanceHolder13415.GetLine();
+                Teigha.Geometry.Matrix3d ucs = CurrentUcsMatrixGetter.GetUcsMatrix(editor);
+                Line line = PickedLineJigger.GetLine();
                 try
                 {
-                    if (Singleton125.IsEqual(line, (object)null))
+                    if (ObjectReferenceComparer.IsEqual(line, (object)null))
                     {
                         return;
                     }
@@ -47,7 +47,7 @@ namespace Singletons
                     OffsetPolylineJig jigToDispose = jig;
                     try
                     {
-                        PromptResult result = StaticHolder0164.Drag(editor, jig);
+                        PromptResult result = EditorJigDragger.Drag(editor, jig);
                         if ((int)SingletonHolder0408.GetDoubleStatus(result) == ResourceConstants.ReadInt32(216996))
                         {
                             Teigha.DatabaseServices.Polyline polyline = (Teigha.DatabaseServices.Polyline)(object)jig.GetEntity();
@@ -113,31 +113,31 @@ namespace Singletons
                 Line line;
                 LineOffsetJig offsetJig;
                 DocumentLock documentLock;
-                Teigha.Geometry.Point3d pickedPoint = SingletonHolder14011.GetPointValue(pointResult);
+                Teigha.Geometry.Point3d pickedPoint = PromptPointValueGetter.GetPointValue(pointResult);
                 // The picked point is transformed by the current UCS matrix before it seeds the
                 // line jig. The untransformed UCS matrix is then handed separately to the offset
                 // jig.
-                basePoint = SingletonHolder1148.TransformPoint(ref pickedPoint, SingletonHolder0659.GetUcsMatrix(editor));
-                ucs = SingletonHolder0659.GetUcsMatrix(editor);
+                basePoint = SingletonHolder1148.TransformPoint(ref pickedPoint, CurrentUcsMatrixGetter.GetUcsMatrix(editor));
+                ucs = CurrentUcsMatrixGetter.GetUcsMatrix(editor);
                 savedValue =
-                    SingletonHolder1006.GetSystemVariable(StringTable.ReadInternedString(185764));
+                    HostSystemVariableReader.GetSystemVariable(StringTable.ReadInternedString(185764));
                 // The variable is changed only for the duration of the two drags below. Its prior
                 // value was read just before, so the finally block can put it back even when the
                 // user cancels.
-                SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(185764), (object)ResourceConstants.ReadInt32(217024));
+                HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(185764), (object)ResourceConstants.ReadInt32(217024));
                 try
                 {
                     line = null;
-                    CYLAVIO.JIGS.LineJigger lineJig = SingletonHolder1135.CreateLineJig(basePoint);
+                    CYLAVIO.JIGS.LineJigger lineJig = LineJigFactory.CreateLineJig(basePoint);
                     PromptResult lineResult;
                     try
                     {
-                        lineResult = StaticHolder0164.Drag(editor, lineJig);
+                        lineResult = EditorJigDragger.Drag(editor, lineJig);
                         if (((int)SingletonHolder0408.GetDoubleStatus(lineResult) == ResourceConstants.ReadInt32(217028) ? 1 : 0) == ResourceConstants.ReadInt32(217032))
                             return;
                         // The line is read from the jig only after a successful drag. On a
                         // cancelled drag the method has already returned and line stays null.
-                        line = SharedHolder0702.GetJigLine(lineJig);
+                        line = JiggedLineGetter.GetJigLine(lineJig);
                     }
                     finally
                     {
@@ -146,17 +146,17 @@ namespace Singletons
                         if (lineJig is System.IDisposable disposableJig) SingletonHolder10811.Dispose2(disposableJig);
                     }
 
-                    if (Singleton125.IsEqual(line, (object)null))
+                    if (ObjectReferenceComparer.IsEqual(line, (object)null))
                         return;
                     // A line of zero length gives the offset jig no direction to work from, so the
                     // command ends here without drawing anything.
-                    if (InstanceHolder1007.GetLength(line) == ResourceConstants.ReadDouble(217036))
+                    if (LineLengthReader.GetLength(line) == ResourceConstants.ReadDouble(217036))
                         return;
                     offsetJig = new LineOffsetJig(line, ucs);
                     LineOffsetJig jigToDispose = offsetJig;
                     try
                     {
-                        PromptResult offsetResult = StaticHolder0164.Drag(editor, offsetJig);
+                        PromptResult offsetResult = EditorJigDragger.Drag(editor, offsetJig);
                         if (((int)SingletonHolder0408.GetDoubleStatus(
                                 offsetResult) == ResourceConstants.ReadInt32(217044) ? 1 : 0) == ResourceConstants.ReadInt32(217048))
                             return;
@@ -169,7 +169,7 @@ namespace Singletons
                     // Only this command takes a document lock before writing to the database. The
                     // lock is held across the whole transaction and released after the transaction
                     // is disposed, so it outlives every write to model space.
-                    documentLock = SingletonHolder02316.LockDocument(document);
+                    documentLock = DocumentLocker.LockDocument(document);
                     DocumentLock lockToDispose = documentLock;
                     try
                     {
@@ -202,7 +202,7 @@ namespace Singletons
                     // Restores the saved system variable on every exit path after it was changed,
                     // including the early returns for a cancelled line drag, a null line, a zero
                     // length line and a cancelled offset drag.
-                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(185764), savedValue);
+                    HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(185764), savedValue);
                 }
             }
         }

@@ -7,22 +7,22 @@ using Teigha.Geometry;
 namespace Singletons {
     internal partial class PolylineCutter {
         public static Teigha.DatabaseServices.Polyline SplitPolyline(Teigha.DatabaseServices.Polyline source, CYLAVIO.Models.Cadaster.CutLine cutLine, bool flag, double amount, int side) {
-            Teigha.DatabaseServices.Line line = NookToken.CreateLine(Sentinel1146.GetStartPoint(cutLine), InstanceHolder0309.GetEndPoint(cutLine));
+            Teigha.DatabaseServices.Line line = NookToken.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine));
             System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list = IntersectPolylineWithLine(source, line);
             // The clone takes the vertex insertions below, so the caller's source polyline keeps
             // its original vertices.
-            Teigha.DatabaseServices.Polyline polyline = Holder0194.Clone(source) as Teigha.DatabaseServices.Polyline;
-            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint>.Enumerator enumerator = SingletonHolder273.GetEnumerator(list);
+            Teigha.DatabaseServices.Polyline polyline = DbObjectCloner.Clone(source) as Teigha.DatabaseServices.Polyline;
+            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint>.Enumerator enumerator = ModelPointEnumeratorGetter.GetEnumerator(list);
             try {
-                while (Holder0572.MoveNext(ref enumerator)) {
-                    CYLAVIO.Models.ModelPoint current = StaticHolder0585.GetCurrent(ref enumerator);
+                while (ModelPointEnumeratorMover.MoveNext(ref enumerator)) {
+                    CYLAVIO.Models.ModelPoint current = ModelPointEnumeratorReader.GetCurrent(ref enumerator);
                     Teigha.Geometry.Point3d closestPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, new Teigha.Geometry.Point3d(current.x, current.y, current.Z), ResourceConstants.ReadInt32(68660) != 0);
-                    double num = InstanceHolder0726.GetParameterAtPoint(polyline, closestPoint);
+                    double num = CurveParameterAtPointReader.GetParameterAtPoint(polyline, closestPoint);
                     // A whole-number parameter means the point already sits on a vertex. The
                     // result of that test is compared with a stored value to decide whether a new
                     // vertex is inserted here.
-                    if ((SingletonHolder310.Floor(num) == num ? 1 : 0) == ResourceConstants.ReadInt32(68664))
-                        Sentinel0833.InsertVertex(polyline, new Teigha.Geometry.Point3d(current.x, current.y, ResourceConstants.ReadDouble(68668)));
+                    if ((FloorRounder.Floor(num) == num ? 1 : 0) == ResourceConstants.ReadInt32(68664))
+                        PolylineVertexInserter.InsertVertex(polyline, new Teigha.Geometry.Point3d(current.x, current.y, ResourceConstants.ReadDouble(68668)));
                 }
             } finally {
                 enumerator.Dispose();
@@ -30,8 +30,8 @@ namespace Singletons {
             // The vertices are read only after the insertions, so the indices used below include
             // any vertices added at the intersection points.
             System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list2 = GetPolylinePoints(polyline);
-            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list3 = SingletonHolder12010.CreatePointList();
-            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list4 = SingletonHolder12010.CreatePointList();
+            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list3 = ModelPointListFactory.CreatePointList();
+            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list4 = ModelPointListFactory.CreatePointList();
             int i = ResourceConstants.ReadInt32(68676);
             int i2 = ResourceConstants.ReadInt32(68680);
             Teigha.Geometry.Point3d cutPoint = default(Teigha.Geometry.Point3d);
@@ -39,17 +39,17 @@ namespace Singletons {
             // stored step, plus a stored offset, and the loop bound is that list's count divided
             // by a stored value. Changing the step, offset or divisor changes which intersections
             // are paired and can read past the list's end.
-            while (i2 < Sentinel1172.GetCount(list) / ResourceConstants.ReadInt32(68804)) {
+            while (i2 < ModelPointListCounter.GetCount(list) / ResourceConstants.ReadInt32(68804)) {
                 SingletonHolder07616.Initialize(ref cutPoint, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68684)).x, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68688)).y, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68692)).Z);
                 cutPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68696) != 0);
-                double num2 = InstanceHolder0726.GetParameterAtPoint(polyline, cutPoint);
+                double num2 = CurveParameterAtPointReader.GetParameterAtPoint(polyline, cutPoint);
                 // The floor of a polyline parameter is the index of the segment holding the point.
                 // A parameter of 3.4, for example, lies on the segment that starts at vertex 3.
-                int num3 = (int)StaticHolder1062.Floor(num2);
+                int num3 = (int)CeilingRounder.Floor(num2);
                 SingletonHolder07616.Initialize(ref cutPoint, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68700) + ResourceConstants.ReadInt32(68704)).x, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68708) + ResourceConstants.ReadInt32(68712)).y, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68716) + ResourceConstants.ReadInt32(68720)).Z);
                 cutPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68724) != 0);
-                double num4 = InstanceHolder0726.GetParameterAtPoint(polyline, cutPoint);
-                int num5 = (int)StaticHolder1062.Floor(num4);
+                double num4 = CurveParameterAtPointReader.GetParameterAtPoint(polyline, cutPoint);
+                int num5 = (int)CeilingRounder.Floor(num4);
                 int num6;
                 int num7;
                 // The two segment indices are ordered so that num7 is the lower and num6 the
@@ -67,17 +67,17 @@ namespace Singletons {
                     // This branch and the next add the same vertex run between the cut points.
                     // They differ only in which intersection point opens the piece and which one
                     // closes it.
-                    SingletonHolder10612.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68732)));
+                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68732)));
                     for (int j = num7; j < num6; j += ResourceConstants.ReadInt32(68736)) {
-                        SingletonHolder10612.Add(list3, ValeMarker.GetAt(list2, j));
+                        CutPointListAppender.Add(list3, ValeMarker.GetAt(list2, j));
                     }
-                    SingletonHolder10612.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68740) + ResourceConstants.ReadInt32(68744)));
+                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68740) + ResourceConstants.ReadInt32(68744)));
                 } else {
-                    SingletonHolder10612.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68748) + ResourceConstants.ReadInt32(68752)));
+                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68748) + ResourceConstants.ReadInt32(68752)));
                     for (int j = num7; j < num6; j += ResourceConstants.ReadInt32(68756)) {
-                        SingletonHolder10612.Add(list3, ValeMarker.GetAt(list2, j));
+                        CutPointListAppender.Add(list3, ValeMarker.GetAt(list2, j));
                     }
-                    SingletonHolder10612.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68760)));
+                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68760)));
                 }
                 // This decides how list4 goes around the outline. In this branch it takes the
                 // vertices before the cut and then both cut points. In the other branch it wraps
@@ -87,28 +87,28 @@ namespace Singletons {
                     // no vertex is added twice.
                     if (num7 > i) {
                         for (int j = i; j < num7; j += ResourceConstants.ReadInt32(68768))
-                            SingletonHolder10612.Add(list4, ValeMarker.GetAt(list2, j));
+                            CutPointListAppender.Add(list4, ValeMarker.GetAt(list2, j));
                     }
-                    SingletonHolder10612.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68772)));
-                    SingletonHolder10612.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68776) + ResourceConstants.ReadInt32(68780)));
+                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68772)));
+                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68776) + ResourceConstants.ReadInt32(68780)));
                     // Moving i past the higher cut keeps the earlier cut's interior vertices out
                     // of list4 on later passes and in the tail loop below.
                     i = num6;
                 } else {
-                    SingletonHolder10612.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68784)));
-                    for (int j = num6; j < Sentinel1172.GetCount(list2); j += ResourceConstants.ReadInt32(68788)) {
-                        SingletonHolder10612.Add(list4, ValeMarker.GetAt(list2, j));
+                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68784)));
+                    for (int j = num6; j < ModelPointListCounter.GetCount(list2); j += ResourceConstants.ReadInt32(68788)) {
+                        CutPointListAppender.Add(list4, ValeMarker.GetAt(list2, j));
                     }
-                    SingletonHolder10612.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68792) + ResourceConstants.ReadInt32(68796)));
-                    i = Sentinel1172.GetCount(list2);
+                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68792) + ResourceConstants.ReadInt32(68796)));
+                    i = ModelPointListCounter.GetCount(list2);
                 }
                 i2 += ResourceConstants.ReadInt32(68800);
             }
             // Whatever vertices remain from i to the end close list4. If no branch moved i, this
             // starts at i's initial value.
             int j2 = i;
-            while (j2 < Sentinel1172.GetCount(list2)) {
-                SingletonHolder10612.Add(list4, ValeMarker.GetAt(list2, j2));
+            while (j2 < ModelPointListCounter.GetCount(list2)) {
+                CutPointListAppender.Add(list4, ValeMarker.GetAt(list2, j2));
                 j2 += ResourceConstants.ReadInt32(68808);
             }
             Teigha.DatabaseServices.Polyline polyline2 = BuildPolyline(list3);
@@ -116,17 +116,17 @@ namespace Singletons {
             Teigha.Geometry.Point3d linePoint = StaticHolder046.GetStartPoint(line);
             double ib = InstanceHolder0562.GetX(ref linePoint);
             linePoint = StaticHolder046.GetStartPoint(line);
-            CYLAVIO.Models.ModelPoint pnt = Holder127.CreatePoint(ib, SingletonHolder1395.GetY(ref linePoint));
-            linePoint = InstanceHolder05812.GetEndPoint(line);
+            CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(ib, SingletonHolder1395.GetY(ref linePoint));
+            linePoint = CurveEndPointReader.GetEndPoint(line);
             double ib2 = InstanceHolder0562.GetX(ref linePoint);
-            linePoint = InstanceHolder05812.GetEndPoint(line);
-            CYLAVIO.Models.ModelPoint pnt2 = Holder127.CreatePoint(ib2, SingletonHolder1395.GetY(ref linePoint));
-            CYLAVIO.Models.baseline baseline = InstanceHolder1167.CreateBaseline(pnt, pnt2);
+            linePoint = CurveEndPointReader.GetEndPoint(line);
+            CYLAVIO.Models.ModelPoint pnt2 = PlanModelPointFactory.CreatePoint(ib2, SingletonHolder1395.GetY(ref linePoint));
+            CYLAVIO.Models.baseline baseline = BaselineFactory.CreateBaseline(pnt, pnt2);
             // Centroids are used to tell which side of the cutting line each piece lies on.
             Teigha.Geometry.Point3d point3d = GetCentroid(polyline2);
             Teigha.Geometry.Point3d point3d2 = GetCentroid(polyline3);
-            double num8 = SignedDistanceToLine(baseline, Holder127.CreatePoint(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d)));
-            double num9 = SignedDistanceToLine(baseline, Holder127.CreatePoint(InstanceHolder0562.GetX(ref point3d2), SingletonHolder1395.GetY(ref point3d2)));
+            double num8 = SignedDistanceToLine(baseline, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d)));
+            double num9 = SignedDistanceToLine(baseline, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref point3d2), SingletonHolder1395.GetY(ref point3d2)));
             int num10 = GetSign(num8);
             // The side is decided only by the sign of the first piece's distance. When that sign
             // does not equal side, the second piece is returned.
@@ -152,9 +152,9 @@ namespace Singletons {
             System.Collections.IEnumerator enumerator = PointEnumeratorProvider.GetEnumerator(points);
             try {
                 while (InstanceHolder075.MoveNext2(enumerator)) {
-                    Teigha.Geometry.Point3d current = (Teigha.Geometry.Point3d)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+                    Teigha.Geometry.Point3d current = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
                     DistancedPoint item = new DistancedPoint(new Teigha.Geometry.Point2d(InstanceHolder0562.GetX(ref current), SingletonHolder1395.GetY(ref current)), origin);
-                    SingletonHolder0662.Add(list, item);
+                    DistancedPointListAppender.Add(list, item);
                 }
             } finally {
                 System.IDisposable disposable = enumerator as System.IDisposable;
@@ -164,8 +164,8 @@ namespace Singletons {
             // Descending order puts the entries with the largest distance value first, which
             // decides how entries are paired in the sum below.
             list = System.Linq.Enumerable.ToList<DistancedPoint>(System.Linq.Enumerable.OrderByDescending<DistancedPoint, double>(list, PolylineCutter.Callbacks.GetLotDistanceValue ?? (PolylineCutter.Callbacks.GetLotDistanceValue = new System.Func<DistancedPoint, double>(PolylineCutter.Callbacks.Instance.GetLotDistanceValue2))));
-            for (int i = ResourceConstants.ReadInt32(68828); i < SingletonHolder01617.GetCount(list) / ResourceConstants.ReadInt32(68848); i += ResourceConstants.ReadInt32(68844)) {
-                num += SingletonHolder163.Measure(ref SharedHolder0632.GetAt(list, i * ResourceConstants.ReadInt32(68832)).Point, SharedHolder0632.GetAt(list, i * ResourceConstants.ReadInt32(68836) + ResourceConstants.ReadInt32(68840)).Point);
+            for (int i = ResourceConstants.ReadInt32(68828); i < DistancedPointCounter.GetCount(list) / ResourceConstants.ReadInt32(68848); i += ResourceConstants.ReadInt32(68844)) {
+                num += Point2dDistanceCalculator.Measure(ref DistancedPointListIndexer.GetAt(list, i * ResourceConstants.ReadInt32(68832)).Point, DistancedPointListIndexer.GetAt(list, i * ResourceConstants.ReadInt32(68836) + ResourceConstants.ReadInt32(68840)).Point);
             }
             return num;
         }
@@ -188,11 +188,11 @@ namespace Singletons {
         }
 
         public static System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> IntersectPolylineWithLine(Teigha.DatabaseServices.Polyline polyline, Teigha.DatabaseServices.Line line) {
-            Teigha.Geometry.Point3dCollection c = InstanceHolder0077.CreateCollection();
+            Teigha.Geometry.Point3dCollection c = Point3dCollectionFactory.CreateCollection();
             // Intersection points are collected into c. The intersect mode comes from a stored
             // value.
             Locker.IntersectWith(polyline, line, (Teigha.DatabaseServices.Intersect)ResourceConstants.ReadInt32(68860), c, System.IntPtr.Zero, System.IntPtr.Zero);
-            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> c2 = SingletonHolder12010.CreatePointList();
+            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> c2 = ModelPointListFactory.CreatePointList();
             Teigha.Geometry.Tolerance c3 = default(Teigha.Geometry.Tolerance);
             KayakHolder.Initialize(ref c3, ResourceConstants.ReadDouble(68864), ResourceConstants.ReadDouble(68872));
             // Duplicates are removed before the points are used, so a line passing through a
@@ -201,16 +201,16 @@ namespace Singletons {
             System.Collections.IEnumerator enumerator = PointEnumeratorProvider.GetEnumerator(c);
             try {
                 while (InstanceHolder075.MoveNext2(enumerator)) {
-                    Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
-                    CYLAVIO.Models.ModelPoint pnt = Holder127.CreatePoint(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d));
+                    Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
+                    CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d));
                     // The bulge and the parameter found at each intersection are kept on the point
                     // for later use by the caller.
-                    System.ValueTuple<double, double> tuple = InstanceHolder12317.GetValuesAt(polyline, point3d);
+                    System.ValueTuple<double, double> tuple = PolylineBulgeAtPointReader.GetValuesAt(polyline, point3d);
                     double item = tuple.Item1;
                     double item2 = tuple.Item2;
-                    SingletonHolder723.SetBulge(pnt, item);
-                    Holder1165.SetParameter(pnt, item2);
-                    SingletonHolder10612.Add(c2, pnt);
+                    ModelPointBulgeSetter.SetBulge(pnt, item);
+                    ModelPointParameterSetter.SetParameter(pnt, item2);
+                    CutPointListAppender.Add(c2, pnt);
                 }
             } finally {
                 System.IDisposable disposable = enumerator as System.IDisposable;
@@ -226,13 +226,13 @@ namespace Singletons {
         /// rebuilt.
         /// </summary>
         public static System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> GetPolylinePoints(Teigha.DatabaseServices.Polyline polyline) {
-            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> c = SingletonHolder12010.CreatePointList();
+            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> c = ModelPointListFactory.CreatePointList();
             for (int i = ResourceConstants.ReadInt32(68936); i < InstanceHolder035.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(68940)) {
                 Teigha.Geometry.Point2d vertex = InstanceHolder1258.GetPoint2dAt(polyline, i);
-                CYLAVIO.Models.ModelPoint pnt = Holder127.CreatePoint(Holder0612.GetX(ref vertex), Quassia.GetY(ref vertex));
+                CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(Holder0612.GetX(ref vertex), Quassia.GetY(ref vertex));
                 // GetBulgeAt(i) describes the segment that starts at vertex i.
-                SingletonHolder723.SetBulge(pnt, InstanceHolder02911.GetBulgeAt(polyline, i));
-                SingletonHolder10612.Add(c, pnt);
+                ModelPointBulgeSetter.SetBulge(pnt, PolylineBulgeReader.GetBulgeAt(polyline, i));
+                CutPointListAppender.Add(c, pnt);
             }
             return c;
         }
@@ -244,11 +244,11 @@ namespace Singletons {
         public static Teigha.DatabaseServices.Polyline BuildPolyline(System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> points) {
             int num = ResourceConstants.ReadInt32(68944);
             Teigha.DatabaseServices.Polyline polyline = StaticHolder0332.CreatePolyline();
-            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint>.Enumerator enumerator = SingletonHolder273.GetEnumerator(points);
+            System.Collections.Generic.List<CYLAVIO.Models.ModelPoint>.Enumerator enumerator = ModelPointEnumeratorGetter.GetEnumerator(points);
             try {
-                while (Holder0572.MoveNext(ref enumerator)) {
-                    CYLAVIO.Models.ModelPoint current = StaticHolder0585.GetCurrent(ref enumerator);
-                    SingletonHolder03516.AddVertexAt(polyline, num, new Teigha.Geometry.Point2d(current.x, current.y), StaticHolder0592.GetBulge(current), ResourceConstants.ReadDouble(68948), ResourceConstants.ReadDouble(68956));
+                while (ModelPointEnumeratorMover.MoveNext(ref enumerator)) {
+                    CYLAVIO.Models.ModelPoint current = ModelPointEnumeratorReader.GetCurrent(ref enumerator);
+                    SingletonHolder03516.AddVertexAt(polyline, num, new Teigha.Geometry.Point2d(current.x, current.y), ModelPointBulgeGetter.GetBulge(current), ResourceConstants.ReadDouble(68948), ResourceConstants.ReadDouble(68956));
                     // The index grows by a stored step for each point. If that step does not match
                     // the vertex count, AddVertexAt can fail or reorder vertices.
                     num += ResourceConstants.ReadInt32(68964);
@@ -258,7 +258,7 @@ namespace Singletons {
             }
             // Whether the rebuilt outline is closed comes from a stored value, not from the input
             // points.
-            Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(68968) != 0);
+            PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(68968) != 0);
             return polyline;
         }
     }

@@ -9,35 +9,35 @@ using CYLAVIO.Models.Cadaster;
 namespace Singletons {
     internal partial class PolylineCutter {
         public static ObservableCollection<Lot> LoadLotCollection() {
-            var lots = SharedHolder043.CreateCollection();
+            var lots = LotCollectionFactory.CreateCollection();
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             var database = XenonBeacon.GetDatabase(document);
             var editor = SingletonHolder1052.GetEditor(document);
-            var stopwatch = SingletonHolder91.CreateStopwatch();
-            InstanceHolder0203.Start(stopwatch);
-            var selection = SingletonHolder12311.GetSelection(editor);
-            var documentLock = SingletonHolder02316.LockDocument(document);
+            var stopwatch = StopwatchFactory.CreateStopwatch();
+            StopwatchStarter.Start(stopwatch);
+            var selection = EditorSelectionPrompter.GetSelection(editor);
+            var documentLock = DocumentLocker.LockDocument(document);
             try {
                 var transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try {
                     var filter = new PolylineFilterForLots();
-                    filter.TargetClass = InstanceHolder512.GetClass(SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle));
+                    filter.TargetClass = RuntimeClassResolver.GetClass(RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle));
                     // Returning here still runs both finally blocks, so the transaction and the
                     // document lock are released. Nothing is committed, and the caller gets an
                     // empty collection.
-                    if ((int)InstanceHolder1110.GetSelectionStatus(selection) == ResourceConstants.ReadInt32(67856)) return lots;
+                    if ((int)SelectionStatusReader.GetSelectionStatus(selection) == ResourceConstants.ReadInt32(67856)) return lots;
                     // Only polylines whose xdata passes the lot check become entries. Any other
                     // selected object is skipped silently rather than reported.
-                    var entries = SingletonHolder0263.GetObjectIds(SlotHolder097.GetSelectionSet(selection)).Where(filter.IsTargetClass).Select(Callbacks.Instance.OpenPolylineForRead2).Select(Callbacks.Instance.GetPolylineXData2).Where(Callbacks.Instance.HasLotXData).ToList();
+                    var entries = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(selection)).Where(filter.IsTargetClass).Select(Callbacks.Instance.OpenPolylineForRead2).Select(Callbacks.Instance.GetPolylineXData2).Where(Callbacks.Instance.HasLotXData).ToList();
                     foreach (var entry in entries) {
                         var xdata = entry.Item1;
                         var polylineId = entry.Item2;
-                        var values = InstanceHolder00913.GetTypedValues(xdata);
+                        var values = ResultBufferArrayConverter.GetTypedValues(xdata);
                         // This length guard keeps the indexed read below inside the array. Xdata
                         // with too few values adds no lot.
                         if (values.Length > ResourceConstants.ReadInt32(67860)) {
-                            var lot = InstanceHolder10011.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67864)])), polylineId);
-                            InstanceHolder0845.Add(lots, lot);
+                            var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67864)])), polylineId);
+                            LotCollectionAdder.Add(lots, lot);
                         }
                     }
                     // The commit comes last, so an exception while building lots leaves the
@@ -49,7 +49,7 @@ namespace Singletons {
             } finally {
                 if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
             }
-            InstanceHolder05613.Stop(stopwatch);
+            StopwatchStopper.Stop(stopwatch);
             return lots;
         }
         public static List<Lot> LoadLotList() {
@@ -57,30 +57,30 @@ namespace Singletons {
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             var database = XenonBeacon.GetDatabase(document);
             var editor = SingletonHolder1052.GetEditor(document);
-            var stopwatch = SingletonHolder91.CreateStopwatch();
-            InstanceHolder0203.Start(stopwatch);
+            var stopwatch = StopwatchFactory.CreateStopwatch();
+            StopwatchStarter.Start(stopwatch);
             // Projection and units are read before the document is locked and before the selection
             // prompt, so they reflect the drawing as it was when the command started.
-            var (projection, units) = SingletonHolder02912.GetProjectionAndUnits(document);
-            var selection = SingletonHolder12311.GetSelection(editor);
-            var documentLock = SingletonHolder02316.LockDocument(document);
+            var (projection, units) = DocumentProjectionReader.GetProjectionAndUnits(document);
+            var selection = EditorSelectionPrompter.GetSelection(editor);
+            var documentLock = DocumentLocker.LockDocument(document);
             try {
                 var transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try {
                     var filter = new PolylineFilterForLotList();
-                    filter.TargetClass = InstanceHolder512.GetClass(SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle));
-                    if ((int)InstanceHolder1110.GetSelectionStatus(selection) == ResourceConstants.ReadInt32(67868)) return lots;
+                    filter.TargetClass = RuntimeClassResolver.GetClass(RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle));
+                    if ((int)SelectionStatusReader.GetSelectionStatus(selection) == ResourceConstants.ReadInt32(67868)) return lots;
                     // Polylines are opened for write here, unlike in LoadLotCollection, because
                     // the loop below erases and rewrites their subdivision xdata. The whole list
                     // is materialized before the loop so the count and progress limit match the
                     // entries that are processed.
-                    var entries = SingletonHolder0263.GetObjectIds(SlotHolder097.GetSelectionSet(selection)).Where(filter.IsTargetClass).Select(Callbacks.Instance.OpenPolylineForWrite).Select(Callbacks.Instance.GetPolylineXDataWithLength).Where(Callbacks.Instance.HasLotXDataWithLength2).ToList();
+                    var entries = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(selection)).Where(filter.IsTargetClass).Select(Callbacks.Instance.OpenPolylineForWrite).Select(Callbacks.Instance.GetPolylineXDataWithLength).Where(Callbacks.Instance.HasLotXDataWithLength2).ToList();
                     var progressMessage = StringTable.ReadInternedString(29224);
-                    var count = SingletonHolder11720.GetCount(entries);
+                    var count = LotEntryCounter.GetCount(entries);
                     var processed = ResourceConstants.ReadInt32(67872);
                     var progressMeter = JadeHolder.CreateProgressMeter();
-                    Holder0975.SetLimit(progressMeter, SingletonHolder11720.GetCount(entries));
-                    SingletonHolder12216.Start(progressMeter, StringTable.ReadInternedString(127318));
+                    ProgressMeterLimitSetter.SetLimit(progressMeter, LotEntryCounter.GetCount(entries));
+                    ProgressMeterStarter.Start(progressMeter, StringTable.ReadInternedString(127318));
                     foreach (var entry in entries) {
                         var xdata = entry.Item1;
                         var polylineId = entry.Item2;
@@ -88,9 +88,9 @@ namespace Singletons {
                         // Subdivision data is read separately from the lot xdata that was already
                         // gathered with the entry.
                         var subdivisionXdata = XdataReader.Read(polylineId, CYLAVIO.Settings.XdataApps.LOT_SD_INFO);
-                        if (StaticHolder019.IsSame(subdivisionXdata, null)) {
+                        if (ResultBufferInequalityChecker.IsSame(subdivisionXdata, null)) {
                             string description = StringTable.ReadInternedString(67844);
-                            var subdivisionValues = InstanceHolder00913.GetTypedValues(subdivisionXdata);
+                            var subdivisionValues = ResultBufferArrayConverter.GetTypedValues(subdivisionXdata);
                             if (subdivisionValues.Length > ResourceConstants.ReadInt32(67876)) {
                                 var text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref subdivisionValues[ResourceConstants.ReadInt32(67880)]));
                                 var separators = new char[ResourceConstants.ReadInt32(67884)];
@@ -106,20 +106,20 @@ namespace Singletons {
                             // so each polyline keeps one record and the drawing's current units
                             // replace the stale ones.
                             XdataEraser.Remove(polylineId, CYLAVIO.Settings.XdataApps.LOT_SD_INFO);
-                            SingletonHolder101.WriteXData(polylineId, SingletonHolder11812.CreateString(StringTable.ReadInternedString(67880), Meadow6.ToText(ref units)), description);
+                            ParcelXDataWriter.WriteXData(polylineId, SingletonHolder11812.CreateString(StringTable.ReadInternedString(67880), MeasureUnitNameReader.ToText(ref units)), description);
                             // The lot is built from the xdata read before the erase and rewrite,
                             // not from the record just written.
-                            var lot = Sentinel1343.CreateLot(subdivisionXdata, polylineId);
-                            Singleton91.SetLength(lot, length);
-                            StateHolder12.Add(lots, lot);
+                            var lot = ParcelLotFactory.CreateLot(subdivisionXdata, polylineId);
+                            LotAreaSetter.SetLength(lot, length);
+                            LotCollectionAppender.Add(lots, lot);
                         } else {
-                            var values = InstanceHolder00913.GetTypedValues(xdata);
+                            var values = ResultBufferArrayConverter.GetTypedValues(xdata);
                             // The same length guard as in LoadLotCollection applies here. Entries
                             // with short xdata are counted for progress but add no lot.
                             if (values.Length > ResourceConstants.ReadInt32(67904)) {
-                                var lot = InstanceHolder10011.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67908)])), polylineId);
-                                Singleton91.SetLength(lot, length);
-                                StateHolder12.Add(lots, lot);
+                                var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67908)])), polylineId);
+                                LotAreaSetter.SetLength(lot, length);
+                                LotCollectionAppender.Add(lots, lot);
                             }
                         }
                         processed += ResourceConstants.ReadInt32(67912);
@@ -128,13 +128,13 @@ namespace Singletons {
                         // When the list is empty the loop never runs, so the division by a zero
                         // count is never reached.
                         var percent = (double)processed / (double)count * ResourceConstants.ReadDouble(67916);
-                        Sentinel710.ReportProgress(progressMessage, percent);
-                        StaticHolder0486.Step(progressMeter);
+                        StatusBarProgressReporter.ReportProgress(progressMessage, percent);
+                        ProgressMeterStepper.Step(progressMeter);
                     }
                     // The meter is stopped only after a normal finish. If an exception escapes the
                     // loop, this call and the status update are skipped.
-                    InstanceHolder1045.Stop(progressMeter);
-                    SingletonHolder04211.SetStatus(StringTable.ReadInternedString(30741), "");
+                    ProgressMeterStopper.Stop(progressMeter);
+                    HostSystemVariableWriter.SetStatus(StringTable.ReadInternedString(30741), "");
                     InstanceHolder11914.Commit(transaction);
                 } finally {
                     if (transaction != null) SingletonHolder10811.Dispose2(transaction);
@@ -142,7 +142,7 @@ namespace Singletons {
             } finally {
                 if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
             }
-            InstanceHolder05613.Stop(stopwatch);
+            StopwatchStopper.Stop(stopwatch);
             return lots;
         }
         /// <summary>
@@ -151,21 +151,21 @@ namespace Singletons {
         /// </summary>
         public static void ExportRowsToCsv(string path, List<List<string>> rows, string format) {
             try {
-                using (StreamWriter writer = InstanceHolder07012.CreateWriter(path)) {
-                    for (int rowIndex = ResourceConstants.ReadInt32(67924); rowIndex < SingletonHolder0243.GetCount(rows); rowIndex += ResourceConstants.ReadInt32(67936)) {
+                using (StreamWriter writer = PathStreamWriterFactory.CreateWriter(path)) {
+                    for (int rowIndex = ResourceConstants.ReadInt32(67924); rowIndex < StringRowListCounter.GetCount(rows); rowIndex += ResourceConstants.ReadInt32(67936)) {
                         var line = "";
-                        for (var columnIndex = ResourceConstants.ReadInt32(67928); columnIndex < InstanceHolder05110.GetCount(SingletonHolder11618.GetItem(rows, rowIndex)); columnIndex += ResourceConstants.ReadInt32(67932)) {
+                        for (var columnIndex = ResourceConstants.ReadInt32(67928); columnIndex < GenericListCounter.GetCount(CsvRowGetter.GetItem(rows, rowIndex)); columnIndex += ResourceConstants.ReadInt32(67932)) {
                             // The separator goes before every cell except the first, so no line
                             // starts or ends with a separator.
-                            line += (columnIndex != 0 ? StringTable.ReadInternedString(29358) : "") + SingletonHolder06815.FormatMessage(Director.GetItem(SingletonHolder11618.GetItem(rows, rowIndex), columnIndex));
+                            line += (columnIndex != 0 ? StringTable.ReadInternedString(29358) : "") + SingletonHolder06815.FormatMessage(Director.GetItem(CsvRowGetter.GetItem(rows, rowIndex), columnIndex));
                         }
-                        SingletonHolder0042.WriteLine(writer, line);
+                        StreamLineWriter.WriteLine(writer, line);
                     }
                 }
             } catch (IOException ioException) {
-                SlotHolder046.ReportError(SingletonHolder06815.FormatMessage(InstanceHolder118.GetExceptionMessage(ioException)));
+                SlotHolder046.ReportError(SingletonHolder06815.FormatMessage(ExceptionMessageReader.GetExceptionMessage(ioException)));
             } catch (Exception exception) {
-                SlotHolder046.ReportError(SingletonHolder06815.FormatMessage(InstanceHolder118.GetExceptionMessage(exception)));
+                SlotHolder046.ReportError(SingletonHolder06815.FormatMessage(ExceptionMessageReader.GetExceptionMessage(exception)));
             }
         }
     }

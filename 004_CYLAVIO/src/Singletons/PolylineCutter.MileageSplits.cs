@@ -115,7 +115,7 @@ namespace Singletons
                             string spatialReferenceWKT = string.Concat(array);
                             // Each rewrite works on the result of the one before, so the order of
                             // these three calls matters.
-                            projectionWkt = InstanceHolder1256.Replace(projectionWkt, spatialReference, spatialReferenceWKT);
+                            projectionWkt = TextSubstringReplacer.Replace(projectionWkt, spatialReference, spatialReferenceWKT);
                             string spatialReference2 = "127506";
                             // The false easting and northing are scaled from metres to the
                             // drawing unit. For example, scale factor 1, unit.Value = 0.5 and
@@ -125,10 +125,10 @@ namespace Singletons
                             double num6 = projection.scaleFactor / unit.Value * projection.falseNorthing;
                             num4 = Math.Round(num5, 3);
                             string spatialReferenceWKT2 = "127613" + num4.ToString() + "127666";
-                            projectionWkt = InstanceHolder1256.Replace(projectionWkt, spatialReference2, spatialReferenceWKT2);
+                            projectionWkt = TextSubstringReplacer.Replace(projectionWkt, spatialReference2, spatialReferenceWKT2);
                             spatialReference2 = "127669";
                             string spatialReferenceWKT3 = "127778" + Math.Round(num6, 3).ToString() + "127666";
-                            projectionWkt = InstanceHolder1256.Replace(projectionWkt, spatialReference2, spatialReferenceWKT3);
+                            projectionWkt = TextSubstringReplacer.Replace(projectionWkt, spatialReference2, spatialReferenceWKT3);
                             shapeFile.WriteProjection(projectionWkt);
                         }
                         finally

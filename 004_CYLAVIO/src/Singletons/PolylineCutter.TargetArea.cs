@@ -47,28 +47,28 @@ namespace Singletons
             Polyline nearPlol;
             // The start and end points are each read twice because GetX and GetY take the point by
             // ref.
-            Point3d tgpnt2 = Sentinel1146.GetStartPoint(cutLine);
+            Point3d tgpnt2 = CutLineStartPointReader.GetStartPoint(cutLine);
             double startX = InstanceHolder0562.GetX(ref tgpnt2);
-            tgpnt2 = Sentinel1146.GetStartPoint(cutLine);
-            tempPntA = Holder127.CreatePoint(startX, SingletonHolder1395.GetY(ref tgpnt2));
-            tgpnt2 = InstanceHolder0309.GetEndPoint(cutLine);
+            tgpnt2 = CutLineStartPointReader.GetStartPoint(cutLine);
+            tempPntA = PlanModelPointFactory.CreatePoint(startX, SingletonHolder1395.GetY(ref tgpnt2));
+            tgpnt2 = CutLineEndPointReader.GetEndPoint(cutLine);
             double endX = InstanceHolder0562.GetX(ref tgpnt2);
-            tgpnt2 = InstanceHolder0309.GetEndPoint(cutLine);
-            tempPntB = Holder127.CreatePoint(endX, SingletonHolder1395.GetY(ref tgpnt2));
-            initialLN = InstanceHolder1167.CreateBaseline(tempPntA, tempPntB);
+            tgpnt2 = CutLineEndPointReader.GetEndPoint(cutLine);
+            tempPntB = PlanModelPointFactory.CreatePoint(endX, SingletonHolder1395.GetY(ref tgpnt2));
+            initialLN = BaselineFactory.CreateBaseline(tempPntA, tempPntB);
             areaTolerance = ResourceConstants.ReadDouble(68484);
-            checkSpaceAway = SignedDistanceToLine(initialLN, Holder127.CreatePoint(InstanceHolder0562.GetX(ref sidePoint), SingletonHolder1395.GetY(ref sidePoint)));
+            checkSpaceAway = SignedDistanceToLine(initialLN, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref sidePoint), SingletonHolder1395.GetY(ref sidePoint)));
             // When the baseline angle falls outside the configured range, the cut line is reversed
             // and the baseline rebuilt. The side distance is then measured again, because
             // reversing flips its sign.
             if ((!(initialLN.angleDeg >= ResourceConstants.ReadDouble(68492)) ? 1 : 0) == ResourceConstants.ReadInt32(68500))
             {
-                StaticHolder0346.Reverse(cutLine);
-                using (Line cutSegment = NookToken.CreateLine(Sentinel1146.GetStartPoint(cutLine), InstanceHolder0309.GetEndPoint(cutLine)))
+                CutLineNodeSwapper.Reverse(cutLine);
+                using (Line cutSegment = NookToken.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine)))
                 {
                     LineAppender.Append(initialLN, cutSegment);
                 }
-                checkSpaceAway = SignedDistanceToLine(initialLN, Holder127.CreatePoint(InstanceHolder0562.GetX(ref sidePoint), SingletonHolder1395.GetY(ref sidePoint)));
+                checkSpaceAway = SignedDistanceToLine(initialLN, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref sidePoint), SingletonHolder1395.GetY(ref sidePoint)));
             }
             // The sign of the distance from sidePoint to the baseline decides the side. That side
             // then sets which way each step moves the line.
@@ -81,13 +81,13 @@ namespace Singletons
                 ifleft = ResourceConstants.ReadInt32(68520) != 0;
             }
             runtimeSafetyCheck = ResourceConstants.ReadInt32(68524);
-            plotvertex2 = SingletonHolder09411.GetStartPoint(polyline);
+            plotvertex2 = PolylineReferencePointGetter.GetStartPoint(polyline);
             endpnt = QuartzToken.GetReferencePoint(cutLine);
             // The line is aligned to the polyline's start vertex before the first split, so the
             // first area is measured from that placement.
             CutLineAligner.Align(cutLine, endpnt, plotvertex2);
             tempLine = SplitPolyline(polyline, cutLine, ifleft, targetArea, GetSign(checkSpaceAway));
-            tempLineExtents = Sentinel302.GetGeometricExtents(polyline);
+            tempLineExtents = EntityExtentsReader.GetGeometricExtents(polyline);
             tempLength = GetExtentsArea(tempLineExtents);
             // The ratio of bounding-box area to true area. It scales the step divisor, so a ratio
             // of 2 halves the distance moved for the same area gap.
@@ -95,17 +95,17 @@ namespace Singletons
             // The area is kept and the split piece is disposed at once. Each later split also
             // disposes its piece after reading the area.
             currentLength = MapleSlot.GetArea(tempLine);
-            InstanceHolder1288.Dispose(tempLine);
+            DisposableReleaser.Dispose(tempLine);
             loopCheck = ResourceConstants.ReadInt32(68544);
             lpcheck = ResourceConstants.ReadInt32(68548) != 0;
             factorAdd = ResourceConstants.ReadDouble(68552);
             while (lpcheck)
             {
                 loopCheck += ResourceConstants.ReadInt32(68560);
-                Point3dCollection pntcollectionTEMP = InstanceHolder0077.Create();
-                pntcollectionTEMP = ToPoint3dCollection(StaticHolder007.GetIntersections(polyline, cutLine));
+                Point3dCollection pntcollectionTEMP = Point3dCollectionFactory.Create();
+                pntcollectionTEMP = ToPoint3dCollection(CutLineIntersectionFinder.GetIntersections(polyline, cutLine));
                 oldLength = currentLength;
-                if (InstanceHolder06113.Count(pntcollectionTEMP) > ResourceConstants.ReadInt32(68564))
+                if (Point3dCollectionCounter.Count(pntcollectionTEMP) > ResourceConstants.ReadInt32(68564))
                 {
                     // The divisor is recomputed only when the line crosses the polyline at more
                     // than the configured number of points. Otherwise the previous factorAdd is
@@ -118,34 +118,34 @@ namespace Singletons
                 payThis = diffrenceInLength / factorAdd;
                 if (ifleft)
                 {
-                    Sentinel943.Move(cutLine, payThis);
+                    CutLineMover.Move(cutLine, payThis);
                 }
                 else
                 {
-                    Sentinel943.Move(cutLine, -payThis);
+                    CutLineMover.Move(cutLine, -payThis);
                 }
 
-                pntcollectionTEMP = InstanceHolder0077.Create();
-                pntcollectionTEMP = ToPoint3dCollection(StaticHolder007.GetIntersections(polyline, cutLine));
+                pntcollectionTEMP = Point3dCollectionFactory.Create();
+                pntcollectionTEMP = ToPoint3dCollection(CutLineIntersectionFinder.GetIntersections(polyline, cutLine));
                 // When the moved line hits the polyline at the configured count, it is pulled back
                 // by a scaled part of the step. This keeps it over the parcel.
-                if (InstanceHolder06113.Count(pntcollectionTEMP) == ResourceConstants.ReadInt32(68568))
+                if (Point3dCollectionCounter.Count(pntcollectionTEMP) == ResourceConstants.ReadInt32(68568))
                 {
                     if (ifleft)
                     {
-                        Sentinel943.Move(cutLine, (-payThis) * ResourceConstants.ReadDouble(68588));
+                        CutLineMover.Move(cutLine, (-payThis) * ResourceConstants.ReadDouble(68588));
                     }
                     else
                     {
-                        Sentinel943.Move(cutLine, (payThis) * ResourceConstants.ReadDouble(68596));
+                        CutLineMover.Move(cutLine, (payThis) * ResourceConstants.ReadDouble(68596));
                     }
                 }
 
-                pntcollectionTEMP = InstanceHolder0077.Create();
-                pntcollectionTEMP = ToPoint3dCollection(StaticHolder007.GetIntersections(polyline, cutLine));
+                pntcollectionTEMP = Point3dCollectionFactory.Create();
+                pntcollectionTEMP = ToPoint3dCollection(CutLineIntersectionFinder.GetIntersections(polyline, cutLine));
                 // Area is measured only when the intersection count differs from the configured
                 // value. Otherwise only the loop-count limit is checked before the loop runs again.
-                if (InstanceHolder06113.Count(pntcollectionTEMP) != ResourceConstants.ReadInt32(68604))
+                if (Point3dCollectionCounter.Count(pntcollectionTEMP) != ResourceConstants.ReadInt32(68604))
                 {
                     tempLine = SplitPolyline(polyline, cutLine, ifleft, targetArea, GetSign(checkSpaceAway));
                     currentLength = MapleSlot.GetArea(tempLine);
@@ -162,7 +162,7 @@ namespace Singletons
                     {
                         break;
                     }
-                    InstanceHolder1288.Dispose(tempLine);
+                    DisposableReleaser.Dispose(tempLine);
                     if ((!(EmberVault2.Abs(currentLength - targetArea) <= areaTolerance) ? 1 : 0) == ResourceConstants.ReadInt32(68616))
                     {
                         break;
@@ -186,10 +186,10 @@ namespace Singletons
             {
                 Polyline leftLine = StaticHolder0332.CreatePolyline();
                 Polyline rightLine = StaticHolder0332.CreatePolyline();
-                Line curerntAndzeroLine = NookToken.CreateLine(Sentinel1146.GetStartPoint(cutLine), InstanceHolder0309.GetEndPoint(cutLine));
-                List<Polyline> intersectedPolys = SingletonHolder692.SplitByLine(polyline, curerntAndzeroLine);
-                leftLine = Drift3.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68624));
-                rightLine = Drift3.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68628));
+                Line curerntAndzeroLine = NookToken.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine));
+                List<Polyline> intersectedPolys = PolylineLineSplitter.SplitByLine(polyline, curerntAndzeroLine);
+                leftLine = PolylineListItemGetter.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68624));
+                rightLine = PolylineListItemGetter.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68628));
                 SingletonHolder12319.SetNormal(leftLine, ResourceConstants.ReadInt32(68632));
                 SingletonHolder12319.SetNormal(rightLine, ResourceConstants.ReadInt32(68636));
 

@@ -85,35 +85,35 @@ namespace Singletons
                 SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Database db = XenonBeacon.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
-            Sentinel692.Prepare();
+            CadasterSettingsEnsurer.Prepare();
             ObjectId
                 selectedId =
-                Hawthorn.GetObjectId(Sentinel88.GetHandle(viewModel));
+                Hawthorn.GetObjectId(ParcelHandleReader.GetHandle(viewModel));
             try
             {
                 Point3dCollection
-                    points = InstanceHolder0077.CreatePointCollection();
+                    points = Point3dCollectionFactory.CreatePointCollection();
                 TypedValue[] filterValues = new[]
                 {
                     new TypedValue((int) DxfCode.Start, "LWPOLYLINE")
                 };
                 SelectionFilter filter = CavernMarker.CreateSelectionFilter(filterValues);
-                Matrix3d ucs = SingletonHolder0659.GetUcs(ed);
+                Matrix3d ucs = CurrentUcsMatrixGetter.GetUcs(ed);
                 PlineJig jig = SentinelTwentyEight.CreateJig(ucs);
                 Polyline boundary = null;
                 boundary = PolylineCommands2.CreateOpenPolyline(false);
-                if (Singleton125.AreEqual(boundary,
+                if (ObjectReferenceComparer.AreEqual(boundary,
                     null))
                 {
                     return;
                 }
 
                 // A measure of exactly 360 ends the command before any selection is made.
-                if (Sentinel0973.Measure(
+                if (PolylineLengthMeasurer.Measure(
                         boundary) == 360d)
                     return;
                 int lotNumber =
-                    InstanceHolder784.GetLotNumber(viewModel);
+                    ParcelLotNumberReader.GetLotNumber(viewModel);
                 points = CameraRig.GetVertices(boundary);
                 // The polygon selection uses the drawn path's vertices, and the filter limits it
                 // to LWPOLYLINE outlines.
@@ -121,11 +121,11 @@ namespace Singletons
                     Channel.SelectByPolygon(ed,
                         points, filter);
                 SelectionSet selectionSet =
-                    SlotHolder097.GetSelectionSet(selectionResult);
-                if (selectionSet == null || SingletonHolder03510.GetCount(selectionSet) == 0) return;
-                List<Polyline> polylines = MarkerType130.CreatePolylineList();
+                    PromptSelectionSetGetter.GetSelectionSet(selectionResult);
+                if (selectionSet == null || SelectionSetCounter.GetCount(selectionSet) == 0) return;
+                List<Polyline> polylines = PolylineListFactory.CreatePolylineList();
                 double minDist = -1;
-                List<lotDist> lotDistances = StaticHolder0514.CreateLotDistList();
+                List<lotDist> lotDistances = LotDistanceListFactory.CreateLotDistList();
                 Transaction
                     tr =
                         SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
@@ -142,17 +142,17 @@ namespace Singletons
                         try
                         {
                             ResultBuffer xdata =
-                                SingletonHolder03316.ReadXData(lot,
+                                ApplicationXDataReader.ReadXData(lot,
                                     XdataApps.LOT_SD_XDataAppName);
                             // Outlines without LOT_SD xdata are not parcels, so they get no
                             // distance and no label.
-                            if (Sentinel1132.IsNull(xdata,
+                            if (ResultBufferIdentityComparer.IsNull(xdata,
                                     null))
                             {
                                 continue;
                             }
 
-                            Centroid centroid = SingletonHolder12812.CreateCentroid();
+                            Centroid centroid = CentroidFactory.CreateCentroid();
                             Point3d centroidPoint =
                                 Render.GetCentroid(centroid, lot);
                             // Each parcel is ranked by the point on the path nearest its centroid,
@@ -162,13 +162,13 @@ namespace Singletons
                             Point3d closestPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(boundary,
                                 centroidPoint, false);
                             double distAtPoint =
-                                InstanceHolder0726.GetDistanceAtPoint(boundary,
+                                CurveParameterAtPointReader.GetDistanceAtPoint(boundary,
                                     closestPoint);
-                            double distance = SingletonHolder04110.GetParameterAtDistance(
+                            double distance = PolylineDistanceParameterFinder.GetParameterAtDistance(
                                 boundary, distAtPoint);
                             lotDist lotDistance = LotDistFactory.Create(
                                 distance, SelectedObjectIdReader.GetObjectId(selectedObject));
-                            SingletonHolder11313.AddItem(lotDistances, lotDistance);
+                            LotDistanceListAppender.AddItem(lotDistances, lotDistance);
                         }
                         finally
                         {
@@ -178,7 +178,7 @@ namespace Singletons
                     }
 
                     string
-                        lotName = SingletonHolder0447.GetLotName(viewModel);
+                        lotName = ParcelAnnotationLotNameGetter.GetLotName(viewModel);
                     // Sorting by path position makes the numbering follow the direction the path
                     // was drawn. OrderBy is stable, so parcels at an equal position keep their
                     // selection order.
@@ -187,41 +187,41 @@ namespace Singletons
                     foreach (lotDist item in sortedLots)
                     {
                         Polyline lotPolyline =
-                            InstanceHolder0865.OpenObject(SingletonHolder08917.GetObjectId(item)) as
+                            DbObjectReadOpener.OpenObject(LotDistanceIdGetter.GetObjectId(item)) as
                                 Polyline;
                         try
                         {
                             ResultBuffer lotXdata =
-                                SingletonHolder03316.ReadXData(lotPolyline,
+                                ApplicationXDataReader.ReadXData(lotPolyline,
                                     XdataApps.LOT_SD_XDataAppName);
                             // The xdata is checked a second time because each outline is opened
                             // again, outside the transaction that collected it.
-                            if (Sentinel1132.IsNull(
+                            if (ResultBufferIdentityComparer.IsNull(
                                     lotXdata, null))
                             {
                                 continue;
                             }
 
                             Polyline polyline = lotPolyline;
-                            Centroid lotCentroid = SingletonHolder12812.CreateCentroid();
+                            Centroid lotCentroid = CentroidFactory.CreateCentroid();
                             Point3d lotCentroidPoint =
                                 Render.GetCentroid(lotCentroid, lotPolyline);
                             List<pEdge> edges =
-                                InstanceHolder06311.GetEdges(lotPolyline);
+                                LotEdgeExtractor.GetEdges(lotPolyline);
                             // The area converted to the view model's units is computed here but
                             // not passed to the label.
                             double area = MapleSlot.GetArea(lotPolyline);
                             double areaInUnits;
-                            UnitLANNODEX lengthUnit = SingletonHolder0145.GetLengthUnit(viewModel);
+                            UnitLANNODEX lengthUnit = ParcelAnnotationUnitGetter.GetLengthUnit(viewModel);
                             double lengthFactor =
-                                InstanceHolder0069.GetFactor(ref lengthUnit);
-                            lengthUnit = SingletonHolder0145.GetLengthUnit(viewModel);
+                                LinearUnitFactorReader.GetFactor(ref lengthUnit);
+                            lengthUnit = ParcelAnnotationUnitGetter.GetLengthUnit(viewModel);
                             double
-                                squareFactor = lengthFactor * InstanceHolder0069.GetFactor(ref lengthUnit);
-                            UnitAPU areaUnit = Sentinel744.GetAreaUnit(viewModel);
+                                squareFactor = lengthFactor * LinearUnitFactorReader.GetFactor(ref lengthUnit);
+                            UnitAPU areaUnit = ParcelAreaUnitReader.GetAreaUnit(viewModel);
                             areaInUnits = area *
-                                          (squareFactor / InstanceHolder08.GetFactor(ref areaUnit));
-                            AddPlotText(SingletonHolder08917.GetObjectId(item), lotName,
+                                          (squareFactor / AreaUnitFactorReader.GetFactor(ref areaUnit));
+                            AddPlotText(LotDistanceIdGetter.GetObjectId(item), lotName,
                                 viewModel);
                         }
                         finally
@@ -233,26 +233,26 @@ namespace Singletons
                         // The label code advances once per processed parcel. Alphabetic codes use
                         // carrying letter arithmetic, and numeric codes are parsed, incremented
                         // and written back as text.
-                        if (Sentinel0932.IsAlphabetic(viewModel))
+                        if (ParcelAlphabeticOptionReader.IsAlphabetic(viewModel))
                         {
                             lotName =
                                 ShiftLetters(lotName,
-                                    SentinelHolder122.GetIncrement(viewModel));
+                                    ParcelIncrementReader.GetIncrement(viewModel));
                         }
                         else
                         {
-                            int current = SingletonHolder09618.Parse(lotName);
+                            int current = PlainIntegerParser.Parse(lotName);
                             int next = current +
-                                       SentinelHolder122.GetIncrement(viewModel);
+                                       ParcelIncrementReader.GetIncrement(viewModel);
                             lotName = InstanceHolder12.ToText(ref next);
                         }
 
                         // The local counter and the view model's lot number each advance by the
                         // increment. The stored LOTNUM takes the local count, so it can differ
                         // from the view model value if the two started apart.
-                        lotNumber += SentinelHolder122.GetIncrement(viewModel);
-                        Sentinel534.SetLotNumber(viewModel,
-                            InstanceHolder784.GetLotNumber(viewModel) + SentinelHolder122.GetIncrement(viewModel));
+                        lotNumber += ParcelIncrementReader.GetIncrement(viewModel);
+                        ParcelLotNumberSetter.SetLotNumber(viewModel,
+                            ParcelLotNumberReader.GetLotNumber(viewModel) + ParcelIncrementReader.GetIncrement(viewModel));
                         Cadaster_Settings.LOTNUM = lotNumber;
                     }
 
@@ -267,14 +267,14 @@ namespace Singletons
                         SingletonHolder10811.Dispose2(tr);
                 }
 
-                Cadaster_Settings.NumericValue = Sentinel014.GetNumericValue(viewModel);
+                Cadaster_Settings.NumericValue = ParcelNumericOptionReader.GetNumericValue(viewModel);
                 Reset();
-                SingletonHolder05018.Regenerate(ed);
+                DrawingRegenerator.Regenerate(ed);
             }
             catch (Exception e)
             {
                 Holder020.WriteMessage(ed,
-                    SingletonHolder11812.CreateString(InstanceHolder0569.GetErrorPrefix(),
+                    SingletonHolder11812.CreateString(NewLineProvider.GetErrorPrefix(),
                         SingletonHolder06815.FormatMessage(e)));
             }
 
@@ -289,7 +289,7 @@ namespace Singletons
         public static void AddPlotText(ObjectId polylineId,
             string lotName, Annotate_Parcels_TB_VM viewModel)
         {
-            Database db = SingletonHolder01115.GetDatabase();
+            Database db = WorkingDatabaseGetter.GetDatabase();
             Editor ed = SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
             Transaction tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
@@ -304,7 +304,7 @@ namespace Singletons
                 TextStyleTable
                     textStyleTable =
                         VaultHolder.GetObject(tr,
-                            SingletonHolder803.GetTextStyleTableId(db),
+                            TextStyleTableIdGetter.GetTextStyleTableId(db),
                             OpenMode.ForRead) as TextStyleTable;
                 Polyline polyline =
                     VaultHolder.GetObject(tr,
@@ -322,40 +322,40 @@ namespace Singletons
                         InstanceHolder0493.GetBlockRecordId(textStyleTable,
                             TextStyles.tsPlotEdge);
 
-                ResultBuffer textXdata = SingletonHolder11420.CreateResultBuffer();
+                ResultBuffer textXdata = ResultBufferFactory.CreateResultBuffer();
                 InstanceHolder67.Add(textXdata,
                     new TypedValue(1001, XdataApps.LOT_SD_XDataAppName));
                 InstanceHolder67.Add(textXdata,
-                    new TypedValue(1000, Channel2.GetHandle(polyline).ToString()));
+                    new TypedValue(1000, DbObjectHandleReader.GetHandle(polyline).ToString()));
                 InstanceHolder67.Add(textXdata,
                     new TypedValue((int) DxfCode.Text,
-                        StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),
+                        StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
                         SingletonHolder06815.FormatMessage(lotName),
-                            Sentinel0543.GetSuffix(viewModel))));
+                            ParcelSuffixReader.GetSuffix(viewModel))));
 
                 //Centroid should be in Global Coord as the vertices of pLine are in Global Coord system
-                Centroid centroid = SingletonHolder12812.CreateCentroid();
+                Centroid centroid = CentroidFactory.CreateCentroid();
                 // txHi is computed but never used. The height actually applied is the text size
                 // times 100.
-                double txHi = SingletonHolder06612.GetTextSize(viewModel) *
+                double txHi = ParcelAnnotationTextSizeGetter.GetTextSize(viewModel) *
                               (1.0 / 0.12);
                 Point3d centroidPoint =
                     Render.GetCentroid(centroid, polyline);
                 DBText plotText = SingletonHolder1005.Create2();
                 InstanceHolder14.SetTextString(plotText,
-                    StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),
+                    StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
                         SingletonHolder06815.FormatMessage(lotName),
-                        Sentinel0543.GetSuffix(viewModel)));
+                        ParcelSuffixReader.GetSuffix(viewModel)));
                 // For TextCenter, the alignment point set below controls placement. The position
                 // is also set to the centroid, so the text starts there before the alignment is
                 // adjusted.
-                SingletonHolder10521.SetPosition(plotText, centroidPoint);
+                TextAlignmentPointSetter.SetPosition(plotText, centroidPoint);
                 SingletonHolder12722.SetColor(plotText,
-                    InstanceHolder0673.GetColor(viewModel));
-                SingletonHolder884.SetHeight(plotText,
-                    SingletonHolder06612.GetTextSize(viewModel) * (12.0 / 0.12));
+                    ParcelLabelColorReader.GetColor(viewModel));
+                TextRotationSetter.SetHeight(plotText,
+                    ParcelAnnotationTextSizeGetter.GetTextSize(viewModel) * (12.0 / 0.12));
                 MarkerType055.SetCenter(plotText, Cadaster_Settings.LYR_PLOTNUM);
-                InstanceHolder06510.SetHorizontalMode(plotText, TextHorizontalMode.TextCenter);
+                TextHorizontalModeSetter.SetHorizontalMode(plotText, TextHorizontalMode.TextCenter);
                 Catalog2.SetAlignmentPoint(plotText, centroidPoint);
                 VelvetBeacon.SetTextStyleId(plotText, plotNumStyleId);
                 SingletonHolder12319.SetNormal(plotText, 12);
@@ -367,20 +367,20 @@ namespace Singletons
                 InstanceHolder0295.AppendEntity(modelSpace, plotText);
                 EntityAdder.AddToTransaction(tr, plotText,
                     false);
-                InstanceHolder422.AdjustAlignment(plotText, db);
+                DbTextAlignmentAdjuster.AdjustAlignment(plotText, db);
 
                 //Add Xdata to Polyline
-                ResultBuffer polylineXdata = SingletonHolder11420.CreateResultBuffer();
+                ResultBuffer polylineXdata = ResultBufferFactory.CreateResultBuffer();
                 InstanceHolder67.Add(polylineXdata,
                     new TypedValue((int) DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName));
                 InstanceHolder67.Add(polylineXdata,
                     new TypedValue((int) DxfCode.ExtendedDataAsciiString,
-                        StringFormatter.Format(InstanceHolder0911.GetPrefix(viewModel),
+                        StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
                             SingletonHolder06815.FormatMessage(lotName),
-                            Sentinel0543.GetSuffix(viewModel))));
+                            ParcelSuffixReader.GetSuffix(viewModel))));
                 // The outline is refreshed before its xdata is set. Setting xdata for the same
                 // application replaces any earlier LOT_SD label on the outline.
-                StaticHolder0665.Refresh(polyline);
+                DbObjectModificationAccess.Refresh(polyline);
                 Yoke.SetXData(polyline, polylineXdata);
                 InstanceHolder11914.Commit(tr);
             }

@@ -69,7 +69,7 @@ namespace Singletons {
         /// </summary>
         public uint DecodeBit(RateTracker model)
         {
-            SingletonHolder00516.Assert(model != null);
+            RangeCoderDebugAsserter.Assert(model != null);
             uint a = model.Probability * (range >> ResourceConstants.ReadInt32(2792));
             uint b = (uint)((code >= a) ? ResourceConstants.ReadInt32(2800) : ResourceConstants.ReadInt32(2796));
             if ((int)b == ResourceConstants.ReadInt32(2804))
@@ -185,7 +185,7 @@ namespace Singletons {
             {
                 tree.Advance();
             }
-            SingletonHolder00516.Assert(b < tree.SymbolCount);
+            RangeCoderDebugAsserter.Assert(b < tree.SymbolCount);
             return b;
         }
 
@@ -199,13 +199,13 @@ namespace Singletons {
             {
                 Normalize();
             }
-            SingletonHolder00516.Assert(a < (uint)ResourceConstants.ReadInt32(2900));
+            RangeCoderDebugAsserter.Assert(a < (uint)ResourceConstants.ReadInt32(2900));
             return a;
         }
 
         public uint DecodeDirectBits(uint bitCount)
         {
-            SingletonHolder00516.Assert((bitCount == 0u ? ResourceConstants.ReadInt32(2912) : (bitCount > (uint)ResourceConstants.ReadInt32(2904) ? 1 : 0) == ResourceConstants.ReadInt32(2908) ? 1 : 0) != 0);
+            RangeCoderDebugAsserter.Assert((bitCount == 0u ? ResourceConstants.ReadInt32(2912) : (bitCount > (uint)ResourceConstants.ReadInt32(2904) ? 1 : 0) == ResourceConstants.ReadInt32(2908) ? 1 : 0) != 0);
             uint a;
             // Widths above the limit are split. The low part is decoded first as a UInt16, and the
             // rest is decoded recursively and shifted above it.
@@ -222,12 +222,12 @@ namespace Singletons {
             {
                 Normalize();
             }
-            SingletonHolder00516.Assert(a < (uint)(ResourceConstants.ReadInt32(2936) << ((int)bitCount & ResourceConstants.ReadInt32(2940))));
+            RangeCoderDebugAsserter.Assert(a < (uint)(ResourceConstants.ReadInt32(2936) << ((int)bitCount & ResourceConstants.ReadInt32(2940))));
             // Along with the assert, an out-of-range value throws here as well, so corrupt input
             // fails instead of returning a truncated value.
             if ((a < (uint)(ResourceConstants.ReadInt32(2944) << ((int)bitCount & ResourceConstants.ReadInt32(2948))) ? 1 : 0) == ResourceConstants.ReadInt32(2952))
             {
-                throw InstanceHolder12410.CreateException(StringTable.ReadInternedString(3536));
+                throw PlainExceptionFactory.CreateException(StringTable.ReadInternedString(3536));
             }
             return a;
         }
@@ -240,10 +240,10 @@ namespace Singletons {
             {
                 Normalize();
             }
-            SingletonHolder00516.Assert(a < (uint)ResourceConstants.ReadInt32(2964));
+            RangeCoderDebugAsserter.Assert(a < (uint)ResourceConstants.ReadInt32(2964));
             if ((a < (uint)ResourceConstants.ReadInt32(2968) ? 1 : 0) == ResourceConstants.ReadInt32(2972))
             {
-                throw InstanceHolder12410.CreateException(StringTable.ReadInternedString(3536));
+                throw PlainExceptionFactory.CreateException(StringTable.ReadInternedString(3536));
             }
             return (byte)a;
         }
@@ -256,10 +256,10 @@ namespace Singletons {
             {
                 Normalize();
             }
-            SingletonHolder00516.Assert(a < (uint)ResourceConstants.ReadInt32(2984));
+            RangeCoderDebugAsserter.Assert(a < (uint)ResourceConstants.ReadInt32(2984));
             if ((a < (uint)ResourceConstants.ReadInt32(2988) ? 1 : 0) == ResourceConstants.ReadInt32(2992))
             {
-                throw InstanceHolder12410.CreateException(StringTable.ReadInternedString(3536));
+                throw PlainExceptionFactory.CreateException(StringTable.ReadInternedString(3536));
             }
             return (ushort)a;
         }

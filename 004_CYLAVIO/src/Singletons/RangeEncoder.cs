@@ -62,7 +62,7 @@ internal class RangeEncoder
 		ShiftLow();
 		if (((flushLimit == bufferSize) ? 1 : 0) == ResourceConstants.ReadInt32(3064))
 		{
-			SingletonHolder00516.Assert(position < ResourceConstants.ReadInt32(3068));
+			RangeCoderDebugAsserter.Assert(position < ResourceConstants.ReadInt32(3068));
 			EmberSlot.Write(stream, buffer, ResourceConstants.ReadInt32(3072), ResourceConstants.ReadInt32(3076));
 		}
 		if ((uint)position > (uint)ResourceConstants.ReadInt32(3080))
@@ -101,7 +101,7 @@ internal class RangeEncoder
 
 	public void EncodeBit(RateTracker model, uint bit)
 	{
-		SingletonHolder00516.Assert(((model == null) ? ResourceConstants.ReadInt32(3112) : ((((bit > (uint)ResourceConstants.ReadInt32(3104)) ? 1 : 0) == ResourceConstants.ReadInt32(3108)) ? 1 : 0)) != 0);
+		RangeCoderDebugAsserter.Assert(((model == null) ? ResourceConstants.ReadInt32(3112) : ((((bit > (uint)ResourceConstants.ReadInt32(3104)) ? 1 : 0) == ResourceConstants.ReadInt32(3108)) ? 1 : 0)) != 0);
 		uint bound = model.Probability * (range >> ResourceConstants.ReadInt32(3116));
 		if ((int)bit == ResourceConstants.ReadInt32(3120))
 		{
@@ -132,8 +132,8 @@ internal class RangeEncoder
 
 	public void EncodeTreeSymbol(BitTree model, uint symbol)
 	{
-		SingletonHolder00516.Assert(model != null);
-		SingletonHolder00516.Assert(((symbol > model.MaxSymbol) ? 1 : 0) == ResourceConstants.ReadInt32(3140));
+		RangeCoderDebugAsserter.Assert(model != null);
+		RangeCoderDebugAsserter.Assert(((symbol > model.MaxSymbol) ? 1 : 0) == ResourceConstants.ReadInt32(3140));
 		uint scaled;
 		uint oldLow = low;
 		// The last symbol takes everything from its own start up to the top of range, so rounding
@@ -176,7 +176,7 @@ internal class RangeEncoder
 
 	public void EncodeDirectValue(uint bit)
 	{
-		SingletonHolder00516.Assert(bit < (uint)ResourceConstants.ReadInt32(3172));
+		RangeCoderDebugAsserter.Assert(bit < (uint)ResourceConstants.ReadInt32(3172));
 		uint oldLow = low;
 		low += bit * (range >>= ResourceConstants.ReadInt32(3176));
 		if (oldLow > low)
@@ -191,7 +191,7 @@ internal class RangeEncoder
 
 	public void EncodeDirectBits(int bitCount, uint value)
 	{
-		SingletonHolder00516.Assert(((!(bitCount != 0 && bitCount <= ResourceConstants.ReadInt32(3184))) ? ResourceConstants.ReadInt32(3196) : ((value < (uint)(ResourceConstants.ReadInt32(3188) << (bitCount & ResourceConstants.ReadInt32(3192)))) ? 1 : 0)) != 0);
+		RangeCoderDebugAsserter.Assert(((!(bitCount != 0 && bitCount <= ResourceConstants.ReadInt32(3184))) ? ResourceConstants.ReadInt32(3196) : ((value < (uint)(ResourceConstants.ReadInt32(3188) << (bitCount & ResourceConstants.ReadInt32(3192)))) ? 1 : 0)) != 0);
 		// Wide values are sent in two parts: the cast keeps the low 16 bits for EncodeRawShort,
 		// and the rest goes through the shift below.
 		if (bitCount > ResourceConstants.ReadInt32(3200))
@@ -293,9 +293,9 @@ internal class RangeEncoder
 			{
 				index -= ResourceConstants.ReadInt32(3276);
 			}
-			SingletonHolder00516.Assert(((index < ResourceConstants.ReadInt32(3280)) ? 1 : 0) == ResourceConstants.ReadInt32(3284));
-			SingletonHolder00516.Assert(index < bufferSize);
-			SingletonHolder00516.Assert(position < bufferSize);
+			RangeCoderDebugAsserter.Assert(((index < ResourceConstants.ReadInt32(3280)) ? 1 : 0) == ResourceConstants.ReadInt32(3284));
+			RangeCoderDebugAsserter.Assert(index < bufferSize);
+			RangeCoderDebugAsserter.Assert(position < bufferSize);
 		}
 		ref byte target = ref buffer[index];
 		target = (byte)(target + ResourceConstants.ReadInt32(3292));
@@ -310,9 +310,9 @@ internal class RangeEncoder
 		uint newRange;
 		do
 		{
-			SingletonHolder00516.Assert(((position < ResourceConstants.ReadInt32(3296)) ? 1 : 0) == ResourceConstants.ReadInt32(3300));
-			SingletonHolder00516.Assert(position < bufferSize);
-			SingletonHolder00516.Assert(position < flushLimit);
+			RangeCoderDebugAsserter.Assert(((position < ResourceConstants.ReadInt32(3296)) ? 1 : 0) == ResourceConstants.ReadInt32(3300));
+			RangeCoderDebugAsserter.Assert(position < bufferSize);
+			RangeCoderDebugAsserter.Assert(position < flushLimit);
 			int index;
 			position = (index = position) + ResourceConstants.ReadInt32(3304);
 			buffer[index] = (byte)(low >> ResourceConstants.ReadInt32(3308));
@@ -340,7 +340,7 @@ internal class RangeEncoder
 		}
 		EmberSlot.Write(stream, buffer, position, ResourceConstants.ReadInt32(3328));
 		flushLimit = position + ResourceConstants.ReadInt32(3332);
-		SingletonHolder00516.Assert(flushLimit > position);
-		SingletonHolder00516.Assert(position < bufferSize);
+		RangeCoderDebugAsserter.Assert(flushLimit > position);
+		RangeCoderDebugAsserter.Assert(position < bufferSize);
 	}
 }

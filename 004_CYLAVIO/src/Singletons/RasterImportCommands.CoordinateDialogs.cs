@@ -37,12 +37,12 @@ namespace Singletons
                 // The coordinate and unit settings come from a named dictionary entry in the
                 // document. The same two keys are read by all three commands, so they must stay in
                 // step with whatever command writes them.
-                result = Holder0685.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+                result = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
                 // Only this branch reads the stored values. The other branch reports a message and
                 // starts the setup command instead.
-                if (StaticHolder019.IsSame(result, null))
+                if (ResultBufferInequalityChecker.IsSame(result, null))
                 {
-                    values = InstanceHolder00913.GetTypedValues(result);
+                    values = ResultBufferArrayConverter.GetTypedValues(result);
                     // The first stored value holds the X part. It is split on one separator
                     // character and a single piece is kept. If the split gives fewer pieces than
                     // that index needs, the indexer throws.
@@ -77,20 +77,20 @@ namespace Singletons
                         char[] factorSeparators = new char[ResourceConstants.ReadInt32(214316)];
                         factorSeparators[ResourceConstants.ReadInt32(214320)] = ((char)(ResourceConstants.ReadInt32(214324)));
                         stuff = StringSplitter.Split(factorText, factorSeparators);
-                        double factor = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214328)]));
-                        SingletonHolder1217.SetUnit(ref unit, unitName, factor);
+                        double factor = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214328)]));
+                        DrawingUnitInitializer.SetUnit(ref unit, unitName, factor);
                     }
                     else
                     {
                         // This is the fallback when no unit values are stored. A fixed unit name
                         // and a fixed factor from the resource table keep the dialog supplied with
                         // a unit.
-                        SingletonHolder1217.SetUnit(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(214332));
+                        DrawingUnitInitializer.SetUnit(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(214332));
                     }
                     // The insertion point is read only after the settings parse. Its X, Y and Z
                     // are passed separately alongside the stored X and Y text.
-                    source = InstanceHolder0074.GetInsertionPoint(doc);
-                    view = SingletonHolder0313.CreateView(x, y, unit, InstanceHolder0562.GetX(ref source), SingletonHolder1395.GetY(ref source), SingletonHolder51.GetZ(ref source));
+                    source = DrawingInsBaseReader.GetInsertionPoint(doc);
+                    view = Grid2GroundViewFactory.CreateView(x, y, unit, InstanceHolder0562.GetX(ref source), SingletonHolder1395.GetY(ref source), SingletonHolder51.GetZ(ref source));
                     o = SingletonHolder01611.ShowDialog(view);
                 }
                 else
@@ -140,10 +140,10 @@ namespace Singletons
                     table = BlockExporter.LoadLookupTable();
                     // The settings are read after the state check, so a drawing that fails the
                     // check never reaches the dictionary.
-                    result = Holder0685.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                    if (StaticHolder019.IsSame(result, null))
+                    result = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+                    if (ResultBufferInequalityChecker.IsSame(result, null))
                     {
-                        values = InstanceHolder00913.GetTypedValues(result);
+                        values = ResultBufferArrayConverter.GetTypedValues(result);
                         // The X part is taken from the first stored value: split on one character,
                         // one piece kept. A value with too few pieces throws here.
                         string firstText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214348)]));
@@ -176,18 +176,18 @@ namespace Singletons
                             // The conversion factor is parsed from text. It is applied together
                             // with the unit name in one call, so both come from the same stored
                             // pair.
-                            double factor = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214428)]));
-                            SingletonHolder1217.SetUnit(ref unit, unitName, factor);
+                            double factor = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214428)]));
+                            DrawingUnitInitializer.SetUnit(ref unit, unitName, factor);
                         }
                         else
                         {
                             // The default unit name and factor are the same resource values that
                             // ASF_SP and TCD_SP use when no unit is stored.
-                            SingletonHolder1217.SetUnit(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(214432));
+                            DrawingUnitInitializer.SetUnit(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(214432));
                         }
                         // Unlike ASF_SP, this dialog takes no insertion point, only X, Y and the
                         // unit.
-                        view = Sentinel1155.CreateView(x, y, unit);
+                        view = ChangeUnitsViewFactory.CreateView(x, y, unit);
                         o = SingletonHolder01611.ShowDialog(view);
                     }
                     else
@@ -236,17 +236,17 @@ namespace Singletons
                 else
                 {
                     table = BlockExporter.LoadLookupTable();
-                    result = Holder0685.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                    if (StaticHolder019.IsSame(result, null))
+                    result = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+                    if (ResultBufferInequalityChecker.IsSame(result, null))
                     {
-                        values = InstanceHolder00913.GetTypedValues(result);
+                        values = ResultBufferArrayConverter.GetTypedValues(result);
                         string firstText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214448)]));
                         char[] firstSeparators = new char[ResourceConstants.ReadInt32(214452)];
                         firstSeparators[ResourceConstants.ReadInt32(214456)] = ((char)(ResourceConstants.ReadInt32(214460)));
                         stuff = StringSplitter.Split(firstText, firstSeparators);
                         // Only the X part goes through Normalize before reaching the dialog. Y is
                         // passed as read, the same way the other two commands pass both parts.
-                        x = InstanceHolder0397.Normalize(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214464)]));
+                        x = TextTrimmer.Normalize(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214464)]));
                         string secondText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214468)]));
                         char[] secondSeparators = new char[ResourceConstants.ReadInt32(214472)];
                         secondSeparators[ResourceConstants.ReadInt32(214476)] = ((char)(ResourceConstants.ReadInt32(214480)));
@@ -271,16 +271,16 @@ namespace Singletons
                             stuff = StringSplitter.Split(factorText, factorSeparators);
                             // The factor text is parsed to a double before the unit is set, so a
                             // value that does not parse stops the command before any dialog opens.
-                            double factor = InstanceHolder0154.ParseDouble(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214528)]));
-                            SingletonHolder1217.SetUnit(ref unit, unitName, factor);
+                            double factor = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214528)]));
+                            DrawingUnitInitializer.SetUnit(ref unit, unitName, factor);
                         }
                         else
                         {
-                            SingletonHolder1217.SetUnit(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(214532));
+                            DrawingUnitInitializer.SetUnit(ref unit, StringTable.ReadInternedString(76348), ResourceConstants.ReadDouble(214532));
                         }
                         // The transformation dialog receives the adjusted X, the raw Y and the
                         // chosen unit.
-                        view = InstanceHolder81.CreateView(x, y, unit);
+                        view = DwgTransformViewFactory.CreateView(x, y, unit);
                         o = SingletonHolder01611.ShowDialog(view);
                     }
                     else

@@ -18,7 +18,7 @@ namespace Singletons
  if ((SingletonHolder07814.IsLicenseInvalid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(214816)) {
  Holder020.WriteMessage(editor, StringTable.Lookup(176315));
  } else {
- string pointsPath = StaticHolder109.SelectFile(StringTable.Lookup(182922));
+ string pointsPath = OpenFileDialogPrompter.SelectFile(StringTable.Lookup(182922));
  // An empty path means the file dialog was cancelled; the command ends quietly with no message.
  if (Galangal.AreEqual(pointsPath, "")) return;
  List<CYLAVIO.Models.Geodetic.DatumPoint> datumPoints = Coupon.CreateDatumPointList();
@@ -30,31 +30,31 @@ namespace Singletons
  } else {
  // Each point becomes one matrix row, with X and Y followed by a third column filled with a fixed
  // value, giving the layout the fit expects for both source and target.
- double[,] sourcePoints = AmberVault.CreateMatrix(Sentinel1262.GetCount(datumPoints), ResourceConstants.ReadInt32(214824));
- double[,] targetPoints = AmberVault.CreateMatrix(Sentinel1262.GetCount(datumPoints), ResourceConstants.ReadInt32(214828));
- for (int row = ResourceConstants.ReadInt32(214832); row < Sentinel1262.GetCount(datumPoints); row += ResourceConstants.ReadInt32(214876))
+ double[,] sourcePoints = AmberVault.CreateMatrix(DatumPointListCounter.GetCount(datumPoints), ResourceConstants.ReadInt32(214824));
+ double[,] targetPoints = AmberVault.CreateMatrix(DatumPointListCounter.GetCount(datumPoints), ResourceConstants.ReadInt32(214828));
+ for (int row = ResourceConstants.ReadInt32(214832); row < DatumPointListCounter.GetCount(datumPoints); row += ResourceConstants.ReadInt32(214876))
  {
- ButtonPad.SetValue(sourcePoints, row, ResourceConstants.ReadInt32(214836), InstanceHolder0418.GetSourceX(Holder0064.GetItem(datumPoints, row)));
- ButtonPad.SetValue(sourcePoints, row, ResourceConstants.ReadInt32(214840), Holder0942.GetSourceY(Holder0064.GetItem(datumPoints, row)));
+ ButtonPad.SetValue(sourcePoints, row, ResourceConstants.ReadInt32(214836), DatumPointSourceXReader.GetSourceX(DatumPointListItemGetter.GetItem(datumPoints, row)));
+ ButtonPad.SetValue(sourcePoints, row, ResourceConstants.ReadInt32(214840), DatumPointSourceYReader.GetSourceY(DatumPointListItemGetter.GetItem(datumPoints, row)));
  ButtonPad.SetValue(sourcePoints, row, ResourceConstants.ReadInt32(214844), ResourceConstants.ReadDouble(214848));
- ButtonPad.SetValue(targetPoints, row, ResourceConstants.ReadInt32(214856), Sentinel1403.GetTargetX(Holder0064.GetItem(datumPoints, row)));
- ButtonPad.SetValue(targetPoints, row, ResourceConstants.ReadInt32(214860), Pepper.GetTargetY(Holder0064.GetItem(datumPoints, row)));
+ ButtonPad.SetValue(targetPoints, row, ResourceConstants.ReadInt32(214856), DatumTargetXReader.GetTargetX(DatumPointListItemGetter.GetItem(datumPoints, row)));
+ ButtonPad.SetValue(targetPoints, row, ResourceConstants.ReadInt32(214860), Pepper.GetTargetY(DatumPointListItemGetter.GetItem(datumPoints, row)));
  ButtonPad.SetValue(targetPoints, row, ResourceConstants.ReadInt32(214864), ResourceConstants.ReadDouble(214868));
  }
- helmert2D helmert = SingletonHolder09116.CreateHelmert();
+ helmert2D helmert = HelmertSolverFactory.CreateHelmert();
  helmert2D.helmertParam parameters;
  parameters = default(helmert2D.helmertParam);
  // The fit fills parameters through the ref argument and returns per-point results separately;
  // parameters starts as default so it is definitely assigned before the call.
- helmert2D.helmert2DResutls fit = SharedHolder047.Compute(helmert, sourcePoints, targetPoints, ref parameters);
- List<double> resultsX = SharedHolder068.CreateDoubleList();
- List<double> resultsY = SharedHolder068.CreateDoubleList();
+ helmert2D.helmert2DResutls fit = Helmert2DTransformSolver.Compute(helmert, sourcePoints, targetPoints, ref parameters);
+ List<double> resultsX = DoubleValueListCreator.CreateDoubleList();
+ List<double> resultsY = DoubleValueListCreator.CreateDoubleList();
  // Residuals are read row by row from the fit results, one X and one Y column per control point,
  // so each list ends up with one entry per point in file order.
- for (int i = ResourceConstants.ReadInt32(214880); i < SingletonHolder05415.GetLength(fit.Results, ResourceConstants.ReadInt32(214896)); i += ResourceConstants.ReadInt32(214892))
+ for (int i = ResourceConstants.ReadInt32(214880); i < ArrayDimensionLengthGetter.GetLength(fit.Results, ResourceConstants.ReadInt32(214896)); i += ResourceConstants.ReadInt32(214892))
  {
- SingletonHolder00816.Add(resultsX, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(214884)));
- SingletonHolder00816.Add(resultsY, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(214888)));
+ LabelExtentValueAppender.Add(resultsX, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(214884)));
+ LabelExtentValueAppender.Add(resultsY, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(214888)));
  }
  // Only rounded summary figures from the residual lists are reported, not the full per-point
  // lists.
@@ -70,7 +70,7 @@ namespace Singletons
  parameterValues[ResourceConstants.ReadInt32(214924)] = parameters.Ty;
  parameterValues[ResourceConstants.ReadInt32(214928)] = parameters.scale;
  parameterValues[ResourceConstants.ReadInt32(214932)] = parameters.rotation;
- SingletonHolder11321.WriteMessage(parameterEditor, parameterFormat, parameterValues);
+ EditorMessageWriter.WriteMessage(parameterEditor, parameterFormat, parameterValues);
  Editor statisticsEditor = editor;
  string statisticsFormat = StringTable.Lookup(183158);
  object[] statisticsValues = new object[ResourceConstants.ReadInt32(214936)];
@@ -78,18 +78,18 @@ namespace Singletons
  statisticsValues[ResourceConstants.ReadInt32(214944)] = firstY;
  statisticsValues[ResourceConstants.ReadInt32(214948)] = bulgeX;
  statisticsValues[ResourceConstants.ReadInt32(214952)] = bulgeY;
- SingletonHolder11321.WriteMessage(statisticsEditor, statisticsFormat, statisticsValues);
+ EditorMessageWriter.WriteMessage(statisticsEditor, statisticsFormat, statisticsValues);
  string outputPath = Kestrel.SelectSaveFile(StringTable.Lookup(183328), StringTable.Lookup(183339), StringTable.Lookup(136326));
  // Cancelling the save dialog still leaves the parameters and statistics already printed to the
  // editor; only the file is skipped.
  if (Galangal.AreEqual(outputPath, "")) return;
- List<double> values = SharedHolder068.CreateDoubleList();
+ List<double> values = DoubleValueListCreator.CreateDoubleList();
  // The saved order is Tx, Ty, scale, rotation, and ApplyTransformMatrices reads the values back by
  // position, so this order and the reading indices must change together.
- SingletonHolder00816.Add(values, parameters.Tx);
- SingletonHolder00816.Add(values, parameters.Ty);
- SingletonHolder00816.Add(values, parameters.scale);
- SingletonHolder00816.Add(values, parameters.rotation);
+ LabelExtentValueAppender.Add(values, parameters.Tx);
+ LabelExtentValueAppender.Add(values, parameters.Ty);
+ LabelExtentValueAppender.Add(values, parameters.scale);
+ LabelExtentValueAppender.Add(values, parameters.rotation);
  List<double> savedValues = values;
  BlockExporter.WriteDoubles(savedValues, outputPath);
  }
@@ -108,16 +108,16 @@ namespace Singletons
  if (entityId == ResourceConstants.ReadInt32(214960)) {
  SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.Lookup(159045)));
  } else {
- string parametersPath = SingletonHolder12322.SelectFile(StringTable.Lookup(183328), StringTable.Lookup(183388));
+ string parametersPath = SaveFileNamePrompter.SelectFile(StringTable.Lookup(183328), StringTable.Lookup(183388));
  if (Galangal.AreEqual(parametersPath, "")) return;
  List<double> values = BlockExporter.ReadDoubles(parametersPath);
  // Values come from the file by position with no count check; a file holding fewer than four
  // numbers fails here rather than producing a partial transform.
- Teigha.Geometry.Matrix3d scaling = SingletonHolder07613.Scaling(InstanceHolder09711.GetItem(values, ResourceConstants.ReadInt32(214964)), SingletonHolder0415.GetOrigin());
+ Teigha.Geometry.Matrix3d scaling = ScalingMatrixFactory.Scaling(DoubleListItemGetter.GetItem(values, ResourceConstants.ReadInt32(214964)), SingletonHolder0415.GetOrigin());
  // The rotation angle is negated before building the matrix, so the stored angle is applied with
  // the opposite sign about the Z axis through the origin.
- Teigha.Geometry.Matrix3d rotation = InstanceHolder0826.Rotation(-InstanceHolder09711.GetItem(values, ResourceConstants.ReadInt32(214968)), StateHolder1262.GetZAxis(), SingletonHolder0415.GetOrigin());
- Teigha.Geometry.Matrix3d displacement = SingletonHolder1078.Displacement(new Vector3d(InstanceHolder09711.GetItem(values, ResourceConstants.ReadInt32(214972)), InstanceHolder09711.GetItem(values, ResourceConstants.ReadInt32(214976)), ResourceConstants.ReadDouble(214980)));
+ Teigha.Geometry.Matrix3d rotation = RotationMatrixFactory.Rotation(-DoubleListItemGetter.GetItem(values, ResourceConstants.ReadInt32(214968)), ZAxisVectorGetter.GetZAxis(), SingletonHolder0415.GetOrigin());
+ Teigha.Geometry.Matrix3d displacement = SingletonHolder1078.Displacement(new Vector3d(DoubleListItemGetter.GetItem(values, ResourceConstants.ReadInt32(214972)), DoubleListItemGetter.GetItem(values, ResourceConstants.ReadInt32(214976)), ResourceConstants.ReadDouble(214980)));
  BlockExporter.ExportModelSpace(scaling, rotation, displacement, ResourceConstants.ReadInt32(214988) != 0);
  }
  }
@@ -134,24 +134,24 @@ namespace Singletons
  if ((SingletonHolder07814.IsLicenseInvalid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(214992)) {
  Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(23907))));
  } else {
- string sourcePath = StaticHolder109.SelectFile(SlotHolder076.FormatValue(StringTable.Lookup(183443)));
+ string sourcePath = OpenFileDialogPrompter.SelectFile(SlotHolder076.FormatValue(StringTable.Lookup(183443)));
  if (Galangal.AreEqual(sourcePath, "")) return;
  // Source and target grids are read from different files, so their rows pair up only by position
  // and both files must list the points in the same order.
  double[,] sourcePoints = BlockExporter.ReadNumericGrid(sourcePath);
- string targetPath = StaticHolder109.SelectFile(SlotHolder076.FormatValue(StringTable.Lookup(183460)));
+ string targetPath = OpenFileDialogPrompter.SelectFile(SlotHolder076.FormatValue(StringTable.Lookup(183460)));
  if (Galangal.AreEqual(targetPath, "")) return;
  double[,] targetPoints = BlockExporter.ReadNumericGrid(targetPath);
- helmert2D helmert = SingletonHolder09116.CreateHelmert();
+ helmert2D helmert = HelmertSolverFactory.CreateHelmert();
  helmert2D.helmertParam parameters;
  parameters = default(helmert2D.helmertParam);
- helmert2D.helmert2DResutls fit = SharedHolder047.Compute(helmert, sourcePoints, targetPoints, ref parameters);
- List<double> resultsX = SharedHolder068.CreateDoubleList();
- List<double> resultsY = SharedHolder068.CreateDoubleList();
- for (int i = ResourceConstants.ReadInt32(214996); i < SingletonHolder05415.GetLength(fit.Results, ResourceConstants.ReadInt32(215012)); i += ResourceConstants.ReadInt32(215008))
+ helmert2D.helmert2DResutls fit = Helmert2DTransformSolver.Compute(helmert, sourcePoints, targetPoints, ref parameters);
+ List<double> resultsX = DoubleValueListCreator.CreateDoubleList();
+ List<double> resultsY = DoubleValueListCreator.CreateDoubleList();
+ for (int i = ResourceConstants.ReadInt32(214996); i < ArrayDimensionLengthGetter.GetLength(fit.Results, ResourceConstants.ReadInt32(215012)); i += ResourceConstants.ReadInt32(215008))
  {
- SingletonHolder00816.Add(resultsX, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(215000)));
- SingletonHolder00816.Add(resultsY, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(215004)));
+ LabelExtentValueAppender.Add(resultsX, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(215000)));
+ LabelExtentValueAppender.Add(resultsY, Kowhai.GetValue(fit.Results, i, ResourceConstants.ReadInt32(215004)));
  }
  // These residual figures are computed but not shown or used afterwards in this command.
  double firstX = InstanceHolder1248.Round(ListFirstValue.Compute(resultsX), ResourceConstants.ReadInt32(215016));
@@ -161,8 +161,8 @@ namespace Singletons
  // Scaling and rotation are both taken about the origin, so their order relative to each other
  // does not move the origin; the displacement is built as a separate matrix and passed alongside
  // them.
- Teigha.Geometry.Matrix3d scaling = SingletonHolder07613.Scaling(parameters.scale, SingletonHolder0415.GetOrigin());
- Teigha.Geometry.Matrix3d rotation = InstanceHolder0826.Rotation(-parameters.rotation, StateHolder1262.GetZAxis(), SingletonHolder0415.GetOrigin());
+ Teigha.Geometry.Matrix3d scaling = ScalingMatrixFactory.Scaling(parameters.scale, SingletonHolder0415.GetOrigin());
+ Teigha.Geometry.Matrix3d rotation = RotationMatrixFactory.Rotation(-parameters.rotation, ZAxisVectorGetter.GetZAxis(), SingletonHolder0415.GetOrigin());
  Teigha.Geometry.Matrix3d displacement = SingletonHolder1078.Displacement(new Vector3d(parameters.Tx, parameters.Ty, ResourceConstants.ReadDouble(215032)));
  BlockExporter.ExportModelSpace(scaling, rotation, displacement, ResourceConstants.ReadInt32(215040) != 0);
  }

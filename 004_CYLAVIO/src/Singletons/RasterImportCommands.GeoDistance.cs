@@ -31,7 +31,7 @@ namespace Singletons
                 return;
             }
 
-            (Projection scenProj, UnitLANNODEX paging, string pagingUnit) = SelfHolder129.GetScenarioProjection(acDoc);
+            (Projection scenProj, UnitLANNODEX paging, string pagingUnit) = DocumentCrsDataReader.GetScenarioProjection(acDoc);
             // Without a scenario projection there are no scale factors to apply, so the command
             // ends after reporting an error.
             if (scenProj == null)
@@ -42,25 +42,25 @@ namespace Singletons
 
             Line baseLine = GetCoordinates();
             // A cancelled pick gives no line and ends the command.
-            if (Singleton125.RunJig(baseLine, null))
+            if (ObjectReferenceComparer.RunJig(baseLine, null))
                 return;
 
             Point3d startPoint = baseLine.StartPoint;
             Point3d endPoint = baseLine.EndPoint;
 
-            double distStart = Sentinel224.GetScaleFactor(scenProj, SingletonHolder0815.CreatePoint(startPoint.X, startPoint.Y, startPoint.Z));
-            double distEnd = Sentinel224.GetScaleFactor(scenProj, SingletonHolder0815.CreatePoint(endPoint.X, endPoint.Y, endPoint.Z));
+            double distStart = GridScaleFactorCalculator.GetScaleFactor(scenProj, ProjectedPointFactory.CreatePoint(startPoint.X, startPoint.Y, startPoint.Z));
+            double distEnd = GridScaleFactorCalculator.GetScaleFactor(scenProj, ProjectedPointFactory.CreatePoint(endPoint.X, endPoint.Y, endPoint.Z));
             // Ground distance uses the mean of the scale factors at the two endpoints, treating
             // the scale as varying linearly along the line; an unchanged scale at both ends gives
             // that scale.
             double groundDistance = (distStart + distEnd) / ResourceConstants.ReadDouble(215252);
 
             double lineDistance;
-            Point2d start2D = SingletonHolder13416.ToPoint2d(baseLine.StartPoint);
+            Point2d start2D = Point3dTo2dConverter.ToPoint2d(baseLine.StartPoint);
             // Only X and Y are measured, so elevation differences never add to the length.
             // Dividing grid length by the scale turns it into ground length, e.g. 1000 grid units
             // at a mean scale of 0.9996 gives about 1000.4.
-            lineDistance = start2D.GetDistanceTo(SingletonHolder13416.ToPoint2d(baseLine.EndPoint)) / groundDistance;
+            lineDistance = start2D.GetDistanceTo(Point3dTo2dConverter.ToPoint2d(baseLine.EndPoint)) / groundDistance;
 
             double roundedDistance = Math.Round(lineDistance, ResourceConstants.ReadInt32(215272));
             Holder020.WriteMessage(acDocEd, string.Concat(new string[]
@@ -68,7 +68,7 @@ namespace Singletons
                 StringTable.ReadInternedString(182536),
                 roundedDistance.ToString(),
                 StringTable.ReadInternedString(33017),
-                Meadow6.GetUnitName(ref paging),
+                MeasureUnitNameReader.GetUnitName(ref paging),
                 StringTable.ReadInternedString(30298)
             }));
         }
@@ -99,7 +99,7 @@ namespace Singletons
             catch (System.Exception ex)
             {
                 SlotHolder046.ReportError(StringTable.ReadInternedString(183710));
-                SingletonHolder11220.LogException(SingletonHolder06815.FormatMessage(InstanceHolder118.GetExceptionMessage(ex)));
+                DebugMessageLogger.LogException(SingletonHolder06815.FormatMessage(ExceptionMessageReader.GetExceptionMessage(ex)));
                 return;
             }
 
@@ -107,8 +107,8 @@ namespace Singletons
 
             // The name is sliced twice, the second time counting from its end, so it has to be
             // long enough for both slices.
-            ddName = Holder1172.Slice(ddName, ResourceConstants.ReadInt32(215328), ResourceConstants.ReadInt32(215332));
-            ddName = Holder1172.Slice(ddName, ddName.Length - ResourceConstants.ReadInt32(215336), ResourceConstants.ReadInt32(215340));
+            ddName = SubstringExtractor.Slice(ddName, ResourceConstants.ReadInt32(215328), ResourceConstants.ReadInt32(215332));
+            ddName = SubstringExtractor.Slice(ddName, ddName.Length - ResourceConstants.ReadInt32(215336), ResourceConstants.ReadInt32(215340));
 
             List<string> values = ReadConfigValues(ddName);
             // Corners are computed from the full pixel width and height, so the image must be read
@@ -129,31 +129,31 @@ namespace Singletons
             TRF trf = default;
             // One transformation is built from the projection and shared by all four corner
             // conversions, which keeps them in the same frame.
-            InstanceHolder00610.Initialize(ref trf, Holder0834.GetTransformation(scenProj));
+            TrfWktInitializer.Initialize(ref trf, ProjectionDatumCrsReader.GetTransformation(scenProj));
             projXY pUL = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, ulPoint, paging);
             projXY pC2 = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, corner2Pt, paging);
             projXY pLR = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, lrCorner, paging);
             projXY pLL = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, lrPoint, paging);
 
-            SingletonHolder11220.LogException(string.Format(StringTable.ReadInternedString(183999), SingletonHolder693.GetX(pUL), SingletonHolder0711.GetY(pUL)));
-            SingletonHolder11220.LogException(string.Format(StringTable.ReadInternedString(184036), SingletonHolder693.GetX(pC2), SingletonHolder0711.GetY(pC2)));
-            SingletonHolder11220.LogException(string.Format(StringTable.ReadInternedString(184075), SingletonHolder693.GetX(pLR), SingletonHolder0711.GetY(pLR)));
-            SingletonHolder11220.LogException(string.Format(StringTable.ReadInternedString(183931), SingletonHolder693.GetX(pLL), SingletonHolder0711.GetY(pLL)));
-            SingletonHolder11220.LogException(string.Format(StringTable.ReadInternedString(184118), lRow));
-            SingletonHolder11220.LogException(string.Format(StringTable.ReadInternedString(184141), lCol));
+            DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(183999), ProjectedPointEastingGetter.GetX(pUL), ProjectedPointNorthingGetter.GetY(pUL)));
+            DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(184036), ProjectedPointEastingGetter.GetX(pC2), ProjectedPointNorthingGetter.GetY(pC2)));
+            DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(184075), ProjectedPointEastingGetter.GetX(pLR), ProjectedPointNorthingGetter.GetY(pLR)));
+            DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(183931), ProjectedPointEastingGetter.GetX(pLL), ProjectedPointNorthingGetter.GetY(pLL)));
+            DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(184118), lRow));
+            DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(184141), lCol));
 
             // The world file sits beside the image, under its base name with a new extension.
-            string worldFilePath = InstanceHolder0039.Combine(StateHolder99.GetDirectory(basePath), SingletonHolder11812.CreateString(InstanceHolder51.GetFileName(basePath), StringTable.ReadInternedString(70509)));
+            string worldFilePath = InstanceHolder0039.Combine(StateHolder99.GetDirectory(basePath), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileName(basePath), StringTable.ReadInternedString(70509)));
 
             // Only three projected corners are passed; the fourth is used only for logging.
             JpegTileSet.WriteTransform(lCol, lRow,
-                Tuple.Create(SingletonHolder693.GetX(pUL), SingletonHolder0711.GetY(pUL)),
-                Tuple.Create(SingletonHolder693.GetX(pC2), SingletonHolder0711.GetY(pC2)),
-                Tuple.Create(SingletonHolder693.GetX(pLR), SingletonHolder0711.GetY(pLR)),
+                Tuple.Create(ProjectedPointEastingGetter.GetX(pUL), ProjectedPointNorthingGetter.GetY(pUL)),
+                Tuple.Create(ProjectedPointEastingGetter.GetX(pC2), ProjectedPointNorthingGetter.GetY(pC2)),
+                Tuple.Create(ProjectedPointEastingGetter.GetX(pLR), ProjectedPointNorthingGetter.GetY(pLR)),
                 paging, worldFilePath);
 
             // Placement reads the world file just written, so it has to come after WriteTransform.
-            ShapeImporter.PlaceGeoReferencedRaster(imagePath, worldFilePath, Holder0415.GetTargetId(), null);
+            ShapeImporter.PlaceGeoReferencedRaster(imagePath, worldFilePath, NullObjectIdFactory.GetTargetId(), null);
         }
     }
 }

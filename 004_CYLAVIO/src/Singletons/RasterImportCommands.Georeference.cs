@@ -23,23 +23,23 @@ namespace Singletons
                 Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
                 return;
             }
-            LanlaZa.EditorInput.PromptSelectionResult selectionResult = Singleton117.GetSelection(editor);
+            LanlaZa.EditorInput.PromptSelectionResult selectionResult = UnfilteredSelectionPrompter.GetSelection(editor);
             // The selection status is compared with a stored status, and that outcome with a
             // stored flag. When they match, the command ends without opening the dialog.
-            if (((int)InstanceHolder1110.GetSelectionStatus(selectionResult) == ResourceConstants.ReadInt32(214556) ? 1 : 0) == ResourceConstants.ReadInt32(214560))
+            if (((int)SelectionStatusReader.GetSelectionStatus(selectionResult) == ResourceConstants.ReadInt32(214556) ? 1 : 0) == ResourceConstants.ReadInt32(214560))
                 return;
-            LanlaZa.EditorInput.SelectionSet selectionSet = SlotHolder097.GetSelectionSet(selectionResult);
+            LanlaZa.EditorInput.SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(selectionResult);
             // A null selection set also ends the command silently.
             if (selectionSet == null)
                 return;
-            Teigha.DatabaseServices.ObjectId[] objectIds = SingletonHolder0263.GetObjectIds(selectionSet);
-            Teigha.DatabaseServices.ObjectIdCollection idCollection = StaticHolder140.CreateObjectIdCollection();
+            Teigha.DatabaseServices.ObjectId[] objectIds = SelectionIdExtractor.GetObjectIds(selectionSet);
+            Teigha.DatabaseServices.ObjectIdCollection idCollection = ObjectIdCollectionFactory.CreateObjectIdCollection();
             // Copies every selected id, in order, into the collection the view receives. An empty
             // array yields an empty collection.
             for (int i = ResourceConstants.ReadInt32(214564); i < objectIds.Length; i += ResourceConstants.ReadInt32(214568))
             {
                 Teigha.DatabaseServices.ObjectId objectId = objectIds[i];
-                Mantle4.AddObjectId(idCollection, objectId);
+                ObjectIdCollectionAdder.AddObjectId(idCollection, objectId);
             }
             CYLAVIO.Views.CRS_Views.CTRANS_New_View view = Timber.CreateTransformView(idCollection);
             // The dialog result is not used, and nothing runs after the dialog closes.
@@ -63,19 +63,19 @@ namespace Singletons
             {
                 // When the document's value list has the stored count, an error is reported and no
                 // entity prompt is shown.
-                System.Collections.Generic.List<string> values = Sentinel354.GetDocumentValues(document);
-                if (InstanceHolder05110.GetCount(values) == ResourceConstants.ReadInt32(214576))
+                System.Collections.Generic.List<string> values = RasterImagePathCollector.GetDocumentValues(document);
+                if (GenericListCounter.GetCount(values) == ResourceConstants.ReadInt32(214576))
                 {
                     SlotHolder046.ReportError(StringTable.ReadInternedString(182821));
                 }
                 else
                 {
-                    LanlaZa.EditorInput.PromptEntityOptions entityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(182880))));
+                    LanlaZa.EditorInput.PromptEntityOptions entityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(182880))));
                     PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(182901))));
                     // Restricts the pick to RasterImage entities. The trailing flag is the
                     // exact-match argument.
-                    Holder0315.AddAllowedClass(entityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Teigha.DatabaseServices.RasterImage).TypeHandle), ResourceConstants.ReadInt32(214580) != 0);
-                    LanlaZa.EditorInput.PromptEntityResult entityResult = StaticHolder0336.GetEntity(editor, entityOptions);
+                    AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Teigha.DatabaseServices.RasterImage).TypeHandle), ResourceConstants.ReadInt32(214580) != 0);
+                    LanlaZa.EditorInput.PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
                     // A null result ends the command.
                     if (entityResult == null)
                         return;
@@ -83,8 +83,8 @@ namespace Singletons
                     // command.
                     if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(214588) ? 1 : 0) == ResourceConstants.ReadInt32(214592))
                         return;
-                    Teigha.DatabaseServices.ObjectId imageId = SingletonHolder12610.GetObjectId(entityResult);
-                    Teigha.DatabaseServices.RasterImage image = InstanceHolder12617.CreateRasterImage();
+                    Teigha.DatabaseServices.ObjectId imageId = PickedEntityIdGetter.GetObjectId(entityResult);
+                    Teigha.DatabaseServices.RasterImage image = RasterImageFactory.CreateRasterImage();
                     Teigha.DatabaseServices.Extents3d extents;
                     string fileName = "";
                     using (Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
@@ -94,19 +94,19 @@ namespace Singletons
                         image = (Teigha.DatabaseServices.RasterImage)VaultHolder.GetObject(transaction, imageId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214596));
                         // The definition is fetched with "as", so anything other than a
                         // RasterImageDef yields null here.
-                        Teigha.DatabaseServices.RasterImageDef imageDef = VaultHolder.GetObject(transaction, InstanceHolder16.GetImageDefId(image), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214600)) as Teigha.DatabaseServices.RasterImageDef;
-                        fileName = InstanceHolder00310.GetSourceFileName(imageDef);
+                        Teigha.DatabaseServices.RasterImageDef imageDef = VaultHolder.GetObject(transaction, RasterImageDefIdReader.GetImageDefId(image), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214600)) as Teigha.DatabaseServices.RasterImageDef;
+                        fileName = RasterImageSourceFileReader.GetSourceFileName(imageDef);
                         // The source file name is read before DetachFile runs, so the dialog gets
                         // the name the definition held before the image was detached.
-                        StaticHolder0665.DetachFile(image);
+                        DbObjectModificationAccess.DetachFile(image);
                         // Extents are taken after the detach but still inside the transaction,
                         // while the image object is open.
-                        extents = Sentinel302.GetExtents(image);
+                        extents = EntityExtentsReader.GetExtents(image);
                         transaction.Commit();
                     }
                     // The view is built after the transaction is disposed and receives only the
                     // file name and the extents value.
-                    CYLAVIO.Views.CRS_Views.ImageGeoref_View georefView = SingletonHolder214.CreateGeorefView(fileName, extents);
+                    CYLAVIO.Views.CRS_Views.ImageGeoref_View georefView = ImageGeorefViewFactory.CreateGeorefView(fileName, extents);
                     System.Nullable<bool> dialogResult = SingletonHolder01611.ShowDialog(georefView);
                 }
             }

@@ -9,7 +9,7 @@ namespace Singletons
         // =================================================================================================
         //  FUNZIONI CORE (MATEMATICA & XML PARSING)
         // =================================================================================================
-        private static List<string> ReadConfigValues(string xml) { XmlDocument doc = SingletonHolder01817.Invoke(); Isle.Invoke(doc, xml); XmlNamespaceManager nsManager = SingletonHolder09616.Invoke(XmlNameTableProvider.Invoke(doc)); NamespaceRegistrar.Invoke(nsManager, StringTable.ReadInternedString(166534), StringTable.ReadInternedString(166541)); NamespaceRegistrar.Invoke(nsManager, StringTable.ReadInternedString(166602), StringTable.ReadInternedString(137054)); List<string> values = SlotHolder074.CreateList(); XmlNode root = SingletonHolder1023.Invoke(doc, StringTable.ReadInternedString(184376), nsManager); if (root != null) { XmlElement element; element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184443)); InstanceHolder0495.AddItem(values, (element == null ? null : StaticHolder1225.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184469)); InstanceHolder0495.AddItem(values, (element == null ? null : StaticHolder1225.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184486)); InstanceHolder0495.AddItem(values, (element == null ? null : StaticHolder1225.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184503)); InstanceHolder0495.AddItem(values, (element == null ? null : StaticHolder1225.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184518)); InstanceHolder0495.AddItem(values, (element == null ? null : StaticHolder1225.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184527)); InstanceHolder0495.AddItem(values, (element == null ? null : StaticHolder1225.Invoke(element)) ?? StringTable.ReadInternedString(184462)); XmlNode node = SingletonHolder1023.Invoke(root, StringTable.ReadInternedString(136992), nsManager); InstanceHolder0495.AddItem(values, (node == null ? null : StaticHolder1225.Invoke(node)) ?? StringTable.ReadInternedString(184462)); } else { InstanceHolder0495.AddItem(values, StringTable.ReadInternedString(184538)); } return values; }
+        private static List<string> ReadConfigValues(string xml) { XmlDocument doc = XmlDocumentFactory.Invoke(); Isle.Invoke(doc, xml); XmlNamespaceManager nsManager = XmlNamespaceManagerFactory.Invoke(XmlNameTableProvider.Invoke(doc)); NamespaceRegistrar.Invoke(nsManager, StringTable.ReadInternedString(166534), StringTable.ReadInternedString(166541)); NamespaceRegistrar.Invoke(nsManager, StringTable.ReadInternedString(166602), StringTable.ReadInternedString(137054)); List<string> values = SlotHolder074.CreateList(); XmlNode root = XmlSingleNodeSelector.Invoke(doc, StringTable.ReadInternedString(184376), nsManager); if (root != null) { XmlElement element; element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184443)); StringListAdder.AddItem(values, (element == null ? null : XmlNodeTextReader.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184469)); StringListAdder.AddItem(values, (element == null ? null : XmlNodeTextReader.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184486)); StringListAdder.AddItem(values, (element == null ? null : XmlNodeTextReader.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184503)); StringListAdder.AddItem(values, (element == null ? null : XmlNodeTextReader.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184518)); StringListAdder.AddItem(values, (element == null ? null : XmlNodeTextReader.Invoke(element)) ?? StringTable.ReadInternedString(184462)); element = PathGeometry.Invoke(root, StringTable.ReadInternedString(184527)); StringListAdder.AddItem(values, (element == null ? null : XmlNodeTextReader.Invoke(element)) ?? StringTable.ReadInternedString(184462)); XmlNode node = XmlSingleNodeSelector.Invoke(root, StringTable.ReadInternedString(136992), nsManager); StringListAdder.AddItem(values, (node == null ? null : XmlNodeTextReader.Invoke(node)) ?? StringTable.ReadInternedString(184462)); } else { StringListAdder.AddItem(values, StringTable.ReadInternedString(184538)); } return values; }
 
         /// <summary>
         /// Reads the point's coordinates and height from fixed positions in values, so the list
@@ -18,14 +18,14 @@ namespace Singletons
         /// </summary>
         private static Dictionary<string, System.ValueTuple<double, double>> ComputeSpotCorners(List<string> values, int width, int height)
         {
-            double p1_x = SingletonHolder0705.Invoke(Director.Invoke(values, ResourceConstants.ReadInt32(215360)));
-            double p1_y = SingletonHolder0705.Invoke(Director.Invoke(values, ResourceConstants.ReadInt32(215364)));
-            double p1_h = SingletonHolder0705.Invoke(Director.Invoke(values, ResourceConstants.ReadInt32(215368)));
+            double p1_x = InvariantDoubleParser.Invoke(Director.Invoke(values, ResourceConstants.ReadInt32(215360)));
+            double p1_y = InvariantDoubleParser.Invoke(Director.Invoke(values, ResourceConstants.ReadInt32(215364)));
+            double p1_h = InvariantDoubleParser.Invoke(Director.Invoke(values, ResourceConstants.ReadInt32(215368)));
 
             double radiusNorth = ResourceConstants.ReadDouble(215372);
             double radiusEast = ResourceConstants.ReadDouble(215380);
 
-            double metersPerDegreeLat = ResourceConstants.ReadDouble(215388) * p1_h * Sentinel1363.Invoke(ScaleLength(radiusNorth / ResourceConstants.ReadDouble(215396)));
+            double metersPerDegreeLat = ResourceConstants.ReadDouble(215388) * p1_h * AngleTangentCalculator.Invoke(ScaleLength(radiusNorth / ResourceConstants.ReadDouble(215396)));
 
             // This is plain double division, so a zero width gives infinity or NaN rather than an
             // exception. Every corner built from it is then unusable.
@@ -56,10 +56,10 @@ namespace Singletons
             // The keys come from the string table. Callers must look corners up by those same
             // keys, not by insertion order.
             var map = DictionaryFactory.Invoke();
-            Grove2.Invoke(map, StringTable.ReadInternedString(183792), (corner_B_first, corner_B_second));
-            Grove2.Invoke(map, StringTable.ReadInternedString(183848), (corner_C_first, corner_C_second));
-            Grove2.Invoke(map, StringTable.ReadInternedString(183910), (corner_D_first, corner_D_second));
-            Grove2.Invoke(map, StringTable.ReadInternedString(183976), (corner_A_first, corner_A_second));
+            CornerCoordinateMapAdder.Invoke(map, StringTable.ReadInternedString(183792), (corner_B_first, corner_B_second));
+            CornerCoordinateMapAdder.Invoke(map, StringTable.ReadInternedString(183848), (corner_C_first, corner_C_second));
+            CornerCoordinateMapAdder.Invoke(map, StringTable.ReadInternedString(183910), (corner_D_first, corner_D_second));
+            CornerCoordinateMapAdder.Invoke(map, StringTable.ReadInternedString(183976), (corner_A_first, corner_A_second));
             return map;
         }
 
@@ -77,8 +77,8 @@ namespace Singletons
             double latRad = latitude * ResourceConstants.ReadDouble(215532) / ResourceConstants.ReadDouble(215540);
             // This is the normal radius of curvature at latRad, which grows with latitude as the
             // squared term increases.
-            double normalRadius = semiMajor / InstanceHolder06912.Invoke(ResourceConstants.ReadDouble(215548) - eccentricitySq * InstanceHolder0257.Invoke(latRad) * InstanceHolder0257.Invoke(latRad));
-            double parallelLength = ResourceConstants.ReadDouble(215556) * normalRadius * SingletonHolder243.Invoke(latRad) / ResourceConstants.ReadDouble(215564);
+            double normalRadius = semiMajor / SquareRootCalculator.Invoke(ResourceConstants.ReadDouble(215548) - eccentricitySq * SineCalculator.Invoke(latRad) * SineCalculator.Invoke(latRad));
+            double parallelLength = ResourceConstants.ReadDouble(215556) * normalRadius * CosineCalculator.Invoke(latRad) / ResourceConstants.ReadDouble(215564);
             // Where parallelLength reaches zero, this double division returns infinity instead of
             // throwing.
             double result = scaledWidth / parallelLength;
@@ -103,10 +103,10 @@ namespace Singletons
             double radius = ResourceConstants.ReadDouble(215604);
             double latRad = ScaleLength(lat);
             double lonRad = ScaleLength(lon);
-            double d = SelfHolder018.Invoke(InstanceHolder0257.Invoke(latRad) * SingletonHolder243.Invoke(distance / radius) + SingletonHolder243.Invoke(latRad) * InstanceHolder0257.Invoke(distance / radius) * SingletonHolder243.Invoke(bearing));
+            double d = ArcSineCalculator.Invoke(SineCalculator.Invoke(latRad) * CosineCalculator.Invoke(distance / radius) + CosineCalculator.Invoke(latRad) * SineCalculator.Invoke(distance / radius) * CosineCalculator.Invoke(bearing));
             // The longitude result is not wrapped, so it can fall outside the usual range near the
             // antimeridian.
-            double h = lonRad + InstanceHolder10210.Invoke(InstanceHolder0257.Invoke(bearing) * InstanceHolder0257.Invoke(distance / radius) * SingletonHolder243.Invoke(latRad), SingletonHolder243.Invoke(distance / radius) - InstanceHolder0257.Invoke(latRad) * InstanceHolder0257.Invoke(d));
+            double h = lonRad + Atan2Calculator.Invoke(SineCalculator.Invoke(bearing) * SineCalculator.Invoke(distance / radius) * CosineCalculator.Invoke(latRad), CosineCalculator.Invoke(distance / radius) - SineCalculator.Invoke(latRad) * SineCalculator.Invoke(d));
             return (ScaleValue(d), ScaleValue(h));
         }
     }

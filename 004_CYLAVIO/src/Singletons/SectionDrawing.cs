@@ -313,7 +313,7 @@ namespace Singletons
             }
             else if (dx < ResourceConstants.ReadDouble(62812) & dy < ResourceConstants.ReadDouble(62820))
             {
-                slope = Sentinel1363.Compute(ResourceConstants.ReadDouble(62828)) - dy / dx;
+                slope = AngleTangentCalculator.Compute(ResourceConstants.ReadDouble(62828)) - dy / dx;
                 arc = Math.Abs(Math.Atan(slope)) + ResourceConstants.ReadDouble(62836);
                 angle = arc - ResourceConstants.ReadDouble(62844);
             }
@@ -433,7 +433,7 @@ namespace Singletons
                 // returned to the caller.
                 using (union)
                 {
-                    DBObjectCollection exploded = StaticHolder0566.ExplodeRegion(union);
+                    DBObjectCollection exploded = ExplodedPartsCollector.ExplodeRegion(union);
                     foreach (DBObject dbObject in exploded)
                     {
                         result.Add(dbObject as Entity);
@@ -679,7 +679,7 @@ namespace Singletons
                     string groupPrefix = StringTable.ReadInternedString(126406);
                     DateTime now = DateTime.Now;
                     int stamp = now.Millisecond;
-                    InstanceHolder30.CreateGroup(ids, string.Concat(groupPrefix, stamp.ToString()));
+                    ObjectIdGroupCreator.CreateGroup(ids, string.Concat(groupPrefix, stamp.ToString()));
                 }
             }
         }
@@ -847,13 +847,13 @@ namespace Singletons
             // for a table 50 wide gives a scale of 2, and the height scales by the same factor.
             double scale = targetWidth / tableWidth;
             Document doc = Application.DocumentManager.MdiActiveDocument;
-            ObjectIdCollection ids = SingletonHolder13717.InsertEntities(doc, entities, basePoint, scale);
+            ObjectIdCollection ids = EntityBatchInserter.InsertEntities(doc, entities, basePoint, scale);
             string groupPrefix = StringTable.ReadInternedString(126509);
             DateTime now = DateTime.Now;
             // The group name suffix uses only the seconds of the current time, so it repeats every
             // minute.
             int stamp = now.Second;
-            InstanceHolder30.CreateGroup(ids, string.Concat(groupPrefix, stamp.ToString()));
+            ObjectIdGroupCreator.CreateGroup(ids, string.Concat(groupPrefix, stamp.ToString()));
         }
     }
 }

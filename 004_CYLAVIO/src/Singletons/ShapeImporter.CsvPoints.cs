@@ -101,7 +101,7 @@ namespace Singletons
 
             // The returned extents cover the placed points and drive the zoom that follows.
             Extents3d extents = LineRenderer.CreateCSV(topoPoints, importCSV, Layers.LYR_CsvPoints);
-            Singleton122.ZoomToExtents(extents, ResourceConstants.ReadDouble(102416));
+            ExtentsZoomer.ZoomToExtents(extents, ResourceConstants.ReadDouble(102416));
         }
 
         public static AttributeDefinition CreateAttributeDefinition(Point3d position, string text, string tag, int alignment, double height)

@@ -118,12 +118,12 @@ namespace Singletons
                     // scaling; the cast to double keeps the integer division from truncating to
                     // zero.
                     double percent = (double)done / total * ResourceConstants.ReadDouble(101600);
-                    Sentinel710.ShowProgress(progressText, percent);
+                    StatusBarProgressReporter.ShowProgress(progressText, percent);
                     meter.MeterProgress();
                     // Events are processed and the screen updated on every point so the progress
                     // display keeps up while the transaction is still open.
-                    InstanceHolder10714.ProcessEvents();
-                    Holder0775.UpdateScreen();
+                    PendingUiEventsProcessor.ProcessEvents();
+                    WinFormsEventPump.UpdateScreen();
                 }
 
                 meter.Stop();
@@ -133,7 +133,7 @@ namespace Singletons
             // The command is finished after the commit so the zoom acts on a drawing that already
             // holds the points.
             CommandFinisher.Finish();
-            Singleton122.ZoomToExtents(extents, ResourceConstants.ReadDouble(101608));
+            ExtentsZoomer.ZoomToExtents(extents, ResourceConstants.ReadDouble(101608));
         }
 
         /// <summary>

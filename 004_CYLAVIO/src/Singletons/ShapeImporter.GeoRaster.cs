@@ -20,35 +20,35 @@ namespace Singletons
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Teigha.DatabaseServices.ObjectId[] array = new Teigha.DatabaseServices.ObjectId[ResourceConstants.ReadInt32(101752)];
-			LanlaZa.ApplicationServices.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+			LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try
 			{
 				Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
-					Teigha.DatabaseServices.ObjectId objectId2 = SingletonHolder08212.GetImageDictionaryId(database);
-					if (Sentinel1114.AreEqual(objectId2, Holder0415.GetNullId()))
+					Teigha.DatabaseServices.ObjectId objectId2 = RasterImageDictionaryFinder.GetImageDictionaryId(database);
+					if (ObjectIdEqualityChecker.AreEqual(objectId2, NullObjectIdFactory.GetNullId()))
 					{
-						objectId2 = Sentinel1304.CreateImageDictionary(database);
+						objectId2 = ImageDictionaryCreator.CreateImageDictionary(database);
 					}
 					Teigha.DatabaseServices.DBDictionary dBDictionary = VaultHolder.GetObject(transaction, objectId2, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101756)) as Teigha.DatabaseServices.DBDictionary;
 					// An existing definition under the same name is reused and fileName is not
 					// applied to it, so a second insert with the same name keeps the first source
 					// file.
-					if (StaticHolder0892.Contains(dBDictionary, text))
+					if (DictionaryKeyChecker.Contains(dBDictionary, text))
 					{
-						objectId = SingletonHolder13317.GetValueId(dBDictionary, text);
+						objectId = DictionaryEntryIdGetter.GetValueId(dBDictionary, text);
 						rasterImageDef = VaultHolder.GetObject(transaction, objectId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101760)) as Teigha.DatabaseServices.RasterImageDef;
 					}
 					else
 					{
-						rasterImageDef = SingletonHolder1122.CreateImageDef();
-						InstanceHolder13615.SetSourceFileName(rasterImageDef, fileName);
+						rasterImageDef = RasterImageDefFactory.CreateImageDef();
+						ImageDefSourceFileSetter.SetSourceFileName(rasterImageDef, fileName);
 						// The dictionary is opened for write only when a new definition has to be
 						// added.
-						StaticHolder0665.UpgradeOpen(dBDictionary);
-						objectId = Sentinel005.SetAt(dBDictionary, text, rasterImageDef);
-						Alder2.Load(rasterImageDef);
+						DbObjectModificationAccess.UpgradeOpen(dBDictionary);
+						objectId = DbDictionaryEntrySetter.SetAt(dBDictionary, text, rasterImageDef);
+						RasterImageDefLoader.Load(rasterImageDef);
 						// The new definition is registered with the transaction so that it is
 						// committed or rolled back together with the image.
 						EntityAdder.AddToTransaction(transaction, rasterImageDef, ResourceConstants.ReadInt32(101764) != 0);
@@ -72,44 +72,44 @@ namespace Singletons
 					s = ResourceConstants.ReadDouble(101808);
 					double num5 = (num > num2) ? num : num2;
 					double val = (num < num2) ? num : num2;
-					Teigha.DatabaseServices.RasterImage rasterImage = InstanceHolder12617.CreateImage();
-					Holder093.SetImageDefId(rasterImage, objectId);
+					Teigha.DatabaseServices.RasterImage rasterImage = RasterImageFactory.CreateImage();
+					RasterImageDefIdSetter.SetImageDefId(rasterImage, objectId);
 					Teigha.Geometry.Vector3d vector = default(Teigha.Geometry.Vector3d);
 					SentinelSeventySix.Initialize(ref vector, s, ResourceConstants.ReadDouble(101816), ResourceConstants.ReadDouble(101824));
 					Teigha.Geometry.Vector3d vector2 = default(Teigha.Geometry.Vector3d);
 					SentinelSeventySix.Initialize(ref vector2, ResourceConstants.ReadDouble(101832), num4, ResourceConstants.ReadDouble(101840));
 					Teigha.Geometry.CoordinateSystem3d coordinateSystem = default(Teigha.Geometry.CoordinateSystem3d);
-					InstanceHolder0527.Initialize(ref coordinateSystem, SingletonHolder0415.GetOrigin(), vector, vector2);
+					CoordinateSystem3dInitializer.Initialize(ref coordinateSystem, SingletonHolder0415.GetOrigin(), vector, vector2);
 					SentinelSeventySeven.SetOrientation(rasterImage, coordinateSystem);
 					ImageDisplaySetter.SetShowImage(rasterImage, ResourceConstants.ReadInt32(101848) != 0);
-					SingletonHolder00915.SetImageTransparency(rasterImage, ResourceConstants.ReadInt32(101852) != 0);
-					Teigha.Geometry.Matrix3d matrix3d = SingletonHolder07613.Scaling(scale, SingletonHolder0415.GetOrigin());
-					Teigha.Geometry.Matrix3d matrix3d2 = InstanceHolder0826.Rotation(rotation, StateHolder1262.GetZAxis(), SingletonHolder0415.GetOrigin());
+					RasterTransparencySetter.SetImageTransparency(rasterImage, ResourceConstants.ReadInt32(101852) != 0);
+					Teigha.Geometry.Matrix3d matrix3d = ScalingMatrixFactory.Scaling(scale, SingletonHolder0415.GetOrigin());
+					Teigha.Geometry.Matrix3d matrix3d2 = RotationMatrixFactory.Rotation(rotation, ZAxisVectorGetter.GetZAxis(), SingletonHolder0415.GetOrigin());
 					Teigha.Geometry.Matrix3d scaling = SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(position, SingletonHolder0415.GetOrigin()));
 					// The order of transforms matters. The world-file matrix is applied first,
 					// then the rotation about the origin, then the move to position, so the
 					// rotation turns the scaled image about the origin before it is placed.
 					Holder0334.TransformBy(rasterImage, transform);
-					Holder0334.TransformBy(rasterImage, InstanceHolder0826.Rotation(rotation, StateHolder1262.GetZAxis(), SingletonHolder0415.GetOrigin()));
+					Holder0334.TransformBy(rasterImage, RotationMatrixFactory.Rotation(rotation, ZAxisVectorGetter.GetZAxis(), SingletonHolder0415.GetOrigin()));
 					Holder0334.TransformBy(rasterImage, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(position, SingletonHolder0415.GetOrigin())));
 					Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101856)) as Teigha.DatabaseServices.BlockTable;
 					Teigha.DatabaseServices.BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101860)) as Teigha.DatabaseServices.BlockTableRecord;
 					InstanceHolder0295.AppendEntity(blockTableRecord, rasterImage);
 					EntityAdder.AddToTransaction(transaction, rasterImage, ResourceConstants.ReadInt32(101864) != 0);
 					// Write access to model space is no longer needed once the image is appended.
-					SingletonHolder11318.DowngradeOpen(blockTableRecord);
-					Teigha.DatabaseServices.ObjectIdCollection objectIdCollection = StaticHolder140.CreateCollection();
-					int num6 = Mantle4.Add(objectIdCollection, Holder0294.GetObjectId(rasterImage));
+					ObjectOpenDowngrader.DowngradeOpen(blockTableRecord);
+					Teigha.DatabaseServices.ObjectIdCollection objectIdCollection = ObjectIdCollectionFactory.CreateCollection();
+					int num6 = ObjectIdCollectionAdder.Add(objectIdCollection, DbObjectIdReader.GetObjectId(rasterImage));
 					// Moving the image to the bottom of the model-space draw order keeps it behind
 					// existing vector objects.
-					Teigha.DatabaseServices.DrawOrderTable drawOrderTable = (Teigha.DatabaseServices.DrawOrderTable)VaultHolder.GetObject(transaction, InstanceHolder154.GetDrawOrderTableId(blockTableRecord), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101868));
-					SingletonHolder0848.MoveToBottom(drawOrderTable, objectIdCollection);
+					Teigha.DatabaseServices.DrawOrderTable drawOrderTable = (Teigha.DatabaseServices.DrawOrderTable)VaultHolder.GetObject(transaction, DrawOrderTableIdReader.GetDrawOrderTableId(blockTableRecord), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101868));
+					DrawOrderBottomMover.MoveToBottom(drawOrderTable, objectIdCollection);
 					// The reactor link between image and definition is set after both are
 					// database-resident in the same transaction.
-					SingletonHolder10913.AssociateRasterDef(rasterImage, rasterImageDef);
+					RasterDefAssociator.AssociateRasterDef(rasterImage, rasterImageDef);
 					// Extents are read before commit while the image is still open, and default
 					// extents are returned if an exception escapes.
-					result = Sentinel302.GetGeometricExtents(rasterImage);
+					result = EntityExtentsReader.GetGeometricExtents(rasterImage);
 					InstanceHolder11914.Commit(transaction);
 				}
 				finally
@@ -131,21 +131,21 @@ namespace Singletons
 			// returns. The regen before it makes the new image display first.
 			if (NullChecker.AreNotEqual(boundary, null))
 			{
-				string text2 = Sentinel653.FormatPoints(boundary);
-				SingletonHolder05018.Regen(editor);
+				string text2 = Point2dListFormatter.FormatPoints(boundary);
+				DrawingRegenerator.Regen(editor);
 				string text3 = Cobalt.GetHandle(ref ownerId).ToString();
-				StaticHolder1046.SendStringToExecute(document, string.Concat(StringFormatter.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), text2), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
+				CommandStringSender.SendStringToExecute(document, string.Concat(StringFormatter.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), text2), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
 			}
 			return result;
 		}
 		public static void PlaceGeoReferencedRaster(string filePath, string worldFilePath, Teigha.DatabaseServices.ObjectId ownerId, Teigha.Geometry.Point2dCollection boundary = null)
 		{
 			ExtentBounds bounds = ReadWorldFile(worldFilePath);
-			string text = InstanceHolder51.GetFileNameWithoutExtension(filePath);
+			string text = FileBaseNameExtractor.GetFileNameWithoutExtension(filePath);
 			// The world file's first two terms form a vector. Its length is the pixel size along
 			// the rotated x axis, and the sign of the first term chooses the sign of the angle.
-			double num = InstanceHolder06912.Sqrt(bounds.MinX * bounds.MinX + bounds.MaxX * bounds.MaxX);
-			double num2 = (bounds.MinX > ResourceConstants.ReadDouble(101884)) ? SingletonHolder0797.Acos(bounds.MinX / num) : (-SingletonHolder0797.Acos(bounds.MinX / num));
+			double num = SquareRootCalculator.Sqrt(bounds.MinX * bounds.MinX + bounds.MaxX * bounds.MaxX);
+			double num2 = (bounds.MinX > ResourceConstants.ReadDouble(101884)) ? ArcCosineCalculator.Acos(bounds.MinX / num) : (-ArcCosineCalculator.Acos(bounds.MinX / num));
 			double num3 = bounds.MinX * bounds.MinY - bounds.MaxX * bounds.MinZ;
 			double num4 = EmberVault2.Abs(num3 / num);
 			double num5 = ResourceConstants.ReadDouble(101892);
@@ -159,8 +159,8 @@ namespace Singletons
 			// the rotation from the per-pixel sizes, so c3 and c4 are the full image width and
 			// height in world units. For example, a pixel size of 0.5 with no rotation and 800 by
 			// 600 pixels gives 400 by 300.
-			double val = InstanceHolder10210.Atan2(bounds.MaxX, bounds.MinX);
-			double d = SingletonHolder243.Cos(val);
+			double val = Atan2Calculator.Atan2(bounds.MaxX, bounds.MinX);
+			double d = CosineCalculator.Cos(val);
 			double c3 = bounds.MinX / d * num5;
 			// The absolute value is taken because a world file usually stores a negative y pixel
 			// size for north-up images.
@@ -177,11 +177,11 @@ namespace Singletons
 			values[ResourceConstants.ReadInt32(101936)] = ResourceConstants.ReadDouble(101940);
 			values[ResourceConstants.ReadInt32(101948)] = ResourceConstants.ReadDouble(101952);
 			Teigha.Geometry.Matrix3d TransformsValues = default(Teigha.Geometry.Matrix3d);
-			StateHolder62.Initialize(ref TransformsValues, values);
+			MatrixValuesInitializer.Initialize(ref TransformsValues, values);
 			Teigha.Geometry.Point3d point3d = default(Teigha.Geometry.Point3d);
 			SingletonHolder07616.Initialize(ref point3d, c6, c7, ResourceConstants.ReadDouble(101960));
 			Teigha.DatabaseServices.Extents3d extents3d = InsertRasterImage(text, filePath, point3d, ResourceConstants.ReadDouble(101968), ResourceConstants.ReadDouble(101976), ResourceConstants.ReadDouble(101984) + val, TransformsValues, ownerId, boundary);
-			Singleton122.ZoomExtents(extents3d, ResourceConstants.ReadDouble(101992));
+			ExtentsZoomer.ZoomExtents(extents3d, ResourceConstants.ReadDouble(101992));
 		}
 	}
 }

@@ -15,76 +15,76 @@ namespace Singletons
 		/// </summary>
 		public static System.Collections.Generic.List<CYLAVIO.Models.KML.kmlPolygon> ParseKmlPolygons(System.Collections.Generic.List<System.Xml.Linq.XElement> elements, System.Xml.Linq.XNamespace ns)
 		{
-			System.Collections.Generic.List<CYLAVIO.Models.KML.kmlPolygon> polygons = InstanceHolder1154.CreateList();
+			System.Collections.Generic.List<CYLAVIO.Models.KML.kmlPolygon> polygons = KmlPolygonListFactory.CreateList();
 			CYLAVIO.Models.KML.kmlPolygon polygon = null;
 			System.Collections.Generic.List<System.Xml.Linq.XElement> children = null;
 			string name = "";
 			// The descendants are copied into a list once, so the loop walks a fixed snapshot of
 			// the matching elements.
-			System.Collections.Generic.List<System.Xml.Linq.XElement> items = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(System.Xml.Linq.Extensions.Descendants<System.Xml.Linq.XElement>(elements, Marble2.GetName(ns, StringTable.ReadInternedString(106729))));
-			System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator itemEnumerator = Sentinel1422.GetEnumerator(items);
+			System.Collections.Generic.List<System.Xml.Linq.XElement> items = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(System.Xml.Linq.Extensions.Descendants<System.Xml.Linq.XElement>(elements, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(106729))));
+			System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator itemEnumerator = XElementListEnumeratorGetter.GetEnumerator(items);
 			try
 			{
-				while (InstanceHolder0423.MoveNext(ref itemEnumerator))
+				while (XElementEnumeratorMover.MoveNext(ref itemEnumerator))
 				{
-					System.Xml.Linq.XElement item = SingletonHolder11219.GetCurrent(ref itemEnumerator);
+					System.Xml.Linq.XElement item = XElementEnumeratorReader.GetCurrent(ref itemEnumerator);
 					// The name is reset for every item, so a placemark without a name gets an
 					// empty string instead of the previous placemark's name.
-					if (System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(26286)))) != null) name = InstanceHolder80.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(26286))))); else name = "";
+					if (System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(26286)))) != null) name = XmlElementValueReader.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(26286))))); else name = "";
 					string text = "";
-					System.Xml.Linq.XElement primary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145177))));
+					System.Xml.Linq.XElement primary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145177))));
 					System.Xml.Linq.XElement secondary;
 					// The secondary element is read only when the primary one is absent. When both
 					// are present, the text stays empty in this method.
 					if (primary == null)
 					{
-						secondary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145194))));
+						secondary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145194))));
 						if (secondary != null)
 						{
-							text = InstanceHolder80.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145194)))));
+							text = XmlElementValueReader.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145194)))));
 						}
 					}
 					// The rings are collected per item. An item with none adds no polygons, but
 					// its name and text are still read.
-					children = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(SharedHolder054.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145154))));
-					System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator childEnumerator = Sentinel1422.GetEnumerator(children);
+					children = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(XmlDescendantFinder.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145154))));
+					System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator childEnumerator = XElementListEnumeratorGetter.GetEnumerator(children);
 					try
 					{
-						while (InstanceHolder0423.MoveNext(ref childEnumerator))
+						while (XElementEnumeratorMover.MoveNext(ref childEnumerator))
 						{
-							System.Xml.Linq.XElement child = SingletonHolder11219.GetCurrent(ref childEnumerator);
+							System.Xml.Linq.XElement child = XElementEnumeratorReader.GetCurrent(ref childEnumerator);
 							// Each ring's text is passed through FormatMessage before
 							// ParsePolygon, so every polygon is built from the formatted text
 							// rather than the raw element value.
-							polygon = StateHolder65.ParsePolygon(SingletonHolder06815.FormatMessage(InstanceHolder80.GetValue(child)));
+							polygon = KmlPolygonParser.ParsePolygon(SingletonHolder06815.FormatMessage(XmlElementValueReader.GetValue(child)));
 							polygon.name = name;
 							// This field is set from a slice of the text only when it already
 							// holds a value after parsing. Otherwise it is set to empty, and the
 							// check below depends on that result.
-							SingletonHolder08012.SetValue(polygon, InstanceHolder1156.GetValue(polygon) != null ? Holder1172.Slice(text, ResourceConstants.ReadInt32(100176), ResourceConstants.ReadInt32(100180)) : "");
-							if (SlotHolder045.Test(InstanceHolder1156.GetValue(polygon), "")) SingletonHolder08012.SetValue(polygon, Holder1172.Slice(text, ResourceConstants.ReadInt32(100184), ResourceConstants.ReadInt32(100188))); else
+							KmlPolygonStyleSetter.SetValue(polygon, KmlPolygonColorReader.GetValue(polygon) != null ? SubstringExtractor.Slice(text, ResourceConstants.ReadInt32(100176), ResourceConstants.ReadInt32(100180)) : "");
+							if (StringDifferenceChecker.Test(KmlPolygonColorReader.GetValue(polygon), "")) KmlPolygonStyleSetter.SetValue(polygon, SubstringExtractor.Slice(text, ResourceConstants.ReadInt32(100184), ResourceConstants.ReadInt32(100188))); else
 							{
 								// If this lookup throws a NullReferenceException, the field is set
 								// to empty. One bad ring then leaves that field blank but does not
 								// stop the rest of the import.
 								try
 								{
-									System.Xml.Linq.XElement owner = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(InstanceHolder0873.SelectElements(child, Marble2.GetName(ns, StringTable.ReadInternedString(145205))));
-									System.Xml.Linq.XElement detail = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(SharedHolder054.SelectElements(owner, Marble2.GetName(ns, StringTable.ReadInternedString(145194))));
+									System.Xml.Linq.XElement owner = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlAncestorSelector.SelectElements(child, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145205))));
+									System.Xml.Linq.XElement detail = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlDescendantFinder.SelectElements(owner, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145194))));
 									if (detail != null)
 									{
-										string detailText = InstanceHolder80.GetValue(detail);
-										InstanceHolder712.SetValue(polygon, detailText);
+										string detailText = XmlElementValueReader.GetValue(detail);
+										KmlPolygonStyleNameSetter.SetValue(polygon, detailText);
 									}
 								}
 								catch (System.NullReferenceException)
 								{
-									InstanceHolder712.SetValue(polygon, "");
+									KmlPolygonStyleNameSetter.SetValue(polygon, "");
 								}
 							}
 							// The polygon is added only after its name and text fields are set. An
 							// exception thrown earlier for this ring skips it and leaves the call.
-							SingletonHolder12916.Add(polygons, polygon);
+							ShapePolygonListAppender.Add(polygons, polygon);
 						}
 					}
 					finally
@@ -107,54 +107,54 @@ namespace Singletons
 		/// </summary>
 		public static System.Collections.Generic.List<CYLAVIO.Models.KML.kmlPolygon> ParseKmlPlacemarkPolygons(System.Collections.Generic.List<System.Xml.Linq.XElement> elements, System.Xml.Linq.XNamespace ns)
 		{
-			System.Collections.Generic.List<CYLAVIO.Models.KML.kmlPolygon> polygons = InstanceHolder1154.CreateList();
+			System.Collections.Generic.List<CYLAVIO.Models.KML.kmlPolygon> polygons = KmlPolygonListFactory.CreateList();
 			System.Collections.Generic.List<System.Xml.Linq.XElement> children = null;
 			string name = "";
-			System.Collections.Generic.List<System.Xml.Linq.XElement> items = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(System.Xml.Linq.Extensions.Descendants<System.Xml.Linq.XElement>(elements, Marble2.GetName(ns, StringTable.ReadInternedString(106639))));
-			System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator itemEnumerator = Sentinel1422.GetEnumerator(items);
+			System.Collections.Generic.List<System.Xml.Linq.XElement> items = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(System.Xml.Linq.Extensions.Descendants<System.Xml.Linq.XElement>(elements, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(106639))));
+			System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator itemEnumerator = XElementListEnumeratorGetter.GetEnumerator(items);
 			try
 			{
-				while (InstanceHolder0423.MoveNext(ref itemEnumerator))
+				while (XElementEnumeratorMover.MoveNext(ref itemEnumerator))
 				{
-					System.Xml.Linq.XElement item = SingletonHolder11219.GetCurrent(ref itemEnumerator);
-					if (System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(26286)))) != null)
+					System.Xml.Linq.XElement item = XElementEnumeratorReader.GetCurrent(ref itemEnumerator);
+					if (System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(26286)))) != null)
 					{
-						name = InstanceHolder80.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(26286)))));
+						name = XmlElementValueReader.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(26286)))));
 					} else name = "";
-					System.Xml.Linq.XElement primary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145177))));
+					System.Xml.Linq.XElement primary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145177))));
 					string text = "";
-					if (primary != null) text = InstanceHolder80.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(MarkerType035.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145177)))));
-					children = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(SharedHolder054.SelectElements(item, Marble2.GetName(ns, StringTable.ReadInternedString(145154))));
-					System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator childEnumerator = Sentinel1422.GetEnumerator(children);
+					if (primary != null) text = XmlElementValueReader.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145177)))));
+					children = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(XmlDescendantFinder.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145154))));
+					System.Collections.Generic.List<System.Xml.Linq.XElement>.Enumerator childEnumerator = XElementListEnumeratorGetter.GetEnumerator(children);
 					try
 					{
-						while (InstanceHolder0423.MoveNext(ref childEnumerator))
+						while (XElementEnumeratorMover.MoveNext(ref childEnumerator))
 						{
-							System.Xml.Linq.XElement child = SingletonHolder11219.GetCurrent(ref childEnumerator);
-							System.Text.RegularExpressions.Regex pattern = StaticHolder1392.CreateRegex(StringTable.ReadInternedString(66568));
+							System.Xml.Linq.XElement child = XElementEnumeratorReader.GetCurrent(ref childEnumerator);
+							System.Text.RegularExpressions.Regex pattern = RegexFactory.CreateRegex(StringTable.ReadInternedString(66568));
 							// The regex replacement runs before the literal replacement. Swapping
 							// them changes which text the pattern sees before ParsePolygon gets
 							// it.
-							string coordinates = InstanceHolder1256.Replace(SingletonHolder13719.Replace(pattern, SingletonHolder06815.FormatMessage(InstanceHolder80.GetValue(child)), StringTable.ReadInternedString(27551)), StringTable.ReadInternedString(145224), StringTable.ReadInternedString(27551));
-							CYLAVIO.Models.KML.kmlPolygon polygon = StateHolder65.ParsePolygon(coordinates);
+							string coordinates = TextSubstringReplacer.Replace(RegexInstanceReplacer.Replace(pattern, SingletonHolder06815.FormatMessage(XmlElementValueReader.GetValue(child)), StringTable.ReadInternedString(27551)), StringTable.ReadInternedString(145224), StringTable.ReadInternedString(27551));
+							CYLAVIO.Models.KML.kmlPolygon polygon = KmlPolygonParser.ParsePolygon(coordinates);
 							polygon.name = name;
 							// When the text matches the test, the field comes from a slice of the
 							// text. Only otherwise is it looked up from the ring's surrounding
 							// markup.
-							if (SlotHolder045.Test(text, "")) SingletonHolder08012.SetValue(polygon, Holder1172.Slice(text, ResourceConstants.ReadInt32(100200), ResourceConstants.ReadInt32(100204))); else
+							if (StringDifferenceChecker.Test(text, "")) KmlPolygonStyleSetter.SetValue(polygon, SubstringExtractor.Slice(text, ResourceConstants.ReadInt32(100200), ResourceConstants.ReadInt32(100204))); else
 							{
 								// This lookup has no catch, unlike the one in ParseKmlPolygons. A
 								// NullReferenceException here leaves the whole call, and no
 								// polygons are returned.
-								System.Xml.Linq.XElement owner = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(InstanceHolder0873.SelectElements(child, Marble2.GetName(ns, StringTable.ReadInternedString(145205))));
-								System.Xml.Linq.XElement detail = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(SharedHolder054.SelectElements(owner, Marble2.GetName(ns, StringTable.ReadInternedString(145194))));
+								System.Xml.Linq.XElement owner = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlAncestorSelector.SelectElements(child, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145205))));
+								System.Xml.Linq.XElement detail = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlDescendantFinder.SelectElements(owner, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145194))));
 								if (detail != null)
 								{
-									string detailText = InstanceHolder80.GetValue(detail);
-									InstanceHolder712.SetValue(polygon, detailText);
+									string detailText = XmlElementValueReader.GetValue(detail);
+									KmlPolygonStyleNameSetter.SetValue(polygon, detailText);
 								}
 							}
-							SingletonHolder12916.Add(polygons, polygon);
+							ShapePolygonListAppender.Add(polygons, polygon);
 						}
 					}
 					finally

@@ -27,7 +27,7 @@ namespace Singletons
             {
                 // ValidateName signals an invalid name by throwing. On success the input is
                 // returned unchanged, and the catch handles all cleaning.
-                SingletonHolder05816.ValidateName(input, ResourceConstants.ReadInt32(101100) != 0);
+                SymbolNameValidator.ValidateName(input, ResourceConstants.ReadInt32(101100) != 0);
                 result = input;
             }
             catch (global::Teigha.Runtime.Exception)
@@ -35,7 +35,7 @@ namespace Singletons
                 // Empty and null input skip the regex and fall back to the default name. The empty
                 // case goes through a stored flag instead of a literal.
                 int hasText;
-                if (SlotHolder045.NotEqual(input, ""))
+                if (StringDifferenceChecker.NotEqual(input, ""))
                 {
                     hasText = ((input != null) ? 1 : 0);
                 }
@@ -45,10 +45,10 @@ namespace Singletons
                 }
                 if ((byte)hasText != 0)
                 {
-                    System.Text.RegularExpressions.Regex pattern = StaticHolder1392.CreateRegex(StringTable.ReadInternedString(145582));
+                    System.Text.RegularExpressions.Regex pattern = RegexFactory.CreateRegex(StringTable.ReadInternedString(145582));
                     // Every match of the pattern is replaced with the default-name string, so the
                     // result is built only from the formatted input.
-                    result = SingletonHolder13719.Replace(pattern, SingletonHolder06815.FormatMessage(input), StringTable.ReadInternedString(29131));
+                    result = RegexInstanceReplacer.Replace(pattern, SingletonHolder06815.FormatMessage(input), StringTable.ReadInternedString(29131));
                 }
                 else
                 {
@@ -65,14 +65,14 @@ namespace Singletons
         /// </summary>
         public static Extents3d ImportPolyLineExtents(shpPolyLine polyLine, Import_SHP_VM viewModel)
         {
-            ObjectIdCollection ids = StaticHolder140.CreateIdCollection();
+            ObjectIdCollection ids = ObjectIdCollectionFactory.CreateIdCollection();
             global::LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = SingletonHolder01115.GetDatabase();
+            Database database = WorkingDatabaseGetter.GetDatabase();
             Teigha.DatabaseServices.Extents3d extents;
             extents = default(Teigha.DatabaseServices.Extents3d);
             // The document is locked for the whole transaction, because the layer table and model
             // space are both modified.
-            DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+            DocumentLock documentLock = DocumentLocker.LockDocument(document);
             try
             {
                 Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
@@ -86,15 +86,15 @@ namespace Singletons
                         // ValidateName throws a Teigha exception for an invalid name. Only then
                         // does the catch below clean the name, so a valid name passes through
                         // unchanged.
-                        SingletonHolder05816.ValidateName(Sentinel1092.GetLayer(polyLine), ResourceConstants.ReadInt32(101412) != 0);
-                        layerName = Sentinel1092.GetLayer(polyLine);
+                        SymbolNameValidator.ValidateName(ShpPolylineLayerReader.GetLayer(polyLine), ResourceConstants.ReadInt32(101412) != 0);
+                        layerName = ShpPolylineLayerReader.GetLayer(polyLine);
                     }
                     catch (global::Teigha.Runtime.Exception)
                     {
                         int hasLayerName;
-                        if (SlotHolder045.NotEqual(Sentinel1092.GetLayer(polyLine), ""))
+                        if (StringDifferenceChecker.NotEqual(ShpPolylineLayerReader.GetLayer(polyLine), ""))
                         {
-                            hasLayerName = ((Sentinel1092.GetLayer(polyLine) != null) ? 1 : 0);
+                            hasLayerName = ((ShpPolylineLayerReader.GetLayer(polyLine) != null) ? 1 : 0);
                         }
                         else
                         {
@@ -102,16 +102,16 @@ namespace Singletons
                         }
                         if ((byte)hasLayerName != 0)
                         {
-                            System.Text.RegularExpressions.Regex pattern = StaticHolder1392.CreateRegex(StringTable.ReadInternedString(145582));
-                            layerName = SingletonHolder13719.Replace(pattern, SingletonHolder06815.FormatMessage(Sentinel1092.GetLayer(polyLine)), StringTable.ReadInternedString(29131));
+                            System.Text.RegularExpressions.Regex pattern = RegexFactory.CreateRegex(StringTable.ReadInternedString(145582));
+                            layerName = RegexInstanceReplacer.Replace(pattern, SingletonHolder06815.FormatMessage(ShpPolylineLayerReader.GetLayer(polyLine)), StringTable.ReadInternedString(29131));
                             // The cleaned name is written back to the polyline, because every
                             // later step reads the layer from the polyline, not from layerName.
-                            StaticHolder1254.SetLayer(polyLine, layerName);
+                            ShpPolylineLayerSetter.SetLayer(polyLine, layerName);
                         }
                         else
                         {
                             layerName = StringTable.ReadInternedString(29131);
-                            StaticHolder1254.SetLayer(polyLine, layerName);
+                            ShpPolylineLayerSetter.SetLayer(polyLine, layerName);
                         }
                     }
                     LayerTable layerTable = VaultHolder.GetObject(transaction, LayerTableAccess.GetLayerTableId(database), (OpenMode)ResourceConstants.ReadInt32(101420)) as LayerTable;
@@ -119,20 +119,20 @@ namespace Singletons
                     // an existing layer keeps its colour. This reads the layer name from the
                     // polyline, which the catch block above may already have replaced with the
                     // cleaned name.
-                    if ((InstanceHolder04712.Has(layerTable, Sentinel1092.GetLayer(polyLine)) ? 1 : 0) == ResourceConstants.ReadInt32(101424))
+                    if ((SymbolTableNameChecker.Has(layerTable, ShpPolylineLayerReader.GetLayer(polyLine)) ? 1 : 0) == ResourceConstants.ReadInt32(101424))
                     {
-                        LayerTableRecord layerRecord = SingletonHolder0739.CreateLayerRecord();
+                        LayerTableRecord layerRecord = LayerRecordFactory.CreateLayerRecord();
                         try
                         {
                             // A new Random is created for each layer, so the target and label
                             // layers draw their colour indices independently.
-                            Random random = InstanceHolder04.CreateRandom();
+                            Random random = RandomGeneratorFactory.CreateRandom();
                             short colorIndex = (short)Talon.Next(random, ResourceConstants.ReadInt32(101428), ResourceConstants.ReadInt32(101432));
-                            Holder1373.SetColor(layerRecord, SingletonHolder1134.FromColorIndex((Teigha.Colors.ColorMethod)ResourceConstants.ReadInt32(101436), colorIndex));
-                            SingletonHolder895.SetName(layerRecord, Sentinel1092.GetLayer(polyLine));
+                            LayerColorSetter.SetColor(layerRecord, AciColorFactory.FromColorIndex((Teigha.Colors.ColorMethod)ResourceConstants.ReadInt32(101436), colorIndex));
+                            SymbolRecordNameSetter.SetName(layerRecord, ShpPolylineLayerReader.GetLayer(polyLine));
                             // The table is upgraded to write mode only just before Add, so no
                             // write is requested when the layer already exists.
-                            StaticHolder0665.UpgradeOpen(layerTable);
+                            DbObjectModificationAccess.UpgradeOpen(layerTable);
                             ObjectId layerId = BlockRecordIdGetter.Add(layerTable, layerRecord);
                             // The record is registered with the transaction right after it joins
                             // the table, before the finally disposes the wrapper.
@@ -146,20 +146,20 @@ namespace Singletons
                             }
                         }
                     }
-                    if (SingletonHolder0082.HasLabelLayer(polyLine))
+                    if (ShapePolylineLabelFlagReader.HasLabelLayer(polyLine))
                     {
                         // The label layer gets the same create-if-missing handling as the target
                         // layer, with its own colour draw.
-                        if ((InstanceHolder04712.Has(layerTable, StaticHolder0202.GetLabelLayer(polyLine)) ? 1 : 0) == ResourceConstants.ReadInt32(101444))
+                        if ((SymbolTableNameChecker.Has(layerTable, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine)) ? 1 : 0) == ResourceConstants.ReadInt32(101444))
                         {
-                            LayerTableRecord labelLayerRecord = SingletonHolder0739.CreateLayerRecord();
+                            LayerTableRecord labelLayerRecord = LayerRecordFactory.CreateLayerRecord();
                             try
                             {
-                                Random labelRandom = InstanceHolder04.CreateRandom();
+                                Random labelRandom = RandomGeneratorFactory.CreateRandom();
                                 short labelColorIndex = (short)Talon.Next(labelRandom, ResourceConstants.ReadInt32(101448), ResourceConstants.ReadInt32(101452));
-                                Holder1373.SetColor(labelLayerRecord, SingletonHolder1134.FromColorIndex((Teigha.Colors.ColorMethod)ResourceConstants.ReadInt32(101456), labelColorIndex));
-                                SingletonHolder895.SetName(labelLayerRecord, StaticHolder0202.GetLabelLayer(polyLine));
-                                StaticHolder0665.UpgradeOpen(layerTable);
+                                LayerColorSetter.SetColor(labelLayerRecord, AciColorFactory.FromColorIndex((Teigha.Colors.ColorMethod)ResourceConstants.ReadInt32(101456), labelColorIndex));
+                                SymbolRecordNameSetter.SetName(labelLayerRecord, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
+                                DbObjectModificationAccess.UpgradeOpen(layerTable);
                                 BlockRecordIdGetter.Add(layerTable, labelLayerRecord);
                                 EntityAdder.AddToTransaction(transaction, labelLayerRecord, ResourceConstants.ReadInt32(101460) != 0);
                             }
@@ -172,13 +172,13 @@ namespace Singletons
                             }
                         }
                     }
-                    if (Galangal.AreEqual(SingletonHolder1.GetPolylineType(viewModel), StringTable.ReadInternedString(106788)))
+                    if (Galangal.AreEqual(ShapeImportPolylineTypeGetter.GetPolylineType(viewModel), StringTable.ReadInternedString(106788)))
                     {
                         Polyline polyline = StaticHolder0332.CreatePolyline();
                         // Vertices are appended at the current vertex count, which keeps the
                         // shapefile point order. Only X and Y are kept, so Z is dropped in the 2D
                         // branch.
-                        for (int index = ResourceConstants.ReadInt32(101464); index < InstanceHolder06113.GetCount(PointListHolder.GetPoints(polyLine)); index += ResourceConstants.ReadInt32(101492))
+                        for (int index = ResourceConstants.ReadInt32(101464); index < Point3dCollectionCounter.GetCount(PointListHolder.GetPoints(polyLine)); index += ResourceConstants.ReadInt32(101492))
                         {
                             Polyline target = polyline;
                             int vertexCount = InstanceHolder035.GetNumberOfVertices(polyline);
@@ -191,47 +191,47 @@ namespace Singletons
                         }
                         // A null layer name falls back to a fixed string from the table, so the
                         // entity always gets a layer.
-                        MarkerType055.SetCenter(polyline, (Sentinel1092.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : Sentinel1092.GetLayer(polyLine));
-                        Sentinel0612.SetClosed(polyline, InstanceHolder0735.IsClosed(polyLine));
+                        MarkerType055.SetCenter(polyline, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
+                        PolylineDisplayPropertySetter.SetClosed(polyline, ShpPolylineClosedReader.IsClosed(polyLine));
                         ObjectId polylineId = InstanceHolder0295.AppendEntity(modelSpace, polyline);
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(101496) != 0);
                         // Extents grow only when the point count is above the stored threshold. If
                         // nothing qualifies, the method returns the default Extents3d.
-                        if (InstanceHolder06113.GetCount(PointListHolder.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101500))
+                        if (Point3dCollectionCounter.GetCount(PointListHolder.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101500))
                         {
-                            AmberHolder.AddExtents(ref extents, Sentinel302.GetGeometricExtents(polyline));
+                            AmberHolder.AddExtents(ref extents, EntityExtentsReader.GetGeometricExtents(polyline));
                         }
                     }
                     else
                     {
                         // In the 3D branch every point keeps its Z coordinate. Closing is applied
                         // only in the 2D branch.
-                        Polyline3d polyline3d = InstanceHolder08713.CreatePolyline3d(PointListHolder.GetPoints(polyLine));
-                        MarkerType055.SetCenter(polyline3d, (Sentinel1092.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : Sentinel1092.GetLayer(polyLine));
+                        Polyline3d polyline3d = PointsToPolyline3dConverter.CreatePolyline3d(PointListHolder.GetPoints(polyLine));
+                        MarkerType055.SetCenter(polyline3d, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
                         InstanceHolder0295.AppendEntity(modelSpace, polyline3d);
                         EntityAdder.AddToTransaction(transaction, polyline3d, ResourceConstants.ReadInt32(101504) != 0);
-                        if (InstanceHolder06113.GetCount(PointListHolder.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101508))
+                        if (Point3dCollectionCounter.GetCount(PointListHolder.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101508))
                         {
-                            AmberHolder.AddExtents(ref extents, Sentinel302.GetGeometricExtents(polyline3d));
+                            AmberHolder.AddExtents(ref extents, EntityExtentsReader.GetGeometricExtents(polyline3d));
                         }
                     }
-                    if (InstanceHolder02314.GetShowLabels(viewModel))
+                    if (ShpImportShowLabelsReader.GetShowLabels(viewModel))
                     {
-                        List<DBText> labels = CreatePolylineLabels(polyLine, Sentinel502.GetLabelText(polyLine), SingletonHolder04512.GetLabelMode(viewModel), InstanceHolder12515.GetTextHeight(viewModel), Sentinel7.GetTextOffset(viewModel));
-                        List<DBText>.Enumerator enumerator = SlotHolder078.GetEnumerator(labels);
+                        List<DBText> labels = CreatePolylineLabels(polyLine, ShpPolylineLabelReader.GetLabelText(polyLine), ShapeImportLabelPositionGetter.GetLabelMode(viewModel), ShpImportLabelHeightReader.GetTextHeight(viewModel), ShpImportTextOffsetReader.GetTextOffset(viewModel));
+                        List<DBText>.Enumerator enumerator = TextLabelEnumeratorGetter.GetEnumerator(labels);
                         try
                         {
                             while (EnumeratorMover.MoveNext(ref enumerator))
                             {
-                                DBText label = Editor2.GetCurrent(ref enumerator);
+                                DBText label = DbTextEnumeratorReader.GetCurrent(ref enumerator);
                                 // Each label goes on the label layer, not on the polyline's layer.
-                                MarkerType055.SetCenter(label, StaticHolder0202.GetLabelLayer(polyLine));
+                                MarkerType055.SetCenter(label, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
                                 InstanceHolder0295.AppendEntity(modelSpace, label);
                                 EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(101512) != 0);
                                 // Alignment is adjusted after the label is appended and
                                 // registered, so the text is already in the database when its
                                 // position is recalculated.
-                                InstanceHolder422.AdjustAlignment(label, database);
+                                DbTextAlignmentAdjuster.AdjustAlignment(label, database);
                             }
                         }
                         finally

@@ -28,12 +28,12 @@ namespace Singletons
             ITDB::Database db = XenonBeacon.GetDatabase(doc);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(doc);
 
-            List<ITDB.DBText> dbTextList_os = InstanceHolder944.Call();
-            List<LabelAnchor> ipntList = InstanceHolder0828.Call();
+            List<ITDB.DBText> dbTextList_os = DbTextListFactory.Call();
+            List<LabelAnchor> ipntList = LabelAnchorListFactory.Call();
 
             // The converted polyline is a temporary object, and the using block disposes of it
             // once the labels are built.
-            using (ITDB::Polyline polyLine = InstanceHolder08011.Call(ShpPolylineConverter.Invoke(polyLine_os)))
+            using (ITDB::Polyline polyLine = PointsToPolylineConverter.Call(ShpPolylineConverter.Invoke(polyLine_os)))
             {
                 // lastIndex marks the final vertex. It is checked first in the loop below so a
                 // label at the end never searches past it.
@@ -42,15 +42,15 @@ namespace Singletons
 
                 // Only a polyline whose measured value is larger than interval gets repeated
                 // labels. Anything equal or shorter gets one label from the else branch.
-                if (Sentinel0973.Invoke(polyLine) > interval)
+                if (PolylineLengthMeasurer.Invoke(polyLine) > interval)
                 {
                     // num is the number of whole intervals that fit. For example, a measure of 350
                     // with interval 100 gives 3 repeated anchors after the start anchor.
-                    int num = Sentinel0642.Call(Juniper5.Call(Sentinel0973.Invoke(polyLine) / interval));
-                    LabelAnchor ipnt_value_start_n = InstanceHolder00713.Call(SharedHolder1072.Invoke(polyLine, ResourceConstants.ReadDouble(100460)));
+                    int num = DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(PolylineLengthMeasurer.Invoke(polyLine) / interval));
+                    LabelAnchor ipnt_value_start_n = LabelAnchorFactory.Call(SharedHolder1072.Invoke(polyLine, ResourceConstants.ReadDouble(100460)));
                     SentinelOneHundredSix.Invoke(ipnt_value_start_n, ResourceConstants.ReadDouble(100468));
-                    SharedHolder076.Invoke(ipnt_value_start_n, labelText);
-                    Banner3.Invoke(ipntList, ipnt_value_start_n);
+                    LabelAnchorTextSetter.Invoke(ipnt_value_start_n, labelText);
+                    LabelAnchorListAdder.Invoke(ipntList, ipnt_value_start_n);
 
                     // The loop keeps running while n > num compares equal to the stored flag. The
                     // stored values decide whether the last step is included.
@@ -59,25 +59,25 @@ namespace Singletons
                         // Each anchor sits at interval * n along the polyline, and that distance
                         // is also stored on the anchor so it can become part of the label text.
                         ITG::Point3d pnt = SharedHolder1072.Invoke(polyLine, interval * n);
-                        LabelAnchor ipnt_n = InstanceHolder00713.Call(pnt);
+                        LabelAnchor ipnt_n = LabelAnchorFactory.Call(pnt);
                         SentinelOneHundredSix.Invoke(ipnt_n, interval * n);
-                        SharedHolder076.Invoke(ipnt_n, labelText);
-                        Banner3.Invoke(ipntList, ipnt_n);
+                        LabelAnchorTextSetter.Invoke(ipnt_n, labelText);
+                        LabelAnchorListAdder.Invoke(ipntList, ipnt_n);
                     }
 
                     foreach (LabelAnchor ipnt in ipntList)
                     {
                         // An anchor on the first vertex takes its angle from the segment that
                         // leaves that vertex, because there is no earlier segment.
-                        if (SingletonHolder0792.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100488))))
+                        if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100488))))
                         {
                             double value_pre = ResourceConstants.ReadDouble(100492);
 
                             // The temporary Line is used only to measure an angle, and the using
                             // block disposes of it right away.
-                            using (ITDB.Line line_next = NookToken.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100500))))
+                            using (ITDB.Line line_next = NookToken.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100500))))
                             {
-                                value_pre = InstanceHolder00915.Invoke(line_next);
+                                value_pre = LineAngleReader.Invoke(line_next);
                             }
 
                             // Angles inside the stored open range are moved by the stored amounts
@@ -90,12 +90,12 @@ namespace Singletons
                             StraitMarker.Invoke(ipnt, value_pre);
 
                         }
-                        else if (SingletonHolder0792.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, lastIndex)))
+                        else if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, lastIndex)))
                         {
                             double value_suf = ResourceConstants.ReadDouble(100540);
-                            using (ITDB.Line line_pre = NookToken.Call(SingletonHolder1197.Invoke(polyLine, lastIndex - ResourceConstants.ReadInt32(100548)), SelfHolder077.Invoke(ipnt)))
+                            using (ITDB.Line line_pre = NookToken.Call(SingletonHolder1197.Invoke(polyLine, lastIndex - ResourceConstants.ReadInt32(100548)), LabelAnchorPointReader.Invoke(ipnt)))
                             {
-                                value_suf = InstanceHolder00915.Invoke(line_pre);
+                                value_suf = LineAngleReader.Invoke(line_pre);
                             }
                             if ((value_suf > ResourceConstants.ReadDouble(100552) ? (value_suf < ResourceConstants.ReadDouble(100560) ? 1 : 0) : ResourceConstants.ReadInt32(100568)) != 0)
                             {
@@ -111,13 +111,13 @@ namespace Singletons
                             // and uses the segment that starts there.
                             for (int i = ResourceConstants.ReadInt32(100592); i < lastIndex; i += ResourceConstants.ReadInt32(100648))
                             {
-                                if (SingletonHolder0792.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i)))
+                                if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i)))
                                 {
                                     value = ResourceConstants.ReadDouble(100596);
 
-                                    using (ITDB.Line line = NookToken.Call(SelfHolder077.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i + ResourceConstants.ReadInt32(100604))))
+                                    using (ITDB.Line line = NookToken.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i + ResourceConstants.ReadInt32(100604))))
                                     {
-                                        value = InstanceHolder00915.Invoke(line);
+                                        value = LineAngleReader.Invoke(line);
                                     }
 
                                     if ((value > ResourceConstants.ReadDouble(100608) ? (value < ResourceConstants.ReadDouble(100616) ? 1 : 0) : ResourceConstants.ReadInt32(100624)) != 0)
@@ -137,13 +137,13 @@ namespace Singletons
                             {
                                 try
                                 {
-                                    double d = InstanceHolder0726.Invoke(polyLine, SelfHolder077.Invoke(ipnt));
-                                    ITG::Point3d p1 = SingletonHolder1197.Invoke(polyLine, Sentinel0642.Call(Juniper5.Call(d)));
-                                    ITG::Point3d p2 = SingletonHolder1197.Invoke(polyLine, Sentinel0642.Call(StaticHolder1062.Call(d)));
+                                    double d = CurveParameterAtPointReader.Invoke(polyLine, LabelAnchorPointReader.Invoke(ipnt));
+                                    ITG::Point3d p1 = SingletonHolder1197.Invoke(polyLine, DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(d)));
+                                    ITG::Point3d p2 = SingletonHolder1197.Invoke(polyLine, DoubleToInt32Rounder.Call(CeilingRounder.Call(d)));
                                     double segmentValue = ResourceConstants.ReadDouble(100656);
                                     using (ITDB.Line line = NookToken.Call(p1, p2))
                                     {
-                                        segmentValue = InstanceHolder00915.Invoke(line);
+                                        segmentValue = LineAngleReader.Invoke(line);
                                     }
                                     if ((segmentValue > ResourceConstants.ReadDouble(100664) ? (segmentValue < ResourceConstants.ReadDouble(100672) ? 1 : 0) : ResourceConstants.ReadInt32(100680)) != 0)
                                     {
@@ -160,10 +160,10 @@ namespace Singletons
                 {
                     // A short polyline gets one label at a point derived from its measure, and no
                     // angle is set on it in this branch.
-                    ITG::Point3d dir = SharedHolder1072.Invoke(polyLine, Sentinel0973.Invoke(polyLine) / ResourceConstants.ReadDouble(100700));
-                    LabelAnchor ipnt_dir = InstanceHolder00713.Call(dir);
-                    SharedHolder076.Invoke(ipnt_dir, labelText);
-                    Banner3.Invoke(ipntList, ipnt_dir);
+                    ITG::Point3d dir = SharedHolder1072.Invoke(polyLine, PolylineLengthMeasurer.Invoke(polyLine) / ResourceConstants.ReadDouble(100700));
+                    LabelAnchor ipnt_dir = LabelAnchorFactory.Call(dir);
+                    LabelAnchorTextSetter.Invoke(ipnt_dir, labelText);
+                    LabelAnchorListAdder.Invoke(ipntList, ipnt_dir);
                 }
 
                 // TopCenter is kept whenever position matches none of the three stored strings.
@@ -180,12 +180,12 @@ namespace Singletons
                 foreach (LabelAnchor pnt in ipntList)
                 {
                     ITDB.DBText dbText = SingletonHolder1005.Create2();
-                    InstanceHolder14.Invoke(dbText, SingletonHolder06815.FormatMessage(SentinelHolder109.Invoke(pnt)));
+                    InstanceHolder14.Invoke(dbText, SingletonHolder06815.FormatMessage(LabelAnchorTextReader.Invoke(pnt)));
                     SingletonHolder0943.Invoke(dbText, ap);
-                    Catalog2.Invoke(dbText, SelfHolder077.Invoke(pnt));
+                    Catalog2.Invoke(dbText, LabelAnchorPointReader.Invoke(pnt));
                     SingletonHolder12722.Invoke(dbText, textHeight);
-                    SingletonHolder884.Invoke(dbText, SingletonHolder932.Invoke(pnt));
-                    SharedHolder018.Invoke(dbTextList_os, dbText);
+                    TextRotationSetter.Invoke(dbText, LabelAnchorAngleGetter.Invoke(pnt));
+                    TextLabelListAppender.Invoke(dbTextList_os, dbText);
                 }
             }
 
@@ -198,16 +198,16 @@ namespace Singletons
         /// </summary>
         public static List<ITDB.DBText> CreateShapeLabels(ShapeFile shapeFile_os, Import_SHP_VM importShpVm_os, string fieldName, string labelPosition = "5", double textHeight = 1, double offset = 1)
         {
-            List<ITDB.DBText> dbTextList_os = InstanceHolder944.Call();
+            List<ITDB.DBText> dbTextList_os = DbTextListFactory.Call();
             Teigha.Runtime.ProgressMeter progressMeter = JadeHolder.Call();
 
             // The meter limit and the loop bound come from the same count, so the meter reaches
             // its limit exactly when the last record is done.
-            Holder0975.Invoke(progressMeter, SingletonHolder09311.Invoke(shapeFile_os));
-            SingletonHolder12216.Invoke(progressMeter, StringTable.ReadInternedString(145531));
-            for (int ii = ResourceConstants.ReadInt32(100724); ii < SingletonHolder09311.Invoke(shapeFile_os); ii = ii + ResourceConstants.ReadInt32(100732))
+            ProgressMeterLimitSetter.Invoke(progressMeter, ShapeRecordCounter.Invoke(shapeFile_os));
+            ProgressMeterStarter.Invoke(progressMeter, StringTable.ReadInternedString(145531));
+            for (int ii = ResourceConstants.ReadInt32(100724); ii < ShapeRecordCounter.Invoke(shapeFile_os); ii = ii + ResourceConstants.ReadInt32(100732))
             {
-                Holder013.Invoke(shapeFile_os, ii);
+                ShapeFileRecordSeeker.Invoke(shapeFile_os, ii);
                 // If a record has no vertices, the label stays at the default point, which is the
                 // origin.
                 ITG::Point3d labelPoint = new ITG::Point3d();
@@ -215,29 +215,29 @@ namespace Singletons
                 // the record.
                 foreach (Vertice vertex in Heather.Invoke(shapeFile_os))
                 {
-                    labelPoint = new ITG::Point3d(InstanceHolder07514.Invoke(vertex), StateHolder49.Invoke(vertex), SingletonHolder02118.ToDouble2((object)StaticHolder044.Invoke(vertex)));
+                    labelPoint = new ITG::Point3d(ShapeVertexXReader.Invoke(vertex), ShapeVertexYGetter.Invoke(vertex), ObjectToDoubleConverter.ToDouble2((object)ShapeVertexZGetter.Invoke(vertex)));
 
                     // Reprojection changes only X and Y. Z is taken from the point as it stood
                     // before projection.
-                    if (SingletonHolder1246.Invoke(importShpVm_os))
+                    if (ShpLongLatFlagReader.Invoke(importShpVm_os))
                     {
                         (projXY, string) outPut = BlockExporter.ToProjected
                             (
                             Holder0443.Invoke(importShpVm_os),
-                            SingletonHolder07012.Invoke(importShpVm_os),
-                            Sentinel0143.Call(InstanceHolder0562.Call(ref labelPoint), SingletonHolder1395.Call(ref labelPoint)),
+                            ShapeImportProjectionGetter.Invoke(importShpVm_os),
+                            ProjXyFactory.Call(InstanceHolder0562.Call(ref labelPoint), SingletonHolder1395.Call(ref labelPoint)),
                             InstanceHolder692.Invoke(importShpVm_os),
                             HarborLedger.Invoke(importShpVm_os)
                             );
 
                         projXY projXY = outPut.Item1;
                         string sysCode = outPut.Item2;
-                        labelPoint = new ITG::Point3d(SingletonHolder693.Invoke(projXY), SingletonHolder0711.Invoke(projXY), SingletonHolder51.Call(ref labelPoint));
+                        labelPoint = new ITG::Point3d(ProjectedPointEastingGetter.Invoke(projXY), ProjectedPointNorthingGetter.Invoke(projXY), SingletonHolder51.Call(ref labelPoint));
                     }
                 }
 
                 // The field lookup runs twice: once to test for null and once to format the value.
-                string attribute = Yonder4.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)) == null ? null : SingletonHolder06815.FormatMessage(Yonder4.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)));
+                string attribute = ShapeFieldValueGetter.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)) == null ? null : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)));
                 if (attribute != null)
                 {
                     ITDB.DBText dbText = SingletonHolder1005.Create2();
@@ -246,17 +246,17 @@ namespace Singletons
                     // The anchor is moved by an offset that depends on labelPosition and offset.
                     Catalog2.Invoke(dbText, InstanceHolder0676.Call(labelPoint, GetLabelOffset(labelPosition, offset)));
                     SingletonHolder12722.Invoke(dbText, textHeight);
-                    SharedHolder018.Invoke(dbTextList_os, dbText);
+                    TextLabelListAppender.Invoke(dbTextList_os, dbText);
                 }
 
                 // The meter is advanced and the UI calls run for every record, including skipped
                 // ones, so progress keeps moving during long imports.
-                StaticHolder0486.Invoke(progressMeter);
-                InstanceHolder10714.Call();
-                Holder0775.Call();
+                ProgressMeterStepper.Invoke(progressMeter);
+                PendingUiEventsProcessor.Call();
+                WinFormsEventPump.Call();
             }
             // The meter is ended only after every record has been processed.
-            InstanceHolder1045.Invoke(progressMeter);
+            ProgressMeterStopper.Invoke(progressMeter);
 
             return dbTextList_os;
         }

@@ -34,17 +34,17 @@ namespace Singletons
             string nameColumnName = "";
             // The name column is used only when the option is on; an empty string here switches
             // off the numeric parse for every record.
-            if (InstanceHolder02614.Get(importVm)) { nameColumnName = TempoMarker.Get(importVm); }
-            string labelColumnName = InstanceHolder02314.Get(importVm) ? StaticHolder1085.Get(importVm) : "";
-            string idColumnName = SingletonHolder11612.Get(importVm);
+            if (ShpImportUseNameColumnReader.Get(importVm)) { nameColumnName = TempoMarker.Get(importVm); }
+            string labelColumnName = ShpImportShowLabelsReader.Get(importVm) ? ShpLabelColumnReader.Get(importVm) : "";
+            string idColumnName = ShpDxfDescriptionFieldReader.Get(importVm);
             Teigha.Runtime.ProgressMeter progressMeter = new Teigha.Runtime.ProgressMeter();
-            progressMeter.SetLimit(SingletonHolder09311.Get(shapeFile));
+            progressMeter.SetLimit(ShapeRecordCounter.Get(shapeFile));
             progressMeter.Start(SlotHolder076.FormatValue(StringTable.ReadInternedString(145454)));
-            for (int i = ResourceConstants.ReadInt32(100352); i < SingletonHolder09311.Get(shapeFile); i += ResourceConstants.ReadInt32(100440))
+            for (int i = ResourceConstants.ReadInt32(100352); i < ShapeRecordCounter.Get(shapeFile); i += ResourceConstants.ReadInt32(100440))
             {
                 // Moving the file's current record must come first, because every attribute and
                 // vertex read in this iteration goes through that current-record state.
-                Holder013.Set(shapeFile, i);
+                ShapeFileRecordSeeker.Set(shapeFile, i);
 
                 shpPolygon shpPolygon = new shpPolygon();
 
@@ -53,28 +53,28 @@ namespace Singletons
 
                 // Multi-part records are split into outline and holes; otherwise every vertex of
                 // the record becomes a single outline.
-                if (BulgeVertexCounter.Get(InstanceHolder842.Get(shapeFile)) > ResourceConstants.ReadInt32(100356))
+                if (BulgeVertexCounter.Get(ShapeFilePartsReader.Get(shapeFile)) > ResourceConstants.ReadInt32(100356))
                 {
                     Nutmeg.Set(shpPolygon, ResourceConstants.ReadInt32(100360) != 0);
-                    shpPolygon.DimensionType = InstanceHolder0666.Create();
+                    shpPolygon.DimensionType = Point3dCollectionListFactory.Create();
                     if (nameColumnName != "")
                     {
                         // If the attribute text does not parse, TryParse sets value to zero, so
                         // DoubleName becomes 0 rather than keeping the preset starting value.
                         double value = ResourceConstants.ReadDouble(100364);
-                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), nameColumnName))), out value);
+                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), nameColumnName))), out value);
                         shpPolygon.DoubleName = value;
                     }
-                    for (int j = ResourceConstants.ReadInt32(100372); j < BulgeVertexCounter.Get(InstanceHolder842.Get(shapeFile)); j += ResourceConstants.ReadInt32(100408))
+                    for (int j = ResourceConstants.ReadInt32(100372); j < BulgeVertexCounter.Get(ShapeFilePartsReader.Get(shapeFile)); j += ResourceConstants.ReadInt32(100408))
                     {
-                        Part part = EmberVault.Get(InstanceHolder842.Get(shapeFile), j);
+                        Part part = EmberVault.Get(ShapeFilePartsReader.Get(shapeFile), j);
 
-                        int startPoint = InstanceHolder0104.Get(part);
-                        int endPoint = SingletonHolder03016.Get(part);
+                        int startPoint = ShapePartStartReader.Get(part);
+                        int endPoint = ShapePartEndIndexGetter.Get(part);
                         // Each part is routed by its flag: one kind replaces the outline, the
                         // other is appended to the hole list. If several parts carry the outline
                         // flag, the last one read wins.
-                        if ((Sentinel0324.Get(part) ? 1 : 0) == ResourceConstants.ReadInt32(100376))
+                        if ((ShapePartHoleChecker.Get(part) ? 1 : 0) == ResourceConstants.ReadInt32(100376))
                         {
                             // A fresh collection is needed so that an earlier outline, already
                             // handed to the polygon, is not overwritten.
@@ -83,21 +83,21 @@ namespace Singletons
                             // 5 yields vertices 0 to 4.
                             for (int k = startPoint; k < endPoint; k += ResourceConstants.ReadInt32(100388))
                             {
-                                SharedHolder131.Add(temp_point3dCollection, new Point3d(InstanceHolder07514.Get(Sentinel304.Get(Heather.Get(shapeFile), k)), StateHolder49.Get(Sentinel304.Get(Heather.Get(shapeFile), k)), ResourceConstants.ReadDouble(100380)));
+                                Point3dCollectionAppender.Add(temp_point3dCollection, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), k)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), k)), ResourceConstants.ReadDouble(100380)));
                             }
-                            InstanceHolder313.Set(shpPolygon, temp_point3dCollection);
+                            ShpPolygonOuterRingSetter.Set(shpPolygon, temp_point3dCollection);
                         }
                         else
                         {
                             Point3dCollection temp_point3dCollection2 = new Point3dCollection();
                             for (int l = startPoint; l < endPoint; l += ResourceConstants.ReadInt32(100400))
                             {
-                                SharedHolder131.Add(temp_point3dCollection2, new Point3d(InstanceHolder07514.Get(Sentinel304.Get(Heather.Get(shapeFile), l)), StateHolder49.Get(Sentinel304.Get(Heather.Get(shapeFile), l)), ResourceConstants.ReadDouble(100392)));
+                                Point3dCollectionAppender.Add(temp_point3dCollection2, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), l)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), l)), ResourceConstants.ReadDouble(100392)));
                             }
-                            InstanceHolder00412.Add(SingletonHolder625.Get(shpPolygon), temp_point3dCollection2);
+                            PolygonHoleListAdder.Add(ShpPolygonHoleGetter.Get(shpPolygon), temp_point3dCollection2);
                         }
 
-                        if ((Sentinel0324.Get(part) ? 1 : 0) == ResourceConstants.ReadInt32(100404))
+                        if ((ShapePartHoleChecker.Get(part) ? 1 : 0) == ResourceConstants.ReadInt32(100404))
                         {
                             // The label is read once per part of the chosen kind, but it comes
                             // from the same record, so repeats only write the same text again.
@@ -105,94 +105,94 @@ namespace Singletons
                             {
                                 // A null attribute gives an empty label instead of passing null to
                                 // the formatter.
-                                StaticHolder0075.Set(shpPolygon, Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName))));
+                                ShpPolygonLabelSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName))));
                             }
                         }
                     }
 
                     shpPolygon currentPolygon = shpPolygon;
                     // An empty or null option value falls back to the fixed interned default.
-                    InstanceHolder0105.Set(currentPolygon, InstanceHolder1004.Get(importVm) != null ? (SlotHolder045.NotEquals(InstanceHolder1004.Get(importVm), "") ? InstanceHolder1004.Get(importVm) : StringTable.ReadInternedString(1827)) : StringTable.ReadInternedString(1827));
+                    ShpPolygonLabelLayerSetter.Set(currentPolygon, ShpImportLabelLayerReader.Get(importVm) != null ? (StringDifferenceChecker.NotEquals(ShpImportLabelLayerReader.Get(importVm), "") ? ShpImportLabelLayerReader.Get(importVm) : StringTable.ReadInternedString(1827)) : StringTable.ReadInternedString(1827));
 
-                    StateHolder127.Set(shpPolygon, InstanceHolder02314.Get(importVm));
-                    Holder0783.Set(shpPolygon, StaticHolder081.Get(importVm));
-                    Singleton54.Set(shpPolygon, SingletonHolder07114.Get(importVm));
-                    SharedHolder0372.Set(shpPolygon, InstanceHolder0411.Get(importVm));
-                    Holder0423.Set(shpPolygon, SingletonHolder0825.Get(importVm));
-                    Singleton17.Set(shpPolygon, InstanceHolder12515.Get(importVm));
+                    ShpPolygonLabelFlagSetter.Set(shpPolygon, ShpImportShowLabelsReader.Get(importVm));
+                    ShpPolygonToBeHatchedSetter.Set(shpPolygon, ShpHatchAngleReader.Get(importVm));
+                    ShapePolygonHatchNameSetter.Set(shpPolygon, SingletonHolder07114.Get(importVm));
+                    ShapePolygonHatchFlagSetter.Set(shpPolygon, ShpImportHatchAngleReader.Get(importVm));
+                    ShpPolygonHatchScaleSetter.Set(shpPolygon, SingletonHolder0825.Get(importVm));
+                    ShapePolygonLabelHeightSetter.Set(shpPolygon, ShpImportLabelHeightReader.Get(importVm));
 
                     // This layer assignment may be replaced by the common block after the branch,
                     // which runs for both record shapes.
-                    if (Sentinel1135.Get(importVm)) PolygonLayerSetter.Set(shpPolygon, SingletonHolder11612.Get(importVm));
-                    else PolygonLayerSetter.Set(shpPolygon, Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), SingletonHolder0342.Get(importVm))) == null ? "" : SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), SingletonHolder0342.Get(importVm)))));
+                    if (ShpImportFixedLayerReader.Get(importVm)) PolygonLayerSetter.Set(shpPolygon, ShpDxfDescriptionFieldReader.Get(importVm));
+                    else PolygonLayerSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm))) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm)))));
 
                     // The progress meter advances here and again after the branch, so multi-part
                     // records step it twice per record.
-                    StaticHolder0486.Advance(progressMeter);
-                    InstanceHolder10714.Run();
-                    Holder0775.Run();
+                    ProgressMeterStepper.Advance(progressMeter);
+                    PendingUiEventsProcessor.Run();
+                    WinFormsEventPump.Run();
                 }
                 else
                 {
                     Nutmeg.Set(shpPolygon, ResourceConstants.ReadInt32(100412) != 0);
-                    for (int j = ResourceConstants.ReadInt32(100416); j < SingletonHolder0899.Get(Heather.Get(shapeFile)); j += ResourceConstants.ReadInt32(100428))
+                    for (int j = ResourceConstants.ReadInt32(100416); j < ShapeVertexCounter.Get(Heather.Get(shapeFile)); j += ResourceConstants.ReadInt32(100428))
                     {
-                        SharedHolder131.Add(temp_point3dCollection, new Point3d(InstanceHolder07514.Get(Sentinel304.Get(Heather.Get(shapeFile), j)), StateHolder49.Get(Sentinel304.Get(Heather.Get(shapeFile), j)), ResourceConstants.ReadDouble(100420)));
+                        Point3dCollectionAppender.Add(temp_point3dCollection, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), j)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), j)), ResourceConstants.ReadDouble(100420)));
                     }
 
-                    InstanceHolder313.Set(shpPolygon, temp_point3dCollection);
+                    ShpPolygonOuterRingSetter.Set(shpPolygon, temp_point3dCollection);
 
-                    if (SlotHolder045.NotEquals(nameColumnName, ""))
+                    if (StringDifferenceChecker.NotEquals(nameColumnName, ""))
                     {
                         double value = ResourceConstants.ReadDouble(100432);
-                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), nameColumnName))), out value);
+                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), nameColumnName))), out value);
                         shpPolygon.DoubleName = value;
                     }
                 }
                 // When neither layer option holds, the layer already set above, if any, is kept.
-                if (Sentinel1135.Get(importVm)) PolygonLayerSetter.Set(shpPolygon, SingletonHolder11612.Get(importVm));
-                else if (InstanceHolder383.Get(importVm))
+                if (ShpImportFixedLayerReader.Get(importVm)) PolygonLayerSetter.Set(shpPolygon, ShpDxfDescriptionFieldReader.Get(importVm));
+                else if (ShpImportLayerFromColumnReader.Get(importVm))
                 {
-                    PolygonLayerSetter.Set(shpPolygon, Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), SingletonHolder0342.Get(importVm))) == null ? StringTable.ReadInternedString(29131) : SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), SingletonHolder0342.Get(importVm)))));
+                    PolygonLayerSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm))) == null ? StringTable.ReadInternedString(29131) : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm)))));
                     // Sanitising runs on the value just stored, so the fallback text is also
                     // passed through SanitizeInput.
-                    PolygonLayerSetter.Set(shpPolygon, SanitizeInput(Cobalt3.Get(shpPolygon)));
+                    PolygonLayerSetter.Set(shpPolygon, SanitizeInput(ShpPolygonFeatureLayerReader.Get(shpPolygon)));
                 }
 
                 // The point is derived from the polygon's outline, so it must follow the outline
                 // assignment in both branches.
-                Point3d point3d = SelfHolder052.Get(Sentinel0083.Get(shpPolygon));
-                InstanceHolder10713.Set(shpPolygon, point3d);
+                Point3d point3d = PointsCentroidCalculator.Get(ShpPolygonOuterRingReader.Get(shpPolygon));
+                ShpPolygonCentroidSetter.Set(shpPolygon, point3d);
                 // These two flags are true unless the import option equals the matching interned
                 // string.
-                SingletonHolder1385.Set(shpPolygon, SlotHolder045.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106828)));
-                Oasis.Set(shpPolygon, SlotHolder045.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106089)));
+                ShpPolygonHatchFlagSetter.Set(shpPolygon, StringDifferenceChecker.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106828)));
+                Oasis.Set(shpPolygon, StringDifferenceChecker.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106089)));
                 // These setters repeat the multi-part branch values so that single-outline records
                 // get the same display settings.
-                Holder0783.Set(shpPolygon, StaticHolder081.Get(importVm));
-                Singleton54.Set(shpPolygon, SingletonHolder07114.Get(importVm));
-                SharedHolder0372.Set(shpPolygon, InstanceHolder0411.Get(importVm));
-                Holder0423.Set(shpPolygon, SingletonHolder0825.Get(importVm));
-                if (SlotHolder045.NotEquals(labelColumnName, ""))
+                ShpPolygonToBeHatchedSetter.Set(shpPolygon, ShpHatchAngleReader.Get(importVm));
+                ShapePolygonHatchNameSetter.Set(shpPolygon, SingletonHolder07114.Get(importVm));
+                ShapePolygonHatchFlagSetter.Set(shpPolygon, ShpImportHatchAngleReader.Get(importVm));
+                ShpPolygonHatchScaleSetter.Set(shpPolygon, SingletonHolder0825.Get(importVm));
+                if (StringDifferenceChecker.NotEquals(labelColumnName, ""))
                 {
-                    StaticHolder0075.Set(shpPolygon, Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName))));
+                    ShpPolygonLabelSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName))));
                 }
 
                 shpPolygon finishedPolygon = shpPolygon;
-                InstanceHolder0105.Set(finishedPolygon, InstanceHolder1004.Get(importVm) != null ? (SlotHolder045.NotEquals(InstanceHolder1004.Get(importVm), "") ? InstanceHolder1004.Get(importVm) : StringTable.ReadInternedString(1827)) : StringTable.ReadInternedString(1827));
+                ShpPolygonLabelLayerSetter.Set(finishedPolygon, ShpImportLabelLayerReader.Get(importVm) != null ? (StringDifferenceChecker.NotEquals(ShpImportLabelLayerReader.Get(importVm), "") ? ShpImportLabelLayerReader.Get(importVm) : StringTable.ReadInternedString(1827)) : StringTable.ReadInternedString(1827));
 
 
-                StateHolder127.Set(shpPolygon, InstanceHolder02314.Get(importVm));
-                Singleton17.Set(shpPolygon, InstanceHolder12515.Get(importVm));
+                ShpPolygonLabelFlagSetter.Set(shpPolygon, ShpImportShowLabelsReader.Get(importVm));
+                ShapePolygonLabelHeightSetter.Set(shpPolygon, ShpImportLabelHeightReader.Get(importVm));
 
-                StaticHolder0486.Advance(progressMeter);
-                InstanceHolder10714.Run();
-                Holder0775.Run();
+                ProgressMeterStepper.Advance(progressMeter);
+                PendingUiEventsProcessor.Run();
+                WinFormsEventPump.Run();
 
                 
                 lstPol.Add(shpPolygon);
             }
-            InstanceHolder1045.Finish(progressMeter);
+            ProgressMeterStopper.Finish(progressMeter);
             return lstPol;
         }
 
@@ -204,15 +204,15 @@ namespace Singletons
         {
             List<string> Field_Name_Col = SlotHolder074.CreateList();
 
-            for (int index = ResourceConstants.ReadInt32(100444); index < SingletonHolder09311.Get(shapeFile); index += ResourceConstants.ReadInt32(100452))
+            for (int index = ResourceConstants.ReadInt32(100444); index < ShapeRecordCounter.Get(shapeFile); index += ResourceConstants.ReadInt32(100452))
             {
-                Holder013.Set(shapeFile, index);
-                string text = Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), fieldName)) != null ? SingletonHolder06815.FormatMessage(Yonder4.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), fieldName))) : "";
+                ShapeFileRecordSeeker.Set(shapeFile, index);
+                string text = ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), fieldName)) != null ? SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), fieldName))) : "";
                 // A value already in the list is skipped; a new value is added, since the text is
                 // never null at this point.
-                if (Sentinel0823.Contains(Field_Name_Col, text) ? ResourceConstants.ReadInt32(100448) != 0 : text != null)
+                if (ListMembershipChecker.Contains(Field_Name_Col, text) ? ResourceConstants.ReadInt32(100448) != 0 : text != null)
                 {
-                    InstanceHolder0495.AddItem(Field_Name_Col, text);
+                    StringListAdder.AddItem(Field_Name_Col, text);
                 }
             }
             return Field_Name_Col;
@@ -227,7 +227,7 @@ namespace Singletons
             Teigha.DatabaseServices.Database db = XenonBeacon.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
             List<string> Field_Name_Col = SlotHolder074.CreateList();
             List<string> shpPointNames = SlotHolder074.CreateList();
-            InstanceHolder0495.AddItem(shpPointNames, StringTable.ReadInternedString(29071));
+            StringListAdder.AddItem(shpPointNames, StringTable.ReadInternedString(29071));
 
             Field_Name_Col = shpPointNames;
 

@@ -20,9 +20,9 @@ namespace Singletons
 
 		public static List<DBPoint> ReadLasPoints(string lasPath, bool isCompressed)
 		{
-			List<DBPoint> points = SingletonHolder1309.CreatePointList();
-			laszip.net.laszip_dll reader = SingletonHolder0710.CreateReader();
-			StaticHolder0546.OpenReader(reader, lasPath, ref isCompressed);
+			List<DBPoint> points = DbPointListFactory.CreatePointList();
+			laszip.net.laszip_dll reader = LasZipReaderFactory.CreateReader();
+			LasZipReaderOpener.OpenReader(reader, lasPath, ref isCompressed);
 			uint pointCount = reader.header.number_of_point_records;
 			double[] coordinates = new double[ResourceConstants.ReadInt32(100040)];
 			ushort[] rgb = new ushort[ResourceConstants.ReadInt32(100044)];
@@ -39,17 +39,17 @@ namespace Singletons
 				// The colour array is replaced by the reader's own per-point array on every pass,
 				// so the preallocated array is only a placeholder until the first point is read.
 				rgb = reader.point.rgb;
-				DBPoint dbpoint = SingletonHolder0918.CreateDbPoint(position);
+				DBPoint dbpoint = DbPointFactory.CreateDbPoint(position);
 				// Each 16-bit colour channel is divided down before conversion to a byte; the
 				// converted value must fit in 0..255, or ToByte-style conversion would fail for
 				// large channel values.
-				SingletonHolder1123.SetColor(dbpoint, Holder1204.FromRgb(Sentinel1053.ToByte(rgb[ResourceConstants.ReadInt32(100064)] / ResourceConstants.ReadInt32(100068)), Sentinel1053.ToByte(rgb[ResourceConstants.ReadInt32(100072)] / ResourceConstants.ReadInt32(100076)), Sentinel1053.ToByte(rgb[ResourceConstants.ReadInt32(100080)] / ResourceConstants.ReadInt32(100084))));
-				StaticHolder0623.AddPoint(points, dbpoint);
+				EntityColorSetter.SetColor(dbpoint, TeighaRgbColorFactory.FromRgb(CheckedByteConverter.ToByte(rgb[ResourceConstants.ReadInt32(100064)] / ResourceConstants.ReadInt32(100068)), CheckedByteConverter.ToByte(rgb[ResourceConstants.ReadInt32(100072)] / ResourceConstants.ReadInt32(100076)), CheckedByteConverter.ToByte(rgb[ResourceConstants.ReadInt32(100080)] / ResourceConstants.ReadInt32(100084))));
+				DbPointListAppender.AddPoint(points, dbpoint);
 				num += ResourceConstants.ReadInt32(100088);
 			}
 			// The reader is closed only on the normal path; an exception while reading points
 			// leaves it open.
-			SingletonHolder07113.CloseReader(reader);
+			LasZipReaderCloser.CloseReader(reader);
 			return points;
 		}
 
@@ -58,26 +58,26 @@ namespace Singletons
 			KmlFile result;
 			try
 			{
-				string text = SharedHolder0562.ReadAllText(kmlPath);
+				string text = WholeFileTextReader.ReadAllText(kmlPath);
 				// The replacement runs only when the text contains the first marker string and the
 				// second marker test matches the stored flag value; otherwise the text is parsed
 				// unchanged.
-				int replaceFlag = !MarkerType117.Contains(text, StringTable.ReadInternedString(144860)) ? ResourceConstants.ReadInt32(100096) : ((MarkerType117.Contains(text, StringTable.ReadInternedString(144869)) ? 1 : 0) == ResourceConstants.ReadInt32(100092) ? 1 : 0);
+				int replaceFlag = !TextContainmentChecker.Contains(text, StringTable.ReadInternedString(144860)) ? ResourceConstants.ReadInt32(100096) : ((TextContainmentChecker.Contains(text, StringTable.ReadInternedString(144869)) ? 1 : 0) == ResourceConstants.ReadInt32(100092) ? 1 : 0);
 				if ((byte)replaceFlag != 0)
 				{
-					text = Yew2.Replace(text, StringTable.ReadInternedString(144890), StringTable.ReadInternedString(144915), (System.Text.RegularExpressions.RegexOptions)ResourceConstants.ReadInt32(100100));
+					text = RegexPatternReplacer.Replace(text, StringTable.ReadInternedString(144890), StringTable.ReadInternedString(144915), (System.Text.RegularExpressions.RegexOptions)ResourceConstants.ReadInt32(100100));
 				}
 				// The text is re-encoded to bytes so the KML loader reads from a stream rather
 				// than a path, which lets the rewritten text be parsed.
-				MemoryStream stream = MemoryStreamFactory.Create(SingletonHolder13017.GetBytes(MoorMarker.GetEncoding(), text));
+				MemoryStream stream = MemoryStreamFactory.Create(EncodingByteConverter.GetBytes(MoorMarker.GetEncoding(), text));
 				try
 				{
 					KmlFile kmlFile = Trader.Load(stream);
 					// A file that loads but has no root element is reported to the user and
 					// treated as a failure, returning null like the exception path.
-					if (kmlFile == null || InstanceHolder00512.GetRoot(kmlFile) == null)
+					if (kmlFile == null || KmlFileRootReader.GetRoot(kmlFile) == null)
 					{
-						SingletonHolder08113.ShowMessage(StringTable.ReadInternedString(145038));
+						ConsoleMessageWriter.ShowMessage(StringTable.ReadInternedString(145038));
 						result = null;
 					}
 					else
@@ -95,9 +95,9 @@ namespace Singletons
 			}
 			catch (Exception ex)
 			{
-				Type exceptionType = StateHolder055.GetExceptionType(ex);
+				Type exceptionType = ExceptionTypeGetter.GetExceptionType(ex);
 				string typeName = exceptionType == null ? null : SingletonHolder06815.FormatMessage(exceptionType);
-				SingletonHolder08113.ShowMessage(StringFormatter.Concat(typeName, StringTable.ReadInternedString(23821), InstanceHolder118.GetExceptionMessage(ex)));
+				ConsoleMessageWriter.ShowMessage(StringFormatter.Concat(typeName, StringTable.ReadInternedString(23821), ExceptionMessageReader.GetExceptionMessage(ex)));
 				result = null;
 			}
 			return result;
@@ -105,14 +105,14 @@ namespace Singletons
 
 		public static List<kmlPoint> ParseKmlPoints(List<XElement> elements, XNamespace ns)
 		{
-			List<kmlPoint> list = Holder0883.CreateKmlPointList();
+			List<kmlPoint> list = KmlPointListFactory.CreateKmlPointList();
 			List<XElement> value = System.Linq.Enumerable.ToList<XElement>(System.Xml.Linq.Extensions.Descendants<XElement>(elements, ns + StringTable.ReadInternedString(106592)));
 			foreach (XElement xelement in value)
 			{
 				string text;
-				if (Enumerable.FirstOrDefault(MarkerType035.GetElements(xelement, ns + StringTable.ReadInternedString(26286))) != null)
+				if (Enumerable.FirstOrDefault(XmlChildElementSelector.GetElements(xelement, ns + StringTable.ReadInternedString(26286))) != null)
 				{
-					text = InstanceHolder80.GetValue(Enumerable.FirstOrDefault(MarkerType035.GetElements(xelement, ns + StringTable.ReadInternedString(26286))));
+					text = XmlElementValueReader.GetValue(Enumerable.FirstOrDefault(XmlChildElementSelector.GetElements(xelement, ns + StringTable.ReadInternedString(26286))));
 				}
 				else
 				{
@@ -120,14 +120,14 @@ namespace Singletons
 				}
 				// One output point is created per matching child element, so a placemark with
 				// several such elements yields several points sharing its name.
-				List<XElement> list3 = SharedHolder054.FindElements(xelement, ns + StringTable.ReadInternedString(145154)).ToList<XElement>();
+				List<XElement> list3 = XmlDescendantFinder.FindElements(xelement, ns + StringTable.ReadInternedString(145154)).ToList<XElement>();
 				foreach (XElement xelement2 in list3)
 				{
 					// The coordinate text is split into parts; a missing altitude part is taken as
 					// zero, and a non-numeric part fails in the double parse.
-					string[] array = StringSplitter.Split(SingletonHolder06815.FormatMessage(InstanceHolder80.GetValue(xelement2)), SingletonHolder0448.ToSeparators(StringTable.ReadInternedString(29358)));
-					kmlPoint item = StaticHolder1256.CreateKmlPoint(double.Parse(array[ResourceConstants.ReadInt32(100120)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100124)], System.Globalization.CultureInfo.InvariantCulture), (array.Length > ResourceConstants.ReadInt32(100128)) ? double.Parse(array[ResourceConstants.ReadInt32(100128)], System.Globalization.CultureInfo.InvariantCulture) : 0.0, text);
-					InstanceHolder00415.SetName(item, text);
+					string[] array = StringSplitter.Split(SingletonHolder06815.FormatMessage(XmlElementValueReader.GetValue(xelement2)), SeparatorCharsConverter.ToSeparators(StringTable.ReadInternedString(29358)));
+					kmlPoint item = KmlPointModelFactory.CreateKmlPoint(double.Parse(array[ResourceConstants.ReadInt32(100120)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100124)], System.Globalization.CultureInfo.InvariantCulture), (array.Length > ResourceConstants.ReadInt32(100128)) ? double.Parse(array[ResourceConstants.ReadInt32(100128)], System.Globalization.CultureInfo.InvariantCulture) : 0.0, text);
+					KmlPointNameSetter.SetName(item, text);
 					Alcove.AddKmlPoint(list, item);
 				}
 			}
@@ -143,9 +143,9 @@ namespace Singletons
 			// returned list is always empty.
 			foreach (XElement xelement in value)
 			{
-				if (Enumerable.FirstOrDefault(MarkerType035.GetElements(xelement, ns + StringTable.ReadInternedString(26286))) != null)
+				if (Enumerable.FirstOrDefault(XmlChildElementSelector.GetElements(xelement, ns + StringTable.ReadInternedString(26286))) != null)
 				{
-					text = InstanceHolder80.GetValue(Enumerable.FirstOrDefault(MarkerType035.GetElements(xelement, ns + StringTable.ReadInternedString(26286))));
+					text = XmlElementValueReader.GetValue(Enumerable.FirstOrDefault(XmlChildElementSelector.GetElements(xelement, ns + StringTable.ReadInternedString(26286))));
 				}
 				else
 				{
@@ -157,22 +157,22 @@ namespace Singletons
 
 		public static List<kmlPoint> ProjectPoints(List<kmlPoint> points, Projection projection, UnitLANNODEX unit)
 		{
-			List<kmlPoint> list = Holder0883.CreateKmlPointList();
+			List<kmlPoint> list = KmlPointListFactory.CreateKmlPointList();
 			foreach (kmlPoint kmlPoint in points)
 			{
 				// Only X and Y are used as the geographic position; the source elevation is not
 				// passed to the projection.
-				LatLon wgsLLh = InstanceHolder0842.CreateLatLon(SharedHolder0202.GetX(kmlPoint), InstanceHolder68.GetY(kmlPoint));
-				kmlPoint kmlPoint2 = StaticHolder1256.CreateKmlPoint(ResourceConstants.ReadDouble(100132), ResourceConstants.ReadDouble(100140), ResourceConstants.ReadDouble(100148), SharedHolder138.GetName(kmlPoint));
+				LatLon wgsLLh = LatLonFactory.CreateLatLon(KmlPointLatitudeReader.GetX(kmlPoint), KmlPointLongitudeReader.GetY(kmlPoint));
+				kmlPoint kmlPoint2 = KmlPointModelFactory.CreateKmlPoint(ResourceConstants.ReadDouble(100132), ResourceConstants.ReadDouble(100140), ResourceConstants.ReadDouble(100148), KmlPointNameGetter.GetName(kmlPoint));
 				// A fresh ellipsoid and reference frame are built for every point; the projected
 				// easting, northing and elevation overwrite the constant coordinates the new point
 				// was created with.
-				Ellipsoid ellipsoid = Sentinel18.CreateEllipsoid(ResourceConstants.ReadDouble(100156), ResourceConstants.ReadDouble(100164));
-				projXY projXY = SharedHolder0612.Project(wgsLLh, ellipsoid, new TRF(StringTable.ReadInternedString(24190)), projection, unit);
-				kmlPoint2.easting = SingletonHolder693.GetEasting(projXY);
-				kmlPoint2.northing = SingletonHolder0711.GetNorthing(projXY);
-				kmlPoint2.elevation = SingletonHolder275.GetElevation(projXY);
-				InstanceHolder00415.SetName(kmlPoint2, SharedHolder138.GetName(kmlPoint));
+				Ellipsoid ellipsoid = EllipsoidFactory.CreateEllipsoid(ResourceConstants.ReadDouble(100156), ResourceConstants.ReadDouble(100164));
+				projXY projXY = LatLonProjector.Project(wgsLLh, ellipsoid, new TRF(StringTable.ReadInternedString(24190)), projection, unit);
+				kmlPoint2.easting = ProjectedPointEastingGetter.GetEasting(projXY);
+				kmlPoint2.northing = ProjectedPointNorthingGetter.GetNorthing(projXY);
+				kmlPoint2.elevation = ProjectedPointElevationGetter.GetElevation(projXY);
+				KmlPointNameSetter.SetName(kmlPoint2, KmlPointNameGetter.GetName(kmlPoint));
 				Alcove.AddKmlPoint(list, kmlPoint2);
 			}
 			return list;

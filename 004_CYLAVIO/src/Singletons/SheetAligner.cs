@@ -12,10 +12,10 @@ namespace Singletons {
 			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
 			double width = Zenith.GetWidth(alignVm);
-			double height = SingletonHolder07713.GetHeight(alignVm);
-			double scale = Sentinel0883.GetScale(alignVm);
-			string label = SingletonHolder303.GetLabel(alignVm);
-			Teigha.DatabaseServices.ObjectId pathId = StaticHolder1226.GetPolylineId(alignVm);
+			double height = DdAlignHeightGetter.GetHeight(alignVm);
+			double scale = DdAlignScaleReader.GetScale(alignVm);
+			string label = AlignmentLabelReader.GetLabel(alignVm);
+			Teigha.DatabaseServices.ObjectId pathId = AlignmentPolylineIdReader.GetPolylineId(alignVm);
 			double overlap = ResourceConstants.ReadDouble(89636);
 			// Sheet width and height are divided by this factor, so a larger scale gives a larger
 			// frame in drawing units. The scale must not be zero.
@@ -24,11 +24,11 @@ namespace Singletons {
 			double frameWidth = width / unitFactor;
 			// This runs before any frame is built and outside the transaction opened below. Old
 			// sheets are gone even if the new layout later fails.
-			RemovePreviousSheets(InstanceHolder02512.GetName(alignVm));
+			RemovePreviousSheets(AlignAtlasNameReader.GetName(alignVm));
 			// The layer name joins a fixed prefix with the atlas name, so each atlas gets its own
 			// outline layer.
-			string layerName = SingletonHolder11812.CreateString(StringTable.ReadInternedString(134020), InstanceHolder02512.GetName(alignVm));
-			Teigha.DatabaseServices.ObjectId layerId = Glacier3.EnsureLayer(database, layerName, ResourceConstants.ReadInt32(89652) != 0, Singleton75.GetColor(alignVm));
+			string layerName = SingletonHolder11812.CreateString(StringTable.ReadInternedString(134020), AlignAtlasNameReader.GetName(alignVm));
+			Teigha.DatabaseServices.ObjectId layerId = ColoredLayerCreator.EnsureLayer(database, layerName, ResourceConstants.ReadInt32(89652) != 0, DdAlignColorGetter.GetColor(alignVm));
 			// Splitting runs and commits in its own transaction before this one starts. The list
 			// it returns holds frame geometry only, and nothing from it is in the database yet.
 			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> sheets = SplitAlongPolyline(pathId, frameWidth, frameLength, overlap);
@@ -36,28 +36,28 @@ namespace Singletons {
 			try {
 				Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(89656)) as Teigha.DatabaseServices.BlockTable;
 				Teigha.DatabaseServices.BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(89660)) as Teigha.DatabaseServices.BlockTableRecord;
-				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator sheetEnumerator = Sentinel1202.GetEnumerator(sheets);
+				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator sheetEnumerator = CartoSheetEnumeratorGetter.GetEnumerator(sheets);
 				try {
-					while(Sentinel1225.MoveNext(ref sheetEnumerator)) {
+					while(CartoSheetEnumeratorAdvancer.MoveNext(ref sheetEnumerator)) {
 						CYLAVIO.Models.Carto.CartoAlignSheet sheet = SheetEnumeratorAccess.GetCurrent(ref sheetEnumerator);
 						// The outline is a new polyline built from the sheet's frame. It is
 						// released in the finally below once it has been added, so the transaction
 						// commit is what keeps it.
-						Teigha.DatabaseServices.Polyline outline = InstanceHolder66.ToPolyline(StaticHolder083.GetOutline(sheet), ResourceConstants.ReadInt32(89664) != 0);
+						Teigha.DatabaseServices.Polyline outline = PointsToClosablePolylineConverter.ToPolyline(AlignSheetOutlineGetter.GetOutline(sheet), ResourceConstants.ReadInt32(89664) != 0);
 						try {
-							SingletonHolder1123.SetColor(outline, Singleton75.GetColor(alignVm));
+							EntityColorSetter.SetColor(outline, DdAlignColorGetter.GetColor(alignVm));
 							InstanceHolder0295.AppendEntity(modelSpace, outline);
 							EntityAdder.AddToTransaction(transaction, outline, ResourceConstants.ReadInt32(89668) != 0);
 							MarkerType055.SetCenter(outline, layerName);
-							Teigha.DatabaseServices.ResultBuffer buffer = SingletonHolder11420.CreateBuffer();
+							Teigha.DatabaseServices.ResultBuffer buffer = ResultBufferFactory.CreateBuffer();
 							// The xdata record is ordered as: application name, atlas name,
 							// setting, label. Readers of these tags depend on this order.
 							// ReadLayoutTag, for one, reads a single element by fixed index and
 							// compares it with the atlas name.
 							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89672), CYLAVIO.Settings.XdataApps.AlignAtlasAppName));
-							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89676), InstanceHolder02512.GetName(alignVm)));
+							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89676), AlignAtlasNameReader.GetName(alignVm)));
 							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89680), Pine.GetSetting(alignVm)));
-							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89684), SingletonHolder303.GetLabel(alignVm)));
+							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89684), AlignmentLabelReader.GetLabel(alignVm)));
 							// One buffer is shared by the outline and its number text. Both
 							// entities then carry the same atlas tags and are picked up together.
 							Teigha.DatabaseServices.ResultBuffer xdata = buffer;
@@ -66,11 +66,11 @@ namespace Singletons {
 							Teigha.DatabaseServices.DBText textTarget = numberText;
 							int number = SheetNumberAccess.GetNumber(sheet);
 							InstanceHolder14.SetText(textTarget, InstanceHolder12.ToText(ref number));
-							SingletonHolder1123.SetColor(numberText, Singleton75.GetColor(alignVm));
-							SingletonHolder10521.SetPosition(numberText, InstanceHolder453.GetCenter(sheet));
+							EntityColorSetter.SetColor(numberText, DdAlignColorGetter.GetColor(alignVm));
+							TextAlignmentPointSetter.SetPosition(numberText, AlignSheetCenterReader.GetCenter(sheet));
 							// Text height scales with the sheet size, so the number stays in
 							// proportion to its frame at any map scale.
-							SingletonHolder12722.SetHeight(numberText, Ivory2.GetSize(sheet) / ResourceConstants.ReadDouble(89688));
+							SingletonHolder12722.SetHeight(numberText, AlignSheetHeightReader.GetSize(sheet) / ResourceConstants.ReadDouble(89688));
 							MarkerType055.SetCenter(numberText, CYLAVIO.Settings.Layers.SheetsLayer);
 							VelvetBeacon.SetTextStyle(numberText, CYLAVIO.Settings.TextStyleIds.SHEETNUM_TS_Id);
 							// The xdata is set before the text is appended to model space.
@@ -79,7 +79,7 @@ namespace Singletons {
 							EntityAdder.AddToTransaction(transaction, numberText, ResourceConstants.ReadInt32(89696) != 0);
 							// Alignment is adjusted last, after the text belongs to the database,
 							// and receives the database as an argument.
-							InstanceHolder422.AdjustAlignment(numberText, database);
+							DbTextAlignmentAdjuster.AdjustAlignment(numberText, database);
 						} finally {
 							if(outline != null) {
 								SingletonHolder10811.Dispose2(outline);
@@ -93,7 +93,7 @@ namespace Singletons {
 			} finally {
 				if(transaction != null) SingletonHolder10811.Dispose2(transaction);
 			}
-			SingletonHolder04211.ShowMessage(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
+			HostSystemVariableWriter.ShowMessage(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
 		}
 		/// <summary>
 		/// Builds preview entities for one selected sheet and the sheets next to it: outline clones
@@ -101,17 +101,17 @@ namespace Singletons {
 		/// returned entities.
 		/// </summary>
 		public static System.Collections.Generic.List<Teigha.DatabaseServices.Entity> BuildSheetOutlines(System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> allSheets, CYLAVIO.Models.Carto.CartoAlignSheet selectedSheet) {
-			Teigha.Geometry.Matrix3d ucs = SingletonHolder0659.GetUcs(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())));
-			System.Collections.Generic.List<Teigha.DatabaseServices.Entity> entities = SingletonHolder0015.CreateEntityList();
+			Teigha.Geometry.Matrix3d ucs = CurrentUcsMatrixGetter.GetUcs(SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication())));
+			System.Collections.Generic.List<Teigha.DatabaseServices.Entity> entities = EntityListFactory.CreateEntityList();
 			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> source = allSheets;
-			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> excluded = SlotHolder073.CreateSheetList();
+			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> excluded = AlignSheetListFactory.CreateSheetList();
 			SheetListAccess.Add(excluded, selectedSheet);
 			// Except removes the selected sheet by equality with the list item, so the selected
 			// sheet must be the same instance as its entry in allSheets, or equal to it.
 			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> others = System.Linq.Enumerable.ToList<CYLAVIO.Models.Carto.CartoAlignSheet>(System.Linq.Enumerable.Except<CYLAVIO.Models.Carto.CartoAlignSheet>(source, excluded));
-			Teigha.DatabaseServices.Polyline selectedOutline = InstanceHolder66.ToPolyline(StaticHolder083.GetOutline(selectedSheet), ResourceConstants.ReadInt32(89700) != 0);
+			Teigha.DatabaseServices.Polyline selectedOutline = PointsToClosablePolylineConverter.ToPolyline(AlignSheetOutlineGetter.GetOutline(selectedSheet), ResourceConstants.ReadInt32(89700) != 0);
 			try {
-				Teigha.DatabaseServices.Extents3d extents = Sentinel302.GetExtents(selectedOutline);
+				Teigha.DatabaseServices.Extents3d extents = EntityExtentsReader.GetExtents(selectedOutline);
 				double sizeX, sizeY, offsetDistance;
 				Teigha.DatabaseServices.DBObjectCollection offsetCurves;
 				Teigha.DatabaseServices.Polyline searchFrame;
@@ -133,41 +133,41 @@ namespace Singletons {
 				} else
 					smallerSize = sizeX;
 				offsetDistance = smallerSize;
-				offsetCurves = Sentinel892.GetOffsetCurves(selectedOutline, -offsetDistance);
+				offsetCurves = CurveOffsetBuilder.GetOffsetCurves(selectedOutline, -offsetDistance);
 				// The search rectangle is the selected extents widened by fixed factors on each
 				// axis. Any other sheet whose outline crosses it counts as a neighbour.
-				searchFrame = SingletonHolder13520.CreateRectangle(extents, sizeX * ResourceConstants.ReadDouble(89704), sizeY * ResourceConstants.ReadDouble(89712));
+				searchFrame = ExtendedRectangleBuilder.CreateRectangle(extents, sizeX * ResourceConstants.ReadDouble(89704), sizeY * ResourceConstants.ReadDouble(89712));
 				// A clone is stored because selectedOutline is disposed in the finally below.
-				InstanceHolder552.AddEntity(entities, Holder0194.Clone(selectedOutline) as Teigha.DatabaseServices.Polyline);
-				center = SingletonHolder09411.GetCentroid(selectedOutline);
+				InstanceHolder552.AddEntity(entities, DbObjectCloner.Clone(selectedOutline) as Teigha.DatabaseServices.Polyline);
+				center = PolylineReferencePointGetter.GetCentroid(selectedOutline);
 				label = SingletonHolder1005.Create2();
-				point = Holder0893.GetPosition(label);
+				point = DbTextPositionReader.GetPosition(label);
 				Teigha.Geometry.Point3d transformed = SingletonHolder1148.TransformBy(ref point, ucs);
 				Teigha.DatabaseServices.DBText labelTarget = label;
 				int number = SheetNumberAccess.GetNumber(selectedSheet);
 				InstanceHolder14.SetText(labelTarget, InstanceHolder12.ToText(ref number));
-				SingletonHolder12722.SetHeight(label, SelfHolder065.GetSize(selectedSheet) / ResourceConstants.ReadDouble(89720));
+				SingletonHolder12722.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(selectedSheet) / ResourceConstants.ReadDouble(89720));
 				SingletonHolder0943.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89728));
 				// The label sits on the outline's centroid, not its extents centre. The two differ
 				// on frames that are not rectangular.
 				Catalog2.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(InstanceHolder0562.GetX(ref center), SingletonHolder1395.GetY(ref center), ResourceConstants.ReadDouble(89732)));
 				InstanceHolder552.AddEntity(entities, label);
-				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator otherEnumerator = Sentinel1202.GetEnumerator(others);
+				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator otherEnumerator = CartoSheetEnumeratorGetter.GetEnumerator(others);
 				try {
-					while(Sentinel1225.MoveNext(ref otherEnumerator)) {
+					while(CartoSheetEnumeratorAdvancer.MoveNext(ref otherEnumerator)) {
 						CYLAVIO.Models.Carto.CartoAlignSheet other = SheetEnumeratorAccess.GetCurrent(ref otherEnumerator);
-						Teigha.DatabaseServices.Polyline otherOutline = InstanceHolder66.ToPolyline(StaticHolder083.GetOutline(other), ResourceConstants.ReadInt32(89740) != 0);
+						Teigha.DatabaseServices.Polyline otherOutline = PointsToClosablePolylineConverter.ToPolyline(AlignSheetOutlineGetter.GetOutline(other), ResourceConstants.ReadInt32(89740) != 0);
 						try {
-							if(Sentinel112.Intersects(otherOutline, searchFrame)) {
-								InstanceHolder552.AddEntity(entities, Holder0194.Clone(otherOutline) as Teigha.DatabaseServices.Polyline);
-								center = SingletonHolder09411.GetCentroid(otherOutline);
+							if(PolylineIntersectionChecker.Intersects(otherOutline, searchFrame)) {
+								InstanceHolder552.AddEntity(entities, DbObjectCloner.Clone(otherOutline) as Teigha.DatabaseServices.Polyline);
+								center = PolylineReferencePointGetter.GetCentroid(otherOutline);
 								label = SingletonHolder1005.Create2();
-								point = Holder0893.GetPosition(label);
+								point = DbTextPositionReader.GetPosition(label);
 								Teigha.Geometry.Point3d otherTransformed = SingletonHolder1148.TransformBy(ref point, ucs);
 								Teigha.DatabaseServices.DBText otherLabelTarget = label;
 								number = SheetNumberAccess.GetNumber(other);
 								InstanceHolder14.SetText(otherLabelTarget, InstanceHolder12.ToText(ref number));
-								SingletonHolder12722.SetHeight(label, SelfHolder065.GetSize(other) / ResourceConstants.ReadDouble(89744));
+								SingletonHolder12722.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(other) / ResourceConstants.ReadDouble(89744));
 								SingletonHolder0943.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89752));
 								Catalog2.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(InstanceHolder0562.GetX(ref center), SingletonHolder1395.GetY(ref center), ResourceConstants.ReadDouble(89756)));
 								InstanceHolder552.AddEntity(entities, label);
@@ -190,11 +190,11 @@ namespace Singletons {
 		/// </summary>
 		public static System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> NumberSheets(System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> sheets) {
 			int number = ResourceConstants.ReadInt32(90204);
-			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator sheetEnumerator = Sentinel1202.GetEnumerator(sheets);
+			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator sheetEnumerator = CartoSheetEnumeratorGetter.GetEnumerator(sheets);
 			try {
-				while(Sentinel1225.MoveNext(ref sheetEnumerator)) {
+				while(CartoSheetEnumeratorAdvancer.MoveNext(ref sheetEnumerator)) {
 					CYLAVIO.Models.Carto.CartoAlignSheet sheet = SheetEnumeratorAccess.GetCurrent(ref sheetEnumerator);
-					Holder0243.SetNumber(sheet, number);
+					AlignSheetIdSetter.SetNumber(sheet, number);
 					number += ResourceConstants.ReadInt32(90208);
 				}
 			} finally {
@@ -225,15 +225,15 @@ namespace Singletons {
 		/// ended minus the overlap length, so neighbouring sheets overlap.
 		/// </summary>
 		public static System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> SplitAlongPolyline(Teigha.DatabaseServices.ObjectId pathId, double frameWidth, double frameLength, double overlap) {
-			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> result = SlotHolder073.CreateSheetList();
+			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> result = AlignSheetListFactory.CreateSheetList();
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
 			// These layers are made before any transaction opens, so they exist when frames and
 			// text are later placed on them.
-			InstanceHolder63.EnsureLayer(CYLAVIO.Settings.Layers.SheetsLayer, ResourceConstants.ReadInt32(90308) != 0, (short)ResourceConstants.ReadInt32(90312));
-			InstanceHolder63.EnsureLayer(CYLAVIO.Settings.Layers.LabelsLayer, ResourceConstants.ReadInt32(90316) != 0, (short)ResourceConstants.ReadInt32(90320));
-			InstanceHolder63.EnsureLayer(CYLAVIO.Settings.Layers.LabelsTickLayer, ResourceConstants.ReadInt32(90324) != 0, (short)ResourceConstants.ReadInt32(90328));
+			DrawingLayerCreator.EnsureLayer(CYLAVIO.Settings.Layers.SheetsLayer, ResourceConstants.ReadInt32(90308) != 0, (short)ResourceConstants.ReadInt32(90312));
+			DrawingLayerCreator.EnsureLayer(CYLAVIO.Settings.Layers.LabelsLayer, ResourceConstants.ReadInt32(90316) != 0, (short)ResourceConstants.ReadInt32(90320));
+			DrawingLayerCreator.EnsureLayer(CYLAVIO.Settings.Layers.LabelsTickLayer, ResourceConstants.ReadInt32(90324) != 0, (short)ResourceConstants.ReadInt32(90328));
 			double overlapLength = ComputeScaleFactor(overlap, frameLength);
 			Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try {
@@ -246,11 +246,11 @@ namespace Singletons {
 				// frame length less its overlap share, rounded up. For a path of 1000, frames of
 				// 300 and a 10% overlap, the step is 270 and the count is 4. If the overlap
 				// reaches the full share, the step becomes zero or negative.
-				double sheetCount = StaticHolder1062.Ceiling(Sentinel0973.GetLength(path) / (frameLength - frameLength * (overlap / ResourceConstants.ReadDouble(90344))));
+				double sheetCount = CeilingRounder.Ceiling(PolylineLengthMeasurer.GetLength(path) / (frameLength - frameLength * (overlap / ResourceConstants.ReadDouble(90344))));
 				Teigha.Geometry.Point3d startPoint = SingletonHolder1197.GetPointAt(path, ResourceConstants.ReadInt32(90352));
 				Teigha.Geometry.Point3d endPoint;
 				endPoint = default(Teigha.Geometry.Point3d);
-				Teigha.DatabaseServices.Line axis = Sentinel113.CreateLine();
+				Teigha.DatabaseServices.Line axis = EmptyLineFactory.CreateLine();
 				for(int index = ResourceConstants.ReadInt32(90356); index < sheetCount; index += ResourceConstants.ReadInt32(90412)) {
 					double distance = frameLength * (index + ResourceConstants.ReadInt32(90360));
 					Teigha.DatabaseServices.Line leftEdge, rightEdge;
@@ -262,40 +262,40 @@ namespace Singletons {
 					// When the next frame end still lies on the path, the chord ends at that
 					// distance along it. Otherwise it ends at the path end and is then pushed
 					// straight on, so the last frame keeps full length.
-					if((!(distance <= Sentinel0973.GetLength(path)) ? 1 : 0) == ResourceConstants.ReadInt32(90364)) {
+					if((!(distance <= PolylineLengthMeasurer.GetLength(path)) ? 1 : 0) == ResourceConstants.ReadInt32(90364)) {
 						endPoint = SharedHolder1072.GetPointAtDist(path, frameLength * (index + ResourceConstants.ReadInt32(90368)) - index * overlapLength);
 						axis = NookToken.CreateLine(startPoint, endPoint);
 					} else {
-						endPoint = SharedHolder1072.GetPointAtDist(path, Sentinel0973.GetLength(path));
+						endPoint = SharedHolder1072.GetPointAtDist(path, PolylineLengthMeasurer.GetLength(path));
 						axis = NookToken.CreateLine(startPoint, endPoint);
-						delta = SingletonHolder02813.Subtract(InstanceHolder05812.GetEndPoint(axis), StaticHolder046.GetStartPoint(axis));
+						delta = SingletonHolder02813.Subtract(CurveEndPointReader.GetEndPoint(axis), StaticHolder046.GetStartPoint(axis));
 						direction = VectorNormalizer.Normalize(ref delta);
-						remaining = frameLength - InstanceHolder1007.GetLength(axis);
-						total = remaining + InstanceHolder1007.GetLength(axis);
-						SingletonHolder12611.SetEndPoint(axis, InstanceHolder0676.Add(InstanceHolder05812.GetEndPoint(axis), Sentinel1223.Multiply(remaining, direction)));
+						remaining = frameLength - LineLengthReader.GetLength(axis);
+						total = remaining + LineLengthReader.GetLength(axis);
+						LineEndPointSetter.SetEndPoint(axis, InstanceHolder0676.Add(CurveEndPointReader.GetEndPoint(axis), FactorByVectorMultiplier.Multiply(remaining, direction)));
 					}
 					double shortfall, extended;
 					Teigha.Geometry.Vector3d axisDirection;
 					// A chord cut across a bend is shorter than frameLength, so its end is moved
 					// along the chord direction to restore the full frame length.
-					if((InstanceHolder1007.GetLength(axis) == frameLength ? 1 : 0) == ResourceConstants.ReadInt32(90372)) {
-						shortfall = frameLength - InstanceHolder1007.GetLength(axis);
-						extended = frameLength + InstanceHolder1007.GetLength(axis);
-						delta = SingletonHolder02813.Subtract(InstanceHolder05812.GetEndPoint(axis), StaticHolder046.GetStartPoint(axis));
+					if((LineLengthReader.GetLength(axis) == frameLength ? 1 : 0) == ResourceConstants.ReadInt32(90372)) {
+						shortfall = frameLength - LineLengthReader.GetLength(axis);
+						extended = frameLength + LineLengthReader.GetLength(axis);
+						delta = SingletonHolder02813.Subtract(CurveEndPointReader.GetEndPoint(axis), StaticHolder046.GetStartPoint(axis));
 						axisDirection = VectorNormalizer.Normalize(ref delta);
-						SingletonHolder12611.SetEndPoint(axis, InstanceHolder0676.Add(InstanceHolder05812.GetEndPoint(axis), Sentinel1223.Multiply(shortfall, axisDirection)));
+						LineEndPointSetter.SetEndPoint(axis, InstanceHolder0676.Add(CurveEndPointReader.GetEndPoint(axis), FactorByVectorMultiplier.Multiply(shortfall, axisDirection)));
 					}
-					leftEdge = Sentinel113.CreateLine();
-					rightEdge = Sentinel113.CreateLine();
+					leftEdge = EmptyLineFactory.CreateLine();
+					rightEdge = EmptyLineFactory.CreateLine();
 					// The two edges are offset half the frame width each way from the chord. The
 					// frame is built from them before they are disposed.
-					leftEdge = SharedHolder111.Offset(axis, frameWidth / ResourceConstants.ReadDouble(90376));
-					rightEdge = SharedHolder111.Offset(axis, -frameWidth / ResourceConstants.ReadDouble(90384));
-					frame = StaticHolder0552.CreateFrame(leftEdge, rightEdge);
-					InstanceHolder1288.Dispose(leftEdge);
-					InstanceHolder1288.Dispose(rightEdge);
+					leftEdge = LineParallelOffsetter.Offset(axis, frameWidth / ResourceConstants.ReadDouble(90376));
+					rightEdge = LineParallelOffsetter.Offset(axis, -frameWidth / ResourceConstants.ReadDouble(90384));
+					frame = EdgeLineFrameBuilder.CreateFrame(leftEdge, rightEdge);
+					DisposableReleaser.Dispose(leftEdge);
+					DisposableReleaser.Dispose(rightEdge);
 					int sheetNumber = index + ResourceConstants.ReadInt32(90392);
-					sheet = InstanceHolder1111.CreateSheet(InstanceHolder12.ToText(ref sheetNumber), frame);
+					sheet = AlignSheetFactory.CreateSheet(InstanceHolder12.ToText(ref sheetNumber), frame);
 					SheetListAccess.Add(result, sheet);
 					// The next start is moved back by one overlap length so the next frame covers
 					// the end of this one. This is skipped on the last pass.
@@ -316,19 +316,19 @@ namespace Singletons {
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
-			LanlaZa.ApplicationServices.DocumentLock documentLock = SingletonHolder02316.LockDocument(document);
+			LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try {
-				Teigha.DatabaseServices.ObjectIdCollection removedIds = StaticHolder140.CreateIdCollection();
+				Teigha.DatabaseServices.ObjectIdCollection removedIds = ObjectIdCollectionFactory.CreateIdCollection();
 				Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try {
-					Teigha.DatabaseServices.DBDictionary layoutDictionary = VaultHolder.GetObject(transaction, StaticHolder1412.GetLayoutDictionaryId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90436)) as Teigha.DatabaseServices.DBDictionary;
-					string currentLayout = SharedHolder025.GetCurrentLayout(Zephyr.GetLayoutManager());
-					SingletonHolder05413.SetCurrentLayout(Zephyr.GetLayoutManager(), StringTable.ReadInternedString(24217));
+					Teigha.DatabaseServices.DBDictionary layoutDictionary = VaultHolder.GetObject(transaction, LayoutDictionaryIdGetter.GetLayoutDictionaryId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90436)) as Teigha.DatabaseServices.DBDictionary;
+					string currentLayout = CurrentLayoutNameGetter.GetCurrentLayout(Zephyr.GetLayoutManager());
+					CurrentLayoutSwitcher.SetCurrentLayout(Zephyr.GetLayoutManager(), StringTable.ReadInternedString(24217));
 					Teigha.DatabaseServices.DbDictionaryEnumerator layoutEnumerator = DictionaryEnumeratorFactory.GetEnumerator2(layoutDictionary);
 					try {
-						while(Holder0952.MoveNext2(layoutEnumerator)) {
-							Teigha.DatabaseServices.DBDictionaryEntry entry = SingletonHolder08112.ReadEntry(layoutEnumerator);
-							Teigha.DatabaseServices.ObjectId layoutId = InstanceHolder0566.GetValue(ref entry);
+						while(DbDictionaryEnumeratorMover.MoveNext2(layoutEnumerator)) {
+							Teigha.DatabaseServices.DBDictionaryEntry entry = DictionaryEnumeratorEntryReader.ReadEntry(layoutEnumerator);
+							Teigha.DatabaseServices.ObjectId layoutId = DictionaryEntryIdReader.GetValue(ref entry);
 							// Each call to ReadLayoutTag opens its own nested transaction. Both
 							// calls give the same result, since nothing changes between them.
 							System.ValueTuple<bool, string> nameResult = ReadLayoutTag(layoutId, atlasName);
@@ -338,20 +338,20 @@ namespace Singletons {
 							if(isMatch) {
 								// Matching layouts are deleted by name through the layout manager
 								// once enumeration of the dictionary has finished.
-								int removedIndex = Mantle4.Add(removedIds, layoutId);
+								int removedIndex = ObjectIdCollectionAdder.Add(removedIds, layoutId);
 							}
 						}
 					} finally {
 						if(layoutEnumerator != null) SingletonHolder10811.Dispose2(layoutEnumerator);
 					}
 					foreach(Teigha.DatabaseServices.ObjectId removedId in removedIds) {
-						InstanceHolder04114.DeleteLayout(Zephyr.GetLayoutManager(), ReadLayoutTag(removedId, atlasName).Item2);
+						LayoutDeleter.DeleteLayout(Zephyr.GetLayoutManager(), ReadLayoutTag(removedId, atlasName).Item2);
 					}
 					InstanceHolder11914.Commit(transaction);
 				} finally {
 					if(transaction != null) SingletonHolder10811.Dispose2(transaction);
 				}
-				SingletonHolder05018.Regen(editor);
+				DrawingRegenerator.Regen(editor);
 			} finally {
 				if(documentLock != null) SingletonHolder10811.Dispose2(documentLock);
 			}
@@ -379,14 +379,14 @@ namespace Singletons {
 			Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try {
 				Teigha.DatabaseServices.Layout layout = VaultHolder.GetObject(transaction, layoutId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90444)) as Teigha.DatabaseServices.Layout;
-				Teigha.DatabaseServices.ResultBuffer xdata = SingletonHolder03316.ReadXData(layout, CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
-				if(StaticHolder019.IsSame(xdata, null)) {
-					Teigha.DatabaseServices.TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+				Teigha.DatabaseServices.ResultBuffer xdata = ApplicationXDataReader.ReadXData(layout, CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
+				if(ResultBufferInequalityChecker.IsSame(xdata, null)) {
+					Teigha.DatabaseServices.TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
 					// Only one element, taken at a fixed index, is compared with atlasName. That
 					// index must line up with the order in which the record was written.
 					if(Galangal.AreEqual(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(90448)])), atlasName)) {
 						isMatch = ResourceConstants.ReadInt32(90452) != 0;
-						layoutName = SingletonHolder08318.GetLayoutName(layout);
+						layoutName = LayoutNameReader.GetLayoutName(layout);
 					}
 				}
 				InstanceHolder11914.Commit(transaction);

@@ -31,36 +31,36 @@ namespace Singletons
             // drawing distances, so the result is drawing units.
             double lonSpacing = MeshPart.GetLongitudeSpacing(labelSettings);//longitude spacing between gridlines in Decimal Degrees
             double latSpacing = Gorge.GetLatitudeSpacing(labelSettings);
-            double texSpacing = InstanceHolder01212.GetTextHeight(labelSettings);
+            double texSpacing = GridLabelTextHeightReader.GetTextHeight(labelSettings);
             // The four frame corners come from the paper width, height and one more setting. Each
             // side's ticks start from the corner returned by its own Create helper.
-            Point3d point = SingletonHolder10421.Create(Sentinel973.GetWidth(labelSettings), SingletonHolder7.GetHeight(labelSettings), SingletonHolder05517.GetValue(labelSettings));
-            Point3d point2 = StaticHolder1302.Create(Sentinel973.GetWidth(labelSettings), SingletonHolder7.GetHeight(labelSettings), SingletonHolder05517.GetValue(labelSettings));
-            Point3d point3 = StateHolder063.Create(Sentinel973.GetWidth(labelSettings), SingletonHolder7.GetHeight(labelSettings), SingletonHolder05517.GetValue(labelSettings));
-            Point3d point4 = Holder1135.Create(Sentinel973.GetWidth(labelSettings), SingletonHolder7.GetHeight(labelSettings), SingletonHolder05517.GetValue(labelSettings));
+            Point3d point = SheetLowerLeftCalculator.Create(LabelViewportWidthReader.GetWidth(labelSettings), SheetViewportHeightGetter.GetHeight(labelSettings), LabelViewportCenterGetter.GetValue(labelSettings));
+            Point3d point2 = UpperRightCornerCalculator.Create(LabelViewportWidthReader.GetWidth(labelSettings), SheetViewportHeightGetter.GetHeight(labelSettings), LabelViewportCenterGetter.GetValue(labelSettings));
+            Point3d point3 = LowerRightCornerCalculator.Create(LabelViewportWidthReader.GetWidth(labelSettings), SheetViewportHeightGetter.GetHeight(labelSettings), LabelViewportCenterGetter.GetValue(labelSettings));
+            Point3d point4 = UpperLeftCornerCalculator.Create(LabelViewportWidthReader.GetWidth(labelSettings), SheetViewportHeightGetter.GetHeight(labelSettings), LabelViewportCenterGetter.GetValue(labelSettings));
             double unitSize = ResourceConstants.ReadDouble(87332) / scale;
-            double scaledWidth = Sentinel973.GetWidth(labelSettings) / scale;
-            double scaledHeight = SingletonHolder7.GetHeight(labelSettings) / scale;
-            double widthRatio = Sentinel973.GetWidth(labelSettings) / scaledWidth;
+            double scaledWidth = LabelViewportWidthReader.GetWidth(labelSettings) / scale;
+            double scaledHeight = SheetViewportHeightGetter.GetHeight(labelSettings) / scale;
+            double widthRatio = LabelViewportWidthReader.GetWidth(labelSettings) / scaledWidth;
             // The sheet's own corners, built with the same helpers. Only pt is read below: its X
             // and Y are the sheet's origin in degrees, which the grid is snapped against.
-            Point3d pt = SingletonHolder10421.Create(SingletonHolder0714.GetValue(sheet), Sentinel473.GetValue(sheet), SingletonHolder0535.GetValue(sheet));
-            Point3d pt2 = StaticHolder1302.Create(SingletonHolder0714.GetValue(sheet), Sentinel473.GetValue(sheet), SingletonHolder0535.GetValue(sheet));
-            Point3d pt3 = StateHolder063.Create(SingletonHolder0714.GetValue(sheet), Sentinel473.GetValue(sheet), SingletonHolder0535.GetValue(sheet));
-            Point3d pt4 = Holder1135.Create(SingletonHolder0714.GetValue(sheet), Sentinel473.GetValue(sheet), SingletonHolder0535.GetValue(sheet));
-            if (Holder0582.IsEnabled(labelSettings))
+            Point3d pt = SheetLowerLeftCalculator.Create(CartoSheetWidthGetter.GetValue(sheet), CartoSheetYReader.GetValue(sheet), CartoSheetCenterGetter.GetValue(sheet));
+            Point3d pt2 = UpperRightCornerCalculator.Create(CartoSheetWidthGetter.GetValue(sheet), CartoSheetYReader.GetValue(sheet), CartoSheetCenterGetter.GetValue(sheet));
+            Point3d pt3 = LowerRightCornerCalculator.Create(CartoSheetWidthGetter.GetValue(sheet), CartoSheetYReader.GetValue(sheet), CartoSheetCenterGetter.GetValue(sheet));
+            Point3d pt4 = UpperLeftCornerCalculator.Create(CartoSheetWidthGetter.GetValue(sheet), CartoSheetYReader.GetValue(sheet), CartoSheetCenterGetter.GetValue(sheet));
+            if (SheetGridLinesFlagReader.IsEnabled(labelSettings))
             {
                 // The first grid value is snapped from the sheet origin. offset is the gap from
                 // the frame edge to the first line in drawing units. For example, origin X 10.03,
                 // spacing 0.05 and a snap to 10.05 give 0.02 × scale; with scale 1000 that is 20
                 // units.
-                double start = SingletonHolder0866.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
+                double start = GridCeilingSnapper.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
                 double offset = (start - InstanceHolder0562.GetX(ref pt)) * scale;
                 // Lines that fit across the frame width after the offset, rounded to the nearest
                 // whole number. For example, width 200, offset 20, spacing 0.05 and scale 1000
                 // give 180 / 50 = 3.6, which becomes 4. A zero spacing or scale divides by zero
                 // here.
-                int count = Sentinel0642.ToInt32(StaticHolder1062.Round((Sentinel973.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
+                int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                 for (int i = ResourceConstants.ReadInt32(87340); i < count; i += ResourceConstants.ReadInt32(87380))
                 {
                     // Each line is placed a whole number of spacings past the offset, measured
@@ -68,7 +68,7 @@ namespace Singletons
                     Point3d point5 = InstanceHolder0676.Add(point, new Vector3d(offset + (double)i * (lonSpacing * scale), ResourceConstants.ReadDouble(87344), ResourceConstants.ReadDouble(87352)));
                     // The second end rises by the full paper height, so the line spans the frame
                     // vertically.
-                    Point3d pt5 = InstanceHolder0676.Add(point5, new Vector3d(ResourceConstants.ReadDouble(87360), SingletonHolder7.GetHeight(labelSettings), ResourceConstants.ReadDouble(87368)));
+                    Point3d pt5 = InstanceHolder0676.Add(point5, new Vector3d(ResourceConstants.ReadDouble(87360), SheetViewportHeightGetter.GetHeight(labelSettings), ResourceConstants.ReadDouble(87368)));
                     Line line = NookToken.CreateLine(point5, pt5);
                     MarkerType055.SetCenter(line, Layers.GridLinesLayer);
                     SingletonHolder12319.SetNormal(line, ResourceConstants.ReadInt32(87376));
@@ -77,14 +77,14 @@ namespace Singletons
                 }
                 // The same snapping is applied to latitude, giving horizontal lines that span the
                 // frame width.
-                start = SingletonHolder0866.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
+                start = GridCeilingSnapper.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
                 offset = (start - SingletonHolder1395.GetY(ref pt)) * scale;
-                count = Sentinel0642.ToInt32(StaticHolder1062.Round((SingletonHolder7.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
+                count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                 double value = start;
                 for (int j = ResourceConstants.ReadInt32(87384); j < count; j += ResourceConstants.ReadInt32(87424))
                 {
                     Point3d point6 = InstanceHolder0676.Add(point, new Vector3d(ResourceConstants.ReadDouble(87388), offset + (double)j * (latSpacing * scale), ResourceConstants.ReadDouble(87396)));
-                    Point3d pt7 = InstanceHolder0676.Add(point6, new Vector3d(Sentinel973.GetWidth(labelSettings), ResourceConstants.ReadDouble(87404), ResourceConstants.ReadDouble(87412)));
+                    Point3d pt7 = InstanceHolder0676.Add(point6, new Vector3d(LabelViewportWidthReader.GetWidth(labelSettings), ResourceConstants.ReadDouble(87404), ResourceConstants.ReadDouble(87412)));
                     Line line2 = NookToken.CreateLine(point6, pt7);
                     MarkerType055.SetCenter(line2, Layers.GridLinesLayer);
                     SingletonHolder12319.SetNormal(line2, ResourceConstants.ReadInt32(87420));
@@ -92,16 +92,16 @@ namespace Singletons
                     value += latSpacing;
                 }
             }
-            if (Sentinel024.IsEnabled(labelSettings))
+            if (LabelPlacementChecker.IsEnabled(labelSettings))
             {
-                if (Heath2.IsEnabled(labelSettings))
+                if (GridBottomLabelFlagReader.IsEnabled(labelSettings))
                 {
                     // The tick and label passes below repeat the snap and count per side. This
                     // keeps each side's labels aligned with the grid lines even when the grid
                     // itself is turned off.
-                    double start = SingletonHolder0866.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
+                    double start = GridCeilingSnapper.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
                     double offset = (start - InstanceHolder0562.GetX(ref pt)) * scale;
-                    int count = Sentinel0642.ToInt32(StaticHolder1062.Round((Sentinel973.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
+                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                     // value starts at the snapped degree and grows by one spacing per pass, so
                     // each label matches the line at the same index.
                     double value = start;
@@ -118,15 +118,15 @@ namespace Singletons
                         // The label shows the degree value in the label text height and settings,
                         // on the labels layer. The attachment point is read per side so the text
                         // sits outside the frame.
-                        InstanceHolder552.AddEntity(list, Holder0053.CreateLabel(value, InstanceHolder01212.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87468), Layers.LabelsLayer, pt6, Sentinel1173.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87476)));
+                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87468), Layers.LabelsLayer, pt6, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87476)));
                         value += lonSpacing;
                     }
                 }
-                if (StaticHolder0134.IsEnabled(labelSettings))
+                if (SheetLeftLabelChecker.IsEnabled(labelSettings))
                 {
-                    double start = SingletonHolder0866.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
+                    double start = GridCeilingSnapper.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
                     double offset = (start - SingletonHolder1395.GetY(ref pt)) * scale;
-                    int count = Sentinel0642.ToInt32(StaticHolder1062.Round((SingletonHolder7.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
+                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                     double value = start;
                     for (int l = ResourceConstants.ReadInt32(87484); l < count; l += ResourceConstants.ReadInt32(87536))
                     {
@@ -137,15 +137,15 @@ namespace Singletons
                         MarkerType055.SetCenter(line4, Layers.LabelsTickLayer);
                         SingletonHolder12319.SetNormal(line4, ResourceConstants.ReadInt32(87520));
                         InstanceHolder552.AddEntity(list, line4);
-                        InstanceHolder552.AddEntity(list, Holder0053.CreateLabel(value, InstanceHolder01212.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87524), Layers.LabelsLayer, pt8, Sentinel1173.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87532)));
+                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87524), Layers.LabelsLayer, pt8, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87532)));
                         value += latSpacing;
                     }
                 }
-                if (InstanceHolder002.IsEnabled(labelSettings))
+                if (GridRightLabelFlagReader.IsEnabled(labelSettings))
                 {
-                    double start = SingletonHolder0866.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
+                    double start = GridCeilingSnapper.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
                     double offset = (start - SingletonHolder1395.GetY(ref pt)) * scale;
-                    int count = Sentinel0642.ToInt32(StaticHolder1062.Round((SingletonHolder7.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
+                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                     double value = start;
                     for (int m = ResourceConstants.ReadInt32(87540); m < count; m += ResourceConstants.ReadInt32(87592))
                     {
@@ -157,15 +157,15 @@ namespace Singletons
                         MarkerType055.SetCenter(line5, Layers.LabelsTickLayer);
                         SingletonHolder12319.SetNormal(line5, ResourceConstants.ReadInt32(87576));
                         InstanceHolder552.AddEntity(list, line5);
-                        InstanceHolder552.AddEntity(list, Holder0053.CreateLabel(value, InstanceHolder01212.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87580), Layers.LabelsLayer, pt9, Sentinel1173.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87588)));
+                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87580), Layers.LabelsLayer, pt9, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87588)));
                         value += latSpacing;
                     }
                 }
-                if (Sentinel844.IsEnabled(labelSettings))
+                if (LabelTopPlacementChecker.IsEnabled(labelSettings))
                 {
-                    double start = SingletonHolder0866.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
+                    double start = GridCeilingSnapper.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
                     double offset = (start - InstanceHolder0562.GetX(ref pt)) * scale;
-                    int count = Sentinel0642.ToInt32(StaticHolder1062.Round((Sentinel973.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
+                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                     double value = start;
                     for (int n = ResourceConstants.ReadInt32(87596); n < count; n += ResourceConstants.ReadInt32(87648))
                     {
@@ -176,7 +176,7 @@ namespace Singletons
                         MarkerType055.SetCenter(line6, Layers.LabelsTickLayer);
                         SingletonHolder12319.SetNormal(line6, ResourceConstants.ReadInt32(87632));
                         InstanceHolder552.AddEntity(list, line6);
-                        InstanceHolder552.AddEntity(list, Holder0053.CreateLabel(value, InstanceHolder01212.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87636), Layers.LabelsLayer, pt10, Sentinel1173.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87644)));
+                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87636), Layers.LabelsLayer, pt10, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87644)));
                         value += lonSpacing;
                     }
                 }
@@ -189,13 +189,13 @@ namespace Singletons
         /// </summary>
         public static TBLR GetPolylineBounds(ObjectId polylineId)
         {
-            Database database = SingletonHolder01115.GetDatabase();
+            Database database = WorkingDatabaseGetter.GetDatabase();
             TBLR result = default;
             Digest.Initialize(ref result, ResourceConstants.ReadDouble(87652), ResourceConstants.ReadDouble(87660), ResourceConstants.ReadDouble(87668), ResourceConstants.ReadDouble(87676));
             using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
             {
                 Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, polylineId, OpenMode.ForRead);
-                Extents3d extents = Sentinel302.GetExtents(polyline);
+                Extents3d extents = EntityExtentsReader.GetExtents(polyline);
                 // Top and left come from one extents corner, bottom and right from the opposite
                 // corner. Swapping the corner calls would invert the bounds.
                 Point3d point = SingletonHolder1204.GetCorner(ref extents);
@@ -225,10 +225,10 @@ namespace Singletons
             using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
             {
                 Viewport viewport = (Viewport)VaultHolder.GetObject(transaction, viewportId, OpenMode.ForRead);
-                Point3d centerPoint = Sentinel128.GetCenterPoint(viewport);
-                double height = InstanceHolder0192.GetHeight(viewport);
-                double width = SingletonHolder07412.GetWidth(viewport);
-                double viewHeight = Sentinel1384.GetViewHeight(viewport);
+                Point3d centerPoint = ViewportCenterPointReader.GetCenterPoint(viewport);
+                double height = ViewportHeightReader.GetHeight(viewport);
+                double width = ViewportWidthGetter.GetWidth(viewport);
+                double viewHeight = ViewportViewHeightReader.GetViewHeight(viewport);
                 scale = viewHeight / height;
                 InstanceHolder11914.Commit(transaction);
             }
@@ -274,8 +274,8 @@ namespace Singletons
             double num = ResourceConstants.ReadDouble(87740) / mapScale;
             double width = paperWidth / num;
             double height = paperHeight / num;
-            List<double> list = SingletonHolder09113.ComputeSheetCounts(left, right, width, height, boundaryId);
-            return (int)InstanceHolder09711.GetAt(list, ResourceConstants.ReadInt32(87748));
+            List<double> list = SheetCountCalculator.ComputeSheetCounts(left, right, width, height, boundaryId);
+            return (int)DoubleListItemGetter.GetAt(list, ResourceConstants.ReadInt32(87748));
         }
         /// <summary>
         /// Draws every sheet frame and its number into model space and tags both with atlas xdata.
@@ -300,16 +300,16 @@ namespace Singletons
             List<CartoSheet> sheetList;
             CartoSheet[,] array;
             List<Handle> list;
-            using (SingletonHolder02316.LockDocument(document))
+            using (DocumentLocker.LockDocument(document))
             {
-                SingletonHolder04211.Write(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
+                HostSystemVariableWriter.Write(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
             }
             // Existing sheets of this atlas name are removed first. Running again with the same
             // name therefore replaces the sheets instead of stacking duplicates.
-            SheetDrawingHelper.RemoveSheets(SingletonHolder0414.GetName(atlasVM));
+            SheetDrawingHelper.RemoveSheets(DdAtlasNameGetter.GetName(atlasVM));
             // The sheet id is built from the atlas name and sanitized before use.
-            sheetId = InstanceHolder0397.Sanitize(SingletonHolder11812.CreateString(StringTable.ReadInternedString(134020), SingletonHolder0414.GetName(atlasVM)));
-            Glacier3.Setup(database, sheetId, ResourceConstants.ReadInt32(87752) != 0, SingletonHolder1388.GetColor(atlasVM));
+            sheetId = TextTrimmer.Sanitize(SingletonHolder11812.CreateString(StringTable.ReadInternedString(134020), DdAtlasNameGetter.GetName(atlasVM)));
+            ColoredLayerCreator.Setup(database, sheetId, ResourceConstants.ReadInt32(87752) != 0, AtlasLabelColorGetter.GetColor(atlasVM));
             insertPoint2 = insertPoint;
             paperHeight2 = paperHeight;
             paperWidth2 = paperWidth;
@@ -319,46 +319,46 @@ namespace Singletons
             height = paperHeight2 / num;
             SingletonHolder07616.Initialize(ref pt, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87764));
             SingletonHolder07616.Initialize(ref pt2, bounds.right, bounds.top, ResourceConstants.ReadDouble(87772));
-            sheetList = SingletonHolder02011.CreateSheetList();
+            sheetList = CartoSheetListFactory.CreateSheetList();
             sheetList = LowlandMarker.GetSheets(pt, pt2, width, height, boundaryId);
             // The array lays the sheets out by row and column. Empty cells are null and are
             // skipped below.
             array = SentinelNinetyThree.GetSheetArray(pt, pt2, width, height, boundaryId);
-            list = SingletonHolder0435.CreateHandleList();
+            list = HandleListFactory.CreateHandleList();
 
-            using (SingletonHolder02316.LockDocument(document))
+            using (DocumentLocker.LockDocument(document))
             {
                 using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                 {
                     BlockTable obj = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead) as BlockTable;
                     BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(obj, BlockTableRecord.ModelSpace), OpenMode.ForWrite) as BlockTableRecord;
-                    for (int x = ResourceConstants.ReadInt32(87788); x < SingletonHolder05415.GetLength(array, ResourceConstants.ReadInt32(87856)); x += ResourceConstants.ReadInt32(87852))
+                    for (int x = ResourceConstants.ReadInt32(87788); x < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(87856)); x += ResourceConstants.ReadInt32(87852))
                     {
-                        for (int y = ResourceConstants.ReadInt32(87792); y < SingletonHolder05415.GetLength(array, ResourceConstants.ReadInt32(87848)); y += ResourceConstants.ReadInt32(87844))
+                        for (int y = ResourceConstants.ReadInt32(87792); y < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(87848)); y += ResourceConstants.ReadInt32(87844))
                         {
-                            CartoSheet cartoSheet = InstanceHolder482.GetSheet(array, x, y);
+                            CartoSheet cartoSheet = CartoSheetGridCellGetter.GetSheet(array, x, y);
                             if (cartoSheet != null)
                             {
                                 // The frame outline is built from the sheet's corner points.
-                                Polyline es = InstanceHolder66.CreatePolyline(StaticHolder038.GetPoints(cartoSheet), 0 != ResourceConstants.ReadInt32(87796));
+                                Polyline es = PointsToClosablePolylineConverter.CreatePolyline(CartoSheetOutlineGetter.GetPoints(cartoSheet), 0 != ResourceConstants.ReadInt32(87796));
                                 // The finally block disposes of the frame even if tagging throws
                                 // partway through.
                                 try
                                 {
                                     // The sheet is stamped with the atlas id and colour before its
                                     // frame is appended.
-                                    Singleton06.SetSheetId(cartoSheet, sheetId);
-                                    InstanceHolder0019.SetColorIndex(cartoSheet, SingletonHolder07016.GetColorIndex(SingletonHolder1388.GetColor(atlasVM)));
+                                    CartoSheetIdSetter.SetSheetId(cartoSheet, sheetId);
+                                    CartoSheetColorIndexSetter.SetColorIndex(cartoSheet, ColourIndexResolver.GetColorIndex(AtlasLabelColorGetter.GetColor(atlasVM)));
                                     ObjectId id = InstanceHolder0295.AppendEntity(modelSpace, es);
                                     DBText dbText = SingletonHolder1005.Create2();
                                     DBText dbText2 = dbText;
-                                    int sheetNumber = SingletonHolder0378.GetSheetNumber(cartoSheet);
+                                    int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
                                     InstanceHolder14.SetTextString(dbText2, InstanceHolder12.ToText(ref sheetNumber));
-                                    SingletonHolder10521.SetRotation(dbText, SingletonHolder0535.GetValue(cartoSheet));
+                                    TextAlignmentPointSetter.SetRotation(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
                                     // Text height is the sheet value read at this step divided by
                                     // a constant, so the numbers scale with the sheet.
-                                    SingletonHolder12722.SetHeight(dbText, Sentinel473.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
-                                    Extents3d frameExtents = Sentinel302.GetExtents(es);
+                                    SingletonHolder12722.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
+                                    Extents3d frameExtents = EntityExtentsReader.GetExtents(es);
                                     Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);
                                     Point3d frameOpposite = SlotHolder111.GetOppositeCorner(ref frameExtents);
                                     dbText.Position = new Point3d((InstanceHolder0562.GetX(ref frameCorner) + InstanceHolder0562.GetX(ref frameOpposite)) / 2.0, (SingletonHolder1395.GetY(ref frameCorner) + SingletonHolder1395.GetY(ref frameOpposite)) / 2.0, 0.0);
@@ -373,16 +373,16 @@ namespace Singletons
                                     // Frames carry the app name, the atlas name and two atlas
                                     // values. Number texts carry only the app name and atlas name,
                                     // which is enough to find them by atlas.
-                                    ResultBuffer val = SingletonHolder11420.CreateResultBuffer();
+                                    ResultBuffer val = ResultBufferFactory.CreateResultBuffer();
                                     // The first xdata item must be the registered application
                                     // name.
                                     InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87820), XdataApps.AtlasAppName));
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87824), SingletonHolder0414.GetName(atlasVM)));
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87828), InstanceHolder05910.GetValue(atlasVM)));
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87832), SingletonHolder862.GetValue(atlasVM)));
-                                    ResultBuffer val2 = SingletonHolder11420.CreateResultBuffer();
+                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87824), DdAtlasNameGetter.GetName(atlasVM)));
+                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87828), AtlasMapScaleReader.GetValue(atlasVM)));
+                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87832), AtlasLayoutNameReader.GetValue(atlasVM)));
+                                    ResultBuffer val2 = ResultBufferFactory.CreateResultBuffer();
                                     InstanceHolder67.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87836), XdataApps.AtlasAppName));
-                                    InstanceHolder67.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87840), SingletonHolder0414.GetName(atlasVM)));
+                                    InstanceHolder67.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87840), DdAtlasNameGetter.GetName(atlasVM)));
                                     Yoke.SetXData(es, val);
                                     Yoke.SetXData(dbText, val2);
                                 }
@@ -404,16 +404,16 @@ namespace Singletons
         /// </summary>
         public static void CreateAtlasLayers(DdAtlasVM atlasVM)
         {
-            Database database = SingletonHolder01115.GetDatabase();
+            Database database = WorkingDatabaseGetter.GetDatabase();
             SingletonHolder0087.CreateLayer(database, Layers.SheetsLayer, ResourceConstants.ReadInt32(87860) != 0, (short)ResourceConstants.ReadInt32(87864));
             SingletonHolder0087.CreateLayer(database, Layers.LabelsLayer, ResourceConstants.ReadInt32(87868) != 0, (short)ResourceConstants.ReadInt32(87872));
             SingletonHolder0087.CreateLayer(database, Layers.LabelsTickLayer, ResourceConstants.ReadInt32(87876) != 0, (short)ResourceConstants.ReadInt32(87880));
             SingletonHolder0087.CreateLayer(database, Layers.GridLinesLayer, ResourceConstants.ReadInt32(87884) != 0, (short)ResourceConstants.ReadInt32(87888));
             SingletonHolder0087.CreateLayer(database, Layers.IndexPlanLayer, ResourceConstants.ReadInt32(87892) != 0, (short)ResourceConstants.ReadInt32(87896));
             // Looks up ids for the sheet, label and tick colours chosen in the view model.
-            ObjectId objectId = Hawthorn.GetObjectId(InstanceHolder0034.GetSheetsColor(atlasVM));
-            ObjectId objectId2 = Hawthorn.GetObjectId(SelfHolder072.GetLabelsColor(atlasVM));
-            ObjectId objectId3 = Hawthorn.GetObjectId(InstanceHolder00311.GetTicksColor(atlasVM));
+            ObjectId objectId = Hawthorn.GetObjectId(AtlasSheetsColorReader.GetSheetsColor(atlasVM));
+            ObjectId objectId2 = Hawthorn.GetObjectId(AtlasLabelColorReader.GetLabelsColor(atlasVM));
+            ObjectId objectId3 = Hawthorn.GetObjectId(AtlasTicksColorReader.GetTicksColor(atlasVM));
         }
         /// <summary>
         /// Builds an index plan of neighbouring sheets around [row, column] in the sheet array.
@@ -432,16 +432,16 @@ namespace Singletons
             SingletonHolder133.Initialize(ref point, Holder0612.GetX(ref origin), Quassia.GetY(ref origin) + cellHeight * ResourceConstants.ReadDouble(88196));
             for (int i = ResourceConstants.ReadInt32(88204); i < ResourceConstants.ReadInt32(88252); i += ResourceConstants.ReadInt32(88248))
             {
-                Point2d point2 = InstanceHolder0859.Add(point, new Vector2d(ResourceConstants.ReadDouble(88208), (double)i * cellHeight));
+                Point2d point2 = Point2dTranslator.Add(point, new Vector2d(ResourceConstants.ReadDouble(88208), (double)i * cellHeight));
                 for (int j = ResourceConstants.ReadInt32(88216); j < ResourceConstants.ReadInt32(88244); j += ResourceConstants.ReadInt32(88240))
                 {
                     point2 = SingletonHolder0455.Add(point, new Vector2d((double)j * cellWidth, 0.0 - (double)i * cellHeight));
-                    Polyline polyline = SingletonHolder09612.CreateRectangle(cellHeight, cellWidth, point2);
+                    Polyline polyline = RectanglePolylineBuilder.CreateRectangle(cellHeight, cellWidth, point2);
                     // One cell is drawn with a wider outline, chosen by row and column. The other
                     // cells follow the flag read for the remaining cases.
                     if (i != ResourceConstants.ReadInt32(88220) ? ResourceConstants.ReadInt32(88228) != 0 : j == ResourceConstants.ReadInt32(88224))
                     {
-                        SingletonHolder0507.SetConstantWidth(polyline, ResourceConstants.ReadDouble(88232));
+                        PolylineWidthSetter.SetConstantWidth(polyline, ResourceConstants.ReadDouble(88232));
                     }
                     InstanceHolder552.AddEntity(list, polyline);
                 }
@@ -452,7 +452,7 @@ namespace Singletons
                 int counter = ResourceConstants.ReadInt32(88256);
                 // k and l count plan cells for placement. m and n walk the sheet array around the
                 // given row and column, so the two sets of indexes differ by a fixed shift.
-                for (int k = ResourceConstants.ReadInt32(88260), l = ResourceConstants.ReadInt32(88264), rowCount = SingletonHolder05415.GetLength(sheets, ResourceConstants.ReadInt32(88268)), columnCount = SingletonHolder05415.GetLength(sheets, ResourceConstants.ReadInt32(88272)), m = row - ResourceConstants.ReadInt32(88276); (m > row + ResourceConstants.ReadInt32(88368) ? 1 : 0) == ResourceConstants.ReadInt32(88372); m += ResourceConstants.ReadInt32(88364))
+                for (int k = ResourceConstants.ReadInt32(88260), l = ResourceConstants.ReadInt32(88264), rowCount = ArrayDimensionLengthGetter.GetLength(sheets, ResourceConstants.ReadInt32(88268)), columnCount = ArrayDimensionLengthGetter.GetLength(sheets, ResourceConstants.ReadInt32(88272)), m = row - ResourceConstants.ReadInt32(88276); (m > row + ResourceConstants.ReadInt32(88368) ? 1 : 0) == ResourceConstants.ReadInt32(88372); m += ResourceConstants.ReadInt32(88364))
                 {
                     l = ResourceConstants.ReadInt32(88280);
                     for (int n = column - ResourceConstants.ReadInt32(88284); (n > column + ResourceConstants.ReadInt32(88352) ? 1 : 0) == ResourceConstants.ReadInt32(88356); n += ResourceConstants.ReadInt32(88348))
@@ -464,22 +464,22 @@ namespace Singletons
                         // stay empty and are never read.
                         if ((m >= ResourceConstants.ReadInt32(88304) && n >= ResourceConstants.ReadInt32(88308) && m < rowCount) ? n < columnCount : ResourceConstants.ReadInt32(88312) != 0)
                         {
-                            CartoSheet cartoSheet = InstanceHolder482.GetSheet(sheets, m, n);
+                            CartoSheet cartoSheet = CartoSheetGridCellGetter.GetSheet(sheets, m, n);
                             if (cartoSheet != null)
                             {
                                 Point2d location = point3;
                                 // Number height is a fraction of the cell width, so the text
                                 // scales with the plan.
                                 double height = cellWidth / ResourceConstants.ReadDouble(88316);
-                                int sheetNumber = SingletonHolder0378.GetSheetNumber(cartoSheet);
+                                int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
                                 InstanceHolder552.AddEntity(list, Lighthouse.CreateText(location, height, InstanceHolder12.ToText(ref sheetNumber)));
                             }
                             // The circle marks the plan cell of the sheet at [row, column].
                             if (m != row ? ResourceConstants.ReadInt32(88324) != 0 : n == column)
                             {
                                 Circle circle = PhysicsBody.CreateCircle();
-                                Sentinel783.SetRadius(circle, cellWidth / ResourceConstants.ReadDouble(88328));
-                                SingletonHolder0453.SetCenter(circle, new Point3d(Holder0612.GetX(ref point3), Quassia.GetY(ref point3), ResourceConstants.ReadDouble(88336)));
+                                CircleRadiusSetter.SetRadius(circle, cellWidth / ResourceConstants.ReadDouble(88328));
+                                CircleCenterSetter.SetCenter(circle, new Point3d(Holder0612.GetX(ref point3), Quassia.GetY(ref point3), ResourceConstants.ReadDouble(88336)));
                                 Circle value = circle;
                                 InstanceHolder552.AddEntity(list, value);
                             }
@@ -509,14 +509,14 @@ namespace Singletons
             SingletonHolder133.Initialize(ref point, Holder0612.GetX(ref origin), Quassia.GetY(ref origin) + cellHeight * ResourceConstants.ReadDouble(88384));
             for (int i = ResourceConstants.ReadInt32(88392); i < ResourceConstants.ReadInt32(88440); i += ResourceConstants.ReadInt32(88436))
             {
-                Point2d point2 = InstanceHolder0859.Add(point, new Vector2d(ResourceConstants.ReadDouble(88396), (double)i * cellHeight));
+                Point2d point2 = Point2dTranslator.Add(point, new Vector2d(ResourceConstants.ReadDouble(88396), (double)i * cellHeight));
                 for (int j = ResourceConstants.ReadInt32(88404); j < ResourceConstants.ReadInt32(88432); j += ResourceConstants.ReadInt32(88428))
                 {
                     point2 = SingletonHolder0455.Add(point, new Vector2d((double)j * cellWidth, 0.0 - (double)i * cellHeight));
-                    Polyline polyline = SingletonHolder09612.CreateRectangle(cellHeight, cellWidth, point2);
+                    Polyline polyline = RectanglePolylineBuilder.CreateRectangle(cellHeight, cellWidth, point2);
                     if (i != ResourceConstants.ReadInt32(88408) ? ResourceConstants.ReadInt32(88416) != 0 : j == ResourceConstants.ReadInt32(88412))
                     {
-                        SingletonHolder0507.SetConstantWidth(polyline, ResourceConstants.ReadDouble(88420));
+                        PolylineWidthSetter.SetConstantWidth(polyline, ResourceConstants.ReadDouble(88420));
                     }
                     InstanceHolder552.AddEntity(list, polyline);
                 }
@@ -525,7 +525,7 @@ namespace Singletons
             int sheetNumber = ResourceConstants.ReadInt32(88444);
             for (int k = ResourceConstants.ReadInt32(88448); k < ResourceConstants.ReadInt32(88532); k += ResourceConstants.ReadInt32(88528))
             {
-                Point2d point3 = InstanceHolder0859.Add(point, new Vector2d(ResourceConstants.ReadDouble(88452), (double)k * cellHeight));
+                Point2d point3 = Point2dTranslator.Add(point, new Vector2d(ResourceConstants.ReadDouble(88452), (double)k * cellHeight));
                 for (int l = ResourceConstants.ReadInt32(88460); l < ResourceConstants.ReadInt32(88524); l += ResourceConstants.ReadInt32(88520))
                 {
                     point3 = SingletonHolder0455.Add(point, new Vector2d((double)l * cellWidth + cellWidth / ResourceConstants.ReadDouble(88464), 0.0 - ((double)k * cellHeight + cellHeight / ResourceConstants.ReadDouble(88472))));
@@ -533,8 +533,8 @@ namespace Singletons
                     if (k != ResourceConstants.ReadInt32(88488) ? ResourceConstants.ReadInt32(88496) != 0 : l == ResourceConstants.ReadInt32(88492))
                     {
                         Circle circle = PhysicsBody.CreateCircle();
-                        Sentinel783.SetRadius(circle, cellWidth / ResourceConstants.ReadDouble(88500));
-                        SingletonHolder0453.SetCenter(circle, new Point3d(Holder0612.GetX(ref point3), Quassia.GetY(ref point3), ResourceConstants.ReadDouble(88508)));
+                        CircleRadiusSetter.SetRadius(circle, cellWidth / ResourceConstants.ReadDouble(88500));
+                        CircleCenterSetter.SetCenter(circle, new Point3d(Holder0612.GetX(ref point3), Quassia.GetY(ref point3), ResourceConstants.ReadDouble(88508)));
                         Circle c = circle;
                         InstanceHolder552.AddEntity(list, c);
                     }
@@ -556,7 +556,7 @@ namespace Singletons
             Point3d insertPoint2 = insertPoint;
             double paperHeight2 = paperHeight;
             double paperWidth2 = paperWidth;
-            SingletonHolder05413.Write(Zephyr.GetCurrent(), StringTable.ReadInternedString(24217));
+            CurrentLayoutSwitcher.Write(Zephyr.GetCurrent(), StringTable.ReadInternedString(24217));
             double num = ResourceConstants.ReadDouble(88536) / mapScale;
             double width = paperWidth2 / num;
             double height = paperHeight2 / num;
@@ -572,35 +572,35 @@ namespace Singletons
                 {
                     BlockTable obj = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead) as BlockTable;
                     BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(obj, BlockTableRecord.ModelSpace), OpenMode.ForWrite) as BlockTableRecord;
-                    for (int x = ResourceConstants.ReadInt32(88568); x < SingletonHolder05415.GetLength(array, ResourceConstants.ReadInt32(88608)); x += ResourceConstants.ReadInt32(88604))
+                    for (int x = ResourceConstants.ReadInt32(88568); x < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(88608)); x += ResourceConstants.ReadInt32(88604))
                     {
-                        for (int y = ResourceConstants.ReadInt32(88572); y < SingletonHolder05415.GetLength(array, ResourceConstants.ReadInt32(88600)); y += ResourceConstants.ReadInt32(88596))
+                        for (int y = ResourceConstants.ReadInt32(88572); y < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(88600)); y += ResourceConstants.ReadInt32(88596))
                         {
-                            CartoSheet cartoSheet = InstanceHolder482.GetSheet(array, x, y);
+                            CartoSheet cartoSheet = CartoSheetGridCellGetter.GetSheet(array, x, y);
                             if (cartoSheet != null)
                             {
                                 // No xdata is set here, so preview entities carry no atlas tags.
-                                Polyline polyline = InstanceHolder66.CreatePolyline(StaticHolder038.GetPoints(cartoSheet), 0 != ResourceConstants.ReadInt32(88576));
+                                Polyline polyline = PointsToClosablePolylineConverter.CreatePolyline(CartoSheetOutlineGetter.GetPoints(cartoSheet), 0 != ResourceConstants.ReadInt32(88576));
                                 try
                                 {
                                     InstanceHolder0295.AppendEntity(modelSpace, polyline);
                                     EntityAdder.AddToTransaction(transaction, polyline, 0 != ResourceConstants.ReadInt32(88580));
                                     // The chosen colour's index is applied to the frame, and the
                                     // colour itself to the text.
-                                    SingletonHolder12319.SetNormal(polyline, SingletonHolder07016.GetColorIndex(color));
+                                    SingletonHolder12319.SetNormal(polyline, ColourIndexResolver.GetColorIndex(color));
                                     MarkerType055.SetCenter(polyline, Layers.SheetsLayer);
                                     DBText dbText = SingletonHolder1005.Create2();
                                     DBText dBText1 = dbText;
-                                    int sheetNumber = SingletonHolder0378.GetSheetNumber(cartoSheet);
+                                    int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
                                     InstanceHolder14.SetTextString(dBText1, InstanceHolder12.ToText(ref sheetNumber));
-                                    SingletonHolder10521.SetRotation(dbText, SingletonHolder0535.GetValue(cartoSheet));
-                                    SingletonHolder12722.SetHeight(dbText, Sentinel473.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
-                                    Extents3d frameExtents = Sentinel302.GetExtents(polyline);
+                                    TextAlignmentPointSetter.SetRotation(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
+                                    SingletonHolder12722.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
+                                    Extents3d frameExtents = EntityExtentsReader.GetExtents(polyline);
                                     Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);
                                     Point3d frameOpposite = SlotHolder111.GetOppositeCorner(ref frameExtents);
                                     dbText.Position = new Point3d((InstanceHolder0562.GetX(ref frameCorner) + InstanceHolder0562.GetX(ref frameOpposite)) / 2.0, (SingletonHolder1395.GetY(ref frameCorner) + SingletonHolder1395.GetY(ref frameOpposite)) / 2.0, 0.0);
                                     MarkerType055.SetCenter(dbText, Layers.SheetsLayer);
-                                    SingletonHolder1123.SetColor(dbText, color);
+                                    EntityColorSetter.SetColor(dbText, color);
                                     VelvetBeacon.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
                                     ObjectId objectId = InstanceHolder0295.AppendEntity(modelSpace, dbText);
                                     EntityAdder.AddToTransaction(transaction, dbText, 0 != ResourceConstants.ReadInt32(88592));
@@ -614,9 +614,9 @@ namespace Singletons
                     }
                     // The regen shows the entities added in this still-open transaction before the
                     // user is asked.
-                    SingletonHolder05018.Regen(editor);
-                    PromptKeywordOptions arg = InstanceHolder893.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(61929))));
-                    PromptResult promptResult = Holder0765.GetKeywords(editor, arg);
+                    DrawingRegenerator.Regen(editor);
+                    PromptKeywordOptions arg = KeywordPromptOptionsFactory.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(61929))));
+                    PromptResult promptResult = EditorKeywordPrompter.GetKeywords(editor, arg);
                     // A keyword result with this status aborts the transaction, discarding every
                     // frame and number in the preview.
                     if ((int)SingletonHolder0408.GetDoubleStatus(promptResult) == ResourceConstants.ReadInt32(88612))
@@ -631,7 +631,7 @@ namespace Singletons
             }
             catch (Teigha.Runtime.Exception ex)
             {
-                SlotHolder046.ReportError(InstanceHolder118.GetExceptionMessage(ex));
+                SlotHolder046.ReportError(ExceptionMessageReader.GetExceptionMessage(ex));
             }
         }
     }

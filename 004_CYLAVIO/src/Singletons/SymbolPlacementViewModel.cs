@@ -24,7 +24,7 @@ namespace Singletons
 			OnVertex = ResourceConstants.ReadInt32(58036) != 0;
 			SelectObjects = ResourceConstants.ReadInt32(58040) != 0;
 			blockNames = new ObservableCollection<string>();
-			List<string> blocks = InstanceHolder0647.GetBlocksList().ToList();
+			List<string> blocks = DrawingBlockNameLister.GetBlocksList().ToList();
 			foreach (string block in blocks)
 			{
 				blockNames.Add(block);
@@ -454,7 +454,7 @@ namespace Singletons
 			SYM_Settings.scale = scale;
 			//Block Name in file
 			block = AsBlocks ? selBlock : sym.symbolName;
-			StaticHolder0205.SetBlockLayer(Holder0714.GetBlockLayer(this));
+			BlockLayerSettingSetter.SetBlockLayer(SymbolBlockLayerReader.GetBlockLayer(this));
 			//Run command
 			//Symbols on screen
 			if (OnScreen)

@@ -18,7 +18,7 @@ internal partial class SymbolPlacer
                    /// not changed. The nested finally blocks dispose the enumerator, then the
                    /// transaction, then the database.
                    /// </summary>
-                   public static List<BlockImageData> LoadBlockImages(string drawingPath,string imageFolder){List<BlockImageData>a=Singleton18.CreateImageList();Document b=SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());Database c=SingletonHolder02518.CreateDatabase(ResourceConstants.ReadInt32(
+                   public static List<BlockImageData> LoadBlockImages(string drawingPath,string imageFolder){List<BlockImageData>a=BlockImageListFactory.CreateImageList();Document b=SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());Database c=DrawingDatabaseFactory.CreateDatabase(ResourceConstants.ReadInt32(
  75088
 )!=0,ResourceConstants.ReadInt32(
  75092
@@ -29,35 +29,35 @@ internal partial class SymbolPlacer
 ),
  ResourceConstants.ReadInt32(
  75100
-) !=0 ,"");}catch{}Transaction d=SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(c));try{SymbolTableEnumerator e=InstanceHolder794.GetEnumerator((
+) !=0 ,"");}catch{}Transaction d=SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(c));try{SymbolTableEnumerator e=SymbolTableEnumeratorGetter.GetEnumerator((
  SymbolTable
 )VaultHolder.GetObject(d,InstanceHolder0532.GetBlockTableId(c),(
  OpenMode
 )ResourceConstants.ReadInt32(
  75104
-)));try{while(InstanceHolder12412.MoveNext(e)){ObjectId f=Holder0984.GetCurrent(e);BlockTableRecord g=(
+)));try{while(NonGenericEnumeratorAdvancer.MoveNext(e)){ObjectId f=SymbolTableEnumeratorReader.GetCurrent(e);BlockTableRecord g=(
  BlockTableRecord
 )VaultHolder.GetObject(d,f,(
  OpenMode
 )ResourceConstants.ReadInt32(
  75108
 ));if((byte)(
- InstanceHolder0543.IsLayout(g)? ResourceConstants.ReadInt32(75116):(SentinelSixtySeven.IsAnonymous(g)? 1:0)==ResourceConstants.ReadInt32(75112)?1:0)!=0){try{if((
- SingletonHolder12415.Exists(
+ LayoutBlockChecker.IsLayout(g)? ResourceConstants.ReadInt32(75116):(SentinelSixtySeven.IsAnonymous(g)? 1:0)==ResourceConstants.ReadInt32(75112)?1:0)!=0){try{if((
+ FileExistenceChecker.Exists(
  InstanceHolder0039.CombinePath(
  imageFolder,
  SingletonHolder11812.CreateString(
- StaticHolder004.GetName(g),
+ SymbolRecordNameGetter.GetName(g),
  StringTable.ReadInternedString(
  28268
 ))))?1:0)==ResourceConstants.ReadInt32(
  75120
-)){}else{SingletonHolder05115.Add(a,
- Holder0272.CreateBlockImageData(StaticHolder004.GetName(g),
+)){}else{BlockImageListAppender.Add(a,
+ BlockImageDataFactory.CreateBlockImageData(SymbolRecordNameGetter.GetName(g),
  InstanceHolder0039.CombinePath(
  imageFolder,
  SingletonHolder11812.CreateString(
- StaticHolder004.GetName(g),
+ SymbolRecordNameGetter.GetName(g),
  StringTable.ReadInternedString(
  28268
 )))));}}catch(
@@ -68,10 +68,10 @@ internal partial class SymbolPlacer
  Holder020.WriteMessage(
  SingletonHolder1052.GetEditor(b),
  StringFormatter.Concat(
- InstanceHolder118.GetExceptionMessage(k),
+ ExceptionMessageReader.GetExceptionMessage(k),
  StringTable.ReadInternedString(
  23821),
- StaticHolder004.GetName(g)
+ SymbolRecordNameGetter.GetName(g)
 )
 );}}}}finally{if(e!=null)
  SingletonHolder10811.Dispose2(e);}InstanceHolder11914.Commit(d);}
@@ -94,26 +94,26 @@ finally{if(c!=null)
 
 ){
  // The stream is left open because the image returned is built from it.
- MemoryStream a=SingletonHolder0197.CreateMemoryStream(
+ MemoryStream a=InMemoryStreamCreator.CreateMemoryStream(
 );
 // The source is re-encoded as a single-frame BMP so System.Drawing can read it. The stream is
 // flushed before the image is created from it.
-BmpBitmapEncoder b=Sentinel684.CreateEncoder(
+BmpBitmapEncoder b=BmpEncoderFactory.CreateEncoder(
 );
-Sentinel0113.Add(
-Holder1102.GetFrames(b),
-StaticHolder1006.CreateFrame(
+EncoderFrameAdder.Add(
+BitmapEncoderFramesReader.GetFrames(b),
+BitmapFrameFactory.CreateFrame(
 source
 )
-);InstanceHolder0392.Save(b,a);SingletonHolder0615.Flush(a);return SingletonHolder00818.CreateBitmap(a);}public static ObjectId FindBlockId(
+);BitmapEncoderSaver.Save(b,a);MemoryStreamFlusher.Flush(a);return StreamBitmapLoader.CreateBitmap(a);}public static ObjectId FindBlockId(
 string libraryPath,
 string blockName
 ){
  Document a=SingletonHolder0838.GetDocument(
  SingletonHolder0802.GetApplication(
-));Database b=SingletonHolder01115.GetDatabase(
+));Database b=WorkingDatabaseGetter.GetDatabase(
 );ObjectId c=
- Holder0415.GetNullId(
+ NullObjectIdFactory.GetNullId(
 );
  // The out message from GetOrImportBlock is dropped, so a caller only sees a null id when the
  // block is missing.
@@ -136,7 +136,7 @@ double rotation
 ));Database b=
  XenonBeacon.GetDatabase(a);Editor c=
  SingletonHolder1052.GetEditor(a);PromptEntityOptions d=
- InstanceHolder0992.CreateEntityOptions(
+ EntityPromptOptionsFactory.CreateEntityOptions(
  SingletonHolder11812.CreateString(
  StringTable.ReadInternedString(
  23821),
@@ -153,29 +153,29 @@ SingletonHolder11812.CreateString(
  128989))));
  // Only Polyline is registered as an allowed class. The Line branch below handles Line entities if
  // one is returned anyway.
- Holder0315.AddAllowedClass(d,
- SingletonHolder0123.GetTypeFromHandle(typeof(
+ AllowedEntityClassAdder.AddAllowedClass(d,
+ RuntimeTypeResolver.GetTypeFromHandle(typeof(
  Polyline
 ).TypeHandle),
  ResourceConstants.ReadInt32(
  75124
 ) !=0 );
- SelfHolder123.SetAllowNone(d,
+ EntityPromptOptionSetter.SetAllowNone(d,
  ResourceConstants.ReadInt32(
  75128
 ) !=0 );
  PromptEntityResult e=
- StaticHolder0336.GetEntity(c,d);if(((int)
+ EditorEntityPrompter.GetEntity(c,d);if(((int)
  SingletonHolder0408.GetDoubleStatus(e)==ResourceConstants.ReadInt32(
  75132
 )? 1:0)==ResourceConstants.ReadInt32(
  75136
 )){}else{ObjectId f=
- SingletonHolder12610.GetObjectId(e);double g=
+ PickedEntityIdGetter.GetObjectId(e);double g=
  ResourceConstants.ReadDouble(
  75140
 );g=
- SharedHolder008.GetCurveLength(f);
+ CurveLengthReader.GetCurveLength(f);
  // A return inside this try, such as for a missing block, still disposes the transaction in the
  // finally block.
  Transaction i=
@@ -189,13 +189,13 @@ SingletonHolder11812.CreateString(
  // Model space is the target for every inserted reference.
  BlockTableRecord k=
  VaultHolder.GetObject(i,
-StaticHolder031.GetModelSpaceId(
+ModelSpaceIdGetter.GetModelSpaceId(
 b),(
  OpenMode
 )ResourceConstants.ReadInt32(
  75152
 )) as BlockTableRecord;if((
- InstanceHolder04712.Has(
+ SymbolTableNameChecker.Has(
  j,
  blockName
 )
@@ -226,7 +226,7 @@ b),(
 )) as Entity;
  // Points are gathered first and inserted afterwards. A Line gives its two end points and a
  // Polyline gives its vertices. Any other entity leaves the list empty, so nothing is inserted.
- List<Point3d>m=SingletonHolder1066.CreatePointList(
+ List<Point3d>m=Point3dListFactory.CreatePointList(
 );if((
  object
 )l is Line){
@@ -237,11 +237,11 @@ b),(
 
  Line r=
  l as Line;
- InstanceHolder0304.AddPoint(m,
+ Point3dListAdder.AddPoint(m,
  StaticHolder046.GetStartPoint(
  r));
- InstanceHolder0304.AddPoint(m,
- InstanceHolder05812.GetEndPoint(
+ Point3dListAdder.AddPoint(m,
+ CurveEndPointReader.GetEndPoint(
  r));}else if((
  object
 )l is Polyline){
@@ -268,19 +268,19 @@ b),(
 )){Point3d x=
  SingletonHolder1197.GetPoint3dAt(
  t,v);
- InstanceHolder0304.AddPoint(m,x);}}foreach(Point3d z in
+ Point3dListAdder.AddPoint(m,x);}}foreach(Point3d z in
  m)
 
  {
  BlockReference aa=
- SingletonHolder03515.CreateBlockReference(z,
+ BlockReferenceCreator.CreateBlockReference(z,
  InstanceHolder0493.GetBlockRecordId(
  j,
  blockName
 )
 );
  // The rotation argument is converted by a fixed ratio before it is set.
- Sentinel1314.SetRotation(aa,rotation*
+ BlockRotationSetter.SetRotation(aa,rotation*
  ResourceConstants.ReadDouble(
  75176
 )/
@@ -291,7 +291,7 @@ b),(
  InstanceHolder0295.AppendEntity(k,aa);ResultBuffer au;ResultBuffer bb=
 
 
- SingletonHolder11420.CreateResultBuffer();
+ ResultBufferFactory.CreateResultBuffer();
  // The first xdata value is the carto application name. The second value is the joined field
  // string built below.
  InstanceHolder67.Add(bb,new
@@ -338,7 +338,7 @@ b),(
  ResourceConstants.ReadInt32(
  75220
 );double bf=
- SingletonHolder04710.GetRotation(aa);hn[ho]=
+ BlockRotationGetter.GetRotation(aa);hn[ho]=
  DoubleBoxer.ToText(
  ref bf);hg[ResourceConstants.ReadInt32(
  75224
@@ -385,8 +385,8 @@ ResultBuffer xdata
 
 
 ObjectId a=
-Holder0415.GetNullId();
-Database b=SingletonHolder01115.GetDatabase();
+NullObjectIdFactory.GetNullId();
+Database b=WorkingDatabaseGetter.GetDatabase();
 Document c=
 SingletonHolder0838.GetDocument(
 SingletonHolder0802.GetApplication(
@@ -412,7 +412,7 @@ b));try{
 // Both tables are opened inside one transaction, so the reference and its xdata are committed
 // together.
 BlockTable i=(BlockTable)
-Holder0333.GetObject(h,
+TransactionErasedObjectOpener.GetObject(h,
 InstanceHolder0532.GetBlockTableId(
 b),(
 OpenMode
@@ -421,13 +421,13 @@ OpenMode
 ResourceConstants.ReadInt32(
 75240)!=0);
 BlockTableRecord j=(BlockTableRecord)
-Holder0333.GetObject(h,
-StaticHolder031.GetModelSpaceId(
+TransactionErasedObjectOpener.GetObject(h,
+ModelSpaceIdGetter.GetModelSpaceId(
 b),(
 OpenMode
 )ResourceConstants.ReadInt32(
 75244),ResourceConstants.ReadInt32(75248)!=0);BlockReference k=
-SingletonHolder03515.CreateBlockReference(e,objectId);
+BlockReferenceCreator.CreateBlockReference(e,objectId);
 // The same factor is applied on all three axes. Rotation is used as given, without the conversion
 // that the polyline method applies.
 MesaMarker.SetScaleFactors(k,
@@ -436,7 +436,7 @@ new
 
 
 );
-Sentinel1314.SetRotation(k,rotation);
+BlockRotationSetter.SetRotation(k,rotation);
 ObjectId z=
 InstanceHolder0295.AppendEntity(
 j,k);
@@ -444,7 +444,7 @@ EntityAdder.AddToTransaction(h,k,
 ResourceConstants.ReadInt32(
 75252)!=0);Yoke.SetXData(k,xdata);
 a=
-Holder0294.GetObjectId(k);
+DbObjectIdReader.GetObjectId(k);
 InstanceHolder11914.Commit(h);}
 
 finally{if(h!=null){SingletonHolder10811.Dispose2(h
@@ -453,5 +453,5 @@ finally{if(h!=null){SingletonHolder10811.Dispose2(h
  // null id is returned.
  Holder020.WriteMessage(d,
 SingletonHolder11812.CreateString(
-InstanceHolder0569.GetMessagePrefix(
+NewLineProvider.GetMessagePrefix(
 ),f));}return a;}}}

@@ -22,7 +22,7 @@ namespace Singletons
         {
             // The placement loop below works on this database and model space; the editor is only
             // used to redraw after each pass.
-            Database database = SingletonHolder01115.GetDatabase();
+            Database database = WorkingDatabaseGetter.GetDatabase();
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Editor editor = SingletonHolder1052.GetEditor(document);
 
@@ -49,13 +49,13 @@ namespace Singletons
                     {
                         // The reference starts at a stored base point; the placement call below
                         // decides where it ends up.
-                        BlockReference br = SingletonHolder03515.Create(new Point3d(ResourceConstants.ReadDouble(75440), ResourceConstants.ReadDouble(75448), ResourceConstants.ReadDouble(75456)), Holder0294.GetObjectId(btr));
+                        BlockReference br = BlockReferenceCreator.Create(new Point3d(ResourceConstants.ReadDouble(75440), ResourceConstants.ReadDouble(75448), ResourceConstants.ReadDouble(75456)), DbObjectIdReader.GetObjectId(btr));
                         MesaMarker.SetScaleFactors(br, new Scale3d(mResScale));
 
                         // The stored factor and divisor turn the given rotation into the unit the
                         // reference expects. The tag written later reads the rotation back from
                         // the reference, not from this input.
-                        Sentinel1314.SetRotation(br, rotation * ResourceConstants.ReadDouble(75464) / ResourceConstants.ReadDouble(75472));
+                        BlockRotationSetter.SetRotation(br, rotation * ResourceConstants.ReadDouble(75464) / ResourceConstants.ReadDouble(75472));
 
                         // The overwrite flag only picks which of two stored placement modes is
                         // passed to the placement call.
@@ -63,14 +63,14 @@ namespace Singletons
 
                         // A false result here means the user stopped placing. The else branch then
                         // clears the loop flag and leaves the loop.
-                        if (SingletonHolder0127.Place(br, iPlacementMode))
+                        if (BlockReferenceDragPlacer.Place(br, iPlacementMode))
                         {
-                            BlockTableRecord oSpace = VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(75488)) as BlockTableRecord;
+                            BlockTableRecord oSpace = VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(75488)) as BlockTableRecord;
                             // The reference has to be in model space and in the transaction before
                             // xdata goes on it, because xdata on a reference is written against
                             // its registered application in the database.
                             ObjectId id = InstanceHolder0295.AppendEntity(oSpace, br);
-                            ResultBuffer Data = SingletonHolder11420.CreateResultBuffer();
+                            ResultBuffer Data = ResultBufferFactory.CreateResultBuffer();
                             // The first xdata entry names the symbol application; the values below
                             // are joined into a single string entry that follows it.
                             InstanceHolder67.Add(Data, new TypedValue(ResourceConstants.ReadInt32(75492), XdataApps.carto_SYM_XDataAppName));
@@ -86,7 +86,7 @@ namespace Singletons
                             int index = ResourceConstants.ReadInt32(75520);
                             // The rotation is read back after placement, so the tag holds the
                             // rotation the user ended up with.
-                            double val = SingletonHolder04710.GetRotation(br);
+                            double val = BlockRotationGetter.GetRotation(br);
                             values[index] = DoubleBoxer.Format(ref val);
                             values[ResourceConstants.ReadInt32(75524)] = StringTable.ReadInternedString(29128);
                             InstanceHolder67.Add(Data, new TypedValue(stringCode, UrsaToken.Concat(values)));
@@ -110,7 +110,7 @@ namespace Singletons
                 finally { if (transaction != null) SingletonHolder10811.Dispose2(transaction); }
                 // Redraws after every pass so each committed copy shows before the next placement
                 // starts.
-                SingletonHolder05018.Refresh(editor);
+                DrawingRegenerator.Refresh(editor);
             }
             while (flag);
         }
@@ -130,15 +130,15 @@ namespace Singletons
             Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                BlockTable bt = (BlockTable)Holder0333.GetObject(transaction, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75536), ResourceConstants.ReadInt32(75540) != 0);
+                BlockTable bt = (BlockTable)TransactionErasedObjectOpener.GetObject(transaction, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75536), ResourceConstants.ReadInt32(75540) != 0);
                 // The comparison value is read from storage; the import runs when the lookup
                 // result matches it.
-                if ((InstanceHolder04712.Contains(bt, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75544))
+                if ((SymbolTableNameChecker.Contains(bt, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75544))
                 {
                     // On a failed import the transaction is disposed without a commit, and a null
                     // id comes back with the reason in sMessage.
                     if ((TryImportBlock(bt, sDWGFilePath, sBlockName, out sMessage) ? 1 : 0) == ResourceConstants.ReadInt32(75548))
-                        return Holder0415.GetNull();
+                        return NullObjectIdFactory.GetNull();
                 }
 
                 // After a successful import the record is read again, because the clone adds it to
@@ -163,24 +163,24 @@ namespace Singletons
         {
             sMessage = null;
             // A missing file is reported with the path, and no database is created.
-            if ((SingletonHolder12415.FileExists(sDWGFilePath) ? 1 : 0) == ResourceConstants.ReadInt32(75552))
+            if ((FileExistenceChecker.FileExists(sDWGFilePath) ? 1 : 0) == ResourceConstants.ReadInt32(75552))
             {
-                sMessage = InstanceHolder06410.Concat(StringTable.ReadInternedString(129557), sDWGFilePath);
+                sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129557), sDWGFilePath);
                 return ResourceConstants.ReadInt32(75556) != 0;
             }
 
             // This scratch database is used only as the clone source.
-            Database dbExt = SingletonHolder02518.CreateDatabase(ResourceConstants.ReadInt32(75560) != 0, ResourceConstants.ReadInt32(75564) != 0);
+            Database dbExt = DrawingDatabaseFactory.CreateDatabase(ResourceConstants.ReadInt32(75560) != 0, ResourceConstants.ReadInt32(75564) != 0);
             try
             {
                 // Read the DWG into a temporary Database.
-                Sentinel463.ReadDwgFile(dbExt, sDWGFilePath, (System.IO.FileShare)ResourceConstants.ReadInt32(75568), ResourceConstants.ReadInt32(75572) != 0, "");
+                DwgDatabaseFileReader.ReadDwgFile(dbExt, sDWGFilePath, (System.IO.FileShare)ResourceConstants.ReadInt32(75568), ResourceConstants.ReadInt32(75572) != 0, "");
             }
             catch
             {
                 // Any read failure is turned into a message that includes the path, and no
                 // exception leaves this method.
-                sMessage = InstanceHolder06410.Concat(StringTable.ReadInternedString(129598), sDWGFilePath);
+                sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129598), sDWGFilePath);
                 SingletonHolder10811.Dispose2(dbExt);
                 return ResourceConstants.ReadInt32(75576) != 0;
             }
@@ -190,24 +190,24 @@ namespace Singletons
                 BlockTable SET_Database_Blocks = (BlockTable)VaultHolder.GetObject(tr, InstanceHolder0532.GetBlockTableId(dbExt), (OpenMode)ResourceConstants.ReadInt32(75580));
 
                 // Check whether the block exists in the file
-                if ((InstanceHolder04712.Contains(SET_Database_Blocks, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75584))
+                if ((SymbolTableNameChecker.Contains(SET_Database_Blocks, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75584))
                 {
-                    sMessage = InstanceHolder06410.Concat(StringTable.ReadInternedString(129641), sBlockName);
+                    sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129641), sBlockName);
                     InstanceHolder11914.Commit(tr);
                     return ResourceConstants.ReadInt32(75588) != 0;
                 }
 
                 // Now create a ObjectIdCollection and fill it with the id of
                 // the block
-                ObjectIdCollection blockIds = StaticHolder140.CreateIdCollection();
-                Mantle4.Add(blockIds, InstanceHolder0493.GetBlockRecordId(SET_Database_Blocks, sBlockName));
+                ObjectIdCollection blockIds = ObjectIdCollectionFactory.CreateIdCollection();
+                ObjectIdCollectionAdder.Add(blockIds, InstanceHolder0493.GetBlockRecordId(SET_Database_Blocks, sBlockName));
 
                 // Copy the block
-                IdMapping oMapping = StateHolder86.CreateIdMapping();
+                IdMapping oMapping = IdMappingFactory.CreateIdMapping();
                 // WblockCloneObjects copies the record and everything it depends on into the
                 // target block table; the stored value picks what happens when a record with the
                 // same name already exists.
-                SingletonHolder04017.WblockCloneObjects(dbExt, blockIds, Holder0294.GetObjectId(bt), oMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75592), ResourceConstants.ReadInt32(75596) != 0);
+                WblockObjectCloner.WblockCloneObjects(dbExt, blockIds, DbObjectIdReader.GetObjectId(bt), oMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75592), ResourceConstants.ReadInt32(75596) != 0);
 
                 InstanceHolder11914.Commit(tr);
                 return ResourceConstants.ReadInt32(75600) != 0;
@@ -221,17 +221,17 @@ namespace Singletons
         public static ObjectId AppendBlockReference(Database db, BlockReference br)
         {
             // Stays the null id if an exception ends the method before the commit.
-            ObjectId oid = Holder0415.GetNull();
+            ObjectId oid = NullObjectIdFactory.GetNull();
             Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                BlockTable bt = (BlockTable)Holder0333.GetObject(trans, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75604), ResourceConstants.ReadInt32(75608) != 0);
-                BlockTableRecord btr = (BlockTableRecord)Holder0333.GetObject(trans, StaticHolder031.GetModelSpaceId(db), (OpenMode)ResourceConstants.ReadInt32(75612), ResourceConstants.ReadInt32(75616) != 0);
+                BlockTable bt = (BlockTable)TransactionErasedObjectOpener.GetObject(trans, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75604), ResourceConstants.ReadInt32(75608) != 0);
+                BlockTableRecord btr = (BlockTableRecord)TransactionErasedObjectOpener.GetObject(trans, ModelSpaceIdGetter.GetModelSpaceId(db), (OpenMode)ResourceConstants.ReadInt32(75612), ResourceConstants.ReadInt32(75616) != 0);
                 InstanceHolder0295.AppendEntity(btr, br);
                 // The reference must already be in model space before it is added to the
                 // transaction, and its id is only valid after that append.
                 EntityAdder.AddToTransaction(trans, br, ResourceConstants.ReadInt32(75620) != 0);
-                oid = Holder0294.GetObjectId(br);
+                oid = DbObjectIdReader.GetObjectId(br);
                 InstanceHolder11914.Commit(trans);
             }
             finally { if (trans != null) SingletonHolder10811.Dispose2(trans); }
@@ -246,10 +246,10 @@ namespace Singletons
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             // The document is locked so that cloning into the active drawing works when this is
             // called from outside a command context.
-            DocumentLock docLock = SingletonHolder02316.LockDocument(doc);
+            DocumentLock docLock = DocumentLocker.LockDocument(doc);
             try
             {
-                Database temp = SingletonHolder02518.CreateDatabase(ResourceConstants.ReadInt32(75624) != 0, ResourceConstants.ReadInt32(75628) != 0);
+                Database temp = DrawingDatabaseFactory.CreateDatabase(ResourceConstants.ReadInt32(75624) != 0, ResourceConstants.ReadInt32(75628) != 0);
                 try
                 {
                     try
@@ -260,16 +260,16 @@ namespace Singletons
                     }
                     catch (System.Exception) { }
 
-                    ObjectIdCollection blockIds = StaticHolder140.CreateIdCollection();
+                    ObjectIdCollection blockIds = ObjectIdCollectionFactory.CreateIdCollection();
                     Transaction tx = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(temp));
                     try
                     {
                         //obtain the object ID of the block inside the drawing if it exists
                         BlockTable bt = (BlockTable)VaultHolder.GetObject(tx, InstanceHolder0532.GetBlockTableId(temp), (OpenMode)ResourceConstants.ReadInt32(75640));
 
-                        if (InstanceHolder04712.Contains(bt, sDWGBlockName))
+                        if (SymbolTableNameChecker.Contains(bt, sDWGBlockName))
                         {
-                            Mantle4.Add(blockIds, InstanceHolder0493.GetBlockRecordId(bt, sDWGBlockName));
+                            ObjectIdCollectionAdder.Add(blockIds, InstanceHolder0493.GetBlockRecordId(bt, sDWGBlockName));
                         }
                         InstanceHolder11914.Commit(tx);
                     }
@@ -280,11 +280,11 @@ namespace Singletons
                     // no block was found.
                     if (((uint)BellTree.GetCount(blockIds) > (uint)ResourceConstants.ReadInt32(75644) ? 1 : 0) == ResourceConstants.ReadInt32(75648)) return;
 
-                    Database db = SingletonHolder01115.GetDatabase();
-                    IdMapping SET_HashTableIdMapping = StateHolder86.CreateIdMapping();
-                    ObjectId oDB_BlockModelSpaceRecordID = SingletonHolder10422.GetSpaceId(db);
+                    Database db = WorkingDatabaseGetter.GetDatabase();
+                    IdMapping SET_HashTableIdMapping = IdMappingFactory.CreateIdMapping();
+                    ObjectId oDB_BlockModelSpaceRecordID = ModelSpaceBlockIdFinder.GetSpaceId(db);
                     // Finally, insert the block into the current drawing
-                    SingletonHolder04017.WblockCloneObjects(temp, blockIds, InstanceHolder0532.GetBlockTableId(db), SET_HashTableIdMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75652), ResourceConstants.ReadInt32(75656) != 0);
+                    WblockObjectCloner.WblockCloneObjects(temp, blockIds, InstanceHolder0532.GetBlockTableId(db), SET_HashTableIdMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75652), ResourceConstants.ReadInt32(75656) != 0);
                 }
                 finally { if (temp != null) SingletonHolder10811.Dispose2(temp); }
             }

@@ -36,12 +36,12 @@ namespace Singletons
             Point3d point;
 
             // Prepare legend content collections
-            var blockEntries = Sentinel083.GetBlockEntries(legend).ToList();
-            var lineEntries = SingletonHolder352.GetLineEntries(legend).ToList();
+            var blockEntries = LegendBlockEntriesReader.GetBlockEntries(legend).ToList();
+            var lineEntries = LegendLineEntriesGetter.GetLineEntries(legend).ToList();
             var hatchEntries = BevelToken.GetHatchEntries(legend).ToList();
 
             bool pickCorners = LegendFlagReader.ReadFlag(legend);
-            var frameId = InstanceHolder11813.GetFrameId(legend);
+            var frameId = LegendFrameIdReader.GetFrameId(legend);
 
             // Counts only the entries that pass the validity selectors. This count sizes the frame
             // and the grid, while the drawing loops below filter on IsEnabled instead.
@@ -55,19 +55,19 @@ namespace Singletons
             {
                 // Open block table and model space
                 var blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(73296)) as BlockTable;
-                var modelSpace = VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(73300)) as BlockTableRecord;
+                var modelSpace = VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(73300)) as BlockTableRecord;
 
                 // Use the extents of an existing legend frame when there is one
-                ObjectIdCollection ids = StaticHolder140.CreateIdCollection();
-                int addedIndex = Mantle4.AddId(ids, frameId);
+                ObjectIdCollection ids = ObjectIdCollectionFactory.CreateIdCollection();
+                int addedIndex = ObjectIdCollectionAdder.AddId(ids, frameId);
 
                 // A frame id that is not null means the legend is being redrawn in place. Its
                 // extents then supply both the size and the corners, replacing the defaults read
                 // above.
-                if (SingletonHolder09115.NotEqual(frameId, Holder0415.GetNullId()))
+                if (ObjectIdInequalityChecker.NotEqual(frameId, NullObjectIdFactory.GetNullId()))
                 {
                     BlockReference frameReference = (BlockReference)VaultHolder.GetObject(transaction, frameId, (OpenMode)ResourceConstants.ReadInt32(73304));
-                    var frameExtents = Sentinel302.GetGeometricExtents(frameReference);
+                    var frameExtents = EntityExtentsReader.GetGeometricExtents(frameReference);
                     point = SlotHolder111.GetMaxPoint(ref frameExtents);
                     var maxX = InstanceHolder0562.GetX(ref point);
                     point = SingletonHolder1204.GetMinPoint(ref frameExtents);
@@ -92,11 +92,11 @@ namespace Singletons
                     secondCorner = new Point3d(leftX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(73316));
 
                     pickCorners = ResourceConstants.ReadInt32(73324) != 0;
-                    StaticHolder0665.UpgradeOpen(frameReference);
+                    DbObjectModificationAccess.UpgradeOpen(frameReference);
                     // Erases the old frame so it is replaced rather than duplicated. The erase
                     // lives in the same transaction, so an early return further on, which disposes
                     // the transaction without committing it, undoes the erase.
-                    EmberHolder2.Erase(frameReference);
+                    DbObjectEraser.Erase(frameReference);
                     SentinelSeventyTwo.Refresh(database);
                 }
                 else
@@ -106,17 +106,17 @@ namespace Singletons
 
                 if ((pickCorners ? 1 : 0) == ResourceConstants.ReadInt32(73332))
                 {
-                    var pointOptions = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126693))));
-                    var pointResult = SharedHolder055.GetPoint(editor, pointOptions);
+                    var pointOptions = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126693))));
+                    var pointResult = EditorPointPrompter.GetPoint(editor, pointOptions);
                     // Cancelling or failing the first pick returns before anything is committed,
                     // so no block and no reference are written.
                     if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(73336) ? 1 : 0) == ResourceConstants.ReadInt32(73340)) return;
-                    firstCorner = SingletonHolder14011.GetValue(pointResult);
-                    var cornerOptions = SingletonHolder664.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(125953))), firstCorner);
-                    var cornerResult = InstanceHolder0546.GetCorner(editor, cornerOptions);
+                    firstCorner = PromptPointValueGetter.GetValue(pointResult);
+                    var cornerOptions = PromptCornerOptionsFactory.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(125953))), firstCorner);
+                    var cornerResult = EditorCornerPrompter.GetCorner(editor, cornerOptions);
                     // The same early exit applies to the second, opposite corner.
                     if (((int)SingletonHolder0408.GetDoubleStatus(cornerResult) == ResourceConstants.ReadInt32(73344) ? 1 : 0) == ResourceConstants.ReadInt32(73348)) return;
-                    secondCorner = SingletonHolder14011.GetValue(cornerResult);
+                    secondCorner = PromptPointValueGetter.GetValue(cornerResult);
 
                     // Rejects corners that share an X or a Y. A zero width would give a scale of
                     // zero at line 397, and a zero height would give a degenerate frame.
@@ -129,7 +129,7 @@ namespace Singletons
                     targetHeight = EmberVault2.Abs(SingletonHolder1395.GetY(ref firstCorner) - SingletonHolder1395.GetY(ref secondCorner));
                 }
 
-                SingletonHolder07616.Initialize(ref insertPoint, SingletonHolder0857.Min(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), InstanceHolder324.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(73356));
+                SingletonHolder07616.Initialize(ref insertPoint, SmallerValuePicker.Min(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(73356));
 
                 double headerRows = ResourceConstants.ReadDouble(73364);
                 int lineColor = ResourceConstants.ReadInt32(73372);
@@ -139,18 +139,18 @@ namespace Singletons
 
                 // Max throws on an empty sequence, so each list is checked for a count first and
                 // falls back to a fixed value when it is empty.
-                int maxBlockLabel = InstanceHolder0823.GetCount(blockEntries) > ResourceConstants.ReadInt32(73400) ? blockEntries.Max(GroupSelectors.Default.BlockEntryCode) : ResourceConstants.ReadInt32(73404);
-                int maxLineLabel = Holder0513.GetCount(lineEntries) > ResourceConstants.ReadInt32(73408) ? lineEntries.Max(GroupSelectors.Default.LineEntryCode) : ResourceConstants.ReadInt32(73412);
+                int maxBlockLabel = BlockEntryCounter.GetCount(blockEntries) > ResourceConstants.ReadInt32(73400) ? blockEntries.Max(GroupSelectors.Default.BlockEntryCode) : ResourceConstants.ReadInt32(73404);
+                int maxLineLabel = LineEntryCounter.GetCount(lineEntries) > ResourceConstants.ReadInt32(73408) ? lineEntries.Max(GroupSelectors.Default.LineEntryCode) : ResourceConstants.ReadInt32(73412);
                 int maxHatchLabel = Vortex.GetCount(hatchEntries) > ResourceConstants.ReadInt32(73416) ? hatchEntries.Max(GroupSelectors.Default.HatchEntryCode) : ResourceConstants.ReadInt32(73420);
                 // The widest label code across all three kinds sets the text column width. Every
                 // row therefore shares one column, whichever kind of entry holds the longest
                 // label.
-                int maxLabel = Sentinel23.Max(Sentinel23.Max(maxBlockLabel, maxLineLabel), maxHatchLabel);
+                int maxLabel = IntMaximumPicker.Max(IntMaximumPicker.Max(maxBlockLabel, maxLineLabel), maxHatchLabel);
                 double textHeight = ResourceConstants.ReadDouble(73424);
                 double symbolLength = ResourceConstants.ReadDouble(73432);
 
                 var ucs = Matrix3d.Identity;
-                var entities = SingletonHolder0015.CreateEntityList();
+                var entities = EntityListFactory.CreateEntityList();
 
                 // The legend width grows with the longest label code, and the whole width is
                 // multiplied by textScale. Labels placed at symbolWidth * textScale therefore keep
@@ -159,16 +159,16 @@ namespace Singletons
                 // The height is the number of valid entries plus a fixed allowance for the header,
                 // times rowHeight. It assumes that one row is used per entry.
                 double legendHeight = (rowCount + ResourceConstants.ReadInt32(73448)) * rowHeight;
-                var legendBlock = Holder0195.CreateBlockRecord();
+                var legendBlock = BlockTableRecordFactory.CreateBlockRecord();
                 var namePrefix = StringTable.ReadInternedString(129465);
                 var now = Clock.GetNow();
-                var stamp = InstanceHolder44.GetTimeValue(ref now);
+                var stamp = DateTimeMillisecondReader.GetTimeValue(ref now);
                 // Appends a time stamp to the prefix so each run creates its own block definition
                 // name instead of reusing an earlier one.
-                SingletonHolder895.SetName(legendBlock, SingletonHolder11812.CreateString(namePrefix, InstanceHolder12.ToText(ref stamp)));
+                SymbolRecordNameSetter.SetName(legendBlock, SingletonHolder11812.CreateString(namePrefix, InstanceHolder12.ToText(ref stamp)));
                 // The block table must be opened for write before the new record can be added to
                 // it.
-                StaticHolder0665.UpgradeOpen(blockTable);
+                DbObjectModificationAccess.UpgradeOpen(blockTable);
 
                 // The record is added to the table and to the transaction before any entity is
                 // appended, so every later child already has an owner in the database.
@@ -185,7 +185,7 @@ namespace Singletons
                 SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73500), new Point2d(legendWidth, ResourceConstants.ReadDouble(73504)), ResourceConstants.ReadDouble(73512), ResourceConstants.ReadDouble(73520), ResourceConstants.ReadDouble(73528));
                 SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73536), new Point2d(legendWidth, -legendHeight), ResourceConstants.ReadDouble(73540), ResourceConstants.ReadDouble(73548), ResourceConstants.ReadDouble(73556));
                 SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73564), new Point2d(ResourceConstants.ReadDouble(73568), -legendHeight), ResourceConstants.ReadDouble(73576), ResourceConstants.ReadDouble(73584), ResourceConstants.ReadDouble(73592));
-                Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(73600) != 0);
+                PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(73600) != 0);
                 SingletonHolder12319.SetNormal(polyline, ResourceConstants.ReadInt32(73604));
                 MarkerType055.SetCenter(polyline, Settings.Layers.LYR_Legend);
                 var frameLineId = InstanceHolder0295.AppendEntity(legendBlock, polyline);
@@ -242,7 +242,7 @@ namespace Singletons
                 // point in the block, it is given in the block's own coordinates.
                 point = new Point3d(legendWidth / ResourceConstants.ReadDouble(73828), -rowHeight * headerRows / ResourceConstants.ReadDouble(73836), ResourceConstants.ReadDouble(73844));
                 Catalog2.SetAlignmentPoint(title, SingletonHolder1148.TransformBy(ref point, ucs));
-                InstanceHolder14.SetText(title, InstanceHolder0799.GetTitle(legend));
+                InstanceHolder14.SetText(title, SymbolLegendTitleReader.GetTitle(legend));
                 SingletonHolder12722.SetHeight(title, ResourceConstants.ReadDouble(73852));
                 InstanceHolder552.AddEntity(entities, title);
                 MarkerType055.SetCenter(title, Settings.Layers.LYR_Legend);
@@ -250,18 +250,18 @@ namespace Singletons
                 EntityAdder.AddToTransaction(transaction, title, ResourceConstants.ReadInt32(73860) != 0);
                 // Alignment is adjusted only after the text has been appended to the block and
                 // added to the transaction, so it already belongs to the database when this runs.
-                InstanceHolder422.AdjustAlignment(title, database);
+                DbTextAlignmentAdjuster.AdjustAlignment(title, database);
 
                 int entryRow = ResourceConstants.ReadInt32(73864);
 
                 // Block symbols
-                var blockEnumerator = InstanceHolder0194.GetEnumerator(blockEntries);
+                var blockEnumerator = BlockEntryEnumeratorFactory.GetEnumerator(blockEntries);
                 try
                 {
                     while (Catnip.MoveNext(ref blockEnumerator))
                     {
-                        var blockEntry = SingletonHolder06718.GetCurrent(ref blockEnumerator);
-                        if (Sentinel135.IsEnabled(blockEntry))
+                        var blockEntry = BlockEntryEnumeratorReader.GetCurrent(ref blockEnumerator);
+                        if (BlockEntrySelectionChecker.IsEnabled(blockEntry))
                         {
                             try
                             {
@@ -269,16 +269,16 @@ namespace Singletons
                                 // current entryRow.
                                 point = new Point3d(symbolWidth / ResourceConstants.ReadDouble(73868), -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(73876)) - rowHeight / ResourceConstants.ReadDouble(73880), ResourceConstants.ReadDouble(73888));
                                 var symbolPoint = SingletonHolder1148.TransformBy(ref point, ucs);
-                                var blockReference = SingletonHolder03515.CreateBlockReference(symbolPoint, BlockEntryIdReader.GetBlockId(blockEntry));
-                                var blockExtents = Sentinel302.GetGeometricExtents(blockReference);
+                                var blockReference = BlockReferenceCreator.CreateBlockReference(symbolPoint, BlockEntryIdReader.GetBlockId(blockEntry));
+                                var blockExtents = EntityExtentsReader.GetGeometricExtents(blockReference);
                                 point = SlotHolder111.GetMaxPoint(ref blockExtents);
-                                var diagonal = InstanceHolder522.DistanceTo(ref point, SingletonHolder1204.GetMinPoint(ref blockExtents));
+                                var diagonal = Point3dDistanceMeasurer.DistanceTo(ref point, SingletonHolder1204.GetMinPoint(ref blockExtents));
 
                                 var blockCenter = Sapphire.GetCenter(blockExtents);
                                 var blockMin = SingletonHolder1204.GetMinPoint(ref blockExtents);
                                 var offset = SingletonHolder02813.Subtract(symbolPoint, blockCenter);
-                                var scale = MarkerType014.GetScaleFactors(blockReference);
-                                var scaleX = StaticHolder0876.GetScaleX(ref scale);
+                                var scale = BlockScaleFactorsReader.GetScaleFactors(blockReference);
+                                var scaleX = Scale3dXGetter.GetScaleX(ref scale);
                                 var targetSize = ResourceConstants.ReadDouble(73896);
                                 point = SlotHolder111.GetMaxPoint(ref blockExtents);
                                 var extentsMaxY = SingletonHolder1395.GetY(ref point);
@@ -288,23 +288,23 @@ namespace Singletons
                                 var scaleFactor = scaleX * (targetSize / EmberVault2.Abs(extentsMaxY - SingletonHolder1395.GetY(ref point))) * ResourceConstants.ReadDouble(73904);
                                 // Shifts the symbol only vertically, so its centre sits on the row
                                 // line while its X position stays where it was placed.
-                                Holder0334.TransformBy(blockReference, SingletonHolder1078.Displacement(new Vector3d(ResourceConstants.ReadDouble(73912), Holder0934.GetY(ref offset), ResourceConstants.ReadDouble(73920))));
+                                Holder0334.TransformBy(blockReference, SingletonHolder1078.Displacement(new Vector3d(ResourceConstants.ReadDouble(73912), Vector3dYReader.GetY(ref offset), ResourceConstants.ReadDouble(73920))));
                                 // The scaling is applied only when the block's extents diagonal is
                                 // larger than a threshold. This guards against tiny or empty
                                 // symbols, whose height would make the factor very large or
                                 // undefined.
-                                if (diagonal > ResourceConstants.ReadDouble(73928)) Holder0334.TransformBy(blockReference, SingletonHolder07613.Scaling(scaleFactor, symbolPoint));
+                                if (diagonal > ResourceConstants.ReadDouble(73928)) Holder0334.TransformBy(blockReference, ScalingMatrixFactory.Scaling(scaleFactor, symbolPoint));
                                 point = SlotHolder111.GetMaxPoint(ref blockExtents);
                                 var extentsTop = SingletonHolder1395.GetY(ref point);
                                 point = SingletonHolder1204.GetMinPoint(ref blockExtents);
                                 double blockHeight = EmberVault2.Abs(extentsTop - SingletonHolder1395.GetY(ref point)) / ResourceConstants.ReadDouble(73936);
 
-                                var blockXData = SingletonHolder11420.CreateResultBuffer();
+                                var blockXData = ResultBufferFactory.CreateResultBuffer();
                                 // Tags the symbol as a legend item and records the entry name in
                                 // its xdata. Lines 297 and 364 do the same for line samples and
                                 // hatch swatches.
                                 InstanceHolder67.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73944), Settings.XdataApps.xdata_CARTO_LEGEND));
-                                InstanceHolder67.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73948), SingletonHolder10221.GetName(blockEntry)));
+                                InstanceHolder67.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73948), BlockEntryNameGetter.GetName(blockEntry)));
                                 Yoke.SetXData(blockReference, blockXData);
                                 var blockReferenceId = InstanceHolder0295.AppendEntity(legendBlock, blockReference);
                                 EntityAdder.AddToTransaction(transaction, blockReference, ResourceConstants.ReadInt32(73952) != 0);
@@ -318,13 +318,13 @@ namespace Singletons
                                 // edge of the label column, on the same row line as their symbol.
                                 point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(73964)) - rowHeight / ResourceConstants.ReadDouble(73968), ResourceConstants.ReadDouble(73976));
                                 Catalog2.SetAlignmentPoint(blockLabel, SingletonHolder1148.TransformBy(ref point, ucs));
-                                InstanceHolder14.SetText(blockLabel, SingletonHolder10221.GetName(blockEntry));
+                                InstanceHolder14.SetText(blockLabel, BlockEntryNameGetter.GetName(blockEntry));
                                 SingletonHolder12722.SetHeight(blockLabel, textHeight);
                                 InstanceHolder552.AddEntity(entities, blockLabel);
                                 MarkerType055.SetCenter(blockLabel, Settings.Layers.LYR_Legend);
                                 var blockLabelId = InstanceHolder0295.AppendEntity(legendBlock, blockLabel);
                                 EntityAdder.AddToTransaction(transaction, blockLabel, ResourceConstants.ReadInt32(73984) != 0);
-                                InstanceHolder422.AdjustAlignment(blockLabel, database);
+                                DbTextAlignmentAdjuster.AdjustAlignment(blockLabel, database);
 
                                 entryRow += ResourceConstants.ReadInt32(73988);
                             }
@@ -344,13 +344,13 @@ namespace Singletons
                 }
 
                 // Line symbols
-                var lineEnumerator = InstanceHolder02410.GetEnumerator(lineEntries);
+                var lineEnumerator = LineEntryEnumeratorFactory.GetEnumerator(lineEntries);
                 try
                 {
                     while (SentinelOneHundredTwenty.MoveNext(ref lineEnumerator))
                     {
-                        var lineEntry = StaticHolder0882.GetCurrent(ref lineEnumerator);
-                        if (SingletonHolder11217.IsEnabled(lineEntry))
+                        var lineEntry = LegendLineEntryEnumeratorReader.GetCurrent(ref lineEnumerator);
+                        if (LegendLineSelectionChecker.IsEnabled(lineEntry))
                         {
                             // Each line sample starts inside the symbol column and runs
                             // symbolLength along X in the current UCS.
@@ -360,24 +360,24 @@ namespace Singletons
                             var line = NookToken.CreateLine(lineStart, lineEnd);
                             // Uses the colour index when the entry's colour reports as set, and
                             // otherwise uses the colour object itself.
-                            if (PrismHolder.IsSet(Sentinel1344.GetColor(lineEntry))) SingletonHolder12319.SetNormal(line, Sentinel0252.GetColorIndex(lineEntry)); else SingletonHolder1123.SetColor(line, Sentinel1344.GetColor(lineEntry));
+                            if (PrismHolder.IsSet(LineEntryColorReader.GetColor(lineEntry))) SingletonHolder12319.SetNormal(line, LineEntryColorIndexReader.GetColorIndex(lineEntry)); else EntityColorSetter.SetColor(line, LineEntryColorReader.GetColor(lineEntry));
 
-                            var lineXData = SingletonHolder11420.CreateResultBuffer();
+                            var lineXData = ResultBufferFactory.CreateResultBuffer();
                             InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74040), Settings.XdataApps.xdata_CARTO_LEGEND));
-                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74044), SingletonHolder702.GetName(lineEntry)));
-                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74048), Holder001.GetDescription(lineEntry)));
+                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74044), LegendLineLayerNameGetter.GetName(lineEntry)));
+                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74048), LineEntryDescriptionReader.GetDescription(lineEntry)));
                             Yoke.SetXData(line, lineXData);
                             var lineId = InstanceHolder0295.AppendEntity(legendBlock, line);
                             EntityAdder.AddToTransaction(transaction, line, ResourceConstants.ReadInt32(74052) != 0);
 
                             // The linetype and its scale are copied only when the entry has a
                             // linetype. Otherwise the line keeps its defaults.
-                            if (SingletonHolder09115.NotEqual(SingletonHolder005.GetLinetypeId(lineEntry), Holder0415.GetNullId()))
+                            if (ObjectIdInequalityChecker.NotEqual(LineEntryLinetypeIdGetter.GetLinetypeId(lineEntry), NullObjectIdFactory.GetNullId()))
                             {
-                                InstanceHolder0288.SetLinetypeScale(line, InstanceHolder0882.GetLinetypeScale(lineEntry));
-                                InstanceHolder1068.SetLinetypeId(line, SingletonHolder005.GetLinetypeId(lineEntry));
+                                EntityLinetypeSetter.SetLinetypeScale(line, LineEntryLinetypeScaleReader.GetLinetypeScale(lineEntry));
+                                EntityLinetypeIdSetter.SetLinetypeId(line, LineEntryLinetypeIdGetter.GetLinetypeId(lineEntry));
                             }
-                            Umbrella2.SetLineWeight(line, SingletonHolder03217.GetLineWeight(lineEntry));
+                            EntityLineWeightSetter.SetLineWeight(line, LineEntryWeightGetter.GetLineWeight(lineEntry));
                             MarkerType055.SetCenter(line, Settings.Layers.LYR_Legend);
 
                             // Label
@@ -387,13 +387,13 @@ namespace Singletons
                             SingletonHolder0943.SetJustify(lineLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74060));
                             point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74064)) - rowHeight / ResourceConstants.ReadDouble(74068), ResourceConstants.ReadDouble(74076));
                             Catalog2.SetAlignmentPoint(lineLabel, SingletonHolder1148.TransformBy(ref point, ucs));
-                            InstanceHolder14.SetText(lineLabel, SingletonHolder702.GetName(lineEntry));
+                            InstanceHolder14.SetText(lineLabel, LegendLineLayerNameGetter.GetName(lineEntry));
                             SingletonHolder12722.SetHeight(lineLabel, textHeight);
                             InstanceHolder552.AddEntity(entities, lineLabel);
                             MarkerType055.SetCenter(lineLabel, Settings.Layers.LYR_Legend);
                             InstanceHolder0295.AppendEntity(legendBlock, lineLabel);
                             EntityAdder.AddToTransaction(transaction, lineLabel, ResourceConstants.ReadInt32(74084) != 0);
-                            InstanceHolder422.AdjustAlignment(lineLabel, database);
+                            DbTextAlignmentAdjuster.AdjustAlignment(lineLabel, database);
 
                             row += ResourceConstants.ReadInt32(74088);
                             entryRow += ResourceConstants.ReadInt32(74092);
@@ -406,12 +406,12 @@ namespace Singletons
                 }
 
                 // HATCH legend
-                var hatchEnumerator = SingletonHolder03116.GetEnumerator(hatchEntries);
+                var hatchEnumerator = HatchEntryEnumeratorFactory.GetEnumerator(hatchEntries);
                 try
                 {
                     while (HatchEnumeratorStep.MoveNext(ref hatchEnumerator))
                     {
-                        var hatchEntry = Sentinel382.GetCurrent(ref hatchEnumerator);
+                        var hatchEntry = HatchEntryEnumeratorCurrentReader.GetCurrent(ref hatchEnumerator);
                         if (SentinelThirteen.IsEnabled(hatchEntry))
                         {
                             // This is the top-left corner of the hatch swatch. The Y value uses a
@@ -434,16 +434,16 @@ namespace Singletons
                             // The swatch outline is closed and placed on the entry's own layer and
                             // colour, not the legend layer, before it is used as the boundary for
                             // the hatch.
-                            Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(74296) != 0);
-                            MarkerType055.SetCenter(polyline, SingletonHolder0273.GetLayer(hatchEntry));
-                            SingletonHolder12319.SetNormal(polyline, Holder0225.GetColorIndex(hatchEntry));
+                            PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(74296) != 0);
+                            MarkerType055.SetCenter(polyline, HatchEntryLayerGetter.GetLayer(hatchEntry));
+                            SingletonHolder12319.SetNormal(polyline, HatchEntryColorIndexReader.GetColorIndex(hatchEntry));
 
-                            var hatchXData = SingletonHolder11420.CreateResultBuffer();
+                            var hatchXData = ResultBufferFactory.CreateResultBuffer();
                             InstanceHolder67.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74300), Settings.XdataApps.xdata_CARTO_LEGEND));
-                            InstanceHolder67.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74304), SingletonHolder0149.GetName(hatchEntry)));
+                            InstanceHolder67.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74304), HatchEntryNameGetter.GetName(hatchEntry)));
                             // Builds the hatch from the swatch outline inside the legend block,
                             // with the xdata tags prepared above.
-                            var hatch = StaticHolder1312.CreateHatch(polyline, ResourceConstants.ReadInt32(74308) != 0, hatchEntry, Holder0294.GetObjectId(legendBlock), hatchXData);
+                            var hatch = LegendHatchCreator.CreateHatch(polyline, ResourceConstants.ReadInt32(74308) != 0, hatchEntry, DbObjectIdReader.GetObjectId(legendBlock), hatchXData);
 
                             // Label
                             var hatchLabel = SingletonHolder1005.Create2();
@@ -452,13 +452,13 @@ namespace Singletons
                             SingletonHolder0943.SetJustify(hatchLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74316));
                             point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74320)) - rowHeight / ResourceConstants.ReadDouble(74324), ResourceConstants.ReadDouble(74332));
                             Catalog2.SetAlignmentPoint(hatchLabel, SingletonHolder1148.TransformBy(ref point, ucs));
-                            InstanceHolder14.SetText(hatchLabel, SingletonHolder0149.GetName(hatchEntry));
+                            InstanceHolder14.SetText(hatchLabel, HatchEntryNameGetter.GetName(hatchEntry));
                             SingletonHolder12722.SetHeight(hatchLabel, textHeight);
                             InstanceHolder552.AddEntity(entities, hatchLabel);
                             MarkerType055.SetCenter(hatchLabel, Settings.Layers.LYR_Legend);
                             InstanceHolder0295.AppendEntity(legendBlock, hatchLabel);
                             EntityAdder.AddToTransaction(transaction, hatchLabel, ResourceConstants.ReadInt32(74340) != 0);
-                            InstanceHolder422.AdjustAlignment(hatchLabel, database);
+                            DbTextAlignmentAdjuster.AdjustAlignment(hatchLabel, database);
 
                             entryRow += ResourceConstants.ReadInt32(74344);
                         }
@@ -470,11 +470,11 @@ namespace Singletons
                 }
 
                 // Model space is opened again here to hold the legend reference.
-                var modelSpaceRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(74348));
+                var modelSpaceRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(74348));
 
                 try
                 {
-                    var legendReference = SingletonHolder03515.CreateBlockReference(SingletonHolder0415.GetOrigin(), legendBlockId);
+                    var legendReference = BlockReferenceCreator.CreateBlockReference(SingletonHolder0415.GetOrigin(), legendBlockId);
                     // Only the width drives the scale, and the same factor is applied in both
                     // directions, so targetHeight never affects the result. For example, a block
                     // 10 units wide fitted to a 50-unit frame gives a scale of 5, and the height
@@ -485,11 +485,11 @@ namespace Singletons
                     // swapped, the scaling happens about the wrong point and the legend drifts
                     // away from the frame.
                     Holder0334.TransformBy(legendReference, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(insertPoint, SingletonHolder0415.GetOrigin())));
-                    Holder0334.TransformBy(legendReference, SingletonHolder07613.Scaling(scale, insertPoint));
+                    Holder0334.TransformBy(legendReference, ScalingMatrixFactory.Scaling(scale, insertPoint));
                     var legendReferenceId = InstanceHolder0295.AppendEntity(modelSpaceRecord, legendReference);
-                    var legendXData = SingletonHolder11420.CreateResultBuffer();
+                    var legendXData = ResultBufferFactory.CreateResultBuffer();
                     InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74352), Settings.XdataApps.xdata_CARTO_LEGEND));
-                    InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74356), InstanceHolder0799.GetTitle(legend)));
+                    InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74356), SymbolLegendTitleReader.GetTitle(legend)));
                     InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74360), (LegendGridFlag.IsGridShown(legend) ? StringTable.ReadInternedString(29082) : StringTable.ReadInternedString(24620))));
                     Yoke.SetXData(legendReference, legendXData);
                     EntityAdder.AddToTransaction(transaction, legendReference, ResourceConstants.ReadInt32(74364) != 0);
@@ -499,7 +499,7 @@ namespace Singletons
                     // A failure while placing the reference is only reported. The transaction
                     // still commits afterwards, so the block definition stays in the drawing even
                     // if no reference to it was placed.
-                    Holder020.WriteMessage(editor, InstanceHolder118.GetExceptionMessage(ex));
+                    Holder020.WriteMessage(editor, ExceptionMessageReader.GetExceptionMessage(ex));
                 }
 
                 InstanceHolder11914.Commit(transaction);

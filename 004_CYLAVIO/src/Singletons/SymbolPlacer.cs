@@ -40,7 +40,7 @@ namespace Singletons
             ObjectId entityId = entityResult.ObjectId;
             // The length is read before the transaction opens, so it only sets the default
             // spacing. The placement loops below use the entity's own Length.
-            double length = SharedHolder008.GetCurveLength(entityId);
+            double length = CurveLengthReader.GetCurveLength(entityId);
 
             PromptDoubleOptions spacingOptions = new PromptDoubleOptions(StringTable.ReadInternedString(129006));
             spacingOptions.AllowNegative = ResourceConstants.ReadInt32(69648) != 0;

@@ -259,7 +259,7 @@ namespace Singletons {
                     // Text is placed in UCS terms first and then moved by the same displacement as
                     // the geometry. The order of these two steps decides where the label lands.
                     Catalog2.PlaceText(title, position.TransformBy(ucs));
-                    title.TextString = InstanceHolder0338.GetTitle(legend);
+                    title.TextString = GradientLegendTitleReader.GetTitle(legend);
                     title.Height = ResourceConstants.ReadDouble(115824);
                     entities.Add(title);
                     title.TransformBy(Matrix3d.Displacement(insertionPoint - Point3d.Origin));
@@ -317,7 +317,7 @@ namespace Singletons {
                     endLabel.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(116012);
                     position = new Point3d(ResourceConstants.ReadDouble(116016), ResourceConstants.ReadDouble(116024), ResourceConstants.ReadDouble(116032));
                     Catalog2.PlaceText(endLabel, position.TransformBy(ucs));
-                    labelValue = InstanceHolder08211.GetEndValue(legend);
+                    labelValue = GradientLegendMaxReader.GetEndValue(legend);
                     endLabel.TextString = labelValue.ToString(StringTable.ReadInternedString(135565));
                     endLabel.Height = ResourceConstants.ReadDouble(116040);
                     entities.Add(endLabel);
@@ -347,8 +347,8 @@ namespace Singletons {
             DateTime now = DateTime.Now;
             // A time stamp is added to the group name so that repeated legends do not clash on one
             // name.
-            int stamp = InstanceHolder44.GetTimeStamp(ref now);
-            InstanceHolder30.CreateGroup(ids, groupName + stamp.ToString());
+            int stamp = DateTimeMillisecondReader.GetTimeStamp(ref now);
+            ObjectIdGroupCreator.CreateGroup(ids, groupName + stamp.ToString());
         }
 
         /// <summary>
@@ -373,8 +373,8 @@ namespace Singletons {
             Hatch hatch = new Hatch();
             hatch.HatchObjectType = (HatchObjectType)ResourceConstants.ReadInt32(116176);
             hatch.SetGradient((GradientPatternType)ResourceConstants.ReadInt32(116180), StringTable.ReadInternedString(151673));
-            StateHolder82.SetGradientValue(hatch, gradientValue);
-            StaticHolder1156.SetGradientFlag(hatch, ResourceConstants.ReadInt32(116184) != 0);
+            HatchGradientShiftSetter.SetGradientValue(hatch, gradientValue);
+            HatchOneColorGradientSetter.SetGradientFlag(hatch, ResourceConstants.ReadInt32(116184) != 0);
             // There are exactly two gradient stops, start colour then end colour. Changing the
             // array size means changing the index constants to match.
             GradientColor[] gradientColors = new GradientColor[ResourceConstants.ReadInt32(116188)];
@@ -404,7 +404,7 @@ namespace Singletons {
             double width = ResourceConstants.ReadDouble(116216);
             // The table height grows linearly with the item count. An empty list still gives a
             // frame with header space only.
-            double height = Holder0695.GetItems(legend).Count * ResourceConstants.ReadDouble(116224) + ResourceConstants.ReadDouble(116232);
+            double height = ElevationLegendItemsReader.GetItems(legend).Count * ResourceConstants.ReadDouble(116224) + ResourceConstants.ReadDouble(116232);
             // This writes the same shared static style id as the gradient legend, and it is
             // overwritten on every call.
             TextStyleIds.XSEC_TS_LineCountId =
@@ -435,7 +435,7 @@ namespace Singletons {
                     // The row rule for each item is stepped down by the index times the row pitch,
                     // so a rule lines up with its row.
                     for (int currentIndex = ResourceConstants.ReadInt32(116580);
-                         currentIndex < Holder0695.GetItems(legend).Count;
+                         currentIndex < ElevationLegendItemsReader.GetItems(legend).Count;
                          currentIndex += ResourceConstants.ReadInt32(116680)) {
                         line = new Polyline();
                         line.AddVertexAt(ResourceConstants.ReadInt32(116584), new Point2d(ResourceConstants.ReadDouble(116588), ResourceConstants.ReadDouble(116596) - currentIndex * ResourceConstants.ReadDouble(116604)), ResourceConstants.ReadDouble(116612), ResourceConstants.ReadDouble(116620), ResourceConstants.ReadDouble(116628));
@@ -452,7 +452,7 @@ namespace Singletons {
                     title.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(116764);
                     Point3d position = new Point3d(width / ResourceConstants.ReadDouble(116768), ResourceConstants.ReadDouble(116776), ResourceConstants.ReadDouble(116784));
                     Catalog2.PlaceText(title, position.TransformBy(ucs));
-                    title.TextString = SingletonHolder0649.GetTitle(legend);
+                    title.TextString = ElevationLegendTitleGetter.GetTitle(legend);
                     title.Height = ResourceConstants.ReadDouble(116792);
                     entities.Add(title);
 
@@ -478,22 +478,22 @@ namespace Singletons {
                     // Swatches and labels both walk GetItems in the same order, with matching
                     // steps. Row N's swatch colour and label therefore belong to the same item
                     // only as long as both loops keep that order.
-                    foreach (ElevationLegendItem item in Holder0695.GetItems(legend)) {
+                    foreach (ElevationLegendItem item in ElevationLegendItemsReader.GetItems(legend)) {
                         line = new Polyline();
                         line.AddVertexAt(ResourceConstants.ReadInt32(116888), swatchCorner, ResourceConstants.ReadDouble(116892), ResourceConstants.ReadDouble(116900), ResourceConstants.ReadDouble(116908));
                         line.AddVertexAt(ResourceConstants.ReadInt32(116916), SingletonHolder0455.Offset(swatchCorner, new Vector2d(ResourceConstants.ReadDouble(116920), ResourceConstants.ReadDouble(116928))), ResourceConstants.ReadDouble(116936), ResourceConstants.ReadDouble(116944), ResourceConstants.ReadDouble(116952));
                         // Only the swatch line carries the item's colour; the other entities keep
                         // their default colour.
-                        line.ColorIndex = SingletonHolder13312.GetColorIndex(item);
+                        line.ColorIndex = LegendItemColorIndexGetter.GetColorIndex(item);
                         entities.Add(line);
                         swatchCorner = SingletonHolder0455.Offset(swatchCorner, new Vector2d(ResourceConstants.ReadDouble(116960), ResourceConstants.ReadDouble(116968)));
                     }
 
                     Point3d labelPosition = new Point3d(ResourceConstants.ReadDouble(116976), ResourceConstants.ReadDouble(116984), ResourceConstants.ReadDouble(116992));
-                    foreach (ElevationLegendItem item in Holder0695.GetItems(legend)) {
+                    foreach (ElevationLegendItem item in ElevationLegendItemsReader.GetItems(legend)) {
                         // The label text joins the item name and value with the shared format
                         // string.
-                        string labelText = string.Format(StringTable.ReadInternedString(151717), (object)SentinelHolder065.GetName(item), (object)LegendItemValueReader.GetValue(item));
+                        string labelText = string.Format(StringTable.ReadInternedString(151717), (object)ElevationLegendIdReader.GetName(item), (object)LegendItemValueReader.GetValue(item));
                         // The position is advanced before the first label is placed. The first
                         // label therefore sits one step below the starting point, not on it.
                         Point3d nextPosition = InstanceHolder0676.Offset(labelPosition, new Vector3d(ResourceConstants.ReadDouble(117000), ResourceConstants.ReadDouble(117008), ResourceConstants.ReadDouble(117016)));
@@ -527,8 +527,8 @@ namespace Singletons {
             }
             string groupName = StringTable.ReadInternedString(151640);
             DateTime now = DateTime.Now;
-            int stamp = InstanceHolder44.GetTimeStamp(ref now);
-            InstanceHolder30.CreateGroup(ids, groupName + stamp.ToString());
+            int stamp = DateTimeMillisecondReader.GetTimeStamp(ref now);
+            ObjectIdGroupCreator.CreateGroup(ids, groupName + stamp.ToString());
         }
 
         /// <summary>
@@ -537,10 +537,10 @@ namespace Singletons {
         /// two-corner window.
         /// </summary>
         public static void ExportGeotiff(Export_Geotiff_VM viewModel) {
-            string surfaceName = SingletonHolder02818.GetSurfaceName(viewModel);
-            ObjectIdCollection faceIds = Holder1065.GetFaceIds(surfaceName);
-            List<TriFace> faces = SlotHolder100.BuildFaces(faceIds, ResourceConstants.ReadDouble(117040));
-            double cellSize = InstanceHolder0742.GetCellSize(viewModel);
+            string surfaceName = GeotiffSurfaceNameGetter.GetSurfaceName(viewModel);
+            ObjectIdCollection faceIds = TinFaceIdCollector.GetFaceIds(surfaceName);
+            List<TriFace> faces = TriFaceListBuilder.BuildFaces(faceIds, ResourceConstants.ReadDouble(117040));
+            double cellSize = GeotiffCellSizeReader.GetCellSize(viewModel);
             string fileName = "";
             Document document = Application.DocumentManager.MdiActiveDocument;
             Editor editor = document.Editor;
@@ -554,14 +554,14 @@ namespace Singletons {
                     AmberHolder.Extend(ref extents, FaceExtentsReader.GetExtents(face));
                 }
                 if (Dialog.UsesSurfaceExtents(viewModel)) {
-                    boundary = InstanceHolder0188.CreateBoundary(extents);
+                    boundary = ExtentsRectangleBuilder.CreateBoundary(extents);
                 }
-            } else if (InstanceHolder1205.UsesSelectedBoundary(viewModel)) {
+            } else if (GeotiffBoundaryOptionReader.UsesSelectedBoundary(viewModel)) {
                 PromptEntityOptions entityOptions = new PromptEntityOptions(StringTable.ReadInternedString(23821) + SlotHolder076.FormatValue(StringTable.ReadInternedString(151756)));
                 entityOptions.SetRejectMessage(StringTable.ReadInternedString(23821) + SlotHolder076.FormatValue(StringTable.ReadInternedString(35417)));
                 entityOptions.AddAllowedClass(typeof(Line), ResourceConstants.ReadInt32(117048) != 0);
                 entityOptions.AddAllowedClass(typeof(Polyline), ResourceConstants.ReadInt32(117052) != 0);
-                SelfHolder123.SetOption(entityOptions, ResourceConstants.ReadInt32(117056) != 0);
+                EntityPromptOptionSetter.SetOption(entityOptions, ResourceConstants.ReadInt32(117056) != 0);
                 PromptEntityResult entityResult = editor.GetEntity(entityOptions);
                 // Any prompt status other than the expected one ends the export silently, with no
                 // file asked for.
@@ -569,11 +569,11 @@ namespace Singletons {
                 ObjectId boundaryId = entityResult.ObjectId;
                 // The picked entity is checked before it is used as a boundary; when the check
                 // fails, an error is reported and nothing is exported.
-                if ((SingletonHolder0973.Check(boundaryId) ? 1 : 0) == ResourceConstants.ReadInt32(117068)) {
+                if ((NullObjectIdChecker.Check(boundaryId) ? 1 : 0) == ResourceConstants.ReadInt32(117068)) {
                     SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(151775)));
                     return;
                 }
-                boundary = InstanceHolder0865.GetObject(boundaryId) as Polyline;
+                boundary = DbObjectReadOpener.GetObject(boundaryId) as Polyline;
             } else if (WindowModeReader.UsesWindow(viewModel)) {
                 PromptPointOptions pointOptions = new PromptPointOptions(StringTable.ReadInternedString(23821) + SlotHolder076.FormatValue(StringTable.ReadInternedString(33689)));
                 PromptPointResult firstResult = editor.GetPoint(pointOptions);
@@ -593,17 +593,17 @@ namespace Singletons {
                     return;
                 }
                 Extents3d windowExtents = new Extents3d(firstCorner, secondCorner);
-                boundary = InstanceHolder0188.CreateBoundary(windowExtents);
+                boundary = ExtentsRectangleBuilder.CreateBoundary(windowExtents);
             }
             // The file name prompt and the filter follow the chosen output format.
-            if (Singleton39.ExportsGeotiff(viewModel)) fileName = SingletonHolder00616.AskFileName(StringTable.ReadInternedString(151794), StringTable.ReadInternedString(108056)); else fileName = SingletonHolder00616.AskFileName(StringTable.ReadInternedString(151803), StringTable.ReadInternedString(151810));
+            if (GeotiffExportModeChecker.ExportsGeotiff(viewModel)) fileName = SaveFilePathPrompter.AskFileName(StringTable.ReadInternedString(151794), StringTable.ReadInternedString(108056)); else fileName = SaveFilePathPrompter.AskFileName(StringTable.ReadInternedString(151803), StringTable.ReadInternedString(151810));
             // An empty name means the file dialog was dismissed. Sampling and writing are then
             // both skipped.
             if (fileName != "") {
                 // The boundary is disposed after sampling. It is used only to build the point grid
                 // and is not itself added to the drawing.
                 using (boundary) {
-                    Point3dCollection samplePoints = InstanceHolder11210.CreateGrid(boundary, cellSize, ResourceConstants.ReadInt32(117092) != 0);
+                    Point3dCollection samplePoints = BoundaryGridSampler.CreateGrid(boundary, cellSize, ResourceConstants.ReadInt32(117092) != 0);
                     string progressText = SlotHolder076.FormatValue(StringTable.ReadInternedString(132028));
                     int total = samplePoints.Count;
                     int processed = ResourceConstants.ReadInt32(117096);
@@ -615,9 +615,9 @@ namespace Singletons {
                     // boundary misses the surface.
                     foreach (Point3d samplePoint in samplePoints) {
                         Point2d location = new Point2d(samplePoint.X, samplePoint.Y);
-                        TriFace face = InstanceHolder1153.FindFace(faces, location);
+                        TriFace face = TriFaceAtPointFinder.FindFace(faces, location);
                         if (face != null) {
-                            double elevation = SingletonHolder06617.GetElevation(face, location);
+                            double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
                             points.Add(DuneToken.Create(location.X, location.Y, elevation));
                         }
                         processed += ResourceConstants.ReadInt32(117100);
@@ -625,23 +625,23 @@ namespace Singletons {
                         // constant. When the grid is empty the loop never runs, so the division by
                         // zero never happens.
                         double percent = (double)processed / (double)total * ResourceConstants.ReadDouble(117104);
-                        Sentinel710.ReportProgress(progressText, percent);
+                        StatusBarProgressReporter.ReportProgress(progressText, percent);
                         progressMeter.MeterProgress();
                         // Refreshing on every point keeps the UI responsive during long sampling
                         // runs, at some cost in speed.
-                        InstanceHolder10714.Refresh();
-                        Holder0775.Refresh();
+                        PendingUiEventsProcessor.Refresh();
+                        WinFormsEventPump.Refresh();
                     }
                     progressMeter.Stop();
                 }
-                if (Singleton39.ExportsGeotiff(viewModel)) {
+                if (GeotiffExportModeChecker.ExportsGeotiff(viewModel)) {
                     // The cell size is read again from the view model, so it must still equal the
                     // value used to build the grid.
-                    TiffWriter tiffWriter = SentinelFortyFive.Create(points, fileName, ResourceConstants.ReadDouble(117112), InstanceHolder0742.GetCellSize(viewModel));
-                    SingletonHolder10014.Write(tiffWriter, InstanceHolder0742.GetCellSize(viewModel));
+                    TiffWriter tiffWriter = SentinelFortyFive.Create(points, fileName, ResourceConstants.ReadDouble(117112), GeotiffCellSizeReader.GetCellSize(viewModel));
+                    GeoTiffFileWriter.Write(tiffWriter, GeotiffCellSizeReader.GetCellSize(viewModel));
                 } else {
-                    AsciiGridWriter gridWriter = Lagoon4.Create(points, InstanceHolder0742.GetCellSize(viewModel), ResourceConstants.ReadDouble(117120), fileName);
-                    Sentinel0223.Write(gridWriter);
+                    AsciiGridWriter gridWriter = AsciiGridWriterFactory.Create(points, GeotiffCellSizeReader.GetCellSize(viewModel), ResourceConstants.ReadDouble(117120), fileName);
+                    AsciiGridOutputWriter.Write(gridWriter);
                 }
             }
         }
@@ -665,11 +665,11 @@ namespace Singletons {
                 byte red = (byte)(ResourceConstants.ReadDouble(117128) * (ResourceConstants.ReadDouble(117136) - ratio));
                 byte green = (byte)(ResourceConstants.ReadDouble(117144) * (ResourceConstants.ReadDouble(117152) - Math.Abs(ResourceConstants.ReadDouble(117160) - ratio) * ResourceConstants.ReadDouble(117168)));
                 byte blue = (byte)(ResourceConstants.ReadDouble(117176) * ratio);
-                ElevationColor color = SingletonHolder0242.Create();
-                SingletonHolder1326.SetElevation(color, elevation);
-                StaticHolder0082.SetRed(color, red);
-                StaticHolder1142.SetGreen(color, green);
-                MarkerType103.SetBlue(color, blue);
+                ElevationColor color = ElevationColorFactory.Create();
+                ElevationColorLevelSetter.SetElevation(color, elevation);
+                ElevationColorRedSetter.SetRed(color, red);
+                ElevationColorGreenSetter.SetGreen(color, green);
+                ElevationColorBlueSetter.SetBlue(color, blue);
                 colors.Add(color);
             }
             return colors;
@@ -684,11 +684,11 @@ namespace Singletons {
             byte red = (byte)(ResourceConstants.ReadDouble(117184) * (ResourceConstants.ReadDouble(117192) - ratio));
             byte green = (byte)(ResourceConstants.ReadDouble(117200) * (ResourceConstants.ReadDouble(117208) - Math.Abs(ResourceConstants.ReadDouble(117216) - ratio) * ResourceConstants.ReadDouble(117224)));
             byte blue = (byte)(ResourceConstants.ReadDouble(117232) * ratio);
-            ElevationColor color = SingletonHolder0242.Create();
-            SingletonHolder1326.SetElevation(color, elevation);
-            StaticHolder0082.SetRed(color, red);
-            StaticHolder1142.SetGreen(color, green);
-            MarkerType103.SetBlue(color, blue);
+            ElevationColor color = ElevationColorFactory.Create();
+            ElevationColorLevelSetter.SetElevation(color, elevation);
+            ElevationColorRedSetter.SetRed(color, red);
+            ElevationColorGreenSetter.SetGreen(color, green);
+            ElevationColorBlueSetter.SetBlue(color, blue);
             return color;
         }
     }

@@ -29,33 +29,33 @@ namespace Singletons
 						if (tinLayId == ObjectId.Null)
 								return;
 
-					var info = InstanceHolder0989.GetTinInfo(tinLayId);
+					var info = TinInfoReader.GetTinInfo(tinLayId);
 					string bmpPath = info.Item1;
 					double gridStep = info.Item2;
 					double noDataValue = info.Item3;
 
-					ObjectIdCollection faceIds = Holder1065.GetObjectIds(bmpPath);
-					List<global::CYLAVIO.Models.Topography.TriFace> sourceFaces = SlotHolder100.GetTriFaces(faceIds, ResourceConstants.ReadDouble(225760));
+					ObjectIdCollection faceIds = TinFaceIdCollector.GetObjectIds(bmpPath);
+					List<global::CYLAVIO.Models.Topography.TriFace> sourceFaces = TriFaceListBuilder.GetTriFaces(faceIds, ResourceConstants.ReadDouble(225760));
 			
 					TriangleNet.Geometry.Polygon poly = new TriangleNet.Geometry.Polygon();
-					List<Point3d> sourcePoints = InstanceHolder02214.GetPoints(sourceFaces);
+					List<Point3d> sourcePoints = TriFaceVertexCollector.GetPoints(sourceFaces);
 
 					// Each face adds its three corners and its three edges as segments, so the
 					// source triangulation's edges act as constraints. Shared corners are added
 					// once per face that uses them.
 					foreach (global::CYLAVIO.Models.Topography.TriFace face in sourceFaces)
 					{
-						Point3d p1 = Sentinel983.GetPoint1(face);
+						Point3d p1 = TriFaceFirstVertexReader.GetPoint1(face);
 						TriangleNet.Geometry.Vertex v1 = new TriangleNet.Geometry.Vertex(p1.X, p1.Y);
 						// The Vertex constructor takes only X and Y, so Z is set separately; the
 						// output faces depend on it for their elevations.
-						MarkerType064.SetZ(v1, p1.Z);
-						Point3d p2 = Sentinel272.GetPoint2(face);
+						MeshVertexElevationSetter.SetZ(v1, p1.Z);
+						Point3d p2 = TriFaceSecondVertexReader.GetPoint2(face);
 						TriangleNet.Geometry.Vertex v2 = new TriangleNet.Geometry.Vertex(p2.X, p2.Y);
-						MarkerType064.SetZ(v2, p2.Z);
-						Point3d p3 = InstanceHolder09911.GetPoint3(face);
+						MeshVertexElevationSetter.SetZ(v2, p2.Z);
+						Point3d p3 = TriFaceThirdVertexReader.GetPoint3(face);
 						TriangleNet.Geometry.Vertex v3 = new TriangleNet.Geometry.Vertex(p3.X, p3.Y);
-						MarkerType064.SetZ(v3, p3.Z);
+						MeshVertexElevationSetter.SetZ(v3, p3.Z);
 
 						poly.Add(v1);
 						poly.Add(v2);
@@ -71,12 +71,12 @@ namespace Singletons
 					}
 
 					ConstraintOptions oCon = new ConstraintOptions();
-					Sentinel13.SetFlag(oCon, ResourceConstants.ReadInt32(225780) != 0);
-					StaticHolder0295.SetFlag(oCon, ResourceConstants.ReadInt32(225784) != 0);
+					ConformingDelaunaySetter.SetFlag(oCon, ResourceConstants.ReadInt32(225780) != 0);
+					ConvexConstraintSetter.SetFlag(oCon, ResourceConstants.ReadInt32(225784) != 0);
 					// These quality options are configured but never passed to Triangulate below,
 					// so this command's mesh is built from the constraints alone.
 					QualityOptions qOpt = new QualityOptions();
-					SingletonHolder05616.SetValue(qOpt, ResourceConstants.ReadDouble(225788));
+					MeshMinimumAngleSetter.SetValue(qOpt, ResourceConstants.ReadDouble(225788));
 					qOpt.SteinerPoints = ResourceConstants.ReadInt32(225796);
 
 					// The mesh is triangulated before any point is picked, so cancelling a prompt
@@ -96,19 +96,19 @@ namespace Singletons
 					// The picked points are wrapped as vertices so the crop receives them in the
 					// same type as the mesh vertices, with their Z kept.
 					TriangleNet.Geometry.Vertex queryV1 = new TriangleNet.Geometry.Vertex(pt1.X, pt1.Y);
-					MarkerType064.SetZ(queryV1, pt1.Z);
+					MeshVertexElevationSetter.SetZ(queryV1, pt1.Z);
 					TriangleNet.Geometry.Vertex queryV2 = new TriangleNet.Geometry.Vertex(pt2.X, pt2.Y);
-					MarkerType064.SetZ(queryV2, pt2.Z);
+					MeshVertexElevationSetter.SetZ(queryV2, pt2.Z);
 
-					mesh = Singleton57.CropMesh(mesh, queryV1, queryV2);
+					mesh = MeshEdgeSwapper.CropMesh(mesh, queryV1, queryV2);
 
-					List<global::CYLAVIO.Models.Topography.TriFace> newTriFaces = SingletonHolder00214.ToTriFaces(mesh);
+					List<global::CYLAVIO.Models.Topography.TriFace> newTriFaces = MeshTriFaceExtractor.ToTriFaces(mesh);
 					// Too small a result is dropped silently rather than drawn as an empty or
 					// degenerate surface.
 					if (newTriFaces.Count < ResourceConstants.ReadInt32(225816))
 						return;
 
-					double minZ = StateHolder95.GetMinElevation(newTriFaces);
+					double minZ = TriFaceMinElevationCalculator.GetMinElevation(newTriFaces);
 					double maxZ = MaxElevationCalculator.GetMaxElevation(newTriFaces);
 
 					// Entry order matters: the application name comes first so the rest attach to
@@ -126,7 +126,7 @@ namespace Singletons
 					int tinType = ResourceConstants.ReadInt32(225840);
 					rb.Add(new TypedValue(tinTypeCode, tinType.ToString()));
 
-					Sentinel1186.DrawFaces(newTriFaces, StringTable.ReadInternedString(24620), rb);
+					TinFaceSingleClassDrawer.DrawFaces(newTriFaces, StringTable.ReadInternedString(24620), rb);
 				}
 
 				/// <summary>
@@ -144,28 +144,28 @@ namespace Singletons
 						if (tinLayId == ObjectId.Null)
 								return;
 
-					var info = InstanceHolder0989.GetTinInfo(tinLayId);
+					var info = TinInfoReader.GetTinInfo(tinLayId);
 					string bmpPath = info.Item1;
 					double gridStep = info.Item2;
 					double noDataValue = info.Item3;
 
-					ObjectIdCollection faceIds = Holder1065.GetObjectIds(bmpPath);
-					List<global::CYLAVIO.Models.Topography.TriFace> sourceFaces = SlotHolder100.GetTriFaces(faceIds, ResourceConstants.ReadDouble(225844));
+					ObjectIdCollection faceIds = TinFaceIdCollector.GetObjectIds(bmpPath);
+					List<global::CYLAVIO.Models.Topography.TriFace> sourceFaces = TriFaceListBuilder.GetTriFaces(faceIds, ResourceConstants.ReadDouble(225844));
 			
 					TriangleNet.Geometry.Polygon poly = new TriangleNet.Geometry.Polygon();
-					List<Point3d> sourcePoints = InstanceHolder02214.GetPoints(sourceFaces);
+					List<Point3d> sourcePoints = TriFaceVertexCollector.GetPoints(sourceFaces);
 
 					foreach (global::CYLAVIO.Models.Topography.TriFace face in sourceFaces)
 					{
-						Point3d p1 = Sentinel983.GetPoint1(face);
+						Point3d p1 = TriFaceFirstVertexReader.GetPoint1(face);
 						TriangleNet.Geometry.Vertex v1 = new TriangleNet.Geometry.Vertex(p1.X, p1.Y);
-						MarkerType064.SetZ(v1, p1.Z);
-						Point3d p2 = Sentinel272.GetPoint2(face);
+						MeshVertexElevationSetter.SetZ(v1, p1.Z);
+						Point3d p2 = TriFaceSecondVertexReader.GetPoint2(face);
 						TriangleNet.Geometry.Vertex v2 = new TriangleNet.Geometry.Vertex(p2.X, p2.Y);
-						MarkerType064.SetZ(v2, p2.Z);
-						Point3d p3 = InstanceHolder09911.GetPoint3(face);
+						MeshVertexElevationSetter.SetZ(v2, p2.Z);
+						Point3d p3 = TriFaceThirdVertexReader.GetPoint3(face);
 						TriangleNet.Geometry.Vertex v3 = new TriangleNet.Geometry.Vertex(p3.X, p3.Y);
-						MarkerType064.SetZ(v3, p3.Z);
+						MeshVertexElevationSetter.SetZ(v3, p3.Z);
 
 						poly.Add(v1);
 						poly.Add(v2);
@@ -181,8 +181,8 @@ namespace Singletons
 					}
 
 					ConstraintOptions oCon = new ConstraintOptions();
-					Sentinel13.SetFlag(oCon, ResourceConstants.ReadInt32(225864) != 0);
-					StaticHolder0295.SetFlag(oCon, ResourceConstants.ReadInt32(225868) != 0);
+					ConformingDelaunaySetter.SetFlag(oCon, ResourceConstants.ReadInt32(225864) != 0);
+					ConvexConstraintSetter.SetFlag(oCon, ResourceConstants.ReadInt32(225868) != 0);
 					// SegmentSplitting controls whether refinement may split constraint segments,
 					// which changes the triangles along the source edges.
 					oCon.SegmentSplitting = ResourceConstants.ReadInt32(225872);
@@ -199,17 +199,17 @@ namespace Singletons
 					Point3d pt1 = res1.Value;
 
 					TriangleNet.Geometry.Vertex queryV1 = new TriangleNet.Geometry.Vertex(pt1.X, pt1.Y);
-					MarkerType064.SetZ(queryV1, pt1.Z);
+					MeshVertexElevationSetter.SetZ(queryV1, pt1.Z);
 
 					// With a single point, this crop uses a different routine from the two-point
 					// crop.
-					mesh = Sentinel102.CropMesh(mesh, queryV1);
+					mesh = MeshVertexCropper.CropMesh(mesh, queryV1);
 
-					List<global::CYLAVIO.Models.Topography.TriFace> newTriFaces = SingletonHolder00214.ToTriFaces(mesh);
+					List<global::CYLAVIO.Models.Topography.TriFace> newTriFaces = MeshTriFaceExtractor.ToTriFaces(mesh);
 					if (newTriFaces.Count < ResourceConstants.ReadInt32(225888))
 						return;
 
-					double minZ = StateHolder95.GetMinElevation(newTriFaces);
+					double minZ = TriFaceMinElevationCalculator.GetMinElevation(newTriFaces);
 					double maxZ = MaxElevationCalculator.GetMaxElevation(newTriFaces);
 
 					ResultBuffer rb = new ResultBuffer();
@@ -222,7 +222,7 @@ namespace Singletons
 					int tinType = ResourceConstants.ReadInt32(225912);
 					rb.Add(new TypedValue(tinTypeCode, tinType.ToString()));
 
-					Sentinel1186.DrawFaces(newTriFaces, StringTable.ReadInternedString(24620), rb);
+					TinFaceSingleClassDrawer.DrawFaces(newTriFaces, StringTable.ReadInternedString(24620), rb);
 				}
 		}
 }

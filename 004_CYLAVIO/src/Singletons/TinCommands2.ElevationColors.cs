@@ -77,7 +77,7 @@ namespace Singletons
                 int contourCount = tin_VM.ContourCount;
                 // The palette is built once for all faces, even when contour drawing is not the
                 // active mode.
-                List<int> contourColors = ElevationLegend.generateColorsClasses(minz, maxz, tin_VM.ContourCount, SharedHolder0652.GetColourRamp(tin_VM.ColorRamps, StateHolder19.GetRampIndex(tin_VM)));
+                List<int> contourColors = ElevationLegend.generateColorsClasses(minz, maxz, tin_VM.ContourCount, ColourRampListSelector.GetColourRamp(tin_VM.ColorRamps, TinColorRampIndexReader.GetRampIndex(tin_VM)));
 
                 foreach (ObjectId fid in tinFaces)
                 {
@@ -148,7 +148,7 @@ namespace Singletons
                     : tin_VM.CountourDraw ? ResourceConstants.ReadInt32(226696) :
                     ResourceConstants.ReadInt32(226692);
                 int storedContourCount = tin_VM.SMC ? ResourceConstants.ReadInt32(226704) : tin_VM.ContourCount;
-                int palette = tin_VM.CountourDraw ? StateHolder19.GetRampIndex(tin_VM) : ResourceConstants.ReadInt32(226708);
+                int palette = tin_VM.CountourDraw ? TinColorRampIndexReader.GetRampIndex(tin_VM) : ResourceConstants.ReadInt32(226708);
 
                 // ---- Write the settings back to the TIN metadata record ----
                 Xrecord methodRecord = dictRecord;

@@ -22,14 +22,14 @@ namespace Singletons
             int steps = ResourceConstants.ReadInt32(225272);
             // Triangles are read from the selected faces using a stored tolerance, and supply the
             // elevation range for every legend below.
-            List<TriFace> tinTris = SlotHolder100.GetTriangles(objectIds, ResourceConstants.ReadDouble(225276));
-            Teigha.DatabaseServices.TypedValue[] Arr = InstanceHolder00913.GetTypedValues(resultBuffer);
+            List<TriFace> tinTris = TriFaceListBuilder.GetTriangles(objectIds, ResourceConstants.ReadDouble(225276));
+            Teigha.DatabaseServices.TypedValue[] Arr = ResultBufferArrayConverter.GetTypedValues(resultBuffer);
             string parameters = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref Arr[ResourceConstants.ReadInt32(225284)]));
             var settingParameters = parameters;
             var delimiter = new char[ResourceConstants.ReadInt32(225288)];
             delimiter[ResourceConstants.ReadInt32(225292)] = (char)ResourceConstants.ReadInt32(225296);
             string[] colorRampSettingValues = StringSplitter.Split(settingParameters, delimiter);
-            int rampClasses = SingletonHolder09618.ParseInt(colorRampSettingValues[ResourceConstants.ReadInt32(225300)]);
+            int rampClasses = PlainIntegerParser.ParseInt(colorRampSettingValues[ResourceConstants.ReadInt32(225300)]);
 
             // The class count read from the stored settings picks the legend mode, overriding the
             // defaults read above.
@@ -44,7 +44,7 @@ namespace Singletons
                 // The step count is taken from the settings only when that entry is present;
                 // otherwise a stored default applies.
                 if (colorRampSettingValues.Length == ResourceConstants.ReadInt32(225324))  // has steps
-                    steps = SingletonHolder09618.ParseInt(colorRampSettingValues[ResourceConstants.ReadInt32(225328)]);
+                    steps = PlainIntegerParser.ParseInt(colorRampSettingValues[ResourceConstants.ReadInt32(225328)]);
                 else
                     steps = ResourceConstants.ReadInt32(225332);
             }
@@ -52,35 +52,35 @@ namespace Singletons
             {
                 gradientLegend = ResourceConstants.ReadInt32(225340) != 0;
             }
-            double minZ = StateHolder95.GetMinZ(tinTris);
+            double minZ = TriFaceMinElevationCalculator.GetMinZ(tinTris);
             double maxZ = MaxElevationCalculator.Calculate(tinTris);
             double step = maxZ - minZ;
-            LanlaZa.EditorInput.PromptPointOptions pointOption=StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
-            LanlaZa.EditorInput.PromptPointResult userpoint = SharedHolder055.GetPoint(ed, pointOption);
+            LanlaZa.EditorInput.PromptPointOptions pointOption=PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
+            LanlaZa.EditorInput.PromptPointResult userpoint = EditorPointPrompter.GetPoint(ed, pointOption);
             // Stops before anything is drawn when the status test on the point prompt matches the
             // stored value, so a cancelled pick leaves the drawing unchanged.
             if (((int)SingletonHolder0408.GetDoubleStatus(userpoint) == ResourceConstants.ReadInt32(225344) ? 1 : 0) == ResourceConstants.ReadInt32(225348))
                 return;
-            Point3d origin = SingletonHolder14011.GetResultValue(userpoint);
+            Point3d origin = PromptPointValueGetter.GetResultValue(userpoint);
             if (rampClasses == ResourceConstants.ReadInt32(225352))
             {
-                var ccrp = StaticHolder1315.CreateElevationLegend(SlotHolder076.FormatValue(StringTable.ReadInternedString(158221)));
+                var ccrp = ElevationLegendFactory.CreateElevationLegend(SlotHolder076.FormatValue(StringTable.ReadInternedString(158221)));
                 // The single-class legend spans the whole surface, from minZ to maxZ.
                 for (int i = ResourceConstants.ReadInt32(225356); i < rampClasses; i += ResourceConstants.ReadInt32(225376))
                 {
-                    ElevationLegendItem eli = StateHolder1032.CreateLegendItem(i + ResourceConstants.ReadInt32(225360));
-                    SingletonHolder12920.SetMaximum(eli, maxZ);
+                    ElevationLegendItem eli = ElevationLegendItemFactory.CreateLegendItem(i + ResourceConstants.ReadInt32(225360));
+                    LegendItemMaximumSetter.SetMaximum(eli, maxZ);
                     Fennel.SetMinimum(eli, minZ);
                     // The item colour comes from the face at the stored index in the selection.
-                    SingletonHolder02914.SetColour(eli, ZirconToken.GetNormal(InstanceHolder0865.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225364)))));
+                    LegendItemColourSetter.SetColour(eli, ZirconToken.GetNormal(DbObjectReadOpener.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225364)))));
                     // A colour equal to the stored marker value is replaced by a colour taken
                     // another way from the same kind of face lookup.
-                    if (SingletonHolder13312.GetColour(eli) == ResourceConstants.ReadInt32(225368))
+                    if (LegendItemColorIndexGetter.GetColour(eli) == ResourceConstants.ReadInt32(225368))
                     {
-                        SingletonHolder02914.SetColour(eli, SingletonHolder07016.Convert(Holder0042.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225372)))));
+                        LegendItemColourSetter.SetColour(eli, ColourIndexResolver.Convert(EntityForReadOpener.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225372)))));
                     }
 
-                    LegendItemAdder.Add(Holder0695.GetItems(ccrp), eli);
+                    LegendItemAdder.Add(ElevationLegendItemsReader.GetItems(ccrp), eli);
                 }
                 // The legend layer is created before drawing so the legend has a layer to be
                 // placed on.
@@ -90,39 +90,39 @@ namespace Singletons
 
             if (rampClasses > ResourceConstants.ReadInt32(225388))
             {
-                List<int> colourRamp = SharedHolder0652.GetColourRamp(CYLAVIO.Settings.ColorRampSettings.ColorRamps, steps);
+                List<int> colourRamp = ColourRampListSelector.GetColourRamp(CYLAVIO.Settings.ColorRampSettings.ColorRamps, steps);
                 // Colours are spread over the surface's own elevation range, so the legend matches
                 // the colours of that surface.
-                List<int> Colours = SingletonHolder01213.GetColours(minZ, maxZ, rampClasses, colourRamp);
-                List<double> ValueRamp = SlotHolder028.CreateList(rampClasses);
+                List<int> Colours = TinClassColourCalculator.GetColours(minZ, maxZ, rampClasses, colourRamp);
+                List<double> ValueRamp = RampValueListFactory.CreateList(rampClasses);
                 // The elevation range is split evenly into rampClasses bands. For minZ 100, maxZ
                 // 130 and 3 classes, legendStep is 10; with an offset of one the band maxima are
                 // 110, 120 and 130.
                 double legendStep = step / rampClasses;
                 for (int i = ResourceConstants.ReadInt32(225392); i < rampClasses; i += ResourceConstants.ReadInt32(225400))
                 {
-                    SingletonHolder00816.Add(ValueRamp, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225396)));
+                    LabelExtentValueAppender.Add(ValueRamp, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225396)));
                 }
 
-                ElevationLegend L = StaticHolder1315.CreateElevationLegend(SlotHolder076.FormatValue(StringTable.ReadInternedString(158221)));
+                ElevationLegend L = ElevationLegendFactory.CreateElevationLegend(SlotHolder076.FormatValue(StringTable.ReadInternedString(158221)));
 
                 for (int i = ResourceConstants.ReadInt32(225404); i < rampClasses; i += ResourceConstants.ReadInt32(225420))
                 {
-                    SingletonHolder00816.Add(ValueRamp, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225408)));
-                    ElevationLegendItem legendItem = StateHolder1032.CreateLegendItem(i + ResourceConstants.ReadInt32(225412));
-                    SingletonHolder12920.SetMaximum(legendItem, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225416)));
+                    LabelExtentValueAppender.Add(ValueRamp, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225408)));
+                    ElevationLegendItem legendItem = ElevationLegendItemFactory.CreateLegendItem(i + ResourceConstants.ReadInt32(225412));
+                    LegendItemMaximumSetter.SetMaximum(legendItem, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225416)));
                     // Each band's minimum is its maximum less one step, so adjacent bands meet
                     // with no gap or overlap.
                     Fennel.SetMinimum(legendItem, LegendItemValueReader.GetMaximum(legendItem) - legendStep);
-                    SingletonHolder02914.SetColour(legendItem, Sentinel0273.GetAt(Colours, i));
-                    LegendItemAdder.Add(Holder0695.GetItems(L), legendItem);
+                    LegendItemColourSetter.SetColour(legendItem, ListElementAtGetter.GetAt(Colours, i));
+                    LegendItemAdder.Add(ElevationLegendItemsReader.GetItems(L), legendItem);
                 }
                 SingletonHolder0087.CreateLayer(XenonBeacon.GetDatabase(doc), CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(225424) != 0, (short)ResourceConstants.ReadInt32(225428));
                 TerrainCadExporter.DrawElevationLegend(origin, L, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND);
             }
             else if (gradientLegend)
             {
-                GradientLegend L = SingletonHolder1318.CreateGradientLegend(SlotHolder076.FormatValue(StringTable.ReadInternedString(158221)), minZ, maxZ);
+                GradientLegend L = GradientLegendFactory.CreateGradientLegend(SlotHolder076.FormatValue(StringTable.ReadInternedString(158221)), minZ, maxZ);
                 TerrainCadExporter.DrawGradientLegend(origin, L, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND);
             }
         }
@@ -136,7 +136,7 @@ namespace Singletons
             LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Teigha.DatabaseServices.Database db = XenonBeacon.GetDatabase(doc);
             LanlaZa.EditorInput.Editor ed = SingletonHolder1052.GetEditor(doc);
-            CYLAVIO.Helpers.TinMetadataHelper.TinMetadata tinMetadata = InstanceHolder70.GetTinMetadata(InstanceHolder13210.GetTin(Holder1193.GetSelection(checker.Range)));
+            CYLAVIO.Helpers.TinMetadataHelper.TinMetadata tinMetadata = TinMetadataLoader.GetTinMetadata(TinDatasetGuidReader.GetTin(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
 
             // Without stored metadata the surface cannot be named or saved, so the command stops
             // here.
@@ -146,7 +146,7 @@ namespace Singletons
                 return;
             }
 
-            Teigha.DatabaseServices.ObjectIdCollection objectIds = Singleton113.GetFaceIds(InstanceHolder13210.GetTin(Holder1193.GetSelection(checker.Range)));
+            Teigha.DatabaseServices.ObjectIdCollection objectIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetTin(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
 
             // An empty face selection gives no triangles to rebuild from.
             if (BellTree.Count(objectIds) == ResourceConstants.ReadInt32(225432))
@@ -154,60 +154,60 @@ namespace Singletons
                 Holder020.WriteMessage(ed, StringTable.ReadInternedString(191185));
                 return;
             }
-            List<TriFace> tinTris = SlotHolder100.GetTriangles(objectIds, ResourceConstants.ReadDouble(225436));
-            List<Point3d> tinVerts = InstanceHolder02214.GetVertices(tinTris);
+            List<TriFace> tinTris = TriFaceListBuilder.GetTriangles(objectIds, ResourceConstants.ReadDouble(225436));
+            List<Point3d> tinVerts = TriFaceVertexCollector.GetVertices(tinTris);
 
             // Depending on the view model, points outside the chosen area are dropped, or points
             // inside it are dropped.
-            if (Sentinel243.GetRemoveOutside(checker.Range))
-                StaticHolder0364.RemoveAll(tinVerts, new Predicate<Point3d>(checker.IsOutsideBounds));
+            if (TinPointRemovalSideReader.GetRemoveOutside(checker.Range))
+                TinVertexListPruner.RemoveAll(tinVerts, new Predicate<Point3d>(checker.IsOutsideBounds));
             else
-                StaticHolder0364.RemoveAll(tinVerts, new Predicate<Point3d>(checker.IsWithinTolerance));
+                TinVertexListPruner.RemoveAll(tinVerts, new Predicate<Point3d>(checker.IsWithinTolerance));
 
             // Too few points remain to form a surface, so the command reports this and stops
             // before opening the progress window.
-            if (SingletonHolder02013.Count(tinVerts) < ResourceConstants.ReadInt32(225444))
+            if (Point3dCountReader.Count(tinVerts) < ResourceConstants.ReadInt32(225444))
             {
                 Holder020.WriteMessage(ed, StringTable.ReadInternedString(191246));
                 return;
             }
 
-            using (ProgressWindowService pws = SingletonHolder13015.Create())
+            using (ProgressWindowService pws = ProgressWindowServiceFactory.Create())
             {
                 ProgressMessageSetter.SetMessage(pws, SlotHolder076.FormatValue(StringTable.ReadInternedString(191297)));
 
-                TriangleNet.Geometry.Polygon p = SingletonHolder05314.CreatePolygon();
+                TriangleNet.Geometry.Polygon p = TriangleNetPolygonFactory.CreatePolygon();
                 foreach (Teigha.Geometry.Point3d pt3d in tinVerts)
                 {
                     // A foreach iteration variable cannot be passed by ref, so the point is copied
                     // into a local first.
                     Teigha.Geometry.Point3d pt = pt3d;
                     TriangleNet.Geometry.Vertex v1 = Fir.CreateVertex(InstanceHolder0562.GetX(ref pt), SingletonHolder1395.GetY(ref pt));
-                    MarkerType064.SetZ(v1, SingletonHolder51.GetZ(ref pt));
+                    MeshVertexElevationSetter.SetZ(v1, SingletonHolder51.GetZ(ref pt));
 
                     TriangleNet.Geometry.Vertex v2 = Fir.CreateVertex(InstanceHolder0562.GetX(ref pt), SingletonHolder1395.GetY(ref pt));
-                    MarkerType064.SetZ(v2, SingletonHolder51.GetZ(ref pt));
+                    MeshVertexElevationSetter.SetZ(v2, SingletonHolder51.GetZ(ref pt));
 
                     TriangleNet.Geometry.Vertex v3 = Fir.CreateVertex(InstanceHolder0562.GetX(ref pt), SingletonHolder1395.GetY(ref pt));
-                    MarkerType064.SetZ(v3, SingletonHolder51.GetZ(ref pt));
+                    MeshVertexElevationSetter.SetZ(v3, SingletonHolder51.GetZ(ref pt));
 
-                    InstanceHolder0656.AddVertex(p, v1);
-                    InstanceHolder0656.AddVertex(p, v2);
-                    InstanceHolder0656.AddVertex(p, v3);
-                    PolygonSegmentAdder.Add(p, InstanceHolder1109.CreateSegment(v1, v2), ResourceConstants.ReadInt32(225448) != 0);
-                    PolygonSegmentAdder.Add(p, InstanceHolder1109.CreateSegment(v2, v3), ResourceConstants.ReadInt32(225452) != 0);
-                    PolygonSegmentAdder.Add(p, InstanceHolder1109.CreateSegment(v3, v1), ResourceConstants.ReadInt32(225456) != 0);
+                    MeshPolygonVertexAdder.AddVertex(p, v1);
+                    MeshPolygonVertexAdder.AddVertex(p, v2);
+                    MeshPolygonVertexAdder.AddVertex(p, v3);
+                    PolygonSegmentAdder.Add(p, MeshSegmentFactory.CreateSegment(v1, v2), ResourceConstants.ReadInt32(225448) != 0);
+                    PolygonSegmentAdder.Add(p, MeshSegmentFactory.CreateSegment(v2, v3), ResourceConstants.ReadInt32(225452) != 0);
+                    PolygonSegmentAdder.Add(p, MeshSegmentFactory.CreateSegment(v3, v1), ResourceConstants.ReadInt32(225456) != 0);
                 }
 
-                TriangleNet.Meshing.ConstraintOptions cops = InstanceHolder0739.CreateOptions();
-                Sentinel13.Apply(cops, ResourceConstants.ReadInt32(225460) != 0);
-                StaticHolder0295.Apply(cops, ResourceConstants.ReadInt32(225464) != 0);
-                SingletonHolder10017.Apply(cops, ResourceConstants.ReadInt32(225468));
+                TriangleNet.Meshing.ConstraintOptions cops = MeshConstraintOptionsFactory.CreateOptions();
+                ConformingDelaunaySetter.Apply(cops, ResourceConstants.ReadInt32(225460) != 0);
+                ConvexConstraintSetter.Apply(cops, ResourceConstants.ReadInt32(225464) != 0);
+                SegmentSplittingSetter.Apply(cops, ResourceConstants.ReadInt32(225468));
 
                 TriangleNet.Meshing.ConstraintOptions copts = cops;
                 // Triangulation runs on the filtered points only, so the new surface covers just
                 // the points that were kept.
-                TriangleNet.Meshing.IMesh IM = InstanceHolder1237.Triangulate(p, copts);
+                TriangleNet.Meshing.IMesh IM = TriangleNetPolygonTriangulator.Triangulate(p, copts);
                 // A null mesh means triangulation gave no result; the command reports it and
                 // leaves the stored metadata unchanged.
                 if (IM == null)
@@ -216,40 +216,40 @@ namespace Singletons
                     return;
                 }
 
-                List<CYLAVIO.Models.Topography.TriFace> tris = SingletonHolder00214.ToTriFaces(IM);
-                List<Teigha.DatabaseServices.Face> fcs = SentinelHolder042.GetFaces(objectIds);
+                List<CYLAVIO.Models.Topography.TriFace> tris = MeshTriFaceExtractor.ToTriFaces(IM);
+                List<Teigha.DatabaseServices.Face> fcs = ObjectIdFaceCollector.GetFaces(objectIds);
                 // The elevation range is taken from the new triangles, not the original faces, so
                 // it reflects the removed points.
-                double minZ = StateHolder95.GetMinZ(tris);
+                double minZ = TriFaceMinElevationCalculator.GetMinZ(tris);
                 double maxZ = MaxElevationCalculator.Calculate(tris);
 
-                string TIN_Description = SentinelHolder127.GetDescription(db, DoveToken.GetName(tinMetadata), ResourceConstants.ReadInt32(225472) != 0, ResourceConstants.ReadInt32(225476) != 0);
+                string TIN_Description = NamedLayerEnsurer.GetDescription(db, DoveToken.GetName(tinMetadata), ResourceConstants.ReadInt32(225472) != 0, ResourceConstants.ReadInt32(225476) != 0);
 
                 Teigha.DatabaseServices.TypedValue[] xdata = new Teigha.DatabaseServices.TypedValue[ResourceConstants.ReadInt32(225480)];
                 // The first xdata entry carries the TIN application name, and the entries after it
                 // hold the surface's value and id.
                 xdata[ResourceConstants.ReadInt32(225484)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225488), CYLAVIO.Settings.XdataApps.xDataTinApp);
                 xdata[ResourceConstants.ReadInt32(225492)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225496), ControlSurface.GetValue(tinMetadata));
-                xdata[ResourceConstants.ReadInt32(225500)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225504), Singleton108.GetId(tinMetadata));
+                xdata[ResourceConstants.ReadInt32(225500)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225504), TinMetadataGuidGetter.GetId(tinMetadata));
                 // New faces are drawn under the surface name with the xdata attached, so they can
                 // be traced back to this metadata.
-                Sentinel1186.DrawFaces(tris, DoveToken.GetName(tinMetadata), InstanceHolder0503.CreateResultBuffer(xdata));
-                SingletonHolder0043.SetMinZ(tinMetadata, minZ);
-                InstanceHolder04013.SetMaxZ(tinMetadata, maxZ);
+                TinFaceSingleClassDrawer.DrawFaces(tris, DoveToken.GetName(tinMetadata), TypedValueResultBufferFactory.CreateResultBuffer(xdata));
+                TinMetadataMinZSetter.SetMinZ(tinMetadata, minZ);
+                TinMetadataMaxZSetter.SetMaxZ(tinMetadata, maxZ);
                 // Created and modified are both set to the current time because the surface is
                 // rebuilt from scratch.
-                SingletonHolder0623.SetCreated(tinMetadata, SingletonHolder0415.Now());
-                Singleton106.SetModified(tinMetadata, SingletonHolder0415.Now());
+                TinMetadataCreatedSetter.SetCreated(tinMetadata, SingletonHolder0415.Now());
+                TinMetadataModifiedSetter.SetModified(tinMetadata, SingletonHolder0415.Now());
                 OnyxSlot.SetValue(tinMetadata, ResourceConstants.ReadDouble(225508));
 
-                SingletonHolder0369.SetTriangleCount(tinMetadata, SingletonHolder1336.Count(tris));
+                TinMetadataTriangleCountSetter.SetTriangleCount(tinMetadata, TriangleListCounter.Count(tris));
                 // The vertex count is the number of points left after filtering, not the original
                 // count.
-                SingletonHolder795.SetVertexCount(tinMetadata, SingletonHolder02013.Count(tinVerts));
+                TinMetadataPointCountSetter.SetVertexCount(tinMetadata, Point3dCountReader.Count(tinVerts));
 
                 // The metadata is saved under the surface id, so the record for that surface is
                 // updated with the new statistics.
-                StaticHolder094.Save(Singleton108.GetId(tinMetadata), tinMetadata);
+                TinMetadataSaver.Save(TinMetadataGuidGetter.GetId(tinMetadata), tinMetadata);
 
                 // The progress window is closed once the save has finished; the using block
                 // disposes it on the early return.
@@ -257,7 +257,7 @@ namespace Singletons
             }
             // The regen runs after the progress window is gone so the redrawn faces show in the
             // view.
-            SingletonHolder05018.Regen(SingletonHolder1052.GetEditor(doc));
+            DrawingRegenerator.Regen(SingletonHolder1052.GetEditor(doc));
         }
     }
 }

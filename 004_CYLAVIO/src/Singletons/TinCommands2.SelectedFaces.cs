@@ -42,7 +42,7 @@ namespace Singletons
             // name as its 1001 entry is built.
             StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
 
-            IcEd.SelectionSet selection = SharedHolder035.Invoke(StringTable.Lookup(156712));
+            IcEd.SelectionSet selection = UserSelectionSetPrompter.Invoke(StringTable.Lookup(156712));
 
             // Se o Prompt foi mal sucedido, o programa chega ao fim
             if (selection == null || selection.Count == 0)
@@ -89,11 +89,11 @@ namespace Singletons
                 // first two cover specific values and the last receives any other value.
                 int removeMode = ResourceConstants.ReadInt32(224412);
                 if (removeMode == ResourceConstants.ReadInt32(224416))
-                    InstanceHolder1118.Invoke(nViewModel, true);
+                    TinRemovePointsOptionSetter.Invoke(nViewModel, true);
                 else if (removeMode == ResourceConstants.ReadInt32(224424))
-                    Holder0853.Invoke(nViewModel, false);
+                    TinRemovePointsFlagSetter.Invoke(nViewModel, false);
                 else
-                    Holder0914.Invoke(nViewModel, removeMode);
+                    TinRemoveModeSetter.Invoke(nViewModel, removeMode);
                 TIN_Settings TIN_Settings = new TIN_Settings(nViewModel, SlotHolder076.FormatValue(StringTable.Lookup(157175)), false, areasList);
                 bool? res_nec = TIN_Settings.ShowDialog();
                 // Exit set on the view model cancels everything. The dialog's return value is not
@@ -108,7 +108,7 @@ namespace Singletons
                 // priority over median, and median over histogram.
                 int newValueType = 0;
                 if (TIN_Settings.ViewModel.findAverageEdgeLength) newValueType = 1;
-                else if (TIN_Settings.ViewModel.findMedianEdgeLength) newValueType = SingletonHolder04214.Invoke(TIN_Settings.ViewModel);
+                else if (TIN_Settings.ViewModel.findMedianEdgeLength) newValueType = TinColourClassCountGetter.Invoke(TIN_Settings.ViewModel);
                 else if (TIN_Settings.ViewModel.findHistogramEdgeLength) newValueType = 3;
 
                 // The order of the xdata entries is fixed: the 1001 application name, then surface
@@ -120,7 +120,7 @@ namespace Singletons
                 rb.Add(new TypedValue(1040, newMinEdgeLen));
                 rb.Add(new TypedValue(1040, newMaxEdgeLen));
                 rb.Add(new TypedValue(1071, newValueType));
-                string layerName = SentinelHolder127.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224472) != 0, ResourceConstants.ReadInt32(224476) != 0);
+                string layerName = NamedLayerEnsurer.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224472) != 0, ResourceConstants.ReadInt32(224476) != 0);
                 CreateTinEntities(TIN, rb, Shipment.Invoke(TIN_Settings.ViewModel), "", null);
                 // The area list is refreshed only after the entities exist, so the new surface
                 // appears in it.
@@ -144,7 +144,7 @@ namespace Singletons
             }
             StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
 
-            IcEd.SelectionSet selection = SharedHolder035.Invoke(StringTable.Lookup(156712));
+            IcEd.SelectionSet selection = UserSelectionSetPrompter.Invoke(StringTable.Lookup(156712));
 
             // Se o Prompt foi mal sucedido, o programa chega ao fim
             if (selection == null || selection.Count == 0)
@@ -179,11 +179,11 @@ namespace Singletons
             List<string> areasList = EntryPoint.tmVM.TinNames;
             int removeMode = ResourceConstants.ReadInt32(224512);
             if (removeMode == ResourceConstants.ReadInt32(224516))
-                InstanceHolder1118.Invoke(nViewModel, true);
+                TinRemovePointsOptionSetter.Invoke(nViewModel, true);
             else if (removeMode == ResourceConstants.ReadInt32(224524))
-                Holder0853.Invoke(nViewModel, false);
+                TinRemovePointsFlagSetter.Invoke(nViewModel, false);
             else
-                Holder0914.Invoke(nViewModel, removeMode);
+                TinRemoveModeSetter.Invoke(nViewModel, removeMode);
             TIN_Settings TIN_Settings = new TIN_Settings(nViewModel, SlotHolder076.FormatValue(StringTable.Lookup(157175)), false, areasList);
             bool? res_nec = TIN_Settings.ShowDialog();
             if (TIN_Settings.ViewModel.Exit)
@@ -193,7 +193,7 @@ namespace Singletons
             int newValueType = 0;
 
             if (TIN_Settings.ViewModel.findAverageEdgeLength) newValueType = 1;
-            else if (TIN_Settings.ViewModel.findMedianEdgeLength) newValueType = SingletonHolder04214.Invoke(TIN_Settings.ViewModel);
+            else if (TIN_Settings.ViewModel.findMedianEdgeLength) newValueType = TinColourClassCountGetter.Invoke(TIN_Settings.ViewModel);
             else if (TIN_Settings.ViewModel.findHistogramEdgeLength) newValueType = 3;
 
             ResultBuffer rb = new ResultBuffer();
@@ -202,7 +202,7 @@ namespace Singletons
             rb.Add(new TypedValue(1040, newMinEdgeLen));
             rb.Add(new TypedValue(1040, newMaxEdgeLen));
             rb.Add(new TypedValue(1071, newValueType));
-            string layerName = SentinelHolder127.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224572) != 0, ResourceConstants.ReadInt32(224576) != 0);
+            string layerName = NamedLayerEnsurer.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224572) != 0, ResourceConstants.ReadInt32(224576) != 0);
             CYLAVIO.Drawing.drawFacesSingleClass(faces, Shipment.Invoke(TIN_Settings.ViewModel), rb);
             EntryPoint.tmVM.FillTinsIntoCombo(acDoc);
         }

@@ -27,32 +27,32 @@ namespace Singletons
             ObjectId eId = ObjectIdByName.Select("");
             if (eId == ObjectId.Null) return;
 
-            (string tinHandle, double scale, double rotation) = InstanceHolder0989.ReadTinXData(eId);
+            (string tinHandle, double scale, double rotation) = TinInfoReader.ReadTinXData(eId);
 
-            ObjectIdCollection triangles = Holder1065.GetTinFaceIds(tinHandle);
-            List<TriFace> triFaces = SlotHolder100.ReadTriFaces(triangles, ResourceConstants.ReadDouble(225916));
+            ObjectIdCollection triangles = TinFaceIdCollector.GetTinFaceIds(tinHandle);
+            List<TriFace> triFaces = TriFaceListBuilder.ReadTriFaces(triangles, ResourceConstants.ReadDouble(225916));
 
             // The same polygon is triangulated twice: once with the existing vertices only, and
             // again after the picked vertex is added, so the second mesh keeps all original
             // vertices and edges.
             Polygon ppl2 = new Polygon();
 
-            List<Point3d> triVertices = InstanceHolder02214.CollectVertices(triFaces);
+            List<Point3d> triVertices = TriFaceVertexCollector.CollectVertices(triFaces);
 
             // Each face adds its own three vertices and edges, so a vertex or edge shared by
             // neighbouring faces is added once for every face that uses it.
             foreach (TriFace triFace in triFaces)
             {
-                var ev1 = new Vertex(Sentinel983.GetPoint1(triFace).X, Sentinel983.GetPoint1(triFace).Y);
+                var ev1 = new Vertex(TriFaceFirstVertexReader.GetPoint1(triFace).X, TriFaceFirstVertexReader.GetPoint1(triFace).Y);
                 // Triangle.NET works in 2D, so the height travels on the vertex and is not part of
                 // the triangulation itself.
-                MarkerType064.SetElevation(ev1, Sentinel983.GetPoint1(triFace).Z);
+                MeshVertexElevationSetter.SetElevation(ev1, TriFaceFirstVertexReader.GetPoint1(triFace).Z);
 
-                var ev2 = new Vertex(Sentinel272.GetPoint2(triFace).X, Sentinel272.GetPoint2(triFace).Y);
-                MarkerType064.SetElevation(ev2, Sentinel272.GetPoint2(triFace).Z);
+                var ev2 = new Vertex(TriFaceSecondVertexReader.GetPoint2(triFace).X, TriFaceSecondVertexReader.GetPoint2(triFace).Y);
+                MeshVertexElevationSetter.SetElevation(ev2, TriFaceSecondVertexReader.GetPoint2(triFace).Z);
 
-                var ev3 = new Vertex(InstanceHolder09911.GetPoint3(triFace).X, InstanceHolder09911.GetPoint3(triFace).Y);
-                MarkerType064.SetElevation(ev3, InstanceHolder09911.GetPoint3(triFace).Z);
+                var ev3 = new Vertex(TriFaceThirdVertexReader.GetPoint3(triFace).X, TriFaceThirdVertexReader.GetPoint3(triFace).Y);
+                MeshVertexElevationSetter.SetElevation(ev3, TriFaceThirdVertexReader.GetPoint3(triFace).Z);
 
                 ppl2.Add(ev1);
                 ppl2.Add(ev2);
@@ -87,21 +87,21 @@ namespace Singletons
 
                 // The height of the new vertex is interpolated on the face found under the picked
                 // XY, so the inserted point lies on the existing surface.
-                TriFace ft = InstanceHolder1153.FindFaceAt(triFaces, new Point2d(p.X, p.Y));
+                TriFace ft = TriFaceAtPointFinder.FindFaceAt(triFaces, new Point2d(p.X, p.Y));
 
-                double x = SingletonHolder06617.GetElevationAt(ft, new Point2d(p.X, p.Y));
+                double x = TriFaceElevationInterpolator.GetElevationAt(ft, new Point2d(p.X, p.Y));
 
                 var v2 = new Vertex(p.X, p.Y);
 
-                MarkerType064.SetElevation(v2, x);
+                MeshVertexElevationSetter.SetElevation(v2, x);
 
                 ppl2.Add(v2);
 
                 triMesh2 = ppl2.Triangulate(options, oq2);
-                List<TriFace> triFaces2 = SingletonHolder00214.ToTriFaces(triMesh2);
+                List<TriFace> triFaces2 = MeshTriFaceExtractor.ToTriFaces(triMesh2);
                 // Scale and rotation are recomputed from the new faces, so the values read from
                 // the picked entity are overwritten before they are stored.
-                scale = StateHolder95.Calculate(triFaces2);
+                scale = TriFaceMinElevationCalculator.Calculate(triFaces2);
                 rotation = MaxElevationCalculator.Calculate(triFaces2);
 
                 ResultBuffer rb = new ResultBuffer();
@@ -114,7 +114,7 @@ namespace Singletons
 
                 // Every new face gets the same buffer: the app name, surface handle, recomputed
                 // values and one fixed integer.
-                Sentinel1186.AttachXData(triFaces2, StringTable.ReadInternedString(24620), walk);
+                TinFaceSingleClassDrawer.AttachXData(triFaces2, StringTable.ReadInternedString(24620), walk);
             }
         }
 
@@ -146,7 +146,7 @@ namespace Singletons
                     ObjectId eId = ObjectIdByName.Select("");
                     if (eId == ObjectId.Null) return;
 
-                    (string tin, double sc, double rot) = InstanceHolder0989.ReadTinXData(eId);
+                    (string tin, double sc, double rot) = TinInfoReader.ReadTinXData(eId);
 
                     string tinHandle = tin;
 
@@ -184,9 +184,9 @@ namespace Singletons
                 }
             }
 
-            ObjectIdCollection triangles = Holder1065.GetTinFaceIds(tinHandle);
+            ObjectIdCollection triangles = TinFaceIdCollector.GetTinFaceIds(tinHandle);
 
-            List<TriFace> triFaces = Singleton60.ReadTriFaces(triangles);
+            List<TriFace> triFaces = TinFaceListReader.ReadTriFaces(triangles);
 
             // A do/while runs the body at least once, whatever this flag starts as; a matching
             // prompt status leaves through the break.
@@ -206,34 +206,34 @@ namespace Singletons
 
                 Point3d p = pr2.Value;
 
-                TriFace ft = InstanceHolder1153.FindFaceAt(triFaces, new Point2d(p.X, p.Y));
+                TriFace ft = TriFaceAtPointFinder.FindFaceAt(triFaces, new Point2d(p.X, p.Y));
 
-                ResultBuffer faceXdata = XdataReader.Read(InstanceHolder01312.GetObjectId(ft), XdataApps.xDataTinApp);
+                ResultBuffer faceXdata = XdataReader.Read(TriFaceIdReader.GetObjectId(ft), XdataApps.xDataTinApp);
                 TypedValue[] faceValues = faceXdata.AsArray();
                 // The face's stored value is copied onto the in-memory face before it is split, so
                 // the new faces can carry it.
                 string faceValue = faceValues[ResourceConstants.ReadInt32(226036)].Value.ToString();
-                SingletonHolder1198.Assign(ft, faceValue);
+                TriFaceIndicesSetter.Assign(ft, faceValue);
 
                 // Points that already match the face are skipped and nothing is inserted.
-                if (!Sentinel75.Matches(ft, p))
+                if (!TriFaceVertexMatcher.Matches(ft, p))
                 {
                     TriFace neighbour = new TriFace();
 
                     // A point on an edge splits both faces that share that edge, while a point
                     // inside the face goes to the other branch.
-                    if (Sentinel012.Touches(ft, p))
+                    if (TriFaceEdgeContactChecker.Touches(ft, p))
                     {
-                        TriFace neighbour1 = StaticHolder1285.FindFace(triFaces, InstanceHolder0688.GetNeighbor1(ft));
-                        TriFace neighbour2 = StaticHolder1285.FindFace(triFaces, Passport.GetNeighbor2(ft));
-                        TriFace neighbour3 = StaticHolder1285.FindFace(triFaces, SlotHolder089.GetNeighbor3(ft));
+                        TriFace neighbour1 = TriFaceNeighborFinder.FindFace(triFaces, TriFaceFirstNeighborReader.GetNeighbor1(ft));
+                        TriFace neighbour2 = TriFaceNeighborFinder.FindFace(triFaces, Passport.GetNeighbor2(ft));
+                        TriFace neighbour3 = TriFaceNeighborFinder.FindFace(triFaces, TriFaceThirdNeighborGetter.GetNeighbor3(ft));
                         List<TriFace> newFaces = new List<TriFace>();
 
-                        (Point3d a1, Point3d a2, Point3d a3) = SingletonHolder1045.SplitPoints(ft, p);
+                        (Point3d a1, Point3d a2, Point3d a3) = TriFaceSplitEdgeFinder.SplitPoints(ft, p);
 
-                        bool onFirst = Sentinel012.Touches(neighbour1, p);
-                        bool onSecond = Sentinel012.Touches(neighbour2, p);
-                        bool onThird = Sentinel012.Touches(neighbour3, p);
+                        bool onFirst = TriFaceEdgeContactChecker.Touches(neighbour1, p);
+                        bool onSecond = TriFaceEdgeContactChecker.Touches(neighbour2, p);
+                        bool onThird = TriFaceEdgeContactChecker.Touches(neighbour3, p);
                         // If more than one neighbour touches the point, the last one checked wins:
                         // third over second over first; if none touches it (a boundary edge), only
                         // the face itself is split.
@@ -243,22 +243,22 @@ namespace Singletons
 
                         // The picked Z is replaced by the interpolated height before both halves
                         // are built, so both faces share the same new vertex.
-                        double elev = SingletonHolder06617.GetElevationAt(ft, new Point2d(p.X, p.Y));
+                        double elev = TriFaceElevationInterpolator.GetElevationAt(ft, new Point2d(p.X, p.Y));
                         p = new Point3d(p.X, p.Y, elev);
                         newFaces.Add(InstanceHolder0792.Build(ft, p, a1, a2, a3));
 
                         if (onFirst || onSecond || onThird)
                         {
-                            (Point3d b1, Point3d b2, Point3d b3) = SingletonHolder1045.SplitPoints(neighbour, p);
+                            (Point3d b1, Point3d b2, Point3d b3) = TriFaceSplitEdgeFinder.SplitPoints(neighbour, p);
                             newFaces.Add(InstanceHolder0792.Build(neighbour, p, b1, b2, b3));
                         }
 
-                        CollectFaceTriangles(rb, InstanceHolder01312.GetObjectId(ft), newFaces);
+                        CollectFaceTriangles(rb, TriFaceIdReader.GetObjectId(ft), newFaces);
                     }
                     else
                     {
-                        double elev = SingletonHolder06617.GetElevationAt(ft, new Point2d(p.X, p.Y));
-                        CollectFacesAtPoint(rb, InstanceHolder01312.GetObjectId(ft), new Point3d(p.X, p.Y, elev));
+                        double elev = TriFaceElevationInterpolator.GetElevationAt(ft, new Point2d(p.X, p.Y));
+                        CollectFacesAtPoint(rb, TriFaceIdReader.GetObjectId(ft), new Point3d(p.X, p.Y, elev));
                     }
                 }
             }
@@ -273,22 +273,22 @@ namespace Singletons
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
 
-            ObjectIdCollection triangles = Holder1065.GetTinFaceIds(tinHandle);
+            ObjectIdCollection triangles = TinFaceIdCollector.GetTinFaceIds(tinHandle);
 
             // An empty face list, compared against the configured count, ends the command before
             // any face is read.
             if (triangles.Count == ResourceConstants.ReadInt32(226132)) return;
 
             // The tag of one face stands for the whole surface.
-            string TagType = Sentinel0793.ReadTag(triangles[ResourceConstants.ReadInt32(226136)]);
+            string TagType = EntityLayerNameReader.ReadTag(triangles[ResourceConstants.ReadInt32(226136)]);
 
-            if (SingletonHolder10816.Check(doc, TagType))
+            if (LayerLockChecker.Check(doc, TagType))
             {
                 SlotHolder046.ReportError(StringTable.ReadInternedString(191691));
             }
             else
             {
-                List<Face> allFaces = SentinelHolder042.CollectFaces(triangles);
+                List<Face> allFaces = ObjectIdFaceCollector.CollectFaces(triangles);
             }
         }
     }

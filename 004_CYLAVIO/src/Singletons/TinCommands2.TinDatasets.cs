@@ -14,7 +14,7 @@ namespace Singletons
         public static void RegenerateTinEntities(string tinName)
         {
             LanlaZa.ApplicationServices.Document St = Application.DocumentManager.MdiActiveDocument;
-            ObjectIdCollection idsCollection = Holder1065.GetFaceIds(tinName);
+            ObjectIdCollection idsCollection = TinFaceIdCollector.GetFaceIds(tinName);
             // XData is completed on the surface's entities before Regen so the redraw reflects it.
             XLSE_DT_Service.XDataCompleration(idsCollection);
             St.Editor.Regen();
@@ -89,7 +89,7 @@ namespace Singletons
             }
             else
             {
-                ObjectIdCollection idsCollection = Holder1065.GetFaceIds(XLSEfp);
+                ObjectIdCollection idsCollection = TinFaceIdCollector.GetFaceIds(XLSEfp);
                 if (idsCollection.Count == 0)
                 {
                     ed.WriteMessage(NoTinFacesMessage);

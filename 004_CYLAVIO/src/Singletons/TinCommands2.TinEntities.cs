@@ -32,10 +32,10 @@ namespace Singletons
                 string[] parts = raw.Split(separators);
                 // The first part must parse as an integer, because it becomes both the relief type
                 // and typeCode.
-                reliefType = SingletonHolder09618.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226976)]));
+                reliefType = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226976)]));
                 // skip is replaced only when the split text has enough parts. Otherwise it keeps
                 // the value read before this branch.
-                if (parts.Length > ResourceConstants.ReadInt32(226980)) skip = SingletonHolder09618.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226984)]));
+                if (parts.Length > ResourceConstants.ReadInt32(226980)) skip = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226984)]));
                 
                 tableName = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226988)]));
             }
@@ -67,9 +67,9 @@ namespace Singletons
             // lists1 to lists5 all point to this one list. Every AddList call appends a group of
             // ten indices to the same collection, which then reaches the additional surface as
             // allLists.
-            List<System.Collections.Generic.List<int>> indexLists = Sentinel393.CreateIndexLists();
+            List<System.Collections.Generic.List<int>> indexLists = NestedIndexListFactory.CreateIndexLists();
             List<System.Collections.Generic.List<int>> lists1 = indexLists;
-            var indices1 = Sentinel006.CreateIndexList();
+            var indices1 = TriangleIndexListFactory.CreateIndexList();
             EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227052));
             EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227056));
             EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227060));
@@ -82,7 +82,7 @@ namespace Singletons
             EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227088));
             ZephyrBeacon.AddList(lists1, indices1);
             List<System.Collections.Generic.List<int>> lists2 = indexLists;
-            var indices2 = Sentinel006.CreateIndexList();
+            var indices2 = TriangleIndexListFactory.CreateIndexList();
             EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227092));
             EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227096));
             EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227100));
@@ -95,7 +95,7 @@ namespace Singletons
             EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227128));
             ZephyrBeacon.AddList(lists2, indices2);
             List<System.Collections.Generic.List<int>> lists3 = indexLists;
-            var indices3 = Sentinel006.CreateIndexList();
+            var indices3 = TriangleIndexListFactory.CreateIndexList();
             EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227132));
             EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227136));
             EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227140));
@@ -108,7 +108,7 @@ namespace Singletons
             EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227168));
             ZephyrBeacon.AddList(lists3, indices3);
             List<System.Collections.Generic.List<int>> lists4 = indexLists;
-            var indices4 = Sentinel006.CreateIndexList();
+            var indices4 = TriangleIndexListFactory.CreateIndexList();
             EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227172));
             EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227176));
             EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227180));
@@ -121,7 +121,7 @@ namespace Singletons
             EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227208));
             ZephyrBeacon.AddList(lists4, indices4);
             List<System.Collections.Generic.List<int>> lists5 = indexLists;
-            var indices5 = Sentinel006.CreateIndexList();
+            var indices5 = TriangleIndexListFactory.CreateIndexList();
             EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227212));
             EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227216));
             EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227220));
@@ -135,22 +135,22 @@ namespace Singletons
             ZephyrBeacon.AddList(lists5, indices5);
             List<System.Collections.Generic.List<int>> allLists = indexLists;
 
-            List<CYLAVIO.Models.Topography.TriFace> faces = SingletonHolder00214.GetFaces(mesh);
-            List<CYLAVIO.Models.Topography.TriFace> selectedFaces = SingletonHolder03417.CreateFaceList();
+            List<CYLAVIO.Models.Topography.TriFace> faces = MeshTriFaceExtractor.GetFaces(mesh);
+            List<CYLAVIO.Models.Topography.TriFace> selectedFaces = TriFaceListFactory.CreateFaceList();
             if (NullChecker.NotEquals(boundary, null))
             {
                 // The polyline is built once before the loop, so every centroid test uses the same
                 // outline.
-                Teigha.DatabaseServices.Polyline boundaryPolyline = InstanceHolder08011.CreatePolyline(boundary);
+                Teigha.DatabaseServices.Polyline boundaryPolyline = PointsToPolylineConverter.CreatePolyline(boundary);
                 foreach (CYLAVIO.Models.Topography.TriFace face in faces)
                 {
                     if (NullChecker.NotEquals(boundary, null))
                     {
-                        Teigha.Geometry.Point3d centroid = SingletonHolder08414.GetCentroid(face);
+                        Teigha.Geometry.Point3d centroid = TriFaceCentroidGetter.GetCentroid(face);
                         // A triangle is kept or dropped whole, depending only on whether its
                         // centroid lies inside the boundary. A triangle that crosses the boundary
                         // is never clipped.
-                        if (Sentinel042.IsInside(centroid, boundaryPolyline))
+                        if (PointInBoundaryChecker.IsInside(centroid, boundaryPolyline))
                         {
                             selectedFaces.Add(face);
                         }
@@ -166,9 +166,9 @@ namespace Singletons
 
             // Minimum and maximum are taken over the selected faces only. When a boundary is
             // given, they describe the clipped area, not the whole mesh.
-            double minElevation = StateHolder95.GetMinElevation(selectedFaces);
+            double minElevation = TriFaceMinElevationCalculator.GetMinElevation(selectedFaces);
             double maxElevation = MaxElevationCalculator.GetMaxElevation(selectedFaces);
-            Teigha.DatabaseServices.ResultBuffer tinData = SingletonHolder11420.CreateResultBuffer();
+            Teigha.DatabaseServices.ResultBuffer tinData = ResultBufferFactory.CreateResultBuffer();
 
             // Each entry is tagged with a group code from the resource table. Readers of this data
             // depend on both the codes and this order: table name, minimum, maximum, then
@@ -184,7 +184,7 @@ namespace Singletons
 
 
             Teigha.DatabaseServices.ResultBuffer tinXData = tinData;
-            Teigha.DatabaseServices.ObjectIdCollection createdIds = StaticHolder140.CreateIdCollection();
+            Teigha.DatabaseServices.ObjectIdCollection createdIds = ObjectIdCollectionFactory.CreateIdCollection();
 
             // The checks run in this order, so the additional kind wins over secondary, and
             // secondary wins over primary. If no flag is set, createdIds stays the empty
@@ -193,22 +193,22 @@ namespace Singletons
             {
                 // skip picks which of the prepared index lists go to the additional surface, so
                 // its value must suit the lists built above.
-                createdIds = Sentinel0123.CreateAdditionalTin(selectedFaces, name, SharedHolder0652.SelectLists(allLists, skip), tinXData, ResourceConstants.ReadInt32(227272) != 0, typeCode);
+                createdIds = TinFaceColorRampDrawer.CreateAdditionalTin(selectedFaces, name, ColourRampListSelector.SelectLists(allLists, skip), tinXData, ResourceConstants.ReadInt32(227272) != 0, typeCode);
             }
 
             else if (isSecondary)
             {
-                createdIds = Sentinel1186.CreateSecondaryTin(selectedFaces, name, tinXData);
+                createdIds = TinFaceSingleClassDrawer.CreateSecondaryTin(selectedFaces, name, tinXData);
             }
             else if (isPrimary)//Primární
             {
-                createdIds = SingletonHolder06318.CreatePrimaryTin(selectedFaces, name, minElevation, maxElevation, tinXData);
+                createdIds = TinGradientFaceDrawer.CreatePrimaryTin(selectedFaces, name, minElevation, maxElevation, tinXData);
             }
 
             // The refresh runs after the entities are created, so new surfaces show without
             // further user action.
-            SingletonHolder05018.Refresh(SingletonHolder1052.GetEditor(doc));
-            YonderHolder.Run(SingletonHolder513.GetCurrent());
+            DrawingRegenerator.Refresh(SingletonHolder1052.GetEditor(doc));
+            YonderHolder.Run(TinManagerViewModelGetter.GetCurrent());
         }
     }
 }

@@ -28,11 +28,11 @@ namespace Singletons
         {
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
-            Teigha.DatabaseServices.ObjectIdCollection ids = Holder1065.GetObjectIds(tinKey);
-            string tinLayer = Sentinel0793.GetLayerOf(ObjectIdAt.Get(ids, ResourceConstants.ReadInt32(226852)));
+            Teigha.DatabaseServices.ObjectIdCollection ids = TinFaceIdCollector.GetObjectIds(tinKey);
+            string tinLayer = EntityLayerNameReader.GetLayerOf(ObjectIdAt.Get(ids, ResourceConstants.ReadInt32(226852)));
             // The model's layer is checked before any data is read, so a locked layer leaves the
             // model unchanged and only an error is reported.
-            if (SingletonHolder10816.IsLayerLocked(document, tinLayer))
+            if (LayerLockChecker.IsLayerLocked(document, tinLayer))
             {
                 SlotHolder046.ReportError(StringTable.ReadInternedString(191691));
                 return;
@@ -40,33 +40,33 @@ namespace Singletons
             Teigha.DatabaseServices.ResultBuffer xdata = XdataReader.Read(ObjectIdAt.Get(ids, ResourceConstants.ReadInt32(226856)), CYLAVIO.Settings.XdataApps.xDataTinApp);
             // A model with no attached data for the terrain application is left as it is, with
             // nothing redrawn.
-            if (Sentinel1132.IsNull(xdata, null)) return;
-            Teigha.DatabaseServices.TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+            if (ResultBufferIdentityComparer.IsNull(xdata, null)) return;
+            Teigha.DatabaseServices.TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
             int mode = ResourceConstants.ReadInt32(226860);
             bool flag = (byte)ResourceConstants.ReadInt32(226864) != 0;
             // The mode value read from resources is overwritten here, so only the settings decide
             // the mode and flag that follow.
-            mode = SingletonHolder04214.GetMode(settings);
+            mode = TinColourClassCountGetter.GetMode(settings);
             if (mode > ResourceConstants.ReadInt32(226868)) flag = (byte)ResourceConstants.ReadInt32(226872) != 0;
             if (mode == ResourceConstants.ReadInt32(226876)) flag = (byte)ResourceConstants.ReadInt32(226880) != 0;
             // The plain style can replace the mode only when the flag was set by one of the two
             // checks above.
-            mode = !(!flag || !Sentinel372.IsPlainStyle(settings)) ? ResourceConstants.ReadInt32(226884) : mode;
-            int rampIndex = StateHolder062.IsColorRampStyle(settings) ? StateHolder19.GetRampIndex(settings) : ResourceConstants.ReadInt32(226888);
-            System.Collections.Generic.List<CYLAVIO.Models.Topography.TriFace> triFaces = SlotHolder100.ReadTriFaces(ids, ResourceConstants.ReadDouble(226892));
-            System.Collections.Generic.List<Teigha.DatabaseServices.Face> faces = SentinelHolder042.ReadFaces(ids);
-            double minElevation = StateHolder95.Compute(triFaces);
+            mode = !(!flag || !TinPlainStyleChecker.IsPlainStyle(settings)) ? ResourceConstants.ReadInt32(226884) : mode;
+            int rampIndex = TinColorRampStyleReader.IsColorRampStyle(settings) ? TinColorRampIndexReader.GetRampIndex(settings) : ResourceConstants.ReadInt32(226888);
+            System.Collections.Generic.List<CYLAVIO.Models.Topography.TriFace> triFaces = TriFaceListBuilder.ReadTriFaces(ids, ResourceConstants.ReadDouble(226892));
+            System.Collections.Generic.List<Teigha.DatabaseServices.Face> faces = ObjectIdFaceCollector.ReadFaces(ids);
+            double minElevation = TriFaceMinElevationCalculator.Compute(triFaces);
             double maxElevation = MaxElevationCalculator.Compute(triFaces);
-            string name = Sentinel523.GetName(settings);
+            string name = TinSettingsNameReader.GetName(settings);
             string layerName = Shipment.GetLayerName(settings);
             // This choice by style wins over any mode set earlier, so it must stay after the flag
             // checks.
-            if (Sentinel372.IsPlainStyle(settings)) mode = ResourceConstants.ReadInt32(226900);
-            else if (SelfHolder089.IsElevationStyle(settings)) mode = ResourceConstants.ReadInt32(226904);
+            if (TinPlainStyleChecker.IsPlainStyle(settings)) mode = ResourceConstants.ReadInt32(226900);
+            else if (TinElevationStyleChecker.IsElevationStyle(settings)) mode = ResourceConstants.ReadInt32(226904);
             // The plain style's layer is created if needed before drawing, so that drawing has a
             // layer to place its entities on.
-            if (Sentinel372.IsPlainStyle(settings)) SingletonHolder0087.EnsureLayer(database, layerName, ResourceConstants.ReadInt32(226908) != 0, (short)ResourceConstants.ReadInt32(226912));
-            Teigha.DatabaseServices.ResultBuffer buffer = SingletonHolder11420.Create();
+            if (TinPlainStyleChecker.IsPlainStyle(settings)) SingletonHolder0087.EnsureLayer(database, layerName, ResourceConstants.ReadInt32(226908) != 0, (short)ResourceConstants.ReadInt32(226912));
+            Teigha.DatabaseServices.ResultBuffer buffer = ResultBufferFactory.Create();
             // The application name is added first, because attached data is grouped under the name
             // of its registered application.
             InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226916), CYLAVIO.Settings.XdataApps.xDataTinApp));
@@ -78,25 +78,25 @@ namespace Singletons
             InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226932), StringFormatter.Concat(InstanceHolder12.ToText(ref mode), StringTable.ReadInternedString(29358), InstanceHolder12.ToText(ref rampIndex))));
             InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226936), StringTable.ReadInternedString(191809)));
             Teigha.DatabaseServices.ResultBuffer xdataBuffer = buffer;
-            Teigha.DatabaseServices.ObjectIdCollection created = StaticHolder140.Create();
+            Teigha.DatabaseServices.ObjectIdCollection created = ObjectIdCollectionFactory.Create();
             // If no style matches, no entities are drawn, yet the view is still regenerated.
-            if (StateHolder062.IsColorRampStyle(settings))
+            if (TinColorRampStyleReader.IsColorRampStyle(settings))
             {
                 // The ramp is looked up again from the settings here rather than reusing the index
                 // read earlier.
-                created = Sentinel0123.DrawColorRamp(triFaces, layerName, SharedHolder0652.Get(settings.ColorRamps, StateHolder19.GetRampIndex(settings)), xdataBuffer, ResourceConstants.ReadInt32(226940) != 0, SingletonHolder04214.GetMode(settings));
+                created = TinFaceColorRampDrawer.DrawColorRamp(triFaces, layerName, ColourRampListSelector.Get(settings.ColorRamps, TinColorRampIndexReader.GetRampIndex(settings)), xdataBuffer, ResourceConstants.ReadInt32(226940) != 0, TinColourClassCountGetter.GetMode(settings));
             }
-            else if (Sentinel372.IsPlainStyle(settings))
+            else if (TinPlainStyleChecker.IsPlainStyle(settings))
             {
-                created = Sentinel1186.DrawPlain(triFaces, layerName, xdataBuffer);
+                created = TinFaceSingleClassDrawer.DrawPlain(triFaces, layerName, xdataBuffer);
             }
-            else if (SelfHolder089.IsElevationStyle(settings))
+            else if (TinElevationStyleChecker.IsElevationStyle(settings))
             {
-                created = SingletonHolder06318.DrawElevation(triFaces, layerName, minElevation, maxElevation, xdataBuffer);
+                created = TinGradientFaceDrawer.DrawElevation(triFaces, layerName, minElevation, maxElevation, xdataBuffer);
             }
             // Regeneration comes after drawing so the new entities are shown.
-            SingletonHolder05018.Regen(SingletonHolder1052.GetEditor(document));
-            bool refreshed = YonderHolder.Refresh(SingletonHolder513.Get());
+            DrawingRegenerator.Regen(SingletonHolder1052.GetEditor(document));
+            bool refreshed = YonderHolder.Refresh(TinManagerViewModelGetter.Get());
         }
     }
 }

@@ -17,40 +17,40 @@ namespace Singletons
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Editor editor = SingletonHolder1052.GetEditor(document);
             ObjectId tinId = ObjectIdByName.Find("");
-            if (Sentinel1114.AreEqual(tinId, Holder0415.GetNull()))
+            if (ObjectIdEqualityChecker.AreEqual(tinId, NullObjectIdFactory.GetNull()))
                 return;
 
-            var tinInfo = InstanceHolder0989.ReadTinInfo(tinId);
+            var tinInfo = TinInfoReader.ReadTinInfo(tinId);
             string tinName = tinInfo.Item1;
-            string layerName = Sentinel0793.ReadString(tinId);
-            ObjectIdCollection faceIds = Holder1065.Collect(tinName);
-            List<TriFace> faces = SlotHolder100.ToTriFaces(faceIds, ResourceConstants.ReadDouble(225516));
-            TriangleNet.Geometry.Polygon polygon = SingletonHolder05314.CreatePolygon();
+            string layerName = EntityLayerNameReader.ReadString(tinId);
+            ObjectIdCollection faceIds = TinFaceIdCollector.Collect(tinName);
+            List<TriFace> faces = TriFaceListBuilder.ToTriFaces(faceIds, ResourceConstants.ReadDouble(225516));
+            TriangleNet.Geometry.Polygon polygon = TriangleNetPolygonFactory.CreatePolygon();
 
             // Every face contributes its three corners and three edges, so a vertex shared by
             // neighbouring faces is added once for each face that uses it, and every edge shared
             // by two faces is added twice.
             foreach (TriFace face in faces)
             {
-                Point3d point1 = Sentinel983.GetPoint1(face);
+                Point3d point1 = TriFaceFirstVertexReader.GetPoint1(face);
                 TriangleNet.Geometry.Vertex vertex1 = Fir.CreateVertex(InstanceHolder0562.GetX(ref point1), SingletonHolder1395.GetY(ref point1));
-                MarkerType064.SetZ(vertex1, SingletonHolder51.GetZ(ref point1));
+                MeshVertexElevationSetter.SetZ(vertex1, SingletonHolder51.GetZ(ref point1));
 
-                Point3d point2 = Sentinel272.GetPoint2(face);
+                Point3d point2 = TriFaceSecondVertexReader.GetPoint2(face);
                 TriangleNet.Geometry.Vertex vertex2 = Fir.CreateVertex(InstanceHolder0562.GetX(ref point2), SingletonHolder1395.GetY(ref point2));
-                MarkerType064.SetZ(vertex2, SingletonHolder51.GetZ(ref point2));
+                MeshVertexElevationSetter.SetZ(vertex2, SingletonHolder51.GetZ(ref point2));
 
-                Point3d point3 = InstanceHolder09911.GetPoint3(face);
+                Point3d point3 = TriFaceThirdVertexReader.GetPoint3(face);
                 TriangleNet.Geometry.Vertex vertex3 = Fir.CreateVertex(InstanceHolder0562.GetX(ref point3), SingletonHolder1395.GetY(ref point3));
-                MarkerType064.SetZ(vertex3, SingletonHolder51.GetZ(ref point3));
+                MeshVertexElevationSetter.SetZ(vertex3, SingletonHolder51.GetZ(ref point3));
 
-                InstanceHolder0656.AddVertex(polygon, vertex1);
-                InstanceHolder0656.AddVertex(polygon, vertex2);
-                InstanceHolder0656.AddVertex(polygon, vertex3);
+                MeshPolygonVertexAdder.AddVertex(polygon, vertex1);
+                MeshPolygonVertexAdder.AddVertex(polygon, vertex2);
+                MeshPolygonVertexAdder.AddVertex(polygon, vertex3);
 
-                TriangleNet.Geometry.Segment segment1 = InstanceHolder1109.CreateSegment(vertex1, vertex2);
-                TriangleNet.Geometry.Segment segment2 = InstanceHolder1109.CreateSegment(vertex2, vertex3);
-                TriangleNet.Geometry.Segment segment3 = InstanceHolder1109.CreateSegment(vertex3, vertex1);
+                TriangleNet.Geometry.Segment segment1 = MeshSegmentFactory.CreateSegment(vertex1, vertex2);
+                TriangleNet.Geometry.Segment segment2 = MeshSegmentFactory.CreateSegment(vertex2, vertex3);
+                TriangleNet.Geometry.Segment segment3 = MeshSegmentFactory.CreateSegment(vertex3, vertex1);
                 PolygonSegmentAdder.AddSegment(polygon, segment1, ResourceConstants.ReadInt32(225524) != 0);
                 PolygonSegmentAdder.AddSegment(polygon, segment2, ResourceConstants.ReadInt32(225528) != 0);
                 PolygonSegmentAdder.AddSegment(polygon, segment3, ResourceConstants.ReadInt32(225532) != 0);
@@ -58,40 +58,40 @@ namespace Singletons
 
             // The constraint flags and the count are read from stored settings, so how the rebuilt
             // mesh triangulates depends on those values, not on this method.
-            TriangleNet.Meshing.ConstraintOptions constraints = InstanceHolder0739.CreateConstraintOptions();
-            Sentinel13.SetOption(constraints, ResourceConstants.ReadInt32(225536) != 0);
-            StaticHolder0295.SetOption(constraints, ResourceConstants.ReadInt32(225540) != 0);
-            SingletonHolder10017.SetOption(constraints, ResourceConstants.ReadInt32(225544));
+            TriangleNet.Meshing.ConstraintOptions constraints = MeshConstraintOptionsFactory.CreateConstraintOptions();
+            ConformingDelaunaySetter.SetOption(constraints, ResourceConstants.ReadInt32(225536) != 0);
+            ConvexConstraintSetter.SetOption(constraints, ResourceConstants.ReadInt32(225540) != 0);
+            SegmentSplittingSetter.SetOption(constraints, ResourceConstants.ReadInt32(225544));
             // The mesh is built from the current faces before the user picks an edit, so it
             // reflects the surface as it stands when the command starts.
-            TriangleNet.Meshing.IMesh mesh = InstanceHolder1237.Triangulate(polygon, constraints);
+            TriangleNet.Meshing.IMesh mesh = TriangleNetPolygonTriangulator.Triangulate(polygon, constraints);
 
             ModuleFlag = ResourceConstants.ReadInt32(225548);
 
             List<string> displayNames = SlotHolder074.CreateList();
-            InstanceHolder0495.AddItem(displayNames, StringTable.ReadInternedString(191361));
-            InstanceHolder0495.AddItem(displayNames, StringTable.ReadInternedString(191386));
-            InstanceHolder0495.AddItem(displayNames, StringTable.ReadInternedString(191413));
-            InstanceHolder0495.AddItem(displayNames, StringTable.ReadInternedString(191438));
+            StringListAdder.AddItem(displayNames, StringTable.ReadInternedString(191361));
+            StringListAdder.AddItem(displayNames, StringTable.ReadInternedString(191386));
+            StringListAdder.AddItem(displayNames, StringTable.ReadInternedString(191413));
+            StringListAdder.AddItem(displayNames, StringTable.ReadInternedString(191438));
             // Display names and keywords come from the same four strings, so the Nth display entry
             // and the Nth keyword always describe the same option; changing one list without the
             // other breaks that pairing.
             displayNames = displayNames.Select(item => Cache.Instance.ExtractSection(item)).ToList();
 
             List<string> keywords = SlotHolder074.CreateList();
-            InstanceHolder0495.AddItem(keywords, StringTable.ReadInternedString(191361));
-            InstanceHolder0495.AddItem(keywords, StringTable.ReadInternedString(191386));
-            InstanceHolder0495.AddItem(keywords, StringTable.ReadInternedString(191413));
-            InstanceHolder0495.AddItem(keywords, StringTable.ReadInternedString(191438));
+            StringListAdder.AddItem(keywords, StringTable.ReadInternedString(191361));
+            StringListAdder.AddItem(keywords, StringTable.ReadInternedString(191386));
+            StringListAdder.AddItem(keywords, StringTable.ReadInternedString(191413));
+            StringListAdder.AddItem(keywords, StringTable.ReadInternedString(191438));
             keywords = keywords.Select(item => Cache.Instance.ExtractSectionCopy(item)).ToList();
 
-            string message = StringFormatter.Format(StringTable.ReadInternedString(191488), StateHolder095.Join(StringTable.ReadInternedString(31329), displayNames), StringTable.ReadInternedString(127666));
-            string choice = SingletonHolder323.Prompt(editor, message, keywords, ModuleFlag);
+            string message = StringFormatter.Format(StringTable.ReadInternedString(191488), StringListJoiner.Join(StringTable.ReadInternedString(31329), displayNames), StringTable.ReadInternedString(127666));
+            string choice = KeywordChoicePrompter.Prompt(editor, message, keywords, ModuleFlag);
             if (choice == null)
                 return;
             // The chosen keyword becomes its index, which is kept in ModuleFlag, so the prompt's
             // default value changes to match the choice just made.
-            ModuleFlag = SingletonHolder0083.IndexOf(keywords, choice);
+            ModuleFlag = KeywordIndexFinder.IndexOf(keywords, choice);
 
             TriangleNet.Meshing.IMesh result = null;
             // The four branches compare the zero-based position of the chosen keyword in the
@@ -110,7 +110,7 @@ namespace Singletons
             }
             else if (ModuleFlag == ResourceConstants.ReadInt32(225568))
             {
-                SP_Line line = Sentinel02.SelectLine(tinName);
+                SP_Line line = TinEdgePicker.SelectLine(tinName);
                 if (line == null)
                     return;
                 result = InsertLineVertices(faces, mesh, polygon, tinName, line);
@@ -122,13 +122,13 @@ namespace Singletons
 
             // Lowest and highest elevation are taken from the new faces only, so they describe the
             // surface after the edit.
-            List<TriFace> newFaces = SingletonHolder00214.ToTriFaces(result);
-            double minElevation = StateHolder95.Calculate(newFaces);
+            List<TriFace> newFaces = MeshTriFaceExtractor.ToTriFaces(result);
+            double minElevation = TriFaceMinElevationCalculator.Calculate(newFaces);
             double maxElevation = MaxElevationCalculator.Calculate(newFaces);
 
             // This xdata goes with every created face: the surface application name, the surface
             // name, the lowest and highest elevation, and one stored integer.
-            ResultBuffer xdata = SingletonHolder11420.CreateResultBuffer();
+            ResultBuffer xdata = ResultBufferFactory.CreateResultBuffer();
             InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225572), XdataApps.xDataTinApp));
             InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225576), tinName));
             InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225580), DoubleBoxer.Box(ref minElevation)));
@@ -139,7 +139,7 @@ namespace Singletons
 
             // The faces are written to the layer read from the surface itself, not to the current
             // layer.
-            Sentinel1186.CreateFaces(newFaces, layerName, xdata);
+            TinFaceSingleClassDrawer.CreateFaces(newFaces, layerName, xdata);
         }
 
         /// <summary>
@@ -149,15 +149,15 @@ namespace Singletons
         public static TriangleNet.Meshing.IMesh InsertLineVertices(List<TriFace> faces, TriangleNet.Meshing.IMesh mesh,
             TriangleNet.Geometry.Polygon polygon, string tinName, SP_Line line)
         {
-            Point3d startPoint = InstanceHolder0533.GetStartPoint(line);
+            Point3d startPoint = SpLineStartPointReader.GetStartPoint(line);
             TriangleNet.Geometry.Vertex start = Fir.CreateVertex(InstanceHolder0562.GetX(ref startPoint), SingletonHolder1395.GetY(ref startPoint));
-            MarkerType064.SetZ(start, SingletonHolder51.GetZ(ref startPoint));
+            MeshVertexElevationSetter.SetZ(start, SingletonHolder51.GetZ(ref startPoint));
 
             Point3d endPoint = SentinelFiftyEight.GetEndPoint(line);
             TriangleNet.Geometry.Vertex end = Fir.CreateVertex(InstanceHolder0562.GetX(ref endPoint), SingletonHolder1395.GetY(ref endPoint));
-            MarkerType064.SetZ(end, SingletonHolder51.GetZ(ref endPoint));
+            MeshVertexElevationSetter.SetZ(end, SingletonHolder51.GetZ(ref endPoint));
 
-            mesh = InstanceHolder0512.InsertSegment(mesh, polygon, start, end);
+            mesh = MeshSegmentInserter.InsertSegment(mesh, polygon, start, end);
             return mesh;
         }
 
@@ -169,24 +169,24 @@ namespace Singletons
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Editor editor = SingletonHolder1052.GetEditor(document);
-            PromptPointOptions options = StaticHolder0575.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821),
+            PromptPointOptions options = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821),
                 SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
-            PromptPointResult pointResult = SharedHolder055.GetPoint(editor, options);
+            PromptPointResult pointResult = EditorPointPrompter.GetPoint(editor, options);
             if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(225596) ? 1 : 0) == ResourceConstants.ReadInt32(225600))
                 return null;
 
-            Point3d picked = SingletonHolder14011.GetValue(pointResult);
+            Point3d picked = PromptPointValueGetter.GetValue(pointResult);
             Point2d location = new Point2d(InstanceHolder0562.GetX(ref picked), SingletonHolder1395.GetY(ref picked));
             // The elevation can be suggested only for a point inside an existing face; a pick
             // outside the surface returns null and nothing is changed.
-            TriFace face = InstanceHolder1153.FindFace(faces, location);
+            TriFace face = TriFaceAtPointFinder.FindFace(faces, location);
             if (face == null)
                 return null;
 
             // The suggested default is the surface height at the picked location, so pressing
             // Enter keeps the point on the current surface.
-            double suggestedElevation = SingletonHolder06617.InterpolateZ(face, location);
-            double elevation = Sentinel804.PromptDouble(SlotHolder076.FormatValue(StringTable.ReadInternedString(159399)), suggestedElevation, ResourceConstants.ReadDouble(225616));
+            double suggestedElevation = TriFaceElevationInterpolator.InterpolateZ(face, location);
+            double elevation = DoubleValuePrompter.PromptDouble(SlotHolder076.FormatValue(StringTable.ReadInternedString(159399)), suggestedElevation, ResourceConstants.ReadDouble(225616));
             // This return value from the prompt is treated as a cancel, so an elevation equal to
             // it can never be entered.
             if (elevation == ResourceConstants.ReadDouble(225624))
@@ -195,9 +195,9 @@ namespace Singletons
             // The vertex uses the picked X and Y but the entered elevation, not the Z of the
             // picked point.
             TriangleNet.Geometry.Vertex vertex = Fir.CreateVertex(InstanceHolder0562.GetX(ref picked), SingletonHolder1395.GetY(ref picked));
-            MarkerType064.SetZ(vertex, elevation);
-            InstanceHolder0656.AddVertex(polygon, vertex);
-            mesh = SingletonHolder613.Triangulate(polygon);
+            MeshVertexElevationSetter.SetZ(vertex, elevation);
+            MeshPolygonVertexAdder.AddVertex(polygon, vertex);
+            mesh = PolygonTriangulator.Triangulate(polygon);
             return mesh;
         }
     }

@@ -14,17 +14,17 @@ namespace Singletons
             /// vertices that differ only below the rounding precision share one key and fall into
             /// one group.
             /// </summary>
-            internal (double, double) VertexToPointKey(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MarkerType006.Invoke(vertex), ResourceConstants.ReadInt32(236448)), InstanceHolder1248.Call(InstanceHolder1128.Invoke(vertex), ResourceConstants.ReadInt32(236452)));
+            internal (double, double) VertexToPointKey(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236448)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236452)));
             /// <summary>
             /// Keeps one representative per key group; which duplicate survives depends on the
             /// order the grouping saw them, since First returns the earliest in source order.
             /// </summary>
             internal TriangleNet.Geometry.Vertex SelectFirstInGroup(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToPosition(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MarkerType006.Invoke(vertex), ResourceConstants.ReadInt32(236456)), InstanceHolder1248.Call(InstanceHolder1128.Invoke(vertex), ResourceConstants.ReadInt32(236460)));
+            internal (double, double) VertexToPosition(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236456)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236460)));
             internal TriangleNet.Geometry.Vertex ChooseFirstVertex(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToCoordinates(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MarkerType006.Invoke(vertex), ResourceConstants.ReadInt32(236464)), InstanceHolder1248.Call(InstanceHolder1128.Invoke(vertex), ResourceConstants.ReadInt32(236468)));
+            internal (double, double) VertexToCoordinates(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236464)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236468)));
             internal TriangleNet.Geometry.Vertex TakeFirstOfGroup(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToLocation(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MarkerType006.Invoke(vertex), ResourceConstants.ReadInt32(236472)), InstanceHolder1248.Call(InstanceHolder1128.Invoke(vertex), ResourceConstants.ReadInt32(236476)));
+            internal (double, double) VertexToLocation(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236472)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236476)));
             /// <summary>
             /// A group counts as duplicated only when its size exceeds the stored threshold; a
             /// group never has zero members, so the check only separates singletons from repeats.
@@ -34,8 +34,8 @@ namespace Singletons
             /// Both section extractors pass the same text and the same two interned strings, so
             /// they always give equal results for equal input.
             /// </summary>
-            internal string ExtractSection(string text) => InstanceHolder1256.Invoke(text, StringTable.ReadInternedString(27551), StringTable.ReadInternedString(202043));
-            internal string ExtractSectionCopy(string text) => InstanceHolder1256.Invoke(text, StringTable.ReadInternedString(27551), StringTable.ReadInternedString(202043));
+            internal string ExtractSection(string text) => TextSubstringReplacer.Invoke(text, StringTable.ReadInternedString(27551), StringTable.ReadInternedString(202043));
+            internal string ExtractSectionCopy(string text) => TextSubstringReplacer.Invoke(text, StringTable.ReadInternedString(27551), StringTable.ReadInternedString(202043));
         }
         private sealed class LocationMatcher
         {
@@ -45,7 +45,7 @@ namespace Singletons
             /// constant is the result, otherwise the result is whether the rounded second
             /// coordinates are equal.
             /// </summary>
-            internal bool MatchesSameLocation(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MarkerType006.Invoke(vertex), ResourceConstants.ReadInt32(236484)) != InstanceHolder1248.Call(MarkerType006.Invoke(Anchor), ResourceConstants.ReadInt32(236488)) ? ResourceConstants.ReadInt32(236500) : InstanceHolder1248.Call(InstanceHolder1128.Invoke(vertex), ResourceConstants.ReadInt32(236492)) == InstanceHolder1248.Call(InstanceHolder1128.Invoke(Anchor), ResourceConstants.ReadInt32(236496)) ? 1 : 0) != 0;
+            internal bool MatchesSameLocation(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236484)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236488)) ? ResourceConstants.ReadInt32(236500) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236492)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236496)) ? 1 : 0) != 0;
         }
         private sealed class OrderedVertexMatcher
         {
@@ -54,7 +54,7 @@ namespace Singletons
             /// Same two-step shape as the location match, with the anchor on the left; the result
             /// still reduces to a rounded-coordinate comparison, not a true ordering.
             /// </summary>
-            internal bool IsBeforeInOrder(TriangleNet.Geometry.Vertex other) => (InstanceHolder1248.Call(MarkerType006.Invoke(Anchor), ResourceConstants.ReadInt32(236504)) != InstanceHolder1248.Call(MarkerType006.Invoke(other), ResourceConstants.ReadInt32(236508)) ? ResourceConstants.ReadInt32(236520) : InstanceHolder1248.Call(InstanceHolder1128.Invoke(Anchor), ResourceConstants.ReadInt32(236512)) == InstanceHolder1248.Call(InstanceHolder1128.Invoke(other), ResourceConstants.ReadInt32(236516)) ? 1 : 0) != 0;
+            internal bool IsBeforeInOrder(TriangleNet.Geometry.Vertex other) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236504)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236508)) ? ResourceConstants.ReadInt32(236520) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236512)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236516)) ? 1 : 0) != 0;
         }
         private sealed class SegmentRemapper
         {
@@ -63,14 +63,14 @@ namespace Singletons
             /// Both segment endpoints are looked up in VertexMap, so every endpoint must be a key
             /// there; an unmapped endpoint makes the dictionary lookup fail.
             /// </summary>
-            internal TriangleNet.Geometry.Segment MapSegment(TriangleNet.Geometry.ISegment segment) => InstanceHolder1109.Call(DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, ResourceConstants.ReadInt32(236536))), DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, ResourceConstants.ReadInt32(236540))));
+            internal TriangleNet.Geometry.Segment MapSegment(TriangleNet.Geometry.ISegment segment) => MeshSegmentFactory.Call(DictionaryProxy.Invoke(VertexMap, SegmentVertexGetter.Invoke(segment, ResourceConstants.ReadInt32(236536))), DictionaryProxy.Invoke(VertexMap, SegmentVertexGetter.Invoke(segment, ResourceConstants.ReadInt32(236540))));
             // A segment is kept when its two ends stay apart once merged vertices are mapped.
-            internal bool IsKeptSegment(TriangleNet.Geometry.ISegment segment) => DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, 0)) != DictionaryProxy.Invoke(VertexMap, StaticHolder0723.Invoke(segment, 1));
+            internal bool IsKeptSegment(TriangleNet.Geometry.ISegment segment) => DictionaryProxy.Invoke(VertexMap, SegmentVertexGetter.Invoke(segment, 0)) != DictionaryProxy.Invoke(VertexMap, SegmentVertexGetter.Invoke(segment, 1));
         }
         private sealed class AnchoredOrderMatcher
         {
             public TriangleNet.Geometry.Vertex Anchor;
-            internal bool IsBeforeInLexOrder(TriangleNet.Geometry.Vertex other) => (InstanceHolder1248.Call(MarkerType006.Invoke(Anchor), ResourceConstants.ReadInt32(236544)) != InstanceHolder1248.Call(MarkerType006.Invoke(other), ResourceConstants.ReadInt32(236548)) ? ResourceConstants.ReadInt32(236560) : InstanceHolder1248.Call(InstanceHolder1128.Invoke(Anchor), ResourceConstants.ReadInt32(236552)) == InstanceHolder1248.Call(InstanceHolder1128.Invoke(other), ResourceConstants.ReadInt32(236556)) ? 1 : 0) != 0;
+            internal bool IsBeforeInLexOrder(TriangleNet.Geometry.Vertex other) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236544)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236548)) ? ResourceConstants.ReadInt32(236560) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236552)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236556)) ? 1 : 0) != 0;
         }
         private sealed class BoundsChecker
         {
@@ -79,18 +79,18 @@ namespace Singletons
             /// The point's coordinate is tested against the lower and upper values read from Range,
             /// and the outcome is compared with a stored constant to decide "outside".
             /// </summary>
-            internal bool IsOutsideBounds(Teigha.Geometry.Point3d point) => (SingletonHolder51.Call(ref point) <= BoundProxy.Invoke(Range) ? ResourceConstants.ReadInt32(236568) : (!(SingletonHolder51.Call(ref point) >= StaticHolder0912.Invoke(Range)) ? 1 : 0) == ResourceConstants.ReadInt32(236564) ? 1 : 0) != 0;
+            internal bool IsOutsideBounds(Teigha.Geometry.Point3d point) => (SingletonHolder51.Call(ref point) <= BoundProxy.Invoke(Range) ? ResourceConstants.ReadInt32(236568) : (!(SingletonHolder51.Call(ref point) >= RemovePointsUpperBoundReader.Invoke(Range)) ? 1 : 0) == ResourceConstants.ReadInt32(236564) ? 1 : 0) != 0;
             /// <summary>
             /// Takes the absolute difference between the point's coordinate and the Range value and
             /// accepts it only below the stored tolerance, so an exact match passes and the
             /// tolerance itself does not.
             /// </summary>
-            internal bool IsWithinTolerance(Teigha.Geometry.Point3d point) => EmberVault2.Call(SingletonHolder51.Call(ref point) - SingletonHolder1165.Invoke(Range)) < ResourceConstants.ReadDouble(236572);
+            internal bool IsWithinTolerance(Teigha.Geometry.Point3d point) => EmberVault2.Call(SingletonHolder51.Call(ref point) - RemovePointsMaxElevationReader.Invoke(Range)) < ResourceConstants.ReadDouble(236572);
         }
         private sealed class AnchoredLocationMatcher
         {
             public TriangleNet.Geometry.Vertex Anchor;
-            internal bool MatchesLocationOrder(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MarkerType006.Invoke(vertex), ResourceConstants.ReadInt32(236580)) != InstanceHolder1248.Call(MarkerType006.Invoke(Anchor), ResourceConstants.ReadInt32(236584)) ? ResourceConstants.ReadInt32(236596) : InstanceHolder1248.Call(InstanceHolder1128.Invoke(vertex), ResourceConstants.ReadInt32(236588)) == InstanceHolder1248.Call(InstanceHolder1128.Invoke(Anchor), ResourceConstants.ReadInt32(236592)) ? 1 : 0) != 0;
+            internal bool MatchesLocationOrder(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236580)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236584)) ? ResourceConstants.ReadInt32(236596) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236588)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236592)) ? 1 : 0) != 0;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Singletons
             // otherwise an error is reported and the command ends without finishing.
             if (InstanceHolder0575.GetCount(datasets) > ResourceConstants.ReadInt32(228704))
             {
-                createAVC_View view = InstanceHolder0254.CreateView(datasets);
+                createAVC_View view = CreateAvcViewFactory.CreateView(datasets);
                 bool? dialogResult = WrenToken.ShowDialog(view);
             }
             else
@@ -65,12 +65,12 @@ namespace Singletons
             }
             CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = Hawthorn.GetTextStyleId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, (StringTable.ReadInternedString(72096)), ResourceConstants.ReadInt32(228712) != 0, ResourceConstants.ReadInt32(228716) != 0, ResourceConstants.ReadDouble(228720), ResourceConstants.ReadDouble(228728)));
             SingletonHolder0087.CreateLayer((database), (CYLAVIO.Settings.Layers.LYR_LineTableData), ResourceConstants.ReadInt32(228736) != 0, (short)ResourceConstants.ReadInt32(228740));
-            List<(string Name, double MinZ, double MaxZ)> surfaces = SingletonHolder08512.GetSurfaceRanges();
-            (string Name, double MinZ, double MaxZ) surfaceRange = SingletonHolder12717.GetItem((surfaces), ResourceConstants.ReadInt32(228744));
-            ObjectIdCollection faceIds = Holder1065.GetSurfaceFaceIds((surfaceRange.Name));
-            (string Name, double MinZ, double MaxZ) minRange = SingletonHolder12717.GetItem((surfaces), ResourceConstants.ReadInt32(228748));
+            List<(string Name, double MinZ, double MaxZ)> surfaces = SurfaceElevationRangeLister.GetSurfaceRanges();
+            (string Name, double MinZ, double MaxZ) surfaceRange = SurfaceRangeGetter.GetItem((surfaces), ResourceConstants.ReadInt32(228744));
+            ObjectIdCollection faceIds = TinFaceIdCollector.GetSurfaceFaceIds((surfaceRange.Name));
+            (string Name, double MinZ, double MaxZ) minRange = SurfaceRangeGetter.GetItem((surfaces), ResourceConstants.ReadInt32(228748));
             double minElevation = minRange.MinZ;
-            (string Name, double MinZ, double MaxZ) maxRange = SingletonHolder12717.GetItem((surfaces), ResourceConstants.ReadInt32(228752));
+            (string Name, double MinZ, double MaxZ) maxRange = SurfaceRangeGetter.GetItem((surfaces), ResourceConstants.ReadInt32(228752));
             double maxElevation = maxRange.MaxZ;
             List<CYLAVIO.Models.Topography.Triangle2> triangles = ZephyrCache.CreateTriangleList();
             List<double> levels;
@@ -87,26 +87,26 @@ namespace Singletons
             {
                 BlockTable blockTable = (BlockTable)(VaultHolder.GetObject((transaction), InstanceHolder0532.GetBlockTableId((database)), (OpenMode)ResourceConstants.ReadInt32(228756)));
                 BlockTableRecord modelSpace = (BlockTableRecord)(VaultHolder.GetObject((transaction), (InstanceHolder0493.GetBlockRecordId((blockTable), BlockTableRecord.ModelSpace)), (OpenMode)ResourceConstants.ReadInt32(228760)));
-                System.Collections.IEnumerator faceEnumerator = StaticHolder0755.GetEnumerator((faceIds));
+                System.Collections.IEnumerator faceEnumerator = ObjectIdEnumeratorGetter.GetEnumerator((faceIds));
                 try
                 {
                     while (InstanceHolder075.MoveNext2((faceEnumerator)))
                     {
-                        ObjectId faceId = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject((faceEnumerator));
+                        ObjectId faceId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject((faceEnumerator));
                         Face face = (Face)(VaultHolder.GetObject((transaction), (faceId), (OpenMode)ResourceConstants.ReadInt32(228764)));
                         try
                         {
-                            Point3d vertex = InstanceHolder772.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228768));
+                            Point3d vertex = FaceVertexReader.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228768));
                             int include;
                             // A face is kept only if its vertices pass these elevation checks in
                             // order; the first vertex that fails ends the test with the fixed
                             // value from the else branches.
                             if (SingletonHolder51.GetZ(ref vertex) != ResourceConstants.ReadDouble(228772))
                             {
-                                vertex = InstanceHolder772.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228780));
+                                vertex = FaceVertexReader.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228780));
                                 if (SingletonHolder51.GetZ(ref vertex) != ResourceConstants.ReadDouble(228784))
                                 {
-                                    vertex = InstanceHolder772.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228792));
+                                    vertex = FaceVertexReader.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228792));
                                     include = (SingletonHolder51.GetZ(ref vertex) == ResourceConstants.ReadDouble(228796) ? 1 : 0) == ResourceConstants.ReadInt32(228804) ? 1 : 0;
                                 }
                                 else
@@ -122,8 +122,8 @@ namespace Singletons
                             // low eight bits decide whether the face is kept.
                             if ((byte)include != 0)
                             {
-                                CYLAVIO.Models.Topography.Triangle2 triangle = InstanceHolder03010.CreateTriangle((face), ResourceConstants.ReadInt32(228812) != 0);
-                                Holder1303.Add((triangles), (triangle));
+                                CYLAVIO.Models.Topography.Triangle2 triangle = Triangle2Factory.CreateTriangle((face), ResourceConstants.ReadInt32(228812) != 0);
+                                Triangle2ListAdder.Add((triangles), (triangle));
                             }
                         }
                         finally
@@ -154,20 +154,20 @@ namespace Singletons
             levels = ContourBuilder.BuildSteps((minElevation), (maxElevation), ResourceConstants.ReadDouble(228816), ResourceConstants.ReadDouble(228824));
             // The maximum elevation is appended after the generated steps, so the top of the
             // surface always gets a row even when the step size does not divide the range evenly.
-            SingletonHolder00816.AddLevel((levels), (maxElevation));
-            volumes = Holder0692.CreateVolumeList();
+            LabelExtentValueAppender.AddLevel((levels), (maxElevation));
+            volumes = SectionVolumeListFactory.CreateVolumeList();
             // The first row sits at the minimum elevation with fixed starting values, before any
             // level is sliced, so the table starts at the base of the surface.
-            SingletonHolder06013.AddVolume((volumes), (new SectionVolume((minElevation), ResourceConstants.ReadDouble(228832), ResourceConstants.ReadDouble(228840))));
-            List<double>.Enumerator levelEnumerator = StaticHolder0253.GetLevelEnumerator((levels));
+            SectionVolumeListAppender.AddVolume((volumes), (new SectionVolume((minElevation), ResourceConstants.ReadDouble(228832), ResourceConstants.ReadDouble(228840))));
+            List<double>.Enumerator levelEnumerator = ThresholdLevelEnumeratorGetter.GetLevelEnumerator((levels));
             try
             {
-                while (SingletonHolder06016.MoveNextLevel(ref levelEnumerator))
+                while (LevelEnumeratorAdvancer.MoveNextLevel(ref levelEnumerator))
                 {
                     // A fresh filter per level keeps each threshold separate; both the full and
                     // the crossing selections for this level read the same threshold.
                     ElevationFilter filter = new ElevationFilter();
-                    filter.Threshold = SingletonHolder42.GetCurrentLevel(ref levelEnumerator);
+                    filter.Threshold = ThresholdLevelEnumeratorReader.GetCurrentLevel(ref levelEnumerator);
                     // Triangles are filtered anew from the full list at every level, so the totals
                     // for each level are independent and not accumulated from the level below.
                     List<CYLAVIO.Models.Topography.Triangle2> selected = System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.Triangle2>(System.Linq.Enumerable.Where<CYLAVIO.Models.Topography.Triangle2>(triangles, filter.IsAboveThreshold));
@@ -178,12 +178,12 @@ namespace Singletons
                     {
                         while (KelpKeeper.MoveNext(ref triangleEnumerator))
                         {
-                            CYLAVIO.Models.Topography.Triangle2 triangle = Sentinel1026.GetCurrent(ref triangleEnumerator);
-                            area += SingletonHolder00115.GetArea((triangle));
+                            CYLAVIO.Models.Topography.Triangle2 triangle = TriangleEnumeratorCurrentReader.GetCurrent(ref triangleEnumerator);
+                            area += Triangle2PlanAreaGetter.GetArea((triangle));
                             // Each wholly selected triangle adds a prism of its plan area times
                             // the height from its mean elevation up to the level; triangles above
                             // the level make this term negative.
-                            volume += (filter.Threshold - Onyx2.GetMeanElevation((triangle))) * SingletonHolder00115.GetArea((triangle));
+                            volume += (filter.Threshold - TriangleMeanElevationReader.GetMeanElevation((triangle))) * Triangle2PlanAreaGetter.GetArea((triangle));
                         }
                     }
                     finally
@@ -198,14 +198,14 @@ namespace Singletons
                     {
                         while (KelpKeeper.MoveNext(ref crossingEnumerator))
                         {
-                            CYLAVIO.Models.Topography.Triangle2 crossingTriangle = Sentinel1026.GetCurrent(ref crossingEnumerator);
-                            (Point3dCollection, Point3dCollection) split = CrossSectionDrawer.BuildCornerPoints((InstanceHolder07913.GetFirstVertex((crossingTriangle))), (SingletonHolder0646.GetSecondVertex((crossingTriangle))), (SentinelTwentyThree.GetThirdVertex((crossingTriangle))), (filter.Threshold));
+                            CYLAVIO.Models.Topography.Triangle2 crossingTriangle = TriangleEnumeratorCurrentReader.GetCurrent(ref crossingEnumerator);
+                            (Point3dCollection, Point3dCollection) split = CrossSectionDrawer.BuildCornerPoints((Triangle2FirstVertexReader.GetFirstVertex((crossingTriangle))), (TriangleSecondVertexGetter.GetSecondVertex((crossingTriangle))), (SentinelTwentyThree.GetThirdVertex((crossingTriangle))), (filter.Threshold));
                             Point3dCollection lowerPart = (split.Item1);
                             Point3dCollection upperPart = (split.Item2);
-                            (double, double) lowerRange = SingletonHolder603.GetElevationRange((lowerPart));
+                            (double, double) lowerRange = PointElevationRangeCalculator.GetElevationRange((lowerPart));
                             double lowerMin = lowerRange.Item1;
                             double lowerMax = lowerRange.Item2;
-                            (double, double) upperRange = SingletonHolder603.GetElevationRange((upperPart));
+                            (double, double) upperRange = PointElevationRangeCalculator.GetElevationRange((upperPart));
                             double upperMin = upperRange.Item1;
                             double upperMax = upperRange.Item2;
                             // The crossing triangle is split at the threshold; if the lower part
@@ -215,15 +215,15 @@ namespace Singletons
                             {
                                 // The area and volume for a split part use its own polygon area
                                 // and average elevation, not those of the whole triangle.
-                                area += StaticHolder0692.GetPolygonArea((lowerPart));
-                                double lowerElevation = InstanceHolder1315.GetAverageElevation((lowerPart));
-                                volume += (filter.Threshold - lowerElevation) * StaticHolder0692.GetPolygonArea((lowerPart));
+                                area += PointCollectionAreaCalculator.GetPolygonArea((lowerPart));
+                                double lowerElevation = PointsMeanElevationCalculator.GetAverageElevation((lowerPart));
+                                volume += (filter.Threshold - lowerElevation) * PointCollectionAreaCalculator.GetPolygonArea((lowerPart));
                             }
                             else
                             {
-                                area += StaticHolder0692.GetPolygonArea((upperPart));
-                                double upperElevation = InstanceHolder1315.GetAverageElevation((upperPart));
-                                volume += (filter.Threshold - upperElevation) * StaticHolder0692.GetPolygonArea((upperPart));
+                                area += PointCollectionAreaCalculator.GetPolygonArea((upperPart));
+                                double upperElevation = PointsMeanElevationCalculator.GetAverageElevation((upperPart));
+                                volume += (filter.Threshold - upperElevation) * PointCollectionAreaCalculator.GetPolygonArea((upperPart));
                             }
                         }
                     }
@@ -231,7 +231,7 @@ namespace Singletons
                     {
                         crossingEnumerator.Dispose();
                     }
-                    SingletonHolder06013.AddVolume((volumes), (new SectionVolume((filter.Threshold), (area), (volume))));
+                    SectionVolumeListAppender.AddVolume((volumes), (new SectionVolume((filter.Threshold), (area), (volume))));
                     LanlaZa.EditorInput.Editor messageEditor = (editor);
                     string format = (StringTable.ReadInternedString(192224));
                     object[] args = new object[ResourceConstants.ReadInt32(228884)];
@@ -240,31 +240,31 @@ namespace Singletons
                     args[ResourceConstants.ReadInt32(228896)] = volume;
                     // One message per level reports its threshold, area and volume as soon as that
                     // level is finished, before any table is placed.
-                    SingletonHolder11321.WriteFormattedMessage((messageEditor), (format), (args));
+                    EditorMessageWriter.WriteFormattedMessage((messageEditor), (format), (args));
                 }
             }
             finally
             {
                 levelEnumerator.Dispose();
             }
-            pointOptions = StaticHolder0575.CreatePointOptions((StringTable.ReadInternedString(126266)));
-            pointResult = SharedHolder055.GetPoint((editor), (pointOptions));
+            pointOptions = PromptPointOptionsFactory.CreatePointOptions((StringTable.ReadInternedString(126266)));
+            pointResult = EditorPointPrompter.GetPoint((editor), (pointOptions));
             // Any status other than the expected one, such as a cancel, ends the command with the
             // levels already reported but no table drawn.
             if (((int)SingletonHolder0408.GetDoubleStatus((pointResult)) == ResourceConstants.ReadInt32(228900) ? 1 : 0) == ResourceConstants.ReadInt32(228904))
             {
                 return;
             }
-            firstCorner = SingletonHolder14011.GetValue((pointResult));
-            cornerOptions = SingletonHolder664.CreateCornerOptions((StringTable.ReadInternedString(60259)), (firstCorner));
-            cornerResult = InstanceHolder0546.GetCorner((editor), (cornerOptions));
+            firstCorner = PromptPointValueGetter.GetValue((pointResult));
+            cornerOptions = PromptCornerOptionsFactory.CreateCornerOptions((StringTable.ReadInternedString(60259)), (firstCorner));
+            cornerResult = EditorCornerPrompter.GetCorner((editor), (cornerOptions));
             // Cancelling the second corner also leaves the command with the per-level messages
             // written and no table.
             if (((int)SingletonHolder0408.GetDoubleStatus((cornerResult)) == ResourceConstants.ReadInt32(228908) ? 1 : 0) == ResourceConstants.ReadInt32(228912))
             {
                 return;
             }
-            secondCorner = SingletonHolder14011.GetValue((cornerResult));
+            secondCorner = PromptPointValueGetter.GetValue((cornerResult));
             // A pick where both corners share an X or a Y gives a zero width or height, so only a
             // message is written and no table is placed.
             if ((byte)(InstanceHolder0562.GetX(ref firstCorner) == InstanceHolder0562.GetX(ref secondCorner) ? ResourceConstants.ReadInt32(228916) : (SingletonHolder1395.GetY(ref firstCorner) == SingletonHolder1395.GetY(ref secondCorner) ? 1 : 0)) != 0)
@@ -278,8 +278,8 @@ namespace Singletons
                 // The corners are normalised to top-left and bottom-right whatever order the user
                 // picked them in, for example (10,2) and (4,8) give top-left (4,8) and
                 // bottom-right (10,2).
-                SingletonHolder07616.InitPoint(ref topLeft, SingletonHolder0857.Min(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), InstanceHolder324.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228920));
-                SingletonHolder07616.InitPoint(ref bottomRight, InstanceHolder324.Max(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SingletonHolder0857.Min(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228928));
+                SingletonHolder07616.InitPoint(ref topLeft, SmallerValuePicker.Min(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228920));
+                SingletonHolder07616.InitPoint(ref bottomRight, DoubleMaximumPicker.Max(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SmallerValuePicker.Min(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228928));
                 bottomRight = InstanceHolder0676.Translate((bottomRight), (new Vector3d((ResourceConstants.ReadDouble(228936)), (ResourceConstants.ReadDouble(228944)), (ResourceConstants.ReadDouble(228952)))));
                 // Whatever was computed above for this point is replaced here, so the table is
                 // placed at the first picked corner with the measured width.

@@ -60,14 +60,14 @@ namespace Singletons
                         // The predicate is created on the first pass and then reused. Only
                         // state.Pattern changes between passes, so the same delegate is checked
                         // against each new candidate.
-                        if (InstanceHolder05110.GetCount(RavenBeacon.FindAll(list, state.Predicate ?? (state.Predicate = new Predicate<string>(state.Matches)))) == ResourceConstants.ReadInt32(227988))
+                        if (GenericListCounter.GetCount(RavenBeacon.FindAll(list, state.Predicate ?? (state.Predicate = new Predicate<string>(state.Matches)))) == ResourceConstants.ReadInt32(227988))
                         {
                             defaultFileName = state.Pattern;
                             break;
                         }
                         index += ResourceConstants.ReadInt32(227992);
                     }
-                    Define_Alignment_View defineAlignmentView = Hollow4.CreateView(state.Pattern, list);
+                    Define_Alignment_View defineAlignmentView = DefineAlignmentViewFactory.CreateView(state.Pattern, list);
                     // The dialog result is not read. CommandFinisher.Finish runs however the
                     // dialog is closed.
                     bool? nullable = SingletonHolder01611.ShowDialog(defineAlignmentView);
@@ -100,9 +100,9 @@ namespace Singletons
                     List<Alignment> list2 = CrossSectionDrawer.GetAlignments();
                     // When the alignment name count is not above the stored threshold, the command
                     // reports an error and returns before the dialog opens.
-                    if (InstanceHolder05110.GetCount(list1) > ResourceConstants.ReadInt32(228004))
+                    if (GenericListCounter.GetCount(list1) > ResourceConstants.ReadInt32(228004))
                     {
-                        RDM_View rdmView = InstanceHolder11311.CreateView(list2);
+                        RDM_View rdmView = ChainageRulerViewFactory.CreateView(list2);
                         bool? nullable = SingletonHolder01611.ShowDialog(rdmView);
                     }
                     else
@@ -141,9 +141,9 @@ namespace Singletons
                     StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
                     List<string> list1 = CrossSectionDrawer.GetAlignmentNames();
                     List<Alignment> list2 = CrossSectionDrawer.GetAlignments();
-                    if (InstanceHolder05110.GetCount(list1) > ResourceConstants.ReadInt32(228016))
+                    if (GenericListCounter.GetCount(list1) > ResourceConstants.ReadInt32(228016))
                     {
-                        XLN_View xlnView = InstanceHolder0773.CreateView(list2);
+                        XLN_View xlnView = XlnViewFactory.CreateView(list2);
                         bool? nullable = SingletonHolder01611.ShowDialog(xlnView);
                     }
                     else
@@ -179,14 +179,14 @@ namespace Singletons
                 }
                 else
                 {
-                    List<string> list1 = SingletonHolder12621.GetAllLayerNames();
+                    List<string> list1 = DrawingLayerNameLister.GetAllLayerNames();
                     List<string> list2 = SlotHolder074.CreateList();
                     // The layer names are copied one by one into a separate list, and that copy is
                     // what the search and the dialog receive.
                     foreach (string allLayerName in list1)
                     {
                         string item = allLayerName;
-                        InstanceHolder0495.AddItem(list2, item);
+                        StringListAdder.AddItem(list2, item);
                     }
                     bool flag1 = ResourceConstants.ReadInt32(228028) != 0;
                     int index = ResourceConstants.ReadInt32(228032);
@@ -194,14 +194,14 @@ namespace Singletons
                     string defaultFileName = StringTable.ReadInternedString(191954);
                     // The name search runs only when the layer list count is above the stored
                     // threshold. Otherwise the dialog gets the fixed default name.
-                    if (InstanceHolder05110.GetCount(list2) > ResourceConstants.ReadInt32(228036))
+                    if (GenericListCounter.GetCount(list2) > ResourceConstants.ReadInt32(228036))
                     {
                         while (flag1)
                         {
                             filter.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(191963), InstanceHolder12.IndexToString(ref index));
                             // The filter's predicate is created once and kept. Each pass changes
                             // only filter.Pattern before FindAll.
-                            if (InstanceHolder05110.GetCount(RavenBeacon.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228040))
+                            if (GenericListCounter.GetCount(RavenBeacon.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228040))
                             {
                                 defaultFileName = filter.Pattern;
                                 break;
@@ -241,23 +241,23 @@ namespace Singletons
                 }
                 else
                 {
-                    List<string> list1 = SingletonHolder12621.GetAllLayerNames();
+                    List<string> list1 = DrawingLayerNameLister.GetAllLayerNames();
                     List<string> list2 = SlotHolder074.CreateList();
                     foreach (string allLayerName in list1)
                     {
                         string item = allLayerName;
-                        InstanceHolder0495.AddItem(list2, item);
+                        StringListAdder.AddItem(list2, item);
                     }
                     bool flag1 = ResourceConstants.ReadInt32(228056) != 0;
                     int index = ResourceConstants.ReadInt32(228060);
                     filter.Pattern = StringTable.ReadInternedString(191954);
                     string defaultFileName = StringTable.ReadInternedString(191954);
-                    if (InstanceHolder05110.GetCount(list2) > ResourceConstants.ReadInt32(228064))
+                    if (GenericListCounter.GetCount(list2) > ResourceConstants.ReadInt32(228064))
                     {
                         while (flag1)
                         {
                             filter.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(191963), InstanceHolder12.IndexToString(ref index));
-                            if (InstanceHolder05110.GetCount(RavenBeacon.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228068))
+                            if (GenericListCounter.GetCount(RavenBeacon.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228068))
                             {
                                 defaultFileName = filter.Pattern;
                                 break;
@@ -267,7 +267,7 @@ namespace Singletons
                     }
                     // This passes filter.Pattern, which holds the last candidate tried, rather
                     // than defaultFileName. The extra flag comes from a stored constant.
-                    CreateTin_View createTinView = Rafter2.CreateView(filter.Pattern, list2, ResourceConstants.ReadInt32(228076) != 0);
+                    CreateTin_View createTinView = TinCreationViewFactory.CreateView(filter.Pattern, list2, ResourceConstants.ReadInt32(228076) != 0);
                     bool? nullable = SingletonHolder01611.ShowDialog(createTinView);
                     CommandFinisher.Finish();
                 }

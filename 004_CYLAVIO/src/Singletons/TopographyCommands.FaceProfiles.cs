@@ -43,31 +43,31 @@ namespace Singletons
                     // Both xdata applications are registered before any read, so reading or
                     // writing xdata under these names can find them in the drawing's table.
                     StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
-                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(228968));
+                    HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(228968));
                     StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
-                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(228972));
-                    PromptEntityOptions faceOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
+                    HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(228972));
+                    PromptEntityOptions faceOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
                     PromptMessageSetter.SetRejectMessage(faceOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
                     // Faces and groups are both accepted at the prompt, so the picked object can
                     // be either class.
-                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(228976) != 0);
-                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(228980) != 0);
-                    PromptEntityResult faceResult = StaticHolder0336.GetEntity(editor, faceOptions);
+                    AllowedEntityClassAdder.AddAllowedClass(faceOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(228976) != 0);
+                    AllowedEntityClassAdder.AddAllowedClass(faceOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(228980) != 0);
+                    PromptEntityResult faceResult = EditorEntityPrompter.GetEntity(editor, faceOptions);
                     // A null result and a non-matching status both end the command quietly, with
                     // no message.
                     if (faceResult == null) return;
                     if (((int)SingletonHolder0408.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(228984) ? 1 : 0) == ResourceConstants.ReadInt32(228988)) return;
-                    ObjectId faceId = SingletonHolder12610.GetObjectId(faceResult);
+                    ObjectId faceId = PickedEntityIdGetter.GetObjectId(faceResult);
                     // The surface name comes from the face's xdata under the TIN application. If
                     // no name can be taken from it, tinName stays empty and that empty name is
                     // passed on to the face lookup.
                     ResultBuffer xdata = XdataReader.ReadXdata(faceId, CYLAVIO.Settings.XdataApps.xDataTinApp);
                     string tinName = "";
-                    if (StaticHolder019.IsSame(xdata, null))
+                    if (ResultBufferInequalityChecker.IsSame(xdata, null))
                     {
                         // Only one element of the xdata is read. It is split on a single separator
                         // character, and one of the resulting parts becomes the surface name.
-                        TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+                        TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
                         string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(228992)]));
                         string text = firstValue;
                         char[] separators = new char[ResourceConstants.ReadInt32(228996)];
@@ -80,26 +80,26 @@ namespace Singletons
                             tinName = SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(229012)]);
                         }
                     }
-                    Line sectionLine = StaticHolder0296.SelectLine();
-                    if (Singleton125.AreEqual(sectionLine, null)) return;
+                    Line sectionLine = JiggedLinePrompter.SelectLine();
+                    if (ObjectReferenceComparer.AreEqual(sectionLine, null)) return;
                     // A line whose length equals the stored value gets a message instead of a
                     // section.
-                    if (InstanceHolder1007.GetLength(sectionLine) == ResourceConstants.ReadDouble(229016))
+                    if (LineLengthReader.GetLength(sectionLine) == ResourceConstants.ReadDouble(229016))
                     {
                         Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(132089))));
                     }
                     else
                     {
-                        if (Singleton125.AreEqual(sectionLine, null)) return;
-                        Point3d basePoint = StaticHolder0034.GetBasePoint(sectionLine);
+                        if (ObjectReferenceComparer.AreEqual(sectionLine, null)) return;
+                        Point3d basePoint = LineStartPointGetter.GetBasePoint(sectionLine);
                         // The section is built from a clone, so the end points passed on come from
                         // that copy and not from the picked line.
-                        Line lineCopy = Holder0194.Clone(sectionLine) as Line;
-                        ObjectIdCollection faceIds = Holder1065.GetTinFaceIds(tinName);
+                        Line lineCopy = DbObjectCloner.Clone(sectionLine) as Line;
+                        ObjectIdCollection faceIds = TinFaceIdCollector.GetTinFaceIds(tinName);
                         // Every face of the named surface is read so that the face under the
                         // line's base point can be located.
-                        List<TriFace> faces = SlotHolder100.ReadTriFaces(faceIds, ResourceConstants.ReadDouble(229024));
-                        TriFace face = InstanceHolder1153.FindFace(faces, SingletonHolder13416.ConvertPoint(basePoint));
+                        List<TriFace> faces = TriFaceListBuilder.ReadTriFaces(faceIds, ResourceConstants.ReadDouble(229024));
+                        TriFace face = TriFaceAtPointFinder.FindFace(faces, Point3dTo2dConverter.ConvertPoint(basePoint));
                         // This count check runs after the face search. An empty face collection
                         // ends the command silently, before the missing-face error is reported.
                         if (BellTree.GetCount(faceIds) == ResourceConstants.ReadInt32(229032)) return;
@@ -110,7 +110,7 @@ namespace Singletons
                             SlotHolder046.ReportError(StringTable.ReadInternedString(192297));
                             return;
                         }
-                        CrossSectionBuilder.CreateCrossSection(StaticHolder046.GetStartPoint(lineCopy), InstanceHolder05812.GetEndPoint(lineCopy), tinName);
+                        CrossSectionBuilder.CreateCrossSection(StaticHolder046.GetStartPoint(lineCopy), CurveEndPointReader.GetEndPoint(lineCopy), tinName);
                     }
                 }
             }
@@ -140,27 +140,27 @@ namespace Singletons
                 else
                 {
                     StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
-                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229044));
+                    HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229044));
                     StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
-                    SingletonHolder04211.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229048));
-                    PromptEntityOptions faceOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
+                    HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229048));
+                    PromptEntityOptions faceOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
                     PromptMessageSetter.SetRejectMessage(faceOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
-                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(229052) != 0);
-                    Holder0315.AddAllowedClass(faceOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(229056) != 0);
-                    PromptEntityResult faceResult = StaticHolder0336.GetEntity(editor, faceOptions);
+                    AllowedEntityClassAdder.AddAllowedClass(faceOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(229052) != 0);
+                    AllowedEntityClassAdder.AddAllowedClass(faceOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(229056) != 0);
+                    PromptEntityResult faceResult = EditorEntityPrompter.GetEntity(editor, faceOptions);
                     if (faceResult == null) return;
                     // The face prompt rules are the same as in BuildTinFace. Cancelling ends the
                     // command without a message.
                     if (((int)SingletonHolder0408.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(229060) ? 1 : 0) == ResourceConstants.ReadInt32(229064)) return;
-                    ObjectId faceId = SingletonHolder12610.GetObjectId(faceResult);
+                    ObjectId faceId = PickedEntityIdGetter.GetObjectId(faceResult);
                     ResultBuffer xdata = XdataReader.ReadXdata(faceId, CYLAVIO.Settings.XdataApps.xDataTinApp);
                     string tinName = "";
                     // The surface name is parsed here exactly as in BuildTinFace. Both blocks must
                     // change together, or the two commands will resolve different surfaces from
                     // the same face.
-                    if (StaticHolder019.IsSame(xdata, null))
+                    if (ResultBufferInequalityChecker.IsSame(xdata, null))
                     {
-                        TypedValue[] values = InstanceHolder00913.GetTypedValues(xdata);
+                        TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
                         string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229068)]));
                         string text = firstValue;
                         char[] separators = new char[ResourceConstants.ReadInt32(229072)];
@@ -173,17 +173,17 @@ namespace Singletons
                     }
                     // The id starts as the null id, so if drawing a new polyline yields nothing,
                     // no profile is attempted.
-                    ObjectId polylineId = Holder0415.GetNullId();
-                    PromptEntityOptions polylineOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
+                    ObjectId polylineId = NullObjectIdFactory.GetNullId();
+                    PromptEntityOptions polylineOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(126566))));
                     PromptMessageSetter.SetRejectMessage(polylineOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(35417))));
-                    Holder0315.AddAllowedClass(polylineOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(229092) != 0);
+                    AllowedEntityClassAdder.AddAllowedClass(polylineOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(229092) != 0);
                     // The keyword serves both as the prompt text and as the default, and AllowNone
                     // is set from a stored flag. This lets the user answer without picking
                     // anything and fall through to drawing a polyline.
-                    SelfHolder025.SetSelectionMessage(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
-                    SingletonHolder09316.SetDefault(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
-                    SingletonHolder035.SetAllowNone(polylineOptions, ResourceConstants.ReadInt32(229096) != 0);
-                    PromptEntityResult polylineResult = StaticHolder0336.GetEntity(editor, polylineOptions);
+                    PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    EntityPromptAllowNoneSetter.SetAllowNone(polylineOptions, ResourceConstants.ReadInt32(229096) != 0);
+                    PromptEntityResult polylineResult = EditorEntityPrompter.GetEntity(editor, polylineOptions);
                     // Only two statuses are told apart. One of them ends the command, the other
                     // takes the picked id, and every other status falls through to drawing a new
                     // polyline.
@@ -193,7 +193,7 @@ namespace Singletons
                     }
                     if ((int)SingletonHolder0408.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229104))
                     {
-                        polylineId = SingletonHolder12610.GetObjectId(polylineResult);
+                        polylineId = PickedEntityIdGetter.GetObjectId(polylineResult);
                     }
                     else
                     {
@@ -203,7 +203,7 @@ namespace Singletons
                     }
                     // A profile is built only for a non-null id. A drawing step that produced no
                     // polyline ends the command quietly.
-                    if (SingletonHolder09115.Differs(polylineId, Holder0415.GetNullId())) CrossSectionBuilder2.CreateProfileByName(polylineId, tinName);
+                    if (ObjectIdInequalityChecker.Differs(polylineId, NullObjectIdFactory.GetNullId())) CrossSectionBuilder2.CreateProfileByName(polylineId, tinName);
                 }
             }
         }

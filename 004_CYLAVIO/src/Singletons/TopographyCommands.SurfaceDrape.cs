@@ -35,32 +35,32 @@ namespace Singletons
             // Both xdata application names are registered before any xdata is read from the picked
             // surface.
             StaticHolder0845.RegisterApplication(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
-            SingletonHolder04211.SetVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229256));
+            HostSystemVariableWriter.SetVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229256));
             StaticHolder0845.RegisterApplication(CYLAVIO.Settings.XdataApps.xDataTinApp);
-            SingletonHolder04211.SetVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229260));
+            HostSystemVariableWriter.SetVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229260));
 
-            PromptEntityOptions selectionPoints = InstanceHolder0992.CreateOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
+            PromptEntityOptions selectionPoints = EntityPromptOptionsFactory.CreateOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
             PromptMessageSetter.SetMessage(selectionPoints, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
             // Only faces and groups may be picked as the ground surface.
-            Holder0315.AddAllowedClass(selectionPoints, SingletonHolder0123.GetClass(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(229264) != 0);
-            Holder0315.AddAllowedClass(selectionPoints, SingletonHolder0123.GetClass(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(229268) != 0);
+            AllowedEntityClassAdder.AddAllowedClass(selectionPoints, RuntimeTypeResolver.GetClass(typeof(Face).TypeHandle), ResourceConstants.ReadInt32(229264) != 0);
+            AllowedEntityClassAdder.AddAllowedClass(selectionPoints, RuntimeTypeResolver.GetClass(typeof(Group).TypeHandle), ResourceConstants.ReadInt32(229268) != 0);
 
-            PromptEntityResult entityResult = StaticHolder0336.GetEntity(ed, selectionPoints);
+            PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(ed, selectionPoints);
 
             if (entityResult == null) return;
             // A cancelled or failed pick ends the command before anything is opened.
             if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(229272) ? 1 : 0) == ResourceConstants.ReadInt32(229276)) return;
 
             // tin data base
-            ObjectId tinId = SingletonHolder12610.GetObjectId(entityResult);
+            ObjectId tinId = PickedEntityIdGetter.GetObjectId(entityResult);
             ResultBuffer tinData = XdataReader.Read(tinId, CYLAVIO.Settings.XdataApps.xDataTinApp);
             string tinTable = "";
             // The table name is taken from the surface's xdata. If this branch is not entered, or
             // the key splits into too few parts, the table name stays empty, and the crossing and
             // hole lookups below receive an empty name.
-            if (StaticHolder019.IsSame(tinData, null))
+            if (ResultBufferInequalityChecker.IsSame(tinData, null))
             {
-                TypedValue[] values = InstanceHolder00913.GetTypedValues(tinData);
+                TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(tinData);
                 string tinKey = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229280)]));
                 char[] separators = new char[ResourceConstants.ReadInt32(229284)];
                 separators[ResourceConstants.ReadInt32(229288)] = (char)ResourceConstants.ReadInt32(229292);
@@ -75,28 +75,28 @@ namespace Singletons
             }
 
             // Ingrepen Holes
-            ObjectIdCollection ingrepenHoles = Holder1065.CollectIds(tinTable);
+            ObjectIdCollection ingrepenHoles = TinFaceIdCollector.CollectIds(tinTable);
 
             //selecteren ontwerp lijnen///////////////////////////////////////////////////////////////////////////////////////////////////////////////////
-            SelectionSet selectionResult = SharedHolder035.SelectEntities(StringTable.ReadInternedString(159850));
+            SelectionSet selectionResult = UserSelectionSetPrompter.SelectEntities(StringTable.ReadInternedString(159850));
             // With no selection there is nothing to drape, so the command ends before the erase
             // prompt.
             if (selectionResult == null) return;
-            ObjectId[] selection = SingletonHolder0263.GetObjectIds(selectionResult);
+            ObjectId[] selection = SelectionIdExtractor.GetObjectIds(selectionResult);
 
             bool removeBlocks = ResourceConstants.ReadInt32(229304) != 0;
 
             List<string> options = SlotHolder074.CreateList();
 
-            InstanceHolder0495.AddItem(options, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
-            InstanceHolder0495.AddItem(options, SlotHolder076.FormatValue(StringTable.ReadInternedString(159950)));
+            StringListAdder.AddItem(options, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
+            StringListAdder.AddItem(options, SlotHolder076.FormatValue(StringTable.ReadInternedString(159950)));
             string prompt = SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(159961)));
-            string response = SingletonHolder323.GetKeyword(ed, prompt, options, LastResultIndex);
+            string response = KeywordChoicePrompter.GetKeyword(ed, prompt, options, LastResultIndex);
             if (response == null) return;
             // Erasing is on only when the answer matches the first keyword. The index of the
             // answer is stored so that the next run offers the same choice as its default.
             removeBlocks = Galangal.AreEqual(response, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
-            LastResultIndex = SingletonHolder0083.IndexOf(options, response);
+            LastResultIndex = KeywordIndexFinder.IndexOf(options, response);
 
             //start transaction//////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////
             Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
@@ -106,7 +106,7 @@ namespace Singletons
             {
                 //Open model
                 BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(229308));
-                BlockTableRecord model = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(229312));
+                BlockTableRecord model = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(229312));
 
                 // loop through all selected entities
                 foreach (ObjectId objectId in selection)
@@ -122,45 +122,45 @@ namespace Singletons
                         {
                             // A polyline is cloned, so the projection never changes the selected
                             // original.
-                            poly = Holder0194.Clone(entity) as Polyline;
+                            poly = DbObjectCloner.Clone(entity) as Polyline;
                         }
-                        else if (entity is Line) poly = SingletonHolder12510.ToPolyline(entity); else if (entity is Spline)
+                        else if (entity is Line) poly = EntityPolylineConverter.ToPolyline(entity); else if (entity is Spline)
                         {
                             Spline spl = (Spline)entity;
                             // Splines that fail this check are skipped without conversion, and
                             // they are not draped.
-                            if ((StaticHolder0055.Check(spl) ? 1 : 0) == ResourceConstants.ReadInt32(229328))
+                            if ((SplinePlanarityChecker.Check(spl) ? 1 : 0) == ResourceConstants.ReadInt32(229328))
                             {
                                 continue;
                             }
                             else
-                                poly = SingletonHolder12510.ToPolyline(entity);
+                                poly = EntityPolylineConverter.ToPolyline(entity);
                         }
                         else if (entity is Circle)
                         {
                             Circle cir = (Circle)entity;
-                            poly = SingletonHolder08316.ToPolyline(cir, ResourceConstants.ReadInt32(229332));
+                            poly = CircleSegmentedPolylineConverter.ToPolyline(cir, ResourceConstants.ReadInt32(229332));
 
                         }
                         else if (entity is Ellipse)
                         {
                             Ellipse elp = (Ellipse)entity;
-                            poly = SingletonHolder12510.ToPolyline(elp);
+                            poly = EntityPolylineConverter.ToPolyline(elp);
                         }
 
                         Point3dCollection intersections = new Point3dCollection();
                         // Only surface faces crossed by the converted curve are loaded, which
                         // keeps the projection limited to the faces near that curve.
-                        ObjectIdCollection ids = InstanceHolder0776.GetCrossingIds(poly, tinTable);
-                        List<TriFace> faces = SlotHolder100.GetTriFaces(ids, ResourceConstants.ReadDouble(229336));
+                        ObjectIdCollection ids = TinFacesAlongPolylineFinder.GetCrossingIds(poly, tinTable);
+                        List<TriFace> faces = TriFaceListBuilder.GetTriFaces(ids, ResourceConstants.ReadDouble(229336));
 
-                        LPROFILE profile = Holder0873.CreateProfile(StringFormatter.Concat(StringTable.ReadInternedString(144839), tinTable, StringTable.ReadInternedString(30767)), poly);
+                        LPROFILE profile = LongProfileFactory.CreateProfile(StringFormatter.Concat(StringTable.ReadInternedString(144839), tinTable, StringTable.ReadInternedString(30767)), poly);
                         // The profile is projected onto the crossed faces, and its points become
                         // the draped vertices of the 3D polyline.
-                        bool projected = SingletonHolder10219.Project(profile, faces);
+                        bool projected = LongProfileTinSampler.Project(profile, faces);
 
                         // get line
-                        intersections = StateHolder084.GetPoints(profile);
+                        intersections = LongProfilePointsGetter.GetPoints(profile);
 
                         // skip lines which have no intersection
                         if ((intersections.Count > ResourceConstants.ReadInt32(229344) ? 1 : 0) == ResourceConstants.ReadInt32(229348))
@@ -169,7 +169,7 @@ namespace Singletons
                         }
 
                         // to 3d
-                        Polyline3d p3d = InstanceHolder08713.CreatePolyline3d(intersections);
+                        Polyline3d p3d = PointsToPolyline3dConverter.CreatePolyline3d(intersections);
 
                         SingletonHolder12319.SetNormal(p3d, ResourceConstants.ReadInt32(229352));
 
@@ -184,7 +184,7 @@ namespace Singletons
                         Point2d location = default(Point2d);
                         // This face list depends only on the hole ids gathered before the loop,
                         // yet it is rebuilt for every selected text, block or point.
-                        List<TriFace> holeFaces = SlotHolder100.GetTriFaces(ingrepenHoles, ResourceConstants.ReadDouble(229364));
+                        List<TriFace> holeFaces = TriFaceListBuilder.GetTriFaces(ingrepenHoles, ResourceConstants.ReadDouble(229364));
 
                         if (entity is DBPoint)
                         {
@@ -193,16 +193,16 @@ namespace Singletons
                             DBPoint point = entity as DBPoint;
                             Point3d position = MapleVault.GetPosition(point);
                             location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
-                            TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
+                            TriFace face = TriFaceAtPointFinder.FindFace(holeFaces, location);
                             // Points, texts and blocks are placed on the hole faces collected from
                             // the surface table, not on the faces found along the curves; when no
                             // face lies under the location, this entity is skipped and left in
                             // the drawing.
                             if (face == null) continue;
-                            double elevation = SingletonHolder06617.GetElevation(face, location);
+                            double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
                             position = MapleVault.GetPosition(point);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
-                            DBPoint newPoint = SingletonHolder0918.CreatePoint(elevated);
+                            DBPoint newPoint = DbPointFactory.CreatePoint(elevated);
                             SingletonHolder12319.SetNormal(newPoint, ResourceConstants.ReadInt32(229372));
                             InstanceHolder0295.AppendEntity(model, newPoint);
                             EntityAdder.AddToTransaction(transaction, newPoint, ResourceConstants.ReadInt32(229376) != 0);
@@ -211,15 +211,15 @@ namespace Singletons
                         {
                             // Texts and blocks are cloned and the clone is moved and appended, so
                             // the original keeps its position and can be erased independently.
-                            DBText text = Holder0194.Clone(entity) as DBText;
-                            Point3d position = SharedHolder039.GetPosition(text);
+                            DBText text = DbObjectCloner.Clone(entity) as DBText;
+                            Point3d position = DbTextPositionGetter.GetPosition(text);
                             location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
-                            TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
+                            TriFace face = TriFaceAtPointFinder.FindFace(holeFaces, location);
                             if (face == null) continue;
-                            double elevation = SingletonHolder06617.GetElevation(face, location);
-                            position = SharedHolder039.GetPosition(text);
+                            double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
+                            position = DbTextPositionGetter.GetPosition(text);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
-                            SingletonHolder10521.SetPosition(text, elevated);
+                            TextAlignmentPointSetter.SetPosition(text, elevated);
                             SingletonHolder12319.SetNormal(text, ResourceConstants.ReadInt32(229380));
                             InstanceHolder0295.AppendEntity(model, text);
                             EntityAdder.AddToTransaction(transaction, text, ResourceConstants.ReadInt32(229384) != 0);
@@ -228,15 +228,15 @@ namespace Singletons
                         {
                             // A block reference is cloned, moved to the ground height and appended
                             // as a new reference.
-                            BlockReference block = Holder0194.Clone(entity) as BlockReference;
-                            Point3d position = SingletonHolder120.GetPosition(block);
+                            BlockReference block = DbObjectCloner.Clone(entity) as BlockReference;
+                            Point3d position = BlockPositionGetter.GetPosition(block);
                             location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
-                            TriFace face = InstanceHolder1153.FindFace(holeFaces, location);
+                            TriFace face = TriFaceAtPointFinder.FindFace(holeFaces, location);
                             if (face == null) continue;
-                            double elevation = SingletonHolder06617.GetElevation(face, location);
-                            position = SingletonHolder120.GetPosition(block);
+                            double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
+                            position = BlockPositionGetter.GetPosition(block);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
-                            SingletonHolder13611.SetPosition(block, elevated);
+                            BlockPositionSetter.SetPosition(block, elevated);
                             SingletonHolder12319.SetNormal(block, ResourceConstants.ReadInt32(229388));
                             InstanceHolder0295.AppendEntity(model, block);
                             EntityAdder.AddToTransaction(transaction, block, ResourceConstants.ReadInt32(229392) != 0);
@@ -250,8 +250,8 @@ namespace Singletons
                     {
                         // The entity was opened for reading inside the loop, so it must be
                         // upgraded to write before it can be erased.
-                        StaticHolder0665.UpgradeOpen(entity);
-                        EmberHolder2.Erase(entity);
+                        DbObjectModificationAccess.UpgradeOpen(entity);
+                        DbObjectEraser.Erase(entity);
                     }
                 }
                 // The commit is reached only when the loop finishes; an early return leaves the

@@ -45,7 +45,7 @@ namespace Singletons
                     // The checks run in a fixed order: survey names, then terrain datasets, then
                     // section validation. The first one that fails reports its error, and the
                     // command stops with nothing changed.
-                    if (InstanceHolder05110.GetCount(surveyNames) == ResourceConstants.ReadInt32(228372))
+                    if (GenericListCounter.GetCount(surveyNames) == ResourceConstants.ReadInt32(228372))
                     {
                         SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(191935)));
                     }
@@ -62,7 +62,7 @@ namespace Singletons
                         List<Alignment> alList = CrossSectionDrawer.GetAlignments();
                         foreach (Alignment al in alList)
                         {
-                            ObjectId alObjId = SharedHolder0222.GetObjectId(al);
+                            ObjectId alObjId = AlignmentObjectIdGetter.GetObjectId(al);
                             // Section lines are looked up by the alignment's key, not by the
                             // object id fetched just above.
                             List<XSECLINE> xsecLines = CrossSectionBuilder.GetSectionLines(DellMarker.GetKey(al));
@@ -74,13 +74,13 @@ namespace Singletons
                                 {
                                     // This runs for every section line of every alignment. An
                                     // alignment with no section lines adds no work.
-                                    CrossSectionBuilder.MeasureAlignmentOffset(InstanceHolder07811.GetObjectId(xsecLin), al);
+                                    CrossSectionBuilder.MeasureAlignmentOffset(SectionLineIdReader.GetObjectId(xsecLin), al);
                                 }
                             }
                         }
                         // The dialog is built only after every section line's offset has been
                         // remeasured, so it opens on offsets that match the current alignments.
-                        XSEC_From_TIN_view xsecViewForm = SentinelHolder118.CreateTinView(surveyNames, tins);
+                        XSEC_From_TIN_view xsecViewForm = TinSectionViewFactory.CreateTinView(surveyNames, tins);
                         bool? dialogResult = SingletonHolder01611.ShowDialog(xsecViewForm);
                         // This runs once the modal dialog closes, whatever the dialog returns.
                         CommandFinisher.Finish();
@@ -113,7 +113,7 @@ namespace Singletons
                     StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
                     List<string> surveyNames = CrossSectionDrawer.GetAlignmentNames();
                     List<Alignment> alList = CrossSectionDrawer.GetAlignments();
-                    if (InstanceHolder05110.GetCount(surveyNames) == ResourceConstants.ReadInt32(228392))
+                    if (GenericListCounter.GetCount(surveyNames) == ResourceConstants.ReadInt32(228392))
                     {
                         SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(191935)));
                     }
@@ -126,7 +126,7 @@ namespace Singletons
                         // Unlike the surface command, this one needs no terrain datasets and
                         // measures no offsets. Alignments are fetched before the checks and passed
                         // straight to the contour dialog.
-                        XSEC_Cont_View xsecContForm = InstanceHolder694.CreateContourView(alList, ResourceConstants.ReadInt32(228400) != 0);
+                        XSEC_Cont_View xsecContForm = SectionContourViewFactory.CreateContourView(alList, ResourceConstants.ReadInt32(228400) != 0);
                         bool? dialogResult = SingletonHolder01611.ShowDialog(xsecContForm);
                         // The command finishes only on the path where the dialog was shown.
                         CommandFinisher.Finish();

@@ -46,28 +46,28 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222844)];
 					array[ResourceConstants.ReadInt32(222848)] = new TypedValue(ResourceConstants.ReadInt32(222852), StringTable.ReadInternedString(34889));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
 					// A cancelled or failed selection ends the command silently. Only a usable
 					// selection reaches the count check.
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222856) ? 1 : 0) == ResourceConstants.ReadInt32(222860);
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222856) ? 1 : 0) == ResourceConstants.ReadInt32(222860);
 					if (!flag3)
 					{
 						// Too few selected entities are reported as an error instead of being
 						// passed to the geometry builder, which needs enough points to form an
 						// area.
-						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222864) ? 1 : 0) == ResourceConstants.ReadInt32(222868);
+						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222864) ? 1 : 0) == ResourceConstants.ReadInt32(222868);
 						if (flag4)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
 							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222872));
-								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222872));
+								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
 									while (InstanceHolder075.MoveNext2(enumerator))
@@ -75,7 +75,7 @@ namespace Singletons
 										// Each object is reopened through the transaction by its
 										// id, so entities read here stay valid only until the
 										// transaction is disposed.
-										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222876));
 										// The filter is expected to let only points and block
 										// references through. Anything that is not a DBPoint is
@@ -91,15 +91,15 @@ namespace Singletons
 											// Y is read.
 											double x = InstanceHolder0562.GetX(ref position);
 											position = MapleVault.GetPosition((DBPoint)entity);
-											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
 										}
 										else
 										{
 											BlockReference br = entity as BlockReference;
-											Teigha.Geometry.Point3d position = SingletonHolder120.GetPosition(br);
+											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
 											double x = InstanceHolder0562.GetX(ref position);
-											position = SingletonHolder120.GetPosition(br);
-											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											position = BlockPositionGetter.GetPosition(br);
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
 										}
 									}
 								}
@@ -115,7 +115,7 @@ namespace Singletons
 								// overlap. The builder receives them as they are.
 								Geometry geometry = Library.Build(list);
 								Polyline polyline = StaticHolder0332.CreatePolyline();
-								Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+								Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 								// Every coordinate, including a closing one that repeats the
 								// first, becomes a vertex. Closing the polyline afterwards then
 								// adds no new vertex, only the closing segment.
@@ -125,11 +125,11 @@ namespace Singletons
 									// Vertices are appended at the current vertex count so they
 									// keep the geometry's coordinate order. Bulge and widths come
 									// from constants.
-									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(222884), ResourceConstants.ReadDouble(222892), ResourceConstants.ReadDouble(222900));
+									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(222884), ResourceConstants.ReadDouble(222892), ResourceConstants.ReadDouble(222900));
 								}
 								// The polyline is marked closed so that it reads as an area
 								// boundary.
-								Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(222912) != 0);
+								PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(222912) != 0);
 								InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
 								// The new polyline is registered with the transaction right after
 								// it is appended to model space. Without this it would not be
@@ -182,28 +182,28 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222928)];
 					array[ResourceConstants.ReadInt32(222932)] = new TypedValue(ResourceConstants.ReadInt32(222936), StringTable.ReadInternedString(34889));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222940) ? 1 : 0) == ResourceConstants.ReadInt32(222944);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222940) ? 1 : 0) == ResourceConstants.ReadInt32(222944);
 					if (!flag3)
 					{
-						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222948) ? 1 : 0) == ResourceConstants.ReadInt32(222952);
+						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222948) ? 1 : 0) == ResourceConstants.ReadInt32(222952);
 						if (flag4)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
 							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222956));
-								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222956));
+								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
 									while (InstanceHolder075.MoveNext2(enumerator))
 									{
-										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222960));
 										bool flag5 = entity is DBPoint;
 										if (flag5)
@@ -211,15 +211,15 @@ namespace Singletons
 											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
 											double x = InstanceHolder0562.GetX(ref position);
 											position = MapleVault.GetPosition((DBPoint)entity);
-											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
 										}
 										else
 										{
 											BlockReference br = entity as BlockReference;
-											Teigha.Geometry.Point3d position = SingletonHolder120.GetPosition(br);
+											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
 											double x = InstanceHolder0562.GetX(ref position);
-											position = SingletonHolder120.GetPosition(br);
-											CoordinateListAdder.Add(list, SingletonHolder05110.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											position = BlockPositionGetter.GetPosition(br);
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
 										}
 									}
 								}
@@ -233,15 +233,15 @@ namespace Singletons
 								}
 								// The second argument is a fixed constant, so the caller cannot
 								// change it at run time.
-								Geometry geometry = SlotHolder113.Build(list, ResourceConstants.ReadDouble(222964));
+								Geometry geometry = ConcaveHullBuilder.Build(list, ResourceConstants.ReadDouble(222964));
 								Polyline polyline = StaticHolder0332.CreatePolyline();
-								Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+								Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 								for (int i = ResourceConstants.ReadInt32(222972); i < coordinates.Length; i += ResourceConstants.ReadInt32(223000))
 								{
 									Coordinate coordinate = coordinates[i];
-									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(222976), ResourceConstants.ReadDouble(222984), ResourceConstants.ReadDouble(222992));
+									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(222976), ResourceConstants.ReadDouble(222984), ResourceConstants.ReadDouble(222992));
 								}
-								Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(223004) != 0);
+								PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(223004) != 0);
 								ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
 								EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(223008) != 0);
 								InstanceHolder11914.Commit(transaction);
@@ -285,36 +285,36 @@ namespace Singletons
 				}
 				else
 				{
-					PromptEntityOptions promptEntityOptions = InstanceHolder0992.CreateEntityOptions(StringTable.ReadInternedString(181173));
+					PromptEntityOptions promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(StringTable.ReadInternedString(181173));
 					PromptMessageSetter.SetMessage(promptEntityOptions, StringTable.ReadInternedString(189867));
-					Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(223020) != 0);
-					PromptEntityResult promptEntityResult = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+					AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(223020) != 0);
+					PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 					// A cancelled or invalid pick ends the method before any transaction is
 					// opened.
 					bool flag3 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223024) ? 1 : 0) == ResourceConstants.ReadInt32(223028);
 					if (!flag3)
 					{
-						ObjectId objectId = SingletonHolder12610.GetObjectId(promptEntityResult);
+						ObjectId objectId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
 						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
-							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223032));
+							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223032));
 							Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223036));
 							Geometry geometry = PolylineHullBuilder.Build(polyline);
 							Polyline polyline2 = StaticHolder0332.CreatePolyline();
-							Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+							Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 							for (int i = ResourceConstants.ReadInt32(223040); i < coordinates.Length; i += ResourceConstants.ReadInt32(223068))
 							{
 								Coordinate coordinate = coordinates[i];
-								SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
+								SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
 							}
 							// The closed state follows the source rather than a constant, so an
 							// open source gives an open result even when the built geometry forms
 							// a ring.
-							Sage2.SetClosed(polyline2, Holder0945.IsClosed(polyline));
+							PolylineClosureLinetypeSetter.SetClosed(polyline2, PolylineLinetypeAndClosureReader.IsClosed(polyline));
 							// Putting the result on the source's layer keeps it with the entity it
 							// came from.
-							Sentinel0612.SetLayer(polyline2, SingletonHolder1189.GetLayer(polyline));
+							PolylineDisplayPropertySetter.SetLayer(polyline2, PolylineDisplayPropertyReader.GetLayer(polyline));
 							ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
 							EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223072) != 0);
 							InstanceHolder11914.Commit(transaction);
@@ -360,33 +360,33 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223084)];
 					array[ResourceConstants.ReadInt32(223088)] = new TypedValue(ResourceConstants.ReadInt32(223092), StringTable.ReadInternedString(34876));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223096) ? 1 : 0) == ResourceConstants.ReadInt32(223100);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223096) ? 1 : 0) == ResourceConstants.ReadInt32(223100);
 					if (!flag3)
 					{
-						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223104) ? 1 : 0) == ResourceConstants.ReadInt32(223108);
+						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223104) ? 1 : 0) == ResourceConstants.ReadInt32(223108);
 						if (flag4)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> allCoordinates = SingletonHolder00615.CreateCoordinateList();
-							List<LineString> lineStrings = InstanceHolder0588.CreateList();
-							List<NetTopologySuite.Triangulate.ConstraintVertex> constraintVertices = Linden2.CreateList();
-							List<NetTopologySuite.Triangulate.QuadEdge.Vertex> vertices = SingletonHolder0107.CreateList();
+							List<Coordinate> allCoordinates = NtsCoordinateListFactory.CreateCoordinateList();
+							List<LineString> lineStrings = LineStringListFactory.CreateList();
+							List<NetTopologySuite.Triangulate.ConstraintVertex> constraintVertices = ConstraintVertexListFactory.CreateList();
+							List<NetTopologySuite.Triangulate.QuadEdge.Vertex> vertices = QuadEdgeVertexListFactory.CreateList();
 							List<NetTopologySuite.Triangulate.Segment> segments = JadeVault.CreateList();
 							ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
 							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223112));
-								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223112));
+								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
 									while (InstanceHolder075.MoveNext2(enumerator))
 									{
-										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223116));
 										// Entities that are not polylines are skipped without a
 										// message, even if the filter lets them through.
@@ -399,23 +399,23 @@ namespace Singletons
 											// before they become sites or constraint points.
 											// Repeated or closing vertices would otherwise reach
 											// the triangulation as coincident points.
-											point3dCollection = SingletonHolder12822.RemoveDuplicates(point3dCollection, new Teigha.Geometry.Tolerance(ResourceConstants.ReadDouble(223120), ResourceConstants.ReadDouble(223128)));
-											List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+											point3dCollection = PointDuplicateRemover.RemoveDuplicates(point3dCollection, new Teigha.Geometry.Tolerance(ResourceConstants.ReadDouble(223120), ResourceConstants.ReadDouble(223128)));
+											List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
 											IEnumerator pointEnumerator = PointEnumeratorProvider.GetEnumerator(point3dCollection);
 											try
 											{
 												while (InstanceHolder075.MoveNext2(pointEnumerator))
 												{
-													Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)SingletonHolder05114.GetCurrentSelectedObject(pointEnumerator);
+													Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(pointEnumerator);
 													// The same XYZ is added to four lists.
 													// allCoordinates feeds the sites, list feeds this
 													// polyline's constraint line string, and
 													// constraintVertices and vertices are filled in
 													// step.
-													CoordinateListAdder.Add(allCoordinates, StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
-													InstanceHolder0113.Add(constraintVertices, SharedHolder077.CreateConstraintVertex(StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
-													CoordinateListAdder.Add(list, StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
-													VertexListAdder.Add(vertices, Prompt.CreateVertex(StaticHolder0694.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
+													CoordinateListAdder.Add(allCoordinates, CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
+													ConstraintVertexListAdder.Add(constraintVertices, ConstraintVertexFactory.CreateConstraintVertex(CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
+													CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
+													VertexListAdder.Add(vertices, Prompt.CreateVertex(CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
 												}
 											}
 											finally
@@ -428,12 +428,12 @@ namespace Singletons
 											}
 											// segments is replaced on each polyline, so after the
 											// loop it holds only the last polyline's segments.
-											segments = Fathom2.GetSegments(polyline);
+											segments = PolylineNtsSegmentExtractor.GetSegments(polyline);
 											// Each polyline becomes one line string built from its
 											// de-duplicated vertices. A polyline left with a
 											// single vertex would give a line string the library
 											// may reject.
-											StateHolder090.Add(lineStrings, InstanceHolder12418.CreateLineString(SingletonHolder05312.ToArray(list)));
+											LineStringListAppender.Add(lineStrings, NtsLineStringFactory.CreateLineString(CoordinateListArrayConverter.ToArray(list)));
 										}
 									}
 								}
@@ -445,28 +445,28 @@ namespace Singletons
 										SingletonHolder10811.Dispose2(disposable2);
 									}
 								}
-								NetTopologySuite.Triangulate.ConformingDelaunayTriangulationBuilder conformingDelaunayTriangulationBuilder = SingletonHolder02010.CreateBuilder();
+								NetTopologySuite.Triangulate.ConformingDelaunayTriangulationBuilder conformingDelaunayTriangulationBuilder = ConformingDelaunayBuilderFactory.CreateBuilder();
 								// The builder tolerance controls how close points must be before
 								// they are treated as the same. It should stay at or below the
 								// de-duplication tolerance above, or vertices kept there could
 								// still merge here.
-								InstanceHolder602.SetTolerance(conformingDelaunayTriangulationBuilder, ResourceConstants.ReadDouble(223136));
-								GeometryFactory geometryFactory = SlotHolder125.CreateFactory();
+								DelaunayToleranceSetter.SetTolerance(conformingDelaunayTriangulationBuilder, ResourceConstants.ReadDouble(223136));
+								GeometryFactory geometryFactory = NtsGeometryFactoryCreator.CreateFactory();
 								// Sites come from every polyline's vertices together, so separate
 								// contours form one surface.
-								Sentinel1018.SetSites(conformingDelaunayTriangulationBuilder, InstanceHolder0715.CreateMultiPoint(geometryFactory, SingletonHolder05312.ToArray(allCoordinates)));
-								Geometry[] constraintGeometries = Cinder4.ToArray(lineStrings);
-								GeometryCollection constraints = SharedHolder0592.CreateCollection(constraintGeometries);
+								DelaunaySiteSetter.SetSites(conformingDelaunayTriangulationBuilder, NtsMultiPointFactory.CreateMultiPoint(geometryFactory, CoordinateListArrayConverter.ToArray(allCoordinates)));
+								Geometry[] constraintGeometries = LineStringArrayConverter.ToArray(lineStrings);
+								GeometryCollection constraints = NtsGeometryCollectionFactory.CreateCollection(constraintGeometries);
 								// Constraint line strings force polyline edges to appear as
 								// triangle edges. The conforming builder may add extra points
 								// along them, so the output can have vertices that were not in the
 								// input.
 								KnobDial.SetConstraints(conformingDelaunayTriangulationBuilder, constraints);
-								GeometryCollection triangles = InstanceHolder672.GetTriangles(conformingDelaunayTriangulationBuilder, geometryFactory);
+								GeometryCollection triangles = DelaunayTriangleCollector.GetTriangles(conformingDelaunayTriangulationBuilder, geometryFactory);
 								// The meter limit is the triangle count, and it advances once per
 								// triangle below.
-								Holder0975.SetLimit(progressMeter, StateHolder46.GetNumGeometries(triangles));
-								SingletonHolder12216.Start(progressMeter, StringTable.ReadInternedString(145990));
+								ProgressMeterLimitSetter.SetLimit(progressMeter, NtsGeometryPartCounter.GetNumGeometries(triangles));
+								ProgressMeterStarter.Start(progressMeter, StringTable.ReadInternedString(145990));
 								IEnumerator<Geometry> triangleEnumerator = KoiToken.GetEnumerator(triangles);
 								Teigha.Geometry.Point3d point1 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point2 = default(Teigha.Geometry.Point3d);
@@ -476,26 +476,26 @@ namespace Singletons
 								{
 									while (InstanceHolder075.MoveNext2(triangleEnumerator))
 									{
-										Geometry triangle = Sentinel0624.GetCurrent(triangleEnumerator);
+										Geometry triangle = GeometryEnumeratorCurrentReader.GetCurrent(triangleEnumerator);
 										// Corners are read from the triangle ring's coordinates by
 										// index. The ring is closed, so its last coordinate
 										// repeats the first, and only three distinct corners
 										// exist.
-										SingletonHolder07616.Initialize(ref point1, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223144)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223148)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223152)]));
-										SingletonHolder07616.Initialize(ref point2, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223156)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223160)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223164)]));
-										SingletonHolder07616.Initialize(ref point3, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223168)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223172)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223176)]));
-										SingletonHolder07616.Initialize(ref point4, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223180)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223184)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223188)]));
+										SingletonHolder07616.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223144)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223148)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223152)]));
+										SingletonHolder07616.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223156)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223160)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223164)]));
+										SingletonHolder07616.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223168)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223172)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223176)]));
+										SingletonHolder07616.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223180)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223184)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223188)]));
 										// Only three corners are passed to the face. The edge
 										// visibility flags come from constants.
-										Face face = SingletonHolder0634.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223192) != 0, ResourceConstants.ReadInt32(223196) != 0, ResourceConstants.ReadInt32(223200) != 0, ResourceConstants.ReadInt32(223204) != 0);
+										Face face = TriangleFaceEntityFactory.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223192) != 0, ResourceConstants.ReadInt32(223196) != 0, ResourceConstants.ReadInt32(223200) != 0, ResourceConstants.ReadInt32(223204) != 0);
 										ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, face);
 										EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223208) != 0);
-										StaticHolder0486.MeterProgress(progressMeter);
+										ProgressMeterStepper.MeterProgress(progressMeter);
 										// Lets the application process messages between faces so
 										// the progress display updates during long runs. Each face
 										// still stays inside the single open transaction.
-										InstanceHolder10714.DoEvents();
-										Holder0775.Run();
+										PendingUiEventsProcessor.DoEvents();
+										WinFormsEventPump.Run();
 									}
 								}
 								finally
@@ -508,7 +508,7 @@ namespace Singletons
 								// The meter is stopped before commit. An exception in the loop
 								// skips both this and the commit, and disposing the transaction
 								// without a commit discards every face.
-								InstanceHolder1045.Stop(progressMeter);
+								ProgressMeterStopper.Stop(progressMeter);
 								InstanceHolder11914.Commit(transaction);
 							}
 							finally
@@ -551,29 +551,29 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223220)];
 					array[ResourceConstants.ReadInt32(223224)] = new TypedValue(ResourceConstants.ReadInt32(223228), StringTable.ReadInternedString(34889));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223232) ? 1 : 0) == ResourceConstants.ReadInt32(223236);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223232) ? 1 : 0) == ResourceConstants.ReadInt32(223236);
 					if (!flag3)
 					{
-						bool flag4 = (SingletonHolder03510.GetCount(SlotHolder097.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223240) ? 1 : 0) == ResourceConstants.ReadInt32(223244);
+						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223240) ? 1 : 0) == ResourceConstants.ReadInt32(223244);
 						if (flag4)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> list = SingletonHolder00615.CreateCoordinateList();
+							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
 							ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
 							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223248));
-								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(SlotHolder097.GetSelectionSet(promptSelectionResult));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223248));
+								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
 									while (InstanceHolder075.MoveNext2(enumerator))
 									{
-										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223252));
 										// As in CNH_SP, anything that is not a DBPoint is treated
 										// as a BlockReference, so the filter must admit only those
@@ -588,17 +588,17 @@ namespace Singletons
 											position = MapleVault.GetPosition((DBPoint)entity);
 											// Z is kept here, unlike the hull commands, because
 											// the faces model terrain height.
-											CoordinateListAdder.Add(list, StaticHolder0694.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
+											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
 										}
 										else
 										{
 											BlockReference br = entity as BlockReference;
-											Teigha.Geometry.Point3d position = SingletonHolder120.GetPosition(br);
+											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
 											double x = InstanceHolder0562.GetX(ref position);
-											position = SingletonHolder120.GetPosition(br);
+											position = BlockPositionGetter.GetPosition(br);
 											double y = SingletonHolder1395.GetY(ref position);
-											position = SingletonHolder120.GetPosition(br);
-											CoordinateListAdder.Add(list, StaticHolder0694.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
+											position = BlockPositionGetter.GetPosition(br);
+											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
 										}
 									}
 								}
@@ -610,17 +610,17 @@ namespace Singletons
 										SingletonHolder10811.Dispose2(disposable);
 									}
 								}
-								GeometryCollection geometry = Holder1105.Triangulate(list);
+								GeometryCollection geometry = ConformingDelaunayTriangulator.Triangulate(list);
 								// The triangle records and edge list are built from the same
 								// triangulation but are not used for drawing below. Their cost
 								// scales with the triangle count.
-								List<CYLAVIO.Models.Topography.TriFace> list2 = SingletonHolder03216.GetTriFaces(geometry);
-								List<LineString> triangleEdges = Holder0012.GetEdges(list2);
+								List<CYLAVIO.Models.Topography.TriFace> list2 = GeometryTriFaceExtractor.GetTriFaces(geometry);
+								List<LineString> triangleEdges = TriFaceEdgeExtractor.GetEdges(list2);
 								// The limit is the number of members, and the meter advances for
 								// every member, including ones that are not polygons and are
 								// skipped.
-								Holder0975.SetLimit(progressMeter, StateHolder46.GetNumGeometries(geometry));
-								SingletonHolder12216.Start(progressMeter, StringTable.ReadInternedString(145990));
+								ProgressMeterLimitSetter.SetLimit(progressMeter, NtsGeometryPartCounter.GetNumGeometries(geometry));
+								ProgressMeterStarter.Start(progressMeter, StringTable.ReadInternedString(145990));
 								IEnumerator<Geometry> geometryEnumerator = KoiToken.GetEnumerator(geometry);
 								Teigha.Geometry.Point3d point1 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point2 = default(Teigha.Geometry.Point3d);
@@ -630,23 +630,23 @@ namespace Singletons
 								{
 									while (InstanceHolder075.MoveNext2(geometryEnumerator))
 									{
-										Geometry geometry2 = Sentinel0624.GetCurrent(geometryEnumerator);
+										Geometry geometry2 = GeometryEnumeratorCurrentReader.GetCurrent(geometryEnumerator);
 										// Only polygon members become faces, and anything else in
 										// the collection is ignored.
 										bool flag7 = geometry2 is NetTopologySuite.Geometries.Polygon;
 										if (flag7)
 										{
-											SingletonHolder07616.Initialize(ref point1, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223256)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223260)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223264)]));
-											SingletonHolder07616.Initialize(ref point2, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223268)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223272)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223276)]));
-											SingletonHolder07616.Initialize(ref point3, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223280)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223284)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223288)]));
-											SingletonHolder07616.Initialize(ref point4, Sentinel1326.GetX(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223292)]), Sentinel0373.GetY(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223296)]), InstanceHolder06713.GetZ(InstanceHolder10212.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223300)]));
-											Face face = SingletonHolder0634.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223304) != 0, ResourceConstants.ReadInt32(223308) != 0, ResourceConstants.ReadInt32(223312) != 0, ResourceConstants.ReadInt32(223316) != 0);
+											SingletonHolder07616.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223256)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223260)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223264)]));
+											SingletonHolder07616.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223268)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223272)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223276)]));
+											SingletonHolder07616.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223280)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223284)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223288)]));
+											SingletonHolder07616.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223292)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223296)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223300)]));
+											Face face = TriangleFaceEntityFactory.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223304) != 0, ResourceConstants.ReadInt32(223308) != 0, ResourceConstants.ReadInt32(223312) != 0, ResourceConstants.ReadInt32(223316) != 0);
 											ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, face);
 											EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223320) != 0);
 										}
-										StaticHolder0486.MeterProgress(progressMeter);
-										InstanceHolder10714.DoEvents();
-										Holder0775.Run();
+										ProgressMeterStepper.MeterProgress(progressMeter);
+										PendingUiEventsProcessor.DoEvents();
+										WinFormsEventPump.Run();
 									}
 								}
 								finally
@@ -656,7 +656,7 @@ namespace Singletons
 										SingletonHolder10811.Dispose2(geometryEnumerator);
 									}
 								}
-								InstanceHolder1045.Stop(progressMeter);
+								ProgressMeterStopper.Stop(progressMeter);
 								InstanceHolder11914.Commit(transaction);
 							}
 							finally
@@ -699,20 +699,20 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223332)];
 					array[ResourceConstants.ReadInt32(223336)] = new TypedValue(ResourceConstants.ReadInt32(223340), StringTable.ReadInternedString(177464));
 					TypedValue[] array2 = array;
-					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
 					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223344) ? 1 : 0) == ResourceConstants.ReadInt32(223348);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223344) ? 1 : 0) == ResourceConstants.ReadInt32(223348);
 					if (!flag3)
 					{
 						// Every id in the set is cast to Polyline, so the selection filter must
 						// admit only polylines, or the cast below throws.
-						ObjectId[] array3 = SingletonHolder0263.GetObjectIds(SlotHolder097.GetSelectionSet(promptSelectionResult));
+						ObjectId[] array3 = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
-							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, StaticHolder031.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223352));
-							List<NetTopologySuite.Geometries.Polygon> list = InstanceHolder333.CreateList();
+							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223352));
+							List<NetTopologySuite.Geometries.Polygon> list = NtsPolygonListFactory.CreateList();
 							for (int i = ResourceConstants.ReadInt32(223356); i < array3.Length; i += ResourceConstants.ReadInt32(223364))
 							{
 								ObjectId objectId = array3[i];
@@ -720,18 +720,18 @@ namespace Singletons
 								// Each polyline becomes a single-ring polygon with no holes, so an
 								// open or self-crossing polyline yields a ring the merge may
 								// reject.
-								LinearRing linearRing = SlotHolder098.CreateLinearRing(onePolyline);
-								NetTopologySuite.Geometries.Polygon polygon = SingletonHolder08117.CreatePolygon(linearRing);
-								InstanceHolder04512.Add(list, polygon);
+								LinearRing linearRing = PolylineLinearRingConverter.CreateLinearRing(onePolyline);
+								NetTopologySuite.Geometries.Polygon polygon = NtsPolygonFactory.CreatePolygon(linearRing);
+								NtsPolygonListAdder.Add(list, polygon);
 							}
 							// The merge returns two lists. In the first, only Polygon items are
 							// drawn. In the second, MultiPolygon items are split into their parts
 							// and Polygon items are drawn whole, each ring (shell or hole) as its
 							// own polyline.
-							ValueTuple<List<Geometry>, List<Geometry>> valueTuple = InstanceHolder0120.Merge(list);
+							ValueTuple<List<Geometry>, List<Geometry>> valueTuple = TouchingPolygonMerger.Merge(list);
 							List<Geometry> list2 = valueTuple.Item1;
 							List<Geometry> list3 = valueTuple.Item2;
-							List<Geometry>.Enumerator enumerator = SingletonHolder1025.GetEnumerator(list2);
+							List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(list2);
 							try
 							{
 								while (Mallow.MoveNext(ref enumerator))
@@ -745,13 +745,13 @@ namespace Singletons
 										// For a polygon with holes, the hole rings are appended
 										// after the shell, so the vertices run shell then holes in
 										// one polyline.
-										Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry);
+										Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 										for (int j = ResourceConstants.ReadInt32(223368); j < coordinates.Length; j += ResourceConstants.ReadInt32(223396))
 										{
 											Coordinate coordinate = coordinates[j];
-											SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223372), ResourceConstants.ReadDouble(223380), ResourceConstants.ReadDouble(223388));
+											SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223372), ResourceConstants.ReadDouble(223380), ResourceConstants.ReadDouble(223388));
 										}
-										Sage2.SetClosed(polyline, ResourceConstants.ReadInt32(223400) != 0);
+										PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(223400) != 0);
 										ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
 										EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(223404) != 0);
 										// The normal is set after the entity joins the transaction
@@ -765,7 +765,7 @@ namespace Singletons
 							{
 								enumerator.Dispose();
 							}
-							List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list3);
+							List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list3);
 							try
 							{
 								while (Mallow.MoveNext(ref enumerator2))
@@ -784,13 +784,13 @@ namespace Singletons
 											foreach (LineString ring in new[] { polygon2.ExteriorRing }.Concat(polygon2.InteriorRings))
 											{
 												Polyline polyline2 = StaticHolder0332.CreatePolyline();
-												Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(ring);
+												Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(ring);
 												for (int m = ResourceConstants.ReadInt32(223416); m < coordinates2.Length; m += ResourceConstants.ReadInt32(223444))
 												{
 													Coordinate coordinate2 = coordinates2[m];
-													SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
+													SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
 												}
-												Sage2.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
+												PolylineClosureLinetypeSetter.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
 												ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
 												EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223452) != 0);
 												SingletonHolder12319.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
@@ -806,13 +806,13 @@ namespace Singletons
 											foreach (LineString ring in new[] { polygon4.ExteriorRing }.Concat(polygon4.InteriorRings))
 											{
 												Polyline polyline3 = StaticHolder0332.CreatePolyline();
-												Coordinate[] coordinates3 = InstanceHolder10212.GetCoordinates(ring);
+												Coordinate[] coordinates3 = NtsGeometryCoordinatesReader.GetCoordinates(ring);
 												for (int n = ResourceConstants.ReadInt32(223464); n < coordinates3.Length; n += ResourceConstants.ReadInt32(223492))
 												{
 													Coordinate coordinate3 = coordinates3[n];
-													SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate3), Sentinel0373.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
+													SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate3), NtsCoordinateYReader.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
 												}
-												Sage2.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
+												PolylineClosureLinetypeSetter.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
 												ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
 												EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223500) != 0);
 												SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
@@ -866,24 +866,24 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223516)];
 					array[ResourceConstants.ReadInt32(223520)] = new TypedValue(ResourceConstants.ReadInt32(223524), StringTable.ReadInternedString(189898));
 					TypedValue[] array2 = array;
-					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
 					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223528) ? 1 : 0) == ResourceConstants.ReadInt32(223532);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223528) ? 1 : 0) == ResourceConstants.ReadInt32(223532);
 					if (!flag3)
 					{
-						SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
-						PromptEntityOptions promptEntityOptions = InstanceHolder0992.CreateEntityOptions(StringTable.ReadInternedString(181173));
+						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
+						PromptEntityOptions promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(StringTable.ReadInternedString(181173));
 						PromptMessageSetter.SetMessage(promptEntityOptions, StringTable.ReadInternedString(189867));
-						Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(223536) != 0);
-						PromptEntityResult promptEntityResult = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+						AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(223536) != 0);
+						PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 						// The boundary is picked after the selection. Cancelling it drops the
 						// selection too, and nothing is written.
 						bool flag4 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223540) ? 1 : 0) == ResourceConstants.ReadInt32(223544);
 						if (!flag4)
 						{
-							ObjectId value = SingletonHolder12610.GetObjectId(promptEntityResult);
-							List<Geometry> list = SingletonHolder0055.CreateList();
+							ObjectId value = PickedEntityIdGetter.GetObjectId(promptEntityResult);
+							List<Geometry> list = NtsGeometryListFactory.CreateList();
 							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
@@ -894,13 +894,13 @@ namespace Singletons
 								BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223548)) as BlockTable;
 								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 								BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223552)) as BlockTableRecord;
-								GeometryFactory geometryFactory = SlotHolder125.CreateFactory();
-								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+								GeometryFactory geometryFactory = NtsGeometryFactoryCreator.CreateFactory();
+								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 								try
 								{
 									while (InstanceHolder075.MoveNext2(enumerator))
 									{
-										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223556));
 										bool flag5 = entity is Polyline;
 										if (flag5)
@@ -911,8 +911,8 @@ namespace Singletons
 											// Selected polylines become line strings, not
 											// polygons, so the overlay returns clipped lines even
 											// for closed inputs.
-											LineString item = StaticHolder0602.ToLineString(polyline);
-											SingletonHolder1085.Add(list, item);
+											LineString item = PolylineLineStringConverter.ToLineString(polyline);
+											NtsGeometryListAppender.Add(list, item);
 										}
 										else
 										{
@@ -927,8 +927,8 @@ namespace Singletons
 												position = MapleVault.GetPosition(dbpoint);
 												// The point keeps its Z, which is then passed to the
 												// new DBPoint.
-												NetTopologySuite.Geometries.Point item2 = SingletonHolder1220.CreatePoint(x, y, SingletonHolder51.GetZ(ref position));
-												SingletonHolder1085.Add(list, item2);
+												NetTopologySuite.Geometries.Point item2 = NtsPointFactory.CreatePoint(x, y, SingletonHolder51.GetZ(ref position));
+												NtsGeometryListAppender.Add(list, item2);
 											}
 										}
 									}
@@ -944,9 +944,9 @@ namespace Singletons
 								Polyline polyline2 = (Polyline)VaultHolder.GetObject(transaction, value, (OpenMode)ResourceConstants.ReadInt32(223564));
 								// The picked boundary becomes a polygon, so it must be closed to
 								// give a valid area.
-								NetTopologySuite.Geometries.Polygon polygon = InstanceHolder12512.ToPolygon(polyline2);
-								List<Geometry> list2 = SingletonHolder0055.CreateList();
-								List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list);
+								NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline2);
+								List<Geometry> list2 = NtsGeometryListFactory.CreateList();
+								List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list);
 								try
 								{
 									while (Mallow.MoveNext(ref enumerator2))
@@ -958,7 +958,7 @@ namespace Singletons
 											// constants. A fixed precision model snaps coordinates
 											// to a grid, which can make nearly touching pieces
 											// meet.
-											SingletonHolder1085.Add(list2, SharedHolder0392.Overlay(polygon, geometry, (SpatialFunction)ResourceConstants.ReadInt32(223568), InstanceHolder09812.CreatePrecisionModel((PrecisionModels)ResourceConstants.ReadInt32(223572))));
+											NtsGeometryListAppender.Add(list2, GeometryOverlayCalculator.Overlay(polygon, geometry, (SpatialFunction)ResourceConstants.ReadInt32(223568), NtsPrecisionModelFactory.CreatePrecisionModel((PrecisionModels)ResourceConstants.ReadInt32(223572))));
 										}
 										catch (TopologyException)
 										{
@@ -969,7 +969,7 @@ namespace Singletons
 								{
 									enumerator2.Dispose();
 								}
-								List<Geometry>.Enumerator enumerator3 = SingletonHolder1025.GetEnumerator(list2);
+								List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(list2);
 								try
 								{
 									while (Mallow.MoveNext(ref enumerator3))
@@ -982,7 +982,7 @@ namespace Singletons
 										if (flag7)
 										{
 											NetTopologySuite.Geometries.Point point = geometry2 as NetTopologySuite.Geometries.Point;
-											DBPoint dbpoint2 = SingletonHolder0918.CreateDBPoint(new Teigha.Geometry.Point3d(Ledger.GetX(point), Shoal.GetY(point), MidiPort.GetZ(point)));
+											DBPoint dbpoint2 = DbPointFactory.CreateDBPoint(new Teigha.Geometry.Point3d(Ledger.GetX(point), Shoal.GetY(point), MidiPort.GetZ(point)));
 											ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, dbpoint2);
 											EntityAdder.AddToTransaction(transaction, dbpoint2, ResourceConstants.ReadInt32(223576) != 0);
 											SingletonHolder12319.SetNormal(dbpoint2, ResourceConstants.ReadInt32(223580));
@@ -993,11 +993,11 @@ namespace Singletons
 											Polyline polyline3 = StaticHolder0332.CreatePolyline();
 											// Line pieces are drawn with SetClosed left unchanged,
 											// so they stay open polylines.
-											Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(geometry2);
+											Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry2);
 											for (int j = ResourceConstants.ReadInt32(223584); j < coordinates.Length; j += ResourceConstants.ReadInt32(223612))
 											{
 												Coordinate coordinate = coordinates[j];
-												SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223588), ResourceConstants.ReadDouble(223596), ResourceConstants.ReadDouble(223604));
+												SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223588), ResourceConstants.ReadDouble(223596), ResourceConstants.ReadDouble(223604));
 											}
 											ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
 											EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223616) != 0);
@@ -1014,11 +1014,11 @@ namespace Singletons
 												{
 													LineString lineString = (LineString)LineStringAtProvider.GetGeometryN(geometry2, i);
 													Polyline polyline4 = StaticHolder0332.CreatePolyline();
-													Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(lineString);
+													Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(lineString);
 													for (int k = ResourceConstants.ReadInt32(223628); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223656))
 													{
 														Coordinate coordinate2 = coordinates2[k];
-														SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223632), ResourceConstants.ReadDouble(223640), ResourceConstants.ReadDouble(223648));
+														SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223632), ResourceConstants.ReadDouble(223640), ResourceConstants.ReadDouble(223648));
 													}
 													InstanceHolder0295.AppendEntity(blockTableRecord, polyline4);
 													EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(223660) != 0);
@@ -1075,17 +1075,17 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223680)];
 					array[ResourceConstants.ReadInt32(223684)] = new TypedValue(ResourceConstants.ReadInt32(223688), StringTable.ReadInternedString(189923));
 					TypedValue[] array2 = array;
-					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
 					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223692) ? 1 : 0) == ResourceConstants.ReadInt32(223696);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223692) ? 1 : 0) == ResourceConstants.ReadInt32(223696);
 					if (!flag3)
 					{
-						SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
+						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 						// flag4 starts from a constant and is set again whenever a closed curve is
 						// met. Later it picks between two drawing branches for every polygon.
 						bool flag4 = ResourceConstants.ReadInt32(223700) != 0;
-						List<LineString> list = InstanceHolder0588.CreateList();
+						List<LineString> list = LineStringListFactory.CreateList();
 						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
@@ -1093,36 +1093,36 @@ namespace Singletons
 							BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
 							blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 							BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
-							List<Entity> list2 = SingletonHolder0015.CreateEntityList();
-							IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+							List<Entity> list2 = EntityListFactory.CreateEntityList();
+							IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 							try
 							{
 								while (InstanceHolder075.MoveNext2(enumerator))
 								{
-									SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+									SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 									Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223712));
 									bool flag5 = entity is Polyline;
 									if (flag5)
 									{
 										// Polylines and splines are cloned, so the conversions
 										// below work on a copy and the drawing is unchanged.
-										Polyline polyline = Holder0194.Clone(entity) as Polyline;
+										Polyline polyline = DbObjectCloner.Clone(entity) as Polyline;
 										bool flag6 = PolylineClosedCheck.Check(polyline);
 										if (flag6)
 										{
-											polyline = SingletonHolder12320.Convert(polyline);
+											polyline = PolylineBulgeReducer.Convert(polyline);
 											// The second check runs only on curves that passed the
 											// first. When it reports the given state, Apply
 											// changes the copy before it becomes a line string.
-											bool flag7 = (SingletonHolder0698.Check(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(223716);
+											bool flag7 = (PolylineClosedChecker.Check(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(223716);
 											if (flag7)
 											{
-												Sentinel0533.Apply(polyline);
+												CurveDirectionReverser.Apply(polyline);
 											}
 											flag4 = (ResourceConstants.ReadInt32(223720) != 0);
 										}
-										LineString lineString = StaticHolder0602.ToLineString(polyline);
-										StateHolder090.Add(list, lineString);
+										LineString lineString = PolylineLineStringConverter.ToLineString(polyline);
+										LineStringListAppender.Add(list, lineString);
 									}
 									else
 									{
@@ -1133,28 +1133,28 @@ namespace Singletons
 											// Lines are not cloned or checked, and they become
 											// line strings as they are.
 											LineString lineString2 = Paddock.ToLineString(line);
-											StateHolder090.Add(list, lineString2);
+											LineStringListAppender.Add(list, lineString2);
 										}
 										else
 										{
 											bool flag9 = entity is Spline;
 											if (flag9)
 											{
-												Spline spline = Holder0194.Clone(entity) as Spline;
-												Polyline polyline2 = (Polyline)SelfHolder075.ToPolyline(spline);
+												Spline spline = DbObjectCloner.Clone(entity) as Spline;
+												Polyline polyline2 = (Polyline)SplineToPolylineConverter.ToPolyline(spline);
 												bool flag10 = PolylineClosedCheck.Check(polyline2);
 												if (flag10)
 												{
-													polyline2 = SingletonHolder12320.Convert(polyline2);
-													bool flag11 = (SingletonHolder0698.Check(polyline2) ? 1 : 0) == ResourceConstants.ReadInt32(223724);
+													polyline2 = PolylineBulgeReducer.Convert(polyline2);
+													bool flag11 = (PolylineClosedChecker.Check(polyline2) ? 1 : 0) == ResourceConstants.ReadInt32(223724);
 													if (flag11)
 													{
-														Sentinel0533.Apply(polyline2);
+														CurveDirectionReverser.Apply(polyline2);
 													}
 													flag4 = (ResourceConstants.ReadInt32(223728) != 0);
 												}
-												LineString lineString3 = StaticHolder0602.ToLineString(polyline2);
-												StateHolder090.Add(list, lineString3);
+												LineString lineString3 = PolylineLineStringConverter.ToLineString(polyline2);
+												LineStringListAppender.Add(list, lineString3);
 											}
 											else
 											{
@@ -1165,20 +1165,20 @@ namespace Singletons
 													// A circle becomes a polyline using a constant
 													// argument, so how closely it follows the arc is
 													// fixed.
-													Polyline polyline3 = SingletonHolder08316.ToPolyline(circle, ResourceConstants.ReadInt32(223732));
+													Polyline polyline3 = CircleSegmentedPolylineConverter.ToPolyline(circle, ResourceConstants.ReadInt32(223732));
 													bool flag13 = PolylineClosedCheck.Check(polyline3);
 													if (flag13)
 													{
-														polyline3 = SingletonHolder12320.Convert(polyline3);
-														bool flag14 = (SingletonHolder0698.Check(polyline3) ? 1 : 0) == ResourceConstants.ReadInt32(223736);
+														polyline3 = PolylineBulgeReducer.Convert(polyline3);
+														bool flag14 = (PolylineClosedChecker.Check(polyline3) ? 1 : 0) == ResourceConstants.ReadInt32(223736);
 														if (flag14)
 														{
-															Sentinel0533.Apply(polyline3);
+															CurveDirectionReverser.Apply(polyline3);
 														}
 														flag4 = (ResourceConstants.ReadInt32(223740) != 0);
 													}
-													LineString lineString4 = StaticHolder0602.ToLineString(polyline3);
-													StateHolder090.Add(list, lineString4);
+													LineString lineString4 = PolylineLineStringConverter.ToLineString(polyline3);
+													LineStringListAppender.Add(list, lineString4);
 												}
 												else
 												{
@@ -1190,16 +1190,16 @@ namespace Singletons
 														bool flag16 = PolylineClosedCheck.Check(polyline4);
 														if (flag16)
 														{
-															polyline4 = SingletonHolder12320.Convert(polyline4);
-															bool flag17 = (SingletonHolder0698.Check(polyline4) ? 1 : 0) == ResourceConstants.ReadInt32(223744);
+															polyline4 = PolylineBulgeReducer.Convert(polyline4);
+															bool flag17 = (PolylineClosedChecker.Check(polyline4) ? 1 : 0) == ResourceConstants.ReadInt32(223744);
 															if (flag17)
 															{
-																Sentinel0533.Apply(polyline4);
+																CurveDirectionReverser.Apply(polyline4);
 															}
 															flag4 = (ResourceConstants.ReadInt32(223748) != 0);
 														}
-														LineString lineString5 = StaticHolder0602.ToLineString(polyline4);
-														StateHolder090.Add(list, lineString5);
+														LineString lineString5 = PolylineLineStringConverter.ToLineString(polyline4);
+														LineStringListAppender.Add(list, lineString5);
 													}
 												}
 											}
@@ -1220,14 +1220,14 @@ namespace Singletons
 							}
 							// Polygonize builds faces from the noded line strings, so curves that
 							// only touch at their ends can still close an area.
-							List<NetTopologySuite.Geometries.Polygon> list3 = Sentinel1226.Polygonize(list);
-							List<Polyline> list4 = MarkerType130.CreateList();
-							List<NetTopologySuite.Geometries.Polygon>.Enumerator polygonEnumerator = InstanceHolder05011.GetEnumerator(list3);
+							List<NetTopologySuite.Geometries.Polygon> list3 = LineStringPolygonizer.Polygonize(list);
+							List<Polyline> list4 = PolylineListFactory.CreateList();
+							List<NetTopologySuite.Geometries.Polygon>.Enumerator polygonEnumerator = NtsPolygonEnumeratorFactory.GetEnumerator(list3);
 							try
 							{
 								while (PolygonEnumeratorMover.MoveNext(ref polygonEnumerator))
 								{
-									Geometry geometry = InstanceHolder1097.GetCurrent(ref polygonEnumerator);
+									Geometry geometry = NtsPolygonEnumeratorReader.GetCurrent(ref polygonEnumerator);
 									bool flag18 = geometry is NetTopologySuite.Geometries.MultiPolygon;
 									if (flag18)
 									{
@@ -1240,11 +1240,11 @@ namespace Singletons
 											{
 												NetTopologySuite.Geometries.Polygon polygon2 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry, i);
 												Polyline polyline6 = StaticHolder0332.CreatePolyline();
-												Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(polygon2);
+												Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon2);
 												for (int j = ResourceConstants.ReadInt32(223760); j < coordinates.Length; j += ResourceConstants.ReadInt32(223788))
 												{
 													Coordinate coordinate = coordinates[j];
-													SingletonHolder03516.AddVertexAt(polyline6, InstanceHolder035.GetNumberOfVertices(polyline6), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223764), ResourceConstants.ReadDouble(223772), ResourceConstants.ReadDouble(223780));
+													SingletonHolder03516.AddVertexAt(polyline6, InstanceHolder035.GetNumberOfVertices(polyline6), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223764), ResourceConstants.ReadDouble(223772), ResourceConstants.ReadDouble(223780));
 												}
 												// Both branches append and keep the polyline. The
 												// other branch also places a point at the polygon
@@ -1254,19 +1254,19 @@ namespace Singletons
 												{
 													ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223796) != 0);
-													Sage2.SetClosed(polyline6, ResourceConstants.ReadInt32(223800) != 0);
+													PolylineClosureLinetypeSetter.SetClosed(polyline6, ResourceConstants.ReadInt32(223800) != 0);
 													SingletonHolder12319.SetNormal(polyline6, ResourceConstants.ReadInt32(223804));
-													SingletonHolder13112.Add(list4, polyline6);
+													PolylineListAppender.Add(list4, polyline6);
 												}
 												else
 												{
 													NetTopologySuite.Geometries.Point centroid = Hatchery.GetCentroid(polygon2);
 													// The centroid point uses a constant Z, not any
 													// input height.
-													Entity item = InstanceHolder02012.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid), Shoal.GetY(centroid), ResourceConstants.ReadDouble(223808)));
+													Entity item = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid), Shoal.GetY(centroid), ResourceConstants.ReadDouble(223808)));
 													ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223816) != 0);
-													SingletonHolder13112.Add(list4, polyline6);
+													PolylineListAppender.Add(list4, polyline6);
 													SingletonHolder12319.SetNormal(polyline6, ResourceConstants.ReadInt32(223820));
 												}
 											}
@@ -1279,29 +1279,29 @@ namespace Singletons
 										{
 											NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)geometry;
 											Polyline polyline7 = StaticHolder0332.CreatePolyline();
-											Coordinate[] coordinates2 = InstanceHolder10212.GetCoordinates(polygon3);
+											Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 											for (int k = ResourceConstants.ReadInt32(223828); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223856))
 											{
 												Coordinate coordinate2 = coordinates2[k];
-												SingletonHolder03516.AddVertexAt(polyline7, InstanceHolder035.GetNumberOfVertices(polyline7), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(223832), ResourceConstants.ReadDouble(223840), ResourceConstants.ReadDouble(223848));
+												SingletonHolder03516.AddVertexAt(polyline7, InstanceHolder035.GetNumberOfVertices(polyline7), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223832), ResourceConstants.ReadDouble(223840), ResourceConstants.ReadDouble(223848));
 											}
 											bool flag22 = (flag4 ? 1 : 0) == ResourceConstants.ReadInt32(223860);
 											if (flag22)
 											{
 												ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223864) != 0);
-												Sage2.SetClosed(polyline7, ResourceConstants.ReadInt32(223868) != 0);
+												PolylineClosureLinetypeSetter.SetClosed(polyline7, ResourceConstants.ReadInt32(223868) != 0);
 												SingletonHolder12319.SetNormal(polyline7, ResourceConstants.ReadInt32(223872));
-												SingletonHolder13112.Add(list4, polyline7);
+												PolylineListAppender.Add(list4, polyline7);
 											}
 											else
 											{
 												NetTopologySuite.Geometries.Point centroid2 = Hatchery.GetCentroid(polygon3);
-												Entity item2 = InstanceHolder02012.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid2), Shoal.GetY(centroid2), ResourceConstants.ReadDouble(223876)));
+												Entity item2 = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid2), Shoal.GetY(centroid2), ResourceConstants.ReadDouble(223876)));
 												ObjectId obId4 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223884) != 0);
 												SingletonHolder12319.SetNormal(polyline7, ResourceConstants.ReadInt32(223888));
-												SingletonHolder13112.Add(list4, polyline7);
+												PolylineListAppender.Add(list4, polyline7);
 											}
 										}
 									}
@@ -1311,14 +1311,14 @@ namespace Singletons
 							{
 								polygonEnumerator.Dispose();
 							}
-							DBObjectCollection curves = SingletonHolder0142.CreateObjectCollection();
-							List<Polyline>.Enumerator polylineEnumerator = InstanceHolder0914.GetEnumerator(list4);
+							DBObjectCollection curves = DbObjectCollectionFactory.CreateObjectCollection();
+							List<Polyline>.Enumerator polylineEnumerator = PolylineListEnumeratorFactory.GetEnumerator(list4);
 							try
 							{
-								while (Holder121.MoveNext(ref polylineEnumerator))
+								while (PolylineEnumeratorMover.MoveNext(ref polylineEnumerator))
 								{
 									Polyline polyline8 = RosterHolder.GetCurrent(ref polylineEnumerator);
-									int item3 = SingletonHolder1028.Add(curves, polyline8);
+									int item3 = DbObjectCollectionAppender.Add(curves, polyline8);
 								}
 							}
 							finally
@@ -1327,30 +1327,30 @@ namespace Singletons
 							}
 							// Every drawn polyline goes into the region builder. A boundary that
 							// cannot form a region would be left out of the collection.
-							DBObjectCollection dbobjectCollection = SingletonHolder03814.CreateRegions(curves);
+							DBObjectCollection dbobjectCollection = CurveRegionBuilder.CreateRegions(curves);
 							// The item at a constant index is the base, and the loop folds every
 							// later region into it with a constant Boolean operation. Fewer
 							// regions than the start index would skip the loop.
-							Region region = (Region)SingletonHolder06115.GetItem(dbobjectCollection, ResourceConstants.ReadInt32(223892));
-							for (int m = ResourceConstants.ReadInt32(223896); m < SingletonHolder03618.GetCount(dbobjectCollection); m += ResourceConstants.ReadInt32(223904))
+							Region region = (Region)DbObjectCollectionIndexer.GetItem(dbobjectCollection, ResourceConstants.ReadInt32(223892));
+							for (int m = ResourceConstants.ReadInt32(223896); m < DbObjectCollectionCounter.GetCount(dbobjectCollection); m += ResourceConstants.ReadInt32(223904))
 							{
 								// BooleanOperation changes the base region in place and empties
 								// the other region.
-								SingletonHolder09916.BooleanOperation(region, (BooleanOperationType)ResourceConstants.ReadInt32(223900), (Region)SingletonHolder06115.GetItem(dbobjectCollection, m));
+								RegionBooleanOperator.BooleanOperation(region, (BooleanOperationType)ResourceConstants.ReadInt32(223900), (Region)DbObjectCollectionIndexer.GetItem(dbobjectCollection, m));
 							}
 							// The combined region is exploded before the temporary regions are
 							// disposed, so its pieces survive.
-							DBObjectCollection dbobjectCollection2 = StaticHolder0566.Explode(region);
-							IEnumerator regionEnumerator = SharedHolder093.GetEnumerator(dbobjectCollection);
+							DBObjectCollection dbobjectCollection2 = ExplodedPartsCollector.Explode(region);
+							IEnumerator regionEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection);
 							try
 							{
 								while (InstanceHolder075.MoveNext2(regionEnumerator))
 								{
-									DBObject dbobject = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(regionEnumerator);
+									DBObject dbobject = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(regionEnumerator);
 									// The regions were never added to the database, so they are
 									// disposed here. The base region is in this collection too, so
 									// its exploded copies are the only result kept.
-									InstanceHolder1288.Dispose(dbobject);
+									DisposableReleaser.Dispose(dbobject);
 								}
 							}
 							finally
@@ -1361,12 +1361,12 @@ namespace Singletons
 									SingletonHolder10811.Dispose2(disposable2);
 								}
 							}
-							IEnumerator explodedEnumerator = SharedHolder093.GetEnumerator(dbobjectCollection2);
+							IEnumerator explodedEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection2);
 							try
 							{
 								while (InstanceHolder075.MoveNext2(explodedEnumerator))
 								{
-									DBObject dbobject2 = (DBObject)SingletonHolder05114.GetCurrentSelectedObject(explodedEnumerator);
+									DBObject dbobject2 = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(explodedEnumerator);
 									// Pieces that are not polylines, such as lines and arcs, are
 									// added as they are with the same colour. Only polylines get
 									// the closed flag.
@@ -1382,7 +1382,7 @@ namespace Singletons
 									ObjectId obId5 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline9);
 									EntityAdder.AddToTransaction(transaction, polyline9, ResourceConstants.ReadInt32(223908) != 0);
 									SingletonHolder12319.SetNormal(polyline9, ResourceConstants.ReadInt32(223912));
-									Sage2.SetClosed(polyline9, ResourceConstants.ReadInt32(223916) != 0);
+									PolylineClosureLinetypeSetter.SetClosed(polyline9, ResourceConstants.ReadInt32(223916) != 0);
 								}
 							}
 							finally
@@ -1435,14 +1435,14 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223928)];
 					array[ResourceConstants.ReadInt32(223932)] = new TypedValue(ResourceConstants.ReadInt32(223936), StringTable.ReadInternedString(34876));
 					TypedValue[] array2 = array;
-					PromptSelectionOptions promptSelectionOptions = Sentinel1265.CreateSelectionOptions();
+					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
 					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
-					PromptSelectionResult promptSelectionResult = InstanceHolder11114.GetSelection(editor, filter);
-					bool flag3 = ((int)InstanceHolder1110.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223940) ? 1 : 0) == ResourceConstants.ReadInt32(223944);
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
+					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223940) ? 1 : 0) == ResourceConstants.ReadInt32(223944);
 					if (!flag3)
 					{
-						SelectionSet selectionSet = SlotHolder097.GetSelectionSet(promptSelectionResult);
-						Teigha.Geometry.Matrix3d ucs = SingletonHolder0659.GetUcs(editor);
+						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
+						Teigha.Geometry.Matrix3d ucs = CurrentUcsMatrixGetter.GetUcs(editor);
 						PlineJig plineJig = SentinelTwentyEight.CreateJig(ucs);
 						Polyline polyline = null;
 						// The jig made above is not used. The cut line comes from
@@ -1450,10 +1450,10 @@ namespace Singletons
 						polyline = PolylineCommands2.CreateOpenPolyline(ResourceConstants.ReadInt32(223948) != 0);
 						// No cut line, or one whose length equals a constant, ends the command
 						// before any transaction.
-						bool flag4 = Singleton125.IsEqual(polyline, null) ? ResourceConstants.ReadInt32(223960) != 0 : Sentinel0973.GetLength(polyline) == ResourceConstants.ReadDouble(223952);
+						bool flag4 = ObjectReferenceComparer.IsEqual(polyline, null) ? ResourceConstants.ReadInt32(223960) != 0 : PolylineLengthMeasurer.GetLength(polyline) == ResourceConstants.ReadDouble(223952);
 						if (!flag4)
 						{
-							List<Geometry> list = SingletonHolder0055.CreateList();
+							List<Geometry> list = NtsGeometryListFactory.CreateList();
 							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
@@ -1461,35 +1461,35 @@ namespace Singletons
 								BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
 								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 								BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
-								LineString lineString = StaticHolder0602.ToLineString(polyline);
-								IEnumerator enumerator = InstanceHolder07211.GetEnumerator2(selectionSet);
+								LineString lineString = PolylineLineStringConverter.ToLineString(polyline);
+								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 								try
 								{
 									while (InstanceHolder075.MoveNext2(enumerator))
 									{
-										SelectedObject selectedObject = (SelectedObject)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Polyline polyline2 = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223972));
 										// Open polylines in the selection are skipped.
-										bool flag5 = Holder0945.IsClosed(polyline2);
+										bool flag5 = PolylineLinetypeAndClosureReader.IsClosed(polyline2);
 										if (flag5)
 										{
 											// The clone is the one converted and turned into a
 											// polygon, so the parcel polyline stays as drawn until
 											// it is erased.
-											Polyline polyline3 = Holder0194.Clone(polyline2) as Polyline;
+											Polyline polyline3 = DbObjectCloner.Clone(polyline2) as Polyline;
 											bool flag6 = PolylineClosedCheck.Check(polyline3);
 											if (flag6)
 											{
-												polyline3 = SingletonHolder12320.Convert(polyline3);
+												polyline3 = PolylineBulgeReducer.Convert(polyline3);
 											}
-											NetTopologySuite.Geometries.Polygon polygon = InstanceHolder12512.ToPolygon(polyline3);
+											NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline3);
 											// The list is cleared for each parcel, so it only ever
 											// holds the current polygon.
 											list.Clear();
-											SingletonHolder1085.Add(list, polygon);
-											List<Geometry> list2 = SingletonHolder0055.CreateList();
+											NtsGeometryListAppender.Add(list, polygon);
+											List<Geometry> list2 = NtsGeometryListFactory.CreateList();
 											bool piecesWritten = false;
-											List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list);
+											List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list);
 											try
 											{
 												while (Mallow.MoveNext(ref enumerator2))
@@ -1498,10 +1498,10 @@ namespace Singletons
 													NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
 													// Only a polygon the line crosses is split. Others
 													// give no pieces and are not erased.
-													bool flag8 = SingletonHolder08017.Intersects(lineString, polygon2);
+													bool flag8 = NtsIntersectionChecker.Intersects(lineString, polygon2);
 													if (flag8)
 													{
-														SingletonHolder1085.Add(list2, NTS_Helper.SplitPolygon(geometry, lineString));
+														NtsGeometryListAppender.Add(list2, NTS_Helper.SplitPolygon(geometry, lineString));
 													}
 												}
 											}
@@ -1509,7 +1509,7 @@ namespace Singletons
 											{
 												enumerator2.Dispose();
 											}
-											List<Geometry>.Enumerator enumerator3 = SingletonHolder1025.GetEnumerator(list2);
+											List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(list2);
 											try
 											{
 												while (Mallow.MoveNext(ref enumerator3))
@@ -1529,18 +1529,18 @@ namespace Singletons
 															{
 																NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, i);
 																Polyline polyline4 = StaticHolder0332.CreatePolyline();
-																Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(polygon3);
+																Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 																for (int j = ResourceConstants.ReadInt32(223984); j < coordinates.Length; j += ResourceConstants.ReadInt32(224012))
 																{
 																	Coordinate coordinate = coordinates[j];
-																	SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate), Sentinel0373.GetY(coordinate)), ResourceConstants.ReadDouble(223988), ResourceConstants.ReadDouble(223996), ResourceConstants.ReadDouble(224004));
+																	SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223988), ResourceConstants.ReadDouble(223996), ResourceConstants.ReadDouble(224004));
 																}
 																ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline4);
 																EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(224016) != 0);
-																Sage2.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
+																PolylineClosureLinetypeSetter.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
 																// Each piece takes the parcel's center and normal,
 																// so it stays in the parcel's plane.
-																MarkerType055.SetCenter(polyline4, SingletonHolder05017.GetCenter(polyline2));
+																MarkerType055.SetCenter(polyline4, EntityLayerNameGetter.GetCenter(polyline2));
 																SingletonHolder12319.SetNormal(polyline4, ZirconToken.GetNormal(polyline2));
 															}
 														}
@@ -1554,13 +1554,13 @@ namespace Singletons
 											// The same intersection test decides the erase, so the
 											// parcel is removed only when the line crosses it and
 											// split pieces were written.
-											bool flag10 = SingletonHolder08017.Intersects(polygon, lineString) && piecesWritten;
+											bool flag10 = NtsIntersectionChecker.Intersects(polygon, lineString) && piecesWritten;
 											if (flag10)
 											{
 												// The parcel was opened for reading, so it must be
 												// upgraded to write before it can be erased.
-												StaticHolder0665.UpgradeOpen(polyline2);
-												EmberHolder2.Erase(polyline2);
+												DbObjectModificationAccess.UpgradeOpen(polyline2);
+												DbObjectEraser.Erase(polyline2);
 											}
 										}
 									}
@@ -1614,76 +1614,76 @@ namespace Singletons
 				}
 				else
 				{
-					InstanceHolder12316.Create();
-					Sentinel692.Create();
-					PromptEntityOptions promptEntityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181497))));
+					CadasterSettingsReader.Create();
+					CadasterSettingsEnsurer.Create();
+					PromptEntityOptions promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181497))));
 					PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
-					Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224036) != 0);
-					PromptEntityResult promptEntityResult = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+					AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224036) != 0);
+					PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 					bool flag3 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(224040) ? 1 : 0) == ResourceConstants.ReadInt32(224044);
 					if (!flag3)
 					{
-						ObjectId objectId = SingletonHolder12610.GetObjectId(promptEntityResult);
-						promptEntityOptions = InstanceHolder0992.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181350))));
+						ObjectId objectId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
+						promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181350))));
 						PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
-						Holder0315.AddAllowedClass(promptEntityOptions, SingletonHolder0123.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224048) != 0);
-						PromptEntityResult promptEntityResult2 = StaticHolder0336.GetEntity(editor, promptEntityOptions);
+						AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224048) != 0);
+						PromptEntityResult promptEntityResult2 = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 						bool flag4 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult2) == ResourceConstants.ReadInt32(224052) ? 1 : 0) == ResourceConstants.ReadInt32(224056);
 						if (!flag4)
 						{
-							ObjectId objectId2 = SingletonHolder12610.GetObjectId(promptEntityResult2);
+							ObjectId objectId2 = PickedEntityIdGetter.GetObjectId(promptEntityResult2);
 							// Both picks are cloned out of the database, so they are not changed
 							// by the conversions below.
-							Polyline polyline = Holder0194.Clone(InstanceHolder0865.Open(objectId)) as Polyline;
-							Polyline polyline2 = Holder0194.Clone(InstanceHolder0865.Open(objectId2)) as Polyline;
+							Polyline polyline = DbObjectCloner.Clone(DbObjectReadOpener.Open(objectId)) as Polyline;
+							Polyline polyline2 = DbObjectCloner.Clone(DbObjectReadOpener.Open(objectId2)) as Polyline;
 							// The first pick must be closed and the second must be open. Otherwise
 							// the command ends with nothing written.
-							bool flag5 = (Holder0945.IsClosed(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(224060);
+							bool flag5 = (PolylineLinetypeAndClosureReader.IsClosed(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(224060);
 							if (!flag5)
 							{
-								bool flag6 = Holder0945.IsClosed(polyline2);
+								bool flag6 = PolylineLinetypeAndClosureReader.IsClosed(polyline2);
 								if (!flag6)
 								{
 									bool flag7 = PolylineClosedCheck.Check(polyline);
 									if (flag7)
 									{
-										polyline = SingletonHolder12320.Convert(polyline);
+										polyline = PolylineBulgeReducer.Convert(polyline);
 									}
 									bool flag8 = PolylineClosedCheck.Check(polyline2);
 									if (flag8)
 									{
-										polyline2 = SingletonHolder12320.Convert(polyline2);
+										polyline2 = PolylineBulgeReducer.Convert(polyline2);
 									}
 									double sideClip = ResourceConstants.ReadDouble(224064);
 									// Points on the open polyline are sampled using two constants
 									// as parameters.
-									Teigha.Geometry.Point3dCollection point3dCollection = SingletonHolder1086.GetPoints(polyline2, sideClip, ResourceConstants.ReadDouble(224072));
-									CYLAVIO.Models.Cadaster.SP_Polyline polyLineParcel = StaticHolder084.Create(polyline2);
+									Teigha.Geometry.Point3dCollection point3dCollection = PolylinePointsAtDistanceGetter.GetPoints(polyline2, sideClip, ResourceConstants.ReadDouble(224072));
+									CYLAVIO.Models.Cadaster.SP_Polyline polyLineParcel = SpPolylineFactory.Create(polyline2);
 									// Cut lines are computed from that polyline and the sampled
 									// points using a constant argument.
-									List<CYLAVIO.Models.Cadaster.CutLine> list = InstanceHolder1199.GetCutLines(polyLineParcel, point3dCollection, ResourceConstants.ReadDouble(224080));
-									List<Geometry> list2 = SingletonHolder0055.CreateList();
-									NetTopologySuite.Geometries.Polygon polygon = InstanceHolder12512.ToPolygon(polyline);
-									SingletonHolder1085.Add(list2, polygon);
+									List<CYLAVIO.Models.Cadaster.CutLine> list = ParcelCutLineBuilder.GetCutLines(polyLineParcel, point3dCollection, ResourceConstants.ReadDouble(224080));
+									List<Geometry> list2 = NtsGeometryListFactory.CreateList();
+									NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline);
+									NtsGeometryListAppender.Add(list2, polygon);
 									// Only the cut line at a constant index is used. An empty list
 									// would throw here, before any transaction opens.
-									Line lineCut = SentinelHolder072.ToLine(SingletonHolder0645.GetItem(list, ResourceConstants.ReadInt32(224088)));
+									Line lineCut = CutLineToLineConverter.ToLine(CutLineListIndexer.GetItem(list, ResourceConstants.ReadInt32(224088)));
 									// The line is extended to the closed polyline, so it crosses
 									// the whole parcel before the split.
 									lineCut = ExtendLineToPolyline(lineCut, polyline);
 									LineString item = Paddock.ToLineString(lineCut);
-									List<Geometry> list3 = SingletonHolder0055.CreateList();
-									List<Geometry>.Enumerator enumerator = SingletonHolder1025.GetEnumerator(list2);
+									List<Geometry> list3 = NtsGeometryListFactory.CreateList();
+									List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(list2);
 									try
 									{
 										while (Mallow.MoveNext(ref enumerator))
 										{
 											Geometry geometry = Daisy.GetCurrent(ref enumerator);
 											NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
-											bool flag9 = SingletonHolder08017.Intersects(item, polygon2);
+											bool flag9 = NtsIntersectionChecker.Intersects(item, polygon2);
 											if (flag9)
 											{
-												SingletonHolder1085.Add(list3, NTS_Helper.SplitPolygon(geometry, item));
+												NtsGeometryListAppender.Add(list3, NTS_Helper.SplitPolygon(geometry, item));
 											}
 										}
 									}
@@ -1698,7 +1698,7 @@ namespace Singletons
 										BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
 										blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 										BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
-										List<Geometry>.Enumerator enumerator2 = SingletonHolder1025.GetEnumerator(list3);
+										List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list3);
 										try
 										{
 											while (Mallow.MoveNext(ref enumerator2))
@@ -1714,15 +1714,15 @@ namespace Singletons
 													{
 														NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, m);
 														Polyline polyline3 = StaticHolder0332.CreatePolyline();
-														Coordinate[] coordinates = InstanceHolder10212.GetCoordinates(polygon3);
+														Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 														for (int n = ResourceConstants.ReadInt32(224112); n < coordinates.Length; n += ResourceConstants.ReadInt32(224140))
 														{
 															Coordinate coordinate2 = coordinates[n];
-															SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(Sentinel1326.GetX(coordinate2), Sentinel0373.GetY(coordinate2)), ResourceConstants.ReadDouble(224116), ResourceConstants.ReadDouble(224124), ResourceConstants.ReadDouble(224132));
+															SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(224116), ResourceConstants.ReadDouble(224124), ResourceConstants.ReadDouble(224132));
 														}
 														ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline3);
 														EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(224144) != 0);
-														Sage2.SetClosed(polyline3, ResourceConstants.ReadInt32(224148) != 0);
+														PolylineClosureLinetypeSetter.SetClosed(polyline3, ResourceConstants.ReadInt32(224148) != 0);
 													}
 												}
 											}
@@ -1762,13 +1762,13 @@ namespace Singletons
 		{
 			// The direction is taken from end minus start. A zero-length line gives a zero vector
 			// here, and ExtendPointToPolyline returns such an end unchanged.
-			Teigha.Geometry.Vector3d direction = SingletonHolder02813.Subtract(InstanceHolder05812.GetEndPoint(lineCut), StaticHolder046.GetStartPoint(lineCut));
+			Teigha.Geometry.Vector3d direction = SingletonHolder02813.Subtract(CurveEndPointReader.GetEndPoint(lineCut), StaticHolder046.GetStartPoint(lineCut));
 			Teigha.Geometry.Vector3d forward = VectorNormalizer.Normalize(ref direction);
-			Teigha.Geometry.Vector3d backward = InstanceHolder0422.Negate(forward);
+			Teigha.Geometry.Vector3d backward = Vector3dNegator.Negate(forward);
 			// The start point moves along the reversed direction, so it can only move away from
 			// the end point and never across the segment.
 			Teigha.Geometry.Point3d point3d = ExtendPointToPolyline(StaticHolder046.GetStartPoint(lineCut), backward, polyLine);
-			Teigha.Geometry.Point3d point3d2 = ExtendPointToPolyline(InstanceHolder05812.GetEndPoint(lineCut), forward, polyLine);
+			Teigha.Geometry.Point3d point3d2 = ExtendPointToPolyline(CurveEndPointReader.GetEndPoint(lineCut), forward, polyLine);
 			return NookToken.CreateLine(point3d, point3d2);
 		}
 
@@ -1783,7 +1783,7 @@ namespace Singletons
 			sorter.Origin = startPoint;
 			// A zero-length direction cannot define a ray, so the origin is returned before any
 			// ray is built.
-			bool flag = SingletonHolder0514.GetLength(ref direction) == ResourceConstants.ReadDouble(224160);
+			bool flag = Vector3dLengthReader.GetLength(ref direction) == ResourceConstants.ReadDouble(224160);
 			Teigha.Geometry.Point3d result;
 			if (flag)
 			{
@@ -1793,21 +1793,21 @@ namespace Singletons
 			{
 				// The ray is temporary and never added to the database. The finally block disposes
 				// it even if the intersection throws.
-				Ray ray = SharedHolder023.CreateRay();
+				Ray ray = RayEntityFactory.CreateRay();
 				try
 				{
-					InstanceHolder0127.SetBasePoint(ray, sorter.Origin);
+					RayBasePointSetter.SetBasePoint(ray, sorter.Origin);
 					// The second point is the origin plus the direction scaled by a constant,
 					// which fixes the ray's direction. Only the direction matters, because a ray
 					// is unbounded.
-					MarkerType056.SetSecondPoint(ray, InstanceHolder0676.Add(sorter.Origin, SelfHolder066.Multiply(direction, ResourceConstants.ReadDouble(224168))));
-					Teigha.Geometry.Point3dCollection point3dCollection = InstanceHolder0077.CreatePointCollection();
+					RaySecondPointSetter.SetSecondPoint(ray, InstanceHolder0676.Add(sorter.Origin, VectorByFactorMultiplier.Multiply(direction, ResourceConstants.ReadDouble(224168))));
+					Teigha.Geometry.Point3dCollection point3dCollection = Point3dCollectionFactory.CreatePointCollection();
 					// Hits are collected into point3dCollection. The polyline's own segments
 					// decide where the cut end lands, including any interior edge the ray crosses
 					// first.
 					Locker.IntersectWith(intersector, ray, (Intersect)ResourceConstants.ReadInt32(224176), point3dCollection, IntPtr.Zero, IntPtr.Zero);
 					// No hit means the end is left where it was, not moved to some default point.
-					bool flag2 = InstanceHolder06113.GetCount(point3dCollection) == ResourceConstants.ReadInt32(224180);
+					bool flag2 = Point3dCollectionCounter.GetCount(point3dCollection) == ResourceConstants.ReadInt32(224180);
 					if (flag2)
 					{
 						result = sorter.Origin;
@@ -1838,28 +1838,28 @@ namespace Singletons
 		/// </summary>
 		public static void ShowTinStatistics()
 		{
-			string text = InstanceHolder0062.GetString(StringTable.ReadInternedString(189990));
+			string text = TinNamePrompter.GetString(StringTable.ReadInternedString(189990));
 			bool flag = Galangal.AreEqual(text, "");
 			if (!flag)
 			{
 				TinStatistics tinStatistics = TinStatisticsFactory.Create(text);
-				ObjectIdCollection objectIds = Holder1065.GetFaceIds(text);
-				Polyline polyline = SingletonHolder09314.GetBoundary(objectIds);
+				ObjectIdCollection objectIds = TinFaceIdCollector.GetFaceIds(text);
+				Polyline polyline = TinOutlineBuilder.GetBoundary(objectIds);
 				List<NetTopologySuite.Triangulate.Tri.Tri> list = HeathMarker.CreateList();
-				Database database = SingletonHolder01115.GetDatabase();
+				Database database = WorkingDatabaseGetter.GetDatabase();
 				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
-					IEnumerator enumerator = StaticHolder0755.GetEnumerator(objectIds);
+					IEnumerator enumerator = ObjectIdEnumeratorGetter.GetEnumerator(objectIds);
 					try
 					{
 						while (InstanceHolder075.MoveNext2(enumerator))
 						{
-							ObjectId id = (ObjectId)SingletonHolder05114.GetCurrentSelectedObject(enumerator);
+							ObjectId id = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 							// The ids must all be Face entities, and any other type throws at the
 							// cast.
 							Face face = (Face)VaultHolder.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(224184));
-							MarkerType061.Add(list, OnyxHolder.ToTri(face));
+							NtsTriListAdder.Add(list, OnyxHolder.ToTri(face));
 						}
 					}
 					finally
@@ -1882,7 +1882,7 @@ namespace Singletons
 						SingletonHolder10811.Dispose2(transaction);
 					}
 				}
-				Sentinel544.Show(list);
+				TinStatisticsPresenter.Show(list);
 			}
 		}
 
@@ -1902,19 +1902,19 @@ namespace Singletons
 			}
 			else
 			{
-				ResultBuffer resultBuffer = Holder0685.GetXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-				bool flag3 = Sentinel1132.IsNull(resultBuffer, null);
+				ResultBuffer resultBuffer = DocumentXrecordReader.GetXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+				bool flag3 = ResultBufferIdentityComparer.IsNull(resultBuffer, null);
 				if (flag3)
 				{
 					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 				}
 				else
 				{
-					string value = SingletonHolder12322.GetValue(StringTable.ReadInternedString(190023), StringTable.ReadInternedString(190030));
+					string value = SaveFileNamePrompter.GetValue(StringTable.ReadInternedString(190023), StringTable.ReadInternedString(190030));
 					bool flag4 = Galangal.AreEqual(value, "");
 					if (!flag4)
 					{
-						string path = InstanceHolder0039.Combine(SingletonHolder0198.GetFolder(), StringTable.ReadInternedString(190081));
+						string path = InstanceHolder0039.Combine(TempFolderPathGetter.GetFolder(), StringTable.ReadInternedString(190081));
 					}
 				}
 			}
@@ -1933,7 +1933,7 @@ namespace Singletons
 			/// </summary>
 			internal double DistanceFromOrigin(Teigha.Geometry.Point3d point)
 			{
-				return InstanceHolder522.DistanceTo(ref point, Origin);
+				return Point3dDistanceMeasurer.DistanceTo(ref point, Origin);
 			}
 		}
 	}

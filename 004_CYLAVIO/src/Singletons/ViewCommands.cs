@@ -26,7 +26,7 @@ namespace Singletons {
             }
             // The view is only reached once the licence check has passed, so a failed check never
             // opens the dialog.
-            CYLAVIO.Views.Hydro_Views.View view = SingletonHolder06912.GetView();
+            CYLAVIO.Views.Hydro_Views.View view = HydroViewFactory.GetView();
             bool? result = SingletonHolder01611.ShowDialog(view);
         }
     }

@@ -9,7 +9,7 @@ namespace CYLAVIO.Helpers
     public static class AutocadHelper
     {
         /// <summary>The number entered, the suggested one on Enter, cancelValue when cancelled.</summary>
-        public static double PromptDouble(string message, double suggested, double cancelValue) => Sentinel804.PromptDouble(message, suggested, cancelValue);
+        public static double PromptDouble(string message, double suggested, double cancelValue) => DoubleValuePrompter.PromptDouble(message, suggested, cancelValue);
 
         public static Entity OpenEntity(ObjectId id) => id.GetObject(OpenMode.ForRead) as Entity;
 

@@ -49,9 +49,9 @@ namespace CYLAVIO.Helpers
 			{
 				// The point is fetched again before each coordinate read because it is passed by
 				// ref.
-				global::Teigha.Geometry.Point3d pt = Singletons.InstanceHolder07911.Invoke(this);
+				global::Teigha.Geometry.Point3d pt = Singletons.ContourSegmentStartReader.Invoke(this);
 				double x = Singletons.InstanceHolder0562.Invoke(ref pt);
-				pt = Singletons.InstanceHolder07911.Invoke(this);
+				pt = Singletons.ContourSegmentStartReader.Invoke(this);
 				return new global::Teigha.Geometry.Point2d(x, Singletons.SingletonHolder1395.Invoke(ref pt));
 			}
 		}
@@ -60,17 +60,17 @@ namespace CYLAVIO.Helpers
 		{
 			get
 			{
-				global::Teigha.Geometry.Point3d pt = Singletons.SingletonHolder10319.Invoke(this);
+				global::Teigha.Geometry.Point3d pt = Singletons.ContourSegmentEndGetter.Invoke(this);
 				double x = Singletons.InstanceHolder0562.Invoke(ref pt);
-				pt = Singletons.SingletonHolder10319.Invoke(this);
+				pt = Singletons.ContourSegmentEndGetter.Invoke(this);
 				return new global::Teigha.Geometry.Point2d(x, Singletons.SingletonHolder1395.Invoke(ref pt));
 			}
 		}
 
 		public ContSegment(global::Teigha.Geometry.Point3d start, global::Teigha.Geometry.Point3d end)
 		{
-			Singletons.SingletonHolder765.Invoke(this, start);
-			Singletons.SingletonHolder76.Invoke(this, end);
+			Singletons.ContourSegmentStartSetter.Invoke(this, start);
+			Singletons.ContourSegmentEndSetter.Invoke(this, end);
 		}
 	}
 	public class Point2dComparer : IEqualityComparer<Point2d>
@@ -89,15 +89,15 @@ namespace CYLAVIO.Helpers
 		public bool Equals(Point2d first, Point2d second)
 		{
 			// Strict less-than: a measure exactly equal to the tolerance counts as different.
-			return Singletons.SingletonHolder163.Invoke(ref first, second) < _tolerance;
+			return Singletons.Point2dDistanceCalculator.Invoke(ref first, second) < _tolerance;
 		}
 
 		public int GetHashCode(Point2d pt)
 		{
 			// Cell index is the coordinate divided by the tolerance. With the default 0.0001, x =
 			// 1.23456 gives 12345.6 before the holder call and the int cast.
-			int cellX = (int)Singletons.SingletonHolder310.Invoke(Singletons.Holder0612.Invoke(ref pt) / _tolerance);
-			int cellY = (int)Singletons.SingletonHolder310.Invoke(Singletons.Quassia.Invoke(ref pt) / _tolerance);
+			int cellX = (int)Singletons.FloorRounder.Invoke(Singletons.Holder0612.Invoke(ref pt) / _tolerance);
+			int cellY = (int)Singletons.FloorRounder.Invoke(Singletons.Quassia.Invoke(ref pt) / _tolerance);
 			return cellX * Singletons.ResourceConstants.ReadInt32(82836) ^ cellY;
 		}
 	}
@@ -113,7 +113,7 @@ namespace Singletons
 
 			internal bool SameLevelAs(Edge2 other)
 			{
-				return ((SingletonHolder0462.Call(other) != SingletonHolder0462.Call(Edge)) ? ResourceConstants.ReadInt32(233316) : ((InstanceHolder10814.Call(other) == InstanceHolder10814.Call(Edge)) ? 1 : 0)) != 0;
+				return ((EdgeMinElevationGetter.Call(other) != EdgeMinElevationGetter.Call(Edge)) ? ResourceConstants.ReadInt32(233316) : ((EdgeUpperZReader.Call(other) == EdgeUpperZReader.Call(Edge)) ? 1 : 0)) != 0;
 			}
 		}
 
@@ -157,11 +157,11 @@ namespace Singletons
 			/// </summary>
 			internal bool InElevationRange(Edge2 edge)
 			{
-				if (!(Holder088.Call(edge) <= Elevation))
+				if (!(EdgeMinZReader.Call(edge) <= Elevation))
 				{
 					return ResourceConstants.ReadInt32(233336) != 0;
 				}
-				return (!(Elevation <= InstanceHolder05814.Call(edge)) ? 1 : 0) == ResourceConstants.ReadInt32(233332);
+				return (!(Elevation <= EdgeMaxZReader.Call(edge)) ? 1 : 0) == ResourceConstants.ReadInt32(233332);
 			}
 		}
 

@@ -83,8 +83,8 @@ namespace CYLAVIO.Helpers
             List<TriFace> faces = GetFacesList(mesh);
             if (boundary != null)
             {
-                Polyline outline = InstanceHolder08011.CreatePolyline(boundary);
-                faces = faces.Where(f => Sentinel042.IsInside(f.Centroid, outline)).ToList();
+                Polyline outline = PointsToPolylineConverter.CreatePolyline(boundary);
+                faces = faces.Where(f => PointInBoundaryChecker.IsInside(f.Centroid, outline)).ToList();
             }
             meta.MinZ = faces.Min(f => f.minZ);
             meta.MaxZ = faces.Max(f => f.maxZ);

@@ -21,7 +21,7 @@ namespace CYLAVIO.Models
 			set
 			{
 				key = value;
-				SingletonHolder02617.Raise(this, StringTable.ReadInternedString(162730));
+				KeyValuePairChangeNotifier.Raise(this, StringTable.ReadInternedString(162730));
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace CYLAVIO.Models
 			set
 			{
 				itemValue = value;
-				SingletonHolder02617.Raise(this, StringTable.ReadInternedString(152530));
+				KeyValuePairChangeNotifier.Raise(this, StringTable.ReadInternedString(152530));
 			}
 		}
 
@@ -49,8 +49,8 @@ namespace CYLAVIO.Models
 
 		public KeyValuePairModel(string k, string v)
 		{
-			SingletonHolder1185.Apply(this, k);
-			SingletonHolder12218.Apply(this, v);
+			KeyValuePairKeySetter.Apply(this, k);
+			KeyValuePairValueSetter.Apply(this, v);
 		}
 
 		protected internal virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
@@ -60,7 +60,7 @@ namespace CYLAVIO.Models
 			PropertyChangedEventHandler propertyChangedEventHandler = PropertyChanged;
 			if (propertyChangedEventHandler != null)
 			{
-				Holder1244.Raise(propertyChangedEventHandler, this, Sentinel032.Create2(propertyName));
+				PropertyChangedRaiser.Raise(propertyChangedEventHandler, this, PropertyChangedArgsFactory.Create2(propertyName));
 			}
 		}
 	}

@@ -59,7 +59,7 @@ namespace CYLAVIO.Models
 
 		public void setBulge(double b)
 		{
-			Singletons.SingletonHolder12310.Apply(this, b);
+			Singletons.ModelPointBulgeAssigner.Apply(this, b);
 		}
 	}
 }

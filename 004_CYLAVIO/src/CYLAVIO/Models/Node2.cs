@@ -21,11 +21,11 @@ namespace CYLAVIO.Models
 
 		public Node2(int idd, double xx, double yy, double zz, int fl)
 		{
-			Singletons.StateHolder70.Apply(this, idd);
-			Singletons.SingletonHolder09312.Apply(this, xx);
-			Singletons.InstanceHolder0413.Apply(this, yy);
+			Singletons.Node2IdSetter.Apply(this, idd);
+			Singletons.MeshNodeXSetter.Apply(this, xx);
+			Singletons.Node2YSetter.Apply(this, yy);
 			Singletons.MortarMarker.Apply(this, zz);
-			Singletons.InstanceHolder0213.Apply(this, fl);
+			Singletons.Node2FlagSetter.Apply(this, fl);
 		}
 
 		/// <summary>
@@ -33,8 +33,8 @@ namespace CYLAVIO.Models
 		/// </summary>
 		public Node2(double xx, double yy, double zz)
 		{
-			Singletons.SingletonHolder09312.Apply(this, xx);
-			Singletons.InstanceHolder0413.Apply(this, yy);
+			Singletons.MeshNodeXSetter.Apply(this, xx);
+			Singletons.Node2YSetter.Apply(this, yy);
 			Singletons.MortarMarker.Apply(this, zz);
 		}
 	}

@@ -35,7 +35,7 @@ namespace CYLAVIO.Models
 		{
 			StartPnt = pp1;
 			EndPnt = pp2;
-			length = global::Singletons.InstanceHolder06912.Invoke(global::Singletons.SingletonHolder11012.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150100)) + global::Singletons.SingletonHolder11012.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150108)));
+			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150100)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150108)));
 			// The coefficients give the line A*x + B*y + C = 0 through both points. For example,
 			// (0,0) to (2,4) gives A = 4, B = -2, C = 0, and both points satisfy it. If the two
 			// points coincide, all three are zero.
@@ -49,8 +49,8 @@ namespace CYLAVIO.Models
 			Plane plane = new Plane(point1, new Vector3d(global::Singletons.ResourceConstants.ReadDouble(150132), global::Singletons.ResourceConstants.ReadDouble(150140), global::Singletons.ResourceConstants.ReadDouble(150148)));
 			// The direction runs from point1 towards point2. Swapping the points changes the angle
 			// found against the plane.
-			Vector3d direction = global::Singletons.SingletonHolder0478.Invoke(ref point1, point2);
-			angleToXAxis = global::Singletons.StaticHolder0906.Invoke(ref direction, plane);
+			Vector3d direction = global::Singletons.PointToPointVectorGetter.Invoke(ref point1, point2);
+			angleToXAxis = global::Singletons.VectorAngleCalculator.Invoke(ref direction, plane);
 			angleDeg = angleToXAxis * global::Singletons.ResourceConstants.ReadDouble(150156) / global::Singletons.ResourceConstants.ReadDouble(150164);
 			midPoint = new Point3d((global::Singletons.InstanceHolder0562.Invoke(ref point1) + global::Singletons.InstanceHolder0562.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150172), (global::Singletons.SingletonHolder1395.Invoke(ref point1) + global::Singletons.SingletonHolder1395.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150180), (global::Singletons.SingletonHolder51.Invoke(ref point1) + global::Singletons.SingletonHolder51.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150188));
 		}
@@ -63,7 +63,7 @@ namespace CYLAVIO.Models
 		{
 			StartPnt = pp1;
 			EndPnt = pp2;
-			length = global::Singletons.InstanceHolder06912.Invoke(global::Singletons.SingletonHolder11012.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150196)) + global::Singletons.SingletonHolder11012.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150204)));
+			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150196)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150204)));
 			CoeffA = EndPnt.y - StartPnt.y;
 			CoeffB = -(EndPnt.x - StartPnt.x);
 			CoeffC = EndPnt.x * StartPnt.y - EndPnt.y * StartPnt.x;
@@ -80,11 +80,11 @@ namespace CYLAVIO.Models
 			double maxDistance = global::Singletons.ResourceConstants.ReadDouble(150228);
 			int startIndex = global::Singletons.ResourceConstants.ReadInt32(150236);
 			int endIndex = global::Singletons.ResourceConstants.ReadInt32(150240);
-			for (int i = global::Singletons.ResourceConstants.ReadInt32(150244); (i > global::Singletons.Sentinel1172.Get(col) - global::Singletons.ResourceConstants.ReadInt32(150284) ? 1 : 0) == global::Singletons.ResourceConstants.ReadInt32(150288); i += global::Singletons.ResourceConstants.ReadInt32(150280))
+			for (int i = global::Singletons.ResourceConstants.ReadInt32(150244); (i > global::Singletons.ModelPointListCounter.Get(col) - global::Singletons.ResourceConstants.ReadInt32(150284) ? 1 : 0) == global::Singletons.ResourceConstants.ReadInt32(150288); i += global::Singletons.ResourceConstants.ReadInt32(150280))
 			{
-				for (int j = global::Singletons.ResourceConstants.ReadInt32(150248); (j > global::Singletons.Sentinel1172.Get(col) - global::Singletons.ResourceConstants.ReadInt32(150272) ? 1 : 0) == global::Singletons.ResourceConstants.ReadInt32(150276); j += global::Singletons.ResourceConstants.ReadInt32(150268))
+				for (int j = global::Singletons.ResourceConstants.ReadInt32(150248); (j > global::Singletons.ModelPointListCounter.Get(col) - global::Singletons.ResourceConstants.ReadInt32(150272) ? 1 : 0) == global::Singletons.ResourceConstants.ReadInt32(150276); j += global::Singletons.ResourceConstants.ReadInt32(150268))
 				{
-					double distance = global::Singletons.InstanceHolder06912.Invoke(global::Singletons.SingletonHolder11012.Invoke(global::Singletons.ValeMarker.Get(col, i).x - global::Singletons.ValeMarker.Get(col, j).x, global::Singletons.ResourceConstants.ReadDouble(150252)) + global::Singletons.SingletonHolder11012.Invoke(global::Singletons.ValeMarker.Get(col, i).y - global::Singletons.ValeMarker.Get(col, j).y, global::Singletons.ResourceConstants.ReadDouble(150260)));
+					double distance = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(global::Singletons.ValeMarker.Get(col, i).x - global::Singletons.ValeMarker.Get(col, j).x, global::Singletons.ResourceConstants.ReadDouble(150252)) + global::Singletons.PowerCalculator.Invoke(global::Singletons.ValeMarker.Get(col, i).y - global::Singletons.ValeMarker.Get(col, j).y, global::Singletons.ResourceConstants.ReadDouble(150260)));
 					// A strict comparison keeps the first pair found when several pairs share the
 					// largest distance.
 					if (distance > maxDistance)
@@ -99,7 +99,7 @@ namespace CYLAVIO.Models
 			// own elements.
 			StartPnt = global::Singletons.ValeMarker.Get(col, startIndex);
 			EndPnt = global::Singletons.ValeMarker.Get(col, endIndex);
-			length = global::Singletons.InstanceHolder06912.Invoke(global::Singletons.SingletonHolder11012.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150292)) + global::Singletons.SingletonHolder11012.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150300)));
+			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150292)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150300)));
 			CoeffA = EndPnt.y - StartPnt.y;
 			CoeffB = -(EndPnt.x - StartPnt.x);
 			CoeffC = EndPnt.x * StartPnt.y - EndPnt.y * StartPnt.x;
@@ -130,15 +130,15 @@ namespace CYLAVIO.Models
 			startForZ.Z = global::Singletons.SingletonHolder51.Invoke(ref vertex);
 			ModelPoint endForX = EndPnt;
 			line = l;
-			vertex = global::Singletons.InstanceHolder05812.Get(line);
+			vertex = global::Singletons.CurveEndPointReader.Get(line);
 			endForX.x = global::Singletons.InstanceHolder0562.Invoke(ref vertex);
 			ModelPoint endForY = EndPnt;
 			line = l;
-			vertex = global::Singletons.InstanceHolder05812.Get(line);
+			vertex = global::Singletons.CurveEndPointReader.Get(line);
 			endForY.y = global::Singletons.SingletonHolder1395.Invoke(ref vertex);
 			ModelPoint endForZ = EndPnt;
 			line = l;
-			vertex = global::Singletons.InstanceHolder05812.Get(line);
+			vertex = global::Singletons.CurveEndPointReader.Get(line);
 			endForZ.Z = global::Singletons.SingletonHolder51.Invoke(ref vertex);
 			// The coefficients are rebuilt from the ends just read, in the same form as in the
 			// constructors.
@@ -164,25 +164,25 @@ namespace CYLAVIO.Models
 			if (dx > global::Singletons.ResourceConstants.ReadDouble(149828) & dy > global::Singletons.ResourceConstants.ReadDouble(149836))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.SingletonHolder164.Invoke(ratio);
+				double angle = global::Singletons.ArcTangentCalculator.Invoke(ratio);
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149844);
 			}
 			else if (dx < global::Singletons.ResourceConstants.ReadDouble(149852) & dy < global::Singletons.ResourceConstants.ReadDouble(149860))
 			{
-				double ratio = global::Singletons.Sentinel1363.Invoke(global::Singletons.ResourceConstants.ReadDouble(149868)) - dy / dx;
-				double angle = global::Singletons.EmberVault2.Invoke(global::Singletons.SingletonHolder164.Invoke(ratio)) + global::Singletons.ResourceConstants.ReadDouble(149876);
+				double ratio = global::Singletons.AngleTangentCalculator.Invoke(global::Singletons.ResourceConstants.ReadDouble(149868)) - dy / dx;
+				double angle = global::Singletons.EmberVault2.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio)) + global::Singletons.ResourceConstants.ReadDouble(149876);
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149884);
 			}
 			else if (dx > global::Singletons.ResourceConstants.ReadDouble(149892) & dy < global::Singletons.ResourceConstants.ReadDouble(149900))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ResourceConstants.ReadDouble(149908) - global::Singletons.EmberVault2.Invoke(global::Singletons.SingletonHolder164.Invoke(ratio));
+				double angle = global::Singletons.ResourceConstants.ReadDouble(149908) - global::Singletons.EmberVault2.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149916);
 			}
 			else if (dx < global::Singletons.ResourceConstants.ReadDouble(149924) & dy > global::Singletons.ResourceConstants.ReadDouble(149932))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ResourceConstants.ReadDouble(149940) - global::Singletons.EmberVault2.Invoke(global::Singletons.SingletonHolder164.Invoke(ratio));
+				double angle = global::Singletons.ResourceConstants.ReadDouble(149940) - global::Singletons.EmberVault2.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149948);
 			}
 			else if (dx == global::Singletons.ResourceConstants.ReadDouble(149956))

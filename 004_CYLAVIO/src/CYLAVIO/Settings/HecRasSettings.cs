@@ -19,7 +19,7 @@ public static class HecRasSettings
     /// <summary>
     /// Holds a default id until assureSettings sets it, so read it only after that call.
     /// </summary>
-    public static ObjectId HECRAS_TSid = Singletons.Holder0415.CreateObjectId();
+    public static ObjectId HECRAS_TSid = Singletons.NullObjectIdFactory.CreateObjectId();
 
     /// <summary>
     /// Creates the three layers and the text style if they are missing and registers the tag name;
@@ -27,9 +27,9 @@ public static class HecRasSettings
     /// </summary>
     public static void assureSettings()
     {
-        Singletons.InstanceHolder63.EnsureLayer(ReachLayer, Singletons.ResourceConstants.ReadInt32(43160) != 0, (short)Singletons.ResourceConstants.ReadInt32(43164));
-        Singletons.InstanceHolder63.EnsureLayer(CrossSectionLayer, Singletons.ResourceConstants.ReadInt32(43168) != 0, (short)Singletons.ResourceConstants.ReadInt32(43172));
-        Singletons.InstanceHolder63.EnsureLayer(TextLayer, Singletons.ResourceConstants.ReadInt32(43176) != 0, (short)Singletons.ResourceConstants.ReadInt32(43180));
+        Singletons.DrawingLayerCreator.EnsureLayer(ReachLayer, Singletons.ResourceConstants.ReadInt32(43160) != 0, (short)Singletons.ResourceConstants.ReadInt32(43164));
+        Singletons.DrawingLayerCreator.EnsureLayer(CrossSectionLayer, Singletons.ResourceConstants.ReadInt32(43168) != 0, (short)Singletons.ResourceConstants.ReadInt32(43172));
+        Singletons.DrawingLayerCreator.EnsureLayer(TextLayer, Singletons.ResourceConstants.ReadInt32(43176) != 0, (short)Singletons.ResourceConstants.ReadInt32(43180));
         // The tag name has to be registered before any entity stores data under it.
         Singletons.StaticHolder0845.RegisterApplication(XdataApps.HecRasApp);
         // The returned id is kept so text can use this style without looking it up by name again.

@@ -37,7 +37,7 @@ public static class PointGroupSettings
         List<string> list = Singletons.SlotHolder074.CreateList();
         foreach (int id in ids)
         {
-            Singletons.InstanceHolder0495.AddItem(list, Singletons.StringTable.ReadInternedString(id));
+            Singletons.StringListAdder.AddItem(list, Singletons.StringTable.ReadInternedString(id));
         }
         return list;
     }

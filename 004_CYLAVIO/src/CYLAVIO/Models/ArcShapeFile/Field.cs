@@ -82,7 +82,7 @@ namespace CYLAVIO.Models.ArcShapeFile
             {
                 // Deletion is not a separate flag. It is read from whether the attribute string
                 // carries the delete marker, so Delete and UnDelete only act through that string.
-                if (MarkerType117.Contains(_attr, StringTable.ReadInternedString(71564)))
+                if (TextContainmentChecker.Contains(_attr, StringTable.ReadInternedString(71564)))
                     return true;
                 else
                     return false;
@@ -177,12 +177,12 @@ namespace CYLAVIO.Models.ArcShapeFile
                 return;
 
             //check to see if any properties are changed
-            if (Name != null & SlotHolder045.Differs(_name, SelfHolder028.Normalize(Name)))
+            if (Name != null & StringDifferenceChecker.Differs(_name, TextUpperCaseConverter.Normalize(Name)))
             {
                 // Each changed property appends its own marker to the attribute string, so one
                 // call can record several kinds of change.
                 _attr = SingletonHolder11812.CreateString(_attr, StringTable.ReadInternedString(126914));
-                _name = SelfHolder028.Normalize(Name);
+                _name = TextUpperCaseConverter.Normalize(Name);
             }
             //check for field type
             if ((Type == _origValue ? 1 : 0) == ResourceConstants.ReadInt32(164708))
@@ -281,7 +281,7 @@ namespace CYLAVIO.Models.ArcShapeFile
         {
             // Strips the delete marker from the attribute string and keeps any other change
             // markers.
-            _attr = InstanceHolder1256.Replace(_attr, StringTable.ReadInternedString(71564), "");
+            _attr = TextSubstringReplacer.Replace(_attr, StringTable.ReadInternedString(71564), "");
         }
     }
 

@@ -18,7 +18,7 @@ namespace CYLAVIO.Models.ArcShapeFile
 
             Val = new Part();
 
-            Singletons.SingletonHolder0459.Invoke(Val, partIndex);
+            Singletons.ShapePartIndexSetter.Invoke(Val, partIndex);
 
             // The part goes to the end of the list whatever partIndex is, so list position follows
             // call order, not partIndex.

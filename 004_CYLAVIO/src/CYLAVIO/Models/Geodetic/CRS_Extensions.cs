@@ -145,7 +145,7 @@ namespace CYLAVIO.Models.Geodetic
                 // The central longitude and the origin latitude are rescaled by table ratios
                 // before the inverse call. The returned angles are rescaled back when oLL is
                 // built.
-                var (cLat, cLon) = StaticHolder1145.Inverse(input.X, input.Y, sPrj.getFalseEasting(), sPrj.getFalseNorthing(),
+                var (cLat, cLon) = LambertConicInverseProjector.Inverse(input.X, input.Y, sPrj.getFalseEasting(), sPrj.getFalseNorthing(),
                     sEllipsoid.a, sEllipsoid.e,
                     ResourceConstants.ReadDouble(178792) * sPrj.getLongOrL0() / ResourceConstants.ReadDouble(178800),
                     ResourceConstants.ReadDouble(178808) * sPrj.getLLat0() / ResourceConstants.ReadDouble(178816));
@@ -304,13 +304,13 @@ namespace CYLAVIO.Models.Geodetic
             return res;
         }
         /// <summary>
-        /// Dispatches on the value that SelfHolder028.Apply derives from the projection system.
+        /// Dispatches on the value that TextUpperCaseConverter.Apply derives from the projection system.
         /// Returns a default projXY when neither string matches.
         /// </summary>
         public static projXY LatLonToLambert(this LatLon tLL, Projection tPrj, Ellipsoid tE)
         {
             projXY result = new projXY();
-            if (SelfHolder028.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133063))
+            if (TextUpperCaseConverter.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133063))
             {
                 DoubleSextet p2 = new DoubleSextet();
                 p2.Value1 = tPrj.getFalseEasting();
@@ -321,7 +321,7 @@ namespace CYLAVIO.Models.Geodetic
                 TransverseMercatorProjection prj = new TransverseMercatorProjection(tE, p2);
                 result = prj.LatLonToXY(tLL);
             }
-            else if (SelfHolder028.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133714))
+            else if (TextUpperCaseConverter.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133714))
             {
                 Measurements p2 = new Measurements();
                 p2.First = tPrj.getFalseEasting();
@@ -344,7 +344,7 @@ namespace CYLAVIO.Models.Geodetic
         public static LatLon LambertToLatLon(this projXY xy, Projection tPrj, Ellipsoid tE)
         {
             LatLon zResult = new LatLon(0, 0);
-            if (SelfHolder028.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133063))
+            if (TextUpperCaseConverter.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133063))
             {
                 DoubleSextet p2 = new DoubleSextet();
                 p2.Value1 = tPrj.getFalseEasting();
@@ -355,7 +355,7 @@ namespace CYLAVIO.Models.Geodetic
                 TransverseMercatorProjection prj = new TransverseMercatorProjection(tE, p2);
                 zResult = prj.XYToLatLon(xy);
             }
-            else if (SelfHolder028.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133714))
+            else if (TextUpperCaseConverter.Apply(tPrj.getProjSys()) == StringTable.ReadInternedString(133714))
             {
                 Measurements p2 = new Measurements();
                 p2.First = tPrj.getFalseEasting();

@@ -64,14 +64,14 @@ namespace CYLAVIO.Views.Analysis_Views
     }
 
     /// <summary>
-    /// OK is enabled only while the text passes Sentinel1047.IsDecimal, so invalid input cannot be
+    /// OK is enabled only while the text passes TextBoxNumberValidator.IsDecimal, so invalid input cannot be
     /// confirmed with the default button.
     /// </summary>
     private void TxtNumber_TextChanged(object sender, TextChangedEventArgs e)
     {
       var textBox = sender as System.Windows.Controls.TextBox;
       int isDec;
-      isDec = Sentinel1047.IsDecimal(textBox) ? ResourceConstants.ReadInt32(42696)
+      isDec = TextBoxNumberValidator.IsDecimal(textBox) ? ResourceConstants.ReadInt32(42696)
                                      : ResourceConstants.ReadInt32(42692);
 
       okButton.IsEnabled = isDec != 0;

@@ -115,8 +115,8 @@ namespace CYLAVIO.Views.Cadaster_Views
                 ToggleButton tButton = template.FindName("toggleButton", cboboxLayer) as ToggleButton;
                 ControlTemplate tButtonTemplate = tButton.Template as ControlTemplate;
                 Border border = tButtonTemplate.FindName("templateRoot", tButton) as Border;
-                border.Background = new SolidColorBrush(Singletons.SingletonHolder0505.GetValue());
-                border.BorderBrush = new SolidColorBrush(Singletons.SingletonHolder0959.GetValue());
+                border.Background = new SolidColorBrush(Singletons.WhiteMediaColourProvider.GetValue());
+                border.BorderBrush = new SolidColorBrush(Singletons.LightGrayMediaColourProvider.GetValue());
             }
         }
 

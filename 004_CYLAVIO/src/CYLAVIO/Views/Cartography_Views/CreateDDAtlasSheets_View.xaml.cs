@@ -276,8 +276,8 @@ namespace CYLAVIO.Views.Cartography_Views
                     System.Windows.Controls.Primitives.ToggleButton;
                 var template1 = child.Template;
                 var border = template1.FindName("templateRoot", child) as System.Windows.Controls.Border;
-                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Singletons.SingletonHolder0959.GetValue());
-                border.Background = new System.Windows.Media.SolidColorBrush(Singletons.SingletonHolder0505.GetValue());
+                border.BorderBrush = new System.Windows.Media.SolidColorBrush(Singletons.LightGrayMediaColourProvider.GetValue());
+                border.Background = new System.Windows.Media.SolidColorBrush(Singletons.WhiteMediaColourProvider.GetValue());
             }
         }
 

@@ -199,8 +199,8 @@ namespace CYLAVIO.Views.Cartography_Views
             {
                 System.Windows.Controls.Primitives.ToggleButton button = comboBox.Template.FindName(StringTable.ReadInternedString(33186), comboBox) as System.Windows.Controls.Primitives.ToggleButton;
                 System.Windows.Controls.Border border = button.Template.FindName(StringTable.ReadInternedString(33211), button) as System.Windows.Controls.Border;
-                border.BorderBrush = StaticHolder0462.CreateBrush(SingletonHolder0959.GetValue());
-                border.Background = StaticHolder0462.CreateBrush(SingletonHolder0505.GetValue());
+                border.BorderBrush = SolidBrushFactory.CreateBrush(LightGrayMediaColourProvider.GetValue());
+                border.Background = SolidBrushFactory.CreateBrush(WhiteMediaColourProvider.GetValue());
             }
         }
 

@@ -133,7 +133,7 @@ namespace CYLAVIO.Views.Export_Views
             // dialog is open, and ending it hands control back to the dialog.
             using (EditorUserInteraction inter = editor.StartUserInteraction(this))
             {
-                SelectionSet ss = SharedHolder035.SelectObjects("Select polygons to export.");
+                SelectionSet ss = UserSelectionSetPrompter.SelectObjects("Select polygons to export.");
                 if (ss != null)
                 {
                     // Only a non-empty selection reaches the model, so a cancelled or empty pick

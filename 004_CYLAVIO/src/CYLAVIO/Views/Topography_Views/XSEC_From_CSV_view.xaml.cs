@@ -34,12 +34,12 @@ namespace CYLAVIO.Views.Topography_Views
             // shown.
             FileInfoTextBlock.Inlines.Clear();
             Run fileInfoRun = new Run(SlotHolder076.FormatValue(StringTable.Lookup(43211)));
-            fileInfoRun.Foreground = SingletonHolder1248.GetInstance();
+            fileInfoRun.Foreground = RedStatusBrushGetter.GetInstance();
             FileInfoTextBlock.Inlines.Add(fileInfoRun);
 
             StatusTextBlock.Inlines.Clear();
             Run statusRun = new Run(SlotHolder076.FormatValue(StringTable.Lookup(43232)));
-            statusRun.Foreground = SingletonHolder1248.GetInstance();
+            statusRun.Foreground = RedStatusBrushGetter.GetInstance();
             StatusTextBlock.Inlines.Add(statusRun);
 
             PointsDataGrid.Columns[ResourceConstants.GetConstant(29988)].Header = SlotHolder076.FormatValue(StringTable.Lookup(43253));

@@ -1,0 +1,9 @@
+using System;
+
+namespace Singletons
+{
+    internal static class ArcCosineCalculator
+    {
+        internal static double Acos(double value) => Math.Acos(value);
+    }
+}

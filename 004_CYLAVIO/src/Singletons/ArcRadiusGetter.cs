@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class ArcRadiusGetter
+    {
+        internal static double GetRadius(Arc arc) => arc.Radius;
+    }
+}

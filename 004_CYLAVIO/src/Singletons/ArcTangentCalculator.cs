@@ -1,0 +1,9 @@
+using System;
+
+namespace Singletons
+{
+    internal static class ArcTangentCalculator
+    {
+        internal static double Invoke(double ratio) => Math.Atan(ratio);
+    }
+}

@@ -1,0 +1,10 @@
+using Teigha.DatabaseServices;
+using CYLAVIO.Extensions;
+
+namespace Singletons
+{
+    internal static class ArcToPolylineConverter
+    {
+        internal static Polyline ToPolyline(Arc arc) => arc.ConvertToPOlyline();
+    }
+}

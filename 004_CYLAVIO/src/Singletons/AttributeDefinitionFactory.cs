@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class AttributeDefinitionFactory
+    {
+        internal static AttributeDefinition Create() => new AttributeDefinition();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class AttributeTagGetter
+    {
+        internal static string GetTag(AttributeReference attribute) => attribute.Tag;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class BitmapPixelReader
+    {
+        internal static Color GetPixel(Bitmap bitmap, int x, int y) => bitmap.GetPixel(x, y);
+    }
+}

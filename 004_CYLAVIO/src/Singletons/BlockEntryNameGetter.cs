@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Carto;
+
+namespace Singletons
+{
+    internal static class BlockEntryNameGetter
+    {
+        internal static string GetName(BlockEntry entry) => entry.name;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class BlockRecordEntityEnumeratorGetter
+    {
+        internal static BlockTableRecordEnumerator GetEnumerator(BlockTableRecord record) => record.GetEnumerator();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class BlockRotationSetter
+    {
+        internal static void SetRotation(BlockReference reference, double rotation) => reference.Rotation = rotation;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Singletons
+{
+    internal static class CadasterSettingsReader
+    {
+        // The saved cadaster settings, read before assureSettings uses them.
+        internal static void Create() => CYLAVIO.Settings.Cadaster_Settings.readSettings();
+    }
+}

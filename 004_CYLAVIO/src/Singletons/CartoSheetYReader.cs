@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Carto;
+
+namespace Singletons
+{
+    internal static class CartoSheetYReader
+    {
+        internal static double GetValue(CartoSheet sheet) => sheet.Y;
+    }
+}

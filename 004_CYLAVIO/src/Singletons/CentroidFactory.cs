@@ -1,0 +1,14 @@
+using CYLAVIO.Helpers;
+using CYLAVIO.JIGS;
+using CYLAVIO.Models;
+using CYLAVIO.Models.Cadaster;
+using CYLAVIO.Settings;
+using CYLAVIO.ViewModels.Cadaster_VMs;
+
+namespace Singletons
+{
+    internal static class CentroidFactory
+    {
+        internal static Centroid CreateCentroid() => new Centroid();
+    }
+}

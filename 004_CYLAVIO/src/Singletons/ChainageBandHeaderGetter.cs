@@ -1,0 +1,11 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ChainageBandHeaderGetter
+    {
+        // the header of the chainage band
+        internal static string GetText(ProfileStyle style) => style.RDLabel_Header;
+        internal static string Invoke(ProfileStyle style) => style.RDLabel_Header;
+    }
+}

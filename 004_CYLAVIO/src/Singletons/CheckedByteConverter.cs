@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class CheckedByteConverter
+    {
+        internal static byte ToByte(int value) => System.Convert.ToByte(value);
+    }
+}

@@ -1,0 +1,10 @@
+using CYLAVIO.Models;
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class CodePointEnumeratorReader
+    {
+        internal static uniqueCodePoint GetCurrent(ref List<uniqueCodePoint>.Enumerator enumerator) => enumerator.Current;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ConformingDelaunayBuilderFactory
+    {
+        internal static NetTopologySuite.Triangulate.ConformingDelaunayTriangulationBuilder CreateBuilder() => new NetTopologySuite.Triangulate.ConformingDelaunayTriangulationBuilder();
+    }
+}

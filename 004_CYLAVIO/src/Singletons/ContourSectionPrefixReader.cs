@@ -1,0 +1,8 @@
+using CYLAVIO.ViewModels.Topography_VMs;
+namespace Singletons
+{
+    internal static class ContourSectionPrefixReader
+    {
+        internal static string Invoke(XSEC_Cont_VM viewModel) => viewModel.Prefix;
+    }
+}

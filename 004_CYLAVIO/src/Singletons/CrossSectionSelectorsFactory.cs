@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class CrossSectionSelectorsFactory
+    {
+        internal static CrossSectionDrawer.Selectors Invoke() => new CrossSectionDrawer.Selectors();
+    }
+}

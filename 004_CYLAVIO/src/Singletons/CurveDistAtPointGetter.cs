@@ -1,0 +1,11 @@
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class CurveDistAtPointGetter
+    {
+        internal static double GetDistAtPoint(Polyline polyline, Point3d point) => polyline.GetDistAtPoint(point);
+        internal static double c1a8c568b5b03345b26cc839fbae76844(Curve curve, Point3d point) => curve.GetDistAtPoint(point);
+    }
+}

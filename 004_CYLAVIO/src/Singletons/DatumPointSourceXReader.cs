@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Geodetic;
+
+namespace Singletons
+{
+    internal static class DatumPointSourceXReader
+    {
+        internal static double GetSourceX(DatumPoint point) => point.SourceX;
+    }
+}

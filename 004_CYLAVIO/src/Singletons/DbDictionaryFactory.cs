@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DbDictionaryFactory
+    {
+        internal static DBDictionary CreateDictionary() => new DBDictionary();
+    }
+}

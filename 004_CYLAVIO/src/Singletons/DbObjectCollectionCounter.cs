@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DbObjectCollectionCounter
+    {
+        internal static int GetCount(DBObjectCollection collection) => collection.Count;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DbObjectCollectionFactory
+    {
+        internal static DBObjectCollection CreateObjectCollection() => new DBObjectCollection();
+    }
+}

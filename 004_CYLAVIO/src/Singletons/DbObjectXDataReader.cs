@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DbObjectXDataReader
+    {
+        internal static ResultBuffer GetXData(DBObject dbObject) => dbObject.XData;
+    }
+}

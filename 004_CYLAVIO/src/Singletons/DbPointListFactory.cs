@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DbPointListFactory
+    {
+        internal static List<DBPoint> CreatePointList() => new List<DBPoint>();
+    }
+}

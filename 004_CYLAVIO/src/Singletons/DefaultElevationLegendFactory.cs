@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Raster;
+
+namespace Singletons
+{
+    internal static class DefaultElevationLegendFactory
+    {
+        internal static ElevationLegend Invoke() => new ElevationLegend();
+    }
+}

@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class DefaultKeywordReader
+    {
+        internal static string GetDefault(KeywordCollection keywords) => keywords.Default;
+    }
+}

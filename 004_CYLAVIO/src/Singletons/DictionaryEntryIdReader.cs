@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DictionaryEntryIdReader
+    {
+        internal static ObjectId GetValue(ref DBDictionaryEntry entry) => entry.Value;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class DistancedPointCounter
+    {
+        internal static int GetCount(List<DistancedPoint> list) => list.Count;
+    }
+}

@@ -1,0 +1,9 @@
+using LanlaZa.ApplicationServices;
+
+namespace Singletons
+{
+    internal static class DocumentNameGetter
+    {
+        internal static string GetName(Document document) => document.Name;
+    }
+}

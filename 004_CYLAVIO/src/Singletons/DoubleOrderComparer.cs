@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class DoubleOrderComparer
+    {
+        internal static int Compare(ref double value, double other) => value.CompareTo(other);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class DoubleTextParser
+    {
+        internal static double ParseDouble(string text) => double.Parse(text);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class DoubleTextTryParser
+    {
+        internal static bool TryParse(string text, out double value) => double.TryParse(text, out value);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class DrawingColorArgbConverter
+    {
+        internal static int ToArgb(ref System.Drawing.Color color) => color.ToArgb();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DrawingDatabaseFactory
+    {
+        internal static Database CreateDatabase(bool buildDefaultDrawing, bool noDocument) => new Database(buildDefaultDrawing, noDocument);
+    }
+}

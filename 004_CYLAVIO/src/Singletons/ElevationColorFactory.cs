@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Raster;
+
+namespace Singletons
+{
+    internal static class ElevationColorFactory
+    {
+        internal static ElevationColor Create() => new ElevationColor();
+    }
+}

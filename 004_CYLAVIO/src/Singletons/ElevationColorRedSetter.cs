@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Raster;
+
+namespace Singletons
+{
+    internal static class ElevationColorRedSetter
+    {
+        internal static void SetRed(ElevationColor color, byte value) => color.R = value;
+    }
+}

@@ -1,0 +1,10 @@
+using Teigha.Colors;
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class EntityColorSetter
+    {
+        internal static void SetColor(Entity entity, Color color) => entity.Color = color;
+    }
+}

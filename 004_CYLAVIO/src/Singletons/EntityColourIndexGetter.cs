@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class EntityColourIndexGetter
+    {
+        internal static int GetValue(Entity entity) => entity.ColorIndex;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class EntityListFactory
+    {
+        internal static List<Entity> CreateEntityList() => new List<Entity>();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class EnumeratorCurrentObjectReader
+    {
+        internal static object GetCurrentSelectedObject(System.Collections.IEnumerator enumerator) => enumerator.Current;
+    }
+}

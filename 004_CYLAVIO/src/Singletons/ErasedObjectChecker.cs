@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class ErasedObjectChecker
+    {
+        internal static bool IsErased(DBObject dbObject) => dbObject.IsErased;
+    }
+}

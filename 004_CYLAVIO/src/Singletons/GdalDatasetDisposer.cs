@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class GdalDatasetDisposer
+    {
+        internal static void Call(OSGeo.GDAL.Dataset dataset) => dataset.Dispose();
+    }
+}

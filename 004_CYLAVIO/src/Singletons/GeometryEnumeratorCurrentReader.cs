@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class GeometryEnumeratorCurrentReader
+    {
+        internal static T GetCurrent<T>(IEnumerator<T> enumerator) => enumerator.Current;
+    }
+}

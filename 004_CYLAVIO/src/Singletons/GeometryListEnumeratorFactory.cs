@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class GeometryListEnumeratorFactory
+    {
+        internal static List<T>.Enumerator GetEnumerator<T>(List<T> list) => list.GetEnumerator();
+    }
+}

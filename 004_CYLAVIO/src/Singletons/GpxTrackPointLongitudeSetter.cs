@@ -1,0 +1,9 @@
+using Gpx;
+
+namespace Singletons
+{
+    internal static class GpxTrackPointLongitudeSetter
+    {
+        internal static void SetLongitude(GpxTrackPoint trackPoint, double longitude) => trackPoint.Longitude = longitude;
+    }
+}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class Grove2
-    {
-        internal static void Invoke(Dictionary<string, (double, double)> map, string key, (double, double) value) => map.Add(key, value);
-    }
-}

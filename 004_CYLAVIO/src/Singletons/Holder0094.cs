@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Holder0094
-    {
-        internal static void SetPlotWindowArea(PlotSettingsValidator validator, PlotSettings settings, Extents2d area) => validator.SetPlotWindowArea(settings, area);
-    }
-}

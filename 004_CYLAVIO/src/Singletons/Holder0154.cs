@@ -1,8 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-namespace Singletons
-{
-    internal static class Holder0154
-    {
-        internal static double ReadValue(Profile_Modify_VM viewModel) => viewModel.StartElevation;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Holder0333
-    {
-        internal static DBObject GetObject(Transaction transaction, ObjectId id, OpenMode mode, bool openErased) => transaction.GetObject(id, mode, openErased);
-    }
-}

@@ -1,8 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-namespace Singletons
-{
-    internal static class Holder0403
-    {
-        internal static double Invoke(XSEC_Cont_VM viewModel) => viewModel.HorizontalScale;
-    }
-}

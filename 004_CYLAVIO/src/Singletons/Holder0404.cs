@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class Holder0404
-    {
-        internal static bool ContainsKey(Dictionary<System.Drawing.Color, int> counts, System.Drawing.Color color) => counts.ContainsKey(color);
-    }
-}

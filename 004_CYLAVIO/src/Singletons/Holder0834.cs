@@ -1,9 +1,0 @@
-using CYLAVIO.Models;
-namespace Singletons
-{
-    internal static class Holder0834
-    {
-        internal static string GetDatum(Projection projection) => projection.datum;
-        internal static string GetTransformation(Projection projection) => projection.getCRSWkt();
-    }
-}

@@ -1,8 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-namespace Singletons
-{
-    internal static class Holder0853
-    {
-        internal static void Invoke(TIN_Settings_VM viewModel, bool removePoints) => viewModel.RemovePoints = removePoints;
-    }
-}

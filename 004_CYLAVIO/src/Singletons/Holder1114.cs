@@ -1,8 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-namespace Singletons
-{
-    internal static class Holder1114
-    {
-        internal static string Invoke(XSEC_Cont_VM viewModel) => viewModel.Prefix;
-    }
-}

@@ -1,9 +1,0 @@
-using System.ComponentModel;
-
-namespace Singletons
-{
-    internal static class Holder1244
-    {
-        internal static void Raise(PropertyChangedEventHandler handler, object sender, PropertyChangedEventArgs e) => handler.Invoke(sender, e);
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class Hollow4
-    {
-        internal static CYLAVIO.Views.Topography_Views.Define_Alignment_View CreateView(string name, List<string> names) => new CYLAVIO.Views.Topography_Views.Define_Alignment_View(name, names);
-    }
-}

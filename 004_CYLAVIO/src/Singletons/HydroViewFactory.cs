@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class HydroViewFactory
+    {
+        internal static CYLAVIO.Views.Hydro_Views.View GetView() => new CYLAVIO.Views.Hydro_Views.View();
+    }
+}

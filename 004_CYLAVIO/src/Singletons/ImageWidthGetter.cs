@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class ImageWidthGetter
+    {
+        internal static int GetWidth(Image image) => image.Width;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class InsertSymbolViewFactory
+    {
+        internal static CYLAVIO.Views.Cartography_Views.InsertSymbol_View CreateView() => new CYLAVIO.Views.Cartography_Views.InsertSymbol_View();
+    }
+}

@@ -1,9 +1,0 @@
-using SharpKml.Dom;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0044
-    {
-        internal static Style CreateStyle() => new Style();
-    }
-}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class InstanceHolder0242
-    {
-        internal static void Close(System.Windows.Forms.Form form) => form.Close();
-    }
-}

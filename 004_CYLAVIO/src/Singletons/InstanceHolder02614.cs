@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Import_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder02614
-    {
-        internal static bool Get(Import_SHP_VM viewModel) => viewModel.UseNameColumn;
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0497
-    {
-        internal static bool Invoke(XSEC_From_Points_VM viewModel) => viewModel.Write_Report;
-    }
-}

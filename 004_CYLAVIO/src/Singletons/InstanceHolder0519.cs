@@ -1,9 +1,0 @@
-using System.Drawing;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0519
-    {
-        internal static Color GetPixel(Bitmap bitmap, int x, int y) => bitmap.GetPixel(x, y);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0595
-    {
-        internal static double GetAngle(Point3d from, Point3d to) => new Vector2d(to.X - from.X, to.Y - from.Y).Angle;
-    }
-}

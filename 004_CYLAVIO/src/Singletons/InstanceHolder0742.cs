@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Export_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0742
-    {
-        internal static double GetCellSize(Export_Geotiff_VM viewModel) => viewModel._Cell_Size;
-    }
-}

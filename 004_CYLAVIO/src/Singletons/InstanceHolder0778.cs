@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0778
-    {
-        internal static bool GetDrawSection(AV_AboveBelow_VM viewModel) => viewModel.DrawSection;
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0784
-    {
-        internal static double Invoke(XSEC_Cont_VM viewModel) => viewModel.Ver_Scale;
-    }
-}

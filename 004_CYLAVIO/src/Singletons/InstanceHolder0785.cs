@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0785
-    {
-        internal static System.Windows.Size GetPageSize(Layout layout) => new System.Windows.Size(layout.PlotPaperSize.X, layout.PlotPaperSize.Y);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Cadaster_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0911
-    {
-        internal static string GetPrefix(Annotate_Parcels_TB_VM viewModel) => viewModel.Prefix;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class InstanceHolder0925
-    {
-        internal static void Initialize(ref Extents2d extents, double minX, double minY, double maxX, double maxY) => extents = new Extents2d(minX, minY, maxX, maxY);
-    }
-}

@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class InstanceHolder10418
-    {
-        // The unit entry of the projection text is replaced by the unit definition built for the export.
-        internal static string BuildProjection(string projectionText, string unitLabel, string unitDefinition) => projectionText.Replace(unitLabel, unitDefinition);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class InstanceHolder10516
-    {
-        internal static bool Invoke(XSEC_Cont_VM viewModel) => viewModel.Write_Report;
-    }
-}

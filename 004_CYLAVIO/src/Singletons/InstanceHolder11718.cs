@@ -1,9 +1,0 @@
-using SharpKml.Base;
-
-namespace Singletons
-{
-    internal static class InstanceHolder11718
-    {
-        internal static Serializer CreateSerializer() => new Serializer();
-    }
-}

@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class InstanceHolder1256
-    {
-        internal static string Invoke(string text, string oldValue, string newValue) => text.Replace(oldValue, newValue);
-        internal static string Replace(string text, string oldValue, string newValue) => text.Replace(oldValue, newValue);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models;
-
-namespace Singletons
-{
-    internal static class InstanceHolder13014
-    {
-        internal static string GetFilePath(ShapeExportModel model) => model.FilePath;
-    }
-}

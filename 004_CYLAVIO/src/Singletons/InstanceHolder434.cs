@@ -1,9 +1,0 @@
-using CYLAVIO.Models;
-
-namespace Singletons
-{
-    internal static class InstanceHolder434
-    {
-        internal static bool IsChecked(ShapeExportModel model) => model.ExportColor;
-    }
-}

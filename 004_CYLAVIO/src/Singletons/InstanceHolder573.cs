@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class InstanceHolder573
-    {
-        // the manager's drawing differs from the active one
-        internal static bool CheckValues(string current, string active) => current != active;
-    }
-}

@@ -1,9 +1,0 @@
-using LanlaZa.EditorInput;
-
-namespace Singletons
-{
-    internal static class InstanceHolder754
-    {
-        internal static int GetIntegerValue(PromptIntegerResult result) => result.Value;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class InstanceHolder794
-    {
-        internal static SymbolTableEnumerator GetEnumerator(SymbolTable table) => table.GetEnumerator();
-    }
-}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class IntegerTextFormatter
+    {
+        internal static string Format(ref int value, string format) => value.ToString(format);
+    }
+}

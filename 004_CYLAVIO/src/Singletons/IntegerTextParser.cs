@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class IntegerTextParser
+    {
+        internal static bool TryParse(string text, ref int value) => int.TryParse(text, out value);
+    }
+}

@@ -1,0 +1,9 @@
+using Newtonsoft.Json.Linq;
+
+namespace Singletons
+{
+    internal static class JsonTokenItemReader
+    {
+        internal static JToken GetItem(JToken token, string key) => token[key];
+    }
+}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Kestrel2
-    {
-        internal static void SetXScale(TextStyleTableRecord record, double xScale) => record.XScale = xScale;
-    }
-}

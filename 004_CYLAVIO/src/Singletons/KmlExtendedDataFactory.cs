@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class KmlExtendedDataFactory
+    {
+        internal static SharpKml.Dom.ExtendedData CreateExtendedData() => new SharpKml.Dom.ExtendedData();
+    }
+}

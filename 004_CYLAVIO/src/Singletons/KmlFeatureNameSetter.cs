@@ -1,0 +1,9 @@
+using SharpKml.Dom;
+
+namespace Singletons
+{
+    internal static class KmlFeatureNameSetter
+    {
+        internal static void SetName(Feature feature, string name) => feature.Name = name;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.KML;
+
+namespace Singletons
+{
+    internal static class KmlPointLatitudeReader
+    {
+        internal static double GetX(kmlPoint point) => point.Latitude;
+    }
+}

@@ -1,0 +1,9 @@
+using SharpKml.Base;
+
+namespace Singletons
+{
+    internal static class KmlSerializerFactory
+    {
+        internal static Serializer CreateSerializer() => new Serializer();
+    }
+}

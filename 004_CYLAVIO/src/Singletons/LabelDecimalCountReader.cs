@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Carto;
+
+namespace Singletons
+{
+    internal static class LabelDecimalCountReader
+    {
+        internal static int GetValue(LabelSettings settings) => settings.numberOfDecimal;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class LegendLineEntryEnumeratorReader
+    {
+        internal static T GetCurrent<T>(ref List<T>.Enumerator enumerator) => enumerator.Current;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class LightGrayMediaColourProvider
+    {
+        internal static System.Windows.Media.Color GetValue() => System.Windows.Media.Colors.LightGray;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Carto;
+
+namespace Singletons
+{
+    internal static class LineEntryDescriptionReader
+    {
+        internal static string GetDescription(lineEntry entry) => entry.description;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class LineLengthReader
+    {
+        internal static double GetLength(Line line) => line.Length;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class LineStringListAppender
+    {
+        internal static void Add<T>(List<T> list, T item) => list.Add(item);
+    }
+}

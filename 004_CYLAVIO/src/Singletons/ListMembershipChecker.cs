@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class ListMembershipChecker
+    {
+        internal static bool Contains<T>(List<T> list, T item) => list.Contains(item);
+    }
+}

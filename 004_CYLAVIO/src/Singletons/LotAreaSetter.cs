@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Cadaster;
+
+namespace Singletons
+{
+    internal static class LotAreaSetter
+    {
+        internal static void SetLength(Lot lot, double length) => lot.area = length;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class LotDistanceListAppender
+    {
+        internal static void AddItem<T>(List<T> list, T item) => list.Add(item);
+    }
+}

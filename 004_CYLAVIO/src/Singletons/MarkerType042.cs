@@ -1,9 +1,0 @@
-using LanlaZa.PlottingServices;
-
-namespace Singletons
-{
-    internal static class MarkerType042
-    {
-        internal static void Validate(PlotInfoValidator validator, PlotInfo plotInfo) => validator.Validate(plotInfo);
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class MarkerType061
-    {
-        internal static void Add(List<NetTopologySuite.Triangulate.Tri.Tri> tris, NetTopologySuite.Triangulate.Tri.Tri tri) => tris.Add(tri);
-    }
-}

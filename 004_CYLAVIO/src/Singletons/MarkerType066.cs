@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class MarkerType066
-    {
-        internal static void SortPoints<T>(List<T> points, System.Comparison<T> comparison) => points.Sort(comparison);
-    }
-}

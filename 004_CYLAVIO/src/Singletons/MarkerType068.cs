@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class MarkerType068
-    {
-        internal static bool IsEqualTo(ref Point2d point, Point2d other) => point.IsEqualTo(other);
-    }
-}

@@ -1,0 +1,11 @@
+using CYLAVIO.Extensions;
+using TriangleNet.Geometry;
+using TriangleNet.Meshing;
+
+namespace Singletons
+{
+    internal static class MeshEdgeSwapper
+    {
+        internal static IMesh CropMesh(IMesh mesh, Vertex first, Vertex second) => TriFace_Extensions.SwapEdge(mesh, first, second);
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class ModelSpaceBlockIdFinder
+    {
+        internal static ObjectId GetSpaceId(Database database) => SymbolUtilityServices.GetBlockModelSpaceId(database);
+    }
+}

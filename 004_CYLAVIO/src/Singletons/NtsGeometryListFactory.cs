@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class NtsGeometryListFactory
+    {
+        internal static List<NetTopologySuite.Geometries.Geometry> CreateList() => new List<NetTopologySuite.Geometries.Geometry>();
+    }
+}

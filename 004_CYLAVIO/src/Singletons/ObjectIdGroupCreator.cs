@@ -1,0 +1,11 @@
+using Teigha.DatabaseServices;
+using CYLAVIO.Extensions;
+
+namespace Singletons
+{
+    internal static class ObjectIdGroupCreator
+    {
+        internal static void Assign(ObjectIdCollection ids, string groupName) => ids.createGroup(groupName);
+        internal static void CreateGroup(ObjectIdCollection ids, string groupName) => ids.createGroup(groupName);
+    }
+}

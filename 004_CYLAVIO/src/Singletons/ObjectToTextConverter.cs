@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ObjectToTextConverter
+    {
+        internal static string Invoke(object value) => value.ToString();
+    }
+}

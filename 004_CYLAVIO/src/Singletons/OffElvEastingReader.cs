@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class OffElvEastingReader
+    {
+        internal static double GetEasting(offElv point) => point.x;
+    }
+}

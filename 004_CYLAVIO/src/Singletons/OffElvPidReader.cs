@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class OffElvPidReader
+    {
+        internal static string GetLeftSlope(offElv point) => point.PID;
+    }
+}

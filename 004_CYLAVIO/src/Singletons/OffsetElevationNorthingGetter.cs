@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class OffsetElevationNorthingGetter
+    {
+        internal static double GetNorthing(offElv point) => point.y;
+    }
+}

@@ -1,0 +1,9 @@
+using OSGeo.OGR;
+
+namespace Singletons
+{
+    internal static class OgrDataSourceDisposer
+    {
+        internal static void DisposeDataSource(DataSource dataSource) => dataSource.Dispose();
+    }
+}

@@ -1,0 +1,9 @@
+using OSGeo.OGR;
+
+namespace Singletons
+{
+    internal static class OgrDriverFinder
+    {
+        internal static Driver GetDriverByName(string name) => Ogr.GetDriverByName(name);
+    }
+}

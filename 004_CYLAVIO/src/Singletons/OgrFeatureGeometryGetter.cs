@@ -1,0 +1,9 @@
+using OSGeo.OGR;
+
+namespace Singletons
+{
+    internal static class OgrFeatureGeometryGetter
+    {
+        internal static Geometry GetGeometryRef(Feature feature) => feature.GetGeometryRef();
+    }
+}

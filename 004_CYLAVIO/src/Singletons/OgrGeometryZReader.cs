@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class OgrGeometryZReader
+    {
+        internal static double GetZ(OSGeo.OGR.Geometry geometry, int index) => geometry.GetZ(index);
+    }
+}

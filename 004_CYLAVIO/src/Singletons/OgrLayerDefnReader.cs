@@ -1,0 +1,9 @@
+using OSGeo.OGR;
+
+namespace Singletons
+{
+    internal static class OgrLayerDefnReader
+    {
+        internal static FeatureDefn GetLayerDefn(Layer layer) => layer.GetLayerDefn();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class OgrLayerDisposer
+    {
+        internal static void DisposeLayer(OSGeo.OGR.Layer layer) => layer.Dispose();
+    }
+}

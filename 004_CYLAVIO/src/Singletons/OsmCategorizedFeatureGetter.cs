@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using CYLAVIO.Models;
+using CYLAVIO.Models.Bing;
+using CYLAVIO.Models.Geodetic;
+using CYLAVIO.Models.KML;
+using CYLAVIO.ViewModels.Bing_VMs;
+using CYLAVIO.Views.Import_Views;
+using CYLAVIO.Views.OnlineMap_Views;
+
+namespace Singletons
+{
+    internal static class OsmCategorizedFeatureGetter
+    {
+        internal static Dictionary<string, Dictionary<string, List<OsmFeature>>> GetFeatures(OsmDataSet dataSet) => dataSet.categorizedFeatures;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class PickedLineJigger
+    {
+        internal static Line GetLine() => CYLAVIO.JIGS.LineJigger.Jig();
+    }
+}

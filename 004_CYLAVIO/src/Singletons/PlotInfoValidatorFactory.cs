@@ -1,0 +1,9 @@
+using LanlaZa.PlottingServices;
+
+namespace Singletons
+{
+    internal static class PlotInfoValidatorFactory
+    {
+        internal static PlotInfoValidator Create() => new PlotInfoValidator();
+    }
+}

@@ -1,0 +1,9 @@
+using LanlaZa.PlottingServices;
+
+namespace Singletons
+{
+    internal static class PlotProcessStateGetter
+    {
+        internal static ProcessPlotState GetProcessPlotState() => PlotFactory.ProcessPlotState;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class PlotSettingsValidatorGetter
+    {
+        internal static PlotSettingsValidator GetValidator() => PlotSettingsValidator.Current;
+    }
+}

@@ -1,0 +1,11 @@
+using Teigha.Geometry;
+
+namespace Singletons
+{
+    internal static class Point3dCollectionCounter
+    {
+        internal static int Count(Point3dCollection points) => points.Count;
+        internal static int GetCount(Point3dCollection points) => points.Count;
+        internal static int c1a8c568b5b03345b26cc839fbae76844(Point3dCollection points) => points.Count;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class Polyline3dClosedChecker
+    {
+        internal static bool IsClosed(Polyline3d polyline) => polyline.Closed;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class PolylineCutterResetter
+    {
+        internal static void Reset() => PolylineCutter.Reset();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Singletons
+{
+    internal static class ProcessKiller
+    {
+        internal static void Kill(Process process) => process.Kill();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Singletons
+{
+    internal static class ProcessLaunchInfoFactory
+    {
+        internal static ProcessStartInfo CreateStartInfo(string fileName) => new ProcessStartInfo(fileName);
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileAnnotationScaleReader
+    {
+        internal static double Invoke(ProfileStyle style) => style.annoScale;
+    }
+}

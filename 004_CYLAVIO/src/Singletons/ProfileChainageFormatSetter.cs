@@ -1,0 +1,11 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileChainageFormatSetter
+    {
+        internal static void ApplyStyleSetting(ProfileStyle style, string format) => style.ChainageFormat = format;
+        internal static void Invoke(ProfileStyle style, string format) => style.ChainageFormat = format;
+        internal static void c1a8c568b5b03345b26cc839fbae76844(ProfileStyle style, string format) => style.ChainageFormat = format;
+    }
+}

@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileChainageLabelIndexReader
+    {
+        internal static int GetCount(ProfileStyle style) => style.RDLabelIndex;
+        internal static int Invoke(ProfileStyle style) => style.RDLabelIndex;
+    }
+}

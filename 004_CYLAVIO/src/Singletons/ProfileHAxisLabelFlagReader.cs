@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileHAxisLabelFlagReader
+    {
+        internal static bool Invoke(ProfileStyle style) => style.HorizAxisLabel;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileIntDistPairsGetter
+    {
+        internal static List<LabelPair> GetLabelPairs(Profile profile) => profile.getIntDistPairs();
+    }
+}

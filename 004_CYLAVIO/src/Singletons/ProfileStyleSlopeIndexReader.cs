@@ -1,0 +1,10 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileStyleSlopeIndexReader
+    {
+        internal static int GetCount(ProfileStyle style) => style.slopeLabelIndex;
+        internal static int Invoke(ProfileStyle style) => style.slopeLabelIndex;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileStyleVerticalScaleGetter
+    {
+        internal static double Invoke(ProfileStyle style) => style.VerticalScale;
+    }
+}

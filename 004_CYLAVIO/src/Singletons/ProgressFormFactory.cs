@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ProgressFormFactory
+    {
+        internal static ProgressForm CreateProgressForm() => new ProgressForm();
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models;
+namespace Singletons
+{
+    internal static class ProjectionDatumCrsReader
+    {
+        internal static string GetDatum(Projection projection) => projection.datum;
+        internal static string GetTransformation(Projection projection) => projection.getCRSWkt();
+    }
+}

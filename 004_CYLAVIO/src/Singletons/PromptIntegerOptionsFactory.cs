@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class PromptIntegerOptionsFactory
+    {
+        internal static PromptIntegerOptions CreateIntegerOptions(string message) => new PromptIntegerOptions(message);
+    }
+}

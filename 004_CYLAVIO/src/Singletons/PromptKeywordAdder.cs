@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class PromptKeywordAdder
+    {
+        internal static void SetSelectionMessage(KeywordCollection keywords, string keyword) => keywords.Add(keyword);
+    }
+}

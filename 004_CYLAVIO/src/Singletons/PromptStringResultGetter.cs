@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class PromptStringResultGetter
+    {
+        internal static string GetStringResult(PromptResult result) => result.StringResult;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class RasterImageDefFactory
+    {
+        internal static RasterImageDef CreateImageDef() => new RasterImageDef();
+    }
+}

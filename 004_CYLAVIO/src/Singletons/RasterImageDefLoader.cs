@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class RasterImageDefLoader
+    {
+        internal static void Load(RasterImageDef imageDef) => imageDef.Load();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class RasterImageSourceFileReader
+    {
+        internal static string GetSourceFileName(RasterImageDef imageDef) => imageDef.SourceFileName;
+    }
+}

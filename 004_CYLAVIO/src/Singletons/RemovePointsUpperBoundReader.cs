@@ -1,0 +1,9 @@
+using CYLAVIO.ViewModels.Topography_VMs;
+
+namespace Singletons
+{
+    internal static class RemovePointsUpperBoundReader
+    {
+        internal static double Invoke(RemovePointsTin_VM viewModel) => viewModel.MaxElevation;
+    }
+}

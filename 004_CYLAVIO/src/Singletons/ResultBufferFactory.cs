@@ -1,0 +1,13 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class ResultBufferFactory
+    {
+        internal static ResultBuffer Create() => new ResultBuffer();
+        internal static ResultBuffer CreateBuffer() => new ResultBuffer();
+        internal static ResultBuffer CreateResultBuffer() => new ResultBuffer();
+        internal static ResultBuffer Invoke() => new ResultBuffer();
+        internal static ResultBuffer cb2603c5fecef6b8f9effeb25ba4bab3c() => new ResultBuffer();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class RulerMinorTickChecker
+    {
+        internal static bool ShowMinorTicks(RulerOptions options) => options.ShowMinorTicks;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class RulerTextOffsetGetter
+    {
+        internal static double GetTextOffset(RulerOptions options) => options.TextOffset;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class RulerTickLengthReader
+    {
+        internal static double GetTickLength(RulerOptions options) => options.TickLength;
+    }
+}

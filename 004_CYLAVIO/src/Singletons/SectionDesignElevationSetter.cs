@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SectionDesignElevationSetter
+    {
+        internal static void SetElevationTolerance(XSection section, double value) => section.designC = value;
+    }
+}

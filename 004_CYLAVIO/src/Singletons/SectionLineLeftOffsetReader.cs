@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SectionLineLeftOffsetReader
+    {
+        internal static double GetOffset(XSECLINE line) => line.leftOff;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class SectionLineListFactory
+    {
+        internal static List<XSECLINE> GetCrossSectionLines() => new List<XSECLINE>();
+    }
+}

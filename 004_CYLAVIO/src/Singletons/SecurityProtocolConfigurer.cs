@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace Singletons
+{
+    internal static class SecurityProtocolConfigurer
+    {
+        internal static void SetSecurityProtocol(SecurityProtocolType protocol) => ServicePointManager.SecurityProtocol = protocol;
+    }
+}

@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class SelectionSetCounter
+    {
+        internal static int GetCount(SelectionSet selection) => selection.Count;
+    }
+}

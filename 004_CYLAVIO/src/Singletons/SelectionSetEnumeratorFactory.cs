@@ -1,0 +1,10 @@
+using System.Collections;
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class SelectionSetEnumeratorFactory
+    {
+        internal static IEnumerator GetEnumerator2(SelectionSet selectionSet) => selectionSet.GetEnumerator();
+    }
+}

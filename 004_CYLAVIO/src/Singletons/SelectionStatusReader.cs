@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class SelectionStatusReader
+    {
+        internal static PromptStatus GetSelectionStatus(PromptSelectionResult result) => result.Status;
+    }
+}

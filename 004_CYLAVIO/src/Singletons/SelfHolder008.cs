@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SelfHolder008
-    {
-        internal static CYLAVIO.Views.Cartography_Views.ModifySymbol_view CreateView(ObjectId id) => new CYLAVIO.Views.Cartography_Views.ModifySymbol_view(id);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class SelfHolder066
-    {
-        internal static Vector3d Multiply(Vector3d vector, double factor) => vector * factor;
-    }
-}

@@ -1,8 +1,0 @@
-using CYLAVIO.ViewModels.Cartography_VMs;
-namespace Singletons
-{
-    internal static class SelfHolder072
-    {
-        internal static System.Drawing.Color GetLabelsColor(DdAtlasVM viewModel) => viewModel.labelColorValue;
-    }
-}

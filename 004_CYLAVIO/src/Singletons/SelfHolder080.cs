@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class SelfHolder080
-    {
-        internal static System.Windows.Forms.DialogResult ShowMessage(string text, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon) => System.Windows.Forms.MessageBox.Show(text, caption, buttons, icon);
-        internal static System.Windows.Forms.DialogResult ShowMessageBox(string text, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon) => System.Windows.Forms.MessageBox.Show(text, caption, buttons, icon);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Topography;
-
-namespace Singletons
-{
-    internal static class SelfHolder110
-    {
-        internal static double GetOffset(XSECLINE line) => line.leftOff;
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models;
-
-namespace Singletons
-{
-    internal static class Sentinel0342
-    {
-        internal static string GetTag(AttrInfo attribute) => attribute.shortName;
-    }
-}

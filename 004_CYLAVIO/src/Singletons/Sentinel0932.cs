@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Cadaster_VMs;
-
-namespace Singletons
-{
-    internal static class Sentinel0932
-    {
-        internal static bool IsAlphabetic(Annotate_Parcels_TB_VM viewModel) => viewModel.IsAlphabetic;
-    }
-}

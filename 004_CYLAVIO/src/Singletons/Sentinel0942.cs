@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class Sentinel0942
-    {
-        internal static double Get(SectionVolume volume) => volume.Area2d;
-        internal static double GetValue(SectionVolume volume) => volume.Area2d;
-    }
-}

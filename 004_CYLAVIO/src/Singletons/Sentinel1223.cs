@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class Sentinel1223
-    {
-        internal static Vector3d Multiply(double factor, Vector3d vector) => factor * vector;
-    }
-}

@@ -1,9 +1,0 @@
-using LanlaZa.EditorInput;
-
-namespace Singletons
-{
-    internal static class Sentinel1265
-    {
-        internal static PromptSelectionOptions CreateSelectionOptions() => new PromptSelectionOptions();
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Geodetic;
-
-namespace Singletons
-{
-    internal static class Sentinel18
-    {
-        internal static Ellipsoid CreateEllipsoid(double semiMajorAxis, double flattening) => new Ellipsoid(semiMajorAxis, flattening);
-    }
-}

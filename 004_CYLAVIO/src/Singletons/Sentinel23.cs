@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class Sentinel23
-    {
-        internal static int Max(int a, int b) => System.Math.Max(a, b);
-        internal static int SelectCount(int a, int b) => System.Math.Max(a, b);
-    }
-}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class Sentinel314
-    {
-        internal static ProgressForm CreateProgressForm() => new ProgressForm();
-    }
-}

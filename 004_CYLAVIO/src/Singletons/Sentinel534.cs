@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Cadaster_VMs;
-
-namespace Singletons
-{
-    internal static class Sentinel534
-    {
-        internal static void SetLotNumber(Annotate_Parcels_TB_VM viewModel, int lotNumber) => viewModel.LotNumber = lotNumber;
-    }
-}

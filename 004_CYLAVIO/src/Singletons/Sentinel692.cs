@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class Sentinel692
-    {
-        internal static void Create() => CYLAVIO.Settings.Cadaster_Settings.assureSettings();
-        internal static void Prepare() => CYLAVIO.Settings.Cadaster_Settings.assureSettings();
-    }
-}

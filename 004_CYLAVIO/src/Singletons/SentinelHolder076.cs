@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Import_VMs;
-
-namespace Singletons
-{
-    internal static class SentinelHolder076
-    {
-        internal static double Call(ImportDEM_VM viewModel) => viewModel.MaxEdgeLength;
-    }
-}

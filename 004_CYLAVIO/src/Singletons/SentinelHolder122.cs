@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Cadaster_VMs;
-
-namespace Singletons
-{
-    internal static class SentinelHolder122
-    {
-        internal static int GetIncrement(Annotate_Parcels_TB_VM viewModel) => viewModel.Increment;
-    }
-}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ShapeExportAreaOptionReader
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.IsAreaChecked;
+    }
+}

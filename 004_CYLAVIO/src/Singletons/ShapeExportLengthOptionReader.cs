@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ShapeExportLengthOptionReader
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.ExportLength;
+    }
+}

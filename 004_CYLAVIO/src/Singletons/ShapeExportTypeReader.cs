@@ -1,0 +1,9 @@
+using CYLAVIO.Models.ArcShapeFile;
+
+namespace Singletons
+{
+    internal static class ShapeExportTypeReader
+    {
+        internal static eShapeType GetShapeType(ShapeExportModel model) => model.ShapeType;
+    }
+}

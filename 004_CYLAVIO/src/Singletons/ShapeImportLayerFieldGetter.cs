@@ -1,0 +1,14 @@
+using CYLAVIO.ViewModels.Import_VMs;
+using CYLAVIO.Helpers;
+using CYLAVIO.Models;
+using CYLAVIO.Models.ArcShapeFile;
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class ShapeImportLayerFieldGetter
+    {
+        // the attribute field that names the layer
+        internal static string Get(Import_SHP_VM viewModel) => viewModel.selectedDxfDescriptionField;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.ArcShapeFile;
+
+namespace Singletons
+{
+    internal static class ShapePartHoleChecker
+    {
+        internal static bool Get(Part part) => part.IsHole;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class ShapePolylineLabelFlagReader
+    {
+        internal static bool HasLabelLayer(shpPolyLine polyLine) => polyLine.placeLabel;
+    }
+}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SharedHolder010
-    {
-        internal static void Add<T>(List<T> list, T item) => list.Add(item);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SharedHolder025
-    {
-        internal static string GetCurrentLayout(LayoutManager manager) => manager.CurrentLayout;
-    }
-}

@@ -1,9 +1,0 @@
-namespace Singletons
-{
-    internal static class SharedHolder0562
-    {
-        // The definition is read from its file before it is cleaned.
-        internal static string Normalize(string path) => System.IO.File.ReadAllText(path);
-        internal static string ReadAllText(string path) => System.IO.File.ReadAllText(path);
-    }
-}

@@ -1,9 +1,0 @@
-using NetTopologySuite.Geometries;
-
-namespace Singletons
-{
-    internal static class SharedHolder0592
-    {
-        internal static GeometryCollection CreateCollection(Geometry[] geometries) => new GeometryCollection(geometries);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SharedHolder086
-    {
-        internal static void SetUseStandardScale(PlotSettingsValidator validator, PlotSettings settings, bool value) => validator.SetUseStandardScale(settings, value);
-    }
-}

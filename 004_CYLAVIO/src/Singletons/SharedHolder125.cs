@@ -1,9 +1,0 @@
-using CYLAVIO.Views.Cartography_Views;
-
-namespace Singletons
-{
-    internal static class SharedHolder125
-    {
-        internal static CallOut_View CreateView(bool crsAssigned) => new CallOut_View(crsAssigned);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class SharedHolder131
-    {
-        internal static void Add(Point3dCollection points, Point3d point) => points.Add(point);
-    }
-}

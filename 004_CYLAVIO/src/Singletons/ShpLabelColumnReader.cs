@@ -1,0 +1,9 @@
+using CYLAVIO.ViewModels.Import_VMs;
+
+namespace Singletons
+{
+    internal static class ShpLabelColumnReader
+    {
+        internal static string Get(Import_SHP_VM viewModel) => viewModel.LabelColumn;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Models.SHP;
+
+namespace Singletons
+{
+    internal static class ShpPolylineLayerReader
+    {
+        internal static string GetLayer(shpPolyLine polyLine) => polyLine.featureLayer;
+    }
+}

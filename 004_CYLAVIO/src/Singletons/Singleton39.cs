@@ -1,8 +1,0 @@
-using CYLAVIO.ViewModels.Export_VMs;
-namespace Singletons
-{
-    internal static class Singleton39
-    {
-        internal static bool ExportsGeotiff(Export_Geotiff_VM viewModel) => viewModel.IsGeoTiff;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class SingletonHolder00217
-    {
-        internal static Vector3d CrossProduct(ref Vector3d vector, Vector3d other) => vector.CrossProduct(other);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0142
-    {
-        internal static DBObjectCollection CreateObjectCollection() => new DBObjectCollection();
-    }
-}

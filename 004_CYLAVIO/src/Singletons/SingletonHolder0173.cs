@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder0173
-    {
-        internal static void SetPixel(System.Drawing.Bitmap bitmap, int x, int y, System.Drawing.Color color) => bitmap.SetPixel(x, y, color);
-    }
-}

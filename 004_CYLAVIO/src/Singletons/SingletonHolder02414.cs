@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder02414
-    {
-        internal static string GetEntryId(ref DBDictionaryEntry entry) => entry.Key;
-    }
-}

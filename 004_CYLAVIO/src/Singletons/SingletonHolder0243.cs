@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0243
-    {
-        internal static int GetCount(List<List<string>> list) => list.Count;
-    }
-}

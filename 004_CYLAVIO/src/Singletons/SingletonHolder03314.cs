@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class SingletonHolder03314
-    {
-        internal static int Invoke(XSEC_From_Points_VM viewModel) => viewModel.Chain_Digits;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder03618
-    {
-        internal static int GetCount(DBObjectCollection collection) => collection.Count;
-    }
-}

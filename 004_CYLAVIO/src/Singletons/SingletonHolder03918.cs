@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder03918
-    {
-        internal static bool IsClosed(Polyline3d polyline) => polyline.Closed;
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder05115
-    {
-        internal static void Add<T>(List<T> list, T item) => list.Add(item);
-    }
-}

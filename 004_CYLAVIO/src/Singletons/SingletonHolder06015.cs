@@ -1,9 +1,0 @@
-using CYLAVIO.Models.ArcShapeFile;
-
-namespace Singletons
-{
-    internal static class SingletonHolder06015
-    {
-        internal static void AddVertex(Vertices vertices, double x, double y, double z) => vertices.AddVertex(x, y, z);
-    }
-}

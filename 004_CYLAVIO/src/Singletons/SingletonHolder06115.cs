@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder06115
-    {
-        internal static DBObject GetItem(DBObjectCollection collection, int index) => collection[index];
-    }
-}

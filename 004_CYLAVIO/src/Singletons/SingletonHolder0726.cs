@@ -1,9 +1,0 @@
-using LanlaZa.EditorInput;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0726
-    {
-        internal static string GetStringResult(PromptResult result) => result.StringResult;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0766
-    {
-        internal static int GetValue(Entity entity) => entity.ColorIndex;
-    }
-}

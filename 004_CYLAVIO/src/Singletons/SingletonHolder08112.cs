@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder08112
-    {
-        internal static DBDictionaryEntry ReadEntry(DbDictionaryEnumerator enumerator) => enumerator.Current;
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0842
-    {
-        internal static int Invoke(XSEC_Cont_VM viewModel) => viewModel.Chain_Digits;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0848
-    {
-        internal static void MoveToBottom(DrawOrderTable table, ObjectIdCollection ids) => table.MoveToBottom(ids);
-    }
-}

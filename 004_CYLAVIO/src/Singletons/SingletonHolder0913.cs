@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder0913
-    {
-        internal static CYLAVIO.Views.OnlineMap_Views.Mosaic_View CreateMosaicView(List<string> files) => new CYLAVIO.Views.OnlineMap_Views.Mosaic_View(files);
-    }
-}

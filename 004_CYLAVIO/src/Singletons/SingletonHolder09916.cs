@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder09916
-    {
-        internal static void BooleanOperation(Region region, BooleanOperationType operation, Region other) => region.BooleanOperation(operation, other);
-    }
-}

@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder10017
-    {
-        internal static void Apply(TriangleNet.Meshing.ConstraintOptions options, int segmentSplitting) => options.SegmentSplitting = segmentSplitting;
-        internal static void SetOption(TriangleNet.Meshing.ConstraintOptions options, int segmentSplitting) => options.SegmentSplitting = segmentSplitting;
-    }
-}

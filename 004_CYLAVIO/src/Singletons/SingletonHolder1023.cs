@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder1023
-    {
-        internal static System.Xml.XmlNode Invoke(System.Xml.XmlNode node, string xpath, System.Xml.XmlNamespaceManager namespaces) => node.SelectSingleNode(xpath, namespaces);
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder1025
-    {
-        internal static List<T>.Enumerator GetEnumerator<T>(List<T> list) => list.GetEnumerator();
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder1085
-    {
-        internal static void Add(List<NetTopologySuite.Geometries.Geometry> list, NetTopologySuite.Geometries.Geometry geometry) => list.Add(geometry);
-    }
-}

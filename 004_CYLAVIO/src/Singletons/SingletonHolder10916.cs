@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Topography;
-
-namespace Singletons
-{
-    internal static class SingletonHolder10916
-    {
-        internal static void Assign(Profile profile, double interval, int index) => profile.setLabelPairs(interval, index);
-    }
-}

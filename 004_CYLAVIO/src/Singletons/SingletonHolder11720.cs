@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder11720
-    {
-        internal static int GetCount<T>(List<T> list) => list.Count;
-    }
-}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder1220
-    {
-        internal static NetTopologySuite.Geometries.Point CreatePoint(double x, double y, double z) => new NetTopologySuite.Geometries.Point(x, y, z);
-    }
-}

@@ -1,9 +1,0 @@
-using LanlaZa.EditorInput;
-
-namespace Singletons
-{
-    internal static class SingletonHolder12311
-    {
-        internal static PromptSelectionResult GetSelection(Editor editor) => editor.GetSelection();
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class SingletonHolder12520
-    {
-        internal static bool GetWriteRecords(AV_AboveBelow_VM viewModel) => viewModel.WriteRecords;
-    }
-}

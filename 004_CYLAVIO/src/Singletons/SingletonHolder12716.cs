@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class SingletonHolder12716
-    {
-        internal static string Invoke(XSEC_From_Points_VM viewModel) => viewModel.Profile_Title;
-    }
-}

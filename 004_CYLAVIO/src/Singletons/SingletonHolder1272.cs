@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class SingletonHolder1272
-    {
-        internal static bool Invoke(XSEC_From_Points_VM viewModel) => viewModel.Draw_Grid;
-    }
-}

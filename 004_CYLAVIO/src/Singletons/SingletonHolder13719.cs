@@ -1,9 +1,0 @@
-using System.Text.RegularExpressions;
-
-namespace Singletons
-{
-    internal static class SingletonHolder13719
-    {
-        internal static string Replace(Regex regex, string input, string replacement) => regex.Replace(input, replacement);
-    }
-}

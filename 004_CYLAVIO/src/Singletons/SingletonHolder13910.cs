@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder13910
-    {
-        internal static SharpKml.Base.Vector CreateVector(double latitude, double longitude, double altitude) => new SharpKml.Base.Vector(latitude, longitude, altitude);
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder1398
-    {
-        internal static void AddRange<T>(List<T> list, IEnumerable<T> items) => list.AddRange(items);
-    }
-}

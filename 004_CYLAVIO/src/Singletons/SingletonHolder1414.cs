@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder1414
-    {
-        internal static Database GetDatabase(ref ObjectId id) => id.Database;
-    }
-}

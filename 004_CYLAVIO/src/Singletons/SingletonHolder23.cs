@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder23
-    {
-        internal static CYLAVIO.Views.Cartography_Views.LegendView CreateView(ObjectId blockId) => new CYLAVIO.Views.Cartography_Views.LegendView(blockId);
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder233
-    {
-        internal static PlotPaperUnit GetLayoutState(Layout layout) => layout.PlotPaperUnits;
-    }
-}

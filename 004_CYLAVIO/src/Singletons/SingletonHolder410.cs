@@ -1,9 +1,0 @@
-using LanlaZa.EditorInput;
-
-namespace Singletons
-{
-    internal static class SingletonHolder410
-    {
-        internal static double GetDoubleValue(PromptDoubleResult result) => result.Value;
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class SingletonHolder42
-    {
-        internal static T GetCurrentLevel<T>(ref List<T>.Enumerator enumerator) => enumerator.Current;
-    }
-}

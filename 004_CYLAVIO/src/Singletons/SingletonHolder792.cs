@@ -1,9 +1,0 @@
-using LanlaZa.EditorInput;
-
-namespace Singletons
-{
-    internal static class SingletonHolder792
-    {
-        internal static PromptIntegerResult GetInteger(Editor editor, PromptIntegerOptions options) => editor.GetInteger(options);
-    }
-}

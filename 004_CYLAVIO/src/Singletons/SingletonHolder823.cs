@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder823
-    {
-        internal static OSGeo.GDAL.Dataset Invoke(string destination, OSGeo.GDAL.Dataset[] sources, OSGeo.GDAL.GDALWarpAppOptions options, OSGeo.GDAL.Gdal.GDALProgressFuncDelegate callback, string callbackData) => OSGeo.GDAL.Gdal.Warp(destination, sources, options, callback, callbackData);
-    }
-}

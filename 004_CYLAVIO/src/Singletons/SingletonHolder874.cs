@@ -1,8 +1,0 @@
-namespace Singletons
-{
-    internal static class SingletonHolder874
-    {
-        // the block attributes are written only when they are ticked
-        internal static bool IsChecked(ShapeExportModel model) => model.IsAttributesChecked;
-    }
-}

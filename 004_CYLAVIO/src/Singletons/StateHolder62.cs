@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class StateHolder62
-    {
-        internal static void Initialize(ref Matrix3d matrix, double[] values) => matrix = new Matrix3d(values);
-    }
-}

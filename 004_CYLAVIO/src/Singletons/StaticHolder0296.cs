@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class StaticHolder0296
-    {
-        internal static Line SelectLine() => CYLAVIO.JIGS.LineJigger.Jig();
-    }
-}

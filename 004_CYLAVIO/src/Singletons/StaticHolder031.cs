@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class StaticHolder031
-    {
-        internal static ObjectId GetModelSpaceId(Database database) => SymbolUtilityServices.GetBlockModelSpaceId(database);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class StaticHolder033
-    {
-        internal static CYLAVIO.Enums.PlotDirection Invoke(XSEC_From_Points_VM viewModel) => viewModel.PlotDirection;
-    }
-}

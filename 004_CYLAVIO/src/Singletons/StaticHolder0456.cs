@@ -1,9 +1,0 @@
-using CYLAVIO.Models;
-
-namespace Singletons
-{
-    internal static class StaticHolder0456
-    {
-        internal static bool IsEnabled(uniqueCodePoint codePoint) => codePoint.IsEnabled;
-    }
-}

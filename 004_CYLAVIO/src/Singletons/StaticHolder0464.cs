@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class StaticHolder0464
-    {
-        internal static string Invoke(XSEC_Cont_VM viewModel) => viewModel.TextStyle;
-    }
-}

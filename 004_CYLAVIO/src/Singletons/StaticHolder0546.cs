@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class StaticHolder0546
-    {
-        internal static void OpenReader(laszip.net.laszip_dll reader, string path, ref bool isCompressed) => reader.laszip_open_reader(path, ref isCompressed);
-    }
-}

@@ -1,9 +1,0 @@
-using NetTopologySuite.Geometries;
-
-namespace Singletons
-{
-    internal static class StaticHolder0694
-    {
-        internal static Coordinate CreateCoordinate(double x, double y, double z) => new CoordinateZ(x, y, z);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Import_VMs;
-
-namespace Singletons
-{
-    internal static class StaticHolder081
-    {
-        internal static double Get(Import_SHP_VM viewModel) => viewModel.HatchAngle;
-    }
-}

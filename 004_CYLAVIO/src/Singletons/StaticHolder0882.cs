@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class StaticHolder0882
-    {
-        internal static T GetCurrent<T>(ref List<T>.Enumerator enumerator) => enumerator.Current;
-    }
-}

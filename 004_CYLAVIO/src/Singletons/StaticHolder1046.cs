@@ -1,9 +1,0 @@
-using LanlaZa.ApplicationServices;
-
-namespace Singletons
-{
-    internal static class StaticHolder1046
-    {
-        internal static void SendStringToExecute(Document document, string command, bool activate, bool wrapUpInactiveDoc, bool echoCommand) => document.SendStringToExecute(command, activate, wrapUpInactiveDoc, echoCommand);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models.KML;
-
-namespace Singletons
-{
-    internal static class StaticHolder1256
-    {
-        internal static kmlPoint CreateKmlPoint(double latitude, double longitude, double height, string name) => new kmlPoint(latitude, longitude, height, name);
-    }
-}

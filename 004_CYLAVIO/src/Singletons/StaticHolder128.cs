@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class StaticHolder128
-    {
-        internal static void Invoke(ref Extents3d extents, Extents3d other) => extents.AddExtents(other);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class StaticHolder1335
-    {
-        internal static System.Windows.Media.Color GetFillColor(CompareTIN_VM viewModel) => viewModel.FillColor;
-    }
-}

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Singletons
+{
+    internal static class StopwatchFactory
+    {
+        internal static Stopwatch CreateStopwatch() => new Stopwatch();
+    }
+}

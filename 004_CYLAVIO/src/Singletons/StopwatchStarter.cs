@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Singletons
+{
+    internal static class StopwatchStarter
+    {
+        internal static void Start(Stopwatch stopwatch) => stopwatch.Start();
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.ViewModels.Cartography_VMs;
+
+namespace Singletons
+{
+    internal static class SymbolLegendTitleReader
+    {
+        internal static string GetTitle(LegendVM legend) => legend.Title;
+    }
+}

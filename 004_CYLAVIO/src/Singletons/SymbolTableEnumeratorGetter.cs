@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class SymbolTableEnumeratorGetter
+    {
+        internal static SymbolTableEnumerator GetEnumerator(SymbolTable table) => table.GetEnumerator();
+    }
+}

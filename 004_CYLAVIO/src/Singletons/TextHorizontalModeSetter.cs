@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class TextHorizontalModeSetter
+    {
+        internal static void SetHorizontalMode(DBText text, TextHorizontalMode mode) => text.HorizontalMode = mode;
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class TextStyleTableIdGetter
+    {
+        internal static ObjectId GetTextStyleTableId(Database database) => database.TextStyleTableId;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ThreadSleeper
+    {
+        internal static void Sleep(int milliseconds) => System.Threading.Thread.Sleep(milliseconds);
+    }
+}

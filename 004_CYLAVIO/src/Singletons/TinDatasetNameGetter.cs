@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class TinDatasetNameGetter
+    {
+        internal static string GetName(TinDataset dataset) => dataset.Name;
+    }
+}

@@ -1,0 +1,9 @@
+using CYLAVIO.Helpers;
+
+namespace Singletons
+{
+    internal static class TinMetadataMinZSetter
+    {
+        internal static void SetMinZ(TinMetadataHelper.TinMetadata metadata, double minZ) => metadata.MinZ = minZ;
+    }
+}

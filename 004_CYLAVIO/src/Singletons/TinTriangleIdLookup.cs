@@ -1,0 +1,11 @@
+using CYLAVIO.Helpers;
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class TinTriangleIdLookup
+    {
+        internal static ObjectIdCollection GetFaceIds(string tinGuid) => TinMetadataHelper.getTriangleIdsByGUIDNoLock(tinGuid);
+        internal static ObjectIdCollection ToObjectIdCollection(string tinGuid) => TinMetadataHelper.getTriangleIdsByGUIDNoLock(tinGuid);
+    }
+}

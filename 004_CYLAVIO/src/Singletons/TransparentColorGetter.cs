@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class TransparentColorGetter
+    {
+        internal static Color GetTransparent() => Color.Transparent;
+    }
+}

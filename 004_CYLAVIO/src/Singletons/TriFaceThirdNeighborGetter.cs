@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class TriFaceThirdNeighborGetter
+    {
+        internal static int GetNeighbor3(TriFace face) => face.Neighbor3;
+    }
+}

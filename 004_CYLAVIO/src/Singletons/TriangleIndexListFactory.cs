@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class TriangleIndexListFactory
+    {
+        internal static List<int> CreateIndexList() => new List<int>();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class ViewRecordWidthSetter
+    {
+        internal static void SetWidth(ViewTableRecord view, double width) => view.Width = width;
+    }
+}

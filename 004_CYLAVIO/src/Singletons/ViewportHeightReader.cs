@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class ViewportHeightReader
+    {
+        internal static double GetHeight(Viewport viewport) => viewport.Height;
+    }
+}

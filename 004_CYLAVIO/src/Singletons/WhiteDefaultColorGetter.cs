@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Singletons
+{
+    internal static class WhiteDefaultColorGetter
+    {
+        internal static Color GetDefaultColor() => Color.White;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class WhiteMediaColourProvider
+    {
+        internal static System.Windows.Media.Color GetValue() => System.Windows.Media.Colors.White;
+    }
+}

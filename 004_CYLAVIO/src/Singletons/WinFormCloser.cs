@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class WinFormCloser
+    {
+        internal static void Close(System.Windows.Forms.Form form) => form.Close();
+    }
+}

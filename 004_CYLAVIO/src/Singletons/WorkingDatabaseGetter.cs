@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class WorkingDatabaseGetter
+    {
+        internal static Database GetDatabase() => HostApplicationServices.WorkingDatabase;
+    }
+}

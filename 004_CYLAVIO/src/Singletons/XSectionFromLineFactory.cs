@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class XSectionFromLineFactory
+    {
+        internal static XSection InitializeXsecData(XSECLINE line) => new XSection(line);
+    }
+}

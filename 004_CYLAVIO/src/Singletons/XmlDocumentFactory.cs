@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace Singletons
+{
+    internal static class XmlDocumentFactory
+    {
+        internal static XmlDocument Invoke() => new XmlDocument();
+    }
+}

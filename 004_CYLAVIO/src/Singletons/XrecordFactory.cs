@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class XrecordFactory
+    {
+        internal static Xrecord CreateXrecord() => new Xrecord();
+    }
+}
