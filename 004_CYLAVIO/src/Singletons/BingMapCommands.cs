@@ -44,7 +44,7 @@ namespace Singletons
                 // is reported and the coordinate setup command runs instead, so the user can set
                 // it up and rerun.
                 ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                if (ResultBufferIdentityComparer.IsNull(resultBuffer, null))
+                if (ResultBufferIdentityComparer.AreSame(resultBuffer, null))
                 {
                     SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
                     RasterImportCommands.RunAcsCommand();
@@ -116,7 +116,7 @@ namespace Singletons
                     string skk = SaveFilePathPrompter.SelectFile(StringTable.ReadInternedString(178982), SlotHolder076.FormatValue(StringTable.ReadInternedString(178989)));
                     if (StringDifferenceChecker.AreNotEqual(skk, ""))
                     {
-                        if ((ImageFileInUseChecker.Validate(document, skk) ? 1 : 0) == ResourceConstants.ReadInt32(209480))
+                        if ((ImageFileInUseChecker.IsImageFileInUse(document, skk) ? 1 : 0) == ResourceConstants.ReadInt32(209480))
                         {
                             LastImagePath = skk;
                             // The view gets both projected corners and the raw extents, together
@@ -153,7 +153,7 @@ namespace Singletons
         public static void BuildSourceUrl()
         {
             string Folder = StringTable.ReadInternedString(179047);
-            string SaveFile = InstanceHolder0039.Combine(StateHolder99.GetDirectoryName(Folder), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileName(Folder), StringTable.ReadInternedString(123977)));
+            string SaveFile = InstanceHolder0039.Combine(StateHolder99.GetDirectoryName(Folder), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileNameWithoutExtension(Folder), StringTable.ReadInternedString(123977)));
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Singletons
             // Without the stored coordinate record there is no projection to convert with, so the
             // command stops.
             ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-            if (ResultBufferIdentityComparer.IsNull(resultBuffer, null))
+            if (ResultBufferIdentityComparer.AreSame(resultBuffer, null))
             {
                 SlotHolder046.ReportError(StringTable.ReadInternedString(179106));
                 return;
@@ -286,7 +286,7 @@ namespace Singletons
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             // The command runs only when the document check returns false.
-            if (!ObjectReferenceComparer.CheckDocument(document, null))
+            if (!ObjectReferenceComparer.AreEqual(document, null))
             {
                 Editor editor = SingletonHolder1052.GetEditor(document);
 
@@ -297,7 +297,7 @@ namespace Singletons
                 else
                 {
                     ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                    if (ResultBufferIdentityComparer.IsNull(resultBuffer, null))
+                    if (ResultBufferIdentityComparer.AreSame(resultBuffer, null))
                     {
                         SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
                     }

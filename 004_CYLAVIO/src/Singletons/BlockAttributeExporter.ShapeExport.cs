@@ -112,7 +112,7 @@ namespace Singletons
                                 if (ShapeExportXFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(86504)), InstanceHolder1248.Round(x, ResourceConstants.ReadInt32(91628)));
                                 if (ShapeExportYColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108635)), InstanceHolder1248.Round(y, ResourceConstants.ReadInt32(91632)));
                                 if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), InstanceHolder1248.Round(z, ResourceConstants.ReadInt32(91636)));
-                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetCenter(block));
+                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(block));
                                 if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(block));
                                 if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(block).ToString());
                                 if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(block));
@@ -127,7 +127,7 @@ namespace Singletons
                                     Scale3d scale = BlockScaleFactorsReader.GetScaleFactors(block);
                                     // Only the X scale factor is stored. Non-uniform Y or Z
                                     // scaling is not shown in the column.
-                                    Larch3.SetValue(scaleField, FloorRounder.Round(ScaleFactorXReader.GetX(ref scale)));
+                                    Larch3.SetValue(scaleField, FloorRounder.Floor(ScaleFactorXReader.GetX(ref scale)));
                                 }
                                 // When the attribute option is off, this test falls back to a
                                 // fixed constant. When it is on, a block writes its attribute
@@ -166,7 +166,7 @@ namespace Singletons
                                 if (ShapeExportYColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108635)), y);
                                 if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), z);
                                 if (Sprint.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109114)), DbTextStringGetter.GetTextString(text));
-                                if (Vault.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109131)), FloorRounder.Round(DbTextRotationReader.GetRotation(text) * ResourceConstants.ReadDouble(91680) / ResourceConstants.ReadDouble(91688)));
+                                if (Vault.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109131)), FloorRounder.Floor(DbTextRotationReader.GetRotation(text) * ResourceConstants.ReadDouble(91680) / ResourceConstants.ReadDouble(91688)));
                                 if (ShapeExportTextChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109148)), DbTextContentReader.GetValue(text));
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91696);
@@ -268,7 +268,7 @@ namespace Singletons
                                         Point3d vertex = SingletonHolder1197.GetPoint3dAt(clone, index);
                                         ShapeVertexAppender.AddVertex(vertices, InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
                                     }
-                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetCenter(clone));
+                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(clone));
                                     if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(clone));
                                     if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(clone).ToString());
                                     if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(clone));
@@ -330,7 +330,7 @@ namespace Singletons
                                     Point3d vertex = item;
                                     ShapeVertexAppender.AddVertex(Heather.GetVertices(shapeFile), InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
                                 }
-                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetCenter(polyline3d));
+                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(polyline3d));
                                 if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(polyline3d));
                                 if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(polyline3d).ToString());
                                 if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(polyline3d));
@@ -448,7 +448,7 @@ namespace Singletons
                                     double closeY = SingletonHolder1395.GetY(ref closingY);
                                     Point3d closingZ = SingletonHolder1197.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91848));
                                     ShapeVertexAppender.AddVertex(closingVertices, closeX, closeY, SingletonHolder51.GetZ(ref closingZ));
-                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetCenter(clone));
+                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(clone));
                                     if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(clone));
                                     if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(clone).ToString());
                                     if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(clone));
@@ -492,7 +492,7 @@ namespace Singletons
                                     Point3d vertex = item;
                                     ShapeVertexAppender.AddVertex(Heather.GetVertices(shapeFile), InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
                                 }
-                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetCenter(polygon3d));
+                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(polygon3d));
                                 if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(polygon3d));
                                 if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(polygon3d).ToString());
                                 if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(polygon3d));

@@ -28,7 +28,7 @@ namespace Singletons
 
             // The record data is read once, before the document is locked. The same buffer is
             // written to the new file or to the open drawing, depending on exportCopy.
-            ResultBuffer data = DocumentXrecordReader.GetCurrentFilerByObjectId(doc, StringTable.Lookup(23940), StringTable.Lookup(23959));
+            ResultBuffer data = DocumentXrecordReader.ReadXRecord(doc, StringTable.Lookup(23940), StringTable.Lookup(23959));
 
             using (DocumentLock docLock = doc.LockDocument())
             {

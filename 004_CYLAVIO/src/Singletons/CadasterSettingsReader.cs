@@ -3,6 +3,6 @@ namespace Singletons
     internal static class CadasterSettingsReader
     {
         // The saved cadaster settings, read before assureSettings uses them.
-        internal static void Create() => CYLAVIO.Settings.Cadaster_Settings.readSettings();
+        internal static void ReadSettings() => CYLAVIO.Settings.Cadaster_Settings.readSettings();
     }
 }

@@ -243,7 +243,7 @@ namespace Singletons
                 double TEXT_ELEVATION = ResourceConstants.ReadDouble(213480);
                 double SUFFIX_BASE_ELEV = ResourceConstants.ReadDouble(213488);
 
-                if (ResultBufferInequalityChecker.IsSame(xRec, null))
+                if (ResultBufferInequalityChecker.AreDifferent(xRec, null))
                 {
                     // Each field is read from a fixed position in the xdata array. The positions
                     // must match the order in which the scale-bar writer stores them, or values
@@ -357,7 +357,7 @@ namespace Singletons
                         while (DbDictionaryEnumeratorMover.MoveNext2(dictEnumer))
                         {
                             DBDictionaryEntry de = DictionaryEnumeratorEntryReader.ReadEntry(dictEnumer);
-                            string layoutName = DictionaryEntryKeyGetter.GetEntryId(ref de);
+                            string layoutName = DictionaryEntryKeyGetter.GetEntryKey(ref de);
                             // Layouts whose names do not match the stored pattern are left exactly
                             // as they are.
                             if (StringDifferenceChecker.IsMatch(layoutName, StringTable.ReadInternedString(24217)))
@@ -824,7 +824,7 @@ namespace Singletons
                 // The projection is read from a named dictionary entry in the drawing. When the
                 // entry is absent, the callout dialog opens without projection data.
                 ResultBuffer projData = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                if (ResultBufferIdentityComparer.IsNull(projData, null))
+                if (ResultBufferIdentityComparer.AreSame(projData, null))
                 {
                     hasProjection = ResourceConstants.ReadInt32(213812) != 0;
                 }

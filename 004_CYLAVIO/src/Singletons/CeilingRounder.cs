@@ -7,7 +7,6 @@ namespace Singletons
         internal static double Ceiling(double value) => System.Math.Ceiling(value);
         internal static double Evaluate(double value) => System.Math.Ceiling(value);
         internal static double Floor(double value) => System.Math.Floor(value);
-        internal static double Normalize(double value) => System.Math.Ceiling(value);
         internal static double Round(double value) => System.Math.Round(value);
     }
 }

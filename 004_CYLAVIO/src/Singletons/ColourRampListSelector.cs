@@ -5,7 +5,5 @@ namespace Singletons
     internal static class ColourRampListSelector
     {
         internal static T Get<T>(List<T> list, int index) => list[index];
-        internal static T GetColourRamp<T>(List<T> list, int index) => list[index];
-        internal static T SelectLists<T>(List<T> list, int index) => list[index];
     }
 }

@@ -55,7 +55,7 @@ namespace Singletons
                 LabelAnchor startAnchor = LabelAnchorFactory.CreateAnchor(SharedHolder1072.GetPointAtDistance(polyline, ResourceConstants.ReadDouble(81132)));
                 SentinelOneHundredSix.SetDistance(startAnchor, ResourceConstants.ReadDouble(81140));
                 LabelAnchor firstLabel = startAnchor;
-                double startValue = PolylineDisplayPropertyReader.GetStartValue(polyline);
+                double startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
                 // The label text is the polyline's start value formatted to the requested number
                 // of decimals.
                 LabelAnchorTextSetter.SetText(firstLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
@@ -67,7 +67,7 @@ namespace Singletons
                     LabelAnchor intervalAnchor = LabelAnchorFactory.CreateAnchor(intervalPoint);
                     SentinelOneHundredSix.SetDistance(intervalAnchor, distance);
                     LabelAnchor secondLabel = intervalAnchor;
-                    startValue = PolylineDisplayPropertyReader.GetStartValue(polyline);
+                    startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
                     LabelAnchorTextSetter.SetText(secondLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
                     LabelAnchorListAdder.Add(anchors, intervalAnchor);
                 }
@@ -79,7 +79,7 @@ namespace Singletons
                     {
                         using (Line firstSegment = NookToken.CreateLine(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81152))))
                         {
-                            double angle = LineAngleReader.GetAngleDegrees(firstSegment);
+                            double angle = LineAngleReader.GetAngle(firstSegment);
                             // Every branch applies the same range test and remapping formula, so
                             // all labels follow one orientation rule whichever segment supplies
                             // the angle.
@@ -97,7 +97,7 @@ namespace Singletons
                         // order.
                         using (Line lastSegment = NookToken.CreateLine(SingletonHolder1197.GetVertexPoint(polyline, lastVertex - ResourceConstants.ReadInt32(81192)), LabelAnchorPointReader.GetPosition(anchor)))
                         {
-                            double lastAngle = LineAngleReader.GetAngleDegrees(lastSegment);
+                            double lastAngle = LineAngleReader.GetAngle(lastSegment);
                             if (lastAngle > ResourceConstants.ReadDouble(81196) ? lastAngle < ResourceConstants.ReadDouble(81204) : ResourceConstants.ReadInt32(81212) != 0)
                             {
                                 lastAngle = ResourceConstants.ReadDouble(81216) - (ResourceConstants.ReadDouble(81224) - lastAngle);
@@ -116,7 +116,7 @@ namespace Singletons
                             {
                                 using (Line vertexSegment = NookToken.CreateLine(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex + ResourceConstants.ReadInt32(81240))))
                                 {
-                                    double vertexAngle = LineAngleReader.GetAngleDegrees(vertexSegment);
+                                    double vertexAngle = LineAngleReader.GetAngle(vertexSegment);
                                     if (vertexAngle > ResourceConstants.ReadDouble(81244) ? vertexAngle < ResourceConstants.ReadDouble(81252) : ResourceConstants.ReadInt32(81260) != 0)
                                     {
                                         vertexAngle = ResourceConstants.ReadDouble(81264) - (ResourceConstants.ReadDouble(81272) - vertexAngle);
@@ -142,7 +142,7 @@ namespace Singletons
                                 Point3d segmentEnd = SingletonHolder1197.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(CeilingRounder.Ceiling(parameter)));
                                 using (Line segment = NookToken.CreateLine(segmentStart, segmentEnd))
                                 {
-                                    double segmentAngle = LineAngleReader.GetAngleDegrees(segment);
+                                    double segmentAngle = LineAngleReader.GetAngle(segment);
                                     if (segmentAngle > ResourceConstants.ReadDouble(81292) ? segmentAngle < ResourceConstants.ReadDouble(81300) : ResourceConstants.ReadInt32(81308) != 0)
                                     {
                                         segmentAngle = ResourceConstants.ReadDouble(81312) - (ResourceConstants.ReadDouble(81320) - segmentAngle);
@@ -160,7 +160,7 @@ namespace Singletons
                 Point3d middlePoint = SharedHolder1072.GetPointAtDistance(polyline, PolylineLengthMeasurer.GetLength(polyline) / ResourceConstants.ReadDouble(81328));
                 LabelAnchor middleAnchor = LabelAnchorFactory.CreateAnchor(middlePoint);
                 LabelAnchor middleLabel = middleAnchor;
-                double startValue = PolylineDisplayPropertyReader.GetStartValue(polyline);
+                double startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
                 LabelAnchorTextSetter.SetText(middleLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
                 LabelAnchorListAdder.Add(anchors, middleAnchor);
             }

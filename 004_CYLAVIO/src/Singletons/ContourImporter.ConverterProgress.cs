@@ -99,7 +99,7 @@ namespace Singletons
         {
             string sourceFolder = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string fileName = StateHolder99.GetDirectoryName(sourceFolder);
-            string tempToken = TempFolderPathGetter.CreateToken();
+            string tempToken = TempFolderPathGetter.GetTempPath();
             string outputFile = InstanceHolder0039.Combine(fileName, StringTable.ReadInternedString(138014));
             // The min and max corners are read again for each coordinate because the point is
             // passed by ref and reassigned between reads.

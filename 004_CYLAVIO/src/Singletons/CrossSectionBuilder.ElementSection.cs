@@ -42,7 +42,7 @@ namespace Singletons
 			{
 				// Only points picked out by the section line and the surface name are used. When
 				// there are too few of them, nothing is drawn and Finish is not called.
-				ObjectIdCollection pointIds = TinFacesAlongPolylineFinder.FilterPoints(sectionLine, surfaceName);
+				ObjectIdCollection pointIds = TinFacesAlongPolylineFinder.GetFaceIdsAlongPolyline(sectionLine, surfaceName);
 				if (BellTree.Count(pointIds) > ResourceConstants.ReadInt32(142624))
 				{
 					List<CYLAVIO.Models.ElementTriangle> triangles = FaceIdsToElementTriangleConverter.ToElementTriangles(pointIds);
@@ -71,7 +71,7 @@ namespace Singletons
 							return;
 						}
 						Point3d insertPoint = PromptPointValueGetter.GetValue(pointResult);
-						SectionStyleAssigner.DrawSectionProfile(section, profileStyle);
+						SectionStyleAssigner.SetStyle(section, profileStyle);
 						DrawCrossSection(section, insertPoint, ResourceConstants.ReadDouble(142660));
 					}
 					CommandFinisher.Finish();

@@ -164,9 +164,9 @@ namespace Singletons
                             double num3 = OffElvElevationReader.GetElevation(offElev);
                             double num4 = OffElvEastingReader.GetEasting(offElev);
                             double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
-                            string text = OffsetElevationCodeReader.GetLeftWidth(offElev);
-                            string text2 = OffElvPidReader.GetLeftSlope(offElev);
-                            string text3 = OffElvElevationTextReader.GetRightWidth(offElev);
+                            string text = OffsetElevationCodeReader.GetCode(offElev);
+                            string text2 = OffElvPidReader.GetPid(offElev);
+                            string text3 = OffElvElevationTextReader.GetElevationText(offElev);
                             // With station 12, offset 5 and elevation 7.25 the line starts
                             // "12,5+000.000,7.250". The ":0.000" slots always show three decimals.
                             string format = "{0},{1}+000.000,{2:0.000},{3:0.000},{4:0.000},{5},{6},{7},{8}";

@@ -55,7 +55,7 @@ namespace Singletons
             var selectionFilter = CavernMarker.CreateSelectionFilter(fl);
             // The band width is the scaled offset, not the raw argument.
             offset *= ResourceConstants.ReadDouble(147268);
-            var ext = PolylineBufferBuilder.GetOffsetPolyline(tempPl, offset, ResourceConstants.ReadInt32(147276), ResourceConstants.ReadInt32(147280) != 0);
+            var ext = PolylineBufferBuilder.GetBufferPolygon(tempPl, offset, ResourceConstants.ReadInt32(147276), ResourceConstants.ReadInt32(147280) != 0);
             // A band that cannot be offset leaves nothing to select in, so no section is returned
             // at all.
             if (ObjectReferenceComparer.AreEqual(ext, null)) return null;
@@ -100,7 +100,7 @@ namespace Singletons
                                 {
                                     using (subAtt)
                                     {
-                                        var tag_Postfix = TextUpperCaseConverter.GetTagPostfix(AttributeTagGetter.GetTag(subAtt));
+                                        var tag_Postfix = TextUpperCaseConverter.ToUpper(AttributeTagGetter.GetTag(subAtt));
                                         switch (tag_Postfix)
                                         {
                                             case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(146066)):
@@ -152,7 +152,7 @@ namespace Singletons
                         // Offset and elevation are rounded here, so distance and sorting are
                         // computed on the raw values.
                         var oelev = Yarrow.CreateOffElv(InstanceHolder1248.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), InstanceHolder1248.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
-                        OffsetElevationCodeSetter.SetPrimary(oelev, Workshop.GetPrimary(offElv));
+                        OffsetElevationCodeSetter.SetCode(oelev, Workshop.GetPrimary(offElv));
                         RibbonToken.SetSecondary(oelev, ModelPointIdGetter.GetSecondary(offElv));
                         Thistle.SetTertiary(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
                         OffElvXAccess.SetX(oelev, InstanceHolder1248.Round(offElv.x, ResourceConstants.ReadInt32(147316)));

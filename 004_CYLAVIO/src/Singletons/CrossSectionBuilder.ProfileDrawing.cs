@@ -244,7 +244,7 @@ namespace Singletons
                         me = Point3d.Origin + new Vector3d(frameWidth, (wleft - baseElevation) * vFactor, ResourceConstants.ReadDouble(143492));
                         Line lineC = new Line(ms, me);
 
-                        List<Line> lines = ProfileHorizontalGridLineBuilder.CreateDashedLines(plC, lineC, wgapGridsAboveX);
+                        List<Line> lines = ProfileHorizontalGridLineBuilder.GetHorizontalGridLines(plC, lineC, wgapGridsAboveX);
                         foreach (Line lE in lines)
                         {
                             lE.Layer = settings.HorizontalGridLayer;

@@ -89,8 +89,8 @@ namespace Singletons
 
 				// The section is built from the stored values plus the profile's current style, so
 				// edits to the profile take effect on every rebuilt section.
-				XSection section = CreateXSection(sectionId, insertionPoint, ProfileModifyStyleReader.GetStyle(profileVm), layerFilter, ProfileVerticalScaleReader.GetStyleName(ProfileModifyStyleReader.GetStyle(profileVm)), endElevation, startChainage, ModifiedProfileKeyGetter.GetProfileId(profileVm), endChainage);
-				XSectionHorizontalScaleSetter.SetEndChainage(section, endChainage);
+				XSection section = CreateXSection(sectionId, insertionPoint, ProfileModifyStyleReader.GetStyle(profileVm), layerFilter, ProfileVerticalScaleReader.GetVerticalScale(ProfileModifyStyleReader.GetStyle(profileVm)), endElevation, startChainage, ModifiedProfileKeyGetter.GetProfileId(profileVm), endChainage);
+				XSectionHorizontalScaleSetter.SetHorizontalScale(section, endChainage);
 				double scale = ProfileModifyVScaleReader.GetScale(profileVm);
 
 
@@ -102,9 +102,9 @@ namespace Singletons
 							ProfileModifyLabelIndexReader.GetOption(profileVm));
 				SectionStyleAssigner.ApplyStyle(section,
 					ProfileModifyStyleReader.GetStyle(profileVm));
-				ProfileVerticalScaleSetter.SetValue(SectionStyleGetter.GetTarget(section),
+				ProfileVerticalScaleSetter.SetValue(SectionStyleGetter.GetStyle(section),
 					scale);
-				SectionNameSetter.SetLayerFilter(section,
+				SectionNameSetter.SetSectionName(section,
 					layerFilter);
 				XSectionOffsetSetter.SetStartChainage(section,
 					startChainage);

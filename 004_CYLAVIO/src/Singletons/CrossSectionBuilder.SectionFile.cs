@@ -69,7 +69,7 @@ namespace Singletons
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(161816)));
 				return sections;
 			}
-			styles = ProfileStyleLoader.cb2603c5fecef6b8f9effeb25ba4bab3c(TypesetLocationGetter.cb2603c5fecef6b8f9effeb25ba4bab3c());
+			styles = ProfileStyleLoader.cb2603c5fecef6b8f9effeb25ba4bab3c(TypesetLocationGetter.GetStyleSource());
 			// Only the first style passing the visibility test is used, and every section built
 			// below gets that same style. If none passes, the style is null.
 			style = System.Linq.Enumerable.FirstOrDefault<ProfileStyle>(System.Linq.Enumerable.Where<ProfileStyle>(styles, new System.Func<ProfileStyle, bool>(ElevationSelectors.Instance.IsVisibleStyle)));
@@ -77,13 +77,13 @@ namespace Singletons
 			// Grouping and keeping the first of each group yields one representative point per
 			// distinct key; each representative then drives one section.
 			stations = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Select<System.Linq.IGrouping<double, offElv>, offElv>(System.Linq.Enumerable.GroupBy<offElv, double>(points, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfLimit)), new System.Func<System.Linq.IGrouping<double, offElv>, offElv>(ElevationSelectors.Instance.FirstInGroup)));
-			List<offElv>.Enumerator enumerator = OffsetElevationEnumeratorFactory.c1a8c568b5b03345b26cc839fbae76844(stations);
+			List<offElv>.Enumerator enumerator = OffsetElevationEnumeratorFactory.GetEnumerator(stations);
 			try
 			{
-				while (OffsetElevationEnumeratorAdvancer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator))
+				while (OffsetElevationEnumeratorAdvancer.MoveNext(ref enumerator))
 				{
 					ReferenceFilter filter = new ReferenceFilter();
-					filter.Reference = OffsetElevationEnumeratorReader.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
+					filter.Reference = OffsetElevationEnumeratorReader.GetCurrent(ref enumerator);
 					// The filter captures the representative so that only points matching it go
 					// into this section.
 					List<offElv> sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Where<offElv>(points, new System.Func<offElv, bool>(filter.MatchesReference)));
@@ -93,14 +93,14 @@ namespace Singletons
 					// Points are ordered descending by this key before being assigned, so the
 					// section's vertex order does not depend on the file's row order.
 					sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.OrderByDescending<offElv, double>(sectionPoints, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfVertex)));
-					XSection section = XSectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c(OffElvDesignElevationReader.c1a8c568b5b03345b26cc839fbae76844(filter.Reference));
+					XSection section = XSectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c(OffElvDesignElevationReader.GetDesignElevation(filter.Reference));
 					SectionOffElvSetter.c1a8c568b5b03345b26cc839fbae76844(section, sectionPoints);
-					double sectionStation = OffElvDesignElevationReader.c1a8c568b5b03345b26cc839fbae76844(filter.Reference);
+					double sectionStation = OffElvDesignElevationReader.GetDesignElevation(filter.Reference);
 					// The section name combines a fixed text with the section's station, so two
 					// files with the same stations produce the same names.
 					SectionNameSetter.c1a8c568b5b03345b26cc839fbae76844(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref sectionStation)));
-					SectionStyleAssigner.c1a8c568b5b03345b26cc839fbae76844(section, style);
-					XSectionPropertyUpdater.c1a8c568b5b03345b26cc839fbae76844(section);
+					SectionStyleAssigner.SetStyle(section, style);
+					XSectionPropertyUpdater.Update(section);
 					CobaltHolder.c1a8c568b5b03345b26cc839fbae76844(section);
 					// These steps run after points and style are set, and the section is added to
 					// the result only after all of them.
@@ -131,7 +131,7 @@ namespace Singletons
 				ElevationSelectors.XSecLineGroupPicker = groupPicker = new System.Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE>(ElevationSelectors.Instance.FirstLineInGroup);
 			}
 			List<XSECLINE> distinctLines = System.Linq.Enumerable.ToList<XSECLINE>(System.Linq.Enumerable.Select<System.Linq.IGrouping<string, XSECLINE>, XSECLINE>(System.Linq.Enumerable.GroupBy<XSECLINE, string>(lines, new System.Func<XSECLINE, string>(ElevationSelectors.Instance.LabelOfLine)), groupPicker));
-			List<XSECLINE>.Enumerator enumerator = SectionLineEnumeratorFactory.c1a8c568b5b03345b26cc839fbae76844(distinctLines);
+			List<XSECLINE>.Enumerator enumerator = SectionLineEnumeratorFactory.GetEnumerator(distinctLines);
 			try
 			{
 				XSECLINE line;
@@ -192,7 +192,7 @@ namespace Singletons
 					// before its xdata is replaced.
 					if ((DbObjectWriteEnabledChecker.c1a8c568b5b03345b26cc839fbae76844(line) ? 1 : 0) == ResourceConstants.ReadInt32(147660))
 					{
-						DbObjectModificationAccess.c1a8c568b5b03345b26cc839fbae76844(line);
+						DbObjectModificationAccess.UpgradeOpen(line);
 					}
 					int valueIndex = ResourceConstants.ReadInt32(147664);
 					int typeCode = ResourceConstants.ReadInt32(147668);
@@ -208,7 +208,7 @@ namespace Singletons
 					newParts[ResourceConstants.ReadInt32(147704)] = StringTable.ReadInternedString(29128);
 					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref lineDistance);
 					values[valueIndex] = new TypedValue(typeCode, UrsaToken.cb2603c5fecef6b8f9effeb25ba4bab3c(newParts));
-					ResultBuffer newXdata = ResultBufferFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+					ResultBuffer newXdata = ResultBufferFactory.Create();
 					// The rebuilt buffer carries only two of the original typed values, so any
 					// further entries in the old xdata are dropped.
 					InstanceHolder67.c1a8c568b5b03345b26cc839fbae76844(newXdata, values[ResourceConstants.ReadInt32(147712)]);

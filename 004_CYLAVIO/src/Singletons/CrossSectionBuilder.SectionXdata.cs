@@ -183,7 +183,7 @@ namespace Singletons {
         /// </summary>
         public static AttributeDefinition CreateAttributeDefinition(Point3d position, String prompt, String tag, int colorIndex, double height) {
             AttributeDefinition definition = AttributeDefinitionFactory.Create();
-            TextAlignmentPointSetter.SetPosition(definition, position);
+            TextAlignmentPointSetter.SetAlignmentPoint(definition, position);
             AttributeInvisibleSetter.SetFlag(definition, ResourceConstants.ReadInt32(148144) != 0);
             AttributeDefinitionPromptSetter.SetPrompt(definition, prompt);
             TagHolder.SetTag(definition, tag);

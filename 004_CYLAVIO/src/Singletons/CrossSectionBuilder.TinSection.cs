@@ -42,7 +42,7 @@ namespace Singletons
 			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
 			try
 			{
-				ObjectIdCollection triangleIds = TinTriangleIdLookup.ToObjectIdCollection(TinDatasetGuidReader.GetTriangleIds(tinDataset));
+				ObjectIdCollection triangleIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(tinDataset));
 				List<CYLAVIO.Models.Topography.TriFace> triangles = TriFaceListBuilder.ToTriFaces(triangleIds, ResourceConstants.ReadDouble(142668));
 				// Only triangles that the section line shares are passed on. If the count is not
 				// above the stored threshold, the command ends quietly.
@@ -68,7 +68,7 @@ namespace Singletons
 							return;
 						}
 						Point3d insertPoint = PromptPointValueGetter.GetValue(pointResult);
-						SectionStyleAssigner.DrawSectionProfile(section, profileStyle);
+						SectionStyleAssigner.SetStyle(section, profileStyle);
 						DrawCrossSection(section, insertPoint, ResourceConstants.ReadDouble(142712));
 					}
 					CommandFinisher.Finish();
@@ -117,7 +117,7 @@ namespace Singletons
 						if (dbObject is Polyline)
 						{
 							profileLine = dbObject as Polyline;
-							if (Galangal.AreEqual(EntityLayerNameGetter.GetCenter(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
+							if (Galangal.AreEqual(EntityLayerNameGetter.GetLayer(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
 							{
 								// The match is cloned so that it outlives the exploded fragments,
 								// which are all disposed just below.
@@ -171,7 +171,7 @@ namespace Singletons
 				SectionNameSetter.SetSectionName(xSection, sectionName);
 				XSectionHorizontalScaleSetter.SetSourceScale(xSection, sourceScale);
 				SectionVerticalScaleSetter.SetVerticalScale(xSection, verticalScale);
-				SectionDesignElevationSetter.SetElevationTolerance(xSection, ResourceConstants.ReadDouble(142756));
+				SectionDesignElevationSetter.SetDesignElevation(xSection, ResourceConstants.ReadDouble(142756));
 				// Commit runs only when every step above succeeds. If one throws, the finally
 				// block disposes the transaction without committing it.
 				InstanceHolder11914.Commit(transaction);

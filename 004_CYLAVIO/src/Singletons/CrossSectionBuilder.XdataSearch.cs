@@ -44,7 +44,7 @@ namespace Singletons
                                     var rb = ApplicationXDataReader.ReadXData(br, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
                                     // Only references that carry data for the survey application
                                     // are examined further. Others are skipped without error.
-                                    if (ResultBufferInequalityChecker.IsSame(rb, null))
+                                    if (ResultBufferInequalityChecker.AreDifferent(rb, null))
                                     {
                                         var data = ResultBufferArrayConverter.GetTypedValues(rb);
                                         string fieldname = "";

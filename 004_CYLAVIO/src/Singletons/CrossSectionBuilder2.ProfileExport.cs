@@ -108,7 +108,7 @@ namespace Singletons
 			Point3d elevationStartPoint = ProfileModifyStartPointGetter.GetStartPoint(viewModel);
 			ProfileStartChainageApplier.Assign(csec, ProfileModifyStartElevationReader.ReadValue(viewModel));
 			ProfileNamePropertySetter.Assign(csec, StringTable.ReadInternedString(151054));
-			ProfileLabelPairSetter.Assign(csec, ProfileHLabelIntervalReader.Convert(ProfileModifyStyleReader.ReadValue(viewModel)), ProfileModifyLabelIndexReader.ReadValue(viewModel));
+			ProfileLabelPairSetter.Assign(csec, ProfileHLabelIntervalReader.GetHLabelInterval(ProfileModifyStyleReader.ReadValue(viewModel)), ProfileModifyLabelIndexReader.ReadValue(viewModel));
 			ProfileStyleAssigner.Assign(csec, ProfileModifyStyleReader.ReadValue(viewModel));
 			ProfileVerticalScaleSetter.Assign(StaticHolder1243.GetTarget(csec), x);
 			ObjectIdEraser.Apply(SentinelNine.ReadValue(viewModel));
@@ -160,7 +160,7 @@ namespace Singletons
 							if (dbobject is Polyline)
 							{
 								polyline = (dbobject as Polyline);
-								if (Galangal.AreEqual(EntityLayerNameGetter.GetCenter(polyline), Layers.xSec_Profile_Layer))
+								if (Galangal.AreEqual(EntityLayerNameGetter.GetLayer(polyline), Layers.xSec_Profile_Layer))
 								{
 									break;
 								}

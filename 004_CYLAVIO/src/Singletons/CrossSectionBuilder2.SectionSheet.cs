@@ -37,7 +37,7 @@ namespace Singletons
             int v_legnth = (int)(length * scale);
             // sheet_y is overwritten here. Every later use of sheet_y, including grid limits,
             // border height and title position, uses the extended value.
-            sheet_y = CeilingRounder.Normalize(sheet_y) + v_legnth;
+            sheet_y = CeilingRounder.Ceiling(sheet_y) + v_legnth;
 
 
             List<Entity> returnlist = new List<Entity>();

@@ -476,7 +476,7 @@ namespace Singletons
 						{
 							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile)))
 							{
-								int rows = ProfileChainageLabelIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
+								int rows = ProfileChainageLabelIndexReader.GetChainageLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
 								// This is the depth of the first band for the given row count. For
 								// example, with 2 rows, a row height of 5 and a band height of 3,
 								// the sum is 10 + 6 + 3 = 19 when the subtracted constant is 1.
@@ -553,7 +553,7 @@ namespace Singletons
 
 						if (ProfileElevationLabelVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
 						{
-							int rows = ProfileElevationLabelIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
+							int rows = ProfileElevationLabelIndexReader.GetElevationLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
 							// Same depth formula as the first band, using this band's own row
 							// count.
 							double offset = rows * rowHeight + rows * bandHeight + (rows - ResourceConstants.ReadInt32(114056)) * bandHeight;
@@ -630,7 +630,7 @@ namespace Singletons
 							// bandHeight is read again from the style. This has no effect on the
 							// value, but later code depends on it holding the style value.
 							bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
-							int rows = ProfileStyleSlopeIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
+							int rows = ProfileStyleSlopeIndexReader.GetSlopeLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
 							// With more than the threshold number of rows, the offset stacks fixed
 							// multiples of the row and band heights plus the extra rows. Otherwise
 							// it is simply rows * rowHeight.
@@ -688,7 +688,7 @@ namespace Singletons
 						{
 							List<LabelPair> fourthPairs = ProfileLabelPairsReader.GetLabelPairs(profile);
 							bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
-							int rows = ProfileSlopeLabelIndexReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
+							int rows = ProfileSlopeLabelIndexReader.GetSlopeLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
 							double offset = rows > ResourceConstants.ReadInt32(114308) ? ResourceConstants.ReadDouble(114312) * rowHeight + ResourceConstants.ReadDouble(114320) * bandHeight + ResourceConstants.ReadDouble(114328) * bandHeight + (rows - ResourceConstants.ReadInt32(114336)) * rowHeight + bandHeight : rows * rowHeight;
 							List<LabelPair>.Enumerator pairEnumerator = LabelPairEnumeratorGetter.GetEnumerator(fourthPairs);
 							try

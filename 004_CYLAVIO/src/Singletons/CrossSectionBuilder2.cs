@@ -42,7 +42,7 @@ namespace Singletons
 
             // Triangles are picked by the outline and TIN name here, so no FacesInside filtering
             // follows.
-            var tinIds = TinFacesAlongPolylineFinder.FilterPoints(outline, tinName);
+            var tinIds = TinFacesAlongPolylineFinder.GetFaceIdsAlongPolyline(outline, tinName);
             var lprofile = new LPROFILE(StringTable.ReadInternedString(47457) + tinName + StringTable.ReadInternedString(30767), outline);
             var triFaceSets = TriFaceListBuilder.ToTriFaces(tinIds, ResourceConstants.ReadDouble(108724));
             lprofile.evaluateOffElevPairsFromTin(triFaceSets);
@@ -92,7 +92,7 @@ namespace Singletons
             if (pmtRslt.Status != PromptStatus.OK) return;
 
             var pt = pmtRslt.Value;
-            var allTines = TinTriangleIdLookup.ToObjectIdCollection(TinDatasetGuidReader.GetTriangleIds(selectedTinSurface));
+            var allTines = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(selectedTinSurface));
             var triFaceSets = TriFaceListBuilder.ToTriFaces(allTines, ResourceConstants.ReadDouble(108784));
             // Only faces inside the outline are passed to Calculate, because GetTIN returns the
             // whole surface.
@@ -138,7 +138,7 @@ namespace Singletons
             CYLAVIO.Utils.AssureRegApp(XdataApps.xdataXLSECapp);
 
             var outline = VM.OutlineId.getEntity() as Teigha.DatabaseServices.Polyline;
-            var allTines = TinTriangleIdLookup.ToObjectIdCollection(TinDatasetGuidReader.GetTriangleIds(VM.SelectedTin));
+            var allTines = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(VM.SelectedTin));
             var triFaceSets = TriFaceListBuilder.ToTriFaces(allTines, ResourceConstants.ReadDouble(108836));
             var insideFaces = PolylineTinFaceFinder.GetCommonTriangles(outline, triFaceSets);
 

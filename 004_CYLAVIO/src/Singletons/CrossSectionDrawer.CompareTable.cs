@@ -347,7 +347,7 @@ namespace Singletons {
             var created_time = Clock.GetNow();
             // The time stamp is appended to the prefix to form the group name. Tables inserted
             // within one stamp unit of each other would be given the same name.
-            int stamp = DateTimeMillisecondReader.GetStamp(ref created_time);
+            int stamp = DateTimeMillisecondReader.GetMillisecond(ref created_time);
             ObjectIdGroupCreator.CreateGroup(tableIds, SingletonHolder11812.CreateString(groupPrefix, InstanceHolder12.Format(ref stamp)));
         }
     }

@@ -188,7 +188,7 @@ namespace Singletons {
             int stamp = DateTimeMillisecondReader.GetComponent(ref now);
             // The set name is the prefix followed by a number taken from the current time, so the
             // name changes with each call made at a different time.
-            ObjectIdGroupCreator.Assign(ids, prefix + stamp.ToString());
+            ObjectIdGroupCreator.CreateGroup(ids, prefix + stamp.ToString());
         }
     }
 }

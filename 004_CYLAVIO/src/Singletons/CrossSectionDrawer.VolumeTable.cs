@@ -171,7 +171,7 @@ namespace Singletons
             DateTime now=DateTime.Now;
             // The stamp is derived from the current time and makes the group name differ between
             // calls. Two calls with the same stamp would request the same group name.
-            int stamp=DateTimeMillisecondReader.GetStamp(ref now);
+            int stamp=DateTimeMillisecondReader.GetMillisecond(ref now);
             ObjectIdGroupCreator.CreateGroup(results, groupPrefix+stamp.ToString());
         }
     }

@@ -42,8 +42,8 @@ namespace Singletons
                 // width 6 and height 4.
                 width = EmberVault2.Abs(InstanceHolder0562.GetX(ref firstCorner) - InstanceHolder0562.GetX(ref secondCorner));
                 height = EmberVault2.Abs(SingletonHolder1395.GetY(ref firstCorner) - SingletonHolder1395.GetY(ref secondCorner));
-                SingletonHolder07616.Set(ref framePoint, SmallerValuePicker.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131064));
-                SingletonHolder07616.Set(ref basePoint, DoubleMaximumPicker.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SmallerValuePicker.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131072));
+                SingletonHolder07616.Set(ref framePoint, SmallerValuePicker.Combine(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131064));
+                SingletonHolder07616.Set(ref basePoint, DoubleMaximumPicker.Max(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SmallerValuePicker.Combine(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131072));
                 basePoint = InstanceHolder0676.Add(basePoint, new Vector3d(ResourceConstants.ReadDouble(131080), ResourceConstants.ReadDouble(131088), ResourceConstants.ReadDouble(131096)));
                 basePoint = firstCorner;
                 if (AboveBelowDrawSectionReader.GetDrawSection(viewModel))

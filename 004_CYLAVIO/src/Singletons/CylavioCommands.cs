@@ -53,11 +53,11 @@ namespace Singletons
 				}
 				else
 				{
-					ImageFolderDialogShower.SelectImageFolder();
+					ImageFolderDialogShower.ShowFolderDialog();
 					// Projection settings live in this xdata. When it is null, the drawing has no
 					// coordinate setup, and the import cannot place photos.
-					ResultBuffer xdata = DocumentXrecordReader.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-					if (ResultBufferIdentityComparer.IsNull(xdata, null))
+					ResultBuffer xdata = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+					if (ResultBufferIdentityComparer.AreSame(xdata, null))
 					{
 						SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 					}
@@ -175,8 +175,8 @@ namespace Singletons
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
 				return;
 			}
-			ResultBuffer xdata = DocumentXrecordReader.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-			if (ResultBufferIdentityComparer.IsNull(xdata, null))
+			ResultBuffer xdata = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+			if (ResultBufferIdentityComparer.AreSame(xdata, null))
 			{
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 				// When the coordinate setup is missing, the ACS command is started so the user can
@@ -346,8 +346,8 @@ namespace Singletons
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
 				return;
 			}
-			ResultBuffer xdata = DocumentXrecordReader.ReadXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-			if (ResultBufferIdentityComparer.IsNull(xdata, null))
+			ResultBuffer xdata = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+			if (ResultBufferIdentityComparer.AreSame(xdata, null))
 			{
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 				RasterImportCommands.RunAcsCommand();
@@ -565,7 +565,7 @@ namespace Singletons
 			{
 				// Updates after the service has closed are ignored, so late progress reports do
 				// not touch a closed window.
-				if (ProgressCancellationChecker.IsClosed(ProgressService))
+				if (ProgressCancellationChecker.IsCancelled(ProgressService))
 				{
 					return;
 				}

@@ -9,6 +9,5 @@ namespace Singletons
         internal static void RecordGraphicsModified(Entity entity) => entity.RecordGraphicsModified(true);
         internal static void Refresh(Entity entity) => entity.RecordGraphicsModified(true);
         internal static void UpgradeOpen(DBObject dbObject) => dbObject.UpgradeOpen();
-        internal static void c1a8c568b5b03345b26cc839fbae76844(DBObject dbObject) => dbObject.UpgradeOpen();
     }
 }

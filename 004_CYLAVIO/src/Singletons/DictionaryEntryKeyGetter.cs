@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class DictionaryEntryKeyGetter
     {
-        internal static string GetEntryId(ref DBDictionaryEntry entry) => entry.Key;
+        internal static string GetEntryKey(ref DBDictionaryEntry entry) => entry.Key;
     }
 }

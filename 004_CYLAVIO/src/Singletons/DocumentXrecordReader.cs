@@ -6,12 +6,9 @@ namespace Singletons
 {
     internal static class DocumentXrecordReader
     {
-        internal static ResultBuffer GetCurrentFilerByObjectId(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
-        internal static ResultBuffer GetXData(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
         internal static ResultBuffer ReadData(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
         internal static ResultBuffer ReadDictionaryData(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
         internal static ResultBuffer ReadRecord(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
-        internal static ResultBuffer ReadXData(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
         internal static ResultBuffer ReadXRecord(Document document, string dictName, string key) => document.GetXrecord(dictName, key);
     }
 }

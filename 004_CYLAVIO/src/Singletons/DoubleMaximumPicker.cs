@@ -4,7 +4,6 @@ namespace Singletons
 {
     internal static class DoubleMaximumPicker
     {
-        internal static double Combine(double first, double second) => Math.Max(first, second);
         internal static double Max(double first, double second) => Math.Max(first, second);
     }
 }

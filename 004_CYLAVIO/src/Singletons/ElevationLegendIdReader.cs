@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ElevationLegendIdReader
     {
-        internal static int GetName(ElevationLegendItem item) => item.ID;
+        internal static int GetId(ElevationLegendItem item) => item.ID;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class EntityLayerNameGetter
     {
-        internal static string GetCenter(Entity entity) => entity.Layer;
+        internal static string GetLayer(Entity entity) => entity.Layer;
     }
 }

@@ -7,7 +7,6 @@ namespace Singletons
         // The layer of the entity behind the id, read in its own transaction.
         internal static string GetLayerOf(ObjectId id) => LayerOf(id);
         internal static string ReadString(ObjectId id) => LayerOf(id);
-        internal static string ReadTag(ObjectId id) => LayerOf(id);
 
         private static string LayerOf(ObjectId id)
         {

@@ -5,6 +5,5 @@ namespace Singletons
     internal static class EntityPromptAllowNoneSetter
     {
         internal static void SetAllowNone(PromptEntityOptions options, bool allow) => options.AllowNone = allow;
-        internal static void SetAppendKeywords(PromptEntityOptions options, bool allow) => options.AllowNone = allow;
     }
 }

@@ -4,7 +4,6 @@ namespace Singletons
 {
     internal static class FileBaseNameExtractor
     {
-        internal static string GetFileName(string path) => Path.GetFileNameWithoutExtension(path);
         internal static string GetFileNameWithoutExtension(string path) => Path.GetFileNameWithoutExtension(path);
         internal static string Invoke(string path) => Path.GetFileNameWithoutExtension(path);
     }

@@ -6,6 +6,5 @@ namespace Singletons
     {
         internal static double Floor(double value) => Math.Floor(value);
         internal static double Invoke(double value) => Math.Floor(value);
-        internal static double Round(double value) => Math.Floor(value);
     }
 }

@@ -4,10 +4,8 @@ namespace Singletons
 {
     internal static class HostSystemVariableWriter
     {
-        internal static void SetStatus(string name, object value) => Application.SetSystemVariable(name, value);
         internal static void SetSystemVariable(string name, object value) => Application.SetSystemVariable(name, value);
         internal static void SetVariable(string name, object value) => Application.SetSystemVariable(name, value);
-        internal static void ShowMessage(string name, object value) => Application.SetSystemVariable(name, value);
         internal static void Write(string name, object value) => Application.SetSystemVariable(name, value);
     }
 }

@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class ImageFileInUseChecker
     {
-        internal static bool Validate(Document document, string filePath) => document.imageFileInUse(filePath);
+        internal static bool IsImageFileInUse(Document document, string filePath) => document.imageFileInUse(filePath);
     }
 }

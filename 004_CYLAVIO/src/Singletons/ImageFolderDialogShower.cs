@@ -2,6 +2,6 @@ namespace Singletons
 {
     internal static class ImageFolderDialogShower
     {
-        internal static void SelectImageFolder() => new System.Windows.Forms.FolderBrowserDialog().ShowDialog();
+        internal static void ShowFolderDialog() => new System.Windows.Forms.FolderBrowserDialog().ShowDialog();
     }
 }

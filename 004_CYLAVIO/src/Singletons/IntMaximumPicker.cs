@@ -3,6 +3,5 @@ namespace Singletons
     internal static class IntMaximumPicker
     {
         internal static int Max(int a, int b) => System.Math.Max(a, b);
-        internal static int SelectCount(int a, int b) => System.Math.Max(a, b);
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class KmlPointLatitudeReader
     {
-        internal static double GetX(kmlPoint point) => point.Latitude;
+        internal static double GetLatitude(kmlPoint point) => point.Latitude;
     }
 }

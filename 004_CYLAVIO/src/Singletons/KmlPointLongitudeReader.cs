@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class KmlPointLongitudeReader
     {
-        internal static double GetY(kmlPoint point) => point.Longitude;
+        internal static double GetLongitude(kmlPoint point) => point.Longitude;
     }
 }

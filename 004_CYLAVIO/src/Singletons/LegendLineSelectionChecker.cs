@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class LegendLineSelectionChecker
     {
-        internal static bool IsEnabled(lineEntry entry) => entry.IsSelected;
+        internal static bool IsSelected(lineEntry entry) => entry.IsSelected;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class LotAreaSetter
     {
-        internal static void SetLength(Lot lot, double length) => lot.area = length;
+        internal static void SetArea(Lot lot, double length) => lot.area = length;
     }
 }

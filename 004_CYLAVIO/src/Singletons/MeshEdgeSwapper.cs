@@ -6,6 +6,6 @@ namespace Singletons
 {
     internal static class MeshEdgeSwapper
     {
-        internal static IMesh CropMesh(IMesh mesh, Vertex first, Vertex second) => TriFace_Extensions.SwapEdge(mesh, first, second);
+        internal static IMesh SwapEdge(IMesh mesh, Vertex first, Vertex second) => TriFace_Extensions.SwapEdge(mesh, first, second);
     }
 }

@@ -5,7 +5,6 @@ namespace Singletons
 {
     internal static class ObjectIdGroupCreator
     {
-        internal static void Assign(ObjectIdCollection ids, string groupName) => ids.createGroup(groupName);
         internal static void CreateGroup(ObjectIdCollection ids, string groupName) => ids.createGroup(groupName);
     }
 }

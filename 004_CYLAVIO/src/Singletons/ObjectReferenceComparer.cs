@@ -3,8 +3,6 @@ namespace Singletons
     internal static class ObjectReferenceComparer
     {
         internal static bool AreEqual(object obj, object other) => obj == other;
-        internal static bool CheckDocument(object obj, object other) => obj == other;
         internal static bool IsEqual(object obj, object other) => obj == other;
-        internal static bool RunJig(object obj, object other) => obj == other;
     }
 }

@@ -6,6 +6,6 @@ namespace Singletons
     {
         // the point's defined (design) elevation
         internal static double Invoke(offElv point) => point.designC;
-        internal static double c1a8c568b5b03345b26cc839fbae76844(offElv point) => point.designC;
+        internal static double GetDesignElevation(offElv point) => point.designC;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class OffElvElevationTextReader
     {
-        internal static string GetRightWidth(offElv point) => point.txtElevation;
+        internal static string GetElevationText(offElv point) => point.txtElevation;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class OffElvPidReader
     {
-        internal static string GetLeftSlope(offElv point) => point.PID;
+        internal static string GetPid(offElv point) => point.PID;
     }
 }

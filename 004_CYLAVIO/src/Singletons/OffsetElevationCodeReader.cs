@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class OffsetElevationCodeReader
     {
-        internal static string GetLeftWidth(offElv point) => point.code;
+        internal static string GetCode(offElv point) => point.code;
     }
 }

@@ -5,6 +5,6 @@ namespace Singletons
     internal static class PolylineBufferBuilder
     {
         // The closed band around the polyline at the offset distance.
-        internal static Polyline GetOffsetPolyline(Polyline polyline, double offset, int flag, bool round) => CYLAVIO.Extensions.PolylineExtension.getBufferPolygon(polyline, offset, flag, round);
+        internal static Polyline GetBufferPolygon(Polyline polyline, double offset, int flag, bool round) => CYLAVIO.Extensions.PolylineExtension.getBufferPolygon(polyline, offset, flag, round);
     }
 }

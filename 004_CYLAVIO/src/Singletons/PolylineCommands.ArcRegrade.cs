@@ -82,9 +82,9 @@ namespace Singletons {
                   return;
                 }
                 PromptKeywordOptions keywordOptions = KeywordPromptOptionsFactory.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(186384))));
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(141965));
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(125307));
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(141965));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(125307));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
                 // The last keyword added is also the default, so pressing Enter selects it.
                 DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(keywordOptions), StringTable.Lookup(71086));
                 KeywordPromptAllowNoneSetter.SetAllowNone(keywordOptions, ResourceConstants.ReadInt32(218500) != 0);
@@ -169,7 +169,7 @@ namespace Singletons {
               Teigha.Geometry.Point3dCollection vertices = SampleAlongPolyline(polyline3d, num);
               // This string is read from the old polyline and later set on its replacement, so it
               // is carried over to the new entity.
-              string handleString = EntityLayerNameGetter.GetCenter(polyline3d);
+              string handleString = EntityLayerNameGetter.GetLayer(polyline3d);
               // The polyline was opened for reading. It has to be upgraded to write before it can
               // be erased.
               DbObjectModificationAccess.UpgradeOpen(polyline3d);

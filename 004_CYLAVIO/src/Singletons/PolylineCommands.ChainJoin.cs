@@ -87,11 +87,11 @@ namespace Singletons
                 AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Teigha.DatabaseServices.Polyline).TypeHandle), ResourceConstants.ReadInt32(217120) != 0);
                 // The three keywords are the finish word (also the default), undo and reverse. The
                 // finish word is the only one that changes keepSelecting.
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
                 DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                EntityPromptAllowNoneSetter.SetAppendKeywords(entityOptions, ResourceConstants.ReadInt32(217124) != 0);
+                EntityPromptAllowNoneSetter.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217124) != 0);
                 EntityPromptOptionSetter.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217128) != 0);
                 do
                 {
@@ -118,7 +118,7 @@ namespace Singletons
                             // After an undo only the finish keyword is offered again. The full
                             // keyword set comes back on the next outline pick.
                             KeywordClearer.Clear(QuagmireMarker.GetKeywords(entityOptions));
-                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
                             // When the chain is already empty, Last() throws. The catch below
                             // reports it, and the loop keeps prompting.
                             PolylineListRemover.RemoveItem(chainPolylines, chainPolylines.Last());
@@ -165,11 +165,11 @@ namespace Singletons
                         if (keepSelecting)
                         {
                             KeywordClearer.Clear(QuagmireMarker.GetKeywords(entityOptions));
-                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
-                            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
+                            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
+                            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185802));
+                            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(185811));
                             DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(entityOptions), StringTable.ReadInternedString(125307));
-                            EntityPromptAllowNoneSetter.SetAppendKeywords(entityOptions, ResourceConstants.ReadInt32(217164) != 0);
+                            EntityPromptAllowNoneSetter.SetAllowNone(entityOptions, ResourceConstants.ReadInt32(217164) != 0);
                             Teigha.DatabaseServices.Polyline pickedPolyline = VaultHolder.GetObject(previewTransaction, PickedEntityIdGetter.GetObjectId(selectResult), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(217168)) as Teigha.DatabaseServices.Polyline;
                             PolylineListAppender.AddItem(selectedPolylines, pickedPolyline);
                             PolylineListAppender.AddItem(chainPolylines, pickedPolyline);
@@ -195,7 +195,7 @@ namespace Singletons
                 DrawingRegenerator.UpdateScreen(editor);
 
                 pointOptions = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(185837))));
-                PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
+                PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
                 DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(pointOptions), StringTable.ReadInternedString(86493));
                 // The last vertex of the joined path is the base point for picking the end point.
                 Teigha.Geometry.Point3d lastPoint = SingletonHolder1197.GetPoint3dAt(joinedPolyline, InstanceHolder035.GetVertexCount(joinedPolyline) - ResourceConstants.ReadInt32(217188));

@@ -243,7 +243,7 @@ namespace Singletons
 						Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(id), OpenMode.ForWrite);
 						// Layer, colour, linetype scale, linetype and extended data are read from
 						// the source before it is erased, then copied onto the rebuilt polyline.
-						string text = EntityLayerNameGetter.GetCenter(polyline);
+						string text = EntityLayerNameGetter.GetLayer(polyline);
 						int num5 = ZirconToken.GetNormal(polyline);
 						double num6 = PolylineDisplayPropertyReader.GetScale(polyline);
 						ResultBuffer resultBuffer = DbObjectXDataReader.GetXData(polyline);
@@ -252,9 +252,9 @@ namespace Singletons
 						Polyline polyline2 = PolylineBuilder.SimplifyPolyline(polyline, MinimumScale, EndWidth);
 						SingletonHolder12319.SetNormal(polyline2, num5);
 						MarkerType055.SetCenter(polyline2, text);
-						PolylineDisplayPropertySetter.SetScale(polyline2, num6);
+						PolylineDisplayPropertySetter.SetLinetypeScale(polyline2, num6);
 						PolylineClosureLinetypeSetter.SetLinetype(polyline2, PolylineLinetypeAndClosureReader.GetLinetype(polyline));
-						if (ResultBufferInequalityChecker.IsSame(resultBuffer, null))
+						if (ResultBufferInequalityChecker.AreDifferent(resultBuffer, null))
 						{
 							Yoke.SetXData(polyline2, resultBuffer);
 						}

@@ -220,7 +220,7 @@ namespace Singletons {
 
                 // One vertex count is picked from the two polylines and passed to
                 // CreateCenterPolyline, which uses it as the number of samples along both inputs.
-                int vertexCount = IntMaximumPicker.SelectCount(InstanceHolder035.GetVertexCount(firstCopy), InstanceHolder035.GetVertexCount(secondCopy));
+                int vertexCount = IntMaximumPicker.Max(InstanceHolder035.GetVertexCount(firstCopy), InstanceHolder035.GetVertexCount(secondCopy));
 
                 // The line from start to start and the line from end to end cross when the two
                 // polylines run in opposite directions. Reversing the second copy in that case

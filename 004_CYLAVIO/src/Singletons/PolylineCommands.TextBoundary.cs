@@ -53,8 +53,8 @@ namespace Singletons
             double offset = PromptDoubleValueGetter.GetDoubleValue(offsetResult);
 
             PromptKeywordOptions shapeOptions = KeywordPromptOptionsFactory.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186195))));
-            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186216));
-            PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
+            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186216));
+            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
             KeywordPromptAllowNoneSetter.SetAllowNone(shapeOptions, ResourceConstants.ReadInt32(217836) != 0);
             KeywordArbitraryInputSetter.SetAllowArbitraryInput(shapeOptions, ResourceConstants.ReadInt32(217840) != 0);
             DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));

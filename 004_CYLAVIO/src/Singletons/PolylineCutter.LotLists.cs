@@ -88,7 +88,7 @@ namespace Singletons {
                         // Subdivision data is read separately from the lot xdata that was already
                         // gathered with the entry.
                         var subdivisionXdata = XdataReader.Read(polylineId, CYLAVIO.Settings.XdataApps.LOT_SD_INFO);
-                        if (ResultBufferInequalityChecker.IsSame(subdivisionXdata, null)) {
+                        if (ResultBufferInequalityChecker.AreDifferent(subdivisionXdata, null)) {
                             string description = StringTable.ReadInternedString(67844);
                             var subdivisionValues = ResultBufferArrayConverter.GetTypedValues(subdivisionXdata);
                             if (subdivisionValues.Length > ResourceConstants.ReadInt32(67876)) {
@@ -110,7 +110,7 @@ namespace Singletons {
                             // The lot is built from the xdata read before the erase and rewrite,
                             // not from the record just written.
                             var lot = ParcelLotFactory.CreateLot(subdivisionXdata, polylineId);
-                            LotAreaSetter.SetLength(lot, length);
+                            LotAreaSetter.SetArea(lot, length);
                             LotCollectionAppender.Add(lots, lot);
                         } else {
                             var values = ResultBufferArrayConverter.GetTypedValues(xdata);
@@ -118,7 +118,7 @@ namespace Singletons {
                             // with short xdata are counted for progress but add no lot.
                             if (values.Length > ResourceConstants.ReadInt32(67904)) {
                                 var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67908)])), polylineId);
-                                LotAreaSetter.SetLength(lot, length);
+                                LotAreaSetter.SetArea(lot, length);
                                 LotCollectionAppender.Add(lots, lot);
                             }
                         }
@@ -134,7 +134,7 @@ namespace Singletons {
                     // The meter is stopped only after a normal finish. If an exception escapes the
                     // loop, this call and the status update are skipped.
                     ProgressMeterStopper.Stop(progressMeter);
-                    HostSystemVariableWriter.SetStatus(StringTable.ReadInternedString(30741), "");
+                    HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(30741), "");
                     InstanceHolder11914.Commit(transaction);
                 } finally {
                     if (transaction != null) SingletonHolder10811.Dispose2(transaction);

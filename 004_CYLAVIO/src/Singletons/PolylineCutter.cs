@@ -146,7 +146,7 @@ namespace Singletons
                                     XdataApps.LOT_SD_XDataAppName);
                             // Outlines without LOT_SD xdata are not parcels, so they get no
                             // distance and no label.
-                            if (ResultBufferIdentityComparer.IsNull(xdata,
+                            if (ResultBufferIdentityComparer.AreSame(xdata,
                                     null))
                             {
                                 continue;
@@ -196,7 +196,7 @@ namespace Singletons
                                     XdataApps.LOT_SD_XDataAppName);
                             // The xdata is checked a second time because each outline is opened
                             // again, outside the transaction that collected it.
-                            if (ResultBufferIdentityComparer.IsNull(
+                            if (ResultBufferIdentityComparer.AreSame(
                                     lotXdata, null))
                             {
                                 continue;
@@ -349,10 +349,10 @@ namespace Singletons
                 // For TextCenter, the alignment point set below controls placement. The position
                 // is also set to the centroid, so the text starts there before the alignment is
                 // adjusted.
-                TextAlignmentPointSetter.SetPosition(plotText, centroidPoint);
+                TextAlignmentPointSetter.SetAlignmentPoint(plotText, centroidPoint);
                 SingletonHolder12722.SetColor(plotText,
                     ParcelLabelColorReader.GetColor(viewModel));
-                TextRotationSetter.SetHeight(plotText,
+                TextRotationSetter.SetRotation(plotText,
                     ParcelAnnotationTextSizeGetter.GetTextSize(viewModel) * (12.0 / 0.12));
                 MarkerType055.SetCenter(plotText, Cadaster_Settings.LYR_PLOTNUM);
                 TextHorizontalModeSetter.SetHorizontalMode(plotText, TextHorizontalMode.TextCenter);

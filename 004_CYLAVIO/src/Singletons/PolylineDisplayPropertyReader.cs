@@ -7,6 +7,5 @@ namespace Singletons
         internal static double GetElevation(Polyline polyline) => polyline.Elevation;
         internal static string GetLayer(Polyline polyline) => polyline.Layer;
         internal static double GetScale(Polyline polyline) => polyline.LinetypeScale;
-        internal static double GetStartValue(Polyline polyline) => polyline.Elevation;
     }
 }

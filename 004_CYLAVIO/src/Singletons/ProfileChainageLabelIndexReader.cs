@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class ProfileChainageLabelIndexReader
     {
-        internal static int GetCount(ProfileStyle style) => style.RDLabelIndex;
+        internal static int GetChainageLabelIndex(ProfileStyle style) => style.RDLabelIndex;
         internal static int Invoke(ProfileStyle style) => style.RDLabelIndex;
     }
 }

@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class ProfileElevationLabelIndexReader
     {
-        internal static int GetCount(ProfileStyle style) => style.ElevationLabelIndex;
+        internal static int GetElevationLabelIndex(ProfileStyle style) => style.ElevationLabelIndex;
         internal static int Invoke(ProfileStyle style) => style.ElevationLabelIndex;
     }
 }

@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class ProfileSlopeLabelIndexReader
     {
-        internal static int GetCount(ProfileStyle style) => style.slopeLabelIndex;
+        internal static int GetSlopeLabelIndex(ProfileStyle style) => style.slopeLabelIndex;
         internal static int Invoke(ProfileStyle style) => style.slopeLabelIndex;
     }
 }

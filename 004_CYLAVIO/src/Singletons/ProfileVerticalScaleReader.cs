@@ -4,7 +4,7 @@ namespace Singletons
 {
     internal static class ProfileVerticalScaleReader
     {
-        internal static double GetStyleName(ProfileStyle style) => style.VerticalScale;
+        internal static double GetVerticalScale(ProfileStyle style) => style.VerticalScale;
         internal static double GetValue(ProfileStyle style) => style.VerticalScale;
         internal static double Invoke(ProfileStyle style) => style.VerticalScale;
     }

@@ -5,6 +5,5 @@ namespace Singletons
     {
         internal static bool Invoke(ProgressWindowService service) => service.IsCancelled;
         internal static bool IsCancelled(ProgressWindowService service) => service.IsCancelled;
-        internal static bool IsClosed(ProgressWindowService service) => service.IsCancelled;
     }
 }

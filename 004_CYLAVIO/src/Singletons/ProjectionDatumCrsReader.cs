@@ -4,6 +4,6 @@ namespace Singletons
     internal static class ProjectionDatumCrsReader
     {
         internal static string GetDatum(Projection projection) => projection.datum;
-        internal static string GetTransformation(Projection projection) => projection.getCRSWkt();
+        internal static string GetCrsWkt(Projection projection) => projection.getCRSWkt();
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class PromptKeywordAdder
     {
-        internal static void SetSelectionMessage(KeywordCollection keywords, string keyword) => keywords.Add(keyword);
+        internal static void AddKeyword(KeywordCollection keywords, string keyword) => keywords.Add(keyword);
     }
 }

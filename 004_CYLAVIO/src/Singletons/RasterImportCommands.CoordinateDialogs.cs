@@ -40,7 +40,7 @@ namespace Singletons
                 result = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
                 // Only this branch reads the stored values. The other branch reports a message and
                 // starts the setup command instead.
-                if (ResultBufferInequalityChecker.IsSame(result, null))
+                if (ResultBufferInequalityChecker.AreDifferent(result, null))
                 {
                     values = ResultBufferArrayConverter.GetTypedValues(result);
                     // The first stored value holds the X part. It is split on one separator
@@ -141,7 +141,7 @@ namespace Singletons
                     // The settings are read after the state check, so a drawing that fails the
                     // check never reaches the dictionary.
                     result = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                    if (ResultBufferInequalityChecker.IsSame(result, null))
+                    if (ResultBufferInequalityChecker.AreDifferent(result, null))
                     {
                         values = ResultBufferArrayConverter.GetTypedValues(result);
                         // The X part is taken from the first stored value: split on one character,
@@ -237,7 +237,7 @@ namespace Singletons
                 {
                     table = BlockExporter.LoadLookupTable();
                     result = DocumentXrecordReader.ReadDictionaryData(doc, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-                    if (ResultBufferInequalityChecker.IsSame(result, null))
+                    if (ResultBufferInequalityChecker.AreDifferent(result, null))
                     {
                         values = ResultBufferArrayConverter.GetTypedValues(result);
                         string firstText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214448)]));

@@ -42,7 +42,7 @@ namespace Singletons
 
             Line baseLine = GetCoordinates();
             // A cancelled pick gives no line and ends the command.
-            if (ObjectReferenceComparer.RunJig(baseLine, null))
+            if (ObjectReferenceComparer.AreEqual(baseLine, null))
                 return;
 
             Point3d startPoint = baseLine.StartPoint;
@@ -129,7 +129,7 @@ namespace Singletons
             TRF trf = default;
             // One transformation is built from the projection and shared by all four corner
             // conversions, which keeps them in the same frame.
-            TrfWktInitializer.Initialize(ref trf, ProjectionDatumCrsReader.GetTransformation(scenProj));
+            TrfWktInitializer.Initialize(ref trf, ProjectionDatumCrsReader.GetCrsWkt(scenProj));
             projXY pUL = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, ulPoint, paging);
             projXY pC2 = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, corner2Pt, paging);
             projXY pLR = BlockExporter.ConvertLatLonToProjXYFromTrf(trf, scenProj, lrCorner, paging);
@@ -143,7 +143,7 @@ namespace Singletons
             DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(184141), lCol));
 
             // The world file sits beside the image, under its base name with a new extension.
-            string worldFilePath = InstanceHolder0039.Combine(StateHolder99.GetDirectory(basePath), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileName(basePath), StringTable.ReadInternedString(70509)));
+            string worldFilePath = InstanceHolder0039.Combine(StateHolder99.GetDirectory(basePath), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileNameWithoutExtension(basePath), StringTable.ReadInternedString(70509)));
 
             // Only three projected corners are passed; the fourth is used only for logging.
             JpegTileSet.WriteTransform(lCol, lRow,

@@ -8,6 +8,5 @@ namespace Singletons
         internal static ResultBuffer CreateBuffer() => new ResultBuffer();
         internal static ResultBuffer CreateResultBuffer() => new ResultBuffer();
         internal static ResultBuffer Invoke() => new ResultBuffer();
-        internal static ResultBuffer cb2603c5fecef6b8f9effeb25ba4bab3c() => new ResultBuffer();
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ResultBufferIdentityComparer
     {
-        internal static bool IsNull(ResultBuffer a, ResultBuffer b) => a == b;
+        internal static bool AreSame(ResultBuffer a, ResultBuffer b) => a == b;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ResultBufferInequalityChecker
     {
-        internal static bool IsSame(ResultBuffer a, ResultBuffer b) => a != b;
+        internal static bool AreDifferent(ResultBuffer a, ResultBuffer b) => a != b;
     }
 }

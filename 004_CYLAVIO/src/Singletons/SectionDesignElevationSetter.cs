@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class SectionDesignElevationSetter
     {
-        internal static void SetElevationTolerance(XSection section, double value) => section.designC = value;
+        internal static void SetDesignElevation(XSection section, double value) => section.designC = value;
     }
 }

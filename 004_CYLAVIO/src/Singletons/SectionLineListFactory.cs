@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class SectionLineListFactory
     {
-        internal static List<XSECLINE> GetCrossSectionLines() => new List<XSECLINE>();
+        internal static List<XSECLINE> CreateSectionLineList() => new List<XSECLINE>();
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class SectionStyleGetter
     {
-        internal static ProfileStyle GetTarget(XSection section) => section.style;
+        internal static ProfileStyle GetStyle(XSection section) => section.style;
     }
 }

@@ -146,7 +146,7 @@ namespace Singletons
                             }
                         }
                     }
-                    if (ShapePolylineLabelFlagReader.HasLabelLayer(polyLine))
+                    if (ShapePolylineLabelFlagReader.ShouldPlaceLabel(polyLine))
                     {
                         // The label layer gets the same create-if-missing handling as the target
                         // layer, with its own colour draw.

@@ -162,7 +162,7 @@ namespace Singletons
 			{
 				// Only X and Y are used as the geographic position; the source elevation is not
 				// passed to the projection.
-				LatLon wgsLLh = LatLonFactory.CreateLatLon(KmlPointLatitudeReader.GetX(kmlPoint), KmlPointLongitudeReader.GetY(kmlPoint));
+				LatLon wgsLLh = LatLonFactory.CreateLatLon(KmlPointLatitudeReader.GetLatitude(kmlPoint), KmlPointLongitudeReader.GetLongitude(kmlPoint));
 				kmlPoint kmlPoint2 = KmlPointModelFactory.CreateKmlPoint(ResourceConstants.ReadDouble(100132), ResourceConstants.ReadDouble(100140), ResourceConstants.ReadDouble(100148), KmlPointNameGetter.GetName(kmlPoint));
 				// A fresh ellipsoid and reference frame are built for every point; the projected
 				// easting, northing and elevation overwrite the constant coordinates the new point

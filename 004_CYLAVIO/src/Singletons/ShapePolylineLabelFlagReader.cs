@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ShapePolylineLabelFlagReader
     {
-        internal static bool HasLabelLayer(shpPolyLine polyLine) => polyLine.placeLabel;
+        internal static bool ShouldPlaceLabel(shpPolyLine polyLine) => polyLine.placeLabel;
     }
 }

@@ -67,7 +67,7 @@ namespace Singletons {
 							int number = SheetNumberAccess.GetNumber(sheet);
 							InstanceHolder14.SetText(textTarget, InstanceHolder12.ToText(ref number));
 							EntityColorSetter.SetColor(numberText, DdAlignColorGetter.GetColor(alignVm));
-							TextAlignmentPointSetter.SetPosition(numberText, AlignSheetCenterReader.GetCenter(sheet));
+							TextAlignmentPointSetter.SetAlignmentPoint(numberText, AlignSheetCenterReader.GetCenter(sheet));
 							// Text height scales with the sheet size, so the number stays in
 							// proportion to its frame at any map scale.
 							SingletonHolder12722.SetHeight(numberText, AlignSheetHeightReader.GetSize(sheet) / ResourceConstants.ReadDouble(89688));
@@ -93,7 +93,7 @@ namespace Singletons {
 			} finally {
 				if(transaction != null) SingletonHolder10811.Dispose2(transaction);
 			}
-			HostSystemVariableWriter.ShowMessage(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
+			HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
 		}
 		/// <summary>
 		/// Builds preview entities for one selected sheet and the sheets next to it: outline clones
@@ -380,7 +380,7 @@ namespace Singletons {
 			try {
 				Teigha.DatabaseServices.Layout layout = VaultHolder.GetObject(transaction, layoutId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90444)) as Teigha.DatabaseServices.Layout;
 				Teigha.DatabaseServices.ResultBuffer xdata = ApplicationXDataReader.ReadXData(layout, CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
-				if(ResultBufferInequalityChecker.IsSame(xdata, null)) {
+				if(ResultBufferInequalityChecker.AreDifferent(xdata, null)) {
 					Teigha.DatabaseServices.TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
 					// Only one element, taken at a fixed index, is compared with atlasName. That
 					// index must line up with the order in which the record was written.

@@ -354,7 +354,7 @@ namespace Singletons
                                     DBText dbText2 = dbText;
                                     int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
                                     InstanceHolder14.SetTextString(dbText2, InstanceHolder12.ToText(ref sheetNumber));
-                                    TextAlignmentPointSetter.SetRotation(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
+                                    TextAlignmentPointSetter.SetAlignmentPoint(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
                                     // Text height is the sheet value read at this step divided by
                                     // a constant, so the numbers scale with the sheet.
                                     SingletonHolder12722.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
@@ -593,7 +593,7 @@ namespace Singletons
                                     DBText dBText1 = dbText;
                                     int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
                                     InstanceHolder14.SetTextString(dBText1, InstanceHolder12.ToText(ref sheetNumber));
-                                    TextAlignmentPointSetter.SetRotation(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
+                                    TextAlignmentPointSetter.SetAlignmentPoint(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
                                     SingletonHolder12722.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
                                     Extents3d frameExtents = EntityExtentsReader.GetExtents(polyline);
                                     Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);

@@ -350,7 +350,7 @@ namespace Singletons
                     while (SentinelOneHundredTwenty.MoveNext(ref lineEnumerator))
                     {
                         var lineEntry = LegendLineEntryEnumeratorReader.GetCurrent(ref lineEnumerator);
-                        if (LegendLineSelectionChecker.IsEnabled(lineEntry))
+                        if (LegendLineSelectionChecker.IsSelected(lineEntry))
                         {
                             // Each line sample starts inside the symbol column and runs
                             // symbolLength along X in the current UCS.

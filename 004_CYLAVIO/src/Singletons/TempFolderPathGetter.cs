@@ -4,7 +4,6 @@ namespace Singletons
 {
     internal static class TempFolderPathGetter
     {
-        internal static string CreateToken() => Path.GetTempPath();
         internal static string GetFolder() => Path.GetTempPath();
         internal static string GetTempPath() => Path.GetTempPath();
         internal static string Invoke() => Path.GetTempPath();

@@ -347,7 +347,7 @@ namespace Singletons {
             DateTime now = DateTime.Now;
             // A time stamp is added to the group name so that repeated legends do not clash on one
             // name.
-            int stamp = DateTimeMillisecondReader.GetTimeStamp(ref now);
+            int stamp = DateTimeMillisecondReader.GetMillisecond(ref now);
             ObjectIdGroupCreator.CreateGroup(ids, groupName + stamp.ToString());
         }
 
@@ -493,7 +493,7 @@ namespace Singletons {
                     foreach (ElevationLegendItem item in ElevationLegendItemsReader.GetItems(legend)) {
                         // The label text joins the item name and value with the shared format
                         // string.
-                        string labelText = string.Format(StringTable.ReadInternedString(151717), (object)ElevationLegendIdReader.GetName(item), (object)LegendItemValueReader.GetValue(item));
+                        string labelText = string.Format(StringTable.ReadInternedString(151717), (object)ElevationLegendIdReader.GetId(item), (object)LegendItemValueReader.GetValue(item));
                         // The position is advanced before the first label is placed. The first
                         // label therefore sits one step below the starting point, not on it.
                         Point3d nextPosition = InstanceHolder0676.Offset(labelPosition, new Vector3d(ResourceConstants.ReadDouble(117000), ResourceConstants.ReadDouble(117008), ResourceConstants.ReadDouble(117016)));
@@ -527,7 +527,7 @@ namespace Singletons {
             }
             string groupName = StringTable.ReadInternedString(151640);
             DateTime now = DateTime.Now;
-            int stamp = DateTimeMillisecondReader.GetTimeStamp(ref now);
+            int stamp = DateTimeMillisecondReader.GetMillisecond(ref now);
             ObjectIdGroupCreator.CreateGroup(ids, groupName + stamp.ToString());
         }
 

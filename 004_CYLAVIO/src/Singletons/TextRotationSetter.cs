@@ -5,7 +5,6 @@ namespace Singletons
     internal static class TextRotationSetter
     {
         internal static void Invoke(DBText text, double rotation) => text.Rotation = rotation;
-        internal static void SetHeight(DBText text, double rotation) => text.Rotation = rotation;
         internal static void SetRotation(DBText text, double rotation) => text.Rotation = rotation;
     }
 }

@@ -10,7 +10,7 @@ namespace Singletons
     {
         // the number of colour classes
         internal static int Call(TIN_Settings_VM viewModel) => viewModel.NrSteps;
-        internal static int GetMode(TIN_Settings_VM viewModel) => viewModel.NrSteps;
+        internal static int GetClassCount(TIN_Settings_VM viewModel) => viewModel.NrSteps;
         internal static int Invoke(TIN_Settings_VM viewModel) => viewModel.NrSteps;
     }
 }

@@ -100,7 +100,7 @@ namespace Singletons
 					TriangleNet.Geometry.Vertex queryV2 = new TriangleNet.Geometry.Vertex(pt2.X, pt2.Y);
 					MeshVertexElevationSetter.SetZ(queryV2, pt2.Z);
 
-					mesh = MeshEdgeSwapper.CropMesh(mesh, queryV1, queryV2);
+					mesh = MeshEdgeSwapper.SwapEdge(mesh, queryV1, queryV2);
 
 					List<global::CYLAVIO.Models.Topography.TriFace> newTriFaces = MeshTriFaceExtractor.ToTriFaces(mesh);
 					// Too small a result is dropped silently rather than drawn as an empty or

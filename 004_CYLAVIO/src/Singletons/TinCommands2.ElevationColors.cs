@@ -77,7 +77,7 @@ namespace Singletons
                 int contourCount = tin_VM.ContourCount;
                 // The palette is built once for all faces, even when contour drawing is not the
                 // active mode.
-                List<int> contourColors = ElevationLegend.generateColorsClasses(minz, maxz, tin_VM.ContourCount, ColourRampListSelector.GetColourRamp(tin_VM.ColorRamps, TinColorRampIndexReader.GetRampIndex(tin_VM)));
+                List<int> contourColors = ElevationLegend.generateColorsClasses(minz, maxz, tin_VM.ContourCount, ColourRampListSelector.Get(tin_VM.ColorRamps, TinColorRampIndexReader.GetRampIndex(tin_VM)));
 
                 foreach (ObjectId fid in tinFaces)
                 {

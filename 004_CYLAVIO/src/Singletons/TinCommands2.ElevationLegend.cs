@@ -90,7 +90,7 @@ namespace Singletons
 
             if (rampClasses > ResourceConstants.ReadInt32(225388))
             {
-                List<int> colourRamp = ColourRampListSelector.GetColourRamp(CYLAVIO.Settings.ColorRampSettings.ColorRamps, steps);
+                List<int> colourRamp = ColourRampListSelector.Get(CYLAVIO.Settings.ColorRampSettings.ColorRamps, steps);
                 // Colours are spread over the surface's own elevation range, so the legend matches
                 // the colours of that surface.
                 List<int> Colours = TinClassColourCalculator.GetColours(minZ, maxZ, rampClasses, colourRamp);
@@ -136,7 +136,7 @@ namespace Singletons
             LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Teigha.DatabaseServices.Database db = XenonBeacon.GetDatabase(doc);
             LanlaZa.EditorInput.Editor ed = SingletonHolder1052.GetEditor(doc);
-            CYLAVIO.Helpers.TinMetadataHelper.TinMetadata tinMetadata = TinMetadataLoader.GetTinMetadata(TinDatasetGuidReader.GetTin(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
+            CYLAVIO.Helpers.TinMetadataHelper.TinMetadata tinMetadata = TinMetadataLoader.GetTinMetadata(TinDatasetGuidReader.GetGuid(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
 
             // Without stored metadata the surface cannot be named or saved, so the command stops
             // here.
@@ -146,7 +146,7 @@ namespace Singletons
                 return;
             }
 
-            Teigha.DatabaseServices.ObjectIdCollection objectIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetTin(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
+            Teigha.DatabaseServices.ObjectIdCollection objectIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
 
             // An empty face selection gives no triangles to rebuild from.
             if (BellTree.Count(objectIds) == ResourceConstants.ReadInt32(225432))
@@ -223,7 +223,7 @@ namespace Singletons
                 double minZ = TriFaceMinElevationCalculator.GetMinZ(tris);
                 double maxZ = MaxElevationCalculator.Calculate(tris);
 
-                string TIN_Description = NamedLayerEnsurer.GetDescription(db, DoveToken.GetName(tinMetadata), ResourceConstants.ReadInt32(225472) != 0, ResourceConstants.ReadInt32(225476) != 0);
+                string TIN_Description = NamedLayerEnsurer.EnsureLayer(db, DoveToken.GetName(tinMetadata), ResourceConstants.ReadInt32(225472) != 0, ResourceConstants.ReadInt32(225476) != 0);
 
                 Teigha.DatabaseServices.TypedValue[] xdata = new Teigha.DatabaseServices.TypedValue[ResourceConstants.ReadInt32(225480)];
                 // The first xdata entry carries the TIN application name, and the entries after it

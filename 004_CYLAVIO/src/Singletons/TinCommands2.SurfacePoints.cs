@@ -114,7 +114,7 @@ namespace Singletons
 
                 // Every new face gets the same buffer: the app name, surface handle, recomputed
                 // values and one fixed integer.
-                TinFaceSingleClassDrawer.AttachXData(triFaces2, StringTable.ReadInternedString(24620), walk);
+                TinFaceSingleClassDrawer.DrawFaces(triFaces2, StringTable.ReadInternedString(24620), walk);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Singletons
             if (triangles.Count == ResourceConstants.ReadInt32(226132)) return;
 
             // The tag of one face stands for the whole surface.
-            string TagType = EntityLayerNameReader.ReadTag(triangles[ResourceConstants.ReadInt32(226136)]);
+            string TagType = EntityLayerNameReader.GetLayerOf(triangles[ResourceConstants.ReadInt32(226136)]);
 
             if (LayerLockChecker.Check(doc, TagType))
             {

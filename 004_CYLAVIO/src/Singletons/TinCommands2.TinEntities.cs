@@ -193,7 +193,7 @@ namespace Singletons
             {
                 // skip picks which of the prepared index lists go to the additional surface, so
                 // its value must suit the lists built above.
-                createdIds = TinFaceColorRampDrawer.CreateAdditionalTin(selectedFaces, name, ColourRampListSelector.SelectLists(allLists, skip), tinXData, ResourceConstants.ReadInt32(227272) != 0, typeCode);
+                createdIds = TinFaceColorRampDrawer.CreateAdditionalTin(selectedFaces, name, ColourRampListSelector.Get(allLists, skip), tinXData, ResourceConstants.ReadInt32(227272) != 0, typeCode);
             }
 
             else if (isSecondary)

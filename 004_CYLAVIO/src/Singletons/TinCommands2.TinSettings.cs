@@ -40,13 +40,13 @@ namespace Singletons
             Teigha.DatabaseServices.ResultBuffer xdata = XdataReader.Read(ObjectIdAt.Get(ids, ResourceConstants.ReadInt32(226856)), CYLAVIO.Settings.XdataApps.xDataTinApp);
             // A model with no attached data for the terrain application is left as it is, with
             // nothing redrawn.
-            if (ResultBufferIdentityComparer.IsNull(xdata, null)) return;
+            if (ResultBufferIdentityComparer.AreSame(xdata, null)) return;
             Teigha.DatabaseServices.TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
             int mode = ResourceConstants.ReadInt32(226860);
             bool flag = (byte)ResourceConstants.ReadInt32(226864) != 0;
             // The mode value read from resources is overwritten here, so only the settings decide
             // the mode and flag that follow.
-            mode = TinColourClassCountGetter.GetMode(settings);
+            mode = TinColourClassCountGetter.GetClassCount(settings);
             if (mode > ResourceConstants.ReadInt32(226868)) flag = (byte)ResourceConstants.ReadInt32(226872) != 0;
             if (mode == ResourceConstants.ReadInt32(226876)) flag = (byte)ResourceConstants.ReadInt32(226880) != 0;
             // The plain style can replace the mode only when the flag was set by one of the two
@@ -84,7 +84,7 @@ namespace Singletons
             {
                 // The ramp is looked up again from the settings here rather than reusing the index
                 // read earlier.
-                created = TinFaceColorRampDrawer.DrawColorRamp(triFaces, layerName, ColourRampListSelector.Get(settings.ColorRamps, TinColorRampIndexReader.GetRampIndex(settings)), xdataBuffer, ResourceConstants.ReadInt32(226940) != 0, TinColourClassCountGetter.GetMode(settings));
+                created = TinFaceColorRampDrawer.DrawColorRamp(triFaces, layerName, ColourRampListSelector.Get(settings.ColorRamps, TinColorRampIndexReader.GetRampIndex(settings)), xdataBuffer, ResourceConstants.ReadInt32(226940) != 0, TinColourClassCountGetter.GetClassCount(settings));
             }
             else if (TinPlainStyleChecker.IsPlainStyle(settings))
             {

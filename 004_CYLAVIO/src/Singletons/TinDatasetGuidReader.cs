@@ -4,7 +4,6 @@ namespace Singletons
 {
     internal static class TinDatasetGuidReader
     {
-        internal static string GetTin(TinDataset dataset) => dataset.Guid;
-        internal static string GetTriangleIds(TinDataset dataset) => dataset.Guid;
+        internal static string GetGuid(TinDataset dataset) => dataset.Guid;
     }
 }

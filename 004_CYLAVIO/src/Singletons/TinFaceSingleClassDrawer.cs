@@ -6,7 +6,6 @@ namespace Singletons
 {
     internal static class TinFaceSingleClassDrawer
     {
-        internal static ObjectIdCollection AttachXData(List<TriFace> faces, string layer, ResultBuffer xdata) => CYLAVIO.Drawing.drawFacesSingleClass(faces, layer, xdata);
         internal static ObjectIdCollection CreateFaces(List<TriFace> faces, string layer, ResultBuffer xdata) => CYLAVIO.Drawing.drawFacesSingleClass(faces, layer, xdata);
         internal static ObjectIdCollection CreateSecondaryTin(List<TriFace> faces, string layer, ResultBuffer xdata) => CYLAVIO.Drawing.drawFacesSingleClass(faces, layer, xdata);
         internal static ObjectIdCollection DrawFaces(List<TriFace> faces, string layer, ResultBuffer xdata) => CYLAVIO.Drawing.drawFacesSingleClass(faces, layer, xdata);

@@ -5,7 +5,7 @@ namespace Singletons
 {
     internal static class TinFacesAlongPolylineFinder
     {
-        internal static ObjectIdCollection FilterPoints(Polyline polyline, string tinGuid) => TinMetadataHelper.getFacesAlongPolylineIDs(polyline, tinGuid);
+        internal static ObjectIdCollection GetFaceIdsAlongPolyline(Polyline polyline, string tinGuid) => TinMetadataHelper.getFacesAlongPolylineIDs(polyline, tinGuid);
         internal static ObjectIdCollection GetCrossingIds(Polyline polyline, string tinGuid) => TinMetadataHelper.getFacesAlongPolylineIDs(polyline, tinGuid);
     }
 }

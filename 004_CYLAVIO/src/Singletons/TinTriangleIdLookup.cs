@@ -6,6 +6,5 @@ namespace Singletons
     internal static class TinTriangleIdLookup
     {
         internal static ObjectIdCollection GetFaceIds(string tinGuid) => TinMetadataHelper.getTriangleIdsByGUIDNoLock(tinGuid);
-        internal static ObjectIdCollection ToObjectIdCollection(string tinGuid) => TinMetadataHelper.getTriangleIdsByGUIDNoLock(tinGuid);
     }
 }

@@ -63,7 +63,7 @@ namespace Singletons
                     // passed on to the face lookup.
                     ResultBuffer xdata = XdataReader.ReadXdata(faceId, CYLAVIO.Settings.XdataApps.xDataTinApp);
                     string tinName = "";
-                    if (ResultBufferInequalityChecker.IsSame(xdata, null))
+                    if (ResultBufferInequalityChecker.AreDifferent(xdata, null))
                     {
                         // Only one element of the xdata is read. It is split on a single separator
                         // character, and one of the resulting parts becomes the surface name.
@@ -158,7 +158,7 @@ namespace Singletons
                     // The surface name is parsed here exactly as in BuildTinFace. Both blocks must
                     // change together, or the two commands will resolve different surfaces from
                     // the same face.
-                    if (ResultBufferInequalityChecker.IsSame(xdata, null))
+                    if (ResultBufferInequalityChecker.AreDifferent(xdata, null))
                     {
                         TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
                         string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229068)]));
@@ -180,7 +180,7 @@ namespace Singletons
                     // The keyword serves both as the prompt text and as the default, and AllowNone
                     // is set from a stored flag. This lets the user answer without picking
                     // anything and fall through to drawing a polyline.
-                    PromptKeywordAdder.SetSelectionMessage(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
                     DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
                     EntityPromptAllowNoneSetter.SetAllowNone(polylineOptions, ResourceConstants.ReadInt32(229096) != 0);
                     PromptEntityResult polylineResult = EditorEntityPrompter.GetEntity(editor, polylineOptions);

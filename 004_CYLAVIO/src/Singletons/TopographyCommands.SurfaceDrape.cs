@@ -58,7 +58,7 @@ namespace Singletons
             // The table name is taken from the surface's xdata. If this branch is not entered, or
             // the key splits into too few parts, the table name stays empty, and the crossing and
             // hole lookups below receive an empty name.
-            if (ResultBufferInequalityChecker.IsSame(tinData, null))
+            if (ResultBufferInequalityChecker.AreDifferent(tinData, null))
             {
                 TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(tinData);
                 string tinKey = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229280)]));
@@ -219,7 +219,7 @@ namespace Singletons
                             double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
                             position = DbTextPositionGetter.GetPosition(text);
                             Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
-                            TextAlignmentPointSetter.SetPosition(text, elevated);
+                            TextAlignmentPointSetter.SetAlignmentPoint(text, elevated);
                             SingletonHolder12319.SetNormal(text, ResourceConstants.ReadInt32(229380));
                             InstanceHolder0295.AppendEntity(model, text);
                             EntityAdder.AddToTransaction(transaction, text, ResourceConstants.ReadInt32(229384) != 0);

@@ -1540,7 +1540,7 @@ namespace Singletons
 																PolylineClosureLinetypeSetter.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
 																// Each piece takes the parcel's center and normal,
 																// so it stays in the parcel's plane.
-																MarkerType055.SetCenter(polyline4, EntityLayerNameGetter.GetCenter(polyline2));
+																MarkerType055.SetCenter(polyline4, EntityLayerNameGetter.GetLayer(polyline2));
 																SingletonHolder12319.SetNormal(polyline4, ZirconToken.GetNormal(polyline2));
 															}
 														}
@@ -1614,7 +1614,7 @@ namespace Singletons
 				}
 				else
 				{
-					CadasterSettingsReader.Create();
+					CadasterSettingsReader.ReadSettings();
 					CadasterSettingsEnsurer.Create();
 					PromptEntityOptions promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181497))));
 					PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
@@ -1902,8 +1902,8 @@ namespace Singletons
 			}
 			else
 			{
-				ResultBuffer resultBuffer = DocumentXrecordReader.GetXData(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-				bool flag3 = ResultBufferIdentityComparer.IsNull(resultBuffer, null);
+				ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
+				bool flag3 = ResultBufferIdentityComparer.AreSame(resultBuffer, null);
 				if (flag3)
 				{
 					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));

@@ -6,6 +6,5 @@ namespace Singletons
     {
         internal static void Invoke(XSection section) => section.setProperties();
         internal static void Update(XSection section) => section.setProperties();
-        internal static void c1a8c568b5b03345b26cc839fbae76844(XSection section) => section.setProperties();
     }
 }
