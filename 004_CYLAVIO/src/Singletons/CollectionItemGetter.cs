@@ -7,6 +7,5 @@ namespace Singletons
     {
         internal static Point3d GetItem(Point3dCollection points, int index) => points[index];
         internal static T GetItem<T>(IList<T> items, int index) => items[index];
-        internal static Point3d c1a8c568b5b03345b26cc839fbae76844(Point3dCollection points, int index) => points[index];
     }
 }

@@ -17,28 +17,28 @@ namespace Singletons
 		/// </summary>
 		public static List<XSection> LoadCrossSections(string filePath)
 		{
-			List<XSection> sections = Holder1322.cb2603c5fecef6b8f9effeb25ba4bab3c();
-			List<offElv> points = OffsetElevationListFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			List<XSection> sections = Holder1322.CreateSectionList();
+			List<offElv> points = OffsetElevationListFactory.CreateOffElvList();
 			List<ProfileStyle> styles;
 			ProfileStyle style;
 			List<offElv> stations;
 			try
 			{
-				using (StreamReader reader = StaticHolder006.cb2603c5fecef6b8f9effeb25ba4bab3c(filePath))
+				using (StreamReader reader = StaticHolder006.OpenReader(filePath))
 				{
-					string header = TextLineReader.c1a8c568b5b03345b26cc839fbae76844(reader);
+					string header = TextLineReader.ReadLine(reader);
 					char[] headerSeparators = new char[ResourceConstants.ReadInt32(147332)];
 					headerSeparators[ResourceConstants.ReadInt32(147336)] = (char)ResourceConstants.ReadInt32(147340);
 					List<string> headerFields = System.Linq.Enumerable.ToList<string>(StringSplitter.Split(header, headerSeparators));
 					// The code column is read only when the header has more fields than the
 					// threshold, so a file's layout is decided once from its header and every data
 					// row is assumed to match it.
-					bool hasCodeColumn = GenericListCounter.c1a8c568b5b03345b26cc839fbae76844(headerFields) > ResourceConstants.ReadInt32(147344);
+					bool hasCodeColumn = GenericListCounter.Count(headerFields) > ResourceConstants.ReadInt32(147344);
 					// The loop runs until the reader signals end of input; the header was consumed
 					// before, so it is never parsed as a point.
-					while ((SingletonHolder910.c1a8c568b5b03345b26cc839fbae76844(reader) ? 1 : 0) == ResourceConstants.ReadInt32(147376))
+					while ((SingletonHolder910.IsEndOfStream(reader) ? 1 : 0) == ResourceConstants.ReadInt32(147376))
 					{
-						string line = TextLineReader.c1a8c568b5b03345b26cc839fbae76844(reader);
+						string line = TextLineReader.ReadLine(reader);
 						char[] separators = new char[ResourceConstants.ReadInt32(147348)];
 						separators[ResourceConstants.ReadInt32(147352)] = (char)ResourceConstants.ReadInt32(147356);
 						List<string> fields = System.Linq.Enumerable.ToList<string>(StringSplitter.Split(line, separators));
@@ -46,15 +46,15 @@ namespace Singletons
 						// so no partial set of points is ever turned into sections.
 						try
 						{
-							double station = DoubleTextParser.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147360)));
-							double offset = DoubleTextParser.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147364)));
-							double elevation = DoubleTextParser.ParseDouble(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147368)));
+							double station = DoubleTextParser.ParseDouble(Director.GetItem(fields, ResourceConstants.ReadInt32(147360)));
+							double offset = DoubleTextParser.ParseDouble(Director.GetItem(fields, ResourceConstants.ReadInt32(147364)));
+							double elevation = DoubleTextParser.ParseDouble(Director.GetItem(fields, ResourceConstants.ReadInt32(147368)));
 							// Files without the code column give every point an empty code.
-							string code = hasCodeColumn ? SingletonHolder06815.FormatMessage(Director.c1a8c568b5b03345b26cc839fbae76844(fields, ResourceConstants.ReadInt32(147372))) : "";
-							offElv point = Yarrow.cb2603c5fecef6b8f9effeb25ba4bab3c(offset, elevation);
-							OffsetElevationCodeSetter.c1a8c568b5b03345b26cc839fbae76844(point, code);
-							Holder0754.c1a8c568b5b03345b26cc839fbae76844(point, station);
-							OffElvListAdder.c1a8c568b5b03345b26cc839fbae76844(points, point);
+							string code = hasCodeColumn ? SingletonHolder06815.FormatMessage(Director.GetItem(fields, ResourceConstants.ReadInt32(147372))) : "";
+							offElv point = Yarrow.CreateOffElv(offset, elevation);
+							OffsetElevationCodeSetter.SetCode(point, code);
+							Holder0754.SetStation(point, station);
+							OffElvListAdder.Add(points, point);
 						}
 						catch (Exception)
 						{
@@ -69,11 +69,11 @@ namespace Singletons
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(161816)));
 				return sections;
 			}
-			styles = ProfileStyleLoader.cb2603c5fecef6b8f9effeb25ba4bab3c(TypesetLocationGetter.GetStyleSource());
+			styles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
 			// Only the first style passing the visibility test is used, and every section built
 			// below gets that same style. If none passes, the style is null.
 			style = System.Linq.Enumerable.FirstOrDefault<ProfileStyle>(System.Linq.Enumerable.Where<ProfileStyle>(styles, new System.Func<ProfileStyle, bool>(ElevationSelectors.Instance.IsVisibleStyle)));
-			ProfileChainageFormatSetter.c1a8c568b5b03345b26cc839fbae76844(style, StringTable.ReadInternedString(24620));
+			ProfileChainageFormatSetter.ApplyStyleSetting(style, StringTable.ReadInternedString(24620));
 			// Grouping and keeping the first of each group yields one representative point per
 			// distinct key; each representative then drives one section.
 			stations = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.Select<System.Linq.IGrouping<double, offElv>, offElv>(System.Linq.Enumerable.GroupBy<offElv, double>(points, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfLimit)), new System.Func<System.Linq.IGrouping<double, offElv>, offElv>(ElevationSelectors.Instance.FirstInGroup)));
@@ -93,19 +93,19 @@ namespace Singletons
 					// Points are ordered descending by this key before being assigned, so the
 					// section's vertex order does not depend on the file's row order.
 					sectionPoints = System.Linq.Enumerable.ToList<offElv>(System.Linq.Enumerable.OrderByDescending<offElv, double>(sectionPoints, new System.Func<offElv, double>(ElevationSelectors.Instance.ElevationOfVertex)));
-					XSection section = XSectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c(OffElvDesignElevationReader.GetDesignElevation(filter.Reference));
-					SectionOffElvSetter.c1a8c568b5b03345b26cc839fbae76844(section, sectionPoints);
+					XSection section = XSectionFactory.CreateSection(OffElvDesignElevationReader.GetDesignElevation(filter.Reference));
+					SectionOffElvSetter.SetOffElvData(section, sectionPoints);
 					double sectionStation = OffElvDesignElevationReader.GetDesignElevation(filter.Reference);
 					// The section name combines a fixed text with the section's station, so two
 					// files with the same stations produce the same names.
-					SectionNameSetter.c1a8c568b5b03345b26cc839fbae76844(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref sectionStation)));
+					SectionNameSetter.SetSectionName(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.Format(ref sectionStation)));
 					SectionStyleAssigner.SetStyle(section, style);
 					XSectionPropertyUpdater.Update(section);
-					CobaltHolder.c1a8c568b5b03345b26cc839fbae76844(section);
+					CobaltHolder.Invoke(section);
 					// These steps run after points and style are set, and the section is added to
 					// the result only after all of them.
-					ProfileAssigner.c1a8c568b5b03345b26cc839fbae76844(section, ResourceConstants.ReadDouble(147380), ResourceConstants.ReadInt32(147388));
-					MarkerType107.c1a8c568b5b03345b26cc839fbae76844(sections, section);
+					ProfileAssigner.Assign(section, ResourceConstants.ReadDouble(147380), ResourceConstants.ReadInt32(147388));
+					MarkerType107.Add(sections, section);
 				}
 			}
 			finally
@@ -135,8 +135,8 @@ namespace Singletons
 			try
 			{
 				XSECLINE line;
-				for (; SectionLineEnumeratorMover.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator); StringListAdder.AddItem(labels, SectionLineGroupNameReader.c1a8c568b5b03345b26cc839fbae76844(line)))
-					line = SectionLineEnumeratorCurrentReader.cb2603c5fecef6b8f9effeb25ba4bab3c(ref enumerator);
+				for (; SectionLineEnumeratorMover.MoveNext(ref enumerator); StringListAdder.AddItem(labels, SectionLineGroupNameReader.GetName(line)))
+					line = SectionLineEnumeratorCurrentReader.GetCurrent(ref enumerator);
 			}
 			finally
 			{
@@ -152,7 +152,7 @@ namespace Singletons
 		/// </summary>
 		public static void UpdateCrossSectionLine(ObjectId lineId)
 		{
-			Line line = SingletonHolder254.cb2603c5fecef6b8f9effeb25ba4bab3c(lineId) as Line;
+			Line line = SingletonHolder254.GetEntity(lineId) as Line;
 			ResultBuffer xdata = ApplicationXDataReader.ReadXData(line, CYLAVIO.Settings.XdataApps.xdataXLNapp);
 			TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
 			string text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147600)]));
@@ -160,13 +160,13 @@ namespace Singletons
 			separators[ResourceConstants.ReadInt32(147608)] = (char)ResourceConstants.ReadInt32(147612);
 			string[] parts = StringSplitter.Split(text, separators);
 			string handle = parts[ResourceConstants.ReadInt32(147616)];
-			ObjectId polylineId = SingletonHolder01613.cb2603c5fecef6b8f9effeb25ba4bab3c(handle);
-			Polyline polyline = SingletonHolder254.cb2603c5fecef6b8f9effeb25ba4bab3c(polylineId) as Polyline;
-			Point3dCollection intersections = Point3dCollectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			ObjectId polylineId = SingletonHolder01613.GetObjectIdByHandle(handle);
+			Polyline polyline = SingletonHolder254.GetEntity(polylineId) as Polyline;
+			Point3dCollection intersections = Point3dCollectionFactory.Create();
 			// Collects the intersection points of the polyline and the line; only the first is
 			// used below.
-			Locker.c1a8c568b5b03345b26cc839fbae76844(polyline, line, (Intersect)ResourceConstants.ReadInt32(147620), intersections, System.IntPtr.Zero, System.IntPtr.Zero);
-			if (Point3dCollectionCounter.c1a8c568b5b03345b26cc839fbae76844(intersections) > ResourceConstants.ReadInt32(147624))
+			Locker.IntersectWith(polyline, line, (Intersect)ResourceConstants.ReadInt32(147620), intersections, System.IntPtr.Zero, System.IntPtr.Zero);
+			if (Point3dCollectionCounter.Count(intersections) > ResourceConstants.ReadInt32(147624))
 			{
 				double polylineDistance = ResourceConstants.ReadDouble(147628);
 				double lineDistance = ResourceConstants.ReadDouble(147636);
@@ -176,10 +176,10 @@ namespace Singletons
 				// the xdata and without reporting.
 				try
 				{
-					polylinePoint = SentinelOneHundredThirtyFour.c1a8c568b5b03345b26cc839fbae76844(polyline, CollectionItemGetter.c1a8c568b5b03345b26cc839fbae76844(intersections, ResourceConstants.ReadInt32(147644)), ResourceConstants.ReadInt32(147648) != 0);
-					polylineDistance = CurveDistAtPointGetter.c1a8c568b5b03345b26cc839fbae76844(polyline, polylinePoint);
-					linePoint = SentinelOneHundredThirtyFour.c1a8c568b5b03345b26cc839fbae76844(line, CollectionItemGetter.c1a8c568b5b03345b26cc839fbae76844(intersections, ResourceConstants.ReadInt32(147652)), ResourceConstants.ReadInt32(147656) != 0);
-					lineDistance = CurveDistAtPointGetter.c1a8c568b5b03345b26cc839fbae76844(line, linePoint);
+					polylinePoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(147644)), ResourceConstants.ReadInt32(147648) != 0);
+					polylineDistance = CurveDistAtPointGetter.GetDistAtPoint(polyline, polylinePoint);
+					linePoint = SentinelOneHundredThirtyFour.GetClosestPointTo(line, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(147652)), ResourceConstants.ReadInt32(147656) != 0);
+					lineDistance = CurveDistAtPointGetter.GetDistAtPoint(line, linePoint);
 				}
 				catch (Teigha.Runtime.Exception)
 				{
@@ -190,7 +190,7 @@ namespace Singletons
 				{
 					// The line is upgraded for write only when its current state requires it,
 					// before its xdata is replaced.
-					if ((DbObjectWriteEnabledChecker.c1a8c568b5b03345b26cc839fbae76844(line) ? 1 : 0) == ResourceConstants.ReadInt32(147660))
+					if ((DbObjectWriteEnabledChecker.IsWriteEnabled(line) ? 1 : 0) == ResourceConstants.ReadInt32(147660))
 					{
 						DbObjectModificationAccess.UpgradeOpen(line);
 					}
@@ -202,18 +202,18 @@ namespace Singletons
 					string[] newParts = new string[ResourceConstants.ReadInt32(147672)];
 					newParts[ResourceConstants.ReadInt32(147676)] = parts[ResourceConstants.ReadInt32(147680)];
 					newParts[ResourceConstants.ReadInt32(147684)] = StringTable.ReadInternedString(29128);
-					newParts[ResourceConstants.ReadInt32(147688)] = DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref polylineDistance);
+					newParts[ResourceConstants.ReadInt32(147688)] = DoubleBoxer.Format(ref polylineDistance);
 					newParts[ResourceConstants.ReadInt32(147692)] = StringTable.ReadInternedString(29128);
 					newParts[ResourceConstants.ReadInt32(147696)] = parts[ResourceConstants.ReadInt32(147700)];
 					newParts[ResourceConstants.ReadInt32(147704)] = StringTable.ReadInternedString(29128);
-					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref lineDistance);
-					values[valueIndex] = new TypedValue(typeCode, UrsaToken.cb2603c5fecef6b8f9effeb25ba4bab3c(newParts));
+					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.Format(ref lineDistance);
+					values[valueIndex] = new TypedValue(typeCode, UrsaToken.Concat(newParts));
 					ResultBuffer newXdata = ResultBufferFactory.Create();
 					// The rebuilt buffer carries only two of the original typed values, so any
 					// further entries in the old xdata are dropped.
-					InstanceHolder67.c1a8c568b5b03345b26cc839fbae76844(newXdata, values[ResourceConstants.ReadInt32(147712)]);
-					InstanceHolder67.c1a8c568b5b03345b26cc839fbae76844(newXdata, values[ResourceConstants.ReadInt32(147716)]);
-					Yoke.c1a8c568b5b03345b26cc839fbae76844(line, newXdata);
+					InstanceHolder67.Add(newXdata, values[ResourceConstants.ReadInt32(147712)]);
+					InstanceHolder67.Add(newXdata, values[ResourceConstants.ReadInt32(147716)]);
+					Yoke.SetXData(line, newXdata);
 					InstanceHolder11914.Commit(transaction);
 				}
 				catch (Teigha.Runtime.Exception)

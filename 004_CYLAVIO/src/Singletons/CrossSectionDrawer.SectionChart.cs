@@ -75,12 +75,12 @@ namespace Singletons
 			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132384), new Point2d(chartWidth, ResourceConstants.ReadDouble(132388)), ResourceConstants.ReadDouble(132396), ResourceConstants.ReadDouble(132404), ResourceConstants.ReadDouble(132412));
 			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132420), new Point2d(chartWidth, chartHeight), ResourceConstants.ReadDouble(132424), ResourceConstants.ReadDouble(132432), ResourceConstants.ReadDouble(132440));
 			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132448), new Point2d(ResourceConstants.ReadDouble(132452), chartHeight), ResourceConstants.ReadDouble(132460), ResourceConstants.ReadDouble(132468), ResourceConstants.ReadDouble(132476));
-			PolylineClosureLinetypeSetter.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132484) != 0);
+			PolylineClosureLinetypeSetter.SetClosed(frame, ResourceConstants.ReadInt32(132484) != 0);
 			SingletonHolder12319.SetNormal(frame, ResourceConstants.ReadInt32(132488));
 			InstanceHolder552.AddEntity(entities, frame);
 
-			Point3dCollection firstPoints = Point3dCollectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
-			Point3dCollection secondPoints = Point3dCollectionFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
+			Point3dCollection firstPoints = Point3dCollectionFactory.Create();
+			Point3dCollection secondPoints = Point3dCollectionFactory.Create();
 			// Both profiles share the same y for each item, so the point at index i in each
 			// collection belongs to the same input row. The input order sets the order of the
 			// polyline vertices.
@@ -101,8 +101,8 @@ namespace Singletons
 			// operation built from two points on the right edge x = chartWidth. Its x values are
 			// computed from the left like the second line, so these two steps are what set it
 			// apart; the order of the two transforms matters.
-			Holder0334.c1a8c568b5b03345b26cc839fbae76844(firstLine, SingletonHolder1078.cb2603c5fecef6b8f9effeb25ba4bab3c(new Vector3d(chartWidth, ResourceConstants.ReadDouble(132564), ResourceConstants.ReadDouble(132572))));
-			Holder0334.c1a8c568b5b03345b26cc839fbae76844(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
+			Holder0334.Transform(firstLine, SingletonHolder1078.cb2603c5fecef6b8f9effeb25ba4bab3c(new Vector3d(chartWidth, ResourceConstants.ReadDouble(132564), ResourceConstants.ReadDouble(132572))));
+			Holder0334.Transform(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
 			InstanceHolder552.AddEntity(entities, firstLine);
 			Polyline secondLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(secondPoints);
 			SingletonHolder12319.SetNormal(secondLine, ResourceConstants.ReadInt32(132604));
@@ -115,24 +115,24 @@ namespace Singletons
 			double rounded;
 
 			DBText bottomLeftText = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(bottomLeftText, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(bottomLeftText, ResourceConstants.ReadInt32(132616));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132620));
 			position = new Point3d(ResourceConstants.ReadDouble(132624), elevation / verticalScale, ResourceConstants.ReadDouble(132632));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(bottomLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132640));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, DoubleBoxer.Format(ref rounded));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, ResourceConstants.ReadDouble(132644));
 			InstanceHolder552.AddEntity(entities, bottomLeftText);
 
 			DBText bottomRightText = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(bottomRightText, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(bottomRightText, ResourceConstants.ReadInt32(132652));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132656));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132660), elevation / verticalScale, ResourceConstants.ReadDouble(132668));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(bottomRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132676));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, DoubleBoxer.Format(ref rounded));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, ResourceConstants.ReadDouble(132680));
 			InstanceHolder552.AddEntity(entities, bottomRightText);
 
@@ -140,46 +140,46 @@ namespace Singletons
 			// read topElevation.
 			elevation = topElevation - bottomElevation;
 			DBText topLeftText = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(topLeftText, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(topLeftText, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(topLeftText, ResourceConstants.ReadInt32(132688));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132692));
 			position = new Point3d(ResourceConstants.ReadDouble(132696), elevation / verticalScale, ResourceConstants.ReadDouble(132704));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(topLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(topLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132712));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topLeftText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topLeftText, DoubleBoxer.Format(ref rounded));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topLeftText, ResourceConstants.ReadDouble(132716));
 			InstanceHolder552.AddEntity(entities, topLeftText);
 
 			DBText topRightText = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(topRightText, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(topRightText, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(topRightText, ResourceConstants.ReadInt32(132724));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132728));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132732), elevation / verticalScale, ResourceConstants.ReadDouble(132740));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(topRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(topRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132748));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topRightText, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topRightText, DoubleBoxer.Format(ref rounded));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topRightText, ResourceConstants.ReadDouble(132752));
 			InstanceHolder552.AddEntity(entities, topRightText);
 
 			// Both axis titles use the same string and are placed on opposite sides at the same
 			// fraction of chartHeight.
 			DBText rightAxisTitle = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(rightAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(rightAxisTitle, ResourceConstants.ReadInt32(132760));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132764));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132768), chartHeight / ResourceConstants.ReadDouble(132776), ResourceConstants.ReadDouble(132784));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(rightAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, StringTable.ReadInternedString(29205));
 			TextRotationSetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132792));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132800));
 			InstanceHolder552.AddEntity(entities, rightAxisTitle);
 
 			DBText leftAxisTitle = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(leftAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(leftAxisTitle, ResourceConstants.ReadInt32(132808));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132812));
 			position = new Point3d(ResourceConstants.ReadDouble(132816), chartHeight / ResourceConstants.ReadDouble(132824), ResourceConstants.ReadDouble(132832));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(leftAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, StringTable.ReadInternedString(29205));
 			TextRotationSetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132840));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132848));
@@ -199,24 +199,24 @@ namespace Singletons
 				InstanceHolder552.AddEntity(entities, gridLine);
 
 				DBText leftLabel = SingletonHolder1005.Create2();
-				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(leftLabel, TextStyleIds.XSEC_TS_LineCountId);
+				VelvetBeacon.SetTextStyle(leftLabel, TextStyleIds.XSEC_TS_LineCountId);
 				SingletonHolder12319.SetNormal(leftLabel, ResourceConstants.ReadInt32(132892));
 				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(leftLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132896));
 				position = new Point3d(ResourceConstants.ReadDouble(132900), elevation / verticalScale, ResourceConstants.ReadDouble(132908));
-				Catalog2.c1a8c568b5b03345b26cc839fbae76844(leftLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				Catalog2.PlaceText(leftLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132916));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftLabel, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftLabel, DoubleBoxer.Format(ref rounded));
 				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftLabel, ResourceConstants.ReadDouble(132920));
 				InstanceHolder552.AddEntity(entities, leftLabel);
 
 				DBText rightLabel = SingletonHolder1005.Create2();
-				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(rightLabel, TextStyleIds.XSEC_TS_LineCountId);
+				VelvetBeacon.SetTextStyle(rightLabel, TextStyleIds.XSEC_TS_LineCountId);
 				SingletonHolder12319.SetNormal(rightLabel, ResourceConstants.ReadInt32(132928));
 				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(rightLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132932));
 				position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132936), elevation / verticalScale, ResourceConstants.ReadDouble(132944));
-				Catalog2.c1a8c568b5b03345b26cc839fbae76844(rightLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				Catalog2.PlaceText(rightLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132952));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightLabel, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightLabel, DoubleBoxer.Format(ref rounded));
 				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightLabel, ResourceConstants.ReadDouble(132956));
 				InstanceHolder552.AddEntity(entities, rightLabel);
 
@@ -252,49 +252,49 @@ namespace Singletons
 				InstanceHolder552.AddEntity(entities, tickLine);
 
 				DBText bottomTick = SingletonHolder1005.Create2();
-				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(bottomTick, TextStyleIds.XSEC_TS_LineCountId);
+				VelvetBeacon.SetTextStyle(bottomTick, TextStyleIds.XSEC_TS_LineCountId);
 				SingletonHolder12319.SetNormal(bottomTick, ResourceConstants.ReadInt32(133052));
 				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomTick, (AttachmentPoint)ResourceConstants.ReadInt32(133056));
 				position = new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133060), ResourceConstants.ReadDouble(133068));
-				Catalog2.c1a8c568b5b03345b26cc839fbae76844(bottomTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				Catalog2.PlaceText(bottomTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 				// Bottom tick values count up from the left for the second profile. For example,
 				// with secondRange 50, divisionCount 5 and a unit of 1, tick 2 reads 20.
 				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(secondRange / divisionCount * division / secondUnit, ResourceConstants.ReadInt32(133076));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomTick, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomTick, DoubleBoxer.Format(ref rounded));
 				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomTick, ResourceConstants.ReadDouble(133080));
 				InstanceHolder552.AddEntity(entities, bottomTick);
 
 				DBText topTick = SingletonHolder1005.Create2();
-				VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(topTick, TextStyleIds.XSEC_TS_LineCountId);
+				VelvetBeacon.SetTextStyle(topTick, TextStyleIds.XSEC_TS_LineCountId);
 				SingletonHolder12319.SetNormal(topTick, ResourceConstants.ReadInt32(133088));
 				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topTick, (AttachmentPoint)ResourceConstants.ReadInt32(133092));
 				// Top tick labels are mirrored and placed from the right edge, so the first
 				// profile's values count up from right to left. This matches the transform applied
 				// to firstLine above.
 				position = new Point3d(chartWidth - division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133096), ResourceConstants.ReadDouble(133104));
-				Catalog2.c1a8c568b5b03345b26cc839fbae76844(topTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				Catalog2.PlaceText(topTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(firstRange / divisionCount * division / firstUnit, ResourceConstants.ReadInt32(133112));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topTick, DoubleBoxer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref rounded));
+				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topTick, DoubleBoxer.Format(ref rounded));
 				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topTick, ResourceConstants.ReadDouble(133116));
 				InstanceHolder552.AddEntity(entities, topTick);
 			}
 
 			DBText firstCaptionText = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(firstCaptionText, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(firstCaptionText, ResourceConstants.ReadInt32(133128));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133132));
 			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133136), chartHeight + ResourceConstants.ReadDouble(133144), ResourceConstants.ReadDouble(133152));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(firstCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, SingletonHolder06815.FormatMessage(firstCaption));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, ResourceConstants.ReadDouble(133160));
 			InstanceHolder552.AddEntity(entities, firstCaptionText);
 
 			DBText secondCaptionText = SingletonHolder1005.Create2();
-			VelvetBeacon.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, TextStyleIds.XSEC_TS_LineCountId);
+			VelvetBeacon.SetTextStyle(secondCaptionText, TextStyleIds.XSEC_TS_LineCountId);
 			SingletonHolder12319.SetNormal(secondCaptionText, ResourceConstants.ReadInt32(133168));
 			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133172));
 			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133176), ResourceConstants.ReadDouble(133184), ResourceConstants.ReadDouble(133192));
-			Catalog2.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			Catalog2.PlaceText(secondCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, SingletonHolder06815.FormatMessage(secondCaption));
 			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, ResourceConstants.ReadDouble(133200));
 			InstanceHolder552.AddEntity(entities, secondCaptionText);

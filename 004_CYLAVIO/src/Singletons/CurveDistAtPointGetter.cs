@@ -6,6 +6,6 @@ namespace Singletons
     internal static class CurveDistAtPointGetter
     {
         internal static double GetDistAtPoint(Polyline polyline, Point3d point) => polyline.GetDistAtPoint(point);
-        internal static double c1a8c568b5b03345b26cc839fbae76844(Curve curve, Point3d point) => curve.GetDistAtPoint(point);
+        internal static double GetDistAtPoint(Curve curve, Point3d point) => curve.GetDistAtPoint(point);
     }
 }

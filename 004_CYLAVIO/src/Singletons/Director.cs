@@ -6,6 +6,5 @@ namespace Singletons
     {
         internal static T GetItem<T>(IList<T> items, int index) => items[index];
         internal static T Invoke<T>(IList<T> items, int index) => items[index];
-        internal static T c1a8c568b5b03345b26cc839fbae76844<T>(IList<T> items, int index) => items[index];
     }
 }

@@ -7,6 +7,5 @@ namespace Singletons
         internal static string Invoke(ref double value) => value.ToString();
         internal static string ToText(ref double value) => value.ToString();
         internal static string ToValue(ref double value) => value.ToString();
-        internal static string cb2603c5fecef6b8f9effeb25ba4bab3c(ref double value) => value.ToString();
     }
 }

@@ -7,6 +7,5 @@ namespace Singletons
     {
         internal static void Transform(Entity entity, Matrix3d transform) => entity.TransformBy(transform);
         internal static void TransformBy(Entity entity, Matrix3d transform) => entity.TransformBy(transform);
-        internal static void c1a8c568b5b03345b26cc839fbae76844(Entity entity, Matrix3d transform) => entity.TransformBy(transform);
     }
 }

@@ -7,6 +7,5 @@ namespace Singletons
         internal static void Add(ResultBuffer buffer, TypedValue value) => buffer.Add(value);
         internal static void AddValue(ResultBuffer buffer, TypedValue value) => buffer.Add(value);
         internal static void Call(ResultBuffer buffer, TypedValue value) => buffer.Add(value);
-        internal static void c1a8c568b5b03345b26cc839fbae76844(ResultBuffer buffer, TypedValue value) => buffer.Add(value);
     }
 }

@@ -6,6 +6,5 @@ namespace Singletons
     {
         internal static int Count(Point3dCollection points) => points.Count;
         internal static int GetCount(Point3dCollection points) => points.Count;
-        internal static int c1a8c568b5b03345b26cc839fbae76844(Point3dCollection points) => points.Count;
     }
 }

@@ -7,6 +7,5 @@ namespace Singletons
         internal static void Assign(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
         internal static void Invoke(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
         internal static void MakeBaseChartData(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
-        internal static void c1a8c568b5b03345b26cc839fbae76844(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
     }
 }

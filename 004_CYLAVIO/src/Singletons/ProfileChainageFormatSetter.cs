@@ -6,6 +6,5 @@ namespace Singletons
     {
         internal static void ApplyStyleSetting(ProfileStyle style, string format) => style.ChainageFormat = format;
         internal static void Invoke(ProfileStyle style, string format) => style.ChainageFormat = format;
-        internal static void c1a8c568b5b03345b26cc839fbae76844(ProfileStyle style, string format) => style.ChainageFormat = format;
     }
 }

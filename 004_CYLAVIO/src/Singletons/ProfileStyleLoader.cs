@@ -7,6 +7,5 @@ namespace Singletons
     {
         internal static List<ProfileStyle> GetProfileStyles(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(source);
         internal static List<ProfileStyle> Invoke(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(source);
-        internal static List<ProfileStyle> cb2603c5fecef6b8f9effeb25ba4bab3c(string source) => CYLAVIO.Helpers.Style_Helper.LoadProfileStyles(source);
     }
 }

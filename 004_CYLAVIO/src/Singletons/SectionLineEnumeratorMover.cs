@@ -6,6 +6,5 @@ namespace Singletons
     internal static class SectionLineEnumeratorMover
     {
         internal static bool MoveNext(ref List<XSECLINE>.Enumerator enumerator) => enumerator.MoveNext();
-        internal static bool cb2603c5fecef6b8f9effeb25ba4bab3c(ref List<XSECLINE>.Enumerator enumerator) => enumerator.MoveNext();
     }
 }

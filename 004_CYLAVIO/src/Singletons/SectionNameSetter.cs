@@ -7,6 +7,5 @@ namespace Singletons
         internal static void Invoke(XSection section, string name) => section.name = name;
         internal static void SetSectionName(XSection section, string name) => section.name = name;
         internal static void SetTitle(XSection section, string name) => section.name = name;
-        internal static void c1a8c568b5b03345b26cc839fbae76844(XSection section, string name) => section.name = name;
     }
 }

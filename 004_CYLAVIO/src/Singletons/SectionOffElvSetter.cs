@@ -7,6 +7,5 @@ namespace Singletons
     {
         internal static void SetOffElvData(XSection section, List<offElv> data) => section.offElevPairs = data;
         internal static void SetOffElvs(XSection section, List<offElv> data) => section.offElevPairs = data;
-        internal static void c1a8c568b5b03345b26cc839fbae76844(XSection section, List<offElv> data) => section.offElevPairs = data;
     }
 }

@@ -5,6 +5,6 @@ namespace Singletons
 {
     internal static class SingletonHolder254
     {
-        internal static Entity cb2603c5fecef6b8f9effeb25ba4bab3c(ObjectId id) => id.getEntity();
+        internal static Entity GetEntity(ObjectId id) => id.getEntity();
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class StaticHolder006
     {
-        internal static StreamReader cb2603c5fecef6b8f9effeb25ba4bab3c(string path) => new StreamReader(path);
+        internal static StreamReader OpenReader(string path) => new StreamReader(path);
     }
 }
