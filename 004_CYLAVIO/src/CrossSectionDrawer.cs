@@ -13,18 +13,18 @@ long c;
 string d;
 string e=format;
 d=e;
-if(Galangal.AreEqual(d,StringTable.Lookup(24623)))
-{a=ObjectToTextConverter.Invoke(RillMarker.Invoke(Int64ToDoubleConverter.Invoke((value/570000))));
+if(TextEqualityTester.AreEqual(d,StringTable.Lookup(24623)))
+{a=ObjectToTextConverter.Invoke(FloorValueRounder.Invoke(Int64ToDoubleConverter.Invoke((value/570000))));
 c=value%570000;
 b=LongToTextConverter.Invoke(c);}
-else if(Galangal.AreEqual(d,StringTable.Lookup(24630)))
-{a=ObjectToTextConverter.Invoke(RillMarker.Invoke(Int64ToDoubleConverter.Invoke((value/60000))));
+else if(TextEqualityTester.AreEqual(d,StringTable.Lookup(24630)))
+{a=ObjectToTextConverter.Invoke(FloorValueRounder.Invoke(Int64ToDoubleConverter.Invoke((value/60000))));
 c=value%60000;
 // Remainders below 10000 get a prefix from the string table, so the second part has a different
 // form below that point. For example, 125000 splits into 2 and 5000, and 5000 takes the prefix.
 if(c<10000)b=SingletonHolder11812.CreateString(StringTable.Lookup(24620),LongToTextConverter.Invoke(c));else b=LongToTextConverter.Invoke(c);}
-else if(Galangal.AreEqual(d,StringTable.Lookup(24639)))
-{a=ObjectToTextConverter.Invoke(RillMarker.Invoke(Int64ToDoubleConverter.Invoke((value/1000))));
+else if(TextEqualityTester.AreEqual(d,StringTable.Lookup(24639)))
+{a=ObjectToTextConverter.Invoke(FloorValueRounder.Invoke(Int64ToDoubleConverter.Invoke((value/1000))));
 c=value%1000;
 // Three remainder bands get different handling: below 100, 100 up to 599, and 600 or more. Only
 // the first two get a prefix from the string table.
@@ -66,7 +66,7 @@ internal bool IsOutsideBand(TriFace face)=>(threshold>TriFaceMinElevationGetter.
 private sealed class AboveBelowFilter
 {
 public AV_AboveBelow_VM viewModel;
-internal bool IsAboveMaximum(Triangle2 triangle)=>(AboveBelowElevationGetter.Get(viewModel)>=Slate.Get(triangle)?0:1)==ResourceConstants.GetConstant(234468);
+internal bool IsAboveMaximum(Triangle2 triangle)=>(AboveBelowElevationGetter.Get(viewModel)>=TriangleMaxElevationReader.Get(triangle)?0:1)==ResourceConstants.GetConstant(234468);
 public double cutoff;
 internal bool IsBelowMinimum(Triangle2 triangle)=>(AboveBelowElevationGetter.Get(viewModel)<=TriangleMinZGetter.Get(triangle)?0:1)==ResourceConstants.GetConstant(234472);
 internal bool IsBelowMinimumStrict(Triangle2 triangle)=>(AboveBelowElevationGetter.Get(viewModel)<=TriangleMinZGetter.Get(triangle)?0:1)==ResourceConstants.GetConstant(234476);
@@ -74,23 +74,23 @@ internal bool IsBelowMinimumStrict(Triangle2 triangle)=>(AboveBelowElevationGett
 /// Holds only when cutoff lies strictly between the two triangle values. Outside that range, the
 /// constant decides the result.
 /// </summary>
-internal bool IsWithinCutoffBand(Triangle2 triangle)=>(cutoff>TriangleMinZGetter.Get(triangle)?(cutoff<Slate.Get(triangle)?1:0):ResourceConstants.GetConstant(234480))!=0;
-internal bool IsAboveMinimum(Triangle2 triangle)=>(AboveBelowElevationGetter.Get(viewModel)>=Slate.Get(triangle)?0:1)==ResourceConstants.GetConstant(234484);
-internal bool IsWithinLowerBand(Triangle2 triangle)=>(cutoff>TriangleMinZGetter.Get(triangle)?(cutoff<Slate.Get(triangle)?1:0):ResourceConstants.GetConstant(234488))!=0;}
+internal bool IsWithinCutoffBand(Triangle2 triangle)=>(cutoff>TriangleMinZGetter.Get(triangle)?(cutoff<TriangleMaxElevationReader.Get(triangle)?1:0):ResourceConstants.GetConstant(234480))!=0;
+internal bool IsAboveMinimum(Triangle2 triangle)=>(AboveBelowElevationGetter.Get(viewModel)>=TriangleMaxElevationReader.Get(triangle)?0:1)==ResourceConstants.GetConstant(234484);
+internal bool IsWithinLowerBand(Triangle2 triangle)=>(cutoff>TriangleMinZGetter.Get(triangle)?(cutoff<TriangleMaxElevationReader.Get(triangle)?1:0):ResourceConstants.GetConstant(234488))!=0;}
 private sealed class AlignmentMatchFilter
 {
 public RulerOptions target;
 /// <summary>
 /// An alignment matches only when its value equals the one taken from target.
 /// </summary>
-internal bool MatchesAlignment(Alignment alignment)=>Galangal.AreEqual(DellMarker.Get(alignment),RulerAlignmentNameReader.Get(target));}
+internal bool MatchesAlignment(Alignment alignment)=>TextEqualityTester.AreEqual(AlignmentNameReader.Get(alignment),RulerAlignmentNameReader.Get(target));}
 private sealed class LowerBoundFilter
 {
 public double bound;
-internal bool IsAtLeastBound(Triangle2 triangle)=>(bound>=Slate.Get(triangle)?0:1)==ResourceConstants.GetConstant(234492);
-internal bool IsWithinBound(Triangle2 triangle)=>(bound>TriangleMinZGetter.Get(triangle)?(bound<Slate.Get(triangle)?1:0):ResourceConstants.GetConstant(234496))!=0;}
+internal bool IsAtLeastBound(Triangle2 triangle)=>(bound>=TriangleMaxElevationReader.Get(triangle)?0:1)==ResourceConstants.GetConstant(234492);
+internal bool IsWithinBound(Triangle2 triangle)=>(bound>TriangleMinZGetter.Get(triangle)?(bound<TriangleMaxElevationReader.Get(triangle)?1:0):ResourceConstants.GetConstant(234496))!=0;}
 private sealed class TriRangeFilter
 {
 public double limit;
-internal bool IsAtLeastLimit(Triangle2 triangle)=>(limit>=Slate.Get(triangle)?0:1)==ResourceConstants.GetConstant(234500);
-internal bool IsWithinLimit(Triangle2 triangle)=>(limit>TriangleMinZGetter.Get(triangle)?(limit<Slate.Get(triangle)?1:0):ResourceConstants.GetConstant(234504))!=0;}}}
+internal bool IsAtLeastLimit(Triangle2 triangle)=>(limit>=TriangleMaxElevationReader.Get(triangle)?0:1)==ResourceConstants.GetConstant(234500);
+internal bool IsWithinLimit(Triangle2 triangle)=>(limit>TriangleMinZGetter.Get(triangle)?(limit<TriangleMaxElevationReader.Get(triangle)?1:0):ResourceConstants.GetConstant(234504))!=0;}}}

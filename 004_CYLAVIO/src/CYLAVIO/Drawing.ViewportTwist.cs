@@ -15,7 +15,7 @@ namespace CYLAVIO
 		public static void setViewPortZoomWithTwist(Point3dCollection pnts, string layoutName)
 		{
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			ObjectId objectId = LayoutIdFinder.GetLayoutId(layoutName);
 			Polyline pl = PointsToPolylineConverter.CreatePolyline(pnts);
 			try
@@ -23,29 +23,29 @@ namespace CYLAVIO
 				Line line = EmptyLineFactory.CreateLine();
 				try
 				{
-					LineStartPointSetter.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22764)));
-					LineEndPointSetter.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22768)));
+					LineStartPointSetter.SetStartPoint(line, PolylinePoint3dAtIndexGetter.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22764)));
+					LineEndPointSetter.SetEndPoint(line, PolylinePoint3dAtIndexGetter.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22768)));
 					Viewport vp = null;
 					ObjectId objectIdVp = NullObjectIdFactory.CreateObjectId();
 					LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 					try
 					{
-						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
-							Layout layout = (VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(22772)) as Layout);
+							Layout layout = (TransactionObjectOpener.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(22772)) as Layout);
 							ObjectIdCollection viewportIds = LayoutViewportIdsReader.GetViewports(layout);
 							// Viewports are picked by position in the layout's viewport list, so
 							// the result depends on the order that list returns.
-							vp = (VaultHolder.GetObject(transaction, ObjectIdAt.Get(viewportIds, ResourceConstants.ReadInt32(22776)), (OpenMode)ResourceConstants.ReadInt32(22780)) as Viewport);
+							vp = (TransactionObjectOpener.GetObject(transaction, ObjectIdAt.Get(viewportIds, ResourceConstants.ReadInt32(22776)), (OpenMode)ResourceConstants.ReadInt32(22780)) as Viewport);
 							objectIdVp = DbObjectIdReader.GetObjectId(vp);
-							InstanceHolder11914.Commit(transaction);
+							TransactionCommitter.Commit(transaction);
 						}
 						finally
 						{
 							if (transaction != null)
 							{
-								SingletonHolder10811.Dispose2(transaction);
+								ResourceDisposeInvoker.Dispose2(transaction);
 							}
 						}
 					}
@@ -53,7 +53,7 @@ namespace CYLAVIO
 					{
 						if (documentLock != null)
 						{
-							SingletonHolder10811.Dispose2(documentLock);
+							ResourceDisposeInvoker.Dispose2(documentLock);
 						}
 					}
 					// Runs after the lock and transaction are released, because ZoomAndFixViewport
@@ -64,7 +64,7 @@ namespace CYLAVIO
 				{
 					if (line != null)
 					{
-						SingletonHolder10811.Dispose2(line);
+						ResourceDisposeInvoker.Dispose2(line);
 					}
 				}
 			}
@@ -72,7 +72,7 @@ namespace CYLAVIO
 			{
 				if (pl != null)
 				{
-					SingletonHolder10811.Dispose2(pl);
+					ResourceDisposeInvoker.Dispose2(pl);
 				}
 			}
 		}
@@ -85,52 +85,52 @@ namespace CYLAVIO
 		public static void setViewPortZoomWithTwist(ObjectId plId, string layoutName)
 		{
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			try
 			{
-				Polyline pl = StaticHolder0332.CreatePolyline();
+				Polyline pl = EmptyPolylineFactory.CreatePolyline();
 				ObjectId layoutId;
 				Line line;
 				Viewport value;
 				ObjectId objectIdVp;
-				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
 					// A copy of pl is used after this transaction is disposed; the fit reads only its
 					// vertices and extents.
-					pl = (Polyline)((Polyline)VaultHolder.GetObject(transaction, plId, (OpenMode)ResourceConstants.ReadInt32(22784))).Clone();
-					InstanceHolder11914.Commit(transaction);
+					pl = (Polyline)((Polyline)TransactionObjectOpener.GetObject(transaction, plId, (OpenMode)ResourceConstants.ReadInt32(22784))).Clone();
+					TransactionCommitter.Commit(transaction);
 				}
 				finally
 				{
 					if (transaction != null)
 					{
-						SingletonHolder10811.Dispose2(transaction);
+						ResourceDisposeInvoker.Dispose2(transaction);
 					}
 				}
 				layoutId = LayoutIdFinder.GetLayoutId(layoutName);
 				line = EmptyLineFactory.CreateLine();
-				LineStartPointSetter.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22788)));
-				LineEndPointSetter.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22792)));
+				LineStartPointSetter.SetStartPoint(line, PolylinePoint3dAtIndexGetter.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22788)));
+				LineEndPointSetter.SetEndPoint(line, PolylinePoint3dAtIndexGetter.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22792)));
 				value = null;
 				objectIdVp = NullObjectIdFactory.CreateObjectId();
 				LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 				try
 				{
-					Transaction transaction2 = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+					Transaction transaction2 = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 					try
 					{
-						Layout layout = (VaultHolder.GetObject(transaction2, layoutId, (OpenMode)ResourceConstants.ReadInt32(22796)) as Layout);
+						Layout layout = (TransactionObjectOpener.GetObject(transaction2, layoutId, (OpenMode)ResourceConstants.ReadInt32(22796)) as Layout);
 						ObjectIdCollection viewportIds = LayoutViewportIdsReader.GetViewports(layout);
-						value = (VaultHolder.GetObject(transaction2, ObjectIdAt.Get(viewportIds, ResourceConstants.ReadInt32(22800)), (OpenMode)ResourceConstants.ReadInt32(22804)) as Viewport);
+						value = (TransactionObjectOpener.GetObject(transaction2, ObjectIdAt.Get(viewportIds, ResourceConstants.ReadInt32(22800)), (OpenMode)ResourceConstants.ReadInt32(22804)) as Viewport);
 						objectIdVp = DbObjectIdReader.GetObjectId(value);
-						InstanceHolder11914.Commit(transaction2);
+						TransactionCommitter.Commit(transaction2);
 					}
 					finally
 					{
 						if (transaction2 != null)
 						{
-							SingletonHolder10811.Dispose2(transaction2);
+							ResourceDisposeInvoker.Dispose2(transaction2);
 						}
 					}
 				}
@@ -138,7 +138,7 @@ namespace CYLAVIO
 				{
 					if (documentLock != null)
 					{
-						SingletonHolder10811.Dispose2(documentLock);
+						ResourceDisposeInvoker.Dispose2(documentLock);
 					}
 				}
 				// Runs outside the document lock, like the point overload.
@@ -156,62 +156,62 @@ namespace CYLAVIO
 		public static void ZoomAndFixViewport(ObjectId vpId, Polyline pl, string layoutName)
 		{
 			Database database = WorkingDatabaseGetter.GetDatabase();
-			CurrentLayoutSwitcher.SetCurrentLayout(Zephyr.GetLayoutManager(), layoutName);
+			CurrentLayoutSwitcher.SetCurrentLayout(CurrentLayoutManagerGetter.GetLayoutManager(), layoutName);
 			Line line = EmptyLineFactory.CreateLine();
 			try
 			{
-				LineStartPointSetter.SetStartPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22808)));
-				LineEndPointSetter.SetEndPoint(line, SingletonHolder1197.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22812)));
+				LineStartPointSetter.SetStartPoint(line, PolylinePoint3dAtIndexGetter.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22808)));
+				LineEndPointSetter.SetEndPoint(line, PolylinePoint3dAtIndexGetter.GetPoint3dAt(pl, ResourceConstants.ReadInt32(22812)));
 				ViewportClipBinder.TwistViewport(vpId, line);
 			}
 			finally
 			{
 				if (line != null)
 				{
-					SingletonHolder10811.Dispose2(line);
+					ResourceDisposeInvoker.Dispose2(line);
 				}
 			}
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
-				Viewport viewport = (Viewport)VaultHolder.GetObject(transaction, vpId, (OpenMode)ResourceConstants.ReadInt32(22816));
+				Viewport viewport = (Viewport)TransactionObjectOpener.GetObject(transaction, vpId, (OpenMode)ResourceConstants.ReadInt32(22816));
 				DbObjectModificationAccess.UpgradeOpen(viewport);
 				// Builds the world-to-display transform from the viewport's view direction, target
 				// and negated twist, then inverts it so the frame's extents can be measured in the
 				// viewport's own axes.
-				Matrix3d wcs2dcs = FieldHolder.PlaneToWorld(ViewportDirectionReader.GetViewDirection(viewport));
-				wcs2dcs = Matrix3dMultiplier.Multiply(SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(ViewportCenter.GetViewTarget(viewport), SingletonHolder0415.GetOrigin())), wcs2dcs);
+				Matrix3d wcs2dcs = PlaneToWorldMatrixFactory.PlaneToWorld(ViewportDirectionReader.GetViewDirection(viewport));
+				wcs2dcs = Matrix3dMultiplier.Multiply(DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(ViewportCenter.GetViewTarget(viewport), OriginMappingAndClockFactory.GetOrigin())), wcs2dcs);
 				wcs2dcs = Matrix3dMultiplier.Multiply(RotationMatrixFactory.Rotation(-ViewportTwistAngleGetter.GetTwistAngle(viewport), ViewportDirectionReader.GetViewDirection(viewport), ViewportCenter.GetViewTarget(viewport)), wcs2dcs);
 				wcs2dcs = Matrix3dInverter.Inverse(ref wcs2dcs);
 				Extents3d ext = EntityExtentsReader.GetGeometricExtents(pl);
 				// The view height is the distance between two frame vertices, so the frame edge
 				// between them fills the viewport's height.
-				Vector2d vector = Point2dSubtractor.Subtract(InstanceHolder1258.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22820)), InstanceHolder1258.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22824)));
+				Vector2d vector = Point2dSubtractor.Subtract(PolylinePoint2dAtIndexGetter.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22820)), PolylinePoint2dAtIndexGetter.GetPoint2dAt(pl, ResourceConstants.ReadInt32(22824)));
 				double magnitude = Vector2dLengthReader.GetLength(ref vector);
 				// After this transform the extents are axis-aligned in the view, so their midpoint
 				// becomes the view centre.
 				ExtentsTransformer.TransformBy(ref ext, wcs2dcs);
-				Point3d corner = SingletonHolder1204.GetMaxPoint(ref ext);
-				double xMax = InstanceHolder0562.GetX(ref corner);
-				corner = SlotHolder111.GetMinPoint(ref ext);
+				Point3d corner = ExtentsMaxPointReader.GetMaxPoint(ref ext);
+				double xMax = Point3dPlanarCoordinateReader.GetX(ref corner);
+				corner = ExtentsMinPointReader.GetMinPoint(ref ext);
 				// Midpoint of the transformed extents in X. For example, extents from 10 to 50
 				// give a centre of 30 when the factor is one half.
-				double centerX = (xMax + InstanceHolder0562.GetX(ref corner)) * ResourceConstants.ReadDouble(22828);
-				corner = SingletonHolder1204.GetMaxPoint(ref ext);
-				double yMax = SingletonHolder1395.GetY(ref corner);
-				corner = SlotHolder111.GetMinPoint(ref ext);
+				double centerX = (xMax + Point3dPlanarCoordinateReader.GetX(ref corner)) * ResourceConstants.ReadDouble(22828);
+				corner = ExtentsMaxPointReader.GetMaxPoint(ref ext);
+				double yMax = Point3dYReader.GetY(ref corner);
+				corner = ExtentsMinPointReader.GetMinPoint(ref ext);
 				Point2d center = default(Point2d);
-				SingletonHolder133.Initialize(ref center, centerX, (yMax + SingletonHolder1395.GetY(ref corner)) * ResourceConstants.ReadDouble(22836));
+				Point2dAssigner.Initialize(ref center, centerX, (yMax + Point3dYReader.GetY(ref corner)) * ResourceConstants.ReadDouble(22836));
 				ViewportViewHeightSetter.SetViewHeight(viewport, magnitude);
 				ViewportCenterSetter.SetViewCenter(viewport, center);
 				ViewportDisplayUpdater.UpdateDisplay(viewport);
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 		}
@@ -221,27 +221,27 @@ namespace CYLAVIO
 			// The view target is a point along the reference line at a fixed fraction of its
 			// length; with a divisor of 2, a 100-unit line gives the point 50 units from its
 			// start.
-			Point3d center = SharedHolder1072.GetPointAtDist(line, LineLengthReader.GetLength(line) / ResourceConstants.ReadDouble(22844));
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(ObjectIdDatabaseGetter.GetDatabase(ref vpId)));
+			Point3d center = CurvePointAtDistanceGetter.GetPointAtDist(line, LineLengthReader.GetLength(line) / ResourceConstants.ReadDouble(22844));
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(ObjectIdDatabaseGetter.GetDatabase(ref vpId)));
 			try
 			{
-				Viewport viewport = (Viewport)VaultHolder.GetObject(transaction, vpId, (OpenMode)ResourceConstants.ReadInt32(22852));
+				Viewport viewport = (Viewport)TransactionObjectOpener.GetObject(transaction, vpId, (OpenMode)ResourceConstants.ReadInt32(22852));
 				DbObjectModificationAccess.UpgradeOpen(viewport);
 				ViewportOnSetter.SetOn(viewport, ResourceConstants.ReadInt32(22856) != 0);
 				// Looks straight down the Z axis, so the twist alone sets the on-screen rotation.
 				ViewportDirectionSetter.SetViewDirection(viewport, ZAxisVectorGetter.GetZAxis());
 				ViewportTargetSetter.SetViewTarget(viewport, center);
-				ViewportCenterSetter.SetViewCenter(viewport, GraniteVault.GetOrigin());
+				ViewportCenterSetter.SetViewCenter(viewport, Point2dOriginFactory.GetOrigin());
 				// The twist is a constant minus the line's angle in the XY plane, which rotates
 				// that edge onto a fixed screen direction.
-				Nettle.SetTwistAngle(viewport, ResourceConstants.ReadDouble(22860) - LineAngleReader.GetAngle(line));
-				InstanceHolder11914.Commit(transaction);
+				ViewportTwistAngleSetter.SetTwistAngle(viewport, ResourceConstants.ReadDouble(22860) - LineAngleReader.GetAngle(line));
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 		}
@@ -253,11 +253,11 @@ namespace CYLAVIO
 		public static void createTextStyle(string name, string font, bool bold, bool italics, double width, double height)
 		{
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
-				TextStyleTable value = (VaultHolder.GetObject(transaction, TextStyleTableIdGetter.GetTextStyleTableId(database), (OpenMode)ResourceConstants.ReadInt32(22868)) as TextStyleTable);
+				TextStyleTable value = (TransactionObjectOpener.GetObject(transaction, TextStyleTableIdGetter.GetTextStyleTableId(database), (OpenMode)ResourceConstants.ReadInt32(22868)) as TextStyleTable);
 				DbObjectModificationAccess.UpgradeOpen(value);
 				// Has returns a bool; it is turned into 0 or 1 and compared with a stored constant
 				// to choose between the create branch and the update branch.
@@ -266,29 +266,29 @@ namespace CYLAVIO
 					TextStyleTableRecord textStyleTableRecord = TextStyleRecordFactory.CreateTextStyleRecord();
 					TextStyleFontSetter.SetFont(textStyleTableRecord, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22876), ResourceConstants.ReadInt32(22880)));
 					TextStyleWidthFactorSetter.SetXScale(textStyleTableRecord, width);
-					QuayHolder.SetTextSize(textStyleTableRecord, height);
+					TextStyleSizeSetter.SetTextSize(textStyleTableRecord, height);
 					SymbolRecordNameSetter.SetName(textStyleTableRecord, name);
 					BlockRecordIdGetter.Add(value, textStyleTableRecord);
 					EntityAdder.AddToTransaction(transaction, textStyleTableRecord, ResourceConstants.ReadInt32(22884) != 0);
 				}
 				else
 				{
-					TextStyleTableRecord textStyleTableRecord2 = (TextStyleTableRecord)VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(value, name), (OpenMode)ResourceConstants.ReadInt32(22888));
+					TextStyleTableRecord textStyleTableRecord2 = (TextStyleTableRecord)TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(value, name), (OpenMode)ResourceConstants.ReadInt32(22888));
 					DbObjectModificationAccess.UpgradeOpen(textStyleTableRecord2);
 					TextStyleFontSetter.SetFont(textStyleTableRecord2, new Teigha.GraphicsInterface.FontDescriptor(font, bold, italics, ResourceConstants.ReadInt32(22892), ResourceConstants.ReadInt32(22896)));
 					TextStyleWidthFactorSetter.SetXScale(textStyleTableRecord2, width);
-					QuayHolder.SetTextSize(textStyleTableRecord2, height);
+					TextStyleSizeSetter.SetTextSize(textStyleTableRecord2, height);
 					// The name is repeated on the existing record as in the create branch; the
 					// record is already in the table.
 					SymbolRecordNameSetter.SetName(textStyleTableRecord2, name);
 				}
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 		}

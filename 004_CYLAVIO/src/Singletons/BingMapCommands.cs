@@ -31,7 +31,7 @@ namespace Singletons
         { 
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             Editor editor = SingletonHolder1052.GetEditor(document);
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             StatusMessage = StringTable.ReadInternedString(178821);
             // An empty licence key stops the command here with a message, before any drawing data
             // is read or any prompt is shown.
@@ -59,7 +59,7 @@ namespace Singletons
                 // The async key check is blocked on synchronously, so the command does not
                 // continue until validation has finished; isLoaded only holds the awaited result
                 // after Wait returns.
-                BlockingTaskWaiter.Wait(PebbleToken.ContinueWith(Xenon.Run(async () =>
+                BlockingTaskWaiter.Wait(TaskContinuationAttacher.ContinueWith(BackgroundTaskRunner.Run(async () =>
                     {
                         isLoaded = await BingKeyValidator.ValidateKeyAsync(StatusMessage);
                     }), t =>
@@ -84,29 +84,29 @@ namespace Singletons
             PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, optionsPe);
                     
                     // Ensure a polyline was selected.
-                    if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(209468) ? 1 : 0) == ResourceConstants.ReadInt32(209472)) return;
+                    if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(209468) ? 1 : 0) == ResourceConstants.ReadInt32(209472)) return;
 
                     // Get the polyline.
-                    Polyline polyObj = StaticHolder0332.CreatePolyline();
+                    Polyline polyObj = EmptyPolylineFactory.CreatePolyline();
                     ObjectId selId = PickedEntityIdGetter.GetObjectId(entityResult);
                     Extents3d extents = default(Extents3d);
                     // The polyline is cloned inside the transaction so its geometry can still be
                     // read after the transaction is committed and disposed.
-                    using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+                    using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                     {
-                        Polyline pline = (Polyline) VaultHolder.GetObject(transaction, selId, (OpenMode)ResourceConstants.ReadInt32(209476));
+                        Polyline pline = (Polyline) TransactionObjectOpener.GetObject(transaction, selId, (OpenMode)ResourceConstants.ReadInt32(209476));
                         polyObj = DbObjectCloner.Clone(pline) as Polyline;
-                        InstanceHolder11914.Commit(transaction);
+                        TransactionCommitter.Commit(transaction);
                     }
 
                     // Extents are taken from the clone; their X and Y corners become the projected
                     // bounding box handed to the map view.
                     extents = EntityExtentsReader.GetGeometricExtents(polyObj);
-                    Point minPoint = SlotHolder111.GetMinPoint(ref extents);
-                    Point maxPoint = SingletonHolder1204.GetMaxPoint(ref extents);
+                    Point minPoint = ExtentsMinPointReader.GetMinPoint(ref extents);
+                    Point maxPoint = ExtentsMaxPointReader.GetMaxPoint(ref extents);
 
-                    CYLAVIO.Models.Geodetic.projXY minPt = ProjXyFactory.Create(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
-                    CYLAVIO.Models.Geodetic.projXY maxPt = ProjXyFactory.Create(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
+                    CYLAVIO.Models.Geodetic.projXY minPt = ProjXyFactory.Create(Point3dPlanarCoordinateReader.GetX(ref minPoint), Point3dYReader.GetY(ref minPoint));
+                    CYLAVIO.Models.Geodetic.projXY maxPt = ProjXyFactory.Create(Point3dPlanarCoordinateReader.GetX(ref maxPoint), Point3dYReader.GetY(ref maxPoint));
                     // The vertex list is read here but not passed on to the view.
                     Point2dCollection vertices = PolylinePoint2dCollector.GetVertices(polyObj);
                     
@@ -121,8 +121,8 @@ namespace Singletons
                             LastImagePath = skk;
                             // The view gets both projected corners and the raw extents, together
                             // with the chosen file.
-                            CYLAVIO.Views.Bing_Views.Bing_View layerIm = GlacierMarker.CreateView(minPt, maxPt, projection, extents, skk);
-                            bool? imOk = WrenToken.ShowDialog(layerIm);
+                            CYLAVIO.Views.Bing_Views.Bing_View layerIm = BingViewFactory.CreateView(minPt, maxPt, projection, extents, skk);
+                            bool? imOk = WindowDialogPresenter.ShowDialog(layerIm);
                         }
                         else
                         {
@@ -139,12 +139,12 @@ namespace Singletons
         public static void PromptBingKey()
         {
             Document MyDoc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(MyDoc);
+            Database database = DocumentDatabaseGetter.GetDatabase(MyDoc);
             Editor ed = SingletonHolder1052.GetEditor(MyDoc);
 
             string bingKey = BingMapsKeyReader.GetBingKey();
             CYLAVIO.Views.Bing_Views.BingKey_View window = BingKeyViewFactory.CreateKeyView(bingKey);
-            bool? imOk = WrenToken.ShowDialog(window);
+            bool? imOk = WindowDialogPresenter.ShowDialog(window);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Singletons
         public static void ExportPolylineCoordinates()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
 
             StatusMessage = BingMapsKeyReader.GetBingKey();
@@ -188,7 +188,7 @@ namespace Singletons
             List<double> retLodsMaxLode = DoubleValueListCreator.CreateList();
             // Blocks until the async height lookup returns; the list starts empty so a lookup that
             // leaves it unchanged prints nothing.
-            BlockingTaskWaiter.Wait(PebbleToken.ContinueWith(Xenon.Run(async () =>
+            BlockingTaskWaiter.Wait(TaskContinuationAttacher.ContinueWith(BackgroundTaskRunner.Run(async () =>
             {
                 retLodsMaxLode = await BingElevationFetcher.GetHeightsAsync(polyPtsGeo);
             }), t =>
@@ -303,24 +303,24 @@ namespace Singletons
                     }
                     else
                     {
-                        PromptPointResult complexPointInputResult = HornSignal.GetPoint(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(179319))));
+                        PromptPointResult complexPointInputResult = EditorPointRequester.GetPoint(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(179319))));
                         // Cancelling either corner prompt ends the command before the view
                         // changes.
-                        if (((int)SingletonHolder0408.GetDoubleStatus(complexPointInputResult) == ResourceConstants.ReadInt32(209576) ? 1 : 0) == ResourceConstants.ReadInt32(209580)) return;
+                        if (((int)PromptResultStatusReader.GetDoubleStatus(complexPointInputResult) == ResourceConstants.ReadInt32(209576) ? 1 : 0) == ResourceConstants.ReadInt32(209580)) return;
 
                         PromptCornerOptions cornerOptions = PromptCornerOptionsFactory.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(179332))), PromptPointValueGetter.GetValue(complexPointInputResult));
                         PromptPointResult compMID = EditorCornerPrompter.GetCorner(editor, cornerOptions);
-                        if (((int)SingletonHolder0408.GetDoubleStatus(compMID) == ResourceConstants.ReadInt32(209584) ? 1 : 0) == ResourceConstants.ReadInt32(209588)) return;
+                        if (((int)PromptResultStatusReader.GetDoubleStatus(compMID) == ResourceConstants.ReadInt32(209584) ? 1 : 0) == ResourceConstants.ReadInt32(209588)) return;
 
                         Point ptF = PromptPointValueGetter.GetValue(complexPointInputResult);
                         Point ptT = PromptPointValueGetter.GetValue(compMID);
         
                         // Sorting the corners with Min and Max gives a valid box whichever
                         // direction the window is dragged; Z comes from fixed constants.
-                        Extents3d ex = default; Extents3dInitializer.Initialize(ref ex, new Point(SmallerValuePicker.Min(InstanceHolder0562.GetX(ref ptF), InstanceHolder0562.GetX(ref ptT)), 
-                            SmallerValuePicker.Min(SingletonHolder1395.GetY(ref ptF), SingletonHolder1395.GetY(ref ptT)), ResourceConstants.ReadDouble(209592)),
-                                    new Point(DoubleMaximumPicker.Max(InstanceHolder0562.GetX(ref ptF), InstanceHolder0562.GetX(ref ptT)), 
-                                    DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref ptF), SingletonHolder1395.GetY(ref ptT)), ResourceConstants.ReadDouble(209600)));
+                        Extents3d ex = default; Extents3dInitializer.Initialize(ref ex, new Point(SmallerValuePicker.Min(Point3dPlanarCoordinateReader.GetX(ref ptF), Point3dPlanarCoordinateReader.GetX(ref ptT)), 
+                            SmallerValuePicker.Min(Point3dYReader.GetY(ref ptF), Point3dYReader.GetY(ref ptT)), ResourceConstants.ReadDouble(209592)),
+                                    new Point(DoubleMaximumPicker.Max(Point3dPlanarCoordinateReader.GetX(ref ptF), Point3dPlanarCoordinateReader.GetX(ref ptT)), 
+                                    DoubleMaximumPicker.Max(Point3dYReader.GetY(ref ptF), Point3dYReader.GetY(ref ptT)), ResourceConstants.ReadDouble(209600)));
                         // The view changes before the file prompt, so cancelling the file prompt
                         // still leaves the new zoom in place.
                         ZoomToExtents(ex);
@@ -329,7 +329,7 @@ namespace Singletons
 
                         string skk = SaveFilePathPrompter.SelectFile(StringTable.ReadInternedString(179345), StringTable.ReadInternedString(136326));
 
-                        if (Galangal.AreEqual(skk, "")) return;
+                        if (TextEqualityTester.AreEqual(skk, "")) return;
                         
                         // The zoomed view is captured at the page size into a temp file, which is
                         // packed with the window's corners, turned to latitude and longitude, as
@@ -354,27 +354,27 @@ namespace Singletons
         private static void ZoomToExtents(Extents3d extents)
         {
             Editor editor = SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
-            ViewTableRecord viewTableRecord = SummitMarker.CreateViewTableRecord();
-            Point point = SlotHolder111.GetMinPoint(ref extents);
-            double x = InstanceHolder0562.GetX(ref point);
-            point = SingletonHolder1204.GetMaxPoint(ref extents);
-            double viewWidth = (x + InstanceHolder0562.GetX(ref point)) / ResourceConstants.ReadDouble(209608);
-            point = SlotHolder111.GetMinPoint(ref extents);
-            double y = SingletonHolder1395.GetY(ref point);
-            point = SingletonHolder1204.GetMaxPoint(ref extents);
-            ViewCenterPointSetter.SetCenterPoint(viewTableRecord, new Point2d(viewWidth, (y + SingletonHolder1395.GetY(ref point)) / ResourceConstants.ReadDouble(209616)));
+            ViewTableRecord viewTableRecord = ViewTableRecordFactory.CreateViewTableRecord();
+            Point point = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double x = Point3dPlanarCoordinateReader.GetX(ref point);
+            point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double viewWidth = (x + Point3dPlanarCoordinateReader.GetX(ref point)) / ResourceConstants.ReadDouble(209608);
+            point = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double y = Point3dYReader.GetY(ref point);
+            point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            ViewCenterPointSetter.SetCenterPoint(viewTableRecord, new Point2d(viewWidth, (y + Point3dYReader.GetY(ref point)) / ResourceConstants.ReadDouble(209616)));
             ViewTableRecord viewTableRecord3 = viewTableRecord;
-            point = SingletonHolder1204.GetMaxPoint(ref extents);
-            double val = SingletonHolder1395.GetY(ref point);
-            point = SlotHolder111.GetMinPoint(ref extents);
-            ViewRecordHeightSetter.SetHeight(viewTableRecord3, val - SingletonHolder1395.GetY(ref point));
+            point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double val = Point3dYReader.GetY(ref point);
+            point = ExtentsMinPointReader.GetMinPoint(ref extents);
+            ViewRecordHeightSetter.SetHeight(viewTableRecord3, val - Point3dYReader.GetY(ref point));
             ViewTableRecord viewTableRecord4 = viewTableRecord;
-            point = SingletonHolder1204.GetMaxPoint(ref extents);
-            double val2 = InstanceHolder0562.GetX(ref point);
-            point = SlotHolder111.GetMinPoint(ref extents);
-            ViewRecordWidthSetter.SetWidth(viewTableRecord4, val2 - InstanceHolder0562.GetX(ref point));
+            point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double val2 = Point3dPlanarCoordinateReader.GetX(ref point);
+            point = ExtentsMinPointReader.GetMinPoint(ref extents);
+            ViewRecordWidthSetter.SetWidth(viewTableRecord4, val2 - Point3dPlanarCoordinateReader.GetX(ref point));
             ViewDirectionSetter.SetDirection(viewTableRecord, ZAxisVectorGetter.GetDirection());
-            ViewRecordTargetSetter.SetTarget(viewTableRecord, SingletonHolder0415.GetTarget());
+            ViewRecordTargetSetter.SetTarget(viewTableRecord, OriginMappingAndClockFactory.GetTarget());
             ViewTableRecord pViewTableRecord = viewTableRecord;
             EditorCurrentViewSetter.SetCurrentView(editor, pViewTableRecord);
         }
@@ -453,26 +453,26 @@ namespace Singletons
             object[] docName = new object[ResourceConstants.ReadInt32(209668)];
             // Array slots are filled by constant indexes, so the overlay and box indexes must
             // match the slot counts used when each array is created.
-            docName[ResourceConstants.ReadInt32(209672)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179397));
+            docName[ResourceConstants.ReadInt32(209672)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179397));
             int overlayIndex = ResourceConstants.ReadInt32(209676);
             XName groundoverlay = XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166766));
             object[] groundOverlay = new object[ResourceConstants.ReadInt32(209680)];
-            groundOverlay[ResourceConstants.ReadInt32(209684)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179422));
-            groundOverlay[ResourceConstants.ReadInt32(209688)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166845)), SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26505)), StringTable.ReadInternedString(179455)));
+            groundOverlay[ResourceConstants.ReadInt32(209684)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26286)), StringTable.ReadInternedString(179422));
+            groundOverlay[ResourceConstants.ReadInt32(209688)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166845)), XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(26505)), StringTable.ReadInternedString(179455)));
             int boxIndex = ResourceConstants.ReadInt32(209692);
             XName latLonBox = XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166854));
             object[] latLonbox = new object[ResourceConstants.ReadInt32(209696)];
             // The four box edges take latituda, rightBottomLongitude, longituda and
             // rightBottomLatitude in that element order, so swapping the arguments swaps the box
             // edges.
-            latLonbox[ResourceConstants.ReadInt32(209700)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166726)), latituda);
-            latLonbox[ResourceConstants.ReadInt32(209704)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166737)), rightBottomLongitude);
-            latLonbox[ResourceConstants.ReadInt32(209708)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166748)), longituda);
-            latLonbox[ResourceConstants.ReadInt32(209712)] = SingletonHolder04114.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166757)), rightBottomLatitude);
-            groundOverlay[boxIndex] = FernSentinel.CreateElement(latLonBox, latLonbox);
-            docName[overlayIndex] = FernSentinel.CreateElement(groundoverlay, groundOverlay);
-            XElement kmlDoc = SingletonHolder04114.CreateElement(kml,
-                                FernSentinel.CreateElement(docname, docName)
+            latLonbox[ResourceConstants.ReadInt32(209700)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166726)), latituda);
+            latLonbox[ResourceConstants.ReadInt32(209704)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166737)), rightBottomLongitude);
+            latLonbox[ResourceConstants.ReadInt32(209708)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166748)), longituda);
+            latLonbox[ResourceConstants.ReadInt32(209712)] = XElementFactory.CreateElement(XmlQualifiedNameBuilder.GetName(kmlnamespace, StringTable.ReadInternedString(166757)), rightBottomLatitude);
+            groundOverlay[boxIndex] = XmlElementContentBuilder.CreateElement(latLonBox, latLonbox);
+            docName[overlayIndex] = XmlElementContentBuilder.CreateElement(groundoverlay, groundOverlay);
+            XElement kmlDoc = XElementFactory.CreateElement(kml,
+                                XmlElementContentBuilder.CreateElement(docname, docName)
                                                     );
             // The archive is written straight to the target file using the mode constant, so the
             // file's earlier contents depend on that mode.
@@ -485,7 +485,7 @@ namespace Singletons
                     // time.
                     ZipArchiveEntry kmlFile = ZipArchiveEntryCreator.CreateEntry(archive, StringTable.ReadInternedString(135404));
                     Stream stream;
-                    using (stream = SentinelThirtyFour.Open(kmlFile))
+                    using (stream = ZipEntryStreamOpener.Open(kmlFile))
                     {
                         using (StreamWriter writer = StreamWriterFactory.CreateWriter(stream))
                             StreamTextWriter.Write(writer, SingletonHolder06815.FormatMessage(kmlDoc));
@@ -493,7 +493,7 @@ namespace Singletons
                     // This entry name must match the icon href set in the overlay, or viewers will
                     // not find the image.
                     ZipArchiveEntry imageEntry = ZipArchiveEntryCreator.CreateEntry(archive, StringTable.ReadInternedString(179455));
-                    using (stream = SentinelThirtyFour.Open(imageEntry))
+                    using (stream = ZipEntryStreamOpener.Open(imageEntry))
                     {
                         using (FileStream imageStream = FileReadStreamOpener.OpenRead(kmlFilePath))
                             StreamCopier.CopyTo(imageStream, stream);

@@ -12,16 +12,16 @@ internal partial class BlockAttributeExporter
 		BlockNameFilter filter = new BlockNameFilter();
 		filter.Target = request;
 		global::LanlaZa.ApplicationServices.Document document = global::Singletons.SingletonHolder0838.GetDocument(global::Singletons.SingletonHolder0802.GetApplication());
-		global::Teigha.DatabaseServices.Database database = global::Singletons.XenonBeacon.GetDatabase(document);
+		global::Teigha.DatabaseServices.Database database = global::Singletons.DocumentDatabaseGetter.GetDatabase(document);
 		global::LanlaZa.EditorInput.Editor editor = global::Singletons.SingletonHolder1052.GetEditor(document);
-		if (global::Singletons.Dusk.GetSource(filter.Target) == null)
+		if (global::Singletons.ExportSelectedBlockReader.GetSource(filter.Target) == null)
 		{
 			return;
 		}
-		string text = global::Singletons.Kestrel.ShowSaveDialog(StringTable.ReadInternedString(136260), StringTable.ReadInternedString(136267), StringTable.ReadInternedString(136326));
+		string text = global::Singletons.FileSavePathAsker.ShowSaveDialog(StringTable.ReadInternedString(136260), StringTable.ReadInternedString(136267), StringTable.ReadInternedString(136326));
 		// An empty path from the save dialog is treated as cancelled, and the method returns
 		// before any lock, transaction or progress window is created.
-		if (global::Singletons.Galangal.AreEqual(text, ""))
+		if (global::Singletons.TextEqualityTester.AreEqual(text, ""))
 		{
 			return;
 		}
@@ -36,17 +36,17 @@ internal partial class BlockAttributeExporter
 		try
 		{
 			global::Singletons.BlockAttributeExporter.BlockLookup lookup = new global::Singletons.BlockAttributeExporter.BlockLookup();
-			lookup.transaction = global::Singletons.SingletonHolder0576.StartTransaction(global::Singletons.TransactionManagerAccess.GetTransactionManager(database));
+			lookup.transaction = global::Singletons.TransactionStarter.StartTransaction(global::Singletons.TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
-				global::Teigha.DatabaseServices.BlockTable blockTable = (global::Teigha.DatabaseServices.BlockTable)(object)global::Singletons.VaultHolder.GetObject(lookup.transaction, global::Singletons.InstanceHolder0532.GetBlockTableId(database), (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91520));
-				global::Teigha.DatabaseServices.BlockTableRecord modelSpace = (global::Teigha.DatabaseServices.BlockTableRecord)(object)global::Singletons.VaultHolder.GetObject(lookup.transaction, global::Singletons.InstanceHolder0493.GetBlockRecordId(blockTable, global::Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91524));
+				global::Teigha.DatabaseServices.BlockTable blockTable = (global::Teigha.DatabaseServices.BlockTable)(object)global::Singletons.TransactionObjectOpener.GetObject(lookup.transaction, global::Singletons.BlockTableIdGetter.GetBlockTableId(database), (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91520));
+				global::Teigha.DatabaseServices.BlockTableRecord modelSpace = (global::Teigha.DatabaseServices.BlockTableRecord)(object)global::Singletons.TransactionObjectOpener.GetObject(lookup.transaction, global::Singletons.SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, global::Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91524));
 				global::System.Collections.Generic.IEnumerable<global::Teigha.DatabaseServices.ObjectId> objectIds = global::System.Linq.Enumerable.Cast<global::Teigha.DatabaseServices.ObjectId>((global::System.Collections.IEnumerable)modelSpace);
 				// The list is materialised while the transaction is open. The block references it
 				// holds are valid only until the transaction below is disposed.
 				global::System.Collections.Generic.List<global::Teigha.DatabaseServices.BlockReference> blockReferences = global::System.Linq.Enumerable.ToList<global::Teigha.DatabaseServices.BlockReference>(global::System.Linq.Enumerable.Select<global::Teigha.DatabaseServices.ObjectId, global::Teigha.DatabaseServices.BlockReference>(global::System.Linq.Enumerable.Where<global::Teigha.DatabaseServices.ObjectId>(objectIds, global::Singletons.BlockAttributeExporter.DelegateCache.BlockIdPredicate ?? (global::Singletons.BlockAttributeExporter.DelegateCache.BlockIdPredicate = new global::System.Func<global::Teigha.DatabaseServices.ObjectId, bool>(global::Singletons.BlockAttributeExporter.DelegateCache.Instance.IsNamedBlock))), new global::System.Func<global::Teigha.DatabaseServices.ObjectId, global::Teigha.DatabaseServices.BlockReference>(lookup.GetBlockReference)));
 				// filter carries the request, and MatchesBlockName is run on each block reference.
-				// The Dusk check above returns early when the request has no source.
+				// The ExportSelectedBlockReader check above returns early when the request has no source.
 				global::System.Collections.Generic.List<global::Teigha.DatabaseServices.BlockReference> matchingBlocks = global::System.Linq.Enumerable.ToList<global::Teigha.DatabaseServices.BlockReference>(global::System.Linq.Enumerable.Where<global::Teigha.DatabaseServices.BlockReference>((global::System.Collections.Generic.IEnumerable<global::Teigha.DatabaseServices.BlockReference>)blockReferences, new global::System.Func<global::Teigha.DatabaseServices.BlockReference, bool>(filter.MatchesBlockName)));
 				// When no block matches, the progress window is closed here by hand, because
 				// returning from inside the try skips the close at the end of the method. No file
@@ -71,10 +71,10 @@ internal partial class BlockAttributeExporter
 					System.IDisposable disposable;
 					try
 					{
-						while (global::Singletons.InstanceHolder075.MoveNext2(enumerator))
+						while (global::Singletons.EnumeratorMoveNextCaller.MoveNext2(enumerator))
 						{
 							item = (global::Teigha.DatabaseServices.ObjectId)global::Singletons.EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-							attribute = (global::Teigha.DatabaseServices.AttributeReference)(object)global::Singletons.VaultHolder.GetObject(lookup.transaction, item, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91536));
+							attribute = (global::Teigha.DatabaseServices.AttributeReference)(object)global::Singletons.TransactionObjectOpener.GetObject(lookup.transaction, item, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91536));
 							global::Singletons.StringListAdder.AddItem(headers, global::Singletons.AttributeTagGetter.GetTag(attribute));
 						}
 					}
@@ -85,7 +85,7 @@ internal partial class BlockAttributeExporter
 						disposable = enumerator as System.IDisposable;
 						if (disposable != null)
 						{
-							global::Singletons.SingletonHolder10811.Dispose2(disposable);
+							global::Singletons.ResourceDisposeInvoker.Dispose2(disposable);
 						}
 					}
 					// The header row starts from a fixed string, and each tag is appended after a
@@ -114,29 +114,29 @@ internal partial class BlockAttributeExporter
 					{
 						while (global::Singletons.BlockReferenceEnumeratorAdvancer.MoveNext(ref enumerator3))
 						{
-							global::Teigha.DatabaseServices.BlockReference block = global::Singletons.Hemlock.GetCurrent(ref enumerator3);
+							global::Teigha.DatabaseServices.BlockReference block = global::Singletons.BlockReferenceEnumeratorCurrentReader.GetCurrent(ref enumerator3);
 							string line = "";
 							global::Teigha.Geometry.Point3d position = global::Singletons.BlockPositionGetter.GetPosition(block);
 							// values holds the X, Y and Z texts alternating with separators. The
 							// array size and indices come from read constants, so they must stay
 							// consistent with one another.
 							string[] values = new string[global::Singletons.ResourceConstants.ReadInt32(91544)];
-							double coordinate = global::Singletons.InstanceHolder0562.GetX(ref position);
+							double coordinate = global::Singletons.Point3dPlanarCoordinateReader.GetX(ref position);
 							values[global::Singletons.ResourceConstants.ReadInt32(91548)] = global::Singletons.DoubleBoxer.Format(ref coordinate);
 							values[global::Singletons.ResourceConstants.ReadInt32(91552)] = StringTable.ReadInternedString(29358);
-							coordinate = global::Singletons.SingletonHolder1395.GetY(ref position);
+							coordinate = global::Singletons.Point3dYReader.GetY(ref position);
 							values[global::Singletons.ResourceConstants.ReadInt32(91556)] = global::Singletons.DoubleBoxer.Format(ref coordinate);
 							values[global::Singletons.ResourceConstants.ReadInt32(91560)] = StringTable.ReadInternedString(29358);
-							coordinate = global::Singletons.SingletonHolder51.GetZ(ref position);
+							coordinate = global::Singletons.Point3dZReader.GetZ(ref position);
 							values[global::Singletons.ResourceConstants.ReadInt32(91564)] = global::Singletons.DoubleBoxer.Format(ref coordinate);
-							line = global::Singletons.UrsaToken.Concat(values);
+							line = global::Singletons.StringArrayConcatenator.Concat(values);
 							global::System.Collections.IEnumerator enumerator4 = global::Singletons.AttributeEnumeratorGetter.GetEnumerator(global::Singletons.AttributeCollectionAccess.GetAttributeCollection(block));
 							try
 							{
-								while (global::Singletons.InstanceHolder075.MoveNext2(enumerator4))
+								while (global::Singletons.EnumeratorMoveNextCaller.MoveNext2(enumerator4))
 								{
 									global::Teigha.DatabaseServices.ObjectId item2 = (global::Teigha.DatabaseServices.ObjectId)global::Singletons.EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator4);
-									global::Teigha.DatabaseServices.AttributeReference blockAttribute = (global::Teigha.DatabaseServices.AttributeReference)(object)global::Singletons.VaultHolder.GetObject(lookup.transaction, item2, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91568));
+									global::Teigha.DatabaseServices.AttributeReference blockAttribute = (global::Teigha.DatabaseServices.AttributeReference)(object)global::Singletons.TransactionObjectOpener.GetObject(lookup.transaction, item2, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91568));
 									// Attribute values are appended in the order of the block's
 									// own attribute collection, each after its own separator
 									// string. This separator is read from a different index than
@@ -149,7 +149,7 @@ internal partial class BlockAttributeExporter
 								disposable = enumerator4 as System.IDisposable;
 								if (disposable != null)
 								{
-									global::Singletons.SingletonHolder10811.Dispose2(disposable);
+									global::Singletons.ResourceDisposeInvoker.Dispose2(disposable);
 								}
 							}
 							global::Singletons.StreamLineWriter.WriteLine(writer, line);
@@ -182,18 +182,18 @@ internal partial class BlockAttributeExporter
 				{
 					if (writer != null)
 					{
-						global::Singletons.SingletonHolder10811.Dispose2(writer);
+						global::Singletons.ResourceDisposeInvoker.Dispose2(writer);
 					}
 				}
 				// Commit runs only after every row is written and the writer is disposed. An
 				// exception or a cancel leaves the transaction to be disposed uncommitted.
-				global::Singletons.InstanceHolder11914.Commit(lookup.transaction);
+				global::Singletons.TransactionCommitter.Commit(lookup.transaction);
 			}
 			finally
 			{
 				if (lookup.transaction != null)
 				{
-					global::Singletons.SingletonHolder10811.Dispose2(lookup.transaction);
+					global::Singletons.ResourceDisposeInvoker.Dispose2(lookup.transaction);
 				}
 			}
 		}
@@ -201,7 +201,7 @@ internal partial class BlockAttributeExporter
 		{
 			if (documentLock != null)
 			{
-				global::Singletons.SingletonHolder10811.Dispose2(documentLock);
+				global::Singletons.ResourceDisposeInvoker.Dispose2(documentLock);
 			}
 		}
 		global::Singletons.ProgressWindowCloser.Close(progress);
@@ -212,7 +212,7 @@ internal partial class BlockAttributeExporter
 	/// </summary>
 	private static global::Teigha.DatabaseServices.BlockReference GetBlockReference(global::Teigha.DatabaseServices.ObjectId objectId, global::Teigha.DatabaseServices.Transaction transaction)
 	{
-		return global::Singletons.VaultHolder.GetObject(transaction, objectId, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91584)) as global::Teigha.DatabaseServices.BlockReference;
+		return global::Singletons.TransactionObjectOpener.GetObject(transaction, objectId, (global::Teigha.DatabaseServices.OpenMode)global::Singletons.ResourceConstants.ReadInt32(91584)) as global::Teigha.DatabaseServices.BlockReference;
 	}
 
 	/// <summary>
@@ -222,12 +222,12 @@ internal partial class BlockAttributeExporter
 	/// </summary>
 	public static global::Gpx.GpxTrackPoint ToGpxTrackPoint(global::Teigha.Geometry.Point3d point, global::CYLAVIO.Models.Projection projection, global::CYLAVIO.Models.UnitLANNODEX unit)
 	{
-		global::CYLAVIO.Models.Geodetic.projXY projected = global::Singletons.ProjXyFactory.CreateProjXY(global::Singletons.InstanceHolder0562.GetX(ref point), global::Singletons.SingletonHolder1395.GetY(ref point));
-		global::CYLAVIO.Models.Geodetic.LatLon latLon = global::Singletons.PalmHolder.ToLatLon(projected, projection, unit);
-		global::Gpx.GpxTrackPoint trackPoint = global::Singletons.CoveHolder.Create();
-		global::Singletons.Station.SetLatitude(trackPoint, latLon.lat);
+		global::CYLAVIO.Models.Geodetic.projXY projected = global::Singletons.ProjXyFactory.CreateProjXY(global::Singletons.Point3dPlanarCoordinateReader.GetX(ref point), global::Singletons.Point3dYReader.GetY(ref point));
+		global::CYLAVIO.Models.Geodetic.LatLon latLon = global::Singletons.ProjectedPointLatLonConverter.ToLatLon(projected, projection, unit);
+		global::Gpx.GpxTrackPoint trackPoint = global::Singletons.GpxTrackPointFactory.Create();
+		global::Singletons.GpxTrackPointLatitudeSetter.SetLatitude(trackPoint, latLon.lat);
 		global::Singletons.GpxTrackPointLongitudeSetter.SetLongitude(trackPoint, latLon.lon);
-		global::Singletons.GpxTrackPointElevationSetter.SetElevation(trackPoint, (double?)global::Singletons.SingletonHolder51.GetZ(ref point));
+		global::Singletons.GpxTrackPointElevationSetter.SetElevation(trackPoint, (double?)global::Singletons.Point3dZReader.GetZ(ref point));
 		return trackPoint;
 	}
 }

@@ -14,7 +14,7 @@ namespace Singletons
     {
         public ExportBlocks_VM Target;
 
-        internal bool MatchesBlockName(BlockReference block) => block != null && Gondola.GetBlockName(block) == Dusk.GetSource(Target).name;
+        internal bool MatchesBlockName(BlockReference block) => block != null && BlockReferenceNameReader.GetBlockName(block) == ExportSelectedBlockReader.GetSource(Target).name;
     }
 
     internal partial class BlockAttributeExporter
@@ -39,7 +39,7 @@ namespace Singletons
 
             internal bool IsNamedBlock(ObjectId objectId) => objectId.ObjectClass.IsDerivedFrom(RXObject.GetClass(typeof(BlockReference)));
 
-            internal string GetBlockName(BlockReference reference) => Gondola.GetBlockName(reference);
+            internal string GetBlockName(BlockReference reference) => BlockReferenceNameReader.GetBlockName(reference);
 
             internal BlockReference FirstBlock(IGrouping<string, BlockReference> group) => group.First();
         }

@@ -28,7 +28,7 @@ namespace Singletons
 			IconStyle iconStyle = KmlIconStyleFactory.CreateIconStyle();
 			KmlIconStyleIconSetter.SetIcon(iconStyle, KmlIconLinkFactory.CreateIconLink(null));
 			Style style = KmlStyleFactory.CreateStyle();
-			Rampart.SetId(style, StringTable.ReadInternedString(134474));
+			KmlStyleIdSetter.SetId(style, StringTable.ReadInternedString(134474));
 			KmlIconStyleSetter.SetIconStyle(style, iconStyle);
 			ContainerStyleAdder.AddStyle(document, style);
 			Folder folder = KmlFolderFactory.CreateFolder();
@@ -47,14 +47,14 @@ namespace Singletons
 						// file unwritten while the finally block still closes the progress window.
 						if (ProgressCancellationChecker.IsCancelled(progressWindowService))
 						{
-							Umbra.SetMessage(progressWindowService, StringTable.ReadInternedString(135476));
+							ProgressWindowMessageSetter.SetMessage(progressWindowService, StringTable.ReadInternedString(135476));
 							return;
 						}
 						// Grid X and Y are projected to latitude and longitude with the chosen
 						// projection and units, while Z is passed through unchanged as the
 						// elevation.
-						projXY projXY = ProjXyFactory.CreateProjXY(ChordMap.GetX(cogoPoint), CogoPointNorthingGetter.GetY(cogoPoint));
-						LatLon latLon = PalmHolder.ToLatLon(projXY, projection, units);
+						projXY projXY = ProjXyFactory.CreateProjXY(CogoPointEastingReader.GetX(cogoPoint), CogoPointNorthingGetter.GetY(cogoPoint));
+						LatLon latLon = ProjectedPointLatLonConverter.ToLatLon(projXY, projection, units);
 						Placemark placemark = KmlPlacemarkFactory.CreatePlacemark();
 						// The name is set to empty first and is only given the point's name once
 						// its extended data has been built below.
@@ -67,7 +67,7 @@ namespace Singletons
 						ExtendedData extendedData = KmlExtendedDataFactory.CreateExtendedData();
 						Data data = KmlDataFactory.CreateData();
 						KmlDataNameSetter.SetName(data, StringTable.ReadInternedString(135493));
-						KmlDataValueSetter.SetValue(data, SingletonHolder06815.FormatMessage(IrisCache.GetPointName(cogoPoint)));
+						KmlDataValueSetter.SetValue(data, SingletonHolder06815.FormatMessage(CogoPointNameReader.GetPointName(cogoPoint)));
 						Data data2 = data;
 						KmlExtendedDataAdder.AddData(extendedData, data2);
 						Data data3 = KmlDataFactory.CreateData();
@@ -75,7 +75,7 @@ namespace Singletons
 						Data data4 = data3;
 						// The same variable is reused for X, Y and Z because the formatter takes
 						// its value by reference.
-						double num3 = ChordMap.GetX(cogoPoint);
+						double num3 = CogoPointEastingReader.GetX(cogoPoint);
 						KmlDataValueSetter.SetValue(data4, DoubleToTextFormatter.FormatDouble(ref num3, StringTable.ReadInternedString(135565)));
 						data2 = data3;
 						KmlExtendedDataAdder.AddData(extendedData, data2);
@@ -98,7 +98,7 @@ namespace Singletons
 						KmlDataValueSetter.SetValue(data9, SingletonHolder06815.FormatMessage(CogoPointDescriptionReader.GetDescription(cogoPoint)));
 						data2 = data9;
 						KmlExtendedDataAdder.AddData(extendedData, data2);
-						KmlFeatureNameSetter.SetName(placemark3, IrisCache.GetPointName(cogoPoint));
+						KmlFeatureNameSetter.SetName(placemark3, CogoPointNameReader.GetPointName(cogoPoint));
 						PlacemarkExtendedDataSetter.SetExtendedData(placemark3, extendedData);
 						KmlFeatureAppender.AddFeature(folder, placemark3);
 						int num4 = num2 + ResourceConstants.ReadInt32(90840);
@@ -112,7 +112,7 @@ namespace Singletons
 							// the final point gives the full value and never more.
 							int percentComplete = (int)(ResourceConstants.ReadDouble(90852) * num2 / num);
 							ProgressWindowUpdater.SetProgress(progressWindowService, percentComplete);
-							Umbra.SetMessage(progressWindowService, TwoArgumentFormatter.Format(StringTable.ReadInternedString(135685), num2, num));
+							ProgressWindowMessageSetter.SetMessage(progressWindowService, TwoArgumentFormatter.Format(StringTable.ReadInternedString(135685), num2, num));
 						}
 					}
 					// A cancel requested after the loop ends still stops the export before
@@ -128,13 +128,13 @@ namespace Singletons
 					// is, and anything else is zipped as a KMZ.
 					if (StringComparisonEqualityChecker.AreEqual(FileExtensionExtractor.GetExtension(filePath), StringTable.ReadInternedString(24036), (StringComparison)ResourceConstants.ReadInt32(90860)))
 					{
-						NimbusAnchor.WriteAllText(filePath, text);
+						TextFileContentWriter.WriteAllText(filePath, text);
 					}
 					else
 					{
 						// The XML is encoded to bytes once and copied into a single archive entry,
 						// so the KMZ holds exactly one document.
-						byte[] bytes = EncodingByteConverter.GetBytes(MoorMarker.GetEncoding(), text);
+						byte[] bytes = EncodingByteConverter.GetBytes(Utf8EncodingProvider.GetEncoding(), text);
 						using (MemoryStream memoryStream = MemoryStreamFactory.Create(bytes))
 						{
 							// The nested using blocks dispose the entry stream before the archive,
@@ -144,7 +144,7 @@ namespace Singletons
 							{
 								using (ZipArchive zipArchive = ZipArchiveFactory.CreateZipArchive(fileStream, (ZipArchiveMode)ResourceConstants.ReadInt32(90868)))
 								{
-									using (Stream stream = SentinelThirtyFour.OpenEntry(ZipArchiveEntryCreator.CreateEntry(zipArchive, StringTable.ReadInternedString(135404))))
+									using (Stream stream = ZipEntryStreamOpener.OpenEntry(ZipArchiveEntryCreator.CreateEntry(zipArchive, StringTable.ReadInternedString(135404))))
 									{
 										StreamCopier.CopyTo(memoryStream, stream);
 									}
@@ -153,7 +153,7 @@ namespace Singletons
 						}
 					}
 					ProgressWindowUpdater.SetProgress(progressWindowService, ResourceConstants.ReadInt32(90872));
-					Umbra.SetMessage(progressWindowService, StringTable.ReadInternedString(135746));
+					ProgressWindowMessageSetter.SetMessage(progressWindowService, StringTable.ReadInternedString(135746));
 				}
 				finally
 				{
@@ -174,7 +174,7 @@ namespace Singletons
 				{
 					// The file path is wrapped in the same string on both sides so that paths
 					// containing spaces stay a single argument.
-					ZephyrAnchor.StartProcess(folder2, StringFormatter.Concat(StringTable.ReadInternedString(31558), filePath, StringTable.ReadInternedString(31558)));
+					ExternalProcessStarter.StartProcess(folder2, StringFormatter.Concat(StringTable.ReadInternedString(31558), filePath, StringTable.ReadInternedString(31558)));
 				}
 				catch (Exception ex)
 				{
@@ -194,11 +194,11 @@ namespace Singletons
 			double num = Vector3dLengthReader.GetLength(ref axis);
 			axis = CoordinateSystemYAxisGetter.GetYAxis(ref coordinateSystem3d);
 			double num2 = Vector3dLengthReader.GetLength(ref axis);
-			axis = Flagon.GetZAxis(ref coordinateSystem3d);
+			axis = CoordinateSystemZAxisReader.GetZAxis(ref coordinateSystem3d);
 			double num3 = Vector3dLengthReader.GetLength(ref axis);
 			// X is compared with Y and then Y with Z; if X and Y already differ, the constant
 			// result is returned without checking Z.
-			return EmberVault2.Abs(num - num2) < ResourceConstants.ReadDouble(91496) ? EmberVault2.Abs(num2 - num3) < ResourceConstants.ReadDouble(91504) : ResourceConstants.ReadInt32(91512) != 0;
+			return AbsoluteValueCalculator.Abs(num - num2) < ResourceConstants.ReadDouble(91496) ? AbsoluteValueCalculator.Abs(num2 - num3) < ResourceConstants.ReadDouble(91504) : ResourceConstants.ReadInt32(91512) != 0;
 		}
 	}
 }

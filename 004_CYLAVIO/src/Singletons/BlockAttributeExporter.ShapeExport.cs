@@ -31,7 +31,7 @@ namespace Singletons
                     ShapeFileOpener.Open(shapeFile, ShapeExportFilePathReader.GetFilePath(model), ShapeExportTypeReader.GetShapeType(model));
                     foreach (CYLAVIO.Models.SHP.shpField field in fields)
                     {
-                        ShapeFieldAdder.AddField(Holder0214.GetFields(shapeFile), ShpFieldNameGetter.GetName(field), ShapeFieldTypeGetter.GetFieldType(field));
+                        ShapeFieldAdder.AddField(ShapeFileFieldsGetter.GetFields(shapeFile), ShpFieldNameGetter.GetName(field), ShapeFieldTypeGetter.GetFieldType(field));
                     }
                     // The total is the size of the whole selection, including objects that no
                     // branch exports. The percentage can therefore stop short of the full scale. A
@@ -41,7 +41,7 @@ namespace Singletons
                     int done = ResourceConstants.ReadInt32(91588);
                     List<BlockReference> blocks = BlockReferenceListFactory.CreateBlockList();
                     ObjectIdCollection ids = SelectedBlockIdCollector.GetObjectIds(ShapeExportSelectionGetter.GetSelection(model));
-                    using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+                    using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                     {
                         foreach (ObjectId id in ids)
                         {
@@ -49,7 +49,7 @@ namespace Singletons
                             // disposed without being committed, the projection is never written,
                             // and the explicit close at the end is skipped; only Dispose runs.
                             if (ProgressCancellationChecker.IsCancelled(progress)) return;
-                            BlockReference blockReference = VaultHolder.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(91592)) as BlockReference;
+                            BlockReference blockReference = TransactionObjectOpener.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(91592)) as BlockReference;
                             if (NullChecker.AreNotEqual(blockReference, null)) BlockReferenceListAdder.Add(blocks, blockReference);
                         }
 
@@ -66,9 +66,9 @@ namespace Singletons
                             // These columns are added only when at least one block reference was
                             // selected. The block loop writes to them only under the same checkbox
                             // states.
-                            if (ShapeExportBlockNameChecker.IsChecked(model)) ShapeFieldAdder.AddField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136414), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91600));
-                            if (Easel.IsChecked(model)) ShapeFieldAdder.AddField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136423), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91604));
-                            if (RotationFieldOption.IsChecked(model)) ShapeFieldAdder.AddField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136434), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91608));
+                            if (ShapeExportBlockNameChecker.IsChecked(model)) ShapeFieldAdder.AddField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136414), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91600));
+                            if (ShapeExportScaleCheckReader.IsChecked(model)) ShapeFieldAdder.AddField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136423), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91604));
+                            if (RotationFieldOption.IsChecked(model)) ShapeFieldAdder.AddField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136434), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91608));
                             if (ShapeExportAttributesChecker.IsChecked(model))
                             {
                                 List<CYLAVIO.Models.AttrInfo> attributes = AttrInfoListFactory.CreateAttributeList();
@@ -79,7 +79,7 @@ namespace Singletons
                                 }
                                 foreach (CYLAVIO.Models.AttrInfo attribute in attributes.GroupBy(item => AttributeShortNameReader.GetTag(item)).Select(group => group.First()))
                                 {
-                                    ShapeFieldAdder.AddField(Holder0214.GetFields(shapeFile), AttributeShortNameReader.GetTag(attribute), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91612));
+                                    ShapeFieldAdder.AddField(ShapeFileFieldsGetter.GetFields(shapeFile), AttributeShortNameReader.GetTag(attribute), (CYLAVIO.Models.ArcShapeFile.eFieldType)ResourceConstants.ReadInt32(91612));
                                 }
                             }
                         }
@@ -101,33 +101,33 @@ namespace Singletons
                                 if (ProgressCancellationChecker.IsCancelled(progress)) return;
                                 // Record mode is set again before every block record.
                                 ShapeFileRecordModeSetter.SetRecordMode(shapeFile, ResourceConstants.ReadInt32(91624) != 0);
-                                var vertices = Heather.GetVertices(shapeFile);
+                                var vertices = ShapeFileVerticesReader.GetVertices(shapeFile);
                                 Point3d position = BlockPositionGetter.GetPosition(block);
-                                double x = InstanceHolder0562.GetX(ref position);
-                                double y = SingletonHolder1395.GetY(ref position);
-                                double z = SingletonHolder51.GetZ(ref position);
+                                double x = Point3dPlanarCoordinateReader.GetX(ref position);
+                                double y = Point3dYReader.GetY(ref position);
+                                double z = Point3dZReader.GetZ(ref position);
                                 ShapeVertexAppender.AddVertex(vertices, x, y, z);
                                 // Block coordinates are rounded before they are stored. Text
                                 // records at lines 123-125 store the raw values.
-                                if (ShapeExportXFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(86504)), InstanceHolder1248.Round(x, ResourceConstants.ReadInt32(91628)));
-                                if (ShapeExportYColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108635)), InstanceHolder1248.Round(y, ResourceConstants.ReadInt32(91632)));
-                                if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), InstanceHolder1248.Round(z, ResourceConstants.ReadInt32(91636)));
-                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(block));
-                                if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(block));
-                                if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(block).ToString());
-                                if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(block));
-                                if (ShapeExportBlockNameChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136414)), Gondola.GetBlockName(block));
+                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), DecimalPlacesRounder.Round(x, ResourceConstants.ReadInt32(91628)));
+                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), DecimalPlacesRounder.Round(y, ResourceConstants.ReadInt32(91632)));
+                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), DecimalPlacesRounder.Round(z, ResourceConstants.ReadInt32(91636)));
+                                if (ShapeExportLayerColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(block));
+                                if (ShapeExportLayerFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109051)), EntityLayerPropertyReader.GetValue(block));
+                                if (ShapeExportHandleChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(block).ToString());
+                                if (ShapeExportColorOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109081)), EntityColorIndexReader.GetNormal(block));
+                                if (ShapeExportBlockNameChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136414)), BlockReferenceNameReader.GetBlockName(block));
                                 // Rotation is scaled by a ratio of two constants and then rounded.
                                 // For example, if the ratio were 2 and the rotation 0.5, the
                                 // stored value would be 1 before rounding.
-                                if (RotationFieldOption.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136434)), InstanceHolder1248.Round(BlockRotationGetter.GetRotation(block) * ResourceConstants.ReadDouble(91640) / ResourceConstants.ReadDouble(91648), ResourceConstants.ReadInt32(91656)));
-                                if (Easel.IsChecked(model))
+                                if (RotationFieldOption.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136434)), DecimalPlacesRounder.Round(BlockRotationGetter.GetRotation(block) * ResourceConstants.ReadDouble(91640) / ResourceConstants.ReadDouble(91648), ResourceConstants.ReadInt32(91656)));
+                                if (ShapeExportScaleCheckReader.IsChecked(model))
                                 {
-                                    var scaleField = Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136423));
+                                    var scaleField = ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136423));
                                     Scale3d scale = BlockScaleFactorsReader.GetScaleFactors(block);
                                     // Only the X scale factor is stored. Non-uniform Y or Z
                                     // scaling is not shown in the column.
-                                    Larch3.SetValue(scaleField, FloorRounder.Floor(ScaleFactorXReader.GetX(ref scale)));
+                                    ShapeFieldValueSetter.SetValue(scaleField, FloorRounder.Floor(ScaleFactorXReader.GetX(ref scale)));
                                 }
                                 // When the attribute option is off, this test falls back to a
                                 // fixed constant. When it is on, a block writes its attribute
@@ -139,7 +139,7 @@ namespace Singletons
                                     List<CYLAVIO.Models.AttrInfo> blockAttributes = BlockAttributeInfoReader.GetAttributes(block);
                                     foreach (CYLAVIO.Models.AttrInfo attribute in blockAttributes)
                                     {
-                                        Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), AttributeShortNameReader.GetTag(attribute)), BlockAttributeValueReader.GetAttributeValue(block, AttrInfoFullNameReader.GetKey(attribute)));
+                                        ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), AttributeShortNameReader.GetTag(attribute)), BlockAttributeValueReader.GetAttributeValue(block, AttrInfoFullNameReader.GetKey(attribute)));
                                     }
                                 }
                                 ShapeRecordWriter.WriteRecord(shapeFile);
@@ -148,7 +148,7 @@ namespace Singletons
                                 // done, the ratio before scaling is 0.25. The cast to int
                                 // truncates.
                                 int percent = (int)((double)done / (double)total * ResourceConstants.ReadDouble(91672));
-                                Umbra.SetStatus(progress, CompositeStringFormatter.Format(StringTable.ReadInternedString(136445), title, done, total));
+                                ProgressWindowMessageSetter.SetStatus(progress, CompositeStringFormatter.Format(StringTable.ReadInternedString(136445), title, done, total));
                                 ProgressWindowUpdater.SetProgress(progress, percent);
                             }
 
@@ -156,22 +156,22 @@ namespace Singletons
                             foreach (DBText text in texts)
                             {
                                 if (ProgressCancellationChecker.IsCancelled(progress)) return;
-                                var vertices = Heather.GetVertices(shapeFile);
+                                var vertices = ShapeFileVerticesReader.GetVertices(shapeFile);
                                 Point3d position = DbTextPositionGetter.GetPosition(text);
-                                double x = InstanceHolder0562.GetX(ref position);
-                                double y = SingletonHolder1395.GetY(ref position);
-                                double z = SingletonHolder51.GetZ(ref position);
+                                double x = Point3dPlanarCoordinateReader.GetX(ref position);
+                                double y = Point3dYReader.GetY(ref position);
+                                double z = Point3dZReader.GetZ(ref position);
                                 ShapeVertexAppender.AddVertex(vertices, x, y, z);
-                                if (ShapeExportXFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(86504)), x);
-                                if (ShapeExportYColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108635)), y);
-                                if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), z);
-                                if (Sprint.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109114)), DbTextStringGetter.GetTextString(text));
-                                if (Vault.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109131)), FloorRounder.Floor(DbTextRotationReader.GetRotation(text) * ResourceConstants.ReadDouble(91680) / ResourceConstants.ReadDouble(91688)));
-                                if (ShapeExportTextChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109148)), DbTextContentReader.GetValue(text));
+                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), x);
+                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), y);
+                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), z);
+                                if (ShapeExportTextOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109114)), DbTextStringGetter.GetTextString(text));
+                                if (ShapeExportTextRotationOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109131)), FloorRounder.Floor(DbTextRotationReader.GetRotation(text) * ResourceConstants.ReadDouble(91680) / ResourceConstants.ReadDouble(91688)));
+                                if (ShapeExportTextChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109148)), DbTextContentReader.GetValue(text));
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91696);
                                 int percent = (int)((double)done / (double)total * ResourceConstants.ReadDouble(91700));
-                                Umbra.SetStatus(progress, CompositeStringFormatter.Format(StringTable.ReadInternedString(136445), title, done, total));
+                                ProgressWindowMessageSetter.SetStatus(progress, CompositeStringFormatter.Format(StringTable.ReadInternedString(136445), title, done, total));
                                 ProgressWindowUpdater.SetProgress(progress, percent);
                             }
 
@@ -183,14 +183,14 @@ namespace Singletons
                                 // Record mode is set again before every point record, as it is for
                                 // blocks.
                                 ShapeFileRecordModeSetter.SetRecordMode(shapeFile, ResourceConstants.ReadInt32(91708) != 0);
-                                ShapeVertexAppender.AddVertex(Heather.GetVertices(shapeFile), InstanceHolder0562.GetX(ref point), SingletonHolder1395.GetY(ref point), SingletonHolder51.GetZ(ref point));
-                                if (ShapeExportXFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(86504)), InstanceHolder1248.Round(InstanceHolder0562.GetX(ref point), ResourceConstants.ReadInt32(91712)));
-                                if (ShapeExportYColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108635)), InstanceHolder1248.Round(SingletonHolder1395.GetY(ref point), ResourceConstants.ReadInt32(91716)));
-                                if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), InstanceHolder1248.Round(SingletonHolder51.GetZ(ref point), ResourceConstants.ReadInt32(91720)));
+                                ShapeVertexAppender.AddVertex(ShapeFileVerticesReader.GetVertices(shapeFile), Point3dPlanarCoordinateReader.GetX(ref point), Point3dYReader.GetY(ref point), Point3dZReader.GetZ(ref point));
+                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), DecimalPlacesRounder.Round(Point3dPlanarCoordinateReader.GetX(ref point), ResourceConstants.ReadInt32(91712)));
+                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), DecimalPlacesRounder.Round(Point3dYReader.GetY(ref point), ResourceConstants.ReadInt32(91716)));
+                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), DecimalPlacesRounder.Round(Point3dZReader.GetZ(ref point), ResourceConstants.ReadInt32(91720)));
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91724);
                                 int percent = (int)((double)done / (double)total * ResourceConstants.ReadDouble(91728));
-                                Umbra.SetStatus(progress, CompositeStringFormatter.Format(StringTable.ReadInternedString(136445), title, done, total));
+                                ProgressWindowMessageSetter.SetStatus(progress, CompositeStringFormatter.Format(StringTable.ReadInternedString(136445), title, done, total));
                                 ProgressWindowUpdater.SetProgress(progress, percent);
                             }
                         }
@@ -202,7 +202,7 @@ namespace Singletons
                             List<Polyline> polylines = PolylineListFactory.CreatePolylineList();
                             foreach (LanlaZa.EditorInput.SelectedObject selected in ShapeExportSelectionGetter.GetSelection(model))
                             {
-                                Entity entity = VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91740)) as Entity;
+                                Entity entity = TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91740)) as Entity;
                                 if (entity is Polyline)
                                 {
                                     Polyline polyline = entity as Polyline;
@@ -216,11 +216,11 @@ namespace Singletons
                                 {
                                     Line line = entity as Line;
                                     Polyline converted = LineToPolylineConverter.ToPolyline(line);
-                                    Point3d start = StaticHolder046.GetStartPoint(line);
+                                    Point3d start = CurveStartPointReader.GetStartPoint(line);
                                     // The converted polyline takes its elevation from the start
                                     // point's Z. A Z that varies along the source curve is
                                     // flattened to that one value.
-                                    PolylineDisplayPropertySetter.SetElevation(converted, SingletonHolder51.GetZ(ref start));
+                                    PolylineDisplayPropertySetter.SetElevation(converted, Point3dZReader.GetZ(ref start));
                                     // Common entity properties are copied from the source curve.
                                     // The property columns written later read from the converted
                                     // polyline, not from the original object.
@@ -231,8 +231,8 @@ namespace Singletons
                                 {
                                     Arc arc = entity as Arc;
                                     Polyline converted = ArcToPolylineConverter.ToPolyline(arc);
-                                    Point3d start = StaticHolder046.GetStartPoint(arc);
-                                    PolylineDisplayPropertySetter.SetElevation(converted, SingletonHolder51.GetZ(ref start));
+                                    Point3d start = CurveStartPointReader.GetStartPoint(arc);
+                                    PolylineDisplayPropertySetter.SetElevation(converted, Point3dZReader.GetZ(ref start));
                                     EntityPropertyCopier.CopyProperties(arc, converted);
                                     PolylineListAppender.Add(polylines, converted);
                                 }
@@ -240,8 +240,8 @@ namespace Singletons
                                 {
                                     Spline spline = entity as Spline;
                                     Polyline converted = SplineToPolylineConverter.ToPolyline(spline) as Polyline;
-                                    Point3d start = StaticHolder046.GetStartPoint(spline);
-                                    PolylineDisplayPropertySetter.SetElevation(converted, SingletonHolder51.GetZ(ref start));
+                                    Point3d start = CurveStartPointReader.GetStartPoint(spline);
+                                    PolylineDisplayPropertySetter.SetElevation(converted, Point3dZReader.GetZ(ref start));
                                     EntityPropertyCopier.CopyProperties(spline, converted);
                                     PolylineListAppender.Add(polylines, converted);
                                 }
@@ -262,31 +262,31 @@ namespace Singletons
                                 }
                                 using (clone)
                                 {
-                                    for (int index = ResourceConstants.ReadInt32(91748); index < InstanceHolder035.GetNumberOfVertices(clone); index += ResourceConstants.ReadInt32(91752))
+                                    for (int index = ResourceConstants.ReadInt32(91748); index < PolylineVertexCounter.GetNumberOfVertices(clone); index += ResourceConstants.ReadInt32(91752))
                                     {
-                                        var vertices = Heather.GetVertices(shapeFile);
-                                        Point3d vertex = SingletonHolder1197.GetPoint3dAt(clone, index);
-                                        ShapeVertexAppender.AddVertex(vertices, InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
+                                        var vertices = ShapeFileVerticesReader.GetVertices(shapeFile);
+                                        Point3d vertex = PolylinePoint3dAtIndexGetter.GetPoint3dAt(clone, index);
+                                        ShapeVertexAppender.AddVertex(vertices, Point3dPlanarCoordinateReader.GetX(ref vertex), Point3dYReader.GetY(ref vertex), Point3dZReader.GetZ(ref vertex));
                                     }
-                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(clone));
-                                    if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(clone));
-                                    if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(clone).ToString());
-                                    if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(clone));
-                                    if (ShapeExportColourColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136472)), EntityColourIndexGetter.GetValue(clone));
-                                    if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), PolylineDisplayPropertyReader.GetElevation(clone));
+                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(clone));
+                                    if (ShapeExportLayerFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109051)), EntityLayerPropertyReader.GetValue(clone));
+                                    if (ShapeExportHandleChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(clone).ToString());
+                                    if (ShapeExportColorOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109081)), EntityColorIndexReader.GetNormal(clone));
+                                    if (ShapeExportColourColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136472)), EntityColourIndexGetter.GetValue(clone));
+                                    if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), PolylineDisplayPropertyReader.GetElevation(clone));
                                     // Both values come from the same try block. If either getter
                                     // throws a Teigha exception, both columns receive the fixed
                                     // fallback values. A value already set for the first column is
                                     // overwritten.
                                     try
                                     {
-                                        if (ShapeExportAreaOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), MapleSlot.GetValue(clone));
-                                        if (ShapeExportLengthOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109101)), PolylineLengthMeasurer.GetValue(clone));
+                                        if (ShapeExportAreaOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), CurveAreaReader.GetValue(clone));
+                                        if (ShapeExportLengthOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109101)), PolylineLengthMeasurer.GetValue(clone));
                                     }
                                     catch (Teigha.Runtime.Exception)
                                     {
-                                        Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91756));
-                                        Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109101)), ResourceConstants.ReadInt32(91760));
+                                        ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91756));
+                                        ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109101)), ResourceConstants.ReadInt32(91760));
                                     }
                                 }
                                 // If writing a record fails, the loop moves to the next polyline
@@ -304,14 +304,14 @@ namespace Singletons
                                 StatusBarProgressReporter.ReportProgress(title, ratio);
                                 int percent = (int)((double)done / (double)total * ResourceConstants.ReadDouble(91776));
                                 // The null fallback keeps the status text from being set to null.
-                                Umbra.SetStatus(progress, title ?? "");
+                                ProgressWindowMessageSetter.SetStatus(progress, title ?? "");
                                 ProgressWindowUpdater.SetProgress(progress, percent);
                             }
 
                             List<Polyline3d> polylines3d = Polyline3dListFactory.CreatePolyline3dList();
                             foreach (LanlaZa.EditorInput.SelectedObject selected in ShapeExportSelectionGetter.GetSelection(model))
                             {
-                                Entity entity = VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91784)) as Entity;
+                                Entity entity = TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91784)) as Entity;
                                 if (entity is Polyline3d)
                                 {
                                     Polyline3d candidate = entity as Polyline3d;
@@ -328,39 +328,39 @@ namespace Singletons
                                 foreach (Point3d item in vertices3d)
                                 {
                                     Point3d vertex = item;
-                                    ShapeVertexAppender.AddVertex(Heather.GetVertices(shapeFile), InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
+                                    ShapeVertexAppender.AddVertex(ShapeFileVerticesReader.GetVertices(shapeFile), Point3dPlanarCoordinateReader.GetX(ref vertex), Point3dYReader.GetY(ref vertex), Point3dZReader.GetZ(ref vertex));
                                 }
-                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(polyline3d));
-                                if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(polyline3d));
-                                if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(polyline3d).ToString());
-                                if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(polyline3d));
+                                if (ShapeExportLayerColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(polyline3d));
+                                if (ShapeExportLayerFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109051)), EntityLayerPropertyReader.GetValue(polyline3d));
+                                if (ShapeExportHandleChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(polyline3d).ToString());
+                                if (ShapeExportColorOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109081)), EntityColorIndexReader.GetNormal(polyline3d));
                                 // 3D polylines get a fixed value for this column, where 2D
                                 // polylines have theirs computed.
-                                if (ShapeExportColourColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136472)), ResourceConstants.ReadInt32(91792));
+                                if (ShapeExportColourColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136472)), ResourceConstants.ReadInt32(91792));
                                 // Only this getter is guarded for 3D polylines. A failure in the
                                 // getter at line 278 is not caught.
                                 try
                                 {
-                                    if (ShapeExportAreaOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), MapleSlot.GetValue(polyline3d));
+                                    if (ShapeExportAreaOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), CurveAreaReader.GetValue(polyline3d));
                                 }
                                 catch (Teigha.Runtime.Exception)
                                 {
-                                    Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91796));
+                                    ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91796));
                                 }
-                                if (ShapeExportLengthOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109101)), Polyline3dLengthGetter.GetValue(polyline3d));
+                                if (ShapeExportLengthOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109101)), Polyline3dLengthGetter.GetValue(polyline3d));
                                 if (ShapeExportZFlagReader.IsChecked(model))
                                 {
-                                    var elevationField = Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638));
+                                    var elevationField = ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638));
                                     // The elevation column takes the Z of a single vertex picked
                                     // by index. A 3D polyline with no vertices would fail here.
                                     Point3d first = CollectionItemGetter.GetItem(vertices3d, ResourceConstants.ReadInt32(91800));
-                                    Larch3.SetValue(elevationField, SingletonHolder51.GetZ(ref first));
+                                    ShapeFieldValueSetter.SetValue(elevationField, Point3dZReader.GetZ(ref first));
                                 }
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91804);
                                 double ratio = (double)done / (double)total * ResourceConstants.ReadDouble(91808);
                                 StatusBarProgressReporter.ReportProgress(title, ratio);
-                                Umbra.SetStatus(progress, title ?? "");
+                                ProgressWindowMessageSetter.SetStatus(progress, title ?? "");
                                 ProgressWindowUpdater.SetProgress(progress, (int)ratio);
                             }
                         }
@@ -372,7 +372,7 @@ namespace Singletons
                             List<Polyline> polygons = PolylineListFactory.CreatePolylineList();
                             foreach (LanlaZa.EditorInput.SelectedObject selected in ShapeExportSelectionGetter.GetSelection(model))
                             {
-                                Entity entity = VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91820)) as Entity;
+                                Entity entity = TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91820)) as Entity;
                                 if (entity is Polyline)
                                 {
                                     Polyline polyline = entity as Polyline;
@@ -382,17 +382,17 @@ namespace Singletons
                                 {
                                     Circle circle = entity as Circle;
                                     Polyline converted = CircleToPolylineConverter.ToPolyline(circle);
-                                    Point3d start = StaticHolder046.GetStartPoint(circle);
-                                    PolylineDisplayPropertySetter.SetElevation(converted, SingletonHolder51.GetZ(ref start));
+                                    Point3d start = CurveStartPointReader.GetStartPoint(circle);
+                                    PolylineDisplayPropertySetter.SetElevation(converted, Point3dZReader.GetZ(ref start));
                                     EntityPropertyCopier.CopyProperties(circle, converted);
                                     PolylineListAppender.Add(polygons, converted);
                                 }
                                 else if (entity is Ellipse)
                                 {
                                     Ellipse ellipse = entity as Ellipse;
-                                    Polyline converted = Walnut.ToPolyline(ellipse);
-                                    Point3d start = StaticHolder046.GetStartPoint(ellipse);
-                                    PolylineDisplayPropertySetter.SetElevation(converted, SingletonHolder51.GetZ(ref start));
+                                    Polyline converted = EllipsePolylineConverter.ToPolyline(ellipse);
+                                    Point3d start = CurveStartPointReader.GetStartPoint(ellipse);
+                                    PolylineDisplayPropertySetter.SetElevation(converted, Point3dZReader.GetZ(ref start));
                                     EntityPropertyCopier.CopyProperties(ellipse, converted);
                                     PolylineListAppender.Add(polygons, converted);
                                 }
@@ -431,38 +431,38 @@ namespace Singletons
                                 }
                                 using (clone)
                                 {
-                                    for (int index = ResourceConstants.ReadInt32(91832); index < InstanceHolder035.GetNumberOfVertices(clone); index += ResourceConstants.ReadInt32(91836))
+                                    for (int index = ResourceConstants.ReadInt32(91832); index < PolylineVertexCounter.GetNumberOfVertices(clone); index += ResourceConstants.ReadInt32(91836))
                                     {
-                                        var vertices = Heather.GetVertices(shapeFile);
-                                        Point3d vertex = SingletonHolder1197.GetPoint3dAt(clone, index);
-                                        ShapeVertexAppender.AddVertex(vertices, InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
+                                        var vertices = ShapeFileVerticesReader.GetVertices(shapeFile);
+                                        Point3d vertex = PolylinePoint3dAtIndexGetter.GetPoint3dAt(clone, index);
+                                        ShapeVertexAppender.AddVertex(vertices, Point3dPlanarCoordinateReader.GetX(ref vertex), Point3dYReader.GetY(ref vertex), Point3dZReader.GetZ(ref vertex));
                                     }
                                     // After the regular vertices, one more vertex is added, taken
                                     // from fixed indices, so the ring written to the file ends
                                     // where it starts. X, Y and Z are read separately and can come
                                     // from different vertex indices.
-                                    var closingVertices = Heather.GetVertices(shapeFile);
-                                    Point3d closingX = SingletonHolder1197.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91840));
-                                    double closeX = InstanceHolder0562.GetX(ref closingX);
-                                    Point3d closingY = SingletonHolder1197.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91844));
-                                    double closeY = SingletonHolder1395.GetY(ref closingY);
-                                    Point3d closingZ = SingletonHolder1197.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91848));
-                                    ShapeVertexAppender.AddVertex(closingVertices, closeX, closeY, SingletonHolder51.GetZ(ref closingZ));
-                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(clone));
-                                    if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(clone));
-                                    if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(clone).ToString());
-                                    if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(clone));
-                                    if (ShapeExportColourColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136472)), EntityColourIndexGetter.GetValue(clone));
-                                    if (ShapeExportZFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638)), PolylineDisplayPropertyReader.GetElevation(clone));
+                                    var closingVertices = ShapeFileVerticesReader.GetVertices(shapeFile);
+                                    Point3d closingX = PolylinePoint3dAtIndexGetter.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91840));
+                                    double closeX = Point3dPlanarCoordinateReader.GetX(ref closingX);
+                                    Point3d closingY = PolylinePoint3dAtIndexGetter.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91844));
+                                    double closeY = Point3dYReader.GetY(ref closingY);
+                                    Point3d closingZ = PolylinePoint3dAtIndexGetter.GetPoint3dAt(clone, ResourceConstants.ReadInt32(91848));
+                                    ShapeVertexAppender.AddVertex(closingVertices, closeX, closeY, Point3dZReader.GetZ(ref closingZ));
+                                    if (ShapeExportLayerColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(clone));
+                                    if (ShapeExportLayerFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109051)), EntityLayerPropertyReader.GetValue(clone));
+                                    if (ShapeExportHandleChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(clone).ToString());
+                                    if (ShapeExportColorOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109081)), EntityColorIndexReader.GetNormal(clone));
+                                    if (ShapeExportColourColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136472)), EntityColourIndexGetter.GetValue(clone));
+                                    if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), PolylineDisplayPropertyReader.GetElevation(clone));
                                     try
                                     {
-                                        if (ShapeExportAreaOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), MapleSlot.GetValue(clone));
+                                        if (ShapeExportAreaOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), CurveAreaReader.GetValue(clone));
                                     }
                                     catch (Teigha.Runtime.Exception)
                                     {
-                                        Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91852));
+                                        ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91852));
                                     }
-                                    if (ShapeExportLengthOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109101)), PolylineLengthMeasurer.GetValue(clone));
+                                    if (ShapeExportLengthOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109101)), PolylineLengthMeasurer.GetValue(clone));
                                 }
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91856);
@@ -473,7 +473,7 @@ namespace Singletons
                             List<Polyline3d> polygons3d = Polyline3dListFactory.CreatePolyline3dList();
                             foreach (LanlaZa.EditorInput.SelectedObject selected in ShapeExportSelectionGetter.GetSelection(model))
                             {
-                                Entity entity = VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91868)) as Entity;
+                                Entity entity = TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selected), (OpenMode)ResourceConstants.ReadInt32(91868)) as Entity;
                                 if (entity is Polyline3d)
                                 {
                                     Polyline3d candidate = entity as Polyline3d;
@@ -490,30 +490,30 @@ namespace Singletons
                                 foreach (Point3d item in vertices3d)
                                 {
                                     Point3d vertex = item;
-                                    ShapeVertexAppender.AddVertex(Heather.GetVertices(shapeFile), InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex), SingletonHolder51.GetZ(ref vertex));
+                                    ShapeVertexAppender.AddVertex(ShapeFileVerticesReader.GetVertices(shapeFile), Point3dPlanarCoordinateReader.GetX(ref vertex), Point3dYReader.GetY(ref vertex), Point3dZReader.GetZ(ref vertex));
                                 }
-                                if (ShapeExportLayerColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(polygon3d));
-                                if (ShapeExportLayerFlagReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109051)), SentinelThirty.GetValue(polygon3d));
-                                if (ShapeExportHandleChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(polygon3d).ToString());
-                                if (ShapeExportColorOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109081)), ZirconToken.GetNormal(polygon3d));
-                                if (ShapeExportColourColumnChecker.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(136472)), ResourceConstants.ReadInt32(91872));
+                                if (ShapeExportLayerColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(polygon3d));
+                                if (ShapeExportLayerFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109051)), EntityLayerPropertyReader.GetValue(polygon3d));
+                                if (ShapeExportHandleChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(polygon3d).ToString());
+                                if (ShapeExportColorOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109081)), EntityColorIndexReader.GetNormal(polygon3d));
+                                if (ShapeExportColourColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136472)), ResourceConstants.ReadInt32(91872));
                                 if (ShapeExportZFlagReader.IsChecked(model))
                                 {
-                                    var elevationField = Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(108638));
+                                    var elevationField = ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638));
                                     // Same rule as the open 3D polylines: elevation is the Z of
                                     // one indexed vertex, not an average.
                                     Point3d first = CollectionItemGetter.GetItem(vertices3d, ResourceConstants.ReadInt32(91876));
-                                    Larch3.SetValue(elevationField, SingletonHolder51.GetZ(ref first));
+                                    ShapeFieldValueSetter.SetValue(elevationField, Point3dZReader.GetZ(ref first));
                                 }
                                 try
                                 {
-                                    if (ShapeExportAreaOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), MapleSlot.GetValue(polygon3d));
+                                    if (ShapeExportAreaOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), CurveAreaReader.GetValue(polygon3d));
                                 }
                                 catch (Teigha.Runtime.Exception)
                                 {
-                                    Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91880));
+                                    ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109092)), ResourceConstants.ReadInt32(91880));
                                 }
-                                if (ShapeExportLengthOptionReader.IsChecked(model)) Larch3.SetValue(Sentinel1345.GetField(Holder0214.GetFields(shapeFile), StringTable.ReadInternedString(109101)), Polyline3dLengthGetter.GetValue(polygon3d));
+                                if (ShapeExportLengthOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109101)), Polyline3dLengthGetter.GetValue(polygon3d));
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                             }
                             // Unlike the other loops, the counter is advanced once after all
@@ -523,7 +523,7 @@ namespace Singletons
                             double polygonRatio = (double)done / (double)total * ResourceConstants.ReadDouble(91888);
                             StatusBarProgressReporter.ReportProgress(title, polygonRatio);
                         }
-                        InstanceHolder11914.Commit(transaction);
+                        TransactionCommitter.Commit(transaction);
                     }
 
                     // The projection is written only after the transaction commits. A cancel
@@ -534,14 +534,14 @@ namespace Singletons
                     // False easting and northing are scaled from the projection values by the unit
                     // factor. For example, with a projection value of 1000, a factor of 2 and a
                     // multiplier of 1, the result is 500.
-                    double falseEasting = Tablet.GetValue(projection) / LinearUnitFactorReader.GetFactor(ref unit) * ProjectionFalseEastingReader.GetValue(projection);
-                    double falseNorthing = Tablet.GetValue(projection) / LinearUnitFactorReader.GetFactor(ref unit) * FalseNorthing.GetValue(projection);
+                    double falseEasting = ProjectionUnitValueReader.GetValue(projection) / LinearUnitFactorReader.GetFactor(ref unit) * ProjectionFalseEastingReader.GetValue(projection);
+                    double falseNorthing = ProjectionUnitValueReader.GetValue(projection) / LinearUnitFactorReader.GetFactor(ref unit) * FalseNorthing.GetValue(projection);
                     string format = StringTable.ReadInternedString(136809);
                     // The argument slots and their indices come from constants. They must line up
                     // with the placeholders in the format string read at line 440.
                     object[] arguments = new object[ResourceConstants.ReadInt32(91896)];
-                    arguments[ResourceConstants.ReadInt32(91900)] = InstanceHolder1248.Round(falseEasting, ResourceConstants.ReadInt32(91904));
-                    arguments[ResourceConstants.ReadInt32(91908)] = InstanceHolder1248.Round(falseNorthing, ResourceConstants.ReadInt32(91912));
+                    arguments[ResourceConstants.ReadInt32(91900)] = DecimalPlacesRounder.Round(falseEasting, ResourceConstants.ReadInt32(91904));
+                    arguments[ResourceConstants.ReadInt32(91908)] = DecimalPlacesRounder.Round(falseNorthing, ResourceConstants.ReadInt32(91912));
                     arguments[ResourceConstants.ReadInt32(91916)] = MeasureUnitNameReader.GetName(ref unit);
                     arguments[ResourceConstants.ReadInt32(91920)] = LinearUnitFactorReader.GetFactor(ref unit);
                     string unitDefinition = MultiArgStringFormatter.Format(format, arguments);

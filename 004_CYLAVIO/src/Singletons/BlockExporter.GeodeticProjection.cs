@@ -2,10 +2,10 @@ namespace Singletons {
     internal partial class BlockExporter {
         /// <summary>
         /// Projects a lat/lon onto grid coordinates for the projection's type; a type matching
-        /// neither branch returns the point from BeatClock.Create unchanged.
+        /// neither branch returns the point from DefaultProjXYCreator.Create unchanged.
         /// </summary>
         public static CYLAVIO.Models.Geodetic.projXY ToProjected(CYLAVIO.Models.Geodetic.LatLon latLon, CYLAVIO.Models.Projection projection, CYLAVIO.Models.Geodetic.Ellipsoid ellipsoid) {
-            var result = BeatClock.Create();
+            var result = DefaultProjXYCreator.Create();
 
             var projectionKind = ProjectionKindReader.Invoke(projection);
             var projectionName = TextUpperCaseConverter.Invoke(projectionKind);
@@ -14,10 +14,10 @@ namespace Singletons {
             // strings must stay distinct.
             if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
                 var parameters = default(DoubleSextet);
-                // In this direction, the first two values are multiplied by Tablet to scale them
+                // In this direction, the first two values are multiplied by ProjectionUnitValueReader to scale them
                 // to drawing units. The other values pass through unscaled.
-                parameters.Value1 = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
-                parameters.Value2 = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value1 = ProjectionFalseEastingReader.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
+                parameters.Value2 = FalseNorthing.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
                 parameters.Value5 = ProjectionCentralMeridianReader.Invoke(projection);
                 parameters.Value4 = ProjectionOriginLatitudeReader.Invoke(projection);
                 parameters.Value3 = ProjectionScaleFactorReader.Invoke(projection);
@@ -27,8 +27,8 @@ namespace Singletons {
                 result = projector.LatLonToXY(latLon);
             } else if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
                 var measurements = default(Measurements);
-                measurements.First = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
-                measurements.Second = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
+                measurements.First = ProjectionFalseEastingReader.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
+                measurements.Second = FalseNorthing.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
                 measurements.Sixth = ProjectionCentralMeridianReader.Invoke(projection);
                 measurements.Fifth = ProjectionOriginLatitudeReader.Invoke(projection);
                 measurements.Third = FirstStandardParallelGetter.Invoke(projection);
@@ -56,10 +56,10 @@ namespace Singletons {
 
             if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133063))) {
                 var parameters = default(DoubleSextet);
-                // As in ToProjected, the first two values are multiplied by Tablet, so both
+                // As in ToProjected, the first two values are multiplied by ProjectionUnitValueReader, so both
                 // directions use the same offsets.
-                parameters.Value1 = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
-                parameters.Value2 = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
+                parameters.Value1 = ProjectionFalseEastingReader.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
+                parameters.Value2 = FalseNorthing.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
                 parameters.Value5 = ProjectionCentralMeridianReader.Invoke(projection);
                 parameters.Value4 = ProjectionOriginLatitudeReader.Invoke(projection);
                 parameters.Value3 = ProjectionScaleFactorReader.Invoke(projection);
@@ -69,9 +69,9 @@ namespace Singletons {
                 result = projector.XYToLatLon(point);
             } else if (TextContainmentChecker.Invoke(projectionName, StringTable.ReadInternedString(133714))) {
                 var measurements = default(Measurements);
-                // Scaled by Tablet, as in the first branch.
-                measurements.First = ProjectionFalseEastingReader.Invoke(projection) * Tablet.Invoke(projection);
-                measurements.Second = FalseNorthing.Invoke(projection) * Tablet.Invoke(projection);
+                // Scaled by ProjectionUnitValueReader, as in the first branch.
+                measurements.First = ProjectionFalseEastingReader.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
+                measurements.Second = FalseNorthing.Invoke(projection) * ProjectionUnitValueReader.Invoke(projection);
                 measurements.Sixth = ProjectionCentralMeridianReader.Invoke(projection);
                 measurements.Fifth = ProjectionOriginLatitudeReader.Invoke(projection);
                 measurements.Third = FirstStandardParallelGetter.Invoke(projection);

@@ -80,7 +80,7 @@ namespace Singletons
             {
                 double u;
                 double v;
-                (u, v) = Algoritms.LatLonToXY(
+                (u, v) = MercatorForwardProjector.LatLonToXY(
                     Math.PI * transform_pozition.lat / 180.0,
                     Math.PI * transform_pozition.lon / 180.0,
                     Projections.x_0(projection),

@@ -20,20 +20,20 @@ namespace Singletons
         {
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
             var editor = SingletonHolder1052.GetEditor(document);
-            var database = XenonBeacon.GetDatabase(document);
+            var database = DocumentDatabaseGetter.GetDatabase(document);
             var ids = ObjectIdCollectionFactory.CreateObjectIdCollection();
             var dictionaryName = StringTable.ReadInternedString(23940);
             var regAppName = StringTable.ReadInternedString(23959);
             // The document lock is held for the whole run, including the export, because entities
             // are opened and changed through the current drawing's transaction.
             using (var locker = DocumentLocker.LockDocument(document))
-            using (var tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+            using (var tr = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
             {
                 BlockTable blockTable;
                 BlockTableRecord modelSpace = default(Teigha.DatabaseServices.BlockTableRecord);
-                ObjectId recordId = InstanceHolder0532.GetBlockTableId(database);
+                ObjectId recordId = BlockTableIdGetter.GetBlockTableId(database);
                 blockTable = ObjectIdOpener.OpenObject(ref recordId, (OpenMode)ResourceConstants.ReadInt32(86204)) as BlockTable;
-                recordId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+                recordId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
                 modelSpace = ObjectIdOpener.OpenObject(ref recordId, (OpenMode)ResourceConstants.ReadInt32(86208)) as BlockTableRecord;
                 // The ids are copied into a separate collection so that later cloning and
                 // iteration do not walk the block table record while its entities are being
@@ -41,19 +41,19 @@ namespace Singletons
                 var modelSpaceIds = ((IEnumerable)modelSpace).Cast<ObjectId>();
                 ids = ObjectIdArrayToCollectionConverter.ToObjectIdCollection(modelSpaceIds.ToArray());
                 var progressMessage = SlotHolder076.FormatValue(StringTable.ReadInternedString(133721));
-                var total = BellTree.GetCount(ids);
+                var total = ObjectIdCollectionCounter.GetCount(ids);
                 var done = ResourceConstants.ReadInt32(86212);
-                var meter = JadeHolder.CreateProgressMeter();
-                ProgressMeterLimitSetter.SetLimit(meter, BellTree.GetCount(ids));
+                var meter = ProgressMeterFactory.CreateProgressMeter();
+                ProgressMeterLimitSetter.SetLimit(meter, ObjectIdCollectionCounter.GetCount(ids));
                 ProgressMeterStarter.Start(meter, StringTable.ReadInternedString(133721));
 
                 IEnumerator idEnumerator = ObjectIdEnumeratorGetter.GetEnumerator(ids);
                 try
                 {
-                    while (InstanceHolder075.MoveNext2(idEnumerator))
+                    while (EnumeratorMoveNextCaller.MoveNext2(idEnumerator))
                     {
                         ObjectId id = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(idEnumerator);
-                        var entity = VaultHolder.GetObject(tr, id, (OpenMode)ResourceConstants.ReadInt32(86216)) as Entity;
+                        var entity = TransactionObjectOpener.GetObject(tr, id, (OpenMode)ResourceConstants.ReadInt32(86216)) as Entity;
                         // Elevation values are read before the transform so they can be written
                         // back afterwards. A transform with a Z component would otherwise shift
                         // the heights.
@@ -68,7 +68,7 @@ namespace Singletons
                         {
                             BlockReference blockReference = (BlockReference)entity;
                             Point3d position = BlockPositionGetter.GetPosition(blockReference);
-                            elevation = SingletonHolder51.GetZ(ref position);
+                            elevation = Point3dZReader.GetZ(ref position);
 
                         }
                         else if ((entity is Polyline))
@@ -80,8 +80,8 @@ namespace Singletons
                         else if ((entity is Teigha.DatabaseServices.DBPoint))
                         {
                             Teigha.DatabaseServices.DBPoint dbPoint = entity as Teigha.DatabaseServices.DBPoint;
-                            Point3d position = MapleVault.GetPosition(dbPoint);
-                            elevation = SingletonHolder51.GetZ(ref position);
+                            Point3d position = DBPointPositionReader.GetPosition(dbPoint);
+                            elevation = Point3dZReader.GetZ(ref position);
 
                         }
                         else if ((entity is Polyline3d))
@@ -95,14 +95,14 @@ namespace Singletons
                         DbObjectModificationAccess.UpgradeOpen(entity);
                         // Matrix3d multiplication is not commutative, so the order first, second,
                         // third must stay as written.
-                        Matrix3d combinedTransform = SentinelSixtyEight.Multiply(ref firstTransform, secondTransform);
-                        Holder0334.TransformBy(entity, SentinelSixtyEight.Multiply(ref combinedTransform, thirdTransform));
+                        Matrix3d combinedTransform = MatrixProductCalculator.Multiply(ref firstTransform, secondTransform);
+                        EntityMatrixTransformer.TransformBy(entity, MatrixProductCalculator.Multiply(ref combinedTransform, thirdTransform));
                         if (entity is Polyline)
                         {
                             Polyline polyline = (Polyline)entity;
                             // The restored elevation is rounded, so a polyline can end slightly
                             // off its original height.
-                            PolylineDisplayPropertySetter.SetElevation(polyline, InstanceHolder1248.Round(elevation, ResourceConstants.ReadInt32(86228)));
+                            PolylineDisplayPropertySetter.SetElevation(polyline, DecimalPlacesRounder.Round(elevation, ResourceConstants.ReadInt32(86228)));
 
                         }
                         else if (entity is BlockReference)
@@ -110,21 +110,21 @@ namespace Singletons
                             BlockReference blockReference = (BlockReference)entity;
                             BlockReference target = blockReference;
                             Point3d position = BlockPositionGetter.GetPosition(blockReference);
-                            double x = InstanceHolder0562.GetX(ref position);
+                            double x = Point3dPlanarCoordinateReader.GetX(ref position);
                             position = BlockPositionGetter.GetPosition(blockReference);
                             // Only X and Y are taken from the transformed insertion point. Z is
                             // replaced by the captured elevation.
-                            BlockPositionSetter.SetPosition(target, new Point3d(x, SingletonHolder1395.GetY(ref position), elevation));
+                            BlockPositionSetter.SetPosition(target, new Point3d(x, Point3dYReader.GetY(ref position), elevation));
 
                         }
                         else if (entity is Teigha.DatabaseServices.DBPoint)
                         {
                             Teigha.DatabaseServices.DBPoint dbPoint = entity as Teigha.DatabaseServices.DBPoint;
                             Teigha.DatabaseServices.DBPoint target = dbPoint;
-                            Point3d position = MapleVault.GetPosition(dbPoint);
-                            double x = InstanceHolder0562.GetX(ref position);
-                            position = MapleVault.GetPosition(dbPoint);
-                            DbPointPositionSetter.SetPosition(target, new Point3d(x, SingletonHolder1395.GetY(ref position), elevation));
+                            Point3d position = DBPointPositionReader.GetPosition(dbPoint);
+                            double x = Point3dPlanarCoordinateReader.GetX(ref position);
+                            position = DBPointPositionReader.GetPosition(dbPoint);
+                            DbPointPositionSetter.SetPosition(target, new Point3d(x, Point3dYReader.GetY(ref position), elevation));
 
                         }
                         else if (entity is Polyline3d)
@@ -152,7 +152,7 @@ namespace Singletons
                     // An enumerator that implements IDisposable is released even when a transform
                     // throws, as a foreach would do.
                     var disposable = idEnumerator as IDisposable;
-                    if (disposable != null) SingletonHolder10811.Dispose2(disposable);
+                    if (disposable != null) ResourceDisposeInvoker.Dispose2(disposable);
                 }
 
                 ProgressMeterStopper.Stop(meter);
@@ -161,7 +161,7 @@ namespace Singletons
                     var exportPath = SaveFilePathPrompter.PromptSaveFileName(StringTable.ReadInternedString(133776), SlotHolder076.FormatValue(StringTable.ReadInternedString(133783)));
                     // An empty path means the user cancelled the save dialog. Nothing is exported,
                     // although the entities have already been transformed in the open transaction.
-                    if (Galangal.AreEqual(exportPath, "")) return;
+                    if (TextEqualityTester.AreEqual(exportPath, "")) return;
                     if (FileExistenceChecker.FileExists(exportPath))
                     {
                         // A file that exists and is locked cannot be overwritten, so the export
@@ -174,7 +174,7 @@ namespace Singletons
 
                     }
 
-                    meter = JadeHolder.CreateProgressMeter();
+                    meter = ProgressMeterFactory.CreateProgressMeter();
                     ProgressMeterLimitSetter.SetLimit(meter, ResourceConstants.ReadInt32(86244));
                     ProgressMeterStarter.Start(meter, StringTable.ReadInternedString(133817));
                     ProgressMeterStepper.MeterProgress(meter);
@@ -184,18 +184,18 @@ namespace Singletons
                         // The moved entities are cloned into the new database before its
                         // transaction starts. The export transaction therefore sees them when it
                         // adds the dictionary and the Xrecord.
-                        ModelSpaceWblockCloner.CloneObjects(database, exportDatabase, ids, SingletonHolder0415.GetTargetOwnerId(), (Teigha.DatabaseServices.DuplicateRecordCloning)ResourceConstants.ReadInt32(86256));
-                        var exportTr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(exportDatabase));
+                        ModelSpaceWblockCloner.CloneObjects(database, exportDatabase, ids, OriginMappingAndClockFactory.GetTargetOwnerId(), (Teigha.DatabaseServices.DuplicateRecordCloning)ResourceConstants.ReadInt32(86256));
+                        var exportTr = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(exportDatabase));
                         using (exportTr)
                         {
-                            var namedObjects = (DBDictionary)VaultHolder.GetObject(exportTr, NamedObjectsDictionaryIdGetter.GetNamedObjectsDictionaryId(exportDatabase), (OpenMode)ResourceConstants.ReadInt32(86260));
+                            var namedObjects = (DBDictionary)TransactionObjectOpener.GetObject(exportTr, NamedObjectsDictionaryIdGetter.GetNamedObjectsDictionaryId(exportDatabase), (OpenMode)ResourceConstants.ReadInt32(86260));
                             DBDictionary appDictionary;
                             if (DictionaryKeyChecker.Contains(namedObjects, dictionaryName))
                             {
                                 // The named dictionary is reused if the export database already
                                 // has it. It is created only when missing, so a repeated name is
                                 // never added twice.
-                                appDictionary = (DBDictionary)VaultHolder.GetObject(exportTr, DictionaryEntryIdGetter.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86264));
+                                appDictionary = (DBDictionary)TransactionObjectOpener.GetObject(exportTr, DictionaryEntryIdGetter.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86264));
 
                             }
                             else
@@ -214,7 +214,7 @@ namespace Singletons
                                 // This lookup goes through the current drawing's transaction, not
                                 // exportTr, even though the dictionary belongs to the export
                                 // database.
-                                xrecord = (Xrecord)VaultHolder.GetObject(tr, DictionaryEntryIdGetter.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86272));
+                                xrecord = (Xrecord)TransactionObjectOpener.GetObject(tr, DictionaryEntryIdGetter.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86272));
 
                             }
                             else
@@ -222,7 +222,7 @@ namespace Singletons
                                 xrecord = XrecordFactory.CreateXrecord();
                                 if ((DbObjectWriteEnabledChecker.IsWriteEnabled(appDictionary) ? 1 : 0) == ResourceConstants.ReadInt32(86276))
                                 {
-                                    var writableDictionary = (DBObject)VaultHolder.GetObject(exportTr, DbObjectIdReader.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86280));
+                                    var writableDictionary = (DBObject)TransactionObjectOpener.GetObject(exportTr, DbObjectIdReader.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86280));
                                 }
 
                                 var xrecordId = DbDictionaryEntrySetter.SetAt(appDictionary, regAppName, xrecord);
@@ -234,7 +234,7 @@ namespace Singletons
                             XrecordDataSetter.SetData(xrecord, data);
                             // The export transaction is committed before SaveAs, so the written
                             // file contains the dictionary and the Xrecord.
-                            InstanceHolder11914.Commit(exportTr);
+                            TransactionCommitter.Commit(exportTr);
                         }
 
                         DrawingDatabaseSaver.SaveAs(exportDatabase, exportPath, (Teigha.DatabaseServices.DwgVersion)ResourceConstants.ReadInt32(86288));
@@ -244,11 +244,11 @@ namespace Singletons
                 {
                     // Same dictionary-and-Xrecord logic as the export branch, but applied to the
                     // current drawing inside the main transaction.
-                    DBDictionary namedObjects = (DBDictionary)VaultHolder.GetObject(tr, NamedObjectsDictionaryIdGetter.GetNamedObjectsDictionaryId(database), (OpenMode)ResourceConstants.ReadInt32(86292));
+                    DBDictionary namedObjects = (DBDictionary)TransactionObjectOpener.GetObject(tr, NamedObjectsDictionaryIdGetter.GetNamedObjectsDictionaryId(database), (OpenMode)ResourceConstants.ReadInt32(86292));
                     DBDictionary appDictionary;
                     if (DictionaryKeyChecker.Contains(namedObjects, dictionaryName))
                     {
-                        appDictionary = (DBDictionary)VaultHolder.GetObject(tr, DictionaryEntryIdGetter.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86296));
+                        appDictionary = (DBDictionary)TransactionObjectOpener.GetObject(tr, DictionaryEntryIdGetter.GetValueId(namedObjects, dictionaryName), (OpenMode)ResourceConstants.ReadInt32(86296));
 
                     }
                     else
@@ -262,7 +262,7 @@ namespace Singletons
                     Xrecord xrecord;
                     if (DictionaryKeyChecker.Contains(appDictionary, regAppName))
                     {
-                        xrecord = (Xrecord)VaultHolder.GetObject(tr, DictionaryEntryIdGetter.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86304));
+                        xrecord = (Xrecord)TransactionObjectOpener.GetObject(tr, DictionaryEntryIdGetter.GetValueId(appDictionary, regAppName), (OpenMode)ResourceConstants.ReadInt32(86304));
 
                     }
                     else
@@ -270,7 +270,7 @@ namespace Singletons
                         xrecord = XrecordFactory.CreateXrecord();
                         if ((DbObjectWriteEnabledChecker.IsWriteEnabled(appDictionary) ? 1 : 0) == ResourceConstants.ReadInt32(86308))
                         {
-                            var writableDictionary = (DBObject)VaultHolder.GetObject(tr, DbObjectIdReader.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86312));
+                            var writableDictionary = (DBObject)TransactionObjectOpener.GetObject(tr, DbObjectIdReader.GetObjectId(appDictionary), (OpenMode)ResourceConstants.ReadInt32(86312));
                         }
 
                         var xrecordId = DbDictionaryEntrySetter.SetAt(appDictionary, regAppName, xrecord);
@@ -280,7 +280,7 @@ namespace Singletons
                     XrecordDataSetter.SetData(xrecord, data);
                     // A single commit stores both the transformed entities and the Xrecord. If an
                     // earlier step throws, neither change is kept.
-                    InstanceHolder11914.Commit(tr);
+                    TransactionCommitter.Commit(tr);
                 }
 
                 // Stops the progress meter, which in the export branch was started a second time

@@ -58,10 +58,10 @@ namespace Singletons
                 pattern = StringTable.ReadInternedString(127506);
             else
                 pattern = StringTable.ReadInternedString(132739);
-            // Both offsets are the projection's raw offset scaled by Tablet over the unit factor;
-            // with Tablet 1 and a factor of 1000, an offset of 500000 becomes 500.
-            double eastingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * ProjectionFalseEastingReader.Invoke(projection);
-            double northingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * FalseNorthing.Invoke(projection);
+            // Both offsets are the projection's raw offset scaled by ProjectionUnitValueReader over the unit factor;
+            // with ProjectionUnitValueReader at 1 and a factor of 1000, an offset of 500000 becomes 500.
+            double eastingValue = ProjectionUnitValueReader.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * ProjectionFalseEastingReader.Invoke(projection);
+            double northingValue = ProjectionUnitValueReader.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * FalseNorthing.Invoke(projection);
             string eastingLabel = StringTable.ReadInternedString(127613);
             // Rounding happens before formatting, so the stored text carries a fixed number of
             // decimals no matter how many the division produces.
@@ -87,7 +87,7 @@ namespace Singletons
             // and the variant differ only in the first name used here.
             DocumentXrecordWriter.Invoke(document, StringTable.ReadInternedString(132988), StringTable.ReadInternedString(23959), data);
             // Runs after the data is stored so it acts on the document in its updated state.
-            GulchMarker.Invoke(document);
+            CrsFooterUpdater.Invoke(document);
         }
         /// <summary>
         /// Same steps as AddProjectionLabel, but the record is stored under a different first name,
@@ -132,8 +132,8 @@ namespace Singletons
                 pattern = StringTable.ReadInternedString(127506);
             else
                 pattern = StringTable.ReadInternedString(132739);
-            double eastingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * ProjectionFalseEastingReader.Invoke(projection);
-            double northingValue = Tablet.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * FalseNorthing.Invoke(projection);
+            double eastingValue = ProjectionUnitValueReader.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * ProjectionFalseEastingReader.Invoke(projection);
+            double northingValue = ProjectionUnitValueReader.Invoke(projection) / LinearUnitFactorReader.Invoke(ref unit) * FalseNorthing.Invoke(projection);
             string eastingLabel = StringTable.ReadInternedString(127613);
             value = Math.Round(eastingValue, ResourceConstants.ReadInt32(83316));
             replacement = eastingLabel + value.ToString() + StringTable.ReadInternedString(127666);
@@ -149,7 +149,7 @@ namespace Singletons
             value = LinearUnitFactorReader.Invoke(ref unit);
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83340), StringTable.ReadInternedString(132979) + value.ToString()));
             DocumentXrecordWriter.Invoke(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959), data);
-            GulchMarker.Invoke(document);
+            CrsFooterUpdater.Invoke(document);
         }
         /// <summary>
         /// Splits text on "&lt;&gt;" and "&lt;/&gt;" tags into "key=value" pieces; each piece is

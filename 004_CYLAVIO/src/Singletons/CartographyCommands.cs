@@ -16,9 +16,9 @@ namespace Singletons
         /// holding this assembly with a fixed file name, so they follow the add-in wherever it is
         /// installed.
         /// </summary>
-        public static string CommandErrorText = InstanceHolder0039.Combine(StateHolder99.GetDirectory(SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetAssembly())), StringTable.ReadInternedString(30538));
-        public static string LicenseErrorText = InstanceHolder0039.Combine(StateHolder99.GetDirectory(SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetAssembly())), StringTable.ReadInternedString(75574));
-        public static string SelectionErrorText = InstanceHolder0039.Combine(StateHolder99.GetDirectory(SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetAssembly())), StringTable.ReadInternedString(75605));
+        public static string CommandErrorText = InstanceHolder0039.Combine(StateHolder99.GetDirectory(AssemblyLocationReader.GetLocation(SingletonHolder09516.GetAssembly())), StringTable.ReadInternedString(30538));
+        public static string LicenseErrorText = InstanceHolder0039.Combine(StateHolder99.GetDirectory(AssemblyLocationReader.GetLocation(SingletonHolder09516.GetAssembly())), StringTable.ReadInternedString(75574));
+        public static string SelectionErrorText = InstanceHolder0039.Combine(StateHolder99.GetDirectory(AssemblyLocationReader.GetLocation(SingletonHolder09516.GetAssembly())), StringTable.ReadInternedString(75605));
 
         #region Carto Xsection Commands
 
@@ -31,7 +31,7 @@ namespace Singletons
         public static void InsertCoordinateSystem()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             // The licence result becomes 0 or 1 and is compared with a stored constant. The
@@ -54,7 +54,7 @@ namespace Singletons
                 {
                     // The xdata app must be registered before anything in the dialog attaches
                     // symbol xdata under that name.
-                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
+                    RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
 
                     SelectionSet ss = UserSelectionSetPrompter.SelectObjects(StringTable.ReadInternedString(34889));
 
@@ -77,7 +77,7 @@ namespace Singletons
                     }
                     else
                     {
-                        CYLAVIO.Views.Cartography_Views.CSVPointView window = Hearth.CreateView(sp_pts);
+                        CYLAVIO.Views.Cartography_Views.CSVPointView window = CsvPointViewFactory.CreateView(sp_pts);
                         bool? result = SingletonHolder01611.ShowDialog(window);
                         // Finish runs after the modal dialog has closed, so whatever the dialog
                         // changed is in place before the command ends.
@@ -92,11 +92,11 @@ namespace Singletons
         {
             // Both app names are registered before the licence check. This means they are
             // registered even when the command is refused.
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.CARTO_SYM);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.CARTO_SYM);
 
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213440))
@@ -118,12 +118,12 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "MoodifySymbol", null, CommandFlags.UsePickSet, null, "https://help.vendor.example/cylavio/docs/spcadhelp/cartography/sym/", "Import Raster Image")]
         public void ModifySymbol()
         {
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.CARTO_SYM);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.CARTO_SYM);
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
 
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.CARTO_SYM);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.CARTO_SYM);
             Editor ed = SingletonHolder1052.GetEditor(doc);
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213444))
             {
@@ -145,7 +145,7 @@ namespace Singletons
         public static void InsertNorthArrow()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213448))
@@ -156,8 +156,8 @@ namespace Singletons
             {
                 // The north-arrow app is registered only after the licence passes. Refused runs
                 // leave the registered-app table untouched.
-                StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_NA_XDataAppName);
-                CYLAVIO.Views.Cartography_Views.NA_View window = YawlToken.CreateView();
+                RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.carto_NA_XDataAppName);
+                CYLAVIO.Views.Cartography_Views.NA_View window = NorthArrowViewFactory.CreateView();
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }
@@ -167,7 +167,7 @@ namespace Singletons
         public void ModifyNorthArrow()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213452))
@@ -178,7 +178,7 @@ namespace Singletons
             {
                 // The app is registered again here because the arrow being edited may come from a
                 // drawing where it was never registered in this session.
-                StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.carto_NA_XDataAppName);
+                RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.carto_NA_XDataAppName);
                 ObjectId obj_id = PickedEntityIdReader.GetSelectedId(ed);
                 if (ObjectIdEqualityChecker.AreEqual(obj_id, NullObjectIdFactory.GetNullId())) return;
                 // The stored scale, rotation and name are read from the picked arrow and passed to
@@ -188,7 +188,7 @@ namespace Singletons
                 string rotationTxt = naProp.rotation.ToString();
                 string scaleTxt = naProp.scale.ToString();
                 string name = naProp.name;
-                CYLAVIO.Views.Cartography_Views.NA_View window = QuillHolder.CreateView(scaleTxt, rotationTxt, name, obj_id);
+                CYLAVIO.Views.Cartography_Views.NA_View window = NorthArrowDialogFactory.CreateView(scaleTxt, rotationTxt, name, obj_id);
                 bool? result = SingletonHolder01611.ShowDialog(window);
                 CommandFinisher.Finish();
             }
@@ -198,7 +198,7 @@ namespace Singletons
         public static void InsertScaleBar()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213456))
@@ -249,16 +249,16 @@ namespace Singletons
                     // must match the order in which the scale-bar writer stores them, or values
                     // land in the wrong field. A short array would throw here.
                     TypedValue[] data = ResultBufferArrayConverter.GetTypedValues(xRec);
-                    TEXT_STYLE_NAME = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213496)]));
+                    TEXT_STYLE_NAME = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213496)]));
                     // Numeric fields are stored as text and parsed back. Text that is not a number
                     // makes the parse calls fail rather than fall back to the default.
-                    TICKER_INTERVAL = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213500)])));
-                    TICKER_UP_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213504)])));
-                    TICKER_DOWN_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213508)])));
-                    USER_LABEL_RIGHT = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213512)]));
-                    USER_LABEL_LEFT = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213516)]));
-                    SUFFIX_BASE_ELEV = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213520)])));
-                    TEXT_ELEVATION = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213524)])));
+                    TICKER_INTERVAL = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213500)])));
+                    TICKER_UP_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213504)])));
+                    TICKER_DOWN_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213508)])));
+                    USER_LABEL_RIGHT = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213512)]));
+                    USER_LABEL_LEFT = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213516)]));
+                    SUFFIX_BASE_ELEV = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213520)])));
+                    TEXT_ELEVATION = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213524)])));
                 }
                 // The dialog gets obj_id so it edits the existing bar instead of inserting a new
                 // one. The stored flag after it selects that behaviour.
@@ -276,7 +276,7 @@ namespace Singletons
         public static void InsertLegend()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213532))
@@ -293,7 +293,7 @@ namespace Singletons
                 }
                 else
                 {
-                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdata_CARTO_LEGEND);
+                    RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdata_CARTO_LEGEND);
                     CYLAVIO.Views.Cartography_Views.LegendView window = EmptyLegendViewFactory.CreateView();
                     bool? result = SingletonHolder01611.ShowDialog(window);
                     CommandFinisher.Finish();
@@ -326,7 +326,7 @@ namespace Singletons
         public static void ClearPlotLayouts()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213540))
@@ -347,10 +347,10 @@ namespace Singletons
             {
                 // All layout changes share one transaction. If an exception escapes before Commit,
                 // the transaction is disposed uncommitted and none of the changes are kept.
-                Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+                Transaction trans = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
                 try
                 {
-                    DBDictionary oLayoutsDict = VaultHolder.GetObject(trans, LayoutDictionaryIdGetter.GetLayoutDictionaryId(db), (OpenMode)ResourceConstants.ReadInt32(213544)) as DBDictionary;
+                    DBDictionary oLayoutsDict = TransactionObjectOpener.GetObject(trans, LayoutDictionaryIdGetter.GetLayoutDictionaryId(db), (OpenMode)ResourceConstants.ReadInt32(213544)) as DBDictionary;
                     DbDictionaryEnumerator dictEnumer = DictionaryEnumeratorFactory.GetEnumerator2(oLayoutsDict);
                     try
                     {
@@ -363,7 +363,7 @@ namespace Singletons
                             if (StringDifferenceChecker.IsMatch(layoutName, StringTable.ReadInternedString(24217)))
                             {
                                 ObjectId idLayout = LayoutIdByNameFinder.GetLayoutId(layoutName);
-                                Layout layout = (Layout)VaultHolder.GetObject(trans, idLayout, (OpenMode)ResourceConstants.ReadInt32(213548));
+                                Layout layout = (Layout)TransactionObjectOpener.GetObject(trans, idLayout, (OpenMode)ResourceConstants.ReadInt32(213548));
 
                                 if (((int)LayoutPaperUnitsGetter.GetLayoutState(layout) == ResourceConstants.ReadInt32(213552) ? 1 : 0) == ResourceConstants.ReadInt32(213556))
                                 {
@@ -372,7 +372,7 @@ namespace Singletons
                                         // A failure to set paper units is written to the command
                                         // line and the loop goes on. The entities of that layout
                                         // are still transformed.
-                                        MoundMarker.SetPlotPaperUnits(oPsv, layout, (PlotPaperUnit)ResourceConstants.ReadInt32(213560));
+                                        PlotPaperUnitsSetter.SetPlotPaperUnits(oPsv, layout, (PlotPaperUnit)ResourceConstants.ReadInt32(213560));
                                     }
                                     catch (Teigha.Runtime.Exception ex)
                                     {
@@ -382,7 +382,7 @@ namespace Singletons
                                     // The layout's own block record is opened, so only entities
                                     // drawn on this layout are transformed. Model space is not
                                     // affected by this loop.
-                                    BlockTableRecord ms_blktr = (BlockTableRecord)VaultHolder.GetObject(trans, LayoutBlockRecordIdReader.GetBlockTableRecordId(layout), (OpenMode)ResourceConstants.ReadInt32(213564));
+                                    BlockTableRecord ms_blktr = (BlockTableRecord)TransactionObjectOpener.GetObject(trans, LayoutBlockRecordIdReader.GetBlockTableRecordId(layout), (OpenMode)ResourceConstants.ReadInt32(213564));
                                     BlockTableRecordEnumerator blkEnumer_ms = BlockRecordEntityEnumeratorGetter.GetEnumerator(ms_blktr);
 
                                     try
@@ -390,19 +390,19 @@ namespace Singletons
                                         while (BlockRecordEnumeratorMover.MoveNext(blkEnumer_ms))
                                         {
                                             ObjectId ms_id = ObjectIdEnumeratorCurrentReader.GetCurrent(blkEnumer_ms);
-                                            Entity ms_ent = (Entity)VaultHolder.GetObject(trans, ms_id, (OpenMode)ResourceConstants.ReadInt32(213568));
+                                            Entity ms_ent = (Entity)TransactionObjectOpener.GetObject(trans, ms_id, (OpenMode)ResourceConstants.ReadInt32(213568));
                                             DbObjectModificationAccess.Prepare(ms_ent);
                                             // Each entity is prepared and then transformed by one
                                             // matrix, built from a stored factor and the origin.
                                             // Every entity on the layout therefore gets the same
                                             // transformation about the same point.
-                                            Holder0334.TransformBy(ms_ent, ScalingMatrixFactory.CreateMatrix(ResourceConstants.ReadDouble(213572), SingletonHolder0415.GetOrigin()));
+                                            EntityMatrixTransformer.TransformBy(ms_ent, ScalingMatrixFactory.CreateMatrix(ResourceConstants.ReadDouble(213572), OriginMappingAndClockFactory.GetOrigin()));
                                         }
                                     }
                                     finally
                                     {
                                         if (blkEnumer_ms != null)
-                                            SingletonHolder10811.Dispose2(blkEnumer_ms);
+                                            ResourceDisposeInvoker.Dispose2(blkEnumer_ms);
                                     }
                                 }
                             }
@@ -413,21 +413,21 @@ namespace Singletons
                         // The enumerators are disposed in finally blocks so the dictionary and
                         // block record are released even when a layout throws.
                         if (dictEnumer != null)
-                            SingletonHolder10811.Dispose2(dictEnumer);
+                            ResourceDisposeInvoker.Dispose2(dictEnumer);
                     }
 
-                    InstanceHolder11914.Commit(trans);
+                    TransactionCommitter.Commit(trans);
                 }
                 finally
                 {
                     if (trans != null)
-                        SingletonHolder10811.Dispose2(trans);
+                        ResourceDisposeInvoker.Dispose2(trans);
                 }
             }
             finally
             {
                 if (lock1 != null)
-                    SingletonHolder10811.Dispose2(lock1);
+                    ResourceDisposeInvoker.Dispose2(lock1);
             }
 
             // The regen comes after the lock and transaction are released, so the display shows
@@ -448,12 +448,12 @@ namespace Singletons
         public static void InsertAtlas()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             // The atlas app is registered before the licence check, so it is registered even when
             // the command is refused.
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.AtlasAppName);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.AtlasAppName);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213580))
             {
@@ -522,7 +522,7 @@ namespace Singletons
         public static void CreateAtlasSheets()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213596))
@@ -555,7 +555,7 @@ namespace Singletons
         public static void InsertDataDrivenLayouts()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213604))
@@ -570,7 +570,7 @@ namespace Singletons
 
                 ClearPlotLayouts();
 
-                StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
+                RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
 
                 List<string> ctbFileNames = LayoutNameLister.ReadSheetNames();
                 List<string> sectionNames = CrossSectionDrawer.GetSectionNames();
@@ -595,7 +595,7 @@ namespace Singletons
         public static void CreateAlignAtlasSheets()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213612))
@@ -649,7 +649,7 @@ namespace Singletons
                         // The drawing is saved under its current name before the PDF dialog opens,
                         // so the atlas is built from what is on disk. If the save fails, the error
                         // is logged and the command stops with no dialog.
-                        CedarAnchor.SaveAs(XenonBeacon.GetDatabase(doc), DocumentNameGetter.GetName(doc), ResourceConstants.ReadInt32(213624) != 0, (DwgVersion)ResourceConstants.ReadInt32(213628), DrawingSecurityParametersGetter.GetSecurityParameters(XenonBeacon.GetDatabase(doc)));
+                        SecureDwgSaveAsWriter.SaveAs(DocumentDatabaseGetter.GetDatabase(doc), DocumentNameGetter.GetName(doc), ResourceConstants.ReadInt32(213624) != 0, (DwgVersion)ResourceConstants.ReadInt32(213628), DrawingSecurityParametersGetter.GetSecurityParameters(DocumentDatabaseGetter.GetDatabase(doc)));
                     }
                     catch (Teigha.Runtime.Exception ex)
                     {
@@ -662,13 +662,13 @@ namespace Singletons
                 {
                     // The lock covers only the save. It is released before the modal dialog opens.
                     if (lock1 != null)
-                        SingletonHolder10811.Dispose2(lock1);
+                        ResourceDisposeInvoker.Dispose2(lock1);
                 }
 
                 // With no atlas files, an error is reported and no dialog is shown.
                 if (FileListCounter.Count(file_list) > ResourceConstants.ReadInt32(213632))
                 {
-                    CYLAVIO.Views.Cartography_Views.CreateAtlasPDF_View window = Offer.CreateView(file_list);
+                    CYLAVIO.Views.Cartography_Views.CreateAtlasPDF_View window = AtlasPdfViewFactory.CreateView(file_list);
                     bool? result = SingletonHolder01611.ShowDialog(window);
                 }
                 else
@@ -686,14 +686,14 @@ namespace Singletons
         public static void PlotLayout()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             // The transaction is only used to read the layout. It is disposed without a commit, so
             // nothing here changes the drawing.
-            Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            Transaction trans = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                LayoutManager layoutMgr = Zephyr.GetCurrent();
-                Layout layout = VaultHolder.GetObject(trans, LayoutManagerIdFinder.GetLayoutId(layoutMgr, CurrentLayoutNameGetter.GetCurrentLayout(layoutMgr)), (OpenMode)ResourceConstants.ReadInt32(213636)) as Layout;
+                LayoutManager layoutMgr = CurrentLayoutManagerGetter.GetCurrent();
+                Layout layout = TransactionObjectOpener.GetObject(trans, LayoutManagerIdFinder.GetLayoutId(layoutMgr, CurrentLayoutNameGetter.GetCurrentLayout(layoutMgr)), (OpenMode)ResourceConstants.ReadInt32(213636)) as Layout;
 
                 PlotInfo plotInfo = PlotInfoFactory.Create();
                 PlotInfoLayoutSetter.SetLayout(plotInfo, DbObjectIdReader.GetObjectId(layout));
@@ -715,7 +715,7 @@ namespace Singletons
                 Extents2dInitializer.Initialize(ref plotArea, ResourceConstants.ReadDouble(213652), ResourceConstants.ReadDouble(213660), ResourceConstants.ReadDouble(213668), ResourceConstants.ReadDouble(213676));
                 PlotWindowAreaSetter.SetPlotWindowArea(oPsv, plotSettings, plotArea);
                 PlotCentering.SetPlotCentered(oPsv, plotSettings, ResourceConstants.ReadInt32(213684) != 0);
-                Compass.SetPlotConfigurationName(oPsv, plotSettings, StringTable.ReadInternedString(125924), StringTable.ReadInternedString(182204));
+                PlotConfigurationNameSetter.SetPlotConfigurationName(oPsv, plotSettings, StringTable.ReadInternedString(125924), StringTable.ReadInternedString(182204));
 
                 // The overrides must be set on plotInfo before validation. The validator checks
                 // the device and media against these settings.
@@ -732,14 +732,14 @@ namespace Singletons
                     PlotEngine plotEngine = PlotPublishEngineFactory.CreatePublishEngine();
                     try
                     {
-                        PlotProgressDialog progress = Plume.Create(ResourceConstants.ReadInt32(213696) != 0, ResourceConstants.ReadInt32(213700), ResourceConstants.ReadInt32(213704) != 0);
+                        PlotProgressDialog progress = PlotProgressDialogFactory.Create(ResourceConstants.ReadInt32(213696) != 0, ResourceConstants.ReadInt32(213700), ResourceConstants.ReadInt32(213704) != 0);
                         try
                         {
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213708), StringTable.ReadInternedString(182261));
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213712), StringTable.ReadInternedString(182288));
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213716), StringTable.ReadInternedString(182309));
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213720), StringTable.ReadInternedString(182334));
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213724), StringTable.ReadInternedString(182371));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213708), StringTable.ReadInternedString(182261));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213712), StringTable.ReadInternedString(182288));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213716), StringTable.ReadInternedString(182309));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213720), StringTable.ReadInternedString(182334));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213724), StringTable.ReadInternedString(182371));
 
                             PlotProgressRangeSetter.SetLowerPlotProgressRange(progress, ResourceConstants.ReadInt32(213728));
                             PlotUpperProgressRangeSetter.SetUpperPlotProgressRange(progress, ResourceConstants.ReadInt32(213732));
@@ -757,9 +757,9 @@ namespace Singletons
 
                             // The sheet message is built from the document name, a separator and
                             // the layout name, and is set before the sheet begins.
-                            DialToken.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213752), FourPartConcatenator.Concat(StringTable.ReadInternedString(182419), DocumentNameGetter.GetName(doc), StringTable.ReadInternedString(100471), LayoutNameReader.GetLayoutName(layout)));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213752), FourPartConcatenator.Concat(StringTable.ReadInternedString(182419), DocumentNameGetter.GetName(doc), StringTable.ReadInternedString(100471), LayoutNameReader.GetLayoutName(layout)));
 
-                            Sage.OnBeginSheet(progress);
+                            PlotProgressSheetStarter.OnBeginSheet(progress);
                             PlotSheetLowerRangeSetter.SetLowerSheetProgressRange(progress, ResourceConstants.ReadInt32(213756));
                             PlotSheetUpperRangeSetter.SetUpperSheetProgressRange(progress, ResourceConstants.ReadInt32(213760));
                             SheetProgressPositionSetter.SetSheetProgressPos(progress, ResourceConstants.ReadInt32(213764));
@@ -767,7 +767,7 @@ namespace Singletons
                             PlotPageInfo pageInfo = PlotPageInfoFactory.Create();
                             // Only one page is produced. The flag passed here tells the engine
                             // whether this page is the last one.
-                            Vista.BeginPage(plotEngine, pageInfo, plotInfo, ResourceConstants.ReadInt32(213768) != 0, null);
+                            PlotEnginePageStarter.BeginPage(plotEngine, pageInfo, plotInfo, ResourceConstants.ReadInt32(213768) != 0, null);
                             PlotGraphicsStarter.BeginGenerateGraphics(plotEngine, null);
                             PlotEngineGraphicsFinisher.EndGenerateGraphics(plotEngine, null);
                             PlotPageEnder.EndPage(plotEngine, null);
@@ -786,20 +786,20 @@ namespace Singletons
                             // The progress dialog is disposed before the engine, in the reverse of
                             // their creation order.
                             if (progress != null)
-                                SingletonHolder10811.Dispose2(progress);
+                                ResourceDisposeInvoker.Dispose2(progress);
                         }
                     }
                     finally
                     {
                         if (plotEngine != null)
-                            SingletonHolder10811.Dispose2(plotEngine);
+                            ResourceDisposeInvoker.Dispose2(plotEngine);
                     }
                 }
             }
             finally
             {
                 if (trans != null)
-                    SingletonHolder10811.Dispose2(trans);
+                    ResourceDisposeInvoker.Dispose2(trans);
             }
         }
 
@@ -807,7 +807,7 @@ namespace Singletons
         public static void InsertCallOut()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213780))
@@ -818,7 +818,7 @@ namespace Singletons
             {
                 // The callout text style is created or fetched, and its id is stored in shared
                 // settings before the dialog opens. The view reads the style from there.
-                CYLAVIO.Settings.TextStyleIds.XSEC_TS_CallOutId = Hawthorn.GetStyleId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(213784) != 0, ResourceConstants.ReadInt32(213788) != 0, ResourceConstants.ReadDouble(213792), ResourceConstants.ReadDouble(213800)));
+                CYLAVIO.Settings.TextStyleIds.XSEC_TS_CallOutId = ObjectIdResolver.GetStyleId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(213784) != 0, ResourceConstants.ReadInt32(213788) != 0, ResourceConstants.ReadDouble(213792), ResourceConstants.ReadDouble(213800)));
 
                 bool hasProjection = ResourceConstants.ReadInt32(213808) != 0;
                 // The projection is read from a named dictionary entry in the drawing. When the
@@ -834,7 +834,7 @@ namespace Singletons
                     TypedValue[] data = ResultBufferArrayConverter.GetTypedValues(projData);
                     // Only the first token of the projection text is kept as the projection name.
                     // If the stored text is missing the separator, the whole string is used.
-                    string projText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213816)]));
+                    string projText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213816)]));
                     char[] projSeparators = new char[ResourceConstants.ReadInt32(213820)];
                     projSeparators[ResourceConstants.ReadInt32(213824)] = (char)ResourceConstants.ReadInt32(213828);
                     string[] parts = StringSplitter.Split(projText, projSeparators);
@@ -845,13 +845,13 @@ namespace Singletons
                     // Shorter records fall back to a default unit with a stored factor.
                     if (data.Length > ResourceConstants.ReadInt32(213836))
                     {
-                        string unitText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213840)]));
+                        string unitText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213840)]));
                         char[] unitSeparators = new char[ResourceConstants.ReadInt32(213844)];
                         unitSeparators[ResourceConstants.ReadInt32(213848)] = (char)ResourceConstants.ReadInt32(213852);
                         parts = StringSplitter.Split(unitText, unitSeparators);
                         string unitName = SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(213856)]);
 
-                        string factorText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(213860)]));
+                        string factorText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213860)]));
                         char[] factorSeparators = new char[ResourceConstants.ReadInt32(213864)];
                         factorSeparators[ResourceConstants.ReadInt32(213868)] = (char)ResourceConstants.ReadInt32(213872);
                         parts = StringSplitter.Split(factorText, factorSeparators);
@@ -870,7 +870,7 @@ namespace Singletons
                     CYLAVIO.Views.Cartography_Views.CallOut_View window = CallOutViewFactory.CreateView(hasProjection, projection, unit);
                     // The projection branch opens its dialog through a different helper from the
                     // other branch.
-                    bool? result = WrenToken.ShowDialog(window);
+                    bool? result = WindowDialogPresenter.ShowDialog(window);
                 }
                 else
                 {
@@ -885,7 +885,7 @@ namespace Singletons
         public static void LabelPolylines()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(213888))

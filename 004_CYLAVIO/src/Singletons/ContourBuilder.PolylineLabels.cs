@@ -20,7 +20,7 @@ namespace Singletons
         public static List<DBText> CreateLabelsAlongPolyline(Polyline polyline, string layerName, string justification = "Center", double textHeight = 1f, double interval = 100f, int decimals = 0)
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
             List<DBText> texts = DbTextListFactory.CreateTextList();
             List<LabelAnchor> anchors = LabelAnchorListFactory.CreateAnchorList();
@@ -30,20 +30,20 @@ namespace Singletons
             interval = PolylineLengthMeasurer.GetLength(polyline) / ResourceConstants.ReadDouble(81120);
             // lastVertex is the vertex count reduced by a constant. It is used as the index of the
             // final vertex in the end-of-line check and as the loop bound below.
-            int lastVertex = InstanceHolder035.GetVertexCount(polyline) - ResourceConstants.ReadInt32(81128);
+            int lastVertex = PolylineVertexCounter.GetVertexCount(polyline) - ResourceConstants.ReadInt32(81128);
             List<Line> lines = LineListFactory.CreateLineList();
             AttachmentPoint attachment = (AttachmentPoint)ResourceConstants.ReadInt32(81336);
             // Justification is matched against interned names. Text that matches none of them
             // keeps the default attachment read just above.
-            if (Galangal.AreEqual(justification, StringTable.ReadInternedString(76125)))
+            if (TextEqualityTester.AreEqual(justification, StringTable.ReadInternedString(76125)))
             {
                 attachment = (AttachmentPoint)ResourceConstants.ReadInt32(81340);
             }
-            else if (Galangal.AreEqual(justification, StringTable.ReadInternedString(36583)))
+            else if (TextEqualityTester.AreEqual(justification, StringTable.ReadInternedString(36583)))
             {
                 attachment = (AttachmentPoint)ResourceConstants.ReadInt32(81344);
             }
-            else if (Galangal.AreEqual(justification, StringTable.ReadInternedString(36590)))
+            else if (TextEqualityTester.AreEqual(justification, StringTable.ReadInternedString(36590)))
             {
                 attachment = (AttachmentPoint)ResourceConstants.ReadInt32(81348);
             }
@@ -52,8 +52,8 @@ namespace Singletons
             if (PolylineLengthMeasurer.GetLength(polyline) > interval)
             {
                 int labelCount = DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(PolylineLengthMeasurer.GetLength(polyline) / interval));
-                LabelAnchor startAnchor = LabelAnchorFactory.CreateAnchor(SharedHolder1072.GetPointAtDistance(polyline, ResourceConstants.ReadDouble(81132)));
-                SentinelOneHundredSix.SetDistance(startAnchor, ResourceConstants.ReadDouble(81140));
+                LabelAnchor startAnchor = LabelAnchorFactory.CreateAnchor(CurvePointAtDistanceGetter.GetPointAtDistance(polyline, ResourceConstants.ReadDouble(81132)));
+                LabelAnchorDistanceSetter.SetDistance(startAnchor, ResourceConstants.ReadDouble(81140));
                 LabelAnchor firstLabel = startAnchor;
                 double startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
                 // The label text is the polyline's start value formatted to the requested number
@@ -63,9 +63,9 @@ namespace Singletons
                 for (int labelIndex = 1; labelIndex <= labelCount; labelIndex++)
                 {
                     double distance = Math.Min(interval * labelIndex, PolylineLengthMeasurer.GetLength(polyline));
-                    Point3d intervalPoint = SharedHolder1072.GetPointAtDistance(polyline, distance);
+                    Point3d intervalPoint = CurvePointAtDistanceGetter.GetPointAtDistance(polyline, distance);
                     LabelAnchor intervalAnchor = LabelAnchorFactory.CreateAnchor(intervalPoint);
-                    SentinelOneHundredSix.SetDistance(intervalAnchor, distance);
+                    LabelAnchorDistanceSetter.SetDistance(intervalAnchor, distance);
                     LabelAnchor secondLabel = intervalAnchor;
                     startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
                     LabelAnchorTextSetter.SetText(secondLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
@@ -75,9 +75,9 @@ namespace Singletons
                 {
                     // An anchor on the first vertex takes its angle from the segment running
                     // toward the next vertex.
-                    if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81148))))
+                    if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81148))))
                     {
-                        using (Line firstSegment = NookToken.CreateLine(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81152))))
+                        using (Line firstSegment = Point3dLineFactory.CreateLine(LabelAnchorPointReader.GetPosition(anchor), PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, ResourceConstants.ReadInt32(81152))))
                         {
                             double angle = LineAngleReader.GetAngle(firstSegment);
                             // Every branch applies the same range test and remapping formula, so
@@ -87,22 +87,22 @@ namespace Singletons
                             {
                                 angle = ResourceConstants.ReadDouble(81176) - (ResourceConstants.ReadDouble(81184) - angle);
                             }
-                            StraitMarker.SetRotation(anchor, angle);
+                            LabelAnchorAngleSetter.SetRotation(anchor, angle);
                         }
                     }
-                    else if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, lastVertex)))
+                    else if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, lastVertex)))
                     {
                         // At the last vertex, the segment is drawn from the previous vertex to the
                         // anchor. This keeps the direction consistent with the polyline's vertex
                         // order.
-                        using (Line lastSegment = NookToken.CreateLine(SingletonHolder1197.GetVertexPoint(polyline, lastVertex - ResourceConstants.ReadInt32(81192)), LabelAnchorPointReader.GetPosition(anchor)))
+                        using (Line lastSegment = Point3dLineFactory.CreateLine(PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, lastVertex - ResourceConstants.ReadInt32(81192)), LabelAnchorPointReader.GetPosition(anchor)))
                         {
                             double lastAngle = LineAngleReader.GetAngle(lastSegment);
                             if (lastAngle > ResourceConstants.ReadDouble(81196) ? lastAngle < ResourceConstants.ReadDouble(81204) : ResourceConstants.ReadInt32(81212) != 0)
                             {
                                 lastAngle = ResourceConstants.ReadDouble(81216) - (ResourceConstants.ReadDouble(81224) - lastAngle);
                             }
-                            StraitMarker.SetRotation(anchor, lastAngle);
+                            LabelAnchorAngleSetter.SetRotation(anchor, lastAngle);
                         }
                     }
                     else
@@ -112,16 +112,16 @@ namespace Singletons
                         bool onVertex = ResourceConstants.ReadInt32(81232) != 0;
                         for (int vertexIndex = ResourceConstants.ReadInt32(81236); vertexIndex < lastVertex; vertexIndex += ResourceConstants.ReadInt32(81284))
                         {
-                            if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex)))
+                            if (Point3dEqualityChecker.PointsEqual(LabelAnchorPointReader.GetPosition(anchor), PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, vertexIndex)))
                             {
-                                using (Line vertexSegment = NookToken.CreateLine(LabelAnchorPointReader.GetPosition(anchor), SingletonHolder1197.GetVertexPoint(polyline, vertexIndex + ResourceConstants.ReadInt32(81240))))
+                                using (Line vertexSegment = Point3dLineFactory.CreateLine(LabelAnchorPointReader.GetPosition(anchor), PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, vertexIndex + ResourceConstants.ReadInt32(81240))))
                                 {
                                     double vertexAngle = LineAngleReader.GetAngle(vertexSegment);
                                     if (vertexAngle > ResourceConstants.ReadDouble(81244) ? vertexAngle < ResourceConstants.ReadDouble(81252) : ResourceConstants.ReadInt32(81260) != 0)
                                     {
                                         vertexAngle = ResourceConstants.ReadDouble(81264) - (ResourceConstants.ReadDouble(81272) - vertexAngle);
                                     }
-                                    StraitMarker.SetRotation(anchor, vertexAngle);
+                                    LabelAnchorAngleSetter.SetRotation(anchor, vertexAngle);
                                 }
                                 onVertex = ResourceConstants.ReadInt32(81280) != 0;
                                 break;
@@ -138,16 +138,16 @@ namespace Singletons
                                 // vertex 3. A whole-number parameter makes floor and ceiling
                                 // equal, which gives a zero-length line.
                                 double parameter = CurveParameterAtPointReader.GetParameterAtPoint(polyline, LabelAnchorPointReader.GetPosition(anchor));
-                                Point3d segmentStart = SingletonHolder1197.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(parameter)));
-                                Point3d segmentEnd = SingletonHolder1197.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(CeilingRounder.Ceiling(parameter)));
-                                using (Line segment = NookToken.CreateLine(segmentStart, segmentEnd))
+                                Point3d segmentStart = PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(parameter)));
+                                Point3d segmentEnd = PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(CeilingRounder.Ceiling(parameter)));
+                                using (Line segment = Point3dLineFactory.CreateLine(segmentStart, segmentEnd))
                                 {
                                     double segmentAngle = LineAngleReader.GetAngle(segment);
                                     if (segmentAngle > ResourceConstants.ReadDouble(81292) ? segmentAngle < ResourceConstants.ReadDouble(81300) : ResourceConstants.ReadInt32(81308) != 0)
                                     {
                                         segmentAngle = ResourceConstants.ReadDouble(81312) - (ResourceConstants.ReadDouble(81320) - segmentAngle);
                                     }
-                                    StraitMarker.SetRotation(anchor, segmentAngle);
+                                    LabelAnchorAngleSetter.SetRotation(anchor, segmentAngle);
                                 }
                             }
                             catch (Teigha.Runtime.Exception) { }
@@ -157,7 +157,7 @@ namespace Singletons
             }
             else
             {
-                Point3d middlePoint = SharedHolder1072.GetPointAtDistance(polyline, PolylineLengthMeasurer.GetLength(polyline) / ResourceConstants.ReadDouble(81328));
+                Point3d middlePoint = CurvePointAtDistanceGetter.GetPointAtDistance(polyline, PolylineLengthMeasurer.GetLength(polyline) / ResourceConstants.ReadDouble(81328));
                 LabelAnchor middleAnchor = LabelAnchorFactory.CreateAnchor(middlePoint);
                 LabelAnchor middleLabel = middleAnchor;
                 double startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
@@ -171,21 +171,21 @@ namespace Singletons
                 ResultBuffer xdata = ResultBufferFactory.CreateResultBuffer();
                 // The application name has to be the first entry in the extended data. Without it,
                 // the values that follow are not attached under any application.
-                InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(81352), XdataApps.ContXDataApp));
-                InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(81356), StringTable.ReadInternedString(132110)));
-                DBText text = SingletonHolder1005.Create2();
-                InstanceHolder14.SetTextString(text, SingletonHolder06815.FormatMessage(LabelAnchorTextReader.GetText(labelAnchor)));
+                ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(81352), XdataApps.ContXDataApp));
+                ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(81356), StringTable.ReadInternedString(132110)));
+                DBText text = DbTextFactory.Create2();
+                DbTextStringSetter.SetTextString(text, SingletonHolder06815.FormatMessage(LabelAnchorTextReader.GetText(labelAnchor)));
                 // The justification is set before the alignment point, because alignment only
                 // takes effect for non-default justifications.
-                SingletonHolder0943.SetJustify(text, attachment);
-                Catalog2.SetAlignmentPoint(text, LabelAnchorPointReader.GetPosition(labelAnchor));
-                SingletonHolder12722.SetHeight(text, textHeight);
+                DbTextJustifySetter.SetJustify(text, attachment);
+                DbTextPositionSetter.SetAlignmentPoint(text, LabelAnchorPointReader.GetPosition(labelAnchor));
+                DbTextHeightColorSetter.SetHeight(text, textHeight);
                 // The rotation is copied from the anchor. If an anchor was never given an angle
                 // above, its default value is used.
                 TextRotationSetter.SetRotation(text, LabelAnchorAngleGetter.GetRotation(labelAnchor));
                 DBText label = text;
-                MarkerType055.SetCenter(label, layerName);
-                Yoke.SetXData(label, xdata);
+                EntityLayerSetter.SetCenter(label, layerName);
+                DbObjectXDataSetter.SetXData(label, xdata);
                 TextLabelListAppender.Add(texts, label);
             }
             return texts;

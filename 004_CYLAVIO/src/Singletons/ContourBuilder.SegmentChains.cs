@@ -24,12 +24,12 @@ namespace Singletons
             var pointSegments = new Dictionary<Point2d, List<ContSegment>>(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82504)));
             foreach (ContSegment segment in segments)
             {
-                if ((pointSegments.ContainsKey(Wheat.Apply(segment)) ? 1 : 0) == ResourceConstants.ReadInt32(82512))
+                if ((pointSegments.ContainsKey(ContourSegmentStart2dReader.Apply(segment)) ? 1 : 0) == ResourceConstants.ReadInt32(82512))
                 {
-                    pointSegments.Add(Wheat.Apply(segment), new List<ContSegment>());
+                    pointSegments.Add(ContourSegmentStart2dReader.Apply(segment), new List<ContSegment>());
                 }
                 if ((pointSegments.ContainsKey(ContourSegmentEnd2dReader.Apply(segment)) ? 1 : 0) == ResourceConstants.ReadInt32(82516)) pointSegments.Add(ContourSegmentEnd2dReader.Apply(segment), new List<ContSegment>());
-                pointSegments[Wheat.Apply(segment)].Add(segment);
+                pointSegments[ContourSegmentStart2dReader.Apply(segment)].Add(segment);
                 pointSegments[ContourSegmentEnd2dReader.Apply(segment)].Add(segment);
             }
             // Segments already taken by an earlier chain are skipped, so each chain starts only
@@ -43,7 +43,7 @@ namespace Singletons
                     continue;
                 }
                 var points = new List<Point2d>();
-                var startPoint = Wheat.Apply(segment);
+                var startPoint = ContourSegmentStart2dReader.Apply(segment);
                 var endPoint = ContourSegmentEnd2dReader.Apply(segment);
                 points.Add(startPoint);
                 points.Add(endPoint);
@@ -69,7 +69,7 @@ namespace Singletons
                     chain.SegmentSet.Segments.Add(next);
                     // The neighbour may point either way. If its first end matches the current
                     // point we move to its other end, otherwise to its first end.
-                    var nextPoint = Point2dEqualityTester.Invoke(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82520)), Wheat.Apply(next), chain.Point) ? ContourSegmentEnd2dReader.Apply(next) : Wheat.Apply(next);
+                    var nextPoint = Point2dEqualityTester.Invoke(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82520)), ContourSegmentStart2dReader.Apply(next), chain.Point) ? ContourSegmentEnd2dReader.Apply(next) : ContourSegmentStart2dReader.Apply(next);
                     points.Add(nextPoint);
                     chain.Point = nextPoint;
                 }
@@ -90,7 +90,7 @@ namespace Singletons
                         break;
                     }
                     chain.SegmentSet.Segments.Add(previous);
-                    var previousPoint = Point2dEqualityTester.Invoke(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82532)), Wheat.Apply(previous), chain.Point) ? ContourSegmentEnd2dReader.Apply(previous) : Wheat.Apply(previous);
+                    var previousPoint = Point2dEqualityTester.Invoke(Point2dComparerFactory.Invoke(ResourceConstants.ReadDouble(82532)), ContourSegmentStart2dReader.Apply(previous), chain.Point) ? ContourSegmentEnd2dReader.Apply(previous) : ContourSegmentStart2dReader.Apply(previous);
                     // Points found while walking backward are put in front, which keeps the whole
                     // list in path order.
                     points.Insert(ResourceConstants.ReadInt32(82540), previousPoint);

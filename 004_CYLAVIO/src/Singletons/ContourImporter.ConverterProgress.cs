@@ -50,7 +50,7 @@ namespace Singletons
                 {
                     // The null check and HasExited test are repeated on every pass, so the loop
                     // ends once the converter exits or the field is cleared.
-                    while (Process != null && !Lilac.HasExited(Process))
+                    while (Process != null && !ProcessExitChecker.HasExited(Process))
                     {
                         // Cancellation is read from the progress window, not the background
                         // worker, so it takes effect even while no progress callback is running.
@@ -97,20 +97,20 @@ namespace Singletons
 
         private static async Task RunConverterAsync(string inputPath, string outputPath, Extents3d extents)
         {
-            string sourceFolder = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
+            string sourceFolder = AssemblyLocationReader.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string fileName = StateHolder99.GetDirectoryName(sourceFolder);
             string tempToken = TempFolderPathGetter.GetTempPath();
             string outputFile = InstanceHolder0039.Combine(fileName, StringTable.ReadInternedString(138014));
             // The min and max corners are read again for each coordinate because the point is
             // passed by ref and reassigned between reads.
-            Point3d point = SlotHolder111.GetMinPoint(ref extents);
-            double minX = InstanceHolder0562.GetX(ref point);
-            point = SlotHolder111.GetMinPoint(ref extents);
-            double minY = SingletonHolder1395.GetY(ref point);
-            point = SingletonHolder1204.GetMaxPoint(ref extents);
-            double maxX = InstanceHolder0562.GetX(ref point);
-            point = SingletonHolder1204.GetMaxPoint(ref extents);
-            double maxY = SingletonHolder1395.GetY(ref point);
+            Point3d point = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double minX = Point3dPlanarCoordinateReader.GetX(ref point);
+            point = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double minY = Point3dYReader.GetY(ref point);
+            point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double maxX = Point3dPlanarCoordinateReader.GetX(ref point);
+            point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double maxY = Point3dYReader.GetY(ref point);
 
             ProcessStartInfo startInfo = ProcessLaunchInfoFactory.CreateStartInfo(outputFile);
             // The converter gets the input path, the output path and the XY bounding box of the
@@ -134,7 +134,7 @@ namespace Singletons
             // it has to be in place when the process launches.
             ProcessStartInfoAssigner.SetStartInfo(process, startInfo);
             ProcessStarter.Start(process);
-            while ((Lilac.HasExited(process) ? 1 : 0) == ResourceConstants.ReadInt32(233644))
+            while ((ProcessExitChecker.HasExited(process) ? 1 : 0) == ResourceConstants.ReadInt32(233644))
             {
             }
         }

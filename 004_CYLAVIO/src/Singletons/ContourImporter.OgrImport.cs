@@ -14,18 +14,18 @@ namespace Singletons
             // Resolves the active document's database; every entity below is appended to that
             // drawing's model space.
             Document lanlaZaDoc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(lanlaZaDoc);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(lanlaZaDoc);
             // Rewinds the layer so the loop starts at the first feature even if the layer was read
             // before.
-            WatershedMarker.ResetReading(ogrLayer);
+            OgrLayerReadingResetter.ResetReading(ogrLayer);
             Feature feature;
             // One transaction covers the whole import, so either every polyline is committed or,
             // if an exception escapes, none are.
-            Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
             try
             {
-                Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94372)) as Teigha.DatabaseServices.BlockTable;
-                Teigha.DatabaseServices.BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94376)) as Teigha.DatabaseServices.BlockTableRecord;
+                Teigha.DatabaseServices.BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94372)) as Teigha.DatabaseServices.BlockTable;
+                Teigha.DatabaseServices.BlockTableRecord blockTableRecord = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(94376)) as Teigha.DatabaseServices.BlockTableRecord;
                 // GetNextFeature returns null once the layer is exhausted; an empty layer commits
                 // a transaction that added nothing.
                 while ((feature = OgrNextFeatureReader.GetNextFeature(ogrLayer)) != null)
@@ -39,7 +39,7 @@ namespace Singletons
                         // Applies the database defaults (layer, color, linetype) before the entity
                         // is appended, so each polyline takes the drawing's current settings.
                         EntityDefaultsApplier.SetDatabaseDefaults(polyline);
-                        Teigha.DatabaseServices.ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+                        Teigha.DatabaseServices.ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline);
                         // The polyline must be registered with the transaction after AppendEntity;
                         // otherwise it would not be tracked for commit.
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(94380) != 0);
@@ -48,11 +48,11 @@ namespace Singletons
                 }
                 // Commit runs only if the loop finishes; an exception skips it, and disposing an
                 // uncommitted transaction discards the appended polylines.
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
             finally
             {
-                if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+                if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Singletons
         /// </summary>
         private static Teigha.DatabaseServices.Polyline ConvertToPolyline(Geometry ogrGeom)
         {
-            Teigha.DatabaseServices.Polyline polyline = StaticHolder0332.CreatePolyline();
+            Teigha.DatabaseServices.Polyline polyline = EmptyPolylineFactory.CreatePolyline();
             int vertexCount = ResourceConstants.ReadInt32(94384);
             // The loop bound is re-read from the geometry on every pass; a geometry with zero
             // points yields an empty polyline.
@@ -73,9 +73,9 @@ namespace Singletons
                 // 2D vertex, and Z is used for the elevation.
                 GeometryPointReader.GetPoint(ogrGeom, vertexCount, coordinates);
                 Teigha.Geometry.Point2d point2d = default;
-                SingletonHolder133.InitPoint2d(ref point2d, coordinates[ResourceConstants.ReadInt32(94392)], coordinates[ResourceConstants.ReadInt32(94396)]);
+                Point2dAssigner.InitPoint2d(ref point2d, coordinates[ResourceConstants.ReadInt32(94392)], coordinates[ResourceConstants.ReadInt32(94396)]);
                 // The vertex index matches the OGR point index, so vertices are appended in order.
-                SingletonHolder03516.AddVertexAt(polyline, vertexCount, point2d, ResourceConstants.ReadDouble(94400), ResourceConstants.ReadDouble(94408), ResourceConstants.ReadDouble(94416));
+                PolylineVertexAtIndexAdder.AddVertexAt(polyline, vertexCount, point2d, ResourceConstants.ReadDouble(94400), ResourceConstants.ReadDouble(94408), ResourceConstants.ReadDouble(94416));
                 // A polyline carries a single elevation, so each pass overwrites it; the Z of the
                 // last point is the one that remains. This is correct for a contour, where all
                 // points share one height.
@@ -91,15 +91,15 @@ namespace Singletons
         {
             // Each coordinate is read from a fresh copy of the min or max point, because GetX and
             // GetY take the point by reference.
-            Teigha.Geometry.Point3d corner = SlotHolder111.GetMinPoint(ref extents);
-            double minX = InstanceHolder0562.GetX(ref corner);
-            corner = SlotHolder111.GetMinPoint(ref extents);
-            double minY = SingletonHolder1395.GetY(ref corner);
-            corner = SingletonHolder1204.GetMaxPoint(ref extents);
-            double maxX = InstanceHolder0562.GetX(ref corner);
-            corner = SingletonHolder1204.GetMaxPoint(ref extents);
-            double maxY = SingletonHolder1395.GetY(ref corner);
-            string assemblyLocation = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
+            Teigha.Geometry.Point3d corner = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double minX = Point3dPlanarCoordinateReader.GetX(ref corner);
+            corner = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double minY = Point3dYReader.GetY(ref corner);
+            corner = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double maxX = Point3dPlanarCoordinateReader.GetX(ref corner);
+            corner = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double maxY = Point3dYReader.GetY(ref corner);
+            string assemblyLocation = AssemblyLocationReader.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string assemblyDirectory = StateHolder99.GetDirectoryName(assemblyLocation);
             string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
             // If the tool is missing, the user is shown its path and the method returns before any
@@ -121,7 +121,7 @@ namespace Singletons
             // the order given by the argument indices above.
             string arguments = MultiArgStringFormatter.FormatString(argumentFormat, formatArgs);
             ProcessStartInfo startInfo = ProcessStartInfoFactory.Create();
-            RampartToken.SetFileName(startInfo, toolPath);
+            ProcessFileNameSetter.SetFileName(startInfo, toolPath);
             ProcessArgumentsSetter.SetArguments(startInfo, arguments);
             // Redirecting the output streams requires UseShellExecute to be false; these flags set
             // up that combination.
@@ -174,7 +174,7 @@ namespace Singletons
                 }
                 finally
                 {
-                    if (runningProcess != null) SingletonHolder10811.Dispose2(runningProcess);
+                    if (runningProcess != null) ResourceDisposeInvoker.Dispose2(runningProcess);
                 }
             }
             catch (Exception ex)
@@ -190,7 +190,7 @@ namespace Singletons
         /// </summary>
         public static void RunExternalProcessWithArgs(string fContourDXF, string fLabelsDXF, BackgroundWorker bgw, DoWorkEventArgs e)
         {
-            string assemblyLocation = SentinelTwentyTwo.GetLocation(SingletonHolder09516.GetExecutingAssembly());
+            string assemblyLocation = AssemblyLocationReader.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string assemblyDirectory = StateHolder99.GetDirectoryName(assemblyLocation);
             string tempPath = TempFolderPathGetter.GetTempPath();
             string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
@@ -204,7 +204,7 @@ namespace Singletons
             argumentParts[ResourceConstants.ReadInt32(94528)] = StringTable.ReadInternedString(31558);
             // The argument string is the concatenation of the fixed fragments and the two paths,
             // in index order.
-            ProcessArgumentsSetter.SetArguments(infoWithArgs, UrsaToken.Concat(argumentParts));
+            ProcessArgumentsSetter.SetArguments(infoWithArgs, StringArrayConcatenator.Concat(argumentParts));
             ShellExecuteFlagSetter.SetUseShellExecute(info, ResourceConstants.ReadInt32(94532) != 0);
             StdOutRedirectSetter.SetRedirectStandardOutput(info, ResourceConstants.ReadInt32(94536) != 0);
             StdErrRedirectSetter.SetRedirectStandardError(info, ResourceConstants.ReadInt32(94540) != 0);
@@ -218,7 +218,7 @@ namespace Singletons
             int progress = default;
             // The loop polls HasExited. ReadLine blocks until the tool writes a line, so progress
             // and cancel checks only run once per output line.
-            while (Lilac.HasExited(runningProcess) == (ResourceConstants.ReadInt32(94552) != 0))
+            while (ProcessExitChecker.HasExited(runningProcess) == (ResourceConstants.ReadInt32(94552) != 0))
             {
                 if (WorkerCancellationChecker.IsCancellationPending(bgw))
                 {
@@ -246,16 +246,16 @@ namespace Singletons
             string value = InstanceHolder0039.CombinePath(TempFolderPathGetter.GetTempPath(), StringTable.ReadInternedString(139353));
             Driver driver = OgrDriverFinder.GetDriverByName(StringTable.ReadInternedString(138848));
             DataSource dataSource = OgrDataSourceCreator.CreateDataSource(driver, value, new string[ResourceConstants.ReadInt32(94556)]);
-            Layer layer = ValeHolder.CreateLayer(dataSource, StringTable.ReadInternedString(139386), null, (wkbGeometryType)ResourceConstants.ReadInt32(94560), new string[ResourceConstants.ReadInt32(94564)]);
+            Layer layer = OgrLayerCreator.CreateLayer(dataSource, StringTable.ReadInternedString(139386), null, (wkbGeometryType)ResourceConstants.ReadInt32(94560), new string[ResourceConstants.ReadInt32(94564)]);
             Geometry ring = OgrGeometryFactory.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94568));
             // The ring runs counter-clockwise from (minX,minY) and repeats that first point at the
             // end to close it. For example, the extent 0,0 to 10,5 gives
             // (0,0),(10,0),(10,5),(0,5),(0,0).
-            MosaicHolder.AddPoint2D(ring, minX, minY);
-            MosaicHolder.AddPoint2D(ring, maxX, minY);
-            MosaicHolder.AddPoint2D(ring, maxX, maxY);
-            MosaicHolder.AddPoint2D(ring, minX, maxY);
-            MosaicHolder.AddPoint2D(ring, minX, minY);
+            OgrGeometryPointAdder.AddPoint2D(ring, minX, minY);
+            OgrGeometryPointAdder.AddPoint2D(ring, maxX, minY);
+            OgrGeometryPointAdder.AddPoint2D(ring, maxX, maxY);
+            OgrGeometryPointAdder.AddPoint2D(ring, minX, maxY);
+            OgrGeometryPointAdder.AddPoint2D(ring, minX, minY);
             Geometry polygon = OgrGeometryFactory.CreateGeometry((wkbGeometryType)ResourceConstants.ReadInt32(94572));
             int addResult = GeometryContainmentSetter.AddGeometry(polygon, ring);
             FeatureDefn featureDefn = OgrLayerDefnReader.GetLayerDefn(layer);
@@ -265,8 +265,8 @@ namespace Singletons
             // The feature and geometries are disposed before the data source. Disposing the data
             // source last flushes the layer to disk, and only then is the path returned.
             OgrFeatureDisposer.DisposeFeature(feature);
-            Chart.DisposeGeometry(polygon);
-            Chart.DisposeGeometry(ring);
+            OgrGeometryDisposer.DisposeGeometry(polygon);
+            OgrGeometryDisposer.DisposeGeometry(ring);
             OgrLayerDisposer.DisposeLayer(layer);
             OgrDataSourceDisposer.DisposeDataSource(dataSource);
             return value;

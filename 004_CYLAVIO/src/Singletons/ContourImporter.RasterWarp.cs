@@ -27,17 +27,17 @@ namespace Singletons
                 return;
             }
 
-            Point3d corner = SlotHolder111.Invoke(ref extents);
-            double minX = InstanceHolder0562.Invoke(ref corner);
-            corner = SingletonHolder1204.Invoke(ref extents);
-            double maxX = InstanceHolder0562.Invoke(ref corner);
-            corner = SlotHolder111.Invoke(ref extents);
-            double minY = SingletonHolder1395.Invoke(ref corner);
-            corner = SingletonHolder1204.Invoke(ref extents);
-            double maxY = SingletonHolder1395.Invoke(ref corner);
+            Point3d corner = ExtentsMinPointReader.Invoke(ref extents);
+            double minX = Point3dPlanarCoordinateReader.Invoke(ref corner);
+            corner = ExtentsMaxPointReader.Invoke(ref extents);
+            double maxX = Point3dPlanarCoordinateReader.Invoke(ref corner);
+            corner = ExtentsMinPointReader.Invoke(ref extents);
+            double minY = Point3dYReader.Invoke(ref corner);
+            corner = ExtentsMaxPointReader.Invoke(ref extents);
+            double maxY = Point3dYReader.Invoke(ref corner);
 
             double pixelWidth = geoTransform[ResourceConstants.ReadInt32(94644)];
-            double pixelHeight = EmberVault2.Invoke(geoTransform[ResourceConstants.ReadInt32(94648)]);
+            double pixelHeight = AbsoluteValueCalculator.Invoke(geoTransform[ResourceConstants.ReadInt32(94648)]);
             double imageMinX = geoTransform[ResourceConstants.ReadInt32(94652)];
             double imageMaxY = geoTransform[ResourceConstants.ReadInt32(94656)];
             // The image right edge is the left edge plus the per-column x step times the column
@@ -107,16 +107,16 @@ namespace Singletons
         /// </summary>
         public static bool RunExternalWarpTool(string inputPath, string outputPath, Extents3d extents)
         {
-            Point3d corner = SlotHolder111.Invoke(ref extents);
-            double minX = InstanceHolder0562.Invoke(ref corner);
-            corner = SlotHolder111.Invoke(ref extents);
-            double minY = SingletonHolder1395.Invoke(ref corner);
-            corner = SingletonHolder1204.Invoke(ref extents);
-            double maxX = InstanceHolder0562.Invoke(ref corner);
-            corner = SingletonHolder1204.Invoke(ref extents);
-            double maxY = SingletonHolder1395.Invoke(ref corner);
+            Point3d corner = ExtentsMinPointReader.Invoke(ref extents);
+            double minX = Point3dPlanarCoordinateReader.Invoke(ref corner);
+            corner = ExtentsMinPointReader.Invoke(ref extents);
+            double minY = Point3dYReader.Invoke(ref corner);
+            corner = ExtentsMaxPointReader.Invoke(ref extents);
+            double maxX = Point3dPlanarCoordinateReader.Invoke(ref corner);
+            corner = ExtentsMaxPointReader.Invoke(ref extents);
+            double maxY = Point3dYReader.Invoke(ref corner);
             // 切图命令
-            string assemblyLocation = SentinelTwentyTwo.Call(SingletonHolder09516.Invoke());
+            string assemblyLocation = AssemblyLocationReader.Call(SingletonHolder09516.Invoke());
             string toolDirectory = StateHolder99.Invoke(assemblyLocation);
             string toolPath = InstanceHolder0039.Invoke(toolDirectory, StringTable.ReadInternedString(138014));
             // If the tool is not found at the expected path, the user is told that path and the
@@ -138,7 +138,7 @@ namespace Singletons
             formatArgs[ResourceConstants.ReadInt32(94768)] = maxY;
             string arguments = MultiArgStringFormatter.Invoke(argumentFormat, formatArgs);
             ProcessStartInfo startInfo = ProcessStartInfoFactory.Invoke();
-            RampartToken.Call(startInfo, toolPath);
+            ProcessFileNameSetter.Call(startInfo, toolPath);
             ProcessArgumentsSetter.Call(startInfo, arguments);
             ShellExecuteFlagSetter.Call(startInfo, ResourceConstants.ReadInt32(94772) != 0);
             StdOutRedirectSetter.Call(startInfo, ResourceConstants.ReadInt32(94776) != 0);
@@ -173,7 +173,7 @@ namespace Singletons
                 {
                     // The process is disposed on every path out of the try, including both early
                     // returns.
-                    if (process != null) SingletonHolder10811.Call(process);
+                    if (process != null) ResourceDisposeInvoker.Call(process);
                 }
             }
             catch (Exception ex)

@@ -15,7 +15,7 @@ namespace Singletons
             LanlaZa.ApplicationServices.Document document = LanlaZa.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             LanlaZa.EditorInput.Editor editor = document.Editor;
             // This runs before the point prompt, so it also happens when the user cancels.
-            StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            RegAppEnsurer.Invoke(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
             int lineCount = ContourSectionLinesReader.Invoke(viewModel).Count;
             int processed = ResourceConstants.ReadInt32(146704);
             LanlaZa.EditorInput.PromptPointOptions pointOptions = new LanlaZa.EditorInput.PromptPointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
@@ -49,9 +49,9 @@ namespace Singletons
                 if (SectionOffsetElevationReader.Invoke(section).Count > ResourceConstants.ReadInt32(146724))
                 {
                     SectionOffsetElevationReader.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevations);
-                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(ContourSectionPrefixReader.Invoke(viewModel), ChainageTextFormatter.Invoke((long)InstanceHolder1248.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146728)), ContourSectionChainageDigitsGetter.Invoke(viewModel)), OasisMarker.Invoke(viewModel)));
+                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(ContourSectionPrefixReader.Invoke(viewModel), ChainageTextFormatter.Invoke((long)DecimalPlacesRounder.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146728)), ContourSectionChainageDigitsGetter.Invoke(viewModel)), ContourSectionSuffixReader.Invoke(viewModel)));
                     XSectionPropertyUpdater.Invoke(section);
-                    CobaltHolder.Invoke(section);
+                    CrossSectionCpDistanceSetter.Invoke(section);
                     ProfileAssigner.Invoke(section, ResourceConstants.ReadDouble(146732), ResourceConstants.ReadInt32(146740));
                     // The equality test is the reverse of the one in the points version. A
                     // constant decides the result when the value differs from the stored one.
@@ -69,7 +69,7 @@ namespace Singletons
                 processed += ResourceConstants.ReadInt32(146760);
                 double percent = (double)processed / (double)lineCount * ResourceConstants.ReadDouble(146764);
                 // The message is set again on each pass, before the percentage is updated.
-                Umbra.Invoke(progress, progressMessage);
+                ProgressWindowMessageSetter.Invoke(progress, progressMessage);
                 ProgressWindowUpdater.Invoke(progress, (int)percent);
             }
             ProgressWindowCloser.Invoke(progress);

@@ -24,7 +24,7 @@ namespace Singletons
 		public static void CreateCrossSection(Point3d p1, Point3d p2, string surfaceName)
 		{
 			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database db = XenonBeacon.GetDatabase(doc);
+			Database db = DocumentDatabaseGetter.GetDatabase(doc);
 			Editor ed = SingletonHolder1052.GetEditor(doc);
 			// Text styles and the surface-profile style are applied before any geometry is
 			// computed, so the drawn profile uses them.
@@ -36,14 +36,14 @@ namespace Singletons
 
 			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
 			ProfileChainageFormatSetter.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
-			CYLAVIO.Models.Topography.XSECLINE xsecLine = Fjord.CalculateXsecLine(p1, p2);
-			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
+			CYLAVIO.Models.Topography.XSECLINE xsecLine = XSecLineFactory.CalculateXsecLine(p1, p2);
+			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreatePolyline(p1, p2));
 			try
 			{
 				// Only points picked out by the section line and the surface name are used. When
 				// there are too few of them, nothing is drawn and Finish is not called.
 				ObjectIdCollection pointIds = TinFacesAlongPolylineFinder.GetFaceIdsAlongPolyline(sectionLine, surfaceName);
-				if (BellTree.Count(pointIds) > ResourceConstants.ReadInt32(142624))
+				if (ObjectIdCollectionCounter.Count(pointIds) > ResourceConstants.ReadInt32(142624))
 				{
 					List<CYLAVIO.Models.ElementTriangle> triangles = FaceIdsToElementTriangleConverter.ToElementTriangles(pointIds);
 					CYLAVIO.Models.Topography.XSection section = XSectionFromLineFactory.InitializeXsecData(xsecLine);
@@ -66,7 +66,7 @@ namespace Singletons
 						// The prompt status is compared against stored values. If the user does
 						// not supply a point, the command returns without drawing, and the finally
 						// block still disposes the temporary section line.
-						if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142652) ? 1 : 0) == ResourceConstants.ReadInt32(142656))
+						if (((int)PromptResultStatusReader.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142652) ? 1 : 0) == ResourceConstants.ReadInt32(142656))
 						{
 							return;
 						}
@@ -84,7 +84,7 @@ namespace Singletons
 				// after the prompt.
 				if (sectionLine != null)
 				{
-					SingletonHolder10811.Dispose2(sectionLine);
+					ResourceDisposeInvoker.Dispose2(sectionLine);
 				}
 			}
 		}

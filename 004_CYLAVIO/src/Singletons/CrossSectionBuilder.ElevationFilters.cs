@@ -19,37 +19,37 @@ namespace Singletons
                 OffElvElevationReader.Invoke(offset);
 
             internal double ElevationOfOther(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfReference(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             /// <summary>
             /// The comparison is strict, so a sample exactly at the limit does not count as below
             /// it.
             /// </summary>
             internal bool IsBelowLimit(offElv offset) =>
-                StaticHolder0314.Invoke(offset) <
+                OffElvOffsetReader.Invoke(offset) <
                 ResourceConstants.ReadDouble(234516);
 
             internal double ElevationOfNode(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfEdge(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfLine(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfPoint(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal int CompareElevation(offElv offset, offElv other)
             {
                 // The value is copied into a local first because Compare takes it by ref, so the
                 // call cannot write into the sample.
-                var elevation = StaticHolder0314.Invoke(offset);
-                return DoubleOrderComparer.Compare(ref elevation, StaticHolder0314.Invoke(other));
+                var elevation = OffElvOffsetReader.Invoke(offset);
+                return DoubleOrderComparer.Compare(ref elevation, OffElvOffsetReader.Invoke(other));
             }
 
             internal double SectionWidth(XSection section) =>
@@ -63,30 +63,30 @@ namespace Singletons
             /// and IsDashedStyle run the same test.
             /// </summary>
             internal bool IsHiddenStyle(ProfileStyle style) =>
-                Galangal.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
+                TextEqualityTester.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
 
             internal int CompareElevations(offElv offset, offElv other)
             {
                 // This uses the same selector and order as CompareElevation, so both give the same
                 // ordering.
-                var elevation = StaticHolder0314.Invoke(offset);
-                return DoubleOrderComparer.Compare(ref elevation, StaticHolder0314.Invoke(other));
+                var elevation = OffElvOffsetReader.Invoke(offset);
+                return DoubleOrderComparer.Compare(ref elevation, OffElvOffsetReader.Invoke(other));
             }
 
             internal double ElevationOfSample(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfSpot(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfCell(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfGrid(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfMesh(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal int ComparePoints(ModelPoint first, ModelPoint second) =>
                 DoubleOrderComparer.Compare(ref first.Distance, second.Distance);
@@ -96,21 +96,21 @@ namespace Singletons
             /// not count as the sentinel.
             /// </summary>
             internal bool IsSentinelElevation(offElv offset) =>
-                StaticHolder0314.Invoke(offset) ==
+                OffElvOffsetReader.Invoke(offset) ==
                 ResourceConstants.ReadDouble(234524);
 
             internal double ElevationOfBase(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfTop(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal bool IsVisibleStyle(ProfileStyle style) =>
-                Galangal.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
+                TextEqualityTester.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
 
             /// <summary>
             /// This uses OffElvDesignElevationReader, the same value ReferenceFilter matches on, and not
-            /// the StaticHolder0314 value the other elevation helpers return.
+            /// the OffElvOffsetReader value the other elevation helpers return.
             /// </summary>
             internal double ElevationOfLimit(offElv offset) =>
                 OffElvDesignElevationReader.Invoke(offset);
@@ -123,7 +123,7 @@ namespace Singletons
                 group.First();
 
             internal double ElevationOfFace(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             /// <summary>
             /// An empty group yields null here instead of throwing.
@@ -132,7 +132,7 @@ namespace Singletons
                 group.FirstOrDefault();
 
             internal double ElevationOfVertex(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal string LabelOfLine(XSECLINE line) =>
                 SectionLineGroupNameReader.Invoke(line);
@@ -144,13 +144,13 @@ namespace Singletons
                 group.FirstOrDefault();
 
             internal double ElevationOfSlope(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfRidge(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             internal double ElevationOfValley(offElv offset) =>
-                StaticHolder0314.Invoke(offset);
+                OffElvOffsetReader.Invoke(offset);
 
             /// <summary>
             /// This reads the same value as SectionWidth.
@@ -165,7 +165,7 @@ namespace Singletons
                 XSectionChainageReader.Invoke(section);
 
             internal bool IsDashedStyle(ProfileStyle style) =>
-                Galangal.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
+                TextEqualityTester.AreEqual(ProfileStyleNameGetter.Invoke(style), StringTable.ReadInternedString(99176));
         }
 
         private sealed class ElevationBounds
@@ -179,11 +179,11 @@ namespace Singletons
             /// skipped.
             /// </summary>
             internal bool MatchesLowerBound(offElv offset) =>
-                StaticHolder0314.Invoke(offset) ==
+                OffElvOffsetReader.Invoke(offset) ==
                 LowerBound;
 
             internal bool MatchesUpperBound(offElv offset) =>
-                StaticHolder0314.Invoke(offset) ==
+                OffElvOffsetReader.Invoke(offset) ==
                 UpperBound;
         }
 
@@ -196,7 +196,7 @@ namespace Singletons
             /// selector.
             /// </summary>
             internal bool MatchesLevel(offElv offset) =>
-                StaticHolder0314.Invoke(offset) ==
+                OffElvOffsetReader.Invoke(offset) ==
                 Level;
         }
 
@@ -205,7 +205,7 @@ namespace Singletons
             public double Value;
 
             internal bool MatchesValue(offElv offset) =>
-                StaticHolder0314.Invoke(offset) ==
+                OffElvOffsetReader.Invoke(offset) ==
                 Value;
         }
 
@@ -214,7 +214,7 @@ namespace Singletons
             public offElv Reference;
 
             /// <summary>
-            /// Both sides go through OffElvDesignElevationReader, not StaticHolder0314. A sample matches
+            /// Both sides go through OffElvDesignElevationReader, not OffElvOffsetReader. A sample matches
             /// the reference by that value even where their other elevations differ.
             /// </summary>
             internal bool MatchesReference(offElv offset) =>
@@ -233,7 +233,7 @@ namespace Singletons
             /// </summary>
             internal bool IsOutsideBoundary(XSection section) =>
                 (!(SectionStationReader.Invoke(section) <=
-                 InstanceHolder1248.Combine(
+                 DecimalPlacesRounder.Combine(
                      PolylineLengthMeasurer.Invoke(Boundary),
                      ResourceConstants.ReadInt32(234532)
                  )) ? 1 : 0) ==

@@ -16,7 +16,7 @@ namespace Singletons
         public static void InsertPageBlock(string blockName)
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
 
             string offsetAttName = "偏角";
             string zhText = "0+000.000";
@@ -28,15 +28,15 @@ namespace Singletons
 
             // These four strings are created here and also passed to each entity below, so both
             // places have to keep the same values.
-            SingletonHolder0087.CreateLayer(db, scaleAttName, true, 0);
-            SingletonHolder0087.CreateLayer(db, zhAttName, true, 0);
-            SingletonHolder0087.CreateLayer(db, zhInfoAttName, true, 0);
-            SingletonHolder0087.CreateLayer(db, heightAttName, true, 0);
+            DatabaseLayerAdder.CreateLayer(db, scaleAttName, true, 0);
+            DatabaseLayerAdder.CreateLayer(db, zhAttName, true, 0);
+            DatabaseLayerAdder.CreateLayer(db, zhInfoAttName, true, 0);
+            DatabaseLayerAdder.CreateLayer(db, heightAttName, true, 0);
 
-            Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            Transaction trans = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                BlockTable bt = VaultHolder.GetObject(trans, InstanceHolder0532.GetBlockTableId(db), OpenMode.ForRead) as BlockTable;
+                BlockTable bt = TransactionObjectOpener.GetObject(trans, BlockTableIdGetter.GetBlockTableId(db), OpenMode.ForRead) as BlockTable;
 
                 // An existing block of this name is left as it is, so changing the definitions
                 // below only affects drawings that do not have the block yet.
@@ -52,23 +52,23 @@ namespace Singletons
                         // attribute sits near the left edge, and the station and elevation
                         // attributes are stacked at x = 295.
                         AttributeDefinition offsetAttDef = CreateAttributeDefinition(new Point3d(0, 24, 0), offsetAttName, offsetAttName, 2, 2.5);
-                        MarkerType055.SetCenter(offsetAttDef, zhAttName);
-                        InstanceHolder0295.AppendEntity(record, offsetAttDef);
+                        EntityLayerSetter.SetCenter(offsetAttDef, zhAttName);
+                        BlockRecordEntityAppender.AppendEntity(record, offsetAttDef);
 
                         AttributeDefinition zhAttDef = CreateAttributeDefinition(new Point3d(295, 7.5, 0), zhText, zhText, 1, 2.5);
-                        MarkerType055.SetCenter(zhAttDef, zhInfoAttName);
-                        InstanceHolder0295.AppendEntity(record, zhAttDef);
+                        EntityLayerSetter.SetCenter(zhAttDef, zhInfoAttName);
+                        BlockRecordEntityAppender.AppendEntity(record, zhAttDef);
 
                         AttributeDefinition elevAttDef = CreateAttributeDefinition(new Point3d(295, 13.8, 0), elevText, elevText, 1, 2.5);
-                        MarkerType055.SetCenter(elevAttDef, heightAttName);
-                        InstanceHolder0295.AppendEntity(record, elevAttDef);
+                        EntityLayerSetter.SetCenter(elevAttDef, heightAttName);
+                        BlockRecordEntityAppender.AppendEntity(record, elevAttDef);
 
                         // The point marks the origin of the block and carries the scale name.
                         Point3d f = new Point3d(0, 0, 0);
                         DBPoint dBPoint = new DBPoint(f);
-                        MarkerType055.SetCenter(dBPoint, scaleAttName);
-                        SingletonHolder12319.SetNormal(dBPoint, 2);
-                        InstanceHolder0295.AppendEntity(record, dBPoint);
+                        EntityLayerSetter.SetCenter(dBPoint, scaleAttName);
+                        EntityColorIndexSetter.SetNormal(dBPoint, 2);
+                        BlockRecordEntityAppender.AppendEntity(record, dBPoint);
 
                         // The block table was opened for read, so it has to be upgraded to write
                         // before the new record can be added to it.
@@ -81,18 +81,18 @@ namespace Singletons
                     finally
                     {
                         if (record != null)
-                            SingletonHolder10811.Dispose2(record);
+                            ResourceDisposeInvoker.Dispose2(record);
                     }
                 }
 
                 // The commit also runs when the block already exists, so the transaction always
                 // ends the same way whether or not anything was written.
-                InstanceHolder11914.Commit(trans);
+                TransactionCommitter.Commit(trans);
             }
             finally
             {
                 if (trans != null)
-                    SingletonHolder10811.Dispose2(trans);
+                    ResourceDisposeInvoker.Dispose2(trans);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Singletons
                             // The station belongs to the section, so every point of one section
                             // repeats the same value.
                             double num = SectionStationReader.GetStation(xSection);
-                            double num2 = StaticHolder0314.GetOffset(offElev);
+                            double num2 = OffElvOffsetReader.GetOffset(offElev);
                             double num3 = OffElvElevationReader.GetElevation(offElev);
                             double num4 = OffElvEastingReader.GetEasting(offElev);
                             double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
@@ -132,7 +132,7 @@ namespace Singletons
                 finally
                 {
                     if (streamWriter != null)
-                        SingletonHolder10811.Dispose2(streamWriter);
+                        ResourceDisposeInvoker.Dispose2(streamWriter);
                 }
             }
             catch (IOException ex)
@@ -160,7 +160,7 @@ namespace Singletons
                         foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
                             double num = SectionStationReader.GetStation(xSection);
-                            double num2 = StaticHolder0314.GetOffset(offElev);
+                            double num2 = OffElvOffsetReader.GetOffset(offElev);
                             double num3 = OffElvElevationReader.GetElevation(offElev);
                             double num4 = OffElvEastingReader.GetEasting(offElev);
                             double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
@@ -190,7 +190,7 @@ namespace Singletons
                 finally
                 {
                     if (streamWriter != null)
-                        SingletonHolder10811.Dispose2(streamWriter);
+                        ResourceDisposeInvoker.Dispose2(streamWriter);
                 }
             }
             catch (IOException ex)
@@ -223,7 +223,7 @@ namespace Singletons
                         foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
                             double num = SectionStationReader.GetStation(xSection);
-                            double num2 = StaticHolder0314.GetOffset(offElev);
+                            double num2 = OffElvOffsetReader.GetOffset(offElev);
                             double num3 = OffElvElevationReader.GetElevation(offElev);
                             double num4 = OffElvEastingReader.GetEasting(offElev);
                             double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
@@ -258,7 +258,7 @@ namespace Singletons
                 finally
                 {
                     if (streamWriter != null)
-                        SingletonHolder10811.Dispose2(streamWriter);
+                        ResourceDisposeInvoker.Dispose2(streamWriter);
                 }
             }
             catch (IOException ex)

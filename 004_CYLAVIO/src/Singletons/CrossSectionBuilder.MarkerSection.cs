@@ -21,38 +21,38 @@ namespace Singletons
                 double offset)
         {
             var doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            var tr = XenonBeacon.GetDatabase(doc);
+            var tr = DocumentDatabaseGetter.GetDatabase(doc);
             var ed = SingletonHolder1052.GetEditor(doc);
             // The two-vertex polyline exists only to be offset into the search band, and the using
             // disposes it when the method returns.
-            using var tempPl = StaticHolder0332.CreatePolyline();
-            SingletonHolder03516.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147192), Point3dTo2dConverter.ToPoint2d(SectionLineStartPointGetter.GetStartPoint(xSec)), ResourceConstants.ReadDouble(147196), ResourceConstants.ReadDouble(147204), ResourceConstants.ReadDouble(147212));
-            SingletonHolder03516.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147220), Point3dTo2dConverter.ToPoint2d(SectionLineEndPointGetter.GetEndPoint(xSec)), ResourceConstants.ReadDouble(147224), ResourceConstants.ReadDouble(147232), ResourceConstants.ReadDouble(147240));
+            using var tempPl = EmptyPolylineFactory.CreatePolyline();
+            PolylineVertexAtIndexAdder.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147192), Point3dTo2dConverter.ToPoint2d(SectionLineStartPointGetter.GetStartPoint(xSec)), ResourceConstants.ReadDouble(147196), ResourceConstants.ReadDouble(147204), ResourceConstants.ReadDouble(147212));
+            PolylineVertexAtIndexAdder.AddVertexAt(tempPl, ResourceConstants.ReadInt32(147220), Point3dTo2dConverter.ToPoint2d(SectionLineEndPointGetter.GetEndPoint(xSec)), ResourceConstants.ReadDouble(147224), ResourceConstants.ReadDouble(147232), ResourceConstants.ReadDouble(147240));
             var PL_1stPt = SectionLineFirstPointReader.GetPolylineFirstPoint(xSec);
-            using var xs = NookToken.CreateLine(
+            using var xs = Point3dLineFactory.CreateLine(
                 SectionLineStartPointGetter.GetStartPoint(xSec),
                 SectionLineEndPointGetter.GetEndPoint(xSec)
             );
             // The section line is rotated about its first polyline point before the baseline is
             // built, so the distances measured later are taken against this rotated copy, not the
             // original line.
-            Holder0334.TransformBy(
+            EntityMatrixTransformer.TransformBy(
                 xs,
                 RotationMatrixFactory.CreateRotation(ResourceConstants.ReadDouble(147248), ZAxisVectorGetter.GetRotationAxis(), PL_1stPt)
             );
-            var startPt = StaticHolder046.GetStartPoint(xs);
+            var startPt = CurveStartPointReader.GetStartPoint(xs);
             var pnt_Min = PlanModelPointFactory.CreatePoint(
-                    InstanceHolder0562.GetX(ref startPt),
-                    SingletonHolder1395.GetY(ref startPt));
+                    Point3dPlanarCoordinateReader.GetX(ref startPt),
+                    Point3dYReader.GetY(ref startPt));
             var endPt = CurveEndPointReader.GetEndPoint(xs);
             var pnt_Sec = PlanModelPointFactory.CreatePoint(
-                    InstanceHolder0562.GetX(ref endPt),
-                    SingletonHolder1395.GetY(ref endPt));
+                    Point3dPlanarCoordinateReader.GetX(ref endPt),
+                    Point3dYReader.GetY(ref endPt));
             var line = BaselineFactory.CreateBaseline(pnt_Min, pnt_Sec);
             var peo = SelectionPromptOptionsFactory.CreateSelectionOptions();
             TypedValue[] fl = new TypedValue[ResourceConstants.ReadInt32(147256)];
             fl[ResourceConstants.ReadInt32(147260)] = new TypedValue(ResourceConstants.ReadInt32(147264), StringTable.ReadInternedString(45084));
-            var selectionFilter = CavernMarker.CreateSelectionFilter(fl);
+            var selectionFilter = SelectionFilterFactory.CreateSelectionFilter(fl);
             // The band width is the scaled offset, not the raw argument.
             offset *= ResourceConstants.ReadDouble(147268);
             var ext = PolylineBufferBuilder.GetBufferPolygon(tempPl, offset, ResourceConstants.ReadInt32(147276), ResourceConstants.ReadInt32(147280) != 0);
@@ -68,34 +68,34 @@ namespace Singletons
             {
                 var selSet = PromptSelectionSetGetter.GetSelectionSet(res);
                 var offElvs = ModelPointListFactory.CreatePointList();
-                using (var tr2 = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(tr)))
+                using (var tr2 = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(tr)))
                 {
-                    var bt = (BlockTable)VaultHolder.GetObject(tr2, InstanceHolder0532.GetBlockTableId(tr), (OpenMode)ResourceConstants.ReadInt32(147288));
-                    var btr = (BlockTableRecord)VaultHolder.GetObject(tr2, InstanceHolder0493.GetBlockRecordId(bt, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(147292));
+                    var bt = (BlockTable)TransactionObjectOpener.GetObject(tr2, BlockTableIdGetter.GetBlockTableId(tr), (OpenMode)ResourceConstants.ReadInt32(147288));
+                    var btr = (BlockTableRecord)TransactionObjectOpener.GetObject(tr2, SymbolTableRecordIdGetter.GetBlockRecordId(bt, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(147292));
                     foreach (SelectedObject selObj in selSet)
                     {
                         var idObj = SelectedObjectIdReader.GetObjectId(selObj);
                         // A null id is skipped before it is opened, which keeps GetObject from
                         // being called with it.
                         if (ObjectIdIsNull.Check(ref idObj)) continue;
-                        var ent = VaultHolder.GetObject(tr2, SelectedObjectIdReader.GetObjectId(selObj), (OpenMode)ResourceConstants.ReadInt32(147296)) as Entity;
+                        var ent = TransactionObjectOpener.GetObject(tr2, SelectedObjectIdReader.GetObjectId(selObj), (OpenMode)ResourceConstants.ReadInt32(147296)) as Entity;
                         if (ent is BlockReference blRef)
                         {
                             // Blocks with any other name in the selection are ignored; only the
                             // configured marker block adds a point.
-                            if (!TextContainmentChecker.AreEqual(Gondola.GetBlockName(blRef), CYLAVIO.Settings.SpBlocks.OffsetElevBlock)) continue;
+                            if (!TextContainmentChecker.AreEqual(BlockReferenceNameReader.GetBlockName(blRef), CYLAVIO.Settings.SpBlocks.OffsetElevBlock)) continue;
                             var loc = BlockPositionGetter.GetPosition(blRef);
                             var LocPnt = ModelPointFactory.CreatePoint(
-                                InstanceHolder0562.GetX(ref loc),
-                                SingletonHolder1395.GetY(ref loc),
-                                SingletonHolder51.GetZ(ref loc)
+                                Point3dPlanarCoordinateReader.GetX(ref loc),
+                                Point3dYReader.GetY(ref loc),
+                                Point3dZReader.GetZ(ref loc)
                                 );
                             // Each matching attribute tag suffix sets one value on the point. Tags
                             // with other suffixes are ignored, so a marker without matching
                             // attributes still adds a point, just without those values.
                             foreach (ObjectId idAtt in AttributeCollectionAccess.GetAttributeCollection(blRef))
                             {
-                                var subEnt = VaultHolder.GetObject(tr2, idAtt, (OpenMode)ResourceConstants.ReadInt32(147300));
+                                var subEnt = TransactionObjectOpener.GetObject(tr2, idAtt, (OpenMode)ResourceConstants.ReadInt32(147300));
                                 if (subEnt is AttributeReference subAtt)
                                 {
                                     using (subAtt)
@@ -103,19 +103,19 @@ namespace Singletons
                                         var tag_Postfix = TextUpperCaseConverter.ToUpper(AttributeTagGetter.GetTag(subAtt));
                                         switch (tag_Postfix)
                                         {
-                                            case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(146066)):
+                                            case string n when TextEqualityTester.AreEqual(n, StringTable.ReadInternedString(146066)):
                                                 {
                                                     ModelPointCodeSetter.SetFirstValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
                                                     break;
                                                 }
-                                            case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(78606)):
+                                            case string n when TextEqualityTester.AreEqual(n, StringTable.ReadInternedString(78606)):
                                                 {
                                                     ModelPointPidSetter.SetSecondValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
                                                     break;
                                                 }
-                                            case string n when Galangal.AreEqual(n, StringTable.ReadInternedString(29205)):
+                                            case string n when TextEqualityTester.AreEqual(n, StringTable.ReadInternedString(29205)):
                                                 {
-                                                    FluteTube.SetThirdValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
+                                                    ModelPointElevationTextSetter.SetThirdValue(LocPnt, DbTextStringGetter.GetTextString(subAtt));
                                                     break;
                                                 }
                                         }
@@ -129,7 +129,7 @@ namespace Singletons
                     }
                     // The transaction only reads, but it is committed so that it ends normally
                     // rather than by abort on dispose.
-                    InstanceHolder11914.Commit(tr2);
+                    TransactionCommitter.Commit(tr2);
                 }
                 if (ModelPointListCounter.GetCount(offElvs) > ResourceConstants.ReadInt32(147304))
                 {
@@ -151,12 +151,12 @@ namespace Singletons
                     {
                         // Offset and elevation are rounded here, so distance and sorting are
                         // computed on the raw values.
-                        var oelev = Yarrow.CreateOffElv(InstanceHolder1248.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), InstanceHolder1248.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
-                        OffsetElevationCodeSetter.SetCode(oelev, Workshop.GetPrimary(offElv));
-                        RibbonToken.SetSecondary(oelev, ModelPointIdGetter.GetSecondary(offElv));
-                        Thistle.SetTertiary(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
-                        OffElvXAccess.SetX(oelev, InstanceHolder1248.Round(offElv.x, ResourceConstants.ReadInt32(147316)));
-                        OffsetElevationYSetter.SetY(oelev, InstanceHolder1248.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
+                        var oelev = OffsetElevationPairFactory.CreateOffElv(DecimalPlacesRounder.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), DecimalPlacesRounder.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
+                        OffsetElevationCodeSetter.SetCode(oelev, ModelPointCodeReader.GetPrimary(offElv));
+                        OffsetElevationPidSetter.SetSecondary(oelev, ModelPointIdGetter.GetSecondary(offElv));
+                        OffsetElevationTextSetter.SetTertiary(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
+                        OffElvXAccess.SetX(oelev, DecimalPlacesRounder.Round(offElv.x, ResourceConstants.ReadInt32(147316)));
+                        OffsetElevationYSetter.SetY(oelev, DecimalPlacesRounder.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
                         var xp = oelev;
                         OffElvListAdder.AddOffElv(Xsec, xp);
                     }
@@ -171,7 +171,7 @@ namespace Singletons
                     // Max and Min need a non-empty list; the default elevation added just above
                     // ensures that.
                     var Zmax = SectionOffsetElevationReader.GetOffElvs(data).Max(ElevationSelectors.OffElvMaxSelectorG ?? (ElevationSelectors.OffElvMaxSelectorG = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfBase)));
-                    var Zmin = EmberVault2.AdjustMinimum(SectionOffsetElevationReader.GetOffElvs(data).Min(ElevationSelectors.OffElvMaxSelectorH ?? (ElevationSelectors.OffElvMaxSelectorH = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfTop))));
+                    var Zmin = AbsoluteValueCalculator.AdjustMinimum(SectionOffsetElevationReader.GetOffElvs(data).Min(ElevationSelectors.OffElvMaxSelectorH ?? (ElevationSelectors.OffElvMaxSelectorH = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfTop))));
                     // The midpoint of the extremes, measured up from the adjusted minimum. For
                     // example, Zmax = 110 and Zmin = 100 give a mid offset of 5 when the divisor
                     // is 2.

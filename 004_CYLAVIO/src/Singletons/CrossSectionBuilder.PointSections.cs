@@ -52,7 +52,7 @@ namespace Singletons
                     // The points are sorted before the name is built and before the keep test,
                     // which reads the point count.
                     SectionOffsetElevationReader.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevation);
-                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(PointSectionNamePrefixGetter.Invoke(viewModel), ChainageTextFormatter.Invoke((long)InstanceHolder1248.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146604)), PointSectionChainageDigitsGetter.Invoke(viewModel)), NameSuffixHolder.Invoke(viewModel)));
+                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(PointSectionNamePrefixGetter.Invoke(viewModel), ChainageTextFormatter.Invoke((long)DecimalPlacesRounder.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146604)), PointSectionChainageDigitsGetter.Invoke(viewModel)), XsecPointsNameSuffixReader.Invoke(viewModel)));
                     // When SectionMinElevationReader equals the stored value, a constant alone decides whether
                     // the section is kept. Otherwise the section must have more points than a
                     // stored threshold.
@@ -62,7 +62,7 @@ namespace Singletons
                     if (keepSection)
                     {
                         XSectionPropertyUpdater.Invoke(section);
-                        CobaltHolder.Invoke(section);
+                        CrossSectionCpDistanceSetter.Invoke(section);
                         ProfileAssigner.Invoke(section, ResourceConstants.ReadDouble(146624), ResourceConstants.ReadInt32(146632));
                         sections.Add(section);
                     }

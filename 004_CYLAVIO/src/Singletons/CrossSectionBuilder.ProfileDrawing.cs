@@ -67,19 +67,19 @@ namespace Singletons
             // Text styles and layers are created before the transaction opens, so the entities
             // below can refer to them by name and id.
             CrossSectionBuilder2.ApplyTextStyles();
-            SingletonHolder0087.CreateLayer(db, settings.TitleLayer, ResourceConstants.ReadInt32(143044) != 0, (short)ResourceConstants.ReadInt32(143048));
-            SingletonHolder0087.CreateLayer(db, settings.GroundLayer, ResourceConstants.ReadInt32(143052) != 0, (short)ResourceConstants.ReadInt32(143056));
-            SingletonHolder0087.CreateLayer(db, settings.FrameLayer, ResourceConstants.ReadInt32(143060) != 0, (short)ResourceConstants.ReadInt32(143064));
-            SingletonHolder0087.CreateLayer(db, settings.ElevationRowLayer, ResourceConstants.ReadInt32(143068) != 0, (short)ResourceConstants.ReadInt32(143072));
-            SingletonHolder0087.CreateLayer(db, settings.DistanceLabelLayer, ResourceConstants.ReadInt32(143076) != 0, (short)ResourceConstants.ReadInt32(143080));
-            SingletonHolder0087.CreateLayer(db, settings.HorizontalGridLayer, ResourceConstants.ReadInt32(143084) != 0, (short)ResourceConstants.ReadInt32(143088));
-            SingletonHolder0087.CreateLayer(db, settings.VerticalGridLayer, ResourceConstants.ReadInt32(143092) != 0, (short)ResourceConstants.ReadInt32(143096));
+            DatabaseLayerAdder.CreateLayer(db, settings.TitleLayer, ResourceConstants.ReadInt32(143044) != 0, (short)ResourceConstants.ReadInt32(143048));
+            DatabaseLayerAdder.CreateLayer(db, settings.GroundLayer, ResourceConstants.ReadInt32(143052) != 0, (short)ResourceConstants.ReadInt32(143056));
+            DatabaseLayerAdder.CreateLayer(db, settings.FrameLayer, ResourceConstants.ReadInt32(143060) != 0, (short)ResourceConstants.ReadInt32(143064));
+            DatabaseLayerAdder.CreateLayer(db, settings.ElevationRowLayer, ResourceConstants.ReadInt32(143068) != 0, (short)ResourceConstants.ReadInt32(143072));
+            DatabaseLayerAdder.CreateLayer(db, settings.DistanceLabelLayer, ResourceConstants.ReadInt32(143076) != 0, (short)ResourceConstants.ReadInt32(143080));
+            DatabaseLayerAdder.CreateLayer(db, settings.HorizontalGridLayer, ResourceConstants.ReadInt32(143084) != 0, (short)ResourceConstants.ReadInt32(143088));
+            DatabaseLayerAdder.CreateLayer(db, settings.VerticalGridLayer, ResourceConstants.ReadInt32(143092) != 0, (short)ResourceConstants.ReadInt32(143096));
             // The elevation-label, station-label, third-row and fourth-row layers are created only
             // when their content is enabled.
-            if (settings.ShowElevationLabels) SingletonHolder0087.CreateLayer(db, settings.ElevationLabelLayer, ResourceConstants.ReadInt32(143100) != 0, (short)ResourceConstants.ReadInt32(143104));
-            if ((settings.ShowLabelTable ? 1 : 0) == ResourceConstants.ReadInt32(143108)) SingletonHolder0087.CreateLayer(db, settings.StationLabelLayer, ResourceConstants.ReadInt32(143112) != 0, (short)ResourceConstants.ReadInt32(143116));
-            if (settings.ShowFourthRow) SingletonHolder0087.CreateLayer(db, settings.FourthRowLayer, ResourceConstants.ReadInt32(143120) != 0, (short)ResourceConstants.ReadInt32(143124));
-            if (settings.ShowThirdRow) SingletonHolder0087.CreateLayer(db, settings.ThirdRowLayer, ResourceConstants.ReadInt32(143128) != 0, (short)ResourceConstants.ReadInt32(143132));
+            if (settings.ShowElevationLabels) DatabaseLayerAdder.CreateLayer(db, settings.ElevationLabelLayer, ResourceConstants.ReadInt32(143100) != 0, (short)ResourceConstants.ReadInt32(143104));
+            if ((settings.ShowLabelTable ? 1 : 0) == ResourceConstants.ReadInt32(143108)) DatabaseLayerAdder.CreateLayer(db, settings.StationLabelLayer, ResourceConstants.ReadInt32(143112) != 0, (short)ResourceConstants.ReadInt32(143116));
+            if (settings.ShowFourthRow) DatabaseLayerAdder.CreateLayer(db, settings.FourthRowLayer, ResourceConstants.ReadInt32(143120) != 0, (short)ResourceConstants.ReadInt32(143124));
+            if (settings.ShowThirdRow) DatabaseLayerAdder.CreateLayer(db, settings.ThirdRowLayer, ResourceConstants.ReadInt32(143128) != 0, (short)ResourceConstants.ReadInt32(143132));
 
             ObjectId id = ObjectId.Null;
             List<double> headerXs = new List<double>();

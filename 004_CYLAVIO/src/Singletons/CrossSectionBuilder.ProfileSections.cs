@@ -22,7 +22,7 @@ namespace Singletons
 		public static void UpdateProfileSections(Profile_Modify_VM profileVm)
 		{
 			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database db = XenonBeacon.GetDatabase(doc);
+			Database db = DocumentDatabaseGetter.GetDatabase(doc);
 			Editor ed = SingletonHolder1052.GetEditor(doc);
 			List<ObjectId> sectionIds = FindReferencesByXdataValue(ModifiedProfileKeyGetter.GetProfileId(profileVm));
 			List<XSection> sections = new List<XSection>();
@@ -45,31 +45,31 @@ namespace Singletons
 				string layerFilter = "";
 				// Two stored xdata layouts exist; this test picks between them, and the first
 				// packs each value into a delimited field that must be split to reach it.
-				if (TextContainmentChecker.Check(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142844)])), StringTable.ReadInternedString(29128)))
+				if (TextContainmentChecker.Check(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142844)])), StringTable.ReadInternedString(29128)))
 				{
 					// Each value is taken from a fixed position of the split field, so an xdata
 					// entry with fewer parts than expected throws here and stops the whole update.
-					string fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142864)]));
+					string fieldText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142864)]));
 					char[] separators = new char[ResourceConstants.ReadInt32(142868)];
 					separators[ResourceConstants.ReadInt32(142872)] = (char)ResourceConstants.ReadInt32(142876);
 					string[] parts = StringSplitter.Split(fieldText, separators);
 					startElevation = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142880)]);
-					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142884)]));
+					fieldText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142884)]));
 					separators = new char[ResourceConstants.ReadInt32(142888)];
 					separators[ResourceConstants.ReadInt32(142892)] = (char)ResourceConstants.ReadInt32(142896);
 					parts = StringSplitter.Split(fieldText, separators);
 					endElevation = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142900)]);
-					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142904)]));
+					fieldText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142904)]));
 					separators = new char[ResourceConstants.ReadInt32(142908)];
 					separators[ResourceConstants.ReadInt32(142912)] = (char)ResourceConstants.ReadInt32(142916);
 					parts = StringSplitter.Split(fieldText, separators);
 					startChainage = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142920)]);
-					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142924)]));
+					fieldText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142924)]));
 					separators = new char[ResourceConstants.ReadInt32(142928)];
 					separators[ResourceConstants.ReadInt32(142932)] = (char)ResourceConstants.ReadInt32(142936);
 					parts = StringSplitter.Split(fieldText, separators);
 					endChainage = DoubleTextParser.ParseDouble(parts[ResourceConstants.ReadInt32(142940)]);
-					fieldText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142944)]));
+					fieldText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142944)]));
 					separators = new char[ResourceConstants.ReadInt32(142948)];
 					separators[ResourceConstants.ReadInt32(142952)] = (char)ResourceConstants.ReadInt32(142956);
 					parts = StringSplitter.Split(fieldText, separators);
@@ -79,11 +79,11 @@ namespace Singletons
 				{
 					// The other layout stores each value in its own xdata entry, read directly by
 					// index.
-					startElevation = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142964)])));
-					endElevation = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142968)])));
-					startChainage = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142972)])));
-					endChainage = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142976)])));
-					layerFilter = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(142980)]));
+					startElevation = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142964)])));
+					endElevation = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142968)])));
+					startChainage = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142972)])));
+					endChainage = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142976)])));
+					layerFilter = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(142980)]));
 				}
 
 

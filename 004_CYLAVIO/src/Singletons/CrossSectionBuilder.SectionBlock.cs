@@ -175,7 +175,7 @@ namespace Singletons
                     // X is the point's offset measured from the section base offset. Y is the
                     // elevation above the datum, scaled. For example, offset 12 with base -20
                     // gives X 32; elevation 103, datum 100 and scale 2 give Y 6.
-                    profile.AddVertexAt(vertexIndex, new Point2d(StaticHolder0314.Get(point) - SectionBaseReader.Get(section), (OffElvElevationReader.Get(point) - datum) * verticalScale),
+                    profile.AddVertexAt(vertexIndex, new Point2d(OffElvOffsetReader.Get(point) - SectionBaseReader.Get(section), (OffElvElevationReader.Get(point) - datum) * verticalScale),
                                         ResourceConstants.ReadDouble(144664), ResourceConstants.ReadDouble(144672), ResourceConstants.ReadDouble(144680));
                     vertexIndex += ResourceConstants.ReadInt32(144688);
                 }
@@ -424,7 +424,7 @@ namespace Singletons
                         // kinds apart.
                         if (labelOffset % (ResourceConstants.ReadInt32(145760) * step) == ResourceConstants.ReadInt32(145764))
                         {
-                            labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145768), ResourceConstants.ReadDouble(145776),
+                            labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145768), ResourceConstants.ReadDouble(145776),
                                                                   labelOffset.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(145784), gridStyleId);
                             blockRecord.AppendEntity(labelText);
                             transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -432,7 +432,7 @@ namespace Singletons
                         }
                         else
                         {
-                            labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145792), ResourceConstants.ReadDouble(145800),
+                            labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145792), ResourceConstants.ReadDouble(145800),
                                                                   labelOffset.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(145808), gridStyleId);
                             blockRecord.AppendEntity(labelText);
                             transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -448,10 +448,10 @@ namespace Singletons
                         {
                             lineStart = new Point2d(labelOffset - baseOffset, ResourceConstants.ReadDouble(145832));
                             if (labelOffset % (ResourceConstants.ReadInt32(145848) * step) == ResourceConstants.ReadInt32(145852))
-                                labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145856), ResourceConstants.ReadDouble(145864),
+                                labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145856), ResourceConstants.ReadDouble(145864),
                                                                       labelOffset.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(145872), gridStyleId);
                             else
-                                labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145876), ResourceConstants.ReadDouble(145884),
+                                labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, lineStart, ResourceConstants.ReadDouble(145876), ResourceConstants.ReadDouble(145884),
                                                                       labelOffset.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(145892), gridStyleId);
                             blockRecord.AppendEntity(labelText);
                             transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -462,7 +462,7 @@ namespace Singletons
 
                 // ==================== Title ===========================
                 cursor = new Point2d(sectionExtent / ResourceConstants.ReadDouble(145912), panelHeight + ResourceConstants.ReadDouble(145920));
-                string titleText = Ripple.Get(section);
+                string titleText = CrossSectionNameReader.Get(section);
                 labelText = GridLabelFactory.Invoke(titleLayer, basePoint, cursor, ResourceConstants.ReadDouble(145928), ResourceConstants.ReadDouble(145936), titleText, titleStyleId);
                 blockRecord.AppendEntity(labelText);
                 transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -473,13 +473,13 @@ namespace Singletons
                 if (minOffset <= ResourceConstants.ReadDouble(145948) && maxOffset >= ResourceConstants.ReadDouble(145956))
                 {
                     cursor = new Point2d(-SectionBaseReader.Get(section), panelHeight + ResourceConstants.ReadDouble(145972));
-                    labelText = InstanceHolder0525.Invoke(titleLayer, basePoint, cursor, ResourceConstants.ReadDouble(145980), ResourceConstants.ReadDouble(145988),
+                    labelText = DrawingTextFactory.Invoke(titleLayer, basePoint, cursor, ResourceConstants.ReadDouble(145980), ResourceConstants.ReadDouble(145988),
                                                           StringTable.ReadInternedString(161549), (AttachmentPoint)ResourceConstants.ReadInt32(145996), titleStyleId);
                     blockRecord.AppendEntity(labelText);
                     transaction.AddNewlyCreatedDBObject(labelText, true);
                     entities.Add(labelText);
                     cursor = new Point2d(-SectionBaseReader.Get(section) + ResourceConstants.ReadDouble(146004), panelHeight + ResourceConstants.ReadDouble(146012));
-                    labelText = InstanceHolder0525.Invoke(titleLayer, basePoint, cursor, ResourceConstants.ReadDouble(146020), ResourceConstants.ReadDouble(146028),
+                    labelText = DrawingTextFactory.Invoke(titleLayer, basePoint, cursor, ResourceConstants.ReadDouble(146020), ResourceConstants.ReadDouble(146028),
                                                           StringTable.ReadInternedString(161552), (AttachmentPoint)ResourceConstants.ReadInt32(146036), titleStyleId);
                     blockRecord.AppendEntity(labelText);
                     transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -489,13 +489,13 @@ namespace Singletons
                 if (drawTable)
                 {
                     cursor = new Point2d(ResourceConstants.ReadDouble(146076), ResourceConstants.ReadDouble(146084));
-                    labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146092), ResourceConstants.ReadDouble(146100),
+                    labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146092), ResourceConstants.ReadDouble(146100),
                                                           StringTable.ReadInternedString(29205), (AttachmentPoint)ResourceConstants.ReadInt32(146108), titleStyleId);
                     blockRecord.AppendEntity(labelText);
                     transaction.AddNewlyCreatedDBObject(labelText, true);
                     entities.Add(labelText);
                     cursor = new Point2d(ResourceConstants.ReadDouble(146116), ResourceConstants.ReadDouble(146124));
-                    labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146132), ResourceConstants.ReadDouble(146140),
+                    labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146132), ResourceConstants.ReadDouble(146140),
                                                           StringTable.ReadInternedString(161555), (AttachmentPoint)ResourceConstants.ReadInt32(146148), titleStyleId);
                     blockRecord.AppendEntity(labelText);
                     transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -507,7 +507,7 @@ namespace Singletons
                     // a strict test.
                     if (minOffset <= ResourceConstants.ReadDouble(146204))
                     {
-                        labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146216), ResourceConstants.ReadDouble(146224),
+                        labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146216), ResourceConstants.ReadDouble(146224),
                                                               StringTable.ReadInternedString(161568), (AttachmentPoint)ResourceConstants.ReadInt32(146232), titleStyleId);
                         blockRecord.AppendEntity(labelText);
                         transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -516,7 +516,7 @@ namespace Singletons
                     cursor = new Point2d(panelWidth - ResourceConstants.ReadDouble(146240), panelHeight + ResourceConstants.ReadDouble(146248));
                     if (maxOffset > ResourceConstants.ReadDouble(146256))
                     {
-                        labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146264), ResourceConstants.ReadDouble(146272),
+                        labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, cursor, ResourceConstants.ReadDouble(146264), ResourceConstants.ReadDouble(146272),
                                                               StringTable.ReadInternedString(161575), (AttachmentPoint)ResourceConstants.ReadInt32(146280), titleStyleId);
                         blockRecord.AppendEntity(labelText);
                         transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -530,15 +530,15 @@ namespace Singletons
                     {
                         foreach (LabelPair pair in section.LabelPairs)
                         {
-                            Point2d pairPoint = new Point2d(SentinelHolder032.Get(pair), ResourceConstants.ReadDouble(146296));
+                            Point2d pairPoint = new Point2d(LabelPairRdGetter.Get(pair), ResourceConstants.ReadDouble(146296));
                             Point2d pairTextPoint = pairPoint + new Vector2d(-SectionBaseReader.Get(section), ResourceConstants.ReadDouble(146304));
                             // Each pair draws two rows of text at its own position along the
                             // section. One row shows the pair's value and the other shows its
                             // position, each with its own rounding and format.
                             double pairValue = Math.Round(LabelPairElevationGetter.Get(pair), ResourceConstants.ReadInt32(146320));
-                            labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, pairTextPoint, ResourceConstants.ReadDouble(146312), pairTextAngle,
+                            labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, pairTextPoint, ResourceConstants.ReadDouble(146312), pairTextAngle,
                                                                   pairValue.ToString(StringTable.ReadInternedString(89560)),
-                                                                  (AttachmentPoint)(SentinelHolder032.Get(pair) == ResourceConstants.ReadDouble(146324) ? ResourceConstants.ReadInt32(146336) : ResourceConstants.ReadInt32(146332)),
+                                                                  (AttachmentPoint)(LabelPairRdGetter.Get(pair) == ResourceConstants.ReadDouble(146324) ? ResourceConstants.ReadInt32(146336) : ResourceConstants.ReadInt32(146332)),
                                                                   gridStyleId);
                             blockRecord.AppendEntity(labelText);
                             transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -561,12 +561,12 @@ namespace Singletons
                             transaction.AddNewlyCreatedDBObject(pairLine, true);
                             entities.Add(pairLine);
 
-                            pairPoint = new Point2d(SentinelHolder032.Get(pair), ResourceConstants.ReadDouble(146416));
+                            pairPoint = new Point2d(LabelPairRdGetter.Get(pair), ResourceConstants.ReadDouble(146416));
                             pairTextPoint = pairPoint + new Vector2d(-SectionBaseReader.Get(section), ResourceConstants.ReadDouble(146424));
-                            pairValue = Math.Round(SentinelHolder032.Get(pair), ResourceConstants.ReadInt32(146440));
-                            labelText = InstanceHolder0525.Invoke(nslLayer, basePoint, pairTextPoint, ResourceConstants.ReadDouble(146432), pairTextAngle,
+                            pairValue = Math.Round(LabelPairRdGetter.Get(pair), ResourceConstants.ReadInt32(146440));
+                            labelText = DrawingTextFactory.Invoke(nslLayer, basePoint, pairTextPoint, ResourceConstants.ReadDouble(146432), pairTextAngle,
                                                                   pairValue.ToString(StringTable.ReadInternedString(29420)),
-                                                                  (AttachmentPoint)(SentinelHolder032.Get(pair) == ResourceConstants.ReadDouble(146444) ? ResourceConstants.ReadInt32(146456) : ResourceConstants.ReadInt32(146452)),
+                                                                  (AttachmentPoint)(LabelPairRdGetter.Get(pair) == ResourceConstants.ReadDouble(146444) ? ResourceConstants.ReadInt32(146456) : ResourceConstants.ReadInt32(146452)),
                                                                   gridStyleId);
                             blockRecord.AppendEntity(labelText);
                             transaction.AddNewlyCreatedDBObject(labelText, true);
@@ -620,11 +620,11 @@ namespace Singletons
                     {
                         // Offsets and elevations are kept as two parallel strings of the same
                         // length and order. Readers pair them up by position.
-                        nextOffsets = offsetList + StringTable.ReadInternedString(29358) + StaticHolder0314.Get(point).ToString();
+                        nextOffsets = offsetList + StringTable.ReadInternedString(29358) + OffElvOffsetReader.Get(point).ToString();
                     }
                     else
                     {
-                        nextOffsets = offsetList + StaticHolder0314.Get(point).ToString();
+                        nextOffsets = offsetList + OffElvOffsetReader.Get(point).ToString();
                     }
                     offsetList = nextOffsets;
 
@@ -643,7 +643,7 @@ namespace Singletons
 
                 // These values are read back by position. The order of the entries after the
                 // application name must stay the same.
-                blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146552), Ripple.Get(section)));
+                blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146552), CrossSectionNameReader.Get(section)));
                 blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146556), verticalScale.ToString()));
                 blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146560), datum.ToString()));
                 blockData.Add(new TypedValue(ResourceConstants.ReadInt32(146564), gridSpacing.ToString()));

@@ -17,14 +17,14 @@ namespace Singletons
 		/// </summary>
 		public static List<XSection> LoadCrossSections(string filePath)
 		{
-			List<XSection> sections = Holder1322.CreateSectionList();
+			List<XSection> sections = XSectionListFactory.CreateSectionList();
 			List<offElv> points = OffsetElevationListFactory.CreateOffElvList();
 			List<ProfileStyle> styles;
 			ProfileStyle style;
 			List<offElv> stations;
 			try
 			{
-				using (StreamReader reader = StaticHolder006.OpenReader(filePath))
+				using (StreamReader reader = TextFileStreamReaderOpener.OpenReader(filePath))
 				{
 					string header = TextLineReader.ReadLine(reader);
 					char[] headerSeparators = new char[ResourceConstants.ReadInt32(147332)];
@@ -36,7 +36,7 @@ namespace Singletons
 					bool hasCodeColumn = GenericListCounter.Count(headerFields) > ResourceConstants.ReadInt32(147344);
 					// The loop runs until the reader signals end of input; the header was consumed
 					// before, so it is never parsed as a point.
-					while ((SingletonHolder910.IsEndOfStream(reader) ? 1 : 0) == ResourceConstants.ReadInt32(147376))
+					while ((StreamReaderEndChecker.IsEndOfStream(reader) ? 1 : 0) == ResourceConstants.ReadInt32(147376))
 					{
 						string line = TextLineReader.ReadLine(reader);
 						char[] separators = new char[ResourceConstants.ReadInt32(147348)];
@@ -46,14 +46,14 @@ namespace Singletons
 						// so no partial set of points is ever turned into sections.
 						try
 						{
-							double station = DoubleTextParser.ParseDouble(Director.GetItem(fields, ResourceConstants.ReadInt32(147360)));
-							double offset = DoubleTextParser.ParseDouble(Director.GetItem(fields, ResourceConstants.ReadInt32(147364)));
-							double elevation = DoubleTextParser.ParseDouble(Director.GetItem(fields, ResourceConstants.ReadInt32(147368)));
+							double station = DoubleTextParser.ParseDouble(IndexedListItemReader.GetItem(fields, ResourceConstants.ReadInt32(147360)));
+							double offset = DoubleTextParser.ParseDouble(IndexedListItemReader.GetItem(fields, ResourceConstants.ReadInt32(147364)));
+							double elevation = DoubleTextParser.ParseDouble(IndexedListItemReader.GetItem(fields, ResourceConstants.ReadInt32(147368)));
 							// Files without the code column give every point an empty code.
-							string code = hasCodeColumn ? SingletonHolder06815.FormatMessage(Director.GetItem(fields, ResourceConstants.ReadInt32(147372))) : "";
-							offElv point = Yarrow.CreateOffElv(offset, elevation);
+							string code = hasCodeColumn ? SingletonHolder06815.FormatMessage(IndexedListItemReader.GetItem(fields, ResourceConstants.ReadInt32(147372))) : "";
+							offElv point = OffsetElevationPairFactory.CreateOffElv(offset, elevation);
 							OffsetElevationCodeSetter.SetCode(point, code);
-							Holder0754.SetStation(point, station);
+							OffsetElevationStationSetter.SetStation(point, station);
 							OffElvListAdder.Add(points, point);
 						}
 						catch (Exception)
@@ -101,11 +101,11 @@ namespace Singletons
 					SectionNameSetter.SetSectionName(section, SingletonHolder11812.CreateString(StringTable.ReadInternedString(161837), DoubleBoxer.Format(ref sectionStation)));
 					SectionStyleAssigner.SetStyle(section, style);
 					XSectionPropertyUpdater.Update(section);
-					CobaltHolder.Invoke(section);
+					CrossSectionCpDistanceSetter.Invoke(section);
 					// These steps run after points and style are set, and the section is added to
 					// the result only after all of them.
 					ProfileAssigner.Assign(section, ResourceConstants.ReadDouble(147380), ResourceConstants.ReadInt32(147388));
-					MarkerType107.Add(sections, section);
+					XSectionListAdder.Add(sections, section);
 				}
 			}
 			finally
@@ -152,20 +152,20 @@ namespace Singletons
 		/// </summary>
 		public static void UpdateCrossSectionLine(ObjectId lineId)
 		{
-			Line line = SingletonHolder254.GetEntity(lineId) as Line;
+			Line line = ObjectIdEntityGetter.GetEntity(lineId) as Line;
 			ResultBuffer xdata = ApplicationXDataReader.ReadXData(line, CYLAVIO.Settings.XdataApps.xdataXLNapp);
 			TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
-			string text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147600)]));
+			string text = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(147600)]));
 			char[] separators = new char[ResourceConstants.ReadInt32(147604)];
 			separators[ResourceConstants.ReadInt32(147608)] = (char)ResourceConstants.ReadInt32(147612);
 			string[] parts = StringSplitter.Split(text, separators);
 			string handle = parts[ResourceConstants.ReadInt32(147616)];
-			ObjectId polylineId = SingletonHolder01613.GetObjectIdByHandle(handle);
-			Polyline polyline = SingletonHolder254.GetEntity(polylineId) as Polyline;
+			ObjectId polylineId = HandleStringObjectIdResolver.GetObjectIdByHandle(handle);
+			Polyline polyline = ObjectIdEntityGetter.GetEntity(polylineId) as Polyline;
 			Point3dCollection intersections = Point3dCollectionFactory.Create();
 			// Collects the intersection points of the polyline and the line; only the first is
 			// used below.
-			Locker.IntersectWith(polyline, line, (Intersect)ResourceConstants.ReadInt32(147620), intersections, System.IntPtr.Zero, System.IntPtr.Zero);
+			EntityIntersector.IntersectWith(polyline, line, (Intersect)ResourceConstants.ReadInt32(147620), intersections, System.IntPtr.Zero, System.IntPtr.Zero);
 			if (Point3dCollectionCounter.Count(intersections) > ResourceConstants.ReadInt32(147624))
 			{
 				double polylineDistance = ResourceConstants.ReadDouble(147628);
@@ -176,16 +176,16 @@ namespace Singletons
 				// the xdata and without reporting.
 				try
 				{
-					polylinePoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(147644)), ResourceConstants.ReadInt32(147648) != 0);
+					polylinePoint = CurveClosestPointFinder.GetClosestPointTo(polyline, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(147644)), ResourceConstants.ReadInt32(147648) != 0);
 					polylineDistance = CurveDistAtPointGetter.GetDistAtPoint(polyline, polylinePoint);
-					linePoint = SentinelOneHundredThirtyFour.GetClosestPointTo(line, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(147652)), ResourceConstants.ReadInt32(147656) != 0);
+					linePoint = CurveClosestPointFinder.GetClosestPointTo(line, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(147652)), ResourceConstants.ReadInt32(147656) != 0);
 					lineDistance = CurveDistAtPointGetter.GetDistAtPoint(line, linePoint);
 				}
 				catch (Teigha.Runtime.Exception)
 				{
 					return;
 				}
-				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(XenonBeacon.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()))));
+				Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(DocumentDatabaseGetter.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()))));
 				try
 				{
 					// The line is upgraded for write only when its current state requires it,
@@ -207,21 +207,21 @@ namespace Singletons
 					newParts[ResourceConstants.ReadInt32(147696)] = parts[ResourceConstants.ReadInt32(147700)];
 					newParts[ResourceConstants.ReadInt32(147704)] = StringTable.ReadInternedString(29128);
 					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.Format(ref lineDistance);
-					values[valueIndex] = new TypedValue(typeCode, UrsaToken.Concat(newParts));
+					values[valueIndex] = new TypedValue(typeCode, StringArrayConcatenator.Concat(newParts));
 					ResultBuffer newXdata = ResultBufferFactory.Create();
 					// The rebuilt buffer carries only two of the original typed values, so any
 					// further entries in the old xdata are dropped.
-					InstanceHolder67.Add(newXdata, values[ResourceConstants.ReadInt32(147712)]);
-					InstanceHolder67.Add(newXdata, values[ResourceConstants.ReadInt32(147716)]);
-					Yoke.SetXData(line, newXdata);
-					InstanceHolder11914.Commit(transaction);
+					ResultBufferValueAdder.Add(newXdata, values[ResourceConstants.ReadInt32(147712)]);
+					ResultBufferValueAdder.Add(newXdata, values[ResourceConstants.ReadInt32(147716)]);
+					DbObjectXDataSetter.SetXData(line, newXdata);
+					TransactionCommitter.Commit(transaction);
 				}
 				catch (Teigha.Runtime.Exception)
 				{
 				}
 				finally
 				{
-					if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+					if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 			else

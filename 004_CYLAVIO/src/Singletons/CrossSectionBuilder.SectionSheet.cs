@@ -47,7 +47,7 @@ namespace Singletons
             var rightLimit = CeilingRounder.Apply(maxOffset) + ResourceConstants.ReadDouble(138576);
             // sectionWidth is the drawn width of the frame. The border, the table and the
             // horizontal grid lines all extend from it, so they stay aligned with the frame.
-            var sectionWidth = EmberVault2.Apply(leftOffset - rightLimit);
+            var sectionWidth = AbsoluteValueCalculator.Apply(leftOffset - rightLimit);
             // graphTop is the height of every vertical line, so the frame, grid, centre line and
             // border share one top edge one vertical step above height.
             var graphTop = CeilingRounder.Apply(height) + verticalStep;
@@ -92,7 +92,7 @@ namespace Singletons
                 // x is the point's offset minus the section base. y is the height above datum
                 // times verticalScale. For example, elevation 105, datum 100 and scale 2 give y =
                 // 10.
-                profileLine.AddVertexAt(vertexIndex, new Point2d(StaticHolder0314.GetOffset(point) - SectionBaseReader.Read(xSection), (OffElvElevationReader.GetElevation(point) - datum) * verticalScale), ResourceConstants.ReadDouble(138828), ResourceConstants.ReadDouble(138836), ResourceConstants.ReadDouble(138844));
+                profileLine.AddVertexAt(vertexIndex, new Point2d(OffElvOffsetReader.GetOffset(point) - SectionBaseReader.Read(xSection), (OffElvElevationReader.GetElevation(point) - datum) * verticalScale), ResourceConstants.ReadDouble(138828), ResourceConstants.ReadDouble(138836), ResourceConstants.ReadDouble(138844));
                 vertexIndex += ResourceConstants.ReadInt32(138852);
             }
             profileLine.Layer = profile;
@@ -297,11 +297,11 @@ namespace Singletons
                     // itself, so it depends on where the start value falls.
                     if (num6 % (ResourceConstants.ReadInt32(139880) * gridInterval) == ResourceConstants.ReadInt32(139884))
                     {
-                        list.Add(InstanceHolder0525.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139888), ResourceConstants.ReadDouble(139896), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139904), gridTextStyleId));
+                        list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139888), ResourceConstants.ReadDouble(139896), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139904), gridTextStyleId));
                     }
                     else
                     {
-                        list.Add(InstanceHolder0525.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139908), ResourceConstants.ReadDouble(139916), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139924), gridTextStyleId));
+                        list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139908), ResourceConstants.ReadDouble(139916), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139924), gridTextStyleId));
                     }
                 }
                 if (leftOffset < ResourceConstants.ReadDouble(139932))
@@ -313,11 +313,11 @@ namespace Singletons
                         zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139944));
                         if (num6 % (ResourceConstants.ReadInt32(139960) * gridInterval) == ResourceConstants.ReadInt32(139964))
                         {
-                            list.Add(InstanceHolder0525.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139968), ResourceConstants.ReadDouble(139976), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139984), gridTextStyleId));
+                            list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139968), ResourceConstants.ReadDouble(139976), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139984), gridTextStyleId));
                         }
                         else
                         {
-                            list.Add(InstanceHolder0525.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139988), ResourceConstants.ReadDouble(139996), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(140004), gridTextStyleId));
+                            list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139988), ResourceConstants.ReadDouble(139996), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(140004), gridTextStyleId));
                         }
                     }
                 }
@@ -326,7 +326,7 @@ namespace Singletons
             // The title is centred on width / constant, measured from the local origin, and placed
             // above graphTop.
             v = new Point2d(width / ResourceConstants.ReadDouble(140020), graphTop + ResourceConstants.ReadDouble(140028));
-            var text2 = Ripple.GetTitle(xSection);
+            var text2 = CrossSectionNameReader.GetTitle(xSection);
             list.Add(GridLabelFactory.Create(title, origin, v, ResourceConstants.ReadDouble(140036), ResourceConstants.ReadDouble(140044), text2, titleTextStyleId));
             // This repeats the centre-line visibility test, so the centre labels appear exactly
             // when the centre line does.
@@ -334,28 +334,28 @@ namespace Singletons
             if (showCentreLabels)
             {
                 v = new Point2d(-SectionBaseReader.Read(xSection), graphTop + ResourceConstants.ReadDouble(140076));
-                list.Add(InstanceHolder0525.MakeText(title, origin, v, ResourceConstants.ReadDouble(140084), ResourceConstants.ReadDouble(140092), StringTable.ReadInternedString(161549), (AttachmentPoint)ResourceConstants.ReadInt32(140100), titleTextStyleId));
+                list.Add(DrawingTextFactory.MakeText(title, origin, v, ResourceConstants.ReadDouble(140084), ResourceConstants.ReadDouble(140092), StringTable.ReadInternedString(161549), (AttachmentPoint)ResourceConstants.ReadInt32(140100), titleTextStyleId));
                 v = new Point2d(-SectionBaseReader.Read(xSection) + ResourceConstants.ReadDouble(140104), graphTop + ResourceConstants.ReadDouble(140112));
-                list.Add(InstanceHolder0525.MakeText(title, origin, v, ResourceConstants.ReadDouble(140120), ResourceConstants.ReadDouble(140128), StringTable.ReadInternedString(161552), (AttachmentPoint)ResourceConstants.ReadInt32(140136), titleTextStyleId));
+                list.Add(DrawingTextFactory.MakeText(title, origin, v, ResourceConstants.ReadDouble(140120), ResourceConstants.ReadDouble(140128), StringTable.ReadInternedString(161552), (AttachmentPoint)ResourceConstants.ReadInt32(140136), titleTextStyleId));
             }
 
             if (drawTable)
             {
                 v = new Point2d(ResourceConstants.ReadDouble(140172), ResourceConstants.ReadDouble(140180));
-                list.Add(InstanceHolder0525.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140188), ResourceConstants.ReadDouble(140196), StringTable.ReadInternedString(29205), (AttachmentPoint)ResourceConstants.ReadInt32(140204), titleTextStyleId));
+                list.Add(DrawingTextFactory.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140188), ResourceConstants.ReadDouble(140196), StringTable.ReadInternedString(29205), (AttachmentPoint)ResourceConstants.ReadInt32(140204), titleTextStyleId));
                 v = new Point2d(ResourceConstants.ReadDouble(140208), ResourceConstants.ReadDouble(140216));
-                list.Add(InstanceHolder0525.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140224), ResourceConstants.ReadDouble(140232), StringTable.ReadInternedString(161555), (AttachmentPoint)ResourceConstants.ReadInt32(140240), titleTextStyleId));
+                list.Add(DrawingTextFactory.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140224), ResourceConstants.ReadDouble(140232), StringTable.ReadInternedString(161555), (AttachmentPoint)ResourceConstants.ReadInt32(140240), titleTextStyleId));
                 v = new Point2d(ResourceConstants.ReadDouble(140276), graphTop + ResourceConstants.ReadDouble(140284));
                 // The left-side heading is added only when minOffset passes this test. The
                 // right-side heading below depends on maxOffset in the same way.
                 if ((!(minOffset <= ResourceConstants.ReadDouble(140292)) ? 1 : 0) == ResourceConstants.ReadInt32(140300))
                 {
-                    list.Add(InstanceHolder0525.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140304), ResourceConstants.ReadDouble(140312), StringTable.ReadInternedString(161568), (AttachmentPoint)ResourceConstants.ReadInt32(140320), titleTextStyleId));
+                    list.Add(DrawingTextFactory.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140304), ResourceConstants.ReadDouble(140312), StringTable.ReadInternedString(161568), (AttachmentPoint)ResourceConstants.ReadInt32(140320), titleTextStyleId));
                 }
                 v = new Point2d(sectionWidth - ResourceConstants.ReadDouble(140324), graphTop + ResourceConstants.ReadDouble(140332));
                 if (maxOffset > ResourceConstants.ReadDouble(140340))
                 {
-                    list.Add(InstanceHolder0525.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140348), ResourceConstants.ReadDouble(140356), StringTable.ReadInternedString(161575), (AttachmentPoint)ResourceConstants.ReadInt32(140364), titleTextStyleId));
+                    list.Add(DrawingTextFactory.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140348), ResourceConstants.ReadDouble(140356), StringTable.ReadInternedString(161575), (AttachmentPoint)ResourceConstants.ReadInt32(140364), titleTextStyleId));
                 }
                 // num11 is one shared text setting for every elevation and offset label in the
                 // table.
@@ -364,12 +364,12 @@ namespace Singletons
                 {
                     // location holds the raw offset. The section base is subtracted separately for
                     // the text, and is added into the displacement for the tick lines.
-                    var location = new Point2d(SentinelHolder032.GetOffset(labelPair), ResourceConstants.ReadDouble(140376));
+                    var location = new Point2d(LabelPairRdGetter.GetOffset(labelPair), ResourceConstants.ReadDouble(140376));
                     var labelPosition = location + new Vector2d(-SectionBaseReader.Read(xSection), ResourceConstants.ReadDouble(140384));
                     var elevationValue = Math.Round(LabelPairElevationGetter.GetValue(labelPair), ResourceConstants.ReadInt32(140400));
                     // A label whose offset equals the stored value gets a different justification
                     // from the others. This is an exact floating-point comparison.
-                    list.Add(InstanceHolder0525.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140392), num11, elevationValue.ToString(StringTable.ReadInternedString(89560)), (AttachmentPoint)(SentinelHolder032.GetOffset(labelPair) == ResourceConstants.ReadDouble(140404) ? ResourceConstants.ReadInt32(140416) : ResourceConstants.ReadInt32(140412)), gridTextStyleId));
+                    list.Add(DrawingTextFactory.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140392), num11, elevationValue.ToString(StringTable.ReadInternedString(89560)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(labelPair) == ResourceConstants.ReadDouble(140404) ? ResourceConstants.ReadInt32(140416) : ResourceConstants.ReadInt32(140412)), gridTextStyleId));
                     var line2 = new Line();
                     v = Point2dTranslator.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140420), ResourceConstants.ReadDouble(140428)));
                     line2.StartPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140436));
@@ -382,11 +382,11 @@ namespace Singletons
                     line2.TransformBy(Matrix3d.Displacement(toBase + new Vector3d(-SectionBaseReader.Read(xSection), ResourceConstants.ReadDouble(140472), ResourceConstants.ReadDouble(140480))));
                     list.Add(line2);
 
-                    location = new Point2d(SentinelHolder032.GetOffset(labelPair), ResourceConstants.ReadDouble(140488));
+                    location = new Point2d(LabelPairRdGetter.GetOffset(labelPair), ResourceConstants.ReadDouble(140488));
                     labelPosition = location + new Vector2d(-SectionBaseReader.Read(xSection), ResourceConstants.ReadDouble(140496));
                     // The offset label shows the raw offset rounded, not the shifted drawing x.
-                    var offsetValue = Math.Round(SentinelHolder032.GetOffset(labelPair), ResourceConstants.ReadInt32(140512));
-                    list.Add(InstanceHolder0525.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140504), num11, offsetValue.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(SentinelHolder032.GetOffset(labelPair) == ResourceConstants.ReadDouble(140516) ? ResourceConstants.ReadInt32(140528) : ResourceConstants.ReadInt32(140524)), gridTextStyleId));
+                    var offsetValue = Math.Round(LabelPairRdGetter.GetOffset(labelPair), ResourceConstants.ReadInt32(140512));
+                    list.Add(DrawingTextFactory.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140504), num11, offsetValue.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(labelPair) == ResourceConstants.ReadDouble(140516) ? ResourceConstants.ReadInt32(140528) : ResourceConstants.ReadInt32(140524)), gridTextStyleId));
                     var line3 = new Line();
                     v = Point2dTranslator.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140532), ResourceConstants.ReadDouble(140540)));
                     line3.StartPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140548));

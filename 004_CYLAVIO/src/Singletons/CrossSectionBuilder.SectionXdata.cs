@@ -16,28 +16,28 @@ namespace Singletons {
         /// </summary>
         public static void MeasureAlignmentOffset(ObjectId lineId, Alignment alignment) {
             IcEntities.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             IcEditor.Editor editor = SingletonHolder1052.GetEditor(document);
             double startStation = AlignmentHolder.GetStartStation(alignment);
             // The document is locked before the transaction starts and released after the
             // transaction is disposed, so every edit to the line happens under the lock.
             IcEntities.DocumentLock documentLock = DocumentLocker.LockDocument(document);
             try {
-                Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try {
-                    Line line = VaultHolder.GetObject(transaction, lineId, (OpenMode)ResourceConstants.ReadInt32(147720)) as Line;
+                    Line line = TransactionObjectOpener.GetObject(transaction, lineId, (OpenMode)ResourceConstants.ReadInt32(147720)) as Line;
                     // Opened for write here because the start and end points are rewritten next.
                     DbObjectModificationAccess.UpgradeOpen(line);
-                    Point3d point = StaticHolder046.GetStartPoint(line);
-                    double startX = InstanceHolder0562.GetX(ref point);
-                    point = StaticHolder046.GetStartPoint(line);
+                    Point3d point = CurveStartPointReader.GetStartPoint(line);
+                    double startX = Point3dPlanarCoordinateReader.GetX(ref point);
+                    point = CurveStartPointReader.GetStartPoint(line);
                     // X and Y are kept and only Z is replaced, so the line is flattened before it
                     // is intersected with the alignment.
-                    LineStartPointSetter.SetStartPoint(line, new Point3d(startX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(147724)));
+                    LineStartPointSetter.SetStartPoint(line, new Point3d(startX, Point3dYReader.GetY(ref point), ResourceConstants.ReadDouble(147724)));
                     point = CurveEndPointReader.GetEndPoint(line);
-                    double endX = InstanceHolder0562.GetX(ref point);
+                    double endX = Point3dPlanarCoordinateReader.GetX(ref point);
                     point = CurveEndPointReader.GetEndPoint(line);
-                    LineEndPointSetter.SetEndPoint(line, new Point3d(endX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(147732)));
+                    LineEndPointSetter.SetEndPoint(line, new Point3d(endX, Point3dYReader.GetY(ref point), ResourceConstants.ReadDouble(147732)));
                     // The existing xdata can be in one of two layouts, told apart only by the
                     // number of values it holds.
                     ResultBuffer xdata = ApplicationXDataReader.ReadXData(line, XdataApps.xdataXLNapp);
@@ -49,7 +49,7 @@ namespace Singletons {
                     // In this layout the name and code share one string, split on a single
                     // separator character; the label stays empty and the offset keeps its default.
                     if (values.Length == ResourceConstants.ReadInt32(147748)) {
-                        string combined = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147752)]));
+                        string combined = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(147752)]));
                         char[] separators = new char[ResourceConstants.ReadInt32(147756)];
                         separators[ResourceConstants.ReadInt32(147760)] = (char)ResourceConstants.ReadInt32(147764);
                         string[] parts = StringSplitter.Split(combined, separators);
@@ -58,17 +58,17 @@ namespace Singletons {
                     } else {
                         // In the other layout name, code, label and offset are separate entries,
                         // and the offset is stored as text and parsed back to a number.
-                        sectionName = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147776)]));
-                        sectionCode = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147780)]));
-                        sectionLabel = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147784)]));
-                        sectionOffset = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(147788)])));
+                        sectionName = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(147776)]));
+                        sectionCode = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(147780)]));
+                        sectionLabel = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(147784)]));
+                        sectionOffset = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(147788)])));
                     }
                     ObjectId polylineId = AlignmentObjectIdGetter.GetPolylineId(alignment);
-                    Polyline polyline = VaultHolder.GetObject(transaction, polylineId, (OpenMode)ResourceConstants.ReadInt32(147792)) as Polyline;
+                    Polyline polyline = TransactionObjectOpener.GetObject(transaction, polylineId, (OpenMode)ResourceConstants.ReadInt32(147792)) as Polyline;
                     Point3dCollection intersections = Point3dCollectionFactory.CreatePointCollection();
                     // Intersections are collected into a fresh collection, so an earlier call
                     // leaves nothing behind in it.
-                    Locker.IntersectWith(polyline, line, (Intersect)ResourceConstants.ReadInt32(147796), intersections, IntPtr.Zero, IntPtr.Zero);
+                    EntityIntersector.IntersectWith(polyline, line, (Intersect)ResourceConstants.ReadInt32(147796), intersections, IntPtr.Zero, IntPtr.Zero);
                     // Station and distance keep these defaults when the line does not cross the
                     // alignment, and they are still written to the xdata.
                     double station = ResourceConstants.ReadDouble(147800);
@@ -76,18 +76,18 @@ namespace Singletons {
                     if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(147816)) {
                         // Sorting happens only when there are enough points for the order to
                         // matter; the loop below uses just the first point in the resulting order.
-                        if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(147820)) intersections = Monitor.SortPoints(intersections);
+                        if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(147820)) intersections = Point3dCollectionSorter.SortPoints(intersections);
                         IEnumerator enumerator = PointEnumeratorProvider.GetEnumerator(intersections);
                         try {
-                            while (InstanceHolder075.MoveNext2(enumerator)) {
+                            while (EnumeratorMoveNextCaller.MoveNext2(enumerator)) {
                                 Point3d intersection = (Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
                                 // The intersection is projected back onto the line and then onto
                                 // the polyline, so the station is measured at a point lying on
                                 // both.
-                                Point3d onLine = SentinelOneHundredThirtyFour.GetClosestPointTo(line, intersection, ResourceConstants.ReadInt32(147824) != 0);
-                                point = StaticHolder046.GetStartPoint(line);
+                                Point3d onLine = CurveClosestPointFinder.GetClosestPointTo(line, intersection, ResourceConstants.ReadInt32(147824) != 0);
+                                point = CurveStartPointReader.GetStartPoint(line);
                                 double distanceFromStart = Point3dDistanceMeasurer.DistanceTo(ref point, onLine);
-                                Point3d onAlignment = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, onLine, ResourceConstants.ReadInt32(147828) != 0);
+                                Point3d onAlignment = CurveClosestPointFinder.GetClosestPointTo(polyline, onLine, ResourceConstants.ReadInt32(147828) != 0);
                                 // The distance along the polyline starts at zero, so the
                                 // alignment's start station is added to give a true station. For
                                 // example, 35.2 along the polyline with a start station of 1000
@@ -97,7 +97,7 @@ namespace Singletons {
                                     // If measuring the distance along the line throws, the
                                     // exception is swallowed and the distance keeps its earlier
                                     // value.
-                                    Point3d closest = SentinelOneHundredThirtyFour.GetClosestPointTo(line, onLine, ResourceConstants.ReadInt32(147840) != 0);
+                                    Point3d closest = CurveClosestPointFinder.GetClosestPointTo(line, onLine, ResourceConstants.ReadInt32(147840) != 0);
                                     distance = LineDistanceAtPointGetter.GetDistAtPoint(line, closest);
                                 } catch (Teigha.Runtime.Exception) {
                                 }
@@ -107,7 +107,7 @@ namespace Singletons {
                             }
                         } finally {
                             IDisposable disposable = enumerator as IDisposable;
-                            if (disposable != null) SingletonHolder10811.Dispose2(disposable);
+                            if (disposable != null) ResourceDisposeInvoker.Dispose2(disposable);
                         }
                     }
                     // The line is opened for write again before its xdata is replaced.
@@ -124,13 +124,13 @@ namespace Singletons {
                     newValues[ResourceConstants.ReadInt32(147880)] = new TypedValue(ResourceConstants.ReadInt32(147884), DbObjectHandleReader.GetHandle(polyline).ToString());
                     newValues[ResourceConstants.ReadInt32(147888)] = new TypedValue(ResourceConstants.ReadInt32(147892), DoubleBoxer.Box(ref distance));
                     ResultBuffer newXdata = TypedValueResultBufferFactory.CreateResultBuffer(newValues);
-                    Yoke.SetXData(line, newXdata);
-                    InstanceHolder11914.Commit(transaction);
+                    DbObjectXDataSetter.SetXData(line, newXdata);
+                    TransactionCommitter.Commit(transaction);
                 } finally {
-                    if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+                    if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
                 }
             } finally {
-                if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
+                if (documentLock != null) ResourceDisposeInvoker.Dispose2(documentLock);
             }
         }
         /// <summary>
@@ -139,7 +139,7 @@ namespace Singletons {
         /// </summary>
         public static void WriteXsecLinesXdata(List<XSECLINE> sectionLines, string alignmentName, ObjectId alignmentId) {
             Database database = WorkingDatabaseGetter.GetDatabase();
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
             try {
                 List<XSECLINE>.Enumerator enumerator = SectionLineEnumeratorFactory.GetEnumerator(sectionLines);
                 try {
@@ -147,7 +147,7 @@ namespace Singletons {
                         XSECLINE sectionLine = SectionLineEnumeratorCurrentReader.GetCurrent(ref enumerator);
                         // The entity is opened, then upgraded for write, so each section line's
                         // xdata can be replaced.
-                        Entity entity = (Entity)VaultHolder.GetObject(transaction, SectionLineIdReader.GetObjectId(sectionLine), (OpenMode)ResourceConstants.ReadInt32(148080));
+                        Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SectionLineIdReader.GetObjectId(sectionLine), (OpenMode)ResourceConstants.ReadInt32(148080));
                         DbObjectModificationAccess.UpgradeOpen(entity);
                         TypedValue[] values = new TypedValue[ResourceConstants.ReadInt32(148084)];
                         values[ResourceConstants.ReadInt32(148088)] = new TypedValue(ResourceConstants.ReadInt32(148092), XdataApps.xdataXLNapp);
@@ -158,22 +158,22 @@ namespace Singletons {
                         ObjectId lineId = SectionLineIdReader.GetObjectId(sectionLine);
                         // The line's own handle is stored next to the alignment handle, so the
                         // record names both ends of the link.
-                        values[ResourceConstants.ReadInt32(148120)] = new TypedValue(ResourceConstants.ReadInt32(148124), Cobalt.GetHandle(ref lineId).ToString());
+                        values[ResourceConstants.ReadInt32(148120)] = new TypedValue(ResourceConstants.ReadInt32(148124), ObjectIdHandleReader.GetHandle(ref lineId).ToString());
                         double offset = SectionLineLeftOffsetReader.GetOffset(sectionLine);
                         values[ResourceConstants.ReadInt32(148128)] = new TypedValue(ResourceConstants.ReadInt32(148132), DoubleBoxer.Box(ref offset));
-                        values[ResourceConstants.ReadInt32(148136)] = new TypedValue(ResourceConstants.ReadInt32(148140), Cobalt.GetHandle(ref alignmentId).ToString());
+                        values[ResourceConstants.ReadInt32(148136)] = new TypedValue(ResourceConstants.ReadInt32(148140), ObjectIdHandleReader.GetHandle(ref alignmentId).ToString());
                         ResultBuffer xdata = TypedValueResultBufferFactory.CreateResultBuffer(values);
-                        Yoke.SetXData(entity, xdata);
+                        DbObjectXDataSetter.SetXData(entity, xdata);
                     }
                 } finally {
                     // The list enumerator is disposed even when writing a line throws, before the
                     // transaction is disposed without a commit.
                     enumerator.Dispose();
                 }
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             } finally {
                 if (transaction != null) {
-                    SingletonHolder10811.Dispose2(transaction);
+                    ResourceDisposeInvoker.Dispose2(transaction);
                 }
             }
         }
@@ -186,14 +186,14 @@ namespace Singletons {
             TextAlignmentPointSetter.SetAlignmentPoint(definition, position);
             AttributeInvisibleSetter.SetFlag(definition, ResourceConstants.ReadInt32(148144) != 0);
             AttributeDefinitionPromptSetter.SetPrompt(definition, prompt);
-            TagHolder.SetTag(definition, tag);
-            InstanceHolder14.SetTextString(definition, StringTable.ReadInternedString(146073));
-            SingletonHolder12722.SetHeight(definition, height);
-            SingletonHolder0943.SetJustify(definition, (AttachmentPoint)ResourceConstants.ReadInt32(148148));
-            SingletonHolder12319.SetNormal(definition, colorIndex);
+            AttributeDefinitionTagSetter.SetTag(definition, tag);
+            DbTextStringSetter.SetTextString(definition, StringTable.ReadInternedString(146073));
+            DbTextHeightColorSetter.SetHeight(definition, height);
+            DbTextJustifySetter.SetJustify(definition, (AttachmentPoint)ResourceConstants.ReadInt32(148148));
+            EntityColorIndexSetter.SetNormal(definition, colorIndex);
             // The alignment point is set to the same position, because a justification other than
             // the default places the text by its alignment point rather than its position.
-            Catalog2.SetAlignmentPoint(definition, position);
+            DbTextPositionSetter.SetAlignmentPoint(definition, position);
             return definition;
         }
     }

@@ -19,10 +19,10 @@ namespace Singletons
             internal static Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE> XSecLineGroupPicker;
 
             // The offsets that bound a section's points.
-            internal double GetOffElvElevationA(offElv offset) => StaticHolder0314.Invoke(offset);
-            internal double GetOffElvElevationB(offElv offset) => StaticHolder0314.Invoke(offset);
-            internal double GetOffElvElevationE(offElv offset) => StaticHolder0314.Invoke(offset);
-            internal double GetOffElvElevationF(offElv offset) => StaticHolder0314.Invoke(offset);
+            internal double GetOffElvElevationA(offElv offset) => OffElvOffsetReader.Invoke(offset);
+            internal double GetOffElvElevationB(offElv offset) => OffElvOffsetReader.Invoke(offset);
+            internal double GetOffElvElevationE(offElv offset) => OffElvOffsetReader.Invoke(offset);
+            internal double GetOffElvElevationF(offElv offset) => OffElvOffsetReader.Invoke(offset);
         }
     }
 }

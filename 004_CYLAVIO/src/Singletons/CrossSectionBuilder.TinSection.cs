@@ -28,7 +28,7 @@ namespace Singletons
 		public static void CreateCrossSectionFromTin(Point3d p1, Point3d p2, CYLAVIO.Models.Topography.TinDataset tinDataset)
 		{
 			Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database db = XenonBeacon.GetDatabase(doc);
+			Database db = DocumentDatabaseGetter.GetDatabase(doc);
 			Editor ed = SingletonHolder1052.GetEditor(doc);
 			CrossSectionBuilder2.ApplyTextStyles();
 			List<CYLAVIO.Models.Topography.ProfileStyle> styles = ProfileStyleLoader.GetProfileStyles(TypesetLocationGetter.GetStyleSource());
@@ -38,8 +38,8 @@ namespace Singletons
 
 			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
 			ProfileChainageFormatSetter.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
-			CYLAVIO.Models.Topography.XSECLINE xsecLine = Fjord.CalculateXsecLine(p1, p2);
-			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(NookToken.CreatePolyline(p1, p2));
+			CYLAVIO.Models.Topography.XSECLINE xsecLine = XSecLineFactory.CalculateXsecLine(p1, p2);
+			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreatePolyline(p1, p2));
 			try
 			{
 				ObjectIdCollection triangleIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(tinDataset));
@@ -50,7 +50,7 @@ namespace Singletons
 				if (TriangleListCounter.Count(sectionTriangles) > ResourceConstants.ReadInt32(142676))
 				{
 					CYLAVIO.Models.Topography.XSection section = XSectionFromLineFactory.InitializeXsecData(xsecLine);
-					SentinelSix.CalculateSection(section, sectionTriangles);
+					CrossSectionTinSampler.CalculateSection(section, sectionTriangles);
 					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142680), ResourceConstants.ReadInt32(142688));
 					SectionVerticalScaleSetter.SetVerticalScale(section, ResourceConstants.ReadDouble(142692));
 					if (OffElvListCounter.GetCount(SectionOffsetElevationReader.GetOffElvData(section)) > ResourceConstants.ReadInt32(142700))
@@ -63,7 +63,7 @@ namespace Singletons
 						SectionNameSetter.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), TinDatasetNameGetter.GetName(tinDataset), StringTable.ReadInternedString(30767)));
 						PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
 						PromptPointResult pointResult = EditorPointPrompter.GetPoint(ed, pointOptions);
-						if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142704) ? 1 : 0) == ResourceConstants.ReadInt32(142708))
+						if (((int)PromptResultStatusReader.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142704) ? 1 : 0) == ResourceConstants.ReadInt32(142708))
 						{
 							return;
 						}
@@ -78,7 +78,7 @@ namespace Singletons
 			{
 				if (sectionLine != null)
 				{
-					SingletonHolder10811.Dispose2(sectionLine);
+					ResourceDisposeInvoker.Dispose2(sectionLine);
 				}
 			}
 		}
@@ -89,26 +89,26 @@ namespace Singletons
 		/// </summary>
 		public static CYLAVIO.Models.Topography.XSection BuildCrossSectionFromPolyline(ObjectId profileId, Point3d basePoint, string sectionName, double verticalScale, double baseElevation, double startOffset, string tag = "", double koefencr = -1)
 		{
-			CYLAVIO.Models.Topography.XSection xSection = Marlin.CreateXSection();
+			CYLAVIO.Models.Topography.XSection xSection = EmptyXSectionFactory.CreateXSection();
 			Database db = WorkingDatabaseGetter.GetDatabase();
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
 			try
 			{
-				BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(142720)) as BlockTable;
-				BlockTableRecord currentSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(142724)) as BlockTableRecord;
+				BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(142720)) as BlockTable;
+				BlockTableRecord currentSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(142724)) as BlockTableRecord;
 				// The profile is read as a block reference, so the id must point to an inserted
 				// profile block and not to a bare polyline.
-				BlockReference blockRef = (BlockReference)VaultHolder.GetObject(transaction, profileId, (OpenMode)ResourceConstants.ReadInt32(142728));
+				BlockReference blockRef = (BlockReference)TransactionObjectOpener.GetObject(transaction, profileId, (OpenMode)ResourceConstants.ReadInt32(142728));
 				ResultBuffer resultBuffer = ApplicationXDataReader.ReadXData(blockRef, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 				TypedValue[] typedValues = ResultBufferArrayConverter.GetTypedValues(resultBuffer);
 				double sourceScale = ResourceConstants.ReadDouble(142732);
 				DBObjectCollection exploded = DbObjectCollectionFactory.CreateObjectCollection();
 				EntityExploder.Explode(blockRef, exploded);
-				Polyline profileLine = StaticHolder0332.CreatePolyline();
+				Polyline profileLine = EmptyPolylineFactory.CreatePolyline();
 				System.Collections.IEnumerator enumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(exploded);
 				try
 				{
-					while (InstanceHolder075.MoveNext2(enumerator))
+					while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 					{
 						DBObject dbObject = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						// Only polylines are considered, and the loop stops at the first one whose
@@ -117,7 +117,7 @@ namespace Singletons
 						if (dbObject is Polyline)
 						{
 							profileLine = dbObject as Polyline;
-							if (Galangal.AreEqual(EntityLayerNameGetter.GetLayer(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
+							if (TextEqualityTester.AreEqual(EntityLayerNameGetter.GetLayer(profileLine), CYLAVIO.Settings.Layers.xSec_Profile_Layer))
 							{
 								// The match is cloned so that it outlives the exploded fragments,
 								// which are all disposed just below.
@@ -134,30 +134,30 @@ namespace Singletons
 					IDisposable disposable = enumerator as IDisposable;
 					if (disposable != null)
 					{
-						SingletonHolder10811.Dispose2(disposable);
+						ResourceDisposeInvoker.Dispose2(disposable);
 					}
 				}
 				DisposableReleaser.DisposeObject(exploded);
 				List<CYLAVIO.Models.Topography.offElv> vertices = OffsetElevationListFactory.CreateOffElvList();
 				// The total length is the difference in X between the last vertex and the first
 				// vertex.
-				Point2d vertex = InstanceHolder1258.GetPoint2dAt(profileLine, InstanceHolder035.GetNumberOfVertices(profileLine) - ResourceConstants.ReadInt32(142740));
-				double endX = Holder0612.GetX(ref vertex);
-				vertex = InstanceHolder1258.GetPoint2dAt(profileLine, ResourceConstants.ReadInt32(142744));
-				double length = endX - Holder0612.GetX(ref vertex);
-				for (int index = ResourceConstants.ReadInt32(142748); index < InstanceHolder035.GetNumberOfVertices(profileLine); index += ResourceConstants.ReadInt32(142752))
+				Point2d vertex = PolylinePoint2dAtIndexGetter.GetPoint2dAt(profileLine, PolylineVertexCounter.GetNumberOfVertices(profileLine) - ResourceConstants.ReadInt32(142740));
+				double endX = Point2dCoordinateReader.GetX(ref vertex);
+				vertex = PolylinePoint2dAtIndexGetter.GetPoint2dAt(profileLine, ResourceConstants.ReadInt32(142744));
+				double length = endX - Point2dCoordinateReader.GetX(ref vertex);
+				for (int index = ResourceConstants.ReadInt32(142748); index < PolylineVertexCounter.GetNumberOfVertices(profileLine); index += ResourceConstants.ReadInt32(142752))
 				{
-					vertex = InstanceHolder1258.GetPoint2dAt(profileLine, index);
+					vertex = PolylinePoint2dAtIndexGetter.GetPoint2dAt(profileLine, index);
 					// Drawing Y is turned back into real elevation by undoing the vertical
 					// exaggeration. For example, Y 120 with base Y 100, vertical scale 10 and base
 					// elevation 50 gives (120 - 100) / 10 + 50 = 52.
-					double elevation = (Quassia.GetY(ref vertex) - SingletonHolder1395.GetY(ref basePoint)) / verticalScale + baseElevation;
-					vertex = InstanceHolder1258.GetPoint2dAt(profileLine, index);
+					double elevation = (Point2dXYAccessor.GetY(ref vertex) - Point3dYReader.GetY(ref basePoint)) / verticalScale + baseElevation;
+					vertex = PolylinePoint2dAtIndexGetter.GetPoint2dAt(profileLine, index);
 					// Offsets are not scaled, only shifted so that the block's base X lines up
 					// with startOffset. For example, X 135 with base X 100 and start offset 20
 					// gives 135 - 100 + 20 = 55.
-					double offset = Holder0612.GetX(ref vertex) - InstanceHolder0562.GetX(ref basePoint) + startOffset;
-					OffElvListAdder.Add(vertices, Yarrow.CreateOffElv(offset, elevation));
+					double offset = Point2dCoordinateReader.GetX(ref vertex) - Point3dPlanarCoordinateReader.GetX(ref basePoint) + startOffset;
+					OffElvListAdder.Add(vertices, OffsetElevationPairFactory.CreateOffElv(offset, elevation));
 				}
 				DisposableReleaser.DisposeObject(profileLine);
 				// The section is rebuilt from the collected vertices, so the earlier empty section
@@ -174,13 +174,13 @@ namespace Singletons
 				SectionDesignElevationSetter.SetDesignElevation(xSection, ResourceConstants.ReadDouble(142756));
 				// Commit runs only when every step above succeeds. If one throws, the finally
 				// block disposes the transaction without committing it.
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 			return xSection;

@@ -17,13 +17,13 @@ namespace Singletons
         {
             List<ObjectId> result = ObjectIdListFactory.CreateList();
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database thisDrawing = XenonBeacon.GetDatabase(document);
+            Teigha.DatabaseServices.Database thisDrawing = DocumentDatabaseGetter.GetDatabase(document);
             LanlaZa.EditorInput.Editor acDocEd = SingletonHolder1052.GetEditor(document);
-            Teigha.DatabaseServices.Transaction acTrans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(thisDrawing));
+            Teigha.DatabaseServices.Transaction acTrans = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(thisDrawing));
             try
             {
-                Teigha.DatabaseServices.BlockTable acBlkTbl = VaultHolder.GetObject(acTrans, InstanceHolder0532.GetBlockTableId(thisDrawing), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148824)) as Teigha.DatabaseServices.BlockTable;
-                Teigha.DatabaseServices.BlockTableRecord acBlkTblRec = VaultHolder.GetObject(acTrans, InstanceHolder0493.GetBlockRecordId(acBlkTbl, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148828)) as Teigha.DatabaseServices.BlockTableRecord;
+                Teigha.DatabaseServices.BlockTable acBlkTbl = TransactionObjectOpener.GetObject(acTrans, BlockTableIdGetter.GetBlockTableId(thisDrawing), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148824)) as Teigha.DatabaseServices.BlockTable;
+                Teigha.DatabaseServices.BlockTableRecord acBlkTblRec = TransactionObjectOpener.GetObject(acTrans, SymbolTableRecordIdGetter.GetBlockRecordId(acBlkTbl, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148828)) as Teigha.DatabaseServices.BlockTableRecord;
 
                 var enumerator = BlockRecordEntityEnumeratorGetter.GetEnumerator(acBlkTblRec);
                 try
@@ -31,7 +31,7 @@ namespace Singletons
                     while (BlockRecordEnumeratorMover.MoveNext(enumerator))
                     {
                         Teigha.DatabaseServices.ObjectId objId = ObjectIdEnumeratorCurrentReader.GetCurrent(enumerator);
-                        Teigha.DatabaseServices.Entity ent = (Teigha.DatabaseServices.Entity)VaultHolder.GetObject(acTrans, objId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148832));
+                        Teigha.DatabaseServices.Entity ent = (Teigha.DatabaseServices.Entity)TransactionObjectOpener.GetObject(acTrans, objId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(148832));
                         // Erased entities still show up while iterating the block record, so they
                         // are filtered out before their type or data is read.
                         if ((ErasedObjectChecker.IsErased(ent) ? 1 : 0) == ResourceConstants.ReadInt32(148836))
@@ -39,7 +39,7 @@ namespace Singletons
                             if (ent is Teigha.DatabaseServices.BlockReference)
                             {
                                 var br = ent as Teigha.DatabaseServices.BlockReference;
-                                if (StringEqualityChecker.IsEqual(Gondola.GetName(br), StringTable.ReadInternedString(162246)))
+                                if (StringEqualityChecker.IsEqual(BlockReferenceNameReader.GetName(br), StringTable.ReadInternedString(162246)))
                                 {
                                     var rb = ApplicationXDataReader.ReadXData(br, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
                                     // Only references that carry data for the survey application
@@ -51,9 +51,9 @@ namespace Singletons
                                         // One entry shape packs several details into a single
                                         // string, while the other stores the field on its own. The
                                         // check picks which entry to read.
-                                        if (TextContainmentChecker.Contains(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(148840)])), StringTable.ReadInternedString(29128)))
+                                        if (TextContainmentChecker.Contains(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(148840)])), StringTable.ReadInternedString(29128)))
                                         {
-                                            string toSplit = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(148844)]));
+                                            string toSplit = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(148844)]));
                                             string n = toSplit;
                                             char[] ed = new char[ResourceConstants.ReadInt32(148848)];
                                             ed[ResourceConstants.ReadInt32(148852)] = (char)ResourceConstants.ReadInt32(148856);
@@ -65,12 +65,12 @@ namespace Singletons
                                         }
                                         else
                                         {
-                                            fieldname = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref data[ResourceConstants.ReadInt32(148864)]));
+                                            fieldname = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(148864)]));
                                         }
 
                                         // A reference is added at most once, because each entity
                                         // is visited a single time during the scan.
-                                        if (Galangal.AreEqual(value, fieldname))
+                                        if (TextEqualityTester.AreEqual(value, fieldname))
                                         {
                                             BlockIdListAppender.Add(result, DbObjectIdReader.GetObjectId(br));
                                         }
@@ -85,15 +85,15 @@ namespace Singletons
                 {
                     // The block-record enumerator is disposed even when reading an entity throws,
                     // so the transaction is not left with an open iterator.
-                    if (enumerator != null) SingletonHolder10811.Dispose2(enumerator);
+                    if (enumerator != null) ResourceDisposeInvoker.Dispose2(enumerator);
                 }
                 // Commit runs only after the whole scan finishes. If any step throws, the finally
                 // below disposes the transaction without committing it.
-                InstanceHolder11914.Commit(acTrans);
+                TransactionCommitter.Commit(acTrans);
             }
             finally
             {
-                if (acTrans != null) SingletonHolder10811.Dispose2(acTrans);
+                if (acTrans != null) ResourceDisposeInvoker.Dispose2(acTrans);
             }
 
             return result;

@@ -38,19 +38,19 @@ namespace Singletons
             public static Func<profilePoint, double> PointWidth;
             internal bool MatchesPrimaryStyle(ProfileStyle style)
             {
-                // The comparison goes through Galangal.AreEqual on the value read from the style,
+                // The comparison goes through TextEqualityTester.AreEqual on the value read from the style,
                 // not through the == operator.
-                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
+                return TextEqualityTester.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal bool MatchesSecondaryStyle(ProfileStyle style)
             {
-                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
+                return TextEqualityTester.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal bool MatchesHiddenStyle(ProfileStyle style)
             {
-                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
+                return TextEqualityTester.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal double ReadElevation(profilePoint point)
@@ -75,12 +75,12 @@ namespace Singletons
 
             internal bool MatchesLabelledStyle(ProfileStyle style)
             {
-                return Galangal.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
+                return TextEqualityTester.AreEqual(ProfileStyleNameGetter.Read(style), StringTable.ReadInternedString(99176));
             }
 
             internal double ReadLabelPosition(LabelPair pair)
             {
-                return SentinelHolder032.Read(pair);
+                return LabelPairRdGetter.Read(pair);
             }
 
             /// <summary>
@@ -95,7 +95,7 @@ namespace Singletons
 
             internal double ReadLabelValue(LabelPair pair)
             {
-                return SentinelHolder032.Read(pair);
+                return LabelPairRdGetter.Read(pair);
             }
 
             internal double ReadPointOffset(profilePoint point)

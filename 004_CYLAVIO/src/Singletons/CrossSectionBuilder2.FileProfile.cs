@@ -51,13 +51,13 @@ internal partial class CrossSectionBuilder2
         public static void ApplyTextStyles()
         {
         	// profile title text
-			CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id = Hawthorn.GetId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsTitleHeader,"Calibri",ResourceConstants.ReadInt32(109372) != 0,ResourceConstants.ReadInt32(109376) != 0, ResourceConstants.ReadDouble(109380), ResourceConstants.ReadDouble(109388)));
+			CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id = ObjectIdResolver.GetId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsTitleHeader,"Calibri",ResourceConstants.ReadInt32(109372) != 0,ResourceConstants.ReadInt32(109376) != 0, ResourceConstants.ReadDouble(109380), ResourceConstants.ReadDouble(109388)));
 			// vertical axis labels text
-			CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id = Hawthorn.GetId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsVerticalLabels, "Calibri", ResourceConstants.ReadInt32(109396) != 0, ResourceConstants.ReadInt32(109400) != 0, ResourceConstants.ReadDouble(109404), ResourceConstants.ReadDouble(109412)));
+			CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id = ObjectIdResolver.GetId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsVerticalLabels, "Calibri", ResourceConstants.ReadInt32(109396) != 0, ResourceConstants.ReadInt32(109400) != 0, ResourceConstants.ReadDouble(109404), ResourceConstants.ReadDouble(109412)));
 			// horizontal axis labels text
-			CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id = Hawthorn.GetId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsHorizLabels,"Calibri", ResourceConstants.ReadInt32(109420) != 0, ResourceConstants.ReadInt32(109424) != 0, ResourceConstants.ReadDouble(109428), ResourceConstants.ReadDouble(109436)));
+			CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id = ObjectIdResolver.GetId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsHorizLabels,"Calibri", ResourceConstants.ReadInt32(109420) != 0, ResourceConstants.ReadInt32(109424) != 0, ResourceConstants.ReadDouble(109428), ResourceConstants.ReadDouble(109436)));
 // table columns text
-			CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id = Hawthorn.GetId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsHeader,"Calibri", ResourceConstants.ReadInt32(109444) != 0,ResourceConstants.ReadInt32(109448) != 0, ResourceConstants.ReadDouble(109452), ResourceConstants.ReadDouble(109460)));
+			CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id = ObjectIdResolver.GetId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsHeader,"Calibri", ResourceConstants.ReadInt32(109444) != 0,ResourceConstants.ReadInt32(109448) != 0, ResourceConstants.ReadDouble(109452), ResourceConstants.ReadDouble(109460)));
         }
         /// <summary>
         /// draws the given profile into a new block, inserts it

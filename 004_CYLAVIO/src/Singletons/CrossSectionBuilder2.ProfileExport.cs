@@ -45,7 +45,7 @@ namespace Singletons
 				{
 					foreach (LabelPair labelPair in profile.LabelPairs)
 					{
-						double first = SentinelHolder032.ReadFirstValue(labelPair);
+						double first = LabelPairRdGetter.ReadFirstValue(labelPair);
 						double second = LabelPairElevationGetter.ReadSecondValue(labelPair);
 						string value = TwoArgumentFormatter.FormatPair(StringTable.ReadInternedString(144824), DoubleToTextFormatter.FormatNumber(ref first, StringTable.ReadInternedString(29420)), DoubleToTextFormatter.FormatNumber(ref second, StringTable.ReadInternedString(29420)));
 						StreamLineWriter.WriteLine(streamWriter, value);
@@ -101,7 +101,7 @@ namespace Singletons
 		public static void ModifyProfileCommand(Profile_Modify_VM viewModel)
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			Profile csec = ModifiedProfileGetter.GetProfile(viewModel);
 			double x = ProfileModifyVScaleReader.ReadValue(viewModel);
@@ -110,8 +110,8 @@ namespace Singletons
 			ProfileNamePropertySetter.Assign(csec, StringTable.ReadInternedString(151054));
 			ProfileLabelPairSetter.Assign(csec, ProfileHLabelIntervalReader.GetHLabelInterval(ProfileModifyStyleReader.ReadValue(viewModel)), ProfileModifyLabelIndexReader.ReadValue(viewModel));
 			ProfileStyleAssigner.Assign(csec, ProfileModifyStyleReader.ReadValue(viewModel));
-			ProfileVerticalScaleSetter.Assign(StaticHolder1243.GetTarget(csec), x);
-			ObjectIdEraser.Apply(SentinelNine.ReadValue(viewModel));
+			ProfileVerticalScaleSetter.Assign(ProfileStyleGetter.GetTarget(csec), x);
+			ObjectIdEraser.Apply(ProfileModifyRefReader.ReadValue(viewModel));
 			ProfileNameSetter.SetName(csec, ProfileModifyNameReader.ReadValue(viewModel));
 			// Drawing comes before the label export because ExportLabelPairs reorders and
 			// deduplicates csec.LabelPairs.
@@ -122,7 +122,7 @@ namespace Singletons
 			{
 				ExportLabelPairs(csec, VmLabelTextReader.Read(viewModel));
 			}
-			SentinelSeventyTwo.Apply(database);
+			GraphicsFlushQueuer.Apply(database);
 		}
 
 		/// <summary>
@@ -135,15 +135,15 @@ namespace Singletons
 		{
 			Database database = WorkingDatabaseGetter.GetDatabase();
 			Profile result = ProfileModelFactory.CreateProfile();
-			using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+			using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 			{
-				BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113036)) as BlockTable;
-				BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113040)) as BlockTableRecord;
-				BlockReference blockReference = (BlockReference)VaultHolder.GetObject(transaction, blockId, (OpenMode)ResourceConstants.ReadInt32(113044));
+				BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113036)) as BlockTable;
+				BlockTableRecord blockTableRecord = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113040)) as BlockTableRecord;
+				BlockReference blockReference = (BlockReference)TransactionObjectOpener.GetObject(transaction, blockId, (OpenMode)ResourceConstants.ReadInt32(113044));
 				// The block's xdata is read into arrayValues but is not used for the points below.
 				ResultBuffer rb = ApplicationXDataReader.ReadXData(blockReference, XdataApps.xdataXLSECapp);
 				TypedValue[] arrayValues = ResultBufferArrayConverter.GetTypedValues(rb);
-				Polyline polyline = StaticHolder0332.CreatePolyline();
+				Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 				using (DBObjectCollection dbobjectCollection = DbObjectCollectionFactory.CreateObjectCollection())
 				{
 					// Explode yields copies of the block's entities. The search stops at the first
@@ -154,13 +154,13 @@ namespace Singletons
 					IEnumerator enumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection);
 					try
 					{
-						while (InstanceHolder075.MoveNext2(enumerator))
+						while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 						{
 							DBObject dbobject = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 							if (dbobject is Polyline)
 							{
 								polyline = (dbobject as Polyline);
-								if (Galangal.AreEqual(EntityLayerNameGetter.GetLayer(polyline), Layers.xSec_Profile_Layer))
+								if (TextEqualityTester.AreEqual(EntityLayerNameGetter.GetLayer(polyline), Layers.xSec_Profile_Layer))
 								{
 									break;
 								}
@@ -172,29 +172,29 @@ namespace Singletons
 						IDisposable disposable = enumerator as IDisposable;
 						if (disposable != null)
 						{
-							SingletonHolder10811.Dispose2(disposable);
+							ResourceDisposeInvoker.Dispose2(disposable);
 						}
 					}
 				}
-				Point2d point2d = InstanceHolder1258.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113048));
+				Point2d point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113048));
 				// firstStation and firstElevation leave out startStation and are not used
 				// afterwards.
-				double firstStation = (Quassia.GetX(ref point2d) - SingletonHolder1395.GetX(ref basePoint)) / horizontalScale;
-				point2d = InstanceHolder1258.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113052));
-				double firstElevation = Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint);
-				List<profilePoint> list = ScrollBarView.CreatePointList();
-				for (int i = ResourceConstants.ReadInt32(113056); i < InstanceHolder035.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(113060))
+				double firstStation = (Point2dXYAccessor.GetX(ref point2d) - Point3dYReader.GetX(ref basePoint)) / horizontalScale;
+				point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113052));
+				double firstElevation = Point2dCoordinateReader.GetY(ref point2d) - Point3dPlanarCoordinateReader.GetY(ref basePoint);
+				List<profilePoint> list = ProfilePointListFactory.CreatePointList();
+				for (int i = ResourceConstants.ReadInt32(113056); i < PolylineVertexCounter.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(113060))
 				{
-					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
-					double station = (Quassia.GetX(ref point2d) - SingletonHolder1395.GetX(ref basePoint)) / horizontalScale + startStation;
-					point2d = InstanceHolder1258.GetPoint2dAt(polyline, i);
-					double elevation = (Holder0612.GetY(ref point2d) - InstanceHolder0562.GetY(ref basePoint)) / verticalScale;
-					Journal.AddPoint(list, ProfilePointFactory.CreatePoint(elevation, station));
+					point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, i);
+					double station = (Point2dXYAccessor.GetX(ref point2d) - Point3dYReader.GetX(ref basePoint)) / horizontalScale + startStation;
+					point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, i);
+					double elevation = (Point2dCoordinateReader.GetY(ref point2d) - Point3dPlanarCoordinateReader.GetY(ref basePoint)) / verticalScale;
+					ProfilePointListAdder.AddPoint(list, ProfilePointFactory.CreatePoint(elevation, station));
 				}
 				result = ProfileFromPointsFactory.CreateProfile(list);
 				ProfileNameSetter.SetName(result, profileName);
-				Notice.Apply(result, ResourceConstants.ReadDouble(113064));
-				InstanceHolder11914.Commit(transaction);
+				ProfileChainageInitializer.Apply(result, ResourceConstants.ReadDouble(113064));
+				TransactionCommitter.Commit(transaction);
 			}
 			return result;
 		}

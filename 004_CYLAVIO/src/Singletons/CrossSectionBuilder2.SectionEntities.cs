@@ -273,14 +273,14 @@ internal partial class CrossSectionBuilder2
             start = new Point2d(width / ResourceConstants.ReadDouble(112480), height + ResourceConstants.ReadDouble(112488));
             // The title is placed above the adjusted height, and its width is proportional to the
             // table width, so it scales with the section.
-            cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_Title_Layer, basePoint, start, ResourceConstants.ReadDouble(112496), width * ResourceConstants.ReadDouble(112504), profile.name, (AttachmentPoint)ResourceConstants.ReadInt32(112512), tS_XSEC_Title_Id));
+            cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_Title_Layer, basePoint, start, ResourceConstants.ReadDouble(112496), width * ResourceConstants.ReadDouble(112504), profile.name, (AttachmentPoint)ResourceConstants.ReadInt32(112512), tS_XSEC_Title_Id));
 
             if (drawTable)
             {
                 start = new Point2d(ResourceConstants.ReadDouble(112548), ResourceConstants.ReadDouble(112556));
-                cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_NSL_Layer, basePoint, start, ResourceConstants.ReadDouble(112564), ResourceConstants.ReadDouble(112572), StringTable.ReadInternedString(29205), (AttachmentPoint)ResourceConstants.ReadInt32(112580), tS_XSEC_Title_Id));
+                cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_NSL_Layer, basePoint, start, ResourceConstants.ReadDouble(112564), ResourceConstants.ReadDouble(112572), StringTable.ReadInternedString(29205), (AttachmentPoint)ResourceConstants.ReadInt32(112580), tS_XSEC_Title_Id));
                 start = new Point2d(ResourceConstants.ReadDouble(112584), ResourceConstants.ReadDouble(112592));
-                cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_NSL_Layer, basePoint, start, ResourceConstants.ReadDouble(112600), ResourceConstants.ReadDouble(112608), StringTable.ReadInternedString(151006), (AttachmentPoint)ResourceConstants.ReadInt32(112616), tS_XSEC_Title_Id));
+                cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_NSL_Layer, basePoint, start, ResourceConstants.ReadDouble(112600), ResourceConstants.ReadDouble(112608), StringTable.ReadInternedString(151006), (AttachmentPoint)ResourceConstants.ReadInt32(112616), tS_XSEC_Title_Id));
 
                 // Labels and their separators use the same leftward shift as the profile line, so
                 // each one sits under its profile vertex.
@@ -294,7 +294,7 @@ internal partial class CrossSectionBuilder2
                     double pointHeight = Math.Round(point.Height, ResourceConstants.ReadInt32(112688));
                     // A point whose X equals the compared constant gets a different attachment
                     // point from the other points.
-                    cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_NSL_Layer, basePoint, label_p + new Vector2d(-profile.prfpoints[ResourceConstants.ReadInt32(112660)].X, ResourceConstants.ReadDouble(112664)), ResourceConstants.ReadDouble(112672), ResourceConstants.ReadDouble(112680), pointHeight.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(point.X == ResourceConstants.ReadDouble(112692) ? ResourceConstants.ReadInt32(112704) : ResourceConstants.ReadInt32(112700)), tS_XSEC_Grid_Id));
+                    cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_NSL_Layer, basePoint, label_p + new Vector2d(-profile.prfpoints[ResourceConstants.ReadInt32(112660)].X, ResourceConstants.ReadDouble(112664)), ResourceConstants.ReadDouble(112672), ResourceConstants.ReadDouble(112680), pointHeight.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(point.X == ResourceConstants.ReadDouble(112692) ? ResourceConstants.ReadInt32(112704) : ResourceConstants.ReadInt32(112700)), tS_XSEC_Grid_Id));
 
                     Line l_0 = new Line();
                     start = label_p - new Vector2d(ResourceConstants.ReadDouble(112708), ResourceConstants.ReadDouble(112716));
@@ -311,7 +311,7 @@ internal partial class CrossSectionBuilder2
                     // The station is the local X plus profile.startRD, so it is given in the
                     // profile's own chainage, not in table coordinates.
                     double pointStation = Math.Round(point.X + profile.startRD, ResourceConstants.ReadInt32(112816));
-                    cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_NSL_Layer, basePoint, label_p + new Vector2d(-profile.prfpoints[ResourceConstants.ReadInt32(112788)].X, ResourceConstants.ReadDouble(112792)), ResourceConstants.ReadDouble(112800), ResourceConstants.ReadDouble(112808), pointStation.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(point.X == ResourceConstants.ReadDouble(112820) ? ResourceConstants.ReadInt32(112832) : ResourceConstants.ReadInt32(112828)), tS_XSEC_Grid_Id));
+                    cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_NSL_Layer, basePoint, label_p + new Vector2d(-profile.prfpoints[ResourceConstants.ReadInt32(112788)].X, ResourceConstants.ReadDouble(112792)), ResourceConstants.ReadDouble(112800), ResourceConstants.ReadDouble(112808), pointStation.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(point.X == ResourceConstants.ReadDouble(112820) ? ResourceConstants.ReadInt32(112832) : ResourceConstants.ReadInt32(112828)), tS_XSEC_Grid_Id));
 
                     l_0 = new Line();
                     start = label_p - new Vector2d(ResourceConstants.ReadDouble(112836), ResourceConstants.ReadDouble(112844));
@@ -339,12 +339,12 @@ internal partial class CrossSectionBuilder2
                     if ((int)i % (ResourceConstants.ReadInt32(112924) * gridStep) == ResourceConstants.ReadInt32(112928))
                     {
                         double station = Math.Round(i + profile.startRD, ResourceConstants.ReadInt32(112948));
-                        cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112932), ResourceConstants.ReadDouble(112940), station.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(112952), tS_XSEC_Grid_Id));
+                        cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112932), ResourceConstants.ReadDouble(112940), station.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(112952), tS_XSEC_Grid_Id));
                     }
                     else
                     {
                         double station = Math.Round(i + profile.startRD, ResourceConstants.ReadInt32(112972));
-                        cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112956), ResourceConstants.ReadDouble(112964), station.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(112976), tS_XSEC_Grid_Id));
+                        cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112956), ResourceConstants.ReadDouble(112964), station.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(112976), tS_XSEC_Grid_Id));
                     }
 
                     // The step is a multiple of gridStep, so labels line up with the unscaled
@@ -357,7 +357,7 @@ internal partial class CrossSectionBuilder2
                 // inside the loop, because that loop uses a strict less-than test.
                 start2 = new Point2d(profile.prfpoints[profile.prfpoints.Count - 1].RadialDistance, ResourceConstants.ReadDouble(112984));
                 double lastStation = Math.Round(profile.prfpoints[profile.prfpoints.Count - 1].RadialDistance + profile.startRD, ResourceConstants.ReadInt32(113008));
-                cadObjects_out.Add(InstanceHolder0525.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112992), ResourceConstants.ReadDouble(113000), lastStation.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(113012), tS_XSEC_Grid_Id));
+                cadObjects_out.Add(DrawingTextFactory.CreateText(xSec_GridText_Layer, basePoint, start2, ResourceConstants.ReadDouble(112992), ResourceConstants.ReadDouble(113000), lastStation.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(113012), tS_XSEC_Grid_Id));
             }
 
             // The profile line is added after everything else, so it is always the last entity in

@@ -19,21 +19,21 @@ namespace Singletons
 		public static void DrawProfile(Profile profile, Point3d insertionPoint)
 		{
 			Database database = WorkingDatabaseGetter.GetDatabase();
-			double bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
-			double rightMargin = ProfileRightPaddingReader.GetValue(StaticHolder1243.GetStyle(profile));
-			double leftMargin = ProfileLeftPaddingReader.GetValue(StaticHolder1243.GetStyle(profile));
+			double bandHeight = ProfileHTickSizeReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+			double rightMargin = ProfileRightPaddingReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+			double leftMargin = ProfileLeftPaddingReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 			double horizontalScale = ResourceConstants.ReadDouble(113116);
-			double verticalScale = ProfileVerticalScaleReader.GetValue(StaticHolder1243.GetStyle(profile));
+			double verticalScale = ProfileVerticalScaleReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 			List<profilePoint> points = profile.prfpoints;
 			// minElevation and maxElevation are read through different accessors. They are not
 			// guaranteed to come from the same point field, so elevationRange may not be a simple
 			// max minus min of one value.
 			double minElevation = DoubleFloorRounder.Apply(Enumerable.Min(points, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointOffset)));
-			double maxElevation = CeilingRounder.Apply(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + BelowDatumDistanceGetter.GetValue(StaticHolder1243.GetStyle(profile));
+			double maxElevation = CeilingRounder.Apply(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + BelowDatumDistanceGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 			// baseElevation is the lowest ground value lowered by a style margin. The ground line
 			// and every horizontal grid and label loop are measured from this value. For example,
 			// a minimum of 102.4 with a margin of 2 gives a datum of 100.4.
-			double baseElevation = DoubleFloorRounder.Apply(minElevation) - FernHolder.GetValue(StaticHolder1243.GetStyle(profile));
+			double baseElevation = DoubleFloorRounder.Apply(minElevation) - ProfileBelowDatumReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 			double minStation = Enumerable.Min(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointHeight));
 			double maxStation = Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointWidth));
 			double elevationRange = maxElevation - minElevation;
@@ -54,28 +54,28 @@ namespace Singletons
 			// data value or a fraction of these two.
 			double width = stationRange * horizontalScale;
 			double height = elevationRange * verticalScale;
-			double lineWidth = LineWidthHolder.GetValue(StaticHolder1243.GetStyle(profile));
+			double lineWidth = ProfileLineWidthReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 			double titleOffset = ResourceConstants.ReadDouble(113140);
 
 			// All layers are created before the document lock and the transaction are opened.
 			// Entities later assign these names, so each name must already exist when it is used.
 			// The optional layers below are created only when the band or label that uses them is
 			// enabled.
-			SingletonHolder0087.EnsureLayer(database, ProfileTitleLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113148) != 0, (short)ResourceConstants.ReadInt32(113152));
-			SingletonHolder0087.EnsureLayer(database, ProfileStyleNameReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113156) != 0, (short)ResourceConstants.ReadInt32(113160));
-			SingletonHolder0087.EnsureLayer(database, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113164) != 0, (short)ResourceConstants.ReadInt32(113168));
-			SingletonHolder0087.EnsureLayer(database, ProfileElevationLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113172) != 0, (short)ResourceConstants.ReadInt32(113176));
-			SingletonHolder0087.EnsureLayer(database, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113180) != 0, (short)ResourceConstants.ReadInt32(113184));
-			SingletonHolder0087.EnsureLayer(database, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113188) != 0, (short)ResourceConstants.ReadInt32(113192));
-			SingletonHolder0087.EnsureLayer(database, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113196) != 0, (short)ResourceConstants.ReadInt32(113200));
-			if (ProfileVerticalAxisLabelReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
-				SingletonHolder0087.EnsureLayer(database, ProfileVLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113204) != 0, (short)ResourceConstants.ReadInt32(113208));
-			if ((ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113212))
-				SingletonHolder0087.EnsureLayer(database, MarbleHolder.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113216) != 0, (short)ResourceConstants.ReadInt32(113220));
-			if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
-				SingletonHolder0087.EnsureLayer(database, ProfileIntDistLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113224) != 0, (short)ResourceConstants.ReadInt32(113228));
-			if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
-				SingletonHolder0087.EnsureLayer(database, ProfileSlopeLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)), ResourceConstants.ReadInt32(113232) != 0, (short)ResourceConstants.ReadInt32(113236));
+			DatabaseLayerAdder.EnsureLayer(database, ProfileTitleLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113148) != 0, (short)ResourceConstants.ReadInt32(113152));
+			DatabaseLayerAdder.EnsureLayer(database, ProfileStyleNameReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113156) != 0, (short)ResourceConstants.ReadInt32(113160));
+			DatabaseLayerAdder.EnsureLayer(database, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113164) != 0, (short)ResourceConstants.ReadInt32(113168));
+			DatabaseLayerAdder.EnsureLayer(database, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113172) != 0, (short)ResourceConstants.ReadInt32(113176));
+			DatabaseLayerAdder.EnsureLayer(database, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113180) != 0, (short)ResourceConstants.ReadInt32(113184));
+			DatabaseLayerAdder.EnsureLayer(database, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113188) != 0, (short)ResourceConstants.ReadInt32(113192));
+			DatabaseLayerAdder.EnsureLayer(database, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113196) != 0, (short)ResourceConstants.ReadInt32(113200));
+			if (ProfileVerticalAxisLabelReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
+				DatabaseLayerAdder.EnsureLayer(database, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113204) != 0, (short)ResourceConstants.ReadInt32(113208));
+			if ((ProfileDataTableFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113212))
+				DatabaseLayerAdder.EnsureLayer(database, ProfileHLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113216) != 0, (short)ResourceConstants.ReadInt32(113220));
+			if (ProfileIntDistVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
+				DatabaseLayerAdder.EnsureLayer(database, ProfileIntDistLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113224) != 0, (short)ResourceConstants.ReadInt32(113228));
+			if (ProfileSlopeDisplayChecker.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
+				DatabaseLayerAdder.EnsureLayer(database, ProfileSlopeLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)), ResourceConstants.ReadInt32(113232) != 0, (short)ResourceConstants.ReadInt32(113236));
 
 			List<double> labelExtents = DoubleValueListCreator.Create();
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
@@ -84,11 +84,11 @@ namespace Singletons
 			LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try
 			{
-				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
-					BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113240)) as BlockTable;
-					BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113244)) as BlockTableRecord;
+					BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(113240)) as BlockTable;
+					BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(113244)) as BlockTableRecord;
 					BlockTableRecord block = BlockTableRecordFactory.Create();
 
 					string namePrefix = StringTable.ReadInternedString(150997);
@@ -100,7 +100,7 @@ namespace Singletons
 					int number = DateTimeMillisecondReader.Read(ref now);
 					// This first name is written to the block only as a provisional value. The
 					// loop below builds the real name and overwrites it.
-					SymbolRecordNameSetter.SetName(block, FourPartConcatenator.Concat(namePrefix, profileName, nameSuffix, InstanceHolder12.ToText(ref number)));
+					SymbolRecordNameSetter.SetName(block, FourPartConcatenator.Concat(namePrefix, profileName, nameSuffix, IntegerToStringConverter.ToText(ref number)));
 					bool nameTaken = ResourceConstants.ReadInt32(113256) != 0;
 					string blockName = "";
 					// The loop retries with a time-based number multiplied by a random factor
@@ -109,13 +109,13 @@ namespace Singletons
 					while (nameTaken)
 					{
 						Random random = RandomGeneratorFactory.CreateRandom();
-						int factor = Talon.Next(random, ResourceConstants.ReadInt32(113260), ResourceConstants.ReadInt32(113264));
+						int factor = RandomIntegerGenerator.Next(random, ResourceConstants.ReadInt32(113260), ResourceConstants.ReadInt32(113264));
 						string prefix = StringTable.ReadInternedString(150997);
 						string name = SingletonHolder06815.FormatMessage(CharacterReplacer.Replace(ProfileNameGetter.GetName(profile), (char)ResourceConstants.ReadInt32(113268), (char)ResourceConstants.ReadInt32(113272)));
 						string suffix = StringTable.ReadInternedString(29131);
 						now = Clock.GetNow();
 						number = DateTimeMillisecondReader.Read(ref now) * factor;
-						blockName = FourPartConcatenator.Concat(prefix, name, suffix, InstanceHolder12.ToText(ref number));
+						blockName = FourPartConcatenator.Concat(prefix, name, suffix, IntegerToStringConverter.ToText(ref number));
 						if ((SymbolTableNameChecker.Contains(blockTable, blockName) ? 1 : 0) == ResourceConstants.ReadInt32(113276))
 						{
 							nameTaken = ResourceConstants.ReadInt32(113280) != 0;
@@ -132,18 +132,18 @@ namespace Singletons
 					EntityAdder.AddToTransaction(transaction, block, ResourceConstants.ReadInt32(113284) != 0);
 
 					// Frame
-					Polyline polyline = StaticHolder0332.CreatePolyline();
-					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113288), new Point2d(ResourceConstants.ReadDouble(113292), ResourceConstants.ReadDouble(113300)), ResourceConstants.ReadDouble(113308), ResourceConstants.ReadDouble(113316), ResourceConstants.ReadDouble(113324));
-					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113332), new Point2d(width, ResourceConstants.ReadDouble(113336)), ResourceConstants.ReadDouble(113344), ResourceConstants.ReadDouble(113352), ResourceConstants.ReadDouble(113360));
-					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113368), new Point2d(width, height), ResourceConstants.ReadDouble(113372), ResourceConstants.ReadDouble(113380), ResourceConstants.ReadDouble(113388));
-					SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(113396), new Point2d(ResourceConstants.ReadDouble(113400), height), ResourceConstants.ReadDouble(113408), ResourceConstants.ReadDouble(113416), ResourceConstants.ReadDouble(113424));
+					Polyline polyline = EmptyPolylineFactory.CreatePolyline();
+					PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(113288), new Point2d(ResourceConstants.ReadDouble(113292), ResourceConstants.ReadDouble(113300)), ResourceConstants.ReadDouble(113308), ResourceConstants.ReadDouble(113316), ResourceConstants.ReadDouble(113324));
+					PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(113332), new Point2d(width, ResourceConstants.ReadDouble(113336)), ResourceConstants.ReadDouble(113344), ResourceConstants.ReadDouble(113352), ResourceConstants.ReadDouble(113360));
+					PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(113368), new Point2d(width, height), ResourceConstants.ReadDouble(113372), ResourceConstants.ReadDouble(113380), ResourceConstants.ReadDouble(113388));
+					PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(113396), new Point2d(ResourceConstants.ReadDouble(113400), height), ResourceConstants.ReadDouble(113408), ResourceConstants.ReadDouble(113416), ResourceConstants.ReadDouble(113424));
 					PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(113432) != 0);
-					MarkerType055.SetCenter(polyline, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-					InstanceHolder0295.AppendEntity(block, polyline);
+					EntityLayerSetter.SetCenter(polyline, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+					BlockRecordEntityAppender.AppendEntity(block, polyline);
 					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113436) != 0);
 
 					// Ground line
-					polyline = StaticHolder0332.CreatePolyline();
+					polyline = EmptyPolylineFactory.CreatePolyline();
 					// Vertices are inserted at the current vertex count, which appends them in
 					// list order. The ground line therefore follows the order of prfpoints, and
 					// that list is expected to be sorted by station.
@@ -156,61 +156,61 @@ namespace Singletons
 							// The X value is shifted so that minStation lands at leftMargin. For
 							// example, station 120 with minStation 100, a margin of 20 and a scale
 							// of 0.5 gives X = 20.
-							SingletonHolder03516.AddVertex(polyline, InstanceHolder035.GetVertexCount(polyline), new Point2d((leftMargin + ProfilePointDistanceReader.GetValue(point) - minStation) * horizontalScale, (ProfilePointHeightReader.GetValue(point) - baseElevation) * verticalScale), ResourceConstants.ReadDouble(113440), lineWidth, lineWidth);
+							PolylineVertexAtIndexAdder.AddVertex(polyline, PolylineVertexCounter.GetVertexCount(polyline), new Point2d((leftMargin + ProfilePointDistanceReader.GetValue(point) - minStation) * horizontalScale, (ProfilePointHeightReader.GetValue(point) - baseElevation) * verticalScale), ResourceConstants.ReadDouble(113440), lineWidth, lineWidth);
 						}
 					}
 					finally
 					{
 						pointEnumerator.Dispose();
 					}
-					MarkerType055.SetCenter(polyline, ProfileStyleNameReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-					InstanceHolder0295.AppendEntity(block, polyline);
+					EntityLayerSetter.SetCenter(polyline, ProfileStyleNameReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+					BlockRecordEntityAppender.AppendEntity(block, polyline);
 					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113448) != 0);
 
 					// Title
 					string title = ProfileNameGetter.GetName(profile);
-					CYLAVIO.Enums.TitleLocation titleLocation = ProfileTitleLocationReader.GetTitleLocation(StaticHolder1243.GetStyle(profile));
+					CYLAVIO.Enums.TitleLocation titleLocation = ProfileTitleLocationReader.GetTitleLocation(ProfileStyleGetter.GetStyle(profile));
 					// If the title location matches neither case, the title stays at the origin.
 					Point3d titlePosition = default(Point3d);
 					if ((int)titleLocation == ResourceConstants.ReadInt32(113452))
 					{
-						titleOffset += ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113456);
-						SingletonHolder07616.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113464), height + titleOffset, ResourceConstants.ReadDouble(113472));
+						titleOffset += ProfileTitleHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)) * ResourceConstants.ReadDouble(113456);
+						Point3dAssigner.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113464), height + titleOffset, ResourceConstants.ReadDouble(113472));
 					}
 					else if ((int)titleLocation == ResourceConstants.ReadInt32(113480))
 					{
-						if (ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileDataTableFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
 							// Below the frame the title is pushed down by the height of each
 							// enabled band, so it clears all of them. The order of the additions
 							// does not matter, but each enabled band has to be counted.
-							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113484) * bandHeight;
-							if (ProfileElevationLabelVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadDouble(113492) * bandHeight;
-							if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
-							if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
-							titleOffset += ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113500);
+							if (ProfileDataTableVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadDouble(113484) * bandHeight;
+							if (ProfileElevationLabelVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadDouble(113492) * bandHeight;
+							if (ProfileSlopeDisplayChecker.IsEnabled(ProfileStyleGetter.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+							if (ProfileIntDistVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile))) titleOffset += ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+							titleOffset += ProfileTitleHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)) * ResourceConstants.ReadDouble(113500);
 						}
 						else
 						{
-							titleOffset += ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
-							titleOffset += ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
-							titleOffset += ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(113508);
+							titleOffset += ProfileHTickSizeReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+							titleOffset += ProfileHLabelTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+							titleOffset += ProfileTitleHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)) * ResourceConstants.ReadDouble(113508);
 						}
 						// A negative Y places the title below the bands. The X value is a fraction
 						// of the frame width.
-						SingletonHolder07616.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113516), -titleOffset, ResourceConstants.ReadDouble(113524));
+						Point3dAssigner.Initialize(ref titlePosition, width / ResourceConstants.ReadDouble(113516), -titleOffset, ResourceConstants.ReadDouble(113524));
 					}
-					DBText titleText = SingletonHolder1005.Create2();
-					SingletonHolder0943.SetJustify(titleText, (AttachmentPoint)ResourceConstants.ReadInt32(113532));
-					Catalog2.SetPosition(titleText, titlePosition);
+					DBText titleText = DbTextFactory.Create2();
+					DbTextJustifySetter.SetJustify(titleText, (AttachmentPoint)ResourceConstants.ReadInt32(113532));
+					DbTextPositionSetter.SetPosition(titleText, titlePosition);
 					TextAlignmentPointSetter.SetAlignmentPoint(titleText, titlePosition);
-					SingletonHolder12722.SetHeight(titleText, ProfileTitleHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+					DbTextHeightColorSetter.SetHeight(titleText, ProfileTitleHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 					// A fallback text is used when the profile has no name, so the title is never
 					// given a null string.
-					InstanceHolder14.SetTextString(titleText, title ?? StringTable.ReadInternedString(151054));
-					MarkerType055.SetCenter(titleText, ProfileTitleLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-					VelvetBeacon.SetTextStyle(titleText, CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id);
-					InstanceHolder0295.AppendEntity(block, titleText);
+					DbTextStringSetter.SetTextString(titleText, title ?? StringTable.ReadInternedString(151054));
+					EntityLayerSetter.SetCenter(titleText, ProfileTitleLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+					DbTextStyleIdSetter.SetTextStyle(titleText, CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id);
+					BlockRecordEntityAppender.AppendEntity(block, titleText);
 					EntityAdder.AddToTransaction(transaction, titleText, ResourceConstants.ReadInt32(113536) != 0);
 					// Alignment is adjusted only after the text is appended and added to the
 					// transaction. Justified text needs its database to compute its position.
@@ -221,9 +221,9 @@ namespace Singletons
 					double level = ResourceConstants.ReadDouble(113540);
 
 					// Horizontal grid
-					if (ProfileHGridFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileHGridFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 					{
-						if ((ProfileHClipChecker.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113548))
+						if ((ProfileHClipChecker.IsEnabled(ProfileStyleGetter.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113548))
 						{
 							level = baseElevation;
 							// This is a do-while loop, so at least one grid line is always drawn
@@ -231,22 +231,22 @@ namespace Singletons
 							// would make the loop never end.
 							do
 							{
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113552), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113560)));
-								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113568)));
-								Line gridLine = NookToken.CreateLine(start, end);
-								MarkerType055.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-								InstanceHolder0295.AppendEntity(block, gridLine);
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113552), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113560)));
+								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113568)));
+								Line gridLine = Point3dLineFactory.CreateLine(start, end);
+								EntityLayerSetter.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								BlockRecordEntityAppender.AppendEntity(block, gridLine);
 								EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113576) != 0);
-								level += VerticalGridIntervalGetter.GetValue(StaticHolder1243.GetStyle(profile));
+								level += VerticalGridIntervalGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 							} while (level < maxElevation);
 						}
 						else
 						{
 							level = baseElevation;
-							double spacing = Linden.GetValue(StaticHolder1243.GetStyle(profile)) * verticalScale;
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113580), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113588)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113596)));
-							Line baseLine = NookToken.CreateLine(start, end);
+							double spacing = ProfileHGridIntervalReader.GetValue(ProfileStyleGetter.GetStyle(profile)) * verticalScale;
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113580), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113588)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113596)));
+							Line baseLine = Point3dLineFactory.CreateLine(start, end);
 							// In this mode the grid lines are produced from the ground polyline
 							// and a base line at the datum. polyline must still be the ground line
 							// at this point, not the frame.
@@ -256,9 +256,9 @@ namespace Singletons
 							{
 								while (GridLineEnumeratorMover.MoveNext(ref lineEnumerator))
 								{
-									Line gridLine = Zedoary.GetCurrent(ref lineEnumerator);
-									MarkerType055.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-									InstanceHolder0295.AppendEntity(block, gridLine);
+									Line gridLine = LineEnumeratorCurrentGetter.GetCurrent(ref lineEnumerator);
+									EntityLayerSetter.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									BlockRecordEntityAppender.AppendEntity(block, gridLine);
 									EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113604) != 0);
 								}
 							}
@@ -266,14 +266,14 @@ namespace Singletons
 							{
 								lineEnumerator.Dispose();
 							}
-							level += VerticalGridIntervalGetter.GetValue(StaticHolder1243.GetStyle(profile));
+							level += VerticalGridIntervalGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 						}
 					}
 
 					// Vertical grid
-					if (ProfileVerticalGridChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileVerticalGridChecker.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 					{
-						if ((ProfileVClipFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113608))
+						if ((ProfileVClipFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113608))
 						{
 							level = leftMargin;
 							double current, limit;
@@ -282,13 +282,13 @@ namespace Singletons
 							// leftMargin.
 							do
 							{
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(level * horizontalScale, ResourceConstants.ReadDouble(113612), ResourceConstants.ReadDouble(113620)));
-								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(level * horizontalScale, height, ResourceConstants.ReadDouble(113628)));
-								Line stationLine = NookToken.CreateLine(start, end);
-								MarkerType055.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
-								InstanceHolder0295.AppendEntity(block, stationLine);
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(level * horizontalScale, ResourceConstants.ReadDouble(113612), ResourceConstants.ReadDouble(113620)));
+								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(level * horizontalScale, height, ResourceConstants.ReadDouble(113628)));
+								Line stationLine = Point3dLineFactory.CreateLine(start, end);
+								EntityLayerSetter.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								BlockRecordEntityAppender.AppendEntity(block, stationLine);
 								EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113636) != 0);
-								level += Linden.GetValue(StaticHolder1243.GetStyle(profile));
+								level += ProfileHGridIntervalReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 								current = level;
 								limit = CeilingRounder.Apply(stationRange - rightMargin);
 							} while ((!(current <= limit) ? 1 : 0) == ResourceConstants.ReadInt32(113640));
@@ -298,21 +298,21 @@ namespace Singletons
 							level = ResourceConstants.ReadDouble(113652);
 							do
 							{
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113660), ResourceConstants.ReadDouble(113668)));
-								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113676)));
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113660), ResourceConstants.ReadDouble(113668)));
+								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113676)));
 								// A probe line spans the full height of the frame. Only its first
 								// intersection with the ground line is used, so each station line
 								// runs from the bottom of the frame up to the ground line.
-								Line probe = NookToken.CreateLine(start, end);
+								Line probe = Point3dLineFactory.CreateLine(start, end);
 								try
 								{
 									Point3dCollection intersections = Point3dCollectionFactory.Create();
-									Locker.IntersectWith(polyline, probe, (Intersect)ResourceConstants.ReadInt32(113684), intersections, IntPtr.Zero, IntPtr.Zero);
+									EntityIntersector.IntersectWith(polyline, probe, (Intersect)ResourceConstants.ReadInt32(113684), intersections, IntPtr.Zero, IntPtr.Zero);
 									if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(113688))
 									{
-										Line stationLine = NookToken.CreateLine(start, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(113692)));
-										MarkerType055.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
-										InstanceHolder0295.AppendEntity(block, stationLine);
+										Line stationLine = Point3dLineFactory.CreateLine(start, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(113692)));
+										EntityLayerSetter.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										BlockRecordEntityAppender.AppendEntity(block, stationLine);
 										EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113696) != 0);
 									}
 								}
@@ -320,110 +320,110 @@ namespace Singletons
 								{
 									// The probe is never added to the database, so it is disposed
 									// here explicitly.
-									if (probe != null) SingletonHolder10811.Dispose2(probe);
+									if (probe != null) ResourceDisposeInvoker.Dispose2(probe);
 								}
-								level += VerticalGridIntervalGetter.GetValue(StaticHolder1243.GetStyle(profile));
+								level += VerticalGridIntervalGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 							} while (level < stationRange);
 
 							// An extra probe at the last point's station closes the grid at the
 							// end of the data, which may fall between regular steps.
 							// Enumerable.Last throws when prfpoints is empty.
 							profilePoint lastPoint = Enumerable.Last(profile.prfpoints);
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((ProfilePointDistanceReader.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((ProfilePointDistanceReader.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
-							Line lastProbe = NookToken.CreateLine(start, end);
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((ProfilePointDistanceReader.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113700), ResourceConstants.ReadDouble(113708)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((ProfilePointDistanceReader.GetValue(lastPoint) - minStation + leftMargin) * horizontalScale, height, ResourceConstants.ReadDouble(113716)));
+							Line lastProbe = Point3dLineFactory.CreateLine(start, end);
 							try
 							{
 								Point3dCollection lastIntersections = Point3dCollectionFactory.Create();
-								Locker.IntersectWith(polyline, lastProbe, (Intersect)ResourceConstants.ReadInt32(113724), lastIntersections, IntPtr.Zero, IntPtr.Zero);
+								EntityIntersector.IntersectWith(polyline, lastProbe, (Intersect)ResourceConstants.ReadInt32(113724), lastIntersections, IntPtr.Zero, IntPtr.Zero);
 								if (Point3dCollectionCounter.GetCount(lastIntersections) > ResourceConstants.ReadInt32(113728))
 								{
-									Line lastLine = NookToken.CreateLine(start, CollectionItemGetter.GetItem(lastIntersections, ResourceConstants.ReadInt32(113732)));
-									MarkerType055.SetCenter(lastLine, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
-									InstanceHolder0295.AppendEntity(block, lastLine);
+									Line lastLine = Point3dLineFactory.CreateLine(start, CollectionItemGetter.GetItem(lastIntersections, ResourceConstants.ReadInt32(113732)));
+									EntityLayerSetter.SetCenter(lastLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									BlockRecordEntityAppender.AppendEntity(block, lastLine);
 									EntityAdder.AddToTransaction(transaction, lastLine, ResourceConstants.ReadInt32(113736) != 0);
 								}
 							}
 							finally
 							{
-								if (lastProbe != null) SingletonHolder10811.Dispose2(lastProbe);
+								if (lastProbe != null) ResourceDisposeInvoker.Dispose2(lastProbe);
 							}
 						}
 					}
 
 					// Elevation labels
-					if (ProfileVerticalAxisLabelReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileVerticalAxisLabelReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 					{
-						double labelHeight = VerticalLabelTextHeightGetter.GetValue(StaticHolder1243.GetStyle(profile));
+						double labelHeight = VerticalLabelTextHeightGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 						string formatPrefix = StringTable.ReadInternedString(130339);
-						number = ProfileVerticalLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile));
-						string elevationFormat = SingletonHolder11812.CreateString(formatPrefix, InstanceHolder12.ToText(ref number));
+						number = ProfileVerticalLabelDecimalsReader.GetCount(ProfileStyleGetter.GetStyle(profile));
+						string elevationFormat = SingletonHolder11812.CreateString(formatPrefix, IntegerToStringConverter.ToText(ref number));
 						// Each label column records its leftmost X in labelExtents. The band frame
 						// later uses the first entry, so the order of these additions matters.
-						LabelExtentValueAppender.Add(labelExtents, -AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)));
+						LabelExtentValueAppender.Add(labelExtents, -AxisOffsetHolder.GetValue(ProfileStyleGetter.GetStyle(profile)));
 						List<string> elevationTexts = SlotHolder074.CreateList();
 						level = baseElevation;
 						do
 						{
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113740), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113748)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113756)));
-							Line tick = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(tick, VerticalGridLayerGetter.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							InstanceHolder0295.AppendEntity(block, tick);
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113740), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113748)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(ProfileStyleGetter.GetStyle(profile)), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113756)));
+							Line tick = Point3dLineFactory.CreateLine(start, end);
+							EntityLayerSetter.SetCenter(tick, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							BlockRecordEntityAppender.AppendEntity(block, tick);
 							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113764) != 0);
-							DBText label = SingletonHolder1005.Create2();
+							DBText label = DbTextFactory.Create2();
 							// The label at the datum gets a different justification, so it does
 							// not overlap the bottom edge of the frame.
-							SingletonHolder0943.SetJustify(label, (AttachmentPoint)(level == baseElevation ? ResourceConstants.ReadInt32(113772) : ResourceConstants.ReadInt32(113768)));
-							Catalog2.SetPosition(label, end);
+							DbTextJustifySetter.SetJustify(label, (AttachmentPoint)(level == baseElevation ? ResourceConstants.ReadInt32(113772) : ResourceConstants.ReadInt32(113768)));
+							DbTextPositionSetter.SetPosition(label, end);
 							TextAlignmentPointSetter.SetAlignmentPoint(label, end);
-							SingletonHolder12722.SetHeight(label, labelHeight);
+							DbTextHeightColorSetter.SetHeight(label, labelHeight);
 							// Every formatted label is also collected in elevationTexts.
 							StringListAdder.AddItem(elevationTexts, DoubleToTextFormatter.Format(ref level, elevationFormat));
-							InstanceHolder14.SetTextString(label, DoubleToTextFormatter.Format(ref level, elevationFormat));
-							MarkerType055.SetCenter(label, ProfileVLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							VelvetBeacon.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id);
-							InstanceHolder0295.AppendEntity(block, label);
+							DbTextStringSetter.SetTextString(label, DoubleToTextFormatter.Format(ref level, elevationFormat));
+							EntityLayerSetter.SetCenter(label, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							DbTextStyleIdSetter.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id);
+							BlockRecordEntityAppender.AppendEntity(block, label);
 							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113776) != 0);
 							DbTextAlignmentAdjuster.AdjustAlignment(label, database);
-							level += FontFamilyCache.GetValue(StaticHolder1243.GetStyle(profile));
+							level += FontFamilyCache.GetValue(ProfileStyleGetter.GetStyle(profile));
 						} while (level < maxElevation);
 					}
 
 					// Elevation axis header
-					if (ProfileVAxisHeaderFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileVAxisHeaderFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 					{
 						int columns;
-						double headerHeight = HeaderHeightHolder.GetValue(StaticHolder1243.GetStyle(profile));
-						double labelHeight = VerticalLabelTextHeightGetter.GetValue(StaticHolder1243.GetStyle(profile));
-						if (ProfileVerticalAxisLabelReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						double headerHeight = HeaderHeightHolder.GetValue(ProfileStyleGetter.GetStyle(profile));
+						double labelHeight = VerticalLabelTextHeightGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
+						if (ProfileVerticalAxisLabelReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
 							number = DoubleToInt32Rounder.ToInt(CeilingRounder.Apply(ProfileMaxElevationReader.GetValue(profile)));
 							// The header column is estimated from the digit count of a rounded
 							// value, plus the decimals and a constant. For example, 1234.5 with 2
 							// decimals gives 4 + 2 + the constant, and the header's X offset grows
 							// with that count.
-							columns = StringLength.GetLength(InstanceHolder12.ToText(ref number)) + ProfileVerticalLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113784);
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-(AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)) + columns * labelHeight * ResourceConstants.ReadDouble(113788)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113796) * verticalScale, ResourceConstants.ReadDouble(113804)));
+							columns = StringLength.GetLength(IntegerToStringConverter.ToText(ref number)) + ProfileVerticalLabelDecimalsReader.GetCount(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadInt32(113784);
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-(AxisOffsetHolder.GetValue(ProfileStyleGetter.GetStyle(profile)) + columns * labelHeight * ResourceConstants.ReadDouble(113788)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113796) * verticalScale, ResourceConstants.ReadDouble(113804)));
 						}
 						else
 						{
 							columns = ResourceConstants.ReadInt32(113812);
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-(columns * headerHeight * ResourceConstants.ReadDouble(113816)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113824) * verticalScale, ResourceConstants.ReadDouble(113832)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-(columns * headerHeight * ResourceConstants.ReadDouble(113816)), (maxElevation - baseElevation) / ResourceConstants.ReadDouble(113824) * verticalScale, ResourceConstants.ReadDouble(113832)));
 						}
-						DBText header = SingletonHolder1005.Create2();
+						DBText header = DbTextFactory.Create2();
 						// The header's X value is added to labelExtents after the label column's X
 						// value.
-						LabelExtentValueAppender.Add(labelExtents, InstanceHolder0562.GetX(ref end));
-						SingletonHolder0943.SetJustify(header, (AttachmentPoint)ResourceConstants.ReadInt32(113840));
-						Catalog2.SetPosition(header, end);
+						LabelExtentValueAppender.Add(labelExtents, Point3dPlanarCoordinateReader.GetX(ref end));
+						DbTextJustifySetter.SetJustify(header, (AttachmentPoint)ResourceConstants.ReadInt32(113840));
+						DbTextPositionSetter.SetPosition(header, end);
 						TextAlignmentPointSetter.SetAlignmentPoint(header, end);
 						TextRotationSetter.SetRotation(header, ResourceConstants.ReadDouble(113844));
-						SingletonHolder12722.SetHeight(header, headerHeight);
-						InstanceHolder14.SetTextString(header, ProfileVAxisHeaderTextReader.GetText(StaticHolder1243.GetStyle(profile)));
-						MarkerType055.SetCenter(header, ProfileVLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						VelvetBeacon.SetTextStyle(header, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
-						InstanceHolder0295.AppendEntity(block, header);
+						DbTextHeightColorSetter.SetHeight(header, headerHeight);
+						DbTextStringSetter.SetTextString(header, ProfileVAxisHeaderTextReader.GetText(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetCenter(header, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						DbTextStyleIdSetter.SetTextStyle(header, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
+						BlockRecordEntityAppender.AppendEntity(block, header);
 						EntityAdder.AddToTransaction(transaction, header, ResourceConstants.ReadInt32(113852) != 0);
 						DbTextAlignmentAdjuster.AdjustAlignment(header, database);
 					}
@@ -431,52 +431,52 @@ namespace Singletons
 					// Bands
 					double bandOffset = ResourceConstants.ReadDouble(113856);
 					double value;
-					if ((ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113864))
+					if ((ProfileDataTableFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)) ? 1 : 0) == ResourceConstants.ReadInt32(113864))
 					{
-						double chainageHeight = ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+						double chainageHeight = ProfileHLabelTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 						string chainagePrefix = StringTable.ReadInternedString(130339);
-						number = ProfileHLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile));
-						string chainageFormat = SingletonHolder11812.CreateString(chainagePrefix, InstanceHolder12.ToText(ref number));
+						number = ProfileHLabelDecimalsReader.GetCount(ProfileStyleGetter.GetStyle(profile));
+						string chainageFormat = SingletonHolder11812.CreateString(chainagePrefix, IntegerToStringConverter.ToText(ref number));
 						level = ResourceConstants.ReadDouble(113868);
 						// Ticks and labels below the frame start at the band height. The label
 						// value adds the profile's starting station to the local offset, so labels
 						// show true stations while X stays local.
 						do
 						{
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113876), ResourceConstants.ReadDouble(113884)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, -bandHeight, ResourceConstants.ReadDouble(113892)));
-							Line tick = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(tick, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							InstanceHolder0295.AppendEntity(block, tick);
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113876), ResourceConstants.ReadDouble(113884)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, -bandHeight, ResourceConstants.ReadDouble(113892)));
+							Line tick = Point3dLineFactory.CreateLine(start, end);
+							EntityLayerSetter.SetCenter(tick, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							BlockRecordEntityAppender.AppendEntity(block, tick);
 							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113900) != 0);
-							DBText label = SingletonHolder1005.Create2();
-							end = InstanceHolder0676.Add(end, new Vector3d(ResourceConstants.ReadDouble(113904), -bandHeight * ResourceConstants.ReadDouble(113912), ResourceConstants.ReadDouble(113920)));
-							SingletonHolder0943.SetJustify(label, (AttachmentPoint)ResourceConstants.ReadInt32(113928));
-							Catalog2.SetPosition(label, end);
+							DBText label = DbTextFactory.Create2();
+							end = Point3dVectorAdder.Add(end, new Vector3d(ResourceConstants.ReadDouble(113904), -bandHeight * ResourceConstants.ReadDouble(113912), ResourceConstants.ReadDouble(113920)));
+							DbTextJustifySetter.SetJustify(label, (AttachmentPoint)ResourceConstants.ReadInt32(113928));
+							DbTextPositionSetter.SetPosition(label, end);
 							TextAlignmentPointSetter.SetAlignmentPoint(label, end);
-							SingletonHolder12722.SetHeight(label, chainageHeight);
+							DbTextHeightColorSetter.SetHeight(label, chainageHeight);
 							value = level + ProfileStartChainageReader.GetValue(profile);
-							InstanceHolder14.SetTextString(label, DoubleToTextFormatter.Format(ref value, chainageFormat));
-							MarkerType055.SetCenter(label, MarbleHolder.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							VelvetBeacon.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
-							InstanceHolder0295.AppendEntity(block, label);
+							DbTextStringSetter.SetTextString(label, DoubleToTextFormatter.Format(ref value, chainageFormat));
+							EntityLayerSetter.SetCenter(label, ProfileHLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							DbTextStyleIdSetter.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
+							BlockRecordEntityAppender.AppendEntity(block, label);
 							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113932) != 0);
 							DbTextAlignmentAdjuster.AdjustAlignment(label, database);
-							level += ProfileHLabelIntervalReader.GetValue(StaticHolder1243.GetStyle(profile));
+							level += ProfileHLabelIntervalReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 						} while (level < stationRange - leftMargin);
 					}
 					else
 					{
-						double rowHeight = ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+						double rowHeight = ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 						List<LabelPair> labelPairs = profile.LabelPairs;
 						string formatPrefix = StringTable.ReadInternedString(130339);
-						number = ProfileHLabelDecimalsReader.GetCount(StaticHolder1243.GetStyle(profile));
-						string valueFormat = SingletonHolder11812.CreateString(formatPrefix, InstanceHolder12.ToText(ref number));
+						number = ProfileHLabelDecimalsReader.GetCount(ProfileStyleGetter.GetStyle(profile));
+						string valueFormat = SingletonHolder11812.CreateString(formatPrefix, IntegerToStringConverter.ToText(ref number));
 						if (labelPairs != null)
 						{
-							if (Tenant.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileDataTableVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 							{
-								int rows = ProfileChainageLabelIndexReader.GetChainageLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
+								int rows = ProfileChainageLabelIndexReader.GetChainageLabelIndex(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadInt32(113936);
 								// This is the depth of the first band for the given row count. For
 								// example, with 2 rows, a row height of 5 and a band height of 3,
 								// the sum is 10 + 6 + 3 = 19 when the subtracted constant is 1.
@@ -490,22 +490,22 @@ namespace Singletons
 										// Pair stations are absolute, so the profile's starting
 										// station is subtracted to place them in local X. Bands
 										// three and four below skip this subtraction.
-										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -bandOffset, ResourceConstants.ReadDouble(113944)));
-										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113952)));
-										Line bandLine = NookToken.CreateLine(start, end);
-										MarkerType055.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-										InstanceHolder0295.AppendEntity(block, bandLine);
+										start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -bandOffset, ResourceConstants.ReadDouble(113944)));
+										end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113952)));
+										Line bandLine = Point3dLineFactory.CreateLine(start, end);
+										EntityLayerSetter.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										BlockRecordEntityAppender.AppendEntity(block, bandLine);
 										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(113960) != 0);
-										DBText bandText = SingletonHolder1005.Create2();
-										SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(113964));
-										Catalog2.SetPosition(bandText, start);
+										DBText bandText = DbTextFactory.Create2();
+										DbTextJustifySetter.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(113964));
+										DbTextPositionSetter.SetPosition(bandText, start);
 										TextAlignmentPointSetter.SetAlignmentPoint(bandText, start);
-										SingletonHolder12722.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+										DbTextHeightColorSetter.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 										TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(113968));
-										InstanceHolder14.SetTextString(bandText, RdChainageStringFormatter.Format(SentinelHolder032.GetValue(pair), ProfileChainageFormatReader.GetText(StaticHolder1243.GetStyle(profile))));
-										MarkerType055.SetCenter(bandText, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-										VelvetBeacon.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
-										InstanceHolder0295.AppendEntity(block, bandText);
+										DbTextStringSetter.SetTextString(bandText, RdChainageStringFormatter.Format(LabelPairRdGetter.GetValue(pair), ProfileChainageFormatReader.GetText(ProfileStyleGetter.GetStyle(profile))));
+										EntityLayerSetter.SetCenter(bandText, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										DbTextStyleIdSetter.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
+										BlockRecordEntityAppender.AppendEntity(block, bandText);
 										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(113976) != 0);
 										DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 									}
@@ -514,26 +514,26 @@ namespace Singletons
 								{
 									pairEnumerator.Dispose();
 								}
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113980), -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113988)));
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113980), -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113988)));
 								// This border's X end is the frame width, like the frame.
-								end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
-								Line bandBorder = NookToken.CreateLine(start, end);
-								MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-								InstanceHolder0295.AppendEntity(block, bandBorder);
+								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
+								Line bandBorder = Point3dLineFactory.CreateLine(start, end);
+								EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 								EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114004) != 0);
-								if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+								if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 								{
-									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114008)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114012)) + rowHeight / ResourceConstants.ReadDouble(114020) + bandHeight), ResourceConstants.ReadDouble(114028)));
-									DBText bandHeader = SingletonHolder1005.Create2();
-									SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114036));
-									Catalog2.SetPosition(bandHeader, start);
+									start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(ProfileStyleGetter.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114008)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114012)) + rowHeight / ResourceConstants.ReadDouble(114020) + bandHeight), ResourceConstants.ReadDouble(114028)));
+									DBText bandHeader = DbTextFactory.Create2();
+									DbTextJustifySetter.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114036));
+									DbTextPositionSetter.SetPosition(bandHeader, start);
 									TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
-									SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+									DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 									TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114040));
-									InstanceHolder14.SetTextString(bandHeader, ChainageBandHeaderGetter.GetText(StaticHolder1243.GetStyle(profile)));
-									MarkerType055.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-									VelvetBeacon.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
-									InstanceHolder0295.AppendEntity(block, bandHeader);
+									DbTextStringSetter.SetTextString(bandHeader, ChainageBandHeaderGetter.GetText(ProfileStyleGetter.GetStyle(profile)));
+									EntityLayerSetter.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									DbTextStyleIdSetter.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
+									BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 									EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114048) != 0);
 									DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 									// Extents may fail on text that cannot be measured. In that
@@ -541,8 +541,8 @@ namespace Singletons
 									try
 									{
 										Extents3d extents = EntityExtentsReader.GetExtents(bandHeader);
-										Point3d maxPoint = SlotHolder111.GetMaxPoint(ref extents);
-										LabelExtentValueAppender.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
+										Point3d maxPoint = ExtentsMinPointReader.GetMaxPoint(ref extents);
+										LabelExtentValueAppender.Add(labelExtents, Point3dPlanarCoordinateReader.GetX(ref maxPoint));
 									}
 									catch (Teigha.Runtime.Exception)
 									{
@@ -551,9 +551,9 @@ namespace Singletons
 							}
 						}
 
-						if (ProfileElevationLabelVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileElevationLabelVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
-							int rows = ProfileElevationLabelIndexReader.GetElevationLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
+							int rows = ProfileElevationLabelIndexReader.GetElevationLabelIndex(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadInt32(114052);
 							// Same depth formula as the first band, using this band's own row
 							// count.
 							double offset = rows * rowHeight + rows * bandHeight + (rows - ResourceConstants.ReadInt32(114056)) * bandHeight;
@@ -565,23 +565,23 @@ namespace Singletons
 									while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 									{
 										LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
-										start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -offset, ResourceConstants.ReadDouble(114060)));
-										end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114068)));
-										Line bandLine = NookToken.CreateLine(start, end);
-										MarkerType055.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-										InstanceHolder0295.AppendEntity(block, bandLine);
+										start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -offset, ResourceConstants.ReadDouble(114060)));
+										end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114068)));
+										Line bandLine = Point3dLineFactory.CreateLine(start, end);
+										EntityLayerSetter.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										BlockRecordEntityAppender.AppendEntity(block, bandLine);
 										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(114076) != 0);
-										DBText bandText = SingletonHolder1005.Create2();
-										SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114080));
-										Catalog2.SetPosition(bandText, start);
+										DBText bandText = DbTextFactory.Create2();
+										DbTextJustifySetter.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114080));
+										DbTextPositionSetter.SetPosition(bandText, start);
 										TextAlignmentPointSetter.SetAlignmentPoint(bandText, start);
-										SingletonHolder12722.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+										DbTextHeightColorSetter.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 										TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(114084));
 										value = LabelPairElevationGetter.GetValue(pair);
-										InstanceHolder14.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
-										MarkerType055.SetCenter(bandText, ProfileElevationLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-										VelvetBeacon.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
-										InstanceHolder0295.AppendEntity(block, bandText);
+										DbTextStringSetter.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
+										EntityLayerSetter.SetCenter(bandText, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										DbTextStyleIdSetter.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
+										BlockRecordEntityAppender.AppendEntity(block, bandText);
 										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114092) != 0);
 										DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 									}
@@ -591,32 +591,32 @@ namespace Singletons
 									pairEnumerator.Dispose();
 								}
 							}
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114096), -(bandHeight + offset), ResourceConstants.ReadDouble(114104)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
-							Line bandBorder = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							InstanceHolder0295.AppendEntity(block, bandBorder);
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114096), -(bandHeight + offset), ResourceConstants.ReadDouble(114104)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
+							Line bandBorder = Point3dLineFactory.CreateLine(start, end);
+							EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114120) != 0);
-							if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 							{
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(StaticHolder1243.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114124)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114128)) + rowHeight / ResourceConstants.ReadDouble(114136) + bandHeight), ResourceConstants.ReadDouble(114144)));
-								DBText bandHeader = SingletonHolder1005.Create2();
-								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114152));
-								Catalog2.SetPosition(bandHeader, start);
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(ProfileStyleGetter.GetStyle(profile)), -((rows - ResourceConstants.ReadInt32(114124)) * (rowHeight + bandHeight * ResourceConstants.ReadDouble(114128)) + rowHeight / ResourceConstants.ReadDouble(114136) + bandHeight), ResourceConstants.ReadDouble(114144)));
+								DBText bandHeader = DbTextFactory.Create2();
+								DbTextJustifySetter.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114152));
+								DbTextPositionSetter.SetPosition(bandHeader, start);
 								TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
-								SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+								DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114156));
-								InstanceHolder14.SetTextString(bandHeader, ElevationBandHeaderGetter.GetText(StaticHolder1243.GetStyle(profile)));
-								MarkerType055.SetCenter(bandHeader, ProfileElevationLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-								VelvetBeacon.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
-								InstanceHolder0295.AppendEntity(block, bandHeader);
+								DbTextStringSetter.SetTextString(bandHeader, ElevationBandHeaderGetter.GetText(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetCenter(bandHeader, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								DbTextStyleIdSetter.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
+								BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114164) != 0);
 								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 								try
 								{
 									Extents3d extents = EntityExtentsReader.GetExtents(bandHeader);
-									Point3d maxPoint = SlotHolder111.GetMaxPoint(ref extents);
-									LabelExtentValueAppender.Add(labelExtents, InstanceHolder0562.GetX(ref maxPoint));
+									Point3d maxPoint = ExtentsMinPointReader.GetMaxPoint(ref extents);
+									LabelExtentValueAppender.Add(labelExtents, Point3dPlanarCoordinateReader.GetX(ref maxPoint));
 								}
 								catch (Teigha.Runtime.Exception)
 								{
@@ -624,13 +624,13 @@ namespace Singletons
 							}
 						}
 
-						if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileIntDistVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
 							List<LabelPair> thirdPairs = ProfileIntDistPairsGetter.GetLabelPairs(profile);
 							// bandHeight is read again from the style. This has no effect on the
 							// value, but later code depends on it holding the style value.
-							bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
-							int rows = ProfileStyleSlopeIndexReader.GetSlopeLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
+							bandHeight = ProfileHTickSizeReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+							int rows = ProfileStyleSlopeIndexReader.GetSlopeLabelIndex(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadInt32(114168);
 							// With more than the threshold number of rows, the offset stacks fixed
 							// multiples of the row and band heights plus the extra rows. Otherwise
 							// it is simply rows * rowHeight.
@@ -641,18 +641,18 @@ namespace Singletons
 								while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 								{
 									LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
-									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight), ResourceConstants.ReadDouble(114204)));
-									end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114212)), ResourceConstants.ReadDouble(114220)));
-									DBText bandText = SingletonHolder1005.Create2();
-									SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114228));
-									Catalog2.SetPosition(bandText, end);
+									start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight), ResourceConstants.ReadDouble(114204)));
+									end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114212)), ResourceConstants.ReadDouble(114220)));
+									DBText bandText = DbTextFactory.Create2();
+									DbTextJustifySetter.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114228));
+									DbTextPositionSetter.SetPosition(bandText, end);
 									TextAlignmentPointSetter.SetAlignmentPoint(bandText, end);
-									SingletonHolder12722.SetHeight(bandText, IntervalDistanceLabelHeightGetter.GetValue(StaticHolder1243.GetStyle(profile)));
+									DbTextHeightColorSetter.SetHeight(bandText, IntervalDistanceLabelHeightGetter.GetValue(ProfileStyleGetter.GetStyle(profile)));
 									TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(114232));
 									value = LabelPairElevationGetter.GetValue(pair);
-									InstanceHolder14.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
-									MarkerType055.SetCenter(bandText, ProfileIntDistLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-									InstanceHolder0295.AppendEntity(block, bandText);
+									DbTextStringSetter.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
+									EntityLayerSetter.SetCenter(bandText, ProfileIntDistLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									BlockRecordEntityAppender.AppendEntity(block, bandText);
 									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114240) != 0);
 									DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 								}
@@ -661,34 +661,34 @@ namespace Singletons
 							{
 								pairEnumerator.Dispose();
 							}
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114244), -offset, ResourceConstants.ReadDouble(114252)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114260)));
-							Line bandBorder = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							InstanceHolder0295.AppendEntity(block, bandBorder);
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114244), -offset, ResourceConstants.ReadDouble(114252)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114260)));
+							Line bandBorder = Point3dLineFactory.CreateLine(start, end);
+							EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114268) != 0);
-							if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 							{
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114272), -(rows * rowHeight), ResourceConstants.ReadDouble(114280)));
-								DBText bandHeader = SingletonHolder1005.Create2();
-								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114288));
-								Catalog2.SetPosition(bandHeader, start);
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114272), -(rows * rowHeight), ResourceConstants.ReadDouble(114280)));
+								DBText bandHeader = DbTextFactory.Create2();
+								DbTextJustifySetter.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114288));
+								DbTextPositionSetter.SetPosition(bandHeader, start);
 								TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
-								SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+								DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114292));
-								InstanceHolder14.SetTextString(bandHeader, ProfileChainageHeaderReader.GetText(StaticHolder1243.GetStyle(profile)));
-								MarkerType055.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-								InstanceHolder0295.AppendEntity(block, bandHeader);
+								DbTextStringSetter.SetTextString(bandHeader, ProfileChainageHeaderReader.GetText(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114300) != 0);
 								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 							}
 						}
 
-						if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileSlopeDisplayChecker.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
 							List<LabelPair> fourthPairs = ProfileLabelPairsReader.GetLabelPairs(profile);
-							bandHeight = ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile));
-							int rows = ProfileSlopeLabelIndexReader.GetSlopeLabelIndex(StaticHolder1243.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
+							bandHeight = ProfileHTickSizeReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+							int rows = ProfileSlopeLabelIndexReader.GetSlopeLabelIndex(ProfileStyleGetter.GetStyle(profile)) + ResourceConstants.ReadInt32(114304);
 							double offset = rows > ResourceConstants.ReadInt32(114308) ? ResourceConstants.ReadDouble(114312) * rowHeight + ResourceConstants.ReadDouble(114320) * bandHeight + ResourceConstants.ReadDouble(114328) * bandHeight + (rows - ResourceConstants.ReadInt32(114336)) * rowHeight + bandHeight : rows * rowHeight;
 							List<LabelPair>.Enumerator pairEnumerator = LabelPairEnumeratorGetter.GetEnumerator(fourthPairs);
 							try
@@ -696,20 +696,20 @@ namespace Singletons
 								while (LabelPairEnumeratorAdvancer.MoveNext(ref pairEnumerator))
 								{
 									LabelPair pair = LabelPairEnumeratorReader.GetCurrent(ref pairEnumerator);
-									start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114340)), ResourceConstants.ReadDouble(114348)));
-									end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d((SentinelHolder032.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114356)), ResourceConstants.ReadDouble(114364)));
-									DBText bandText = SingletonHolder1005.Create2();
-									SingletonHolder0943.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114372));
-									Catalog2.SetPosition(bandText, end);
+									start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114340)), ResourceConstants.ReadDouble(114348)));
+									end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) + leftMargin) * horizontalScale, -(offset - rowHeight / ResourceConstants.ReadDouble(114356)), ResourceConstants.ReadDouble(114364)));
+									DBText bandText = DbTextFactory.Create2();
+									DbTextJustifySetter.SetJustify(bandText, (AttachmentPoint)ResourceConstants.ReadInt32(114372));
+									DbTextPositionSetter.SetPosition(bandText, end);
 									TextAlignmentPointSetter.SetAlignmentPoint(bandText, end);
-									SingletonHolder12722.SetHeight(bandText, ProfileSlopeTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+									DbTextHeightColorSetter.SetHeight(bandText, ProfileSlopeTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 									// The rotation depends on the sign or threshold of the pair's
 									// value.
 									TextRotationSetter.SetRotation(bandText, LabelPairElevationGetter.GetValue(pair) > ResourceConstants.ReadDouble(114376) ? ResourceConstants.ReadDouble(114392) : ResourceConstants.ReadDouble(114384));
 									value = LabelPairElevationGetter.GetValue(pair);
-									InstanceHolder14.SetTextString(bandText, SingletonHolder11812.CreateString(DoubleToTextFormatter.Format(ref value, valueFormat), StringTable.ReadInternedString(151069)));
-									MarkerType055.SetCenter(bandText, ProfileSlopeLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-									InstanceHolder0295.AppendEntity(block, bandText);
+									DbTextStringSetter.SetTextString(bandText, SingletonHolder11812.CreateString(DoubleToTextFormatter.Format(ref value, valueFormat), StringTable.ReadInternedString(151069)));
+									EntityLayerSetter.SetCenter(bandText, ProfileSlopeLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									BlockRecordEntityAppender.AppendEntity(block, bandText);
 									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114400) != 0);
 									DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
 								}
@@ -718,24 +718,24 @@ namespace Singletons
 							{
 								pairEnumerator.Dispose();
 							}
-							start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114404), -offset, ResourceConstants.ReadDouble(114412)));
-							end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114420)));
-							Line bandBorder = NookToken.CreateLine(start, end);
-							MarkerType055.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-							InstanceHolder0295.AppendEntity(block, bandBorder);
+							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114404), -offset, ResourceConstants.ReadDouble(114412)));
+							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114420)));
+							Line bandBorder = Point3dLineFactory.CreateLine(start, end);
+							EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114428) != 0);
-							if (ProfileHeaderVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+							if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 							{
-								start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114432), -(rows * rowHeight), ResourceConstants.ReadDouble(114440)));
-								DBText bandHeader = SingletonHolder1005.Create2();
-								SingletonHolder0943.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114448));
-								Catalog2.SetPosition(bandHeader, start);
+								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-rowHeight / ResourceConstants.ReadDouble(114432), -(rows * rowHeight), ResourceConstants.ReadDouble(114440)));
+								DBText bandHeader = DbTextFactory.Create2();
+								DbTextJustifySetter.SetJustify(bandHeader, (AttachmentPoint)ResourceConstants.ReadInt32(114448));
+								DbTextPositionSetter.SetPosition(bandHeader, start);
 								TextAlignmentPointSetter.SetAlignmentPoint(bandHeader, start);
-								SingletonHolder12722.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile)));
+								DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114452));
-								InstanceHolder14.SetTextString(bandHeader, ProfileSlopeHeaderReader.GetText(StaticHolder1243.GetStyle(profile)));
-								MarkerType055.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-								InstanceHolder0295.AppendEntity(block, bandHeader);
+								DbTextStringSetter.SetTextString(bandHeader, ProfileSlopeHeaderReader.GetText(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114460) != 0);
 								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
 							}
@@ -744,107 +744,107 @@ namespace Singletons
 
 					// Band frame
 					double bandsDepth = ResourceConstants.ReadDouble(114464);
-					if (ProfileDataTableFlagReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+					if (ProfileDataTableFlagReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 					{
 						// The left frame axis sits one header height to the left of the first
 						// entry in labelExtents. If no label or header added an entry, the list is
 						// empty.
-						double axisX = ListFirstValue.Evaluate(labelExtents) - ProfileHHeaderTextHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+						double axisX = ListFirstValue.Evaluate(labelExtents) - ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 						// The band depth is derived from row and band heights. It grows by one row
 						// for each optional band that is enabled.
-						bandsDepth = ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114472) + ProfileHTickSizeReader.GetValue(StaticHolder1243.GetStyle(profile)) * ResourceConstants.ReadDouble(114480);
-						if (ProfileIntDistVisibilityReader.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						bandsDepth = ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)) * ResourceConstants.ReadDouble(114472) + ProfileHTickSizeReader.GetValue(ProfileStyleGetter.GetStyle(profile)) * ResourceConstants.ReadDouble(114480);
+						if (ProfileIntDistVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
-							bandsDepth += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+							bandsDepth += ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 						}
-						if (ProfileSlopeDisplayChecker.IsEnabled(StaticHolder1243.GetStyle(profile)))
+						if (ProfileSlopeDisplayChecker.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
-							bandsDepth += ProfileRowHeightReader.GetValue(StaticHolder1243.GetStyle(profile));
+							bandsDepth += ProfileRowHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 						}
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114488), ResourceConstants.ReadDouble(114496), ResourceConstants.ReadDouble(114504)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114512), -bandsDepth, ResourceConstants.ReadDouble(114520)));
-						Line frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114488), ResourceConstants.ReadDouble(114496), ResourceConstants.ReadDouble(114504)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114512), -bandsDepth, ResourceConstants.ReadDouble(114520)));
+						Line frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114528) != 0);
 
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, ResourceConstants.ReadDouble(114532), ResourceConstants.ReadDouble(114540)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(width, -bandsDepth, ResourceConstants.ReadDouble(114548)));
-						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, ResourceConstants.ReadDouble(114532), ResourceConstants.ReadDouble(114540)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -bandsDepth, ResourceConstants.ReadDouble(114548)));
+						frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114556) != 0);
 
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114560)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114568)));
-						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114560)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114568)));
+						frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114576) != 0);
 
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114580)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114588), height, ResourceConstants.ReadDouble(114596)));
-						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114580)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114588), height, ResourceConstants.ReadDouble(114596)));
+						frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114604) != 0);
 
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, ResourceConstants.ReadDouble(114608), ResourceConstants.ReadDouble(114616)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114624), ResourceConstants.ReadDouble(114632), ResourceConstants.ReadDouble(114640)));
-						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, ResourceConstants.ReadDouble(114608), ResourceConstants.ReadDouble(114616)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114624), ResourceConstants.ReadDouble(114632), ResourceConstants.ReadDouble(114640)));
+						frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114648) != 0);
 
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114652)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114660), -bandsDepth, ResourceConstants.ReadDouble(114668)));
-						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114652)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114660), -bandsDepth, ResourceConstants.ReadDouble(114668)));
+						frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114676) != 0);
 
-						start = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114680), -bandsDepth / ResourceConstants.ReadDouble(114688), ResourceConstants.ReadDouble(114696)));
-						end = InstanceHolder0676.Add(SingletonHolder0415.GetOrigin(), new Vector3d(axisX, -bandsDepth / ResourceConstants.ReadDouble(114704), ResourceConstants.ReadDouble(114712)));
-						frameLine = NookToken.CreateLine(start, end);
-						MarkerType055.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(StaticHolder1243.GetStyle(profile)));
-						InstanceHolder0295.AppendEntity(block, frameLine);
+						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114680), -bandsDepth / ResourceConstants.ReadDouble(114688), ResourceConstants.ReadDouble(114696)));
+						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, -bandsDepth / ResourceConstants.ReadDouble(114704), ResourceConstants.ReadDouble(114712)));
+						frameLine = Point3dLineFactory.CreateLine(start, end);
+						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114720) != 0);
 					}
 
 					// Block reference with profile data
-					BlockReference reference = BlockReferenceCreator.CreateReference(SingletonHolder0415.GetOrigin(), blockId);
+					BlockReference reference = BlockReferenceCreator.CreateReference(OriginMappingAndClockFactory.GetOrigin(), blockId);
 					// The reference is created at the origin and then displaced by insertionPoint
 					// minus the origin. The block contents stay relative to the origin.
-					Holder0334.Transform(reference, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(insertionPoint, SingletonHolder0415.GetOrigin())));
-					InstanceHolder0295.AppendEntity(modelSpace, reference);
+					EntityMatrixTransformer.Transform(reference, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(insertionPoint, OriginMappingAndClockFactory.GetOrigin())));
+					BlockRecordEntityAppender.AppendEntity(modelSpace, reference);
 					EntityAdder.AddToTransaction(transaction, reference, ResourceConstants.ReadInt32(114724) != 0);
 					// The style is stored against the reference's id, so the reference must
 					// already be in the database at this point.
-					ProfileStyleExtensionWriter.Save(DbObjectIdReader.GetObjectId(reference), StaticHolder1243.GetStyle(profile));
+					ProfileStyleExtensionWriter.Save(DbObjectIdReader.GetObjectId(reference), ProfileStyleGetter.GetStyle(profile));
 					ResultBuffer xdata = ResultBufferFactory.Create();
 					// The first xdata item must name the registered application. The other values
 					// follow in a fixed order, and readers depend on that order.
-					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114728), CYLAVIO.Settings.XdataApps.xdataXLSECapp));
-					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114732), ProfileNameGetter.GetName(profile)));
+					ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114728), CYLAVIO.Settings.XdataApps.xdataXLSECapp));
+					ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114732), ProfileNameGetter.GetName(profile)));
 					value = ProfileStartRdReader.GetValue(profile);
-					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114736), DoubleBoxer.ToValue(ref value)));
-					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114740), DoubleBoxer.ToValue(ref baseElevation)));
+					ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114736), DoubleBoxer.ToValue(ref value)));
+					ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114740), DoubleBoxer.ToValue(ref baseElevation)));
 					value = ProfileStartChainageReader.GetValue(profile);
-					InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114744), DoubleBoxer.ToValue(ref value)));
-					Yoke.SetXData(reference, xdata);
+					ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(114744), DoubleBoxer.ToValue(ref value)));
+					DbObjectXDataSetter.SetXData(reference, xdata);
 					// Nothing is saved unless the transaction is committed. If an exception is
 					// thrown earlier, the transaction is disposed without a commit and all changes
 					// are discarded.
-					InstanceHolder11914.Commit(transaction);
+					TransactionCommitter.Commit(transaction);
 				}
 				finally
 				{
-					if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+					if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 			finally
 			{
-				if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
+				if (documentLock != null) ResourceDisposeInvoker.Dispose2(documentLock);
 			}
 		}
 	}

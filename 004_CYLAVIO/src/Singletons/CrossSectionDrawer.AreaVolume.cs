@@ -22,9 +22,9 @@ namespace Singletons
             // exceeds a stored threshold, a stored integer alone decides the branch; otherwise the
             // test on secondStart minus level is compared against another stored integer. A
             // nonzero result measures against the first profile.
-            if ((!(EmberVault2.Compute(firstEnd - level) <= ResourceConstants.ReadDouble(132128)) ?
+            if ((!(AbsoluteValueCalculator.Compute(firstEnd - level) <= ResourceConstants.ReadDouble(132128)) ?
                 ResourceConstants.ReadInt32(132148) :
-                ((!(EmberVault2.Compute(secondStart - level) <= ResourceConstants.ReadDouble(132136)) ? 1 : 0) == ResourceConstants.ReadInt32(132144) ? 1 : 0)) != 0)
+                ((!(AbsoluteValueCalculator.Compute(secondStart - level) <= ResourceConstants.ReadDouble(132136)) ? 1 : 0) == ResourceConstants.ReadInt32(132144) ? 1 : 0)) != 0)
             {
                 baseValue = PointCollectionAreaCalculator.Compute(firstPoints);
                 double factor = MeanElevationAboveBelowCalculator.Compute(firstPoints, level, option);
@@ -51,9 +51,9 @@ namespace Singletons
             double baseValue = ResourceConstants.ReadDouble(132152);
             double scaledValue = ResourceConstants.ReadDouble(132160);
 
-            if ((!(EmberVault2.Compute(firstEnd - level) <= ResourceConstants.ReadDouble(132168)) ?
+            if ((!(AbsoluteValueCalculator.Compute(firstEnd - level) <= ResourceConstants.ReadDouble(132168)) ?
                 ResourceConstants.ReadInt32(132188) :
-                ((!(EmberVault2.Compute(secondStart - level) <= ResourceConstants.ReadDouble(132176)) ? 1 : 0) == ResourceConstants.ReadInt32(132184) ? 1 : 0)) != 0)
+                ((!(AbsoluteValueCalculator.Compute(secondStart - level) <= ResourceConstants.ReadDouble(132176)) ? 1 : 0) == ResourceConstants.ReadInt32(132184) ? 1 : 0)) != 0)
             {
                 baseValue = PointCollectionAreaCalculator.Compute(firstPoints);
                 double factor = PointMeanElevationCalculator.Compute(firstPoints, level);

@@ -15,14 +15,14 @@ namespace Singletons {
             // style and inserted entities all belong to the drawing that is open when the command
             // runs.
             var doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            var db = XenonBeacon.GetDatabase(doc);
+            var db = DocumentDatabaseGetter.GetDatabase(doc);
 
             // Table Layer and Text Style
             NamedLayerEnsurer.EnsureLayer(db, CYLAVIO.Settings.Layers.LYR_LineTableData, ResourceConstants.ReadInt32(133248) != 0, ResourceConstants.ReadInt32(133252) != 0);
             // The text style id is stored in a shared setting rather than a local, and every text
             // entity below reads it back from there. This assignment must stay before the first
             // text is created.
-            CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = Hawthorn.GetObjectId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(133256) != 0, ResourceConstants.ReadInt32(133260) != 0, ResourceConstants.ReadDouble(133264), ResourceConstants.ReadDouble(133272)));
+            CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = ObjectIdResolver.GetObjectId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(133256) != 0, ResourceConstants.ReadInt32(133260) != 0, ResourceConstants.ReadDouble(133264), ResourceConstants.ReadDouble(133272)));
 
             // Setup Table Data
             Point3d outpt = TinCompareCenterPointReader.GetInsertionPoint(setting);
@@ -90,130 +90,130 @@ namespace Singletons {
             double TableHeight = columnToDraw * rowH;
 
             // Draw outer boarders
-            var CurrPlObj = StaticHolder0332.CreatePolyline();
+            var CurrPlObj = EmptyPolylineFactory.CreatePolyline();
             // These four vertices are the border corners, in order: top-left, top-right,
             // bottom-right, bottom-left. Closing the polyline adds the left edge, so the vertex
             // order must stay a ring.
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133356), new Point2d(ResourceConstants.ReadDouble(133360), ResourceConstants.ReadDouble(133368)), ResourceConstants.ReadDouble(133376), ResourceConstants.ReadDouble(133384), ResourceConstants.ReadDouble(133392));
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133400), new Point2d(TableWidth, ResourceConstants.ReadDouble(133404)), ResourceConstants.ReadDouble(133412), ResourceConstants.ReadDouble(133420), ResourceConstants.ReadDouble(133428));
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133436), new Point2d(TableWidth, -TableHeight), ResourceConstants.ReadDouble(133440), ResourceConstants.ReadDouble(133448), ResourceConstants.ReadDouble(133456));
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133464), new Point2d(ResourceConstants.ReadDouble(133468), -TableHeight), ResourceConstants.ReadDouble(133476), ResourceConstants.ReadDouble(133484), ResourceConstants.ReadDouble(133492));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133356), new Point2d(ResourceConstants.ReadDouble(133360), ResourceConstants.ReadDouble(133368)), ResourceConstants.ReadDouble(133376), ResourceConstants.ReadDouble(133384), ResourceConstants.ReadDouble(133392));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133400), new Point2d(TableWidth, ResourceConstants.ReadDouble(133404)), ResourceConstants.ReadDouble(133412), ResourceConstants.ReadDouble(133420), ResourceConstants.ReadDouble(133428));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133436), new Point2d(TableWidth, -TableHeight), ResourceConstants.ReadDouble(133440), ResourceConstants.ReadDouble(133448), ResourceConstants.ReadDouble(133456));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133464), new Point2d(ResourceConstants.ReadDouble(133468), -TableHeight), ResourceConstants.ReadDouble(133476), ResourceConstants.ReadDouble(133484), ResourceConstants.ReadDouble(133492));
             PolylineClosureLinetypeSetter.SetClosed(CurrPlObj, ResourceConstants.ReadInt32(133500) != 0);
-            SingletonHolder12319.SetNormal(CurrPlObj, ResourceConstants.ReadInt32(133504));
+            EntityColorIndexSetter.SetNormal(CurrPlObj, ResourceConstants.ReadInt32(133504));
             ents.Add(CurrPlObj);
 
             // Draw column divider
-            CurrPlObj = StaticHolder0332.CreatePolyline();
+            CurrPlObj = EmptyPolylineFactory.CreatePolyline();
             // The column divider starts under the header band, so it does not cut through the
             // title.
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133508), new Point2d(firstColWidth, -rowH * headerRows), ResourceConstants.ReadDouble(133512), ResourceConstants.ReadDouble(133520), ResourceConstants.ReadDouble(133528));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133508), new Point2d(firstColWidth, -rowH * headerRows), ResourceConstants.ReadDouble(133512), ResourceConstants.ReadDouble(133520), ResourceConstants.ReadDouble(133528));
             // In compare mode the divider stops short of the bottom. This leaves the last row
             // undivided for the colour key.
-            if (iscompare) { SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133536), new Point2d(firstColWidth, -TableHeight + rowH * ResourceConstants.ReadDouble(133540)), ResourceConstants.ReadDouble(133548), ResourceConstants.ReadDouble(133556), ResourceConstants.ReadDouble(133564)); }
-            else { SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133572), new Point2d(firstColWidth, -TableHeight), ResourceConstants.ReadDouble(133576), ResourceConstants.ReadDouble(133584), ResourceConstants.ReadDouble(133592)); }
-            SingletonHolder12319.SetNormal(CurrPlObj, lineColor);
+            if (iscompare) { PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133536), new Point2d(firstColWidth, -TableHeight + rowH * ResourceConstants.ReadDouble(133540)), ResourceConstants.ReadDouble(133548), ResourceConstants.ReadDouble(133556), ResourceConstants.ReadDouble(133564)); }
+            else { PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133572), new Point2d(firstColWidth, -TableHeight), ResourceConstants.ReadDouble(133576), ResourceConstants.ReadDouble(133584), ResourceConstants.ReadDouble(133592)); }
+            EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
             ents.Add(CurrPlObj);
 
-            CurrPlObj = StaticHolder0332.CreatePolyline();
+            CurrPlObj = EmptyPolylineFactory.CreatePolyline();
             // This rule closes the header band. It shares the divider's top y, so both must use
             // the same headerRows value.
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133600), new Point2d(ResourceConstants.ReadDouble(133604), -rowH * headerRows), ResourceConstants.ReadDouble(133612), ResourceConstants.ReadDouble(133620), ResourceConstants.ReadDouble(133628));
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133636), new Point2d(TableWidth, -rowH * headerRows), ResourceConstants.ReadDouble(133640), ResourceConstants.ReadDouble(133648), ResourceConstants.ReadDouble(133656));
-            SingletonHolder12319.SetNormal(CurrPlObj, lineColor);
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133600), new Point2d(ResourceConstants.ReadDouble(133604), -rowH * headerRows), ResourceConstants.ReadDouble(133612), ResourceConstants.ReadDouble(133620), ResourceConstants.ReadDouble(133628));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133636), new Point2d(TableWidth, -rowH * headerRows), ResourceConstants.ReadDouble(133640), ResourceConstants.ReadDouble(133648), ResourceConstants.ReadDouble(133656));
+            EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
             ents.Add(CurrPlObj);
 
-            CurrPlObj = StaticHolder0332.CreatePolyline();
+            CurrPlObj = EmptyPolylineFactory.CreatePolyline();
             // This rule sits one row below the header, under the first data row.
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133664), new Point2d(ResourceConstants.ReadDouble(133668), -rowH * headerRows - rowH), ResourceConstants.ReadDouble(133676), ResourceConstants.ReadDouble(133684), ResourceConstants.ReadDouble(133692));
-            SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133700), new Point2d(TableWidth, -rowH * headerRows - rowH), ResourceConstants.ReadDouble(133704), ResourceConstants.ReadDouble(133712), ResourceConstants.ReadDouble(133720));
-            SingletonHolder12319.SetNormal(CurrPlObj, lineColor);
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133664), new Point2d(ResourceConstants.ReadDouble(133668), -rowH * headerRows - rowH), ResourceConstants.ReadDouble(133676), ResourceConstants.ReadDouble(133684), ResourceConstants.ReadDouble(133692));
+            PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133700), new Point2d(TableWidth, -rowH * headerRows - rowH), ResourceConstants.ReadDouble(133704), ResourceConstants.ReadDouble(133712), ResourceConstants.ReadDouble(133720));
+            EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
             ents.Add(CurrPlObj);
 
             // Draw Horizontal lines
             for (int i = ResourceConstants.ReadInt32(133728); i < columnToDraw - ResourceConstants.ReadInt32(133800); i += ResourceConstants.ReadInt32(133796)) {
-                CurrPlObj = StaticHolder0332.CreatePolyline();
-                SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133732), new Point2d(ResourceConstants.ReadDouble(133736), -rowH * headerRows - rowH - rowH * i), ResourceConstants.ReadDouble(133744), ResourceConstants.ReadDouble(133752), ResourceConstants.ReadDouble(133760));
-                SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133768), new Point2d(TableWidth, -rowH * headerRows - rowH - rowH * i), ResourceConstants.ReadDouble(133772), ResourceConstants.ReadDouble(133780), ResourceConstants.ReadDouble(133788));
-                SingletonHolder12319.SetNormal(CurrPlObj, lineColor);
+                CurrPlObj = EmptyPolylineFactory.CreatePolyline();
+                PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133732), new Point2d(ResourceConstants.ReadDouble(133736), -rowH * headerRows - rowH - rowH * i), ResourceConstants.ReadDouble(133744), ResourceConstants.ReadDouble(133752), ResourceConstants.ReadDouble(133760));
+                PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133768), new Point2d(TableWidth, -rowH * headerRows - rowH - rowH * i), ResourceConstants.ReadDouble(133772), ResourceConstants.ReadDouble(133780), ResourceConstants.ReadDouble(133788));
+                EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
                 ents.Add(CurrPlObj);
             }
 
             // Draw Title
-            var txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, ResourceConstants.ReadInt32(133804));
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133808));
+            var txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, ResourceConstants.ReadInt32(133804));
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133808));
             // The title is placed from fractions of the table width and the header height. It
             // therefore stays centred on the header band when either value changes.
             var pt = new Point3d(TableWidth / ResourceConstants.ReadDouble(133812), -rowH * headerRows / ResourceConstants.ReadDouble(133820), ResourceConstants.ReadDouble(133828));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161174)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(133836));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161174)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133836));
             ents.Add(txt);
 
             // Draw Column 1
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, labelColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133844));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133844));
             // Each first-column label is offset one more row down than the one before. The row
             // multiplier read for each label sets which row it lands in.
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133848), -rowH * headerRows - rowH / ResourceConstants.ReadDouble(133856), ResourceConstants.ReadDouble(133864));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             // The two surface labels get an extra suffix appended. The other labels are drawn
             // bare.
-            InstanceHolder14.SetTextString(txt, SingletonHolder11812.CreateString(SlotHolder076.FormatValue(StringTable.ReadInternedString(33929)), StringTable.ReadInternedString(29128)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(133872));
+            DbTextStringSetter.SetTextString(txt, SingletonHolder11812.CreateString(SlotHolder076.FormatValue(StringTable.ReadInternedString(33929)), StringTable.ReadInternedString(29128)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133872));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, labelColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133880));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133880));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133884), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(133892) - rowH / ResourceConstants.ReadDouble(133900), ResourceConstants.ReadDouble(133908));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, SingletonHolder11812.CreateString(SlotHolder076.FormatValue(StringTable.ReadInternedString(33948)), StringTable.ReadInternedString(29128)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(133916));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, SingletonHolder11812.CreateString(SlotHolder076.FormatValue(StringTable.ReadInternedString(33948)), StringTable.ReadInternedString(29128)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133916));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, labelColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133924));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133924));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133928), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(133936) - rowH / ResourceConstants.ReadDouble(133944), ResourceConstants.ReadDouble(133952));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161016)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(133960));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161016)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133960));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, labelColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133968));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133968));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133972), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(133980) - rowH / ResourceConstants.ReadDouble(133988), ResourceConstants.ReadDouble(133996));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161039)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134004));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161039)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134004));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, labelColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134012));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134012));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(134016), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134024) - rowH / ResourceConstants.ReadDouble(134032), ResourceConstants.ReadDouble(134040));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161062)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134048));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161062)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134048));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, labelColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134056));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134056));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(134060), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134068) - rowH / ResourceConstants.ReadDouble(134076), ResourceConstants.ReadDouble(134084));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161085)));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134092));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161085)));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134092));
             ents.Add(txt);
 
             // The key swatches are drawn as a two-vertex polyline whose start and end widths both
@@ -226,115 +226,115 @@ namespace Singletons {
                 // The cut swatch is placed in the first column, and the fill swatch below is
                 // placed in the second. Their y values come from the same row formula as the
                 // labels.
-                SingletonHolder133.Set(ref symbolPt, firstColWidth * ResourceConstants.ReadDouble(134108), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134116) - rowH / ResourceConstants.ReadDouble(134124));
-                CurrPlObj = StaticHolder0332.CreatePolyline();
-                SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134132), symbolPt, ResourceConstants.ReadDouble(134136), symbolSize, symbolSize);
-                SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134144), SingletonHolder0455.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134148))), ResourceConstants.ReadDouble(134156), symbolSize, symbolSize);
-                SingletonHolder12319.SetNormal(CurrPlObj, cutColor);
+                Point2dAssigner.Set(ref symbolPt, firstColWidth * ResourceConstants.ReadDouble(134108), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134116) - rowH / ResourceConstants.ReadDouble(134124));
+                CurrPlObj = EmptyPolylineFactory.CreatePolyline();
+                PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134132), symbolPt, ResourceConstants.ReadDouble(134136), symbolSize, symbolSize);
+                PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134144), Point2dVectorAdder.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134148))), ResourceConstants.ReadDouble(134156), symbolSize, symbolSize);
+                EntityColorIndexSetter.SetNormal(CurrPlObj, cutColor);
                 ents.Add(CurrPlObj);
                 // The key text is placed to the right of its swatch by a multiple of symbolSize.
                 // Moving the swatch also moves its text with it.
-                var symbolTextPt = InstanceHolder0676.Add(new Point3d(Holder0612.GetX(ref symbolPt), Quassia.GetY(ref symbolPt), ResourceConstants.ReadDouble(134164)), new Vector3d(symbolSize * ResourceConstants.ReadDouble(134172), ResourceConstants.ReadDouble(134180), ResourceConstants.ReadDouble(134188)));
-                txt = SingletonHolder1005.Create2();
-                VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-                SingletonHolder12319.SetNormal(txt, ResourceConstants.ReadInt32(134196));
-                SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134200));
-                Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref symbolTextPt, mt_wcs2ucs));
-                InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161197)));
-                SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134204));
+                var symbolTextPt = Point3dVectorAdder.Add(new Point3d(Point2dCoordinateReader.GetX(ref symbolPt), Point2dXYAccessor.GetY(ref symbolPt), ResourceConstants.ReadDouble(134164)), new Vector3d(symbolSize * ResourceConstants.ReadDouble(134172), ResourceConstants.ReadDouble(134180), ResourceConstants.ReadDouble(134188)));
+                txt = DbTextFactory.Create2();
+                DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+                EntityColorIndexSetter.SetNormal(txt, ResourceConstants.ReadInt32(134196));
+                DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134200));
+                DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref symbolTextPt, mt_wcs2ucs));
+                DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161197)));
+                DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134204));
                 ents.Add(txt);
 
                 // The second column's x is firstColWidth plus a fraction of the second column's
                 // width. These are the same units as the border and divider, which also use
                 // firstColWidth.
-                SingletonHolder133.Set(ref symbolPt, firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134212), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134220) - rowH / ResourceConstants.ReadDouble(134228));
-                CurrPlObj = StaticHolder0332.CreatePolyline();
-                SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134236), symbolPt, ResourceConstants.ReadDouble(134240), symbolSize, symbolSize);
-                SingletonHolder03516.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134248), SingletonHolder0455.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134252))), ResourceConstants.ReadDouble(134260), symbolSize, symbolSize);
-                SingletonHolder12319.SetNormal(CurrPlObj, fillColor);
+                Point2dAssigner.Set(ref symbolPt, firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134212), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134220) - rowH / ResourceConstants.ReadDouble(134228));
+                CurrPlObj = EmptyPolylineFactory.CreatePolyline();
+                PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134236), symbolPt, ResourceConstants.ReadDouble(134240), symbolSize, symbolSize);
+                PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134248), Point2dVectorAdder.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134252))), ResourceConstants.ReadDouble(134260), symbolSize, symbolSize);
+                EntityColorIndexSetter.SetNormal(CurrPlObj, fillColor);
                 ents.Add(CurrPlObj);
-                symbolTextPt = InstanceHolder0676.Add(new Point3d(Holder0612.GetX(ref symbolPt), Quassia.GetY(ref symbolPt), ResourceConstants.ReadDouble(134268)), new Vector3d(symbolSize * ResourceConstants.ReadDouble(134276), ResourceConstants.ReadDouble(134284), ResourceConstants.ReadDouble(134292)));
-                txt = SingletonHolder1005.Create2();
-                VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-                SingletonHolder12319.SetNormal(txt, ResourceConstants.ReadInt32(134300));
-                SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134304));
-                Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref symbolTextPt, mt_wcs2ucs));
-                InstanceHolder14.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161220)));
-                SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134308));
+                symbolTextPt = Point3dVectorAdder.Add(new Point3d(Point2dCoordinateReader.GetX(ref symbolPt), Point2dXYAccessor.GetY(ref symbolPt), ResourceConstants.ReadDouble(134268)), new Vector3d(symbolSize * ResourceConstants.ReadDouble(134276), ResourceConstants.ReadDouble(134284), ResourceConstants.ReadDouble(134292)));
+                txt = DbTextFactory.Create2();
+                DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+                EntityColorIndexSetter.SetNormal(txt, ResourceConstants.ReadInt32(134300));
+                DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134304));
+                DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref symbolTextPt, mt_wcs2ucs));
+                DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161220)));
+                DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134308));
                 ents.Add(txt);
             }
 
             // Draw Column 2
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, valueColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134372));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134372));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134376), -rowH * headerRows - rowH / ResourceConstants.ReadDouble(134384), ResourceConstants.ReadDouble(134392));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, HAStr);
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134400));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, HAStr);
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134400));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, valueColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134408));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134408));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134412), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134420) - rowH / ResourceConstants.ReadDouble(134428), ResourceConstants.ReadDouble(134436));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            InstanceHolder14.SetTextString(txt, VAStr);
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134444));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextStringSetter.SetTextString(txt, VAStr);
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134444));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, valueColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134452));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134452));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134456), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134464) - rowH / ResourceConstants.ReadDouble(134472), ResourceConstants.ReadDouble(134480));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             // Each value is rounded before it is formatted, so the drawing shows the rounded
             // figure rather than the stored one.
-            double value = InstanceHolder1248.Round(CutFillVolumeCutReader.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
-            InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134492));
+            double value = DecimalPlacesRounder.Round(CutFillVolumeCutReader.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
+            DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134492));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, valueColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134500));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134500));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134504), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134512) - rowH / ResourceConstants.ReadDouble(134520), ResourceConstants.ReadDouble(134528));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            value = InstanceHolder1248.Round(FillAreaReader.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
-            InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134540));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            value = DecimalPlacesRounder.Round(FillAreaReader.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
+            DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134540));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, valueColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134548));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134548));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134552), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134560) - rowH / ResourceConstants.ReadDouble(134568), ResourceConstants.ReadDouble(134576));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            value = InstanceHolder1248.Round(VolumeRecordCutVolumeGetter.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
-            InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134588));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            value = DecimalPlacesRounder.Round(VolumeRecordCutVolumeGetter.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
+            DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134588));
             ents.Add(txt);
 
-            txt = SingletonHolder1005.Create2();
-            VelvetBeacon.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            SingletonHolder12319.SetNormal(txt, valueColor);
-            SingletonHolder0943.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134596));
+            txt = DbTextFactory.Create2();
+            DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
+            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134596));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134600), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134608) - rowH / ResourceConstants.ReadDouble(134616), ResourceConstants.ReadDouble(134624));
-            Catalog2.SetAlignmentPoint(txt, SingletonHolder1148.TransformBy(ref pt, mt_wcs2ucs));
-            value = InstanceHolder1248.Round(FillVolumeReader.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
-            InstanceHolder14.SetTextString(txt, DoubleBoxer.Format(ref value));
-            SingletonHolder12722.SetHeight(txt, ResourceConstants.ReadDouble(134636));
+            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            value = DecimalPlacesRounder.Round(FillVolumeReader.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
+            DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
+            DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134636));
             ents.Add(txt);
 
             foreach (var e in ents) {
                 // Every entity is put on the table layer just before insertion. Any entity added
                 // after this loop would miss that layer.
-                MarkerType055.SetCenter(e, CYLAVIO.Settings.Layers.LYR_LineTableData);
+                EntityLayerSetter.SetCenter(e, CYLAVIO.Settings.Layers.LYR_LineTableData);
                 if (e is Polyline) { e.TransformBy(mt_wcs2ucs); }
             }
 
@@ -348,7 +348,7 @@ namespace Singletons {
             // The time stamp is appended to the prefix to form the group name. Tables inserted
             // within one stamp unit of each other would be given the same name.
             int stamp = DateTimeMillisecondReader.GetMillisecond(ref created_time);
-            ObjectIdGroupCreator.CreateGroup(tableIds, SingletonHolder11812.CreateString(groupPrefix, InstanceHolder12.Format(ref stamp)));
+            ObjectIdGroupCreator.CreateGroup(tableIds, SingletonHolder11812.CreateString(groupPrefix, IntegerToStringConverter.Format(ref stamp)));
         }
     }
 }

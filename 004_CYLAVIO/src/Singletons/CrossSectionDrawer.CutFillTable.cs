@@ -89,7 +89,7 @@ namespace Singletons {
                 tableWidth / ResourceConstants.ReadDouble(135172), -rowHeight * headerRows / ResourceConstants.ReadDouble(135180), ResourceConstants.ReadDouble(135188));
             // Text positions are built in UCS coordinates and converted to world here; the
             // polylines are passed through the same matrix before the final insert.
-            Catalog2.Place(titleText, position.TransformBy(ucs));
+            DbTextPositionSetter.Place(titleText, position.TransformBy(ucs));
             titleText.TextString = StringTable.ReadInternedString(161290);
             titleText.Height = ResourceConstants.ReadDouble(135196);
             entities.Add(titleText);
@@ -99,7 +99,7 @@ namespace Singletons {
             firstHeader.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135208);
             position = new Teigha.Geometry.Point3d(
                 firstColumnSpan * columnWidth / ResourceConstants.ReadDouble(135212), -rowHeight * headerRows - rowHeight / ResourceConstants.ReadDouble(135220), ResourceConstants.ReadDouble(135228));
-            Catalog2.Place(firstHeader, position.TransformBy(ucs));
+            DbTextPositionSetter.Place(firstHeader, position.TransformBy(ucs));
             firstHeader.TextString = StringTable.ReadInternedString(102202);
             firstHeader.Height = ResourceConstants.ReadDouble(135236);
             entities.Add(firstHeader);
@@ -109,7 +109,7 @@ namespace Singletons {
             secondHeader.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135248);
             position = new Teigha.Geometry.Point3d(
                 firstColumnSpan * columnWidth + secondColumnSpan * columnWidth / ResourceConstants.ReadDouble(135252), -rowHeight * headerRows - rowHeight / ResourceConstants.ReadDouble(135260), ResourceConstants.ReadDouble(135268));
-            Catalog2.Place(secondHeader, position.TransformBy(ucs));
+            DbTextPositionSetter.Place(secondHeader, position.TransformBy(ucs));
             secondHeader.TextString = StringTable.ReadInternedString(161337);
             secondHeader.Height = ResourceConstants.ReadDouble(135276);
             entities.Add(secondHeader);
@@ -119,7 +119,7 @@ namespace Singletons {
             thirdHeader.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135288);
             position = new Teigha.Geometry.Point3d(
                 firstColumnSpan * columnWidth + secondColumnSpan * columnWidth + thirdColumnSpan * columnWidth / ResourceConstants.ReadDouble(135292), -rowHeight * headerRows - rowHeight / ResourceConstants.ReadDouble(135300), ResourceConstants.ReadDouble(135308));
-            Catalog2.Place(thirdHeader, position.TransformBy(ucs));
+            DbTextPositionSetter.Place(thirdHeader, position.TransformBy(ucs));
             thirdHeader.TextString = StringTable.ReadInternedString(161358);
             thirdHeader.Height = ResourceConstants.ReadDouble(135316);
             entities.Add(thirdHeader);
@@ -134,7 +134,7 @@ namespace Singletons {
                 firstCell.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135384);
                 position = new Teigha.Geometry.Point3d(
                     firstColumnSpan * columnWidth / ResourceConstants.ReadDouble(135388), -rowHeight * headerRows - rowHeight * (index + ResourceConstants.ReadInt32(135396)) - rowHeight / ResourceConstants.ReadDouble(135400), ResourceConstants.ReadDouble(135408));
-                Catalog2.Place(firstCell, position.TransformBy(ucs));
+                DbTextPositionSetter.Place(firstCell, position.TransformBy(ucs));
                 // Math.Round uses banker's rounding for midpoints by default, and value.ToString()
                 // formats with the current culture, so the decimal separator follows the user's
                 // locale.
@@ -148,7 +148,7 @@ namespace Singletons {
                 secondCell.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135432);
                 position = new Teigha.Geometry.Point3d(
                     firstColumnSpan * columnWidth + secondColumnSpan * columnWidth / ResourceConstants.ReadDouble(135436), -rowHeight * headerRows - rowHeight * (index + ResourceConstants.ReadInt32(135444)) - rowHeight / ResourceConstants.ReadDouble(135448), ResourceConstants.ReadDouble(135456));
-                Catalog2.Place(secondCell, position.TransformBy(ucs));
+                DbTextPositionSetter.Place(secondCell, position.TransformBy(ucs));
                 // Each column reads its figure through its own accessor. A record is indexed by
                 // position, so the collection must not change while the table is being built.
                 value = Math.Round(CutFillVolumeGetter.GetSecond(records[index]), ResourceConstants.ReadInt32(135464));
@@ -161,7 +161,7 @@ namespace Singletons {
                 thirdCell.Justify = (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(135480);
                 position = new Teigha.Geometry.Point3d(
                     firstColumnSpan * columnWidth + secondColumnSpan * columnWidth + thirdColumnSpan * columnWidth / ResourceConstants.ReadDouble(135484), -rowHeight * headerRows - rowHeight * (index + ResourceConstants.ReadInt32(135492)) - rowHeight / ResourceConstants.ReadDouble(135496), ResourceConstants.ReadDouble(135504));
-                Catalog2.Place(thirdCell, position.TransformBy(ucs));
+                DbTextPositionSetter.Place(thirdCell, position.TransformBy(ucs));
                 value = Math.Round(CutFillRecordFillVolumeReader.GetThird(records[index]), ResourceConstants.ReadInt32(135512));
                 thirdCell.TextString = value.ToString();
                 thirdCell.Height = ResourceConstants.ReadDouble(135516);

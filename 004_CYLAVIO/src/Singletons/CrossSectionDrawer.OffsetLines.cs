@@ -16,20 +16,20 @@ namespace Singletons
             // This temporary line exists only to measure the bearing. Its points are then reused
             // for the result.
             Point3d startPoint = new Point3d();
-            SingletonHolder07616.Set(ref startPoint, InstanceHolder0562.GetX
-            (ref lineStart), SingletonHolder1395.GetY
+            Point3dAssigner.Set(ref startPoint, Point3dPlanarCoordinateReader.GetX
+            (ref lineStart), Point3dYReader.GetY
             (ref lineStart), ResourceConstants.ReadDouble(137924));
             Point3d endPoint = new Point3d();
-            SingletonHolder07616.Set(ref endPoint, InstanceHolder0562.GetX
-            (ref lineEnd), SingletonHolder1395.GetY
+            Point3dAssigner.Set(ref endPoint, Point3dPlanarCoordinateReader.GetX
+            (ref lineEnd), Point3dYReader.GetY
             (ref lineEnd), ResourceConstants.ReadDouble(137932));
-            Line line = NookToken.CreateLine(startPoint, endPoint);
+            Line line = Point3dLineFactory.CreateLine(startPoint, endPoint);
             // Both end-point calculations depend on this angle, so the result follows the
             // reference line's direction from lineStart to lineEnd.
             double angle = GetLineBearing(line);
             double firstX, firstY, secondX, secondY;
-            double baseX = InstanceHolder0562.GetX(ref basePoint);
-            double baseY = SingletonHolder1395.GetY(ref basePoint);
+            double baseX = Point3dPlanarCoordinateReader.GetX(ref basePoint);
+            double baseY = Point3dYReader.GetY(ref basePoint);
             // The first point moves forward from basePoint and the second moves back by the same
             // amount. With an offset of 0, both get basePoint's X and Y. A negative offset swaps
             // the sides.
@@ -39,9 +39,9 @@ namespace Singletons
             secondY = baseY - offset * SineCalculator.Sin(angle);
             // This overwrites the reference points, so the line built below no longer relates to
             // lineStart or lineEnd.
-            SingletonHolder07616.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137940));
-            SingletonHolder07616.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137948));
-            line = NookToken.CreateLine(startPoint, endPoint);
+            Point3dAssigner.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137940));
+            Point3dAssigner.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137948));
+            line = Point3dLineFactory.CreateLine(startPoint, endPoint);
             return line;
         }
         /// <summary>
@@ -52,27 +52,27 @@ namespace Singletons
       Point3d lineStart, Point3d lineEnd)
         {
             Point3d startPoint = new Point3d();
-            SingletonHolder07616.Set(ref startPoint, InstanceHolder0562.GetX
-            (ref lineStart), SingletonHolder1395.GetY
+            Point3dAssigner.Set(ref startPoint, Point3dPlanarCoordinateReader.GetX
+            (ref lineStart), Point3dYReader.GetY
             (ref lineStart), ResourceConstants.ReadDouble(137956));
             Point3d endPoint = new Point3d();
-            SingletonHolder07616.Set(ref endPoint, InstanceHolder0562.GetX
-            (ref lineEnd), SingletonHolder1395.GetY
+            Point3dAssigner.Set(ref endPoint, Point3dPlanarCoordinateReader.GetX
+            (ref lineEnd), Point3dYReader.GetY
             (ref lineEnd), ResourceConstants.ReadDouble(137964));
-            Line line = NookToken.CreateLine(startPoint, endPoint);
+            Line line = Point3dLineFactory.CreateLine(startPoint, endPoint);
             double angle = GetLineBearing(line);
             double firstX, firstY, secondX, secondY;
-            double baseX = InstanceHolder0562.GetX(ref basePoint);
-            double baseY = SingletonHolder1395.GetY(ref basePoint);
+            double baseX = Point3dPlanarCoordinateReader.GetX(ref basePoint);
+            double baseY = Point3dYReader.GetY(ref basePoint);
             firstX = baseX + leftOffset * CosineCalculator.Cos(angle);
             firstY = baseY + leftOffset * SineCalculator.Sin(angle);
             // rightOffset is subtracted, so a positive value lands opposite leftOffset. Passing
             // equal values matches the single-offset overload.
             secondX = baseX - rightOffset * CosineCalculator.Cos(angle);
             secondY = baseY - rightOffset * SineCalculator.Sin(angle);
-            SingletonHolder07616.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137972));
-            SingletonHolder07616.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137980));
-            line = NookToken.CreateLine(startPoint, endPoint);
+            Point3dAssigner.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137972));
+            Point3dAssigner.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137980));
+            line = Point3dLineFactory.CreateLine(startPoint, endPoint);
             return line;
         }
     }

@@ -67,17 +67,17 @@ namespace Singletons
 			// independently across the same chart width.
 			double secondFactor = (secondRange - secondOffset) / secondScale / chartWidth;
 
-			Polyline frame = StaticHolder0332.CreatePolyline();
+			Polyline frame = EmptyPolylineFactory.CreatePolyline();
 			// These four vertex calls outline the frame at its two x extents (ending at
 			// chartWidth) and two y extents (ending at chartHeight). The closed flag is set on the
 			// next line, so no fifth vertex is needed to return to the start.
-			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132340), new Point2d(ResourceConstants.ReadDouble(132344), ResourceConstants.ReadDouble(132352)), ResourceConstants.ReadDouble(132360), ResourceConstants.ReadDouble(132368), ResourceConstants.ReadDouble(132376));
-			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132384), new Point2d(chartWidth, ResourceConstants.ReadDouble(132388)), ResourceConstants.ReadDouble(132396), ResourceConstants.ReadDouble(132404), ResourceConstants.ReadDouble(132412));
-			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132420), new Point2d(chartWidth, chartHeight), ResourceConstants.ReadDouble(132424), ResourceConstants.ReadDouble(132432), ResourceConstants.ReadDouble(132440));
-			SingletonHolder03516.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132448), new Point2d(ResourceConstants.ReadDouble(132452), chartHeight), ResourceConstants.ReadDouble(132460), ResourceConstants.ReadDouble(132468), ResourceConstants.ReadDouble(132476));
+			PolylineVertexAtIndexAdder.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132340), new Point2d(ResourceConstants.ReadDouble(132344), ResourceConstants.ReadDouble(132352)), ResourceConstants.ReadDouble(132360), ResourceConstants.ReadDouble(132368), ResourceConstants.ReadDouble(132376));
+			PolylineVertexAtIndexAdder.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132384), new Point2d(chartWidth, ResourceConstants.ReadDouble(132388)), ResourceConstants.ReadDouble(132396), ResourceConstants.ReadDouble(132404), ResourceConstants.ReadDouble(132412));
+			PolylineVertexAtIndexAdder.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132420), new Point2d(chartWidth, chartHeight), ResourceConstants.ReadDouble(132424), ResourceConstants.ReadDouble(132432), ResourceConstants.ReadDouble(132440));
+			PolylineVertexAtIndexAdder.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132448), new Point2d(ResourceConstants.ReadDouble(132452), chartHeight), ResourceConstants.ReadDouble(132460), ResourceConstants.ReadDouble(132468), ResourceConstants.ReadDouble(132476));
 			PolylineClosureLinetypeSetter.SetClosed(frame, ResourceConstants.ReadInt32(132484) != 0);
-			SingletonHolder12319.SetNormal(frame, ResourceConstants.ReadInt32(132488));
-			InstanceHolder552.AddEntity(entities, frame);
+			EntityColorIndexSetter.SetNormal(frame, ResourceConstants.ReadInt32(132488));
+			EntityListAdder.AddEntity(entities, frame);
 
 			Point3dCollection firstPoints = Point3dCollectionFactory.Create();
 			Point3dCollection secondPoints = Point3dCollectionFactory.Create();
@@ -96,17 +96,17 @@ namespace Singletons
 			}
 
 			Polyline firstLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(firstPoints);
-			SingletonHolder12319.SetNormal(firstLine, ResourceConstants.ReadInt32(132560));
+			EntityColorIndexSetter.SetNormal(firstLine, ResourceConstants.ReadInt32(132560));
 			// The first line is first transformed by a vector ending at chartWidth and then by an
 			// operation built from two points on the right edge x = chartWidth. Its x values are
 			// computed from the left like the second line, so these two steps are what set it
 			// apart; the order of the two transforms matters.
-			Holder0334.Transform(firstLine, SingletonHolder1078.cb2603c5fecef6b8f9effeb25ba4bab3c(new Vector3d(chartWidth, ResourceConstants.ReadDouble(132564), ResourceConstants.ReadDouble(132572))));
-			Holder0334.Transform(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
-			InstanceHolder552.AddEntity(entities, firstLine);
+			EntityMatrixTransformer.Transform(firstLine, DisplacementMatrixFactory.cb2603c5fecef6b8f9effeb25ba4bab3c(new Vector3d(chartWidth, ResourceConstants.ReadDouble(132564), ResourceConstants.ReadDouble(132572))));
+			EntityMatrixTransformer.Transform(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
+			EntityListAdder.AddEntity(entities, firstLine);
 			Polyline secondLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(secondPoints);
-			SingletonHolder12319.SetNormal(secondLine, ResourceConstants.ReadInt32(132604));
-			InstanceHolder552.AddEntity(entities, secondLine);
+			EntityColorIndexSetter.SetNormal(secondLine, ResourceConstants.ReadInt32(132604));
+			EntityListAdder.AddEntity(entities, secondLine);
 
 			// elevation is a running offset above bottomElevation in elevation units, not an
 			// absolute value. Each label adds bottomElevation back to show the absolute number.
@@ -114,76 +114,76 @@ namespace Singletons
 			Point3d position;
 			double rounded;
 
-			DBText bottomLeftText = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(bottomLeftText, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(bottomLeftText, ResourceConstants.ReadInt32(132616));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132620));
+			DBText bottomLeftText = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(bottomLeftText, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(bottomLeftText, ResourceConstants.ReadInt32(132616));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132620));
 			position = new Point3d(ResourceConstants.ReadDouble(132624), elevation / verticalScale, ResourceConstants.ReadDouble(132632));
-			Catalog2.PlaceText(bottomLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132640));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, DoubleBoxer.Format(ref rounded));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, ResourceConstants.ReadDouble(132644));
-			InstanceHolder552.AddEntity(entities, bottomLeftText);
+			DbTextPositionSetter.PlaceText(bottomLeftText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132640));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, DoubleBoxer.Format(ref rounded));
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, ResourceConstants.ReadDouble(132644));
+			EntityListAdder.AddEntity(entities, bottomLeftText);
 
-			DBText bottomRightText = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(bottomRightText, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(bottomRightText, ResourceConstants.ReadInt32(132652));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132656));
+			DBText bottomRightText = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(bottomRightText, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(bottomRightText, ResourceConstants.ReadInt32(132652));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132656));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132660), elevation / verticalScale, ResourceConstants.ReadDouble(132668));
-			Catalog2.PlaceText(bottomRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132676));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, DoubleBoxer.Format(ref rounded));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, ResourceConstants.ReadDouble(132680));
-			InstanceHolder552.AddEntity(entities, bottomRightText);
+			DbTextPositionSetter.PlaceText(bottomRightText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132676));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, DoubleBoxer.Format(ref rounded));
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, ResourceConstants.ReadDouble(132680));
+			EntityListAdder.AddEntity(entities, bottomRightText);
 
 			// This switches elevation to the full span, so the top labels sit at chartHeight and
 			// read topElevation.
 			elevation = topElevation - bottomElevation;
-			DBText topLeftText = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(topLeftText, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(topLeftText, ResourceConstants.ReadInt32(132688));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132692));
+			DBText topLeftText = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(topLeftText, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(topLeftText, ResourceConstants.ReadInt32(132688));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(topLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132692));
 			position = new Point3d(ResourceConstants.ReadDouble(132696), elevation / verticalScale, ResourceConstants.ReadDouble(132704));
-			Catalog2.PlaceText(topLeftText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132712));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topLeftText, DoubleBoxer.Format(ref rounded));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topLeftText, ResourceConstants.ReadDouble(132716));
-			InstanceHolder552.AddEntity(entities, topLeftText);
+			DbTextPositionSetter.PlaceText(topLeftText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132712));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(topLeftText, DoubleBoxer.Format(ref rounded));
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(topLeftText, ResourceConstants.ReadDouble(132716));
+			EntityListAdder.AddEntity(entities, topLeftText);
 
-			DBText topRightText = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(topRightText, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(topRightText, ResourceConstants.ReadInt32(132724));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132728));
+			DBText topRightText = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(topRightText, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(topRightText, ResourceConstants.ReadInt32(132724));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(topRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132728));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132732), elevation / verticalScale, ResourceConstants.ReadDouble(132740));
-			Catalog2.PlaceText(topRightText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132748));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topRightText, DoubleBoxer.Format(ref rounded));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topRightText, ResourceConstants.ReadDouble(132752));
-			InstanceHolder552.AddEntity(entities, topRightText);
+			DbTextPositionSetter.PlaceText(topRightText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132748));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(topRightText, DoubleBoxer.Format(ref rounded));
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(topRightText, ResourceConstants.ReadDouble(132752));
+			EntityListAdder.AddEntity(entities, topRightText);
 
 			// Both axis titles use the same string and are placed on opposite sides at the same
 			// fraction of chartHeight.
-			DBText rightAxisTitle = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(rightAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(rightAxisTitle, ResourceConstants.ReadInt32(132760));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132764));
+			DBText rightAxisTitle = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(rightAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(rightAxisTitle, ResourceConstants.ReadInt32(132760));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132764));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132768), chartHeight / ResourceConstants.ReadDouble(132776), ResourceConstants.ReadDouble(132784));
-			Catalog2.PlaceText(rightAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, StringTable.ReadInternedString(29205));
+			DbTextPositionSetter.PlaceText(rightAxisTitle, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, StringTable.ReadInternedString(29205));
 			TextRotationSetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132792));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132800));
-			InstanceHolder552.AddEntity(entities, rightAxisTitle);
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, ResourceConstants.ReadDouble(132800));
+			EntityListAdder.AddEntity(entities, rightAxisTitle);
 
-			DBText leftAxisTitle = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(leftAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(leftAxisTitle, ResourceConstants.ReadInt32(132808));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132812));
+			DBText leftAxisTitle = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(leftAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(leftAxisTitle, ResourceConstants.ReadInt32(132808));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132812));
 			position = new Point3d(ResourceConstants.ReadDouble(132816), chartHeight / ResourceConstants.ReadDouble(132824), ResourceConstants.ReadDouble(132832));
-			Catalog2.PlaceText(leftAxisTitle, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, StringTable.ReadInternedString(29205));
+			DbTextPositionSetter.PlaceText(leftAxisTitle, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, StringTable.ReadInternedString(29205));
 			TextRotationSetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132840));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132848));
-			InstanceHolder552.AddEntity(entities, leftAxisTitle);
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, ResourceConstants.ReadDouble(132848));
+			EntityListAdder.AddEntity(entities, leftAxisTitle);
 
 			// Grid lines start one step above the bottom and stop strictly below the top, so they
 			// never cover the bottom and top labels drawn above. An elevationStep of zero or less
@@ -195,30 +195,30 @@ namespace Singletons
 				Line gridLine = EmptyLineFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 				LineStartPointSetter.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(ResourceConstants.ReadDouble(132856), elevation / verticalScale, ResourceConstants.ReadDouble(132864)));
 				LineEndPointSetter.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(chartWidth + ResourceConstants.ReadDouble(132872), elevation / verticalScale, ResourceConstants.ReadDouble(132880)));
-				SingletonHolder12319.SetNormal(gridLine, ResourceConstants.ReadInt32(132888));
-				InstanceHolder552.AddEntity(entities, gridLine);
+				EntityColorIndexSetter.SetNormal(gridLine, ResourceConstants.ReadInt32(132888));
+				EntityListAdder.AddEntity(entities, gridLine);
 
-				DBText leftLabel = SingletonHolder1005.Create2();
-				VelvetBeacon.SetTextStyle(leftLabel, TextStyleIds.XSEC_TS_LineCountId);
-				SingletonHolder12319.SetNormal(leftLabel, ResourceConstants.ReadInt32(132892));
-				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(leftLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132896));
+				DBText leftLabel = DbTextFactory.Create2();
+				DbTextStyleIdSetter.SetTextStyle(leftLabel, TextStyleIds.XSEC_TS_LineCountId);
+				EntityColorIndexSetter.SetNormal(leftLabel, ResourceConstants.ReadInt32(132892));
+				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(leftLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132896));
 				position = new Point3d(ResourceConstants.ReadDouble(132900), elevation / verticalScale, ResourceConstants.ReadDouble(132908));
-				Catalog2.PlaceText(leftLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132916));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(leftLabel, DoubleBoxer.Format(ref rounded));
-				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(leftLabel, ResourceConstants.ReadDouble(132920));
-				InstanceHolder552.AddEntity(entities, leftLabel);
+				DbTextPositionSetter.PlaceText(leftLabel, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132916));
+				DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(leftLabel, DoubleBoxer.Format(ref rounded));
+				DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(leftLabel, ResourceConstants.ReadDouble(132920));
+				EntityListAdder.AddEntity(entities, leftLabel);
 
-				DBText rightLabel = SingletonHolder1005.Create2();
-				VelvetBeacon.SetTextStyle(rightLabel, TextStyleIds.XSEC_TS_LineCountId);
-				SingletonHolder12319.SetNormal(rightLabel, ResourceConstants.ReadInt32(132928));
-				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(rightLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132932));
+				DBText rightLabel = DbTextFactory.Create2();
+				DbTextStyleIdSetter.SetTextStyle(rightLabel, TextStyleIds.XSEC_TS_LineCountId);
+				EntityColorIndexSetter.SetNormal(rightLabel, ResourceConstants.ReadInt32(132928));
+				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(rightLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132932));
 				position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132936), elevation / verticalScale, ResourceConstants.ReadDouble(132944));
-				Catalog2.PlaceText(rightLabel, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132952));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(rightLabel, DoubleBoxer.Format(ref rounded));
-				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(rightLabel, ResourceConstants.ReadDouble(132956));
-				InstanceHolder552.AddEntity(entities, rightLabel);
+				DbTextPositionSetter.PlaceText(rightLabel, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(elevation + bottomElevation, ResourceConstants.ReadInt32(132952));
+				DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(rightLabel, DoubleBoxer.Format(ref rounded));
+				DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(rightLabel, ResourceConstants.ReadDouble(132956));
+				EntityListAdder.AddEntity(entities, rightLabel);
 
 				elevation += elevationStep;
 			}
@@ -248,56 +248,56 @@ namespace Singletons
 				Line tickLine = EmptyLineFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 				LineStartPointSetter.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133016), ResourceConstants.ReadDouble(133024)));
 				LineEndPointSetter.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133032), ResourceConstants.ReadDouble(133040)));
-				SingletonHolder12319.SetNormal(tickLine, ResourceConstants.ReadInt32(133048));
-				InstanceHolder552.AddEntity(entities, tickLine);
+				EntityColorIndexSetter.SetNormal(tickLine, ResourceConstants.ReadInt32(133048));
+				EntityListAdder.AddEntity(entities, tickLine);
 
-				DBText bottomTick = SingletonHolder1005.Create2();
-				VelvetBeacon.SetTextStyle(bottomTick, TextStyleIds.XSEC_TS_LineCountId);
-				SingletonHolder12319.SetNormal(bottomTick, ResourceConstants.ReadInt32(133052));
-				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(bottomTick, (AttachmentPoint)ResourceConstants.ReadInt32(133056));
+				DBText bottomTick = DbTextFactory.Create2();
+				DbTextStyleIdSetter.SetTextStyle(bottomTick, TextStyleIds.XSEC_TS_LineCountId);
+				EntityColorIndexSetter.SetNormal(bottomTick, ResourceConstants.ReadInt32(133052));
+				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(bottomTick, (AttachmentPoint)ResourceConstants.ReadInt32(133056));
 				position = new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133060), ResourceConstants.ReadDouble(133068));
-				Catalog2.PlaceText(bottomTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				DbTextPositionSetter.PlaceText(bottomTick, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
 				// Bottom tick values count up from the left for the second profile. For example,
 				// with secondRange 50, divisionCount 5 and a unit of 1, tick 2 reads 20.
-				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(secondRange / divisionCount * division / secondUnit, ResourceConstants.ReadInt32(133076));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(bottomTick, DoubleBoxer.Format(ref rounded));
-				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(bottomTick, ResourceConstants.ReadDouble(133080));
-				InstanceHolder552.AddEntity(entities, bottomTick);
+				rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(secondRange / divisionCount * division / secondUnit, ResourceConstants.ReadInt32(133076));
+				DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(bottomTick, DoubleBoxer.Format(ref rounded));
+				DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(bottomTick, ResourceConstants.ReadDouble(133080));
+				EntityListAdder.AddEntity(entities, bottomTick);
 
-				DBText topTick = SingletonHolder1005.Create2();
-				VelvetBeacon.SetTextStyle(topTick, TextStyleIds.XSEC_TS_LineCountId);
-				SingletonHolder12319.SetNormal(topTick, ResourceConstants.ReadInt32(133088));
-				SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(topTick, (AttachmentPoint)ResourceConstants.ReadInt32(133092));
+				DBText topTick = DbTextFactory.Create2();
+				DbTextStyleIdSetter.SetTextStyle(topTick, TextStyleIds.XSEC_TS_LineCountId);
+				EntityColorIndexSetter.SetNormal(topTick, ResourceConstants.ReadInt32(133088));
+				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(topTick, (AttachmentPoint)ResourceConstants.ReadInt32(133092));
 				// Top tick labels are mirrored and placed from the right edge, so the first
 				// profile's values count up from right to left. This matches the transform applied
 				// to firstLine above.
 				position = new Point3d(chartWidth - division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133096), ResourceConstants.ReadDouble(133104));
-				Catalog2.PlaceText(topTick, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-				rounded = InstanceHolder1248.cb2603c5fecef6b8f9effeb25ba4bab3c(firstRange / divisionCount * division / firstUnit, ResourceConstants.ReadInt32(133112));
-				InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(topTick, DoubleBoxer.Format(ref rounded));
-				SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(topTick, ResourceConstants.ReadDouble(133116));
-				InstanceHolder552.AddEntity(entities, topTick);
+				DbTextPositionSetter.PlaceText(topTick, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+				rounded = DecimalPlacesRounder.cb2603c5fecef6b8f9effeb25ba4bab3c(firstRange / divisionCount * division / firstUnit, ResourceConstants.ReadInt32(133112));
+				DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(topTick, DoubleBoxer.Format(ref rounded));
+				DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(topTick, ResourceConstants.ReadDouble(133116));
+				EntityListAdder.AddEntity(entities, topTick);
 			}
 
-			DBText firstCaptionText = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(firstCaptionText, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(firstCaptionText, ResourceConstants.ReadInt32(133128));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133132));
+			DBText firstCaptionText = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(firstCaptionText, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(firstCaptionText, ResourceConstants.ReadInt32(133128));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133132));
 			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133136), chartHeight + ResourceConstants.ReadDouble(133144), ResourceConstants.ReadDouble(133152));
-			Catalog2.PlaceText(firstCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, SingletonHolder06815.FormatMessage(firstCaption));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, ResourceConstants.ReadDouble(133160));
-			InstanceHolder552.AddEntity(entities, firstCaptionText);
+			DbTextPositionSetter.PlaceText(firstCaptionText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, SingletonHolder06815.FormatMessage(firstCaption));
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, ResourceConstants.ReadDouble(133160));
+			EntityListAdder.AddEntity(entities, firstCaptionText);
 
-			DBText secondCaptionText = SingletonHolder1005.Create2();
-			VelvetBeacon.SetTextStyle(secondCaptionText, TextStyleIds.XSEC_TS_LineCountId);
-			SingletonHolder12319.SetNormal(secondCaptionText, ResourceConstants.ReadInt32(133168));
-			SingletonHolder0943.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133172));
+			DBText secondCaptionText = DbTextFactory.Create2();
+			DbTextStyleIdSetter.SetTextStyle(secondCaptionText, TextStyleIds.XSEC_TS_LineCountId);
+			EntityColorIndexSetter.SetNormal(secondCaptionText, ResourceConstants.ReadInt32(133168));
+			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133172));
 			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133176), ResourceConstants.ReadDouble(133184), ResourceConstants.ReadDouble(133192));
-			Catalog2.PlaceText(secondCaptionText, SingletonHolder1148.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
-			InstanceHolder14.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, SingletonHolder06815.FormatMessage(secondCaption));
-			SingletonHolder12722.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, ResourceConstants.ReadDouble(133200));
-			InstanceHolder552.AddEntity(entities, secondCaptionText);
+			DbTextPositionSetter.PlaceText(secondCaptionText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
+			DbTextStringSetter.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, SingletonHolder06815.FormatMessage(secondCaption));
+			DbTextHeightColorSetter.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, ResourceConstants.ReadDouble(133200));
+			EntityListAdder.AddEntity(entities, secondCaptionText);
 
 			// The chart is inserted once as a single block, scaled uniformly so its frame width
 			// becomes targetWidth. For example, a chartWidth of 100 and a targetWidth of 25 give a

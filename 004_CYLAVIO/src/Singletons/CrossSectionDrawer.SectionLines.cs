@@ -210,19 +210,19 @@ namespace Singletons
             else if(dx < ResourceConstants.ReadDouble(137676) && dy < ResourceConstants.ReadDouble(137684)) //QUAD3
             {
                 tany = AngleTangentCalculator.Compute(ResourceConstants.ReadDouble(137692)) - dy / dx;
-                var r = EmberVault2.Compute(Math.Atan(tany)) + ResourceConstants.ReadDouble(137700);
+                var r = AbsoluteValueCalculator.Compute(Math.Atan(tany)) + ResourceConstants.ReadDouble(137700);
                 angle = r - ResourceConstants.ReadDouble(137708);
             }
             else if(dx > ResourceConstants.ReadDouble(137716) && dy < ResourceConstants.ReadDouble(137724)) //QUAD2
             {
                 tany = dy / dx;
-                var r = ResourceConstants.ReadDouble(137732) - EmberVault2.Compute(Math.Atan(tany));
+                var r = ResourceConstants.ReadDouble(137732) - AbsoluteValueCalculator.Compute(Math.Atan(tany));
                 angle = r - ResourceConstants.ReadDouble(137740);
             }
             else if(dx < ResourceConstants.ReadDouble(137748) && dy > ResourceConstants.ReadDouble(137756)) //QUAD4
             {
                 tany = dy / dx;
-                var r = ResourceConstants.ReadDouble(137764) - EmberVault2.Compute(Math.Atan(tany));
+                var r = ResourceConstants.ReadDouble(137764) - AbsoluteValueCalculator.Compute(Math.Atan(tany));
                 angle = r - ResourceConstants.ReadDouble(137772);
             }
             else if(dx == ResourceConstants.ReadDouble(137780))

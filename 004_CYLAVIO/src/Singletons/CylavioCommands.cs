@@ -36,7 +36,7 @@ namespace Singletons
 		public static void ImportExifImages()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			// The license result is turned into an int and compared with a stored constant. The
 			// branch that prints the message is the failure path.
@@ -79,7 +79,7 @@ namespace Singletons
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Editor editor = SingletonHolder1052.GetEditor(document);
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224204))
 			{
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
@@ -98,41 +98,41 @@ namespace Singletons
 					string totalFormat = StringTable.ReadInternedString(190332);
 					Dictionary<string, Dictionary<string, List<OsmFeature>>> features = OsmCategorizedFeatureGetter.GetFeatures(dataSet);
 					// The total counts features across every category and every tag list.
-					Holder020.WriteMessage(editor, StringConcatFormatter.Format(totalFormat, (object)features.Sum(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair))))));
+					Holder020.WriteMessage(editor, StringConcatFormatter.Format(totalFormat, (object)features.Sum(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair))))));
 					Holder020.WriteMessage(editor, StringTable.ReadInternedString(190375));
 					// Categories are listed largest first, using the same per-category sum that is
 					// printed for each one.
-					IEnumerator<KeyValuePair<string, Dictionary<string, List<OsmFeature>>>> categories = OsmCategoryEnumeratorGetter.GetEnumerator(OsmCategorizedFeatureGetter.GetFeatures(dataSet).OrderByDescending(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair)))));
+					IEnumerator<KeyValuePair<string, Dictionary<string, List<OsmFeature>>>> categories = OsmCategoryEnumeratorGetter.GetEnumerator(OsmCategorizedFeatureGetter.GetFeatures(dataSet).OrderByDescending(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair)))));
 					try
 					{
-						while (InstanceHolder075.MoveNext2(categories))
+						while (EnumeratorMoveNextCaller.MoveNext2(categories))
 						{
 							KeyValuePair<string, Dictionary<string, List<OsmFeature>>> category = PairEnumeratorCurrent.GetCurrent(categories);
 							Holder020.WriteMessage(editor, StringFormatter.Concat(StringTable.ReadInternedString(190416), TextUpperCaseConverter.ToDisplayText(KeyValuePairKeyGetter.GetKey(ref category)), StringTable.ReadInternedString(127666)));
-							Holder020.WriteMessage(editor, StringConcatFormatter.Format(StringTable.ReadInternedString(190421), (object)OsmCategoryValueReader.GetValue(ref category).Sum(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair)))));
+							Holder020.WriteMessage(editor, StringConcatFormatter.Format(StringTable.ReadInternedString(190421), (object)OsmCategoryValueReader.GetValue(ref category).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair)))));
 							// Only the largest tag groups are listed for each category. The rest
 							// still count toward the category total printed above.
-							IEnumerable<KeyValuePair<string, List<OsmFeature>>> topTags = OsmCategoryValueReader.GetValue(ref category).OrderByDescending(pair => RavenSlot.GetCount(HearthToken.GetValue(ref pair))).Take(ResourceConstants.ReadInt32(224208));
+							IEnumerable<KeyValuePair<string, List<OsmFeature>>> topTags = OsmCategoryValueReader.GetValue(ref category).OrderByDescending(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair))).Take(ResourceConstants.ReadInt32(224208));
 							IEnumerator<KeyValuePair<string, List<OsmFeature>>> tags = OsmTagGroupEnumeratorGetter.GetEnumerator(topTags);
 							try
 							{
-								while (InstanceHolder075.MoveNext2(tags))
+								while (EnumeratorMoveNextCaller.MoveNext2(tags))
 								{
-									KeyValuePair<string, List<OsmFeature>> tag = FernBeacon.GetCurrent(tags);
-									Holder020.WriteMessage(editor, TwoArgumentFormatter.Format(StringTable.ReadInternedString(190460), HazelHolder.GetKey(ref tag), (object)RavenSlot.GetCount(HearthToken.GetValue(ref tag))));
+									KeyValuePair<string, List<OsmFeature>> tag = OsmFeatureGroupCurrentReader.GetCurrent(tags);
+									Holder020.WriteMessage(editor, TwoArgumentFormatter.Format(StringTable.ReadInternedString(190460), KeyValuePairKeyReader.GetKey(ref tag), (object)CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref tag))));
 								}
 							}
 							finally
 							{
 								// Both enumerators are disposed in finally blocks, so an exception
 								// while writing to the editor does not leave them open.
-								if (tags != null) SingletonHolder10811.Dispose2(tags);
+								if (tags != null) ResourceDisposeInvoker.Dispose2(tags);
 							}
 						}
 					}
 					finally
 					{
-						if (categories != null) SingletonHolder10811.Dispose2(categories);
+						if (categories != null) ResourceDisposeInvoker.Dispose2(categories);
 					}
 				}
 				catch (Exception ex)
@@ -147,7 +147,7 @@ namespace Singletons
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Editor editor = SingletonHolder1052.GetEditor(document);
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224216))
 			{
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
@@ -169,7 +169,7 @@ namespace Singletons
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Editor editor = SingletonHolder1052.GetEditor(document);
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(236264))
 			{
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
@@ -193,27 +193,27 @@ namespace Singletons
 			PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
 			// A status other than the expected one, including a cancel, ends the command without
 			// changes.
-			if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(236272) ? 1 : 0) == ResourceConstants.ReadInt32(236276))
+			if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(236272) ? 1 : 0) == ResourceConstants.ReadInt32(236276))
 			{
 				return;
 			}
-			Polyline boundary = StaticHolder0332.CreatePolyline();
+			Polyline boundary = EmptyPolylineFactory.CreatePolyline();
 			ObjectId boundaryId = PickedEntityIdGetter.GetObjectId(entityResult);
 			Extents3d extents = default(Extents3d);
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
 				// The entity is only valid while the transaction is open. It is cloned so the
 				// boundary can still be read after the transaction is disposed below.
-				Polyline selected = (Polyline)VaultHolder.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(236280));
+				Polyline selected = (Polyline)TransactionObjectOpener.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(236280));
 				boundary = DbObjectCloner.Clone(selected) as Polyline;
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 			// Extents are taken from the clone, so they match the boundary as it was selected.
@@ -226,7 +226,7 @@ namespace Singletons
 			NegativeInputAllowanceSetter.SetAllowNegative(sizeOptions, ResourceConstants.ReadInt32(236304) != 0);
 			ZeroInputAllowanceSetter.SetAllowZero(sizeOptions, ResourceConstants.ReadInt32(236308) != 0);
 			PromptDoubleResult sizeResult = EditorDoublePrompter.GetDouble(editor, sizeOptions);
-			if (((int)SingletonHolder0408.GetDoubleStatus(sizeResult) == ResourceConstants.ReadInt32(236312) ? 1 : 0) == ResourceConstants.ReadInt32(236316))
+			if (((int)PromptResultStatusReader.GetDoubleStatus(sizeResult) == ResourceConstants.ReadInt32(236312) ? 1 : 0) == ResourceConstants.ReadInt32(236316))
 			{
 				return;
 			}
@@ -238,7 +238,7 @@ namespace Singletons
 			string folder = FolderPicker.SelectFolder(StringTable.ReadInternedString(201777));
 			// An empty string from the folder picker is treated as a cancel, and nothing is
 			// exported.
-			if (Galangal.AreEqual(folder, ""))
+			if (TextEqualityTester.AreEqual(folder, ""))
 			{
 				return;
 			}
@@ -249,7 +249,7 @@ namespace Singletons
 			NegativeInputAllowanceSetter.SetAllowNegative(zoomOptions, ResourceConstants.ReadInt32(236340) != 0);
 			ZeroInputAllowanceSetter.SetAllowZero(zoomOptions, ResourceConstants.ReadInt32(236344) != 0);
 			PromptIntegerResult zoomResult = EditorIntegerPrompter.GetInteger(editor, zoomOptions);
-			if (((int)SingletonHolder0408.GetDoubleStatus(zoomResult) == ResourceConstants.ReadInt32(236348) ? 1 : 0) == ResourceConstants.ReadInt32(236352))
+			if (((int)PromptResultStatusReader.GetDoubleStatus(zoomResult) == ResourceConstants.ReadInt32(236348) ? 1 : 0) == ResourceConstants.ReadInt32(236352))
 			{
 				return;
 			}
@@ -266,7 +266,7 @@ namespace Singletons
 			int count = TileExtentsCounter.GetCount(tiles);
 			// The user sees the tile count before any download starts, because the number of
 			// requests grows with tile count.
-			DialogResult answer = WinFormsMessageBoxPresenter.ShowMessageBox(FourPartConcatenator.Concat(format, InstanceHolder12.ToText(ref count), NewLineProvider.GetNewLine(), StringTable.ReadInternedString(201937)), StringTable.ReadInternedString(109866), (MessageBoxButtons)ResourceConstants.ReadInt32(236372), (MessageBoxIcon)ResourceConstants.ReadInt32(236376));
+			DialogResult answer = WinFormsMessageBoxPresenter.ShowMessageBox(FourPartConcatenator.Concat(format, IntegerToStringConverter.ToText(ref count), NewLineProvider.GetNewLine(), StringTable.ReadInternedString(201937)), StringTable.ReadInternedString(109866), (MessageBoxButtons)ResourceConstants.ReadInt32(236372), (MessageBoxIcon)ResourceConstants.ReadInt32(236376));
 			if ((int)answer == ResourceConstants.ReadInt32(236380))
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(201984));
@@ -278,27 +278,27 @@ namespace Singletons
 			{
 				int completed = ResourceConstants.ReadInt32(236384);
 				int total = Enumerable.Count(tiles);
-				List<Extents3d>.Enumerator tileEnumerator = DeltaFrame.GetEnumerator(tiles);
+				List<Extents3d>.Enumerator tileEnumerator = ExtentsListEnumeratorFactory.GetEnumerator(tiles);
 				try
 				{
 					while (ExtentsListEnumeratorAdvancer.MoveNext(ref tileEnumerator))
 					{
 						Extents3d tile = TileExtentsEnumeratorReader.GetCurrent(ref tileEnumerator);
-						Point3d minPoint = SlotHolder111.GetMinPoint(ref tile);
-						Point3d maxPoint = SingletonHolder1204.GetMaxPoint(ref tile);
-						projXY lowerLeft = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
-						projXY upperRight = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
+						Point3d minPoint = ExtentsMinPointReader.GetMinPoint(ref tile);
+						Point3d maxPoint = ExtentsMaxPointReader.GetMaxPoint(ref tile);
+						projXY lowerLeft = ProjXyFactory.CreateProjXY(Point3dPlanarCoordinateReader.GetX(ref minPoint), Point3dYReader.GetY(ref minPoint));
+						projXY upperRight = ProjXyFactory.CreateProjXY(Point3dPlanarCoordinateReader.GetX(ref maxPoint), Point3dYReader.GetY(ref maxPoint));
 						// The render call takes a north-west and a south-east corner. North-west
 						// comes from min X and max Y, and south-east from max X and min Y. This
 						// holds only while projected Y increases northward.
-						projXY upperLeft = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref maxPoint));
-						projXY lowerRight = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref minPoint));
-						LatLon northWest = PalmHolder.ToLatLon(upperLeft, settings.Item1, settings.Item2);
-						LatLon southEast = PalmHolder.ToLatLon(lowerRight, settings.Item1, settings.Item2);
+						projXY upperLeft = ProjXyFactory.CreateProjXY(Point3dPlanarCoordinateReader.GetX(ref minPoint), Point3dYReader.GetY(ref maxPoint));
+						projXY lowerRight = ProjXyFactory.CreateProjXY(Point3dPlanarCoordinateReader.GetX(ref maxPoint), Point3dYReader.GetY(ref minPoint));
+						LatLon northWest = ProjectedPointLatLonConverter.ToLatLon(upperLeft, settings.Item1, settings.Item2);
+						LatLon southEast = ProjectedPointLatLonConverter.ToLatLon(lowerRight, settings.Item1, settings.Item2);
 						Point2dCollection vertices = PolylinePoint2dCollector.GetVertices(boundary);
 						// Each file is named from the running tile index, so file names follow the
 						// order of the tile list.
-						string filePath = InstanceHolder0039.Combine(folder, SingletonHolder11812.CreateString(InstanceHolder12.ToText(ref tileIndex), StringTable.ReadInternedString(28268)));
+						string filePath = InstanceHolder0039.Combine(folder, SingletonHolder11812.CreateString(IntegerToStringConverter.ToText(ref tileIndex), StringTable.ReadInternedString(28268)));
 						CylavioCommands.ExportFilePath = filePath;
 						// Tiles are rendered one after another. Each render is awaited before the
 						// next path is set, so the shared export path is never overwritten while a
@@ -312,13 +312,13 @@ namespace Singletons
 						int percent = completed * ResourceConstants.ReadInt32(236400) / total;
 						string[] parts = new string[ResourceConstants.ReadInt32(236404)];
 						parts[ResourceConstants.ReadInt32(236408)] = StringTable.ReadInternedString(202005);
-						parts[ResourceConstants.ReadInt32(236412)] = InstanceHolder12.ToText(ref tileIndex);
+						parts[ResourceConstants.ReadInt32(236412)] = IntegerToStringConverter.ToText(ref tileIndex);
 						parts[ResourceConstants.ReadInt32(236416)] = StringTable.ReadInternedString(60001);
 						int partIndex = ResourceConstants.ReadInt32(236420);
 						int tileCount = TileExtentsCounter.GetCount(tiles);
-						parts[partIndex] = InstanceHolder12.ToText(ref tileCount);
+						parts[partIndex] = IntegerToStringConverter.ToText(ref tileCount);
 						parts[ResourceConstants.ReadInt32(236424)] = StringTable.ReadInternedString(202020);
-						ProgressFormUpdater.UpdateProgress(progressForm, percent, UrsaToken.Concat(parts));
+						ProgressFormUpdater.UpdateProgress(progressForm, percent, StringArrayConcatenator.Concat(parts));
 						// The index advances after the progress text is built, so the text names
 						// the tile that has just finished.
 						tileIndex = tileIndex + ResourceConstants.ReadInt32(236428);
@@ -340,7 +340,7 @@ namespace Singletons
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Editor editor = SingletonHolder1052.GetEditor(document);
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(236056))
 			{
 				Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(23907))));
@@ -358,38 +358,38 @@ namespace Singletons
 			PromptMessageSetter.SetRejectMessage(entityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(36538))));
 			AllowedEntityClassAdder.AddAllowedClass(entityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(236060) != 0);
 			PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(editor, entityOptions);
-			if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(236064) ? 1 : 0) == ResourceConstants.ReadInt32(236068))
+			if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(236064) ? 1 : 0) == ResourceConstants.ReadInt32(236068))
 			{
 				return;
 			}
 			ObjectId boundaryId = PickedEntityIdGetter.GetObjectId(entityResult);
 			Extents3d extents = default(Extents3d);
-			Polyline boundary = StaticHolder0332.CreatePolyline();
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Polyline boundary = EmptyPolylineFactory.CreatePolyline();
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
-				Polyline selected = (Polyline)VaultHolder.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(236072));
+				Polyline selected = (Polyline)TransactionObjectOpener.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(236072));
 				boundary = DbObjectCloner.Clone(selected) as Polyline;
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 			// The query area is the boundary's bounding box, not its exact outline. South-west and
 			// north-east corners come from min and max points.
 			extents = EntityExtentsReader.GetGeometricExtents(boundary);
-			Point3d minPoint = SlotHolder111.GetMinPoint(ref extents);
-			Point3d maxPoint = SingletonHolder1204.GetMaxPoint(ref extents);
-			projXY lowerLeft = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref minPoint), SingletonHolder1395.GetY(ref minPoint));
-			projXY upperRight = ProjXyFactory.CreateProjXY(InstanceHolder0562.GetX(ref maxPoint), SingletonHolder1395.GetY(ref maxPoint));
-			LatLon southWest = PalmHolder.ToLatLon(lowerLeft, settings.Item1, settings.Item2);
-			LatLon northEast = PalmHolder.ToLatLon(upperRight, settings.Item1, settings.Item2);
+			Point3d minPoint = ExtentsMinPointReader.GetMinPoint(ref extents);
+			Point3d maxPoint = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+			projXY lowerLeft = ProjXyFactory.CreateProjXY(Point3dPlanarCoordinateReader.GetX(ref minPoint), Point3dYReader.GetY(ref minPoint));
+			projXY upperRight = ProjXyFactory.CreateProjXY(Point3dPlanarCoordinateReader.GetX(ref maxPoint), Point3dYReader.GetY(ref maxPoint));
+			LatLon southWest = ProjectedPointLatLonConverter.ToLatLon(lowerLeft, settings.Item1, settings.Item2);
+			LatLon northEast = ProjectedPointLatLonConverter.ToLatLon(upperRight, settings.Item1, settings.Item2);
 			OSM_Data_View view = OsmDataViewFactory.CreateOsmDataView(southWest.lat, southWest.lon, northEast.lat, northEast.lon, settings.Item1, settings.Item2);
-			WrenToken.ShowDialog(view);
+			WindowDialogPresenter.ShowDialog(view);
 		}
 
 		/// <summary>
@@ -399,11 +399,11 @@ namespace Singletons
 		/// </summary>
 		private static Polyline CreatePolylineFromKml(KMLPoly kmlPoly)
 		{
-			Polyline polyline = StaticHolder0332.CreatePolyline();
+			Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 			for (int i = ResourceConstants.ReadInt32(224228); i < Point3dCountReader.GetCount(KmlPolyPointsReader.GetPoints(kmlPoly)); i += ResourceConstants.ReadInt32(224256))
 			{
 				Point3d point = PointListItemGetter.GetAt(KmlPolyPointsReader.GetPoints(kmlPoly), i);
-				SingletonHolder03516.AddVertexAt(polyline, i, new Point2d(InstanceHolder0562.GetX(ref point), SingletonHolder1395.GetY(ref point)), ResourceConstants.ReadDouble(224232), ResourceConstants.ReadDouble(224240), ResourceConstants.ReadDouble(224248));
+				PolylineVertexAtIndexAdder.AddVertexAt(polyline, i, new Point2d(Point3dPlanarCoordinateReader.GetX(ref point), Point3dYReader.GetY(ref point)), ResourceConstants.ReadDouble(224232), ResourceConstants.ReadDouble(224240), ResourceConstants.ReadDouble(224248));
 			}
 			return polyline;
 		}
@@ -436,15 +436,15 @@ namespace Singletons
 				{
 					string response = await HttpStringDownloader.GetStringAsync(client, url);
 					JObject json = JsonObjectParser.Parse(response);
-					IEnumerator<JToken> elements = JTokenEnumeratorFactory.GetEnumerator(Moss.GetItem(json, StringTable.ReadInternedString(48736)));
+					IEnumerator<JToken> elements = JTokenEnumeratorFactory.GetEnumerator(JObjectItemReader.GetItem(json, StringTable.ReadInternedString(48736)));
 					try
 					{
-						while (InstanceHolder075.MoveNext2(elements))
+						while (EnumeratorMoveNextCaller.MoveNext2(elements))
 						{
 							JToken element = EnumeratorCurrent.GetCurrent(elements);
 							// An element is used only when its type field equals the given value
 							// and it has the node list read below. All other elements are skipped.
-							if ((!Galangal.AreEqual(SingletonHolder06815.FormatMessage(JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(26432))), StringTable.ReadInternedString(945)) ? ResourceConstants.ReadInt32(235840) : (JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(147053)) != null ? 1 : 0)) != 0)
+							if ((!TextEqualityTester.AreEqual(SingletonHolder06815.FormatMessage(JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(26432))), StringTable.ReadInternedString(945)) ? ResourceConstants.ReadInt32(235840) : (JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(147053)) != null ? 1 : 0)) != 0)
 							{
 								List<Point3d> points = Point3dListFactory.CreatePointList();
 								double height = ResourceConstants.ReadDouble(235844);
@@ -459,7 +459,7 @@ namespace Singletons
 								IEnumerator<JToken> nodes = JTokenEnumeratorFactory.GetEnumerator(JsonTokenItemReader.GetItem(element, StringTable.ReadInternedString(147053)));
 								try
 								{
-									while (InstanceHolder075.MoveNext2(nodes))
+									while (EnumeratorMoveNextCaller.MoveNext2(nodes))
 									{
 										JToken node = EnumeratorCurrent.GetCurrent(nodes);
 										double latitude = (double)JsonTokenValueReader.GetValue(JsonTokenItemReader.GetItem(node, StringTable.ReadInternedString(27554)));
@@ -476,14 +476,14 @@ namespace Singletons
 								{
 									if (nodes != null)
 									{
-										SingletonHolder10811.Dispose2(nodes);
+										ResourceDisposeInvoker.Dispose2(nodes);
 									}
 								}
 								// Elements with too few projected points are left out, so no
 								// degenerate polygons are added.
 								if (Point3dCountReader.GetCount(points) > ResourceConstants.ReadInt32(235864))
 								{
-									KmlPolyListAdder.Add(polys, OrchardMarker.CreateKmlPoly(points));
+									KmlPolyListAdder.Add(polys, KmlPolyFactory.CreateKmlPoly(points));
 								}
 							}
 						}
@@ -492,7 +492,7 @@ namespace Singletons
 					{
 						if (elements != null)
 						{
-							SingletonHolder10811.Dispose2(elements);
+							ResourceDisposeInvoker.Dispose2(elements);
 						}
 					}
 				}
@@ -505,7 +505,7 @@ namespace Singletons
 			{
 				if (client != null)
 				{
-					SingletonHolder10811.Dispose2(client);
+					ResourceDisposeInvoker.Dispose2(client);
 				}
 			}
 			return polys;
@@ -569,7 +569,7 @@ namespace Singletons
 				{
 					return;
 				}
-				Umbra.SetMessage(ProgressService, ProgressMessage);
+				ProgressWindowMessageSetter.SetMessage(ProgressService, ProgressMessage);
 				ProgressWindowUpdater.SetProgress(ProgressService, value);
 			}
 		}

@@ -347,7 +347,7 @@ namespace Singletons
                                 if (regions.Count > ReadInt32(216028))
                                 {
                                     Region region = regions[ReadInt32(216032)] as Region;
-                                    Polyline regionPline = Zinc.ToPolyline(region);
+                                    Polyline regionPline = RegionPolylineConverter.ToPolyline(region);
                                     Point2dCollection regionVertices = PolylinePoint2dCollector.GetPoints(regionPline);
                                     JSONPolygon jsonPolygon = new JSONPolygon();
                                     foreach (Point2d pt in regionVertices)

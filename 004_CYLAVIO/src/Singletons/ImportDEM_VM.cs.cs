@@ -95,7 +95,7 @@ namespace Singletons
         public static void ImportDem(ImportDEM_VM importVm)
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             // extents3d stays default when no raster is placed, so the later merges start from an
             // empty extent.
@@ -131,15 +131,15 @@ namespace Singletons
                 {
                     // The extended-data application name is registered before any xdata that uses
                     // it is attached to the faces.
-                    StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    RegAppEnsurer.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
                     ObjectIdCollection objectIdCollection = ObjectIdCollectionFactory.Invoke();
                     double num = InstanceHolder133.Call(importVm);
                     // The triangles come from the same points used for raster placement, and the
                     // face builders below draw them.
                     List<TriFace> list = SingletonHolder0539.Invoke(importVm._tiffPoints, num, DemImportMinEdgeLengthGetter.Call(importVm), DemMaxEdgeLengthReader.Call(importVm));
                     ElevationLegend elevationLegend2 = DefaultElevationLegendFactory.Invoke();
-                    string text2 = Shipment.Call(SingletonHolder372.Call(importVm));
-                    NamedLayerEnsurer.Invoke(database, Shipment.Call(SingletonHolder372.Call(importVm)), ResourceConstants.ReadInt32(93852) != 0, ResourceConstants.ReadInt32(93856) != 0);
+                    string text2 = TinSettingsVmNameReader.Call(SingletonHolder372.Call(importVm));
+                    NamedLayerEnsurer.Invoke(database, TinSettingsVmNameReader.Call(SingletonHolder372.Call(importVm)), ResourceConstants.ReadInt32(93852) != 0, ResourceConstants.ReadInt32(93856) != 0);
                     // Each surface style writes the same xdata header: app name, a value from the
                     // settings, then min Z and max Z. Code that reads it back depends on that
                     // order.
@@ -147,48 +147,48 @@ namespace Singletons
                     {
                         int value = ResourceConstants.ReadInt32(93860);
                         ResultBuffer resultBuffer = ResultBufferFactory.Invoke();
-                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93864), CYLAVIO.Settings.XdataApps.xDataTinApp));
-                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93868), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
-                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93872), DoubleBoxer.Invoke(ref importVm.minZ)));
-                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93876), DoubleBoxer.Invoke(ref importVm.maxZ)));
-                        InstanceHolder67.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93880), InstanceHolder12.Invoke(ref value)));
+                        ResultBufferValueAdder.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93864), CYLAVIO.Settings.XdataApps.xDataTinApp));
+                        ResultBufferValueAdder.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93868), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
+                        ResultBufferValueAdder.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93872), DoubleBoxer.Invoke(ref importVm.minZ)));
+                        ResultBufferValueAdder.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93876), DoubleBoxer.Invoke(ref importVm.maxZ)));
+                        ResultBufferValueAdder.Call(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(93880), IntegerToStringConverter.Invoke(ref value)));
                         ResultBuffer resultBuffer2 = resultBuffer;
-                        objectIdCollection = TinFaceSingleClassDrawer.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), resultBuffer2);
+                        objectIdCollection = TinFaceSingleClassDrawer.Invoke(list, TinSettingsVmNameReader.Call(SingletonHolder372.Call(importVm)), resultBuffer2);
                     }
                     else if (TinColorRampStyleReader.Call(SingletonHolder372.Call(importVm)))
                     {
                         int num2 = TinColourClassCountGetter.Call(SingletonHolder372.Call(importVm));
                         ResultBuffer resultBuffer3 = ResultBufferFactory.Invoke();
-                        InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93884), CYLAVIO.Settings.XdataApps.xDataTinApp));
-                        InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93888), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
-                        InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93892), DoubleBoxer.Invoke(ref importVm.minZ)));
-                        InstanceHolder67.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93896), DoubleBoxer.Invoke(ref importVm.maxZ)));
+                        ResultBufferValueAdder.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93884), CYLAVIO.Settings.XdataApps.xDataTinApp));
+                        ResultBufferValueAdder.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93888), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
+                        ResultBufferValueAdder.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93892), DoubleBoxer.Invoke(ref importVm.minZ)));
+                        ResultBufferValueAdder.Call(resultBuffer3, new TypedValue(ResourceConstants.ReadInt32(93896), DoubleBoxer.Invoke(ref importVm.maxZ)));
                         ResultBuffer resultBuffer4 = resultBuffer3;
                         // The colour-ramp style adds one more string entry made from two settings
                         // values joined by a separator.
                         int num3 = ResourceConstants.ReadInt32(93900);
-                        string text3 = InstanceHolder12.Invoke(ref num2);
+                        string text3 = IntegerToStringConverter.Invoke(ref num2);
                         string value2 = StringTable.ReadInternedString(29358);
                         ResultBuffer resultBuffer6;
                         int num4 = TinColorRampIndexReader.Call(SingletonHolder372.Call(importVm));
-                        InstanceHolder67.Call(resultBuffer4, new TypedValue(num3, StringFormatter.Invoke(text3, value2, InstanceHolder12.Invoke(ref num4))));
+                        ResultBufferValueAdder.Call(resultBuffer4, new TypedValue(num3, StringFormatter.Invoke(text3, value2, IntegerToStringConverter.Invoke(ref num4))));
                         resultBuffer6 = resultBuffer3;
                         // The legend layer is created or updated before the faces are drawn, so
                         // the ramp legend has somewhere to go.
-                        SingletonHolder0087.Invoke(database, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(93904) != 0, (short)ResourceConstants.ReadInt32(93908));
-                        objectIdCollection = TinFaceColorRampDrawer.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), SingletonHolder372.Call(importVm).selColorRamp, resultBuffer6, ResourceConstants.ReadInt32(93912) != 0, TinColourClassCountGetter.Call(SingletonHolder372.Call(importVm)));
+                        DatabaseLayerAdder.Invoke(database, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(93904) != 0, (short)ResourceConstants.ReadInt32(93908));
+                        objectIdCollection = TinFaceColorRampDrawer.Invoke(list, TinSettingsVmNameReader.Call(SingletonHolder372.Call(importVm)), SingletonHolder372.Call(importVm).selColorRamp, resultBuffer6, ResourceConstants.ReadInt32(93912) != 0, TinColourClassCountGetter.Call(SingletonHolder372.Call(importVm)));
                     }
                     else if (TinElevationStyleChecker.Call(SingletonHolder372.Call(importVm)))
                     {
                         int value3 = ResourceConstants.ReadInt32(93916);
                         ResultBuffer resultBuffer7 = ResultBufferFactory.Invoke();
-                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93920), CYLAVIO.Settings.XdataApps.xDataTinApp));
-                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93924), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
-                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93928), DoubleBoxer.Invoke(ref importVm.minZ)));
-                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93932), DoubleBoxer.Invoke(ref importVm.maxZ)));
-                        InstanceHolder67.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93936), SingletonHolder11812.CreateString(InstanceHolder12.Invoke(ref value3), StringTable.ReadInternedString(138775))));
+                        ResultBufferValueAdder.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93920), CYLAVIO.Settings.XdataApps.xDataTinApp));
+                        ResultBufferValueAdder.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93924), TinSettingsNameReader.Call(SingletonHolder372.Call(importVm))));
+                        ResultBufferValueAdder.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93928), DoubleBoxer.Invoke(ref importVm.minZ)));
+                        ResultBufferValueAdder.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93932), DoubleBoxer.Invoke(ref importVm.maxZ)));
+                        ResultBufferValueAdder.Call(resultBuffer7, new TypedValue(ResourceConstants.ReadInt32(93936), SingletonHolder11812.CreateString(IntegerToStringConverter.Invoke(ref value3), StringTable.ReadInternedString(138775))));
                         ResultBuffer resultBuffer8 = resultBuffer7;
-                        objectIdCollection = TinGradientFaceDrawer.Invoke(list, Shipment.Call(SingletonHolder372.Call(importVm)), importVm.minZ, importVm.maxZ, resultBuffer8);
+                        objectIdCollection = TinGradientFaceDrawer.Invoke(list, TinSettingsVmNameReader.Call(SingletonHolder372.Call(importVm)), importVm.minZ, importVm.maxZ, resultBuffer8);
                     }
                     // Refreshes the model shown for the current document once the surface entities
                     // exist.

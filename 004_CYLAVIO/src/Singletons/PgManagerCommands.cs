@@ -23,7 +23,7 @@ namespace Singletons
         public static void ShowPgManager()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             // The licence result is turned into 0 or 1 and compared with a stored constant; when
             // they match, a message is written to the command line and the command ends before any

@@ -23,18 +23,18 @@ namespace Singletons
 			// The result collects vertices in order; breakPoint below is always the index of the
 			// next slot, so it must grow by one per inserted vertex or later vertices land in the
 			// wrong place.
-			Polyline result3dpline = StaticHolder0332.CreatePolyline();
+			Polyline result3dpline = EmptyPolylineFactory.CreatePolyline();
 			// Works on a shallow copy so the Remove calls below change only this list and never
 			// the caller's list.
 			var listTrianglePoly3d = triangles.ConvertAll(tmpPl => tmpPl);
 			// The start point is written as the first vertex, dropping its Z, so the outline
 			// always opens at startPoint whatever the strips contain.
-			SingletonHolder03516.AddVertexAt(result3dpline, ResourceConstants.ReadInt32(95572), new Point2d(InstanceHolder0562.GetX(ref startPoint), SingletonHolder1395.GetY(ref startPoint)), ResourceConstants.ReadDouble(95576), ResourceConstants.ReadDouble(95584), ResourceConstants.ReadDouble(95592));
+			PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, ResourceConstants.ReadInt32(95572), new Point2d(Point3dPlanarCoordinateReader.GetX(ref startPoint), Point3dYReader.GetY(ref startPoint)), ResourceConstants.ReadDouble(95576), ResourceConstants.ReadDouble(95584), ResourceConstants.ReadDouble(95592));
 			var borderPoly = PolylineListItemGetter.GetItem(listTrianglePoly3d, ResourceConstants.ReadInt32(95600));
 			// The border strip is taken out so the foreach below walks only the strips that follow
 			// it.
 			PolylineListRemover.Remove(listTrianglePoly3d, borderPoly);
-			Polyline _1thPart = StaticHolder0332.CreatePolyline();
+			Polyline _1thPart = EmptyPolylineFactory.CreatePolyline();
 			// The closing strip is set aside only when the count test passes; otherwise _1thPart
 			// stays an empty polyline and the closing block below is skipped by its vertex count
 			// check.
@@ -52,54 +52,54 @@ namespace Singletons
 				// The parameter of startPoint on the border strip is turned into a starting vertex
 				// index, so the border is copied only from where the start point lies.
 				int startIndex = DoubleToInt32Rounder.ToInt32(CeilingRounder.Apply(CurveParameterAtPointReader.GetParameterAtPoint(borderPoly, startPoint)));
-				for (int i = startIndex; i < InstanceHolder035.GetNumberOfVertices(borderPoly); i += ResourceConstants.ReadInt32(95648))
+				for (int i = startIndex; i < PolylineVertexCounter.GetNumberOfVertices(borderPoly); i += ResourceConstants.ReadInt32(95648))
 				{
-					SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(borderPoly, i), ResourceConstants.ReadDouble(95620), ResourceConstants.ReadDouble(95628), ResourceConstants.ReadDouble(95636));
+					PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(borderPoly, i), ResourceConstants.ReadDouble(95620), ResourceConstants.ReadDouble(95628), ResourceConstants.ReadDouble(95636));
 					breakPoint += ResourceConstants.ReadInt32(95644);
 				}
 			}
 			catch (Teigha.Runtime.Exception)
 			{
-				for (int j = ResourceConstants.ReadInt32(95652); j < InstanceHolder035.GetNumberOfVertices(borderPoly); j += ResourceConstants.ReadInt32(95684))
+				for (int j = ResourceConstants.ReadInt32(95652); j < PolylineVertexCounter.GetNumberOfVertices(borderPoly); j += ResourceConstants.ReadInt32(95684))
 				{
-					SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(borderPoly, j), ResourceConstants.ReadDouble(95656), ResourceConstants.ReadDouble(95664), ResourceConstants.ReadDouble(95672));
+					PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(borderPoly, j), ResourceConstants.ReadDouble(95656), ResourceConstants.ReadDouble(95664), ResourceConstants.ReadDouble(95672));
 					breakPoint += ResourceConstants.ReadInt32(95680);
 				}
 			}
 			// Remembers the last border vertex so the next strip can be tested for a shared joint.
-			_2ndPoint = InstanceHolder1258.GetPoint2dAt(borderPoly, InstanceHolder035.GetNumberOfVertices(borderPoly) - ResourceConstants.ReadInt32(95688));
+			_2ndPoint = PolylinePoint2dAtIndexGetter.GetPoint2dAt(borderPoly, PolylineVertexCounter.GetNumberOfVertices(borderPoly) - ResourceConstants.ReadInt32(95688));
 			// Strips are appended in list order; each is expected to continue from where the
 			// previous one ended.
 			foreach (Polyline iter in listTrianglePoly3d)
 			{
-				beforePoint3d = InstanceHolder1258.GetPoint2dAt(iter, ResourceConstants.ReadInt32(95692));
+				beforePoint3d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(iter, ResourceConstants.ReadInt32(95692));
 				// When a strip begins exactly at the previous end, the two loops differ only in
 				// their starting index, which lets the shared joint vertex be left out instead of
 				// written twice.
-				if (CanvasToken.IsEqualTo(_2ndPoint, beforePoint3d))
+				if (Point2dToleranceComparer.IsEqualTo(_2ndPoint, beforePoint3d))
 				{
-					for (int j = ResourceConstants.ReadInt32(95696); j < InstanceHolder035.GetNumberOfVertices(iter); j += ResourceConstants.ReadInt32(95728))
+					for (int j = ResourceConstants.ReadInt32(95696); j < PolylineVertexCounter.GetNumberOfVertices(iter); j += ResourceConstants.ReadInt32(95728))
 					{
-						SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(iter, j), ResourceConstants.ReadDouble(95700), ResourceConstants.ReadDouble(95708), ResourceConstants.ReadDouble(95716));
+						PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(iter, j), ResourceConstants.ReadDouble(95700), ResourceConstants.ReadDouble(95708), ResourceConstants.ReadDouble(95716));
 						breakPoint += ResourceConstants.ReadInt32(95724);
 					}
 				}
 				else
 				{
-					for (int k = ResourceConstants.ReadInt32(95732); k < InstanceHolder035.GetNumberOfVertices(iter); k += ResourceConstants.ReadInt32(95764))
+					for (int k = ResourceConstants.ReadInt32(95732); k < PolylineVertexCounter.GetNumberOfVertices(iter); k += ResourceConstants.ReadInt32(95764))
 					{
-						SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(iter, k), ResourceConstants.ReadDouble(95736), ResourceConstants.ReadDouble(95744), ResourceConstants.ReadDouble(95752));
+						PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(iter, k), ResourceConstants.ReadDouble(95736), ResourceConstants.ReadDouble(95744), ResourceConstants.ReadDouble(95752));
 						breakPoint += ResourceConstants.ReadInt32(95760);
 					}
 				}
 				// The end of this strip becomes the joint tested against the next strip.
-				_2ndPoint = InstanceHolder1258.GetPoint2dAt(iter, InstanceHolder035.GetNumberOfVertices(iter) - ResourceConstants.ReadInt32(95768));
+				_2ndPoint = PolylinePoint2dAtIndexGetter.GetPoint2dAt(iter, PolylineVertexCounter.GetNumberOfVertices(iter) - ResourceConstants.ReadInt32(95768));
 			}
 
 			// Skipped when no closing strip was set aside, since a new polyline has no vertices.
-			if (InstanceHolder035.GetNumberOfVertices(_1thPart) > ResourceConstants.ReadInt32(95772))
+			if (PolylineVertexCounter.GetNumberOfVertices(_1thPart) > ResourceConstants.ReadInt32(95772))
 			{
-				beforePoint3d = InstanceHolder1258.GetPoint2dAt(_1thPart, ResourceConstants.ReadInt32(95776));
+				beforePoint3d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(_1thPart, ResourceConstants.ReadInt32(95776));
 				try
 				{
 					// The parameter of endPoint on the closing strip limits how far that strip is
@@ -109,11 +109,11 @@ namespace Singletons
 					// decides which starting index is used, in the same way as the joint test
 					// above.
 					Vector2d direction = Point2dSubtractor.Subtract(_2ndPoint, beforePoint3d);
-					if (EmberVault2.Abs(Vector2dLengthReader.Measure(ref direction)) > ResourceConstants.ReadDouble(95780))
+					if (AbsoluteValueCalculator.Abs(Vector2dLengthReader.Measure(ref direction)) > ResourceConstants.ReadDouble(95780))
 					{
 						for (int l = ResourceConstants.ReadInt32(95788); (l > endIndex ? 1 : 0) == ResourceConstants.ReadInt32(95824); l += ResourceConstants.ReadInt32(95820))
 						{
-							SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95792), ResourceConstants.ReadDouble(95800), ResourceConstants.ReadDouble(95808));
+							PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95792), ResourceConstants.ReadDouble(95800), ResourceConstants.ReadDouble(95808));
 							breakPoint += ResourceConstants.ReadInt32(95816);
 						}
 					}
@@ -121,7 +121,7 @@ namespace Singletons
 					{
 						for (int l = ResourceConstants.ReadInt32(95828); (l > endIndex ? 1 : 0) == ResourceConstants.ReadInt32(95864); l += ResourceConstants.ReadInt32(95860))
 						{
-							SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95832), ResourceConstants.ReadDouble(95840), ResourceConstants.ReadDouble(95848));
+							PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95832), ResourceConstants.ReadDouble(95840), ResourceConstants.ReadDouble(95848));
 							breakPoint += ResourceConstants.ReadInt32(95856);
 						}
 					}
@@ -129,26 +129,26 @@ namespace Singletons
 				catch (Teigha.Runtime.Exception)
 				{
 					Vector2d direction = Point2dSubtractor.Subtract(_2ndPoint, beforePoint3d);
-					if (EmberVault2.Abs(Vector2dLengthReader.Measure(ref direction)) > ResourceConstants.ReadDouble(95868))
+					if (AbsoluteValueCalculator.Abs(Vector2dLengthReader.Measure(ref direction)) > ResourceConstants.ReadDouble(95868))
 					{
-						for (int l = ResourceConstants.ReadInt32(95876); l < InstanceHolder035.GetNumberOfVertices(_1thPart); l += ResourceConstants.ReadInt32(95908))
+						for (int l = ResourceConstants.ReadInt32(95876); l < PolylineVertexCounter.GetNumberOfVertices(_1thPart); l += ResourceConstants.ReadInt32(95908))
 						{
-							SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95880), ResourceConstants.ReadDouble(95888), ResourceConstants.ReadDouble(95896));
+							PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95880), ResourceConstants.ReadDouble(95888), ResourceConstants.ReadDouble(95896));
 							breakPoint += ResourceConstants.ReadInt32(95904);
 						}
 					}
 					else
 					{
-						for (int l = ResourceConstants.ReadInt32(95912); l < InstanceHolder035.GetNumberOfVertices(_1thPart); l += ResourceConstants.ReadInt32(95944))
+						for (int l = ResourceConstants.ReadInt32(95912); l < PolylineVertexCounter.GetNumberOfVertices(_1thPart); l += ResourceConstants.ReadInt32(95944))
 						{
-							SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, InstanceHolder1258.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95916), ResourceConstants.ReadDouble(95924), ResourceConstants.ReadDouble(95932));
+							PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(_1thPart, l), ResourceConstants.ReadDouble(95916), ResourceConstants.ReadDouble(95924), ResourceConstants.ReadDouble(95932));
 							breakPoint += ResourceConstants.ReadInt32(95940);
 						}
 					}
 				}
 				// endPoint is always written last, so the outline ends on it even when the copied
 				// vertices stop short.
-				SingletonHolder03516.AddVertexAt(result3dpline, breakPoint, Point3dTo2dConverter.ToPoint2d(endPoint), ResourceConstants.ReadDouble(95948), ResourceConstants.ReadDouble(95956), ResourceConstants.ReadDouble(95964));
+				PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, Point3dTo2dConverter.ToPoint2d(endPoint), ResourceConstants.ReadDouble(95948), ResourceConstants.ReadDouble(95956), ResourceConstants.ReadDouble(95964));
 			}
 			return result3dpline;
 		}
@@ -160,21 +160,21 @@ namespace Singletons
 		/// </summary>
 		public static Polyline SimplifyPolyline(Polyline polyline, double maxLength, double maxAngle)
 		{
-			Polyline resultPolyline = StaticHolder0332.CreatePolyline();
-			int isUpperNodes = InstanceHolder035.GetNumberOfVertices(polyline);
+			Polyline resultPolyline = EmptyPolylineFactory.CreatePolyline();
+			int isUpperNodes = PolylineVertexCounter.GetNumberOfVertices(polyline);
 			// The vertices are copied into a point collection so they can be removed while the
 			// original polyline stays untouched.
 			Point3dCollection bulgeStartEnd = Point3dCollectionFactory.CreatePointCollection();
-			Point2d firstPoint = InstanceHolder1258.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(95972));
-			Point2d endPoint = InstanceHolder1258.GetPoint2dAt(polyline, isUpperNodes - ResourceConstants.ReadInt32(95976));
+			Point2d firstPoint = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(95972));
+			Point2d endPoint = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, isUpperNodes - ResourceConstants.ReadInt32(95976));
 			for (int i = ResourceConstants.ReadInt32(95984); i < isUpperNodes; i += ResourceConstants.ReadInt32(95988))
 			{
-				Point3dCollectionAppender.Add(bulgeStartEnd, SingletonHolder1197.GetPoint3dAt(polyline, i));
+				Point3dCollectionAppender.Add(bulgeStartEnd, PolylinePoint3dAtIndexGetter.GetPoint3dAt(polyline, i));
 			}
 			Point3d gg = default(Point3d);
-			SingletonHolder07616.InitPoint3d(ref gg, Holder0612.GetX(ref firstPoint), Quassia.GetY(ref firstPoint), ResourceConstants.ReadDouble(95992));
+			Point3dAssigner.InitPoint3d(ref gg, Point2dCoordinateReader.GetX(ref firstPoint), Point2dXYAccessor.GetY(ref firstPoint), ResourceConstants.ReadDouble(95992));
 			Point3d gh = default(Point3d);
-			SingletonHolder07616.InitPoint3d(ref gh, Holder0612.GetX(ref endPoint), Quassia.GetY(ref endPoint), ResourceConstants.ReadDouble(96000));
+			Point3dAssigner.InitPoint3d(ref gh, Point2dCoordinateReader.GetX(ref endPoint), Point2dXYAccessor.GetY(ref endPoint), ResourceConstants.ReadDouble(96000));
 			int i3 = ResourceConstants.ReadInt32(96008);
 			// Looks at three points at a time, from i3 on; the loop stops once too few points
 			// remain after i3 to form a full triple.
@@ -190,19 +190,19 @@ namespace Singletons
 				// When the two directions differ by a large amount, the turn is taken around the
 				// full circle, so directions that are close but lie on either side of zero are not
 				// seen as a wide turn.
-				if (EmberVault2.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint) > ResourceConstants.ReadDouble(96036))
+				if (AbsoluteValueCalculator.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint) > ResourceConstants.ReadDouble(96036))
 				{
 					length = SmallerValuePicker.Min(gLongtitudeFirstPoint, gLongtitudeEndPoint) + (ResourceConstants.ReadDouble(96044) - DoubleMaximumPicker.Max(gLongtitudeFirstPoint, gLongtitudeEndPoint));
 				}
 				else
 				{
-					length = EmberVault2.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint);
+					length = AbsoluteValueCalculator.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint);
 				}
 				int removeFlag;
 				// Directions that are nearly equal go to their own branch, with no length check.
-				if (!(EmberVault2.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint) < ResourceConstants.ReadDouble(96052)))
+				if (!(AbsoluteValueCalculator.Abs(gLongtitudeFirstPoint - gLongtitudeEndPoint) < ResourceConstants.ReadDouble(96052)))
 				{
-					Vector3d segmentVector = SingletonHolder02813.Subtract(firstPoint3d, gh);
+					Vector3d segmentVector = Point3dSubtractor.Subtract(firstPoint3d, gh);
 					// Whether a long segment or a small turn removes the middle point is settled
 					// by the constants read here.
 					removeFlag = !(Vector3dLengthReader.GetLength(ref segmentVector) <= maxLength)
@@ -226,12 +226,12 @@ namespace Singletons
 			}
 			// The kept points are rebuilt as 2D vertices in their current order; bulge and widths
 			// come from constants.
-			resultPolyline = StaticHolder0332.CreatePolyline();
+			resultPolyline = EmptyPolylineFactory.CreatePolyline();
 			int breakPointSet = ResourceConstants.ReadInt32(96080);
 			foreach (Point3d iter in bulgeStartEnd)
 			{
 				Point3d vertex = iter;
-				SingletonHolder03516.AddVertexAt(resultPolyline, breakPointSet, new Point2d(InstanceHolder0562.GetX(ref vertex), SingletonHolder1395.GetY(ref vertex)), ResourceConstants.ReadDouble(96084), ResourceConstants.ReadDouble(96092), ResourceConstants.ReadDouble(96100));
+				PolylineVertexAtIndexAdder.AddVertexAt(resultPolyline, breakPointSet, new Point2d(Point3dPlanarCoordinateReader.GetX(ref vertex), Point3dYReader.GetY(ref vertex)), ResourceConstants.ReadDouble(96084), ResourceConstants.ReadDouble(96092), ResourceConstants.ReadDouble(96100));
 				breakPointSet += ResourceConstants.ReadInt32(96108);
 			}
 			return resultPolyline;
@@ -244,44 +244,44 @@ namespace Singletons
 		public static (List<Polyline> backBonePolylines, Arc backBoneArc) CreateArcPolylines(Arc arc, string direction, double width)
 		{
 			var backBonePolylines = PolylineListFactory.CreateList();
-			Polyline firstPart = StaticHolder0332.CreatePolyline();
-			Polyline secondPart = StaticHolder0332.CreatePolyline();
+			Polyline firstPart = EmptyPolylineFactory.CreatePolyline();
+			Polyline secondPart = EmptyPolylineFactory.CreatePolyline();
 			// The fillet runs through the two inner points and a point found by dividing the arc
 			// length, on a circle of the arc's own radius about its centre.
-			Arc filletArc = CreateFilletArc(SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96112)), SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96120)), ArcRadiusGetter.GetRadius(arc), Thyme.GetCenter(arc),
-			SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) / ResourceConstants.ReadDouble(96128)));
+			Arc filletArc = CreateFilletArc(CurvePointAtDistanceGetter.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96112)), CurvePointAtDistanceGetter.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96120)), ArcRadiusGetter.GetRadius(arc), ArcCenterReader.GetCenter(arc),
+			CurvePointAtDistanceGetter.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) / ResourceConstants.ReadDouble(96128)));
 
 			// Each direction adds the piece at the arc start, the piece at the arc end, or both;
 			// any other text gives an empty list together with the fillet arc.
-			if (Galangal.AreEqual(direction, StringTable.ReadInternedString(141965)))
+			if (TextEqualityTester.AreEqual(direction, StringTable.ReadInternedString(141965)))
 			{
 				// The start piece runs from the arc start to a point that is a share of width
 				// along the arc, and width is used only as the end width of the first vertex.
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96136), Point3dTo2dConverter.ToPoint2d(StaticHolder046.GetStartPoint(arc)), ResourceConstants.ReadDouble(96140), ResourceConstants.ReadDouble(96148), width);
-				var pointOnArc = SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96156));
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96164), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96168), ResourceConstants.ReadDouble(96176), ResourceConstants.ReadDouble(96184));
+				PolylineVertexAtIndexAdder.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96136), Point3dTo2dConverter.ToPoint2d(CurveStartPointReader.GetStartPoint(arc)), ResourceConstants.ReadDouble(96140), ResourceConstants.ReadDouble(96148), width);
+				var pointOnArc = CurvePointAtDistanceGetter.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96156));
+				PolylineVertexAtIndexAdder.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96164), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96168), ResourceConstants.ReadDouble(96176), ResourceConstants.ReadDouble(96184));
 				PolylineListAppender.Add(backBonePolylines, firstPart);
 			}
-			else if (Galangal.AreEqual(direction, StringTable.ReadInternedString(125307)))
+			else if (TextEqualityTester.AreEqual(direction, StringTable.ReadInternedString(125307)))
 			{
-				var pointOnArc = StaticHolder046.GetStartPoint(arc);
-				pointOnArc = SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96192));
+				var pointOnArc = CurveStartPointReader.GetStartPoint(arc);
+				pointOnArc = CurvePointAtDistanceGetter.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96192));
 				// The end piece uses width as the start width of its first vertex, so it tapers
 				// the other way from the start piece.
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96200), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96204), width, ResourceConstants.ReadDouble(96212));
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96220), Point3dTo2dConverter.ToPoint2d(CurveEndPointReader.GetEndPoint(arc)), ResourceConstants.ReadDouble(96224), ResourceConstants.ReadDouble(96232), ResourceConstants.ReadDouble(96240));
+				PolylineVertexAtIndexAdder.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96200), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96204), width, ResourceConstants.ReadDouble(96212));
+				PolylineVertexAtIndexAdder.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96220), Point3dTo2dConverter.ToPoint2d(CurveEndPointReader.GetEndPoint(arc)), ResourceConstants.ReadDouble(96224), ResourceConstants.ReadDouble(96232), ResourceConstants.ReadDouble(96240));
 				PolylineListAppender.Add(backBonePolylines, firstPart);
 			}
-			else if (Galangal.AreEqual(direction, StringTable.ReadInternedString(71086)))
+			else if (TextEqualityTester.AreEqual(direction, StringTable.ReadInternedString(71086)))
 			{
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96248), Point3dTo2dConverter.ToPoint2d(StaticHolder046.GetStartPoint(arc)), ResourceConstants.ReadDouble(96252), ResourceConstants.ReadDouble(96260), width);
-				var pointOnArc = SharedHolder1072.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96268));
-				SingletonHolder03516.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96276), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96280), ResourceConstants.ReadDouble(96288), ResourceConstants.ReadDouble(96296));
+				PolylineVertexAtIndexAdder.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96248), Point3dTo2dConverter.ToPoint2d(CurveStartPointReader.GetStartPoint(arc)), ResourceConstants.ReadDouble(96252), ResourceConstants.ReadDouble(96260), width);
+				var pointOnArc = CurvePointAtDistanceGetter.GetPointAtDist(arc, width * ResourceConstants.ReadDouble(96268));
+				PolylineVertexAtIndexAdder.AddVertexAt(firstPart, ResourceConstants.ReadInt32(96276), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96280), ResourceConstants.ReadDouble(96288), ResourceConstants.ReadDouble(96296));
 				PolylineListAppender.Add(backBonePolylines, firstPart);
 
-				pointOnArc = SharedHolder1072.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96304));
-				SingletonHolder03516.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96312), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96316), width, ResourceConstants.ReadDouble(96324));
-				SingletonHolder03516.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96332), Point3dTo2dConverter.ToPoint2d(CurveEndPointReader.GetEndPoint(arc)), ResourceConstants.ReadDouble(96336), ResourceConstants.ReadDouble(96344), ResourceConstants.ReadDouble(96352));
+				pointOnArc = CurvePointAtDistanceGetter.GetPointAtDist(arc, ArcLengthCalculator.GetLength(arc) - width * ResourceConstants.ReadDouble(96304));
+				PolylineVertexAtIndexAdder.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96312), Point3dTo2dConverter.ToPoint2d(pointOnArc), ResourceConstants.ReadDouble(96316), width, ResourceConstants.ReadDouble(96324));
+				PolylineVertexAtIndexAdder.AddVertexAt(secondPart, ResourceConstants.ReadInt32(96332), Point3dTo2dConverter.ToPoint2d(CurveEndPointReader.GetEndPoint(arc)), ResourceConstants.ReadDouble(96336), ResourceConstants.ReadDouble(96344), ResourceConstants.ReadDouble(96352));
 				PolylineListAppender.Add(backBonePolylines, secondPart);
 			}
 			return (backBonePolylines, filletArc);
@@ -298,12 +298,12 @@ namespace Singletons
 			Arc _3rdArc = null;
 			Matrix3d m3d = CurrentUcsMatrixGetter.GetCurrentUserCoordinateSystem(ed);
 			CoordinateSystem3d coordinateSystem = MatrixCoordinateSystemGetter.GetCoordinateSystem3d(ref m3d);
-			Vector3d norm = Flagon.GetZAxis(ref coordinateSystem);
+			Vector3d norm = CoordinateSystemZAxisReader.GetZAxis(ref coordinateSystem);
 			// Circles of radius d90degree about both end points, in the current UCS plane, are
 			// intersected; those points and l12 are worked out but never used to build the result.
 			CircularArc3d circularArc1 = CircularArc3dFactory.CreateCircularArc(point1, norm, d90degree);
 			CircularArc3d circularArc2 = CircularArc3dFactory.CreateCircularArc(point2, norm, d90degree);
-			Point3d[] intersectPoints = HarvestToken.IntersectWith(circularArc1, circularArc2);
+			Point3d[] intersectPoints = CircularArcIntersector.IntersectWith(circularArc1, circularArc2);
 			DisposableReleaser.Dispose(circularArc1);
 			DisposableReleaser.Dispose(circularArc2);
 			CircularArc3d circularArc3;
@@ -317,7 +317,7 @@ namespace Singletons
 			// by the same angle, so the sweep is kept.
 			CircularArc3d arc = ThreePointArcFactory.CreateThreePointArc(point1, perpenDicularP3d, point2);
 			Vector3d vSub = ArcReferenceVectorGetter.GetReferenceVector(arc);
-			double _RestRadious = VectorAngleCalculator.GetAngleTo(ref vSub, Anise.GetVector
+			double _RestRadious = VectorAngleCalculator.GetAngleTo(ref vSub, ArcPlaneXAxisCalculator.GetVector
 				(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc)));
 			_3rdArc = CenterNormalArcFactory.CreateArc(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc),
 				CircularArcRadiusReader.GetRadius(arc), CircularArcStartAngleReader.GetStartAngle(arc) + _RestRadious, ArcEndAngleGetter.GetEndAngle(arc) + _RestRadious);
@@ -335,10 +335,10 @@ namespace Singletons
 			Arc _3rdArc = null;
 			Matrix3d m3d = CurrentUcsMatrixGetter.GetCurrentUserCoordinateSystem(ed);
 			CoordinateSystem3d coordinateSystem = MatrixCoordinateSystemGetter.GetCoordinateSystem3d(ref m3d);
-			Vector3d norm = Flagon.GetZAxis(ref coordinateSystem);
+			Vector3d norm = CoordinateSystemZAxisReader.GetZAxis(ref coordinateSystem);
 			CircularArc3d circularArc1 = CircularArc3dFactory.CreateCircularArc(point1, norm, d90degree);
 			CircularArc3d circularArc2 = CircularArc3dFactory.CreateCircularArc(point2, norm, d90degree);
-			Point3d[] intersectPoints = HarvestToken.IntersectWith(circularArc1, circularArc2);
+			Point3d[] intersectPoints = CircularArcIntersector.IntersectWith(circularArc1, circularArc2);
 			DisposableReleaser.Dispose(circularArc1);
 			DisposableReleaser.Dispose(circularArc2);
 			// Too few intersections means the end points lie farther apart than the circles can
@@ -349,8 +349,8 @@ namespace Singletons
 				return _3rdArc;
 			}
 			Point3d p3d = intersectPoints[ResourceConstants.ReadInt32(96372)];
-			Vector3d vSub1 = SingletonHolder02813.Subtract(point1, p3d);
-			Vector3d vSub2 = SingletonHolder02813.Subtract(point2, p3d);
+			Vector3d vSub1 = Point3dSubtractor.Subtract(point1, p3d);
+			Vector3d vSub2 = Point3dSubtractor.Subtract(point2, p3d);
 			Vector3d VCross3 = VectorCrossProductCalculator.CrossProduct(ref vSub1, vSub2);
 			// The sign of the cross product against the UCS normal picks the intersection lying on
 			// the same side of the chord for each call.
@@ -366,7 +366,7 @@ namespace Singletons
 
 			CircularArc3d arc = ThreePointArcFactory.CreateThreePointArc(point1, singleDataP3d, point2);
 			VCross3 = ArcReferenceVectorGetter.GetReferenceVector(arc);
-			double _RestRadious = VectorAngleCalculator.GetAngleTo(ref VCross3, Anise.GetVector
+			double _RestRadious = VectorAngleCalculator.GetAngleTo(ref VCross3, ArcPlaneXAxisCalculator.GetVector
 				(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc)));
 			_3rdArc = CenterNormalArcFactory.CreateArc(CircularArcCenterReader.GetCenter(arc), CircularArcNormalReader.GetNormal(arc),
 				CircularArcRadiusReader.GetRadius(arc), CircularArcStartAngleReader.GetStartAngle(arc) + _RestRadious, ArcEndAngleGetter.GetEndAngle(arc) + _RestRadious);
@@ -379,25 +379,25 @@ namespace Singletons
 		/// </summary>
 		public static Polyline ArcsToPolyline(List<Arc> arcs, bool useBreakline, Polyline sourcePolyline)
 		{
-			Polyline tranformed = StaticHolder0332.CreatePolyline();
+			Polyline tranformed = EmptyPolylineFactory.CreatePolyline();
 			// In breakline mode the first and last vertices of sourcePolyline frame the arc
 			// vertices, and the bulge sign follows each arc's direction.
 			if ((useBreakline ? 1 : 0) == ResourceConstants.ReadInt32(96396))
 			{
 				int breakPoint = ResourceConstants.ReadInt32(96400);
-				SingletonHolder03516.AddVertexAt(tranformed, ResourceConstants.ReadInt32(96404), InstanceHolder1258.GetPoint2dAt(sourcePolyline, ResourceConstants.ReadInt32(96408)), ResourceConstants.ReadDouble(96412), ResourceConstants.ReadDouble(96420), ResourceConstants.ReadDouble(96428));
+				PolylineVertexAtIndexAdder.AddVertexAt(tranformed, ResourceConstants.ReadInt32(96404), PolylinePoint2dAtIndexGetter.GetPoint2dAt(sourcePolyline, ResourceConstants.ReadInt32(96408)), ResourceConstants.ReadDouble(96412), ResourceConstants.ReadDouble(96420), ResourceConstants.ReadDouble(96428));
 				for (int i = ResourceConstants.ReadInt32(96436); i < ArcListCounter.GetCount(arcs); i += ResourceConstants.ReadInt32(96500))
 				{
-					Point3d dPoint = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
-					double ug = InstanceHolder0562.GetX(ref dPoint);
-					dPoint = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
+					Point3d dPoint = CurveStartPointReader.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
+					double ug = Point3dPlanarCoordinateReader.GetX(ref dPoint);
+					dPoint = CurveStartPointReader.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d firstPoint = default(Point2d);
-					SingletonHolder133.InitPoint2d(ref firstPoint, ug, SingletonHolder1395.GetY(ref dPoint));
+					Point2dAssigner.InitPoint2d(ref firstPoint, ug, Point3dYReader.GetY(ref dPoint));
 					dPoint = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
-					double ug1 = InstanceHolder0562.GetX(ref dPoint);
+					double ug1 = Point3dPlanarCoordinateReader.GetX(ref dPoint);
 					dPoint = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d endPoint = default(Point2d);
-					SingletonHolder133.InitPoint2d(ref endPoint, ug1, SingletonHolder1395.GetY(ref dPoint));
+					Point2dAssigner.InitPoint2d(ref endPoint, ug1, Point3dYReader.GetY(ref dPoint));
 					double bulge = AngleTangentCalculator.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96440));
 					// Clockwise arcs get a negative bulge, because a positive bulge draws
 					// counterclockwise.
@@ -405,16 +405,16 @@ namespace Singletons
 					{
 						bulge = -bulge;
 					}
-					SingletonHolder03516.AddVertexAt(
+					PolylineVertexAtIndexAdder.AddVertexAt(
 						tranformed, breakPoint, firstPoint, bulge, ResourceConstants.ReadDouble(96452), ResourceConstants.ReadDouble(96460));
-					SingletonHolder03516.AddVertexAt(
+					PolylineVertexAtIndexAdder.AddVertexAt(
 						tranformed, breakPoint + ResourceConstants.ReadInt32(96468), endPoint,
 						ResourceConstants.ReadDouble(96472), ResourceConstants.ReadDouble(96480), ResourceConstants.ReadDouble(96488));
 					// Each arc adds two vertices, so the insert index must move on by the same
 					// amount or the arcs overlap.
 					breakPoint += ResourceConstants.ReadInt32(96496);
 				}
-				SingletonHolder03516.AddVertexAt(tranformed, breakPoint, InstanceHolder1258.GetPoint2dAt(sourcePolyline, InstanceHolder035.GetNumberOfVertices(sourcePolyline) - ResourceConstants.ReadInt32(96504)), ResourceConstants.ReadDouble(96508), ResourceConstants.ReadDouble(96516), ResourceConstants.ReadDouble(96524));
+				PolylineVertexAtIndexAdder.AddVertexAt(tranformed, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(sourcePolyline, PolylineVertexCounter.GetNumberOfVertices(sourcePolyline) - ResourceConstants.ReadInt32(96504)), ResourceConstants.ReadDouble(96508), ResourceConstants.ReadDouble(96516), ResourceConstants.ReadDouble(96524));
 			}
 			else
 			{
@@ -424,22 +424,22 @@ namespace Singletons
 				int breakPointVertex = ResourceConstants.ReadInt32(96532);
 				for (int i = ResourceConstants.ReadInt32(96536); i < ArcListCounter.GetCount(arcs); i += ResourceConstants.ReadInt32(96596))
 				{
-					Point3d fp = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
+					Point3d fp = CurveStartPointReader.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					// first Point
-					double ug01 = InstanceHolder0562.GetX(ref fp);
-					fp = StaticHolder046.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
+					double ug01 = Point3dPlanarCoordinateReader.GetX(ref fp);
+					fp = CurveStartPointReader.GetStartPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d fp1 = default(Point2d);
-					SingletonHolder133.InitPoint2d(ref fp1, ug01, SingletonHolder1395.GetY(ref fp));
+					Point2dAssigner.InitPoint2d(ref fp1, ug01, Point3dYReader.GetY(ref fp));
 					// endPoint
 					fp = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
-					double ug11 = InstanceHolder0562.GetX(ref fp);
+					double ug11 = Point3dPlanarCoordinateReader.GetX(ref fp);
 					fp = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d fp2 = default(Point2d);
-					SingletonHolder133.InitPoint2d(ref fp2, ug11, SingletonHolder1395.GetY(ref fp));
+					Point2dAssigner.InitPoint2d(ref fp2, ug11, Point3dYReader.GetY(ref fp));
 					double bulge = AngleTangentCalculator.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96540));
-					SingletonHolder03516.AddVertexAt(
+					PolylineVertexAtIndexAdder.AddVertexAt(
 						tranformed, breakPointVertex, fp1, bulge, ResourceConstants.ReadDouble(96548), ResourceConstants.ReadDouble(96556));
-					SingletonHolder03516.AddVertexAt(
+					PolylineVertexAtIndexAdder.AddVertexAt(
 						tranformed, breakPointVertex + ResourceConstants.ReadInt32(96564), fp2,
 						ResourceConstants.ReadDouble(96568), ResourceConstants.ReadDouble(96576), ResourceConstants.ReadDouble(96584));
 					breakPointVertex += ResourceConstants.ReadInt32(96592);

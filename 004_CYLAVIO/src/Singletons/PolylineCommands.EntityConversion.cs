@@ -16,7 +16,7 @@ namespace Singletons
 			// check, then the drawing check, all before any prompt, so an invalid licence or
 			// drawing never reaches selection.
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			if ((SingletonHolder07814.IsLicenseValid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(217524))
 			{
@@ -32,7 +32,7 @@ namespace Singletons
 			TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(217532)];
 			array[ResourceConstants.ReadInt32(217536)] = new TypedValue(ResourceConstants.ReadInt32(217540), StringTable.ReadInternedString(185936));
 			PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-			SelectionFilter filter = CavernMarker.CreateSelectionFilter(array);
+			SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array);
 			PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 			// The arc and circle segment counts start unset and are asked for at most once per
 			// run. The first arc or circle prompts, and every later one in the same selection
@@ -51,19 +51,19 @@ namespace Singletons
 			DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try
 			{
-				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
-					BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead);
-					BlockTableRecord btr = (BlockTableRecord)VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), OpenMode.ForWrite);
+					BlockTable blockTable = (BlockTable)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), OpenMode.ForRead);
+					BlockTableRecord btr = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), OpenMode.ForWrite);
 					ObjectId[] array2 = objectIds;
 					for (int i = 0; i < array2.Length; i++)
 					{
 						ObjectId id = array2[i];
-						Entity entity = VaultHolder.GetObject(transaction, id, OpenMode.ForWrite) as Entity;
+						Entity entity = TransactionObjectOpener.GetObject(transaction, id, OpenMode.ForWrite) as Entity;
 						// A fresh polyline is created for every entity. Entity types not listed
 						// below leave it empty.
-						Polyline polyline2 = StaticHolder0332.CreatePolyline();
+						Polyline polyline2 = EmptyPolylineFactory.CreatePolyline();
 						if (entity is Circle)
 						{
 							Circle circle = entity as Circle;
@@ -91,7 +91,7 @@ namespace Singletons
 						else if (entity is Ellipse)
 						{
 							Ellipse ellipse = entity as Ellipse;
-							polyline2 = Walnut.EllipseToPolyline(ellipse);
+							polyline2 = EllipsePolylineConverter.EllipseToPolyline(ellipse);
 							flag = ResourceConstants.ReadInt32(217604) != 0;
 						}
 						else if (entity is Spline)
@@ -121,7 +121,7 @@ namespace Singletons
 						else if (entity is Region)
 						{
 							Region region = entity as Region;
-							polyline2 = Zinc.RegionToPolyline(region);
+							polyline2 = RegionPolylineConverter.RegionToPolyline(region);
 							flag = ResourceConstants.ReadInt32(217636) != 0;
 						}
 						else if (entity is Polyline2d)
@@ -137,7 +137,7 @@ namespace Singletons
 							// replacement is appended to model space.
 							DbObjectModificationAccess.UpgradeOpen(entity);
 							DbObjectEraser.Erase(entity);
-							ObjectId objectId = InstanceHolder0295.AppendEntity(btr, polyline2);
+							ObjectId objectId = BlockRecordEntityAppender.AppendEntity(btr, polyline2);
 							// The new polyline has to be registered with the transaction so it is
 							// committed or aborted together with the erase.
 							EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(217644) != 0);
@@ -145,13 +145,13 @@ namespace Singletons
 					}
 					// One commit covers the whole selection, so the drawing gets every conversion
 					// or none.
-					InstanceHolder11914.Commit(transaction);
+					TransactionCommitter.Commit(transaction);
 				}
 				finally
 				{
 					if (transaction != null)
 					{
-						SingletonHolder10811.Dispose2(transaction);
+						ResourceDisposeInvoker.Dispose2(transaction);
 					}
 				}
 			}
@@ -159,7 +159,7 @@ namespace Singletons
 			{
 				if (documentLock != null)
 				{
-					SingletonHolder10811.Dispose2(documentLock);
+					ResourceDisposeInvoker.Dispose2(documentLock);
 				}
 			}
 			CommandFinisher.Finish();
@@ -169,7 +169,7 @@ namespace Singletons
 		public static void CreateWidthPolylines()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 
 			if ((SingletonHolder07814.IsLicenseValid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(217652))
@@ -192,7 +192,7 @@ namespace Singletons
 			// consistent so that accepting the default leaves EndWidth unchanged.
 			PromptDoubleDefaultSetter.SetDefaultValue(promptDoubleOptions, EndWidth * ResourceConstants.ReadDouble(217668) / ResourceConstants.ReadDouble(217676));
 			PromptDoubleResult promptDoubleResult = EditorDoublePrompter.GetDouble(editor, promptDoubleOptions);
-			if (((int)SingletonHolder0408.GetDoubleStatus(promptDoubleResult) == ResourceConstants.ReadInt32(217684) ? 1 : 0) == ResourceConstants.ReadInt32(217688))
+			if (((int)PromptResultStatusReader.GetDoubleStatus(promptDoubleResult) == ResourceConstants.ReadInt32(217684) ? 1 : 0) == ResourceConstants.ReadInt32(217688))
 			{
 				return;
 			}
@@ -202,7 +202,7 @@ namespace Singletons
 			ZeroInputAllowanceSetter.SetAllowZero(promptDoubleOptions2, ResourceConstants.ReadInt32(217712) != 0);
 			PromptDoubleDefaultSetter.SetDefaultValue(promptDoubleOptions2, MinimumScale);
 			PromptDoubleResult promptDoubleResult2 = EditorDoublePrompter.GetDouble(editor, promptDoubleOptions2);
-			if (((int)SingletonHolder0408.GetDoubleStatus(promptDoubleResult2) == ResourceConstants.ReadInt32(217716) ? 1 : 0) == ResourceConstants.ReadInt32(217720))
+			if (((int)PromptResultStatusReader.GetDoubleStatus(promptDoubleResult2) == ResourceConstants.ReadInt32(217716) ? 1 : 0) == ResourceConstants.ReadInt32(217720))
 			{
 				return;
 			}
@@ -211,7 +211,7 @@ namespace Singletons
 			PromptSelectionOptions options = SelectionPromptOptionsFactory.CreateSelectionOptions();
 			TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(217724)];
 			array[ResourceConstants.ReadInt32(217728)] = new TypedValue(ResourceConstants.ReadInt32(217732), StringTable.ReadInternedString(67859));
-			SelectionFilter filter = CavernMarker.CreateSelectionFilter(array);
+			SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array);
 			PromptSelectionResult promptSelectionResult = SelectionWithOptionsPrompter.GetSelection(editor, options, filter);
 			if (((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217736) ? 1 : 0) == ResourceConstants.ReadInt32(217740))
 			{
@@ -222,48 +222,48 @@ namespace Singletons
 			int num2 = SelectionSetCounter.GetCount(selectionSet);
 
 			int num3 = ResourceConstants.ReadInt32(217744);
-			ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
+			ProgressMeter progressMeter = ProgressMeterFactory.CreateProgressMeter();
 			ProgressMeterStarter.Start(progressMeter, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186109))));
 			ProgressMeterLimitSetter.SetLimit(progressMeter, SelectionSetCounter.GetCount(selectionSet));
 			int num4 = ResourceConstants.ReadInt32(217748);
 
-			Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try
 			{
-				BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead);
-				BlockTableRecord btr = (BlockTableRecord)VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), OpenMode.ForWrite);
+				BlockTable blockTable = (BlockTable)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), OpenMode.ForRead);
+				BlockTableRecord btr = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), OpenMode.ForWrite);
 				IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 				try
 				{
-					while (InstanceHolder075.MoveNext2(enumerator))
+					while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 					{
 						SelectedObject id = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						// The filter admits only lightweight polylines, so this direct cast relies
 						// on the filter built above.
-						Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(id), OpenMode.ForWrite);
+						Polyline polyline = (Polyline)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(id), OpenMode.ForWrite);
 						// Layer, colour, linetype scale, linetype and extended data are read from
 						// the source before it is erased, then copied onto the rebuilt polyline.
 						string text = EntityLayerNameGetter.GetLayer(polyline);
-						int num5 = ZirconToken.GetNormal(polyline);
+						int num5 = EntityColorIndexReader.GetNormal(polyline);
 						double num6 = PolylineDisplayPropertyReader.GetScale(polyline);
 						ResultBuffer resultBuffer = DbObjectXDataReader.GetXData(polyline);
 						// The polyline is rebuilt as a new entity instead of being edited in
 						// place, which is why its properties are carried over one by one.
 						Polyline polyline2 = PolylineBuilder.SimplifyPolyline(polyline, MinimumScale, EndWidth);
-						SingletonHolder12319.SetNormal(polyline2, num5);
-						MarkerType055.SetCenter(polyline2, text);
+						EntityColorIndexSetter.SetNormal(polyline2, num5);
+						EntityLayerSetter.SetCenter(polyline2, text);
 						PolylineDisplayPropertySetter.SetLinetypeScale(polyline2, num6);
 						PolylineClosureLinetypeSetter.SetLinetype(polyline2, PolylineLinetypeAndClosureReader.GetLinetype(polyline));
 						if (ResultBufferInequalityChecker.AreDifferent(resultBuffer, null))
 						{
-							Yoke.SetXData(polyline2, resultBuffer);
+							DbObjectXDataSetter.SetXData(polyline2, resultBuffer);
 						}
 						// The source is erased only after its replacement is fully set up, and the
 						// replacement is appended right after, so each pass leaves exactly one
 						// polyline.
 						DbObjectModificationAccess.UpgradeOpen(polyline);
 						DbObjectEraser.Erase(polyline);
-						ObjectId objectId = InstanceHolder0295.AppendEntity(btr, polyline2);
+						ObjectId objectId = BlockRecordEntityAppender.AppendEntity(btr, polyline2);
 						EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(217764) != 0);
 						num4 += ResourceConstants.ReadInt32(217768);
 						ProgressMeterStepper.MeterProgress(progressMeter);
@@ -285,20 +285,20 @@ namespace Singletons
 					IDisposable disposable = enumerator as IDisposable;
 					if (disposable != null)
 					{
-						SingletonHolder10811.Dispose2(disposable);
+						ResourceDisposeInvoker.Dispose2(disposable);
 					}
 				}
 
 				// The meter is stopped before the single commit. The rebuilt polylines become
 				// permanent only when that commit succeeds.
 				ProgressMeterStopper.Stop(progressMeter);
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			finally
 			{
 				if (transaction != null)
 				{
-					SingletonHolder10811.Dispose2(transaction);
+					ResourceDisposeInvoker.Dispose2(transaction);
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace Singletons
 				polyline, double divisor)
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			Point3dCollection points = Point3dCollectionFactory.Create();
 			List<Point3d> vertices = Point3dListFactory.Create();
@@ -34,7 +34,7 @@ namespace Singletons
 			double slope = ResourceConstants.ReadDouble(218640);
 			Point3d vertex;
 			using (Transaction
-				transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+				transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 			{
 				// Vertices are read inside the transaction because each one is opened from its
 				// ObjectId. The enumerator is disposed in finally so it is released even if
@@ -42,12 +42,12 @@ namespace Singletons
 				IEnumerator enumerator = Polyline3dVertexEnumeratorGetter.GetEnumerator(polyline);
 				try
 				{
-					while (InstanceHolder075.MoveNext2(enumerator))
+					while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 					{
 						ObjectId
 							vertexId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						PolylineVertex3d
-							polylineVertex = VaultHolder.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218648)) as PolylineVertex3d;
+							polylineVertex = TransactionObjectOpener.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218648)) as PolylineVertex3d;
 						Point3dListAdder.Add(vertices, PolylineVertex3dPositionReader.GetPosition(polylineVertex));
 					}
 				}
@@ -57,20 +57,20 @@ namespace Singletons
 						disposable = enumerator as IDisposable;
 					if (disposable != null)
 					{
-						SingletonHolder10811.Dispose2(disposable);
+						ResourceDisposeInvoker.Dispose2(disposable);
 					}
 				}
 				// An empty polyline fails here, because the list is indexed without a count check.
 				vertex = PointListItemGetter.GetItem(vertices, ResourceConstants.ReadInt32(218652));
-				startZ = SingletonHolder51.GetZ(ref vertex);
+				startZ = Point3dZReader.GetZ(ref vertex);
 				vertex = vertices.Last<Point3d>();
-				endZ = SingletonHolder51.GetZ(ref vertex);
+				endZ = Point3dZReader.GetZ(ref vertex);
 				// Slope is the Z change per unit of the distance measure. For example, startZ 10,
 				// endZ 20 and divisor 100 give a slope of 0.1, so a point 30 units along gets
 				// elevation 13. A zero divisor gives an infinite or NaN slope under double
 				// arithmetic.
 				slope = ((endZ - startZ) / divisor);
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			Point3dCollectionAppender.Add(points, vertices[ResourceConstants.ReadInt32(218656)]);
 			Point3d previous = vertices[ResourceConstants.ReadInt32(218660)];
@@ -85,7 +85,7 @@ namespace Singletons
 				double elevation = startZ + distance * slope;
 				// The sample keeps the vertex's plan position and replaces only its Z.
 				Point3d
-					sample = new Point3d(InstanceHolder0562.GetX(ref current), SingletonHolder1395.GetY(ref current), elevation);
+					sample = new Point3d(Point3dPlanarCoordinateReader.GetX(ref current), Point3dYReader.GetY(ref current), elevation);
 				Point3dCollectionAppender.Add(points, sample);
 				previous = current;
 			}
@@ -104,22 +104,22 @@ namespace Singletons
 				polyline)
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			double length = ResourceConstants.ReadDouble(218684);
 			List<Point3d> vertices = Point3dListFactory.Create();
 			using (Transaction
-				transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+				transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 			{
 				IEnumerator enumerator = Polyline3dVertexEnumeratorGetter.GetEnumerator(polyline);
 				try
 				{
-					while (InstanceHolder075.MoveNext2(enumerator))
+					while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 					{
 						ObjectId
 							vertexId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 						PolylineVertex3d
-							polylineVertex = VaultHolder.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218692)) as PolylineVertex3d;
+							polylineVertex = TransactionObjectOpener.GetObject(transaction, vertexId, (OpenMode)ResourceConstants.ReadInt32(218692)) as PolylineVertex3d;
 						Point3dListAdder.Add(vertices, PolylineVertex3dPositionReader.GetPosition(polylineVertex));
 					}
 				}
@@ -129,7 +129,7 @@ namespace Singletons
 						disposable = enumerator as IDisposable;
 					if (disposable != null)
 					{
-						SingletonHolder10811.Dispose2(disposable);
+						ResourceDisposeInvoker.Dispose2(disposable);
 					}
 				}
 				// An empty polyline fails here, because there is no count check.
@@ -142,7 +142,7 @@ namespace Singletons
 					length += SquaredDistance(previous, current);
 					previous = current;
 				}
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			return length;
 		}
@@ -153,7 +153,7 @@ namespace Singletons
 				second)
 		{
 			// Only X and Y enter the sum, so segments that differ only in Z add nothing.
-			double distance = SquareRootCalculator.Compute((InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) * (InstanceHolder0562.GetX(ref first) - InstanceHolder0562.GetX(ref second)) + (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)) * (SingletonHolder1395.GetY(ref first) - SingletonHolder1395.GetY(ref second)));
+			double distance = SquareRootCalculator.Compute((Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) * (Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) + (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)) * (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)));
 			return distance;
 		}
 
@@ -168,7 +168,7 @@ namespace Singletons
 				secondLine, double tolerance)
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool
 				firstCheck = LineParallelismChecker.Evaluate(firstLine, secondLine);
@@ -178,35 +178,35 @@ namespace Singletons
 			if (firstCheck)
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(186858));
-				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219068), GraniteVault.Create(), GraniteVault.Create());
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219068), Point2dOriginFactory.Create(), Point2dOriginFactory.Create());
 			}
 			if (secondCheck)
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(186907));
-				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219076), GraniteVault.Create(), GraniteVault.Create());
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219076), Point2dOriginFactory.Create(), Point2dOriginFactory.Create());
 			}
 			// The lines are flattened to 2D segments, so Z is ignored when looking for the corner.
 			Point3d
-				linePoint = StaticHolder046.GetStartPoint(firstLine);
-			double firstStartX = InstanceHolder0562.GetX(ref linePoint);
-			linePoint = StaticHolder046.GetStartPoint(firstLine);
+				linePoint = CurveStartPointReader.GetStartPoint(firstLine);
+			double firstStartX = Point3dPlanarCoordinateReader.GetX(ref linePoint);
+			linePoint = CurveStartPointReader.GetStartPoint(firstLine);
 			Point2d
-				firstStart = new Point2d(firstStartX, SingletonHolder1395.GetY(ref linePoint));
+				firstStart = new Point2d(firstStartX, Point3dYReader.GetY(ref linePoint));
 			linePoint = CurveEndPointReader.GetEndPoint(firstLine);
-			double firstEndX = InstanceHolder0562.GetX(ref linePoint);
+			double firstEndX = Point3dPlanarCoordinateReader.GetX(ref linePoint);
 			linePoint = CurveEndPointReader.GetEndPoint(firstLine);
 			LineSegment2d
-				firstSegment = LineSegment2dFactory.Create(firstStart, new Point2d(firstEndX, SingletonHolder1395.GetY(ref linePoint)));
-			linePoint = StaticHolder046.GetStartPoint(secondLine);
-			double secondStartX = InstanceHolder0562.GetX(ref linePoint);
-			linePoint = StaticHolder046.GetStartPoint(secondLine);
+				firstSegment = LineSegment2dFactory.Create(firstStart, new Point2d(firstEndX, Point3dYReader.GetY(ref linePoint)));
+			linePoint = CurveStartPointReader.GetStartPoint(secondLine);
+			double secondStartX = Point3dPlanarCoordinateReader.GetX(ref linePoint);
+			linePoint = CurveStartPointReader.GetStartPoint(secondLine);
 			Point2d
-				secondStart = new Point2d(secondStartX, SingletonHolder1395.GetY(ref linePoint));
+				secondStart = new Point2d(secondStartX, Point3dYReader.GetY(ref linePoint));
 			linePoint = CurveEndPointReader.GetEndPoint(secondLine);
-			double secondEndX = InstanceHolder0562.GetX(ref linePoint);
+			double secondEndX = Point3dPlanarCoordinateReader.GetX(ref linePoint);
 			linePoint = CurveEndPointReader.GetEndPoint(secondLine);
 			LineSegment2d
-				secondSegment = LineSegment2dFactory.Create(secondStart, new Point2d(secondEndX, SingletonHolder1395.GetY(ref linePoint)));
+				secondSegment = LineSegment2dFactory.Create(secondStart, new Point2d(secondEndX, Point3dYReader.GetY(ref linePoint)));
 			Point2d[]
 				intersections = LineSegment2dIntersector.IntersectWith(firstSegment, secondSegment);
 			// A null result means the two segments have no intersection, so there is no corner to
@@ -214,19 +214,19 @@ namespace Singletons
 			if (intersections == null)
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(186954));
-				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219084), GraniteVault.Create(), GraniteVault.Create());
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219084), Point2dOriginFactory.Create(), Point2dOriginFactory.Create());
 			}
 			corner
 				filletCorner = SegmentCornerFactory.Create(firstSegment, secondSegment);
 			Point3d
-				centerPoint = StaticHolder046.GetStartPoint(firstLine);
+				centerPoint = CurveStartPointReader.GetStartPoint(firstLine);
 			Point3d
 				secondEndPoint = CurveEndPointReader.GetEndPoint(secondLine);
 			double
 				halfAngle = filletCorner.halfAngle;
 			Line
 				bisector = EmptyLineFactory.Create();
-			LineStartPointSetter.SetStartPoint(bisector, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219092)));
+			LineStartPointSetter.SetStartPoint(bisector, new Point3d(Point2dCoordinateReader.GetX(ref filletCorner.pointOfIntersection), Point2dXYAccessor.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219092)));
 			// The sign fields are overwritten after the corner is built, so any values Create set
 			// for them are discarded.
 			filletCorner.dySign = ResourceConstants.ReadInt32(219100);
@@ -235,7 +235,7 @@ namespace Singletons
 				offsetPoint = default(Point3d);
 			// The offset point lies at distance tolerance from the intersection, in the direction
 			// of halfAngle.
-			SingletonHolder07616.Construct(ref offsetPoint, Holder0612.GetX(ref filletCorner.pointOfIntersection) + tolerance * CosineCalculator.Cos(halfAngle), Quassia.GetY(ref filletCorner.pointOfIntersection) + tolerance * SineCalculator.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
+			Point3dAssigner.Construct(ref offsetPoint, Point2dCoordinateReader.GetX(ref filletCorner.pointOfIntersection) + tolerance * CosineCalculator.Cos(halfAngle), Point2dXYAccessor.GetY(ref filletCorner.pointOfIntersection) + tolerance * SineCalculator.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
 			LineEndPointSetter.SetEndPoint(bisector, offsetPoint);
 			bool fits = FilletCornerLegChecker.Evaluate(filletCorner, tolerance, offsetPoint);
 			// The corner is rejected when the fit test's result equals the stored flag value. The
@@ -243,10 +243,10 @@ namespace Singletons
 			if ((fits ? 1 : 0) == ResourceConstants.ReadInt32(219116))
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(187017));
-				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219120), GraniteVault.Create(), GraniteVault.Create());
+				return new ValueTuple<double, Point2d, Point2d>(ResourceConstants.ReadDouble(219120), Point2dOriginFactory.Create(), Point2dOriginFactory.Create());
 			}
 			CircularArc3d
-				arcGeometry = ThreePointArcFactory.Create(filletCorner.p1, new Point3d(Holder0612.GetX(ref filletCorner.pointOfIntersection), Quassia.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219128)), filletCorner.p2);
+				arcGeometry = ThreePointArcFactory.Create(filletCorner.p1, new Point3d(Point2dCoordinateReader.GetX(ref filletCorner.pointOfIntersection), Point2dXYAccessor.GetY(ref filletCorner.pointOfIntersection), ResourceConstants.ReadDouble(219128)), filletCorner.p2);
 			Arc2
 				arc = GeArcToArcConverter.Create(arcGeometry);
 			double

@@ -20,7 +20,7 @@ namespace Singletons {
         public static void OffsetPolyline3d() {
             Document document = (SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 
-            Database database = (XenonBeacon.GetDatabase(document));
+            Database database = (DocumentDatabaseGetter.GetDatabase(document));
 
             Editor editor = (SingletonHolder1052.GetEditor(document));
 
@@ -44,7 +44,7 @@ namespace Singletons {
 
             // Any status other than the expected one, such as a cancel, ends the command before a
             // transaction starts, so there is nothing to undo.
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221160) ? 1 : 0) == ResourceConstants.ReadInt32(221164)) { return; }
+            if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221160) ? 1 : 0) == ResourceConstants.ReadInt32(221164)) { return; }
 
             PromptDoubleOptions doubleOptions = (PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(187500)))));
 
@@ -63,7 +63,7 @@ namespace Singletons {
 
             // A cancelled or failed distance prompt returns here, so OffsetPolyline is only ever
             // called with a value the prompt accepted.
-            if (((int)SingletonHolder0408.GetDoubleStatus(doubleResult) == ResourceConstants.ReadInt32(221188) ? 1 : 0) == ResourceConstants.ReadInt32(221192)) {
+            if (((int)PromptResultStatusReader.GetDoubleStatus(doubleResult) == ResourceConstants.ReadInt32(221188) ? 1 : 0) == ResourceConstants.ReadInt32(221192)) {
                 return;
             }
 
@@ -73,26 +73,26 @@ namespace Singletons {
 
             // The finally block disposes the transaction on every path. If OffsetPolyline throws,
             // Commit is skipped and disposal discards the change.
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 
             try {
-                Polyline3d polyline3d = (Polyline3d)(VaultHolder.GetObject(transaction, polylineId, (OpenMode)ResourceConstants.ReadInt32(221196)));
+                Polyline3d polyline3d = (Polyline3d)(TransactionObjectOpener.GetObject(transaction, polylineId, (OpenMode)ResourceConstants.ReadInt32(221196)));
 
                 // The block table and model space are opened here but this command never uses
                 // them.
-                BlockTable blockTable = (VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(221200)) as BlockTable);
+                BlockTable blockTable = (TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(221200)) as BlockTable);
 
-                BlockTableRecord modelSpace = (VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(221204)) as BlockTableRecord);
+                BlockTableRecord modelSpace = (TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(221204)) as BlockTableRecord);
 
                 // The polyline has to be opened in a mode that allows writing for this in-place
                 // change to stick. That mode comes from the constant used in the open call above.
                 Polyline3dOffsetCreator.OffsetPolyline(polyline3d, offsetDistance);
 
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
             finally {
                 if ((transaction != null)) {
-                    SingletonHolder10811.Dispose2(transaction);
+                    ResourceDisposeInvoker.Dispose2(transaction);
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace Singletons {
         public static void CompleteArc() {
             Document document = (SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 
-            Database database = (XenonBeacon.GetDatabase(document));
+            Database database = (DocumentDatabaseGetter.GetDatabase(document));
 
             Editor editor = (SingletonHolder1052.GetEditor(document));
 
@@ -123,35 +123,35 @@ namespace Singletons {
 
             PromptEntityResult entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221220) ? 1 : 0) == ResourceConstants.ReadInt32(221224)) { return; }
+            if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221220) ? 1 : 0) == ResourceConstants.ReadInt32(221224)) { return; }
 
             ObjectId arcId = PickedEntityIdGetter.GetObjectId(entityResult);
 
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 
             try {
-                Arc arc = (Arc)(VaultHolder.GetObject(transaction, arcId, (OpenMode)ResourceConstants.ReadInt32(221228)));
+                Arc arc = (Arc)(TransactionObjectOpener.GetObject(transaction, arcId, (OpenMode)ResourceConstants.ReadInt32(221228)));
 
-                BlockTable blockTable = (VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(221232)) as BlockTable);
+                BlockTable blockTable = (TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(221232)) as BlockTable);
 
-                BlockTableRecord modelSpace = (VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(221236)) as BlockTableRecord);
+                BlockTableRecord modelSpace = (TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(221236)) as BlockTableRecord);
 
                 // The complement is a new object that is not yet in the database. It has to be
                 // appended to model space and then registered with the transaction, in that order,
                 // before Commit; otherwise it is never saved.
                 Arc complementArc = (ArcComplementFactory.CreateComplement((arc)));
 
-                ObjectId complementArcId = (InstanceHolder0295.AppendEntity(modelSpace, complementArc));
+                ObjectId complementArcId = (BlockRecordEntityAppender.AppendEntity(modelSpace, complementArc));
 
                 // Registering the new arc lets the transaction own it, so when the transaction is
                 // disposed without a commit the arc is dropped along with it.
                 EntityAdder.AddToTransaction(transaction, complementArc, ResourceConstants.ReadInt32(221240) != 0);
 
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
             finally {
                 if ((transaction != null)) {
-                    SingletonHolder10811.Dispose2(transaction);
+                    ResourceDisposeInvoker.Dispose2(transaction);
                 }
             }
         }
@@ -165,7 +165,7 @@ namespace Singletons {
         {
             Document document = (SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 
-            Database database = (XenonBeacon.GetDatabase(document));
+            Database database = (DocumentDatabaseGetter.GetDatabase(document));
 
             Editor editor = (SingletonHolder1052.GetEditor(document));
 
@@ -185,7 +185,7 @@ namespace Singletons {
 
             PromptEntityResult entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221256) ? 1 : 0) == ResourceConstants.ReadInt32(221260)) { return; }
+            if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221256) ? 1 : 0) == ResourceConstants.ReadInt32(221260)) { return; }
 
             ObjectId firstPolylineId = PickedEntityIdGetter.GetObjectId(entityResult);
 
@@ -197,20 +197,20 @@ namespace Singletons {
             EntityPromptOptionSetter.SetAllowLockedLayer(entityOptions, ResourceConstants.ReadInt32(221268) != 0);
             entityResult = (EditorEntityPrompter.GetEntity(editor, entityOptions));
 
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221272) ? 1 : 0) == ResourceConstants.ReadInt32(221276)) { return; }
+            if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(221272) ? 1 : 0) == ResourceConstants.ReadInt32(221276)) { return; }
 
             ObjectId secondPolylineId = PickedEntityIdGetter.GetObjectId(entityResult);
 
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 
             try {
-                BlockTable blockTable = (VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(221280)) as BlockTable);
+                BlockTable blockTable = (TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(221280)) as BlockTable);
 
-                BlockTableRecord modelSpace = (VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(221284)) as BlockTableRecord);
+                BlockTableRecord modelSpace = (TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(221284)) as BlockTableRecord);
 
-                Polyline firstPolyline = (VaultHolder.GetObject(transaction, firstPolylineId, (OpenMode)ResourceConstants.ReadInt32(221288)) as Polyline);
+                Polyline firstPolyline = (TransactionObjectOpener.GetObject(transaction, firstPolylineId, (OpenMode)ResourceConstants.ReadInt32(221288)) as Polyline);
 
-                Polyline secondPolyline = (VaultHolder.GetObject(transaction, secondPolylineId, (OpenMode)ResourceConstants.ReadInt32(221292)) as Polyline);
+                Polyline secondPolyline = (TransactionObjectOpener.GetObject(transaction, secondPolylineId, (OpenMode)ResourceConstants.ReadInt32(221292)) as Polyline);
 
                 // The work is done on clones, so reversing one of them below never changes the
                 // direction of the picked polylines in the drawing.
@@ -220,17 +220,17 @@ namespace Singletons {
 
                 // One vertex count is picked from the two polylines and passed to
                 // CreateCenterPolyline, which uses it as the number of samples along both inputs.
-                int vertexCount = IntMaximumPicker.Max(InstanceHolder035.GetVertexCount(firstCopy), InstanceHolder035.GetVertexCount(secondCopy));
+                int vertexCount = IntMaximumPicker.Max(PolylineVertexCounter.GetVertexCount(firstCopy), PolylineVertexCounter.GetVertexCount(secondCopy));
 
                 // The line from start to start and the line from end to end cross when the two
                 // polylines run in opposite directions. Reversing the second copy in that case
                 // makes points with the same index face each other, so the center line does not
                 // fold back on itself.
-                SPLine startLine = SpLineFactory.CreateLine(SingletonHolder1197.GetPointAt(firstCopy, ResourceConstants.ReadInt32(221296)), SingletonHolder1197.GetPointAt(secondCopy, ResourceConstants.ReadInt32(221300)));
+                SPLine startLine = SpLineFactory.CreateLine(PolylinePoint3dAtIndexGetter.GetPointAt(firstCopy, ResourceConstants.ReadInt32(221296)), PolylinePoint3dAtIndexGetter.GetPointAt(secondCopy, ResourceConstants.ReadInt32(221300)));
 
                 // The end point of the second line is read from the original second polyline and
                 // not from its copy. The two match here because nothing has been reversed yet.
-                SPLine endLine = SpLineFactory.CreateLine(SingletonHolder1197.GetPointAt(firstCopy, InstanceHolder035.GetVertexCount(firstCopy) - ResourceConstants.ReadInt32(221304)), SingletonHolder1197.GetPointAt(secondPolyline, InstanceHolder035.GetVertexCount(secondPolyline) - ResourceConstants.ReadInt32(221308)));
+                SPLine endLine = SpLineFactory.CreateLine(PolylinePoint3dAtIndexGetter.GetPointAt(firstCopy, PolylineVertexCounter.GetVertexCount(firstCopy) - ResourceConstants.ReadInt32(221304)), PolylinePoint3dAtIndexGetter.GetPointAt(secondPolyline, PolylineVertexCounter.GetVertexCount(secondPolyline) - ResourceConstants.ReadInt32(221308)));
 
                 // The copy is reversed only when the intersection count is above the stored
                 // threshold.
@@ -242,7 +242,7 @@ namespace Singletons {
                 // this method.
                 List<string> linetypeNames = SlotHolder074.CreateList();
 
-                LinetypeTable linetypeTable = (LinetypeTable)(VaultHolder.GetObject(transaction, Jasper.GetLinetypeTableId(database), (OpenMode)ResourceConstants.ReadInt32(221320)));
+                LinetypeTable linetypeTable = (LinetypeTable)(TransactionObjectOpener.GetObject(transaction, LinetypeTableIdGetter.GetLinetypeTableId(database), (OpenMode)ResourceConstants.ReadInt32(221320)));
 
                 SymbolTableEnumerator enumerator = SymbolTableEnumeratorGetter.GetEnumerator(linetypeTable);
 
@@ -252,20 +252,20 @@ namespace Singletons {
                     while (NonGenericEnumeratorAdvancer.MoveNext(enumerator)) {
                         ObjectId linetypeId = SymbolTableEnumeratorReader.GetCurrent(enumerator);
 
-                        LinetypeTableRecord linetypeRecord = (LinetypeTableRecord)(VaultHolder.GetObject(transaction, linetypeId, (OpenMode)ResourceConstants.ReadInt32(221324)));
+                        LinetypeTableRecord linetypeRecord = (LinetypeTableRecord)(TransactionObjectOpener.GetObject(transaction, linetypeId, (OpenMode)ResourceConstants.ReadInt32(221324)));
 
                         StringListAdder.AddItem(linetypeNames, SymbolRecordNameGetter.GetName(linetypeRecord));
                     }
                 }
                 finally {
                     if ((enumerator != null)) {
-                        SingletonHolder10811.Dispose2(enumerator);
+                        ResourceDisposeInvoker.Dispose2(enumerator);
                     }
                 }
                 // The stored double is passed through as a parameter of the center construction.
                 Polyline centerLine = CenterlineBetweenPolylinesBuilder.CreateCenterPolyline(firstCopy, secondCopy, vertexCount, ResourceConstants.ReadDouble(221328));
 
-                ObjectId centerLineId = InstanceHolder0295.AppendEntity(modelSpace, centerLine);
+                ObjectId centerLineId = BlockRecordEntityAppender.AppendEntity(modelSpace, centerLine);
 
                 EntityAdder.AddToTransaction(transaction, centerLine, ResourceConstants.ReadInt32(221336) != 0);
 
@@ -274,11 +274,11 @@ namespace Singletons {
                 // is not defined in this drawing, setting it can fail before Commit is reached,
                 // and then nothing is saved.
                 EntityLinetypeSetter.SetLinetype(centerLine, StringTable.ReadInternedString(131566));
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
             finally {
                 if ((transaction != null)) {
-                    SingletonHolder10811.Dispose2(transaction);
+                    ResourceDisposeInvoker.Dispose2(transaction);
                 }
             }
         }

@@ -16,7 +16,7 @@ namespace Singletons
         public static void CreateTextBoundary()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
             // The command ends with a message when the license check fails, before any prompt is
             // shown.
@@ -40,7 +40,7 @@ namespace Singletons
             EntityPromptOptionSetter.SetAllowLocked(entityOptions, ResourceConstants.ReadInt32(217800) != 0);
             PromptEntityResult entityResult = EditorEntityPrompter.GetEntity(ed, entityOptions);
             // Anything but a successful pick ends the command before a transaction is opened.
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217804) ? 1 : 0) == ResourceConstants.ReadInt32(217808)) return;
+            if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(217804) ? 1 : 0) == ResourceConstants.ReadInt32(217808)) return;
             ObjectId textId = PickedEntityIdGetter.GetObjectId(entityResult);
 
             PromptDoubleOptions offsetOptions = PromptDoubleOptionsFactory.CreateDoubleOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186174))));
@@ -49,31 +49,31 @@ namespace Singletons
             PromptDoubleDefaultSetter.SetDefaultValue(offsetOptions, ResourceConstants.ReadDouble(217820));
             PromptDoubleResult offsetResult = EditorDoublePrompter.GetDouble(ed, offsetOptions);
             // A cancelled or failed distance prompt stops the command here.
-            if (((int)SingletonHolder0408.GetDoubleStatus(offsetResult) == ResourceConstants.ReadInt32(217828) ? 1 : 0) == ResourceConstants.ReadInt32(217832)) return;
+            if (((int)PromptResultStatusReader.GetDoubleStatus(offsetResult) == ResourceConstants.ReadInt32(217828) ? 1 : 0) == ResourceConstants.ReadInt32(217832)) return;
             double offset = PromptDoubleValueGetter.GetDoubleValue(offsetResult);
 
             PromptKeywordOptions shapeOptions = KeywordPromptOptionsFactory.CreateKeywordOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186195))));
-            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186216));
-            PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
+            PromptKeywordAdder.AddKeyword(PromptKeywordsGetter.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186216));
+            PromptKeywordAdder.AddKeyword(PromptKeywordsGetter.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
             KeywordPromptAllowNoneSetter.SetAllowNone(shapeOptions, ResourceConstants.ReadInt32(217836) != 0);
             KeywordArbitraryInputSetter.SetAllowArbitraryInput(shapeOptions, ResourceConstants.ReadInt32(217840) != 0);
-            DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
+            DefaultKeywordSetter.SetDefault(PromptKeywordsGetter.GetKeywordCollection(shapeOptions), StringTable.ReadInternedString(186223));
             PromptResult shapeResult = EditorKeywordPrompter.GetKeywords(ed, shapeOptions);
-            if (((int)SingletonHolder0408.GetDoubleStatus(shapeResult) == ResourceConstants.ReadInt32(217844) ? 1 : 0) == ResourceConstants.ReadInt32(217848)) return;
+            if (((int)PromptResultStatusReader.GetDoubleStatus(shapeResult) == ResourceConstants.ReadInt32(217844) ? 1 : 0) == ResourceConstants.ReadInt32(217848)) return;
             string shape = PromptStringResultGetter.GetStringResult(shapeResult);
             // An empty keyword result, as when Enter is pressed, is replaced by the default
             // keyword so the shape tests below still find a match.
-            if (Galangal.AreEqual(PromptStringResultGetter.GetStringResult(shapeResult), ""))
+            if (TextEqualityTester.AreEqual(PromptStringResultGetter.GetStringResult(shapeResult), ""))
             {
-                shape = DefaultKeywordReader.GetDefault(QuagmireMarker.GetKeywordCollection(shapeOptions));
+                shape = DefaultKeywordReader.GetDefault(PromptKeywordsGetter.GetKeywordCollection(shapeOptions));
             }
 
             // All reading and writing of entities happens inside one transaction; it is disposed
             // in finally whether or not Commit runs, so an exception undoes the whole change.
-            Transaction tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            Transaction tr = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                DBText dbtext = VaultHolder.GetObject(tr, textId, (OpenMode)ResourceConstants.ReadInt32(217852)) as DBText;
+                DBText dbtext = TransactionObjectOpener.GetObject(tr, textId, (OpenMode)ResourceConstants.ReadInt32(217852)) as DBText;
                 // Working on a clone keeps the picked text untouched; only the copy has its
                 // rotation cleared before measuring.
                 DBText textCopy = DbObjectCloner.Clone(dbtext) as DBText;
@@ -86,23 +86,23 @@ namespace Singletons
                 Point2d lowerLeft = default(Point2d);
                 Point2d upperRight = default(Point2d);
 
-                Point3d corner = SlotHolder111.GetMinPoint(ref extents);
-                double minX = InstanceHolder0562.GetX(ref corner);
-                corner = SlotHolder111.GetMinPoint(ref extents);
-                SingletonHolder133.Initialize(ref lowerLeft, minX, SingletonHolder1395.GetY(ref corner));
-                corner = SingletonHolder1204.GetMaxPoint(ref extents);
-                double maxX = InstanceHolder0562.GetX(ref corner);
-                corner = SingletonHolder1204.GetMaxPoint(ref extents);
-                SingletonHolder133.Initialize(ref upperRight, maxX, SingletonHolder1395.GetY(ref corner));
-                boundary = StaticHolder0332.CreatePolyline();
+                Point3d corner = ExtentsMinPointReader.GetMinPoint(ref extents);
+                double minX = Point3dPlanarCoordinateReader.GetX(ref corner);
+                corner = ExtentsMinPointReader.GetMinPoint(ref extents);
+                Point2dAssigner.Initialize(ref lowerLeft, minX, Point3dYReader.GetY(ref corner));
+                corner = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+                double maxX = Point3dPlanarCoordinateReader.GetX(ref corner);
+                corner = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+                Point2dAssigner.Initialize(ref upperRight, maxX, Point3dYReader.GetY(ref corner));
+                boundary = EmptyPolylineFactory.CreatePolyline();
                 // The keyword compared here is the same default keyword set on the prompt, so an
                 // empty reply ends up in this branch.
-                if (Galangal.AreEqual(shape, StringTable.ReadInternedString(186223)))
+                if (TextEqualityTester.AreEqual(shape, StringTable.ReadInternedString(186223)))
                 {
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217864), lowerLeft, ResourceConstants.ReadDouble(217868), ResourceConstants.ReadDouble(217876), ResourceConstants.ReadDouble(217884));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217892), new Point2d(Holder0612.GetX(ref lowerLeft), Quassia.GetY(ref upperRight)), ResourceConstants.ReadDouble(217896), ResourceConstants.ReadDouble(217904), ResourceConstants.ReadDouble(217912));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217920), upperRight, ResourceConstants.ReadDouble(217924), ResourceConstants.ReadDouble(217932), ResourceConstants.ReadDouble(217940));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(217948), new Point2d(Holder0612.GetX(ref upperRight), Quassia.GetY(ref lowerLeft)), ResourceConstants.ReadDouble(217952), ResourceConstants.ReadDouble(217960), ResourceConstants.ReadDouble(217968));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(217864), lowerLeft, ResourceConstants.ReadDouble(217868), ResourceConstants.ReadDouble(217876), ResourceConstants.ReadDouble(217884));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(217892), new Point2d(Point2dCoordinateReader.GetX(ref lowerLeft), Point2dXYAccessor.GetY(ref upperRight)), ResourceConstants.ReadDouble(217896), ResourceConstants.ReadDouble(217904), ResourceConstants.ReadDouble(217912));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(217920), upperRight, ResourceConstants.ReadDouble(217924), ResourceConstants.ReadDouble(217932), ResourceConstants.ReadDouble(217940));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(217948), new Point2d(Point2dCoordinateReader.GetX(ref upperRight), Point2dXYAccessor.GetY(ref lowerLeft)), ResourceConstants.ReadDouble(217952), ResourceConstants.ReadDouble(217960), ResourceConstants.ReadDouble(217968));
                     PolylineClosureLinetypeSetter.SetClosed(boundary, ResourceConstants.ReadInt32(217976) != 0);
                     // The rectangle is grown by offsetting its closed box with a negative
                     // distance; the first returned curve is taken as the outline. The sign that
@@ -112,53 +112,53 @@ namespace Singletons
                     // appending a null boundary below would fail.
                     boundary = DbObjectCollectionIndexer.GetItem(offsetCurves, ResourceConstants.ReadInt32(217980)) as Polyline;
                 }
-                else if (Galangal.AreEqual(shape, StringTable.ReadInternedString(186216)))
+                else if (TextEqualityTester.AreEqual(shape, StringTable.ReadInternedString(186216)))
                 {
                     // Width and height of the unrotated box set the length of the straight edges;
                     // the offset is added only at the corners.
-                    double width = Holder0612.GetX(ref upperRight) - Holder0612.GetX(ref lowerLeft);
-                    double height = Quassia.GetY(ref upperRight) - Quassia.GetY(ref lowerLeft);
+                    double width = Point2dCoordinateReader.GetX(ref upperRight) - Point2dCoordinateReader.GetX(ref lowerLeft);
+                    double height = Point2dXYAccessor.GetY(ref upperRight) - Point2dXYAccessor.GetY(ref lowerLeft);
                     // The bulge is the tangent of a quarter of the arc's included angle, and the
                     // same value is reused for every corner arc.
                     double bulge = AngleTangentCalculator.Tan(ResourceConstants.ReadDouble(217984));
                     // Rounded shape: straight edges run along the text box pushed out by the
                     // offset, and each corner is an arc of radius offset. Example: a 10 by 2 box
                     // with offset 1 gives an outline about 12 by 4 with quarter-circle corners.
-                    Point2d vertex = SingletonHolder0455.Add(lowerLeft, new Vector2d(ResourceConstants.ReadDouble(217992), -offset));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218000), vertex, ResourceConstants.ReadDouble(218004), ResourceConstants.ReadDouble(218012), ResourceConstants.ReadDouble(218020));
+                    Point2d vertex = Point2dVectorAdder.Add(lowerLeft, new Vector2d(ResourceConstants.ReadDouble(217992), -offset));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218000), vertex, ResourceConstants.ReadDouble(218004), ResourceConstants.ReadDouble(218012), ResourceConstants.ReadDouble(218020));
                     // Each straight edge vertex carries the bulge that makes the segment from it
                     // to the next vertex a corner arc.
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(width, ResourceConstants.ReadDouble(218028)));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218036), vertex, bulge, ResourceConstants.ReadDouble(218040), ResourceConstants.ReadDouble(218048));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(width, ResourceConstants.ReadDouble(218028)));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218036), vertex, bulge, ResourceConstants.ReadDouble(218040), ResourceConstants.ReadDouble(218048));
                     // The corner steps of plus or minus offset on both axes take the path from the
                     // end of one edge to the start of the next, going round the box.
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(offset, offset));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218056), vertex, ResourceConstants.ReadDouble(218060), ResourceConstants.ReadDouble(218068), ResourceConstants.ReadDouble(218076));
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(ResourceConstants.ReadDouble(218084), height));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218092), vertex, bulge, ResourceConstants.ReadDouble(218096), ResourceConstants.ReadDouble(218104));
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(-offset, offset));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218112), vertex, ResourceConstants.ReadDouble(218116), ResourceConstants.ReadDouble(218124), ResourceConstants.ReadDouble(218132));
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(-width, ResourceConstants.ReadDouble(218140)));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218148), vertex, bulge, ResourceConstants.ReadDouble(218152), ResourceConstants.ReadDouble(218160));
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(-offset, -offset));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218168), vertex, ResourceConstants.ReadDouble(218172), ResourceConstants.ReadDouble(218180), ResourceConstants.ReadDouble(218188));
-                    vertex = SingletonHolder0455.Add(vertex, new Vector2d(ResourceConstants.ReadDouble(218196), -height));
-                    SingletonHolder03516.AddVertexAt(boundary, ResourceConstants.ReadInt32(218204), vertex, bulge, ResourceConstants.ReadDouble(218208), ResourceConstants.ReadDouble(218216));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(offset, offset));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218056), vertex, ResourceConstants.ReadDouble(218060), ResourceConstants.ReadDouble(218068), ResourceConstants.ReadDouble(218076));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(ResourceConstants.ReadDouble(218084), height));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218092), vertex, bulge, ResourceConstants.ReadDouble(218096), ResourceConstants.ReadDouble(218104));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(-offset, offset));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218112), vertex, ResourceConstants.ReadDouble(218116), ResourceConstants.ReadDouble(218124), ResourceConstants.ReadDouble(218132));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(-width, ResourceConstants.ReadDouble(218140)));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218148), vertex, bulge, ResourceConstants.ReadDouble(218152), ResourceConstants.ReadDouble(218160));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(-offset, -offset));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218168), vertex, ResourceConstants.ReadDouble(218172), ResourceConstants.ReadDouble(218180), ResourceConstants.ReadDouble(218188));
+                    vertex = Point2dVectorAdder.Add(vertex, new Vector2d(ResourceConstants.ReadDouble(218196), -height));
+                    PolylineVertexAtIndexAdder.AddVertexAt(boundary, ResourceConstants.ReadInt32(218204), vertex, bulge, ResourceConstants.ReadDouble(218208), ResourceConstants.ReadDouble(218216));
                     PolylineClosureLinetypeSetter.SetClosed(boundary, ResourceConstants.ReadInt32(218224) != 0);
                 }
-                BlockTable blockTable = VaultHolder.GetObject(tr, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(218228)) as BlockTable;
-                BlockTableRecord modelSpace = VaultHolder.GetObject(tr, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(218232)) as BlockTableRecord;
+                BlockTable blockTable = TransactionObjectOpener.GetObject(tr, BlockTableIdGetter.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(218228)) as BlockTable;
+                BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(tr, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(218232)) as BlockTableRecord;
                 // The new outline must be in model space and registered with the transaction
                 // before it is committed.
-                InstanceHolder0295.AppendEntity(modelSpace, boundary); EntityAdder.AddToTransaction(tr, boundary, ResourceConstants.ReadInt32(218236) != 0);
+                BlockRecordEntityAppender.AppendEntity(modelSpace, boundary); EntityAdder.AddToTransaction(tr, boundary, ResourceConstants.ReadInt32(218236) != 0);
                 DbObjectModificationAccess.RecordGraphicsModified(boundary);
                 // Rotating about the text's position by its original rotation turns the outline to
                 // match the text; it runs after the outline is appended and built so the box from
                 // the unrotated copy lines up with the rotated text.
-                Holder0334.TransformBy(boundary, RotationMatrixFactory.CreateRotation(rotation, ZAxisVectorGetter.GetZAxis(), DbTextPositionGetter.GetPosition(dbtext)));
-                InstanceHolder11914.Commit(tr);
+                EntityMatrixTransformer.TransformBy(boundary, RotationMatrixFactory.CreateRotation(rotation, ZAxisVectorGetter.GetZAxis(), DbTextPositionGetter.GetPosition(dbtext)));
+                TransactionCommitter.Commit(tr);
             }
-            finally { if (tr != null) SingletonHolder10811.Dispose2(tr); }
+            finally { if (tr != null) ResourceDisposeInvoker.Dispose2(tr); }
         }
     }
 }

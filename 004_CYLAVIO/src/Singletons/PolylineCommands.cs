@@ -24,7 +24,7 @@ namespace Singletons
         public void ImportRectangleRaster()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             // A failed licence check only writes a message. Nothing is picked, locked or added to
             // the drawing on this path.
@@ -48,27 +48,27 @@ namespace Singletons
                     try
                     {
                         PromptResult result = EditorJigDragger.Drag(editor, jig);
-                        if ((int)SingletonHolder0408.GetDoubleStatus(result) == ResourceConstants.ReadInt32(216996))
+                        if ((int)PromptResultStatusReader.GetDoubleStatus(result) == ResourceConstants.ReadInt32(216996))
                         {
                             Teigha.DatabaseServices.Polyline polyline = (Teigha.DatabaseServices.Polyline)(object)jig.GetEntity();
-                            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                             Transaction transactionToDispose = transaction;
                             try
                             {
-                                BlockTable blockTable = (BlockTable)(object)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(217000));
-                                BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(217004)) as BlockTableRecord;
+                                BlockTable blockTable = (BlockTable)(object)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(217000));
+                                BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(217004)) as BlockTableRecord;
                                 // The polyline must be appended to model space before it is
                                 // registered with the transaction. Otherwise it has no owner when
                                 // the commit runs.
-                                ObjectId entityId = InstanceHolder0295.AppendEntity(modelSpace, polyline);
+                                ObjectId entityId = BlockRecordEntityAppender.AppendEntity(modelSpace, polyline);
                                 // Registering the new entity ties its lifetime to this
                                 // transaction, so the commit writes it to the drawing.
                                 EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(217008) != 0);
-                                InstanceHolder11914.Commit(transaction);
+                                TransactionCommitter.Commit(transaction);
                             }
                             finally
                             {
-                                if (transactionToDispose != null) SingletonHolder10811.Dispose2(transactionToDispose);
+                                if (transactionToDispose != null) ResourceDisposeInvoker.Dispose2(transactionToDispose);
                             }
                         }
                     }
@@ -76,7 +76,7 @@ namespace Singletons
                     {
                         // The jig is disposed after its polyline has been appended and committed.
                         // The polyline is taken out of the jig before that point.
-                        if (jigToDispose != null) SingletonHolder10811.Dispose2(jigToDispose);
+                        if (jigToDispose != null) ResourceDisposeInvoker.Dispose2(jigToDispose);
                     }
                 }
                 finally
@@ -84,7 +84,7 @@ namespace Singletons
                     // The picked line is disposed on every path, including an early return when it
                     // is null or when the drag is cancelled. The null check guards the dispose
                     // call itself.
-                    if (line != null) SingletonHolder10811.Dispose2(line);
+                    if (line != null) ResourceDisposeInvoker.Dispose2(line);
                 }
             }
         }
@@ -94,7 +94,7 @@ namespace Singletons
         public void ImportRotatedRaster()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(217012))
             {
@@ -102,10 +102,10 @@ namespace Singletons
             }
             else
             {
-                PromptPointResult pointResult = HornSignal.GetPoint(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(132070))));
+                PromptPointResult pointResult = EditorPointRequester.GetPoint(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(132070))));
                 // Any status other than the expected one ends the command before the system
                 // variable is touched, so no restore is needed on this path.
-                if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(217016) ? 1 : 0) == ResourceConstants.ReadInt32(217020))
+                if (((int)PromptResultStatusReader.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(217016) ? 1 : 0) == ResourceConstants.ReadInt32(217020))
                     return;
                 Teigha.Geometry.Point3d basePoint;
                 Teigha.Geometry.Matrix3d ucs;
@@ -117,7 +117,7 @@ namespace Singletons
                 // The picked point is transformed by the current UCS matrix before it seeds the
                 // line jig. The untransformed UCS matrix is then handed separately to the offset
                 // jig.
-                basePoint = SingletonHolder1148.TransformPoint(ref pickedPoint, CurrentUcsMatrixGetter.GetUcsMatrix(editor));
+                basePoint = Point3dMatrixTransformer.TransformPoint(ref pickedPoint, CurrentUcsMatrixGetter.GetUcsMatrix(editor));
                 ucs = CurrentUcsMatrixGetter.GetUcsMatrix(editor);
                 savedValue =
                     HostSystemVariableReader.GetSystemVariable(StringTable.ReadInternedString(185764));
@@ -133,7 +133,7 @@ namespace Singletons
                     try
                     {
                         lineResult = EditorJigDragger.Drag(editor, lineJig);
-                        if (((int)SingletonHolder0408.GetDoubleStatus(lineResult) == ResourceConstants.ReadInt32(217028) ? 1 : 0) == ResourceConstants.ReadInt32(217032))
+                        if (((int)PromptResultStatusReader.GetDoubleStatus(lineResult) == ResourceConstants.ReadInt32(217028) ? 1 : 0) == ResourceConstants.ReadInt32(217032))
                             return;
                         // The line is read from the jig only after a successful drag. On a
                         // cancelled drag the method has already returned and line stays null.
@@ -143,7 +143,7 @@ namespace Singletons
                     {
                         // The line jig is disposed whether the drag succeeds or not. The line
                         // taken from it before disposal is the only value carried forward.
-                        if (lineJig is System.IDisposable disposableJig) SingletonHolder10811.Dispose2(disposableJig);
+                        if (lineJig is System.IDisposable disposableJig) ResourceDisposeInvoker.Dispose2(disposableJig);
                     }
 
                     if (ObjectReferenceComparer.IsEqual(line, (object)null))
@@ -157,13 +157,13 @@ namespace Singletons
                     try
                     {
                         PromptResult offsetResult = EditorJigDragger.Drag(editor, offsetJig);
-                        if (((int)SingletonHolder0408.GetDoubleStatus(
+                        if (((int)PromptResultStatusReader.GetDoubleStatus(
                                 offsetResult) == ResourceConstants.ReadInt32(217044) ? 1 : 0) == ResourceConstants.ReadInt32(217048))
                             return;
                     }
                     finally
                     {
-                        if (jigToDispose != null) SingletonHolder10811.Dispose2(jigToDispose);
+                        if (jigToDispose != null) ResourceDisposeInvoker.Dispose2(jigToDispose);
                     }
 
                     // Only this command takes a document lock before writing to the database. The
@@ -177,24 +177,24 @@ namespace Singletons
                         // is still read here, after the drag has finished. Any change to the
                         // disposal order must keep GetEntity valid at this step.
                         Teigha.DatabaseServices.Polyline polyline = (Teigha.DatabaseServices.Polyline)(object)offsetJig.GetEntity();
-                        Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                        Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                         Transaction transactionToDispose = transaction;
                         try
                         {
-                            BlockTable blockTable = (BlockTable)(object)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(217052));
-                            BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(217056)) as BlockTableRecord;
-                            ObjectId entityId = InstanceHolder0295.AppendEntity(modelSpace, polyline);
+                            BlockTable blockTable = (BlockTable)(object)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(217052));
+                            BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(217056)) as BlockTableRecord;
+                            ObjectId entityId = BlockRecordEntityAppender.AppendEntity(modelSpace, polyline);
                             EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(217060) != 0);
-                            InstanceHolder11914.Commit(transaction);
+                            TransactionCommitter.Commit(transaction);
                         }
                         finally
                         {
-                            if (transactionToDispose != null) SingletonHolder10811.Dispose2(transactionToDispose);
+                            if (transactionToDispose != null) ResourceDisposeInvoker.Dispose2(transactionToDispose);
                         }
                     }
                     finally
                     {
-                        if (lockToDispose != null) SingletonHolder10811.Dispose2(lockToDispose);
+                        if (lockToDispose != null) ResourceDisposeInvoker.Dispose2(lockToDispose);
                     }
                 }
                 finally

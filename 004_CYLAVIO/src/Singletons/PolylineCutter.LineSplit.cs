@@ -7,7 +7,7 @@ using Teigha.Geometry;
 namespace Singletons {
     internal partial class PolylineCutter {
         public static Teigha.DatabaseServices.Polyline SplitPolyline(Teigha.DatabaseServices.Polyline source, CYLAVIO.Models.Cadaster.CutLine cutLine, bool flag, double amount, int side) {
-            Teigha.DatabaseServices.Line line = NookToken.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine));
+            Teigha.DatabaseServices.Line line = Point3dLineFactory.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine));
             System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> list = IntersectPolylineWithLine(source, line);
             // The clone takes the vertex insertions below, so the caller's source polyline keeps
             // its original vertices.
@@ -16,7 +16,7 @@ namespace Singletons {
             try {
                 while (ModelPointEnumeratorMover.MoveNext(ref enumerator)) {
                     CYLAVIO.Models.ModelPoint current = ModelPointEnumeratorReader.GetCurrent(ref enumerator);
-                    Teigha.Geometry.Point3d closestPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, new Teigha.Geometry.Point3d(current.x, current.y, current.Z), ResourceConstants.ReadInt32(68660) != 0);
+                    Teigha.Geometry.Point3d closestPoint = CurveClosestPointFinder.GetClosestPointTo(polyline, new Teigha.Geometry.Point3d(current.x, current.y, current.Z), ResourceConstants.ReadInt32(68660) != 0);
                     double num = CurveParameterAtPointReader.GetParameterAtPoint(polyline, closestPoint);
                     // A whole-number parameter means the point already sits on a vertex. The
                     // result of that test is compared with a stored value to decide whether a new
@@ -40,14 +40,14 @@ namespace Singletons {
             // by a stored value. Changing the step, offset or divisor changes which intersections
             // are paired and can read past the list's end.
             while (i2 < ModelPointListCounter.GetCount(list) / ResourceConstants.ReadInt32(68804)) {
-                SingletonHolder07616.Initialize(ref cutPoint, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68684)).x, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68688)).y, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68692)).Z);
-                cutPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68696) != 0);
+                Point3dAssigner.Initialize(ref cutPoint, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68684)).x, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68688)).y, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68692)).Z);
+                cutPoint = CurveClosestPointFinder.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68696) != 0);
                 double num2 = CurveParameterAtPointReader.GetParameterAtPoint(polyline, cutPoint);
                 // The floor of a polyline parameter is the index of the segment holding the point.
                 // A parameter of 3.4, for example, lies on the segment that starts at vertex 3.
                 int num3 = (int)CeilingRounder.Floor(num2);
-                SingletonHolder07616.Initialize(ref cutPoint, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68700) + ResourceConstants.ReadInt32(68704)).x, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68708) + ResourceConstants.ReadInt32(68712)).y, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68716) + ResourceConstants.ReadInt32(68720)).Z);
-                cutPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68724) != 0);
+                Point3dAssigner.Initialize(ref cutPoint, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68700) + ResourceConstants.ReadInt32(68704)).x, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68708) + ResourceConstants.ReadInt32(68712)).y, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68716) + ResourceConstants.ReadInt32(68720)).Z);
+                cutPoint = CurveClosestPointFinder.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68724) != 0);
                 double num4 = CurveParameterAtPointReader.GetParameterAtPoint(polyline, cutPoint);
                 int num5 = (int)CeilingRounder.Floor(num4);
                 int num6;
@@ -67,17 +67,17 @@ namespace Singletons {
                     // This branch and the next add the same vertex run between the cut points.
                     // They differ only in which intersection point opens the piece and which one
                     // closes it.
-                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68732)));
+                    CutPointListAppender.Add(list3, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68732)));
                     for (int j = num7; j < num6; j += ResourceConstants.ReadInt32(68736)) {
-                        CutPointListAppender.Add(list3, ValeMarker.GetAt(list2, j));
+                        CutPointListAppender.Add(list3, ModelPointListIndexer.GetAt(list2, j));
                     }
-                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68740) + ResourceConstants.ReadInt32(68744)));
+                    CutPointListAppender.Add(list3, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68740) + ResourceConstants.ReadInt32(68744)));
                 } else {
-                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68748) + ResourceConstants.ReadInt32(68752)));
+                    CutPointListAppender.Add(list3, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68748) + ResourceConstants.ReadInt32(68752)));
                     for (int j = num7; j < num6; j += ResourceConstants.ReadInt32(68756)) {
-                        CutPointListAppender.Add(list3, ValeMarker.GetAt(list2, j));
+                        CutPointListAppender.Add(list3, ModelPointListIndexer.GetAt(list2, j));
                     }
-                    CutPointListAppender.Add(list3, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68760)));
+                    CutPointListAppender.Add(list3, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68760)));
                 }
                 // This decides how list4 goes around the outline. In this branch it takes the
                 // vertices before the cut and then both cut points. In the other branch it wraps
@@ -87,19 +87,19 @@ namespace Singletons {
                     // no vertex is added twice.
                     if (num7 > i) {
                         for (int j = i; j < num7; j += ResourceConstants.ReadInt32(68768))
-                            CutPointListAppender.Add(list4, ValeMarker.GetAt(list2, j));
+                            CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list2, j));
                     }
-                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68772)));
-                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68776) + ResourceConstants.ReadInt32(68780)));
+                    CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68772)));
+                    CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68776) + ResourceConstants.ReadInt32(68780)));
                     // Moving i past the higher cut keeps the earlier cut's interior vertices out
                     // of list4 on later passes and in the tail loop below.
                     i = num6;
                 } else {
-                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68784)));
+                    CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68784)));
                     for (int j = num6; j < ModelPointListCounter.GetCount(list2); j += ResourceConstants.ReadInt32(68788)) {
-                        CutPointListAppender.Add(list4, ValeMarker.GetAt(list2, j));
+                        CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list2, j));
                     }
-                    CutPointListAppender.Add(list4, ValeMarker.GetAt(list, i2 * ResourceConstants.ReadInt32(68792) + ResourceConstants.ReadInt32(68796)));
+                    CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68792) + ResourceConstants.ReadInt32(68796)));
                     i = ModelPointListCounter.GetCount(list2);
                 }
                 i2 += ResourceConstants.ReadInt32(68800);
@@ -108,25 +108,25 @@ namespace Singletons {
             // starts at i's initial value.
             int j2 = i;
             while (j2 < ModelPointListCounter.GetCount(list2)) {
-                CutPointListAppender.Add(list4, ValeMarker.GetAt(list2, j2));
+                CutPointListAppender.Add(list4, ModelPointListIndexer.GetAt(list2, j2));
                 j2 += ResourceConstants.ReadInt32(68808);
             }
             Teigha.DatabaseServices.Polyline polyline2 = BuildPolyline(list3);
             Teigha.DatabaseServices.Polyline polyline3 = BuildPolyline(list4);
-            Teigha.Geometry.Point3d linePoint = StaticHolder046.GetStartPoint(line);
-            double ib = InstanceHolder0562.GetX(ref linePoint);
-            linePoint = StaticHolder046.GetStartPoint(line);
-            CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(ib, SingletonHolder1395.GetY(ref linePoint));
+            Teigha.Geometry.Point3d linePoint = CurveStartPointReader.GetStartPoint(line);
+            double ib = Point3dPlanarCoordinateReader.GetX(ref linePoint);
+            linePoint = CurveStartPointReader.GetStartPoint(line);
+            CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(ib, Point3dYReader.GetY(ref linePoint));
             linePoint = CurveEndPointReader.GetEndPoint(line);
-            double ib2 = InstanceHolder0562.GetX(ref linePoint);
+            double ib2 = Point3dPlanarCoordinateReader.GetX(ref linePoint);
             linePoint = CurveEndPointReader.GetEndPoint(line);
-            CYLAVIO.Models.ModelPoint pnt2 = PlanModelPointFactory.CreatePoint(ib2, SingletonHolder1395.GetY(ref linePoint));
+            CYLAVIO.Models.ModelPoint pnt2 = PlanModelPointFactory.CreatePoint(ib2, Point3dYReader.GetY(ref linePoint));
             CYLAVIO.Models.baseline baseline = BaselineFactory.CreateBaseline(pnt, pnt2);
             // Centroids are used to tell which side of the cutting line each piece lies on.
             Teigha.Geometry.Point3d point3d = GetCentroid(polyline2);
             Teigha.Geometry.Point3d point3d2 = GetCentroid(polyline3);
-            double num8 = SignedDistanceToLine(baseline, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d)));
-            double num9 = SignedDistanceToLine(baseline, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref point3d2), SingletonHolder1395.GetY(ref point3d2)));
+            double num8 = SignedDistanceToLine(baseline, PlanModelPointFactory.CreatePoint(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d)));
+            double num9 = SignedDistanceToLine(baseline, PlanModelPointFactory.CreatePoint(Point3dPlanarCoordinateReader.GetX(ref point3d2), Point3dYReader.GetY(ref point3d2)));
             int num10 = GetSign(num8);
             // The side is decided only by the sign of the first piece's distance. When that sign
             // does not equal side, the second piece is returned.
@@ -143,23 +143,23 @@ namespace Singletons {
         /// </summary>
         public static double CalculatePolygonArea(Teigha.Geometry.Point3dCollection points) {
             double num = ResourceConstants.ReadDouble(68812);
-            System.Collections.Generic.List<DistancedPoint> list = Scanner.CreateList();
+            System.Collections.Generic.List<DistancedPoint> list = DistancedPointListFactory.CreateList();
             Teigha.Geometry.Point2d origin = default(Teigha.Geometry.Point2d);
             Teigha.Geometry.Point3d point3d = CollectionItemGetter.GetItem(points, ResourceConstants.ReadInt32(68820));
-            double val = InstanceHolder0562.GetX(ref point3d);
+            double val = Point3dPlanarCoordinateReader.GetX(ref point3d);
             point3d = CollectionItemGetter.GetItem(points, ResourceConstants.ReadInt32(68824));
-            SingletonHolder133.Initialize(ref origin, val, SingletonHolder1395.GetY(ref point3d));
+            Point2dAssigner.Initialize(ref origin, val, Point3dYReader.GetY(ref point3d));
             System.Collections.IEnumerator enumerator = PointEnumeratorProvider.GetEnumerator(points);
             try {
-                while (InstanceHolder075.MoveNext2(enumerator)) {
+                while (EnumeratorMoveNextCaller.MoveNext2(enumerator)) {
                     Teigha.Geometry.Point3d current = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-                    DistancedPoint item = new DistancedPoint(new Teigha.Geometry.Point2d(InstanceHolder0562.GetX(ref current), SingletonHolder1395.GetY(ref current)), origin);
+                    DistancedPoint item = new DistancedPoint(new Teigha.Geometry.Point2d(Point3dPlanarCoordinateReader.GetX(ref current), Point3dYReader.GetY(ref current)), origin);
                     DistancedPointListAppender.Add(list, item);
                 }
             } finally {
                 System.IDisposable disposable = enumerator as System.IDisposable;
                 if (disposable != null)
-                    SingletonHolder10811.Dispose2(disposable);
+                    ResourceDisposeInvoker.Dispose2(disposable);
             }
             // Descending order puts the entries with the largest distance value first, which
             // decides how entries are paired in the sum below.
@@ -176,14 +176,14 @@ namespace Singletons {
         /// </summary>
         public static double GetExtentsArea(Teigha.DatabaseServices.Extents3d extents) {
             double result = ResourceConstants.ReadDouble(68852);
-            Teigha.Geometry.Point3d point3d = SingletonHolder1204.GetMaxPoint(ref extents);
-            double num = InstanceHolder0562.GetX(ref point3d);
-            point3d = SlotHolder111.GetMinPoint(ref extents);
-            double num2 = num - InstanceHolder0562.GetX(ref point3d);
-            point3d = SingletonHolder1204.GetMaxPoint(ref extents);
-            double num3 = SingletonHolder1395.GetY(ref point3d);
-            point3d = SlotHolder111.GetMinPoint(ref extents);
-            result = num2 * (num3 - SingletonHolder1395.GetY(ref point3d));
+            Teigha.Geometry.Point3d point3d = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double num = Point3dPlanarCoordinateReader.GetX(ref point3d);
+            point3d = ExtentsMinPointReader.GetMinPoint(ref extents);
+            double num2 = num - Point3dPlanarCoordinateReader.GetX(ref point3d);
+            point3d = ExtentsMaxPointReader.GetMaxPoint(ref extents);
+            double num3 = Point3dYReader.GetY(ref point3d);
+            point3d = ExtentsMinPointReader.GetMinPoint(ref extents);
+            result = num2 * (num3 - Point3dYReader.GetY(ref point3d));
             return result;
         }
 
@@ -191,18 +191,18 @@ namespace Singletons {
             Teigha.Geometry.Point3dCollection c = Point3dCollectionFactory.CreateCollection();
             // Intersection points are collected into c. The intersect mode comes from a stored
             // value.
-            Locker.IntersectWith(polyline, line, (Teigha.DatabaseServices.Intersect)ResourceConstants.ReadInt32(68860), c, System.IntPtr.Zero, System.IntPtr.Zero);
+            EntityIntersector.IntersectWith(polyline, line, (Teigha.DatabaseServices.Intersect)ResourceConstants.ReadInt32(68860), c, System.IntPtr.Zero, System.IntPtr.Zero);
             System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> c2 = ModelPointListFactory.CreatePointList();
             Teigha.Geometry.Tolerance c3 = default(Teigha.Geometry.Tolerance);
-            KayakHolder.Initialize(ref c3, ResourceConstants.ReadDouble(68864), ResourceConstants.ReadDouble(68872));
+            ToleranceInitializer.Initialize(ref c3, ResourceConstants.ReadDouble(68864), ResourceConstants.ReadDouble(68872));
             // Duplicates are removed before the points are used, so a line passing through a
             // vertex does not yield the same cut point twice.
             c = RemoveDuplicatePoints(c);
             System.Collections.IEnumerator enumerator = PointEnumeratorProvider.GetEnumerator(c);
             try {
-                while (InstanceHolder075.MoveNext2(enumerator)) {
+                while (EnumeratorMoveNextCaller.MoveNext2(enumerator)) {
                     Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-                    CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d));
+                    CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d));
                     // The bulge and the parameter found at each intersection are kept on the point
                     // for later use by the caller.
                     System.ValueTuple<double, double> tuple = PolylineBulgeAtPointReader.GetValuesAt(polyline, point3d);
@@ -215,7 +215,7 @@ namespace Singletons {
             } finally {
                 System.IDisposable disposable = enumerator as System.IDisposable;
                 if (disposable != null) {
-                    SingletonHolder10811.Dispose2(disposable);
+                    ResourceDisposeInvoker.Dispose2(disposable);
                 }
             }
             return c2;
@@ -227,9 +227,9 @@ namespace Singletons {
         /// </summary>
         public static System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> GetPolylinePoints(Teigha.DatabaseServices.Polyline polyline) {
             System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> c = ModelPointListFactory.CreatePointList();
-            for (int i = ResourceConstants.ReadInt32(68936); i < InstanceHolder035.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(68940)) {
-                Teigha.Geometry.Point2d vertex = InstanceHolder1258.GetPoint2dAt(polyline, i);
-                CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(Holder0612.GetX(ref vertex), Quassia.GetY(ref vertex));
+            for (int i = ResourceConstants.ReadInt32(68936); i < PolylineVertexCounter.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(68940)) {
+                Teigha.Geometry.Point2d vertex = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, i);
+                CYLAVIO.Models.ModelPoint pnt = PlanModelPointFactory.CreatePoint(Point2dCoordinateReader.GetX(ref vertex), Point2dXYAccessor.GetY(ref vertex));
                 // GetBulgeAt(i) describes the segment that starts at vertex i.
                 ModelPointBulgeSetter.SetBulge(pnt, PolylineBulgeReader.GetBulgeAt(polyline, i));
                 CutPointListAppender.Add(c, pnt);
@@ -243,12 +243,12 @@ namespace Singletons {
         /// </summary>
         public static Teigha.DatabaseServices.Polyline BuildPolyline(System.Collections.Generic.List<CYLAVIO.Models.ModelPoint> points) {
             int num = ResourceConstants.ReadInt32(68944);
-            Teigha.DatabaseServices.Polyline polyline = StaticHolder0332.CreatePolyline();
+            Teigha.DatabaseServices.Polyline polyline = EmptyPolylineFactory.CreatePolyline();
             System.Collections.Generic.List<CYLAVIO.Models.ModelPoint>.Enumerator enumerator = ModelPointEnumeratorGetter.GetEnumerator(points);
             try {
                 while (ModelPointEnumeratorMover.MoveNext(ref enumerator)) {
                     CYLAVIO.Models.ModelPoint current = ModelPointEnumeratorReader.GetCurrent(ref enumerator);
-                    SingletonHolder03516.AddVertexAt(polyline, num, new Teigha.Geometry.Point2d(current.x, current.y), ModelPointBulgeGetter.GetBulge(current), ResourceConstants.ReadDouble(68948), ResourceConstants.ReadDouble(68956));
+                    PolylineVertexAtIndexAdder.AddVertexAt(polyline, num, new Teigha.Geometry.Point2d(current.x, current.y), ModelPointBulgeGetter.GetBulge(current), ResourceConstants.ReadDouble(68948), ResourceConstants.ReadDouble(68956));
                     // The index grows by a stored step for each point. If that step does not match
                     // the vertex count, AddVertexAt can fail or reorder vertices.
                     num += ResourceConstants.ReadInt32(68964);

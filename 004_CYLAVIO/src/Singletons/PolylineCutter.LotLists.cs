@@ -11,14 +11,14 @@ namespace Singletons {
         public static ObservableCollection<Lot> LoadLotCollection() {
             var lots = LotCollectionFactory.CreateCollection();
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            var database = XenonBeacon.GetDatabase(document);
+            var database = DocumentDatabaseGetter.GetDatabase(document);
             var editor = SingletonHolder1052.GetEditor(document);
             var stopwatch = StopwatchFactory.CreateStopwatch();
             StopwatchStarter.Start(stopwatch);
             var selection = EditorSelectionPrompter.GetSelection(editor);
             var documentLock = DocumentLocker.LockDocument(document);
             try {
-                var transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                var transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try {
                     var filter = new PolylineFilterForLots();
                     filter.TargetClass = RuntimeClassResolver.GetClass(RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle));
@@ -36,26 +36,26 @@ namespace Singletons {
                         // This length guard keeps the indexed read below inside the array. Xdata
                         // with too few values adds no lot.
                         if (values.Length > ResourceConstants.ReadInt32(67860)) {
-                            var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67864)])), polylineId);
+                            var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(67864)])), polylineId);
                             LotCollectionAdder.Add(lots, lot);
                         }
                     }
                     // The commit comes last, so an exception while building lots leaves the
                     // transaction to be disposed without committing.
-                    InstanceHolder11914.Commit(transaction);
+                    TransactionCommitter.Commit(transaction);
                 } finally {
-                    if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+                    if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
                 }
             } finally {
-                if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
+                if (documentLock != null) ResourceDisposeInvoker.Dispose2(documentLock);
             }
             StopwatchStopper.Stop(stopwatch);
             return lots;
         }
         public static List<Lot> LoadLotList() {
-            var lots = SentinelOne.CreateList();
+            var lots = LotListFactory.CreateList();
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            var database = XenonBeacon.GetDatabase(document);
+            var database = DocumentDatabaseGetter.GetDatabase(document);
             var editor = SingletonHolder1052.GetEditor(document);
             var stopwatch = StopwatchFactory.CreateStopwatch();
             StopwatchStarter.Start(stopwatch);
@@ -65,7 +65,7 @@ namespace Singletons {
             var selection = EditorSelectionPrompter.GetSelection(editor);
             var documentLock = DocumentLocker.LockDocument(document);
             try {
-                var transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                var transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try {
                     var filter = new PolylineFilterForLotList();
                     filter.TargetClass = RuntimeClassResolver.GetClass(RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle));
@@ -78,7 +78,7 @@ namespace Singletons {
                     var progressMessage = StringTable.ReadInternedString(29224);
                     var count = LotEntryCounter.GetCount(entries);
                     var processed = ResourceConstants.ReadInt32(67872);
-                    var progressMeter = JadeHolder.CreateProgressMeter();
+                    var progressMeter = ProgressMeterFactory.CreateProgressMeter();
                     ProgressMeterLimitSetter.SetLimit(progressMeter, LotEntryCounter.GetCount(entries));
                     ProgressMeterStarter.Start(progressMeter, StringTable.ReadInternedString(127318));
                     foreach (var entry in entries) {
@@ -92,7 +92,7 @@ namespace Singletons {
                             string description = StringTable.ReadInternedString(67844);
                             var subdivisionValues = ResultBufferArrayConverter.GetTypedValues(subdivisionXdata);
                             if (subdivisionValues.Length > ResourceConstants.ReadInt32(67876)) {
-                                var text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref subdivisionValues[ResourceConstants.ReadInt32(67880)]));
+                                var text = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref subdivisionValues[ResourceConstants.ReadInt32(67880)]));
                                 var separators = new char[ResourceConstants.ReadInt32(67884)];
                                 separators[ResourceConstants.ReadInt32(67888)] = (char)ResourceConstants.ReadInt32(67892);
                                 var parts = StringSplitter.Split(text, separators);
@@ -117,7 +117,7 @@ namespace Singletons {
                             // The same length guard as in LoadLotCollection applies here. Entries
                             // with short xdata are counted for progress but add no lot.
                             if (values.Length > ResourceConstants.ReadInt32(67904)) {
-                                var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(67908)])), polylineId);
+                                var lot = LotFactory.CreateLot(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(67908)])), polylineId);
                                 LotAreaSetter.SetArea(lot, length);
                                 LotCollectionAppender.Add(lots, lot);
                             }
@@ -135,12 +135,12 @@ namespace Singletons {
                     // loop, this call and the status update are skipped.
                     ProgressMeterStopper.Stop(progressMeter);
                     HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(30741), "");
-                    InstanceHolder11914.Commit(transaction);
+                    TransactionCommitter.Commit(transaction);
                 } finally {
-                    if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+                    if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
                 }
             } finally {
-                if (documentLock != null) SingletonHolder10811.Dispose2(documentLock);
+                if (documentLock != null) ResourceDisposeInvoker.Dispose2(documentLock);
             }
             StopwatchStopper.Stop(stopwatch);
             return lots;
@@ -157,7 +157,7 @@ namespace Singletons {
                         for (var columnIndex = ResourceConstants.ReadInt32(67928); columnIndex < GenericListCounter.GetCount(CsvRowGetter.GetItem(rows, rowIndex)); columnIndex += ResourceConstants.ReadInt32(67932)) {
                             // The separator goes before every cell except the first, so no line
                             // starts or ends with a separator.
-                            line += (columnIndex != 0 ? StringTable.ReadInternedString(29358) : "") + SingletonHolder06815.FormatMessage(Director.GetItem(CsvRowGetter.GetItem(rows, rowIndex), columnIndex));
+                            line += (columnIndex != 0 ? StringTable.ReadInternedString(29358) : "") + SingletonHolder06815.FormatMessage(IndexedListItemReader.GetItem(CsvRowGetter.GetItem(rows, rowIndex), columnIndex));
                         }
                         StreamLineWriter.WriteLine(writer, line);
                     }

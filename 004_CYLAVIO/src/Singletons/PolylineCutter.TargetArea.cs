@@ -48,27 +48,27 @@ namespace Singletons
             // The start and end points are each read twice because GetX and GetY take the point by
             // ref.
             Point3d tgpnt2 = CutLineStartPointReader.GetStartPoint(cutLine);
-            double startX = InstanceHolder0562.GetX(ref tgpnt2);
+            double startX = Point3dPlanarCoordinateReader.GetX(ref tgpnt2);
             tgpnt2 = CutLineStartPointReader.GetStartPoint(cutLine);
-            tempPntA = PlanModelPointFactory.CreatePoint(startX, SingletonHolder1395.GetY(ref tgpnt2));
+            tempPntA = PlanModelPointFactory.CreatePoint(startX, Point3dYReader.GetY(ref tgpnt2));
             tgpnt2 = CutLineEndPointReader.GetEndPoint(cutLine);
-            double endX = InstanceHolder0562.GetX(ref tgpnt2);
+            double endX = Point3dPlanarCoordinateReader.GetX(ref tgpnt2);
             tgpnt2 = CutLineEndPointReader.GetEndPoint(cutLine);
-            tempPntB = PlanModelPointFactory.CreatePoint(endX, SingletonHolder1395.GetY(ref tgpnt2));
+            tempPntB = PlanModelPointFactory.CreatePoint(endX, Point3dYReader.GetY(ref tgpnt2));
             initialLN = BaselineFactory.CreateBaseline(tempPntA, tempPntB);
             areaTolerance = ResourceConstants.ReadDouble(68484);
-            checkSpaceAway = SignedDistanceToLine(initialLN, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref sidePoint), SingletonHolder1395.GetY(ref sidePoint)));
+            checkSpaceAway = SignedDistanceToLine(initialLN, PlanModelPointFactory.CreatePoint(Point3dPlanarCoordinateReader.GetX(ref sidePoint), Point3dYReader.GetY(ref sidePoint)));
             // When the baseline angle falls outside the configured range, the cut line is reversed
             // and the baseline rebuilt. The side distance is then measured again, because
             // reversing flips its sign.
             if ((!(initialLN.angleDeg >= ResourceConstants.ReadDouble(68492)) ? 1 : 0) == ResourceConstants.ReadInt32(68500))
             {
                 CutLineNodeSwapper.Reverse(cutLine);
-                using (Line cutSegment = NookToken.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine)))
+                using (Line cutSegment = Point3dLineFactory.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine)))
                 {
                     LineAppender.Append(initialLN, cutSegment);
                 }
-                checkSpaceAway = SignedDistanceToLine(initialLN, PlanModelPointFactory.CreatePoint(InstanceHolder0562.GetX(ref sidePoint), SingletonHolder1395.GetY(ref sidePoint)));
+                checkSpaceAway = SignedDistanceToLine(initialLN, PlanModelPointFactory.CreatePoint(Point3dPlanarCoordinateReader.GetX(ref sidePoint), Point3dYReader.GetY(ref sidePoint)));
             }
             // The sign of the distance from sidePoint to the baseline decides the side. That side
             // then sets which way each step moves the line.
@@ -82,7 +82,7 @@ namespace Singletons
             }
             runtimeSafetyCheck = ResourceConstants.ReadInt32(68524);
             plotvertex2 = PolylineReferencePointGetter.GetStartPoint(polyline);
-            endpnt = QuartzToken.GetReferencePoint(cutLine);
+            endpnt = CutLineReferencePointReader.GetReferencePoint(cutLine);
             // The line is aligned to the polyline's start vertex before the first split, so the
             // first area is measured from that placement.
             CutLineAligner.Align(cutLine, endpnt, plotvertex2);
@@ -91,10 +91,10 @@ namespace Singletons
             tempLength = GetExtentsArea(tempLineExtents);
             // The ratio of bounding-box area to true area. It scales the step divisor, so a ratio
             // of 2 halves the distance moved for the same area gap.
-            factorFix = (tempLength / MapleSlot.GetArea(polyline));
+            factorFix = (tempLength / CurveAreaReader.GetArea(polyline));
             // The area is kept and the split piece is disposed at once. Each later split also
             // disposes its piece after reading the area.
-            currentLength = MapleSlot.GetArea(tempLine);
+            currentLength = CurveAreaReader.GetArea(tempLine);
             DisposableReleaser.Dispose(tempLine);
             loopCheck = ResourceConstants.ReadInt32(68544);
             lpcheck = ResourceConstants.ReadInt32(68548) != 0;
@@ -148,7 +148,7 @@ namespace Singletons
                 if (Point3dCollectionCounter.Count(pntcollectionTEMP) != ResourceConstants.ReadInt32(68604))
                 {
                     tempLine = SplitPolyline(polyline, cutLine, ifleft, targetArea, GetSign(checkSpaceAway));
-                    currentLength = MapleSlot.GetArea(tempLine);
+                    currentLength = CurveAreaReader.GetArea(tempLine);
                     newLength = currentLength;
 
                     // Equal areas on consecutive steps mean the line is not making progress. Past
@@ -163,7 +163,7 @@ namespace Singletons
                         break;
                     }
                     DisposableReleaser.Dispose(tempLine);
-                    if ((!(EmberVault2.Abs(currentLength - targetArea) <= areaTolerance) ? 1 : 0) == ResourceConstants.ReadInt32(68616))
+                    if ((!(AbsoluteValueCalculator.Abs(currentLength - targetArea) <= areaTolerance) ? 1 : 0) == ResourceConstants.ReadInt32(68616))
                     {
                         break;
                     }
@@ -179,24 +179,24 @@ namespace Singletons
                     break;
                 }
             }
-            nearPlol = StaticHolder0332.CreatePolyline();
+            nearPlol = EmptyPolylineFactory.CreatePolyline();
             // Runs only after the loop-count limit was hit. Otherwise the empty polyline created
             // above is returned.
             if ((loopCheck > loopCheckMAX ? 1 : 0) == ResourceConstants.ReadInt32(68620))
             {
-                Polyline leftLine = StaticHolder0332.CreatePolyline();
-                Polyline rightLine = StaticHolder0332.CreatePolyline();
-                Line curerntAndzeroLine = NookToken.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine));
+                Polyline leftLine = EmptyPolylineFactory.CreatePolyline();
+                Polyline rightLine = EmptyPolylineFactory.CreatePolyline();
+                Line curerntAndzeroLine = Point3dLineFactory.CreateLine(CutLineStartPointReader.GetStartPoint(cutLine), CutLineEndPointReader.GetEndPoint(cutLine));
                 List<Polyline> intersectedPolys = PolylineLineSplitter.SplitByLine(polyline, curerntAndzeroLine);
                 leftLine = PolylineListItemGetter.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68624));
                 rightLine = PolylineListItemGetter.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68628));
-                SingletonHolder12319.SetNormal(leftLine, ResourceConstants.ReadInt32(68632));
-                SingletonHolder12319.SetNormal(rightLine, ResourceConstants.ReadInt32(68636));
+                EntityColorIndexSetter.SetNormal(leftLine, ResourceConstants.ReadInt32(68632));
+                EntityColorIndexSetter.SetNormal(rightLine, ResourceConstants.ReadInt32(68636));
 
                 // Picks which of the two pieces to return by comparing the left piece's area with
                 // targetArea against a configured margin. The piece not returned goes into model
                 // space.
-                if ((!(MapleSlot.GetArea(leftLine) - targetArea <= ResourceConstants.ReadDouble(68640)) ? 1 : 0) == ResourceConstants.ReadInt32(68648))
+                if ((!(CurveAreaReader.GetArea(leftLine) - targetArea <= ResourceConstants.ReadDouble(68640)) ? 1 : 0) == ResourceConstants.ReadInt32(68648))
                 {
                     nearPlol = rightLine;
                     AddPolylineToModelSpace(leftLine, ResourceConstants.ReadInt32(68652));

@@ -83,12 +83,12 @@ namespace Singletons
         {
             Document doc =
                 SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
             CadasterSettingsEnsurer.Prepare();
             ObjectId
                 selectedId =
-                Hawthorn.GetObjectId(ParcelHandleReader.GetHandle(viewModel));
+                ObjectIdResolver.GetObjectId(ParcelHandleReader.GetHandle(viewModel));
             try
             {
                 Point3dCollection
@@ -97,9 +97,9 @@ namespace Singletons
                 {
                     new TypedValue((int) DxfCode.Start, "LWPOLYLINE")
                 };
-                SelectionFilter filter = CavernMarker.CreateSelectionFilter(filterValues);
+                SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterValues);
                 Matrix3d ucs = CurrentUcsMatrixGetter.GetUcs(ed);
-                PlineJig jig = SentinelTwentyEight.CreateJig(ucs);
+                PlineJig jig = PlineJigFactory.CreateJig(ucs);
                 Polyline boundary = null;
                 boundary = PolylineCommands2.CreateOpenPolyline(false);
                 if (ObjectReferenceComparer.AreEqual(boundary,
@@ -114,11 +114,11 @@ namespace Singletons
                     return;
                 int lotNumber =
                     ParcelLotNumberReader.GetLotNumber(viewModel);
-                points = CameraRig.GetVertices(boundary);
+                points = PolylinePoint3dCollectionGetter.GetVertices(boundary);
                 // The polygon selection uses the drawn path's vertices, and the filter limits it
                 // to LWPOLYLINE outlines.
                 PromptSelectionResult selectionResult =
-                    Channel.SelectByPolygon(ed,
+                    FilteredCrossingPolygonSelector.SelectByPolygon(ed,
                         points, filter);
                 SelectionSet selectionSet =
                     PromptSelectionSetGetter.GetSelectionSet(selectionResult);
@@ -128,13 +128,13 @@ namespace Singletons
                 List<lotDist> lotDistances = LotDistanceListFactory.CreateLotDistList();
                 Transaction
                     tr =
-                        SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+                        TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
                 try
                 {
                     foreach (SelectedObject selectedObject in selectionSet)
                     {
                         Entity entity =
-                            (Entity)VaultHolder.GetObject(
+                            (Entity)TransactionObjectOpener.GetObject(
                                 tr,
                                 SelectedObjectIdReader.GetObjectId(selectedObject), OpenMode.ForRead);
                         Polyline lot =
@@ -154,12 +154,12 @@ namespace Singletons
 
                             Centroid centroid = CentroidFactory.CreateCentroid();
                             Point3d centroidPoint =
-                                Render.GetCentroid(centroid, lot);
+                                PolylineCentroidCalculator.GetCentroid(centroid, lot);
                             // Each parcel is ranked by the point on the path nearest its centroid,
                             // without extending the path. The stored value is the parameter at
                             // that distance, which increases along the path, so sorting by it
                             // orders parcels from the start of the path.
-                            Point3d closestPoint = SentinelOneHundredThirtyFour.GetClosestPointTo(boundary,
+                            Point3d closestPoint = CurveClosestPointFinder.GetClosestPointTo(boundary,
                                 centroidPoint, false);
                             double distAtPoint =
                                 CurveParameterAtPointReader.GetDistanceAtPoint(boundary,
@@ -173,7 +173,7 @@ namespace Singletons
                         finally
                         {
                             if (lot != null)
-                                SingletonHolder10811.Dispose2(lot);
+                                ResourceDisposeInvoker.Dispose2(lot);
                         }
                     }
 
@@ -205,12 +205,12 @@ namespace Singletons
                             Polyline polyline = lotPolyline;
                             Centroid lotCentroid = CentroidFactory.CreateCentroid();
                             Point3d lotCentroidPoint =
-                                Render.GetCentroid(lotCentroid, lotPolyline);
+                                PolylineCentroidCalculator.GetCentroid(lotCentroid, lotPolyline);
                             List<pEdge> edges =
                                 LotEdgeExtractor.GetEdges(lotPolyline);
                             // The area converted to the view model's units is computed here but
                             // not passed to the label.
-                            double area = MapleSlot.GetArea(lotPolyline);
+                            double area = CurveAreaReader.GetArea(lotPolyline);
                             double areaInUnits;
                             UnitLANNODEX lengthUnit = ParcelAnnotationUnitGetter.GetLengthUnit(viewModel);
                             double lengthFactor =
@@ -227,7 +227,7 @@ namespace Singletons
                         finally
                         {
                             if (lotPolyline != null)
-                                SingletonHolder10811.Dispose2(lotPolyline);
+                                ResourceDisposeInvoker.Dispose2(lotPolyline);
                         }
 
                         // The label code advances once per processed parcel. Alphabetic codes use
@@ -244,7 +244,7 @@ namespace Singletons
                             int current = PlainIntegerParser.Parse(lotName);
                             int next = current +
                                        ParcelIncrementReader.GetIncrement(viewModel);
-                            lotName = InstanceHolder12.ToText(ref next);
+                            lotName = IntegerToStringConverter.ToText(ref next);
                         }
 
                         // The local counter and the view model's lot number each advance by the
@@ -256,7 +256,7 @@ namespace Singletons
                         Cadaster_Settings.LOTNUM = lotNumber;
                     }
 
-                    InstanceHolder11914.Commit(tr);
+                    TransactionCommitter.Commit(tr);
                     // The next unused label is stored only after the commit succeeds, so the next
                     // run continues the sequence from here.
                     Cadaster_Settings.strLotNum = lotName;
@@ -264,7 +264,7 @@ namespace Singletons
                 finally
                 {
                     if (tr != null)
-                        SingletonHolder10811.Dispose2(tr);
+                        ResourceDisposeInvoker.Dispose2(tr);
                 }
 
                 Cadaster_Settings.NumericValue = ParcelNumericOptionReader.GetNumericValue(viewModel);
@@ -291,43 +291,43 @@ namespace Singletons
         {
             Database db = WorkingDatabaseGetter.GetDatabase();
             Editor ed = SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
-            Transaction tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            Transaction tr = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
                 BlockTable blockTable =
-                    (BlockTable) VaultHolder.GetObject(tr,
-                        InstanceHolder0532.GetBlockTableId(db), OpenMode.ForRead);
+                    (BlockTable) TransactionObjectOpener.GetObject(tr,
+                        BlockTableIdGetter.GetBlockTableId(db), OpenMode.ForRead);
                 BlockTableRecord modelSpace =
-                    (BlockTableRecord) VaultHolder.GetObject(tr,
-                        InstanceHolder0493.GetBlockRecordId(blockTable,
+                    (BlockTableRecord) TransactionObjectOpener.GetObject(tr,
+                        SymbolTableRecordIdGetter.GetBlockRecordId(blockTable,
                             BlockTableRecord.ModelSpace), OpenMode.ForWrite);
                 TextStyleTable
                     textStyleTable =
-                        VaultHolder.GetObject(tr,
+                        TransactionObjectOpener.GetObject(tr,
                             TextStyleTableIdGetter.GetTextStyleTableId(db),
                             OpenMode.ForRead) as TextStyleTable;
                 Polyline polyline =
-                    VaultHolder.GetObject(tr,
+                    TransactionObjectOpener.GetObject(tr,
                         polylineId, OpenMode.ForWrite) as Polyline;
                 ObjectId
                     plotNumStyleId =
-                        InstanceHolder0493.GetBlockRecordId(textStyleTable,
+                        SymbolTableRecordIdGetter.GetBlockRecordId(textStyleTable,
                             TextStyles.tsPlotNum);
                 ObjectId
                     plotAreaStyleId =
-                        InstanceHolder0493.GetBlockRecordId(textStyleTable,
+                        SymbolTableRecordIdGetter.GetBlockRecordId(textStyleTable,
                             TextStyles.tsPlotArea);
                 ObjectId
                     plotEdgeStyleId =
-                        InstanceHolder0493.GetBlockRecordId(textStyleTable,
+                        SymbolTableRecordIdGetter.GetBlockRecordId(textStyleTable,
                             TextStyles.tsPlotEdge);
 
                 ResultBuffer textXdata = ResultBufferFactory.CreateResultBuffer();
-                InstanceHolder67.Add(textXdata,
+                ResultBufferValueAdder.Add(textXdata,
                     new TypedValue(1001, XdataApps.LOT_SD_XDataAppName));
-                InstanceHolder67.Add(textXdata,
+                ResultBufferValueAdder.Add(textXdata,
                     new TypedValue(1000, DbObjectHandleReader.GetHandle(polyline).ToString()));
-                InstanceHolder67.Add(textXdata,
+                ResultBufferValueAdder.Add(textXdata,
                     new TypedValue((int) DxfCode.Text,
                         StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
                         SingletonHolder06815.FormatMessage(lotName),
@@ -340,9 +340,9 @@ namespace Singletons
                 double txHi = ParcelAnnotationTextSizeGetter.GetTextSize(viewModel) *
                               (1.0 / 0.12);
                 Point3d centroidPoint =
-                    Render.GetCentroid(centroid, polyline);
-                DBText plotText = SingletonHolder1005.Create2();
-                InstanceHolder14.SetTextString(plotText,
+                    PolylineCentroidCalculator.GetCentroid(centroid, polyline);
+                DBText plotText = DbTextFactory.Create2();
+                DbTextStringSetter.SetTextString(plotText,
                     StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
                         SingletonHolder06815.FormatMessage(lotName),
                         ParcelSuffixReader.GetSuffix(viewModel)));
@@ -350,30 +350,30 @@ namespace Singletons
                 // is also set to the centroid, so the text starts there before the alignment is
                 // adjusted.
                 TextAlignmentPointSetter.SetAlignmentPoint(plotText, centroidPoint);
-                SingletonHolder12722.SetColor(plotText,
+                DbTextHeightColorSetter.SetColor(plotText,
                     ParcelLabelColorReader.GetColor(viewModel));
                 TextRotationSetter.SetRotation(plotText,
                     ParcelAnnotationTextSizeGetter.GetTextSize(viewModel) * (12.0 / 0.12));
-                MarkerType055.SetCenter(plotText, Cadaster_Settings.LYR_PLOTNUM);
+                EntityLayerSetter.SetCenter(plotText, Cadaster_Settings.LYR_PLOTNUM);
                 TextHorizontalModeSetter.SetHorizontalMode(plotText, TextHorizontalMode.TextCenter);
-                Catalog2.SetAlignmentPoint(plotText, centroidPoint);
-                VelvetBeacon.SetTextStyleId(plotText, plotNumStyleId);
-                SingletonHolder12319.SetNormal(plotText, 12);
+                DbTextPositionSetter.SetAlignmentPoint(plotText, centroidPoint);
+                DbTextStyleIdSetter.SetTextStyleId(plotText, plotNumStyleId);
+                EntityColorIndexSetter.SetNormal(plotText, 12);
 
                 //Attach Xdata to the Text
-                Yoke.SetXData(plotText, textXdata);
+                DbObjectXDataSetter.SetXData(plotText, textXdata);
                 // The text is appended to model space and added to the transaction before its
                 // alignment is adjusted, so that it is database-resident at that point.
-                InstanceHolder0295.AppendEntity(modelSpace, plotText);
+                BlockRecordEntityAppender.AppendEntity(modelSpace, plotText);
                 EntityAdder.AddToTransaction(tr, plotText,
                     false);
                 DbTextAlignmentAdjuster.AdjustAlignment(plotText, db);
 
                 //Add Xdata to Polyline
                 ResultBuffer polylineXdata = ResultBufferFactory.CreateResultBuffer();
-                InstanceHolder67.Add(polylineXdata,
+                ResultBufferValueAdder.Add(polylineXdata,
                     new TypedValue((int) DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName));
-                InstanceHolder67.Add(polylineXdata,
+                ResultBufferValueAdder.Add(polylineXdata,
                     new TypedValue((int) DxfCode.ExtendedDataAsciiString,
                         StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
                             SingletonHolder06815.FormatMessage(lotName),
@@ -381,13 +381,13 @@ namespace Singletons
                 // The outline is refreshed before its xdata is set. Setting xdata for the same
                 // application replaces any earlier LOT_SD label on the outline.
                 DbObjectModificationAccess.Refresh(polyline);
-                Yoke.SetXData(polyline, polylineXdata);
-                InstanceHolder11914.Commit(tr);
+                DbObjectXDataSetter.SetXData(polyline, polylineXdata);
+                TransactionCommitter.Commit(tr);
             }
             finally
             {
                 if (tr != null)
-                    SingletonHolder10811.Dispose2(tr);
+                    ResourceDisposeInvoker.Dispose2(tr);
             }
         }
     }

@@ -26,10 +26,10 @@ namespace Singletons {
             }
             this.stream = stream;
             range = (uint)ResourceConstants.ReadInt32(2768);
-            code = (uint)(NimbusCache.ReadByte(stream) << ResourceConstants.ReadInt32(2772));
-            code |= (uint)(NimbusCache.ReadByte(stream) << ResourceConstants.ReadInt32(2776));
-            code |= (uint)(NimbusCache.ReadByte(stream) << ResourceConstants.ReadInt32(2780));
-            code |= (uint)NimbusCache.ReadByte(stream);
+            code = (uint)(StreamByteReader.ReadByte(stream) << ResourceConstants.ReadInt32(2772));
+            code |= (uint)(StreamByteReader.ReadByte(stream) << ResourceConstants.ReadInt32(2776));
+            code |= (uint)(StreamByteReader.ReadByte(stream) << ResourceConstants.ReadInt32(2780));
+            code |= (uint)StreamByteReader.ReadByte(stream);
             return ResourceConstants.ReadInt32(2784) != 0;
         }
 
@@ -307,7 +307,7 @@ namespace Singletons {
             uint b;
             do
             {
-                code = code << ResourceConstants.ReadInt32(3004) | (uint)NimbusCache.ReadByte(stream);
+                code = code << ResourceConstants.ReadInt32(3004) | (uint)StreamByteReader.ReadByte(stream);
                 range = b = range << ResourceConstants.ReadInt32(3008);
             }
             while (b < (uint)ResourceConstants.ReadInt32(3012));

@@ -63,17 +63,17 @@ internal class RangeEncoder
 		if (((flushLimit == bufferSize) ? 1 : 0) == ResourceConstants.ReadInt32(3064))
 		{
 			RangeCoderDebugAsserter.Assert(position < ResourceConstants.ReadInt32(3068));
-			EmberSlot.Write(stream, buffer, ResourceConstants.ReadInt32(3072), ResourceConstants.ReadInt32(3076));
+			StreamBytesWriter.Write(stream, buffer, ResourceConstants.ReadInt32(3072), ResourceConstants.ReadInt32(3076));
 		}
 		if ((uint)position > (uint)ResourceConstants.ReadInt32(3080))
 		{
-			EmberSlot.Write(stream, buffer, ResourceConstants.ReadInt32(3084), position);
+			StreamBytesWriter.Write(stream, buffer, ResourceConstants.ReadInt32(3084), position);
 		}
-		PercussionRack.WriteByte(stream, (byte)ResourceConstants.ReadInt32(3088));
-		PercussionRack.WriteByte(stream, (byte)ResourceConstants.ReadInt32(3092));
+		StreamByteWriter.WriteByte(stream, (byte)ResourceConstants.ReadInt32(3088));
+		StreamByteWriter.WriteByte(stream, (byte)ResourceConstants.ReadInt32(3092));
 		if (writeLastByte)
 		{
-			PercussionRack.WriteByte(stream, (byte)ResourceConstants.ReadInt32(3096));
+			StreamByteWriter.WriteByte(stream, (byte)ResourceConstants.ReadInt32(3096));
 		}
 		// The stream is cleared, so Initialize must be called again before any further encoding.
 		stream = null;
@@ -338,7 +338,7 @@ internal class RangeEncoder
 		{
 			position = ResourceConstants.ReadInt32(3324);
 		}
-		EmberSlot.Write(stream, buffer, position, ResourceConstants.ReadInt32(3328));
+		StreamBytesWriter.Write(stream, buffer, position, ResourceConstants.ReadInt32(3328));
 		flushLimit = position + ResourceConstants.ReadInt32(3332);
 		RangeCoderDebugAsserter.Assert(flushLimit > position);
 		RangeCoderDebugAsserter.Assert(position < bufferSize);

@@ -17,7 +17,7 @@ namespace Singletons
         public static void ImportAsfRaster()
         {
             LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(doc);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(doc);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(doc);
             Teigha.DatabaseServices.ResultBuffer result;
             Teigha.DatabaseServices.TypedValue[] values;
@@ -46,14 +46,14 @@ namespace Singletons
                     // The first stored value holds the X part. It is split on one separator
                     // character and a single piece is kept. If the split gives fewer pieces than
                     // that index needs, the indexer throws.
-                    string firstText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214248)]));
+                    string firstText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214248)]));
                     char[] firstSeparators = new char[ResourceConstants.ReadInt32(214252)];
                     firstSeparators[ResourceConstants.ReadInt32(214256)] = ((char)(ResourceConstants.ReadInt32(214260)));
                     stuff = StringSplitter.Split(firstText, firstSeparators);
                     x = SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214264)]);
                     // The second stored value is handled the same way to give the Y part. X must
                     // be read before Y because both reuse the same split array.
-                    string secondText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214268)]));
+                    string secondText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214268)]));
                     char[] secondSeparators = new char[ResourceConstants.ReadInt32(214272)];
                     secondSeparators[ResourceConstants.ReadInt32(214276)] = ((char)(ResourceConstants.ReadInt32(214280)));
                     stuff = StringSplitter.Split(secondText, secondSeparators);
@@ -66,14 +66,14 @@ namespace Singletons
                     // only coordinates, take the default unit below.
                     if ((values.Length > ResourceConstants.ReadInt32(214288)))
                     {
-                        string unitText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214292)]));
+                        string unitText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214292)]));
                         char[] unitSeparators = new char[ResourceConstants.ReadInt32(214296)];
                         unitSeparators[ResourceConstants.ReadInt32(214300)] = ((char)(ResourceConstants.ReadInt32(214304)));
                         stuff = StringSplitter.Split(unitText, unitSeparators);
                         string unitName = SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214308)]);
                         // The factor piece is parsed as a double. Text that does not parse fails
                         // inside ParseDouble, after the unit name has already been read.
-                        string factorText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214312)]));
+                        string factorText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214312)]));
                         char[] factorSeparators = new char[ResourceConstants.ReadInt32(214316)];
                         factorSeparators[ResourceConstants.ReadInt32(214320)] = ((char)(ResourceConstants.ReadInt32(214324)));
                         stuff = StringSplitter.Split(factorText, factorSeparators);
@@ -90,7 +90,7 @@ namespace Singletons
                     // The insertion point is read only after the settings parse. Its X, Y and Z
                     // are passed separately alongside the stored X and Y text.
                     source = DrawingInsBaseReader.GetInsertionPoint(doc);
-                    view = Grid2GroundViewFactory.CreateView(x, y, unit, InstanceHolder0562.GetX(ref source), SingletonHolder1395.GetY(ref source), SingletonHolder51.GetZ(ref source));
+                    view = Grid2GroundViewFactory.CreateView(x, y, unit, Point3dPlanarCoordinateReader.GetX(ref source), Point3dYReader.GetY(ref source), Point3dZReader.GetZ(ref source));
                     o = SingletonHolder01611.ShowDialog(view);
                 }
                 else
@@ -112,7 +112,7 @@ namespace Singletons
         public static void ImportCduRaster()
         {
             LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(doc);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(doc);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(doc);
             long status;
             System.Data.DataTable table;
@@ -146,13 +146,13 @@ namespace Singletons
                         values = ResultBufferArrayConverter.GetTypedValues(result);
                         // The X part is taken from the first stored value: split on one character,
                         // one piece kept. A value with too few pieces throws here.
-                        string firstText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214348)]));
+                        string firstText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214348)]));
                         char[] firstSeparators = new char[ResourceConstants.ReadInt32(214352)];
                         firstSeparators[ResourceConstants.ReadInt32(214356)] = ((char)(ResourceConstants.ReadInt32(214360)));
                         stuff = StringSplitter.Split(firstText, firstSeparators);
                         x = SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214364)]);
                         // The Y part comes from the second stored value in the same way.
-                        string secondText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214368)]));
+                        string secondText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214368)]));
                         char[] secondSeparators = new char[ResourceConstants.ReadInt32(214372)];
                         secondSeparators[ResourceConstants.ReadInt32(214376)] = ((char)(ResourceConstants.ReadInt32(214380)));
                         stuff = StringSplitter.Split(secondText, secondSeparators);
@@ -164,12 +164,12 @@ namespace Singletons
                         // a set unit.
                         if ((values.Length > ResourceConstants.ReadInt32(214388)))
                         {
-                            string unitText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214392)]));
+                            string unitText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214392)]));
                             char[] unitSeparators = new char[ResourceConstants.ReadInt32(214396)];
                             unitSeparators[ResourceConstants.ReadInt32(214400)] = ((char)(ResourceConstants.ReadInt32(214404)));
                             stuff = StringSplitter.Split(unitText, unitSeparators);
                             string unitName = SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214408)]);
-                            string factorText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214412)]));
+                            string factorText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214412)]));
                             char[] factorSeparators = new char[ResourceConstants.ReadInt32(214416)];
                             factorSeparators[ResourceConstants.ReadInt32(214420)] = ((char)(ResourceConstants.ReadInt32(214424)));
                             stuff = StringSplitter.Split(factorText, factorSeparators);
@@ -210,7 +210,7 @@ namespace Singletons
         public static void ImportTcdRaster()
         {
             LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(doc);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(doc);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(doc);
             long status;
             System.Data.DataTable table;
@@ -240,14 +240,14 @@ namespace Singletons
                     if (ResultBufferInequalityChecker.AreDifferent(result, null))
                     {
                         values = ResultBufferArrayConverter.GetTypedValues(result);
-                        string firstText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214448)]));
+                        string firstText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214448)]));
                         char[] firstSeparators = new char[ResourceConstants.ReadInt32(214452)];
                         firstSeparators[ResourceConstants.ReadInt32(214456)] = ((char)(ResourceConstants.ReadInt32(214460)));
                         stuff = StringSplitter.Split(firstText, firstSeparators);
                         // Only the X part goes through Normalize before reaching the dialog. Y is
                         // passed as read, the same way the other two commands pass both parts.
                         x = TextTrimmer.Normalize(SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214464)]));
-                        string secondText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214468)]));
+                        string secondText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214468)]));
                         char[] secondSeparators = new char[ResourceConstants.ReadInt32(214472)];
                         secondSeparators[ResourceConstants.ReadInt32(214476)] = ((char)(ResourceConstants.ReadInt32(214480)));
                         stuff = StringSplitter.Split(secondText, secondSeparators);
@@ -260,12 +260,12 @@ namespace Singletons
                         // them. Otherwise the shared default unit applies.
                         if ((values.Length > ResourceConstants.ReadInt32(214488)))
                         {
-                            string unitText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214492)]));
+                            string unitText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214492)]));
                             char[] unitSeparators = new char[ResourceConstants.ReadInt32(214496)];
                             unitSeparators[ResourceConstants.ReadInt32(214500)] = ((char)(ResourceConstants.ReadInt32(214504)));
                             stuff = StringSplitter.Split(unitText, unitSeparators);
                             string unitName = SingletonHolder06815.FormatMessage(stuff[ResourceConstants.ReadInt32(214508)]);
-                            string factorText = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(214512)]));
+                            string factorText = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(214512)]));
                             char[] factorSeparators = new char[ResourceConstants.ReadInt32(214516)];
                             factorSeparators[ResourceConstants.ReadInt32(214520)] = ((char)(ResourceConstants.ReadInt32(214524)));
                             stuff = StringSplitter.Split(factorText, factorSeparators);

@@ -14,7 +14,7 @@ namespace Singletons
         public static void ImportRasterImage()
         {
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
             // The licence result is turned into 0 or 1 and compared with a stored value. On a
             // match, the message is written and the command ends before any prompt.
@@ -41,7 +41,7 @@ namespace Singletons
                 Teigha.DatabaseServices.ObjectId objectId = objectIds[i];
                 ObjectIdCollectionAdder.AddObjectId(idCollection, objectId);
             }
-            CYLAVIO.Views.CRS_Views.CTRANS_New_View view = Timber.CreateTransformView(idCollection);
+            CYLAVIO.Views.CRS_Views.CTRANS_New_View view = CoordinateTransformViewFactory.CreateTransformView(idCollection);
             // The dialog result is not used, and nothing runs after the dialog closes.
             System.Nullable<bool> dialogResult = SingletonHolder01611.ShowDialog(view);
         }
@@ -53,7 +53,7 @@ namespace Singletons
         public static void GeoreferenceImage()
         {
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(214572))
             {
@@ -81,20 +81,20 @@ namespace Singletons
                         return;
                     // Same status-and-flag comparison as the selection prompt: a match ends the
                     // command.
-                    if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(214588) ? 1 : 0) == ResourceConstants.ReadInt32(214592))
+                    if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(214588) ? 1 : 0) == ResourceConstants.ReadInt32(214592))
                         return;
                     Teigha.DatabaseServices.ObjectId imageId = PickedEntityIdGetter.GetObjectId(entityResult);
                     Teigha.DatabaseServices.RasterImage image = RasterImageFactory.CreateRasterImage();
                     Teigha.DatabaseServices.Extents3d extents;
                     string fileName = "";
-                    using (Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+                    using (Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                     {
                         // The open mode comes from a stored constant. The cast succeeds because
                         // the prompt accepts only RasterImage entities.
-                        image = (Teigha.DatabaseServices.RasterImage)VaultHolder.GetObject(transaction, imageId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214596));
+                        image = (Teigha.DatabaseServices.RasterImage)TransactionObjectOpener.GetObject(transaction, imageId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214596));
                         // The definition is fetched with "as", so anything other than a
                         // RasterImageDef yields null here.
-                        Teigha.DatabaseServices.RasterImageDef imageDef = VaultHolder.GetObject(transaction, RasterImageDefIdReader.GetImageDefId(image), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214600)) as Teigha.DatabaseServices.RasterImageDef;
+                        Teigha.DatabaseServices.RasterImageDef imageDef = TransactionObjectOpener.GetObject(transaction, RasterImageDefIdReader.GetImageDefId(image), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(214600)) as Teigha.DatabaseServices.RasterImageDef;
                         fileName = RasterImageSourceFileReader.GetSourceFileName(imageDef);
                         // The source file name is read before DetachFile runs, so the dialog gets
                         // the name the definition held before the image was detached.

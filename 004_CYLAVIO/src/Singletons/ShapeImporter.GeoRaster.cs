@@ -16,14 +16,14 @@ namespace Singletons
 			Teigha.DatabaseServices.ObjectId objectId;
 			// The database, editor and document all come from the same current document, so the
 			// lock taken below covers the database that is edited here.
-			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
+			Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
 			Teigha.DatabaseServices.ObjectId[] array = new Teigha.DatabaseServices.ObjectId[ResourceConstants.ReadInt32(101752)];
 			LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try
 			{
-				Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
 					Teigha.DatabaseServices.ObjectId objectId2 = RasterImageDictionaryFinder.GetImageDictionaryId(database);
@@ -31,14 +31,14 @@ namespace Singletons
 					{
 						objectId2 = ImageDictionaryCreator.CreateImageDictionary(database);
 					}
-					Teigha.DatabaseServices.DBDictionary dBDictionary = VaultHolder.GetObject(transaction, objectId2, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101756)) as Teigha.DatabaseServices.DBDictionary;
+					Teigha.DatabaseServices.DBDictionary dBDictionary = TransactionObjectOpener.GetObject(transaction, objectId2, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101756)) as Teigha.DatabaseServices.DBDictionary;
 					// An existing definition under the same name is reused and fileName is not
 					// applied to it, so a second insert with the same name keeps the first source
 					// file.
 					if (DictionaryKeyChecker.Contains(dBDictionary, text))
 					{
 						objectId = DictionaryEntryIdGetter.GetValueId(dBDictionary, text);
-						rasterImageDef = VaultHolder.GetObject(transaction, objectId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101760)) as Teigha.DatabaseServices.RasterImageDef;
+						rasterImageDef = TransactionObjectOpener.GetObject(transaction, objectId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101760)) as Teigha.DatabaseServices.RasterImageDef;
 					}
 					else
 					{
@@ -75,26 +75,26 @@ namespace Singletons
 					Teigha.DatabaseServices.RasterImage rasterImage = RasterImageFactory.CreateImage();
 					RasterImageDefIdSetter.SetImageDefId(rasterImage, objectId);
 					Teigha.Geometry.Vector3d vector = default(Teigha.Geometry.Vector3d);
-					SentinelSeventySix.Initialize(ref vector, s, ResourceConstants.ReadDouble(101816), ResourceConstants.ReadDouble(101824));
+					Vector3dInitializer.Initialize(ref vector, s, ResourceConstants.ReadDouble(101816), ResourceConstants.ReadDouble(101824));
 					Teigha.Geometry.Vector3d vector2 = default(Teigha.Geometry.Vector3d);
-					SentinelSeventySix.Initialize(ref vector2, ResourceConstants.ReadDouble(101832), num4, ResourceConstants.ReadDouble(101840));
+					Vector3dInitializer.Initialize(ref vector2, ResourceConstants.ReadDouble(101832), num4, ResourceConstants.ReadDouble(101840));
 					Teigha.Geometry.CoordinateSystem3d coordinateSystem = default(Teigha.Geometry.CoordinateSystem3d);
-					CoordinateSystem3dInitializer.Initialize(ref coordinateSystem, SingletonHolder0415.GetOrigin(), vector, vector2);
-					SentinelSeventySeven.SetOrientation(rasterImage, coordinateSystem);
+					CoordinateSystem3dInitializer.Initialize(ref coordinateSystem, OriginMappingAndClockFactory.GetOrigin(), vector, vector2);
+					RasterImageOrientationSetter.SetOrientation(rasterImage, coordinateSystem);
 					ImageDisplaySetter.SetShowImage(rasterImage, ResourceConstants.ReadInt32(101848) != 0);
 					RasterTransparencySetter.SetImageTransparency(rasterImage, ResourceConstants.ReadInt32(101852) != 0);
-					Teigha.Geometry.Matrix3d matrix3d = ScalingMatrixFactory.Scaling(scale, SingletonHolder0415.GetOrigin());
-					Teigha.Geometry.Matrix3d matrix3d2 = RotationMatrixFactory.Rotation(rotation, ZAxisVectorGetter.GetZAxis(), SingletonHolder0415.GetOrigin());
-					Teigha.Geometry.Matrix3d scaling = SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(position, SingletonHolder0415.GetOrigin()));
+					Teigha.Geometry.Matrix3d matrix3d = ScalingMatrixFactory.Scaling(scale, OriginMappingAndClockFactory.GetOrigin());
+					Teigha.Geometry.Matrix3d matrix3d2 = RotationMatrixFactory.Rotation(rotation, ZAxisVectorGetter.GetZAxis(), OriginMappingAndClockFactory.GetOrigin());
+					Teigha.Geometry.Matrix3d scaling = DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(position, OriginMappingAndClockFactory.GetOrigin()));
 					// The order of transforms matters. The world-file matrix is applied first,
 					// then the rotation about the origin, then the move to position, so the
 					// rotation turns the scaled image about the origin before it is placed.
-					Holder0334.TransformBy(rasterImage, transform);
-					Holder0334.TransformBy(rasterImage, RotationMatrixFactory.Rotation(rotation, ZAxisVectorGetter.GetZAxis(), SingletonHolder0415.GetOrigin()));
-					Holder0334.TransformBy(rasterImage, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(position, SingletonHolder0415.GetOrigin())));
-					Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101856)) as Teigha.DatabaseServices.BlockTable;
-					Teigha.DatabaseServices.BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101860)) as Teigha.DatabaseServices.BlockTableRecord;
-					InstanceHolder0295.AppendEntity(blockTableRecord, rasterImage);
+					EntityMatrixTransformer.TransformBy(rasterImage, transform);
+					EntityMatrixTransformer.TransformBy(rasterImage, RotationMatrixFactory.Rotation(rotation, ZAxisVectorGetter.GetZAxis(), OriginMappingAndClockFactory.GetOrigin()));
+					EntityMatrixTransformer.TransformBy(rasterImage, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(position, OriginMappingAndClockFactory.GetOrigin())));
+					Teigha.DatabaseServices.BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101856)) as Teigha.DatabaseServices.BlockTable;
+					Teigha.DatabaseServices.BlockTableRecord blockTableRecord = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101860)) as Teigha.DatabaseServices.BlockTableRecord;
+					BlockRecordEntityAppender.AppendEntity(blockTableRecord, rasterImage);
 					EntityAdder.AddToTransaction(transaction, rasterImage, ResourceConstants.ReadInt32(101864) != 0);
 					// Write access to model space is no longer needed once the image is appended.
 					ObjectOpenDowngrader.DowngradeOpen(blockTableRecord);
@@ -102,7 +102,7 @@ namespace Singletons
 					int num6 = ObjectIdCollectionAdder.Add(objectIdCollection, DbObjectIdReader.GetObjectId(rasterImage));
 					// Moving the image to the bottom of the model-space draw order keeps it behind
 					// existing vector objects.
-					Teigha.DatabaseServices.DrawOrderTable drawOrderTable = (Teigha.DatabaseServices.DrawOrderTable)VaultHolder.GetObject(transaction, DrawOrderTableIdReader.GetDrawOrderTableId(blockTableRecord), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101868));
+					Teigha.DatabaseServices.DrawOrderTable drawOrderTable = (Teigha.DatabaseServices.DrawOrderTable)TransactionObjectOpener.GetObject(transaction, DrawOrderTableIdReader.GetDrawOrderTableId(blockTableRecord), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(101868));
 					DrawOrderBottomMover.MoveToBottom(drawOrderTable, objectIdCollection);
 					// The reactor link between image and definition is set after both are
 					// database-resident in the same transaction.
@@ -110,13 +110,13 @@ namespace Singletons
 					// Extents are read before commit while the image is still open, and default
 					// extents are returned if an exception escapes.
 					result = EntityExtentsReader.GetGeometricExtents(rasterImage);
-					InstanceHolder11914.Commit(transaction);
+					TransactionCommitter.Commit(transaction);
 				}
 				finally
 				{
 					if (transaction != null)
 					{
-						SingletonHolder10811.Dispose2(transaction);
+						ResourceDisposeInvoker.Dispose2(transaction);
 					}
 				}
 			}
@@ -124,7 +124,7 @@ namespace Singletons
 			{
 				if (documentLock != null)
 				{
-					SingletonHolder10811.Dispose2(documentLock);
+					ResourceDisposeInvoker.Dispose2(documentLock);
 				}
 			}
 			// The clip command goes through the command queue and therefore runs after this method
@@ -133,7 +133,7 @@ namespace Singletons
 			{
 				string text2 = Point2dListFormatter.FormatPoints(boundary);
 				DrawingRegenerator.Regen(editor);
-				string text3 = Cobalt.GetHandle(ref ownerId).ToString();
+				string text3 = ObjectIdHandleReader.GetHandle(ref ownerId).ToString();
 				CommandStringSender.SendStringToExecute(document, string.Concat(StringFormatter.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), text2), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
 			}
 			return result;
@@ -147,7 +147,7 @@ namespace Singletons
 			double num = SquareRootCalculator.Sqrt(bounds.MinX * bounds.MinX + bounds.MaxX * bounds.MaxX);
 			double num2 = (bounds.MinX > ResourceConstants.ReadDouble(101884)) ? ArcCosineCalculator.Acos(bounds.MinX / num) : (-ArcCosineCalculator.Acos(bounds.MinX / num));
 			double num3 = bounds.MinX * bounds.MinY - bounds.MaxX * bounds.MinZ;
-			double num4 = EmberVault2.Abs(num3 / num);
+			double num4 = AbsoluteValueCalculator.Abs(num3 / num);
 			double num5 = ResourceConstants.ReadDouble(101892);
 			double num6 = ResourceConstants.ReadDouble(101900);
 			System.ValueTuple<int, int> valueTuple = TerrainCadExporter.ReadRasterDimensions(filePath);
@@ -164,7 +164,7 @@ namespace Singletons
 			double c3 = bounds.MinX / d * num5;
 			// The absolute value is taken because a world file usually stores a negative y pixel
 			// size for north-up images.
-			double c4 = EmberVault2.Abs(bounds.MinY) / d * num6;
+			double c4 = AbsoluteValueCalculator.Abs(bounds.MinY) / d * num6;
 			double num7 = ResourceConstants.ReadDouble(101908);
 			double c5 = num6 - ResourceConstants.ReadDouble(101916);
 			// The insertion point is shifted from the world file's pixel-centre reference to the
@@ -179,7 +179,7 @@ namespace Singletons
 			Teigha.Geometry.Matrix3d TransformsValues = default(Teigha.Geometry.Matrix3d);
 			MatrixValuesInitializer.Initialize(ref TransformsValues, values);
 			Teigha.Geometry.Point3d point3d = default(Teigha.Geometry.Point3d);
-			SingletonHolder07616.Initialize(ref point3d, c6, c7, ResourceConstants.ReadDouble(101960));
+			Point3dAssigner.Initialize(ref point3d, c6, c7, ResourceConstants.ReadDouble(101960));
 			Teigha.DatabaseServices.Extents3d extents3d = InsertRasterImage(text, filePath, point3d, ResourceConstants.ReadDouble(101968), ResourceConstants.ReadDouble(101976), ResourceConstants.ReadDouble(101984) + val, TransformsValues, ownerId, boundary);
 			ExtentsZoomer.ZoomExtents(extents3d, ResourceConstants.ReadDouble(101992));
 		}

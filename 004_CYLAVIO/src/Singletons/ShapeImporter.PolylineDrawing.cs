@@ -75,11 +75,11 @@ namespace Singletons
             DocumentLock documentLock = DocumentLocker.LockDocument(document);
             try
             {
-                Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try
                 {
-                    BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(101404));
-                    BlockTableRecord modelSpace = (BlockTableRecord)VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(101408));
+                    BlockTable blockTable = (BlockTable)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(101404));
+                    BlockTableRecord modelSpace = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace), (OpenMode)ResourceConstants.ReadInt32(101408));
                     string layerName = "";
                     try
                     {
@@ -114,7 +114,7 @@ namespace Singletons
                             ShpPolylineLayerSetter.SetLayer(polyLine, layerName);
                         }
                     }
-                    LayerTable layerTable = VaultHolder.GetObject(transaction, LayerTableAccess.GetLayerTableId(database), (OpenMode)ResourceConstants.ReadInt32(101420)) as LayerTable;
+                    LayerTable layerTable = TransactionObjectOpener.GetObject(transaction, LayerTableAccess.GetLayerTableId(database), (OpenMode)ResourceConstants.ReadInt32(101420)) as LayerTable;
                     // A layer is created only when the lookup result matches the stored flag, so
                     // an existing layer keeps its colour. This reads the layer name from the
                     // polyline, which the catch block above may already have replaced with the
@@ -127,7 +127,7 @@ namespace Singletons
                             // A new Random is created for each layer, so the target and label
                             // layers draw their colour indices independently.
                             Random random = RandomGeneratorFactory.CreateRandom();
-                            short colorIndex = (short)Talon.Next(random, ResourceConstants.ReadInt32(101428), ResourceConstants.ReadInt32(101432));
+                            short colorIndex = (short)RandomIntegerGenerator.Next(random, ResourceConstants.ReadInt32(101428), ResourceConstants.ReadInt32(101432));
                             LayerColorSetter.SetColor(layerRecord, AciColorFactory.FromColorIndex((Teigha.Colors.ColorMethod)ResourceConstants.ReadInt32(101436), colorIndex));
                             SymbolRecordNameSetter.SetName(layerRecord, ShpPolylineLayerReader.GetLayer(polyLine));
                             // The table is upgraded to write mode only just before Add, so no
@@ -142,7 +142,7 @@ namespace Singletons
                         {
                             if (layerRecord != null)
                             {
-                                SingletonHolder10811.Dispose2(layerRecord);
+                                ResourceDisposeInvoker.Dispose2(layerRecord);
                             }
                         }
                     }
@@ -156,7 +156,7 @@ namespace Singletons
                             try
                             {
                                 Random labelRandom = RandomGeneratorFactory.CreateRandom();
-                                short labelColorIndex = (short)Talon.Next(labelRandom, ResourceConstants.ReadInt32(101448), ResourceConstants.ReadInt32(101452));
+                                short labelColorIndex = (short)RandomIntegerGenerator.Next(labelRandom, ResourceConstants.ReadInt32(101448), ResourceConstants.ReadInt32(101452));
                                 LayerColorSetter.SetColor(labelLayerRecord, AciColorFactory.FromColorIndex((Teigha.Colors.ColorMethod)ResourceConstants.ReadInt32(101456), labelColorIndex));
                                 SymbolRecordNameSetter.SetName(labelLayerRecord, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
                                 DbObjectModificationAccess.UpgradeOpen(layerTable);
@@ -167,52 +167,52 @@ namespace Singletons
                             {
                                 if (labelLayerRecord != null)
                                 {
-                                    SingletonHolder10811.Dispose2(labelLayerRecord);
+                                    ResourceDisposeInvoker.Dispose2(labelLayerRecord);
                                 }
                             }
                         }
                     }
-                    if (Galangal.AreEqual(ShapeImportPolylineTypeGetter.GetPolylineType(viewModel), StringTable.ReadInternedString(106788)))
+                    if (TextEqualityTester.AreEqual(ShapeImportPolylineTypeGetter.GetPolylineType(viewModel), StringTable.ReadInternedString(106788)))
                     {
-                        Polyline polyline = StaticHolder0332.CreatePolyline();
+                        Polyline polyline = EmptyPolylineFactory.CreatePolyline();
                         // Vertices are appended at the current vertex count, which keeps the
                         // shapefile point order. Only X and Y are kept, so Z is dropped in the 2D
                         // branch.
-                        for (int index = ResourceConstants.ReadInt32(101464); index < Point3dCollectionCounter.GetCount(PointListHolder.GetPoints(polyLine)); index += ResourceConstants.ReadInt32(101492))
+                        for (int index = ResourceConstants.ReadInt32(101464); index < Point3dCollectionCounter.GetCount(ShpPolylineVertexReader.GetPoints(polyLine)); index += ResourceConstants.ReadInt32(101492))
                         {
                             Polyline target = polyline;
-                            int vertexCount = InstanceHolder035.GetNumberOfVertices(polyline);
-                            Point3d point = CollectionItemGetter.GetItem(PointListHolder.GetPoints(polyLine), index);
-                            double pointX = InstanceHolder0562.GetX(ref point);
+                            int vertexCount = PolylineVertexCounter.GetNumberOfVertices(polyline);
+                            Point3d point = CollectionItemGetter.GetItem(ShpPolylineVertexReader.GetPoints(polyLine), index);
+                            double pointX = Point3dPlanarCoordinateReader.GetX(ref point);
                             // The point is read again because GetX takes it by ref, and Y is then
                             // read from this fresh copy.
-                            point = CollectionItemGetter.GetItem(PointListHolder.GetPoints(polyLine), index);
-                            SingletonHolder03516.AddVertexAt(target, vertexCount, new Point2d(pointX, SingletonHolder1395.GetY(ref point)), ResourceConstants.ReadDouble(101468), ResourceConstants.ReadDouble(101476), ResourceConstants.ReadDouble(101484));
+                            point = CollectionItemGetter.GetItem(ShpPolylineVertexReader.GetPoints(polyLine), index);
+                            PolylineVertexAtIndexAdder.AddVertexAt(target, vertexCount, new Point2d(pointX, Point3dYReader.GetY(ref point)), ResourceConstants.ReadDouble(101468), ResourceConstants.ReadDouble(101476), ResourceConstants.ReadDouble(101484));
                         }
                         // A null layer name falls back to a fixed string from the table, so the
                         // entity always gets a layer.
-                        MarkerType055.SetCenter(polyline, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
+                        EntityLayerSetter.SetCenter(polyline, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
                         PolylineDisplayPropertySetter.SetClosed(polyline, ShpPolylineClosedReader.IsClosed(polyLine));
-                        ObjectId polylineId = InstanceHolder0295.AppendEntity(modelSpace, polyline);
+                        ObjectId polylineId = BlockRecordEntityAppender.AppendEntity(modelSpace, polyline);
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(101496) != 0);
                         // Extents grow only when the point count is above the stored threshold. If
                         // nothing qualifies, the method returns the default Extents3d.
-                        if (Point3dCollectionCounter.GetCount(PointListHolder.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101500))
+                        if (Point3dCollectionCounter.GetCount(ShpPolylineVertexReader.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101500))
                         {
-                            AmberHolder.AddExtents(ref extents, EntityExtentsReader.GetGeometricExtents(polyline));
+                            Extents3dMerger.AddExtents(ref extents, EntityExtentsReader.GetGeometricExtents(polyline));
                         }
                     }
                     else
                     {
                         // In the 3D branch every point keeps its Z coordinate. Closing is applied
                         // only in the 2D branch.
-                        Polyline3d polyline3d = PointsToPolyline3dConverter.CreatePolyline3d(PointListHolder.GetPoints(polyLine));
-                        MarkerType055.SetCenter(polyline3d, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
-                        InstanceHolder0295.AppendEntity(modelSpace, polyline3d);
+                        Polyline3d polyline3d = PointsToPolyline3dConverter.CreatePolyline3d(ShpPolylineVertexReader.GetPoints(polyLine));
+                        EntityLayerSetter.SetCenter(polyline3d, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
+                        BlockRecordEntityAppender.AppendEntity(modelSpace, polyline3d);
                         EntityAdder.AddToTransaction(transaction, polyline3d, ResourceConstants.ReadInt32(101504) != 0);
-                        if (Point3dCollectionCounter.GetCount(PointListHolder.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101508))
+                        if (Point3dCollectionCounter.GetCount(ShpPolylineVertexReader.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101508))
                         {
-                            AmberHolder.AddExtents(ref extents, EntityExtentsReader.GetGeometricExtents(polyline3d));
+                            Extents3dMerger.AddExtents(ref extents, EntityExtentsReader.GetGeometricExtents(polyline3d));
                         }
                     }
                     if (ShpImportShowLabelsReader.GetShowLabels(viewModel))
@@ -225,8 +225,8 @@ namespace Singletons
                             {
                                 DBText label = DbTextEnumeratorReader.GetCurrent(ref enumerator);
                                 // Each label goes on the label layer, not on the polyline's layer.
-                                MarkerType055.SetCenter(label, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
-                                InstanceHolder0295.AppendEntity(modelSpace, label);
+                                EntityLayerSetter.SetCenter(label, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
+                                BlockRecordEntityAppender.AppendEntity(modelSpace, label);
                                 EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(101512) != 0);
                                 // Alignment is adjusted after the label is appended and
                                 // registered, so the text is already in the database when its
@@ -241,7 +241,7 @@ namespace Singletons
                     }
                     // Commit is reached only when no exception occurs. Otherwise disposing the
                     // transaction in the finally discards every layer and entity added above.
-                    InstanceHolder11914.Commit(transaction);
+                    TransactionCommitter.Commit(transaction);
                 }
                 finally
                 {
@@ -249,7 +249,7 @@ namespace Singletons
                     // the finally blocks are nested that way.
                     if (transaction != null)
                     {
-                        SingletonHolder10811.Dispose2(transaction);
+                        ResourceDisposeInvoker.Dispose2(transaction);
                     }
                 }
             }
@@ -257,7 +257,7 @@ namespace Singletons
             {
                 if (documentLock != null)
                 {
-                    SingletonHolder10811.Dispose2(documentLock);
+                    ResourceDisposeInvoker.Dispose2(documentLock);
                 }
             }
             return extents;

@@ -25,7 +25,7 @@ namespace Singletons
         public static List<ITDB.DBText> CreatePolylineLabels(shpPolyLine polyLine_os, string labelText, string position = "Center", double textHeight = 1, double interval = 100)
         {
             IID::Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            ITDB::Database db = XenonBeacon.GetDatabase(doc);
+            ITDB::Database db = DocumentDatabaseGetter.GetDatabase(doc);
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(doc);
 
             List<ITDB.DBText> dbTextList_os = DbTextListFactory.Call();
@@ -37,7 +37,7 @@ namespace Singletons
             {
                 // lastIndex marks the final vertex. It is checked first in the loop below so a
                 // label at the end never searches past it.
-                int lastIndex = InstanceHolder035.Invoke(polyLine) - ResourceConstants.ReadInt32(100456);
+                int lastIndex = PolylineVertexCounter.Invoke(polyLine) - ResourceConstants.ReadInt32(100456);
                 List<ITDB.Line> lines = LineListFactory.Call();
 
                 // Only a polyline whose measured value is larger than interval gets repeated
@@ -47,8 +47,8 @@ namespace Singletons
                     // num is the number of whole intervals that fit. For example, a measure of 350
                     // with interval 100 gives 3 repeated anchors after the start anchor.
                     int num = DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(PolylineLengthMeasurer.Invoke(polyLine) / interval));
-                    LabelAnchor ipnt_value_start_n = LabelAnchorFactory.Call(SharedHolder1072.Invoke(polyLine, ResourceConstants.ReadDouble(100460)));
-                    SentinelOneHundredSix.Invoke(ipnt_value_start_n, ResourceConstants.ReadDouble(100468));
+                    LabelAnchor ipnt_value_start_n = LabelAnchorFactory.Call(CurvePointAtDistanceGetter.Invoke(polyLine, ResourceConstants.ReadDouble(100460)));
+                    LabelAnchorDistanceSetter.Invoke(ipnt_value_start_n, ResourceConstants.ReadDouble(100468));
                     LabelAnchorTextSetter.Invoke(ipnt_value_start_n, labelText);
                     LabelAnchorListAdder.Invoke(ipntList, ipnt_value_start_n);
 
@@ -58,9 +58,9 @@ namespace Singletons
                     {
                         // Each anchor sits at interval * n along the polyline, and that distance
                         // is also stored on the anchor so it can become part of the label text.
-                        ITG::Point3d pnt = SharedHolder1072.Invoke(polyLine, interval * n);
+                        ITG::Point3d pnt = CurvePointAtDistanceGetter.Invoke(polyLine, interval * n);
                         LabelAnchor ipnt_n = LabelAnchorFactory.Call(pnt);
-                        SentinelOneHundredSix.Invoke(ipnt_n, interval * n);
+                        LabelAnchorDistanceSetter.Invoke(ipnt_n, interval * n);
                         LabelAnchorTextSetter.Invoke(ipnt_n, labelText);
                         LabelAnchorListAdder.Invoke(ipntList, ipnt_n);
                     }
@@ -69,13 +69,13 @@ namespace Singletons
                     {
                         // An anchor on the first vertex takes its angle from the segment that
                         // leaves that vertex, because there is no earlier segment.
-                        if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100488))))
+                        if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), PolylinePoint3dAtIndexGetter.Invoke(polyLine, ResourceConstants.ReadInt32(100488))))
                         {
                             double value_pre = ResourceConstants.ReadDouble(100492);
 
                             // The temporary Line is used only to measure an angle, and the using
                             // block disposes of it right away.
-                            using (ITDB.Line line_next = NookToken.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, ResourceConstants.ReadInt32(100500))))
+                            using (ITDB.Line line_next = Point3dLineFactory.Call(LabelAnchorPointReader.Invoke(ipnt), PolylinePoint3dAtIndexGetter.Invoke(polyLine, ResourceConstants.ReadInt32(100500))))
                             {
                                 value_pre = LineAngleReader.Invoke(line_next);
                             }
@@ -87,13 +87,13 @@ namespace Singletons
                             {
                                 value_pre = ResourceConstants.ReadDouble(100524) - (ResourceConstants.ReadDouble(100532) - value_pre);
                             }
-                            StraitMarker.Invoke(ipnt, value_pre);
+                            LabelAnchorAngleSetter.Invoke(ipnt, value_pre);
 
                         }
-                        else if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, lastIndex)))
+                        else if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), PolylinePoint3dAtIndexGetter.Invoke(polyLine, lastIndex)))
                         {
                             double value_suf = ResourceConstants.ReadDouble(100540);
-                            using (ITDB.Line line_pre = NookToken.Call(SingletonHolder1197.Invoke(polyLine, lastIndex - ResourceConstants.ReadInt32(100548)), LabelAnchorPointReader.Invoke(ipnt)))
+                            using (ITDB.Line line_pre = Point3dLineFactory.Call(PolylinePoint3dAtIndexGetter.Invoke(polyLine, lastIndex - ResourceConstants.ReadInt32(100548)), LabelAnchorPointReader.Invoke(ipnt)))
                             {
                                 value_suf = LineAngleReader.Invoke(line_pre);
                             }
@@ -101,7 +101,7 @@ namespace Singletons
                             {
                                 value_suf = ResourceConstants.ReadDouble(100572) - (ResourceConstants.ReadDouble(100580) - value_suf);
                             }
-                            StraitMarker.Invoke(ipnt, value_suf);
+                            LabelAnchorAngleSetter.Invoke(ipnt, value_suf);
                         }
                         else
                         {
@@ -111,11 +111,11 @@ namespace Singletons
                             // and uses the segment that starts there.
                             for (int i = ResourceConstants.ReadInt32(100592); i < lastIndex; i += ResourceConstants.ReadInt32(100648))
                             {
-                                if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i)))
+                                if (Point3dEqualityChecker.Call(LabelAnchorPointReader.Invoke(ipnt), PolylinePoint3dAtIndexGetter.Invoke(polyLine, i)))
                                 {
                                     value = ResourceConstants.ReadDouble(100596);
 
-                                    using (ITDB.Line line = NookToken.Call(LabelAnchorPointReader.Invoke(ipnt), SingletonHolder1197.Invoke(polyLine, i + ResourceConstants.ReadInt32(100604))))
+                                    using (ITDB.Line line = Point3dLineFactory.Call(LabelAnchorPointReader.Invoke(ipnt), PolylinePoint3dAtIndexGetter.Invoke(polyLine, i + ResourceConstants.ReadInt32(100604))))
                                     {
                                         value = LineAngleReader.Invoke(line);
                                     }
@@ -125,7 +125,7 @@ namespace Singletons
                                         value = ResourceConstants.ReadDouble(100628) - (ResourceConstants.ReadDouble(100636) - value);
                                     }
 
-                                    StraitMarker.Invoke(ipnt, value);
+                                    LabelAnchorAngleSetter.Invoke(ipnt, value);
                                     findResult = ResourceConstants.ReadInt32(100644) != 0;
                                     break;
                                 }
@@ -138,10 +138,10 @@ namespace Singletons
                                 try
                                 {
                                     double d = CurveParameterAtPointReader.Invoke(polyLine, LabelAnchorPointReader.Invoke(ipnt));
-                                    ITG::Point3d p1 = SingletonHolder1197.Invoke(polyLine, DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(d)));
-                                    ITG::Point3d p2 = SingletonHolder1197.Invoke(polyLine, DoubleToInt32Rounder.Call(CeilingRounder.Call(d)));
+                                    ITG::Point3d p1 = PolylinePoint3dAtIndexGetter.Invoke(polyLine, DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(d)));
+                                    ITG::Point3d p2 = PolylinePoint3dAtIndexGetter.Invoke(polyLine, DoubleToInt32Rounder.Call(CeilingRounder.Call(d)));
                                     double segmentValue = ResourceConstants.ReadDouble(100656);
-                                    using (ITDB.Line line = NookToken.Call(p1, p2))
+                                    using (ITDB.Line line = Point3dLineFactory.Call(p1, p2))
                                     {
                                         segmentValue = LineAngleReader.Invoke(line);
                                     }
@@ -149,7 +149,7 @@ namespace Singletons
                                     {
                                         segmentValue = ResourceConstants.ReadDouble(100684) - (ResourceConstants.ReadDouble(100692) - segmentValue);
                                     }
-                                    StraitMarker.Invoke(ipnt, segmentValue);
+                                    LabelAnchorAngleSetter.Invoke(ipnt, segmentValue);
                                 }
                                 catch (Teigha.Runtime.Exception) { }
                             }
@@ -160,7 +160,7 @@ namespace Singletons
                 {
                     // A short polyline gets one label at a point derived from its measure, and no
                     // angle is set on it in this branch.
-                    ITG::Point3d dir = SharedHolder1072.Invoke(polyLine, PolylineLengthMeasurer.Invoke(polyLine) / ResourceConstants.ReadDouble(100700));
+                    ITG::Point3d dir = CurvePointAtDistanceGetter.Invoke(polyLine, PolylineLengthMeasurer.Invoke(polyLine) / ResourceConstants.ReadDouble(100700));
                     LabelAnchor ipnt_dir = LabelAnchorFactory.Call(dir);
                     LabelAnchorTextSetter.Invoke(ipnt_dir, labelText);
                     LabelAnchorListAdder.Invoke(ipntList, ipnt_dir);
@@ -168,22 +168,22 @@ namespace Singletons
 
                 // TopCenter is kept whenever position matches none of the three stored strings.
                 ITDB.AttachmentPoint ap = ITDB.AttachmentPoint.TopCenter;
-                if (Galangal.AreEqual(position, StringTable.ReadInternedString(76125)))
+                if (TextEqualityTester.AreEqual(position, StringTable.ReadInternedString(76125)))
                     ap = ITDB.AttachmentPoint.MiddleLeft;
-                else if (Galangal.AreEqual(position, StringTable.ReadInternedString(36583)))
+                else if (TextEqualityTester.AreEqual(position, StringTable.ReadInternedString(36583)))
                     ap = ITDB.AttachmentPoint.MiddleCenter;
-                else if (Galangal.AreEqual(position, StringTable.ReadInternedString(36590)))
+                else if (TextEqualityTester.AreEqual(position, StringTable.ReadInternedString(36590)))
                     ap = ITDB.AttachmentPoint.MiddleRight;
 
                 // Every label shares the same attachment point and height. Only the text, position
                 // and rotation differ from one anchor to the next.
                 foreach (LabelAnchor pnt in ipntList)
                 {
-                    ITDB.DBText dbText = SingletonHolder1005.Create2();
-                    InstanceHolder14.Invoke(dbText, SingletonHolder06815.FormatMessage(LabelAnchorTextReader.Invoke(pnt)));
-                    SingletonHolder0943.Invoke(dbText, ap);
-                    Catalog2.Invoke(dbText, LabelAnchorPointReader.Invoke(pnt));
-                    SingletonHolder12722.Invoke(dbText, textHeight);
+                    ITDB.DBText dbText = DbTextFactory.Create2();
+                    DbTextStringSetter.Invoke(dbText, SingletonHolder06815.FormatMessage(LabelAnchorTextReader.Invoke(pnt)));
+                    DbTextJustifySetter.Invoke(dbText, ap);
+                    DbTextPositionSetter.Invoke(dbText, LabelAnchorPointReader.Invoke(pnt));
+                    DbTextHeightColorSetter.Invoke(dbText, textHeight);
                     TextRotationSetter.Invoke(dbText, LabelAnchorAngleGetter.Invoke(pnt));
                     TextLabelListAppender.Invoke(dbTextList_os, dbText);
                 }
@@ -199,7 +199,7 @@ namespace Singletons
         public static List<ITDB.DBText> CreateShapeLabels(ShapeFile shapeFile_os, Import_SHP_VM importShpVm_os, string fieldName, string labelPosition = "5", double textHeight = 1, double offset = 1)
         {
             List<ITDB.DBText> dbTextList_os = DbTextListFactory.Call();
-            Teigha.Runtime.ProgressMeter progressMeter = JadeHolder.Call();
+            Teigha.Runtime.ProgressMeter progressMeter = ProgressMeterFactory.Call();
 
             // The meter limit and the loop bound come from the same count, so the meter reaches
             // its limit exactly when the last record is done.
@@ -213,7 +213,7 @@ namespace Singletons
                 ITG::Point3d labelPoint = new ITG::Point3d();
                 // labelPoint is overwritten for every vertex, so the label uses the last vertex of
                 // the record.
-                foreach (Vertice vertex in Heather.Invoke(shapeFile_os))
+                foreach (Vertice vertex in ShapeFileVerticesReader.Invoke(shapeFile_os))
                 {
                     labelPoint = new ITG::Point3d(ShapeVertexXReader.Invoke(vertex), ShapeVertexYGetter.Invoke(vertex), ObjectToDoubleConverter.ToDouble2((object)ShapeVertexZGetter.Invoke(vertex)));
 
@@ -225,27 +225,27 @@ namespace Singletons
                             (
                             Holder0443.Invoke(importShpVm_os),
                             ShapeImportProjectionGetter.Invoke(importShpVm_os),
-                            ProjXyFactory.Call(InstanceHolder0562.Call(ref labelPoint), SingletonHolder1395.Call(ref labelPoint)),
+                            ProjXyFactory.Call(Point3dPlanarCoordinateReader.Call(ref labelPoint), Point3dYReader.Call(ref labelPoint)),
                             InstanceHolder692.Invoke(importShpVm_os),
-                            HarborLedger.Invoke(importShpVm_os)
+                            ShpImportTargetUnitReader.Invoke(importShpVm_os)
                             );
 
                         projXY projXY = outPut.Item1;
                         string sysCode = outPut.Item2;
-                        labelPoint = new ITG::Point3d(ProjectedPointEastingGetter.Invoke(projXY), ProjectedPointNorthingGetter.Invoke(projXY), SingletonHolder51.Call(ref labelPoint));
+                        labelPoint = new ITG::Point3d(ProjectedPointEastingGetter.Invoke(projXY), ProjectedPointNorthingGetter.Invoke(projXY), Point3dZReader.Call(ref labelPoint));
                     }
                 }
 
                 // The field lookup runs twice: once to test for null and once to format the value.
-                string attribute = ShapeFieldValueGetter.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)) == null ? null : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Invoke(Sentinel1345.Invoke(Holder0214.Invoke(shapeFile_os), fieldName)));
+                string attribute = ShapeFieldValueGetter.Invoke(ShapeFieldByNameGetter.Invoke(ShapeFileFieldsGetter.Invoke(shapeFile_os), fieldName)) == null ? null : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Invoke(ShapeFieldByNameGetter.Invoke(ShapeFileFieldsGetter.Invoke(shapeFile_os), fieldName)));
                 if (attribute != null)
                 {
-                    ITDB.DBText dbText = SingletonHolder1005.Create2();
-                    InstanceHolder14.Invoke(dbText, attribute);
-                    SingletonHolder0943.Invoke(dbText, ITDB.AttachmentPoint.TopCenter);
+                    ITDB.DBText dbText = DbTextFactory.Create2();
+                    DbTextStringSetter.Invoke(dbText, attribute);
+                    DbTextJustifySetter.Invoke(dbText, ITDB.AttachmentPoint.TopCenter);
                     // The anchor is moved by an offset that depends on labelPosition and offset.
-                    Catalog2.Invoke(dbText, InstanceHolder0676.Call(labelPoint, GetLabelOffset(labelPosition, offset)));
-                    SingletonHolder12722.Invoke(dbText, textHeight);
+                    DbTextPositionSetter.Invoke(dbText, Point3dVectorAdder.Call(labelPoint, GetLabelOffset(labelPosition, offset)));
+                    DbTextHeightColorSetter.Invoke(dbText, textHeight);
                     TextLabelListAppender.Invoke(dbTextList_os, dbText);
                 }
 

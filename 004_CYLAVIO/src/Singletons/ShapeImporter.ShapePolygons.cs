@@ -34,7 +34,7 @@ namespace Singletons
             string nameColumnName = "";
             // The name column is used only when the option is on; an empty string here switches
             // off the numeric parse for every record.
-            if (ShpImportUseNameColumnReader.Get(importVm)) { nameColumnName = TempoMarker.Get(importVm); }
+            if (ShpImportUseNameColumnReader.Get(importVm)) { nameColumnName = ShpImportNameColumnReader.Get(importVm); }
             string labelColumnName = ShpImportShowLabelsReader.Get(importVm) ? ShpLabelColumnReader.Get(importVm) : "";
             string idColumnName = ShpDxfDescriptionFieldReader.Get(importVm);
             Teigha.Runtime.ProgressMeter progressMeter = new Teigha.Runtime.ProgressMeter();
@@ -55,19 +55,19 @@ namespace Singletons
                 // the record becomes a single outline.
                 if (BulgeVertexCounter.Get(ShapeFilePartsReader.Get(shapeFile)) > ResourceConstants.ReadInt32(100356))
                 {
-                    Nutmeg.Set(shpPolygon, ResourceConstants.ReadInt32(100360) != 0);
+                    ShpPolygonMultipartSetter.Set(shpPolygon, ResourceConstants.ReadInt32(100360) != 0);
                     shpPolygon.DimensionType = Point3dCollectionListFactory.Create();
                     if (nameColumnName != "")
                     {
                         // If the attribute text does not parse, TryParse sets value to zero, so
                         // DoubleName becomes 0 rather than keeping the preset starting value.
                         double value = ResourceConstants.ReadDouble(100364);
-                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), nameColumnName))), out value);
+                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), nameColumnName))), out value);
                         shpPolygon.DoubleName = value;
                     }
                     for (int j = ResourceConstants.ReadInt32(100372); j < BulgeVertexCounter.Get(ShapeFilePartsReader.Get(shapeFile)); j += ResourceConstants.ReadInt32(100408))
                     {
-                        Part part = EmberVault.Get(ShapeFilePartsReader.Get(shapeFile), j);
+                        Part part = ShapePartItemGetter.Get(ShapeFilePartsReader.Get(shapeFile), j);
 
                         int startPoint = ShapePartStartReader.Get(part);
                         int endPoint = ShapePartEndIndexGetter.Get(part);
@@ -83,7 +83,7 @@ namespace Singletons
                             // 5 yields vertices 0 to 4.
                             for (int k = startPoint; k < endPoint; k += ResourceConstants.ReadInt32(100388))
                             {
-                                Point3dCollectionAppender.Add(temp_point3dCollection, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), k)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), k)), ResourceConstants.ReadDouble(100380)));
+                                Point3dCollectionAppender.Add(temp_point3dCollection, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(ShapeFileVerticesReader.Get(shapeFile), k)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(ShapeFileVerticesReader.Get(shapeFile), k)), ResourceConstants.ReadDouble(100380)));
                             }
                             ShpPolygonOuterRingSetter.Set(shpPolygon, temp_point3dCollection);
                         }
@@ -92,7 +92,7 @@ namespace Singletons
                             Point3dCollection temp_point3dCollection2 = new Point3dCollection();
                             for (int l = startPoint; l < endPoint; l += ResourceConstants.ReadInt32(100400))
                             {
-                                Point3dCollectionAppender.Add(temp_point3dCollection2, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), l)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), l)), ResourceConstants.ReadDouble(100392)));
+                                Point3dCollectionAppender.Add(temp_point3dCollection2, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(ShapeFileVerticesReader.Get(shapeFile), l)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(ShapeFileVerticesReader.Get(shapeFile), l)), ResourceConstants.ReadDouble(100392)));
                             }
                             PolygonHoleListAdder.Add(ShpPolygonHoleGetter.Get(shpPolygon), temp_point3dCollection2);
                         }
@@ -105,7 +105,7 @@ namespace Singletons
                             {
                                 // A null attribute gives an empty label instead of passing null to
                                 // the formatter.
-                                ShpPolygonLabelSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName))));
+                                ShpPolygonLabelSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), labelColumnName))));
                             }
                         }
                     }
@@ -124,7 +124,7 @@ namespace Singletons
                     // This layer assignment may be replaced by the common block after the branch,
                     // which runs for both record shapes.
                     if (ShpImportFixedLayerReader.Get(importVm)) PolygonLayerSetter.Set(shpPolygon, ShpDxfDescriptionFieldReader.Get(importVm));
-                    else PolygonLayerSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm))) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm)))));
+                    else PolygonLayerSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm))) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm)))));
 
                     // The progress meter advances here and again after the branch, so multi-part
                     // records step it twice per record.
@@ -134,10 +134,10 @@ namespace Singletons
                 }
                 else
                 {
-                    Nutmeg.Set(shpPolygon, ResourceConstants.ReadInt32(100412) != 0);
-                    for (int j = ResourceConstants.ReadInt32(100416); j < ShapeVertexCounter.Get(Heather.Get(shapeFile)); j += ResourceConstants.ReadInt32(100428))
+                    ShpPolygonMultipartSetter.Set(shpPolygon, ResourceConstants.ReadInt32(100412) != 0);
+                    for (int j = ResourceConstants.ReadInt32(100416); j < ShapeVertexCounter.Get(ShapeFileVerticesReader.Get(shapeFile)); j += ResourceConstants.ReadInt32(100428))
                     {
-                        Point3dCollectionAppender.Add(temp_point3dCollection, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), j)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(Heather.Get(shapeFile), j)), ResourceConstants.ReadDouble(100420)));
+                        Point3dCollectionAppender.Add(temp_point3dCollection, new Point3d(ShapeVertexXReader.Get(ShapeVerticeItemGetter.Get(ShapeFileVerticesReader.Get(shapeFile), j)), ShapeVertexYGetter.Get(ShapeVerticeItemGetter.Get(ShapeFileVerticesReader.Get(shapeFile), j)), ResourceConstants.ReadDouble(100420)));
                     }
 
                     ShpPolygonOuterRingSetter.Set(shpPolygon, temp_point3dCollection);
@@ -145,7 +145,7 @@ namespace Singletons
                     if (StringDifferenceChecker.NotEquals(nameColumnName, ""))
                     {
                         double value = ResourceConstants.ReadDouble(100432);
-                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), nameColumnName))), out value);
+                        bool parsed = double.TryParse(SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), nameColumnName))), out value);
                         shpPolygon.DoubleName = value;
                     }
                 }
@@ -153,7 +153,7 @@ namespace Singletons
                 if (ShpImportFixedLayerReader.Get(importVm)) PolygonLayerSetter.Set(shpPolygon, ShpDxfDescriptionFieldReader.Get(importVm));
                 else if (ShpImportLayerFromColumnReader.Get(importVm))
                 {
-                    PolygonLayerSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm))) == null ? StringTable.ReadInternedString(29131) : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm)))));
+                    PolygonLayerSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm))) == null ? StringTable.ReadInternedString(29131) : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), ShapeImportLayerFieldGetter.Get(importVm)))));
                     // Sanitising runs on the value just stored, so the fallback text is also
                     // passed through SanitizeInput.
                     PolygonLayerSetter.Set(shpPolygon, SanitizeInput(ShpPolygonFeatureLayerReader.Get(shpPolygon)));
@@ -166,7 +166,7 @@ namespace Singletons
                 // These two flags are true unless the import option equals the matching interned
                 // string.
                 ShpPolygonHatchFlagSetter.Set(shpPolygon, StringDifferenceChecker.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106828)));
-                Oasis.Set(shpPolygon, StringDifferenceChecker.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106089)));
+                ShpPolygonDrawFlagSetter.Set(shpPolygon, StringDifferenceChecker.NotEquals(ImportOptions.Get(importVm), StringTable.ReadInternedString(106089)));
                 // These setters repeat the multi-part branch values so that single-outline records
                 // get the same display settings.
                 ShpPolygonToBeHatchedSetter.Set(shpPolygon, ShpHatchAngleReader.Get(importVm));
@@ -175,7 +175,7 @@ namespace Singletons
                 ShpPolygonHatchScaleSetter.Set(shpPolygon, SingletonHolder0825.Get(importVm));
                 if (StringDifferenceChecker.NotEquals(labelColumnName, ""))
                 {
-                    ShpPolygonLabelSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), labelColumnName))));
+                    ShpPolygonLabelSetter.Set(shpPolygon, ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), labelColumnName)) == null ? "" : SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), labelColumnName))));
                 }
 
                 shpPolygon finishedPolygon = shpPolygon;
@@ -207,7 +207,7 @@ namespace Singletons
             for (int index = ResourceConstants.ReadInt32(100444); index < ShapeRecordCounter.Get(shapeFile); index += ResourceConstants.ReadInt32(100452))
             {
                 ShapeFileRecordSeeker.Set(shapeFile, index);
-                string text = ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), fieldName)) != null ? SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(Sentinel1345.Get(Holder0214.Get(shapeFile), fieldName))) : "";
+                string text = ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), fieldName)) != null ? SingletonHolder06815.FormatMessage(ShapeFieldValueGetter.Get(ShapeFieldByNameGetter.Get(ShapeFileFieldsGetter.Get(shapeFile), fieldName))) : "";
                 // A value already in the list is skipped; a new value is added, since the text is
                 // never null at this point.
                 if (ListMembershipChecker.Contains(Field_Name_Col, text) ? ResourceConstants.ReadInt32(100448) != 0 : text != null)
@@ -224,7 +224,7 @@ namespace Singletons
         /// </summary>
         public static List<string> ListDocumentNames()
         {
-            Teigha.DatabaseServices.Database db = XenonBeacon.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
+            Teigha.DatabaseServices.Database db = DocumentDatabaseGetter.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
             List<string> Field_Name_Col = SlotHolder074.CreateList();
             List<string> shpPointNames = SlotHolder074.CreateList();
             StringListAdder.AddItem(shpPointNames, StringTable.ReadInternedString(29071));

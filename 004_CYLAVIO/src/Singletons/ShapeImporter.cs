@@ -35,7 +35,7 @@ namespace Singletons
 			{
 				int num2 = LasPointIndexReader.ReadPoint(reader);
 				int num3 = LasPointBufferReader.GetCoordinates(reader, coordinates);
-				SingletonHolder07616.InitPoint(ref position, coordinates[ResourceConstants.ReadInt32(100052)], coordinates[ResourceConstants.ReadInt32(100056)], coordinates[ResourceConstants.ReadInt32(100060)]);
+				Point3dAssigner.InitPoint(ref position, coordinates[ResourceConstants.ReadInt32(100052)], coordinates[ResourceConstants.ReadInt32(100056)], coordinates[ResourceConstants.ReadInt32(100060)]);
 				// The colour array is replaced by the reader's own per-point array on every pass,
 				// so the preallocated array is only a placeholder until the first point is read.
 				rgb = reader.point.rgb;
@@ -69,10 +69,10 @@ namespace Singletons
 				}
 				// The text is re-encoded to bytes so the KML loader reads from a stream rather
 				// than a path, which lets the rewritten text be parsed.
-				MemoryStream stream = MemoryStreamFactory.Create(EncodingByteConverter.GetBytes(MoorMarker.GetEncoding(), text));
+				MemoryStream stream = MemoryStreamFactory.Create(EncodingByteConverter.GetBytes(Utf8EncodingProvider.GetEncoding(), text));
 				try
 				{
-					KmlFile kmlFile = Trader.Load(stream);
+					KmlFile kmlFile = KmlStreamLoader.Load(stream);
 					// A file that loads but has no root element is reported to the user and
 					// treated as a failure, returning null like the exception path.
 					if (kmlFile == null || KmlFileRootReader.GetRoot(kmlFile) == null)
@@ -89,7 +89,7 @@ namespace Singletons
 				{
 					if (stream != null)
 					{
-						SingletonHolder10811.Dispose2(stream);
+						ResourceDisposeInvoker.Dispose2(stream);
 					}
 				}
 			}
@@ -128,7 +128,7 @@ namespace Singletons
 					string[] array = StringSplitter.Split(SingletonHolder06815.FormatMessage(XmlElementValueReader.GetValue(xelement2)), SeparatorCharsConverter.ToSeparators(StringTable.ReadInternedString(29358)));
 					kmlPoint item = KmlPointModelFactory.CreateKmlPoint(double.Parse(array[ResourceConstants.ReadInt32(100120)], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[ResourceConstants.ReadInt32(100124)], System.Globalization.CultureInfo.InvariantCulture), (array.Length > ResourceConstants.ReadInt32(100128)) ? double.Parse(array[ResourceConstants.ReadInt32(100128)], System.Globalization.CultureInfo.InvariantCulture) : 0.0, text);
 					KmlPointNameSetter.SetName(item, text);
-					Alcove.AddKmlPoint(list, item);
+					KmlPointListAdder.AddKmlPoint(list, item);
 				}
 			}
 			return list;
@@ -173,7 +173,7 @@ namespace Singletons
 				kmlPoint2.northing = ProjectedPointNorthingGetter.GetNorthing(projXY);
 				kmlPoint2.elevation = ProjectedPointElevationGetter.GetElevation(projXY);
 				KmlPointNameSetter.SetName(kmlPoint2, KmlPointNameGetter.GetName(kmlPoint));
-				Alcove.AddKmlPoint(list, kmlPoint2);
+				KmlPointListAdder.AddKmlPoint(list, kmlPoint2);
 			}
 			return list;
 		}

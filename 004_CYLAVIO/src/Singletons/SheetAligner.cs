@@ -9,9 +9,9 @@ namespace Singletons {
 		/// </summary>
 		public static void AlignSheets(CYLAVIO.ViewModels.Cartography_VMs.DdAlignVM alignVm) {
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
+			Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
-			double width = Zenith.GetWidth(alignVm);
+			double width = DdAlignWidthReader.GetWidth(alignVm);
 			double height = DdAlignHeightGetter.GetHeight(alignVm);
 			double scale = DdAlignScaleReader.GetScale(alignVm);
 			string label = AlignmentLabelReader.GetLabel(alignVm);
@@ -32,10 +32,10 @@ namespace Singletons {
 			// Splitting runs and commits in its own transaction before this one starts. The list
 			// it returns holds frame geometry only, and nothing from it is in the database yet.
 			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> sheets = SplitAlongPolyline(pathId, frameWidth, frameLength, overlap);
-			Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try {
-				Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(89656)) as Teigha.DatabaseServices.BlockTable;
-				Teigha.DatabaseServices.BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(89660)) as Teigha.DatabaseServices.BlockTableRecord;
+				Teigha.DatabaseServices.BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(89656)) as Teigha.DatabaseServices.BlockTable;
+				Teigha.DatabaseServices.BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(89660)) as Teigha.DatabaseServices.BlockTableRecord;
 				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator sheetEnumerator = CartoSheetEnumeratorGetter.GetEnumerator(sheets);
 				try {
 					while(CartoSheetEnumeratorAdvancer.MoveNext(ref sheetEnumerator)) {
@@ -46,52 +46,52 @@ namespace Singletons {
 						Teigha.DatabaseServices.Polyline outline = PointsToClosablePolylineConverter.ToPolyline(AlignSheetOutlineGetter.GetOutline(sheet), ResourceConstants.ReadInt32(89664) != 0);
 						try {
 							EntityColorSetter.SetColor(outline, DdAlignColorGetter.GetColor(alignVm));
-							InstanceHolder0295.AppendEntity(modelSpace, outline);
+							BlockRecordEntityAppender.AppendEntity(modelSpace, outline);
 							EntityAdder.AddToTransaction(transaction, outline, ResourceConstants.ReadInt32(89668) != 0);
-							MarkerType055.SetCenter(outline, layerName);
+							EntityLayerSetter.SetCenter(outline, layerName);
 							Teigha.DatabaseServices.ResultBuffer buffer = ResultBufferFactory.CreateBuffer();
 							// The xdata record is ordered as: application name, atlas name,
 							// setting, label. Readers of these tags depend on this order.
 							// ReadLayoutTag, for one, reads a single element by fixed index and
 							// compares it with the atlas name.
-							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89672), CYLAVIO.Settings.XdataApps.AlignAtlasAppName));
-							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89676), AlignAtlasNameReader.GetName(alignVm)));
-							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89680), Pine.GetSetting(alignVm)));
-							InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89684), AlignmentLabelReader.GetLabel(alignVm)));
+							ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89672), CYLAVIO.Settings.XdataApps.AlignAtlasAppName));
+							ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89676), AlignAtlasNameReader.GetName(alignVm)));
+							ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89680), DdAlignSettingReader.GetSetting(alignVm)));
+							ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(89684), AlignmentLabelReader.GetLabel(alignVm)));
 							// One buffer is shared by the outline and its number text. Both
 							// entities then carry the same atlas tags and are picked up together.
 							Teigha.DatabaseServices.ResultBuffer xdata = buffer;
-							Yoke.SetXData(outline, xdata);
-							Teigha.DatabaseServices.DBText numberText = SingletonHolder1005.Create2();
+							DbObjectXDataSetter.SetXData(outline, xdata);
+							Teigha.DatabaseServices.DBText numberText = DbTextFactory.Create2();
 							Teigha.DatabaseServices.DBText textTarget = numberText;
 							int number = SheetNumberAccess.GetNumber(sheet);
-							InstanceHolder14.SetText(textTarget, InstanceHolder12.ToText(ref number));
+							DbTextStringSetter.SetText(textTarget, IntegerToStringConverter.ToText(ref number));
 							EntityColorSetter.SetColor(numberText, DdAlignColorGetter.GetColor(alignVm));
 							TextAlignmentPointSetter.SetAlignmentPoint(numberText, AlignSheetCenterReader.GetCenter(sheet));
 							// Text height scales with the sheet size, so the number stays in
 							// proportion to its frame at any map scale.
-							SingletonHolder12722.SetHeight(numberText, AlignSheetHeightReader.GetSize(sheet) / ResourceConstants.ReadDouble(89688));
-							MarkerType055.SetCenter(numberText, CYLAVIO.Settings.Layers.SheetsLayer);
-							VelvetBeacon.SetTextStyle(numberText, CYLAVIO.Settings.TextStyleIds.SHEETNUM_TS_Id);
+							DbTextHeightColorSetter.SetHeight(numberText, AlignSheetHeightReader.GetSize(sheet) / ResourceConstants.ReadDouble(89688));
+							EntityLayerSetter.SetCenter(numberText, CYLAVIO.Settings.Layers.SheetsLayer);
+							DbTextStyleIdSetter.SetTextStyle(numberText, CYLAVIO.Settings.TextStyleIds.SHEETNUM_TS_Id);
 							// The xdata is set before the text is appended to model space.
-							Yoke.SetXData(numberText, xdata);
-							Teigha.DatabaseServices.ObjectId textId = InstanceHolder0295.AppendEntity(modelSpace, numberText);
+							DbObjectXDataSetter.SetXData(numberText, xdata);
+							Teigha.DatabaseServices.ObjectId textId = BlockRecordEntityAppender.AppendEntity(modelSpace, numberText);
 							EntityAdder.AddToTransaction(transaction, numberText, ResourceConstants.ReadInt32(89696) != 0);
 							// Alignment is adjusted last, after the text belongs to the database,
 							// and receives the database as an argument.
 							DbTextAlignmentAdjuster.AdjustAlignment(numberText, database);
 						} finally {
 							if(outline != null) {
-								SingletonHolder10811.Dispose2(outline);
+								ResourceDisposeInvoker.Dispose2(outline);
 							}
 						}
 					}
 				} finally {
 					sheetEnumerator.Dispose();
 				}
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			} finally {
-				if(transaction != null) SingletonHolder10811.Dispose2(transaction);
+				if(transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
 			}
 			HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(118976), StringTable.ReadInternedString(24217));
 		}
@@ -117,14 +117,14 @@ namespace Singletons {
 				Teigha.DatabaseServices.Polyline searchFrame;
 				Teigha.Geometry.Point3d center;
 				Teigha.DatabaseServices.DBText label;
-				Teigha.Geometry.Point3d point = SlotHolder111.GetMaxPoint(ref extents);
-				double maxX = InstanceHolder0562.GetX(ref point);
-				point = SingletonHolder1204.GetMinPoint(ref extents);
-				sizeX = EmberVault2.Abs(maxX - InstanceHolder0562.GetX(ref point));
-				point = SlotHolder111.GetMaxPoint(ref extents);
-				double maxY = SingletonHolder1395.GetY(ref point);
-				point = SingletonHolder1204.GetMinPoint(ref extents);
-				sizeY = EmberVault2.Abs(maxY - SingletonHolder1395.GetY(ref point));
+				Teigha.Geometry.Point3d point = ExtentsMinPointReader.GetMaxPoint(ref extents);
+				double maxX = Point3dPlanarCoordinateReader.GetX(ref point);
+				point = ExtentsMaxPointReader.GetMinPoint(ref extents);
+				sizeX = AbsoluteValueCalculator.Abs(maxX - Point3dPlanarCoordinateReader.GetX(ref point));
+				point = ExtentsMinPointReader.GetMaxPoint(ref extents);
+				double maxY = Point3dYReader.GetY(ref point);
+				point = ExtentsMaxPointReader.GetMinPoint(ref extents);
+				sizeY = AbsoluteValueCalculator.Abs(maxY - Point3dYReader.GetY(ref point));
 				double smallerSize;
 				// The smaller side of the selected sheet's extents is kept. For a 300 by 200
 				// frame, offsetDistance is 200.
@@ -138,20 +138,20 @@ namespace Singletons {
 				// axis. Any other sheet whose outline crosses it counts as a neighbour.
 				searchFrame = ExtendedRectangleBuilder.CreateRectangle(extents, sizeX * ResourceConstants.ReadDouble(89704), sizeY * ResourceConstants.ReadDouble(89712));
 				// A clone is stored because selectedOutline is disposed in the finally below.
-				InstanceHolder552.AddEntity(entities, DbObjectCloner.Clone(selectedOutline) as Teigha.DatabaseServices.Polyline);
+				EntityListAdder.AddEntity(entities, DbObjectCloner.Clone(selectedOutline) as Teigha.DatabaseServices.Polyline);
 				center = PolylineReferencePointGetter.GetCentroid(selectedOutline);
-				label = SingletonHolder1005.Create2();
+				label = DbTextFactory.Create2();
 				point = DbTextPositionReader.GetPosition(label);
-				Teigha.Geometry.Point3d transformed = SingletonHolder1148.TransformBy(ref point, ucs);
+				Teigha.Geometry.Point3d transformed = Point3dMatrixTransformer.TransformBy(ref point, ucs);
 				Teigha.DatabaseServices.DBText labelTarget = label;
 				int number = SheetNumberAccess.GetNumber(selectedSheet);
-				InstanceHolder14.SetText(labelTarget, InstanceHolder12.ToText(ref number));
-				SingletonHolder12722.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(selectedSheet) / ResourceConstants.ReadDouble(89720));
-				SingletonHolder0943.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89728));
+				DbTextStringSetter.SetText(labelTarget, IntegerToStringConverter.ToText(ref number));
+				DbTextHeightColorSetter.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(selectedSheet) / ResourceConstants.ReadDouble(89720));
+				DbTextJustifySetter.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89728));
 				// The label sits on the outline's centroid, not its extents centre. The two differ
 				// on frames that are not rectangular.
-				Catalog2.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(InstanceHolder0562.GetX(ref center), SingletonHolder1395.GetY(ref center), ResourceConstants.ReadDouble(89732)));
-				InstanceHolder552.AddEntity(entities, label);
+				DbTextPositionSetter.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(Point3dPlanarCoordinateReader.GetX(ref center), Point3dYReader.GetY(ref center), ResourceConstants.ReadDouble(89732)));
+				EntityListAdder.AddEntity(entities, label);
 				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator otherEnumerator = CartoSheetEnumeratorGetter.GetEnumerator(others);
 				try {
 					while(CartoSheetEnumeratorAdvancer.MoveNext(ref otherEnumerator)) {
@@ -159,28 +159,28 @@ namespace Singletons {
 						Teigha.DatabaseServices.Polyline otherOutline = PointsToClosablePolylineConverter.ToPolyline(AlignSheetOutlineGetter.GetOutline(other), ResourceConstants.ReadInt32(89740) != 0);
 						try {
 							if(PolylineIntersectionChecker.Intersects(otherOutline, searchFrame)) {
-								InstanceHolder552.AddEntity(entities, DbObjectCloner.Clone(otherOutline) as Teigha.DatabaseServices.Polyline);
+								EntityListAdder.AddEntity(entities, DbObjectCloner.Clone(otherOutline) as Teigha.DatabaseServices.Polyline);
 								center = PolylineReferencePointGetter.GetCentroid(otherOutline);
-								label = SingletonHolder1005.Create2();
+								label = DbTextFactory.Create2();
 								point = DbTextPositionReader.GetPosition(label);
-								Teigha.Geometry.Point3d otherTransformed = SingletonHolder1148.TransformBy(ref point, ucs);
+								Teigha.Geometry.Point3d otherTransformed = Point3dMatrixTransformer.TransformBy(ref point, ucs);
 								Teigha.DatabaseServices.DBText otherLabelTarget = label;
 								number = SheetNumberAccess.GetNumber(other);
-								InstanceHolder14.SetText(otherLabelTarget, InstanceHolder12.ToText(ref number));
-								SingletonHolder12722.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(other) / ResourceConstants.ReadDouble(89744));
-								SingletonHolder0943.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89752));
-								Catalog2.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(InstanceHolder0562.GetX(ref center), SingletonHolder1395.GetY(ref center), ResourceConstants.ReadDouble(89756)));
-								InstanceHolder552.AddEntity(entities, label);
+								DbTextStringSetter.SetText(otherLabelTarget, IntegerToStringConverter.ToText(ref number));
+								DbTextHeightColorSetter.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(other) / ResourceConstants.ReadDouble(89744));
+								DbTextJustifySetter.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89752));
+								DbTextPositionSetter.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(Point3dPlanarCoordinateReader.GetX(ref center), Point3dYReader.GetY(ref center), ResourceConstants.ReadDouble(89756)));
+								EntityListAdder.AddEntity(entities, label);
 							}
 						} finally {
-							if(otherOutline != null) SingletonHolder10811.Dispose2(otherOutline);
+							if(otherOutline != null) ResourceDisposeInvoker.Dispose2(otherOutline);
 						}
 					}
 				} finally {
 					otherEnumerator.Dispose();
 				}
 			} finally {
-				if(selectedOutline != null) SingletonHolder10811.Dispose2(selectedOutline);
+				if(selectedOutline != null) ResourceDisposeInvoker.Dispose2(selectedOutline);
 			}
 			return entities;
 		}
@@ -227,7 +227,7 @@ namespace Singletons {
 		public static System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> SplitAlongPolyline(Teigha.DatabaseServices.ObjectId pathId, double frameWidth, double frameLength, double overlap) {
 			System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet> result = AlignSheetListFactory.CreateSheetList();
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
+			Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
 			// These layers are made before any transaction opens, so they exist when frames and
 			// text are later placed on them.
@@ -235,19 +235,19 @@ namespace Singletons {
 			DrawingLayerCreator.EnsureLayer(CYLAVIO.Settings.Layers.LabelsLayer, ResourceConstants.ReadInt32(90316) != 0, (short)ResourceConstants.ReadInt32(90320));
 			DrawingLayerCreator.EnsureLayer(CYLAVIO.Settings.Layers.LabelsTickLayer, ResourceConstants.ReadInt32(90324) != 0, (short)ResourceConstants.ReadInt32(90328));
 			double overlapLength = ComputeScaleFactor(overlap, frameLength);
-			Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try {
-				Teigha.DatabaseServices.BlockTable blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90332)) as Teigha.DatabaseServices.BlockTable;
-				Teigha.DatabaseServices.BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90336)) as Teigha.DatabaseServices.BlockTableRecord;
+				Teigha.DatabaseServices.BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90332)) as Teigha.DatabaseServices.BlockTable;
+				Teigha.DatabaseServices.BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, Teigha.DatabaseServices.BlockTableRecord.ModelSpace), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90336)) as Teigha.DatabaseServices.BlockTableRecord;
 				// The id must refer to a polyline. Any other entity type makes the cast return
 				// null, and the first length read on it then fails.
-				Teigha.DatabaseServices.Polyline path = VaultHolder.GetObject(transaction, pathId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90340)) as Teigha.DatabaseServices.Polyline;
+				Teigha.DatabaseServices.Polyline path = TransactionObjectOpener.GetObject(transaction, pathId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90340)) as Teigha.DatabaseServices.Polyline;
 				// The sheet count is the path length divided by the step, where the step is the
 				// frame length less its overlap share, rounded up. For a path of 1000, frames of
 				// 300 and a 10% overlap, the step is 270 and the count is 4. If the overlap
 				// reaches the full share, the step becomes zero or negative.
 				double sheetCount = CeilingRounder.Ceiling(PolylineLengthMeasurer.GetLength(path) / (frameLength - frameLength * (overlap / ResourceConstants.ReadDouble(90344))));
-				Teigha.Geometry.Point3d startPoint = SingletonHolder1197.GetPointAt(path, ResourceConstants.ReadInt32(90352));
+				Teigha.Geometry.Point3d startPoint = PolylinePoint3dAtIndexGetter.GetPointAt(path, ResourceConstants.ReadInt32(90352));
 				Teigha.Geometry.Point3d endPoint;
 				endPoint = default(Teigha.Geometry.Point3d);
 				Teigha.DatabaseServices.Line axis = EmptyLineFactory.CreateLine();
@@ -263,16 +263,16 @@ namespace Singletons {
 					// distance along it. Otherwise it ends at the path end and is then pushed
 					// straight on, so the last frame keeps full length.
 					if((!(distance <= PolylineLengthMeasurer.GetLength(path)) ? 1 : 0) == ResourceConstants.ReadInt32(90364)) {
-						endPoint = SharedHolder1072.GetPointAtDist(path, frameLength * (index + ResourceConstants.ReadInt32(90368)) - index * overlapLength);
-						axis = NookToken.CreateLine(startPoint, endPoint);
+						endPoint = CurvePointAtDistanceGetter.GetPointAtDist(path, frameLength * (index + ResourceConstants.ReadInt32(90368)) - index * overlapLength);
+						axis = Point3dLineFactory.CreateLine(startPoint, endPoint);
 					} else {
-						endPoint = SharedHolder1072.GetPointAtDist(path, PolylineLengthMeasurer.GetLength(path));
-						axis = NookToken.CreateLine(startPoint, endPoint);
-						delta = SingletonHolder02813.Subtract(CurveEndPointReader.GetEndPoint(axis), StaticHolder046.GetStartPoint(axis));
+						endPoint = CurvePointAtDistanceGetter.GetPointAtDist(path, PolylineLengthMeasurer.GetLength(path));
+						axis = Point3dLineFactory.CreateLine(startPoint, endPoint);
+						delta = Point3dSubtractor.Subtract(CurveEndPointReader.GetEndPoint(axis), CurveStartPointReader.GetStartPoint(axis));
 						direction = VectorNormalizer.Normalize(ref delta);
 						remaining = frameLength - LineLengthReader.GetLength(axis);
 						total = remaining + LineLengthReader.GetLength(axis);
-						LineEndPointSetter.SetEndPoint(axis, InstanceHolder0676.Add(CurveEndPointReader.GetEndPoint(axis), FactorByVectorMultiplier.Multiply(remaining, direction)));
+						LineEndPointSetter.SetEndPoint(axis, Point3dVectorAdder.Add(CurveEndPointReader.GetEndPoint(axis), FactorByVectorMultiplier.Multiply(remaining, direction)));
 					}
 					double shortfall, extended;
 					Teigha.Geometry.Vector3d axisDirection;
@@ -281,9 +281,9 @@ namespace Singletons {
 					if((LineLengthReader.GetLength(axis) == frameLength ? 1 : 0) == ResourceConstants.ReadInt32(90372)) {
 						shortfall = frameLength - LineLengthReader.GetLength(axis);
 						extended = frameLength + LineLengthReader.GetLength(axis);
-						delta = SingletonHolder02813.Subtract(CurveEndPointReader.GetEndPoint(axis), StaticHolder046.GetStartPoint(axis));
+						delta = Point3dSubtractor.Subtract(CurveEndPointReader.GetEndPoint(axis), CurveStartPointReader.GetStartPoint(axis));
 						axisDirection = VectorNormalizer.Normalize(ref delta);
-						LineEndPointSetter.SetEndPoint(axis, InstanceHolder0676.Add(CurveEndPointReader.GetEndPoint(axis), FactorByVectorMultiplier.Multiply(shortfall, axisDirection)));
+						LineEndPointSetter.SetEndPoint(axis, Point3dVectorAdder.Add(CurveEndPointReader.GetEndPoint(axis), FactorByVectorMultiplier.Multiply(shortfall, axisDirection)));
 					}
 					leftEdge = EmptyLineFactory.CreateLine();
 					rightEdge = EmptyLineFactory.CreateLine();
@@ -295,15 +295,15 @@ namespace Singletons {
 					DisposableReleaser.Dispose(leftEdge);
 					DisposableReleaser.Dispose(rightEdge);
 					int sheetNumber = index + ResourceConstants.ReadInt32(90392);
-					sheet = AlignSheetFactory.CreateSheet(InstanceHolder12.ToText(ref sheetNumber), frame);
+					sheet = AlignSheetFactory.CreateSheet(IntegerToStringConverter.ToText(ref sheetNumber), frame);
 					SheetListAccess.Add(result, sheet);
 					// The next start is moved back by one overlap length so the next frame covers
 					// the end of this one. This is skipped on the last pass.
-					if(index < sheetCount - ResourceConstants.ReadDouble(90396)) startPoint = SharedHolder1072.GetPointAtDist(path, frameLength * (index + ResourceConstants.ReadInt32(90404)) - (index + ResourceConstants.ReadInt32(90408)) * overlapLength);
+					if(index < sheetCount - ResourceConstants.ReadDouble(90396)) startPoint = CurvePointAtDistanceGetter.GetPointAtDist(path, frameLength * (index + ResourceConstants.ReadInt32(90404)) - (index + ResourceConstants.ReadInt32(90408)) * overlapLength);
 				}
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			} finally {
-				if(transaction != null) SingletonHolder10811.Dispose2(transaction);
+				if(transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
 			}
 			return result;
 		}
@@ -314,16 +314,16 @@ namespace Singletons {
 		/// </summary>
 		public static void RemoveMatchingLayouts(string atlasName) {
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
+			Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
 			LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor(document);
 			LanlaZa.ApplicationServices.DocumentLock documentLock = DocumentLocker.LockDocument(document);
 			try {
 				Teigha.DatabaseServices.ObjectIdCollection removedIds = ObjectIdCollectionFactory.CreateIdCollection();
-				Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try {
-					Teigha.DatabaseServices.DBDictionary layoutDictionary = VaultHolder.GetObject(transaction, LayoutDictionaryIdGetter.GetLayoutDictionaryId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90436)) as Teigha.DatabaseServices.DBDictionary;
-					string currentLayout = CurrentLayoutNameGetter.GetCurrentLayout(Zephyr.GetLayoutManager());
-					CurrentLayoutSwitcher.SetCurrentLayout(Zephyr.GetLayoutManager(), StringTable.ReadInternedString(24217));
+					Teigha.DatabaseServices.DBDictionary layoutDictionary = TransactionObjectOpener.GetObject(transaction, LayoutDictionaryIdGetter.GetLayoutDictionaryId(database), (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90436)) as Teigha.DatabaseServices.DBDictionary;
+					string currentLayout = CurrentLayoutNameGetter.GetCurrentLayout(CurrentLayoutManagerGetter.GetLayoutManager());
+					CurrentLayoutSwitcher.SetCurrentLayout(CurrentLayoutManagerGetter.GetLayoutManager(), StringTable.ReadInternedString(24217));
 					Teigha.DatabaseServices.DbDictionaryEnumerator layoutEnumerator = DictionaryEnumeratorFactory.GetEnumerator2(layoutDictionary);
 					try {
 						while(DbDictionaryEnumeratorMover.MoveNext2(layoutEnumerator)) {
@@ -342,18 +342,18 @@ namespace Singletons {
 							}
 						}
 					} finally {
-						if(layoutEnumerator != null) SingletonHolder10811.Dispose2(layoutEnumerator);
+						if(layoutEnumerator != null) ResourceDisposeInvoker.Dispose2(layoutEnumerator);
 					}
 					foreach(Teigha.DatabaseServices.ObjectId removedId in removedIds) {
-						LayoutDeleter.DeleteLayout(Zephyr.GetLayoutManager(), ReadLayoutTag(removedId, atlasName).Item2);
+						LayoutDeleter.DeleteLayout(CurrentLayoutManagerGetter.GetLayoutManager(), ReadLayoutTag(removedId, atlasName).Item2);
 					}
-					InstanceHolder11914.Commit(transaction);
+					TransactionCommitter.Commit(transaction);
 				} finally {
-					if(transaction != null) SingletonHolder10811.Dispose2(transaction);
+					if(transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
 				}
 				DrawingRegenerator.Regen(editor);
 			} finally {
-				if(documentLock != null) SingletonHolder10811.Dispose2(documentLock);
+				if(documentLock != null) ResourceDisposeInvoker.Dispose2(documentLock);
 			}
 		}
 		/// <summary>The names of the align atlases in the drawing, each once.</summary>
@@ -375,23 +375,23 @@ namespace Singletons {
 			bool isMatch = ResourceConstants.ReadInt32(90440) != 0;
 			string layoutName = "";
 			LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
-			Teigha.DatabaseServices.Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+			Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
+			Teigha.DatabaseServices.Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 			try {
-				Teigha.DatabaseServices.Layout layout = VaultHolder.GetObject(transaction, layoutId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90444)) as Teigha.DatabaseServices.Layout;
+				Teigha.DatabaseServices.Layout layout = TransactionObjectOpener.GetObject(transaction, layoutId, (Teigha.DatabaseServices.OpenMode)ResourceConstants.ReadInt32(90444)) as Teigha.DatabaseServices.Layout;
 				Teigha.DatabaseServices.ResultBuffer xdata = ApplicationXDataReader.ReadXData(layout, CYLAVIO.Settings.XdataApps.AlignAtlasAppName);
 				if(ResultBufferInequalityChecker.AreDifferent(xdata, null)) {
 					Teigha.DatabaseServices.TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
 					// Only one element, taken at a fixed index, is compared with atlasName. That
 					// index must line up with the order in which the record was written.
-					if(Galangal.AreEqual(SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(90448)])), atlasName)) {
+					if(TextEqualityTester.AreEqual(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(90448)])), atlasName)) {
 						isMatch = ResourceConstants.ReadInt32(90452) != 0;
 						layoutName = LayoutNameReader.GetLayoutName(layout);
 					}
 				}
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			} finally {
-				if(transaction != null) SingletonHolder10811.Dispose2(transaction);
+				if(transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
 			}
 			return new System.ValueTuple<bool, string>(isMatch, layoutName);
 		}

@@ -29,8 +29,8 @@ namespace Singletons
             List<Entity> list = new List<Entity>();
             // The spacings are in degrees. They are multiplied by scale wherever they become
             // drawing distances, so the result is drawing units.
-            double lonSpacing = MeshPart.GetLongitudeSpacing(labelSettings);//longitude spacing between gridlines in Decimal Degrees
-            double latSpacing = Gorge.GetLatitudeSpacing(labelSettings);
+            double lonSpacing = LabelLongitudeSpacingReader.GetLongitudeSpacing(labelSettings);//longitude spacing between gridlines in Decimal Degrees
+            double latSpacing = LabelLatitudeSpacingReader.GetLatitudeSpacing(labelSettings);
             double texSpacing = GridLabelTextHeightReader.GetTextHeight(labelSettings);
             // The four frame corners come from the paper width, height and one more setting. Each
             // side's ticks start from the corner returned by its own Create helper.
@@ -54,8 +54,8 @@ namespace Singletons
                 // the frame edge to the first line in drawing units. For example, origin X 10.03,
                 // spacing 0.05 and a snap to 10.05 give 0.02 × scale; with scale 1000 that is 20
                 // units.
-                double start = GridCeilingSnapper.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
-                double offset = (start - InstanceHolder0562.GetX(ref pt)) * scale;
+                double start = GridCeilingSnapper.SnapToGrid(Point3dPlanarCoordinateReader.GetX(ref pt), lonSpacing);
+                double offset = (start - Point3dPlanarCoordinateReader.GetX(ref pt)) * scale;
                 // Lines that fit across the frame width after the offset, rounded to the nearest
                 // whole number. For example, width 200, offset 20, spacing 0.05 and scale 1000
                 // give 180 / 50 = 3.6, which becomes 4. A zero spacing or scale divides by zero
@@ -65,30 +65,30 @@ namespace Singletons
                 {
                     // Each line is placed a whole number of spacings past the offset, measured
                     // from the frame corner.
-                    Point3d point5 = InstanceHolder0676.Add(point, new Vector3d(offset + (double)i * (lonSpacing * scale), ResourceConstants.ReadDouble(87344), ResourceConstants.ReadDouble(87352)));
+                    Point3d point5 = Point3dVectorAdder.Add(point, new Vector3d(offset + (double)i * (lonSpacing * scale), ResourceConstants.ReadDouble(87344), ResourceConstants.ReadDouble(87352)));
                     // The second end rises by the full paper height, so the line spans the frame
                     // vertically.
-                    Point3d pt5 = InstanceHolder0676.Add(point5, new Vector3d(ResourceConstants.ReadDouble(87360), SheetViewportHeightGetter.GetHeight(labelSettings), ResourceConstants.ReadDouble(87368)));
-                    Line line = NookToken.CreateLine(point5, pt5);
-                    MarkerType055.SetCenter(line, Layers.GridLinesLayer);
-                    SingletonHolder12319.SetNormal(line, ResourceConstants.ReadInt32(87376));
-                    InstanceHolder552.AddEntity(list, line);
+                    Point3d pt5 = Point3dVectorAdder.Add(point5, new Vector3d(ResourceConstants.ReadDouble(87360), SheetViewportHeightGetter.GetHeight(labelSettings), ResourceConstants.ReadDouble(87368)));
+                    Line line = Point3dLineFactory.CreateLine(point5, pt5);
+                    EntityLayerSetter.SetCenter(line, Layers.GridLinesLayer);
+                    EntityColorIndexSetter.SetNormal(line, ResourceConstants.ReadInt32(87376));
+                    EntityListAdder.AddEntity(list, line);
                     start += lonSpacing;
                 }
                 // The same snapping is applied to latitude, giving horizontal lines that span the
                 // frame width.
-                start = GridCeilingSnapper.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
-                offset = (start - SingletonHolder1395.GetY(ref pt)) * scale;
+                start = GridCeilingSnapper.SnapToGrid(Point3dYReader.GetY(ref pt), latSpacing);
+                offset = (start - Point3dYReader.GetY(ref pt)) * scale;
                 count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                 double value = start;
                 for (int j = ResourceConstants.ReadInt32(87384); j < count; j += ResourceConstants.ReadInt32(87424))
                 {
-                    Point3d point6 = InstanceHolder0676.Add(point, new Vector3d(ResourceConstants.ReadDouble(87388), offset + (double)j * (latSpacing * scale), ResourceConstants.ReadDouble(87396)));
-                    Point3d pt7 = InstanceHolder0676.Add(point6, new Vector3d(LabelViewportWidthReader.GetWidth(labelSettings), ResourceConstants.ReadDouble(87404), ResourceConstants.ReadDouble(87412)));
-                    Line line2 = NookToken.CreateLine(point6, pt7);
-                    MarkerType055.SetCenter(line2, Layers.GridLinesLayer);
-                    SingletonHolder12319.SetNormal(line2, ResourceConstants.ReadInt32(87420));
-                    InstanceHolder552.AddEntity(list, line2);
+                    Point3d point6 = Point3dVectorAdder.Add(point, new Vector3d(ResourceConstants.ReadDouble(87388), offset + (double)j * (latSpacing * scale), ResourceConstants.ReadDouble(87396)));
+                    Point3d pt7 = Point3dVectorAdder.Add(point6, new Vector3d(LabelViewportWidthReader.GetWidth(labelSettings), ResourceConstants.ReadDouble(87404), ResourceConstants.ReadDouble(87412)));
+                    Line line2 = Point3dLineFactory.CreateLine(point6, pt7);
+                    EntityLayerSetter.SetCenter(line2, Layers.GridLinesLayer);
+                    EntityColorIndexSetter.SetNormal(line2, ResourceConstants.ReadInt32(87420));
+                    EntityListAdder.AddEntity(list, line2);
                     value += latSpacing;
                 }
             }
@@ -99,84 +99,84 @@ namespace Singletons
                     // The tick and label passes below repeat the snap and count per side. This
                     // keeps each side's labels aligned with the grid lines even when the grid
                     // itself is turned off.
-                    double start = GridCeilingSnapper.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
-                    double offset = (start - InstanceHolder0562.GetX(ref pt)) * scale;
+                    double start = GridCeilingSnapper.SnapToGrid(Point3dPlanarCoordinateReader.GetX(ref pt), lonSpacing);
+                    double offset = (start - Point3dPlanarCoordinateReader.GetX(ref pt)) * scale;
                     int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                     // value starts at the snapped degree and grows by one spacing per pass, so
                     // each label matches the line at the same index.
                     double value = start;
                     for (int k = ResourceConstants.ReadInt32(87428); k < count; k += ResourceConstants.ReadInt32(87480))
                     {
-                        Point3d point7 = InstanceHolder0676.Add(point, new Vector3d(offset + (double)k * (lonSpacing * scale), ResourceConstants.ReadDouble(87432), ResourceConstants.ReadDouble(87440)));
+                        Point3d point7 = Point3dVectorAdder.Add(point, new Vector3d(offset + (double)k * (lonSpacing * scale), ResourceConstants.ReadDouble(87432), ResourceConstants.ReadDouble(87440)));
                         // Bottom-edge ticks point down by tickLength. The label is anchored at the
                         // tick's outer end.
-                        Point3d pt6 = InstanceHolder0676.Add(point7, new Vector3d(ResourceConstants.ReadDouble(87448), 0.0 - tickLength, ResourceConstants.ReadDouble(87456)));
-                        Line line3 = NookToken.CreateLine(point7, pt6);
-                        MarkerType055.SetCenter(line3, Layers.LabelsTickLayer);
-                        SingletonHolder12319.SetNormal(line3, ResourceConstants.ReadInt32(87464));
-                        InstanceHolder552.AddEntity(list, line3);
+                        Point3d pt6 = Point3dVectorAdder.Add(point7, new Vector3d(ResourceConstants.ReadDouble(87448), 0.0 - tickLength, ResourceConstants.ReadDouble(87456)));
+                        Line line3 = Point3dLineFactory.CreateLine(point7, pt6);
+                        EntityLayerSetter.SetCenter(line3, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetNormal(line3, ResourceConstants.ReadInt32(87464));
+                        EntityListAdder.AddEntity(list, line3);
                         // The label shows the degree value in the label text height and settings,
                         // on the labels layer. The attachment point is read per side so the text
                         // sits outside the frame.
-                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87468), Layers.LabelsLayer, pt6, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87476)));
+                        EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87468), Layers.LabelsLayer, pt6, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87476)));
                         value += lonSpacing;
                     }
                 }
                 if (SheetLeftLabelChecker.IsEnabled(labelSettings))
                 {
-                    double start = GridCeilingSnapper.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
-                    double offset = (start - SingletonHolder1395.GetY(ref pt)) * scale;
+                    double start = GridCeilingSnapper.SnapToGrid(Point3dYReader.GetY(ref pt), latSpacing);
+                    double offset = (start - Point3dYReader.GetY(ref pt)) * scale;
                     int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                     double value = start;
                     for (int l = ResourceConstants.ReadInt32(87484); l < count; l += ResourceConstants.ReadInt32(87536))
                     {
-                        Point3d point8 = InstanceHolder0676.Add(point, new Vector3d(ResourceConstants.ReadDouble(87488), offset + (double)l * (latSpacing * scale), ResourceConstants.ReadDouble(87496)));
+                        Point3d point8 = Point3dVectorAdder.Add(point, new Vector3d(ResourceConstants.ReadDouble(87488), offset + (double)l * (latSpacing * scale), ResourceConstants.ReadDouble(87496)));
                         // Left-edge ticks point toward negative X.
-                        Point3d pt8 = InstanceHolder0676.Add(point8, new Vector3d(0.0 - tickLength, ResourceConstants.ReadDouble(87504), ResourceConstants.ReadDouble(87512)));
-                        Line line4 = NookToken.CreateLine(point8, pt8);
-                        MarkerType055.SetCenter(line4, Layers.LabelsTickLayer);
-                        SingletonHolder12319.SetNormal(line4, ResourceConstants.ReadInt32(87520));
-                        InstanceHolder552.AddEntity(list, line4);
-                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87524), Layers.LabelsLayer, pt8, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87532)));
+                        Point3d pt8 = Point3dVectorAdder.Add(point8, new Vector3d(0.0 - tickLength, ResourceConstants.ReadDouble(87504), ResourceConstants.ReadDouble(87512)));
+                        Line line4 = Point3dLineFactory.CreateLine(point8, pt8);
+                        EntityLayerSetter.SetCenter(line4, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetNormal(line4, ResourceConstants.ReadInt32(87520));
+                        EntityListAdder.AddEntity(list, line4);
+                        EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87524), Layers.LabelsLayer, pt8, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87532)));
                         value += latSpacing;
                     }
                 }
                 if (GridRightLabelFlagReader.IsEnabled(labelSettings))
                 {
-                    double start = GridCeilingSnapper.SnapToGrid(SingletonHolder1395.GetY(ref pt), latSpacing);
-                    double offset = (start - SingletonHolder1395.GetY(ref pt)) * scale;
+                    double start = GridCeilingSnapper.SnapToGrid(Point3dYReader.GetY(ref pt), latSpacing);
+                    double offset = (start - Point3dYReader.GetY(ref pt)) * scale;
                     int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                     double value = start;
                     for (int m = ResourceConstants.ReadInt32(87540); m < count; m += ResourceConstants.ReadInt32(87592))
                     {
                         // This side measures from point3, and its ticks point toward positive X,
                         // the opposite of the left side.
-                        Point3d point9 = InstanceHolder0676.Add(point3, new Vector3d(ResourceConstants.ReadDouble(87544), offset + (double)m * (latSpacing * scale), ResourceConstants.ReadDouble(87552)));
-                        Point3d pt9 = InstanceHolder0676.Add(point9, new Vector3d(tickLength, ResourceConstants.ReadDouble(87560), ResourceConstants.ReadDouble(87568)));
-                        Line line5 = NookToken.CreateLine(point9, pt9);
-                        MarkerType055.SetCenter(line5, Layers.LabelsTickLayer);
-                        SingletonHolder12319.SetNormal(line5, ResourceConstants.ReadInt32(87576));
-                        InstanceHolder552.AddEntity(list, line5);
-                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87580), Layers.LabelsLayer, pt9, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87588)));
+                        Point3d point9 = Point3dVectorAdder.Add(point3, new Vector3d(ResourceConstants.ReadDouble(87544), offset + (double)m * (latSpacing * scale), ResourceConstants.ReadDouble(87552)));
+                        Point3d pt9 = Point3dVectorAdder.Add(point9, new Vector3d(tickLength, ResourceConstants.ReadDouble(87560), ResourceConstants.ReadDouble(87568)));
+                        Line line5 = Point3dLineFactory.CreateLine(point9, pt9);
+                        EntityLayerSetter.SetCenter(line5, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetNormal(line5, ResourceConstants.ReadInt32(87576));
+                        EntityListAdder.AddEntity(list, line5);
+                        EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87580), Layers.LabelsLayer, pt9, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87588)));
                         value += latSpacing;
                     }
                 }
                 if (LabelTopPlacementChecker.IsEnabled(labelSettings))
                 {
-                    double start = GridCeilingSnapper.SnapToGrid(InstanceHolder0562.GetX(ref pt), lonSpacing);
-                    double offset = (start - InstanceHolder0562.GetX(ref pt)) * scale;
+                    double start = GridCeilingSnapper.SnapToGrid(Point3dPlanarCoordinateReader.GetX(ref pt), lonSpacing);
+                    double offset = (start - Point3dPlanarCoordinateReader.GetX(ref pt)) * scale;
                     int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                     double value = start;
                     for (int n = ResourceConstants.ReadInt32(87596); n < count; n += ResourceConstants.ReadInt32(87648))
                     {
                         // This side measures from point4, and its ticks point upward.
-                        Point3d point10 = InstanceHolder0676.Add(point4, new Vector3d(offset + (double)n * (lonSpacing * scale), ResourceConstants.ReadDouble(87600), ResourceConstants.ReadDouble(87608)));
-                        Point3d pt10 = InstanceHolder0676.Add(point10, new Vector3d(ResourceConstants.ReadDouble(87616), tickLength, ResourceConstants.ReadDouble(87624)));
-                        Line line6 = NookToken.CreateLine(point10, pt10);
-                        MarkerType055.SetCenter(line6, Layers.LabelsTickLayer);
-                        SingletonHolder12319.SetNormal(line6, ResourceConstants.ReadInt32(87632));
-                        InstanceHolder552.AddEntity(list, line6);
-                        InstanceHolder552.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87636), Layers.LabelsLayer, pt10, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87644)));
+                        Point3d point10 = Point3dVectorAdder.Add(point4, new Vector3d(offset + (double)n * (lonSpacing * scale), ResourceConstants.ReadDouble(87600), ResourceConstants.ReadDouble(87608)));
+                        Point3d pt10 = Point3dVectorAdder.Add(point10, new Vector3d(ResourceConstants.ReadDouble(87616), tickLength, ResourceConstants.ReadDouble(87624)));
+                        Line line6 = Point3dLineFactory.CreateLine(point10, pt10);
+                        EntityLayerSetter.SetCenter(line6, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetNormal(line6, ResourceConstants.ReadInt32(87632));
+                        EntityListAdder.AddEntity(list, line6);
+                        EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87636), Layers.LabelsLayer, pt10, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87644)));
                         value += lonSpacing;
                     }
                 }
@@ -191,21 +191,21 @@ namespace Singletons
         {
             Database database = WorkingDatabaseGetter.GetDatabase();
             TBLR result = default;
-            Digest.Initialize(ref result, ResourceConstants.ReadDouble(87652), ResourceConstants.ReadDouble(87660), ResourceConstants.ReadDouble(87668), ResourceConstants.ReadDouble(87676));
-            using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+            TblrBoundsInitializer.Initialize(ref result, ResourceConstants.ReadDouble(87652), ResourceConstants.ReadDouble(87660), ResourceConstants.ReadDouble(87668), ResourceConstants.ReadDouble(87676));
+            using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
             {
-                Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, polylineId, OpenMode.ForRead);
+                Polyline polyline = (Polyline)TransactionObjectOpener.GetObject(transaction, polylineId, OpenMode.ForRead);
                 Extents3d extents = EntityExtentsReader.GetExtents(polyline);
                 // Top and left come from one extents corner, bottom and right from the opposite
                 // corner. Swapping the corner calls would invert the bounds.
-                Point3d point = SingletonHolder1204.GetCorner(ref extents);
-                double top = SingletonHolder1395.GetY(ref point);
-                point = SlotHolder111.GetOppositeCorner(ref extents);
-                double bottom = SingletonHolder1395.GetY(ref point);
-                point = SlotHolder111.GetOppositeCorner(ref extents);
-                double right = InstanceHolder0562.GetX(ref point);
-                point = SingletonHolder1204.GetCorner(ref extents);
-                double left = InstanceHolder0562.GetX(ref point);
+                Point3d point = ExtentsMaxPointReader.GetCorner(ref extents);
+                double top = Point3dYReader.GetY(ref point);
+                point = ExtentsMinPointReader.GetOppositeCorner(ref extents);
+                double bottom = Point3dYReader.GetY(ref point);
+                point = ExtentsMinPointReader.GetOppositeCorner(ref extents);
+                double right = Point3dPlanarCoordinateReader.GetX(ref point);
+                point = ExtentsMaxPointReader.GetCorner(ref extents);
+                double left = Point3dPlanarCoordinateReader.GetX(ref point);
                 // TBLR takes its arguments in top, bottom, right, left order, matching its name.
                 result = new TBLR(top, bottom, right, left);
             }
@@ -220,17 +220,17 @@ namespace Singletons
         {
             double scale = ResourceConstants.ReadDouble(87688);
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
-            using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+            using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
             {
-                Viewport viewport = (Viewport)VaultHolder.GetObject(transaction, viewportId, OpenMode.ForRead);
+                Viewport viewport = (Viewport)TransactionObjectOpener.GetObject(transaction, viewportId, OpenMode.ForRead);
                 Point3d centerPoint = ViewportCenterPointReader.GetCenterPoint(viewport);
                 double height = ViewportHeightReader.GetHeight(viewport);
                 double width = ViewportWidthGetter.GetWidth(viewport);
                 double viewHeight = ViewportViewHeightReader.GetViewHeight(viewport);
                 scale = viewHeight / height;
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
             return scale;
         }
@@ -244,15 +244,15 @@ namespace Singletons
         {
             double num = ResourceConstants.ReadDouble(87700);
             Point3d left = default;
-            SingletonHolder07616.Initialize(ref left, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87708));
+            Point3dAssigner.Initialize(ref left, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87708));
             Point3d point = default;
-            SingletonHolder07616.Initialize(ref point, bounds.right, bounds.top, ResourceConstants.ReadDouble(87716));
+            Point3dAssigner.Initialize(ref point, bounds.right, bounds.top, ResourceConstants.ReadDouble(87716));
             Point2d point2 = default;
-            SingletonHolder133.Initialize(ref point2, InstanceHolder0562.GetX(ref left), SingletonHolder1395.GetY(ref point));
+            Point2dAssigner.Initialize(ref point2, Point3dPlanarCoordinateReader.GetX(ref left), Point3dYReader.GetY(ref point));
             // point2 takes X from the lower-left corner and Y from the upper-right corner, so both
             // spans are upper minus lower.
-            double heightSpan = Quassia.GetY(ref point2) - SingletonHolder1395.GetY(ref left);
-            double widthSpan = InstanceHolder0562.GetX(ref point) - Holder0612.GetX(ref point2);
+            double heightSpan = Point2dXYAccessor.GetY(ref point2) - Point3dYReader.GetY(ref left);
+            double widthSpan = Point3dPlanarCoordinateReader.GetX(ref point) - Point2dCoordinateReader.GetX(ref point2);
             double rowHeight = heightSpan / (double)rows;
             double columnWidth = widthSpan / (double)columns;
             double ratio = paperWidth / paperHeight;
@@ -268,9 +268,9 @@ namespace Singletons
         public static int CountSheetsInArea(TBLR bounds, double paperHeight, double paperWidth, double mapScale, ObjectId boundaryId)
         {
             Point3d left = default;
-            SingletonHolder07616.Initialize(ref left, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87724));
+            Point3dAssigner.Initialize(ref left, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87724));
             Point3d right = default;
-            SingletonHolder07616.Initialize(ref right, bounds.right, bounds.top, ResourceConstants.ReadDouble(87732));
+            Point3dAssigner.Initialize(ref right, bounds.right, bounds.top, ResourceConstants.ReadDouble(87732));
             double num = ResourceConstants.ReadDouble(87740) / mapScale;
             double width = paperWidth / num;
             double height = paperHeight / num;
@@ -283,11 +283,11 @@ namespace Singletons
         public static void DrawAtlasSheets(DdAtlasVM atlasVM, TBLR bounds, double paperHeight, double paperWidth, Point3d insertPoint, double mapScale, string title, ObjectId boundaryId, LabelSettings labelSettings)
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             // Xdata may only name an application that is registered in the drawing, so this must
             // run before any SetXData below.
-            StaticHolder0845.RegisterApp(XdataApps.AtlasAppName);
+            RegAppEnsurer.RegisterApp(XdataApps.AtlasAppName);
             string sheetId;
             Point3d insertPoint2;
             double paperHeight2;
@@ -317,21 +317,21 @@ namespace Singletons
             num = ResourceConstants.ReadDouble(87756) / mapScale;
             width = paperWidth2 / num;
             height = paperHeight2 / num;
-            SingletonHolder07616.Initialize(ref pt, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87764));
-            SingletonHolder07616.Initialize(ref pt2, bounds.right, bounds.top, ResourceConstants.ReadDouble(87772));
+            Point3dAssigner.Initialize(ref pt, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(87764));
+            Point3dAssigner.Initialize(ref pt2, bounds.right, bounds.top, ResourceConstants.ReadDouble(87772));
             sheetList = CartoSheetListFactory.CreateSheetList();
-            sheetList = LowlandMarker.GetSheets(pt, pt2, width, height, boundaryId);
+            sheetList = CartoSheetPolygonBuilder.GetSheets(pt, pt2, width, height, boundaryId);
             // The array lays the sheets out by row and column. Empty cells are null and are
             // skipped below.
-            array = SentinelNinetyThree.GetSheetArray(pt, pt2, width, height, boundaryId);
+            array = CartoSheetGridBuilder.GetSheetArray(pt, pt2, width, height, boundaryId);
             list = HandleListFactory.CreateHandleList();
 
             using (DocumentLocker.LockDocument(document))
             {
-                using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+                using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                 {
-                    BlockTable obj = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead) as BlockTable;
-                    BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(obj, BlockTableRecord.ModelSpace), OpenMode.ForWrite) as BlockTableRecord;
+                    BlockTable obj = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), OpenMode.ForRead) as BlockTable;
+                    BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(obj, BlockTableRecord.ModelSpace), OpenMode.ForWrite) as BlockTableRecord;
                     for (int x = ResourceConstants.ReadInt32(87788); x < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(87856)); x += ResourceConstants.ReadInt32(87852))
                     {
                         for (int y = ResourceConstants.ReadInt32(87792); y < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(87848)); y += ResourceConstants.ReadInt32(87844))
@@ -349,26 +349,26 @@ namespace Singletons
                                     // frame is appended.
                                     CartoSheetIdSetter.SetSheetId(cartoSheet, sheetId);
                                     CartoSheetColorIndexSetter.SetColorIndex(cartoSheet, ColourIndexResolver.GetColorIndex(AtlasLabelColorGetter.GetColor(atlasVM)));
-                                    ObjectId id = InstanceHolder0295.AppendEntity(modelSpace, es);
-                                    DBText dbText = SingletonHolder1005.Create2();
+                                    ObjectId id = BlockRecordEntityAppender.AppendEntity(modelSpace, es);
+                                    DBText dbText = DbTextFactory.Create2();
                                     DBText dbText2 = dbText;
                                     int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
-                                    InstanceHolder14.SetTextString(dbText2, InstanceHolder12.ToText(ref sheetNumber));
+                                    DbTextStringSetter.SetTextString(dbText2, IntegerToStringConverter.ToText(ref sheetNumber));
                                     TextAlignmentPointSetter.SetAlignmentPoint(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
                                     // Text height is the sheet value read at this step divided by
                                     // a constant, so the numbers scale with the sheet.
-                                    SingletonHolder12722.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
+                                    DbTextHeightColorSetter.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
                                     Extents3d frameExtents = EntityExtentsReader.GetExtents(es);
-                                    Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);
-                                    Point3d frameOpposite = SlotHolder111.GetOppositeCorner(ref frameExtents);
-                                    dbText.Position = new Point3d((InstanceHolder0562.GetX(ref frameCorner) + InstanceHolder0562.GetX(ref frameOpposite)) / 2.0, (SingletonHolder1395.GetY(ref frameCorner) + SingletonHolder1395.GetY(ref frameOpposite)) / 2.0, 0.0);
-                                    MarkerType055.SetCenter(dbText, Layers.DPLayer);
-                                    SingletonHolder12319.SetNormal(dbText, ResourceConstants.ReadInt32(87808));
-                                    ObjectId id2 = InstanceHolder0295.AppendEntity(modelSpace, dbText);
+                                    Point3d frameCorner = ExtentsMaxPointReader.GetCorner(ref frameExtents);
+                                    Point3d frameOpposite = ExtentsMinPointReader.GetOppositeCorner(ref frameExtents);
+                                    dbText.Position = new Point3d((Point3dPlanarCoordinateReader.GetX(ref frameCorner) + Point3dPlanarCoordinateReader.GetX(ref frameOpposite)) / 2.0, (Point3dYReader.GetY(ref frameCorner) + Point3dYReader.GetY(ref frameOpposite)) / 2.0, 0.0);
+                                    EntityLayerSetter.SetCenter(dbText, Layers.DPLayer);
+                                    EntityColorIndexSetter.SetNormal(dbText, ResourceConstants.ReadInt32(87808));
+                                    ObjectId id2 = BlockRecordEntityAppender.AppendEntity(modelSpace, dbText);
                                     // Each entity is appended to model space and then registered
                                     // with the transaction, so it is saved with the commit.
                                     EntityAdder.AddToTransaction(transaction, dbText, ResourceConstants.ReadInt32(87812) != 0);
-                                    VelvetBeacon.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
+                                    DbTextStyleIdSetter.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
                                     EntityAdder.AddToTransaction(transaction, es, ResourceConstants.ReadInt32(87816) != 0);
                                     // Frames carry the app name, the atlas name and two atlas
                                     // values. Number texts carry only the app name and atlas name,
@@ -376,15 +376,15 @@ namespace Singletons
                                     ResultBuffer val = ResultBufferFactory.CreateResultBuffer();
                                     // The first xdata item must be the registered application
                                     // name.
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87820), XdataApps.AtlasAppName));
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87824), DdAtlasNameGetter.GetName(atlasVM)));
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87828), AtlasMapScaleReader.GetValue(atlasVM)));
-                                    InstanceHolder67.Add(val, new TypedValue(ResourceConstants.ReadInt32(87832), AtlasLayoutNameReader.GetValue(atlasVM)));
+                                    ResultBufferValueAdder.Add(val, new TypedValue(ResourceConstants.ReadInt32(87820), XdataApps.AtlasAppName));
+                                    ResultBufferValueAdder.Add(val, new TypedValue(ResourceConstants.ReadInt32(87824), DdAtlasNameGetter.GetName(atlasVM)));
+                                    ResultBufferValueAdder.Add(val, new TypedValue(ResourceConstants.ReadInt32(87828), AtlasMapScaleReader.GetValue(atlasVM)));
+                                    ResultBufferValueAdder.Add(val, new TypedValue(ResourceConstants.ReadInt32(87832), AtlasLayoutNameReader.GetValue(atlasVM)));
                                     ResultBuffer val2 = ResultBufferFactory.CreateResultBuffer();
-                                    InstanceHolder67.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87836), XdataApps.AtlasAppName));
-                                    InstanceHolder67.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87840), DdAtlasNameGetter.GetName(atlasVM)));
-                                    Yoke.SetXData(es, val);
-                                    Yoke.SetXData(dbText, val2);
+                                    ResultBufferValueAdder.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87836), XdataApps.AtlasAppName));
+                                    ResultBufferValueAdder.Add(val2, new TypedValue(ResourceConstants.ReadInt32(87840), DdAtlasNameGetter.GetName(atlasVM)));
+                                    DbObjectXDataSetter.SetXData(es, val);
+                                    DbObjectXDataSetter.SetXData(dbText, val2);
                                 }
                                 finally
                                 {
@@ -395,7 +395,7 @@ namespace Singletons
                     }
                     // All sheets are committed at once. An exception before this point saves none
                     // of them.
-                    InstanceHolder11914.Commit(transaction);
+                    TransactionCommitter.Commit(transaction);
                 }
             }
         }
@@ -405,15 +405,15 @@ namespace Singletons
         public static void CreateAtlasLayers(DdAtlasVM atlasVM)
         {
             Database database = WorkingDatabaseGetter.GetDatabase();
-            SingletonHolder0087.CreateLayer(database, Layers.SheetsLayer, ResourceConstants.ReadInt32(87860) != 0, (short)ResourceConstants.ReadInt32(87864));
-            SingletonHolder0087.CreateLayer(database, Layers.LabelsLayer, ResourceConstants.ReadInt32(87868) != 0, (short)ResourceConstants.ReadInt32(87872));
-            SingletonHolder0087.CreateLayer(database, Layers.LabelsTickLayer, ResourceConstants.ReadInt32(87876) != 0, (short)ResourceConstants.ReadInt32(87880));
-            SingletonHolder0087.CreateLayer(database, Layers.GridLinesLayer, ResourceConstants.ReadInt32(87884) != 0, (short)ResourceConstants.ReadInt32(87888));
-            SingletonHolder0087.CreateLayer(database, Layers.IndexPlanLayer, ResourceConstants.ReadInt32(87892) != 0, (short)ResourceConstants.ReadInt32(87896));
+            DatabaseLayerAdder.CreateLayer(database, Layers.SheetsLayer, ResourceConstants.ReadInt32(87860) != 0, (short)ResourceConstants.ReadInt32(87864));
+            DatabaseLayerAdder.CreateLayer(database, Layers.LabelsLayer, ResourceConstants.ReadInt32(87868) != 0, (short)ResourceConstants.ReadInt32(87872));
+            DatabaseLayerAdder.CreateLayer(database, Layers.LabelsTickLayer, ResourceConstants.ReadInt32(87876) != 0, (short)ResourceConstants.ReadInt32(87880));
+            DatabaseLayerAdder.CreateLayer(database, Layers.GridLinesLayer, ResourceConstants.ReadInt32(87884) != 0, (short)ResourceConstants.ReadInt32(87888));
+            DatabaseLayerAdder.CreateLayer(database, Layers.IndexPlanLayer, ResourceConstants.ReadInt32(87892) != 0, (short)ResourceConstants.ReadInt32(87896));
             // Looks up ids for the sheet, label and tick colours chosen in the view model.
-            ObjectId objectId = Hawthorn.GetObjectId(AtlasSheetsColorReader.GetSheetsColor(atlasVM));
-            ObjectId objectId2 = Hawthorn.GetObjectId(AtlasLabelColorReader.GetLabelsColor(atlasVM));
-            ObjectId objectId3 = Hawthorn.GetObjectId(AtlasTicksColorReader.GetTicksColor(atlasVM));
+            ObjectId objectId = ObjectIdResolver.GetObjectId(AtlasSheetsColorReader.GetSheetsColor(atlasVM));
+            ObjectId objectId2 = ObjectIdResolver.GetObjectId(AtlasLabelColorReader.GetLabelsColor(atlasVM));
+            ObjectId objectId3 = ObjectIdResolver.GetObjectId(AtlasTicksColorReader.GetTicksColor(atlasVM));
         }
         /// <summary>
         /// Builds an index plan of neighbouring sheets around [row, column] in the sheet array.
@@ -429,13 +429,13 @@ namespace Singletons
             Point2d point = default;
             // Cells hang downward from a point raised above the origin by a whole number of cell
             // heights.
-            SingletonHolder133.Initialize(ref point, Holder0612.GetX(ref origin), Quassia.GetY(ref origin) + cellHeight * ResourceConstants.ReadDouble(88196));
+            Point2dAssigner.Initialize(ref point, Point2dCoordinateReader.GetX(ref origin), Point2dXYAccessor.GetY(ref origin) + cellHeight * ResourceConstants.ReadDouble(88196));
             for (int i = ResourceConstants.ReadInt32(88204); i < ResourceConstants.ReadInt32(88252); i += ResourceConstants.ReadInt32(88248))
             {
                 Point2d point2 = Point2dTranslator.Add(point, new Vector2d(ResourceConstants.ReadDouble(88208), (double)i * cellHeight));
                 for (int j = ResourceConstants.ReadInt32(88216); j < ResourceConstants.ReadInt32(88244); j += ResourceConstants.ReadInt32(88240))
                 {
-                    point2 = SingletonHolder0455.Add(point, new Vector2d((double)j * cellWidth, 0.0 - (double)i * cellHeight));
+                    point2 = Point2dVectorAdder.Add(point, new Vector2d((double)j * cellWidth, 0.0 - (double)i * cellHeight));
                     Polyline polyline = RectanglePolylineBuilder.CreateRectangle(cellHeight, cellWidth, point2);
                     // One cell is drawn with a wider outline, chosen by row and column. The other
                     // cells follow the flag read for the remaining cases.
@@ -443,7 +443,7 @@ namespace Singletons
                     {
                         PolylineWidthSetter.SetConstantWidth(polyline, ResourceConstants.ReadDouble(88232));
                     }
-                    InstanceHolder552.AddEntity(list, polyline);
+                    EntityListAdder.AddEntity(list, polyline);
                 }
             }
             // Any exception ends the plan early and returns what was built so far.
@@ -459,7 +459,7 @@ namespace Singletons
                     {
                         // The number sits inside the cell, offset from the cell corner by a
                         // fraction of the cell width and height.
-                        Point2d point3 = SingletonHolder0455.Add(point, new Vector2d((double)l * cellWidth + cellWidth / ResourceConstants.ReadDouble(88288), 0.0 - ((double)k * cellHeight + cellHeight / ResourceConstants.ReadDouble(88296))));
+                        Point2d point3 = Point2dVectorAdder.Add(point, new Vector2d((double)l * cellWidth + cellWidth / ResourceConstants.ReadDouble(88288), 0.0 - ((double)k * cellHeight + cellHeight / ResourceConstants.ReadDouble(88296))));
                         // Neighbour indexes can fall outside the array at its edges. Those cells
                         // stay empty and are never read.
                         if ((m >= ResourceConstants.ReadInt32(88304) && n >= ResourceConstants.ReadInt32(88308) && m < rowCount) ? n < columnCount : ResourceConstants.ReadInt32(88312) != 0)
@@ -472,16 +472,16 @@ namespace Singletons
                                 // scales with the plan.
                                 double height = cellWidth / ResourceConstants.ReadDouble(88316);
                                 int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
-                                InstanceHolder552.AddEntity(list, Lighthouse.CreateText(location, height, InstanceHolder12.ToText(ref sheetNumber)));
+                                EntityListAdder.AddEntity(list, DrawingTextCreator.CreateText(location, height, IntegerToStringConverter.ToText(ref sheetNumber)));
                             }
                             // The circle marks the plan cell of the sheet at [row, column].
                             if (m != row ? ResourceConstants.ReadInt32(88324) != 0 : n == column)
                             {
-                                Circle circle = PhysicsBody.CreateCircle();
+                                Circle circle = CircleEntityFactory.CreateCircle();
                                 CircleRadiusSetter.SetRadius(circle, cellWidth / ResourceConstants.ReadDouble(88328));
-                                CircleCenterSetter.SetCenter(circle, new Point3d(Holder0612.GetX(ref point3), Quassia.GetY(ref point3), ResourceConstants.ReadDouble(88336)));
+                                CircleCenterSetter.SetCenter(circle, new Point3d(Point2dCoordinateReader.GetX(ref point3), Point2dXYAccessor.GetY(ref point3), ResourceConstants.ReadDouble(88336)));
                                 Circle value = circle;
-                                InstanceHolder552.AddEntity(list, value);
+                                EntityListAdder.AddEntity(list, value);
                             }
                         }
                         // l advances for every column, even where no sheet exists, so the numbers
@@ -506,19 +506,19 @@ namespace Singletons
             double cellWidth = planWidth / ResourceConstants.ReadDouble(88376);
             double cellHeight = cellWidth * (sheetHeight / sheetWidth);
             Point2d point = default;
-            SingletonHolder133.Initialize(ref point, Holder0612.GetX(ref origin), Quassia.GetY(ref origin) + cellHeight * ResourceConstants.ReadDouble(88384));
+            Point2dAssigner.Initialize(ref point, Point2dCoordinateReader.GetX(ref origin), Point2dXYAccessor.GetY(ref origin) + cellHeight * ResourceConstants.ReadDouble(88384));
             for (int i = ResourceConstants.ReadInt32(88392); i < ResourceConstants.ReadInt32(88440); i += ResourceConstants.ReadInt32(88436))
             {
                 Point2d point2 = Point2dTranslator.Add(point, new Vector2d(ResourceConstants.ReadDouble(88396), (double)i * cellHeight));
                 for (int j = ResourceConstants.ReadInt32(88404); j < ResourceConstants.ReadInt32(88432); j += ResourceConstants.ReadInt32(88428))
                 {
-                    point2 = SingletonHolder0455.Add(point, new Vector2d((double)j * cellWidth, 0.0 - (double)i * cellHeight));
+                    point2 = Point2dVectorAdder.Add(point, new Vector2d((double)j * cellWidth, 0.0 - (double)i * cellHeight));
                     Polyline polyline = RectanglePolylineBuilder.CreateRectangle(cellHeight, cellWidth, point2);
                     if (i != ResourceConstants.ReadInt32(88408) ? ResourceConstants.ReadInt32(88416) != 0 : j == ResourceConstants.ReadInt32(88412))
                     {
                         PolylineWidthSetter.SetConstantWidth(polyline, ResourceConstants.ReadDouble(88420));
                     }
-                    InstanceHolder552.AddEntity(list, polyline);
+                    EntityListAdder.AddEntity(list, polyline);
                 }
             }
             // sheetNumber increases after each cell, so every cell gets the next number.
@@ -528,17 +528,17 @@ namespace Singletons
                 Point2d point3 = Point2dTranslator.Add(point, new Vector2d(ResourceConstants.ReadDouble(88452), (double)k * cellHeight));
                 for (int l = ResourceConstants.ReadInt32(88460); l < ResourceConstants.ReadInt32(88524); l += ResourceConstants.ReadInt32(88520))
                 {
-                    point3 = SingletonHolder0455.Add(point, new Vector2d((double)l * cellWidth + cellWidth / ResourceConstants.ReadDouble(88464), 0.0 - ((double)k * cellHeight + cellHeight / ResourceConstants.ReadDouble(88472))));
-                    DBText value = Lighthouse.CreateText(point3, cellWidth / ResourceConstants.ReadDouble(88480), InstanceHolder12.ToText(ref sheetNumber));
+                    point3 = Point2dVectorAdder.Add(point, new Vector2d((double)l * cellWidth + cellWidth / ResourceConstants.ReadDouble(88464), 0.0 - ((double)k * cellHeight + cellHeight / ResourceConstants.ReadDouble(88472))));
+                    DBText value = DrawingTextCreator.CreateText(point3, cellWidth / ResourceConstants.ReadDouble(88480), IntegerToStringConverter.ToText(ref sheetNumber));
                     if (k != ResourceConstants.ReadInt32(88488) ? ResourceConstants.ReadInt32(88496) != 0 : l == ResourceConstants.ReadInt32(88492))
                     {
-                        Circle circle = PhysicsBody.CreateCircle();
+                        Circle circle = CircleEntityFactory.CreateCircle();
                         CircleRadiusSetter.SetRadius(circle, cellWidth / ResourceConstants.ReadDouble(88500));
-                        CircleCenterSetter.SetCenter(circle, new Point3d(Holder0612.GetX(ref point3), Quassia.GetY(ref point3), ResourceConstants.ReadDouble(88508)));
+                        CircleCenterSetter.SetCenter(circle, new Point3d(Point2dCoordinateReader.GetX(ref point3), Point2dXYAccessor.GetY(ref point3), ResourceConstants.ReadDouble(88508)));
                         Circle c = circle;
-                        InstanceHolder552.AddEntity(list, c);
+                        EntityListAdder.AddEntity(list, c);
                     }
-                    InstanceHolder552.AddEntity(list, value);
+                    EntityListAdder.AddEntity(list, value);
                     sheetNumber += ResourceConstants.ReadInt32(88516);
                 }
             }
@@ -551,27 +551,27 @@ namespace Singletons
         public static void PlotSheetNumbers(TBLR bounds, double paperHeight, double paperWidth, Point3d insertPoint, double mapScale, string title, ObjectId boundaryId, LabelSettings labelSettings, Color color)
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             Point3d insertPoint2 = insertPoint;
             double paperHeight2 = paperHeight;
             double paperWidth2 = paperWidth;
-            CurrentLayoutSwitcher.Write(Zephyr.GetCurrent(), StringTable.ReadInternedString(24217));
+            CurrentLayoutSwitcher.Write(CurrentLayoutManagerGetter.GetCurrent(), StringTable.ReadInternedString(24217));
             double num = ResourceConstants.ReadDouble(88536) / mapScale;
             double width = paperWidth2 / num;
             double height = paperHeight2 / num;
             Point3d pt = default;
-            SingletonHolder07616.Initialize(ref pt, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(88544));
+            Point3dAssigner.Initialize(ref pt, bounds.left, bounds.bottom, ResourceConstants.ReadDouble(88544));
             Point3d pt2 = default;
-            SingletonHolder07616.Initialize(ref pt2, bounds.right, bounds.top, ResourceConstants.ReadDouble(88552));
+            Point3dAssigner.Initialize(ref pt2, bounds.right, bounds.top, ResourceConstants.ReadDouble(88552));
             // Same grid as DrawAtlasSheets, so the preview matches what would be drawn.
-            CartoSheet[,] array = SentinelNinetyThree.GetSheetArray(pt, pt2, width, height, boundaryId);
+            CartoSheet[,] array = CartoSheetGridBuilder.GetSheetArray(pt, pt2, width, height, boundaryId);
             try
             {
-                using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+                using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
                 {
-                    BlockTable obj = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), OpenMode.ForRead) as BlockTable;
-                    BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(obj, BlockTableRecord.ModelSpace), OpenMode.ForWrite) as BlockTableRecord;
+                    BlockTable obj = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), OpenMode.ForRead) as BlockTable;
+                    BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(obj, BlockTableRecord.ModelSpace), OpenMode.ForWrite) as BlockTableRecord;
                     for (int x = ResourceConstants.ReadInt32(88568); x < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(88608)); x += ResourceConstants.ReadInt32(88604))
                     {
                         for (int y = ResourceConstants.ReadInt32(88572); y < ArrayDimensionLengthGetter.GetLength(array, ResourceConstants.ReadInt32(88600)); y += ResourceConstants.ReadInt32(88596))
@@ -583,26 +583,26 @@ namespace Singletons
                                 Polyline polyline = PointsToClosablePolylineConverter.CreatePolyline(CartoSheetOutlineGetter.GetPoints(cartoSheet), 0 != ResourceConstants.ReadInt32(88576));
                                 try
                                 {
-                                    InstanceHolder0295.AppendEntity(modelSpace, polyline);
+                                    BlockRecordEntityAppender.AppendEntity(modelSpace, polyline);
                                     EntityAdder.AddToTransaction(transaction, polyline, 0 != ResourceConstants.ReadInt32(88580));
                                     // The chosen colour's index is applied to the frame, and the
                                     // colour itself to the text.
-                                    SingletonHolder12319.SetNormal(polyline, ColourIndexResolver.GetColorIndex(color));
-                                    MarkerType055.SetCenter(polyline, Layers.SheetsLayer);
-                                    DBText dbText = SingletonHolder1005.Create2();
+                                    EntityColorIndexSetter.SetNormal(polyline, ColourIndexResolver.GetColorIndex(color));
+                                    EntityLayerSetter.SetCenter(polyline, Layers.SheetsLayer);
+                                    DBText dbText = DbTextFactory.Create2();
                                     DBText dBText1 = dbText;
                                     int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
-                                    InstanceHolder14.SetTextString(dBText1, InstanceHolder12.ToText(ref sheetNumber));
+                                    DbTextStringSetter.SetTextString(dBText1, IntegerToStringConverter.ToText(ref sheetNumber));
                                     TextAlignmentPointSetter.SetAlignmentPoint(dbText, CartoSheetCenterGetter.GetValue(cartoSheet));
-                                    SingletonHolder12722.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
+                                    DbTextHeightColorSetter.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
                                     Extents3d frameExtents = EntityExtentsReader.GetExtents(polyline);
-                                    Point3d frameCorner = SingletonHolder1204.GetCorner(ref frameExtents);
-                                    Point3d frameOpposite = SlotHolder111.GetOppositeCorner(ref frameExtents);
-                                    dbText.Position = new Point3d((InstanceHolder0562.GetX(ref frameCorner) + InstanceHolder0562.GetX(ref frameOpposite)) / 2.0, (SingletonHolder1395.GetY(ref frameCorner) + SingletonHolder1395.GetY(ref frameOpposite)) / 2.0, 0.0);
-                                    MarkerType055.SetCenter(dbText, Layers.SheetsLayer);
+                                    Point3d frameCorner = ExtentsMaxPointReader.GetCorner(ref frameExtents);
+                                    Point3d frameOpposite = ExtentsMinPointReader.GetOppositeCorner(ref frameExtents);
+                                    dbText.Position = new Point3d((Point3dPlanarCoordinateReader.GetX(ref frameCorner) + Point3dPlanarCoordinateReader.GetX(ref frameOpposite)) / 2.0, (Point3dYReader.GetY(ref frameCorner) + Point3dYReader.GetY(ref frameOpposite)) / 2.0, 0.0);
+                                    EntityLayerSetter.SetCenter(dbText, Layers.SheetsLayer);
                                     EntityColorSetter.SetColor(dbText, color);
-                                    VelvetBeacon.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
-                                    ObjectId objectId = InstanceHolder0295.AppendEntity(modelSpace, dbText);
+                                    DbTextStyleIdSetter.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
+                                    ObjectId objectId = BlockRecordEntityAppender.AppendEntity(modelSpace, dbText);
                                     EntityAdder.AddToTransaction(transaction, dbText, 0 != ResourceConstants.ReadInt32(88592));
                                 }
                                 finally
@@ -619,13 +619,13 @@ namespace Singletons
                     PromptResult promptResult = EditorKeywordPrompter.GetKeywords(editor, arg);
                     // A keyword result with this status aborts the transaction, discarding every
                     // frame and number in the preview.
-                    if ((int)SingletonHolder0408.GetDoubleStatus(promptResult) == ResourceConstants.ReadInt32(88612))
+                    if ((int)PromptResultStatusReader.GetDoubleStatus(promptResult) == ResourceConstants.ReadInt32(88612))
                     {
                         TransactionAbort.Abort(transaction);
                     }
                     else
                     {
-                        InstanceHolder11914.Commit(transaction);
+                        TransactionCommitter.Commit(transaction);
                     }
                 }
             }

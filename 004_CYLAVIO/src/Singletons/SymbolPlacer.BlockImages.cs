@@ -29,20 +29,20 @@ internal partial class SymbolPlacer
 ),
  ResourceConstants.ReadInt32(
  75100
-) !=0 ,"");}catch{}Transaction d=SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(c));try{SymbolTableEnumerator e=SymbolTableEnumeratorGetter.GetEnumerator((
+) !=0 ,"");}catch{}Transaction d=TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(c));try{SymbolTableEnumerator e=SymbolTableEnumeratorGetter.GetEnumerator((
  SymbolTable
-)VaultHolder.GetObject(d,InstanceHolder0532.GetBlockTableId(c),(
+)TransactionObjectOpener.GetObject(d,BlockTableIdGetter.GetBlockTableId(c),(
  OpenMode
 )ResourceConstants.ReadInt32(
  75104
 )));try{while(NonGenericEnumeratorAdvancer.MoveNext(e)){ObjectId f=SymbolTableEnumeratorReader.GetCurrent(e);BlockTableRecord g=(
  BlockTableRecord
-)VaultHolder.GetObject(d,f,(
+)TransactionObjectOpener.GetObject(d,f,(
  OpenMode
 )ResourceConstants.ReadInt32(
  75108
 ));if((byte)(
- LayoutBlockChecker.IsLayout(g)? ResourceConstants.ReadInt32(75116):(SentinelSixtySeven.IsAnonymous(g)? 1:0)==ResourceConstants.ReadInt32(75112)?1:0)!=0){try{if((
+ LayoutBlockChecker.IsLayout(g)? ResourceConstants.ReadInt32(75116):(AnonymousBlockChecker.IsAnonymous(g)? 1:0)==ResourceConstants.ReadInt32(75112)?1:0)!=0){try{if((
  FileExistenceChecker.Exists(
  InstanceHolder0039.CombinePath(
  imageFolder,
@@ -74,13 +74,13 @@ internal partial class SymbolPlacer
  SymbolRecordNameGetter.GetName(g)
 )
 );}}}}finally{if(e!=null)
- SingletonHolder10811.Dispose2(e);}InstanceHolder11914.Commit(d);}
+ ResourceDisposeInvoker.Dispose2(e);}TransactionCommitter.Commit(d);}
  finally{if(d!=null)
- SingletonHolder10811.Dispose2(d);}
+ ResourceDisposeInvoker.Dispose2(d);}
  
 }
 finally{if(c!=null)
- SingletonHolder10811.Dispose2(c);}
+ ResourceDisposeInvoker.Dispose2(c);}
  // If no block passes the filter, the list comes back empty rather than null.
  return a;}
  
@@ -134,7 +134,7 @@ double rotation
  Document a=SingletonHolder0838.GetDocument(
  SingletonHolder0802.GetApplication(
 ));Database b=
- XenonBeacon.GetDatabase(a);Editor c=
+ DocumentDatabaseGetter.GetDatabase(a);Editor c=
  SingletonHolder1052.GetEditor(a);PromptEntityOptions d=
  EntityPromptOptionsFactory.CreateEntityOptions(
  SingletonHolder11812.CreateString(
@@ -166,7 +166,7 @@ SingletonHolder11812.CreateString(
 ) !=0 );
  PromptEntityResult e=
  EditorEntityPrompter.GetEntity(c,d);if(((int)
- SingletonHolder0408.GetDoubleStatus(e)==ResourceConstants.ReadInt32(
+ PromptResultStatusReader.GetDoubleStatus(e)==ResourceConstants.ReadInt32(
  75132
 )? 1:0)==ResourceConstants.ReadInt32(
  75136
@@ -179,16 +179,16 @@ SingletonHolder11812.CreateString(
  // A return inside this try, such as for a missing block, still disposes the transaction in the
  // finally block.
  Transaction i=
- SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(b));try{
+ TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(b));try{
  BlockTable j=
- VaultHolder.GetObject(i,InstanceHolder0532.GetBlockTableId(b),(
+ TransactionObjectOpener.GetObject(i,BlockTableIdGetter.GetBlockTableId(b),(
  OpenMode
 )ResourceConstants.ReadInt32(
  75148
 )) as BlockTable;
  // Model space is the target for every inserted reference.
  BlockTableRecord k=
- VaultHolder.GetObject(i,
+ TransactionObjectOpener.GetObject(i,
 ModelSpaceIdGetter.GetModelSpaceId(
 b),(
  OpenMode
@@ -219,7 +219,7 @@ b),(
 
 
  Entity l=
- VaultHolder.GetObject(i,f,(
+ TransactionObjectOpener.GetObject(i,f,(
  OpenMode
 )ResourceConstants.ReadInt32(
  75160
@@ -238,7 +238,7 @@ b),(
  Line r=
  l as Line;
  Point3dListAdder.AddPoint(m,
- StaticHolder046.GetStartPoint(
+ CurveStartPointReader.GetStartPoint(
  r));
  Point3dListAdder.AddPoint(m,
  CurveEndPointReader.GetEndPoint(
@@ -253,7 +253,7 @@ b),(
  // The vertex range runs from a fixed start index up to the vertex count, with a fixed step.
  Polyline t=
  l as Polyline;int u=
- InstanceHolder035.GetNumberOfVertices(
+ PolylineVertexCounter.GetNumberOfVertices(
  t)-
  ResourceConstants.ReadInt32(
  75164
@@ -261,12 +261,12 @@ b),(
  ResourceConstants.ReadInt32(
 75168
 );for(;v<
- InstanceHolder035.GetNumberOfVertices(
+ PolylineVertexCounter.GetNumberOfVertices(
  t);v+=
  ResourceConstants.ReadInt32(
  75172
 )){Point3d x=
- SingletonHolder1197.GetPoint3dAt(
+ PolylinePoint3dAtIndexGetter.GetPoint3dAt(
  t,v);
  Point3dListAdder.AddPoint(m,x);}}foreach(Point3d z in
  m)
@@ -274,7 +274,7 @@ b),(
  {
  BlockReference aa=
  BlockReferenceCreator.CreateBlockReference(z,
- InstanceHolder0493.GetBlockRecordId(
+ SymbolTableRecordIdGetter.GetBlockRecordId(
  j,
  blockName
 )
@@ -287,14 +287,14 @@ b),(
  ResourceConstants.ReadDouble(
  75184
 ));
- MesaMarker.SetScaleFactors(aa,new Scale3d(scale));ObjectId hc=
- InstanceHolder0295.AppendEntity(k,aa);ResultBuffer au;ResultBuffer bb=
+ BlockScaleFactorsSetter.SetScaleFactors(aa,new Scale3d(scale));ObjectId hc=
+ BlockRecordEntityAppender.AppendEntity(k,aa);ResultBuffer au;ResultBuffer bb=
 
 
  ResultBufferFactory.CreateResultBuffer();
  // The first xdata value is the carto application name. The second value is the joined field
  // string built below.
- InstanceHolder67.Add(bb,new
+ ResultBufferValueAdder.Add(bb,new
  TypedValue(ResourceConstants.ReadInt32(
 75192),
  (object)
@@ -345,9 +345,9 @@ b),(
 )]=
  StringTable.ReadInternedString(
  29128);
- InstanceHolder67.Add(he,new
+ ResultBufferValueAdder.Add(he,new
  TypedValue(hf,(object)
- UrsaToken.Concat(hg)
+ StringArrayConcatenator.Concat(hg)
 ));
 
  au=
@@ -355,16 +355,16 @@ b),(
 
  bb;
  // The xdata is attached before the reference is added to the transaction.
- Yoke.SetXData(
+ DbObjectXDataSetter.SetXData(
 aa,
 au);EntityAdder.AddToTransaction
 (i,aa,ResourceConstants.ReadInt32(
  75228
 )!=0);}
- InstanceHolder11914.Commit(
+ TransactionCommitter.Commit(
  i);}
  finally{if(i!=null)
- SingletonHolder10811.Dispose2(i);}}
+ ResourceDisposeInvoker.Dispose2(i);}}
  
 }public static ObjectId InsertBlockReference(
 
@@ -407,13 +407,13 @@ ObjectIdIsNull.Evaluate(
 ref objectId)?1:0)==ResourceConstants.ReadInt32(
 75232
 )){Transaction h=
-SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(
+TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(
 b));try{
 // Both tables are opened inside one transaction, so the reference and its xdata are committed
 // together.
 BlockTable i=(BlockTable)
 TransactionErasedObjectOpener.GetObject(h,
-InstanceHolder0532.GetBlockTableId(
+BlockTableIdGetter.GetBlockTableId(
 b),(
 OpenMode
 )ResourceConstants.ReadInt32(
@@ -430,7 +430,7 @@ OpenMode
 BlockReferenceCreator.CreateBlockReference(e,objectId);
 // The same factor is applied on all three axes. Rotation is used as given, without the conversion
 // that the polyline method applies.
-MesaMarker.SetScaleFactors(k,
+BlockScaleFactorsSetter.SetScaleFactors(k,
 new
  Scale3d(scale,scale,scale)
 
@@ -438,16 +438,16 @@ new
 );
 BlockRotationSetter.SetRotation(k,rotation);
 ObjectId z=
-InstanceHolder0295.AppendEntity(
+BlockRecordEntityAppender.AppendEntity(
 j,k);
 EntityAdder.AddToTransaction(h,k,
 ResourceConstants.ReadInt32(
-75252)!=0);Yoke.SetXData(k,xdata);
+75252)!=0);DbObjectXDataSetter.SetXData(k,xdata);
 a=
 DbObjectIdReader.GetObjectId(k);
-InstanceHolder11914.Commit(h);}
+TransactionCommitter.Commit(h);}
 
-finally{if(h!=null){SingletonHolder10811.Dispose2(h
+finally{if(h!=null){ResourceDisposeInvoker.Dispose2(h
 );}}}else{
  // When the block cannot be found or imported, the reason from GetOrImportBlock is shown and a
  // null id is returned.

@@ -37,20 +37,20 @@ namespace Singletons
             {
                 // Each placed copy gets its own transaction, so copies already placed stay
                 // committed even when a later pass is declined.
-                Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+                Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
                 try
                 {
-                    BlockTable bt = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(75432)) as BlockTable;
+                    BlockTable bt = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(75432)) as BlockTable;
 
                     // When the block is still missing after the import attempt, this is null and
                     // the pass commits nothing new.
-                    BlockTableRecord btr = VaultHolder.GetObject(transaction, InstanceHolder0493.GetBlockRecordId(bt, sBlockName), (OpenMode)ResourceConstants.ReadInt32(75436)) as BlockTableRecord;
+                    BlockTableRecord btr = TransactionObjectOpener.GetObject(transaction, SymbolTableRecordIdGetter.GetBlockRecordId(bt, sBlockName), (OpenMode)ResourceConstants.ReadInt32(75436)) as BlockTableRecord;
                     if (NullChecker.AreNotEqual(btr, null))
                     {
                         // The reference starts at a stored base point; the placement call below
                         // decides where it ends up.
                         BlockReference br = BlockReferenceCreator.Create(new Point3d(ResourceConstants.ReadDouble(75440), ResourceConstants.ReadDouble(75448), ResourceConstants.ReadDouble(75456)), DbObjectIdReader.GetObjectId(btr));
-                        MesaMarker.SetScaleFactors(br, new Scale3d(mResScale));
+                        BlockScaleFactorsSetter.SetScaleFactors(br, new Scale3d(mResScale));
 
                         // The stored factor and divisor turn the given rotation into the unit the
                         // reference expects. The tag written later reads the rotation back from
@@ -65,15 +65,15 @@ namespace Singletons
                         // clears the loop flag and leaves the loop.
                         if (BlockReferenceDragPlacer.Place(br, iPlacementMode))
                         {
-                            BlockTableRecord oSpace = VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(75488)) as BlockTableRecord;
+                            BlockTableRecord oSpace = TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(75488)) as BlockTableRecord;
                             // The reference has to be in model space and in the transaction before
                             // xdata goes on it, because xdata on a reference is written against
                             // its registered application in the database.
-                            ObjectId id = InstanceHolder0295.AppendEntity(oSpace, br);
+                            ObjectId id = BlockRecordEntityAppender.AppendEntity(oSpace, br);
                             ResultBuffer Data = ResultBufferFactory.CreateResultBuffer();
                             // The first xdata entry names the symbol application; the values below
                             // are joined into a single string entry that follows it.
-                            InstanceHolder67.Add(Data, new TypedValue(ResourceConstants.ReadInt32(75492), XdataApps.carto_SYM_XDataAppName));
+                            ResultBufferValueAdder.Add(Data, new TypedValue(ResourceConstants.ReadInt32(75492), XdataApps.carto_SYM_XDataAppName));
                             int stringCode = ResourceConstants.ReadInt32(75496);
                             // The tag string is built from block name, scale and final rotation,
                             // each followed by the same interned separator; the slot indexes come
@@ -89,9 +89,9 @@ namespace Singletons
                             double val = BlockRotationGetter.GetRotation(br);
                             values[index] = DoubleBoxer.Format(ref val);
                             values[ResourceConstants.ReadInt32(75524)] = StringTable.ReadInternedString(29128);
-                            InstanceHolder67.Add(Data, new TypedValue(stringCode, UrsaToken.Concat(values)));
+                            ResultBufferValueAdder.Add(Data, new TypedValue(stringCode, StringArrayConcatenator.Concat(values)));
                             EntityAdder.AddToTransaction(transaction, br, ResourceConstants.ReadInt32(75528) != 0);
-                            Yoke.SetXData(br, Data);
+                            DbObjectXDataSetter.SetXData(br, Data);
                         }
                         else
                         {
@@ -105,9 +105,9 @@ namespace Singletons
                     {
                         flag = ResourceConstants.ReadInt32(75532) != 0;
                     }
-                    InstanceHolder11914.Commit(transaction);
+                    TransactionCommitter.Commit(transaction);
                 }
-                finally { if (transaction != null) SingletonHolder10811.Dispose2(transaction); }
+                finally { if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction); }
                 // Redraws after every pass so each committed copy shows before the next placement
                 // starts.
                 DrawingRegenerator.Refresh(editor);
@@ -127,10 +127,10 @@ namespace Singletons
         {
             sMessage = null;
 
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                BlockTable bt = (BlockTable)TransactionErasedObjectOpener.GetObject(transaction, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75536), ResourceConstants.ReadInt32(75540) != 0);
+                BlockTable bt = (BlockTable)TransactionErasedObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75536), ResourceConstants.ReadInt32(75540) != 0);
                 // The comparison value is read from storage; the import runs when the lookup
                 // result matches it.
                 if ((SymbolTableNameChecker.Contains(bt, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75544))
@@ -143,12 +143,12 @@ namespace Singletons
 
                 // After a successful import the record is read again, because the clone adds it to
                 // this same block table.
-                ObjectId blockId = InstanceHolder0493.GetBlockRecordId(bt, sBlockName);
+                ObjectId blockId = SymbolTableRecordIdGetter.GetBlockRecordId(bt, sBlockName);
 
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
                 return blockId;
             }
-            finally { if (transaction != null) SingletonHolder10811.Dispose2(transaction); }
+            finally { if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction); }
         }
 
         /// <summary>
@@ -181,26 +181,26 @@ namespace Singletons
                 // Any read failure is turned into a message that includes the path, and no
                 // exception leaves this method.
                 sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129598), sDWGFilePath);
-                SingletonHolder10811.Dispose2(dbExt);
+                ResourceDisposeInvoker.Dispose2(dbExt);
                 return ResourceConstants.ReadInt32(75576) != 0;
             }
-            Transaction tr = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(dbExt));
+            Transaction tr = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(dbExt));
             try
             {
-                BlockTable SET_Database_Blocks = (BlockTable)VaultHolder.GetObject(tr, InstanceHolder0532.GetBlockTableId(dbExt), (OpenMode)ResourceConstants.ReadInt32(75580));
+                BlockTable SET_Database_Blocks = (BlockTable)TransactionObjectOpener.GetObject(tr, BlockTableIdGetter.GetBlockTableId(dbExt), (OpenMode)ResourceConstants.ReadInt32(75580));
 
                 // Check whether the block exists in the file
                 if ((SymbolTableNameChecker.Contains(SET_Database_Blocks, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75584))
                 {
                     sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129641), sBlockName);
-                    InstanceHolder11914.Commit(tr);
+                    TransactionCommitter.Commit(tr);
                     return ResourceConstants.ReadInt32(75588) != 0;
                 }
 
                 // Now create a ObjectIdCollection and fill it with the id of
                 // the block
                 ObjectIdCollection blockIds = ObjectIdCollectionFactory.CreateIdCollection();
-                ObjectIdCollectionAdder.Add(blockIds, InstanceHolder0493.GetBlockRecordId(SET_Database_Blocks, sBlockName));
+                ObjectIdCollectionAdder.Add(blockIds, SymbolTableRecordIdGetter.GetBlockRecordId(SET_Database_Blocks, sBlockName));
 
                 // Copy the block
                 IdMapping oMapping = IdMappingFactory.CreateIdMapping();
@@ -209,10 +209,10 @@ namespace Singletons
                 // same name already exists.
                 WblockObjectCloner.WblockCloneObjects(dbExt, blockIds, DbObjectIdReader.GetObjectId(bt), oMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75592), ResourceConstants.ReadInt32(75596) != 0);
 
-                InstanceHolder11914.Commit(tr);
+                TransactionCommitter.Commit(tr);
                 return ResourceConstants.ReadInt32(75600) != 0;
             }
-            finally { if (tr != null) SingletonHolder10811.Dispose2(tr); SingletonHolder10811.Dispose2(dbExt); }
+            finally { if (tr != null) ResourceDisposeInvoker.Dispose2(tr); ResourceDisposeInvoker.Dispose2(dbExt); }
         }
 
         /// <summary>
@@ -222,19 +222,19 @@ namespace Singletons
         {
             // Stays the null id if an exception ends the method before the commit.
             ObjectId oid = NullObjectIdFactory.GetNull();
-            Transaction trans = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
+            Transaction trans = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(db));
             try
             {
-                BlockTable bt = (BlockTable)TransactionErasedObjectOpener.GetObject(trans, InstanceHolder0532.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75604), ResourceConstants.ReadInt32(75608) != 0);
+                BlockTable bt = (BlockTable)TransactionErasedObjectOpener.GetObject(trans, BlockTableIdGetter.GetBlockTableId(db), (OpenMode)ResourceConstants.ReadInt32(75604), ResourceConstants.ReadInt32(75608) != 0);
                 BlockTableRecord btr = (BlockTableRecord)TransactionErasedObjectOpener.GetObject(trans, ModelSpaceIdGetter.GetModelSpaceId(db), (OpenMode)ResourceConstants.ReadInt32(75612), ResourceConstants.ReadInt32(75616) != 0);
-                InstanceHolder0295.AppendEntity(btr, br);
+                BlockRecordEntityAppender.AppendEntity(btr, br);
                 // The reference must already be in model space before it is added to the
                 // transaction, and its id is only valid after that append.
                 EntityAdder.AddToTransaction(trans, br, ResourceConstants.ReadInt32(75620) != 0);
                 oid = DbObjectIdReader.GetObjectId(br);
-                InstanceHolder11914.Commit(trans);
+                TransactionCommitter.Commit(trans);
             }
-            finally { if (trans != null) SingletonHolder10811.Dispose2(trans); }
+            finally { if (trans != null) ResourceDisposeInvoker.Dispose2(trans); }
             return oid;
         }
 
@@ -261,36 +261,36 @@ namespace Singletons
                     catch (System.Exception) { }
 
                     ObjectIdCollection blockIds = ObjectIdCollectionFactory.CreateIdCollection();
-                    Transaction tx = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(temp));
+                    Transaction tx = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(temp));
                     try
                     {
                         //obtain the object ID of the block inside the drawing if it exists
-                        BlockTable bt = (BlockTable)VaultHolder.GetObject(tx, InstanceHolder0532.GetBlockTableId(temp), (OpenMode)ResourceConstants.ReadInt32(75640));
+                        BlockTable bt = (BlockTable)TransactionObjectOpener.GetObject(tx, BlockTableIdGetter.GetBlockTableId(temp), (OpenMode)ResourceConstants.ReadInt32(75640));
 
                         if (SymbolTableNameChecker.Contains(bt, sDWGBlockName))
                         {
-                            ObjectIdCollectionAdder.Add(blockIds, InstanceHolder0493.GetBlockRecordId(bt, sDWGBlockName));
+                            ObjectIdCollectionAdder.Add(blockIds, SymbolTableRecordIdGetter.GetBlockRecordId(bt, sDWGBlockName));
                         }
-                        InstanceHolder11914.Commit(tx);
+                        TransactionCommitter.Commit(tx);
                     }
                     finally
-                    { if (tx != null) SingletonHolder10811.Dispose2(tx); }
+                    { if (tx != null) ResourceDisposeInvoker.Dispose2(tx); }
 
                     // Returns when the collection count is not above the stored threshold, meaning
                     // no block was found.
-                    if (((uint)BellTree.GetCount(blockIds) > (uint)ResourceConstants.ReadInt32(75644) ? 1 : 0) == ResourceConstants.ReadInt32(75648)) return;
+                    if (((uint)ObjectIdCollectionCounter.GetCount(blockIds) > (uint)ResourceConstants.ReadInt32(75644) ? 1 : 0) == ResourceConstants.ReadInt32(75648)) return;
 
                     Database db = WorkingDatabaseGetter.GetDatabase();
                     IdMapping SET_HashTableIdMapping = IdMappingFactory.CreateIdMapping();
                     ObjectId oDB_BlockModelSpaceRecordID = ModelSpaceBlockIdFinder.GetSpaceId(db);
                     // Finally, insert the block into the current drawing
-                    WblockObjectCloner.WblockCloneObjects(temp, blockIds, InstanceHolder0532.GetBlockTableId(db), SET_HashTableIdMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75652), ResourceConstants.ReadInt32(75656) != 0);
+                    WblockObjectCloner.WblockCloneObjects(temp, blockIds, BlockTableIdGetter.GetBlockTableId(db), SET_HashTableIdMapping, (DuplicateRecordCloning)ResourceConstants.ReadInt32(75652), ResourceConstants.ReadInt32(75656) != 0);
                 }
-                finally { if (temp != null) SingletonHolder10811.Dispose2(temp); }
+                finally { if (temp != null) ResourceDisposeInvoker.Dispose2(temp); }
             }
             finally
             {
-                if (docLock != null) SingletonHolder10811.Dispose2(docLock);
+                if (docLock != null) ResourceDisposeInvoker.Dispose2(docLock);
             }
         }
     }

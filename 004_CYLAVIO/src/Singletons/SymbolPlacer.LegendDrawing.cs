@@ -20,14 +20,14 @@ namespace Singletons
         {
             Point3d insertPoint = new Point3d();
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            var database = XenonBeacon.GetDatabase(document);
+            var database = DocumentDatabaseGetter.GetDatabase(document);
             var editor = SingletonHolder1052.GetEditor(document);
 
             // Ensure the legend text style exists
-            Settings.TextStyleIds.XSEC_TS_LegendId = Hawthorn.GetObjectId(SentinelSixtyFive.EnsureTextStyle(Settings.TextStyles.tsLegend, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(73248) != 0, ResourceConstants.ReadInt32(73252) != 0, ResourceConstants.ReadDouble(73256), ResourceConstants.ReadDouble(73264)));
+            Settings.TextStyleIds.XSEC_TS_LegendId = ObjectIdResolver.GetObjectId(TextStyleDataFactory.EnsureTextStyle(Settings.TextStyles.tsLegend, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(73248) != 0, ResourceConstants.ReadInt32(73252) != 0, ResourceConstants.ReadDouble(73256), ResourceConstants.ReadDouble(73264)));
 
             // Ensure LYR_Legend layer exists
-            SingletonHolder0087.EnsureLayer(database, Settings.Layers.LYR_Legend, ResourceConstants.ReadInt32(73272) != 0, (short)ResourceConstants.ReadInt32(73276));
+            DatabaseLayerAdder.EnsureLayer(database, Settings.Layers.LYR_Legend, ResourceConstants.ReadInt32(73272) != 0, (short)ResourceConstants.ReadInt32(73276));
 
             double targetWidth = ResourceConstants.ReadDouble(73280);
             double targetHeight = ResourceConstants.ReadDouble(73288);
@@ -38,7 +38,7 @@ namespace Singletons
             // Prepare legend content collections
             var blockEntries = LegendBlockEntriesReader.GetBlockEntries(legend).ToList();
             var lineEntries = LegendLineEntriesGetter.GetLineEntries(legend).ToList();
-            var hatchEntries = BevelToken.GetHatchEntries(legend).ToList();
+            var hatchEntries = LegendHatchEntriesReader.GetHatchEntries(legend).ToList();
 
             bool pickCorners = LegendFlagReader.ReadFlag(legend);
             var frameId = LegendFrameIdReader.GetFrameId(legend);
@@ -51,11 +51,11 @@ namespace Singletons
             int rowCount = blockCount + lineCount + hatchCount;
 
             var transactionManager = TransactionManagerAccess.GetTransactionManager(database);
-            using (var transaction = SingletonHolder0576.StartTransaction(transactionManager))
+            using (var transaction = TransactionStarter.StartTransaction(transactionManager))
             {
                 // Open block table and model space
-                var blockTable = VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(73296)) as BlockTable;
-                var modelSpace = VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(73300)) as BlockTableRecord;
+                var blockTable = TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(73296)) as BlockTable;
+                var modelSpace = TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(73300)) as BlockTableRecord;
 
                 // Use the extents of an existing legend frame when there is one
                 ObjectIdCollection ids = ObjectIdCollectionFactory.CreateIdCollection();
@@ -66,30 +66,30 @@ namespace Singletons
                 // above.
                 if (ObjectIdInequalityChecker.NotEqual(frameId, NullObjectIdFactory.GetNullId()))
                 {
-                    BlockReference frameReference = (BlockReference)VaultHolder.GetObject(transaction, frameId, (OpenMode)ResourceConstants.ReadInt32(73304));
+                    BlockReference frameReference = (BlockReference)TransactionObjectOpener.GetObject(transaction, frameId, (OpenMode)ResourceConstants.ReadInt32(73304));
                     var frameExtents = EntityExtentsReader.GetGeometricExtents(frameReference);
-                    point = SlotHolder111.GetMaxPoint(ref frameExtents);
-                    var maxX = InstanceHolder0562.GetX(ref point);
-                    point = SingletonHolder1204.GetMinPoint(ref frameExtents);
-                    targetWidth = EmberVault2.Abs(maxX - InstanceHolder0562.GetX(ref point));
-                    point = SlotHolder111.GetMaxPoint(ref frameExtents);
-                    var maxY = SingletonHolder1395.GetY(ref point);
-                    point = SingletonHolder1204.GetMinPoint(ref frameExtents);
-                    targetHeight = EmberVault2.Abs(maxY - SingletonHolder1395.GetY(ref point));
+                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    var maxX = Point3dPlanarCoordinateReader.GetX(ref point);
+                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    targetWidth = AbsoluteValueCalculator.Abs(maxX - Point3dPlanarCoordinateReader.GetX(ref point));
+                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    var maxY = Point3dYReader.GetY(ref point);
+                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    targetHeight = AbsoluteValueCalculator.Abs(maxY - Point3dYReader.GetY(ref point));
 
-                    point = SlotHolder111.GetMaxPoint(ref frameExtents);
-                    var rightX = InstanceHolder0562.GetX(ref point);
-                    point = SingletonHolder1204.GetMinPoint(ref frameExtents);
+                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    var rightX = Point3dPlanarCoordinateReader.GetX(ref point);
+                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
                     // Takes the corner with the largest X and smallest Y, which is the
                     // bottom-right. Line 80 takes the opposite one, the top-left. Line 112
                     // recombines them into a minimum X and maximum Y, so the order of the two
                     // corners does not matter.
-                    firstCorner = new Point3d(rightX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(73308));
+                    firstCorner = new Point3d(rightX, Point3dYReader.GetY(ref point), ResourceConstants.ReadDouble(73308));
 
-                    point = SingletonHolder1204.GetMinPoint(ref frameExtents);
-                    var leftX = InstanceHolder0562.GetX(ref point);
-                    point = SlotHolder111.GetMaxPoint(ref frameExtents);
-                    secondCorner = new Point3d(leftX, SingletonHolder1395.GetY(ref point), ResourceConstants.ReadDouble(73316));
+                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    var leftX = Point3dPlanarCoordinateReader.GetX(ref point);
+                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    secondCorner = new Point3d(leftX, Point3dYReader.GetY(ref point), ResourceConstants.ReadDouble(73316));
 
                     pickCorners = ResourceConstants.ReadInt32(73324) != 0;
                     DbObjectModificationAccess.UpgradeOpen(frameReference);
@@ -97,7 +97,7 @@ namespace Singletons
                     // lives in the same transaction, so an early return further on, which disposes
                     // the transaction without committing it, undoes the erase.
                     DbObjectEraser.Erase(frameReference);
-                    SentinelSeventyTwo.Refresh(database);
+                    GraphicsFlushQueuer.Refresh(database);
                 }
                 else
                 {
@@ -110,26 +110,26 @@ namespace Singletons
                     var pointResult = EditorPointPrompter.GetPoint(editor, pointOptions);
                     // Cancelling or failing the first pick returns before anything is committed,
                     // so no block and no reference are written.
-                    if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(73336) ? 1 : 0) == ResourceConstants.ReadInt32(73340)) return;
+                    if (((int)PromptResultStatusReader.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(73336) ? 1 : 0) == ResourceConstants.ReadInt32(73340)) return;
                     firstCorner = PromptPointValueGetter.GetValue(pointResult);
                     var cornerOptions = PromptCornerOptionsFactory.CreateCornerOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(125953))), firstCorner);
                     var cornerResult = EditorCornerPrompter.GetCorner(editor, cornerOptions);
                     // The same early exit applies to the second, opposite corner.
-                    if (((int)SingletonHolder0408.GetDoubleStatus(cornerResult) == ResourceConstants.ReadInt32(73344) ? 1 : 0) == ResourceConstants.ReadInt32(73348)) return;
+                    if (((int)PromptResultStatusReader.GetDoubleStatus(cornerResult) == ResourceConstants.ReadInt32(73344) ? 1 : 0) == ResourceConstants.ReadInt32(73348)) return;
                     secondCorner = PromptPointValueGetter.GetValue(cornerResult);
 
                     // Rejects corners that share an X or a Y. A zero width would give a scale of
                     // zero at line 397, and a zero height would give a degenerate frame.
-                    if ((InstanceHolder0562.GetX(ref firstCorner) == InstanceHolder0562.GetX(ref secondCorner) ? ResourceConstants.ReadInt32(73352) : SingletonHolder1395.GetY(ref firstCorner) == SingletonHolder1395.GetY(ref secondCorner) ? 1 : 0) != 0)
+                    if ((Point3dPlanarCoordinateReader.GetX(ref firstCorner) == Point3dPlanarCoordinateReader.GetX(ref secondCorner) ? ResourceConstants.ReadInt32(73352) : Point3dYReader.GetY(ref firstCorner) == Point3dYReader.GetY(ref secondCorner) ? 1 : 0) != 0)
                     {
                         Holder020.WriteMessage(editor, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(125980))));
                         return;
                     }
-                    targetWidth = EmberVault2.Abs(InstanceHolder0562.GetX(ref firstCorner) - InstanceHolder0562.GetX(ref secondCorner));
-                    targetHeight = EmberVault2.Abs(SingletonHolder1395.GetY(ref firstCorner) - SingletonHolder1395.GetY(ref secondCorner));
+                    targetWidth = AbsoluteValueCalculator.Abs(Point3dPlanarCoordinateReader.GetX(ref firstCorner) - Point3dPlanarCoordinateReader.GetX(ref secondCorner));
+                    targetHeight = AbsoluteValueCalculator.Abs(Point3dYReader.GetY(ref firstCorner) - Point3dYReader.GetY(ref secondCorner));
                 }
 
-                SingletonHolder07616.Initialize(ref insertPoint, SmallerValuePicker.Min(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(73356));
+                Point3dAssigner.Initialize(ref insertPoint, SmallerValuePicker.Min(Point3dPlanarCoordinateReader.GetX(ref firstCorner), Point3dPlanarCoordinateReader.GetX(ref secondCorner)), DoubleMaximumPicker.Max(Point3dYReader.GetY(ref firstCorner), Point3dYReader.GetY(ref secondCorner)), ResourceConstants.ReadDouble(73356));
 
                 double headerRows = ResourceConstants.ReadDouble(73364);
                 int lineColor = ResourceConstants.ReadInt32(73372);
@@ -141,7 +141,7 @@ namespace Singletons
                 // falls back to a fixed value when it is empty.
                 int maxBlockLabel = BlockEntryCounter.GetCount(blockEntries) > ResourceConstants.ReadInt32(73400) ? blockEntries.Max(GroupSelectors.Default.BlockEntryCode) : ResourceConstants.ReadInt32(73404);
                 int maxLineLabel = LineEntryCounter.GetCount(lineEntries) > ResourceConstants.ReadInt32(73408) ? lineEntries.Max(GroupSelectors.Default.LineEntryCode) : ResourceConstants.ReadInt32(73412);
-                int maxHatchLabel = Vortex.GetCount(hatchEntries) > ResourceConstants.ReadInt32(73416) ? hatchEntries.Max(GroupSelectors.Default.HatchEntryCode) : ResourceConstants.ReadInt32(73420);
+                int maxHatchLabel = CollectionItemCounter.GetCount(hatchEntries) > ResourceConstants.ReadInt32(73416) ? hatchEntries.Max(GroupSelectors.Default.HatchEntryCode) : ResourceConstants.ReadInt32(73420);
                 // The widest label code across all three kinds sets the text column width. Every
                 // row therefore shares one column, whichever kind of entry holds the longest
                 // label.
@@ -165,7 +165,7 @@ namespace Singletons
                 var stamp = DateTimeMillisecondReader.GetTimeValue(ref now);
                 // Appends a time stamp to the prefix so each run creates its own block definition
                 // name instead of reusing an earlier one.
-                SymbolRecordNameSetter.SetName(legendBlock, SingletonHolder11812.CreateString(namePrefix, InstanceHolder12.ToText(ref stamp)));
+                SymbolRecordNameSetter.SetName(legendBlock, SingletonHolder11812.CreateString(namePrefix, IntegerToStringConverter.ToText(ref stamp)));
                 // The block table must be opened for write before the new record can be added to
                 // it.
                 DbObjectModificationAccess.UpgradeOpen(blockTable);
@@ -178,17 +178,17 @@ namespace Singletons
                 Polyline polyline;
 
                 // Outer frame
-                polyline = StaticHolder0332.CreatePolyline();
+                polyline = EmptyPolylineFactory.CreatePolyline();
                 // The outer frame runs from the block origin to (legendWidth, -legendHeight),
                 // matching the size computed above.
-                SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73456), new Point2d(ResourceConstants.ReadDouble(73460), ResourceConstants.ReadDouble(73468)), ResourceConstants.ReadDouble(73476), ResourceConstants.ReadDouble(73484), ResourceConstants.ReadDouble(73492));
-                SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73500), new Point2d(legendWidth, ResourceConstants.ReadDouble(73504)), ResourceConstants.ReadDouble(73512), ResourceConstants.ReadDouble(73520), ResourceConstants.ReadDouble(73528));
-                SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73536), new Point2d(legendWidth, -legendHeight), ResourceConstants.ReadDouble(73540), ResourceConstants.ReadDouble(73548), ResourceConstants.ReadDouble(73556));
-                SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73564), new Point2d(ResourceConstants.ReadDouble(73568), -legendHeight), ResourceConstants.ReadDouble(73576), ResourceConstants.ReadDouble(73584), ResourceConstants.ReadDouble(73592));
+                PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73456), new Point2d(ResourceConstants.ReadDouble(73460), ResourceConstants.ReadDouble(73468)), ResourceConstants.ReadDouble(73476), ResourceConstants.ReadDouble(73484), ResourceConstants.ReadDouble(73492));
+                PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73500), new Point2d(legendWidth, ResourceConstants.ReadDouble(73504)), ResourceConstants.ReadDouble(73512), ResourceConstants.ReadDouble(73520), ResourceConstants.ReadDouble(73528));
+                PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73536), new Point2d(legendWidth, -legendHeight), ResourceConstants.ReadDouble(73540), ResourceConstants.ReadDouble(73548), ResourceConstants.ReadDouble(73556));
+                PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73564), new Point2d(ResourceConstants.ReadDouble(73568), -legendHeight), ResourceConstants.ReadDouble(73576), ResourceConstants.ReadDouble(73584), ResourceConstants.ReadDouble(73592));
                 PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(73600) != 0);
-                SingletonHolder12319.SetNormal(polyline, ResourceConstants.ReadInt32(73604));
-                MarkerType055.SetCenter(polyline, Settings.Layers.LYR_Legend);
-                var frameLineId = InstanceHolder0295.AppendEntity(legendBlock, polyline);
+                EntityColorIndexSetter.SetNormal(polyline, ResourceConstants.ReadInt32(73604));
+                EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                var frameLineId = BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                 EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73608) != 0);
 
                 // Grid lines
@@ -197,23 +197,23 @@ namespace Singletons
                 // xdata at line 404, so it can be read back later.
                 if (LegendGridFlag.IsGridShown(legend))
                 {
-                    polyline = StaticHolder0332.CreatePolyline();
+                    polyline = EmptyPolylineFactory.CreatePolyline();
                     // This is the vertical divider between the symbol column and the label column.
                     // It starts below the header band.
-                    SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73616), new Point2d(symbolWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(73620), ResourceConstants.ReadDouble(73628), ResourceConstants.ReadDouble(73636));
-                    SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73644), new Point2d(symbolWidth, -legendHeight), ResourceConstants.ReadDouble(73648), ResourceConstants.ReadDouble(73656), ResourceConstants.ReadDouble(73664));
-                    SingletonHolder12319.SetNormal(polyline, lineColor);
-                    MarkerType055.SetCenter(polyline, Settings.Layers.LYR_Legend);
-                    InstanceHolder0295.AppendEntity(legendBlock, polyline);
+                    PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73616), new Point2d(symbolWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(73620), ResourceConstants.ReadDouble(73628), ResourceConstants.ReadDouble(73636));
+                    PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73644), new Point2d(symbolWidth, -legendHeight), ResourceConstants.ReadDouble(73648), ResourceConstants.ReadDouble(73656), ResourceConstants.ReadDouble(73664));
+                    EntityColorIndexSetter.SetNormal(polyline, lineColor);
+                    EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                    BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                     EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73672) != 0);
 
-                    polyline = StaticHolder0332.CreatePolyline();
+                    polyline = EmptyPolylineFactory.CreatePolyline();
                     // This is the horizontal line under the title band, spanning the full width.
-                    SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73676), new Point2d(ResourceConstants.ReadDouble(73680), -rowHeight * headerRows), ResourceConstants.ReadDouble(73688), ResourceConstants.ReadDouble(73696), ResourceConstants.ReadDouble(73704));
-                    SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73712), new Point2d(legendWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(73716), ResourceConstants.ReadDouble(73724), ResourceConstants.ReadDouble(73732));
-                    SingletonHolder12319.SetNormal(polyline, lineColor);
-                    MarkerType055.SetCenter(polyline, Settings.Layers.LYR_Legend);
-                    InstanceHolder0295.AppendEntity(legendBlock, polyline);
+                    PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73676), new Point2d(ResourceConstants.ReadDouble(73680), -rowHeight * headerRows), ResourceConstants.ReadDouble(73688), ResourceConstants.ReadDouble(73696), ResourceConstants.ReadDouble(73704));
+                    PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73712), new Point2d(legendWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(73716), ResourceConstants.ReadDouble(73724), ResourceConstants.ReadDouble(73732));
+                    EntityColorIndexSetter.SetNormal(polyline, lineColor);
+                    EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                    BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                     EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73740) != 0);
 
                     row = ResourceConstants.ReadInt32(73744);
@@ -221,12 +221,12 @@ namespace Singletons
                     // Draws one row separator for each valid entry, counting down from the header.
                     while (row < rowCount)
                     {
-                        polyline = StaticHolder0332.CreatePolyline();
-                        SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73748), new Point2d(ResourceConstants.ReadDouble(73752), -rowHeight * headerRows - rowHeight * row), ResourceConstants.ReadDouble(73760), ResourceConstants.ReadDouble(73768), ResourceConstants.ReadDouble(73776));
-                        SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(73784), new Point2d(legendWidth, -rowHeight * headerRows - rowHeight * row), ResourceConstants.ReadDouble(73788), ResourceConstants.ReadDouble(73796), ResourceConstants.ReadDouble(73804));
-                        SingletonHolder12319.SetNormal(polyline, lineColor);
-                        MarkerType055.SetCenter(polyline, Settings.Layers.LYR_Legend);
-                        InstanceHolder0295.AppendEntity(legendBlock, polyline);
+                        polyline = EmptyPolylineFactory.CreatePolyline();
+                        PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73748), new Point2d(ResourceConstants.ReadDouble(73752), -rowHeight * headerRows - rowHeight * row), ResourceConstants.ReadDouble(73760), ResourceConstants.ReadDouble(73768), ResourceConstants.ReadDouble(73776));
+                        PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73784), new Point2d(legendWidth, -rowHeight * headerRows - rowHeight * row), ResourceConstants.ReadDouble(73788), ResourceConstants.ReadDouble(73796), ResourceConstants.ReadDouble(73804));
+                        EntityColorIndexSetter.SetNormal(polyline, lineColor);
+                        EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                        BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73812) != 0);
 
                         row += ResourceConstants.ReadInt32(73816);
@@ -234,19 +234,19 @@ namespace Singletons
                 }
 
                 // Title text
-                var title = SingletonHolder1005.Create2();
-                VelvetBeacon.SetTextStyle(title, Settings.TextStyleIds.XSEC_TS_LegendId);
-                SingletonHolder12319.SetNormal(title, ResourceConstants.ReadInt32(73820));
-                SingletonHolder0943.SetJustify(title, (AttachmentPoint)ResourceConstants.ReadInt32(73824));
+                var title = DbTextFactory.Create2();
+                DbTextStyleIdSetter.SetTextStyle(title, Settings.TextStyleIds.XSEC_TS_LegendId);
+                EntityColorIndexSetter.SetNormal(title, ResourceConstants.ReadInt32(73820));
+                DbTextJustifySetter.SetJustify(title, (AttachmentPoint)ResourceConstants.ReadInt32(73824));
                 // The title is placed relative to the legend width and the header band. Like every
                 // point in the block, it is given in the block's own coordinates.
                 point = new Point3d(legendWidth / ResourceConstants.ReadDouble(73828), -rowHeight * headerRows / ResourceConstants.ReadDouble(73836), ResourceConstants.ReadDouble(73844));
-                Catalog2.SetAlignmentPoint(title, SingletonHolder1148.TransformBy(ref point, ucs));
-                InstanceHolder14.SetText(title, SymbolLegendTitleReader.GetTitle(legend));
-                SingletonHolder12722.SetHeight(title, ResourceConstants.ReadDouble(73852));
-                InstanceHolder552.AddEntity(entities, title);
-                MarkerType055.SetCenter(title, Settings.Layers.LYR_Legend);
-                var titleId = InstanceHolder0295.AppendEntity(legendBlock, title);
+                DbTextPositionSetter.SetAlignmentPoint(title, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                DbTextStringSetter.SetText(title, SymbolLegendTitleReader.GetTitle(legend));
+                DbTextHeightColorSetter.SetHeight(title, ResourceConstants.ReadDouble(73852));
+                EntityListAdder.AddEntity(entities, title);
+                EntityLayerSetter.SetCenter(title, Settings.Layers.LYR_Legend);
+                var titleId = BlockRecordEntityAppender.AppendEntity(legendBlock, title);
                 EntityAdder.AddToTransaction(transaction, title, ResourceConstants.ReadInt32(73860) != 0);
                 // Alignment is adjusted only after the text has been appended to the block and
                 // added to the transaction, so it already belongs to the database when this runs.
@@ -258,7 +258,7 @@ namespace Singletons
                 var blockEnumerator = BlockEntryEnumeratorFactory.GetEnumerator(blockEntries);
                 try
                 {
-                    while (Catnip.MoveNext(ref blockEnumerator))
+                    while (BlockEntryEnumeratorMover.MoveNext(ref blockEnumerator))
                     {
                         var blockEntry = BlockEntryEnumeratorReader.GetCurrent(ref blockEnumerator);
                         if (BlockEntrySelectionChecker.IsEnabled(blockEntry))
@@ -268,61 +268,61 @@ namespace Singletons
                                 // Works out the row's centre line from the header band plus the
                                 // current entryRow.
                                 point = new Point3d(symbolWidth / ResourceConstants.ReadDouble(73868), -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(73876)) - rowHeight / ResourceConstants.ReadDouble(73880), ResourceConstants.ReadDouble(73888));
-                                var symbolPoint = SingletonHolder1148.TransformBy(ref point, ucs);
+                                var symbolPoint = Point3dMatrixTransformer.TransformBy(ref point, ucs);
                                 var blockReference = BlockReferenceCreator.CreateBlockReference(symbolPoint, BlockEntryIdReader.GetBlockId(blockEntry));
                                 var blockExtents = EntityExtentsReader.GetGeometricExtents(blockReference);
-                                point = SlotHolder111.GetMaxPoint(ref blockExtents);
-                                var diagonal = Point3dDistanceMeasurer.DistanceTo(ref point, SingletonHolder1204.GetMinPoint(ref blockExtents));
+                                point = ExtentsMinPointReader.GetMaxPoint(ref blockExtents);
+                                var diagonal = Point3dDistanceMeasurer.DistanceTo(ref point, ExtentsMaxPointReader.GetMinPoint(ref blockExtents));
 
-                                var blockCenter = Sapphire.GetCenter(blockExtents);
-                                var blockMin = SingletonHolder1204.GetMinPoint(ref blockExtents);
-                                var offset = SingletonHolder02813.Subtract(symbolPoint, blockCenter);
+                                var blockCenter = ExtentsCenterCalculator.GetCenter(blockExtents);
+                                var blockMin = ExtentsMaxPointReader.GetMinPoint(ref blockExtents);
+                                var offset = Point3dSubtractor.Subtract(symbolPoint, blockCenter);
                                 var scale = BlockScaleFactorsReader.GetScaleFactors(blockReference);
                                 var scaleX = Scale3dXGetter.GetScaleX(ref scale);
                                 var targetSize = ResourceConstants.ReadDouble(73896);
-                                point = SlotHolder111.GetMaxPoint(ref blockExtents);
-                                var extentsMaxY = SingletonHolder1395.GetY(ref point);
-                                point = SingletonHolder1204.GetMinPoint(ref blockExtents);
+                                point = ExtentsMinPointReader.GetMaxPoint(ref blockExtents);
+                                var extentsMaxY = Point3dYReader.GetY(ref point);
+                                point = ExtentsMaxPointReader.GetMinPoint(ref blockExtents);
                                 // Scales the block so its height matches targetSize, keeping any X
                                 // scale the reference already has.
-                                var scaleFactor = scaleX * (targetSize / EmberVault2.Abs(extentsMaxY - SingletonHolder1395.GetY(ref point))) * ResourceConstants.ReadDouble(73904);
+                                var scaleFactor = scaleX * (targetSize / AbsoluteValueCalculator.Abs(extentsMaxY - Point3dYReader.GetY(ref point))) * ResourceConstants.ReadDouble(73904);
                                 // Shifts the symbol only vertically, so its centre sits on the row
                                 // line while its X position stays where it was placed.
-                                Holder0334.TransformBy(blockReference, SingletonHolder1078.Displacement(new Vector3d(ResourceConstants.ReadDouble(73912), Vector3dYReader.GetY(ref offset), ResourceConstants.ReadDouble(73920))));
+                                EntityMatrixTransformer.TransformBy(blockReference, DisplacementMatrixFactory.Displacement(new Vector3d(ResourceConstants.ReadDouble(73912), Vector3dYReader.GetY(ref offset), ResourceConstants.ReadDouble(73920))));
                                 // The scaling is applied only when the block's extents diagonal is
                                 // larger than a threshold. This guards against tiny or empty
                                 // symbols, whose height would make the factor very large or
                                 // undefined.
-                                if (diagonal > ResourceConstants.ReadDouble(73928)) Holder0334.TransformBy(blockReference, ScalingMatrixFactory.Scaling(scaleFactor, symbolPoint));
-                                point = SlotHolder111.GetMaxPoint(ref blockExtents);
-                                var extentsTop = SingletonHolder1395.GetY(ref point);
-                                point = SingletonHolder1204.GetMinPoint(ref blockExtents);
-                                double blockHeight = EmberVault2.Abs(extentsTop - SingletonHolder1395.GetY(ref point)) / ResourceConstants.ReadDouble(73936);
+                                if (diagonal > ResourceConstants.ReadDouble(73928)) EntityMatrixTransformer.TransformBy(blockReference, ScalingMatrixFactory.Scaling(scaleFactor, symbolPoint));
+                                point = ExtentsMinPointReader.GetMaxPoint(ref blockExtents);
+                                var extentsTop = Point3dYReader.GetY(ref point);
+                                point = ExtentsMaxPointReader.GetMinPoint(ref blockExtents);
+                                double blockHeight = AbsoluteValueCalculator.Abs(extentsTop - Point3dYReader.GetY(ref point)) / ResourceConstants.ReadDouble(73936);
 
                                 var blockXData = ResultBufferFactory.CreateResultBuffer();
                                 // Tags the symbol as a legend item and records the entry name in
                                 // its xdata. Lines 297 and 364 do the same for line samples and
                                 // hatch swatches.
-                                InstanceHolder67.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73944), Settings.XdataApps.xdata_CARTO_LEGEND));
-                                InstanceHolder67.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73948), BlockEntryNameGetter.GetName(blockEntry)));
-                                Yoke.SetXData(blockReference, blockXData);
-                                var blockReferenceId = InstanceHolder0295.AppendEntity(legendBlock, blockReference);
+                                ResultBufferValueAdder.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73944), Settings.XdataApps.xdata_CARTO_LEGEND));
+                                ResultBufferValueAdder.Add(blockXData, new TypedValue(ResourceConstants.ReadInt32(73948), BlockEntryNameGetter.GetName(blockEntry)));
+                                DbObjectXDataSetter.SetXData(blockReference, blockXData);
+                                var blockReferenceId = BlockRecordEntityAppender.AppendEntity(legendBlock, blockReference);
                                 EntityAdder.AddToTransaction(transaction, blockReference, ResourceConstants.ReadInt32(73952) != 0);
 
                                 // Block label
-                                var blockLabel = SingletonHolder1005.Create2();
-                                VelvetBeacon.SetTextStyle(blockLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
-                                SingletonHolder12319.SetNormal(blockLabel, ResourceConstants.ReadInt32(73956));
-                                SingletonHolder0943.SetJustify(blockLabel, (AttachmentPoint)ResourceConstants.ReadInt32(73960));
+                                var blockLabel = DbTextFactory.Create2();
+                                DbTextStyleIdSetter.SetTextStyle(blockLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
+                                EntityColorIndexSetter.SetNormal(blockLabel, ResourceConstants.ReadInt32(73956));
+                                DbTextJustifySetter.SetJustify(blockLabel, (AttachmentPoint)ResourceConstants.ReadInt32(73960));
                                 // Labels are placed at symbolWidth * textScale, which is the left
                                 // edge of the label column, on the same row line as their symbol.
                                 point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(73964)) - rowHeight / ResourceConstants.ReadDouble(73968), ResourceConstants.ReadDouble(73976));
-                                Catalog2.SetAlignmentPoint(blockLabel, SingletonHolder1148.TransformBy(ref point, ucs));
-                                InstanceHolder14.SetText(blockLabel, BlockEntryNameGetter.GetName(blockEntry));
-                                SingletonHolder12722.SetHeight(blockLabel, textHeight);
-                                InstanceHolder552.AddEntity(entities, blockLabel);
-                                MarkerType055.SetCenter(blockLabel, Settings.Layers.LYR_Legend);
-                                var blockLabelId = InstanceHolder0295.AppendEntity(legendBlock, blockLabel);
+                                DbTextPositionSetter.SetAlignmentPoint(blockLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                                DbTextStringSetter.SetText(blockLabel, BlockEntryNameGetter.GetName(blockEntry));
+                                DbTextHeightColorSetter.SetHeight(blockLabel, textHeight);
+                                EntityListAdder.AddEntity(entities, blockLabel);
+                                EntityLayerSetter.SetCenter(blockLabel, Settings.Layers.LYR_Legend);
+                                var blockLabelId = BlockRecordEntityAppender.AppendEntity(legendBlock, blockLabel);
                                 EntityAdder.AddToTransaction(transaction, blockLabel, ResourceConstants.ReadInt32(73984) != 0);
                                 DbTextAlignmentAdjuster.AdjustAlignment(blockLabel, database);
 
@@ -347,7 +347,7 @@ namespace Singletons
                 var lineEnumerator = LineEntryEnumeratorFactory.GetEnumerator(lineEntries);
                 try
                 {
-                    while (SentinelOneHundredTwenty.MoveNext(ref lineEnumerator))
+                    while (ListEnumeratorAdvancer.MoveNext(ref lineEnumerator))
                     {
                         var lineEntry = LegendLineEntryEnumeratorReader.GetCurrent(ref lineEnumerator);
                         if (LegendLineSelectionChecker.IsSelected(lineEntry))
@@ -355,19 +355,19 @@ namespace Singletons
                             // Each line sample starts inside the symbol column and runs
                             // symbolLength along X in the current UCS.
                             point = new Point3d(symbolWidth * ResourceConstants.ReadDouble(73996), -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74004)) - rowHeight / ResourceConstants.ReadDouble(74008), ResourceConstants.ReadDouble(74016));
-                            var lineStart = SingletonHolder1148.TransformBy(ref point, ucs);
-                            var lineEnd = InstanceHolder0676.Add(lineStart, new Vector3d(symbolLength, ResourceConstants.ReadDouble(74024), ResourceConstants.ReadDouble(74032)));
-                            var line = NookToken.CreateLine(lineStart, lineEnd);
+                            var lineStart = Point3dMatrixTransformer.TransformBy(ref point, ucs);
+                            var lineEnd = Point3dVectorAdder.Add(lineStart, new Vector3d(symbolLength, ResourceConstants.ReadDouble(74024), ResourceConstants.ReadDouble(74032)));
+                            var line = Point3dLineFactory.CreateLine(lineStart, lineEnd);
                             // Uses the colour index when the entry's colour reports as set, and
                             // otherwise uses the colour object itself.
-                            if (PrismHolder.IsSet(LineEntryColorReader.GetColor(lineEntry))) SingletonHolder12319.SetNormal(line, LineEntryColorIndexReader.GetColorIndex(lineEntry)); else EntityColorSetter.SetColor(line, LineEntryColorReader.GetColor(lineEntry));
+                            if (ColorByAciChecker.IsSet(LineEntryColorReader.GetColor(lineEntry))) EntityColorIndexSetter.SetNormal(line, LineEntryColorIndexReader.GetColorIndex(lineEntry)); else EntityColorSetter.SetColor(line, LineEntryColorReader.GetColor(lineEntry));
 
                             var lineXData = ResultBufferFactory.CreateResultBuffer();
-                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74040), Settings.XdataApps.xdata_CARTO_LEGEND));
-                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74044), LegendLineLayerNameGetter.GetName(lineEntry)));
-                            InstanceHolder67.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74048), LineEntryDescriptionReader.GetDescription(lineEntry)));
-                            Yoke.SetXData(line, lineXData);
-                            var lineId = InstanceHolder0295.AppendEntity(legendBlock, line);
+                            ResultBufferValueAdder.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74040), Settings.XdataApps.xdata_CARTO_LEGEND));
+                            ResultBufferValueAdder.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74044), LegendLineLayerNameGetter.GetName(lineEntry)));
+                            ResultBufferValueAdder.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74048), LineEntryDescriptionReader.GetDescription(lineEntry)));
+                            DbObjectXDataSetter.SetXData(line, lineXData);
+                            var lineId = BlockRecordEntityAppender.AppendEntity(legendBlock, line);
                             EntityAdder.AddToTransaction(transaction, line, ResourceConstants.ReadInt32(74052) != 0);
 
                             // The linetype and its scale are copied only when the entry has a
@@ -378,20 +378,20 @@ namespace Singletons
                                 EntityLinetypeIdSetter.SetLinetypeId(line, LineEntryLinetypeIdGetter.GetLinetypeId(lineEntry));
                             }
                             EntityLineWeightSetter.SetLineWeight(line, LineEntryWeightGetter.GetLineWeight(lineEntry));
-                            MarkerType055.SetCenter(line, Settings.Layers.LYR_Legend);
+                            EntityLayerSetter.SetCenter(line, Settings.Layers.LYR_Legend);
 
                             // Label
-                            var lineLabel = SingletonHolder1005.Create2();
-                            VelvetBeacon.SetTextStyle(lineLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
-                            SingletonHolder12319.SetNormal(lineLabel, ResourceConstants.ReadInt32(74056));
-                            SingletonHolder0943.SetJustify(lineLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74060));
+                            var lineLabel = DbTextFactory.Create2();
+                            DbTextStyleIdSetter.SetTextStyle(lineLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
+                            EntityColorIndexSetter.SetNormal(lineLabel, ResourceConstants.ReadInt32(74056));
+                            DbTextJustifySetter.SetJustify(lineLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74060));
                             point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74064)) - rowHeight / ResourceConstants.ReadDouble(74068), ResourceConstants.ReadDouble(74076));
-                            Catalog2.SetAlignmentPoint(lineLabel, SingletonHolder1148.TransformBy(ref point, ucs));
-                            InstanceHolder14.SetText(lineLabel, LegendLineLayerNameGetter.GetName(lineEntry));
-                            SingletonHolder12722.SetHeight(lineLabel, textHeight);
-                            InstanceHolder552.AddEntity(entities, lineLabel);
-                            MarkerType055.SetCenter(lineLabel, Settings.Layers.LYR_Legend);
-                            InstanceHolder0295.AppendEntity(legendBlock, lineLabel);
+                            DbTextPositionSetter.SetAlignmentPoint(lineLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                            DbTextStringSetter.SetText(lineLabel, LegendLineLayerNameGetter.GetName(lineEntry));
+                            DbTextHeightColorSetter.SetHeight(lineLabel, textHeight);
+                            EntityListAdder.AddEntity(entities, lineLabel);
+                            EntityLayerSetter.SetCenter(lineLabel, Settings.Layers.LYR_Legend);
+                            BlockRecordEntityAppender.AppendEntity(legendBlock, lineLabel);
                             EntityAdder.AddToTransaction(transaction, lineLabel, ResourceConstants.ReadInt32(74084) != 0);
                             DbTextAlignmentAdjuster.AdjustAlignment(lineLabel, database);
 
@@ -412,51 +412,51 @@ namespace Singletons
                     while (HatchEnumeratorStep.MoveNext(ref hatchEnumerator))
                     {
                         var hatchEntry = HatchEntryEnumeratorCurrentReader.GetCurrent(ref hatchEnumerator);
-                        if (SentinelThirteen.IsEnabled(hatchEntry))
+                        if (HatchEntrySelectionReader.IsEnabled(hatchEntry))
                         {
                             // This is the top-left corner of the hatch swatch. The Y value uses a
                             // different header factor from the symbol and line rows.
                             point = new Point3d(symbolWidth * ResourceConstants.ReadDouble(74096), -rowHeight * headerRows * ResourceConstants.ReadDouble(74104) - rowHeight * (entryRow + ResourceConstants.ReadInt32(74112)), ResourceConstants.ReadDouble(74116));
-                            var cornerA = SingletonHolder1148.TransformBy(ref point, ucs);
-                            var cornerB = InstanceHolder0676.Add(cornerA, new Vector3d(symbolLength, ResourceConstants.ReadDouble(74124), ResourceConstants.ReadDouble(74132)));
+                            var cornerA = Point3dMatrixTransformer.TransformBy(ref point, ucs);
+                            var cornerB = Point3dVectorAdder.Add(cornerA, new Vector3d(symbolLength, ResourceConstants.ReadDouble(74124), ResourceConstants.ReadDouble(74132)));
                             // Corners A to D run clockwise around the swatch: right by
                             // symbolLength, down by part of the header band, then back left.
-                            var cornerC = InstanceHolder0676.Add(cornerB, new Vector3d(ResourceConstants.ReadDouble(74140), -rowHeight * headerRows * ResourceConstants.ReadDouble(74148), ResourceConstants.ReadDouble(74156)));
-                            var cornerD = InstanceHolder0676.Add(cornerC, new Vector3d(-symbolLength, ResourceConstants.ReadDouble(74164), ResourceConstants.ReadDouble(74172)));
+                            var cornerC = Point3dVectorAdder.Add(cornerB, new Vector3d(ResourceConstants.ReadDouble(74140), -rowHeight * headerRows * ResourceConstants.ReadDouble(74148), ResourceConstants.ReadDouble(74156)));
+                            var cornerD = Point3dVectorAdder.Add(cornerC, new Vector3d(-symbolLength, ResourceConstants.ReadDouble(74164), ResourceConstants.ReadDouble(74172)));
 
-                            polyline = StaticHolder0332.CreatePolyline();
-                            SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(74180), new Point2d(InstanceHolder0562.GetX(ref cornerA), SingletonHolder1395.GetY(ref cornerA)), ResourceConstants.ReadDouble(74184), ResourceConstants.ReadDouble(74192), ResourceConstants.ReadDouble(74200));
-                            SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(74208), new Point2d(InstanceHolder0562.GetX(ref cornerB), SingletonHolder1395.GetY(ref cornerB)), ResourceConstants.ReadDouble(74212), ResourceConstants.ReadDouble(74220), ResourceConstants.ReadDouble(74228));
-                            SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(74236), new Point2d(InstanceHolder0562.GetX(ref cornerC), SingletonHolder1395.GetY(ref cornerC)), ResourceConstants.ReadDouble(74240), ResourceConstants.ReadDouble(74248), ResourceConstants.ReadDouble(74256));
-                            SingletonHolder03516.AddVertex(polyline, ResourceConstants.ReadInt32(74264), new Point2d(InstanceHolder0562.GetX(ref cornerD), SingletonHolder1395.GetY(ref cornerD)), ResourceConstants.ReadDouble(74268), ResourceConstants.ReadDouble(74276), ResourceConstants.ReadDouble(74284));
-                            var outlineId = InstanceHolder0295.AppendEntity(legendBlock, polyline);
+                            polyline = EmptyPolylineFactory.CreatePolyline();
+                            PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(74180), new Point2d(Point3dPlanarCoordinateReader.GetX(ref cornerA), Point3dYReader.GetY(ref cornerA)), ResourceConstants.ReadDouble(74184), ResourceConstants.ReadDouble(74192), ResourceConstants.ReadDouble(74200));
+                            PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(74208), new Point2d(Point3dPlanarCoordinateReader.GetX(ref cornerB), Point3dYReader.GetY(ref cornerB)), ResourceConstants.ReadDouble(74212), ResourceConstants.ReadDouble(74220), ResourceConstants.ReadDouble(74228));
+                            PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(74236), new Point2d(Point3dPlanarCoordinateReader.GetX(ref cornerC), Point3dYReader.GetY(ref cornerC)), ResourceConstants.ReadDouble(74240), ResourceConstants.ReadDouble(74248), ResourceConstants.ReadDouble(74256));
+                            PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(74264), new Point2d(Point3dPlanarCoordinateReader.GetX(ref cornerD), Point3dYReader.GetY(ref cornerD)), ResourceConstants.ReadDouble(74268), ResourceConstants.ReadDouble(74276), ResourceConstants.ReadDouble(74284));
+                            var outlineId = BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                             EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(74292) != 0);
                             // The swatch outline is closed and placed on the entry's own layer and
                             // colour, not the legend layer, before it is used as the boundary for
                             // the hatch.
                             PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(74296) != 0);
-                            MarkerType055.SetCenter(polyline, HatchEntryLayerGetter.GetLayer(hatchEntry));
-                            SingletonHolder12319.SetNormal(polyline, HatchEntryColorIndexReader.GetColorIndex(hatchEntry));
+                            EntityLayerSetter.SetCenter(polyline, HatchEntryLayerGetter.GetLayer(hatchEntry));
+                            EntityColorIndexSetter.SetNormal(polyline, HatchEntryColorIndexReader.GetColorIndex(hatchEntry));
 
                             var hatchXData = ResultBufferFactory.CreateResultBuffer();
-                            InstanceHolder67.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74300), Settings.XdataApps.xdata_CARTO_LEGEND));
-                            InstanceHolder67.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74304), HatchEntryNameGetter.GetName(hatchEntry)));
+                            ResultBufferValueAdder.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74300), Settings.XdataApps.xdata_CARTO_LEGEND));
+                            ResultBufferValueAdder.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74304), HatchEntryNameGetter.GetName(hatchEntry)));
                             // Builds the hatch from the swatch outline inside the legend block,
                             // with the xdata tags prepared above.
                             var hatch = LegendHatchCreator.CreateHatch(polyline, ResourceConstants.ReadInt32(74308) != 0, hatchEntry, DbObjectIdReader.GetObjectId(legendBlock), hatchXData);
 
                             // Label
-                            var hatchLabel = SingletonHolder1005.Create2();
-                            VelvetBeacon.SetTextStyle(hatchLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
-                            SingletonHolder12319.SetNormal(hatchLabel, ResourceConstants.ReadInt32(74312));
-                            SingletonHolder0943.SetJustify(hatchLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74316));
+                            var hatchLabel = DbTextFactory.Create2();
+                            DbTextStyleIdSetter.SetTextStyle(hatchLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
+                            EntityColorIndexSetter.SetNormal(hatchLabel, ResourceConstants.ReadInt32(74312));
+                            DbTextJustifySetter.SetJustify(hatchLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74316));
                             point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74320)) - rowHeight / ResourceConstants.ReadDouble(74324), ResourceConstants.ReadDouble(74332));
-                            Catalog2.SetAlignmentPoint(hatchLabel, SingletonHolder1148.TransformBy(ref point, ucs));
-                            InstanceHolder14.SetText(hatchLabel, HatchEntryNameGetter.GetName(hatchEntry));
-                            SingletonHolder12722.SetHeight(hatchLabel, textHeight);
-                            InstanceHolder552.AddEntity(entities, hatchLabel);
-                            MarkerType055.SetCenter(hatchLabel, Settings.Layers.LYR_Legend);
-                            InstanceHolder0295.AppendEntity(legendBlock, hatchLabel);
+                            DbTextPositionSetter.SetAlignmentPoint(hatchLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                            DbTextStringSetter.SetText(hatchLabel, HatchEntryNameGetter.GetName(hatchEntry));
+                            DbTextHeightColorSetter.SetHeight(hatchLabel, textHeight);
+                            EntityListAdder.AddEntity(entities, hatchLabel);
+                            EntityLayerSetter.SetCenter(hatchLabel, Settings.Layers.LYR_Legend);
+                            BlockRecordEntityAppender.AppendEntity(legendBlock, hatchLabel);
                             EntityAdder.AddToTransaction(transaction, hatchLabel, ResourceConstants.ReadInt32(74340) != 0);
                             DbTextAlignmentAdjuster.AdjustAlignment(hatchLabel, database);
 
@@ -470,11 +470,11 @@ namespace Singletons
                 }
 
                 // Model space is opened again here to hold the legend reference.
-                var modelSpaceRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(74348));
+                var modelSpaceRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(74348));
 
                 try
                 {
-                    var legendReference = BlockReferenceCreator.CreateBlockReference(SingletonHolder0415.GetOrigin(), legendBlockId);
+                    var legendReference = BlockReferenceCreator.CreateBlockReference(OriginMappingAndClockFactory.GetOrigin(), legendBlockId);
                     // Only the width drives the scale, and the same factor is applied in both
                     // directions, so targetHeight never affects the result. For example, a block
                     // 10 units wide fitted to a 50-unit frame gives a scale of 5, and the height
@@ -484,14 +484,14 @@ namespace Singletons
                     // legend's top-left corner lands exactly on insertPoint. If the two steps are
                     // swapped, the scaling happens about the wrong point and the legend drifts
                     // away from the frame.
-                    Holder0334.TransformBy(legendReference, SingletonHolder1078.Displacement(SingletonHolder02813.Subtract(insertPoint, SingletonHolder0415.GetOrigin())));
-                    Holder0334.TransformBy(legendReference, ScalingMatrixFactory.Scaling(scale, insertPoint));
-                    var legendReferenceId = InstanceHolder0295.AppendEntity(modelSpaceRecord, legendReference);
+                    EntityMatrixTransformer.TransformBy(legendReference, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(insertPoint, OriginMappingAndClockFactory.GetOrigin())));
+                    EntityMatrixTransformer.TransformBy(legendReference, ScalingMatrixFactory.Scaling(scale, insertPoint));
+                    var legendReferenceId = BlockRecordEntityAppender.AppendEntity(modelSpaceRecord, legendReference);
                     var legendXData = ResultBufferFactory.CreateResultBuffer();
-                    InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74352), Settings.XdataApps.xdata_CARTO_LEGEND));
-                    InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74356), SymbolLegendTitleReader.GetTitle(legend)));
-                    InstanceHolder67.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74360), (LegendGridFlag.IsGridShown(legend) ? StringTable.ReadInternedString(29082) : StringTable.ReadInternedString(24620))));
-                    Yoke.SetXData(legendReference, legendXData);
+                    ResultBufferValueAdder.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74352), Settings.XdataApps.xdata_CARTO_LEGEND));
+                    ResultBufferValueAdder.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74356), SymbolLegendTitleReader.GetTitle(legend)));
+                    ResultBufferValueAdder.Add(legendXData, new TypedValue(ResourceConstants.ReadInt32(74360), (LegendGridFlag.IsGridShown(legend) ? StringTable.ReadInternedString(29082) : StringTable.ReadInternedString(24620))));
+                    DbObjectXDataSetter.SetXData(legendReference, legendXData);
                     EntityAdder.AddToTransaction(transaction, legendReference, ResourceConstants.ReadInt32(74364) != 0);
                 }
                 catch (Teigha.Runtime.Exception ex)
@@ -502,21 +502,21 @@ namespace Singletons
                     Holder020.WriteMessage(editor, ExceptionMessageReader.GetExceptionMessage(ex));
                 }
 
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
 
             // A second short transaction opens the block table and commits, after the legend
             // transaction has already been committed.
-            var verifyTransaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            var verifyTransaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
             try
             {
-                var verifyTable = (BlockTable)VaultHolder.GetObject(verifyTransaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(74368));
-                InstanceHolder11914.Commit(verifyTransaction);
+                var verifyTable = (BlockTable)TransactionObjectOpener.GetObject(verifyTransaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(74368));
+                TransactionCommitter.Commit(verifyTransaction);
             }
             finally
             {
                 // The transaction is disposed even if opening the block table throws.
-                if (verifyTransaction != null) SingletonHolder10811.Dispose2(verifyTransaction);
+                if (verifyTransaction != null) ResourceDisposeInvoker.Dispose2(verifyTransaction);
             }
         }
     }

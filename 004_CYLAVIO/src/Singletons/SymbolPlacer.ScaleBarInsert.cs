@@ -52,7 +52,7 @@ namespace Singletons
           
                 // The application name is registered before any extended data under that name is
                 // attached to the block reference.
-                StaticHolder0845.Register(XdataApps.carto_SB_XDataAppName);
+                RegAppEnsurer.Register(XdataApps.carto_SB_XDataAppName);
                 entities = CreateScaleBarEntities(insertionPoint, scaleBar, true);
             
             Transaction transaction = db.TransactionManager.StartTransaction();

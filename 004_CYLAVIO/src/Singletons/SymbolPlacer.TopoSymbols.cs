@@ -19,13 +19,13 @@ namespace Singletons
 		public static void ReplaceSymbolBlock(ObjectId symbolId, PointSymbol symbol, double scale, double rotation)
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			// Declared outside the transaction so the insertion point is still available after the
 			// old reference is erased.
 			Point3d position = default(Point3d);
-			using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+			using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 			{
-				BlockReference blockReference = (BlockReference)VaultHolder.GetObject(transaction, symbolId, (OpenMode)ResourceConstants.ReadInt32(70076));
+				BlockReference blockReference = (BlockReference)TransactionObjectOpener.GetObject(transaction, symbolId, (OpenMode)ResourceConstants.ReadInt32(70076));
 				// The position must be read before the erase below, because the erased reference
 				// is no longer used after that.
 				position = BlockPositionGetter.GetPosition(blockReference);
@@ -33,7 +33,7 @@ namespace Singletons
 				DbObjectEraser.Erase(blockReference);
 				// The erase is committed in its own transaction so it is finished before the
 				// replacement is inserted.
-				InstanceHolder11914.Commit(transaction);
+				TransactionCommitter.Commit(transaction);
 			}
 			SymbolPlacer.EraseBlockIfPresent(Paths.symbolsDwgFilePath, PointSymbolBlockNameGetter.GetBlockName(symbol));
 			// The rotation passed in is multiplied and divided by two stored constants before use,
@@ -69,24 +69,24 @@ namespace Singletons
 								// The point's x, y and z are copied here, but InsertSymbolFromFile
 								// keeps only x and y and takes z from a stored constant.
 								Point3d point = default(Point3d);
-								SingletonHolder07616.Initialize(ref point, topoPoint.x, topoPoint.y, topoPoint.z);
+								Point3dAssigner.Initialize(ref point, topoPoint.x, topoPoint.y, topoPoint.z);
 								SymbolPlacer.InsertSymbolFromFile(SymbolPlacer.ExecutableBlockFullPath, PointSymbolBlockNameGetter.GetBlockName(CodePointSymbolGetter.GetSymbol(entry.TargetPoint)), point, ResourceConstants.ReadDouble(70100), CodePointAngleGetter.GetAngle(entry.TargetPoint) * ResourceConstants.ReadDouble(70108) / ResourceConstants.ReadDouble(70116), ResourceConstants.ReadInt32(70124) != 0);
 								// The xdata holds the registered application name followed by one
 								// string made from the block name, a number and the converted
 								// angle, with a separator string between them.
 								ResultBuffer resultBuffer = ResultBufferFactory.Create();
-								InstanceHolder67.Add(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(70128), CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName));
+								ResultBufferValueAdder.Add(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(70128), CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName));
 								int xdataCode = ResourceConstants.ReadInt32(70132);
 								string[] array = new string[ResourceConstants.ReadInt32(70136)];
 								array[ResourceConstants.ReadInt32(70140)] = PointSymbolBlockNameGetter.GetBlockName(CodePointSymbolGetter.GetSymbol(entry.TargetPoint));
 								array[ResourceConstants.ReadInt32(70144)] = StringTable.ReadInternedString(29128);
 								int number = ResourceConstants.ReadInt32(70152);
-								array[ResourceConstants.ReadInt32(70148)] = InstanceHolder12.Format(ref number);
+								array[ResourceConstants.ReadInt32(70148)] = IntegerToStringConverter.Format(ref number);
 								array[ResourceConstants.ReadInt32(70156)] = StringTable.ReadInternedString(29128);
 								double angle = CodePointAngleGetter.GetAngle(entry.TargetPoint) * ResourceConstants.ReadDouble(70164) / ResourceConstants.ReadDouble(70172);
 								array[ResourceConstants.ReadInt32(70160)] = DoubleBoxer.Format(ref angle);
 								array[ResourceConstants.ReadInt32(70180)] = StringTable.ReadInternedString(29128);
-								InstanceHolder67.Add(resultBuffer, new TypedValue(xdataCode, UrsaToken.Concat(array)));
+								ResultBufferValueAdder.Add(resultBuffer, new TypedValue(xdataCode, StringArrayConcatenator.Concat(array)));
 								SymbolPlacer.PlaceSymbolAt(SymbolPlacer.ExecutableBlockFullPath, PointSymbolBlockNameGetter.GetBlockName(CodePointSymbolGetter.GetSymbol(entry.TargetPoint)), point, ResourceConstants.ReadDouble(70184), CodePointAngleGetter.GetAngle(entry.TargetPoint) * ResourceConstants.ReadDouble(70192) / ResourceConstants.ReadDouble(70200), resultBuffer);
 							}
 						}
@@ -113,7 +113,7 @@ namespace Singletons
 		public static Entity InsertSymbolFromFile(string sourcePath, string blockName, Point3d position, double scale, double rotation, bool appendToModelSpace = true)
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
+			Database database = DocumentDatabaseGetter.GetDatabase(SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication()));
 			BlockReference result;
 			try
 			{
@@ -122,32 +122,32 @@ namespace Singletons
 				// context.
 				using (DocumentLock documentLock = DocumentLocker.LockDocument(document))
 				{
-					using (Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
+					using (Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database)))
 					{
-						BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(70208));
-						BlockTableRecord modelSpace = VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(70212)) as BlockTableRecord;
+						BlockTable blockTable = (BlockTable)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(70208));
+						BlockTableRecord modelSpace = TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(70212)) as BlockTableRecord;
 						// The block is copied in only when the name is missing, so an existing
 						// definition in the drawing is reused rather than replaced.
 						if ((SymbolTableNameChecker.Has(blockTable, blockName) ? 1 : 0) == ResourceConstants.ReadInt32(70216))
 						{
 							SymbolPlacer.CopyBlockFromFile(sourcePath, blockName);
 						}
-						ObjectId blockId = InstanceHolder0493.GetBlockRecordId(blockTable, blockName);
+						ObjectId blockId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, blockName);
 						BlockTableRecord blockTableRecord = ObjectIdOpener.Open(ref blockId, (OpenMode)ResourceConstants.ReadInt32(70220)) as BlockTableRecord;
 						// Only the X and Y of position are kept. The Z value always comes from a
 						// stored constant.
-						blockReference = BlockReferenceCreator.Create(new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), ResourceConstants.ReadDouble(70224)), DbObjectIdReader.GetObjectId(blockTableRecord));
-						MesaMarker.SetScaleFactors(blockReference, new Scale3d(scale, scale, scale));
+						blockReference = BlockReferenceCreator.Create(new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), ResourceConstants.ReadDouble(70224)), DbObjectIdReader.GetObjectId(blockTableRecord));
+						BlockScaleFactorsSetter.SetScaleFactors(blockReference, new Scale3d(scale, scale, scale));
 						BlockRotationSetter.SetRotation(blockReference, rotation);
 						// When appendToModelSpace is false, the reference is never added to model
 						// space and gets no xdata. The caller receives an object that is not in
 						// the database.
 						if (appendToModelSpace)
 						{
-							InstanceHolder0295.AppendEntity(modelSpace, blockReference);
+							BlockRecordEntityAppender.AppendEntity(modelSpace, blockReference);
 							EntityAdder.AddToTransaction(transaction, blockReference, ResourceConstants.ReadInt32(70232) != 0);
 							ResultBuffer resultBuffer = ResultBufferFactory.Create();
-							InstanceHolder67.Add(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(70236), CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName));
+							ResultBufferValueAdder.Add(resultBuffer, new TypedValue(ResourceConstants.ReadInt32(70236), CYLAVIO.Settings.XdataApps.carto_SYM_XDataAppName));
 							int xdataCode = ResourceConstants.ReadInt32(70240);
 							string[] array = new string[ResourceConstants.ReadInt32(70244)];
 							array[ResourceConstants.ReadInt32(70248)] = blockName;
@@ -160,10 +160,10 @@ namespace Singletons
 							double angle = BlockRotationGetter.GetRotation(blockReference);
 							array[ResourceConstants.ReadInt32(70264)] = DoubleBoxer.Format(ref angle);
 							array[ResourceConstants.ReadInt32(70268)] = StringTable.ReadInternedString(29128);
-							InstanceHolder67.Add(resultBuffer, new TypedValue(xdataCode, UrsaToken.Concat(array)));
-							Yoke.SetXData(blockReference, resultBuffer);
+							ResultBufferValueAdder.Add(resultBuffer, new TypedValue(xdataCode, StringArrayConcatenator.Concat(array)));
+							DbObjectXDataSetter.SetXData(blockReference, resultBuffer);
 						}
-						InstanceHolder11914.Commit(transaction);
+						TransactionCommitter.Commit(transaction);
 					}
 				}
 				result = blockReference;

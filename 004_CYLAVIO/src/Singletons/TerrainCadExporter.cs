@@ -227,12 +227,12 @@ namespace Singletons {
             // The style id is written to a shared static field, so it also changes what later text
             // created with that field uses.
             TextStyleIds.XSEC_TS_LineCountId =
-                Hawthorn.GetStyleId(
-                    SentinelSixtyFive.CreateTextStyle(TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(115604) != 0, ResourceConstants.ReadInt32(115608) != 0,
+                ObjectIdResolver.GetStyleId(
+                    TextStyleDataFactory.CreateTextStyle(TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(115604) != 0, ResourceConstants.ReadInt32(115608) != 0,
                         ResourceConstants.ReadDouble(115612), ResourceConstants.ReadDouble(115620)));
             // The layer is created before the document lock is taken, because every entity is
             // given this layer name before commit.
-            SingletonHolder0087.CreateLayer(database, layerName, ResourceConstants.ReadInt32(115628) != 0, (short)ResourceConstants.ReadInt32(115632));
+            DatabaseLayerAdder.CreateLayer(database, layerName, ResourceConstants.ReadInt32(115628) != 0, (short)ResourceConstants.ReadInt32(115632));
             DocumentLock documentLock = document.LockDocument();
             try {
                 Transaction transaction = database.TransactionManager.StartTransaction();
@@ -258,7 +258,7 @@ namespace Singletons {
                     Point3d position = new Point3d(width / ResourceConstants.ReadDouble(115800), ResourceConstants.ReadDouble(115808), ResourceConstants.ReadDouble(115816));
                     // Text is placed in UCS terms first and then moved by the same displacement as
                     // the geometry. The order of these two steps decides where the label lands.
-                    Catalog2.PlaceText(title, position.TransformBy(ucs));
+                    DbTextPositionSetter.PlaceText(title, position.TransformBy(ucs));
                     title.TextString = GradientLegendTitleReader.GetTitle(legend);
                     title.Height = ResourceConstants.ReadDouble(115824);
                     entities.Add(title);
@@ -300,8 +300,8 @@ namespace Singletons {
                     startLabel.TextStyleId = TextStyleIds.XSEC_TS_LineCountId;
                     startLabel.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(115968);
                     position = new Point3d(ResourceConstants.ReadDouble(115972), ResourceConstants.ReadDouble(115980), ResourceConstants.ReadDouble(115988));
-                    Catalog2.PlaceText(startLabel, position.TransformBy(ucs));
-                    double labelValue = SentinelSeventyNine.GetStartValue(legend);
+                    DbTextPositionSetter.PlaceText(startLabel, position.TransformBy(ucs));
+                    double labelValue = GradientLegendMinValueReader.GetStartValue(legend);
                     // Both value labels use the same format string, so the start and end numbers
                     // show the same precision.
                     startLabel.TextString = labelValue.ToString(StringTable.ReadInternedString(135565));
@@ -316,7 +316,7 @@ namespace Singletons {
                     endLabel.TextStyleId = TextStyleIds.XSEC_TS_LineCountId;
                     endLabel.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(116012);
                     position = new Point3d(ResourceConstants.ReadDouble(116016), ResourceConstants.ReadDouble(116024), ResourceConstants.ReadDouble(116032));
-                    Catalog2.PlaceText(endLabel, position.TransformBy(ucs));
+                    DbTextPositionSetter.PlaceText(endLabel, position.TransformBy(ucs));
                     labelValue = GradientLegendMaxReader.GetEndValue(legend);
                     endLabel.TextString = labelValue.ToString(StringTable.ReadInternedString(135565));
                     endLabel.Height = ResourceConstants.ReadDouble(116040);
@@ -408,8 +408,8 @@ namespace Singletons {
             // This writes the same shared static style id as the gradient legend, and it is
             // overwritten on every call.
             TextStyleIds.XSEC_TS_LineCountId =
-                Hawthorn.GetStyleId(
-                    SentinelSixtyFive.CreateTextStyle(TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(116240) != 0, ResourceConstants.ReadInt32(116244) != 0,
+                ObjectIdResolver.GetStyleId(
+                    TextStyleDataFactory.CreateTextStyle(TextStyles.tsLineCount, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(116240) != 0, ResourceConstants.ReadInt32(116244) != 0,
                         ResourceConstants.ReadDouble(116248), ResourceConstants.ReadDouble(116256)));
             DocumentLock documentLock = document.LockDocument();
             try {
@@ -451,7 +451,7 @@ namespace Singletons {
                     title.TextStyleId = TextStyleIds.XSEC_TS_LineCountId;
                     title.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(116764);
                     Point3d position = new Point3d(width / ResourceConstants.ReadDouble(116768), ResourceConstants.ReadDouble(116776), ResourceConstants.ReadDouble(116784));
-                    Catalog2.PlaceText(title, position.TransformBy(ucs));
+                    DbTextPositionSetter.PlaceText(title, position.TransformBy(ucs));
                     title.TextString = ElevationLegendTitleGetter.GetTitle(legend);
                     title.Height = ResourceConstants.ReadDouble(116792);
                     entities.Add(title);
@@ -460,7 +460,7 @@ namespace Singletons {
                     firstHeader.TextStyleId = TextStyleIds.XSEC_TS_LineCountId;
                     firstHeader.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(116800);
                     position = new Point3d(ResourceConstants.ReadDouble(116804), ResourceConstants.ReadDouble(116812), ResourceConstants.ReadDouble(116820));
-                    Catalog2.PlaceText(firstHeader, position.TransformBy(ucs));
+                    DbTextPositionSetter.PlaceText(firstHeader, position.TransformBy(ucs));
                     firstHeader.TextString = StringTable.ReadInternedString(109081);
                     firstHeader.Height = ResourceConstants.ReadDouble(116828);
                     entities.Add(firstHeader);
@@ -469,7 +469,7 @@ namespace Singletons {
                     secondHeader.TextStyleId = TextStyleIds.XSEC_TS_LineCountId;
                     secondHeader.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(116836);
                     position = new Point3d(ResourceConstants.ReadDouble(116840), ResourceConstants.ReadDouble(116848), ResourceConstants.ReadDouble(116856));
-                    Catalog2.PlaceText(secondHeader, position.TransformBy(ucs));
+                    DbTextPositionSetter.PlaceText(secondHeader, position.TransformBy(ucs));
                     secondHeader.TextString = StringTable.ReadInternedString(151686);
                     secondHeader.Height = ResourceConstants.ReadDouble(116864);
                     entities.Add(secondHeader);
@@ -481,12 +481,12 @@ namespace Singletons {
                     foreach (ElevationLegendItem item in ElevationLegendItemsReader.GetItems(legend)) {
                         line = new Polyline();
                         line.AddVertexAt(ResourceConstants.ReadInt32(116888), swatchCorner, ResourceConstants.ReadDouble(116892), ResourceConstants.ReadDouble(116900), ResourceConstants.ReadDouble(116908));
-                        line.AddVertexAt(ResourceConstants.ReadInt32(116916), SingletonHolder0455.Offset(swatchCorner, new Vector2d(ResourceConstants.ReadDouble(116920), ResourceConstants.ReadDouble(116928))), ResourceConstants.ReadDouble(116936), ResourceConstants.ReadDouble(116944), ResourceConstants.ReadDouble(116952));
+                        line.AddVertexAt(ResourceConstants.ReadInt32(116916), Point2dVectorAdder.Offset(swatchCorner, new Vector2d(ResourceConstants.ReadDouble(116920), ResourceConstants.ReadDouble(116928))), ResourceConstants.ReadDouble(116936), ResourceConstants.ReadDouble(116944), ResourceConstants.ReadDouble(116952));
                         // Only the swatch line carries the item's colour; the other entities keep
                         // their default colour.
                         line.ColorIndex = LegendItemColorIndexGetter.GetColorIndex(item);
                         entities.Add(line);
-                        swatchCorner = SingletonHolder0455.Offset(swatchCorner, new Vector2d(ResourceConstants.ReadDouble(116960), ResourceConstants.ReadDouble(116968)));
+                        swatchCorner = Point2dVectorAdder.Offset(swatchCorner, new Vector2d(ResourceConstants.ReadDouble(116960), ResourceConstants.ReadDouble(116968)));
                     }
 
                     Point3d labelPosition = new Point3d(ResourceConstants.ReadDouble(116976), ResourceConstants.ReadDouble(116984), ResourceConstants.ReadDouble(116992));
@@ -496,12 +496,12 @@ namespace Singletons {
                         string labelText = string.Format(StringTable.ReadInternedString(151717), (object)ElevationLegendIdReader.GetId(item), (object)LegendItemValueReader.GetValue(item));
                         // The position is advanced before the first label is placed. The first
                         // label therefore sits one step below the starting point, not on it.
-                        Point3d nextPosition = InstanceHolder0676.Offset(labelPosition, new Vector3d(ResourceConstants.ReadDouble(117000), ResourceConstants.ReadDouble(117008), ResourceConstants.ReadDouble(117016)));
+                        Point3d nextPosition = Point3dVectorAdder.Offset(labelPosition, new Vector3d(ResourceConstants.ReadDouble(117000), ResourceConstants.ReadDouble(117008), ResourceConstants.ReadDouble(117016)));
                         DBText label = new DBText();
                         label.TextStyleId = TextStyleIds.XSEC_TS_LineCountId;
                         label.Justify = (AttachmentPoint)ResourceConstants.ReadInt32(117024);
                         label.TextString = labelText;
-                        Catalog2.PlaceText(label, nextPosition.TransformBy(ucs));
+                        DbTextPositionSetter.PlaceText(label, nextPosition.TransformBy(ucs));
                         label.Height = ResourceConstants.ReadDouble(117028);
                         entities.Add(label);
                         labelPosition = nextPosition;
@@ -548,12 +548,12 @@ namespace Singletons {
             Polyline boundary = new Polyline();
             // Extents mode grows one box over every face, so the boundary covers the whole
             // surface.
-            if (Dialog.UsesSurfaceExtents(viewModel)) {
+            if (GeotiffUseExtentsOptionReader.UsesSurfaceExtents(viewModel)) {
                 Extents3d extents = default(Extents3d);
                 foreach (TriFace face in faces) {
-                    AmberHolder.Extend(ref extents, FaceExtentsReader.GetExtents(face));
+                    Extents3dMerger.Extend(ref extents, FaceExtentsReader.GetExtents(face));
                 }
-                if (Dialog.UsesSurfaceExtents(viewModel)) {
+                if (GeotiffUseExtentsOptionReader.UsesSurfaceExtents(viewModel)) {
                     boundary = ExtentsRectangleBuilder.CreateBoundary(extents);
                 }
             } else if (GeotiffBoundaryOptionReader.UsesSelectedBoundary(viewModel)) {
@@ -618,7 +618,7 @@ namespace Singletons {
                         TriFace face = TriFaceAtPointFinder.FindFace(faces, location);
                         if (face != null) {
                             double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
-                            points.Add(DuneToken.Create(location.X, location.Y, elevation));
+                            points.Add(TiffPointFactory.Create(location.X, location.Y, elevation));
                         }
                         processed += ResourceConstants.ReadInt32(117100);
                         // The percentage is the processed count over the grid size times the scale
@@ -637,7 +637,7 @@ namespace Singletons {
                 if (GeotiffExportModeChecker.ExportsGeotiff(viewModel)) {
                     // The cell size is read again from the view model, so it must still equal the
                     // value used to build the grid.
-                    TiffWriter tiffWriter = SentinelFortyFive.Create(points, fileName, ResourceConstants.ReadDouble(117112), GeotiffCellSizeReader.GetCellSize(viewModel));
+                    TiffWriter tiffWriter = TiffWriterFactory.Create(points, fileName, ResourceConstants.ReadDouble(117112), GeotiffCellSizeReader.GetCellSize(viewModel));
                     GeoTiffFileWriter.Write(tiffWriter, GeotiffCellSizeReader.GetCellSize(viewModel));
                 } else {
                     AsciiGridWriter gridWriter = AsciiGridWriterFactory.Create(points, GeotiffCellSizeReader.GetCellSize(viewModel), ResourceConstants.ReadDouble(117120), fileName);

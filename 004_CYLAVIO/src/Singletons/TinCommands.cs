@@ -96,7 +96,7 @@ namespace Singletons
 
                 // Faces come from the CRS lookup, not from the picked entity itself, so the export
                 // covers whatever set GetFaces returns for that CRS.
-                var faces = EdgeTINStrategy.GetFaces(crs);
+                var faces = TinFacesByCrsCollector.GetFaces(crs);
                 var triangleList = new List<Triangle>();
 
                 foreach (var face in faces)

@@ -24,7 +24,7 @@ namespace Singletons
             // elevation range for every legend below.
             List<TriFace> tinTris = TriFaceListBuilder.GetTriangles(objectIds, ResourceConstants.ReadDouble(225276));
             Teigha.DatabaseServices.TypedValue[] Arr = ResultBufferArrayConverter.GetTypedValues(resultBuffer);
-            string parameters = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref Arr[ResourceConstants.ReadInt32(225284)]));
+            string parameters = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref Arr[ResourceConstants.ReadInt32(225284)]));
             var settingParameters = parameters;
             var delimiter = new char[ResourceConstants.ReadInt32(225288)];
             delimiter[ResourceConstants.ReadInt32(225292)] = (char)ResourceConstants.ReadInt32(225296);
@@ -59,7 +59,7 @@ namespace Singletons
             LanlaZa.EditorInput.PromptPointResult userpoint = EditorPointPrompter.GetPoint(ed, pointOption);
             // Stops before anything is drawn when the status test on the point prompt matches the
             // stored value, so a cancelled pick leaves the drawing unchanged.
-            if (((int)SingletonHolder0408.GetDoubleStatus(userpoint) == ResourceConstants.ReadInt32(225344) ? 1 : 0) == ResourceConstants.ReadInt32(225348))
+            if (((int)PromptResultStatusReader.GetDoubleStatus(userpoint) == ResourceConstants.ReadInt32(225344) ? 1 : 0) == ResourceConstants.ReadInt32(225348))
                 return;
             Point3d origin = PromptPointValueGetter.GetResultValue(userpoint);
             if (rampClasses == ResourceConstants.ReadInt32(225352))
@@ -70,9 +70,9 @@ namespace Singletons
                 {
                     ElevationLegendItem eli = ElevationLegendItemFactory.CreateLegendItem(i + ResourceConstants.ReadInt32(225360));
                     LegendItemMaximumSetter.SetMaximum(eli, maxZ);
-                    Fennel.SetMinimum(eli, minZ);
+                    ElevationLegendMinimumSetter.SetMinimum(eli, minZ);
                     // The item colour comes from the face at the stored index in the selection.
-                    LegendItemColourSetter.SetColour(eli, ZirconToken.GetNormal(DbObjectReadOpener.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225364)))));
+                    LegendItemColourSetter.SetColour(eli, EntityColorIndexReader.GetNormal(DbObjectReadOpener.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225364)))));
                     // A colour equal to the stored marker value is replaced by a colour taken
                     // another way from the same kind of face lookup.
                     if (LegendItemColorIndexGetter.GetColour(eli) == ResourceConstants.ReadInt32(225368))
@@ -84,7 +84,7 @@ namespace Singletons
                 }
                 // The legend layer is created before drawing so the legend has a layer to be
                 // placed on.
-                SingletonHolder0087.CreateLayer(XenonBeacon.GetDatabase(doc), CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(225380) != 0, (short)ResourceConstants.ReadInt32(225384));
+                DatabaseLayerAdder.CreateLayer(DocumentDatabaseGetter.GetDatabase(doc), CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(225380) != 0, (short)ResourceConstants.ReadInt32(225384));
                 TerrainCadExporter.DrawElevationLegend(origin, ccrp, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND);
             }
 
@@ -113,11 +113,11 @@ namespace Singletons
                     LegendItemMaximumSetter.SetMaximum(legendItem, minZ + (legendStep) * (i + ResourceConstants.ReadInt32(225416)));
                     // Each band's minimum is its maximum less one step, so adjacent bands meet
                     // with no gap or overlap.
-                    Fennel.SetMinimum(legendItem, LegendItemValueReader.GetMaximum(legendItem) - legendStep);
+                    ElevationLegendMinimumSetter.SetMinimum(legendItem, LegendItemValueReader.GetMaximum(legendItem) - legendStep);
                     LegendItemColourSetter.SetColour(legendItem, ListElementAtGetter.GetAt(Colours, i));
                     LegendItemAdder.Add(ElevationLegendItemsReader.GetItems(L), legendItem);
                 }
-                SingletonHolder0087.CreateLayer(XenonBeacon.GetDatabase(doc), CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(225424) != 0, (short)ResourceConstants.ReadInt32(225428));
+                DatabaseLayerAdder.CreateLayer(DocumentDatabaseGetter.GetDatabase(doc), CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND, ResourceConstants.ReadInt32(225424) != 0, (short)ResourceConstants.ReadInt32(225428));
                 TerrainCadExporter.DrawElevationLegend(origin, L, CYLAVIO.Settings.Layers.LYR_GEOTIFF_LEGEND);
             }
             else if (gradientLegend)
@@ -134,7 +134,7 @@ namespace Singletons
             TinCommands2.BoundsChecker checker= new TinCommands2.BoundsChecker ();
             checker.Range = viewModel;
             LanlaZa.ApplicationServices.Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database db = XenonBeacon.GetDatabase(doc);
+            Teigha.DatabaseServices.Database db = DocumentDatabaseGetter.GetDatabase(doc);
             LanlaZa.EditorInput.Editor ed = SingletonHolder1052.GetEditor(doc);
             CYLAVIO.Helpers.TinMetadataHelper.TinMetadata tinMetadata = TinMetadataLoader.GetTinMetadata(TinDatasetGuidReader.GetGuid(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
 
@@ -149,7 +149,7 @@ namespace Singletons
             Teigha.DatabaseServices.ObjectIdCollection objectIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(RemovePointsTinSelectionReader.GetSelection(checker.Range)));
 
             // An empty face selection gives no triangles to rebuild from.
-            if (BellTree.Count(objectIds) == ResourceConstants.ReadInt32(225432))
+            if (ObjectIdCollectionCounter.Count(objectIds) == ResourceConstants.ReadInt32(225432))
             {
                 Holder020.WriteMessage(ed, StringTable.ReadInternedString(191185));
                 return;
@@ -182,14 +182,14 @@ namespace Singletons
                     // A foreach iteration variable cannot be passed by ref, so the point is copied
                     // into a local first.
                     Teigha.Geometry.Point3d pt = pt3d;
-                    TriangleNet.Geometry.Vertex v1 = Fir.CreateVertex(InstanceHolder0562.GetX(ref pt), SingletonHolder1395.GetY(ref pt));
-                    MeshVertexElevationSetter.SetZ(v1, SingletonHolder51.GetZ(ref pt));
+                    TriangleNet.Geometry.Vertex v1 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref pt), Point3dYReader.GetY(ref pt));
+                    MeshVertexElevationSetter.SetZ(v1, Point3dZReader.GetZ(ref pt));
 
-                    TriangleNet.Geometry.Vertex v2 = Fir.CreateVertex(InstanceHolder0562.GetX(ref pt), SingletonHolder1395.GetY(ref pt));
-                    MeshVertexElevationSetter.SetZ(v2, SingletonHolder51.GetZ(ref pt));
+                    TriangleNet.Geometry.Vertex v2 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref pt), Point3dYReader.GetY(ref pt));
+                    MeshVertexElevationSetter.SetZ(v2, Point3dZReader.GetZ(ref pt));
 
-                    TriangleNet.Geometry.Vertex v3 = Fir.CreateVertex(InstanceHolder0562.GetX(ref pt), SingletonHolder1395.GetY(ref pt));
-                    MeshVertexElevationSetter.SetZ(v3, SingletonHolder51.GetZ(ref pt));
+                    TriangleNet.Geometry.Vertex v3 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref pt), Point3dYReader.GetY(ref pt));
+                    MeshVertexElevationSetter.SetZ(v3, Point3dZReader.GetZ(ref pt));
 
                     MeshPolygonVertexAdder.AddVertex(p, v1);
                     MeshPolygonVertexAdder.AddVertex(p, v2);
@@ -223,24 +223,24 @@ namespace Singletons
                 double minZ = TriFaceMinElevationCalculator.GetMinZ(tris);
                 double maxZ = MaxElevationCalculator.Calculate(tris);
 
-                string TIN_Description = NamedLayerEnsurer.EnsureLayer(db, DoveToken.GetName(tinMetadata), ResourceConstants.ReadInt32(225472) != 0, ResourceConstants.ReadInt32(225476) != 0);
+                string TIN_Description = NamedLayerEnsurer.EnsureLayer(db, TinMetadataNameAccessor.GetName(tinMetadata), ResourceConstants.ReadInt32(225472) != 0, ResourceConstants.ReadInt32(225476) != 0);
 
                 Teigha.DatabaseServices.TypedValue[] xdata = new Teigha.DatabaseServices.TypedValue[ResourceConstants.ReadInt32(225480)];
                 // The first xdata entry carries the TIN application name, and the entries after it
                 // hold the surface's value and id.
                 xdata[ResourceConstants.ReadInt32(225484)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225488), CYLAVIO.Settings.XdataApps.xDataTinApp);
-                xdata[ResourceConstants.ReadInt32(225492)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225496), ControlSurface.GetValue(tinMetadata));
+                xdata[ResourceConstants.ReadInt32(225492)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225496), TinMetadataNameReader.GetValue(tinMetadata));
                 xdata[ResourceConstants.ReadInt32(225500)] = new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(225504), TinMetadataGuidGetter.GetId(tinMetadata));
                 // New faces are drawn under the surface name with the xdata attached, so they can
                 // be traced back to this metadata.
-                TinFaceSingleClassDrawer.DrawFaces(tris, DoveToken.GetName(tinMetadata), TypedValueResultBufferFactory.CreateResultBuffer(xdata));
+                TinFaceSingleClassDrawer.DrawFaces(tris, TinMetadataNameAccessor.GetName(tinMetadata), TypedValueResultBufferFactory.CreateResultBuffer(xdata));
                 TinMetadataMinZSetter.SetMinZ(tinMetadata, minZ);
                 TinMetadataMaxZSetter.SetMaxZ(tinMetadata, maxZ);
                 // Created and modified are both set to the current time because the surface is
                 // rebuilt from scratch.
-                TinMetadataCreatedSetter.SetCreated(tinMetadata, SingletonHolder0415.Now());
-                TinMetadataModifiedSetter.SetModified(tinMetadata, SingletonHolder0415.Now());
-                OnyxSlot.SetValue(tinMetadata, ResourceConstants.ReadDouble(225508));
+                TinMetadataCreatedSetter.SetCreated(tinMetadata, OriginMappingAndClockFactory.Now());
+                TinMetadataModifiedSetter.SetModified(tinMetadata, OriginMappingAndClockFactory.Now());
+                TinMetadataVersionSetter.SetValue(tinMetadata, ResourceConstants.ReadDouble(225508));
 
                 TinMetadataTriangleCountSetter.SetTriangleCount(tinMetadata, TriangleListCounter.Count(tris));
                 // The vertex count is the number of points left after filtering, not the original

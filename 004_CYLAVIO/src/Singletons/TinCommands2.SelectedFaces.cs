@@ -40,7 +40,7 @@ namespace Singletons
             }
             // Called with the TIN xdata application name before any result buffer that uses that
             // name as its 1001 entry is built.
-            StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            RegAppEnsurer.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
 
             IcEd.SelectionSet selection = UserSelectionSetPrompter.Invoke(StringTable.Lookup(156712));
 
@@ -120,8 +120,8 @@ namespace Singletons
                 rb.Add(new TypedValue(1040, newMinEdgeLen));
                 rb.Add(new TypedValue(1040, newMaxEdgeLen));
                 rb.Add(new TypedValue(1071, newValueType));
-                string layerName = NamedLayerEnsurer.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224472) != 0, ResourceConstants.ReadInt32(224476) != 0);
-                CreateTinEntities(TIN, rb, Shipment.Invoke(TIN_Settings.ViewModel), "", null);
+                string layerName = NamedLayerEnsurer.Invoke(acCurDb, TinSettingsVmNameReader.Invoke(nViewModel), ResourceConstants.ReadInt32(224472) != 0, ResourceConstants.ReadInt32(224476) != 0);
+                CreateTinEntities(TIN, rb, TinSettingsVmNameReader.Invoke(TIN_Settings.ViewModel), "", null);
                 // The area list is refreshed only after the entities exist, so the new surface
                 // appears in it.
                 EntryPoint.tmVM.FillTinsIntoCombo(acDoc);
@@ -142,7 +142,7 @@ namespace Singletons
                 acEd.WriteMessage(SingletonHolder11812.CreateString(StringTable.Lookup(23821), SlotHolder076.FormatValue(StringTable.Lookup(23907))));
                 return;
             }
-            StaticHolder0845.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            RegAppEnsurer.Invoke(CYLAVIO.Settings.XdataApps.xDataTinApp);
 
             IcEd.SelectionSet selection = UserSelectionSetPrompter.Invoke(StringTable.Lookup(156712));
 
@@ -202,8 +202,8 @@ namespace Singletons
             rb.Add(new TypedValue(1040, newMinEdgeLen));
             rb.Add(new TypedValue(1040, newMaxEdgeLen));
             rb.Add(new TypedValue(1071, newValueType));
-            string layerName = NamedLayerEnsurer.Invoke(acCurDb, Shipment.Invoke(nViewModel), ResourceConstants.ReadInt32(224572) != 0, ResourceConstants.ReadInt32(224576) != 0);
-            CYLAVIO.Drawing.drawFacesSingleClass(faces, Shipment.Invoke(TIN_Settings.ViewModel), rb);
+            string layerName = NamedLayerEnsurer.Invoke(acCurDb, TinSettingsVmNameReader.Invoke(nViewModel), ResourceConstants.ReadInt32(224572) != 0, ResourceConstants.ReadInt32(224576) != 0);
+            CYLAVIO.Drawing.drawFacesSingleClass(faces, TinSettingsVmNameReader.Invoke(TIN_Settings.ViewModel), rb);
             EntryPoint.tmVM.FillTinsIntoCombo(acDoc);
         }
     }

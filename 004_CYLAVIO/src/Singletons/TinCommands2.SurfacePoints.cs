@@ -141,7 +141,7 @@ namespace Singletons
                 {
                     // The app name is registered before any face is tagged, so extended data under
                     // it can be written.
-                    StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataXLSECapp);
 
                     ObjectId eId = ObjectIdByName.Select("");
                     if (eId == ObjectId.Null) return;
@@ -225,7 +225,7 @@ namespace Singletons
                     if (TriFaceEdgeContactChecker.Touches(ft, p))
                     {
                         TriFace neighbour1 = TriFaceNeighborFinder.FindFace(triFaces, TriFaceFirstNeighborReader.GetNeighbor1(ft));
-                        TriFace neighbour2 = TriFaceNeighborFinder.FindFace(triFaces, Passport.GetNeighbor2(ft));
+                        TriFace neighbour2 = TriFaceNeighborFinder.FindFace(triFaces, TriFaceNeighbor2Reader.GetNeighbor2(ft));
                         TriFace neighbour3 = TriFaceNeighborFinder.FindFace(triFaces, TriFaceThirdNeighborGetter.GetNeighbor3(ft));
                         List<TriFace> newFaces = new List<TriFace>();
 

@@ -26,7 +26,7 @@ namespace Singletons
             // which the table name is taken, and the relief type is set to a fixed value.
             if (values.Length > ResourceConstants.ReadInt32(226956))
             {
-                string raw = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226960)]));
+                string raw = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(226960)]));
                 char[] separators = new char[ResourceConstants.ReadInt32(226964)];
                 separators[ResourceConstants.ReadInt32(226968)] = (char)ResourceConstants.ReadInt32(226972);
                 string[] parts = raw.Split(separators);
@@ -37,12 +37,12 @@ namespace Singletons
                 // the value read before this branch.
                 if (parts.Length > ResourceConstants.ReadInt32(226980)) skip = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226984)]));
                 
-                tableName = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226988)]));
+                tableName = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(226988)]));
             }
             else
             {
                 reliefType = ResourceConstants.ReadInt32(226992);
-                string text = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(226996)]));
+                string text = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(226996)]));
                 char[] textSeparators = new char[ResourceConstants.ReadInt32(227000)];
                 textSeparators[ResourceConstants.ReadInt32(227004)] = (char)ResourceConstants.ReadInt32(227008);
                 string[] textParts = text.Split(textSeparators);
@@ -70,69 +70,69 @@ namespace Singletons
             List<System.Collections.Generic.List<int>> indexLists = NestedIndexListFactory.CreateIndexLists();
             List<System.Collections.Generic.List<int>> lists1 = indexLists;
             var indices1 = TriangleIndexListFactory.CreateIndexList();
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227052));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227056));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227060));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227064));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227068));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227072));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227076));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227080));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227084));
-            EddyToken.AddIndex(indices1, ResourceConstants.ReadInt32(227088));
-            ZephyrBeacon.AddList(lists1, indices1);
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227052));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227056));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227060));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227064));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227068));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227072));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227076));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227080));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227084));
+            IntIndexListAdder.AddIndex(indices1, ResourceConstants.ReadInt32(227088));
+            NestedIntListAdder.AddList(lists1, indices1);
             List<System.Collections.Generic.List<int>> lists2 = indexLists;
             var indices2 = TriangleIndexListFactory.CreateIndexList();
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227092));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227096));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227100));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227104));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227108));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227112));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227116));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227120));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227124));
-            EddyToken.AddIndex(indices2, ResourceConstants.ReadInt32(227128));
-            ZephyrBeacon.AddList(lists2, indices2);
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227092));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227096));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227100));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227104));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227108));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227112));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227116));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227120));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227124));
+            IntIndexListAdder.AddIndex(indices2, ResourceConstants.ReadInt32(227128));
+            NestedIntListAdder.AddList(lists2, indices2);
             List<System.Collections.Generic.List<int>> lists3 = indexLists;
             var indices3 = TriangleIndexListFactory.CreateIndexList();
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227132));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227136));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227140));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227144));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227148));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227152));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227156));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227160));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227164));
-            EddyToken.AddIndex(indices3, ResourceConstants.ReadInt32(227168));
-            ZephyrBeacon.AddList(lists3, indices3);
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227132));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227136));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227140));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227144));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227148));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227152));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227156));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227160));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227164));
+            IntIndexListAdder.AddIndex(indices3, ResourceConstants.ReadInt32(227168));
+            NestedIntListAdder.AddList(lists3, indices3);
             List<System.Collections.Generic.List<int>> lists4 = indexLists;
             var indices4 = TriangleIndexListFactory.CreateIndexList();
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227172));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227176));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227180));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227184));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227188));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227192));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227196));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227200));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227204));
-            EddyToken.AddIndex(indices4, ResourceConstants.ReadInt32(227208));
-            ZephyrBeacon.AddList(lists4, indices4);
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227172));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227176));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227180));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227184));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227188));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227192));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227196));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227200));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227204));
+            IntIndexListAdder.AddIndex(indices4, ResourceConstants.ReadInt32(227208));
+            NestedIntListAdder.AddList(lists4, indices4);
             List<System.Collections.Generic.List<int>> lists5 = indexLists;
             var indices5 = TriangleIndexListFactory.CreateIndexList();
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227212));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227216));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227220));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227224));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227228));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227232));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227236));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227240));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227244));
-            EddyToken.AddIndex(indices5, ResourceConstants.ReadInt32(227248));
-            ZephyrBeacon.AddList(lists5, indices5);
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227212));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227216));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227220));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227224));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227228));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227232));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227236));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227240));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227244));
+            IntIndexListAdder.AddIndex(indices5, ResourceConstants.ReadInt32(227248));
+            NestedIntListAdder.AddList(lists5, indices5);
             List<System.Collections.Generic.List<int>> allLists = indexLists;
 
             List<CYLAVIO.Models.Topography.TriFace> faces = MeshTriFaceExtractor.GetFaces(mesh);
@@ -173,14 +173,14 @@ namespace Singletons
             // Each entry is tagged with a group code from the resource table. Readers of this data
             // depend on both the codes and this order: table name, minimum, maximum, then
             // type/skip.
-            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227252), CYLAVIO.Settings.XdataApps.xDataTinApp)); //Typ aplikace
-            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227256), tableName));
-            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227260), DoubleBoxer.Box(ref minElevation))); //Hodnota elevation min
-            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227264), DoubleBoxer.Box(ref maxElevation))); //Hodnota elevation max
+            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227252), CYLAVIO.Settings.XdataApps.xDataTinApp)); //Typ aplikace
+            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227256), tableName));
+            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227260), DoubleBoxer.Box(ref minElevation))); //Hodnota elevation min
+            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227264), DoubleBoxer.Box(ref maxElevation))); //Hodnota elevation max
             // Relief type and skip are joined into one text value with a separator, much like the
             // delimited entry parsed above. A reader that splits the text apart must use the same
             // separator.
-            InstanceHolder67.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227268), StringFormatter.Concat(InstanceHolder12.ToText(ref typeCode), StringTable.ReadInternedString(29358), InstanceHolder12.ToText(ref skip)))); //Typ/skip
+            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227268), StringFormatter.Concat(IntegerToStringConverter.ToText(ref typeCode), StringTable.ReadInternedString(29358), IntegerToStringConverter.ToText(ref skip)))); //Typ/skip
 
 
             Teigha.DatabaseServices.ResultBuffer tinXData = tinData;
@@ -208,7 +208,7 @@ namespace Singletons
             // The refresh runs after the entities are created, so new surfaces show without
             // further user action.
             DrawingRegenerator.Refresh(SingletonHolder1052.GetEditor(doc));
-            YonderHolder.Run(TinManagerViewModelGetter.GetCurrent());
+            TinManagerLinesRefresher.Run(TinManagerViewModelGetter.GetCurrent());
         }
     }
 }

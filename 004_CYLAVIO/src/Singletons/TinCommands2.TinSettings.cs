@@ -27,7 +27,7 @@ namespace Singletons
         public static void SaveTinSettings(string tinKey, CYLAVIO.ViewModels.Topography_VMs.TIN_Settings_VM settings)
         {
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Teigha.DatabaseServices.Database database = XenonBeacon.GetDatabase(document);
+            Teigha.DatabaseServices.Database database = DocumentDatabaseGetter.GetDatabase(document);
             Teigha.DatabaseServices.ObjectIdCollection ids = TinFaceIdCollector.GetObjectIds(tinKey);
             string tinLayer = EntityLayerNameReader.GetLayerOf(ObjectIdAt.Get(ids, ResourceConstants.ReadInt32(226852)));
             // The model's layer is checked before any data is read, so a locked layer leaves the
@@ -58,25 +58,25 @@ namespace Singletons
             double minElevation = TriFaceMinElevationCalculator.Compute(triFaces);
             double maxElevation = MaxElevationCalculator.Compute(triFaces);
             string name = TinSettingsNameReader.GetName(settings);
-            string layerName = Shipment.GetLayerName(settings);
+            string layerName = TinSettingsVmNameReader.GetLayerName(settings);
             // This choice by style wins over any mode set earlier, so it must stay after the flag
             // checks.
             if (TinPlainStyleChecker.IsPlainStyle(settings)) mode = ResourceConstants.ReadInt32(226900);
             else if (TinElevationStyleChecker.IsElevationStyle(settings)) mode = ResourceConstants.ReadInt32(226904);
             // The plain style's layer is created if needed before drawing, so that drawing has a
             // layer to place its entities on.
-            if (TinPlainStyleChecker.IsPlainStyle(settings)) SingletonHolder0087.EnsureLayer(database, layerName, ResourceConstants.ReadInt32(226908) != 0, (short)ResourceConstants.ReadInt32(226912));
+            if (TinPlainStyleChecker.IsPlainStyle(settings)) DatabaseLayerAdder.EnsureLayer(database, layerName, ResourceConstants.ReadInt32(226908) != 0, (short)ResourceConstants.ReadInt32(226912));
             Teigha.DatabaseServices.ResultBuffer buffer = ResultBufferFactory.Create();
             // The application name is added first, because attached data is grouped under the name
             // of its registered application.
-            InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226916), CYLAVIO.Settings.XdataApps.xDataTinApp));
-            InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226920), SingletonHolder06815.FormatMessage(name)));
-            InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226924), DoubleBoxer.Box(ref minElevation)));
-            InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226928), DoubleBoxer.Box(ref maxElevation)));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226916), CYLAVIO.Settings.XdataApps.xDataTinApp));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226920), SingletonHolder06815.FormatMessage(name)));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226924), DoubleBoxer.Box(ref minElevation)));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226928), DoubleBoxer.Box(ref maxElevation)));
             // The mode and ramp index are stored as one string joined by a separator; both must be
             // read back in that order.
-            InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226932), StringFormatter.Concat(InstanceHolder12.ToText(ref mode), StringTable.ReadInternedString(29358), InstanceHolder12.ToText(ref rampIndex))));
-            InstanceHolder67.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226936), StringTable.ReadInternedString(191809)));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226932), StringFormatter.Concat(IntegerToStringConverter.ToText(ref mode), StringTable.ReadInternedString(29358), IntegerToStringConverter.ToText(ref rampIndex))));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226936), StringTable.ReadInternedString(191809)));
             Teigha.DatabaseServices.ResultBuffer xdataBuffer = buffer;
             Teigha.DatabaseServices.ObjectIdCollection created = ObjectIdCollectionFactory.Create();
             // If no style matches, no entities are drawn, yet the view is still regenerated.
@@ -96,7 +96,7 @@ namespace Singletons
             }
             // Regeneration comes after drawing so the new entities are shown.
             DrawingRegenerator.Regen(SingletonHolder1052.GetEditor(document));
-            bool refreshed = YonderHolder.Refresh(TinManagerViewModelGetter.Get());
+            bool refreshed = TinManagerLinesRefresher.Refresh(TinManagerViewModelGetter.Get());
         }
     }
 }

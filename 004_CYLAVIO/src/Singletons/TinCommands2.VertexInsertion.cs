@@ -33,16 +33,16 @@ namespace Singletons
             foreach (TriFace face in faces)
             {
                 Point3d point1 = TriFaceFirstVertexReader.GetPoint1(face);
-                TriangleNet.Geometry.Vertex vertex1 = Fir.CreateVertex(InstanceHolder0562.GetX(ref point1), SingletonHolder1395.GetY(ref point1));
-                MeshVertexElevationSetter.SetZ(vertex1, SingletonHolder51.GetZ(ref point1));
+                TriangleNet.Geometry.Vertex vertex1 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref point1), Point3dYReader.GetY(ref point1));
+                MeshVertexElevationSetter.SetZ(vertex1, Point3dZReader.GetZ(ref point1));
 
                 Point3d point2 = TriFaceSecondVertexReader.GetPoint2(face);
-                TriangleNet.Geometry.Vertex vertex2 = Fir.CreateVertex(InstanceHolder0562.GetX(ref point2), SingletonHolder1395.GetY(ref point2));
-                MeshVertexElevationSetter.SetZ(vertex2, SingletonHolder51.GetZ(ref point2));
+                TriangleNet.Geometry.Vertex vertex2 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref point2), Point3dYReader.GetY(ref point2));
+                MeshVertexElevationSetter.SetZ(vertex2, Point3dZReader.GetZ(ref point2));
 
                 Point3d point3 = TriFaceThirdVertexReader.GetPoint3(face);
-                TriangleNet.Geometry.Vertex vertex3 = Fir.CreateVertex(InstanceHolder0562.GetX(ref point3), SingletonHolder1395.GetY(ref point3));
-                MeshVertexElevationSetter.SetZ(vertex3, SingletonHolder51.GetZ(ref point3));
+                TriangleNet.Geometry.Vertex vertex3 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref point3), Point3dYReader.GetY(ref point3));
+                MeshVertexElevationSetter.SetZ(vertex3, Point3dZReader.GetZ(ref point3));
 
                 MeshPolygonVertexAdder.AddVertex(polygon, vertex1);
                 MeshPolygonVertexAdder.AddVertex(polygon, vertex2);
@@ -129,13 +129,13 @@ namespace Singletons
             // This xdata goes with every created face: the surface application name, the surface
             // name, the lowest and highest elevation, and one stored integer.
             ResultBuffer xdata = ResultBufferFactory.CreateResultBuffer();
-            InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225572), XdataApps.xDataTinApp));
-            InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225576), tinName));
-            InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225580), DoubleBoxer.Box(ref minElevation)));
-            InstanceHolder67.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225584), DoubleBoxer.Box(ref maxElevation)));
+            ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225572), XdataApps.xDataTinApp));
+            ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225576), tinName));
+            ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225580), DoubleBoxer.Box(ref minElevation)));
+            ResultBufferValueAdder.Add(xdata, new TypedValue(ResourceConstants.ReadInt32(225584), DoubleBoxer.Box(ref maxElevation)));
             int typeCode = ResourceConstants.ReadInt32(225588);
             int value = ResourceConstants.ReadInt32(225592);
-            InstanceHolder67.Add(xdata, new TypedValue(typeCode, InstanceHolder12.Convert(ref value)));
+            ResultBufferValueAdder.Add(xdata, new TypedValue(typeCode, IntegerToStringConverter.Convert(ref value)));
 
             // The faces are written to the layer read from the surface itself, not to the current
             // layer.
@@ -150,12 +150,12 @@ namespace Singletons
             TriangleNet.Geometry.Polygon polygon, string tinName, SP_Line line)
         {
             Point3d startPoint = SpLineStartPointReader.GetStartPoint(line);
-            TriangleNet.Geometry.Vertex start = Fir.CreateVertex(InstanceHolder0562.GetX(ref startPoint), SingletonHolder1395.GetY(ref startPoint));
-            MeshVertexElevationSetter.SetZ(start, SingletonHolder51.GetZ(ref startPoint));
+            TriangleNet.Geometry.Vertex start = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref startPoint), Point3dYReader.GetY(ref startPoint));
+            MeshVertexElevationSetter.SetZ(start, Point3dZReader.GetZ(ref startPoint));
 
-            Point3d endPoint = SentinelFiftyEight.GetEndPoint(line);
-            TriangleNet.Geometry.Vertex end = Fir.CreateVertex(InstanceHolder0562.GetX(ref endPoint), SingletonHolder1395.GetY(ref endPoint));
-            MeshVertexElevationSetter.SetZ(end, SingletonHolder51.GetZ(ref endPoint));
+            Point3d endPoint = SpLineEndPointReader.GetEndPoint(line);
+            TriangleNet.Geometry.Vertex end = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref endPoint), Point3dYReader.GetY(ref endPoint));
+            MeshVertexElevationSetter.SetZ(end, Point3dZReader.GetZ(ref endPoint));
 
             mesh = MeshSegmentInserter.InsertSegment(mesh, polygon, start, end);
             return mesh;
@@ -172,11 +172,11 @@ namespace Singletons
             PromptPointOptions options = PromptPointOptionsFactory.CreatePointOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821),
                 SlotHolder076.FormatValue(StringTable.ReadInternedString(33689))));
             PromptPointResult pointResult = EditorPointPrompter.GetPoint(editor, options);
-            if (((int)SingletonHolder0408.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(225596) ? 1 : 0) == ResourceConstants.ReadInt32(225600))
+            if (((int)PromptResultStatusReader.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(225596) ? 1 : 0) == ResourceConstants.ReadInt32(225600))
                 return null;
 
             Point3d picked = PromptPointValueGetter.GetValue(pointResult);
-            Point2d location = new Point2d(InstanceHolder0562.GetX(ref picked), SingletonHolder1395.GetY(ref picked));
+            Point2d location = new Point2d(Point3dPlanarCoordinateReader.GetX(ref picked), Point3dYReader.GetY(ref picked));
             // The elevation can be suggested only for a point inside an existing face; a pick
             // outside the surface returns null and nothing is changed.
             TriFace face = TriFaceAtPointFinder.FindFace(faces, location);
@@ -194,7 +194,7 @@ namespace Singletons
 
             // The vertex uses the picked X and Y but the entered elevation, not the Z of the
             // picked point.
-            TriangleNet.Geometry.Vertex vertex = Fir.CreateVertex(InstanceHolder0562.GetX(ref picked), SingletonHolder1395.GetY(ref picked));
+            TriangleNet.Geometry.Vertex vertex = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref picked), Point3dYReader.GetY(ref picked));
             MeshVertexElevationSetter.SetZ(vertex, elevation);
             MeshPolygonVertexAdder.AddVertex(polygon, vertex);
             mesh = PolygonTriangulator.Triangulate(polygon);

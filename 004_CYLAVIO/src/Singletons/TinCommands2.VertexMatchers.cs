@@ -14,17 +14,17 @@ namespace Singletons
             /// vertices that differ only below the rounding precision share one key and fall into
             /// one group.
             /// </summary>
-            internal (double, double) VertexToPointKey(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236448)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236452)));
+            internal (double, double) VertexToPointKey(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236448)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236452)));
             /// <summary>
             /// Keeps one representative per key group; which duplicate survives depends on the
             /// order the grouping saw them, since First returns the earliest in source order.
             /// </summary>
             internal TriangleNet.Geometry.Vertex SelectFirstInGroup(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToPosition(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236456)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236460)));
+            internal (double, double) VertexToPosition(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236456)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236460)));
             internal TriangleNet.Geometry.Vertex ChooseFirstVertex(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToCoordinates(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236464)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236468)));
+            internal (double, double) VertexToCoordinates(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236464)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236468)));
             internal TriangleNet.Geometry.Vertex TakeFirstOfGroup(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToLocation(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236472)), InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236476)));
+            internal (double, double) VertexToLocation(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236472)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236476)));
             /// <summary>
             /// A group counts as duplicated only when its size exceeds the stored threshold; a
             /// group never has zero members, so the check only separates singletons from repeats.
@@ -45,7 +45,7 @@ namespace Singletons
             /// constant is the result, otherwise the result is whether the rounded second
             /// coordinates are equal.
             /// </summary>
-            internal bool MatchesSameLocation(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236484)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236488)) ? ResourceConstants.ReadInt32(236500) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236492)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236496)) ? 1 : 0) != 0;
+            internal bool MatchesSameLocation(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236484)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236488)) ? ResourceConstants.ReadInt32(236500) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236492)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236496)) ? 1 : 0) != 0;
         }
         private sealed class OrderedVertexMatcher
         {
@@ -54,7 +54,7 @@ namespace Singletons
             /// Same two-step shape as the location match, with the anchor on the left; the result
             /// still reduces to a rounded-coordinate comparison, not a true ordering.
             /// </summary>
-            internal bool IsBeforeInOrder(TriangleNet.Geometry.Vertex other) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236504)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236508)) ? ResourceConstants.ReadInt32(236520) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236512)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236516)) ? 1 : 0) != 0;
+            internal bool IsBeforeInOrder(TriangleNet.Geometry.Vertex other) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236504)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236508)) ? ResourceConstants.ReadInt32(236520) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236512)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236516)) ? 1 : 0) != 0;
         }
         private sealed class SegmentRemapper
         {
@@ -70,7 +70,7 @@ namespace Singletons
         private sealed class AnchoredOrderMatcher
         {
             public TriangleNet.Geometry.Vertex Anchor;
-            internal bool IsBeforeInLexOrder(TriangleNet.Geometry.Vertex other) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236544)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236548)) ? ResourceConstants.ReadInt32(236560) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236552)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236556)) ? 1 : 0) != 0;
+            internal bool IsBeforeInLexOrder(TriangleNet.Geometry.Vertex other) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236544)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236548)) ? ResourceConstants.ReadInt32(236560) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236552)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236556)) ? 1 : 0) != 0;
         }
         private sealed class BoundsChecker
         {
@@ -79,18 +79,18 @@ namespace Singletons
             /// The point's coordinate is tested against the lower and upper values read from Range,
             /// and the outcome is compared with a stored constant to decide "outside".
             /// </summary>
-            internal bool IsOutsideBounds(Teigha.Geometry.Point3d point) => (SingletonHolder51.Call(ref point) <= BoundProxy.Invoke(Range) ? ResourceConstants.ReadInt32(236568) : (!(SingletonHolder51.Call(ref point) >= RemovePointsUpperBoundReader.Invoke(Range)) ? 1 : 0) == ResourceConstants.ReadInt32(236564) ? 1 : 0) != 0;
+            internal bool IsOutsideBounds(Teigha.Geometry.Point3d point) => (Point3dZReader.Call(ref point) <= TinRemovalMinElevationReader.Invoke(Range) ? ResourceConstants.ReadInt32(236568) : (!(Point3dZReader.Call(ref point) >= RemovePointsUpperBoundReader.Invoke(Range)) ? 1 : 0) == ResourceConstants.ReadInt32(236564) ? 1 : 0) != 0;
             /// <summary>
             /// Takes the absolute difference between the point's coordinate and the Range value and
             /// accepts it only below the stored tolerance, so an exact match passes and the
             /// tolerance itself does not.
             /// </summary>
-            internal bool IsWithinTolerance(Teigha.Geometry.Point3d point) => EmberVault2.Call(SingletonHolder51.Call(ref point) - RemovePointsMaxElevationReader.Invoke(Range)) < ResourceConstants.ReadDouble(236572);
+            internal bool IsWithinTolerance(Teigha.Geometry.Point3d point) => AbsoluteValueCalculator.Call(Point3dZReader.Call(ref point) - RemovePointsMaxElevationReader.Invoke(Range)) < ResourceConstants.ReadDouble(236572);
         }
         private sealed class AnchoredLocationMatcher
         {
             public TriangleNet.Geometry.Vertex Anchor;
-            internal bool MatchesLocationOrder(TriangleNet.Geometry.Vertex vertex) => (InstanceHolder1248.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236580)) != InstanceHolder1248.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236584)) ? ResourceConstants.ReadInt32(236596) : InstanceHolder1248.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236588)) == InstanceHolder1248.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236592)) ? 1 : 0) != 0;
+            internal bool MatchesLocationOrder(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236580)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236584)) ? ResourceConstants.ReadInt32(236596) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236588)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236592)) ? 1 : 0) != 0;
         }
     }
 }

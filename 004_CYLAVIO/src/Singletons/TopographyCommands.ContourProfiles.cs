@@ -101,7 +101,7 @@ namespace Singletons
                 return;
             }
             // The xdata application xdataXLSECapp is registered before the alignment lookups.
-            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(xdataXLSECapp);
             var laysnames = CrossSectionDrawer.GetAlignmentNames();
             var alignments = CrossSectionDrawer.GetAlignments();
             var tindatasets = SingletonHolder1119.GetTinDatasets();
@@ -146,7 +146,7 @@ namespace Singletons
                 SlotHolder046.ReportError(LogMessage($"159045"));
                 return;
             }
-            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(xdataXLSECapp);
             var laysnames = CrossSectionDrawer.GetAlignmentNames();
             var alignments = CrossSectionDrawer.GetAlignments();
 
@@ -171,7 +171,7 @@ namespace Singletons
         {
             // Unlike the TIN and contour commands, this one registers the xdata application
             // before the licence check, so it is registered even when the licence is refused.
-            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(xdataXLSECapp);
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;
@@ -231,7 +231,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "LTC_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/pcsv/", "Import Raster Image")]
         public static void ImportProfileWithSettings()
         {
-            StaticHolder0845.RegisterApp(xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(xdataXLSECapp);
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database dwg = doc.Database;
             Editor ed = doc.Editor;

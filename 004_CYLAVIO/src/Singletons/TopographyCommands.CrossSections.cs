@@ -34,7 +34,7 @@ namespace Singletons
             }
             // Ensures the xdata application is set up before entities are picked and profile
             // objects are created.
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
             PromptEntityOptions selectoption = new PromptEntityOptions(Strings.LP3D_SELECTPOINT);
             selectoption.SetRejectMessage(Strings.LP3D_SELECTPOINT_REJECT);
@@ -108,7 +108,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "CXCSV_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/cxcsv/", "Import Raster Image")]
         public static void ImportCrossSectionsFromCsv()
         {
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
             Document thisDocument = Application.DocumentManager.MdiActiveDocument;
             Database thisDatabase = thisDocument.Database;
             // The float literal widens exactly to 1000.0.
@@ -158,7 +158,7 @@ namespace Singletons
                 Application.ShowAlertDialog(Strings.GENERAL_EXPLODEBLOCKS);
                 return;
             }
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
             List<string> ExternalCrossCSV = CrossSectionDrawer.GetAlignmentNames();
 
@@ -206,7 +206,7 @@ namespace Singletons
         [CommandMethod("CYLAVIO", "MCX_SP", null, CommandFlags.Modal, null, "https://help.example/cylavio/docs/spcadhelp/topography/mcx/", "Import Raster Image")]
         public static void PlanCrossSections()
         {
-            StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
 
             Document thisDocument = Application.DocumentManager.MdiActiveDocument;
             Database thisDatabase = thisDocument.Database;

@@ -14,7 +14,7 @@ namespace Singletons
         public static void ImportRasterImage()
         {
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument((SingletonHolder0802.GetApplication()));
-            Database database = XenonBeacon.GetDatabase((document));
+            Database database = DocumentDatabaseGetter.GetDatabase((document));
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor((document));
             // Both commands first compare the licence check result with a stored value and stop
             // with a message on a match, before touching the drawing.
@@ -33,15 +33,15 @@ namespace Singletons
             }
             // The text style and layer are set up before the dialog opens, so the table and labels
             // it produces have both of them in place.
-            CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = Hawthorn.GetTextStyleId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, (StringTable.ReadInternedString(72096)), ResourceConstants.ReadInt32(228672) != 0, ResourceConstants.ReadInt32(228676) != 0, ResourceConstants.ReadDouble(228680), ResourceConstants.ReadDouble(228688)));
-            SingletonHolder0087.CreateLayer((database), (CYLAVIO.Settings.Layers.LYR_LineTableData), ResourceConstants.ReadInt32(228696) != 0, (short)ResourceConstants.ReadInt32(228700));
+            CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = ObjectIdResolver.GetTextStyleId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, (StringTable.ReadInternedString(72096)), ResourceConstants.ReadInt32(228672) != 0, ResourceConstants.ReadInt32(228676) != 0, ResourceConstants.ReadDouble(228680), ResourceConstants.ReadDouble(228688)));
+            DatabaseLayerAdder.CreateLayer((database), (CYLAVIO.Settings.Layers.LYR_LineTableData), ResourceConstants.ReadInt32(228696) != 0, (short)ResourceConstants.ReadInt32(228700));
             List<CYLAVIO.Models.Topography.TinDataset> datasets = SingletonHolder1119.GetTinDatasets();
             // The dialog opens only when more terrain datasets exist than the stored minimum;
             // otherwise an error is reported and the command ends without finishing.
             if (InstanceHolder0575.GetCount(datasets) > ResourceConstants.ReadInt32(228704))
             {
                 createAVC_View view = CreateAvcViewFactory.CreateView(datasets);
-                bool? dialogResult = WrenToken.ShowDialog(view);
+                bool? dialogResult = WindowDialogPresenter.ShowDialog(view);
             }
             else
             {
@@ -56,15 +56,15 @@ namespace Singletons
         {
             Point3d topLeft = default, bottomRight = default;
             LanlaZa.ApplicationServices.Document document = SingletonHolder0838.GetDocument((SingletonHolder0802.GetApplication()));
-            Database database = XenonBeacon.GetDatabase((document));
+            Database database = DocumentDatabaseGetter.GetDatabase((document));
             LanlaZa.EditorInput.Editor editor = SingletonHolder1052.GetEditor((document));
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(228708))
             {
                 Holder020.WriteMessage((editor), SingletonHolder11812.CreateString((StringTable.ReadInternedString(23821)), (SlotHolder076.FormatValue((StringTable.ReadInternedString(23907))))));
                 return;
             }
-            CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = Hawthorn.GetTextStyleId(SentinelSixtyFive.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, (StringTable.ReadInternedString(72096)), ResourceConstants.ReadInt32(228712) != 0, ResourceConstants.ReadInt32(228716) != 0, ResourceConstants.ReadDouble(228720), ResourceConstants.ReadDouble(228728)));
-            SingletonHolder0087.CreateLayer((database), (CYLAVIO.Settings.Layers.LYR_LineTableData), ResourceConstants.ReadInt32(228736) != 0, (short)ResourceConstants.ReadInt32(228740));
+            CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId = ObjectIdResolver.GetTextStyleId(TextStyleDataFactory.CreateTextStyle(CYLAVIO.Settings.TextStyles.tsLineCount, (StringTable.ReadInternedString(72096)), ResourceConstants.ReadInt32(228712) != 0, ResourceConstants.ReadInt32(228716) != 0, ResourceConstants.ReadDouble(228720), ResourceConstants.ReadDouble(228728)));
+            DatabaseLayerAdder.CreateLayer((database), (CYLAVIO.Settings.Layers.LYR_LineTableData), ResourceConstants.ReadInt32(228736) != 0, (short)ResourceConstants.ReadInt32(228740));
             List<(string Name, double MinZ, double MaxZ)> surfaces = SurfaceElevationRangeLister.GetSurfaceRanges();
             (string Name, double MinZ, double MaxZ) surfaceRange = SurfaceRangeGetter.GetItem((surfaces), ResourceConstants.ReadInt32(228744));
             ObjectIdCollection faceIds = TinFaceIdCollector.GetSurfaceFaceIds((surfaceRange.Name));
@@ -72,7 +72,7 @@ namespace Singletons
             double minElevation = minRange.MinZ;
             (string Name, double MinZ, double MaxZ) maxRange = SurfaceRangeGetter.GetItem((surfaces), ResourceConstants.ReadInt32(228752));
             double maxElevation = maxRange.MaxZ;
-            List<CYLAVIO.Models.Topography.Triangle2> triangles = ZephyrCache.CreateTriangleList();
+            List<CYLAVIO.Models.Topography.Triangle2> triangles = TriangleListFactory.CreateTriangleList();
             List<double> levels;
             List<SectionVolume> volumes;
             LanlaZa.EditorInput.PromptPointOptions pointOptions;
@@ -82,18 +82,18 @@ namespace Singletons
             LanlaZa.EditorInput.PromptPointResult cornerResult;
             Point3d secondCorner;
             double width, height;
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager((database)));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager((database)));
             try
             {
-                BlockTable blockTable = (BlockTable)(VaultHolder.GetObject((transaction), InstanceHolder0532.GetBlockTableId((database)), (OpenMode)ResourceConstants.ReadInt32(228756)));
-                BlockTableRecord modelSpace = (BlockTableRecord)(VaultHolder.GetObject((transaction), (InstanceHolder0493.GetBlockRecordId((blockTable), BlockTableRecord.ModelSpace)), (OpenMode)ResourceConstants.ReadInt32(228760)));
+                BlockTable blockTable = (BlockTable)(TransactionObjectOpener.GetObject((transaction), BlockTableIdGetter.GetBlockTableId((database)), (OpenMode)ResourceConstants.ReadInt32(228756)));
+                BlockTableRecord modelSpace = (BlockTableRecord)(TransactionObjectOpener.GetObject((transaction), (SymbolTableRecordIdGetter.GetBlockRecordId((blockTable), BlockTableRecord.ModelSpace)), (OpenMode)ResourceConstants.ReadInt32(228760)));
                 System.Collections.IEnumerator faceEnumerator = ObjectIdEnumeratorGetter.GetEnumerator((faceIds));
                 try
                 {
-                    while (InstanceHolder075.MoveNext2((faceEnumerator)))
+                    while (EnumeratorMoveNextCaller.MoveNext2((faceEnumerator)))
                     {
                         ObjectId faceId = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject((faceEnumerator));
-                        Face face = (Face)(VaultHolder.GetObject((transaction), (faceId), (OpenMode)ResourceConstants.ReadInt32(228764)));
+                        Face face = (Face)(TransactionObjectOpener.GetObject((transaction), (faceId), (OpenMode)ResourceConstants.ReadInt32(228764)));
                         try
                         {
                             Point3d vertex = FaceVertexReader.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228768));
@@ -101,13 +101,13 @@ namespace Singletons
                             // A face is kept only if its vertices pass these elevation checks in
                             // order; the first vertex that fails ends the test with the fixed
                             // value from the else branches.
-                            if (SingletonHolder51.GetZ(ref vertex) != ResourceConstants.ReadDouble(228772))
+                            if (Point3dZReader.GetZ(ref vertex) != ResourceConstants.ReadDouble(228772))
                             {
                                 vertex = FaceVertexReader.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228780));
-                                if (SingletonHolder51.GetZ(ref vertex) != ResourceConstants.ReadDouble(228784))
+                                if (Point3dZReader.GetZ(ref vertex) != ResourceConstants.ReadDouble(228784))
                                 {
                                     vertex = FaceVertexReader.GetVertexAt((face), (short)ResourceConstants.ReadInt32(228792));
-                                    include = (SingletonHolder51.GetZ(ref vertex) == ResourceConstants.ReadDouble(228796) ? 1 : 0) == ResourceConstants.ReadInt32(228804) ? 1 : 0;
+                                    include = (Point3dZReader.GetZ(ref vertex) == ResourceConstants.ReadDouble(228796) ? 1 : 0) == ResourceConstants.ReadInt32(228804) ? 1 : 0;
                                 }
                                 else
                                 {
@@ -130,24 +130,24 @@ namespace Singletons
                         {
                             // Each face is disposed as soon as its triangle is built, since only
                             // the values copied into the triangle are used afterwards.
-                            if (((object)(face))!=null) SingletonHolder10811.Dispose2((face));
+                            if (((object)(face))!=null) ResourceDisposeInvoker.Dispose2((face));
                         }
                     }
                 }
                 finally
                 {
                     IDisposable disposable = (faceEnumerator as System.IDisposable);
-                    if (disposable != null) SingletonHolder10811.Dispose2((disposable));
+                    if (disposable != null) ResourceDisposeInvoker.Dispose2((disposable));
                 }
                 // The transaction only reads faces, and it is committed before the slicing starts;
                 // nothing later needs the database open.
-                InstanceHolder11914.Commit((transaction));
+                TransactionCommitter.Commit((transaction));
             }
             finally
             {
                 // The transaction is disposed even when reading a face throws, so a failure while
                 // collecting triangles cannot leave it open.
-                if (((object)(transaction))!=null) SingletonHolder10811.Dispose2((transaction));
+                if (((object)(transaction))!=null) ResourceDisposeInvoker.Dispose2((transaction));
             }
             // Steps run from the lowest minimum to the highest maximum taken from the listed
             // surface ranges, while the triangles come from a single chosen surface.
@@ -176,7 +176,7 @@ namespace Singletons
                     List<CYLAVIO.Models.Topography.Triangle2>.Enumerator triangleEnumerator = TriangleEnumeratorFactory.GetEnumerator((selected));
                     try
                     {
-                        while (KelpKeeper.MoveNext(ref triangleEnumerator))
+                        while (TriangleListEnumeratorMover.MoveNext(ref triangleEnumerator))
                         {
                             CYLAVIO.Models.Topography.Triangle2 triangle = TriangleEnumeratorCurrentReader.GetCurrent(ref triangleEnumerator);
                             area += Triangle2PlanAreaGetter.GetArea((triangle));
@@ -196,10 +196,10 @@ namespace Singletons
                     List<CYLAVIO.Models.Topography.Triangle2>.Enumerator crossingEnumerator = TriangleEnumeratorFactory.GetEnumerator((selected));
                     try
                     {
-                        while (KelpKeeper.MoveNext(ref crossingEnumerator))
+                        while (TriangleListEnumeratorMover.MoveNext(ref crossingEnumerator))
                         {
                             CYLAVIO.Models.Topography.Triangle2 crossingTriangle = TriangleEnumeratorCurrentReader.GetCurrent(ref crossingEnumerator);
-                            (Point3dCollection, Point3dCollection) split = CrossSectionDrawer.BuildCornerPoints((Triangle2FirstVertexReader.GetFirstVertex((crossingTriangle))), (TriangleSecondVertexGetter.GetSecondVertex((crossingTriangle))), (SentinelTwentyThree.GetThirdVertex((crossingTriangle))), (filter.Threshold));
+                            (Point3dCollection, Point3dCollection) split = CrossSectionDrawer.BuildCornerPoints((Triangle2FirstVertexReader.GetFirstVertex((crossingTriangle))), (TriangleSecondVertexGetter.GetSecondVertex((crossingTriangle))), (TriangleThirdVertexReader.GetThirdVertex((crossingTriangle))), (filter.Threshold));
                             Point3dCollection lowerPart = (split.Item1);
                             Point3dCollection upperPart = (split.Item2);
                             (double, double) lowerRange = PointElevationRangeCalculator.GetElevationRange((lowerPart));
@@ -211,7 +211,7 @@ namespace Singletons
                             // The crossing triangle is split at the threshold; if the lower part
                             // reaches the threshold (within tolerance) but the upper part does not
                             // start there, the lower part is counted, otherwise the upper part is.
-                            if ((byte)(!(EmberVault2.Abs((lowerMax - filter.Threshold)) < ResourceConstants.ReadDouble(228864)) ? ResourceConstants.ReadInt32(228880) : (EmberVault2.Abs((upperMin - filter.Threshold)) < ResourceConstants.ReadDouble(228872) ? 1 : 0)) != 0)
+                            if ((byte)(!(AbsoluteValueCalculator.Abs((lowerMax - filter.Threshold)) < ResourceConstants.ReadDouble(228864)) ? ResourceConstants.ReadInt32(228880) : (AbsoluteValueCalculator.Abs((upperMin - filter.Threshold)) < ResourceConstants.ReadDouble(228872) ? 1 : 0)) != 0)
                             {
                                 // The area and volume for a split part use its own polygon area
                                 // and average elevation, not those of the whole triangle.
@@ -251,7 +251,7 @@ namespace Singletons
             pointResult = EditorPointPrompter.GetPoint((editor), (pointOptions));
             // Any status other than the expected one, such as a cancel, ends the command with the
             // levels already reported but no table drawn.
-            if (((int)SingletonHolder0408.GetDoubleStatus((pointResult)) == ResourceConstants.ReadInt32(228900) ? 1 : 0) == ResourceConstants.ReadInt32(228904))
+            if (((int)PromptResultStatusReader.GetDoubleStatus((pointResult)) == ResourceConstants.ReadInt32(228900) ? 1 : 0) == ResourceConstants.ReadInt32(228904))
             {
                 return;
             }
@@ -260,27 +260,27 @@ namespace Singletons
             cornerResult = EditorCornerPrompter.GetCorner((editor), (cornerOptions));
             // Cancelling the second corner also leaves the command with the per-level messages
             // written and no table.
-            if (((int)SingletonHolder0408.GetDoubleStatus((cornerResult)) == ResourceConstants.ReadInt32(228908) ? 1 : 0) == ResourceConstants.ReadInt32(228912))
+            if (((int)PromptResultStatusReader.GetDoubleStatus((cornerResult)) == ResourceConstants.ReadInt32(228908) ? 1 : 0) == ResourceConstants.ReadInt32(228912))
             {
                 return;
             }
             secondCorner = PromptPointValueGetter.GetValue((cornerResult));
             // A pick where both corners share an X or a Y gives a zero width or height, so only a
             // message is written and no table is placed.
-            if ((byte)(InstanceHolder0562.GetX(ref firstCorner) == InstanceHolder0562.GetX(ref secondCorner) ? ResourceConstants.ReadInt32(228916) : (SingletonHolder1395.GetY(ref firstCorner) == SingletonHolder1395.GetY(ref secondCorner) ? 1 : 0)) != 0)
+            if ((byte)(Point3dPlanarCoordinateReader.GetX(ref firstCorner) == Point3dPlanarCoordinateReader.GetX(ref secondCorner) ? ResourceConstants.ReadInt32(228916) : (Point3dYReader.GetY(ref firstCorner) == Point3dYReader.GetY(ref secondCorner) ? 1 : 0)) != 0)
             {
                 Holder020.WriteMessage((editor), (StringTable.ReadInternedString(126305)));
             }
             else
             {
-                width = EmberVault2.Abs((InstanceHolder0562.GetX(ref firstCorner) - InstanceHolder0562.GetX(ref secondCorner)));
-                height = EmberVault2.Abs((SingletonHolder1395.GetY(ref firstCorner) - SingletonHolder1395.GetY(ref secondCorner)));
+                width = AbsoluteValueCalculator.Abs((Point3dPlanarCoordinateReader.GetX(ref firstCorner) - Point3dPlanarCoordinateReader.GetX(ref secondCorner)));
+                height = AbsoluteValueCalculator.Abs((Point3dYReader.GetY(ref firstCorner) - Point3dYReader.GetY(ref secondCorner)));
                 // The corners are normalised to top-left and bottom-right whatever order the user
                 // picked them in, for example (10,2) and (4,8) give top-left (4,8) and
                 // bottom-right (10,2).
-                SingletonHolder07616.InitPoint(ref topLeft, SmallerValuePicker.Min(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), DoubleMaximumPicker.Max(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228920));
-                SingletonHolder07616.InitPoint(ref bottomRight, DoubleMaximumPicker.Max(InstanceHolder0562.GetX(ref firstCorner), InstanceHolder0562.GetX(ref secondCorner)), SmallerValuePicker.Min(SingletonHolder1395.GetY(ref firstCorner), SingletonHolder1395.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228928));
-                bottomRight = InstanceHolder0676.Translate((bottomRight), (new Vector3d((ResourceConstants.ReadDouble(228936)), (ResourceConstants.ReadDouble(228944)), (ResourceConstants.ReadDouble(228952)))));
+                Point3dAssigner.InitPoint(ref topLeft, SmallerValuePicker.Min(Point3dPlanarCoordinateReader.GetX(ref firstCorner), Point3dPlanarCoordinateReader.GetX(ref secondCorner)), DoubleMaximumPicker.Max(Point3dYReader.GetY(ref firstCorner), Point3dYReader.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228920));
+                Point3dAssigner.InitPoint(ref bottomRight, DoubleMaximumPicker.Max(Point3dPlanarCoordinateReader.GetX(ref firstCorner), Point3dPlanarCoordinateReader.GetX(ref secondCorner)), SmallerValuePicker.Min(Point3dYReader.GetY(ref firstCorner), Point3dYReader.GetY(ref secondCorner)), ResourceConstants.ReadDouble(228928));
+                bottomRight = Point3dVectorAdder.Translate((bottomRight), (new Vector3d((ResourceConstants.ReadDouble(228936)), (ResourceConstants.ReadDouble(228944)), (ResourceConstants.ReadDouble(228952)))));
                 // Whatever was computed above for this point is replaced here, so the table is
                 // placed at the first picked corner with the measured width.
                 bottomRight = firstCorner;

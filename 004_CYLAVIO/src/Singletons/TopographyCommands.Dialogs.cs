@@ -21,7 +21,7 @@ namespace Singletons
         {
             TopographyCommands.DfaSearchState state = new TopographyCommands.DfaSearchState();
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database dat = XenonBeacon.GetDatabase(document);
+            Database dat = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
             // The licence result is turned into 0 or 1 and compared with a stored constant. The
             // matching branch only prints a message, and no database or dialog work follows it.
@@ -42,7 +42,7 @@ namespace Singletons
                 {
                     // The xdata application is registered before the dialog is shown, so
                     // everything the dialog does happens after registration.
-                    StaticHolder0845.RegisterApp(XdataApps.xdataAlignApp);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataAlignApp);
                     List<string> list = CrossSectionDrawer.GetAlignmentNames();
                     // flag1 is never changed inside the loop, so the loop ends only through the
                     // break.
@@ -56,11 +56,11 @@ namespace Singletons
                     // proposal.
                     while (flag1)
                     {
-                        state.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(35457), InstanceHolder12.IndexToString(ref index));
+                        state.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(35457), IntegerToStringConverter.IndexToString(ref index));
                         // The predicate is created on the first pass and then reused. Only
                         // state.Pattern changes between passes, so the same delegate is checked
                         // against each new candidate.
-                        if (GenericListCounter.GetCount(RavenBeacon.FindAll(list, state.Predicate ?? (state.Predicate = new Predicate<string>(state.Matches)))) == ResourceConstants.ReadInt32(227988))
+                        if (GenericListCounter.GetCount(StringListMatchFinder.FindAll(list, state.Predicate ?? (state.Predicate = new Predicate<string>(state.Matches)))) == ResourceConstants.ReadInt32(227988))
                         {
                             defaultFileName = state.Pattern;
                             break;
@@ -80,7 +80,7 @@ namespace Singletons
         public static void ImportRdm()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database dat = XenonBeacon.GetDatabase(document);
+            Database dat = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(227996))
             {
@@ -95,7 +95,7 @@ namespace Singletons
                 }
                 else
                 {
-                    StaticHolder0845.RegisterApp(XdataApps.xdataRDM);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataRDM);
                     List<string> list1 = CrossSectionDrawer.GetAlignmentNames();
                     List<Alignment> list2 = CrossSectionDrawer.GetAlignments();
                     // When the alignment name count is not above the stored threshold, the command
@@ -121,7 +121,7 @@ namespace Singletons
         public static void ImportVcx()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database dat = XenonBeacon.GetDatabase(document);
+            Database dat = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(228008))
             {
@@ -137,8 +137,8 @@ namespace Singletons
                 else
                 {
                     // Both xdata apps are registered before the cross-section dialog opens.
-                    StaticHolder0845.RegisterApp(XdataApps.xdataXLNapp);
-                    StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataXLNapp);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataXLSECapp);
                     List<string> list1 = CrossSectionDrawer.GetAlignmentNames();
                     List<Alignment> list2 = CrossSectionDrawer.GetAlignments();
                     if (GenericListCounter.GetCount(list1) > ResourceConstants.ReadInt32(228016))
@@ -164,7 +164,7 @@ namespace Singletons
         {
             TopographyCommands.PrefixFilter filter = new TopographyCommands.PrefixFilter();
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database dat = XenonBeacon.GetDatabase(document);
+            Database dat = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(228020))
             {
@@ -198,10 +198,10 @@ namespace Singletons
                     {
                         while (flag1)
                         {
-                            filter.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(191963), InstanceHolder12.IndexToString(ref index));
+                            filter.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(191963), IntegerToStringConverter.IndexToString(ref index));
                             // The filter's predicate is created once and kept. Each pass changes
                             // only filter.Pattern before FindAll.
-                            if (GenericListCounter.GetCount(RavenBeacon.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228040))
+                            if (GenericListCounter.GetCount(StringListMatchFinder.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228040))
                             {
                                 defaultFileName = filter.Pattern;
                                 break;
@@ -226,7 +226,7 @@ namespace Singletons
         {
             TopographyCommands.SuffixFilter filter = new TopographyCommands.SuffixFilter();
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database dat = XenonBeacon.GetDatabase(document);
+            Database dat = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(228048))
             {
@@ -256,8 +256,8 @@ namespace Singletons
                     {
                         while (flag1)
                         {
-                            filter.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(191963), InstanceHolder12.IndexToString(ref index));
-                            if (GenericListCounter.GetCount(RavenBeacon.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228068))
+                            filter.Pattern = SingletonHolder11812.CreateString(StringTable.ReadInternedString(191963), IntegerToStringConverter.IndexToString(ref index));
+                            if (GenericListCounter.GetCount(StringListMatchFinder.FindAll(list2, filter.Predicate ?? (filter.Predicate = new Predicate<string>(filter.Matches)))) == ResourceConstants.ReadInt32(228068))
                             {
                                 defaultFileName = filter.Pattern;
                                 break;
@@ -278,7 +278,7 @@ namespace Singletons
         public static void ImportContours()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database dat = XenonBeacon.GetDatabase(document);
+            Database dat = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.CheckLicense(EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(228080))
             {
@@ -299,7 +299,7 @@ namespace Singletons
                     // CommandFinisher.Finish.
                     if (InstanceHolder0575.GetCount(allTin) > ResourceConstants.ReadInt32(228088))
                     {
-                        Gen_Contours_View genContoursView = WillowMarker.CreateView(allTin);
+                        Gen_Contours_View genContoursView = ContourGeneratorViewFactory.CreateView(allTin);
                         bool? nullable = SingletonHolder01611.ShowDialog(genContoursView);
                     }
                     else

@@ -21,7 +21,7 @@ namespace Singletons
         {
 
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             // The boolean licence result is compared as 0 or 1 against a stored integer. When that
             // branch matches, the user only gets a message and nothing else in the command runs.
@@ -42,9 +42,9 @@ namespace Singletons
                 {
                     // Both xdata applications are registered before any read, so reading or
                     // writing xdata under these names can find them in the drawing's table.
-                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+                    RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
                     HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(228968));
-                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
                     HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(228972));
                     PromptEntityOptions faceOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
                     PromptMessageSetter.SetRejectMessage(faceOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
@@ -56,7 +56,7 @@ namespace Singletons
                     // A null result and a non-matching status both end the command quietly, with
                     // no message.
                     if (faceResult == null) return;
-                    if (((int)SingletonHolder0408.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(228984) ? 1 : 0) == ResourceConstants.ReadInt32(228988)) return;
+                    if (((int)PromptResultStatusReader.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(228984) ? 1 : 0) == ResourceConstants.ReadInt32(228988)) return;
                     ObjectId faceId = PickedEntityIdGetter.GetObjectId(faceResult);
                     // The surface name comes from the face's xdata under the TIN application. If
                     // no name can be taken from it, tinName stays empty and that empty name is
@@ -68,7 +68,7 @@ namespace Singletons
                         // Only one element of the xdata is read. It is split on a single separator
                         // character, and one of the resulting parts becomes the surface name.
                         TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
-                        string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(228992)]));
+                        string firstValue = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(228992)]));
                         string text = firstValue;
                         char[] separators = new char[ResourceConstants.ReadInt32(228996)];
                         separators[ResourceConstants.ReadInt32(229000)] = (char)ResourceConstants.ReadInt32(229004);
@@ -102,7 +102,7 @@ namespace Singletons
                         TriFace face = TriFaceAtPointFinder.FindFace(faces, Point3dTo2dConverter.ConvertPoint(basePoint));
                         // This count check runs after the face search. An empty face collection
                         // ends the command silently, before the missing-face error is reported.
-                        if (BellTree.GetCount(faceIds) == ResourceConstants.ReadInt32(229032)) return;
+                        if (ObjectIdCollectionCounter.GetCount(faceIds) == ResourceConstants.ReadInt32(229032)) return;
                         // A base point that lies outside every triangle is reported as an error,
                         // and no section is created.
                         if (face == null)
@@ -110,7 +110,7 @@ namespace Singletons
                             SlotHolder046.ReportError(StringTable.ReadInternedString(192297));
                             return;
                         }
-                        CrossSectionBuilder.CreateCrossSection(StaticHolder046.GetStartPoint(lineCopy), CurveEndPointReader.GetEndPoint(lineCopy), tinName);
+                        CrossSectionBuilder.CreateCrossSection(CurveStartPointReader.GetStartPoint(lineCopy), CurveEndPointReader.GetEndPoint(lineCopy), tinName);
                     }
                 }
             }
@@ -124,7 +124,7 @@ namespace Singletons
         {
 
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor editor = SingletonHolder1052.GetEditor(document);
             if ((SingletonHolder07814.IsLicenseValid(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(229036))
             {
@@ -139,9 +139,9 @@ namespace Singletons
                 }
                 else
                 {
-                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+                    RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
                     HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229044));
-                    StaticHolder0845.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
+                    RegAppEnsurer.RegisterApp(CYLAVIO.Settings.XdataApps.xDataTinApp);
                     HostSystemVariableWriter.SetSystemVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229048));
                     PromptEntityOptions faceOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
                     PromptMessageSetter.SetRejectMessage(faceOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175623))));
@@ -151,7 +151,7 @@ namespace Singletons
                     if (faceResult == null) return;
                     // The face prompt rules are the same as in BuildTinFace. Cancelling ends the
                     // command without a message.
-                    if (((int)SingletonHolder0408.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(229060) ? 1 : 0) == ResourceConstants.ReadInt32(229064)) return;
+                    if (((int)PromptResultStatusReader.GetDoubleStatus(faceResult) == ResourceConstants.ReadInt32(229060) ? 1 : 0) == ResourceConstants.ReadInt32(229064)) return;
                     ObjectId faceId = PickedEntityIdGetter.GetObjectId(faceResult);
                     ResultBuffer xdata = XdataReader.ReadXdata(faceId, CYLAVIO.Settings.XdataApps.xDataTinApp);
                     string tinName = "";
@@ -161,7 +161,7 @@ namespace Singletons
                     if (ResultBufferInequalityChecker.AreDifferent(xdata, null))
                     {
                         TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(xdata);
-                        string firstValue = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229068)]));
+                        string firstValue = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(229068)]));
                         string text = firstValue;
                         char[] separators = new char[ResourceConstants.ReadInt32(229072)];
                         separators[ResourceConstants.ReadInt32(229076)] = (char)ResourceConstants.ReadInt32(229080);
@@ -180,18 +180,18 @@ namespace Singletons
                     // The keyword serves both as the prompt text and as the default, and AllowNone
                     // is set from a stored flag. This lets the user answer without picking
                     // anything and fall through to drawing a polyline.
-                    PromptKeywordAdder.AddKeyword(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
-                    DefaultKeywordSetter.SetDefault(QuagmireMarker.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    PromptKeywordAdder.AddKeyword(PromptKeywordsGetter.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
+                    DefaultKeywordSetter.SetDefault(PromptKeywordsGetter.GetKeywords(polylineOptions), StringTable.ReadInternedString(46070));
                     EntityPromptAllowNoneSetter.SetAllowNone(polylineOptions, ResourceConstants.ReadInt32(229096) != 0);
                     PromptEntityResult polylineResult = EditorEntityPrompter.GetEntity(editor, polylineOptions);
                     // Only two statuses are told apart. One of them ends the command, the other
                     // takes the picked id, and every other status falls through to drawing a new
                     // polyline.
-                    if ((int)SingletonHolder0408.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229100))
+                    if ((int)PromptResultStatusReader.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229100))
                     {
                         return;
                     }
-                    if ((int)SingletonHolder0408.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229104))
+                    if ((int)PromptResultStatusReader.GetDoubleStatus(polylineResult) == ResourceConstants.ReadInt32(229104))
                     {
                         polylineId = PickedEntityIdGetter.GetObjectId(polylineResult);
                     }

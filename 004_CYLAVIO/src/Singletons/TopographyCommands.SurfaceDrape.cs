@@ -16,7 +16,7 @@ namespace Singletons
         public static void BuildTriangleEntitiesFromSelection()
         {
             Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database database = XenonBeacon.GetDatabase(document);
+            Database database = DocumentDatabaseGetter.GetDatabase(document);
             Editor ed = SingletonHolder1052.GetEditor(document);
 
             if ((SingletonHolder07814.CheckLicense(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(229248))
@@ -34,9 +34,9 @@ namespace Singletons
 
             // Both xdata application names are registered before any xdata is read from the picked
             // surface.
-            StaticHolder0845.RegisterApplication(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
+            RegAppEnsurer.RegisterApplication(CYLAVIO.Settings.XdataApps.xdataXLSECapp);
             HostSystemVariableWriter.SetVariable(StringTable.ReadInternedString(159831), (object)ResourceConstants.ReadInt32(229256));
-            StaticHolder0845.RegisterApplication(CYLAVIO.Settings.XdataApps.xDataTinApp);
+            RegAppEnsurer.RegisterApplication(CYLAVIO.Settings.XdataApps.xDataTinApp);
             HostSystemVariableWriter.SetVariable(StringTable.ReadInternedString(158488), (object)ResourceConstants.ReadInt32(229260));
 
             PromptEntityOptions selectionPoints = EntityPromptOptionsFactory.CreateOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(175604))));
@@ -49,7 +49,7 @@ namespace Singletons
 
             if (entityResult == null) return;
             // A cancelled or failed pick ends the command before anything is opened.
-            if (((int)SingletonHolder0408.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(229272) ? 1 : 0) == ResourceConstants.ReadInt32(229276)) return;
+            if (((int)PromptResultStatusReader.GetDoubleStatus(entityResult) == ResourceConstants.ReadInt32(229272) ? 1 : 0) == ResourceConstants.ReadInt32(229276)) return;
 
             // tin data base
             ObjectId tinId = PickedEntityIdGetter.GetObjectId(entityResult);
@@ -61,7 +61,7 @@ namespace Singletons
             if (ResultBufferInequalityChecker.AreDifferent(tinData, null))
             {
                 TypedValue[] values = ResultBufferArrayConverter.GetTypedValues(tinData);
-                string tinKey = SingletonHolder06815.FormatMessage(SingletonHolder19.GetValue(ref values[ResourceConstants.ReadInt32(229280)]));
+                string tinKey = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(229280)]));
                 char[] separators = new char[ResourceConstants.ReadInt32(229284)];
                 separators[ResourceConstants.ReadInt32(229288)] = (char)ResourceConstants.ReadInt32(229292);
                 string[] tinTableAndLayer = StringSplitter.Split(tinKey, separators);
@@ -95,28 +95,28 @@ namespace Singletons
             if (response == null) return;
             // Erasing is on only when the answer matches the first keyword. The index of the
             // answer is stored so that the next run offers the same choice as its default.
-            removeBlocks = Galangal.AreEqual(response, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
+            removeBlocks = TextEqualityTester.AreEqual(response, SlotHolder076.FormatValue(StringTable.ReadInternedString(159937)));
             LastResultIndex = KeywordIndexFinder.IndexOf(options, response);
 
             //start transaction//////////////////////////////////////////////////////////////////////////////////////////////////////////////////////////
-            Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+            Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
             // All new entities and erasures share a single transaction, so an exception undoes
             // everything created in this run.
             try
             {
                 //Open model
-                BlockTable blockTable = (BlockTable)VaultHolder.GetObject(transaction, InstanceHolder0532.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(229308));
-                BlockTableRecord model = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(229312));
+                BlockTable blockTable = (BlockTable)TransactionObjectOpener.GetObject(transaction, BlockTableIdGetter.GetBlockTableId(database), (OpenMode)ResourceConstants.ReadInt32(229308));
+                BlockTableRecord model = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(229312));
 
                 // loop through all selected entities
                 foreach (ObjectId objectId in selection)
                 {
-                    Entity entity = (Entity)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(229320));
+                    Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(229320));
 
                     // regular due to terrain sections
                     if (entity is Polyline || entity is Spline || entity is Line || entity is Circle || entity is Ellipse)
                     {
-                        Polyline poly = StaticHolder0332.CreatePolyline();
+                        Polyline poly = EmptyPolylineFactory.CreatePolyline();
 
                         if (entity is Polyline)
                         {
@@ -171,10 +171,10 @@ namespace Singletons
                         // to 3d
                         Polyline3d p3d = PointsToPolyline3dConverter.CreatePolyline3d(intersections);
 
-                        SingletonHolder12319.SetNormal(p3d, ResourceConstants.ReadInt32(229352));
+                        EntityColorIndexSetter.SetNormal(p3d, ResourceConstants.ReadInt32(229352));
 
                         // add
-                        ObjectId newId = InstanceHolder0295.AppendEntity(model, p3d);
+                        ObjectId newId = BlockRecordEntityAppender.AppendEntity(model, p3d);
 
                         // Send to database
                         EntityAdder.AddToTransaction(transaction, p3d, ResourceConstants.ReadInt32(229356) != 0);
@@ -191,8 +191,8 @@ namespace Singletons
                             // A point gets a new entity built at the elevated position rather than
                             // a clone.
                             DBPoint point = entity as DBPoint;
-                            Point3d position = MapleVault.GetPosition(point);
-                            location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
+                            Point3d position = DBPointPositionReader.GetPosition(point);
+                            location = new Point2d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position));
                             TriFace face = TriFaceAtPointFinder.FindFace(holeFaces, location);
                             // Points, texts and blocks are placed on the hole faces collected from
                             // the surface table, not on the faces found along the curves; when no
@@ -200,11 +200,11 @@ namespace Singletons
                             // the drawing.
                             if (face == null) continue;
                             double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
-                            position = MapleVault.GetPosition(point);
-                            Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
+                            position = DBPointPositionReader.GetPosition(point);
+                            Point3d elevated = new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), elevation);
                             DBPoint newPoint = DbPointFactory.CreatePoint(elevated);
-                            SingletonHolder12319.SetNormal(newPoint, ResourceConstants.ReadInt32(229372));
-                            InstanceHolder0295.AppendEntity(model, newPoint);
+                            EntityColorIndexSetter.SetNormal(newPoint, ResourceConstants.ReadInt32(229372));
+                            BlockRecordEntityAppender.AppendEntity(model, newPoint);
                             EntityAdder.AddToTransaction(transaction, newPoint, ResourceConstants.ReadInt32(229376) != 0);
                         }
                         else if (entity is DBText)
@@ -213,15 +213,15 @@ namespace Singletons
                             // the original keeps its position and can be erased independently.
                             DBText text = DbObjectCloner.Clone(entity) as DBText;
                             Point3d position = DbTextPositionGetter.GetPosition(text);
-                            location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
+                            location = new Point2d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position));
                             TriFace face = TriFaceAtPointFinder.FindFace(holeFaces, location);
                             if (face == null) continue;
                             double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
                             position = DbTextPositionGetter.GetPosition(text);
-                            Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
+                            Point3d elevated = new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), elevation);
                             TextAlignmentPointSetter.SetAlignmentPoint(text, elevated);
-                            SingletonHolder12319.SetNormal(text, ResourceConstants.ReadInt32(229380));
-                            InstanceHolder0295.AppendEntity(model, text);
+                            EntityColorIndexSetter.SetNormal(text, ResourceConstants.ReadInt32(229380));
+                            BlockRecordEntityAppender.AppendEntity(model, text);
                             EntityAdder.AddToTransaction(transaction, text, ResourceConstants.ReadInt32(229384) != 0);
                         }
                         else if (entity is BlockReference)
@@ -230,15 +230,15 @@ namespace Singletons
                             // as a new reference.
                             BlockReference block = DbObjectCloner.Clone(entity) as BlockReference;
                             Point3d position = BlockPositionGetter.GetPosition(block);
-                            location = new Point2d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position));
+                            location = new Point2d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position));
                             TriFace face = TriFaceAtPointFinder.FindFace(holeFaces, location);
                             if (face == null) continue;
                             double elevation = TriFaceElevationInterpolator.GetElevation(face, location);
                             position = BlockPositionGetter.GetPosition(block);
-                            Point3d elevated = new Point3d(InstanceHolder0562.GetX(ref position), SingletonHolder1395.GetY(ref position), elevation);
+                            Point3d elevated = new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), elevation);
                             BlockPositionSetter.SetPosition(block, elevated);
-                            SingletonHolder12319.SetNormal(block, ResourceConstants.ReadInt32(229388));
-                            InstanceHolder0295.AppendEntity(model, block);
+                            EntityColorIndexSetter.SetNormal(block, ResourceConstants.ReadInt32(229388));
+                            BlockRecordEntityAppender.AppendEntity(model, block);
                             EntityAdder.AddToTransaction(transaction, block, ResourceConstants.ReadInt32(229392) != 0);
                         }
                     }
@@ -256,12 +256,12 @@ namespace Singletons
                 }
                 // The commit is reached only when the loop finishes; an early return leaves the
                 // transaction uncommitted, and disposing it then discards the work.
-                InstanceHolder11914.Commit(transaction);
+                TransactionCommitter.Commit(transaction);
             }
             finally
             {
                 // Disposal in the finally block runs on success, on return and on exception alike.
-                if (transaction != null) SingletonHolder10811.Dispose2(transaction);
+                if (transaction != null) ResourceDisposeInvoker.Dispose2(transaction);
             }
         }
     }

@@ -16,9 +16,9 @@ namespace Singletons
         {
             // The xdata application is registered before any checks. It is registered again on the
             // path that reads section lines.
-            StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
+            RegAppEnsurer.RegisterApp(XdataApps.xdataXLSECapp);
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
             // The licence result is turned into an int before the comparison. On a match, the
             // command only writes a message to the editor and returns before touching the
@@ -39,7 +39,7 @@ namespace Singletons
                 }
                 else
                 {
-                    StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataXLSECapp);
                     List<string> surveyNames = CrossSectionDrawer.GetAlignmentNames();
                     List<TinDataset> tins = SingletonHolder1119.GetTinDatasets();
                     // The checks run in a fixed order: survey names, then terrain datasets, then
@@ -65,7 +65,7 @@ namespace Singletons
                             ObjectId alObjId = AlignmentObjectIdGetter.GetObjectId(al);
                             // Section lines are looked up by the alignment's key, not by the
                             // object id fetched just above.
-                            List<XSECLINE> xsecLines = CrossSectionBuilder.GetSectionLines(DellMarker.GetKey(al));
+                            List<XSECLINE> xsecLines = CrossSectionBuilder.GetSectionLines(AlignmentNameReader.GetKey(al));
                             foreach (XSECLINE xsecLin in xsecLines)
                             {
                                 // Each section line is disposed once its offset is measured. The
@@ -93,7 +93,7 @@ namespace Singletons
         public static void ImportContourCrossSection()
         {
             Document doc = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            Database db = XenonBeacon.GetDatabase(doc);
+            Database db = DocumentDatabaseGetter.GetDatabase(doc);
             Editor ed = SingletonHolder1052.GetEditor(doc);
             // There is no explicit return here. The if/else structure alone keeps the rest of the
             // command from running after a licence failure.
@@ -110,7 +110,7 @@ namespace Singletons
                 }
                 else
                 {
-                    StaticHolder0845.RegisterApp(XdataApps.xdataXLSECapp);
+                    RegAppEnsurer.RegisterApp(XdataApps.xdataXLSECapp);
                     List<string> surveyNames = CrossSectionDrawer.GetAlignmentNames();
                     List<Alignment> alList = CrossSectionDrawer.GetAlignments();
                     if (GenericListCounter.GetCount(surveyNames) == ResourceConstants.ReadInt32(228392))

@@ -24,7 +24,7 @@ namespace Singletons
 		public static void CNH_SP()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			// Each command first checks CYLAVIO.EntryPoint.LicenseKey and then a database-level
 			// condition, and stops with a message if either fails. No transaction is opened before
@@ -46,7 +46,7 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222844)];
 					array[ResourceConstants.ReadInt32(222848)] = new TypedValue(ResourceConstants.ReadInt32(222852), StringTable.ReadInternedString(34889));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
 					// A cancelled or failed selection ends the command silently. Only a usable
 					// selection reaches the count check.
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222856) ? 1 : 0) == ResourceConstants.ReadInt32(222860);
@@ -63,20 +63,20 @@ namespace Singletons
 						else
 						{
 							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
-							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222872));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222872));
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
-									while (InstanceHolder075.MoveNext2(enumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										// Each object is reopened through the transaction by its
 										// id, so entities read here stay valid only until the
 										// transaction is disposed.
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222876));
+										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222876));
 										// The filter is expected to let only points and block
 										// references through. Anything that is not a DBPoint is
 										// treated as a BlockReference, so a different entity type
@@ -84,22 +84,22 @@ namespace Singletons
 										bool flag5 = entity is DBPoint;
 										if (flag5)
 										{
-											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
+											Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition((DBPoint)entity);
 											// X and Y are read from two separate calls to
 											// GetPosition because the helpers take the point by
 											// ref. The second call refreshes the local copy before
 											// Y is read.
-											double x = InstanceHolder0562.GetX(ref position);
-											position = MapleVault.GetPosition((DBPoint)entity);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											double x = Point3dPlanarCoordinateReader.GetX(ref position);
+											position = DBPointPositionReader.GetPosition((DBPoint)entity);
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 										else
 										{
 											BlockReference br = entity as BlockReference;
 											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
-											double x = InstanceHolder0562.GetX(ref position);
+											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 									}
 								}
@@ -108,13 +108,13 @@ namespace Singletons
 									IDisposable disposable = enumerator as IDisposable;
 									if (disposable != null)
 									{
-										SingletonHolder10811.Dispose2(disposable);
+										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
 								// The coordinate list may hold duplicate positions when points
 								// overlap. The builder receives them as they are.
-								Geometry geometry = Library.Build(list);
-								Polyline polyline = StaticHolder0332.CreatePolyline();
+								Geometry geometry = CoordinateConvexHullBuilder.Build(list);
+								Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 								Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 								// Every coordinate, including a closing one that repeats the
 								// first, becomes a vertex. Closing the polyline afterwards then
@@ -125,24 +125,24 @@ namespace Singletons
 									// Vertices are appended at the current vertex count so they
 									// keep the geometry's coordinate order. Bulge and widths come
 									// from constants.
-									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(222884), ResourceConstants.ReadDouble(222892), ResourceConstants.ReadDouble(222900));
+									PolylineVertexAtIndexAdder.AddVertexAt(polyline, PolylineVertexCounter.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(222884), ResourceConstants.ReadDouble(222892), ResourceConstants.ReadDouble(222900));
 								}
 								// The polyline is marked closed so that it reads as an area
 								// boundary.
 								PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(222912) != 0);
-								InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+								BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline);
 								// The new polyline is registered with the transaction right after
 								// it is appended to model space. Without this it would not be
 								// committed or disposed with the other objects.
 								EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(222916) != 0);
-								InstanceHolder11914.Commit(transaction);
+								TransactionCommitter.Commit(transaction);
 							}
 							finally
 							{
 								bool flag6 = transaction != null;
 								if (flag6)
 								{
-									SingletonHolder10811.Dispose2(transaction);
+									ResourceDisposeInvoker.Dispose2(transaction);
 								}
 							}
 							// Runs only after the transaction has been disposed, so any follow-up
@@ -163,7 +163,7 @@ namespace Singletons
 		public static void createPolygon_SP()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(222920);
 			if (flag)
@@ -182,7 +182,7 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222928)];
 					array[ResourceConstants.ReadInt32(222932)] = new TypedValue(ResourceConstants.ReadInt32(222936), StringTable.ReadInternedString(34889));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222940) ? 1 : 0) == ResourceConstants.ReadInt32(222944);
 					if (!flag3)
 					{
@@ -194,32 +194,32 @@ namespace Singletons
 						else
 						{
 							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
-							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222956));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(222956));
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
-									while (InstanceHolder075.MoveNext2(enumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222960));
+										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222960));
 										bool flag5 = entity is DBPoint;
 										if (flag5)
 										{
-											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
-											double x = InstanceHolder0562.GetX(ref position);
-											position = MapleVault.GetPosition((DBPoint)entity);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition((DBPoint)entity);
+											double x = Point3dPlanarCoordinateReader.GetX(ref position);
+											position = DBPointPositionReader.GetPosition((DBPoint)entity);
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 										else
 										{
 											BlockReference br = entity as BlockReference;
 											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
-											double x = InstanceHolder0562.GetX(ref position);
+											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, SingletonHolder1395.GetY(ref position)));
+											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 									}
 								}
@@ -228,30 +228,30 @@ namespace Singletons
 									IDisposable disposable = enumerator as IDisposable;
 									if (disposable != null)
 									{
-										SingletonHolder10811.Dispose2(disposable);
+										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
 								// The second argument is a fixed constant, so the caller cannot
 								// change it at run time.
 								Geometry geometry = ConcaveHullBuilder.Build(list, ResourceConstants.ReadDouble(222964));
-								Polyline polyline = StaticHolder0332.CreatePolyline();
+								Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 								Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 								for (int i = ResourceConstants.ReadInt32(222972); i < coordinates.Length; i += ResourceConstants.ReadInt32(223000))
 								{
 									Coordinate coordinate = coordinates[i];
-									SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(222976), ResourceConstants.ReadDouble(222984), ResourceConstants.ReadDouble(222992));
+									PolylineVertexAtIndexAdder.AddVertexAt(polyline, PolylineVertexCounter.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(222976), ResourceConstants.ReadDouble(222984), ResourceConstants.ReadDouble(222992));
 								}
 								PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(223004) != 0);
-								ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+								ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline);
 								EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(223008) != 0);
-								InstanceHolder11914.Commit(transaction);
+								TransactionCommitter.Commit(transaction);
 							}
 							finally
 							{
 								bool flag6 = transaction != null;
 								if (flag6)
 								{
-									SingletonHolder10811.Dispose2(transaction);
+									ResourceDisposeInvoker.Dispose2(transaction);
 								}
 							}
 							CommandFinisher.Finish();
@@ -269,7 +269,7 @@ namespace Singletons
 		public static void CreateConvexHullFromPolyline()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223012);
 			if (flag)
@@ -291,22 +291,22 @@ namespace Singletons
 					PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 					// A cancelled or invalid pick ends the method before any transaction is
 					// opened.
-					bool flag3 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223024) ? 1 : 0) == ResourceConstants.ReadInt32(223028);
+					bool flag3 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223024) ? 1 : 0) == ResourceConstants.ReadInt32(223028);
 					if (!flag3)
 					{
 						ObjectId objectId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
-						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
-							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223032));
-							Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223036));
+							BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223032));
+							Polyline polyline = (Polyline)TransactionObjectOpener.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223036));
 							Geometry geometry = PolylineHullBuilder.Build(polyline);
-							Polyline polyline2 = StaticHolder0332.CreatePolyline();
+							Polyline polyline2 = EmptyPolylineFactory.CreatePolyline();
 							Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 							for (int i = ResourceConstants.ReadInt32(223040); i < coordinates.Length; i += ResourceConstants.ReadInt32(223068))
 							{
 								Coordinate coordinate = coordinates[i];
-								SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
+								PolylineVertexAtIndexAdder.AddVertexAt(polyline2, PolylineVertexCounter.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
 							}
 							// The closed state follows the source rather than a constant, so an
 							// open source gives an open result even when the built geometry forms
@@ -315,16 +315,16 @@ namespace Singletons
 							// Putting the result on the source's layer keeps it with the entity it
 							// came from.
 							PolylineDisplayPropertySetter.SetLayer(polyline2, PolylineDisplayPropertyReader.GetLayer(polyline));
-							ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
+							ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline2);
 							EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223072) != 0);
-							InstanceHolder11914.Commit(transaction);
+							TransactionCommitter.Commit(transaction);
 						}
 						finally
 						{
 							bool flag4 = transaction != null;
 							if (flag4)
 							{
-								SingletonHolder10811.Dispose2(transaction);
+								ResourceDisposeInvoker.Dispose2(transaction);
 							}
 						}
 						CommandFinisher.Finish();
@@ -341,7 +341,7 @@ namespace Singletons
 		public static void CreateDelaunayTriangulation()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223076);
 			if (flag)
@@ -360,7 +360,7 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223084)];
 					array[ResourceConstants.ReadInt32(223088)] = new TypedValue(ResourceConstants.ReadInt32(223092), StringTable.ReadInternedString(34876));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223096) ? 1 : 0) == ResourceConstants.ReadInt32(223100);
 					if (!flag3)
 					{
@@ -375,26 +375,26 @@ namespace Singletons
 							List<LineString> lineStrings = LineStringListFactory.CreateList();
 							List<NetTopologySuite.Triangulate.ConstraintVertex> constraintVertices = ConstraintVertexListFactory.CreateList();
 							List<NetTopologySuite.Triangulate.QuadEdge.Vertex> vertices = QuadEdgeVertexListFactory.CreateList();
-							List<NetTopologySuite.Triangulate.Segment> segments = JadeVault.CreateList();
-							ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
-							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							List<NetTopologySuite.Triangulate.Segment> segments = SegmentListFactory.CreateList();
+							ProgressMeter progressMeter = ProgressMeterFactory.CreateProgressMeter();
+							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223112));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223112));
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
-									while (InstanceHolder075.MoveNext2(enumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223116));
+										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223116));
 										// Entities that are not polylines are skipped without a
 										// message, even if the filter lets them through.
 										bool flag5 = entity is Polyline;
 										if (flag5)
 										{
 											Polyline polyline = entity as Polyline;
-											Teigha.Geometry.Point3dCollection point3dCollection = CameraRig.GetPoints(polyline);
+											Teigha.Geometry.Point3dCollection point3dCollection = PolylinePoint3dCollectionGetter.GetPoints(polyline);
 											// Duplicate vertices within a tolerance are removed
 											// before they become sites or constraint points.
 											// Repeated or closing vertices would otherwise reach
@@ -404,7 +404,7 @@ namespace Singletons
 											IEnumerator pointEnumerator = PointEnumeratorProvider.GetEnumerator(point3dCollection);
 											try
 											{
-												while (InstanceHolder075.MoveNext2(pointEnumerator))
+												while (EnumeratorMoveNextCaller.MoveNext2(pointEnumerator))
 												{
 													Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(pointEnumerator);
 													// The same XYZ is added to four lists.
@@ -412,10 +412,10 @@ namespace Singletons
 													// polyline's constraint line string, and
 													// constraintVertices and vertices are filled in
 													// step.
-													CoordinateListAdder.Add(allCoordinates, CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
-													ConstraintVertexListAdder.Add(constraintVertices, ConstraintVertexFactory.CreateConstraintVertex(CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
-													CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d)));
-													VertexListAdder.Add(vertices, Prompt.CreateVertex(CoordinateZFactory.CreateCoordinate(InstanceHolder0562.GetX(ref point3d), SingletonHolder1395.GetY(ref point3d), SingletonHolder51.GetZ(ref point3d))));
+													CoordinateListAdder.Add(allCoordinates, CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d)));
+													ConstraintVertexListAdder.Add(constraintVertices, ConstraintVertexFactory.CreateConstraintVertex(CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d))));
+													CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d)));
+													VertexListAdder.Add(vertices, QuadEdgeVertexFactory.CreateVertex(CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d))));
 												}
 											}
 											finally
@@ -423,7 +423,7 @@ namespace Singletons
 												IDisposable disposable = pointEnumerator as IDisposable;
 												if (disposable != null)
 												{
-													SingletonHolder10811.Dispose2(disposable);
+													ResourceDisposeInvoker.Dispose2(disposable);
 												}
 											}
 											// segments is replaced on each polyline, so after the
@@ -442,7 +442,7 @@ namespace Singletons
 									IDisposable disposable2 = enumerator as IDisposable;
 									if (disposable2 != null)
 									{
-										SingletonHolder10811.Dispose2(disposable2);
+										ResourceDisposeInvoker.Dispose2(disposable2);
 									}
 								}
 								NetTopologySuite.Triangulate.ConformingDelaunayTriangulationBuilder conformingDelaunayTriangulationBuilder = ConformingDelaunayBuilderFactory.CreateBuilder();
@@ -461,34 +461,34 @@ namespace Singletons
 								// triangle edges. The conforming builder may add extra points
 								// along them, so the output can have vertices that were not in the
 								// input.
-								KnobDial.SetConstraints(conformingDelaunayTriangulationBuilder, constraints);
+								DelaunayConstraintsSetter.SetConstraints(conformingDelaunayTriangulationBuilder, constraints);
 								GeometryCollection triangles = DelaunayTriangleCollector.GetTriangles(conformingDelaunayTriangulationBuilder, geometryFactory);
 								// The meter limit is the triangle count, and it advances once per
 								// triangle below.
 								ProgressMeterLimitSetter.SetLimit(progressMeter, NtsGeometryPartCounter.GetNumGeometries(triangles));
 								ProgressMeterStarter.Start(progressMeter, StringTable.ReadInternedString(145990));
-								IEnumerator<Geometry> triangleEnumerator = KoiToken.GetEnumerator(triangles);
+								IEnumerator<Geometry> triangleEnumerator = GeometryCollectionEnumeratorGetter.GetEnumerator(triangles);
 								Teigha.Geometry.Point3d point1 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point2 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point3 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point4 = default(Teigha.Geometry.Point3d);
 								try
 								{
-									while (InstanceHolder075.MoveNext2(triangleEnumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(triangleEnumerator))
 									{
 										Geometry triangle = GeometryEnumeratorCurrentReader.GetCurrent(triangleEnumerator);
 										// Corners are read from the triangle ring's coordinates by
 										// index. The ring is closed, so its last coordinate
 										// repeats the first, and only three distinct corners
 										// exist.
-										SingletonHolder07616.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223144)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223148)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223152)]));
-										SingletonHolder07616.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223156)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223160)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223164)]));
-										SingletonHolder07616.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223168)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223172)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223176)]));
-										SingletonHolder07616.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223180)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223184)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223188)]));
+										Point3dAssigner.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223144)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223148)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223152)]));
+										Point3dAssigner.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223156)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223160)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223164)]));
+										Point3dAssigner.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223168)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223172)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223176)]));
+										Point3dAssigner.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223180)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223184)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(triangle)[ResourceConstants.ReadInt32(223188)]));
 										// Only three corners are passed to the face. The edge
 										// visibility flags come from constants.
 										Face face = TriangleFaceEntityFactory.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223192) != 0, ResourceConstants.ReadInt32(223196) != 0, ResourceConstants.ReadInt32(223200) != 0, ResourceConstants.ReadInt32(223204) != 0);
-										ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, face);
+										ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, face);
 										EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223208) != 0);
 										ProgressMeterStepper.MeterProgress(progressMeter);
 										// Lets the application process messages between faces so
@@ -502,21 +502,21 @@ namespace Singletons
 								{
 									if (triangleEnumerator != null)
 									{
-										SingletonHolder10811.Dispose2(triangleEnumerator);
+										ResourceDisposeInvoker.Dispose2(triangleEnumerator);
 									}
 								}
 								// The meter is stopped before commit. An exception in the loop
 								// skips both this and the commit, and disposing the transaction
 								// without a commit discards every face.
 								ProgressMeterStopper.Stop(progressMeter);
-								InstanceHolder11914.Commit(transaction);
+								TransactionCommitter.Commit(transaction);
 							}
 							finally
 							{
 								bool flag6 = transaction != null;
 								if (flag6)
 								{
-									SingletonHolder10811.Dispose2(transaction);
+									ResourceDisposeInvoker.Dispose2(transaction);
 								}
 							}
 						}
@@ -532,7 +532,7 @@ namespace Singletons
 		public static void CreateFacesFromPolygons()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223212);
 			if (flag)
@@ -551,7 +551,7 @@ namespace Singletons
 					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223220)];
 					array[ResourceConstants.ReadInt32(223224)] = new TypedValue(ResourceConstants.ReadInt32(223228), StringTable.ReadInternedString(34889));
 					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, CavernMarker.CreateSelectionFilter(array2));
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223232) ? 1 : 0) == ResourceConstants.ReadInt32(223236);
 					if (!flag3)
 					{
@@ -563,42 +563,42 @@ namespace Singletons
 						else
 						{
 							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
-							ProgressMeter progressMeter = JadeHolder.CreateProgressMeter();
-							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							ProgressMeter progressMeter = ProgressMeterFactory.CreateProgressMeter();
+							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223248));
+								BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223248));
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 								try
 								{
-									while (InstanceHolder075.MoveNext2(enumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223252));
+										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223252));
 										// As in CNH_SP, anything that is not a DBPoint is treated
 										// as a BlockReference, so the filter must admit only those
 										// two types.
 										bool flag5 = entity is DBPoint;
 										if (flag5)
 										{
-											Teigha.Geometry.Point3d position = MapleVault.GetPosition((DBPoint)entity);
-											double x = InstanceHolder0562.GetX(ref position);
-											position = MapleVault.GetPosition((DBPoint)entity);
-											double y = SingletonHolder1395.GetY(ref position);
-											position = MapleVault.GetPosition((DBPoint)entity);
+											Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition((DBPoint)entity);
+											double x = Point3dPlanarCoordinateReader.GetX(ref position);
+											position = DBPointPositionReader.GetPosition((DBPoint)entity);
+											double y = Point3dYReader.GetY(ref position);
+											position = DBPointPositionReader.GetPosition((DBPoint)entity);
 											// Z is kept here, unlike the hull commands, because
 											// the faces model terrain height.
-											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
+											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, Point3dZReader.GetZ(ref position)));
 										}
 										else
 										{
 											BlockReference br = entity as BlockReference;
 											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
-											double x = InstanceHolder0562.GetX(ref position);
+											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											double y = SingletonHolder1395.GetY(ref position);
+											double y = Point3dYReader.GetY(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, SingletonHolder51.GetZ(ref position)));
+											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, Point3dZReader.GetZ(ref position)));
 										}
 									}
 								}
@@ -607,7 +607,7 @@ namespace Singletons
 									IDisposable disposable = enumerator as IDisposable;
 									if (disposable != null)
 									{
-										SingletonHolder10811.Dispose2(disposable);
+										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
 								GeometryCollection geometry = ConformingDelaunayTriangulator.Triangulate(list);
@@ -621,14 +621,14 @@ namespace Singletons
 								// skipped.
 								ProgressMeterLimitSetter.SetLimit(progressMeter, NtsGeometryPartCounter.GetNumGeometries(geometry));
 								ProgressMeterStarter.Start(progressMeter, StringTable.ReadInternedString(145990));
-								IEnumerator<Geometry> geometryEnumerator = KoiToken.GetEnumerator(geometry);
+								IEnumerator<Geometry> geometryEnumerator = GeometryCollectionEnumeratorGetter.GetEnumerator(geometry);
 								Teigha.Geometry.Point3d point1 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point2 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point3 = default(Teigha.Geometry.Point3d);
 								Teigha.Geometry.Point3d point4 = default(Teigha.Geometry.Point3d);
 								try
 								{
-									while (InstanceHolder075.MoveNext2(geometryEnumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(geometryEnumerator))
 									{
 										Geometry geometry2 = GeometryEnumeratorCurrentReader.GetCurrent(geometryEnumerator);
 										// Only polygon members become faces, and anything else in
@@ -636,12 +636,12 @@ namespace Singletons
 										bool flag7 = geometry2 is NetTopologySuite.Geometries.Polygon;
 										if (flag7)
 										{
-											SingletonHolder07616.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223256)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223260)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223264)]));
-											SingletonHolder07616.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223268)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223272)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223276)]));
-											SingletonHolder07616.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223280)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223284)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223288)]));
-											SingletonHolder07616.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223292)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223296)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223300)]));
+											Point3dAssigner.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223256)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223260)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223264)]));
+											Point3dAssigner.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223268)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223272)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223276)]));
+											Point3dAssigner.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223280)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223284)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223288)]));
+											Point3dAssigner.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223292)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223296)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223300)]));
 											Face face = TriangleFaceEntityFactory.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223304) != 0, ResourceConstants.ReadInt32(223308) != 0, ResourceConstants.ReadInt32(223312) != 0, ResourceConstants.ReadInt32(223316) != 0);
-											ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, face);
+											ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, face);
 											EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223320) != 0);
 										}
 										ProgressMeterStepper.MeterProgress(progressMeter);
@@ -653,18 +653,18 @@ namespace Singletons
 								{
 									if (geometryEnumerator != null)
 									{
-										SingletonHolder10811.Dispose2(geometryEnumerator);
+										ResourceDisposeInvoker.Dispose2(geometryEnumerator);
 									}
 								}
 								ProgressMeterStopper.Stop(progressMeter);
-								InstanceHolder11914.Commit(transaction);
+								TransactionCommitter.Commit(transaction);
 							}
 							finally
 							{
 								bool flag6 = transaction != null;
 								if (flag6)
 								{
-									SingletonHolder10811.Dispose2(transaction);
+									ResourceDisposeInvoker.Dispose2(transaction);
 								}
 							}
 						}
@@ -680,7 +680,7 @@ namespace Singletons
 		public static void MergePolygons()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223324);
 			if (flag)
@@ -700,7 +700,7 @@ namespace Singletons
 					array[ResourceConstants.ReadInt32(223336)] = new TypedValue(ResourceConstants.ReadInt32(223340), StringTable.ReadInternedString(177464));
 					TypedValue[] array2 = array;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223344) ? 1 : 0) == ResourceConstants.ReadInt32(223348);
 					if (!flag3)
@@ -708,15 +708,15 @@ namespace Singletons
 						// Every id in the set is cast to Polyline, so the selection filter must
 						// admit only polylines, or the cast below throws.
 						ObjectId[] array3 = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
-						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
-							BlockTableRecord blockTableRecord = (BlockTableRecord)VaultHolder.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223352));
+							BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223352));
 							List<NetTopologySuite.Geometries.Polygon> list = NtsPolygonListFactory.CreateList();
 							for (int i = ResourceConstants.ReadInt32(223356); i < array3.Length; i += ResourceConstants.ReadInt32(223364))
 							{
 								ObjectId objectId = array3[i];
-								Polyline onePolyline = (Polyline)VaultHolder.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223360));
+								Polyline onePolyline = (Polyline)TransactionObjectOpener.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223360));
 								// Each polyline becomes a single-ring polygon with no holes, so an
 								// open or self-crossing polyline yields a ring the merge may
 								// reject.
@@ -734,13 +734,13 @@ namespace Singletons
 							List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(list2);
 							try
 							{
-								while (Mallow.MoveNext(ref enumerator))
+								while (GeometryListEnumeratorMover.MoveNext(ref enumerator))
 								{
-									Geometry geometry = Daisy.GetCurrent(ref enumerator);
+									Geometry geometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator);
 									bool flag4 = geometry is NetTopologySuite.Geometries.Polygon;
 									if (flag4)
 									{
-										Polyline polyline = StaticHolder0332.CreatePolyline();
+										Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 										// Coordinates of the whole geometry are read in one pass.
 										// For a polygon with holes, the hole rings are appended
 										// after the shell, so the vertices run shell then holes in
@@ -749,15 +749,15 @@ namespace Singletons
 										for (int j = ResourceConstants.ReadInt32(223368); j < coordinates.Length; j += ResourceConstants.ReadInt32(223396))
 										{
 											Coordinate coordinate = coordinates[j];
-											SingletonHolder03516.AddVertexAt(polyline, InstanceHolder035.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223372), ResourceConstants.ReadDouble(223380), ResourceConstants.ReadDouble(223388));
+											PolylineVertexAtIndexAdder.AddVertexAt(polyline, PolylineVertexCounter.GetNumberOfVertices(polyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223372), ResourceConstants.ReadDouble(223380), ResourceConstants.ReadDouble(223388));
 										}
 										PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(223400) != 0);
-										ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline);
+										ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline);
 										EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(223404) != 0);
 										// The normal is set after the entity joins the transaction
 										// and comes from a constant, so every result lies in the
 										// same plane orientation.
-										SingletonHolder12319.SetNormal(polyline, ResourceConstants.ReadInt32(223408));
+										EntityColorIndexSetter.SetNormal(polyline, ResourceConstants.ReadInt32(223408));
 									}
 								}
 							}
@@ -768,9 +768,9 @@ namespace Singletons
 							List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list3);
 							try
 							{
-								while (Mallow.MoveNext(ref enumerator2))
+								while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
 								{
-									Geometry geometry2 = Daisy.GetCurrent(ref enumerator2);
+									Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
 									bool flag5 = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
 									if (flag5)
 									{
@@ -783,17 +783,17 @@ namespace Singletons
 											// closed polylines, so a hole is not joined to its shell.
 											foreach (LineString ring in new[] { polygon2.ExteriorRing }.Concat(polygon2.InteriorRings))
 											{
-												Polyline polyline2 = StaticHolder0332.CreatePolyline();
+												Polyline polyline2 = EmptyPolylineFactory.CreatePolyline();
 												Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(ring);
 												for (int m = ResourceConstants.ReadInt32(223416); m < coordinates2.Length; m += ResourceConstants.ReadInt32(223444))
 												{
 													Coordinate coordinate2 = coordinates2[m];
-													SingletonHolder03516.AddVertexAt(polyline2, InstanceHolder035.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
+													PolylineVertexAtIndexAdder.AddVertexAt(polyline2, PolylineVertexCounter.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223420), ResourceConstants.ReadDouble(223428), ResourceConstants.ReadDouble(223436));
 												}
 												PolylineClosureLinetypeSetter.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
-												ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline2);
+												ObjectId obId2 = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline2);
 												EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223452) != 0);
-												SingletonHolder12319.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
+												EntityColorIndexSetter.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
 											}
 										}
 									}
@@ -805,17 +805,17 @@ namespace Singletons
 											NetTopologySuite.Geometries.Polygon polygon4 = (NetTopologySuite.Geometries.Polygon)geometry2;
 											foreach (LineString ring in new[] { polygon4.ExteriorRing }.Concat(polygon4.InteriorRings))
 											{
-												Polyline polyline3 = StaticHolder0332.CreatePolyline();
+												Polyline polyline3 = EmptyPolylineFactory.CreatePolyline();
 												Coordinate[] coordinates3 = NtsGeometryCoordinatesReader.GetCoordinates(ring);
 												for (int n = ResourceConstants.ReadInt32(223464); n < coordinates3.Length; n += ResourceConstants.ReadInt32(223492))
 												{
 													Coordinate coordinate3 = coordinates3[n];
-													SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate3), NtsCoordinateYReader.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
+													PolylineVertexAtIndexAdder.AddVertexAt(polyline3, PolylineVertexCounter.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate3), NtsCoordinateYReader.GetY(coordinate3)), ResourceConstants.ReadDouble(223468), ResourceConstants.ReadDouble(223476), ResourceConstants.ReadDouble(223484));
 												}
 												PolylineClosureLinetypeSetter.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
-												ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
+												ObjectId obId3 = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline3);
 												EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223500) != 0);
-												SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
+												EntityColorIndexSetter.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
 											}
 										}
 									}
@@ -825,14 +825,14 @@ namespace Singletons
 							{
 								enumerator2.Dispose();
 							}
-							InstanceHolder11914.Commit(transaction);
+							TransactionCommitter.Commit(transaction);
 						}
 						finally
 						{
 							bool flag7 = transaction != null;
 							if (flag7)
 							{
-								SingletonHolder10811.Dispose2(transaction);
+								ResourceDisposeInvoker.Dispose2(transaction);
 							}
 						}
 					}
@@ -847,7 +847,7 @@ namespace Singletons
 		public static void OverlayGeometries()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223508);
 			if (flag)
@@ -867,7 +867,7 @@ namespace Singletons
 					array[ResourceConstants.ReadInt32(223520)] = new TypedValue(ResourceConstants.ReadInt32(223524), StringTable.ReadInternedString(189898));
 					TypedValue[] array2 = array;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223528) ? 1 : 0) == ResourceConstants.ReadInt32(223532);
 					if (!flag3)
@@ -879,35 +879,35 @@ namespace Singletons
 						PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 						// The boundary is picked after the selection. Cancelling it drops the
 						// selection too, and nothing is written.
-						bool flag4 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223540) ? 1 : 0) == ResourceConstants.ReadInt32(223544);
+						bool flag4 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223540) ? 1 : 0) == ResourceConstants.ReadInt32(223544);
 						if (!flag4)
 						{
 							ObjectId value = PickedEntityIdGetter.GetObjectId(promptEntityResult);
 							List<Geometry> list = NtsGeometryListFactory.CreateList();
-							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
+								ObjectId blockTableId = BlockTableIdGetter.GetBlockTableId(database);
 								// Model space is reached by opening the block table and its record
 								// through their ids, in the same transaction used for the
 								// selected entities.
-								BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223548)) as BlockTable;
-								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-								BlockTableRecord blockTableRecord = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223552)) as BlockTableRecord;
+								BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223548)) as BlockTable;
+								blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+								BlockTableRecord blockTableRecord = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223552)) as BlockTableRecord;
 								GeometryFactory geometryFactory = NtsGeometryFactoryCreator.CreateFactory();
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 								try
 								{
-									while (InstanceHolder075.MoveNext2(enumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223556));
+										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223556));
 										bool flag5 = entity is Polyline;
 										if (flag5)
 										{
 											// The polyline is fetched a second time by the same
 											// id. The first fetch is used only for the type test.
-											Polyline polyline = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223560));
+											Polyline polyline = (Polyline)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223560));
 											// Selected polylines become line strings, not
 											// polygons, so the overlay returns clipped lines even
 											// for closed inputs.
@@ -920,14 +920,14 @@ namespace Singletons
 											if (flag6)
 											{
 												DBPoint dbpoint = entity as DBPoint;
-												Teigha.Geometry.Point3d position = MapleVault.GetPosition(dbpoint);
-												double x = InstanceHolder0562.GetX(ref position);
-												position = MapleVault.GetPosition(dbpoint);
-												double y = SingletonHolder1395.GetY(ref position);
-												position = MapleVault.GetPosition(dbpoint);
+												Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition(dbpoint);
+												double x = Point3dPlanarCoordinateReader.GetX(ref position);
+												position = DBPointPositionReader.GetPosition(dbpoint);
+												double y = Point3dYReader.GetY(ref position);
+												position = DBPointPositionReader.GetPosition(dbpoint);
 												// The point keeps its Z, which is then passed to the
 												// new DBPoint.
-												NetTopologySuite.Geometries.Point item2 = NtsPointFactory.CreatePoint(x, y, SingletonHolder51.GetZ(ref position));
+												NetTopologySuite.Geometries.Point item2 = NtsPointFactory.CreatePoint(x, y, Point3dZReader.GetZ(ref position));
 												NtsGeometryListAppender.Add(list, item2);
 											}
 										}
@@ -938,10 +938,10 @@ namespace Singletons
 									IDisposable disposable = enumerator as IDisposable;
 									if (disposable != null)
 									{
-										SingletonHolder10811.Dispose2(disposable);
+										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
-								Polyline polyline2 = (Polyline)VaultHolder.GetObject(transaction, value, (OpenMode)ResourceConstants.ReadInt32(223564));
+								Polyline polyline2 = (Polyline)TransactionObjectOpener.GetObject(transaction, value, (OpenMode)ResourceConstants.ReadInt32(223564));
 								// The picked boundary becomes a polygon, so it must be closed to
 								// give a valid area.
 								NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline2);
@@ -949,9 +949,9 @@ namespace Singletons
 								List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list);
 								try
 								{
-									while (Mallow.MoveNext(ref enumerator2))
+									while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
 									{
-										Geometry geometry = Daisy.GetCurrent(ref enumerator2);
+										Geometry geometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
 										try
 										{
 											// The operation and precision model come from
@@ -972,9 +972,9 @@ namespace Singletons
 								List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(list2);
 								try
 								{
-									while (Mallow.MoveNext(ref enumerator3))
+									while (GeometryListEnumeratorMover.MoveNext(ref enumerator3))
 									{
-										Geometry geometry2 = Daisy.GetCurrent(ref enumerator3);
+										Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator3);
 										// A point result keeps its Z. The checks that follow are
 										// separate, so one result is tested against each type in
 										// turn.
@@ -982,26 +982,26 @@ namespace Singletons
 										if (flag7)
 										{
 											NetTopologySuite.Geometries.Point point = geometry2 as NetTopologySuite.Geometries.Point;
-											DBPoint dbpoint2 = DbPointFactory.CreateDBPoint(new Teigha.Geometry.Point3d(Ledger.GetX(point), Shoal.GetY(point), MidiPort.GetZ(point)));
-											ObjectId objectId = InstanceHolder0295.AppendEntity(blockTableRecord, dbpoint2);
+											DBPoint dbpoint2 = DbPointFactory.CreateDBPoint(new Teigha.Geometry.Point3d(NtsPointXReader.GetX(point), NtsPointYReader.GetY(point), NtsPointZReader.GetZ(point)));
+											ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, dbpoint2);
 											EntityAdder.AddToTransaction(transaction, dbpoint2, ResourceConstants.ReadInt32(223576) != 0);
-											SingletonHolder12319.SetNormal(dbpoint2, ResourceConstants.ReadInt32(223580));
+											EntityColorIndexSetter.SetNormal(dbpoint2, ResourceConstants.ReadInt32(223580));
 										}
 										bool flag8 = geometry2 is LineString;
 										if (flag8)
 										{
-											Polyline polyline3 = StaticHolder0332.CreatePolyline();
+											Polyline polyline3 = EmptyPolylineFactory.CreatePolyline();
 											// Line pieces are drawn with SetClosed left unchanged,
 											// so they stay open polylines.
 											Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry2);
 											for (int j = ResourceConstants.ReadInt32(223584); j < coordinates.Length; j += ResourceConstants.ReadInt32(223612))
 											{
 												Coordinate coordinate = coordinates[j];
-												SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223588), ResourceConstants.ReadDouble(223596), ResourceConstants.ReadDouble(223604));
+												PolylineVertexAtIndexAdder.AddVertexAt(polyline3, PolylineVertexCounter.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223588), ResourceConstants.ReadDouble(223596), ResourceConstants.ReadDouble(223604));
 											}
-											ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord, polyline3);
+											ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline3);
 											EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223616) != 0);
-											SingletonHolder12319.SetNormal(polyline3, ResourceConstants.ReadInt32(223620));
+											EntityColorIndexSetter.SetNormal(polyline3, ResourceConstants.ReadInt32(223620));
 										}
 										else
 										{
@@ -1013,16 +1013,16 @@ namespace Singletons
 												for (int i = ResourceConstants.ReadInt32(223624); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(223668))
 												{
 													LineString lineString = (LineString)LineStringAtProvider.GetGeometryN(geometry2, i);
-													Polyline polyline4 = StaticHolder0332.CreatePolyline();
+													Polyline polyline4 = EmptyPolylineFactory.CreatePolyline();
 													Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(lineString);
 													for (int k = ResourceConstants.ReadInt32(223628); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223656))
 													{
 														Coordinate coordinate2 = coordinates2[k];
-														SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223632), ResourceConstants.ReadDouble(223640), ResourceConstants.ReadDouble(223648));
+														PolylineVertexAtIndexAdder.AddVertexAt(polyline4, PolylineVertexCounter.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223632), ResourceConstants.ReadDouble(223640), ResourceConstants.ReadDouble(223648));
 													}
-													InstanceHolder0295.AppendEntity(blockTableRecord, polyline4);
+													BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline4);
 													EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(223660) != 0);
-													SingletonHolder12319.SetNormal(polyline4, ResourceConstants.ReadInt32(223664));
+													EntityColorIndexSetter.SetNormal(polyline4, ResourceConstants.ReadInt32(223664));
 												}
 											}
 										}
@@ -1032,14 +1032,14 @@ namespace Singletons
 								{
 									enumerator3.Dispose();
 								}
-								InstanceHolder11914.Commit(transaction);
+								TransactionCommitter.Commit(transaction);
 							}
 							finally
 							{
 								bool flag10 = transaction != null;
 								if (flag10)
 								{
-									SingletonHolder10811.Dispose2(transaction);
+									ResourceDisposeInvoker.Dispose2(transaction);
 								}
 							}
 						}
@@ -1056,7 +1056,7 @@ namespace Singletons
 		public static void BuildPolygonsFromEntities()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223672);
 			if (flag)
@@ -1076,7 +1076,7 @@ namespace Singletons
 					array[ResourceConstants.ReadInt32(223684)] = new TypedValue(ResourceConstants.ReadInt32(223688), StringTable.ReadInternedString(189923));
 					TypedValue[] array2 = array;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223692) ? 1 : 0) == ResourceConstants.ReadInt32(223696);
 					if (!flag3)
@@ -1086,21 +1086,21 @@ namespace Singletons
 						// met. Later it picks between two drawing branches for every polygon.
 						bool flag4 = ResourceConstants.ReadInt32(223700) != 0;
 						List<LineString> list = LineStringListFactory.CreateList();
-						Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
-							ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
-							BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
-							blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-							BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
+							ObjectId blockTableId = BlockTableIdGetter.GetBlockTableId(database);
+							BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
+							blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+							BlockTableRecord blockTableRecord2 = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
 							List<Entity> list2 = EntityListFactory.CreateEntityList();
 							IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 							try
 							{
-								while (InstanceHolder075.MoveNext2(enumerator))
+								while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 								{
 									SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-									Entity entity = (Entity)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223712));
+									Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223712));
 									bool flag5 = entity is Polyline;
 									if (flag5)
 									{
@@ -1132,7 +1132,7 @@ namespace Singletons
 											Line line = entity as Line;
 											// Lines are not cloned or checked, and they become
 											// line strings as they are.
-											LineString lineString2 = Paddock.ToLineString(line);
+											LineString lineString2 = LineToLineStringConverter.ToLineString(line);
 											LineStringListAppender.Add(list, lineString2);
 										}
 										else
@@ -1186,7 +1186,7 @@ namespace Singletons
 													if (flag15)
 													{
 														Ellipse ellipse = entity as Ellipse;
-														Polyline polyline4 = Walnut.ToPolyline(ellipse);
+														Polyline polyline4 = EllipsePolylineConverter.ToPolyline(ellipse);
 														bool flag16 = PolylineClosedCheck.Check(polyline4);
 														if (flag16)
 														{
@@ -1207,7 +1207,7 @@ namespace Singletons
 									}
 									// Every selected entity is collected, including types not
 									// handled above. This list is not read again in this method.
-									InstanceHolder552.AddEntity(list2, entity);
+									EntityListAdder.AddEntity(list2, entity);
 								}
 							}
 							finally
@@ -1215,7 +1215,7 @@ namespace Singletons
 								IDisposable disposable = enumerator as IDisposable;
 								if (disposable != null)
 								{
-									SingletonHolder10811.Dispose2(disposable);
+									ResourceDisposeInvoker.Dispose2(disposable);
 								}
 							}
 							// Polygonize builds faces from the noded line strings, so curves that
@@ -1239,12 +1239,12 @@ namespace Singletons
 											for (int i = ResourceConstants.ReadInt32(223756); i < GeometryCountProvider.GetCount(geometry); i += ResourceConstants.ReadInt32(223824))
 											{
 												NetTopologySuite.Geometries.Polygon polygon2 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry, i);
-												Polyline polyline6 = StaticHolder0332.CreatePolyline();
+												Polyline polyline6 = EmptyPolylineFactory.CreatePolyline();
 												Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon2);
 												for (int j = ResourceConstants.ReadInt32(223760); j < coordinates.Length; j += ResourceConstants.ReadInt32(223788))
 												{
 													Coordinate coordinate = coordinates[j];
-													SingletonHolder03516.AddVertexAt(polyline6, InstanceHolder035.GetNumberOfVertices(polyline6), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223764), ResourceConstants.ReadDouble(223772), ResourceConstants.ReadDouble(223780));
+													PolylineVertexAtIndexAdder.AddVertexAt(polyline6, PolylineVertexCounter.GetNumberOfVertices(polyline6), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223764), ResourceConstants.ReadDouble(223772), ResourceConstants.ReadDouble(223780));
 												}
 												// Both branches append and keep the polyline. The
 												// other branch also places a point at the polygon
@@ -1252,22 +1252,22 @@ namespace Singletons
 												bool flag20 = (flag4 ? 1 : 0) == ResourceConstants.ReadInt32(223792);
 												if (flag20)
 												{
-													ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline6);
+													ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223796) != 0);
 													PolylineClosureLinetypeSetter.SetClosed(polyline6, ResourceConstants.ReadInt32(223800) != 0);
-													SingletonHolder12319.SetNormal(polyline6, ResourceConstants.ReadInt32(223804));
+													EntityColorIndexSetter.SetNormal(polyline6, ResourceConstants.ReadInt32(223804));
 													PolylineListAppender.Add(list4, polyline6);
 												}
 												else
 												{
-													NetTopologySuite.Geometries.Point centroid = Hatchery.GetCentroid(polygon2);
+													NetTopologySuite.Geometries.Point centroid = PolygonCentroidReader.GetCentroid(polygon2);
 													// The centroid point uses a constant Z, not any
 													// input height.
-													Entity item = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid), Shoal.GetY(centroid), ResourceConstants.ReadDouble(223808)));
-													ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline6);
+													Entity item = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(NtsPointXReader.GetX(centroid), NtsPointYReader.GetY(centroid), ResourceConstants.ReadDouble(223808)));
+													ObjectId obId2 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223816) != 0);
 													PolylineListAppender.Add(list4, polyline6);
-													SingletonHolder12319.SetNormal(polyline6, ResourceConstants.ReadInt32(223820));
+													EntityColorIndexSetter.SetNormal(polyline6, ResourceConstants.ReadInt32(223820));
 												}
 											}
 										}
@@ -1278,29 +1278,29 @@ namespace Singletons
 										if (flag21)
 										{
 											NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)geometry;
-											Polyline polyline7 = StaticHolder0332.CreatePolyline();
+											Polyline polyline7 = EmptyPolylineFactory.CreatePolyline();
 											Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 											for (int k = ResourceConstants.ReadInt32(223828); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223856))
 											{
 												Coordinate coordinate2 = coordinates2[k];
-												SingletonHolder03516.AddVertexAt(polyline7, InstanceHolder035.GetNumberOfVertices(polyline7), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223832), ResourceConstants.ReadDouble(223840), ResourceConstants.ReadDouble(223848));
+												PolylineVertexAtIndexAdder.AddVertexAt(polyline7, PolylineVertexCounter.GetNumberOfVertices(polyline7), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(223832), ResourceConstants.ReadDouble(223840), ResourceConstants.ReadDouble(223848));
 											}
 											bool flag22 = (flag4 ? 1 : 0) == ResourceConstants.ReadInt32(223860);
 											if (flag22)
 											{
-												ObjectId obId3 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline7);
+												ObjectId obId3 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223864) != 0);
 												PolylineClosureLinetypeSetter.SetClosed(polyline7, ResourceConstants.ReadInt32(223868) != 0);
-												SingletonHolder12319.SetNormal(polyline7, ResourceConstants.ReadInt32(223872));
+												EntityColorIndexSetter.SetNormal(polyline7, ResourceConstants.ReadInt32(223872));
 												PolylineListAppender.Add(list4, polyline7);
 											}
 											else
 											{
-												NetTopologySuite.Geometries.Point centroid2 = Hatchery.GetCentroid(polygon3);
-												Entity item2 = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(Ledger.GetX(centroid2), Shoal.GetY(centroid2), ResourceConstants.ReadDouble(223876)));
-												ObjectId obId4 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline7);
+												NetTopologySuite.Geometries.Point centroid2 = PolygonCentroidReader.GetCentroid(polygon3);
+												Entity item2 = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(NtsPointXReader.GetX(centroid2), NtsPointYReader.GetY(centroid2), ResourceConstants.ReadDouble(223876)));
+												ObjectId obId4 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223884) != 0);
-												SingletonHolder12319.SetNormal(polyline7, ResourceConstants.ReadInt32(223888));
+												EntityColorIndexSetter.SetNormal(polyline7, ResourceConstants.ReadInt32(223888));
 												PolylineListAppender.Add(list4, polyline7);
 											}
 										}
@@ -1317,7 +1317,7 @@ namespace Singletons
 							{
 								while (PolylineEnumeratorMover.MoveNext(ref polylineEnumerator))
 								{
-									Polyline polyline8 = RosterHolder.GetCurrent(ref polylineEnumerator);
+									Polyline polyline8 = PolylineEnumeratorCurrentGetter.GetCurrent(ref polylineEnumerator);
 									int item3 = DbObjectCollectionAppender.Add(curves, polyline8);
 								}
 							}
@@ -1344,7 +1344,7 @@ namespace Singletons
 							IEnumerator regionEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection);
 							try
 							{
-								while (InstanceHolder075.MoveNext2(regionEnumerator))
+								while (EnumeratorMoveNextCaller.MoveNext2(regionEnumerator))
 								{
 									DBObject dbobject = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(regionEnumerator);
 									// The regions were never added to the database, so they are
@@ -1358,13 +1358,13 @@ namespace Singletons
 								IDisposable disposable2 = regionEnumerator as IDisposable;
 								if (disposable2 != null)
 								{
-									SingletonHolder10811.Dispose2(disposable2);
+									ResourceDisposeInvoker.Dispose2(disposable2);
 								}
 							}
 							IEnumerator explodedEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection2);
 							try
 							{
-								while (InstanceHolder075.MoveNext2(explodedEnumerator))
+								while (EnumeratorMoveNextCaller.MoveNext2(explodedEnumerator))
 								{
 									DBObject dbobject2 = (DBObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(explodedEnumerator);
 									// Pieces that are not polylines, such as lines and arcs, are
@@ -1374,14 +1374,14 @@ namespace Singletons
 									if (polyline9 == null)
 									{
 										Entity piece = (Entity)dbobject2;
-										InstanceHolder0295.AppendEntity(blockTableRecord2, piece);
+										BlockRecordEntityAppender.AppendEntity(blockTableRecord2, piece);
 										EntityAdder.AddToTransaction(transaction, piece, ResourceConstants.ReadInt32(223908) != 0);
-										SingletonHolder12319.SetNormal(piece, ResourceConstants.ReadInt32(223912));
+										EntityColorIndexSetter.SetNormal(piece, ResourceConstants.ReadInt32(223912));
 										continue;
 									}
-									ObjectId obId5 = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline9);
+									ObjectId obId5 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline9);
 									EntityAdder.AddToTransaction(transaction, polyline9, ResourceConstants.ReadInt32(223908) != 0);
-									SingletonHolder12319.SetNormal(polyline9, ResourceConstants.ReadInt32(223912));
+									EntityColorIndexSetter.SetNormal(polyline9, ResourceConstants.ReadInt32(223912));
 									PolylineClosureLinetypeSetter.SetClosed(polyline9, ResourceConstants.ReadInt32(223916) != 0);
 								}
 							}
@@ -1390,17 +1390,17 @@ namespace Singletons
 								IDisposable disposable3 = explodedEnumerator as IDisposable;
 								if (disposable3 != null)
 								{
-									SingletonHolder10811.Dispose2(disposable3);
+									ResourceDisposeInvoker.Dispose2(disposable3);
 								}
 							}
-							InstanceHolder11914.Commit(transaction);
+							TransactionCommitter.Commit(transaction);
 						}
 						finally
 						{
 							bool flag23 = transaction != null;
 							if (flag23)
 							{
-								SingletonHolder10811.Dispose2(transaction);
+								ResourceDisposeInvoker.Dispose2(transaction);
 							}
 						}
 					}
@@ -1416,7 +1416,7 @@ namespace Singletons
 		public static void CTPL_SP()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(223920);
 			if (flag)
@@ -1436,14 +1436,14 @@ namespace Singletons
 					array[ResourceConstants.ReadInt32(223932)] = new TypedValue(ResourceConstants.ReadInt32(223936), StringTable.ReadInternedString(34876));
 					TypedValue[] array2 = array;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = CavernMarker.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223940) ? 1 : 0) == ResourceConstants.ReadInt32(223944);
 					if (!flag3)
 					{
 						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 						Teigha.Geometry.Matrix3d ucs = CurrentUcsMatrixGetter.GetUcs(editor);
-						PlineJig plineJig = SentinelTwentyEight.CreateJig(ucs);
+						PlineJig plineJig = PlineJigFactory.CreateJig(ucs);
 						Polyline polyline = null;
 						// The jig made above is not used. The cut line comes from
 						// CreateOpenPolyline.
@@ -1454,21 +1454,21 @@ namespace Singletons
 						if (!flag4)
 						{
 							List<Geometry> list = NtsGeometryListFactory.CreateList();
-							Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
-								ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
-								BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
-								blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-								BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
+								ObjectId blockTableId = BlockTableIdGetter.GetBlockTableId(database);
+								BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
+								blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+								BlockTableRecord blockTableRecord2 = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
 								LineString lineString = PolylineLineStringConverter.ToLineString(polyline);
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 								try
 								{
-									while (InstanceHolder075.MoveNext2(enumerator))
+									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Polyline polyline2 = (Polyline)VaultHolder.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223972));
+										Polyline polyline2 = (Polyline)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223972));
 										// Open polylines in the selection are skipped.
 										bool flag5 = PolylineLinetypeAndClosureReader.IsClosed(polyline2);
 										if (flag5)
@@ -1492,9 +1492,9 @@ namespace Singletons
 											List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list);
 											try
 											{
-												while (Mallow.MoveNext(ref enumerator2))
+												while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
 												{
-													Geometry geometry = Daisy.GetCurrent(ref enumerator2);
+													Geometry geometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
 													NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
 													// Only a polygon the line crosses is split. Others
 													// give no pieces and are not erased.
@@ -1512,9 +1512,9 @@ namespace Singletons
 											List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(list2);
 											try
 											{
-												while (Mallow.MoveNext(ref enumerator3))
+												while (GeometryListEnumeratorMover.MoveNext(ref enumerator3))
 												{
-													Geometry geometry2 = Daisy.GetCurrent(ref enumerator3);
+													Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator3);
 													bool flag9 = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
 													if (flag9)
 													{
@@ -1528,20 +1528,20 @@ namespace Singletons
 															for (int i = ResourceConstants.ReadInt32(223980); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(224024))
 															{
 																NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, i);
-																Polyline polyline4 = StaticHolder0332.CreatePolyline();
+																Polyline polyline4 = EmptyPolylineFactory.CreatePolyline();
 																Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 																for (int j = ResourceConstants.ReadInt32(223984); j < coordinates.Length; j += ResourceConstants.ReadInt32(224012))
 																{
 																	Coordinate coordinate = coordinates[j];
-																	SingletonHolder03516.AddVertexAt(polyline4, InstanceHolder035.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223988), ResourceConstants.ReadDouble(223996), ResourceConstants.ReadDouble(224004));
+																	PolylineVertexAtIndexAdder.AddVertexAt(polyline4, PolylineVertexCounter.GetNumberOfVertices(polyline4), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223988), ResourceConstants.ReadDouble(223996), ResourceConstants.ReadDouble(224004));
 																}
-																ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline4);
+																ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline4);
 																EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(224016) != 0);
 																PolylineClosureLinetypeSetter.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
 																// Each piece takes the parcel's center and normal,
 																// so it stays in the parcel's plane.
-																MarkerType055.SetCenter(polyline4, EntityLayerNameGetter.GetLayer(polyline2));
-																SingletonHolder12319.SetNormal(polyline4, ZirconToken.GetNormal(polyline2));
+																EntityLayerSetter.SetCenter(polyline4, EntityLayerNameGetter.GetLayer(polyline2));
+																EntityColorIndexSetter.SetNormal(polyline4, EntityColorIndexReader.GetNormal(polyline2));
 															}
 														}
 													}
@@ -1570,17 +1570,17 @@ namespace Singletons
 									IDisposable disposable = enumerator as IDisposable;
 									if (disposable != null)
 									{
-										SingletonHolder10811.Dispose2(disposable);
+										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
-								InstanceHolder11914.Commit(transaction);
+								TransactionCommitter.Commit(transaction);
 							}
 							finally
 							{
 								bool flag11 = transaction != null;
 								if (flag11)
 								{
-									SingletonHolder10811.Dispose2(transaction);
+									ResourceDisposeInvoker.Dispose2(transaction);
 								}
 							}
 							CommandFinisher.Finish();
@@ -1598,7 +1598,7 @@ namespace Singletons
 		public static void NTS_SP()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224028);
 			if (flag)
@@ -1620,7 +1620,7 @@ namespace Singletons
 					PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
 					AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224036) != 0);
 					PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
-					bool flag3 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(224040) ? 1 : 0) == ResourceConstants.ReadInt32(224044);
+					bool flag3 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(224040) ? 1 : 0) == ResourceConstants.ReadInt32(224044);
 					if (!flag3)
 					{
 						ObjectId objectId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
@@ -1628,7 +1628,7 @@ namespace Singletons
 						PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
 						AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224048) != 0);
 						PromptEntityResult promptEntityResult2 = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
-						bool flag4 = ((int)SingletonHolder0408.GetDoubleStatus(promptEntityResult2) == ResourceConstants.ReadInt32(224052) ? 1 : 0) == ResourceConstants.ReadInt32(224056);
+						bool flag4 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult2) == ResourceConstants.ReadInt32(224052) ? 1 : 0) == ResourceConstants.ReadInt32(224056);
 						if (!flag4)
 						{
 							ObjectId objectId2 = PickedEntityIdGetter.GetObjectId(promptEntityResult2);
@@ -1671,14 +1671,14 @@ namespace Singletons
 									// The line is extended to the closed polyline, so it crosses
 									// the whole parcel before the split.
 									lineCut = ExtendLineToPolyline(lineCut, polyline);
-									LineString item = Paddock.ToLineString(lineCut);
+									LineString item = LineToLineStringConverter.ToLineString(lineCut);
 									List<Geometry> list3 = NtsGeometryListFactory.CreateList();
 									List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(list2);
 									try
 									{
-										while (Mallow.MoveNext(ref enumerator))
+										while (GeometryListEnumeratorMover.MoveNext(ref enumerator))
 										{
-											Geometry geometry = Daisy.GetCurrent(ref enumerator);
+											Geometry geometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator);
 											NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
 											bool flag9 = NtsIntersectionChecker.Intersects(item, polygon2);
 											if (flag9)
@@ -1691,19 +1691,19 @@ namespace Singletons
 									{
 										enumerator.Dispose();
 									}
-									Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+									Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 									try
 									{
-										ObjectId blockTableId = InstanceHolder0532.GetBlockTableId(database);
-										BlockTable blockTable = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
-										blockTableId = InstanceHolder0493.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
-										BlockTableRecord blockTableRecord2 = VaultHolder.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
+										ObjectId blockTableId = BlockTableIdGetter.GetBlockTableId(database);
+										BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
+										blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
+										BlockTableRecord blockTableRecord2 = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
 										List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list3);
 										try
 										{
-											while (Mallow.MoveNext(ref enumerator2))
+											while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
 											{
-												Geometry geometry2 = Daisy.GetCurrent(ref enumerator2);
+												Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
 												// Only results whose part count compares as required
 												// by the constants are drawn, one closed polyline
 												// per part.
@@ -1713,14 +1713,14 @@ namespace Singletons
 													for (int m = ResourceConstants.ReadInt32(224108); m < GeometryCountProvider.GetCount(geometry2); m += ResourceConstants.ReadInt32(224152))
 													{
 														NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, m);
-														Polyline polyline3 = StaticHolder0332.CreatePolyline();
+														Polyline polyline3 = EmptyPolylineFactory.CreatePolyline();
 														Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 														for (int n = ResourceConstants.ReadInt32(224112); n < coordinates.Length; n += ResourceConstants.ReadInt32(224140))
 														{
 															Coordinate coordinate2 = coordinates[n];
-															SingletonHolder03516.AddVertexAt(polyline3, InstanceHolder035.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(224116), ResourceConstants.ReadDouble(224124), ResourceConstants.ReadDouble(224132));
+															PolylineVertexAtIndexAdder.AddVertexAt(polyline3, PolylineVertexCounter.GetNumberOfVertices(polyline3), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate2), NtsCoordinateYReader.GetY(coordinate2)), ResourceConstants.ReadDouble(224116), ResourceConstants.ReadDouble(224124), ResourceConstants.ReadDouble(224132));
 														}
-														ObjectId obId = InstanceHolder0295.AppendEntity(blockTableRecord2, polyline3);
+														ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline3);
 														EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(224144) != 0);
 														PolylineClosureLinetypeSetter.SetClosed(polyline3, ResourceConstants.ReadInt32(224148) != 0);
 													}
@@ -1733,16 +1733,16 @@ namespace Singletons
 										}
 										// The extended cut line is also added to the drawing, in
 										// the same transaction as the pieces.
-										ObjectId obId2 = InstanceHolder0295.AppendEntity(blockTableRecord2, lineCut);
+										ObjectId obId2 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, lineCut);
 										EntityAdder.AddToTransaction(transaction, lineCut, ResourceConstants.ReadInt32(224156) != 0);
-										InstanceHolder11914.Commit(transaction);
+										TransactionCommitter.Commit(transaction);
 									}
 									finally
 									{
 										bool flag11 = transaction != null;
 										if (flag11)
 										{
-											SingletonHolder10811.Dispose2(transaction);
+											ResourceDisposeInvoker.Dispose2(transaction);
 										}
 									}
 								}
@@ -1762,14 +1762,14 @@ namespace Singletons
 		{
 			// The direction is taken from end minus start. A zero-length line gives a zero vector
 			// here, and ExtendPointToPolyline returns such an end unchanged.
-			Teigha.Geometry.Vector3d direction = SingletonHolder02813.Subtract(CurveEndPointReader.GetEndPoint(lineCut), StaticHolder046.GetStartPoint(lineCut));
+			Teigha.Geometry.Vector3d direction = Point3dSubtractor.Subtract(CurveEndPointReader.GetEndPoint(lineCut), CurveStartPointReader.GetStartPoint(lineCut));
 			Teigha.Geometry.Vector3d forward = VectorNormalizer.Normalize(ref direction);
 			Teigha.Geometry.Vector3d backward = Vector3dNegator.Negate(forward);
 			// The start point moves along the reversed direction, so it can only move away from
 			// the end point and never across the segment.
-			Teigha.Geometry.Point3d point3d = ExtendPointToPolyline(StaticHolder046.GetStartPoint(lineCut), backward, polyLine);
+			Teigha.Geometry.Point3d point3d = ExtendPointToPolyline(CurveStartPointReader.GetStartPoint(lineCut), backward, polyLine);
 			Teigha.Geometry.Point3d point3d2 = ExtendPointToPolyline(CurveEndPointReader.GetEndPoint(lineCut), forward, polyLine);
-			return NookToken.CreateLine(point3d, point3d2);
+			return Point3dLineFactory.CreateLine(point3d, point3d2);
 		}
 
 		/// <summary>
@@ -1800,12 +1800,12 @@ namespace Singletons
 					// The second point is the origin plus the direction scaled by a constant,
 					// which fixes the ray's direction. Only the direction matters, because a ray
 					// is unbounded.
-					RaySecondPointSetter.SetSecondPoint(ray, InstanceHolder0676.Add(sorter.Origin, VectorByFactorMultiplier.Multiply(direction, ResourceConstants.ReadDouble(224168))));
+					RaySecondPointSetter.SetSecondPoint(ray, Point3dVectorAdder.Add(sorter.Origin, VectorByFactorMultiplier.Multiply(direction, ResourceConstants.ReadDouble(224168))));
 					Teigha.Geometry.Point3dCollection point3dCollection = Point3dCollectionFactory.CreatePointCollection();
 					// Hits are collected into point3dCollection. The polyline's own segments
 					// decide where the cut end lands, including any interior edge the ray crosses
 					// first.
-					Locker.IntersectWith(intersector, ray, (Intersect)ResourceConstants.ReadInt32(224176), point3dCollection, IntPtr.Zero, IntPtr.Zero);
+					EntityIntersector.IntersectWith(intersector, ray, (Intersect)ResourceConstants.ReadInt32(224176), point3dCollection, IntPtr.Zero, IntPtr.Zero);
 					// No hit means the end is left where it was, not moved to some default point.
 					bool flag2 = Point3dCollectionCounter.GetCount(point3dCollection) == ResourceConstants.ReadInt32(224180);
 					if (flag2)
@@ -1825,7 +1825,7 @@ namespace Singletons
 					bool flag3 = ray != null;
 					if (flag3)
 					{
-						SingletonHolder10811.Dispose2(ray);
+						ResourceDisposeInvoker.Dispose2(ray);
 					}
 				}
 			}
@@ -1839,27 +1839,27 @@ namespace Singletons
 		public static void ShowTinStatistics()
 		{
 			string text = TinNamePrompter.GetString(StringTable.ReadInternedString(189990));
-			bool flag = Galangal.AreEqual(text, "");
+			bool flag = TextEqualityTester.AreEqual(text, "");
 			if (!flag)
 			{
 				TinStatistics tinStatistics = TinStatisticsFactory.Create(text);
 				ObjectIdCollection objectIds = TinFaceIdCollector.GetFaceIds(text);
 				Polyline polyline = TinOutlineBuilder.GetBoundary(objectIds);
-				List<NetTopologySuite.Triangulate.Tri.Tri> list = HeathMarker.CreateList();
+				List<NetTopologySuite.Triangulate.Tri.Tri> list = TriListFactory.CreateList();
 				Database database = WorkingDatabaseGetter.GetDatabase();
-				Transaction transaction = SingletonHolder0576.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
+				Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
 				{
 					IEnumerator enumerator = ObjectIdEnumeratorGetter.GetEnumerator(objectIds);
 					try
 					{
-						while (InstanceHolder075.MoveNext2(enumerator))
+						while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 						{
 							ObjectId id = (ObjectId)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 							// The ids must all be Face entities, and any other type throws at the
 							// cast.
-							Face face = (Face)VaultHolder.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(224184));
-							NtsTriListAdder.Add(list, OnyxHolder.ToTri(face));
+							Face face = (Face)TransactionObjectOpener.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(224184));
+							NtsTriListAdder.Add(list, FaceToTriConverter.ToTri(face));
 						}
 					}
 					finally
@@ -1867,19 +1867,19 @@ namespace Singletons
 						IDisposable disposable = enumerator as IDisposable;
 						if (disposable != null)
 						{
-							SingletonHolder10811.Dispose2(disposable);
+							ResourceDisposeInvoker.Dispose2(disposable);
 						}
 					}
 					// The transaction was used only for reading. Showing the triangles happens
 					// after it is disposed, so they must not hold entity references.
-					InstanceHolder11914.Commit(transaction);
+					TransactionCommitter.Commit(transaction);
 				}
 				finally
 				{
 					bool flag2 = transaction != null;
 					if (flag2)
 					{
-						SingletonHolder10811.Dispose2(transaction);
+						ResourceDisposeInvoker.Dispose2(transaction);
 					}
 				}
 				TinStatisticsPresenter.Show(list);
@@ -1893,7 +1893,7 @@ namespace Singletons
 		public static void ReadTinPathFromXData()
 		{
 			Document document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-			Database database = XenonBeacon.GetDatabase(document);
+			Database database = DocumentDatabaseGetter.GetDatabase(document);
 			Editor editor = SingletonHolder1052.GetEditor(document);
 			bool flag = (SingletonHolder07814.Check(CYLAVIO.EntryPoint.LicenseKey) ? 1 : 0) == ResourceConstants.ReadInt32(224188);
 			if (flag)
@@ -1911,7 +1911,7 @@ namespace Singletons
 				else
 				{
 					string value = SaveFileNamePrompter.GetValue(StringTable.ReadInternedString(190023), StringTable.ReadInternedString(190030));
-					bool flag4 = Galangal.AreEqual(value, "");
+					bool flag4 = TextEqualityTester.AreEqual(value, "");
 					if (!flag4)
 					{
 						string path = InstanceHolder0039.Combine(TempFolderPathGetter.GetFolder(), StringTable.ReadInternedString(190081));

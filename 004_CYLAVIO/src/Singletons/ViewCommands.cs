@@ -15,7 +15,7 @@ namespace Singletons {
         [CommandMethod("FNA_SP")]
         public static void ExecuteFnaSp() {
             var document = SingletonHolder0838.GetDocument(SingletonHolder0802.GetApplication());
-            var database = XenonBeacon.GetDatabase(document);
+            var database = DocumentDatabaseGetter.GetDatabase(document);
             var editor = SingletonHolder1052.GetEditor(document);
             // The licence check result becomes 1 or 0 and is compared with a looked-up constant.
             // When they match, a message goes to the command line and the command returns before

@@ -50,9 +50,9 @@ namespace CYLAVIO.Helpers
 				// The point is fetched again before each coordinate read because it is passed by
 				// ref.
 				global::Teigha.Geometry.Point3d pt = Singletons.ContourSegmentStartReader.Invoke(this);
-				double x = Singletons.InstanceHolder0562.Invoke(ref pt);
+				double x = Singletons.Point3dPlanarCoordinateReader.Invoke(ref pt);
 				pt = Singletons.ContourSegmentStartReader.Invoke(this);
-				return new global::Teigha.Geometry.Point2d(x, Singletons.SingletonHolder1395.Invoke(ref pt));
+				return new global::Teigha.Geometry.Point2d(x, Singletons.Point3dYReader.Invoke(ref pt));
 			}
 		}
 
@@ -61,9 +61,9 @@ namespace CYLAVIO.Helpers
 			get
 			{
 				global::Teigha.Geometry.Point3d pt = Singletons.ContourSegmentEndGetter.Invoke(this);
-				double x = Singletons.InstanceHolder0562.Invoke(ref pt);
+				double x = Singletons.Point3dPlanarCoordinateReader.Invoke(ref pt);
 				pt = Singletons.ContourSegmentEndGetter.Invoke(this);
-				return new global::Teigha.Geometry.Point2d(x, Singletons.SingletonHolder1395.Invoke(ref pt));
+				return new global::Teigha.Geometry.Point2d(x, Singletons.Point3dYReader.Invoke(ref pt));
 			}
 		}
 
@@ -96,8 +96,8 @@ namespace CYLAVIO.Helpers
 		{
 			// Cell index is the coordinate divided by the tolerance. With the default 0.0001, x =
 			// 1.23456 gives 12345.6 before the holder call and the int cast.
-			int cellX = (int)Singletons.FloorRounder.Invoke(Singletons.Holder0612.Invoke(ref pt) / _tolerance);
-			int cellY = (int)Singletons.FloorRounder.Invoke(Singletons.Quassia.Invoke(ref pt) / _tolerance);
+			int cellX = (int)Singletons.FloorRounder.Invoke(Singletons.Point2dCoordinateReader.Invoke(ref pt) / _tolerance);
+			int cellY = (int)Singletons.FloorRounder.Invoke(Singletons.Point2dXYAccessor.Invoke(ref pt) / _tolerance);
 			return cellX * Singletons.ResourceConstants.ReadInt32(82836) ^ cellY;
 		}
 	}
@@ -139,9 +139,9 @@ namespace Singletons
 			/// </summary>
 			internal Point3d AdjustPoint(Point3d point)
 			{
-				if (SingletonHolder51.Invoke(ref point) == Elevation)
+				if (Point3dZReader.Invoke(ref point) == Elevation)
 				{
-					return new Point3d(InstanceHolder0562.Invoke(ref point), SingletonHolder1395.Invoke(ref point), SingletonHolder51.Invoke(ref point) - ResourceConstants.ReadDouble(233324));
+					return new Point3d(Point3dPlanarCoordinateReader.Invoke(ref point), Point3dYReader.Invoke(ref point), Point3dZReader.Invoke(ref point) - ResourceConstants.ReadDouble(233324));
 				}
 				return point;
 			}

@@ -24,7 +24,7 @@ namespace CYLAVIO.Models
 			Singletons.Node2IdSetter.Apply(this, idd);
 			Singletons.MeshNodeXSetter.Apply(this, xx);
 			Singletons.Node2YSetter.Apply(this, yy);
-			Singletons.MortarMarker.Apply(this, zz);
+			Singletons.NodeElevationSetter.Apply(this, zz);
 			Singletons.Node2FlagSetter.Apply(this, fl);
 		}
 
@@ -35,7 +35,7 @@ namespace CYLAVIO.Models
 		{
 			Singletons.MeshNodeXSetter.Apply(this, xx);
 			Singletons.Node2YSetter.Apply(this, yy);
-			Singletons.MortarMarker.Apply(this, zz);
+			Singletons.NodeElevationSetter.Apply(this, zz);
 		}
 	}
 }

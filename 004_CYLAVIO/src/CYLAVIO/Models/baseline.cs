@@ -52,7 +52,7 @@ namespace CYLAVIO.Models
 			Vector3d direction = global::Singletons.PointToPointVectorGetter.Invoke(ref point1, point2);
 			angleToXAxis = global::Singletons.VectorAngleCalculator.Invoke(ref direction, plane);
 			angleDeg = angleToXAxis * global::Singletons.ResourceConstants.ReadDouble(150156) / global::Singletons.ResourceConstants.ReadDouble(150164);
-			midPoint = new Point3d((global::Singletons.InstanceHolder0562.Invoke(ref point1) + global::Singletons.InstanceHolder0562.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150172), (global::Singletons.SingletonHolder1395.Invoke(ref point1) + global::Singletons.SingletonHolder1395.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150180), (global::Singletons.SingletonHolder51.Invoke(ref point1) + global::Singletons.SingletonHolder51.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150188));
+			midPoint = new Point3d((global::Singletons.Point3dPlanarCoordinateReader.Invoke(ref point1) + global::Singletons.Point3dPlanarCoordinateReader.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150172), (global::Singletons.Point3dYReader.Invoke(ref point1) + global::Singletons.Point3dYReader.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150180), (global::Singletons.Point3dZReader.Invoke(ref point1) + global::Singletons.Point3dZReader.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(150188));
 		}
 
 		/// <summary>
@@ -84,7 +84,7 @@ namespace CYLAVIO.Models
 			{
 				for (int j = global::Singletons.ResourceConstants.ReadInt32(150248); (j > global::Singletons.ModelPointListCounter.Get(col) - global::Singletons.ResourceConstants.ReadInt32(150272) ? 1 : 0) == global::Singletons.ResourceConstants.ReadInt32(150276); j += global::Singletons.ResourceConstants.ReadInt32(150268))
 				{
-					double distance = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(global::Singletons.ValeMarker.Get(col, i).x - global::Singletons.ValeMarker.Get(col, j).x, global::Singletons.ResourceConstants.ReadDouble(150252)) + global::Singletons.PowerCalculator.Invoke(global::Singletons.ValeMarker.Get(col, i).y - global::Singletons.ValeMarker.Get(col, j).y, global::Singletons.ResourceConstants.ReadDouble(150260)));
+					double distance = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(global::Singletons.ModelPointListIndexer.Get(col, i).x - global::Singletons.ModelPointListIndexer.Get(col, j).x, global::Singletons.ResourceConstants.ReadDouble(150252)) + global::Singletons.PowerCalculator.Invoke(global::Singletons.ModelPointListIndexer.Get(col, i).y - global::Singletons.ModelPointListIndexer.Get(col, j).y, global::Singletons.ResourceConstants.ReadDouble(150260)));
 					// A strict comparison keeps the first pair found when several pairs share the
 					// largest distance.
 					if (distance > maxDistance)
@@ -97,8 +97,8 @@ namespace CYLAVIO.Models
 			}
 			// The ends are taken from the list as they are, so StartPnt and EndPnt are the list's
 			// own elements.
-			StartPnt = global::Singletons.ValeMarker.Get(col, startIndex);
-			EndPnt = global::Singletons.ValeMarker.Get(col, endIndex);
+			StartPnt = global::Singletons.ModelPointListIndexer.Get(col, startIndex);
+			EndPnt = global::Singletons.ModelPointListIndexer.Get(col, endIndex);
 			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150292)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150300)));
 			CoeffA = EndPnt.y - StartPnt.y;
 			CoeffB = -(EndPnt.x - StartPnt.x);
@@ -118,28 +118,28 @@ namespace CYLAVIO.Models
 			// vertex is read again for every coordinate.
 			ModelPoint startForX = StartPnt;
 			global::Teigha.DatabaseServices.Line line = l;
-			Point3d vertex = global::Singletons.StaticHolder046.Get(line);
-			startForX.x = global::Singletons.InstanceHolder0562.Invoke(ref vertex);
+			Point3d vertex = global::Singletons.CurveStartPointReader.Get(line);
+			startForX.x = global::Singletons.Point3dPlanarCoordinateReader.Invoke(ref vertex);
 			ModelPoint startForY = StartPnt;
 			line = l;
-			vertex = global::Singletons.StaticHolder046.Get(line);
-			startForY.y = global::Singletons.SingletonHolder1395.Invoke(ref vertex);
+			vertex = global::Singletons.CurveStartPointReader.Get(line);
+			startForY.y = global::Singletons.Point3dYReader.Invoke(ref vertex);
 			ModelPoint startForZ = StartPnt;
 			line = l;
-			vertex = global::Singletons.StaticHolder046.Get(line);
-			startForZ.Z = global::Singletons.SingletonHolder51.Invoke(ref vertex);
+			vertex = global::Singletons.CurveStartPointReader.Get(line);
+			startForZ.Z = global::Singletons.Point3dZReader.Invoke(ref vertex);
 			ModelPoint endForX = EndPnt;
 			line = l;
 			vertex = global::Singletons.CurveEndPointReader.Get(line);
-			endForX.x = global::Singletons.InstanceHolder0562.Invoke(ref vertex);
+			endForX.x = global::Singletons.Point3dPlanarCoordinateReader.Invoke(ref vertex);
 			ModelPoint endForY = EndPnt;
 			line = l;
 			vertex = global::Singletons.CurveEndPointReader.Get(line);
-			endForY.y = global::Singletons.SingletonHolder1395.Invoke(ref vertex);
+			endForY.y = global::Singletons.Point3dYReader.Invoke(ref vertex);
 			ModelPoint endForZ = EndPnt;
 			line = l;
 			vertex = global::Singletons.CurveEndPointReader.Get(line);
-			endForZ.Z = global::Singletons.SingletonHolder51.Invoke(ref vertex);
+			endForZ.Z = global::Singletons.Point3dZReader.Invoke(ref vertex);
 			// The coefficients are rebuilt from the ends just read, in the same form as in the
 			// constructors.
 			CoeffA = EndPnt.y - StartPnt.y;
@@ -147,7 +147,7 @@ namespace CYLAVIO.Models
 			CoeffC = EndPnt.x * StartPnt.y - EndPnt.y * StartPnt.x;
 			point1 = new Point3d(StartPnt.x, StartPnt.y, global::Singletons.ResourceConstants.ReadDouble(149780));
 			point2 = new Point3d(EndPnt.x, EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(149788));
-			midPoint = new Point3d((global::Singletons.InstanceHolder0562.Invoke(ref point1) + global::Singletons.InstanceHolder0562.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(149796), (global::Singletons.SingletonHolder1395.Invoke(ref point1) + global::Singletons.SingletonHolder1395.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(149804), (global::Singletons.SingletonHolder51.Invoke(ref point1) + global::Singletons.SingletonHolder51.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(149812));
+			midPoint = new Point3d((global::Singletons.Point3dPlanarCoordinateReader.Invoke(ref point1) + global::Singletons.Point3dPlanarCoordinateReader.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(149796), (global::Singletons.Point3dYReader.Invoke(ref point1) + global::Singletons.Point3dYReader.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(149804), (global::Singletons.Point3dZReader.Invoke(ref point1) + global::Singletons.Point3dZReader.Invoke(ref point2)) / global::Singletons.ResourceConstants.ReadDouble(149812));
 		}
 
 		/// <summary>
@@ -170,19 +170,19 @@ namespace CYLAVIO.Models
 			else if (dx < global::Singletons.ResourceConstants.ReadDouble(149852) & dy < global::Singletons.ResourceConstants.ReadDouble(149860))
 			{
 				double ratio = global::Singletons.AngleTangentCalculator.Invoke(global::Singletons.ResourceConstants.ReadDouble(149868)) - dy / dx;
-				double angle = global::Singletons.EmberVault2.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio)) + global::Singletons.ResourceConstants.ReadDouble(149876);
+				double angle = global::Singletons.AbsoluteValueCalculator.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio)) + global::Singletons.ResourceConstants.ReadDouble(149876);
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149884);
 			}
 			else if (dx > global::Singletons.ResourceConstants.ReadDouble(149892) & dy < global::Singletons.ResourceConstants.ReadDouble(149900))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ResourceConstants.ReadDouble(149908) - global::Singletons.EmberVault2.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
+				double angle = global::Singletons.ResourceConstants.ReadDouble(149908) - global::Singletons.AbsoluteValueCalculator.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149916);
 			}
 			else if (dx < global::Singletons.ResourceConstants.ReadDouble(149924) & dy > global::Singletons.ResourceConstants.ReadDouble(149932))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ResourceConstants.ReadDouble(149940) - global::Singletons.EmberVault2.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
+				double angle = global::Singletons.ResourceConstants.ReadDouble(149940) - global::Singletons.AbsoluteValueCalculator.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149948);
 			}
 			else if (dx == global::Singletons.ResourceConstants.ReadDouble(149956))

@@ -31,8 +31,8 @@ public static class HecRasSettings
         Singletons.DrawingLayerCreator.EnsureLayer(CrossSectionLayer, Singletons.ResourceConstants.ReadInt32(43168) != 0, (short)Singletons.ResourceConstants.ReadInt32(43172));
         Singletons.DrawingLayerCreator.EnsureLayer(TextLayer, Singletons.ResourceConstants.ReadInt32(43176) != 0, (short)Singletons.ResourceConstants.ReadInt32(43180));
         // The tag name has to be registered before any entity stores data under it.
-        Singletons.StaticHolder0845.RegisterApplication(XdataApps.HecRasApp);
+        Singletons.RegAppEnsurer.RegisterApplication(XdataApps.HecRasApp);
         // The returned id is kept so text can use this style without looking it up by name again.
-        HECRAS_TSid = Singletons.Hawthorn.GetObjectId(Singletons.SentinelSixtyFive.EnsureTextStyle(HECRAS_TS, Singletons.StringTable.ReadInternedString(72096), Singletons.ResourceConstants.ReadInt32(43184) != 0, Singletons.ResourceConstants.ReadInt32(43188) != 0, Singletons.ResourceConstants.ReadDouble(43192), Singletons.ResourceConstants.ReadDouble(43200)));
+        HECRAS_TSid = Singletons.ObjectIdResolver.GetObjectId(Singletons.TextStyleDataFactory.EnsureTextStyle(HECRAS_TS, Singletons.StringTable.ReadInternedString(72096), Singletons.ResourceConstants.ReadInt32(43184) != 0, Singletons.ResourceConstants.ReadInt32(43188) != 0, Singletons.ResourceConstants.ReadDouble(43192), Singletons.ResourceConstants.ReadDouble(43200)));
     }
 }

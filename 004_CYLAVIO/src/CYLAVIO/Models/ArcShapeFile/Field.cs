@@ -173,7 +173,7 @@ namespace CYLAVIO.Models.ArcShapeFile
             short defaultdecimal = (short)ResourceConstants.ReadInt32(164704);
 
             //check to see if this field is deleted
-            if (Galangal.AreEqual(_attr, StringTable.ReadInternedString(71564)))
+            if (TextEqualityTester.AreEqual(_attr, StringTable.ReadInternedString(71564)))
                 return;
 
             //check to see if any properties are changed

@@ -293,7 +293,7 @@ namespace CYLAVIO.Models.Geodetic
                 // Latitude and longitude are scaled by table ratios before the forward call, and
                 // so are the central longitude and the origin latitude. The output is used as is,
                 // with no unit scaling.
-                var (cX, cY) = Cabinet.Forward(
+                var (cX, cY) = LambertConicForwardProjector.Forward(
                     ResourceConstants.ReadDouble(178948) * b84.lat / ResourceConstants.ReadDouble(178956),
                     ResourceConstants.ReadDouble(178964) * b84.lon / ResourceConstants.ReadDouble(178972),
                     tPrj.getFalseEasting(), tPrj.getFalseNorthing(), tE1.a, tE1.e,

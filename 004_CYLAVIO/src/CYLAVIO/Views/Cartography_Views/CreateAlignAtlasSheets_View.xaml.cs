@@ -84,7 +84,7 @@ namespace CYLAVIO.Views.Cartography_Views
             // Switch to model space so we see the sheet
             LayoutManager.Current.CurrentLayout = "Model";
 
-            var id = Singletons.Hawthorn.GetObjectId(selectedButton.Tag.ToString());
+            var id = Singletons.ObjectIdResolver.GetObjectId(selectedButton.Tag.ToString());
             Utils.ZoomToObject(id, 1.2);
 
             // Writing to the database from a modeless window needs a document lock.

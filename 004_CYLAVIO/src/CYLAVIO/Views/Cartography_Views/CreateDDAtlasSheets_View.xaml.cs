@@ -84,7 +84,7 @@ namespace CYLAVIO.Views.Cartography_Views
             // the prompts below can take picks and key presses.
             using (var interaction = editor.StartUserInteraction(this))
             {
-                var polylineId = Singletons.Hawthorn.GetObjectId(button.Tag.ToString());
+                var polylineId = Singletons.ObjectIdResolver.GetObjectId(button.Tag.ToString());
                 // Zooms with a 1.1 factor, so the view shows the sheet outline with a margin of
                 // about a tenth around it.
                 Utils.ZoomToObject(polylineId, 1.1);

@@ -63,7 +63,7 @@ namespace CYLAVIO.Views.Export_Views
                 interaction.End();
             }
             if (selection.Status != PromptStatus.OK) return;
-            string fileName = Kestrel.ShowSaveDialog("kml", "", Title);
+            string fileName = FileSavePathAsker.ShowSaveDialog("kml", "", Title);
             if (fileName == "") return;
             mainVM.Export(fileName, selection.Value.GetObjectIds());
         }

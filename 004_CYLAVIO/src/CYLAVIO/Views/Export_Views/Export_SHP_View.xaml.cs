@@ -69,7 +69,7 @@ namespace CYLAVIO.Views.Export_Views
         /// </summary>
         private void click_export(object sender, RoutedEventArgs e)
         {
-            vm.FilePath = Kestrel.ShowSaveDialog("shp", "", Title);
+            vm.FilePath = FileSavePathAsker.ShowSaveDialog("shp", "", Title);
             if (vm.FilePath == "") return;
             BlockAttributeExporter.ExportShapes(new List<CYLAVIO.Models.SHP.shpField>(), vm);
         }

@@ -37,7 +37,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
                 viewmodel.RequestFinish = () => this.Close();
             ConfirmButton.Click += (s, e) =>
             {
-                string outputPath = Singletons.Kestrel.ShowSaveDialog("tif", "", this.Title);
+                string outputPath = Singletons.FileSavePathAsker.ShowSaveDialog("tif", "", this.Title);
                 if (outputPath != "") viewmodel.Confirm(outputPath);
             };
 

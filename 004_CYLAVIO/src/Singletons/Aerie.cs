@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class Aerie
-    {
-        internal static double GetInterval(RulerOptions options) => options.Interval;
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class BoundProxy
-    {
-        internal static double Invoke(RemovePointsTin_VM viewModel) => viewModel.MinElevation;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class CedarAnchor
-    {
-        internal static void SaveAs(Database database, string fileName, bool bakAndRename, DwgVersion version, SecurityParameters security) => database.SaveAs(fileName, bakAndRename, version, security);
-    }
-}

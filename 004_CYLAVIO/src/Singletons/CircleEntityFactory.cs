@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class CircleEntityFactory
+    {
+        internal static Circle CreateCircle() => new Circle();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Singletons
+{
+    internal static class CollectionItemCounter
+    {
+        internal static int GetCount<T>(ICollection<T> items) => items.Count;
+    }
+}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Compass
-    {
-        internal static void SetPlotConfigurationName(PlotSettingsValidator validator, PlotSettings settings, string deviceName, string mediaName) => validator.SetPlotConfigurationName(settings, deviceName, mediaName);
-    }
-}

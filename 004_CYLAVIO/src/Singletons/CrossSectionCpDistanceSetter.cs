@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class CrossSectionCpDistanceSetter
+    {
+        internal static void Invoke(XSection section) => section.setCpDist();
+    }
+}

@@ -1,0 +1,9 @@
+using Teigha.DatabaseServices;
+
+namespace Singletons
+{
+    internal static class DbObjectXDataSetter
+    {
+        internal static void SetXData(DBObject obj, ResultBuffer xdata) => obj.XData = xdata;
+    }
+}

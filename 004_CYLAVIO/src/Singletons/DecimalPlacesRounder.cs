@@ -1,0 +1,13 @@
+using System;
+
+namespace Singletons
+{
+    internal static class DecimalPlacesRounder
+    {
+        internal static double Call(double value, int digits) => Math.Round(value, digits);
+        internal static double Combine(double value, int digits) => Math.Round(value, digits);
+        internal static double Invoke(double value, int digits) => Math.Round(value, digits);
+        internal static double Round(double value, int digits) => Math.Round(value, digits);
+        internal static double Scale(double value, int digits) => Math.Round(value, digits);
+    }
+}

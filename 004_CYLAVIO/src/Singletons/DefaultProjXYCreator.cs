@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Geodetic;
+
+namespace Singletons
+{
+    internal static class DefaultProjXYCreator
+    {
+        internal static projXY Create() => new projXY();
+    }
+}

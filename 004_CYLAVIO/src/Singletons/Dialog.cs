@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Export_VMs;
-
-namespace Singletons
-{
-    internal static class Dialog
-    {
-        internal static bool UsesSurfaceExtents(Export_Geotiff_VM viewModel) => viewModel._Use_Extents;
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Carto;
-
-namespace Singletons
-{
-    internal static class Digest
-    {
-        internal static void Initialize(ref TBLR value, double top, double bottom, double left, double right) => value = new TBLR(top, bottom, left, right);
-    }
-}

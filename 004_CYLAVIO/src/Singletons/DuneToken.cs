@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Raster;
-
-namespace Singletons
-{
-    internal static class DuneToken
-    {
-        internal static TiffPoint Create(double x, double y, double z) => new TiffPoint(x, y, z);
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class EddyToken
-    {
-        internal static void AddIndex(List<int> indices, int index) => indices.Add(index);
-    }
-}

@@ -1,0 +1,9 @@
+using LanlaZa.EditorInput;
+
+namespace Singletons
+{
+    internal static class EditorPointRequester
+    {
+        internal static PromptPointResult GetPoint(Editor editor, string message) => editor.GetPoint(message);
+    }
+}

@@ -1,9 +1,0 @@
-using System.IO;
-
-namespace Singletons
-{
-    internal static class EmberSlot
-    {
-        internal static void Write(Stream stream, byte[] buffer, int offset, int count) => stream.Write(buffer, offset, count);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models.ArcShapeFile;
-
-namespace Singletons
-{
-    internal static class EmberVault
-    {
-        internal static Part Get(Parts parts, int index) => parts[index];
-    }
-}

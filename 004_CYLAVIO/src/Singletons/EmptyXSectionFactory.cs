@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class EmptyXSectionFactory
+    {
+        internal static XSection CreateXSection() => new XSection();
+    }
+}

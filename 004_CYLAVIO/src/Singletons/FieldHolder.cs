@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class FieldHolder
-    {
-        internal static Matrix3d PlaneToWorld(Vector3d normal) => Matrix3d.PlaneToWorld(normal);
-    }
-}

@@ -1,9 +1,0 @@
-using TriangleNet.Geometry;
-
-namespace Singletons
-{
-    internal static class Fir
-    {
-        internal static Vertex CreateVertex(double x, double y) => new Vertex(x, y);
-    }
-}

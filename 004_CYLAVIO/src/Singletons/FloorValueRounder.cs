@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class FloorValueRounder
+    {
+        internal static double Invoke(double value) => System.Math.Floor(value);
+    }
+}

@@ -1,9 +1,0 @@
-using CYLAVIO.Models;
-
-namespace Singletons
-{
-    internal static class FluteTube
-    {
-        internal static void SetThirdValue(ModelPoint point, string value) => point.txtElevation = value;
-    }
-}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class Galangal
-    {
-        internal static bool AreEqual(string a, string b) => a == b;
-    }
-}

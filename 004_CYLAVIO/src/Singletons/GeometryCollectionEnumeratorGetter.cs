@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using NetTopologySuite.Geometries;
+
+namespace Singletons
+{
+    internal static class GeometryCollectionEnumeratorGetter
+    {
+        internal static IEnumerator<Geometry> GetEnumerator(GeometryCollection collection) => collection.GetEnumerator();
+    }
+}

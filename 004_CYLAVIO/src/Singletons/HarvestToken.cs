@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class HarvestToken
-    {
-        internal static Point3d[] IntersectWith(CircularArc3d a, CircularArc3d b) => a.IntersectWith(b);
-    }
-}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class HazelHolder
-    {
-        internal static TKey GetKey<TKey, TValue>(ref KeyValuePair<TKey, TValue> pair) => pair.Key;
-    }
-}

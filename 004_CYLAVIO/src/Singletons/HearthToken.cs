@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class HearthToken
-    {
-        internal static TValue GetValue<TKey, TValue>(ref KeyValuePair<TKey, TValue> pair) => pair.Value;
-    }
-}

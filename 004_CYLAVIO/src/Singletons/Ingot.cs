@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class Ingot
-    {
-        internal static string GetFilePath(AV_AboveBelow_VM viewModel) => viewModel.FilePath;
-    }
-}

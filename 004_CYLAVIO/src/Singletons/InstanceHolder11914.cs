@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class InstanceHolder11914
-    {
-        internal static void Commit(Transaction transaction) => transaction.Commit();
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Jasper
-    {
-        internal static ObjectId GetLinetypeTableId(Database database) => database.LinetypeTableId;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class KayakHolder
-    {
-        internal static void Initialize(ref Tolerance tolerance, double equalPoint, double equalVector) => tolerance = new Tolerance(equalPoint, equalVector);
-    }
-}

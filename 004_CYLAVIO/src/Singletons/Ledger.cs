@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class Ledger
-    {
-        internal static double GetX(NetTopologySuite.Geometries.Point point) => point.X;
-    }
-}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class MosaicHolder
-    {
-        internal static void AddPoint2D(OSGeo.OGR.Geometry geometry, double x, double y) => geometry.AddPoint_2D(x, y);
-    }
-}

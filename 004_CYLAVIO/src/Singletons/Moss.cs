@@ -1,9 +1,0 @@
-using Newtonsoft.Json.Linq;
-
-namespace Singletons
-{
-    internal static class Moss
-    {
-        internal static JToken GetItem(JObject json, string key) => json[key];
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class MoundMarker
-    {
-        internal static void SetPlotPaperUnits(PlotSettingsValidator validator, PlotSettings settings, PlotPaperUnit units) => validator.SetPlotPaperUnits(settings, units);
-    }
-}

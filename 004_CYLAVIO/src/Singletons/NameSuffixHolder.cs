@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class NameSuffixHolder
-    {
-        internal static string Invoke(XSEC_From_Points_VM viewModel) => viewModel.Name_Suffix;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Nettle
-    {
-        internal static void SetTwistAngle(Viewport viewport, double angle) => viewport.TwistAngle = angle;
-    }
-}

@@ -1,9 +1,0 @@
-using System.IO;
-
-namespace Singletons
-{
-    internal static class NimbusCache
-    {
-        internal static int ReadByte(Stream stream) => stream.ReadByte();
-    }
-}

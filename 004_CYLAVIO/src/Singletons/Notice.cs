@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Topography;
-
-namespace Singletons
-{
-    internal static class Notice
-    {
-        internal static void Apply(Profile profile, double startChainage) => profile.setProperties(startChainage);
-    }
-}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class NtsPointYReader
+    {
+        internal static double GetY(NetTopologySuite.Geometries.Point point) => point.Y;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class NtsPointZReader
+    {
+        internal static double GetZ(NetTopologySuite.Geometries.Point point) => point.Z;
+    }
+}

@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Topography_VMs;
-
-namespace Singletons
-{
-    internal static class OasisMarker
-    {
-        internal static string Invoke(XSEC_Cont_VM viewModel) => viewModel.Suffix;
-    }
-}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class OgrLayerReadingResetter
+    {
+        internal static void ResetReading(OSGeo.OGR.Layer layer) => layer.ResetReading();
+    }
+}

@@ -1,9 +1,0 @@
-using System.IO;
-
-namespace Singletons
-{
-    internal static class PercussionRack
-    {
-        internal static void WriteByte(Stream stream, byte value) => stream.WriteByte(value);
-    }
-}

@@ -1,9 +1,0 @@
-using LanlaZa.PlottingServices;
-
-namespace Singletons
-{
-    internal static class Plume
-    {
-        internal static PlotProgressDialog Create(bool isPreview, int sheetCount, bool showCancelSheetButton) => new PlotProgressDialog(isPreview, sheetCount, showCancelSheetButton);
-    }
-}

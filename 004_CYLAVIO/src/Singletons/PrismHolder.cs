@@ -1,9 +1,0 @@
-using Teigha.Colors;
-
-namespace Singletons
-{
-    internal static class PrismHolder
-    {
-        internal static bool IsSet(Color color) => color.IsByAci;
-    }
-}

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Singletons
+{
+    internal static class ProcessExitChecker
+    {
+        internal static bool HasExited(Process process) => process.HasExited;
+    }
+}

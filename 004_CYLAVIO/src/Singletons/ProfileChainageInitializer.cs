@@ -1,0 +1,9 @@
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class ProfileChainageInitializer
+    {
+        internal static void Apply(Profile profile, double startChainage) => profile.setProperties(startChainage);
+    }
+}

@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class RavenSlot
-    {
-        internal static int GetCount<T>(ICollection<T> items) => items.Count;
-    }
-}

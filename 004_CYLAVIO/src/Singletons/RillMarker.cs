@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class RillMarker
-    {
-        internal static double Invoke(double value) => System.Math.Floor(value);
-    }
-}

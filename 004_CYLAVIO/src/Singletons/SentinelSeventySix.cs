@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class SentinelSeventySix
-    {
-        internal static void Initialize(ref Vector3d vector, double x, double y, double z) => vector = new Vector3d(x, y, z);
-    }
-}

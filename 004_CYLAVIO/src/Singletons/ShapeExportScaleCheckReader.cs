@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ShapeExportScaleCheckReader
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.IsScaleChecked;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ShapeExportTextOptionReader
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.IsTextChecked;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class ShapeExportTextRotationOptionReader
+    {
+        internal static bool IsChecked(ShapeExportModel model) => model.IsTextRotationChecked;
+    }
+}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class Shoal
-    {
-        internal static double GetY(NetTopologySuite.Geometries.Point point) => point.Y;
-    }
-}

@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SingletonHolder01613
-    {
-        internal static ObjectId GetObjectIdByHandle(string handle) => HostApplicationServices.WorkingDatabase.GetObjectId(false, new Handle(System.Convert.ToInt64(handle, 16)), 0);
-    }
-}

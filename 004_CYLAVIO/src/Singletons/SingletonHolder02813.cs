@@ -1,9 +1,0 @@
-using Teigha.Geometry;
-
-namespace Singletons
-{
-    internal static class SingletonHolder02813
-    {
-        internal static Vector3d Subtract(Point3d point, Point3d other) => point - other;
-    }
-}

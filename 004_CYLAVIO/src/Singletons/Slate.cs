@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Topography;
-
-namespace Singletons
-{
-    internal static class Slate
-    {
-        internal static double Get(Triangle2 triangle) => triangle.maxZ;
-    }
-}

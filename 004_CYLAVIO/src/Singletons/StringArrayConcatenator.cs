@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class StringArrayConcatenator
+    {
+        internal static string Concat(string[] parts) => string.Concat(parts);
+    }
+}

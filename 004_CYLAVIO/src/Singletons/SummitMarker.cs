@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class SummitMarker
-    {
-        internal static ViewTableRecord CreateViewTableRecord() => new ViewTableRecord();
-    }
-}

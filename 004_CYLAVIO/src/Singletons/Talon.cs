@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class Talon
-    {
-        internal static int Next(System.Random random, int minValue, int maxValue) => random.Next(minValue, maxValue);
-    }
-}

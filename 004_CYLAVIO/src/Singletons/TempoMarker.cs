@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Import_VMs;
-
-namespace Singletons
-{
-    internal static class TempoMarker
-    {
-        internal static string Get(Import_SHP_VM viewModel) => viewModel.NameColumn;
-    }
-}

@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class TextEqualityTester
+    {
+        internal static bool AreEqual(string a, string b) => a == b;
+    }
+}

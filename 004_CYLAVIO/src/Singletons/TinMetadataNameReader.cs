@@ -1,0 +1,9 @@
+using CYLAVIO.Helpers;
+
+namespace Singletons
+{
+    internal static class TinMetadataNameReader
+    {
+        internal static string GetValue(TinMetadataHelper.TinMetadata metadata) => metadata.Name;
+    }
+}

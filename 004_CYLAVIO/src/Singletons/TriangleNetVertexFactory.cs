@@ -1,0 +1,9 @@
+using TriangleNet.Geometry;
+
+namespace Singletons
+{
+    internal static class TriangleNetVertexFactory
+    {
+        internal static Vertex CreateVertex(double x, double y) => new Vertex(x, y);
+    }
+}

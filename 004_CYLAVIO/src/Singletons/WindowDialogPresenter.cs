@@ -1,0 +1,7 @@
+namespace Singletons
+{
+    internal static class WindowDialogPresenter
+    {
+        internal static bool? ShowDialog(System.Windows.Window window) => window.ShowDialog();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using CYLAVIO.Models.Topography;
+
+namespace Singletons
+{
+    internal static class XSectionListFactory
+    {
+        internal static List<XSection> CreateSectionList() => new List<XSection>();
+    }
+}

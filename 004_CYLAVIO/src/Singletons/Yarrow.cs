@@ -1,9 +1,0 @@
-using CYLAVIO.Models.Topography;
-
-namespace Singletons
-{
-    internal static class Yarrow
-    {
-        internal static offElv CreateOffElv(double offset, double elevation) => new offElv(offset, elevation);
-    }
-}

@@ -1,9 +1,0 @@
-using CYLAVIO.Views.Cartography_Views;
-
-namespace Singletons
-{
-    internal static class YawlToken
-    {
-        internal static NA_View CreateView() => new NA_View();
-    }
-}

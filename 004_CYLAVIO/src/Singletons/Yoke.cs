@@ -1,9 +1,0 @@
-using Teigha.DatabaseServices;
-
-namespace Singletons
-{
-    internal static class Yoke
-    {
-        internal static void SetXData(DBObject obj, ResultBuffer xdata) => obj.XData = xdata;
-    }
-}

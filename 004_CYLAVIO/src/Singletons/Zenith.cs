@@ -1,9 +1,0 @@
-using CYLAVIO.ViewModels.Cartography_VMs;
-
-namespace Singletons
-{
-    internal static class Zenith
-    {
-        internal static double GetWidth(DdAlignVM viewModel) => viewModel.Width;
-    }
-}

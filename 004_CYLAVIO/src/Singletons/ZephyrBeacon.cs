@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-
-namespace Singletons
-{
-    internal static class ZephyrBeacon
-    {
-        internal static void AddList(List<List<int>> lists, List<int> list) => lists.Add(list);
-    }
-}
