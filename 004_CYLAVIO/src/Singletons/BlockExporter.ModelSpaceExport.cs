@@ -184,7 +184,7 @@ namespace Singletons
                         // The moved entities are cloned into the new database before its
                         // transaction starts. The export transaction therefore sees them when it
                         // adds the dictionary and the Xrecord.
-                        ModelSpaceWblockCloner.CloneObjects(database, exportDatabase, ids, OriginMappingAndClockFactory.GetTargetOwnerId(), (Teigha.DatabaseServices.DuplicateRecordCloning)ResourceConstants.ReadInt32(86256));
+                        ModelSpaceWblockCloner.CloneObjects(database, exportDatabase, ids, OriginMappingAndClockFactory.CreateIdMapping(), (Teigha.DatabaseServices.DuplicateRecordCloning)ResourceConstants.ReadInt32(86256));
                         var exportTr = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(exportDatabase));
                         using (exportTr)
                         {

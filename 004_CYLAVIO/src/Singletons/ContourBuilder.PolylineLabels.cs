@@ -178,13 +178,13 @@ namespace Singletons
                 // The justification is set before the alignment point, because alignment only
                 // takes effect for non-default justifications.
                 DbTextJustifySetter.SetJustify(text, attachment);
-                DbTextPositionSetter.SetAlignmentPoint(text, LabelAnchorPointReader.GetPosition(labelAnchor));
+                DbTextPositionSetter.SetPosition(text, LabelAnchorPointReader.GetPosition(labelAnchor));
                 DbTextHeightColorSetter.SetHeight(text, textHeight);
                 // The rotation is copied from the anchor. If an anchor was never given an angle
                 // above, its default value is used.
                 TextRotationSetter.SetRotation(text, LabelAnchorAngleGetter.GetRotation(labelAnchor));
                 DBText label = text;
-                EntityLayerSetter.SetCenter(label, layerName);
+                EntityLayerSetter.SetLayer(label, layerName);
                 DbObjectXDataSetter.SetXData(label, xdata);
                 TextLabelListAppender.Add(texts, label);
             }

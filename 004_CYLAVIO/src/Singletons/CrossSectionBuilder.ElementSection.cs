@@ -37,7 +37,7 @@ namespace Singletons
 			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
 			ProfileChainageFormatSetter.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
 			CYLAVIO.Models.Topography.XSECLINE xsecLine = XSecLineFactory.CalculateXsecLine(p1, p2);
-			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreatePolyline(p1, p2));
+			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreateLine(p1, p2));
 			try
 			{
 				// Only points picked out by the section line and the surface name are used. When
@@ -48,7 +48,7 @@ namespace Singletons
 					List<CYLAVIO.Models.ElementTriangle> triangles = FaceIdsToElementTriangleConverter.ToElementTriangles(pointIds);
 					CYLAVIO.Models.Topography.XSection section = XSectionFromLineFactory.InitializeXsecData(xsecLine);
                     SectionTinSampler.CalculateSection(section, triangles);
-					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142628), ResourceConstants.ReadInt32(142636));
+					ProfileAssigner.SetLabelPairsParallel(section, ResourceConstants.ReadDouble(142628), ResourceConstants.ReadInt32(142636));
 					SectionVerticalScaleSetter.SetVerticalScale(section, ResourceConstants.ReadDouble(142640));
 					// Drawing goes ahead only when the computed section holds more
 					// offset/elevation pairs than the stored threshold.

@@ -52,22 +52,22 @@ namespace Singletons
                         // attribute sits near the left edge, and the station and elevation
                         // attributes are stacked at x = 295.
                         AttributeDefinition offsetAttDef = CreateAttributeDefinition(new Point3d(0, 24, 0), offsetAttName, offsetAttName, 2, 2.5);
-                        EntityLayerSetter.SetCenter(offsetAttDef, zhAttName);
+                        EntityLayerSetter.SetLayer(offsetAttDef, zhAttName);
                         BlockRecordEntityAppender.AppendEntity(record, offsetAttDef);
 
                         AttributeDefinition zhAttDef = CreateAttributeDefinition(new Point3d(295, 7.5, 0), zhText, zhText, 1, 2.5);
-                        EntityLayerSetter.SetCenter(zhAttDef, zhInfoAttName);
+                        EntityLayerSetter.SetLayer(zhAttDef, zhInfoAttName);
                         BlockRecordEntityAppender.AppendEntity(record, zhAttDef);
 
                         AttributeDefinition elevAttDef = CreateAttributeDefinition(new Point3d(295, 13.8, 0), elevText, elevText, 1, 2.5);
-                        EntityLayerSetter.SetCenter(elevAttDef, heightAttName);
+                        EntityLayerSetter.SetLayer(elevAttDef, heightAttName);
                         BlockRecordEntityAppender.AppendEntity(record, elevAttDef);
 
                         // The point marks the origin of the block and carries the scale name.
                         Point3d f = new Point3d(0, 0, 0);
                         DBPoint dBPoint = new DBPoint(f);
-                        EntityLayerSetter.SetCenter(dBPoint, scaleAttName);
-                        EntityColorIndexSetter.SetNormal(dBPoint, 2);
+                        EntityLayerSetter.SetLayer(dBPoint, scaleAttName);
+                        EntityColorIndexSetter.SetColorIndex(dBPoint, 2);
                         BlockRecordEntityAppender.AppendEntity(record, dBPoint);
 
                         // The block table was opened for read, so it has to be upgraded to write

@@ -96,7 +96,7 @@ namespace Singletons
             List<XSection> sections = new List<XSection>();
             foreach (XSECLINE line in vm._XSECLINEs)
             {
-                using (Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreatePolyline(line.sp, line.ep)))
+                using (Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreateLine(line.sp, line.ep)))
                 {
                     List<TriFace> crossed = PolylineTinFaceFinder.GetCommonTriangles(sectionLine, faces);
                     if (crossed.Count == 0) continue;

@@ -152,9 +152,9 @@ namespace Singletons
                         // Offset and elevation are rounded here, so distance and sorting are
                         // computed on the raw values.
                         var oelev = OffsetElevationPairFactory.CreateOffElv(DecimalPlacesRounder.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), DecimalPlacesRounder.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
-                        OffsetElevationCodeSetter.SetCode(oelev, ModelPointCodeReader.GetPrimary(offElv));
-                        OffsetElevationPidSetter.SetSecondary(oelev, ModelPointIdGetter.GetSecondary(offElv));
-                        OffsetElevationTextSetter.SetTertiary(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
+                        OffsetElevationCodeSetter.SetCode(oelev, ModelPointCodeReader.GetCode(offElv));
+                        OffsetElevationPidSetter.SetPid(oelev, ModelPointIdGetter.GetSecondary(offElv));
+                        OffsetElevationTextSetter.SetElevationText(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
                         OffElvXAccess.SetX(oelev, DecimalPlacesRounder.Round(offElv.x, ResourceConstants.ReadInt32(147316)));
                         OffsetElevationYSetter.SetY(oelev, DecimalPlacesRounder.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
                         var xp = oelev;
@@ -171,7 +171,7 @@ namespace Singletons
                     // Max and Min need a non-empty list; the default elevation added just above
                     // ensures that.
                     var Zmax = SectionOffsetElevationReader.GetOffElvs(data).Max(ElevationSelectors.OffElvMaxSelectorG ?? (ElevationSelectors.OffElvMaxSelectorG = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfBase)));
-                    var Zmin = AbsoluteValueCalculator.AdjustMinimum(SectionOffsetElevationReader.GetOffElvs(data).Min(ElevationSelectors.OffElvMaxSelectorH ?? (ElevationSelectors.OffElvMaxSelectorH = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfTop))));
+                    var Zmin = AbsoluteValueCalculator.Abs(SectionOffsetElevationReader.GetOffElvs(data).Min(ElevationSelectors.OffElvMaxSelectorH ?? (ElevationSelectors.OffElvMaxSelectorH = new Func<offElv, double>(ElevationSelectors.Instance.ElevationOfTop))));
                     // The midpoint of the extremes, measured up from the adjusted minimum. For
                     // example, Zmax = 110 and Zmin = 100 give a mid offset of 5 when the divisor
                     // is 2.

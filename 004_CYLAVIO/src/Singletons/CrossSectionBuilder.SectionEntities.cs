@@ -64,8 +64,8 @@ namespace Singletons
          cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(-tableWidth, ResourceConstants.ReadDouble(140740)));
          PolylineVertexAtIndexAdder.AddVertex(frame, ResourceConstants.ReadInt32(140748), new Point2d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor)), ResourceConstants.ReadDouble(140752), ResourceConstants.ReadDouble(140760), ResourceConstants.ReadDouble(140768));
          PolylineClosureLinetypeSetter.SetClosed(frame, ResourceConstants.ReadInt32(140776) != 0);
-         EntityLayerSetter.SetCenter(frame, tableLayer);
-         EntityColorIndexSetter.SetNormal(frame, ResourceConstants.ReadInt32(140780));
+         EntityLayerSetter.SetLayer(frame, tableLayer);
+         EntityColorIndexSetter.SetColorIndex(frame, ResourceConstants.ReadInt32(140780));
          // basePoint takes only X and Y from insertionPoint; its Z comes from a stored constant.
          var basePoint = new Point3d();
          Point3dAssigner.Assign(ref basePoint, Point3dPlanarCoordinateReader.GetX(ref insertionPoint), Point3dYReader.GetY(ref insertionPoint), ResourceConstants.ReadDouble(140784));
@@ -105,8 +105,8 @@ namespace Singletons
             // The enumerator is disposed even if adding a vertex throws.
             enumerator.Dispose();
          }
-         EntityLayerSetter.SetCenter(profile, profileLayer);
-         EntityColorIndexSetter.SetNormal(profile, ResourceConstants.ReadInt32(140880));
+         EntityLayerSetter.SetLayer(profile, profileLayer);
+         EntityColorIndexSetter.SetColorIndex(profile, ResourceConstants.ReadInt32(140880));
          EntityMatrixTransformer.Transform(profile, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
          // The extended data records the application name, the datum and the world centre of the
          // frame as text joined by a separator. Anything reading this profile back depends on that
@@ -130,9 +130,9 @@ namespace Singletons
          var centerLine = EmptyPolylineFactory.CreatePolyline();
          PolylineVertexAtIndexAdder.AddVertex(centerLine, ResourceConstants.ReadInt32(140904), lineStart, ResourceConstants.ReadDouble(140908), ResourceConstants.ReadDouble(140916), ResourceConstants.ReadDouble(140924));
          PolylineVertexAtIndexAdder.AddVertex(centerLine, ResourceConstants.ReadInt32(140932), lineEnd, ResourceConstants.ReadDouble(140936), ResourceConstants.ReadDouble(140944), ResourceConstants.ReadDouble(140952));
-         EntityColorIndexSetter.SetNormal(centerLine, ResourceConstants.ReadInt32(140960));
+         EntityColorIndexSetter.SetColorIndex(centerLine, ResourceConstants.ReadInt32(140960));
          EntityMatrixTransformer.Transform(centerLine, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
-         EntityLayerSetter.SetCenter(centerLine, gridLinesLayer);
+         EntityLayerSetter.SetLayer(centerLine, gridLinesLayer);
          // The centreline is added only when the section's offsets straddle the thresholds read
          // here. In every other case it is created but never added to the list.
          if (minOffset <= ResourceConstants.ReadDouble(140964) ? (!(maxOffset >= ResourceConstants.ReadDouble(140972)) ? 1 : 0) == ResourceConstants.ReadInt32(140980) : ResourceConstants.ReadInt32(140984) != 0)
@@ -155,8 +155,8 @@ namespace Singletons
                PolylineVertexAtIndexAdder.AddVertex(gridLine, ResourceConstants.ReadInt32(141008), lineStart, ResourceConstants.ReadDouble(141012), ResourceConstants.ReadDouble(141020), ResourceConstants.ReadDouble(141028));
                PolylineVertexAtIndexAdder.AddVertex(gridLine, ResourceConstants.ReadInt32(141036), lineEnd, ResourceConstants.ReadDouble(141040), ResourceConstants.ReadDouble(141048), ResourceConstants.ReadDouble(141056));
                EntityMatrixTransformer.Transform(gridLine, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
-               EntityLayerSetter.SetCenter(gridLine, gridLinesLayer);
-               EntityColorIndexSetter.SetNormal(gridLine, ResourceConstants.ReadInt32(141064));
+               EntityLayerSetter.SetLayer(gridLine, gridLinesLayer);
+               EntityColorIndexSetter.SetColorIndex(gridLine, ResourceConstants.ReadInt32(141064));
                EntityListAdder.AddEntity(entities, gridLine);
             }
             // For sections starting on the negative side, a second pass steps left from one
@@ -173,8 +173,8 @@ namespace Singletons
                   PolylineVertexAtIndexAdder.AddVertex(gridLine, ResourceConstants.ReadInt32(141088), lineStart, ResourceConstants.ReadDouble(141092), ResourceConstants.ReadDouble(141100), ResourceConstants.ReadDouble(141108));
                   PolylineVertexAtIndexAdder.AddVertex(gridLine, ResourceConstants.ReadInt32(141116), lineEnd, ResourceConstants.ReadDouble(141120), ResourceConstants.ReadDouble(141128), ResourceConstants.ReadDouble(141136));
                   EntityMatrixTransformer.Transform(gridLine, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
-                  EntityLayerSetter.SetCenter(gridLine, gridLinesLayer);
-                  EntityColorIndexSetter.SetNormal(gridLine, ResourceConstants.ReadInt32(141144));
+                  EntityLayerSetter.SetLayer(gridLine, gridLinesLayer);
+                  EntityColorIndexSetter.SetColorIndex(gridLine, ResourceConstants.ReadInt32(141144));
                   EntityListAdder.AddEntity(entities, gridLine);
                }
             }
@@ -189,8 +189,8 @@ namespace Singletons
                PolylineVertexAtIndexAdder.AddVertex(gridLine, ResourceConstants.ReadInt32(141164), lineStart, ResourceConstants.ReadDouble(141168), ResourceConstants.ReadDouble(141176), ResourceConstants.ReadDouble(141184));
                PolylineVertexAtIndexAdder.AddVertex(gridLine, ResourceConstants.ReadInt32(141192), lineEnd, ResourceConstants.ReadDouble(141196), ResourceConstants.ReadDouble(141204), ResourceConstants.ReadDouble(141212));
                EntityMatrixTransformer.Transform(gridLine, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
-               EntityLayerSetter.SetCenter(gridLine, gridLinesLayer);
-               EntityColorIndexSetter.SetNormal(gridLine, ResourceConstants.ReadInt32(141220));
+               EntityLayerSetter.SetLayer(gridLine, gridLinesLayer);
+               EntityColorIndexSetter.SetColorIndex(gridLine, ResourceConstants.ReadInt32(141220));
                EntityListAdder.AddEntity(entities, gridLine);
             }
          }
@@ -212,8 +212,8 @@ namespace Singletons
             DbTextPositionSetter.SetPosition(label, new Point3d(Point2dCoordinateReader.GetX(ref labelPoint), Point2dXYAccessor.GetY(ref labelPoint), ResourceConstants.ReadDouble(141268)));
             TextAlignmentPointSetter.SetAlignmentPoint(label, new Point3d(Point2dCoordinateReader.GetX(ref labelPoint), Point2dXYAccessor.GetY(ref labelPoint), ResourceConstants.ReadDouble(141276)));
             EntityMatrixTransformer.Transform(label, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
-            EntityLayerSetter.SetCenter(label, gridTextLayer);
-            EntityColorIndexSetter.SetNormal(label, ResourceConstants.ReadInt32(141284));
+            EntityLayerSetter.SetLayer(label, gridTextLayer);
+            EntityColorIndexSetter.SetColorIndex(label, ResourceConstants.ReadInt32(141284));
             DbTextStyleIdSetter.SetTextStyle(label, gridStyleId);
             EntityListAdder.AddEntity(entities, label);
             // Each label gets two ticks: one at its own level, and one offset by half of a scaled
@@ -225,8 +225,8 @@ namespace Singletons
             LineStartPointSetter.SetStartPoint(tick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141312)));
             cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(141320), ResourceConstants.ReadDouble(141328)));
             LineEndPointSetter.SetEndPoint(tick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141336)));
-            EntityLayerSetter.SetCenter(tick, gridLinesLayer);
-            EntityColorIndexSetter.SetNormal(tick, ResourceConstants.ReadInt32(141344));
+            EntityLayerSetter.SetLayer(tick, gridLinesLayer);
+            EntityColorIndexSetter.SetColorIndex(tick, ResourceConstants.ReadInt32(141344));
             EntityMatrixTransformer.Transform(tick, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
             EntityListAdder.AddEntity(entities, tick);
             tick = EmptyLineFactory.CreateLine();
@@ -237,8 +237,8 @@ namespace Singletons
             LineStartPointSetter.SetStartPoint(tick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141372)));
             cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(141380), ResourceConstants.ReadDouble(141388)));
             LineEndPointSetter.SetEndPoint(tick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141396)));
-            EntityLayerSetter.SetCenter(tick, gridLinesLayer);
-            EntityColorIndexSetter.SetNormal(tick, ResourceConstants.ReadInt32(141404));
+            EntityLayerSetter.SetLayer(tick, gridLinesLayer);
+            EntityColorIndexSetter.SetColorIndex(tick, ResourceConstants.ReadInt32(141404));
             EntityMatrixTransformer.Transform(tick, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
             EntityListAdder.AddEntity(entities, tick);
          }
@@ -253,8 +253,8 @@ namespace Singletons
          cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(-tableWidth - ResourceConstants.ReadDouble(141536), ResourceConstants.ReadDouble(141544)));
          PolylineVertexAtIndexAdder.AddVertex(border, ResourceConstants.ReadInt32(141552), new Point2d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor)), ResourceConstants.ReadDouble(141556), ResourceConstants.ReadDouble(141564), ResourceConstants.ReadDouble(141572));
          PolylineClosureLinetypeSetter.SetClosed(border, ResourceConstants.ReadInt32(141580) != 0);
-         EntityLayerSetter.SetCenter(border, borderLayer);
-         EntityColorIndexSetter.SetNormal(border, ResourceConstants.ReadInt32(141584));
+         EntityLayerSetter.SetLayer(border, borderLayer);
+         EntityColorIndexSetter.SetColorIndex(border, ResourceConstants.ReadInt32(141584));
          EntityMatrixTransformer.Transform(border, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
          EntityListAdder.AddEntity(entities, border);
          // With the label table, a lower boxed band is drawn with a divider line. Without it,
@@ -271,8 +271,8 @@ namespace Singletons
             cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(-tableWidth - ResourceConstants.ReadDouble(141720), ResourceConstants.ReadDouble(141728)));
             PolylineVertexAtIndexAdder.AddVertex(tableBorder, ResourceConstants.ReadInt32(141736), new Point2d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor)), ResourceConstants.ReadDouble(141740), ResourceConstants.ReadDouble(141748), ResourceConstants.ReadDouble(141756));
             PolylineClosureLinetypeSetter.SetClosed(tableBorder, ResourceConstants.ReadInt32(141764) != 0);
-            EntityLayerSetter.SetCenter(tableBorder, borderLayer);
-            EntityColorIndexSetter.SetNormal(tableBorder, ResourceConstants.ReadInt32(141768));
+            EntityLayerSetter.SetLayer(tableBorder, borderLayer);
+            EntityColorIndexSetter.SetColorIndex(tableBorder, ResourceConstants.ReadInt32(141768));
             EntityMatrixTransformer.Transform(tableBorder, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
             EntityListAdder.AddEntity(entities, tableBorder);
             var tableLine = EmptyLineFactory.CreateLine();
@@ -280,8 +280,8 @@ namespace Singletons
             LineStartPointSetter.SetStartPoint(tableLine, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141788)));
             cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(141796), ResourceConstants.ReadDouble(141804)));
             LineEndPointSetter.SetEndPoint(tableLine, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141812)));
-            EntityLayerSetter.SetCenter(tableLine, tableLayer);
-            EntityColorIndexSetter.SetNormal(tableLine, ResourceConstants.ReadInt32(141820));
+            EntityLayerSetter.SetLayer(tableLine, tableLayer);
+            EntityColorIndexSetter.SetColorIndex(tableLine, ResourceConstants.ReadInt32(141820));
             EntityMatrixTransformer.Transform(tableLine, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
             EntityListAdder.AddEntity(entities, tableLine);
             tableLine = EmptyLineFactory.CreateLine();
@@ -289,8 +289,8 @@ namespace Singletons
             LineStartPointSetter.SetStartPoint(tableLine, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141840)));
             cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(tableWidth + ResourceConstants.ReadDouble(141848), ResourceConstants.ReadDouble(141856)));
             LineEndPointSetter.SetEndPoint(tableLine, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(141864)));
-            EntityLayerSetter.SetCenter(tableLine, tableLayer);
-            EntityColorIndexSetter.SetNormal(tableLine, ResourceConstants.ReadInt32(141872));
+            EntityLayerSetter.SetLayer(tableLine, tableLayer);
+            EntityColorIndexSetter.SetColorIndex(tableLine, ResourceConstants.ReadInt32(141872));
             EntityMatrixTransformer.Transform(tableLine, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin())));
             EntityListAdder.AddEntity(entities, tableLine);
          }
@@ -379,8 +379,8 @@ namespace Singletons
                   LineStartPointSetter.SetStartPoint(pairTick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(142460)));
                   cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(142468), ResourceConstants.ReadDouble(142476)));
                   LineEndPointSetter.SetEndPoint(pairTick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(142484)));
-                  EntityLayerSetter.SetCenter(pairTick, tableLayer);
-                  EntityColorIndexSetter.SetNormal(pairTick, ResourceConstants.ReadInt32(142492));
+                  EntityLayerSetter.SetLayer(pairTick, tableLayer);
+                  EntityColorIndexSetter.SetColorIndex(pairTick, ResourceConstants.ReadInt32(142492));
                   // Tick lines are drawn at the raw pair offset. They are shifted by minus the
                   // start offset through this displacement instead, whereas the text positions
                   // were shifted directly.
@@ -396,8 +396,8 @@ namespace Singletons
                   LineStartPointSetter.SetStartPoint(pairTick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(142572)));
                   cursor = Point2dVectorAdder.Translate(cursor, new Vector2d(ResourceConstants.ReadDouble(142580), ResourceConstants.ReadDouble(142588)));
                   LineEndPointSetter.SetEndPoint(pairTick, new Point3d(Point2dCoordinateReader.GetX(ref cursor), Point2dXYAccessor.GetY(ref cursor), ResourceConstants.ReadDouble(142596)));
-                  EntityLayerSetter.SetCenter(pairTick, tableLayer);
-                  EntityColorIndexSetter.SetNormal(pairTick, ResourceConstants.ReadInt32(142604));
+                  EntityLayerSetter.SetLayer(pairTick, tableLayer);
+                  EntityColorIndexSetter.SetColorIndex(pairTick, ResourceConstants.ReadInt32(142604));
                   EntityMatrixTransformer.Transform(pairTick, DisplacementMatrixFactory.Displacement(VectorSumCalculator.Add(Point3dSubtractor.Subtract(basePoint, OriginMappingAndClockFactory.Origin()), new Vector3d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142608), ResourceConstants.ReadDouble(142616)))));
                   EntityListAdder.AddEntity(entities, pairTick);
                }

@@ -190,10 +190,10 @@ namespace Singletons {
             DbTextStringSetter.SetTextString(definition, StringTable.ReadInternedString(146073));
             DbTextHeightColorSetter.SetHeight(definition, height);
             DbTextJustifySetter.SetJustify(definition, (AttachmentPoint)ResourceConstants.ReadInt32(148148));
-            EntityColorIndexSetter.SetNormal(definition, colorIndex);
+            EntityColorIndexSetter.SetColorIndex(definition, colorIndex);
             // The alignment point is set to the same position, because a justification other than
             // the default places the text by its alignment point rather than its position.
-            DbTextPositionSetter.SetAlignmentPoint(definition, position);
+            DbTextPositionSetter.SetPosition(definition, position);
             return definition;
         }
     }

@@ -39,7 +39,7 @@ namespace Singletons
 			CYLAVIO.Models.Topography.ProfileStyle profileStyle = matches.FirstOrDefault();
 			ProfileChainageFormatSetter.ApplyStyleSetting(profileStyle, StringTable.ReadInternedString(24620));
 			CYLAVIO.Models.Topography.XSECLINE xsecLine = XSecLineFactory.CalculateXsecLine(p1, p2);
-			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreatePolyline(p1, p2));
+			Polyline sectionLine = LineToPolylineConverter.EntityToPolyline(Point3dLineFactory.CreateLine(p1, p2));
 			try
 			{
 				ObjectIdCollection triangleIds = TinTriangleIdLookup.GetFaceIds(TinDatasetGuidReader.GetGuid(tinDataset));
@@ -51,7 +51,7 @@ namespace Singletons
 				{
 					CYLAVIO.Models.Topography.XSection section = XSectionFromLineFactory.InitializeXsecData(xsecLine);
 					CrossSectionTinSampler.CalculateSection(section, sectionTriangles);
-					ProfileAssigner.MakeBaseChartData(section, ResourceConstants.ReadDouble(142680), ResourceConstants.ReadInt32(142688));
+					ProfileAssigner.SetLabelPairsParallel(section, ResourceConstants.ReadDouble(142680), ResourceConstants.ReadInt32(142688));
 					SectionVerticalScaleSetter.SetVerticalScale(section, ResourceConstants.ReadDouble(142692));
 					if (OffElvListCounter.GetCount(SectionOffsetElevationReader.GetOffElvData(section)) > ResourceConstants.ReadInt32(142700))
 					{

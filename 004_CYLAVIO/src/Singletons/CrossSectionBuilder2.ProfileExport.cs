@@ -179,14 +179,14 @@ namespace Singletons
 				Point2d point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113048));
 				// firstStation and firstElevation leave out startStation and are not used
 				// afterwards.
-				double firstStation = (Point2dXYAccessor.GetX(ref point2d) - Point3dYReader.GetX(ref basePoint)) / horizontalScale;
+				double firstStation = (Point2dXYAccessor.GetX(ref point2d) - Point3dYReader.GetY(ref basePoint)) / horizontalScale;
 				point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, ResourceConstants.ReadInt32(113052));
 				double firstElevation = Point2dCoordinateReader.GetY(ref point2d) - Point3dPlanarCoordinateReader.GetY(ref basePoint);
 				List<profilePoint> list = ProfilePointListFactory.CreatePointList();
 				for (int i = ResourceConstants.ReadInt32(113056); i < PolylineVertexCounter.GetVertexCount(polyline); i += ResourceConstants.ReadInt32(113060))
 				{
 					point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, i);
-					double station = (Point2dXYAccessor.GetX(ref point2d) - Point3dYReader.GetX(ref basePoint)) / horizontalScale + startStation;
+					double station = (Point2dXYAccessor.GetX(ref point2d) - Point3dYReader.GetY(ref basePoint)) / horizontalScale + startStation;
 					point2d = PolylinePoint2dAtIndexGetter.GetPoint2dAt(polyline, i);
 					double elevation = (Point2dCoordinateReader.GetY(ref point2d) - Point3dPlanarCoordinateReader.GetY(ref basePoint)) / verticalScale;
 					ProfilePointListAdder.AddPoint(list, ProfilePointFactory.CreatePoint(elevation, station));

@@ -56,8 +56,8 @@ namespace Singletons
 
             PolylineClosureLinetypeSetter.SetClosed(p_bdr, ResourceConstants.ReadInt32(109800) != 0);
 
-            EntityLayerSetter.SetCenter(p_bdr, Table_Layer);
-            EntityColorIndexSetter.SetNormal(p_bdr, ResourceConstants.ReadInt32(109804));
+            EntityLayerSetter.SetLayer(p_bdr, Table_Layer);
+            EntityColorIndexSetter.SetColorIndex(p_bdr, ResourceConstants.ReadInt32(109804));
             Point3d base_pt = new Point3d();
             // base_pt keeps start_pt's X and Y but takes its Z from a stored value, so the Z of
             // start_pt is never used.
@@ -91,8 +91,8 @@ namespace Singletons
                               ResourceConstants.ReadDouble(109860), ResourceConstants.ReadDouble(109868), ResourceConstants.ReadDouble(109876));
                 j += ResourceConstants.ReadInt32(109884);
             }
-            EntityLayerSetter.SetCenter(p_prof, Profile_Layer);
-            EntityColorIndexSetter.SetNormal(p_prof, ResourceConstants.ReadInt32(109888));
+            EntityLayerSetter.SetLayer(p_prof, Profile_Layer);
+            EntityColorIndexSetter.SetColorIndex(p_prof, ResourceConstants.ReadInt32(109888));
             // The ground line is shifted left by the X of one entry in prof.prfpoints, so that
             // point's offset sits at the sheet's local origin. prof.prfpoints must therefore hold
             // that entry. The same shift is repeated for every label and leader so they stay in
@@ -133,8 +133,8 @@ namespace Singletons
                     PolylineVertexAtIndexAdder.AddVertex(p_pl, ResourceConstants.ReadInt32(109960), st_ch_pt, ResourceConstants.ReadDouble(109964), ResourceConstants.ReadDouble(109972), ResourceConstants.ReadDouble(109980));
                     PolylineVertexAtIndexAdder.AddVertex(p_pl, ResourceConstants.ReadInt32(109988), e_ch_pt, ResourceConstants.ReadDouble(109992), ResourceConstants.ReadDouble(110000), ResourceConstants.ReadDouble(110008));
                     EntityMatrixTransformer.TransformBy(p_pl, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
-                    EntityLayerSetter.SetCenter(p_pl, GridLines_Layer);
-                    EntityColorIndexSetter.SetNormal(p_pl, ResourceConstants.ReadInt32(110016));
+                    EntityLayerSetter.SetLayer(p_pl, GridLines_Layer);
+                    EntityColorIndexSetter.SetColorIndex(p_pl, ResourceConstants.ReadInt32(110016));
                     returnlist.Add(p_pl);
                 }
 
@@ -150,8 +150,8 @@ namespace Singletons
                     PolylineVertexAtIndexAdder.AddVertex(p_pl, ResourceConstants.ReadInt32(110048), st_ch_pt, ResourceConstants.ReadDouble(110052), ResourceConstants.ReadDouble(110060), ResourceConstants.ReadDouble(110068));
                     PolylineVertexAtIndexAdder.AddVertex(p_pl, ResourceConstants.ReadInt32(110076), e_ch_pt, ResourceConstants.ReadDouble(110080), ResourceConstants.ReadDouble(110088), ResourceConstants.ReadDouble(110096));
                     EntityMatrixTransformer.TransformBy(p_pl, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
-                    EntityLayerSetter.SetCenter(p_pl, GridLines_Layer);
-                    EntityColorIndexSetter.SetNormal(p_pl, ResourceConstants.ReadInt32(110104));
+                    EntityLayerSetter.SetLayer(p_pl, GridLines_Layer);
+                    EntityColorIndexSetter.SetColorIndex(p_pl, ResourceConstants.ReadInt32(110104));
                     returnlist.Add(p_pl);
                 }
             }
@@ -178,8 +178,8 @@ namespace Singletons
                 DbTextPositionSetter.SetPosition(DBt, new Point3d(Point2dCoordinateReader.GetX(ref p_t), Point2dXYAccessor.GetY(ref p_t), ResourceConstants.ReadDouble(110148)));
                 TextAlignmentPointSetter.SetAlignmentPoint(DBt, new Point3d(Point2dCoordinateReader.GetX(ref p_t), Point2dXYAccessor.GetY(ref p_t), ResourceConstants.ReadDouble(110156)));
                 EntityMatrixTransformer.TransformBy(DBt, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
-                EntityLayerSetter.SetCenter(DBt, GridText_Layer);
-                EntityColorIndexSetter.SetNormal(DBt, ResourceConstants.ReadInt32(110164));
+                EntityLayerSetter.SetLayer(DBt, GridText_Layer);
+                EntityColorIndexSetter.SetColorIndex(DBt, ResourceConstants.ReadInt32(110164));
                 DbTextStyleIdSetter.SetTextStyle(DBt, xsectable_grid_id);
                 returnlist.Add(DBt);
 
@@ -189,8 +189,8 @@ namespace Singletons
                 LineStartPointSetter.SetStartPoint(p_tick, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110192)));
                 e1 = Point2dVectorAdder.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(110200), ResourceConstants.ReadDouble(110208)));
                 LineEndPointSetter.SetEndPoint(p_tick, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110216)));
-                EntityLayerSetter.SetCenter(p_tick, GridLines_Layer);
-                EntityColorIndexSetter.SetNormal(p_tick, ResourceConstants.ReadInt32(110224));
+                EntityLayerSetter.SetLayer(p_tick, GridLines_Layer);
+                EntityColorIndexSetter.SetColorIndex(p_tick, ResourceConstants.ReadInt32(110224));
                 EntityMatrixTransformer.TransformBy(p_tick, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
                 returnlist.Add(p_tick);
 
@@ -202,8 +202,8 @@ namespace Singletons
                 LineStartPointSetter.SetStartPoint(p_tick, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110252)));
                 e1 = Point2dVectorAdder.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(110260), ResourceConstants.ReadDouble(110268)));
                 LineEndPointSetter.SetEndPoint(p_tick, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110276)));
-                EntityLayerSetter.SetCenter(p_tick, GridLines_Layer);
-                EntityColorIndexSetter.SetNormal(p_tick, ResourceConstants.ReadInt32(110284));
+                EntityLayerSetter.SetLayer(p_tick, GridLines_Layer);
+                EntityColorIndexSetter.SetColorIndex(p_tick, ResourceConstants.ReadInt32(110284));
                 EntityMatrixTransformer.TransformBy(p_tick, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
                 returnlist.Add(p_tick);
             }
@@ -220,8 +220,8 @@ namespace Singletons
             e1 = Point2dVectorAdder.Offset(e1, new Vector2d(-sheet_x - ResourceConstants.ReadDouble(110412), ResourceConstants.ReadDouble(110420)));
             PolylineVertexAtIndexAdder.AddVertex(p_line2, ResourceConstants.ReadInt32(110428), new Point2d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1)), ResourceConstants.ReadDouble(110432), ResourceConstants.ReadDouble(110440), ResourceConstants.ReadDouble(110448));
             PolylineClosureLinetypeSetter.SetClosed(p_line2, ResourceConstants.ReadInt32(110456) != 0);
-            EntityLayerSetter.SetCenter(p_line2, Border_Layer);
-            EntityColorIndexSetter.SetNormal(p_line2, ResourceConstants.ReadInt32(110460));
+            EntityLayerSetter.SetLayer(p_line2, Border_Layer);
+            EntityColorIndexSetter.SetColorIndex(p_line2, ResourceConstants.ReadInt32(110460));
             EntityMatrixTransformer.TransformBy(p_line2, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
             returnlist.Add(p_line2);
 
@@ -249,8 +249,8 @@ namespace Singletons
                     new Point2d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1)),
                     ResourceConstants.ReadDouble(110616), ResourceConstants.ReadDouble(110624), ResourceConstants.ReadDouble(110632));
                 PolylineClosureLinetypeSetter.SetClosed(p_line3, ResourceConstants.ReadInt32(110640) != 0);
-                EntityLayerSetter.SetCenter(p_line3, Border_Layer);
-                EntityColorIndexSetter.SetNormal(p_line3, ResourceConstants.ReadInt32(110644));
+                EntityLayerSetter.SetLayer(p_line3, Border_Layer);
+                EntityColorIndexSetter.SetColorIndex(p_line3, ResourceConstants.ReadInt32(110644));
                 EntityMatrixTransformer.TransformBy(p_line3, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
                 returnlist.Add(p_line3);
 
@@ -259,7 +259,7 @@ namespace Singletons
                 LineStartPointSetter.SetStartPoint(p_row, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110664)));
                 e1 = Point2dVectorAdder.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(110672), ResourceConstants.ReadDouble(110680)));
                 LineEndPointSetter.SetEndPoint(p_row, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110688)));
-                EntityLayerSetter.SetCenter(p_row, Table_Layer);
+                EntityLayerSetter.SetLayer(p_row, Table_Layer);
                 EntityMatrixTransformer.TransformBy(p_row, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
                 returnlist.Add(p_row);
 
@@ -268,7 +268,7 @@ namespace Singletons
                 LineStartPointSetter.SetStartPoint(p_row, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110712)));
                 e1 = Point2dVectorAdder.Offset(e1, new Vector2d(sheet_x + ResourceConstants.ReadDouble(110720), ResourceConstants.ReadDouble(110728)));
                 LineEndPointSetter.SetEndPoint(p_row, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110736)));
-                EntityLayerSetter.SetCenter(p_row, Table_Layer);
+                EntityLayerSetter.SetLayer(p_row, Table_Layer);
                 EntityMatrixTransformer.TransformBy(p_row, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
                 returnlist.Add(p_row);
 
@@ -277,7 +277,7 @@ namespace Singletons
                 LineStartPointSetter.SetStartPoint(p_row, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110760)));
                 e1 = Point2dVectorAdder.Offset(e1, new Vector2d(sheet_x + ResourceConstants.ReadDouble(110768), ResourceConstants.ReadDouble(110776)));
                 LineEndPointSetter.SetEndPoint(p_row, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(110784)));
-                EntityLayerSetter.SetCenter(p_row, Table_Layer);
+                EntityLayerSetter.SetLayer(p_row, Table_Layer);
                 EntityMatrixTransformer.TransformBy(p_row, DisplacementMatrixFactory.Displacement(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin())));
                 returnlist.Add(p_row);
             }
@@ -319,8 +319,8 @@ namespace Singletons
                     LineStartPointSetter.SetStartPoint(p_line5, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(111036)));
                     e1 = Point2dVectorAdder.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(111044), ResourceConstants.ReadDouble(111052)));
                     LineEndPointSetter.SetEndPoint(p_line5, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(111060)));
-                    EntityLayerSetter.SetCenter(p_line5, Table_Layer);
-                    EntityColorIndexSetter.SetNormal(p_line5, ResourceConstants.ReadInt32(111068));
+                    EntityLayerSetter.SetLayer(p_line5, Table_Layer);
+                    EntityColorIndexSetter.SetColorIndex(p_line5, ResourceConstants.ReadInt32(111068));
                     EntityMatrixTransformer.TransformBy(p_line5, DisplacementMatrixFactory.Displacement(VectorSumCalculator.Add(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin()), new Vector3d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111072))), ResourceConstants.ReadDouble(111076), ResourceConstants.ReadDouble(111084)))));
                     returnlist.Add(p_line5);
 
@@ -339,8 +339,8 @@ namespace Singletons
                     LineStartPointSetter.SetStartPoint(p_line5, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(111156)));
                     e1 = Point2dVectorAdder.Offset(e1, new Vector2d(ResourceConstants.ReadDouble(111164), ResourceConstants.ReadDouble(111172)));
                     LineEndPointSetter.SetEndPoint(p_line5, new Point3d(Point2dCoordinateReader.GetX(ref e1), Point2dXYAccessor.GetY(ref e1), ResourceConstants.ReadDouble(111180)));
-                    EntityLayerSetter.SetCenter(p_line5, Table_Layer);
-                    EntityColorIndexSetter.SetNormal(p_line5, ResourceConstants.ReadInt32(111188));
+                    EntityLayerSetter.SetLayer(p_line5, Table_Layer);
+                    EntityColorIndexSetter.SetColorIndex(p_line5, ResourceConstants.ReadInt32(111188));
                     EntityMatrixTransformer.TransformBy(p_line5, DisplacementMatrixFactory.Displacement(VectorSumCalculator.Add(Point3dSubtractor.Subtract(base_pt, OriginMappingAndClockFactory.Origin()), new Vector3d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111192))), ResourceConstants.ReadDouble(111196), ResourceConstants.ReadDouble(111204)))));
                     returnlist.Add(p_line5);
                 }

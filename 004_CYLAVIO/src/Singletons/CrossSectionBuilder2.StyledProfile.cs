@@ -138,7 +138,7 @@ namespace Singletons
 					PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(113368), new Point2d(width, height), ResourceConstants.ReadDouble(113372), ResourceConstants.ReadDouble(113380), ResourceConstants.ReadDouble(113388));
 					PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(113396), new Point2d(ResourceConstants.ReadDouble(113400), height), ResourceConstants.ReadDouble(113408), ResourceConstants.ReadDouble(113416), ResourceConstants.ReadDouble(113424));
 					PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(113432) != 0);
-					EntityLayerSetter.SetCenter(polyline, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+					EntityLayerSetter.SetLayer(polyline, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 					BlockRecordEntityAppender.AppendEntity(block, polyline);
 					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113436) != 0);
 
@@ -163,7 +163,7 @@ namespace Singletons
 					{
 						pointEnumerator.Dispose();
 					}
-					EntityLayerSetter.SetCenter(polyline, ProfileStyleNameReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+					EntityLayerSetter.SetLayer(polyline, ProfileStyleNameReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 					BlockRecordEntityAppender.AppendEntity(block, polyline);
 					EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(113448) != 0);
 
@@ -208,7 +208,7 @@ namespace Singletons
 					// A fallback text is used when the profile has no name, so the title is never
 					// given a null string.
 					DbTextStringSetter.SetTextString(titleText, title ?? StringTable.ReadInternedString(151054));
-					EntityLayerSetter.SetCenter(titleText, ProfileTitleLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+					EntityLayerSetter.SetLayer(titleText, ProfileTitleLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 					DbTextStyleIdSetter.SetTextStyle(titleText, CYLAVIO.Settings.TextStyleIds.Profile_TS_TITLE_id);
 					BlockRecordEntityAppender.AppendEntity(block, titleText);
 					EntityAdder.AddToTransaction(transaction, titleText, ResourceConstants.ReadInt32(113536) != 0);
@@ -234,7 +234,7 @@ namespace Singletons
 								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113552), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113560)));
 								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113568)));
 								Line gridLine = Point3dLineFactory.CreateLine(start, end);
-								EntityLayerSetter.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetLayer(gridLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 								BlockRecordEntityAppender.AppendEntity(block, gridLine);
 								EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113576) != 0);
 								level += VerticalGridIntervalGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
@@ -257,7 +257,7 @@ namespace Singletons
 								while (GridLineEnumeratorMover.MoveNext(ref lineEnumerator))
 								{
 									Line gridLine = LineEnumeratorCurrentGetter.GetCurrent(ref lineEnumerator);
-									EntityLayerSetter.SetCenter(gridLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									EntityLayerSetter.SetLayer(gridLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 									BlockRecordEntityAppender.AppendEntity(block, gridLine);
 									EntityAdder.AddToTransaction(transaction, gridLine, ResourceConstants.ReadInt32(113604) != 0);
 								}
@@ -285,7 +285,7 @@ namespace Singletons
 								start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(level * horizontalScale, ResourceConstants.ReadDouble(113612), ResourceConstants.ReadDouble(113620)));
 								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(level * horizontalScale, height, ResourceConstants.ReadDouble(113628)));
 								Line stationLine = Point3dLineFactory.CreateLine(start, end);
-								EntityLayerSetter.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetLayer(stationLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 								BlockRecordEntityAppender.AppendEntity(block, stationLine);
 								EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113636) != 0);
 								level += ProfileHGridIntervalReader.GetValue(ProfileStyleGetter.GetStyle(profile));
@@ -311,7 +311,7 @@ namespace Singletons
 									if (Point3dCollectionCounter.GetCount(intersections) > ResourceConstants.ReadInt32(113688))
 									{
 										Line stationLine = Point3dLineFactory.CreateLine(start, CollectionItemGetter.GetItem(intersections, ResourceConstants.ReadInt32(113692)));
-										EntityLayerSetter.SetCenter(stationLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										EntityLayerSetter.SetLayer(stationLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 										BlockRecordEntityAppender.AppendEntity(block, stationLine);
 										EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113696) != 0);
 									}
@@ -339,7 +339,7 @@ namespace Singletons
 								if (Point3dCollectionCounter.GetCount(lastIntersections) > ResourceConstants.ReadInt32(113728))
 								{
 									Line lastLine = Point3dLineFactory.CreateLine(start, CollectionItemGetter.GetItem(lastIntersections, ResourceConstants.ReadInt32(113732)));
-									EntityLayerSetter.SetCenter(lastLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									EntityLayerSetter.SetLayer(lastLine, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 									BlockRecordEntityAppender.AppendEntity(block, lastLine);
 									EntityAdder.AddToTransaction(transaction, lastLine, ResourceConstants.ReadInt32(113736) != 0);
 								}
@@ -368,7 +368,7 @@ namespace Singletons
 							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(113740), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113748)));
 							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(-AxisOffsetHolder.GetValue(ProfileStyleGetter.GetStyle(profile)), (level - baseElevation) * verticalScale, ResourceConstants.ReadDouble(113756)));
 							Line tick = Point3dLineFactory.CreateLine(start, end);
-							EntityLayerSetter.SetCenter(tick, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(tick, VerticalGridLayerGetter.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							BlockRecordEntityAppender.AppendEntity(block, tick);
 							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113764) != 0);
 							DBText label = DbTextFactory.Create2();
@@ -381,7 +381,7 @@ namespace Singletons
 							// Every formatted label is also collected in elevationTexts.
 							StringListAdder.AddItem(elevationTexts, DoubleToTextFormatter.Format(ref level, elevationFormat));
 							DbTextStringSetter.SetTextString(label, DoubleToTextFormatter.Format(ref level, elevationFormat));
-							EntityLayerSetter.SetCenter(label, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(label, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							DbTextStyleIdSetter.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_VLABEL_id);
 							BlockRecordEntityAppender.AppendEntity(block, label);
 							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113776) != 0);
@@ -421,7 +421,7 @@ namespace Singletons
 						TextRotationSetter.SetRotation(header, ResourceConstants.ReadDouble(113844));
 						DbTextHeightColorSetter.SetHeight(header, headerHeight);
 						DbTextStringSetter.SetTextString(header, ProfileVAxisHeaderTextReader.GetText(ProfileStyleGetter.GetStyle(profile)));
-						EntityLayerSetter.SetCenter(header, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(header, ProfileVLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						DbTextStyleIdSetter.SetTextStyle(header, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
 						BlockRecordEntityAppender.AppendEntity(block, header);
 						EntityAdder.AddToTransaction(transaction, header, ResourceConstants.ReadInt32(113852) != 0);
@@ -446,7 +446,7 @@ namespace Singletons
 							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, ResourceConstants.ReadDouble(113876), ResourceConstants.ReadDouble(113884)));
 							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((level + leftMargin) * horizontalScale, -bandHeight, ResourceConstants.ReadDouble(113892)));
 							Line tick = Point3dLineFactory.CreateLine(start, end);
-							EntityLayerSetter.SetCenter(tick, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(tick, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							BlockRecordEntityAppender.AppendEntity(block, tick);
 							EntityAdder.AddToTransaction(transaction, tick, ResourceConstants.ReadInt32(113900) != 0);
 							DBText label = DbTextFactory.Create2();
@@ -457,7 +457,7 @@ namespace Singletons
 							DbTextHeightColorSetter.SetHeight(label, chainageHeight);
 							value = level + ProfileStartChainageReader.GetValue(profile);
 							DbTextStringSetter.SetTextString(label, DoubleToTextFormatter.Format(ref value, chainageFormat));
-							EntityLayerSetter.SetCenter(label, ProfileHLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(label, ProfileHLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							DbTextStyleIdSetter.SetTextStyle(label, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
 							BlockRecordEntityAppender.AppendEntity(block, label);
 							EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(113932) != 0);
@@ -493,7 +493,7 @@ namespace Singletons
 										start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -bandOffset, ResourceConstants.ReadDouble(113944)));
 										end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113952)));
 										Line bandLine = Point3dLineFactory.CreateLine(start, end);
-										EntityLayerSetter.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										EntityLayerSetter.SetLayer(bandLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 										BlockRecordEntityAppender.AppendEntity(block, bandLine);
 										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(113960) != 0);
 										DBText bandText = DbTextFactory.Create2();
@@ -503,7 +503,7 @@ namespace Singletons
 										DbTextHeightColorSetter.SetHeight(bandText, ProfileHLabelTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 										TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(113968));
 										DbTextStringSetter.SetTextString(bandText, RdChainageStringFormatter.Format(LabelPairRdGetter.GetValue(pair), ProfileChainageFormatReader.GetText(ProfileStyleGetter.GetStyle(profile))));
-										EntityLayerSetter.SetCenter(bandText, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										EntityLayerSetter.SetLayer(bandText, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 										DbTextStyleIdSetter.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
 										BlockRecordEntityAppender.AppendEntity(block, bandText);
 										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(113976) != 0);
@@ -518,7 +518,7 @@ namespace Singletons
 								// This border's X end is the frame width, like the frame.
 								end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -(bandHeight + bandOffset), ResourceConstants.ReadDouble(113996)));
 								Line bandBorder = Point3dLineFactory.CreateLine(start, end);
-								EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetLayer(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 								BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 								EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114004) != 0);
 								if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
@@ -531,7 +531,7 @@ namespace Singletons
 									DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 									TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114040));
 									DbTextStringSetter.SetTextString(bandHeader, ChainageBandHeaderGetter.GetText(ProfileStyleGetter.GetStyle(profile)));
-									EntityLayerSetter.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									EntityLayerSetter.SetLayer(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 									DbTextStyleIdSetter.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
 									BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 									EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114048) != 0);
@@ -541,7 +541,7 @@ namespace Singletons
 									try
 									{
 										Extents3d extents = EntityExtentsReader.GetExtents(bandHeader);
-										Point3d maxPoint = ExtentsMinPointReader.GetMaxPoint(ref extents);
+										Point3d maxPoint = ExtentsMinPointReader.GetMinPoint(ref extents);
 										LabelExtentValueAppender.Add(labelExtents, Point3dPlanarCoordinateReader.GetX(ref maxPoint));
 									}
 									catch (Teigha.Runtime.Exception)
@@ -568,7 +568,7 @@ namespace Singletons
 										start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -offset, ResourceConstants.ReadDouble(114060)));
 										end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d((LabelPairRdGetter.GetValue(pair) - ProfileStartChainageReader.GetValue(profile) + leftMargin) * horizontalScale, -(bandHeight + offset), ResourceConstants.ReadDouble(114068)));
 										Line bandLine = Point3dLineFactory.CreateLine(start, end);
-										EntityLayerSetter.SetCenter(bandLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										EntityLayerSetter.SetLayer(bandLine, ProfileHGridLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 										BlockRecordEntityAppender.AppendEntity(block, bandLine);
 										EntityAdder.AddToTransaction(transaction, bandLine, ResourceConstants.ReadInt32(114076) != 0);
 										DBText bandText = DbTextFactory.Create2();
@@ -579,7 +579,7 @@ namespace Singletons
 										TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(114084));
 										value = LabelPairElevationGetter.GetValue(pair);
 										DbTextStringSetter.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
-										EntityLayerSetter.SetCenter(bandText, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+										EntityLayerSetter.SetLayer(bandText, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 										DbTextStyleIdSetter.SetTextStyle(bandText, CYLAVIO.Settings.TextStyleIds.Profile_TS_HLABEL_id);
 										BlockRecordEntityAppender.AppendEntity(block, bandText);
 										EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114092) != 0);
@@ -594,7 +594,7 @@ namespace Singletons
 							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114096), -(bandHeight + offset), ResourceConstants.ReadDouble(114104)));
 							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -(bandHeight + offset), ResourceConstants.ReadDouble(114112)));
 							Line bandBorder = Point3dLineFactory.CreateLine(start, end);
-							EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114120) != 0);
 							if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
@@ -607,7 +607,7 @@ namespace Singletons
 								DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114156));
 								DbTextStringSetter.SetTextString(bandHeader, ElevationBandHeaderGetter.GetText(ProfileStyleGetter.GetStyle(profile)));
-								EntityLayerSetter.SetCenter(bandHeader, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetLayer(bandHeader, ProfileElevationLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 								DbTextStyleIdSetter.SetTextStyle(bandHeader, CYLAVIO.Settings.TextStyleIds.Profile_TS_HEADER_id);
 								BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114164) != 0);
@@ -615,7 +615,7 @@ namespace Singletons
 								try
 								{
 									Extents3d extents = EntityExtentsReader.GetExtents(bandHeader);
-									Point3d maxPoint = ExtentsMinPointReader.GetMaxPoint(ref extents);
+									Point3d maxPoint = ExtentsMinPointReader.GetMinPoint(ref extents);
 									LabelExtentValueAppender.Add(labelExtents, Point3dPlanarCoordinateReader.GetX(ref maxPoint));
 								}
 								catch (Teigha.Runtime.Exception)
@@ -651,7 +651,7 @@ namespace Singletons
 									TextRotationSetter.SetRotation(bandText, ResourceConstants.ReadDouble(114232));
 									value = LabelPairElevationGetter.GetValue(pair);
 									DbTextStringSetter.SetTextString(bandText, DoubleToTextFormatter.Format(ref value, valueFormat));
-									EntityLayerSetter.SetCenter(bandText, ProfileIntDistLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									EntityLayerSetter.SetLayer(bandText, ProfileIntDistLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 									BlockRecordEntityAppender.AppendEntity(block, bandText);
 									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114240) != 0);
 									DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
@@ -664,7 +664,7 @@ namespace Singletons
 							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114244), -offset, ResourceConstants.ReadDouble(114252)));
 							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114260)));
 							Line bandBorder = Point3dLineFactory.CreateLine(start, end);
-							EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114268) != 0);
 							if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
@@ -677,7 +677,7 @@ namespace Singletons
 								DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114292));
 								DbTextStringSetter.SetTextString(bandHeader, ProfileChainageHeaderReader.GetText(ProfileStyleGetter.GetStyle(profile)));
-								EntityLayerSetter.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetLayer(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 								BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114300) != 0);
 								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
@@ -708,7 +708,7 @@ namespace Singletons
 									TextRotationSetter.SetRotation(bandText, LabelPairElevationGetter.GetValue(pair) > ResourceConstants.ReadDouble(114376) ? ResourceConstants.ReadDouble(114392) : ResourceConstants.ReadDouble(114384));
 									value = LabelPairElevationGetter.GetValue(pair);
 									DbTextStringSetter.SetTextString(bandText, SingletonHolder11812.CreateString(DoubleToTextFormatter.Format(ref value, valueFormat), StringTable.ReadInternedString(151069)));
-									EntityLayerSetter.SetCenter(bandText, ProfileSlopeLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+									EntityLayerSetter.SetLayer(bandText, ProfileSlopeLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 									BlockRecordEntityAppender.AppendEntity(block, bandText);
 									EntityAdder.AddToTransaction(transaction, bandText, ResourceConstants.ReadInt32(114400) != 0);
 									DbTextAlignmentAdjuster.AdjustAlignment(bandText, database);
@@ -721,7 +721,7 @@ namespace Singletons
 							start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114404), -offset, ResourceConstants.ReadDouble(114412)));
 							end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -offset, ResourceConstants.ReadDouble(114420)));
 							Line bandBorder = Point3dLineFactory.CreateLine(start, end);
-							EntityLayerSetter.SetCenter(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+							EntityLayerSetter.SetLayer(bandBorder, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 							BlockRecordEntityAppender.AppendEntity(block, bandBorder);
 							EntityAdder.AddToTransaction(transaction, bandBorder, ResourceConstants.ReadInt32(114428) != 0);
 							if (ProfileHeaderVisibilityReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
@@ -734,7 +734,7 @@ namespace Singletons
 								DbTextHeightColorSetter.SetHeight(bandHeader, ProfileHHeaderTextHeightReader.GetValue(ProfileStyleGetter.GetStyle(profile)));
 								TextRotationSetter.SetRotation(bandHeader, ResourceConstants.ReadDouble(114452));
 								DbTextStringSetter.SetTextString(bandHeader, ProfileSlopeHeaderReader.GetText(ProfileStyleGetter.GetStyle(profile)));
-								EntityLayerSetter.SetCenter(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+								EntityLayerSetter.SetLayer(bandHeader, ProfileChainageLabelLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 								BlockRecordEntityAppender.AppendEntity(block, bandHeader);
 								EntityAdder.AddToTransaction(transaction, bandHeader, ResourceConstants.ReadInt32(114460) != 0);
 								DbTextAlignmentAdjuster.AdjustAlignment(bandHeader, database);
@@ -764,49 +764,49 @@ namespace Singletons
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114488), ResourceConstants.ReadDouble(114496), ResourceConstants.ReadDouble(114504)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114512), -bandsDepth, ResourceConstants.ReadDouble(114520)));
 						Line frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114528) != 0);
 
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, ResourceConstants.ReadDouble(114532), ResourceConstants.ReadDouble(114540)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(width, -bandsDepth, ResourceConstants.ReadDouble(114548)));
 						frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114556) != 0);
 
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114560)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114568)));
 						frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114576) != 0);
 
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, height, ResourceConstants.ReadDouble(114580)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114588), height, ResourceConstants.ReadDouble(114596)));
 						frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114604) != 0);
 
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, ResourceConstants.ReadDouble(114608), ResourceConstants.ReadDouble(114616)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114624), ResourceConstants.ReadDouble(114632), ResourceConstants.ReadDouble(114640)));
 						frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114648) != 0);
 
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, -bandsDepth, ResourceConstants.ReadDouble(114652)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114660), -bandsDepth, ResourceConstants.ReadDouble(114668)));
 						frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114676) != 0);
 
 						start = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(ResourceConstants.ReadDouble(114680), -bandsDepth / ResourceConstants.ReadDouble(114688), ResourceConstants.ReadDouble(114696)));
 						end = Point3dVectorAdder.Add(OriginMappingAndClockFactory.GetOrigin(), new Vector3d(axisX, -bandsDepth / ResourceConstants.ReadDouble(114704), ResourceConstants.ReadDouble(114712)));
 						frameLine = Point3dLineFactory.CreateLine(start, end);
-						EntityLayerSetter.SetCenter(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
+						EntityLayerSetter.SetLayer(frameLine, ProfileBorderLayerReader.GetLayerName(ProfileStyleGetter.GetStyle(profile)));
 						BlockRecordEntityAppender.AppendEntity(block, frameLine);
 						EntityAdder.AddToTransaction(transaction, frameLine, ResourceConstants.ReadInt32(114720) != 0);
 					}

@@ -99,7 +99,7 @@ namespace Singletons {
             PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133436), new Point2d(TableWidth, -TableHeight), ResourceConstants.ReadDouble(133440), ResourceConstants.ReadDouble(133448), ResourceConstants.ReadDouble(133456));
             PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133464), new Point2d(ResourceConstants.ReadDouble(133468), -TableHeight), ResourceConstants.ReadDouble(133476), ResourceConstants.ReadDouble(133484), ResourceConstants.ReadDouble(133492));
             PolylineClosureLinetypeSetter.SetClosed(CurrPlObj, ResourceConstants.ReadInt32(133500) != 0);
-            EntityColorIndexSetter.SetNormal(CurrPlObj, ResourceConstants.ReadInt32(133504));
+            EntityColorIndexSetter.SetColorIndex(CurrPlObj, ResourceConstants.ReadInt32(133504));
             ents.Add(CurrPlObj);
 
             // Draw column divider
@@ -111,7 +111,7 @@ namespace Singletons {
             // undivided for the colour key.
             if (iscompare) { PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133536), new Point2d(firstColWidth, -TableHeight + rowH * ResourceConstants.ReadDouble(133540)), ResourceConstants.ReadDouble(133548), ResourceConstants.ReadDouble(133556), ResourceConstants.ReadDouble(133564)); }
             else { PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133572), new Point2d(firstColWidth, -TableHeight), ResourceConstants.ReadDouble(133576), ResourceConstants.ReadDouble(133584), ResourceConstants.ReadDouble(133592)); }
-            EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
+            EntityColorIndexSetter.SetColorIndex(CurrPlObj, lineColor);
             ents.Add(CurrPlObj);
 
             CurrPlObj = EmptyPolylineFactory.CreatePolyline();
@@ -119,14 +119,14 @@ namespace Singletons {
             // the same headerRows value.
             PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133600), new Point2d(ResourceConstants.ReadDouble(133604), -rowH * headerRows), ResourceConstants.ReadDouble(133612), ResourceConstants.ReadDouble(133620), ResourceConstants.ReadDouble(133628));
             PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133636), new Point2d(TableWidth, -rowH * headerRows), ResourceConstants.ReadDouble(133640), ResourceConstants.ReadDouble(133648), ResourceConstants.ReadDouble(133656));
-            EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
+            EntityColorIndexSetter.SetColorIndex(CurrPlObj, lineColor);
             ents.Add(CurrPlObj);
 
             CurrPlObj = EmptyPolylineFactory.CreatePolyline();
             // This rule sits one row below the header, under the first data row.
             PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133664), new Point2d(ResourceConstants.ReadDouble(133668), -rowH * headerRows - rowH), ResourceConstants.ReadDouble(133676), ResourceConstants.ReadDouble(133684), ResourceConstants.ReadDouble(133692));
             PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133700), new Point2d(TableWidth, -rowH * headerRows - rowH), ResourceConstants.ReadDouble(133704), ResourceConstants.ReadDouble(133712), ResourceConstants.ReadDouble(133720));
-            EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
+            EntityColorIndexSetter.SetColorIndex(CurrPlObj, lineColor);
             ents.Add(CurrPlObj);
 
             // Draw Horizontal lines
@@ -134,19 +134,19 @@ namespace Singletons {
                 CurrPlObj = EmptyPolylineFactory.CreatePolyline();
                 PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133732), new Point2d(ResourceConstants.ReadDouble(133736), -rowH * headerRows - rowH - rowH * i), ResourceConstants.ReadDouble(133744), ResourceConstants.ReadDouble(133752), ResourceConstants.ReadDouble(133760));
                 PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(133768), new Point2d(TableWidth, -rowH * headerRows - rowH - rowH * i), ResourceConstants.ReadDouble(133772), ResourceConstants.ReadDouble(133780), ResourceConstants.ReadDouble(133788));
-                EntityColorIndexSetter.SetNormal(CurrPlObj, lineColor);
+                EntityColorIndexSetter.SetColorIndex(CurrPlObj, lineColor);
                 ents.Add(CurrPlObj);
             }
 
             // Draw Title
             var txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, ResourceConstants.ReadInt32(133804));
+            EntityColorIndexSetter.SetColorIndex(txt, ResourceConstants.ReadInt32(133804));
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133808));
             // The title is placed from fractions of the table width and the header height. It
             // therefore stays centred on the header band when either value changes.
             var pt = new Point3d(TableWidth / ResourceConstants.ReadDouble(133812), -rowH * headerRows / ResourceConstants.ReadDouble(133820), ResourceConstants.ReadDouble(133828));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161174)));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133836));
             ents.Add(txt);
@@ -154,12 +154,12 @@ namespace Singletons {
             // Draw Column 1
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            EntityColorIndexSetter.SetColorIndex(txt, labelColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133844));
             // Each first-column label is offset one more row down than the one before. The row
             // multiplier read for each label sets which row it lands in.
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133848), -rowH * headerRows - rowH / ResourceConstants.ReadDouble(133856), ResourceConstants.ReadDouble(133864));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             // The two surface labels get an extra suffix appended. The other labels are drawn
             // bare.
             DbTextStringSetter.SetTextString(txt, SingletonHolder11812.CreateString(SlotHolder076.FormatValue(StringTable.ReadInternedString(33929)), StringTable.ReadInternedString(29128)));
@@ -168,50 +168,50 @@ namespace Singletons {
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            EntityColorIndexSetter.SetColorIndex(txt, labelColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133880));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133884), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(133892) - rowH / ResourceConstants.ReadDouble(133900), ResourceConstants.ReadDouble(133908));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, SingletonHolder11812.CreateString(SlotHolder076.FormatValue(StringTable.ReadInternedString(33948)), StringTable.ReadInternedString(29128)));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133916));
             ents.Add(txt);
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            EntityColorIndexSetter.SetColorIndex(txt, labelColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133924));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133928), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(133936) - rowH / ResourceConstants.ReadDouble(133944), ResourceConstants.ReadDouble(133952));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161016)));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(133960));
             ents.Add(txt);
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            EntityColorIndexSetter.SetColorIndex(txt, labelColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(133968));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(133972), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(133980) - rowH / ResourceConstants.ReadDouble(133988), ResourceConstants.ReadDouble(133996));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161039)));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134004));
             ents.Add(txt);
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            EntityColorIndexSetter.SetColorIndex(txt, labelColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134012));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(134016), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134024) - rowH / ResourceConstants.ReadDouble(134032), ResourceConstants.ReadDouble(134040));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161062)));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134048));
             ents.Add(txt);
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, labelColor);
+            EntityColorIndexSetter.SetColorIndex(txt, labelColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134056));
             pt = new Point3d(firstColWidth * ResourceConstants.ReadDouble(134060), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134068) - rowH / ResourceConstants.ReadDouble(134076), ResourceConstants.ReadDouble(134084));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161085)));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134092));
             ents.Add(txt);
@@ -230,16 +230,16 @@ namespace Singletons {
                 CurrPlObj = EmptyPolylineFactory.CreatePolyline();
                 PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134132), symbolPt, ResourceConstants.ReadDouble(134136), symbolSize, symbolSize);
                 PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134144), Point2dVectorAdder.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134148))), ResourceConstants.ReadDouble(134156), symbolSize, symbolSize);
-                EntityColorIndexSetter.SetNormal(CurrPlObj, cutColor);
+                EntityColorIndexSetter.SetColorIndex(CurrPlObj, cutColor);
                 ents.Add(CurrPlObj);
                 // The key text is placed to the right of its swatch by a multiple of symbolSize.
                 // Moving the swatch also moves its text with it.
                 var symbolTextPt = Point3dVectorAdder.Add(new Point3d(Point2dCoordinateReader.GetX(ref symbolPt), Point2dXYAccessor.GetY(ref symbolPt), ResourceConstants.ReadDouble(134164)), new Vector3d(symbolSize * ResourceConstants.ReadDouble(134172), ResourceConstants.ReadDouble(134180), ResourceConstants.ReadDouble(134188)));
                 txt = DbTextFactory.Create2();
                 DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-                EntityColorIndexSetter.SetNormal(txt, ResourceConstants.ReadInt32(134196));
+                EntityColorIndexSetter.SetColorIndex(txt, ResourceConstants.ReadInt32(134196));
                 DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134200));
-                DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref symbolTextPt, mt_wcs2ucs));
+                DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref symbolTextPt, mt_wcs2ucs));
                 DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161197)));
                 DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134204));
                 ents.Add(txt);
@@ -251,14 +251,14 @@ namespace Singletons {
                 CurrPlObj = EmptyPolylineFactory.CreatePolyline();
                 PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134236), symbolPt, ResourceConstants.ReadDouble(134240), symbolSize, symbolSize);
                 PolylineVertexAtIndexAdder.AddVertexAt(CurrPlObj, ResourceConstants.ReadInt32(134248), Point2dVectorAdder.Add(symbolPt, new Vector2d(symbolSize, ResourceConstants.ReadDouble(134252))), ResourceConstants.ReadDouble(134260), symbolSize, symbolSize);
-                EntityColorIndexSetter.SetNormal(CurrPlObj, fillColor);
+                EntityColorIndexSetter.SetColorIndex(CurrPlObj, fillColor);
                 ents.Add(CurrPlObj);
                 symbolTextPt = Point3dVectorAdder.Add(new Point3d(Point2dCoordinateReader.GetX(ref symbolPt), Point2dXYAccessor.GetY(ref symbolPt), ResourceConstants.ReadDouble(134268)), new Vector3d(symbolSize * ResourceConstants.ReadDouble(134276), ResourceConstants.ReadDouble(134284), ResourceConstants.ReadDouble(134292)));
                 txt = DbTextFactory.Create2();
                 DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-                EntityColorIndexSetter.SetNormal(txt, ResourceConstants.ReadInt32(134300));
+                EntityColorIndexSetter.SetColorIndex(txt, ResourceConstants.ReadInt32(134300));
                 DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134304));
-                DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref symbolTextPt, mt_wcs2ucs));
+                DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref symbolTextPt, mt_wcs2ucs));
                 DbTextStringSetter.SetTextString(txt, SlotHolder076.FormatValue(StringTable.ReadInternedString(161220)));
                 DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134308));
                 ents.Add(txt);
@@ -267,30 +267,30 @@ namespace Singletons {
             // Draw Column 2
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            EntityColorIndexSetter.SetColorIndex(txt, valueColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134372));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134376), -rowH * headerRows - rowH / ResourceConstants.ReadDouble(134384), ResourceConstants.ReadDouble(134392));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, HAStr);
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134400));
             ents.Add(txt);
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            EntityColorIndexSetter.SetColorIndex(txt, valueColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134408));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134412), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134420) - rowH / ResourceConstants.ReadDouble(134428), ResourceConstants.ReadDouble(134436));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             DbTextStringSetter.SetTextString(txt, VAStr);
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134444));
             ents.Add(txt);
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            EntityColorIndexSetter.SetColorIndex(txt, valueColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134452));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134456), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134464) - rowH / ResourceConstants.ReadDouble(134472), ResourceConstants.ReadDouble(134480));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             // Each value is rounded before it is formatted, so the drawing shows the rounded
             // figure rather than the stored one.
             double value = DecimalPlacesRounder.Round(CutFillVolumeCutReader.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
@@ -300,10 +300,10 @@ namespace Singletons {
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            EntityColorIndexSetter.SetColorIndex(txt, valueColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134500));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134504), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134512) - rowH / ResourceConstants.ReadDouble(134520), ResourceConstants.ReadDouble(134528));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             value = DecimalPlacesRounder.Round(FillAreaReader.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134540));
@@ -311,10 +311,10 @@ namespace Singletons {
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            EntityColorIndexSetter.SetColorIndex(txt, valueColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134548));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134552), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134560) - rowH / ResourceConstants.ReadDouble(134568), ResourceConstants.ReadDouble(134576));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             value = DecimalPlacesRounder.Round(VolumeRecordCutVolumeGetter.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134588));
@@ -322,10 +322,10 @@ namespace Singletons {
 
             txt = DbTextFactory.Create2();
             DbTextStyleIdSetter.SetTextStyleId(txt, CYLAVIO.Settings.TextStyleIds.XSEC_TS_LineCountId);
-            EntityColorIndexSetter.SetNormal(txt, valueColor);
+            EntityColorIndexSetter.SetColorIndex(txt, valueColor);
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134596));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134600), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134608) - rowH / ResourceConstants.ReadDouble(134616), ResourceConstants.ReadDouble(134624));
-            DbTextPositionSetter.SetAlignmentPoint(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
+            DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             value = DecimalPlacesRounder.Round(FillVolumeReader.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134636));
@@ -334,7 +334,7 @@ namespace Singletons {
             foreach (var e in ents) {
                 // Every entity is put on the table layer just before insertion. Any entity added
                 // after this loop would miss that layer.
-                EntityLayerSetter.SetCenter(e, CYLAVIO.Settings.Layers.LYR_LineTableData);
+                EntityLayerSetter.SetLayer(e, CYLAVIO.Settings.Layers.LYR_LineTableData);
                 if (e is Polyline) { e.TransformBy(mt_wcs2ucs); }
             }
 

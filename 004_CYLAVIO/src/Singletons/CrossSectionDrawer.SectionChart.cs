@@ -76,7 +76,7 @@ namespace Singletons
 			PolylineVertexAtIndexAdder.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132420), new Point2d(chartWidth, chartHeight), ResourceConstants.ReadDouble(132424), ResourceConstants.ReadDouble(132432), ResourceConstants.ReadDouble(132440));
 			PolylineVertexAtIndexAdder.c1a8c568b5b03345b26cc839fbae76844(frame, ResourceConstants.ReadInt32(132448), new Point2d(ResourceConstants.ReadDouble(132452), chartHeight), ResourceConstants.ReadDouble(132460), ResourceConstants.ReadDouble(132468), ResourceConstants.ReadDouble(132476));
 			PolylineClosureLinetypeSetter.SetClosed(frame, ResourceConstants.ReadInt32(132484) != 0);
-			EntityColorIndexSetter.SetNormal(frame, ResourceConstants.ReadInt32(132488));
+			EntityColorIndexSetter.SetColorIndex(frame, ResourceConstants.ReadInt32(132488));
 			EntityListAdder.AddEntity(entities, frame);
 
 			Point3dCollection firstPoints = Point3dCollectionFactory.Create();
@@ -96,7 +96,7 @@ namespace Singletons
 			}
 
 			Polyline firstLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(firstPoints);
-			EntityColorIndexSetter.SetNormal(firstLine, ResourceConstants.ReadInt32(132560));
+			EntityColorIndexSetter.SetColorIndex(firstLine, ResourceConstants.ReadInt32(132560));
 			// The first line is first transformed by a vector ending at chartWidth and then by an
 			// operation built from two points on the right edge x = chartWidth. Its x values are
 			// computed from the left like the second line, so these two steps are what set it
@@ -105,7 +105,7 @@ namespace Singletons
 			EntityMatrixTransformer.Transform(firstLine, Compass3.cb2603c5fecef6b8f9effeb25ba4bab3c(SingletonHolder0706.cb2603c5fecef6b8f9effeb25ba4bab3c(new Point3d(chartWidth, ResourceConstants.ReadDouble(132580), ResourceConstants.ReadDouble(132588)), new Point3d(chartWidth, chartHeight, ResourceConstants.ReadDouble(132596)))));
 			EntityListAdder.AddEntity(entities, firstLine);
 			Polyline secondLine = PointsToPolylineConverter.cb2603c5fecef6b8f9effeb25ba4bab3c(secondPoints);
-			EntityColorIndexSetter.SetNormal(secondLine, ResourceConstants.ReadInt32(132604));
+			EntityColorIndexSetter.SetColorIndex(secondLine, ResourceConstants.ReadInt32(132604));
 			EntityListAdder.AddEntity(entities, secondLine);
 
 			// elevation is a running offset above bottomElevation in elevation units, not an
@@ -116,7 +116,7 @@ namespace Singletons
 
 			DBText bottomLeftText = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(bottomLeftText, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(bottomLeftText, ResourceConstants.ReadInt32(132616));
+			EntityColorIndexSetter.SetColorIndex(bottomLeftText, ResourceConstants.ReadInt32(132616));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(bottomLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132620));
 			position = new Point3d(ResourceConstants.ReadDouble(132624), elevation / verticalScale, ResourceConstants.ReadDouble(132632));
 			DbTextPositionSetter.PlaceText(bottomLeftText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -127,7 +127,7 @@ namespace Singletons
 
 			DBText bottomRightText = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(bottomRightText, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(bottomRightText, ResourceConstants.ReadInt32(132652));
+			EntityColorIndexSetter.SetColorIndex(bottomRightText, ResourceConstants.ReadInt32(132652));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(bottomRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132656));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132660), elevation / verticalScale, ResourceConstants.ReadDouble(132668));
 			DbTextPositionSetter.PlaceText(bottomRightText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -141,7 +141,7 @@ namespace Singletons
 			elevation = topElevation - bottomElevation;
 			DBText topLeftText = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(topLeftText, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(topLeftText, ResourceConstants.ReadInt32(132688));
+			EntityColorIndexSetter.SetColorIndex(topLeftText, ResourceConstants.ReadInt32(132688));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(topLeftText, (AttachmentPoint)ResourceConstants.ReadInt32(132692));
 			position = new Point3d(ResourceConstants.ReadDouble(132696), elevation / verticalScale, ResourceConstants.ReadDouble(132704));
 			DbTextPositionSetter.PlaceText(topLeftText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -152,7 +152,7 @@ namespace Singletons
 
 			DBText topRightText = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(topRightText, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(topRightText, ResourceConstants.ReadInt32(132724));
+			EntityColorIndexSetter.SetColorIndex(topRightText, ResourceConstants.ReadInt32(132724));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(topRightText, (AttachmentPoint)ResourceConstants.ReadInt32(132728));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132732), elevation / verticalScale, ResourceConstants.ReadDouble(132740));
 			DbTextPositionSetter.PlaceText(topRightText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -165,7 +165,7 @@ namespace Singletons
 			// fraction of chartHeight.
 			DBText rightAxisTitle = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(rightAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(rightAxisTitle, ResourceConstants.ReadInt32(132760));
+			EntityColorIndexSetter.SetColorIndex(rightAxisTitle, ResourceConstants.ReadInt32(132760));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(rightAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132764));
 			position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132768), chartHeight / ResourceConstants.ReadDouble(132776), ResourceConstants.ReadDouble(132784));
 			DbTextPositionSetter.PlaceText(rightAxisTitle, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -176,7 +176,7 @@ namespace Singletons
 
 			DBText leftAxisTitle = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(leftAxisTitle, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(leftAxisTitle, ResourceConstants.ReadInt32(132808));
+			EntityColorIndexSetter.SetColorIndex(leftAxisTitle, ResourceConstants.ReadInt32(132808));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(leftAxisTitle, (AttachmentPoint)ResourceConstants.ReadInt32(132812));
 			position = new Point3d(ResourceConstants.ReadDouble(132816), chartHeight / ResourceConstants.ReadDouble(132824), ResourceConstants.ReadDouble(132832));
 			DbTextPositionSetter.PlaceText(leftAxisTitle, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -195,12 +195,12 @@ namespace Singletons
 				Line gridLine = EmptyLineFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 				LineStartPointSetter.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(ResourceConstants.ReadDouble(132856), elevation / verticalScale, ResourceConstants.ReadDouble(132864)));
 				LineEndPointSetter.c1a8c568b5b03345b26cc839fbae76844(gridLine, new Point3d(chartWidth + ResourceConstants.ReadDouble(132872), elevation / verticalScale, ResourceConstants.ReadDouble(132880)));
-				EntityColorIndexSetter.SetNormal(gridLine, ResourceConstants.ReadInt32(132888));
+				EntityColorIndexSetter.SetColorIndex(gridLine, ResourceConstants.ReadInt32(132888));
 				EntityListAdder.AddEntity(entities, gridLine);
 
 				DBText leftLabel = DbTextFactory.Create2();
 				DbTextStyleIdSetter.SetTextStyle(leftLabel, TextStyleIds.XSEC_TS_LineCountId);
-				EntityColorIndexSetter.SetNormal(leftLabel, ResourceConstants.ReadInt32(132892));
+				EntityColorIndexSetter.SetColorIndex(leftLabel, ResourceConstants.ReadInt32(132892));
 				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(leftLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132896));
 				position = new Point3d(ResourceConstants.ReadDouble(132900), elevation / verticalScale, ResourceConstants.ReadDouble(132908));
 				DbTextPositionSetter.PlaceText(leftLabel, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -211,7 +211,7 @@ namespace Singletons
 
 				DBText rightLabel = DbTextFactory.Create2();
 				DbTextStyleIdSetter.SetTextStyle(rightLabel, TextStyleIds.XSEC_TS_LineCountId);
-				EntityColorIndexSetter.SetNormal(rightLabel, ResourceConstants.ReadInt32(132928));
+				EntityColorIndexSetter.SetColorIndex(rightLabel, ResourceConstants.ReadInt32(132928));
 				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(rightLabel, (AttachmentPoint)ResourceConstants.ReadInt32(132932));
 				position = new Point3d(chartWidth + ResourceConstants.ReadDouble(132936), elevation / verticalScale, ResourceConstants.ReadDouble(132944));
 				DbTextPositionSetter.PlaceText(rightLabel, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -248,12 +248,12 @@ namespace Singletons
 				Line tickLine = EmptyLineFactory.cb2603c5fecef6b8f9effeb25ba4bab3c();
 				LineStartPointSetter.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133016), ResourceConstants.ReadDouble(133024)));
 				LineEndPointSetter.c1a8c568b5b03345b26cc839fbae76844(tickLine, new Point3d(division * (chartWidth / divisionCount), chartHeight + ResourceConstants.ReadDouble(133032), ResourceConstants.ReadDouble(133040)));
-				EntityColorIndexSetter.SetNormal(tickLine, ResourceConstants.ReadInt32(133048));
+				EntityColorIndexSetter.SetColorIndex(tickLine, ResourceConstants.ReadInt32(133048));
 				EntityListAdder.AddEntity(entities, tickLine);
 
 				DBText bottomTick = DbTextFactory.Create2();
 				DbTextStyleIdSetter.SetTextStyle(bottomTick, TextStyleIds.XSEC_TS_LineCountId);
-				EntityColorIndexSetter.SetNormal(bottomTick, ResourceConstants.ReadInt32(133052));
+				EntityColorIndexSetter.SetColorIndex(bottomTick, ResourceConstants.ReadInt32(133052));
 				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(bottomTick, (AttachmentPoint)ResourceConstants.ReadInt32(133056));
 				position = new Point3d(division * (chartWidth / divisionCount), ResourceConstants.ReadDouble(133060), ResourceConstants.ReadDouble(133068));
 				DbTextPositionSetter.PlaceText(bottomTick, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -266,7 +266,7 @@ namespace Singletons
 
 				DBText topTick = DbTextFactory.Create2();
 				DbTextStyleIdSetter.SetTextStyle(topTick, TextStyleIds.XSEC_TS_LineCountId);
-				EntityColorIndexSetter.SetNormal(topTick, ResourceConstants.ReadInt32(133088));
+				EntityColorIndexSetter.SetColorIndex(topTick, ResourceConstants.ReadInt32(133088));
 				DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(topTick, (AttachmentPoint)ResourceConstants.ReadInt32(133092));
 				// Top tick labels are mirrored and placed from the right edge, so the first
 				// profile's values count up from right to left. This matches the transform applied
@@ -281,7 +281,7 @@ namespace Singletons
 
 			DBText firstCaptionText = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(firstCaptionText, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(firstCaptionText, ResourceConstants.ReadInt32(133128));
+			EntityColorIndexSetter.SetColorIndex(firstCaptionText, ResourceConstants.ReadInt32(133128));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(firstCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133132));
 			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133136), chartHeight + ResourceConstants.ReadDouble(133144), ResourceConstants.ReadDouble(133152));
 			DbTextPositionSetter.PlaceText(firstCaptionText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));
@@ -291,7 +291,7 @@ namespace Singletons
 
 			DBText secondCaptionText = DbTextFactory.Create2();
 			DbTextStyleIdSetter.SetTextStyle(secondCaptionText, TextStyleIds.XSEC_TS_LineCountId);
-			EntityColorIndexSetter.SetNormal(secondCaptionText, ResourceConstants.ReadInt32(133168));
+			EntityColorIndexSetter.SetColorIndex(secondCaptionText, ResourceConstants.ReadInt32(133168));
 			DbTextJustifySetter.c1a8c568b5b03345b26cc839fbae76844(secondCaptionText, (AttachmentPoint)ResourceConstants.ReadInt32(133172));
 			position = new Point3d(chartWidth / ResourceConstants.ReadDouble(133176), ResourceConstants.ReadDouble(133184), ResourceConstants.ReadDouble(133192));
 			DbTextPositionSetter.PlaceText(secondCaptionText, Point3dMatrixTransformer.cb2603c5fecef6b8f9effeb25ba4bab3c(ref position, ucs));

@@ -8,7 +8,6 @@ namespace Singletons
         internal static void Invoke(DBText text, Point3d point) => text.Position = point;
         internal static void Place(DBText text, Point3d point) => text.Position = point;
         internal static void PlaceText(DBText text, Point3d point) => text.Position = point;
-        internal static void SetAlignmentPoint(DBText text, Point3d point) => text.Position = point;
         internal static void SetPosition(DBText text, Point3d point) => text.Position = point;
     }
 }

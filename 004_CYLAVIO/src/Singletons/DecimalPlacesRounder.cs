@@ -5,9 +5,7 @@ namespace Singletons
     internal static class DecimalPlacesRounder
     {
         internal static double Call(double value, int digits) => Math.Round(value, digits);
-        internal static double Combine(double value, int digits) => Math.Round(value, digits);
         internal static double Invoke(double value, int digits) => Math.Round(value, digits);
         internal static double Round(double value, int digits) => Math.Round(value, digits);
-        internal static double Scale(double value, int digits) => Math.Round(value, digits);
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class EntityColorIndexReader
     {
-        internal static int GetNormal(DBObject obj) => ((Entity)obj).ColorIndex;
+        internal static int GetColorIndex(DBObject obj) => ((Entity)obj).ColorIndex;
     }
 }

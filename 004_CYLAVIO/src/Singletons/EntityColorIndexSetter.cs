@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class EntityColorIndexSetter
     {
-        internal static void SetNormal(Entity entity, int colorIndex) => entity.ColorIndex = colorIndex;
+        internal static void SetColorIndex(Entity entity, int colorIndex) => entity.ColorIndex = colorIndex;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class EntityLayerSetter
     {
-        internal static void SetCenter(Entity entity, string layer) => entity.Layer = layer;
+        internal static void SetLayer(Entity entity, string layer) => entity.Layer = layer;
     }
 }

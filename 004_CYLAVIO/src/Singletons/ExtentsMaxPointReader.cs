@@ -7,7 +7,6 @@ namespace Singletons
     {
         internal static Point3d GetCorner(ref Extents3d extents) => extents.MaxPoint;
         internal static Point3d GetMaxPoint(ref Extents3d extents) => extents.MaxPoint;
-        internal static Point3d GetMinPoint(ref Extents3d extents) => extents.MaxPoint;
         internal static Point3d Invoke(ref Extents3d extents) => extents.MaxPoint;
     }
 }

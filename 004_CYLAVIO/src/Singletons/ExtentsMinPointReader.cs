@@ -5,9 +5,7 @@ namespace Singletons
 {
     internal static class ExtentsMinPointReader
     {
-        internal static Point3d GetMaxPoint(ref Extents3d extents) => extents.MinPoint;
         internal static Point3d GetMinPoint(ref Extents3d extents) => extents.MinPoint;
-        internal static Point3d GetOppositeCorner(ref Extents3d extents) => extents.MinPoint;
         internal static Point3d Invoke(ref Extents3d extents) => extents.MinPoint;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class HatchEntrySelectionReader
     {
-        internal static bool IsEnabled(HatchEntry entry) => entry.IsSelected;
+        internal static bool IsSelected(HatchEntry entry) => entry.IsSelected;
     }
 }

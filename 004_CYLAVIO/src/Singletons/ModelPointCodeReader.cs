@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class ModelPointCodeReader
     {
-        internal static string GetPrimary(ModelPoint point) => point.code;
+        internal static string GetCode(ModelPoint point) => point.code;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class OffsetElevationPidSetter
     {
-        internal static void SetSecondary(offElv point, string value) => point.PID = value;
+        internal static void SetPid(offElv point, string value) => point.PID = value;
     }
 }

@@ -4,6 +4,6 @@ namespace Singletons
 {
     internal static class OffsetElevationTextSetter
     {
-        internal static void SetTertiary(offElv point, string value) => point.txtElevation = value;
+        internal static void SetElevationText(offElv point, string value) => point.txtElevation = value;
     }
 }

@@ -9,7 +9,6 @@ namespace Singletons
         internal static IdMapping CreateIdMapping() => new IdMapping();
         internal static Point3d GetOrigin() => Point3d.Origin;
         internal static Point3d GetTarget() => Point3d.Origin;
-        internal static IdMapping GetTargetOwnerId() => new IdMapping();
         internal static DateTime Now() => DateTime.Now;
         internal static Point3d Origin() => Point3d.Origin;
     }

@@ -7,6 +7,5 @@ namespace Singletons
     {
         internal static Line Call(Point3d start, Point3d end) => new Line(start, end);
         internal static Line CreateLine(Point3d start, Point3d end) => new Line(start, end);
-        internal static Line CreatePolyline(Point3d start, Point3d end) => new Line(start, end);
     }
 }

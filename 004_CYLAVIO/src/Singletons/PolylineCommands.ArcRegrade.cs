@@ -177,7 +177,7 @@ namespace Singletons {
               // the same transaction, an exception later in the loop rolls back the erase too.
               DbObjectEraser.Erase(polyline3d);
               Teigha.DatabaseServices.Polyline3d polyline3d2 = Polyline3dFactory.CreatePolyline3d((Teigha.DatabaseServices.Poly3dType)ResourceConstants.ReadInt32(218596), vertices, ResourceConstants.ReadInt32(218600) != 0);
-              EntityLayerSetter.SetCenter(polyline3d2, handleString);
+              EntityLayerSetter.SetLayer(polyline3d2, handleString);
               Teigha.DatabaseServices.ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline3d2);
               EntityAdder.AddToTransaction(transaction, polyline3d2, ResourceConstants.ReadInt32(218604) != 0);
             }

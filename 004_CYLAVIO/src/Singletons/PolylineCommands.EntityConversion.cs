@@ -244,14 +244,14 @@ namespace Singletons
 						// Layer, colour, linetype scale, linetype and extended data are read from
 						// the source before it is erased, then copied onto the rebuilt polyline.
 						string text = EntityLayerNameGetter.GetLayer(polyline);
-						int num5 = EntityColorIndexReader.GetNormal(polyline);
+						int num5 = EntityColorIndexReader.GetColorIndex(polyline);
 						double num6 = PolylineDisplayPropertyReader.GetScale(polyline);
 						ResultBuffer resultBuffer = DbObjectXDataReader.GetXData(polyline);
 						// The polyline is rebuilt as a new entity instead of being edited in
 						// place, which is why its properties are carried over one by one.
 						Polyline polyline2 = PolylineBuilder.SimplifyPolyline(polyline, MinimumScale, EndWidth);
-						EntityColorIndexSetter.SetNormal(polyline2, num5);
-						EntityLayerSetter.SetCenter(polyline2, text);
+						EntityColorIndexSetter.SetColorIndex(polyline2, num5);
+						EntityLayerSetter.SetLayer(polyline2, text);
 						PolylineDisplayPropertySetter.SetLinetypeScale(polyline2, num6);
 						PolylineClosureLinetypeSetter.SetLinetype(polyline2, PolylineLinetypeAndClosureReader.GetLinetype(polyline));
 						if (ResultBufferInequalityChecker.AreDifferent(resultBuffer, null))

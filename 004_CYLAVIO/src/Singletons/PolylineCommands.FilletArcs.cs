@@ -42,8 +42,8 @@ namespace Singletons {
         tmpPt = l2.StartPoint;
         if (tmpPt.DistanceTo(iPt) > ResourceConstants.ReadDouble(220252)) l2.ReverseCurve();
 
-        EntityColorIndexSetter.SetNormal(l1, ResourceConstants.ReadInt32(220260));
-        EntityColorIndexSetter.SetNormal(l2, ResourceConstants.ReadInt32(220264));
+        EntityColorIndexSetter.SetColorIndex(l1, ResourceConstants.ReadInt32(220260));
+        EntityColorIndexSetter.SetColorIndex(l2, ResourceConstants.ReadInt32(220264));
 
         var dirPt1 = l1.GetPointAtDist(ResourceConstants.ReadDouble(220268));
         var dirPt2 = l2.GetPointAtDist(ResourceConstants.ReadDouble(220276));
@@ -129,8 +129,8 @@ namespace Singletons {
         tmpPt = l2.StartPoint;
         if (tmpPt.DistanceTo(iPt) > ResourceConstants.ReadDouble(220408)) l2.ReverseCurve();
 
-        EntityColorIndexSetter.SetNormal(l1, ResourceConstants.ReadInt32(220416));
-        EntityColorIndexSetter.SetNormal(l2, ResourceConstants.ReadInt32(220420));
+        EntityColorIndexSetter.SetColorIndex(l1, ResourceConstants.ReadInt32(220416));
+        EntityColorIndexSetter.SetColorIndex(l2, ResourceConstants.ReadInt32(220420));
 
         var dirPt1 = l1.GetPointAtDist(ResourceConstants.ReadDouble(220424));
         var dirPt2 = l2.GetPointAtDist(ResourceConstants.ReadDouble(220432));
@@ -185,7 +185,7 @@ namespace Singletons {
                 curPl.AddVertexAt(ResourceConstants.ReadInt32(220564), edPt.toPoint2D(), ResourceConstants.ReadDouble(220568), 0, 0);
                 tmpPt = curPl.GetClosestPointTo(iPt, ResourceConstants.ReadInt32(220592) != 0);
                 double isEqual1 = tmpPt.DistanceTo(iPt);
-                EntityColorIndexSetter.SetNormal(curPl, ResourceConstants.ReadInt32(220596));
+                EntityColorIndexSetter.SetColorIndex(curPl, ResourceConstants.ReadInt32(220596));
                 // The sign of the sweep follows whether the two-vertex bulge polyline passes
                 // through the crossing point, so the caller gets the orientation without an Arc.
                 if (isEqual1 < ResourceConstants.ReadDouble(220600)) deltaAngle = -deltaAngle;

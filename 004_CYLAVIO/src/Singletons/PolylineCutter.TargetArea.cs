@@ -190,8 +190,8 @@ namespace Singletons
                 List<Polyline> intersectedPolys = PolylineLineSplitter.SplitByLine(polyline, curerntAndzeroLine);
                 leftLine = PolylineListItemGetter.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68624));
                 rightLine = PolylineListItemGetter.SelectPolyline(intersectedPolys, ResourceConstants.ReadInt32(68628));
-                EntityColorIndexSetter.SetNormal(leftLine, ResourceConstants.ReadInt32(68632));
-                EntityColorIndexSetter.SetNormal(rightLine, ResourceConstants.ReadInt32(68636));
+                EntityColorIndexSetter.SetColorIndex(leftLine, ResourceConstants.ReadInt32(68632));
+                EntityColorIndexSetter.SetColorIndex(rightLine, ResourceConstants.ReadInt32(68636));
 
                 // Picks which of the two pieces to return by comparing the left piece's area with
                 // targetArea against a configured margin. The piece not returned goes into model

@@ -354,11 +354,11 @@ namespace Singletons
                     ParcelLabelColorReader.GetColor(viewModel));
                 TextRotationSetter.SetRotation(plotText,
                     ParcelAnnotationTextSizeGetter.GetTextSize(viewModel) * (12.0 / 0.12));
-                EntityLayerSetter.SetCenter(plotText, Cadaster_Settings.LYR_PLOTNUM);
+                EntityLayerSetter.SetLayer(plotText, Cadaster_Settings.LYR_PLOTNUM);
                 TextHorizontalModeSetter.SetHorizontalMode(plotText, TextHorizontalMode.TextCenter);
-                DbTextPositionSetter.SetAlignmentPoint(plotText, centroidPoint);
+                DbTextPositionSetter.SetPosition(plotText, centroidPoint);
                 DbTextStyleIdSetter.SetTextStyleId(plotText, plotNumStyleId);
-                EntityColorIndexSetter.SetNormal(plotText, 12);
+                EntityColorIndexSetter.SetColorIndex(plotText, 12);
 
                 //Attach Xdata to the Text
                 DbObjectXDataSetter.SetXData(plotText, textXdata);

@@ -6,6 +6,6 @@ namespace Singletons
     {
         internal static void Assign(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
         internal static void Invoke(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
-        internal static void MakeBaseChartData(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
+        internal static void SetLabelPairsParallel(XSection section, double interval, int index) => section.setLabelPairsParallel(interval, index);
     }
 }

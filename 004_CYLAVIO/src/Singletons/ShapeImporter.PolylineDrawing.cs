@@ -191,7 +191,7 @@ namespace Singletons
                         }
                         // A null layer name falls back to a fixed string from the table, so the
                         // entity always gets a layer.
-                        EntityLayerSetter.SetCenter(polyline, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
+                        EntityLayerSetter.SetLayer(polyline, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
                         PolylineDisplayPropertySetter.SetClosed(polyline, ShpPolylineClosedReader.IsClosed(polyLine));
                         ObjectId polylineId = BlockRecordEntityAppender.AppendEntity(modelSpace, polyline);
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(101496) != 0);
@@ -207,7 +207,7 @@ namespace Singletons
                         // In the 3D branch every point keeps its Z coordinate. Closing is applied
                         // only in the 2D branch.
                         Polyline3d polyline3d = PointsToPolyline3dConverter.CreatePolyline3d(ShpPolylineVertexReader.GetPoints(polyLine));
-                        EntityLayerSetter.SetCenter(polyline3d, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
+                        EntityLayerSetter.SetLayer(polyline3d, (ShpPolylineLayerReader.GetLayer(polyLine) == null) ? StringTable.ReadInternedString(24620) : ShpPolylineLayerReader.GetLayer(polyLine));
                         BlockRecordEntityAppender.AppendEntity(modelSpace, polyline3d);
                         EntityAdder.AddToTransaction(transaction, polyline3d, ResourceConstants.ReadInt32(101504) != 0);
                         if (Point3dCollectionCounter.GetCount(ShpPolylineVertexReader.GetPoints(polyLine)) > ResourceConstants.ReadInt32(101508))
@@ -225,7 +225,7 @@ namespace Singletons
                             {
                                 DBText label = DbTextEnumeratorReader.GetCurrent(ref enumerator);
                                 // Each label goes on the label layer, not on the polyline's layer.
-                                EntityLayerSetter.SetCenter(label, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
+                                EntityLayerSetter.SetLayer(label, ShpPolylineLabelLayerGetter.GetLabelLayer(polyLine));
                                 BlockRecordEntityAppender.AppendEntity(modelSpace, label);
                                 EntityAdder.AddToTransaction(transaction, label, ResourceConstants.ReadInt32(101512) != 0);
                                 // Alignment is adjusted after the label is appended and

@@ -48,7 +48,7 @@ namespace Singletons {
 							EntityColorSetter.SetColor(outline, DdAlignColorGetter.GetColor(alignVm));
 							BlockRecordEntityAppender.AppendEntity(modelSpace, outline);
 							EntityAdder.AddToTransaction(transaction, outline, ResourceConstants.ReadInt32(89668) != 0);
-							EntityLayerSetter.SetCenter(outline, layerName);
+							EntityLayerSetter.SetLayer(outline, layerName);
 							Teigha.DatabaseServices.ResultBuffer buffer = ResultBufferFactory.CreateBuffer();
 							// The xdata record is ordered as: application name, atlas name,
 							// setting, label. Readers of these tags depend on this order.
@@ -71,7 +71,7 @@ namespace Singletons {
 							// Text height scales with the sheet size, so the number stays in
 							// proportion to its frame at any map scale.
 							DbTextHeightColorSetter.SetHeight(numberText, AlignSheetHeightReader.GetSize(sheet) / ResourceConstants.ReadDouble(89688));
-							EntityLayerSetter.SetCenter(numberText, CYLAVIO.Settings.Layers.SheetsLayer);
+							EntityLayerSetter.SetLayer(numberText, CYLAVIO.Settings.Layers.SheetsLayer);
 							DbTextStyleIdSetter.SetTextStyle(numberText, CYLAVIO.Settings.TextStyleIds.SHEETNUM_TS_Id);
 							// The xdata is set before the text is appended to model space.
 							DbObjectXDataSetter.SetXData(numberText, xdata);
@@ -117,13 +117,13 @@ namespace Singletons {
 				Teigha.DatabaseServices.Polyline searchFrame;
 				Teigha.Geometry.Point3d center;
 				Teigha.DatabaseServices.DBText label;
-				Teigha.Geometry.Point3d point = ExtentsMinPointReader.GetMaxPoint(ref extents);
+				Teigha.Geometry.Point3d point = ExtentsMinPointReader.GetMinPoint(ref extents);
 				double maxX = Point3dPlanarCoordinateReader.GetX(ref point);
-				point = ExtentsMaxPointReader.GetMinPoint(ref extents);
+				point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
 				sizeX = AbsoluteValueCalculator.Abs(maxX - Point3dPlanarCoordinateReader.GetX(ref point));
-				point = ExtentsMinPointReader.GetMaxPoint(ref extents);
+				point = ExtentsMinPointReader.GetMinPoint(ref extents);
 				double maxY = Point3dYReader.GetY(ref point);
-				point = ExtentsMaxPointReader.GetMinPoint(ref extents);
+				point = ExtentsMaxPointReader.GetMaxPoint(ref extents);
 				sizeY = AbsoluteValueCalculator.Abs(maxY - Point3dYReader.GetY(ref point));
 				double smallerSize;
 				// The smaller side of the selected sheet's extents is kept. For a 300 by 200
@@ -150,7 +150,7 @@ namespace Singletons {
 				DbTextJustifySetter.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89728));
 				// The label sits on the outline's centroid, not its extents centre. The two differ
 				// on frames that are not rectangular.
-				DbTextPositionSetter.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(Point3dPlanarCoordinateReader.GetX(ref center), Point3dYReader.GetY(ref center), ResourceConstants.ReadDouble(89732)));
+				DbTextPositionSetter.SetPosition(label, new Teigha.Geometry.Point3d(Point3dPlanarCoordinateReader.GetX(ref center), Point3dYReader.GetY(ref center), ResourceConstants.ReadDouble(89732)));
 				EntityListAdder.AddEntity(entities, label);
 				System.Collections.Generic.List<CYLAVIO.Models.Carto.CartoAlignSheet>.Enumerator otherEnumerator = CartoSheetEnumeratorGetter.GetEnumerator(others);
 				try {
@@ -169,7 +169,7 @@ namespace Singletons {
 								DbTextStringSetter.SetText(otherLabelTarget, IntegerToStringConverter.ToText(ref number));
 								DbTextHeightColorSetter.SetHeight(label, CartoAlignSheetHeightGetter.GetSize(other) / ResourceConstants.ReadDouble(89744));
 								DbTextJustifySetter.SetJustify(label, (Teigha.DatabaseServices.AttachmentPoint)ResourceConstants.ReadInt32(89752));
-								DbTextPositionSetter.SetAlignmentPoint(label, new Teigha.Geometry.Point3d(Point3dPlanarCoordinateReader.GetX(ref center), Point3dYReader.GetY(ref center), ResourceConstants.ReadDouble(89756)));
+								DbTextPositionSetter.SetPosition(label, new Teigha.Geometry.Point3d(Point3dPlanarCoordinateReader.GetX(ref center), Point3dYReader.GetY(ref center), ResourceConstants.ReadDouble(89756)));
 								EntityListAdder.AddEntity(entities, label);
 							}
 						} finally {

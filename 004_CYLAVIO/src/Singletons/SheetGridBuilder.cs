@@ -70,8 +70,8 @@ namespace Singletons
                     // vertically.
                     Point3d pt5 = Point3dVectorAdder.Add(point5, new Vector3d(ResourceConstants.ReadDouble(87360), SheetViewportHeightGetter.GetHeight(labelSettings), ResourceConstants.ReadDouble(87368)));
                     Line line = Point3dLineFactory.CreateLine(point5, pt5);
-                    EntityLayerSetter.SetCenter(line, Layers.GridLinesLayer);
-                    EntityColorIndexSetter.SetNormal(line, ResourceConstants.ReadInt32(87376));
+                    EntityLayerSetter.SetLayer(line, Layers.GridLinesLayer);
+                    EntityColorIndexSetter.SetColorIndex(line, ResourceConstants.ReadInt32(87376));
                     EntityListAdder.AddEntity(list, line);
                     start += lonSpacing;
                 }
@@ -86,8 +86,8 @@ namespace Singletons
                     Point3d point6 = Point3dVectorAdder.Add(point, new Vector3d(ResourceConstants.ReadDouble(87388), offset + (double)j * (latSpacing * scale), ResourceConstants.ReadDouble(87396)));
                     Point3d pt7 = Point3dVectorAdder.Add(point6, new Vector3d(LabelViewportWidthReader.GetWidth(labelSettings), ResourceConstants.ReadDouble(87404), ResourceConstants.ReadDouble(87412)));
                     Line line2 = Point3dLineFactory.CreateLine(point6, pt7);
-                    EntityLayerSetter.SetCenter(line2, Layers.GridLinesLayer);
-                    EntityColorIndexSetter.SetNormal(line2, ResourceConstants.ReadInt32(87420));
+                    EntityLayerSetter.SetLayer(line2, Layers.GridLinesLayer);
+                    EntityColorIndexSetter.SetColorIndex(line2, ResourceConstants.ReadInt32(87420));
                     EntityListAdder.AddEntity(list, line2);
                     value += latSpacing;
                 }
@@ -112,8 +112,8 @@ namespace Singletons
                         // tick's outer end.
                         Point3d pt6 = Point3dVectorAdder.Add(point7, new Vector3d(ResourceConstants.ReadDouble(87448), 0.0 - tickLength, ResourceConstants.ReadDouble(87456)));
                         Line line3 = Point3dLineFactory.CreateLine(point7, pt6);
-                        EntityLayerSetter.SetCenter(line3, Layers.LabelsTickLayer);
-                        EntityColorIndexSetter.SetNormal(line3, ResourceConstants.ReadInt32(87464));
+                        EntityLayerSetter.SetLayer(line3, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetColorIndex(line3, ResourceConstants.ReadInt32(87464));
                         EntityListAdder.AddEntity(list, line3);
                         // The label shows the degree value in the label text height and settings,
                         // on the labels layer. The attachment point is read per side so the text
@@ -134,8 +134,8 @@ namespace Singletons
                         // Left-edge ticks point toward negative X.
                         Point3d pt8 = Point3dVectorAdder.Add(point8, new Vector3d(0.0 - tickLength, ResourceConstants.ReadDouble(87504), ResourceConstants.ReadDouble(87512)));
                         Line line4 = Point3dLineFactory.CreateLine(point8, pt8);
-                        EntityLayerSetter.SetCenter(line4, Layers.LabelsTickLayer);
-                        EntityColorIndexSetter.SetNormal(line4, ResourceConstants.ReadInt32(87520));
+                        EntityLayerSetter.SetLayer(line4, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetColorIndex(line4, ResourceConstants.ReadInt32(87520));
                         EntityListAdder.AddEntity(list, line4);
                         EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87524), Layers.LabelsLayer, pt8, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87532)));
                         value += latSpacing;
@@ -154,8 +154,8 @@ namespace Singletons
                         Point3d point9 = Point3dVectorAdder.Add(point3, new Vector3d(ResourceConstants.ReadDouble(87544), offset + (double)m * (latSpacing * scale), ResourceConstants.ReadDouble(87552)));
                         Point3d pt9 = Point3dVectorAdder.Add(point9, new Vector3d(tickLength, ResourceConstants.ReadDouble(87560), ResourceConstants.ReadDouble(87568)));
                         Line line5 = Point3dLineFactory.CreateLine(point9, pt9);
-                        EntityLayerSetter.SetCenter(line5, Layers.LabelsTickLayer);
-                        EntityColorIndexSetter.SetNormal(line5, ResourceConstants.ReadInt32(87576));
+                        EntityLayerSetter.SetLayer(line5, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetColorIndex(line5, ResourceConstants.ReadInt32(87576));
                         EntityListAdder.AddEntity(list, line5);
                         EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87580), Layers.LabelsLayer, pt9, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87588)));
                         value += latSpacing;
@@ -173,8 +173,8 @@ namespace Singletons
                         Point3d point10 = Point3dVectorAdder.Add(point4, new Vector3d(offset + (double)n * (lonSpacing * scale), ResourceConstants.ReadDouble(87600), ResourceConstants.ReadDouble(87608)));
                         Point3d pt10 = Point3dVectorAdder.Add(point10, new Vector3d(ResourceConstants.ReadDouble(87616), tickLength, ResourceConstants.ReadDouble(87624)));
                         Line line6 = Point3dLineFactory.CreateLine(point10, pt10);
-                        EntityLayerSetter.SetCenter(line6, Layers.LabelsTickLayer);
-                        EntityColorIndexSetter.SetNormal(line6, ResourceConstants.ReadInt32(87632));
+                        EntityLayerSetter.SetLayer(line6, Layers.LabelsTickLayer);
+                        EntityColorIndexSetter.SetColorIndex(line6, ResourceConstants.ReadInt32(87632));
                         EntityListAdder.AddEntity(list, line6);
                         EntityListAdder.AddEntity(list, ValueLabelTextFactory.CreateLabel(value, GridLabelTextHeightReader.GetTextHeight(labelSettings), ResourceConstants.ReadDouble(87636), Layers.LabelsLayer, pt10, LabelDecimalCountReader.GetValue(labelSettings), (AttachmentPoint)ResourceConstants.ReadInt32(87644)));
                         value += lonSpacing;
@@ -200,9 +200,9 @@ namespace Singletons
                 // corner. Swapping the corner calls would invert the bounds.
                 Point3d point = ExtentsMaxPointReader.GetCorner(ref extents);
                 double top = Point3dYReader.GetY(ref point);
-                point = ExtentsMinPointReader.GetOppositeCorner(ref extents);
+                point = ExtentsMinPointReader.GetMinPoint(ref extents);
                 double bottom = Point3dYReader.GetY(ref point);
-                point = ExtentsMinPointReader.GetOppositeCorner(ref extents);
+                point = ExtentsMinPointReader.GetMinPoint(ref extents);
                 double right = Point3dPlanarCoordinateReader.GetX(ref point);
                 point = ExtentsMaxPointReader.GetCorner(ref extents);
                 double left = Point3dPlanarCoordinateReader.GetX(ref point);
@@ -360,10 +360,10 @@ namespace Singletons
                                     DbTextHeightColorSetter.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(87800));
                                     Extents3d frameExtents = EntityExtentsReader.GetExtents(es);
                                     Point3d frameCorner = ExtentsMaxPointReader.GetCorner(ref frameExtents);
-                                    Point3d frameOpposite = ExtentsMinPointReader.GetOppositeCorner(ref frameExtents);
+                                    Point3d frameOpposite = ExtentsMinPointReader.GetMinPoint(ref frameExtents);
                                     dbText.Position = new Point3d((Point3dPlanarCoordinateReader.GetX(ref frameCorner) + Point3dPlanarCoordinateReader.GetX(ref frameOpposite)) / 2.0, (Point3dYReader.GetY(ref frameCorner) + Point3dYReader.GetY(ref frameOpposite)) / 2.0, 0.0);
-                                    EntityLayerSetter.SetCenter(dbText, Layers.DPLayer);
-                                    EntityColorIndexSetter.SetNormal(dbText, ResourceConstants.ReadInt32(87808));
+                                    EntityLayerSetter.SetLayer(dbText, Layers.DPLayer);
+                                    EntityColorIndexSetter.SetColorIndex(dbText, ResourceConstants.ReadInt32(87808));
                                     ObjectId id2 = BlockRecordEntityAppender.AppendEntity(modelSpace, dbText);
                                     // Each entity is appended to model space and then registered
                                     // with the transaction, so it is saved with the commit.
@@ -587,8 +587,8 @@ namespace Singletons
                                     EntityAdder.AddToTransaction(transaction, polyline, 0 != ResourceConstants.ReadInt32(88580));
                                     // The chosen colour's index is applied to the frame, and the
                                     // colour itself to the text.
-                                    EntityColorIndexSetter.SetNormal(polyline, ColourIndexResolver.GetColorIndex(color));
-                                    EntityLayerSetter.SetCenter(polyline, Layers.SheetsLayer);
+                                    EntityColorIndexSetter.SetColorIndex(polyline, ColourIndexResolver.GetColorIndex(color));
+                                    EntityLayerSetter.SetLayer(polyline, Layers.SheetsLayer);
                                     DBText dbText = DbTextFactory.Create2();
                                     DBText dBText1 = dbText;
                                     int sheetNumber = CartoSheetNumberGetter.GetSheetNumber(cartoSheet);
@@ -597,9 +597,9 @@ namespace Singletons
                                     DbTextHeightColorSetter.SetHeight(dbText, CartoSheetYReader.GetValue(cartoSheet) / ResourceConstants.ReadDouble(88584));
                                     Extents3d frameExtents = EntityExtentsReader.GetExtents(polyline);
                                     Point3d frameCorner = ExtentsMaxPointReader.GetCorner(ref frameExtents);
-                                    Point3d frameOpposite = ExtentsMinPointReader.GetOppositeCorner(ref frameExtents);
+                                    Point3d frameOpposite = ExtentsMinPointReader.GetMinPoint(ref frameExtents);
                                     dbText.Position = new Point3d((Point3dPlanarCoordinateReader.GetX(ref frameCorner) + Point3dPlanarCoordinateReader.GetX(ref frameOpposite)) / 2.0, (Point3dYReader.GetY(ref frameCorner) + Point3dYReader.GetY(ref frameOpposite)) / 2.0, 0.0);
-                                    EntityLayerSetter.SetCenter(dbText, Layers.SheetsLayer);
+                                    EntityLayerSetter.SetLayer(dbText, Layers.SheetsLayer);
                                     EntityColorSetter.SetColor(dbText, color);
                                     DbTextStyleIdSetter.SetTextStyle(dbText, TextStyleIds.SHEETNUM_TS_Id);
                                     ObjectId objectId = BlockRecordEntityAppender.AppendEntity(modelSpace, dbText);

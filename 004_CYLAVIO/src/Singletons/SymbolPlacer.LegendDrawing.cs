@@ -24,7 +24,7 @@ namespace Singletons
             var editor = SingletonHolder1052.GetEditor(document);
 
             // Ensure the legend text style exists
-            Settings.TextStyleIds.XSEC_TS_LegendId = ObjectIdResolver.GetObjectId(TextStyleDataFactory.EnsureTextStyle(Settings.TextStyles.tsLegend, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(73248) != 0, ResourceConstants.ReadInt32(73252) != 0, ResourceConstants.ReadDouble(73256), ResourceConstants.ReadDouble(73264)));
+            Settings.TextStyleIds.XSEC_TS_LegendId = ObjectIdResolver.GetObjectId(TextStyleDataFactory.CreateTextStyleData(Settings.TextStyles.tsLegend, StringTable.ReadInternedString(72096), ResourceConstants.ReadInt32(73248) != 0, ResourceConstants.ReadInt32(73252) != 0, ResourceConstants.ReadDouble(73256), ResourceConstants.ReadDouble(73264)));
 
             // Ensure LYR_Legend layer exists
             DatabaseLayerAdder.EnsureLayer(database, Settings.Layers.LYR_Legend, ResourceConstants.ReadInt32(73272) != 0, (short)ResourceConstants.ReadInt32(73276));
@@ -68,27 +68,27 @@ namespace Singletons
                 {
                     BlockReference frameReference = (BlockReference)TransactionObjectOpener.GetObject(transaction, frameId, (OpenMode)ResourceConstants.ReadInt32(73304));
                     var frameExtents = EntityExtentsReader.GetGeometricExtents(frameReference);
-                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    point = ExtentsMinPointReader.GetMinPoint(ref frameExtents);
                     var maxX = Point3dPlanarCoordinateReader.GetX(ref point);
-                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    point = ExtentsMaxPointReader.GetMaxPoint(ref frameExtents);
                     targetWidth = AbsoluteValueCalculator.Abs(maxX - Point3dPlanarCoordinateReader.GetX(ref point));
-                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    point = ExtentsMinPointReader.GetMinPoint(ref frameExtents);
                     var maxY = Point3dYReader.GetY(ref point);
-                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    point = ExtentsMaxPointReader.GetMaxPoint(ref frameExtents);
                     targetHeight = AbsoluteValueCalculator.Abs(maxY - Point3dYReader.GetY(ref point));
 
-                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    point = ExtentsMinPointReader.GetMinPoint(ref frameExtents);
                     var rightX = Point3dPlanarCoordinateReader.GetX(ref point);
-                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    point = ExtentsMaxPointReader.GetMaxPoint(ref frameExtents);
                     // Takes the corner with the largest X and smallest Y, which is the
                     // bottom-right. Line 80 takes the opposite one, the top-left. Line 112
                     // recombines them into a minimum X and maximum Y, so the order of the two
                     // corners does not matter.
                     firstCorner = new Point3d(rightX, Point3dYReader.GetY(ref point), ResourceConstants.ReadDouble(73308));
 
-                    point = ExtentsMaxPointReader.GetMinPoint(ref frameExtents);
+                    point = ExtentsMaxPointReader.GetMaxPoint(ref frameExtents);
                     var leftX = Point3dPlanarCoordinateReader.GetX(ref point);
-                    point = ExtentsMinPointReader.GetMaxPoint(ref frameExtents);
+                    point = ExtentsMinPointReader.GetMinPoint(ref frameExtents);
                     secondCorner = new Point3d(leftX, Point3dYReader.GetY(ref point), ResourceConstants.ReadDouble(73316));
 
                     pickCorners = ResourceConstants.ReadInt32(73324) != 0;
@@ -186,8 +186,8 @@ namespace Singletons
                 PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73536), new Point2d(legendWidth, -legendHeight), ResourceConstants.ReadDouble(73540), ResourceConstants.ReadDouble(73548), ResourceConstants.ReadDouble(73556));
                 PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73564), new Point2d(ResourceConstants.ReadDouble(73568), -legendHeight), ResourceConstants.ReadDouble(73576), ResourceConstants.ReadDouble(73584), ResourceConstants.ReadDouble(73592));
                 PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(73600) != 0);
-                EntityColorIndexSetter.SetNormal(polyline, ResourceConstants.ReadInt32(73604));
-                EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                EntityColorIndexSetter.SetColorIndex(polyline, ResourceConstants.ReadInt32(73604));
+                EntityLayerSetter.SetLayer(polyline, Settings.Layers.LYR_Legend);
                 var frameLineId = BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                 EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73608) != 0);
 
@@ -202,8 +202,8 @@ namespace Singletons
                     // It starts below the header band.
                     PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73616), new Point2d(symbolWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(73620), ResourceConstants.ReadDouble(73628), ResourceConstants.ReadDouble(73636));
                     PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73644), new Point2d(symbolWidth, -legendHeight), ResourceConstants.ReadDouble(73648), ResourceConstants.ReadDouble(73656), ResourceConstants.ReadDouble(73664));
-                    EntityColorIndexSetter.SetNormal(polyline, lineColor);
-                    EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                    EntityColorIndexSetter.SetColorIndex(polyline, lineColor);
+                    EntityLayerSetter.SetLayer(polyline, Settings.Layers.LYR_Legend);
                     BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                     EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73672) != 0);
 
@@ -211,8 +211,8 @@ namespace Singletons
                     // This is the horizontal line under the title band, spanning the full width.
                     PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73676), new Point2d(ResourceConstants.ReadDouble(73680), -rowHeight * headerRows), ResourceConstants.ReadDouble(73688), ResourceConstants.ReadDouble(73696), ResourceConstants.ReadDouble(73704));
                     PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73712), new Point2d(legendWidth, -rowHeight * headerRows), ResourceConstants.ReadDouble(73716), ResourceConstants.ReadDouble(73724), ResourceConstants.ReadDouble(73732));
-                    EntityColorIndexSetter.SetNormal(polyline, lineColor);
-                    EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                    EntityColorIndexSetter.SetColorIndex(polyline, lineColor);
+                    EntityLayerSetter.SetLayer(polyline, Settings.Layers.LYR_Legend);
                     BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                     EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73740) != 0);
 
@@ -224,8 +224,8 @@ namespace Singletons
                         polyline = EmptyPolylineFactory.CreatePolyline();
                         PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73748), new Point2d(ResourceConstants.ReadDouble(73752), -rowHeight * headerRows - rowHeight * row), ResourceConstants.ReadDouble(73760), ResourceConstants.ReadDouble(73768), ResourceConstants.ReadDouble(73776));
                         PolylineVertexAtIndexAdder.AddVertex(polyline, ResourceConstants.ReadInt32(73784), new Point2d(legendWidth, -rowHeight * headerRows - rowHeight * row), ResourceConstants.ReadDouble(73788), ResourceConstants.ReadDouble(73796), ResourceConstants.ReadDouble(73804));
-                        EntityColorIndexSetter.SetNormal(polyline, lineColor);
-                        EntityLayerSetter.SetCenter(polyline, Settings.Layers.LYR_Legend);
+                        EntityColorIndexSetter.SetColorIndex(polyline, lineColor);
+                        EntityLayerSetter.SetLayer(polyline, Settings.Layers.LYR_Legend);
                         BlockRecordEntityAppender.AppendEntity(legendBlock, polyline);
                         EntityAdder.AddToTransaction(transaction, polyline, ResourceConstants.ReadInt32(73812) != 0);
 
@@ -236,16 +236,16 @@ namespace Singletons
                 // Title text
                 var title = DbTextFactory.Create2();
                 DbTextStyleIdSetter.SetTextStyle(title, Settings.TextStyleIds.XSEC_TS_LegendId);
-                EntityColorIndexSetter.SetNormal(title, ResourceConstants.ReadInt32(73820));
+                EntityColorIndexSetter.SetColorIndex(title, ResourceConstants.ReadInt32(73820));
                 DbTextJustifySetter.SetJustify(title, (AttachmentPoint)ResourceConstants.ReadInt32(73824));
                 // The title is placed relative to the legend width and the header band. Like every
                 // point in the block, it is given in the block's own coordinates.
                 point = new Point3d(legendWidth / ResourceConstants.ReadDouble(73828), -rowHeight * headerRows / ResourceConstants.ReadDouble(73836), ResourceConstants.ReadDouble(73844));
-                DbTextPositionSetter.SetAlignmentPoint(title, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                DbTextPositionSetter.SetPosition(title, Point3dMatrixTransformer.TransformBy(ref point, ucs));
                 DbTextStringSetter.SetText(title, SymbolLegendTitleReader.GetTitle(legend));
                 DbTextHeightColorSetter.SetHeight(title, ResourceConstants.ReadDouble(73852));
                 EntityListAdder.AddEntity(entities, title);
-                EntityLayerSetter.SetCenter(title, Settings.Layers.LYR_Legend);
+                EntityLayerSetter.SetLayer(title, Settings.Layers.LYR_Legend);
                 var titleId = BlockRecordEntityAppender.AppendEntity(legendBlock, title);
                 EntityAdder.AddToTransaction(transaction, title, ResourceConstants.ReadInt32(73860) != 0);
                 // Alignment is adjusted only after the text has been appended to the block and
@@ -271,18 +271,18 @@ namespace Singletons
                                 var symbolPoint = Point3dMatrixTransformer.TransformBy(ref point, ucs);
                                 var blockReference = BlockReferenceCreator.CreateBlockReference(symbolPoint, BlockEntryIdReader.GetBlockId(blockEntry));
                                 var blockExtents = EntityExtentsReader.GetGeometricExtents(blockReference);
-                                point = ExtentsMinPointReader.GetMaxPoint(ref blockExtents);
-                                var diagonal = Point3dDistanceMeasurer.DistanceTo(ref point, ExtentsMaxPointReader.GetMinPoint(ref blockExtents));
+                                point = ExtentsMinPointReader.GetMinPoint(ref blockExtents);
+                                var diagonal = Point3dDistanceMeasurer.DistanceTo(ref point, ExtentsMaxPointReader.GetMaxPoint(ref blockExtents));
 
                                 var blockCenter = ExtentsCenterCalculator.GetCenter(blockExtents);
-                                var blockMin = ExtentsMaxPointReader.GetMinPoint(ref blockExtents);
+                                var blockMin = ExtentsMaxPointReader.GetMaxPoint(ref blockExtents);
                                 var offset = Point3dSubtractor.Subtract(symbolPoint, blockCenter);
                                 var scale = BlockScaleFactorsReader.GetScaleFactors(blockReference);
                                 var scaleX = Scale3dXGetter.GetScaleX(ref scale);
                                 var targetSize = ResourceConstants.ReadDouble(73896);
-                                point = ExtentsMinPointReader.GetMaxPoint(ref blockExtents);
+                                point = ExtentsMinPointReader.GetMinPoint(ref blockExtents);
                                 var extentsMaxY = Point3dYReader.GetY(ref point);
-                                point = ExtentsMaxPointReader.GetMinPoint(ref blockExtents);
+                                point = ExtentsMaxPointReader.GetMaxPoint(ref blockExtents);
                                 // Scales the block so its height matches targetSize, keeping any X
                                 // scale the reference already has.
                                 var scaleFactor = scaleX * (targetSize / AbsoluteValueCalculator.Abs(extentsMaxY - Point3dYReader.GetY(ref point))) * ResourceConstants.ReadDouble(73904);
@@ -294,9 +294,9 @@ namespace Singletons
                                 // symbols, whose height would make the factor very large or
                                 // undefined.
                                 if (diagonal > ResourceConstants.ReadDouble(73928)) EntityMatrixTransformer.TransformBy(blockReference, ScalingMatrixFactory.Scaling(scaleFactor, symbolPoint));
-                                point = ExtentsMinPointReader.GetMaxPoint(ref blockExtents);
+                                point = ExtentsMinPointReader.GetMinPoint(ref blockExtents);
                                 var extentsTop = Point3dYReader.GetY(ref point);
-                                point = ExtentsMaxPointReader.GetMinPoint(ref blockExtents);
+                                point = ExtentsMaxPointReader.GetMaxPoint(ref blockExtents);
                                 double blockHeight = AbsoluteValueCalculator.Abs(extentsTop - Point3dYReader.GetY(ref point)) / ResourceConstants.ReadDouble(73936);
 
                                 var blockXData = ResultBufferFactory.CreateResultBuffer();
@@ -312,16 +312,16 @@ namespace Singletons
                                 // Block label
                                 var blockLabel = DbTextFactory.Create2();
                                 DbTextStyleIdSetter.SetTextStyle(blockLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
-                                EntityColorIndexSetter.SetNormal(blockLabel, ResourceConstants.ReadInt32(73956));
+                                EntityColorIndexSetter.SetColorIndex(blockLabel, ResourceConstants.ReadInt32(73956));
                                 DbTextJustifySetter.SetJustify(blockLabel, (AttachmentPoint)ResourceConstants.ReadInt32(73960));
                                 // Labels are placed at symbolWidth * textScale, which is the left
                                 // edge of the label column, on the same row line as their symbol.
                                 point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(73964)) - rowHeight / ResourceConstants.ReadDouble(73968), ResourceConstants.ReadDouble(73976));
-                                DbTextPositionSetter.SetAlignmentPoint(blockLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                                DbTextPositionSetter.SetPosition(blockLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
                                 DbTextStringSetter.SetText(blockLabel, BlockEntryNameGetter.GetName(blockEntry));
                                 DbTextHeightColorSetter.SetHeight(blockLabel, textHeight);
                                 EntityListAdder.AddEntity(entities, blockLabel);
-                                EntityLayerSetter.SetCenter(blockLabel, Settings.Layers.LYR_Legend);
+                                EntityLayerSetter.SetLayer(blockLabel, Settings.Layers.LYR_Legend);
                                 var blockLabelId = BlockRecordEntityAppender.AppendEntity(legendBlock, blockLabel);
                                 EntityAdder.AddToTransaction(transaction, blockLabel, ResourceConstants.ReadInt32(73984) != 0);
                                 DbTextAlignmentAdjuster.AdjustAlignment(blockLabel, database);
@@ -360,7 +360,7 @@ namespace Singletons
                             var line = Point3dLineFactory.CreateLine(lineStart, lineEnd);
                             // Uses the colour index when the entry's colour reports as set, and
                             // otherwise uses the colour object itself.
-                            if (ColorByAciChecker.IsSet(LineEntryColorReader.GetColor(lineEntry))) EntityColorIndexSetter.SetNormal(line, LineEntryColorIndexReader.GetColorIndex(lineEntry)); else EntityColorSetter.SetColor(line, LineEntryColorReader.GetColor(lineEntry));
+                            if (ColorByAciChecker.IsSet(LineEntryColorReader.GetColor(lineEntry))) EntityColorIndexSetter.SetColorIndex(line, LineEntryColorIndexReader.GetColorIndex(lineEntry)); else EntityColorSetter.SetColor(line, LineEntryColorReader.GetColor(lineEntry));
 
                             var lineXData = ResultBufferFactory.CreateResultBuffer();
                             ResultBufferValueAdder.Add(lineXData, new TypedValue(ResourceConstants.ReadInt32(74040), Settings.XdataApps.xdata_CARTO_LEGEND));
@@ -378,19 +378,19 @@ namespace Singletons
                                 EntityLinetypeIdSetter.SetLinetypeId(line, LineEntryLinetypeIdGetter.GetLinetypeId(lineEntry));
                             }
                             EntityLineWeightSetter.SetLineWeight(line, LineEntryWeightGetter.GetLineWeight(lineEntry));
-                            EntityLayerSetter.SetCenter(line, Settings.Layers.LYR_Legend);
+                            EntityLayerSetter.SetLayer(line, Settings.Layers.LYR_Legend);
 
                             // Label
                             var lineLabel = DbTextFactory.Create2();
                             DbTextStyleIdSetter.SetTextStyle(lineLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
-                            EntityColorIndexSetter.SetNormal(lineLabel, ResourceConstants.ReadInt32(74056));
+                            EntityColorIndexSetter.SetColorIndex(lineLabel, ResourceConstants.ReadInt32(74056));
                             DbTextJustifySetter.SetJustify(lineLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74060));
                             point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74064)) - rowHeight / ResourceConstants.ReadDouble(74068), ResourceConstants.ReadDouble(74076));
-                            DbTextPositionSetter.SetAlignmentPoint(lineLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                            DbTextPositionSetter.SetPosition(lineLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
                             DbTextStringSetter.SetText(lineLabel, LegendLineLayerNameGetter.GetName(lineEntry));
                             DbTextHeightColorSetter.SetHeight(lineLabel, textHeight);
                             EntityListAdder.AddEntity(entities, lineLabel);
-                            EntityLayerSetter.SetCenter(lineLabel, Settings.Layers.LYR_Legend);
+                            EntityLayerSetter.SetLayer(lineLabel, Settings.Layers.LYR_Legend);
                             BlockRecordEntityAppender.AppendEntity(legendBlock, lineLabel);
                             EntityAdder.AddToTransaction(transaction, lineLabel, ResourceConstants.ReadInt32(74084) != 0);
                             DbTextAlignmentAdjuster.AdjustAlignment(lineLabel, database);
@@ -412,7 +412,7 @@ namespace Singletons
                     while (HatchEnumeratorStep.MoveNext(ref hatchEnumerator))
                     {
                         var hatchEntry = HatchEntryEnumeratorCurrentReader.GetCurrent(ref hatchEnumerator);
-                        if (HatchEntrySelectionReader.IsEnabled(hatchEntry))
+                        if (HatchEntrySelectionReader.IsSelected(hatchEntry))
                         {
                             // This is the top-left corner of the hatch swatch. The Y value uses a
                             // different header factor from the symbol and line rows.
@@ -435,8 +435,8 @@ namespace Singletons
                             // colour, not the legend layer, before it is used as the boundary for
                             // the hatch.
                             PolylineClosureLinetypeSetter.SetClosed(polyline, ResourceConstants.ReadInt32(74296) != 0);
-                            EntityLayerSetter.SetCenter(polyline, HatchEntryLayerGetter.GetLayer(hatchEntry));
-                            EntityColorIndexSetter.SetNormal(polyline, HatchEntryColorIndexReader.GetColorIndex(hatchEntry));
+                            EntityLayerSetter.SetLayer(polyline, HatchEntryLayerGetter.GetLayer(hatchEntry));
+                            EntityColorIndexSetter.SetColorIndex(polyline, HatchEntryColorIndexReader.GetColorIndex(hatchEntry));
 
                             var hatchXData = ResultBufferFactory.CreateResultBuffer();
                             ResultBufferValueAdder.Add(hatchXData, new TypedValue(ResourceConstants.ReadInt32(74300), Settings.XdataApps.xdata_CARTO_LEGEND));
@@ -448,14 +448,14 @@ namespace Singletons
                             // Label
                             var hatchLabel = DbTextFactory.Create2();
                             DbTextStyleIdSetter.SetTextStyle(hatchLabel, Settings.TextStyleIds.XSEC_TS_LegendId);
-                            EntityColorIndexSetter.SetNormal(hatchLabel, ResourceConstants.ReadInt32(74312));
+                            EntityColorIndexSetter.SetColorIndex(hatchLabel, ResourceConstants.ReadInt32(74312));
                             DbTextJustifySetter.SetJustify(hatchLabel, (AttachmentPoint)ResourceConstants.ReadInt32(74316));
                             point = new Point3d(symbolWidth * textScale, -rowHeight * headerRows - rowHeight * (entryRow + ResourceConstants.ReadInt32(74320)) - rowHeight / ResourceConstants.ReadDouble(74324), ResourceConstants.ReadDouble(74332));
-                            DbTextPositionSetter.SetAlignmentPoint(hatchLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
+                            DbTextPositionSetter.SetPosition(hatchLabel, Point3dMatrixTransformer.TransformBy(ref point, ucs));
                             DbTextStringSetter.SetText(hatchLabel, HatchEntryNameGetter.GetName(hatchEntry));
                             DbTextHeightColorSetter.SetHeight(hatchLabel, textHeight);
                             EntityListAdder.AddEntity(entities, hatchLabel);
-                            EntityLayerSetter.SetCenter(hatchLabel, Settings.Layers.LYR_Legend);
+                            EntityLayerSetter.SetLayer(hatchLabel, Settings.Layers.LYR_Legend);
                             BlockRecordEntityAppender.AppendEntity(legendBlock, hatchLabel);
                             EntityAdder.AddToTransaction(transaction, hatchLabel, ResourceConstants.ReadInt32(74340) != 0);
                             DbTextAlignmentAdjuster.AdjustAlignment(hatchLabel, database);

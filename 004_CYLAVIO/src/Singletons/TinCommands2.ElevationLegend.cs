@@ -72,7 +72,7 @@ namespace Singletons
                     LegendItemMaximumSetter.SetMaximum(eli, maxZ);
                     ElevationLegendMinimumSetter.SetMinimum(eli, minZ);
                     // The item colour comes from the face at the stored index in the selection.
-                    LegendItemColourSetter.SetColour(eli, EntityColorIndexReader.GetNormal(DbObjectReadOpener.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225364)))));
+                    LegendItemColourSetter.SetColour(eli, EntityColorIndexReader.GetColorIndex(DbObjectReadOpener.Open(ObjectIdAt.Get(objectIds, ResourceConstants.ReadInt32(225364)))));
                     // A colour equal to the stored marker value is replaced by a colour taken
                     // another way from the same kind of face lookup.
                     if (LegendItemColorIndexGetter.GetColour(eli) == ResourceConstants.ReadInt32(225368))

@@ -171,7 +171,7 @@ namespace Singletons
                         // to 3d
                         Polyline3d p3d = PointsToPolyline3dConverter.CreatePolyline3d(intersections);
 
-                        EntityColorIndexSetter.SetNormal(p3d, ResourceConstants.ReadInt32(229352));
+                        EntityColorIndexSetter.SetColorIndex(p3d, ResourceConstants.ReadInt32(229352));
 
                         // add
                         ObjectId newId = BlockRecordEntityAppender.AppendEntity(model, p3d);
@@ -203,7 +203,7 @@ namespace Singletons
                             position = DBPointPositionReader.GetPosition(point);
                             Point3d elevated = new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), elevation);
                             DBPoint newPoint = DbPointFactory.CreatePoint(elevated);
-                            EntityColorIndexSetter.SetNormal(newPoint, ResourceConstants.ReadInt32(229372));
+                            EntityColorIndexSetter.SetColorIndex(newPoint, ResourceConstants.ReadInt32(229372));
                             BlockRecordEntityAppender.AppendEntity(model, newPoint);
                             EntityAdder.AddToTransaction(transaction, newPoint, ResourceConstants.ReadInt32(229376) != 0);
                         }
@@ -220,7 +220,7 @@ namespace Singletons
                             position = DbTextPositionGetter.GetPosition(text);
                             Point3d elevated = new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), elevation);
                             TextAlignmentPointSetter.SetAlignmentPoint(text, elevated);
-                            EntityColorIndexSetter.SetNormal(text, ResourceConstants.ReadInt32(229380));
+                            EntityColorIndexSetter.SetColorIndex(text, ResourceConstants.ReadInt32(229380));
                             BlockRecordEntityAppender.AppendEntity(model, text);
                             EntityAdder.AddToTransaction(transaction, text, ResourceConstants.ReadInt32(229384) != 0);
                         }
@@ -237,7 +237,7 @@ namespace Singletons
                             position = BlockPositionGetter.GetPosition(block);
                             Point3d elevated = new Point3d(Point3dPlanarCoordinateReader.GetX(ref position), Point3dYReader.GetY(ref position), elevation);
                             BlockPositionSetter.SetPosition(block, elevated);
-                            EntityColorIndexSetter.SetNormal(block, ResourceConstants.ReadInt32(229388));
+                            EntityColorIndexSetter.SetColorIndex(block, ResourceConstants.ReadInt32(229388));
                             BlockRecordEntityAppender.AppendEntity(model, block);
                             EntityAdder.AddToTransaction(transaction, block, ResourceConstants.ReadInt32(229392) != 0);
                         }

@@ -757,7 +757,7 @@ namespace Singletons
 										// The normal is set after the entity joins the transaction
 										// and comes from a constant, so every result lies in the
 										// same plane orientation.
-										EntityColorIndexSetter.SetNormal(polyline, ResourceConstants.ReadInt32(223408));
+										EntityColorIndexSetter.SetColorIndex(polyline, ResourceConstants.ReadInt32(223408));
 									}
 								}
 							}
@@ -793,7 +793,7 @@ namespace Singletons
 												PolylineClosureLinetypeSetter.SetClosed(polyline2, ResourceConstants.ReadInt32(223448) != 0);
 												ObjectId obId2 = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline2);
 												EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223452) != 0);
-												EntityColorIndexSetter.SetNormal(polyline2, ResourceConstants.ReadInt32(223456));
+												EntityColorIndexSetter.SetColorIndex(polyline2, ResourceConstants.ReadInt32(223456));
 											}
 										}
 									}
@@ -815,7 +815,7 @@ namespace Singletons
 												PolylineClosureLinetypeSetter.SetClosed(polyline3, ResourceConstants.ReadInt32(223496) != 0);
 												ObjectId obId3 = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline3);
 												EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223500) != 0);
-												EntityColorIndexSetter.SetNormal(polyline3, ResourceConstants.ReadInt32(223504));
+												EntityColorIndexSetter.SetColorIndex(polyline3, ResourceConstants.ReadInt32(223504));
 											}
 										}
 									}
@@ -985,7 +985,7 @@ namespace Singletons
 											DBPoint dbpoint2 = DbPointFactory.CreateDBPoint(new Teigha.Geometry.Point3d(NtsPointXReader.GetX(point), NtsPointYReader.GetY(point), NtsPointZReader.GetZ(point)));
 											ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, dbpoint2);
 											EntityAdder.AddToTransaction(transaction, dbpoint2, ResourceConstants.ReadInt32(223576) != 0);
-											EntityColorIndexSetter.SetNormal(dbpoint2, ResourceConstants.ReadInt32(223580));
+											EntityColorIndexSetter.SetColorIndex(dbpoint2, ResourceConstants.ReadInt32(223580));
 										}
 										bool flag8 = geometry2 is LineString;
 										if (flag8)
@@ -1001,7 +1001,7 @@ namespace Singletons
 											}
 											ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline3);
 											EntityAdder.AddToTransaction(transaction, polyline3, ResourceConstants.ReadInt32(223616) != 0);
-											EntityColorIndexSetter.SetNormal(polyline3, ResourceConstants.ReadInt32(223620));
+											EntityColorIndexSetter.SetColorIndex(polyline3, ResourceConstants.ReadInt32(223620));
 										}
 										else
 										{
@@ -1022,7 +1022,7 @@ namespace Singletons
 													}
 													BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline4);
 													EntityAdder.AddToTransaction(transaction, polyline4, ResourceConstants.ReadInt32(223660) != 0);
-													EntityColorIndexSetter.SetNormal(polyline4, ResourceConstants.ReadInt32(223664));
+													EntityColorIndexSetter.SetColorIndex(polyline4, ResourceConstants.ReadInt32(223664));
 												}
 											}
 										}
@@ -1255,7 +1255,7 @@ namespace Singletons
 													ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223796) != 0);
 													PolylineClosureLinetypeSetter.SetClosed(polyline6, ResourceConstants.ReadInt32(223800) != 0);
-													EntityColorIndexSetter.SetNormal(polyline6, ResourceConstants.ReadInt32(223804));
+													EntityColorIndexSetter.SetColorIndex(polyline6, ResourceConstants.ReadInt32(223804));
 													PolylineListAppender.Add(list4, polyline6);
 												}
 												else
@@ -1267,7 +1267,7 @@ namespace Singletons
 													ObjectId obId2 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223816) != 0);
 													PolylineListAppender.Add(list4, polyline6);
-													EntityColorIndexSetter.SetNormal(polyline6, ResourceConstants.ReadInt32(223820));
+													EntityColorIndexSetter.SetColorIndex(polyline6, ResourceConstants.ReadInt32(223820));
 												}
 											}
 										}
@@ -1291,7 +1291,7 @@ namespace Singletons
 												ObjectId obId3 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223864) != 0);
 												PolylineClosureLinetypeSetter.SetClosed(polyline7, ResourceConstants.ReadInt32(223868) != 0);
-												EntityColorIndexSetter.SetNormal(polyline7, ResourceConstants.ReadInt32(223872));
+												EntityColorIndexSetter.SetColorIndex(polyline7, ResourceConstants.ReadInt32(223872));
 												PolylineListAppender.Add(list4, polyline7);
 											}
 											else
@@ -1300,7 +1300,7 @@ namespace Singletons
 												Entity item2 = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(NtsPointXReader.GetX(centroid2), NtsPointYReader.GetY(centroid2), ResourceConstants.ReadDouble(223876)));
 												ObjectId obId4 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223884) != 0);
-												EntityColorIndexSetter.SetNormal(polyline7, ResourceConstants.ReadInt32(223888));
+												EntityColorIndexSetter.SetColorIndex(polyline7, ResourceConstants.ReadInt32(223888));
 												PolylineListAppender.Add(list4, polyline7);
 											}
 										}
@@ -1376,12 +1376,12 @@ namespace Singletons
 										Entity piece = (Entity)dbobject2;
 										BlockRecordEntityAppender.AppendEntity(blockTableRecord2, piece);
 										EntityAdder.AddToTransaction(transaction, piece, ResourceConstants.ReadInt32(223908) != 0);
-										EntityColorIndexSetter.SetNormal(piece, ResourceConstants.ReadInt32(223912));
+										EntityColorIndexSetter.SetColorIndex(piece, ResourceConstants.ReadInt32(223912));
 										continue;
 									}
 									ObjectId obId5 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline9);
 									EntityAdder.AddToTransaction(transaction, polyline9, ResourceConstants.ReadInt32(223908) != 0);
-									EntityColorIndexSetter.SetNormal(polyline9, ResourceConstants.ReadInt32(223912));
+									EntityColorIndexSetter.SetColorIndex(polyline9, ResourceConstants.ReadInt32(223912));
 									PolylineClosureLinetypeSetter.SetClosed(polyline9, ResourceConstants.ReadInt32(223916) != 0);
 								}
 							}
@@ -1540,8 +1540,8 @@ namespace Singletons
 																PolylineClosureLinetypeSetter.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
 																// Each piece takes the parcel's center and normal,
 																// so it stays in the parcel's plane.
-																EntityLayerSetter.SetCenter(polyline4, EntityLayerNameGetter.GetLayer(polyline2));
-																EntityColorIndexSetter.SetNormal(polyline4, EntityColorIndexReader.GetNormal(polyline2));
+																EntityLayerSetter.SetLayer(polyline4, EntityLayerNameGetter.GetLayer(polyline2));
+																EntityColorIndexSetter.SetColorIndex(polyline4, EntityColorIndexReader.GetColorIndex(polyline2));
 															}
 														}
 													}

@@ -33,6 +33,6 @@ public static class HecRasSettings
         // The tag name has to be registered before any entity stores data under it.
         Singletons.RegAppEnsurer.RegisterApplication(XdataApps.HecRasApp);
         // The returned id is kept so text can use this style without looking it up by name again.
-        HECRAS_TSid = Singletons.ObjectIdResolver.GetObjectId(Singletons.TextStyleDataFactory.EnsureTextStyle(HECRAS_TS, Singletons.StringTable.ReadInternedString(72096), Singletons.ResourceConstants.ReadInt32(43184) != 0, Singletons.ResourceConstants.ReadInt32(43188) != 0, Singletons.ResourceConstants.ReadDouble(43192), Singletons.ResourceConstants.ReadDouble(43200)));
+        HECRAS_TSid = Singletons.ObjectIdResolver.GetObjectId(Singletons.TextStyleDataFactory.CreateTextStyleData(HECRAS_TS, Singletons.StringTable.ReadInternedString(72096), Singletons.ResourceConstants.ReadInt32(43184) != 0, Singletons.ResourceConstants.ReadInt32(43188) != 0, Singletons.ResourceConstants.ReadDouble(43192), Singletons.ResourceConstants.ReadDouble(43200)));
     }
 }
