@@ -170,8 +170,7 @@ namespace Singletons
         public static int ComputePadding(string key, int width)
         {
             int keyLength = key.Length;
-            int result = width - keyLength;
-            return result;
+            return width - keyLength;
         }
 
         public static int ComputeEvenColumnWidth(Dictionary<string, string> main, Dictionary<string, string> second)
@@ -190,8 +189,7 @@ namespace Singletons
             // longest key of 7 gives 7 + 1 = 8, and 9 stays 9.
             int threeDotes = keyLengths.Max();
             int reminder = threeDotes % 3;
-            int result = threeDotes + reminder;
-            return result;
+            return threeDotes + reminder;
         }
     }
 }

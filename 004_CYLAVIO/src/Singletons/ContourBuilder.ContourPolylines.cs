@@ -193,8 +193,7 @@ namespace Singletons
         public static Edge2 FindEdge(Edge2 closest, List<Edge2> AllSorted)
         {
             // Returns the first edge equal to closest under EdgComparer, or null if none matches.
-            Edge2 prev = AllSorted.Where(p => new EdgComparer().Equals(closest, p)).FirstOrDefault();
-            return prev;
+            return AllSorted.Where(p => new EdgComparer().Equals(closest, p)).FirstOrDefault();
             
         }
 

@@ -34,9 +34,7 @@ internal partial class CrossSectionBuilder2
 					};
 				}
 
-				CYLAVIO.Models.Topography.Profile profile = new CYLAVIO.Models.Topography.Profile(profilePoints);
-
-        		return profile;
+				return new CYLAVIO.Models.Topography.Profile(profilePoints);
 
         	}
         	catch(System.Exception e)

@@ -32,8 +32,8 @@ namespace Singletons
                 List<SP_Line> lines2 = new List<SP_Line>();
                 foreach (SP_Line line in lines)
                 {
-                    var pp = (Point3d)line.StartPoint;
-                    var pe = (Point3d)line.EndPoint;
+                    var pp = line.StartPoint;
+                    var pe = line.EndPoint;
                     bool crossing;
                     // An edge where both ends are at or above the level is decided by a stored
                     // flag, not by geometry.
@@ -84,12 +84,12 @@ namespace Singletons
                 // 20 and level 15 give t = (15-10)/10 = 0.5, which is the midpoint. A flat edge
                 // (dz 0) gives infinity unless the start is on the level, in which case 0/0 gives
                 // NaN, which this check does not catch.
-                double distanceStart = (length - ((Point3d)nearestLine.StartPoint).Z) / dz;
+                double distanceStart = (length - nearestLine.StartPoint.Z) / dz;
                 // Only infinity is replaced. A NaN t passes through and yields NaN coordinates.
                 if (double.IsInfinity(distanceStart)) distanceStart = ResourceConstants.ReadDouble(136796);
-                double xIntersection = (((Point3d)nearestLine.StartPoint).X + distanceStart * dx);
-                double yIntersection = (((Point3d)nearestLine.StartPoint).Y + distanceStart * dy);
-                double zIntersection = (((Point3d)nearestLine.StartPoint).Z + distanceStart * dz);
+                double xIntersection = (nearestLine.StartPoint.X + distanceStart * dx);
+                double yIntersection = (nearestLine.StartPoint.Y + distanceStart * dy);
+                double zIntersection = (nearestLine.StartPoint.Z + distanceStart * dz);
                 point1 = new Point3d(xIntersection, yIntersection, zIntersection);
 
                 // This is the second edge, picked by a second stored index from the same filtered
@@ -100,11 +100,11 @@ namespace Singletons
                 double dy2 = dVector2.Y;
                 double dz2 = dVector2.Z;
 
-                double distanceStart2 = (length - ((Point3d)nearestLine2.StartPoint).Z) / dz2;
+                double distanceStart2 = (length - nearestLine2.StartPoint.Z) / dz2;
                 if (double.IsInfinity(distanceStart2)) distanceStart2 = ResourceConstants.ReadDouble(136808);
-                double xIntersection2 = (((Point3d)nearestLine2.StartPoint).X + distanceStart2 * dx2);
-                double yIntersection2 = (((Point3d)nearestLine2.StartPoint).Y + distanceStart2 * dy2);
-                double zIntersection2 = (((Point3d)nearestLine2.StartPoint).Z + distanceStart2 * dz2);
+                double xIntersection2 = (nearestLine2.StartPoint.X + distanceStart2 * dx2);
+                double yIntersection2 = (nearestLine2.StartPoint.Y + distanceStart2 * dy2);
+                double zIntersection2 = (nearestLine2.StartPoint.Z + distanceStart2 * dz2);
                 point2 = new Point3d(xIntersection2, yIntersection2, zIntersection2);
             }
             catch (Exception e)
@@ -133,8 +133,8 @@ namespace Singletons
                 List<Line> lines2 = new List<Line>();
                 foreach (Line line in lines)
                 {
-                    var pp = (Point3d)line.StartPoint;
-                    var pe = (Point3d)line.EndPoint;
+                    var pp = line.StartPoint;
+                    var pe = line.EndPoint;
                     bool crossing;
                     if (pp.Z >= length && pe.Z >= length)
                     {
@@ -176,11 +176,11 @@ namespace Singletons
                     double dy = dVector.Y;
                     double dz = dVector.Z;
 
-                    double distanceStart = (length - ((Point3d)nearestLine.StartPoint).Z) / dz;
+                    double distanceStart = (length - nearestLine.StartPoint.Z) / dz;
                     if (double.IsInfinity(distanceStart)) distanceStart = ResourceConstants.ReadDouble(136832);
-                    double xIntersection = (((Point3d)nearestLine.StartPoint).X + distanceStart * dx);
-                    double yIntersection = (((Point3d)nearestLine.StartPoint).Y + distanceStart * dy);
-                    double zIntersection = (((Point3d)nearestLine.StartPoint).Z + distanceStart * dz);
+                    double xIntersection = (nearestLine.StartPoint.X + distanceStart * dx);
+                    double yIntersection = (nearestLine.StartPoint.Y + distanceStart * dy);
+                    double zIntersection = (nearestLine.StartPoint.Z + distanceStart * dz);
                     point1 = new Point3d(xIntersection, yIntersection, zIntersection);
                 }
 
@@ -191,11 +191,11 @@ namespace Singletons
                     double dy2 = dVector2.Y;
                     double dz2 = dVector2.Z;
 
-                    double distanceStart2 = (length - ((Point3d)l.StartPoint).Z) / dz2;
+                    double distanceStart2 = (length - l.StartPoint.Z) / dz2;
                     if (double.IsInfinity(distanceStart2)) distanceStart2 = ResourceConstants.ReadDouble(136844);
-                    double xIntersection2 = (((Point3d)l.StartPoint).X + distanceStart2 * dx2);
-                    double yIntersection2 = (((Point3d)l.StartPoint).Y + distanceStart2 * dy2);
-                    double zIntersection2 = (((Point3d)l.StartPoint).Z + distanceStart2 * dz2);
+                    double xIntersection2 = (l.StartPoint.X + distanceStart2 * dx2);
+                    double yIntersection2 = (l.StartPoint.Y + distanceStart2 * dy2);
+                    double zIntersection2 = (l.StartPoint.Z + distanceStart2 * dz2);
                     point2 = new Point3d(xIntersection2, yIntersection2, zIntersection2);
                 }
 
@@ -215,10 +215,10 @@ namespace Singletons
         public static Point3d PickCommonEndpoint(Line l1, Line l2)
         {
             Point3d p = new Point3d();
-            if ((Point3d)l1.StartPoint == (Point3d)l2.StartPoint) p = (Point3d)l1.StartPoint;
-            else if ((Point3d)l1.EndPoint == (Point3d)l2.StartPoint) p = (Point3d)l1.EndPoint;
-            else if ((Point3d)l1.StartPoint == (Point3d)l2.EndPoint) p = (Point3d)l1.StartPoint;
-            else if ((Point3d)l1.EndPoint == (Point3d)l2.EndPoint) p = (Point3d)l1.EndPoint;
+            if (l1.StartPoint == l2.StartPoint) p = l1.StartPoint;
+            else if (l1.EndPoint == l2.StartPoint) p = l1.EndPoint;
+            else if (l1.StartPoint == l2.EndPoint) p = l1.StartPoint;
+            else if (l1.EndPoint == l2.EndPoint) p = l1.EndPoint;
 
             return p;
         }
@@ -230,8 +230,8 @@ namespace Singletons
         public static Point3d PickEndpointNotEqualTo(Line l1, Point3d p2)
         {
             Point3d p = new Point3d();
-            if ((Point3d)l1.StartPoint == p2) p = (Point3d)l1.EndPoint;
-            else if ((Point3d)l1.EndPoint == p2) p = (Point3d)l1.StartPoint;
+            if (l1.StartPoint == p2) p = l1.EndPoint;
+            else if (l1.EndPoint == p2) p = l1.StartPoint;
             return p;
         }
 

@@ -296,8 +296,7 @@ namespace Singletons
 				// This check runs before deserialization because TypeNameHandling.All lets the
 				// JSON name the types to be created.
 				EnsurePermittedTypes(json);
-				SP_DataTable dataTable = JsonConvert.DeserializeObject<SP_DataTable>(json, settings);
-				return dataTable;
+				return JsonConvert.DeserializeObject<SP_DataTable>(json, settings);
 			}
 
 			public static byte[] SerializeRecord(SP_Record record)
@@ -312,8 +311,7 @@ namespace Singletons
 				string json = System.Text.Encoding.UTF8.GetString(buffer);
 				Console.WriteLine(json);
 				EnsurePermittedTypes(json);
-				SP_Record record = JsonConvert.DeserializeObject<SP_Record>(json, settings);
-				return record;
+				return JsonConvert.DeserializeObject<SP_Record>(json, settings);
 			}
 
 			// Checks every "$type" entry against the model types and plain framework value/collection types

@@ -23,9 +23,7 @@ internal class GeometryHelpers {
 		// with a width of 1000 and a point at x=50 give 250. Zero-width extents divide by zero.
 		double num = (point.X - point3D.X) / (point3D2.X - point3D.X);
 		double num2 = (point.Y - point3D.Y) / (point3D2.Y - point3D.Y);
-		double item = num * width;
-		double item2 = num2 * height;
-		return (item, item2);
+		return (num * width, num2 * height);
 	}
 
 	public static (double x, double y) InterpolateExtentPoint(Extents3d extents, double width, double height, double offsetX, double offsetY) {
@@ -255,8 +253,8 @@ internal class GeometryHelpers {
     double num4 = 0.0;
     for (int i = 0; i < 4; i++)
     {
-    double num5 = (double)m11 * array[i] + (double)m12 * array2[i] + (double)offsetX;
-    double num6 = (double)m21 * array[i] + (double)m22 * array2[i] + (double)offsetY;
+    double num5 = m11 * array[i] + m12 * array2[i] + offsetX;
+    double num6 = m21 * array[i] + m22 * array2[i] + offsetY;
     if (num5 < num) {
     num = num5;
     }
@@ -278,21 +276,21 @@ internal class GeometryHelpers {
     FIBITMAP val = FreeImage.Allocate(num7, num8, (int)FreeImage.GetBPP(source));
     // The determinant of the 2x2 linear part. If it is zero the map has no inverse, and the
     // divisions below yield infinities or NaN.
-    double num9 = (double)m11 * (double)m22 - (double)m12 * (double)m21;
-    double num10 = (double)m22 / num9;
-    double num11 = (0.0 - (double)m12) / num9;
-    double num12 = (0.0 - (double)m21) / num9;
-    double num13 = (double)m11 / num9;
+    double num9 = m11 * m22 - m12 * m21;
+    double num10 = m22 / num9;
+    double num11 = (0.0 - m12) / num9;
+    double num12 = (0.0 - m21) / num9;
+    double num13 = m11 / num9;
     // These are the translation terms of the inverse map, so source = inverse * (target) + (num14,
     // num15).
-    double num14 = ((double)m12 * (double)offsetY - (double)m22 * (double)offsetX) / num9;
-    double num15 = ((double)m21 * (double)offsetX - (double)m11 * (double)offsetY) / num9;
+    double num14 = (m12 * offsetY - m22 * offsetX) / num9;
+    double num15 = (m21 * offsetX - m11 * offsetY) / num9;
     for (int j = 0; j < num8; j++) {
     for (int k = 0; k < num7; k++) {
     // The output pixel (k, j) is shifted by the bounding-box minimum before inverting, because the
     // output image's pixel 0 sits at (num, num2) in mapped space.
-    double num16 = (double)num10 * (double)(k + num) + (double)num11 * (double)(j + num2) + (double)num14;
-    double num17 = (double)num12 * (double)(k + num) + (double)num13 * (double)(j + num2) + (double)num15;
+    double num16 = num10 * (k + num) + num11 * (j + num2) + num14;
+    double num17 = num12 * (k + num) + num13 * (j + num2) + num15;
     // Inverse points outside the source are painted black. Coordinates inside are truncated to
     // whole pixels, which is nearest-neighbour sampling with no interpolation.
     if (num16 >= 0.0 && num16 < (double)w && num17 >= 0.0 && num17 < (double)h) {
@@ -484,8 +482,7 @@ internal class GeometryHelpers {
     array[2 * i] = num4;
     array[2 * i + 1] = num5;
     }
-    double[] result = SolveNormalSystem(matrix, array);
-    return result;
+    return SolveNormalSystem(matrix, array);
     }
 
     public static double[] SolveLeastSquares(List<DatumPoint> datumPoints) {
@@ -521,8 +518,7 @@ internal class GeometryHelpers {
     array[2 * i + 1] = num5;
     }
     }
-    double[] result = SolveNormalSystem(matrix, array);
-    return result;
+    return SolveNormalSystem(matrix, array);
     }
 
     public static List<DatumPoint> RotateDatumPoints(double angle, double centerX, double centerY, List<DatumPoint> points) {
@@ -555,8 +551,7 @@ internal class GeometryHelpers {
     double[,] transposed = TransposeMatrix(design);
     double[,] normalMatrix = Multiply(transposed, design);
     double[] normalVector = Multiply(transposed, observations);
-    double[] result = SolveGaussianElimination(normalMatrix, normalVector);
-    return result;
+    return SolveGaussianElimination(normalMatrix, normalVector);
     }
 
     public static double[,] TransposeMatrix(double[,] matrix) {

@@ -153,8 +153,7 @@ namespace Singletons
 				second)
 		{
 			// Only X and Y enter the sum, so segments that differ only in Z add nothing.
-			double distance = SquareRootCalculator.Compute((Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) * (Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) + (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)) * (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)));
-			return distance;
+			return SquareRootCalculator.Compute((Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) * (Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) + (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)) * (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)));
 		}
 
 		/// <summary>

@@ -55,8 +55,6 @@ namespace Singletons
         /// <returns>Point3d.</returns>
         public static Point3d GetMidpoint(Line line)
         {
-            Point3d result;
-
             Point3d sp = line.StartPoint;
             var a = sp.X;
 
@@ -77,9 +75,7 @@ namespace Singletons
 
             // Z is always 0, so a line with elevation yields a midpoint on the XY plane;
             // (0,0)-(4,2) gives (2,1,0).
-            result = new Point3d(ax, bxy, 0);
-
-            return result;
+            return new Point3d(ax, bxy, 0);
         }
 
 
@@ -134,8 +130,6 @@ namespace Singletons
         /// <returns>Point3d.</returns>
         public static Point3d GetCentroid(Polyline myPline)
         {
-            Point3d pt0;
-
             var X = 0.0;
             var Y = 0.0;
 
@@ -147,10 +141,7 @@ namespace Singletons
 
             // Averages vertices, not area; zero vertices give NaN, and a closed square listing one
             // corner twice shifts the result.
-            pt0 = new Point3d(X / myPline.NumberOfVertices, Y / myPline.NumberOfVertices, 0);
-
-
-            return pt0;
+            return new Point3d(X / myPline.NumberOfVertices, Y / myPline.NumberOfVertices, 0);
         }
 
         public static double SignedDistanceToLine(baseline b1, ModelPoint pnt1)
@@ -165,9 +156,7 @@ namespace Singletons
 
             // Cross product over baseline length: positive left of start-to-end, negative right.
             // Baseline (0,0)-(1,0), point (0,2) gives 2. Equal endpoints divide by zero.
-            double ns = ((x2 - x1) * (y1 - y3) - (x1 - x3) * (y2 - y1)) / Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1));
-
-            return ns;
+            return ((x2 - x1) * (y1 - y3) - (x1 - x3) * (y2 - y1)) / Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1));
         }
     }
 }

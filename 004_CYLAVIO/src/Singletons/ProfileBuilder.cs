@@ -336,8 +336,7 @@ namespace Singletons
                 vertices.Add(vertex);
             }
 
-            Polyline3d polyline = new Polyline3d(Poly3dType.SimplePoly, vertices, true);
-            return polyline;
+            return new Polyline3d(Poly3dType.SimplePoly, vertices, true);
         }
 
         public static List<ModelPoint> IntersectPolylines(List<Polyline> contours, Line section)
@@ -510,8 +509,7 @@ namespace Singletons
 
         public static Point3d MidPoint(Point3d firstPoint, Point3d secondPoint)
         {
-            Point3d midPoint = new Point3d((firstPoint.X + secondPoint.X) / 2, (firstPoint.Y + secondPoint.Y) / 2, (firstPoint.Z + secondPoint.Z) / 2);
-            return midPoint;
+            return new Point3d((firstPoint.X + secondPoint.X) / 2, (firstPoint.Y + secondPoint.Y) / 2, (firstPoint.Z + secondPoint.Z) / 2);
         }
 
         public static Point3d MidPoint(Line line)

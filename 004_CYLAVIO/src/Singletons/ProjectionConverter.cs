@@ -151,8 +151,7 @@ namespace Singletons
 
             // k = sqrt(1 - e²·sin²φ) · ρ · n / (a · cos φ), with the ρ found for the recovered
             // latitude.
-            double scale = Sqrt(1.0 - Pow(e, 2.0) * Pow(Sin(lat), 2.0)) * rhoLat * n / (ellipsoid.a * Cos(lat));
-            return scale;
+            return Sqrt(1.0 - Pow(e, 2.0) * Pow(Sin(lat), 2.0)) * rhoLat * n / (ellipsoid.a * Cos(lat));
         }
 
         public static double DegreesToRadians(double degrees)

@@ -81,8 +81,7 @@ namespace Singletons
             double parallelLength = ResourceConstants.ReadDouble(215556) * normalRadius * CosineCalculator.Invoke(latRad) / ResourceConstants.ReadDouble(215564);
             // Where parallelLength reaches zero, this double division returns infinity instead of
             // throwing.
-            double result = scaledWidth / parallelLength;
-            return result;
+            return scaledWidth / parallelLength;
         }
 
         /// <summary>
