@@ -347,8 +347,8 @@ namespace CYLAVIO.Commands
                     int baseIndex = (((y * imgWidth) + x) * 4);
 
                     alpha = 0xFF;
-                    color = (byte)((d == 1) ? (byte)0x44 : (byte)0xDD);
-                    cc = (byte)((d == 1) ? (byte)0x55 : (byte)0xEE);
+                    color = (d == 1) ? (byte)0x44 : (byte)0xDD;
+                    cc = (d == 1) ? (byte)0x55 : (byte)0xEE;
 
                     // Channels 0 and 2 share one value, so the byte order of red and blue does not
                     // change the result.

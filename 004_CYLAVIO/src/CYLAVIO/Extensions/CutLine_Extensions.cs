@@ -19,8 +19,7 @@ namespace CYLAVIO.Extensions
                             dest.X - source.X,
                             dest.Y - source.Y, 0)));
 
-                CutLine newCL = new CutLine(newLine.StartPoint, newLine.EndPoint);
-                return newCL;
+                return new CutLine(newLine.StartPoint, newLine.EndPoint);
             }
         }
 
@@ -33,8 +32,7 @@ namespace CYLAVIO.Extensions
             Vector3d n = l.StartPoint.GetVectorTo(l.EndPoint);
             // Angle of the line direction measured in the XY plane, converted to degrees.
             double angle = n.AngleOnPlane(p);
-            double degAngle = angle * 180 / Math.PI;
-            return degAngle;
+            return angle * 180 / Math.PI;
         }
         /// <summary>
         /// Берёт расстояние до линии, затем делает из  завимимое от ориетации( имеет знак) индикацию расположения точка отночистелбно вектора

@@ -38,7 +38,7 @@ namespace CYLAVIO.Extensions
             if(ent is Polyline)
             {
                 Polyline pline = ent as Polyline;
-                p = pline.GetPoint3dAt((int)0);
+                p = pline.GetPoint3dAt(0);
             }
             else if(ent is Line)
             {
@@ -62,7 +62,7 @@ namespace CYLAVIO.Extensions
             {
                 Polyline pline = ent as Polyline;
                 // Throws for a polyline with no vertices, since the index would be -1.
-                p = pline.GetPoint3dAt((int)(pline.NumberOfVertices - 1));
+                p = pline.GetPoint3dAt(pline.NumberOfVertices - 1);
             }
             else if (ent is Line)
             {

@@ -93,8 +93,7 @@ namespace CYLAVIO.Extensions
             double minx = min.X;
             Point3d max = ext.MaxPoint;
             double maxx = max.X;
-            double width = Math.Abs(maxx - minx);
-            return width;
+            return Math.Abs(maxx - minx);
         }
 
         public static double getHeight(this Extents3d ext)
@@ -103,8 +102,7 @@ namespace CYLAVIO.Extensions
             double miny = min.Y;
             Point3d max = ext.MaxPoint;
             double maxy = max.Y;
-            double height = Math.Abs(maxy - miny);
-            return height;
+            return Math.Abs(maxy - miny);
         }
 
         /// <summary>

@@ -98,8 +98,7 @@ namespace CYLAVIO.Extensions
             Point3d point2 = fc.GetVertexAt(1);
             Point3d point3 = fc.GetVertexAt(2);
 
-            Point3d ptCentroid = point1.Add(point2.GetAsVector()).Add(point3.GetAsVector()).DivideBy(3);
-            return ptCentroid;
+            return point1.Add(point2.GetAsVector()).Add(point3.GetAsVector()).DivideBy(3);
         }
         public static List<Line> getIntersectingSegments(this Face f, Point3d p)
         {

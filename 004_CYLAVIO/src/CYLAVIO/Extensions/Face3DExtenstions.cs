@@ -37,8 +37,7 @@ namespace CYLAVIO.Extensions
             pt = fc.GetVertexAt(2);
             coord3 = new CoordinateZ(pt.X, pt.Y, pt.Z);
             
-            NetTopologySuite.Triangulate.Tri.Tri tri = new NetTopologySuite.Triangulate.Tri.Tri(coord1, coord2, coord3);
-            return tri;   
+            return new NetTopologySuite.Triangulate.Tri.Tri(coord1, coord2, coord3);   
         }
 
         public static NetTopologySuite.Geometries.Triangle getTringle(this Face fc)
@@ -52,8 +51,7 @@ namespace CYLAVIO.Extensions
             pt = fc.GetVertexAt(2);
             coord3 = new CoordinateZ(pt.X, pt.Y, pt.Z);
 
-            NetTopologySuite.Geometries.Triangle tri = new NetTopologySuite.Geometries.Triangle(coord1, coord2, coord3);
-            return tri;
+            return new NetTopologySuite.Geometries.Triangle(coord1, coord2, coord3);
         }
 
         public static List<LineString> getLineStrings(this Face fc)

@@ -192,8 +192,7 @@ namespace CYLAVIO.Extensions
             // GetPerpendicularVector keeps the length of the original vector, so the new line has
             // the same length as the source. It starts at the midpoint of the source.
             v = v.GetPerpendicularVector();
-            Line newLine = new Line(org, org + v);
-            return newLine;
+            return new Line(org, org + v);
         }
 
         public static Line getPerpendicularLine(Point3d sp, Point3d ep)
@@ -201,8 +200,7 @@ namespace CYLAVIO.Extensions
             Point3d org = sp + (ep - sp) / 2;
             Vector3d v = (ep - sp);
             v = v.GetPerpendicularVector();
-            Line newLine = new Line(org, org + v);
-            return newLine;
+            return new Line(org, org + v);
         }
 
         /// <summary>
@@ -220,9 +218,8 @@ namespace CYLAVIO.Extensions
             // The angle is measured in the XY plane from the plane's X axis, with a range of 0 to
             // 2π, so the result falls in [0, 360).
             angleRad = valueVector.AngleOnPlane(plane);
-            double angleDeg = angleRad * 180 / Math.PI;
 
-            return angleDeg;
+            return angleRad * 180 / Math.PI;
         }
 
         /// <summary>
@@ -322,9 +319,8 @@ namespace CYLAVIO.Extensions
             Vector3d v = l.EndPoint - l.StartPoint;
             // Find the point which lies at the fraction d of the line
             Vector3d temp = v.MultiplyBy(d);
-            Point3d loc = start + temp;
 
-            return loc;
+            return start + temp;
         }
         #endregion  math
 
@@ -400,8 +396,7 @@ namespace CYLAVIO.Extensions
         public static Line getOffset(this Line l, double d)
         {
             var l_offset = l.GetOffsetCurves(d);
-            var pl = l_offset[0] as Line;
-            return pl;
+            return l_offset[0] as Line;
         }
 
         /// <summary>

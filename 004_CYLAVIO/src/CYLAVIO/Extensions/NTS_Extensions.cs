@@ -478,10 +478,9 @@ namespace CYLAVIO.Extensions
                 .ToHashSet(); 
 
             // Filter list2 to keep only matching points
-            var matching = list2
+            return list2
                 .Where(c => set1.Contains((c.X, c.Y)))
                 .ToList();
-            return matching; 
         }
 
         public static (List<CoordinateZ> matching1, List<CoordinateZ> matching2) GetMatchingPointsLists(List<CoordinateZ> list1, List<CoordinateZ> list2)
@@ -518,8 +517,7 @@ namespace CYLAVIO.Extensions
                 return geomFactory.CreateMultiPolygon();
             }
 
-            Geometry triUnion = PolygonizeBoundaryTriangles(treeTin1Tris, geomFactory);
-            return triUnion;
+            return PolygonizeBoundaryTriangles(treeTin1Tris, geomFactory);
         }
 
         public static Geometry PolygonizeBoundaryTriangles(List<TriFace> allTriangles, GeometryFactory geomFactory)
@@ -547,8 +545,7 @@ namespace CYLAVIO.Extensions
             }
 
             // Build a geometry of all polygons
-            var units = geomFactory.BuildGeometry(polygons.Cast<Geometry>().ToList());
-            return units;
+            return geomFactory.BuildGeometry(polygons.Cast<Geometry>().ToList());
         }
 
         public static Dictionary<(Coordinate p1, Coordinate p2), int> GetEdgeCounts(List<TriFace> allTriangles)
@@ -618,15 +615,13 @@ namespace CYLAVIO.Extensions
             }
 
             // Finally union all merged units
-            var multiPoly = UnaryUnionOp.Union(units);
-            return multiPoly;
+            return UnaryUnionOp.Union(units);
         }
 
         private static LineString createLineBetween(Coordinate start, Coordinate end, GeometryFactory geomFactory)
         {
             var coords = new[] { start, end };
-            var line = new LineString(coords);
-            return line;
+            return new LineString(coords);
         }
 
         public static Geometry PolygonizeStrTree1(STRtree<TriFace> strTree, Envelope fullEnvelope, GeometryFactory geomFactory)

@@ -130,8 +130,7 @@ namespace CYLAVIO.Extensions
         public static Polyline3d get3dPolyline(this Point3dCollection pnts)
         {
             // The last argument closes the 3D polyline.
-            Polyline3d pl = new Polyline3d(Poly3dType.SimplePoly, pnts, true);
-            return pl;
+            return new Polyline3d(Poly3dType.SimplePoly, pnts, true);
         }
 
 

@@ -22,9 +22,8 @@ namespace CYLAVIO.Extensions
             if ((bulge > 0 && ang2 < ang1) || (bulge < 0 && ang2 > ang1))
                 rb = 2 * Math.PI - rb;
 
-            double newbulge = Math.Tan(rb / (2 * Math.PI)) * Math.Abs(bulge);
 
-            return newbulge;
+            return Math.Tan(rb / (2 * Math.PI)) * Math.Abs(bulge);
         }
 
         public static (double, double) getBulgeAtPoint(this Polyline pline, Point3d point)

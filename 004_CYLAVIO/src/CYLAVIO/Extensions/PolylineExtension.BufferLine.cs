@@ -157,8 +157,7 @@ namespace CYLAVIO.Extensions
                     DBObjectCollection regions = Region.CreateFromCurves(curves);
                     // Only the first region is returned; if no region is created, the index throws
                     // and null is returned.
-                    Region targetRegion = (Region)regions[0];
-                    return targetRegion;
+                    return (Region)regions[0];
                 }
             }
             catch (Exception)

@@ -208,9 +208,8 @@ namespace CYLAVIO.Extensions
         public static Polyline getOffset(this Polyline pl, double d)
         {
             DBObjectCollection rsltObjs = pl.GetOffsetCurves(d);
-            Polyline rst = rsltObjs[0] as Polyline;
 
-            return rst;
+            return rsltObjs[0] as Polyline;
 
         }
 

@@ -71,9 +71,7 @@ namespace CYLAVIO.Extensions
 
         public static List<Polyline> mergePolylines(this List<Polyline> polys)
         {
-            var mergedpolys = new List<Polyline>();
-
-            return mergedpolys;
+            return new List<Polyline>();
         }
 
         public static Point3dCollection GetPointsAtDistanceAlongPolylineZero(this Polyline polyline, double distance)
@@ -170,15 +168,13 @@ namespace CYLAVIO.Extensions
             if (pl.GetSegmentType(index) == Teigha.DatabaseServices.SegmentType.Line)
             {
                 LineSegment3d segment = pl.GetLineSegmentAt(index);
-                Line lineEntity = new Line(segment.StartPoint, segment.EndPoint);
                
-                return lineEntity;
+                return new Line(segment.StartPoint, segment.EndPoint);
             }
             else
             {
                 LineSegment3d segment = pl.GetLineSegmentAt(index);
-                Line lineEntity = new Line(segment.StartPoint, segment.EndPoint);
-                return lineEntity;
+                return new Line(segment.StartPoint, segment.EndPoint);
             }
         }
 

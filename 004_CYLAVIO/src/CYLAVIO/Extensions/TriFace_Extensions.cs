@@ -360,8 +360,7 @@ namespace CYLAVIO.Extensions
             var p1 = fc.Vertex1;
             var p2 = fc.Vertex2;
             var p3 = fc.Vertex3;
-            var centroid = ((p1 + p2.GetAsVector()) + p3.GetAsVector()) / 3.0;
-            return centroid;
+            return ((p1 + p2.GetAsVector()) + p3.GetAsVector()) / 3.0;
         }
 
         /// <summary>
@@ -773,9 +772,8 @@ namespace CYLAVIO.Extensions
             // may be split with extra vertices; changing it changes how closely the old edges are
             // kept.
             conf.SegmentSplitting = 3;
-            IMesh ret = polygon.Triangulate(conf);
 
-            return ret;
+            return polygon.Triangulate(conf);
         }
 
 

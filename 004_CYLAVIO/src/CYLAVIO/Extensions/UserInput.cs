@@ -334,8 +334,7 @@ namespace CYLAVIO.Extensions {
             if (psr.Status == PromptStatus.OK) {
             }
             else return null;
-            SelectionSet selSet = psr.Value;
-            return selSet;
+            return psr.Value;
         }
         public static SelectionSet getSelectionSetFromModel(string[] layers,string filterString) {
             Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
@@ -355,8 +354,7 @@ namespace CYLAVIO.Extensions {
             if (psr.Status == PromptStatus.OK) {
             }
             else return null;
-            SelectionSet selSet = psr.Value;
-            return selSet;
+            return psr.Value;
         }
         public static SelectionSet getSelectionSetFromUser(string filterString) {
             Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
@@ -371,8 +369,7 @@ namespace CYLAVIO.Extensions {
             if (psr.Status == PromptStatus.OK) {
             }
             else return null;
-            SelectionSet selSet = psr.Value;
-            return selSet;
+            return psr.Value;
         }
         public static SelectionSet getSelectionSetBlocksFromModel(string blockName,string filterString) {
             Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
@@ -387,8 +384,7 @@ namespace CYLAVIO.Extensions {
             if (psr.Status == PromptStatus.OK) {
             }
             else return null;
-            SelectionSet selSet = psr.Value;
-            return selSet;
+            return psr.Value;
         }
         public static ObjectId getPolylineFromUser(string message) {
             Document doc = LanlaZa.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
@@ -440,8 +436,7 @@ namespace CYLAVIO.Extensions {
             if (psr.Status == PromptStatus.OK) {
             }
             else return null;
-            SelectionSet selSet = psr.Value;
-            return selSet;
+            return psr.Value;
         }
     }
 }

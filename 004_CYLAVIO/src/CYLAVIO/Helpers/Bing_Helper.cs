@@ -65,8 +65,7 @@ namespace CYLAVIO.Helpers
 
         public static string getBingKey()
         {
-            string bingKey = Properties.Settings.Default.bingKey;
-            return bingKey;
+            return Properties.Settings.Default.bingKey;
         }
 
         /// <summary>
@@ -81,8 +80,7 @@ namespace CYLAVIO.Helpers
             // Web Mercator ground resolution in metres per pixel: 156543.04 m/px at the equator
             // for zoom 0, halved for each zoom level and scaled by cos(latitude). Example: zoom 15
             // at latitude 60 gives 156543.04 * 0.5 / 32768, about 2.39 m/px.
-            var scale = 156543.04 * Math.Cos(lat * Math.PI / 180) / Math.Pow(2, zoomLevel);
-            return scale;
+            return 156543.04 * Math.Cos(lat * Math.PI / 180) / Math.Pow(2, zoomLevel);
         }
 
         /// <summary>

@@ -248,8 +248,7 @@ namespace CYLAVIO.Helpers
             // Swapping the start and end angles gives the other part of the same circle. The arc
             // runs counter-clockwise, so together the two arcs make a full circle. For example, 0
             // to π/2 becomes π/2 to 0, which spans 3π/2.
-            Arc arc1 = new Arc(center, radius, endAngle, startAngle);
-            return arc1;
+            return new Arc(center, radius, endAngle, startAngle);
         }
     }
 }

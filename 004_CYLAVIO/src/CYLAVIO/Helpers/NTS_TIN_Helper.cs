@@ -122,9 +122,8 @@ namespace CYLAVIO.Helpers
             var sub = triangulation.GetSubdivision();
             // The Z values of the result depend on the site coordinates, because the constraint
             // lines supply only the break geometry.
-            var triangleCollection = (GeometryCollection)triangulation.GetTriangles(factory);
 
-            return triangleCollection;
+            return (GeometryCollection)triangulation.GetTriangles(factory);
         }
 
         /// <summary>
@@ -139,9 +138,8 @@ namespace CYLAVIO.Helpers
             triangulation.SetSites(points);
 
             var sub = triangulation.GetSubdivision();
-            var triangleCollection = (GeometryCollection)triangulation.GetTriangles(factory);
 
-            return triangleCollection;
+            return (GeometryCollection)triangulation.GetTriangles(factory);
         }
     }
 }

@@ -61,8 +61,7 @@ namespace CYLAVIO.Helpers
             {
                 // Any failure inside triangulation, such as bad or duplicate input, is caught and
                 // turned into a null result.
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -125,8 +124,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions1 = qualityOptions;
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -154,8 +152,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions = new QualityOptions();
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -190,8 +187,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions1 = qualityOptions;
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -225,8 +221,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions1 = qualityOptions;
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -258,8 +253,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions1 = qualityOptions;
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -303,8 +297,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions1 = qualityOptions;
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
@@ -335,8 +328,7 @@ namespace CYLAVIO.Helpers
             QualityOptions qualityOptions1 = qualityOptions;
             try
             {
-                var mesh = poly.Triangulate(constraintOptions, qualityOptions1);
-                return mesh;
+                return poly.Triangulate(constraintOptions, qualityOptions1);
             }
             catch (Exception ex) { return (TriangleNet.Meshing.IMesh)null; }
         }
