@@ -70,8 +70,7 @@ namespace CYLAVIO.ViewModels
                 GDALWarpAppOptions warpOptions = new GDALWarpAppOptions(options);
 
                 IntPtr[] datasets = new IntPtr[] { IntPtr.Zero };
-                HandleRef inputDatasetHandle = Dataset.getCPtr(inputDataset);
-                datasets[0] = HandleRef.ToIntPtr(inputDatasetHandle);
+                datasets[0] = HandleRef.ToIntPtr(Dataset.getCPtr(inputDataset));
                 GCHandle datasetsHandle = GCHandle.Alloc(datasets, GCHandleType.Pinned);
 
                 outputDataset = Gdal.Warp(outputFilePath, new Dataset[] { inputDataset }, warpOptions, new Gdal.GDALProgressFuncDelegate((complete, message, data) => DatasetOnPercentChanged(complete, message, GCHandle.ToIntPtr(handle))), null);

@@ -45,8 +45,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
         /// </summary>
         public void getSymbolInfo(object message)
         {
-            var result = this.getSelectedSymbol;
-            SymbolPlacer.SetActiveSymbol(result);
+            SymbolPlacer.SetActiveSymbol(this.getSelectedSymbol);
             CloseAction();
         }
 
@@ -200,8 +199,7 @@ namespace CYLAVIO.ViewModels.Cartography_VMs
                     var xaa = re.Where(entry => entry.blockName == bid._Title).FirstOrDefault();
                     if (xaa != null)
                     {
-                        var xcc = xaa.category;
-                        var ps = new PointSymbol(bid._Title, bid, xcc);
+                        var ps = new PointSymbol(bid._Title, bid, xaa.category);
                         ps.symbolDesc = xaa.blockDescription;
                         oc.Add(ps);
                     }

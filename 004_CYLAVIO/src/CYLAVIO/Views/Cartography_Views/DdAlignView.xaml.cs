@@ -163,23 +163,23 @@ namespace CYLAVIO.Views.Cartography_Views
             // Cancelling the colour dialog leaves the button, ColorText and OldColor unchanged.
             if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return;
-            else if (((LanlaZa.Windows.ColorDialog)dialog).Color.ColorMethod == Teigha.Colors.ColorMethod.ByColor)
+            else if (dialog.Color.ColorMethod == Teigha.Colors.ColorMethod.ByColor)
             {
-                if (((LanlaZa.Windows.ColorDialog)dialog).Color.IsLayerZeroColor)
+                if (dialog.Color.IsLayerZeroColor)
                     editor.WriteMessage(LanguageManager.GetString("NOT_ZERO"));
-                else if (((LanlaZa.Windows.ColorDialog)dialog).Color.IsByBlockColor)
+                else if (dialog.Color.IsByBlockColor)
                     editor.WriteMessage(LanguageManager.GetString("NOT_BLOCK"));
                 else
                 {
-                    editor.WriteMessage(((LanlaZa.Windows.ColorDialog)dialog).Color.Red.ToString() + ","
-                        + ((LanlaZa.Windows.ColorDialog)dialog).Color.Green.ToString() + ","
-                        + ((LanlaZa.Windows.ColorDialog)dialog).Color.Blue.ToString() + "\n");
+                    editor.WriteMessage(dialog.Color.Red.ToString() + ","
+                        + dialog.Color.Green.ToString() + ","
+                        + dialog.Color.Blue.ToString() + "\n");
                 }
             }
             else
             {
                 // Convert.ToByte throws OverflowException for any index above 255 or below 0.
-                short color = ((LanlaZa.Windows.ColorDialog)dialog).Color.ColorIndex;
+                short color = dialog.Color.ColorIndex;
                 byte b = Convert.ToByte(color);
                 int i = Teigha.Colors.EntityColor.LookUpRgb(b);
                 long red = i & 0xFF;

@@ -96,7 +96,7 @@ namespace CYLAVIO.Views.Cartography_Views
         {
             // OK confirms: the dialog closes with true, and the view model records it in Res.
             this.DialogResult = true;
-            vm.Res = this.DialogResult != null && (bool)(this.DialogResult == true);
+            vm.Res = this.DialogResult != null && this.DialogResult == true;
         }
     }
 }

@@ -127,8 +127,8 @@ namespace CYLAVIO.Views.Topography_Views
                 var toggle = template.FindName("toggleButton", combo) as ToggleButton;
                 var template2 = toggle.Template;
                 var border = template2.FindName("templateRoot", toggle) as Border;
-                border.Background = (SolidColorBrush)(new SolidColorBrush(SystemColors.ControlLightLightColor));
-                border.BorderBrush = (SolidColorBrush)(new SolidColorBrush(SystemColors.ControlDarkDarkColor));
+                border.Background = new SolidColorBrush(SystemColors.ControlLightLightColor);
+                border.BorderBrush = new SolidColorBrush(SystemColors.ControlDarkDarkColor);
             }
         }
     }
