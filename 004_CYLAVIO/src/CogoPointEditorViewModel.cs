@@ -62,8 +62,7 @@ public partial class CogoPointEditorViewModel : INotifyPropertyChanged
         {
             if (obj is CogoPoint point)
             {
-                var isSelected = SelectedPoints.Contains(point);
-                return isSelected;
+                return SelectedPoints.Contains(point);
             }
             return true;
         };

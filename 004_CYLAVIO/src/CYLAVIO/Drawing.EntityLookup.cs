@@ -256,8 +256,7 @@ namespace CYLAVIO
                 {
                     // Faces are opened for write in this transaction and returned in selection
                     // order.
-                    Face f = (Face)acTrans.GetObject(so.ObjectId, OpenMode.ForWrite);
-                    faces.Add(f);
+                    faces.Add((Face)acTrans.GetObject(so.ObjectId, OpenMode.ForWrite));
                 }
                 acTrans.Commit();
 
@@ -296,8 +295,7 @@ namespace CYLAVIO
             {
                 foreach (SelectedObject so in psr.Value)
                 {
-                    Face f = (Face)acTrans.GetObject(so.ObjectId, OpenMode.ForWrite);
-                    faces.Add(f);
+                    faces.Add((Face)acTrans.GetObject(so.ObjectId, OpenMode.ForWrite));
                 }
                 acTrans.Commit();
                 return faces;
@@ -316,8 +314,7 @@ namespace CYLAVIO
             List<ElementTriangle> EleTris = new List<ElementTriangle>();
             foreach (Face face in faces)
             {
-                ElementTriangle et = new ElementTriangle(face, 0);
-                EleTris.Add(et);
+                EleTris.Add(new ElementTriangle(face, 0));
             }
             return EleTris;
         }

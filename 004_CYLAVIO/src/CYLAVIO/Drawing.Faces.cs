@@ -74,8 +74,7 @@ namespace CYLAVIO
                             ResultBuffer rbCustom = new ResultBuffer(rb.AsArray());
                             // The first vertex's Z is the height appended to the extra data, after
                             // the caller's values.
-                            TypedValue z = new TypedValue((int)DxfCode.Real, triface.Vertex1.Z);
-                            rbCustom.Add(z);
+                            rbCustom.Add(new TypedValue((int)DxfCode.Real, triface.Vertex1.Z));
                             face.XData = rbCustom;
                         }
 

@@ -219,8 +219,7 @@ namespace CYLAVIO
 
                 if (nType == SegmentType.Arc)
                 {
-                    CircularArc2d arc = pline.GetArcSegment2dAt(ii);
-                    plCurves.Add(arc);
+                    plCurves.Add(pline.GetArcSegment2dAt(ii));
 
                     // The Enum.Parse round-trip yields the same value as a direct cast of
                     // HatchEdgeType.CircularArc.
@@ -230,8 +229,7 @@ namespace CYLAVIO
                 }
                 if (nType == SegmentType.Line)
                 {
-                    LineSegment2d line = pline.GetLineSegment2dAt(ii);
-                    plCurves.Add(line);
+                    plCurves.Add(pline.GetLineSegment2dAt(ii));
                     edgeTypes.Add((int)(HatchEdgeType)Enum.Parse(typeof(HatchEdgeType), HatchEdgeType.Line.ToString()));
                     continue;
                 }

@@ -182,8 +182,7 @@ namespace CYLAVIO
                                 ResultBuffer rbAdd = new ResultBuffer(rb.AsArray());
                                 // Code 1071 holds a 32-bit integer, so triFace.Id must fit in an
                                 // int.
-                                TypedValue faceValue = new TypedValue(1071, triFace.ID);
-                                rbAdd.Add(faceValue);
+                                rbAdd.Add(new TypedValue(1071, triFace.ID));
                                 face.XData = rbAdd;
                             }
 

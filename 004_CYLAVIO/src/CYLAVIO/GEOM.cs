@@ -24,8 +24,7 @@ namespace CYLAVIO
             List<ModelPoint> intersections = new List<ModelPoint>();
             foreach (Gem.Point3d pnt in int_pnts)
             {
-                ModelPoint tmp = new ModelPoint(pnt.X, pnt.Y);
-                intersections.Add(tmp);
+                intersections.Add(new ModelPoint(pnt.X, pnt.Y));
             }
             return intersections;
         }
@@ -41,8 +40,7 @@ namespace CYLAVIO
             List<ModelPoint> intersections = new List<ModelPoint>();
             foreach (Gem.Point3d pnt in int_pnts)
             {
-                ModelPoint tmp = new ModelPoint(pnt.X, pnt.Y);
-                intersections.Add(tmp);
+                intersections.Add(new ModelPoint(pnt.X, pnt.Y));
             }
             return intersections;
         }
@@ -212,8 +210,7 @@ namespace CYLAVIO
                 {
                     try
                     {
-                        double Pt1 = pl.GetParameterAtPoint(pnt);
-                        lPts.Add(Pt1);
+                        lPts.Add(pl.GetParameterAtPoint(pnt));
                     }
                     catch (Rt.Exception)
                     {
@@ -822,8 +819,8 @@ namespace CYLAVIO
              double width = UpperRight.X - LowerRight.X;
 
              // Calculate number of rows and columns from LowerLeft, UpperRight, width and height
-             double numRows = (double)Math.Ceiling(height / extHeight);
-             double numCols = (double)Math.Ceiling(width / extWidth);
+             double numRows = Math.Ceiling(height / extHeight);
+             double numCols = Math.Ceiling(width / extWidth);
              rowsCols[0] = (int)numRows;
              rowsCols[1] = (int)numCols;
 

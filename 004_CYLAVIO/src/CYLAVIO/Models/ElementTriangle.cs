@@ -128,9 +128,7 @@ namespace CYLAVIO.Models
             Point3d pt3 = new Point3d(ThirdNode.x, ThirdNode.y, ThirdNode.z);
 
             // The four true flags make all edges of the new face visible.
-            Face f = new Face(pt1, pt2, pt3, true, true, true, true);
-
-            return f;
+            return new Face(pt1, pt2, pt3, true, true, true, true);
         }
 
         public List<Point3d> getIntersections(Polyline pl)

@@ -41,10 +41,10 @@ namespace CYLAVIO.Models.Cadaster
                 TypedValue tv = (TypedValue)tvs[0];
                 string[] split = tv.Value.ToString().Split(new char[] { '_' });
 
-                lotID = (string)split[0];
+                lotID = split[0];
                 // The area always comes from the outline itself and never from the stored data.
                 this.area = area = pl.Area;
-                areaUnit= (string)split[1];
+                areaUnit= split[1];
             }
             else
             {
@@ -78,8 +78,8 @@ namespace CYLAVIO.Models.Cadaster
                 {
                     TypedValue tv = (TypedValue)tvs[1];
                     string[] split = tv.Value.ToString().Split(new char[] { '_' });
-                    lotID = (string)split[0];
-                    areaUnit = (string)split[1];
+                    lotID = split[0];
+                    areaUnit = split[1];
                 }
                 else
                 {
@@ -216,8 +216,7 @@ namespace CYLAVIO.Models.Cadaster
         /// </summary>
         public double getTextRotation()
         {
-            double ang = Math.Atan2(dy, dx);
-            return ang;
+            return Math.Atan2(dy, dx);
         }
         // An arc edge's bulge and the arc value PolylineExtension's edge builder gives it.
         public double bulge, arcAngle;

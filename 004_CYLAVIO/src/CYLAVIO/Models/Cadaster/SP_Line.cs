@@ -107,8 +107,7 @@ namespace CYLAVIO.Models.Cadaster
             Point3d p1 = new Point3d(this.StartPoint.X, this.StartPoint.Y,0.0);
             Point3d p2 = new Point3d(this.EndPoint.X, this.EndPoint.Y, 0.0);
 
-            Line line = new Line(p1, p2);
-            return line;
+            return new Line(p1, p2);
         }
 
         /// <summary>
@@ -119,8 +118,7 @@ namespace CYLAVIO.Models.Cadaster
             Point3d p1 = new Point3d(this.StartPoint.X, this.StartPoint.Y, this.StartPoint.Z);
             Point3d p2 = new Point3d(this.EndPoint.X, this.EndPoint.Y, this.EndPoint.Z);
 
-            Line line = new Line(p1, p2);
-            return line;
+            return new Line(p1, p2);
         }
     }
 }

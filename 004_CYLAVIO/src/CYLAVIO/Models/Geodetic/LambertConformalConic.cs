@@ -145,9 +145,7 @@ namespace CYLAVIO.Models.Geodetic
             double n2 = (3d / 8) * (pch + (pch1 / 4) + (15 * (pch2) / 128) + (35 * (pch3) / 512));
 
             latitude = ToRadians(latitude);
-            double w = (ellipsoid.a) * (n1 * latitude - n2 * Math.Sin(2d * latitude));
-
-            return w;
+            return (ellipsoid.a) * (n1 * latitude - n2 * Math.Sin(2d * latitude));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -228,8 +226,7 @@ namespace CYLAVIO.Models.Geodetic
             double pfhi1 = ToRadians(parameters.LatitudeOfOrigin);
             double pfhi0 = lam;
             Debug.Print(StringTable.DiagnosticMessages.GetString(109454) + Capp.ToString());
-            double R = (Math.Sqrt(1 - (ellipsoid.e * ellipsoid.e) * (Math.Sin(pfhi0) * Math.Sin(pfhi0))) * Capp * Math.Sin(pfhi1)) / (ellipsoid.a * Math.Cos(pfhi0));
-            return R;
+            return (Math.Sqrt(1 - (ellipsoid.e * ellipsoid.e) * (Math.Sin(pfhi0) * Math.Sin(pfhi0))) * Capp * Math.Sin(pfhi1)) / (ellipsoid.a * Math.Cos(pfhi0));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -256,8 +253,7 @@ namespace CYLAVIO.Models.Geodetic
             Debug.Print(StringTable.DiagnosticMessages.GetString(109516) + conz.ToString());
             Debug.Print(StringTable.DiagnosticMessages.GetString(109356) + Capp.ToString());
 
-            double R = (Math.Sqrt(1 - (ellipsoid.e * ellipsoid.e) * Math.Pow(Math.Sin(lat), 2)) * Capp * Math.Sin(pfhi1)) / (ellipsoid.a * Math.Cos(lat));
-            return R;
+            return (Math.Sqrt(1 - (ellipsoid.e * ellipsoid.e) * Math.Pow(Math.Sin(lat), 2)) * Capp * Math.Sin(pfhi1)) / (ellipsoid.a * Math.Cos(lat));
         }
     }
 }

@@ -163,8 +163,7 @@ namespace CYLAVIO.Models.Geodetic
             double chi1 = 2 * Math.Atan(Math.Tan(PI / 4 + lat0 / 2) * Math.Pow((1 - e * Math.Sin(lat0)) / (1 + e * Math.Sin(lat0)), e / 2)) - PI / 2;
             double m1 = Math.Cos(lat0) / Math.Sqrt(1 - e * e * Math.Sin(lat0) * Math.Sin(lat0));
             double s1 = 2 * a * k0 * m1 / (Math.Cos(chi1) * (1 + Math.Sin(chi1) * Math.Sin(chi) + Math.Cos(chi1) * Math.Cos(chi) * Math.Cos(l - lo)));
-            var k = s1 * Math.Cos(chi) / (a * m);
-            return k;
+            return s1 * Math.Cos(chi) / (a * m);
         }
 
         public static double DegToRad(double d)

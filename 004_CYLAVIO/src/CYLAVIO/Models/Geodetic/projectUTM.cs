@@ -89,8 +89,7 @@ namespace CYLAVIO.Models.Geodetic
             double A = (b - b0) * Math.Cos(f0);
             // K grows with the square of the distance from the central meridian. On the meridian A
             // = 0, so K = 0.9996.
-            double K = k * (1 + (1 + n) * Math.Pow(A, 2) / 2 + (5 - 4 * T + 42 * n + 13 * Math.Pow(n, 2) - 28 * c2) * Math.Pow(A, 4) / 24 + (61 - 148 * T + 16 * Math.Pow(T, 2)) * Math.Pow(A, 6) / 720);
-            return K;
+            return k * (1 + (1 + n) * Math.Pow(A, 2) / 2 + (5 - 4 * T + 42 * n + 13 * Math.Pow(n, 2) - 28 * c2) * Math.Pow(A, 4) / 24 + (61 - 148 * T + 16 * Math.Pow(T, 2)) * Math.Pow(A, 6) / 720);
         }
         //======================================================
         public LatLon backwardProject(projXY pxy, int z, bool North)
@@ -235,8 +234,7 @@ namespace CYLAVIO.Models.Geodetic
         {
             fromZone(z);        //1st set the zone
             setZone();          // based on the zone, set the central merdian
-            LatLon ll = new LatLon(0, 0);
-            return ll;
+            return new LatLon(0, 0);
         }
 
         public static double DegToRad(double d)

@@ -43,7 +43,7 @@ namespace CYLAVIO.Models.KML
                 Point3d ibpt = new Point3d();
                 // Height is kept as Z so the collection carries elevation, which the 2D polyline
                 // drops.
-                ibpt = new Point3d(projxy.X, projxy.Y, (double)c.Height);
+                ibpt = new Point3d(projxy.X, projxy.Y, c.Height);
 
                 int pt = ppcol.Add(ibpt);
 
@@ -108,7 +108,7 @@ namespace CYLAVIO.Models.KML
             {
                 // Stored points hold latitude in X and longitude in Y here, not projected
                 // coordinates.
-                LatLon g = new LatLon((double)c.X, (double)c.Y);
+                LatLon g = new LatLon(c.X, c.Y);
                 Ellipsoid e = Ellipsoid.GetGRS80();
                 var projxy = g.convertLatLonToProj(e, new TRF(Ellipsoid.projWGS84), prj, lannodex);
 
@@ -125,9 +125,7 @@ namespace CYLAVIO.Models.KML
         /// </summary>
         public Teigha.Geometry.Point3d getInstpt(Teigha.DatabaseServices.Polyline pl)
         {
-            Teigha.Geometry.Point3d pt = pl.StartPoint;
-
-            return pt;
+            return pl.StartPoint;
         }
 
         /// <summary>Reads the space-separated "x,y[,z]" tuples of a KML coordinates text, as kmlPolyline does.</summary>

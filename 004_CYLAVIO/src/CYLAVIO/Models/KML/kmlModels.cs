@@ -83,8 +83,7 @@ namespace CYLAVIO.Models.KML
         {
             // Parameter NumberOfVertices / 2 picks the middle of the vertex range, e.g. 5 vertices
             // gives parameter 2.5, halfway along the third segment; pline2Dproj must be set first.
-            Point3d p = pline2Dproj.GetPointAtParameter(pline2Dproj.NumberOfVertices / 2.0);
-            return p;
+            return pline2Dproj.GetPointAtParameter(pline2Dproj.NumberOfVertices / 2.0);
         }
 
      

@@ -61,8 +61,7 @@ public class LPROFILE
                         return false;
                     }
 
-                    var poly = t.getIntersections(alignment);
-                    ptColl.AddRange(poly);
+                    ptColl.AddRange(t.getIntersections(alignment));
 
                     // The counter steps by 10 per triangle, so the meter reaches 100 after a tenth
                     // of the triangles and then goes past it.

@@ -73,7 +73,7 @@ namespace CYLAVIO.Models.Topography
                     double y = pp.Height;
                     // Chainage labels are offset by startRD, so they are absolute chainages.
                     // Elevations are taken as they are.
-                    LabelPairs.Add (new LabelPair (pp.RadialDistance + (double)this.startRD, y));
+                    LabelPairs.Add (new LabelPair (pp.RadialDistance + this.startRD, y));
                 }
             }
             else if (index == 1)
@@ -84,11 +84,11 @@ namespace CYLAVIO.Models.Topography
                 for (double x = 0.0; x <= length; x += interval)
                 {
                     double y = InterpolateElevation(x);
-                    LabelPairs.Add(new LabelPair(x + (double) this.startRD, y));
+                    LabelPairs.Add(new LabelPair(x + this.startRD, y));
                 }
                 // Add last point, possibly without interval match. 
                 double lastY = InterpolateElevation(this.length);
-                LabelPairs.Add(new LabelPair(this.length + (double)this.startRD, lastY));
+                LabelPairs.Add(new LabelPair(this.length + this.startRD, lastY));
                 return;
             }
             else if (index == 2)
@@ -96,7 +96,7 @@ namespace CYLAVIO.Models.Topography
                 foreach (profilePoint pp in prfpoints)
                 {
                     double y = pp.Height;
-                    LabelPairs.Add(new LabelPair(pp.RadialDistance + (double)this.startRD, y));
+                    LabelPairs.Add(new LabelPair(pp.RadialDistance + this.startRD, y));
                 }
 
                 // Interval labels are added after the point labels, so the combined list is not
@@ -104,10 +104,10 @@ namespace CYLAVIO.Models.Topography
                 for (double x = 0.0; x <= length; x += interval)
                 {
                     double y = InterpolateElevation(x);
-                    LabelPairs.Add(new LabelPair(x + (double)this.startRD, y));
+                    LabelPairs.Add(new LabelPair(x + this.startRD, y));
                 }
                 double lastY = InterpolateElevation(this.length);
-                LabelPairs.Add(new LabelPair(this.length + (double)this.startRD, lastY));
+                LabelPairs.Add(new LabelPair(this.length + this.startRD, lastY));
                 return;
             }
         }
@@ -133,8 +133,7 @@ namespace CYLAVIO.Models.Topography
                 double currentRd = prfpoints[i].RadialDistance;
                 double currentDist = currentRd - lastRd;
                 double xr = (lastRd + currentRd) / 2;
-                LabelPair currentPair = new LabelPair(xr, currentDist);
-                pairs.Add(currentPair);
+                pairs.Add(new LabelPair(xr, currentDist));
                 lastRd = currentRd;
             }
             return pairs;
@@ -162,8 +161,7 @@ namespace CYLAVIO.Models.Topography
                 // NaN.
                 double slope = (dZ / dRd * 100);
                 double xr = (lastRd + currentRd) / 2;
-                LabelPair lp = new LabelPair(xr, slope);
-                pairs.Add(lp);
+                pairs.Add(new LabelPair(xr, slope));
                 
                 lastRd = currentRd;
                 lastZ = currentZ;
@@ -204,8 +202,7 @@ namespace CYLAVIO.Models.Topography
             double factor = (targetRD - before.RadialDistance) / (after.RadialDistance - before.RadialDistance);
             if (double.IsInfinity(factor) || double.IsNaN(factor))
                 factor = 1;
-            double zInterpolated = before.Height + factor * (after.Height - before.Height);
-            return zInterpolated;
+            return before.Height + factor * (after.Height - before.Height);
         }
 
         public void setProperties()
@@ -213,9 +210,9 @@ namespace CYLAVIO.Models.Topography
             prfpoints = prfpoints.OrderBy(p => p.RadialDistance).ToList();
             // Length is the largest distance, not max minus min, so it assumes the profile starts
             // at distance 0.
-            length = (double)prfpoints.Max(p => p.RadialDistance);
+            length = prfpoints.Max(p => p.RadialDistance);
             maxZ = Math.Ceiling(prfpoints.Max(p => p.Height));
-            minZ = (double)prfpoints.Min(p => p.Height);
+            minZ = prfpoints.Min(p => p.Height);
             // maxZ and zRange are rounded up and minZ is not, so maxZ - minZ can differ from
             // zRange. For heights 10.2 to 12.1, maxZ is 13, minZ is 10.2 and zRange is 2.
             zRange = Math.Ceiling(prfpoints.Max(p => p.Height) - prfpoints.Min(p => p.Height));
@@ -226,18 +223,18 @@ namespace CYLAVIO.Models.Topography
         {
             prfpoints = prfpoints.OrderBy(p => p.RadialDistance).ToList();
             startRD = startCh;
-            length = (double)prfpoints.Max(p => p.RadialDistance);
+            length = prfpoints.Max(p => p.RadialDistance);
             maxZ = Math.Ceiling(prfpoints.Max(p => p.Height));
-            minZ = (double)prfpoints.Min(p => p.Height);
+            minZ = prfpoints.Min(p => p.Height);
             zRange = Math.Ceiling(prfpoints.Max(p => p.Height) - prfpoints.Min(p => p.Height));
         }
 
         public void setProperties(String name)
         {
             // This overload measures length as the span and does not sort prfpoints.
-            this.length = (double)(prfpoints.Max(p => p.RadialDistance) - prfpoints.Min(p => p.RadialDistance));
+            this.length = prfpoints.Max(p => p.RadialDistance) - prfpoints.Min(p => p.RadialDistance);
             maxZ = Math.Ceiling(prfpoints.Max(p => p.Height));
-            minZ = (double)prfpoints.Min(p => p.Height);
+            minZ = prfpoints.Min(p => p.Height);
             zRange = Math.Ceiling(prfpoints.Max(p => p.Height) - prfpoints.Min(p => p.Height));
 
             this.name = name;
@@ -248,8 +245,8 @@ namespace CYLAVIO.Models.Topography
             this.prfpoints = prfpoints.OrderBy(p => p.RadialDistance).ToList();
             List<profilePoint> newPoints = new List<profilePoint>();
 
-            double minRD = (double)prfpoints.Min(p => p.RadialDistance);
-            double maxRD = (double)prfpoints.Max(p => p.RadialDistance);
+            double minRD = prfpoints.Min(p => p.RadialDistance);
+            double maxRD = prfpoints.Max(p => p.RadialDistance);
 
             double currentRD = minRD;
 
@@ -271,8 +268,8 @@ namespace CYLAVIO.Models.Topography
             this.prfpoints = this.prfpoints.OrderBy(p => p.RadialDistance).ToList();
             List<profilePoint> newPoints = new List<profilePoint>();
 
-            double minRD = (double)prfpoints.Min(p => p.RadialDistance);
-            double maxRD = (double)prfpoints.Max(p => p.RadialDistance);
+            double minRD = prfpoints.Min(p => p.RadialDistance);
+            double maxRD = prfpoints.Max(p => p.RadialDistance);
 
             double currentRD = minRD;
 
@@ -300,12 +297,12 @@ namespace CYLAVIO.Models.Topography
             profilePoint pBefore = prfpoints.Where(p => p.RadialDistance <= rd).LastOrDefault();
             profilePoint pAfter = prfpoints.Where(p => p.RadialDistance > rd).FirstOrDefault();
 
-            if (pAfter == null && pBefore != null) return (double)pBefore.Height;
-            if (pBefore == null && pAfter != null) return (double)pAfter.Height;
+            if (pAfter == null && pBefore != null) return pBefore.Height;
+            if (pBefore == null && pAfter != null) return pAfter.Height;
 
             // Only reached when both neighbours exist; with an empty list both are null and the
             // dereference throws.
-            theZ = CYLAVIO.Extensions.TriFace_Extensions.GetZ(rd, (double)pBefore.RadialDistance, (double)pAfter.RadialDistance, (double)pBefore.Height, (double)pAfter.Height);
+            theZ = CYLAVIO.Extensions.TriFace_Extensions.GetZ(rd, pBefore.RadialDistance, pAfter.RadialDistance, pBefore.Height, pAfter.Height);
 
 
             return theZ;

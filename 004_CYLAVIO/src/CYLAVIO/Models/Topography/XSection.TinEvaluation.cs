@@ -32,8 +32,7 @@ namespace CYLAVIO.Models.Topography
 
                 foreach (var f in triang)
                 {
-                    List<Point3d> ips = f.getIntersections(xsBnd);
-                    offPonts.AddRange(ips);
+                    offPonts.AddRange(f.getIntersections(xsBnd));
                 }
 
                 // Z is forced to 0 so distances along toCr are measured in plan, whatever the axis
