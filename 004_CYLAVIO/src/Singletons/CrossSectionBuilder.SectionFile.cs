@@ -121,7 +121,7 @@ namespace Singletons
 		/// </summary>
 		public static List<string> GetCrossSectionLabels(string source)
 		{
-			List<XSECLINE> lines = c6b279c1010b0e3b3186c0e22bbdce175(source);
+			List<XSECLINE> lines = GetSectionLines(source);
 			List<string> labels = SlotHolder074.CreateList();
 			System.Func<System.Linq.IGrouping<string, XSECLINE>, XSECLINE> groupPicker = ElevationSelectors.XSecLineGroupPicker;
 			// The group picker delegate is created once and cached in a static field, so later

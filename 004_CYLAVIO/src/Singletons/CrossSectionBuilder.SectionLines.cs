@@ -22,9 +22,6 @@ namespace Singletons
             return lines;
         }
 
-        // The section lines of the named alignment, as GetSectionLines reads them (CrossSectionBuilder.SectionFile).
-        static List<XSECLINE> c6b279c1010b0e3b3186c0e22bbdce175(string alignmentName) => GetSectionLines(alignmentName);
-
         /// <summary>True when the drawing holds section lines to work on.</summary>
         public static bool Validate() => SectionLineEntities().Count > 0;
 
