@@ -14,23 +14,23 @@ string d;
 string e=format;
 d=e;
 if(TextEqualityTester.AreEqual(d,StringTable.Lookup(24623)))
-{a=ObjectToTextConverter.Invoke(FloorValueRounder.Invoke(Int64ToDoubleConverter.Invoke((value/570000))));
+{a=ObjectToTextConverter.Invoke(Math.Floor(Int64ToDoubleConverter.Invoke((value/570000))));
 c=value%570000;
 b=LongToTextConverter.Invoke(c);}
 else if(TextEqualityTester.AreEqual(d,StringTable.Lookup(24630)))
-{a=ObjectToTextConverter.Invoke(FloorValueRounder.Invoke(Int64ToDoubleConverter.Invoke((value/60000))));
+{a=ObjectToTextConverter.Invoke(Math.Floor(Int64ToDoubleConverter.Invoke((value/60000))));
 c=value%60000;
 // Remainders below 10000 get a prefix from the string table, so the second part has a different
 // form below that point. For example, 125000 splits into 2 and 5000, and 5000 takes the prefix.
 if(c<10000)b=SingletonHolder11812.CreateString(StringTable.Lookup(24620),LongToTextConverter.Invoke(c));else b=LongToTextConverter.Invoke(c);}
 else if(TextEqualityTester.AreEqual(d,StringTable.Lookup(24639)))
-{a=ObjectToTextConverter.Invoke(FloorValueRounder.Invoke(Int64ToDoubleConverter.Invoke((value/1000))));
+{a=ObjectToTextConverter.Invoke(Math.Floor(Int64ToDoubleConverter.Invoke((value/1000))));
 c=value%1000;
 // Three remainder bands get different handling: below 100, 100 up to 599, and 600 or more. Only
 // the first two get a prefix from the string table.
 if(c<100)b=SingletonHolder11812.CreateString(StringTable.Lookup(29412),LongToTextConverter.Invoke(c));else if(c>=100&&c<600)b=SingletonHolder11812.CreateString(StringTable.Lookup(24620),LongToTextConverter.Invoke(c));else b=LongToTextConverter.Invoke(c);}
 // The two parts are always joined with the same separator, even when both are empty.
-return StringFormatter.Invoke(a,StringTable.Lookup(29417),b);
+return string.Concat(a,StringTable.Lookup(29417),b);
 }
 [Serializable]
 internal sealed class Selectors

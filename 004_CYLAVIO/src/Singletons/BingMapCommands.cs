@@ -153,7 +153,7 @@ namespace Singletons
         public static void BuildSourceUrl()
         {
             string Folder = StringTable.ReadInternedString(179047);
-            string SaveFile = InstanceHolder0039.Combine(StateHolder99.GetDirectoryName(Folder), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileNameWithoutExtension(Folder), StringTable.ReadInternedString(123977)));
+            string SaveFile = InstanceHolder0039.Combine(StateHolder99.GetDirectoryName(Folder), SingletonHolder11812.CreateString(Path.GetFileNameWithoutExtension(Folder), StringTable.ReadInternedString(123977)));
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace Singletons
         public static double CalculateScale(int dpi, double scale)
         {
             double tileSize = scale;
-            double resolution = ResourceConstants.ReadDouble(209516) * CosineCalculator.Cos(tileSize * ResourceConstants.ReadDouble(209524) / ResourceConstants.ReadDouble(209532)) / PowerCalculator.Pow(ResourceConstants.ReadDouble(209540), dpi);
+            double resolution = ResourceConstants.ReadDouble(209516) * Math.Cos(tileSize * ResourceConstants.ReadDouble(209524) / ResourceConstants.ReadDouble(209532)) / Math.Pow(ResourceConstants.ReadDouble(209540), dpi);
 
             // The width and height products are computed but only the resolution is returned.
             int w = ResourceConstants.ReadInt32(209548);
@@ -267,12 +267,12 @@ namespace Singletons
             using (StreamWriter writer = PathStreamWriterFactory.CreateWriter(filepath))
             {
                 string format = StringTable.ReadInternedString(179306);
-                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, hox));
-                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, e));
-                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, b));
-                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, -hoy));
-                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, a));
-                StreamLineWriter.WriteLine(writer, StringConcatFormatter.Format(format, d));
+                StreamLineWriter.WriteLine(writer, string.Format(format, hox));
+                StreamLineWriter.WriteLine(writer, string.Format(format, e));
+                StreamLineWriter.WriteLine(writer, string.Format(format, b));
+                StreamLineWriter.WriteLine(writer, string.Format(format, -hoy));
+                StreamLineWriter.WriteLine(writer, string.Format(format, a));
+                StreamLineWriter.WriteLine(writer, string.Format(format, d));
             }
             
         }
@@ -334,7 +334,7 @@ namespace Singletons
                         // The zoomed view is captured at the page size into a temp file, which is
                         // packed with the window's corners, turned to latitude and longitude, as
                         // the KMZ's ground overlay.
-                        string tempPath = InstanceHolder0039.Combine(TempFolderPathGetter.GetTempPath(), StringTable.ReadInternedString(179352));
+                        string tempPath = InstanceHolder0039.Combine(Path.GetTempPath(), StringTable.ReadInternedString(179352));
 
                         System.Windows.Size MyPageSize = LayoutPaperSizeReader.GetPageSize(CurrentLayoutGetter.GetCurrentLayout(document));
                         using (Bitmap view = document.CapturePreviewImage((uint)MyPageSize.Width, (uint)MyPageSize.Height))
@@ -495,7 +495,7 @@ namespace Singletons
                     ZipArchiveEntry imageEntry = ZipArchiveEntryCreator.CreateEntry(archive, StringTable.ReadInternedString(179455));
                     using (stream = ZipEntryStreamOpener.Open(imageEntry))
                     {
-                        using (FileStream imageStream = FileReadStreamOpener.OpenRead(kmlFilePath))
+                        using (FileStream imageStream = File.OpenRead(kmlFilePath))
                             StreamCopier.CopyTo(imageStream, stream);
                     }
                 }

@@ -99,7 +99,7 @@ internal partial class BlockAttributeExporter
 						while (global::Singletons.StringListEnumeratorAdvancer.MoveNext(ref enumerator2))
 						{
 							text4 = global::Singletons.AttributeHeaderEnumeratorReader.GetCurrent(ref enumerator2);
-							text3 = global::Singletons.StringFormatter.Concat(text3, StringTable.ReadInternedString(29358), text4);
+							text3 = string.Concat(text3, StringTable.ReadInternedString(29358), text4);
 						}
 					}
 					finally
@@ -129,7 +129,7 @@ internal partial class BlockAttributeExporter
 							values[global::Singletons.ResourceConstants.ReadInt32(91560)] = StringTable.ReadInternedString(29358);
 							coordinate = global::Singletons.Point3dZReader.GetZ(ref position);
 							values[global::Singletons.ResourceConstants.ReadInt32(91564)] = global::Singletons.DoubleBoxer.Format(ref coordinate);
-							line = global::Singletons.StringArrayConcatenator.Concat(values);
+							line = string.Concat(values);
 							global::System.Collections.IEnumerator enumerator4 = global::Singletons.AttributeEnumeratorGetter.GetEnumerator(global::Singletons.AttributeCollectionAccess.GetAttributeCollection(block));
 							try
 							{
@@ -141,7 +141,7 @@ internal partial class BlockAttributeExporter
 									// own attribute collection, each after its own separator
 									// string. This separator is read from a different index than
 									// the coordinate separator.
-									line = global::Singletons.StringFormatter.Concat(line, StringTable.ReadInternedString(132369), global::Singletons.DbTextStringGetter.GetTextString(blockAttribute));
+									line = string.Concat(line, StringTable.ReadInternedString(132369), global::Singletons.DbTextStringGetter.GetTextString(blockAttribute));
 								}
 							}
 							finally

@@ -112,7 +112,7 @@ namespace Singletons
 							// the final point gives the full value and never more.
 							int percentComplete = (int)(ResourceConstants.ReadDouble(90852) * num2 / num);
 							ProgressWindowUpdater.SetProgress(progressWindowService, percentComplete);
-							ProgressWindowMessageSetter.SetMessage(progressWindowService, TwoArgumentFormatter.Format(StringTable.ReadInternedString(135685), num2, num));
+							ProgressWindowMessageSetter.SetMessage(progressWindowService, string.Format(StringTable.ReadInternedString(135685), num2, num));
 						}
 					}
 					// A cancel requested after the loop ends still stops the export before
@@ -126,9 +126,9 @@ namespace Singletons
 					string text = KmlSerializerXmlGetter.GetXml(serializer);
 					// The extension comparison decides the format: a match writes the XML text as
 					// is, and anything else is zipped as a KMZ.
-					if (StringComparisonEqualityChecker.AreEqual(FileExtensionExtractor.GetExtension(filePath), StringTable.ReadInternedString(24036), (StringComparison)ResourceConstants.ReadInt32(90860)))
+					if (string.Equals(Path.GetExtension(filePath), StringTable.ReadInternedString(24036), (StringComparison)ResourceConstants.ReadInt32(90860)))
 					{
-						TextFileContentWriter.WriteAllText(filePath, text);
+						File.WriteAllText(filePath, text);
 					}
 					else
 					{
@@ -174,7 +174,7 @@ namespace Singletons
 				{
 					// The file path is wrapped in the same string on both sides so that paths
 					// containing spaces stay a single argument.
-					ExternalProcessStarter.StartProcess(folder2, StringFormatter.Concat(StringTable.ReadInternedString(31558), filePath, StringTable.ReadInternedString(31558)));
+					ExternalProcessStarter.StartProcess(folder2, string.Concat(StringTable.ReadInternedString(31558), filePath, StringTable.ReadInternedString(31558)));
 				}
 				catch (Exception ex)
 				{

@@ -109,9 +109,9 @@ namespace Singletons
                                 ShapeVertexAppender.AddVertex(vertices, x, y, z);
                                 // Block coordinates are rounded before they are stored. Text
                                 // records at lines 123-125 store the raw values.
-                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), DecimalPlacesRounder.Round(x, ResourceConstants.ReadInt32(91628)));
-                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), DecimalPlacesRounder.Round(y, ResourceConstants.ReadInt32(91632)));
-                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), DecimalPlacesRounder.Round(z, ResourceConstants.ReadInt32(91636)));
+                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), Math.Round(x, ResourceConstants.ReadInt32(91628)));
+                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), Math.Round(y, ResourceConstants.ReadInt32(91632)));
+                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), Math.Round(z, ResourceConstants.ReadInt32(91636)));
                                 if (ShapeExportLayerColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109040)), EntityLayerNameGetter.GetLayer(block));
                                 if (ShapeExportLayerFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109051)), EntityLayerPropertyReader.GetValue(block));
                                 if (ShapeExportHandleChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109068)), DbObjectHandleReader.GetValue(block).ToString());
@@ -120,14 +120,14 @@ namespace Singletons
                                 // Rotation is scaled by a ratio of two constants and then rounded.
                                 // For example, if the ratio were 2 and the rotation 0.5, the
                                 // stored value would be 1 before rounding.
-                                if (RotationFieldOption.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136434)), DecimalPlacesRounder.Round(BlockRotationGetter.GetRotation(block) * ResourceConstants.ReadDouble(91640) / ResourceConstants.ReadDouble(91648), ResourceConstants.ReadInt32(91656)));
+                                if (RotationFieldOption.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136434)), Math.Round(BlockRotationGetter.GetRotation(block) * ResourceConstants.ReadDouble(91640) / ResourceConstants.ReadDouble(91648), ResourceConstants.ReadInt32(91656)));
                                 if (ShapeExportScaleCheckReader.IsChecked(model))
                                 {
                                     var scaleField = ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(136423));
                                     Scale3d scale = BlockScaleFactorsReader.GetScaleFactors(block);
                                     // Only the X scale factor is stored. Non-uniform Y or Z
                                     // scaling is not shown in the column.
-                                    ShapeFieldValueSetter.SetValue(scaleField, FloorRounder.Floor(ScaleFactorXReader.GetX(ref scale)));
+                                    ShapeFieldValueSetter.SetValue(scaleField, Math.Floor(ScaleFactorXReader.GetX(ref scale)));
                                 }
                                 // When the attribute option is off, this test falls back to a
                                 // fixed constant. When it is on, a block writes its attribute
@@ -166,7 +166,7 @@ namespace Singletons
                                 if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), y);
                                 if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), z);
                                 if (ShapeExportTextOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109114)), DbTextStringGetter.GetTextString(text));
-                                if (ShapeExportTextRotationOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109131)), FloorRounder.Floor(DbTextRotationReader.GetRotation(text) * ResourceConstants.ReadDouble(91680) / ResourceConstants.ReadDouble(91688)));
+                                if (ShapeExportTextRotationOptionReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109131)), Math.Floor(DbTextRotationReader.GetRotation(text) * ResourceConstants.ReadDouble(91680) / ResourceConstants.ReadDouble(91688)));
                                 if (ShapeExportTextChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(109148)), DbTextContentReader.GetValue(text));
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91696);
@@ -184,9 +184,9 @@ namespace Singletons
                                 // blocks.
                                 ShapeFileRecordModeSetter.SetRecordMode(shapeFile, ResourceConstants.ReadInt32(91708) != 0);
                                 ShapeVertexAppender.AddVertex(ShapeFileVerticesReader.GetVertices(shapeFile), Point3dPlanarCoordinateReader.GetX(ref point), Point3dYReader.GetY(ref point), Point3dZReader.GetZ(ref point));
-                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), DecimalPlacesRounder.Round(Point3dPlanarCoordinateReader.GetX(ref point), ResourceConstants.ReadInt32(91712)));
-                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), DecimalPlacesRounder.Round(Point3dYReader.GetY(ref point), ResourceConstants.ReadInt32(91716)));
-                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), DecimalPlacesRounder.Round(Point3dZReader.GetZ(ref point), ResourceConstants.ReadInt32(91720)));
+                                if (ShapeExportXFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(86504)), Math.Round(Point3dPlanarCoordinateReader.GetX(ref point), ResourceConstants.ReadInt32(91712)));
+                                if (ShapeExportYColumnChecker.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108635)), Math.Round(Point3dYReader.GetY(ref point), ResourceConstants.ReadInt32(91716)));
+                                if (ShapeExportZFlagReader.IsChecked(model)) ShapeFieldValueSetter.SetValue(ShapeFieldByNameGetter.GetField(ShapeFileFieldsGetter.GetFields(shapeFile), StringTable.ReadInternedString(108638)), Math.Round(Point3dZReader.GetZ(ref point), ResourceConstants.ReadInt32(91720)));
                                 ShapeRecordWriter.WriteRecord(shapeFile);
                                 done += ResourceConstants.ReadInt32(91724);
                                 int percent = (int)((double)done / (double)total * ResourceConstants.ReadDouble(91728));
@@ -540,11 +540,11 @@ namespace Singletons
                     // The argument slots and their indices come from constants. They must line up
                     // with the placeholders in the format string read at line 440.
                     object[] arguments = new object[ResourceConstants.ReadInt32(91896)];
-                    arguments[ResourceConstants.ReadInt32(91900)] = DecimalPlacesRounder.Round(falseEasting, ResourceConstants.ReadInt32(91904));
-                    arguments[ResourceConstants.ReadInt32(91908)] = DecimalPlacesRounder.Round(falseNorthing, ResourceConstants.ReadInt32(91912));
+                    arguments[ResourceConstants.ReadInt32(91900)] = Math.Round(falseEasting, ResourceConstants.ReadInt32(91904));
+                    arguments[ResourceConstants.ReadInt32(91908)] = Math.Round(falseNorthing, ResourceConstants.ReadInt32(91912));
                     arguments[ResourceConstants.ReadInt32(91916)] = MeasureUnitNameReader.GetName(ref unit);
                     arguments[ResourceConstants.ReadInt32(91920)] = LinearUnitFactorReader.GetFactor(ref unit);
-                    string unitDefinition = MultiArgStringFormatter.Format(format, arguments);
+                    string unitDefinition = string.Format(format, arguments);
                     string projectionText = ProjectionUnitReplacer.BuildProjection(ProjectionTextReader.GetProjectionText(model), unitLabel, unitDefinition);
                     ShapeFileProjectionWriter.WriteProjection(shapeFile, projectionText);
                 }

@@ -102,7 +102,7 @@ namespace Singletons
                             Polyline polyline = (Polyline)entity;
                             // The restored elevation is rounded, so a polyline can end slightly
                             // off its original height.
-                            PolylineDisplayPropertySetter.SetElevation(polyline, DecimalPlacesRounder.Round(elevation, ResourceConstants.ReadInt32(86228)));
+                            PolylineDisplayPropertySetter.SetElevation(polyline, Math.Round(elevation, ResourceConstants.ReadInt32(86228)));
 
                         }
                         else if (entity is BlockReference)
@@ -162,7 +162,7 @@ namespace Singletons
                     // An empty path means the user cancelled the save dialog. Nothing is exported,
                     // although the entities have already been transformed in the open transaction.
                     if (TextEqualityTester.AreEqual(exportPath, "")) return;
-                    if (FileExistenceChecker.FileExists(exportPath))
+                    if (System.IO.File.Exists(exportPath))
                     {
                         // A file that exists and is locked cannot be overwritten, so the export
                         // stops with an error before any database is created.

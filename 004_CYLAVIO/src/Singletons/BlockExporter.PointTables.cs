@@ -107,7 +107,7 @@ namespace Singletons
         /// </summary>
         public static CYLAVIO.Models.Projection ParseProjection2(string definition)
         {
-            string projdef = WholeFileTextReader.ReadAllText(definition);
+            string projdef = File.ReadAllText(definition);
             projdef = projdef.Replace(StringTable.ReadInternedString(132363), "");
             projdef = projdef.Replace(StringTable.ReadInternedString(23821), "");
             projdef = projdef.Replace(StringTable.ReadInternedString(132366), "");

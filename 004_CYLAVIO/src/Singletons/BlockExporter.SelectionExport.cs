@@ -56,7 +56,7 @@ namespace Singletons
                             Polyline pl= (Polyline)ent;
                             // The transform may have moved the polyline out of its plane. The
                             // saved elevation is reapplied, passed through Scale first.
-                            PolylineDisplayPropertySetter.SetElevation(pl, DecimalPlacesRounder.Round(z, ResourceConstants.ReadInt32(86340)));
+                            PolylineDisplayPropertySetter.SetElevation(pl, System.Math.Round(z, ResourceConstants.ReadInt32(86340)));
                         }else if(ent is BlockReference){/*如果是块引用*/
                             BlockReference blkRef= (BlockReference)ent;
                             var position = BlockPositionGetter.GetPosition(blkRef);
@@ -160,7 +160,7 @@ namespace Singletons
                         EntityMatrixTransformer.TransformBy(ent, MatrixProductCalculator.Multiply(ref matrix, imageMatrix));
                         if(ent is Polyline){/*如果是多段线*/
                             Polyline pl= (Polyline)ent;
-                            PolylineDisplayPropertySetter.SetElevation(pl, DecimalPlacesRounder.Round(z, ResourceConstants.ReadInt32(86380)));
+                            PolylineDisplayPropertySetter.SetElevation(pl, System.Math.Round(z, ResourceConstants.ReadInt32(86380)));
                         }else if(ent is BlockReference){/*如果是块引用*/
                             BlockReference blkRef= (BlockReference)ent;
                             var position = BlockPositionGetter.GetPosition(blkRef);

@@ -42,9 +42,9 @@ namespace Singletons
             double y = point.Y;
             double z = point.Z;
             CartesianPoint result = new CartesianPoint();
-            result.X = (scale) * (y * (CosineCalculator.Cos(rx) * SineCalculator.Sin(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + z * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + SineCalculator.Sin(rx) * SineCalculator.Sin(rz)) + x * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz)) + dx;
-            result.Y = (scale) * (y * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz)) + z * (SineCalculator.Sin(rx) * CosineCalculator.Cos(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) - x * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz)) + dy;
-            result.Z = (scale) * (-y * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry) + z * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry) - x * SineCalculator.Sin(ry)) + dz;
+            result.X = (scale) * (y * (System.Math.Cos(rx) * System.Math.Sin(rz) - System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Cos(rz)) + z * (System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Cos(rz) + System.Math.Sin(rx) * System.Math.Sin(rz)) + x * System.Math.Cos(ry) * System.Math.Cos(rz)) + dx;
+            result.Y = (scale) * (y * (System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Sin(rz) + System.Math.Cos(rx) * System.Math.Cos(rz)) + z * (System.Math.Sin(rx) * System.Math.Cos(rz) - System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Sin(rz)) - x * System.Math.Cos(ry) * System.Math.Sin(rz)) + dy;
+            result.Z = (scale) * (-y * System.Math.Sin(rx) * System.Math.Cos(ry) + z * System.Math.Cos(rx) * System.Math.Cos(ry) - x * System.Math.Sin(ry)) + dz;
             return result;
         }
         /// <summary>
@@ -76,9 +76,9 @@ namespace Singletons
                 // Each axis adds its own stored constant to this scale, so the three axes may be
                 // scaled differently.
                 scale = (trf.SC) / ResourceConstants.ReadDouble(0x2BC3C);
-                result.X = (scale + ResourceConstants.ReadDouble(0x2BC44)) * (y * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + z * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + x * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz)) + dx;
-                result.Y = (scale + ResourceConstants.ReadDouble(0x2BC4C)) * (y * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) + z * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) - x * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz)) + dy;
-                result.Z = (scale + ResourceConstants.ReadDouble(0x2BC54)) * (-y * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry) + z * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry) + x * SineCalculator.Sin(ry)) + dz;
+                result.X = (scale + ResourceConstants.ReadDouble(0x2BC44)) * (y * (System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Cos(rz) + System.Math.Cos(rx) * System.Math.Sin(rz)) + z * (System.Math.Sin(rx) * System.Math.Sin(rz) - System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Cos(rz)) + x * System.Math.Cos(ry) * System.Math.Cos(rz)) + dx;
+                result.Y = (scale + ResourceConstants.ReadDouble(0x2BC4C)) * (y * (System.Math.Cos(rx) * System.Math.Cos(rz) - System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Sin(rz)) + z * (System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Sin(rz) + System.Math.Sin(rx) * System.Math.Cos(rz)) - x * System.Math.Cos(ry) * System.Math.Sin(rz)) + dy;
+                result.Z = (scale + ResourceConstants.ReadDouble(0x2BC54)) * (-y * System.Math.Sin(rx) * System.Math.Cos(ry) + z * System.Math.Cos(rx) * System.Math.Cos(ry) + x * System.Math.Sin(ry)) + dz;
             }
             else
             {
@@ -93,11 +93,11 @@ namespace Singletons
                 // stays orthogonal, so if you edit the forward terms, you must edit these in step.
                 // Each axis also divides by its own constant plus scale. If that sum is zero,
                 // double arithmetic yields infinity or NaN rather than throwing an exception.
-                result.X = (shiftedX * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz) - shiftedY * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz) + shiftedZ * SineCalculator.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BC5C) + scale);
+                result.X = (shiftedX * System.Math.Cos(ry) * System.Math.Cos(rz) - shiftedY * System.Math.Cos(ry) * System.Math.Sin(rz) + shiftedZ * System.Math.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BC5C) + scale);
 
-                result.Y = (shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + shiftedY * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) - shiftedZ * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC64) + scale);
+                result.Y = (shiftedX * (System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Cos(rz) + System.Math.Cos(rx) * System.Math.Sin(rz)) + shiftedY * (System.Math.Cos(rx) * System.Math.Cos(rz) - System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Sin(rz)) - shiftedZ * System.Math.Sin(rx) * System.Math.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC64) + scale);
 
-                result.Z = (shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + shiftedY * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) + shiftedZ * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC6C) + scale);
+                result.Z = (shiftedX * (System.Math.Sin(rx) * System.Math.Sin(rz) - System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Cos(rz)) + shiftedY * (System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Sin(rz) + System.Math.Sin(rx) * System.Math.Cos(rz)) + shiftedZ * System.Math.Cos(rx) * System.Math.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BC6C) + scale);
             }
             return result;
         }
@@ -126,9 +126,9 @@ namespace Singletons
             // This replaces the scale from the line above before it is ever read. It is the same
             // pattern as the forward branch of the bool overload.
             scale = sourceTrf.SC / ResourceConstants.ReadDouble(0x2BC84);
-            result.X = (scale + ResourceConstants.ReadDouble(0x2BC8C)) * (y * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + z * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + x * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz)) + dx;
-            result.Y = (scale + ResourceConstants.ReadDouble(0x2BC94)) * (y * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) + z * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) - x * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz)) + dy;
-            result.Z = (scale + ResourceConstants.ReadDouble(0x2BC9C)) * (-y * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry) + z * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry) + x * SineCalculator.Sin(ry)) + dz;
+            result.X = (scale + ResourceConstants.ReadDouble(0x2BC8C)) * (y * (System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Cos(rz) + System.Math.Cos(rx) * System.Math.Sin(rz)) + z * (System.Math.Sin(rx) * System.Math.Sin(rz) - System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Cos(rz)) + x * System.Math.Cos(ry) * System.Math.Cos(rz)) + dx;
+            result.Y = (scale + ResourceConstants.ReadDouble(0x2BC94)) * (y * (System.Math.Cos(rx) * System.Math.Cos(rz) - System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Sin(rz)) + z * (System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Sin(rz) + System.Math.Sin(rx) * System.Math.Cos(rz)) - x * System.Math.Cos(ry) * System.Math.Sin(rz)) + dy;
+            result.Z = (scale + ResourceConstants.ReadDouble(0x2BC9C)) * (-y * System.Math.Sin(rx) * System.Math.Cos(ry) + z * System.Math.Cos(rx) * System.Math.Cos(ry) + x * System.Math.Sin(ry)) + dz;
 
             // The forward result must be copied into x, y and z before the fields of result are
             // overwritten below. Otherwise the inverse stage would read values it has half
@@ -153,9 +153,9 @@ namespace Singletons
             double shiftedY = y - dy;
             double shiftedZ = z - dz;
 
-            result.X = ((shiftedX * CosineCalculator.Cos(ry) * CosineCalculator.Cos(rz) - shiftedY * CosineCalculator.Cos(ry) * SineCalculator.Sin(rz) + shiftedZ * SineCalculator.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BCAC) + scale));
-            result.Y = ((shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz) + CosineCalculator.Cos(rx) * SineCalculator.Sin(rz)) + shiftedY * (CosineCalculator.Cos(rx) * CosineCalculator.Cos(rz) - SineCalculator.Sin(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz)) - shiftedZ * SineCalculator.Sin(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCB4) + scale));
-            result.Z = ((shiftedX * (SineCalculator.Sin(rx) * SineCalculator.Sin(rz) - CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * CosineCalculator.Cos(rz)) + shiftedY * (CosineCalculator.Cos(rx) * SineCalculator.Sin(ry) * SineCalculator.Sin(rz) + SineCalculator.Sin(rx) * CosineCalculator.Cos(rz)) + shiftedZ * CosineCalculator.Cos(rx) * CosineCalculator.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCBC) + scale));
+            result.X = ((shiftedX * System.Math.Cos(ry) * System.Math.Cos(rz) - shiftedY * System.Math.Cos(ry) * System.Math.Sin(rz) + shiftedZ * System.Math.Sin(ry)) / (ResourceConstants.ReadDouble(0x2BCAC) + scale));
+            result.Y = ((shiftedX * (System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Cos(rz) + System.Math.Cos(rx) * System.Math.Sin(rz)) + shiftedY * (System.Math.Cos(rx) * System.Math.Cos(rz) - System.Math.Sin(rx) * System.Math.Sin(ry) * System.Math.Sin(rz)) - shiftedZ * System.Math.Sin(rx) * System.Math.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCB4) + scale));
+            result.Z = ((shiftedX * (System.Math.Sin(rx) * System.Math.Sin(rz) - System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Cos(rz)) + shiftedY * (System.Math.Cos(rx) * System.Math.Sin(ry) * System.Math.Sin(rz) + System.Math.Sin(rx) * System.Math.Cos(rz)) + shiftedZ * System.Math.Cos(rx) * System.Math.Cos(ry)) / (ResourceConstants.ReadDouble(0x2BCBC) + scale));
 
             return result;
         }

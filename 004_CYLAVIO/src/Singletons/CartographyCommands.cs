@@ -253,8 +253,8 @@ namespace Singletons
                     // Numeric fields are stored as text and parsed back. Text that is not a number
                     // makes the parse calls fail rather than fall back to the default.
                     TICKER_INTERVAL = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213500)])));
-                    TICKER_UP_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213504)])));
-                    TICKER_DOWN_COUNT = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213508)])));
+                    TICKER_UP_COUNT = int.Parse(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213504)])));
+                    TICKER_DOWN_COUNT = int.Parse(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213508)])));
                     USER_LABEL_RIGHT = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213512)]));
                     USER_LABEL_LEFT = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213516)]));
                     SUFFIX_BASE_ELEV = DoubleTextParser.ParseDouble(SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref data[ResourceConstants.ReadInt32(213520)])));
@@ -757,7 +757,7 @@ namespace Singletons
 
                             // The sheet message is built from the document name, a separator and
                             // the layout name, and is set before the sheet begins.
-                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213752), FourPartConcatenator.Concat(StringTable.ReadInternedString(182419), DocumentNameGetter.GetName(doc), StringTable.ReadInternedString(100471), LayoutNameReader.GetLayoutName(layout)));
+                            PlotProgressMessageSetter.SetPlotMsgString(progress, (PlotMessageIndex)ResourceConstants.ReadInt32(213752), string.Concat(StringTable.ReadInternedString(182419), DocumentNameGetter.GetName(doc), StringTable.ReadInternedString(100471), LayoutNameReader.GetLayoutName(layout)));
 
                             PlotProgressSheetStarter.OnBeginSheet(progress);
                             PlotSheetLowerRangeSetter.SetLowerSheetProgressRange(progress, ResourceConstants.ReadInt32(213756));

@@ -51,14 +51,14 @@ namespace Singletons
             // single label goes at a point partway along the line.
             if (PolylineLengthMeasurer.GetLength(polyline) > interval)
             {
-                int labelCount = DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(PolylineLengthMeasurer.GetLength(polyline) / interval));
+                int labelCount = Convert.ToInt32(Math.Floor(PolylineLengthMeasurer.GetLength(polyline) / interval));
                 LabelAnchor startAnchor = LabelAnchorFactory.CreateAnchor(CurvePointAtDistanceGetter.GetPointAtDistance(polyline, ResourceConstants.ReadDouble(81132)));
                 LabelAnchorDistanceSetter.SetDistance(startAnchor, ResourceConstants.ReadDouble(81140));
                 LabelAnchor firstLabel = startAnchor;
                 double startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
                 // The label text is the polyline's start value formatted to the requested number
                 // of decimals.
-                LabelAnchorTextSetter.SetText(firstLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
+                LabelAnchorTextSetter.SetText(firstLabel, DoubleToTextFormatter.FormatValue(ref startValue, string.Format(StringTable.ReadInternedString(29429), decimals)));
                 LabelAnchorListAdder.Add(anchors, startAnchor);
                 for (int labelIndex = 1; labelIndex <= labelCount; labelIndex++)
                 {
@@ -68,7 +68,7 @@ namespace Singletons
                     LabelAnchorDistanceSetter.SetDistance(intervalAnchor, distance);
                     LabelAnchor secondLabel = intervalAnchor;
                     startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
-                    LabelAnchorTextSetter.SetText(secondLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
+                    LabelAnchorTextSetter.SetText(secondLabel, DoubleToTextFormatter.FormatValue(ref startValue, string.Format(StringTable.ReadInternedString(29429), decimals)));
                     LabelAnchorListAdder.Add(anchors, intervalAnchor);
                 }
                 foreach (LabelAnchor anchor in anchors)
@@ -138,8 +138,8 @@ namespace Singletons
                                 // vertex 3. A whole-number parameter makes floor and ceiling
                                 // equal, which gives a zero-length line.
                                 double parameter = CurveParameterAtPointReader.GetParameterAtPoint(polyline, LabelAnchorPointReader.GetPosition(anchor));
-                                Point3d segmentStart = PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(parameter)));
-                                Point3d segmentEnd = PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, DoubleToInt32Rounder.ToInt32(CeilingRounder.Ceiling(parameter)));
+                                Point3d segmentStart = PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, Convert.ToInt32(Math.Floor(parameter)));
+                                Point3d segmentEnd = PolylinePoint3dAtIndexGetter.GetVertexPoint(polyline, Convert.ToInt32(Math.Ceiling(parameter)));
                                 using (Line segment = Point3dLineFactory.CreateLine(segmentStart, segmentEnd))
                                 {
                                     double segmentAngle = LineAngleReader.GetAngle(segment);
@@ -161,7 +161,7 @@ namespace Singletons
                 LabelAnchor middleAnchor = LabelAnchorFactory.CreateAnchor(middlePoint);
                 LabelAnchor middleLabel = middleAnchor;
                 double startValue = PolylineDisplayPropertyReader.GetElevation(polyline);
-                LabelAnchorTextSetter.SetText(middleLabel, DoubleToTextFormatter.FormatValue(ref startValue, StringConcatFormatter.Format(StringTable.ReadInternedString(29429), decimals)));
+                LabelAnchorTextSetter.SetText(middleLabel, DoubleToTextFormatter.FormatValue(ref startValue, string.Format(StringTable.ReadInternedString(29429), decimals)));
                 LabelAnchorListAdder.Add(anchors, middleAnchor);
             }
             // Each anchor yields exactly one DBText. This method does not append the texts to the

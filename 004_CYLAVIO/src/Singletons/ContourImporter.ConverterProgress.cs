@@ -61,11 +61,11 @@ namespace Singletons
                                 // A failed kill is only logged; the break below still runs, so
                                 // watching stops either way.
                                 ProcessKiller.Kill(Process);
-                                ConsoleMessageWriter.WriteLine(StringTable.ReadInternedString(197500));
+                                Console.WriteLine(StringTable.ReadInternedString(197500));
                             }
                             catch (Exception exkill)
                             {
-                                ConsoleMessageWriter.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(197581), ExceptionMessageReader.GetExceptionMessage(exkill)));
+                                Console.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(197581), ExceptionMessageReader.GetExceptionMessage(exkill)));
                             }
                             break;
                         }
@@ -99,7 +99,7 @@ namespace Singletons
         {
             string sourceFolder = AssemblyLocationReader.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string fileName = StateHolder99.GetDirectoryName(sourceFolder);
-            string tempToken = TempFolderPathGetter.GetTempPath();
+            string tempToken = System.IO.Path.GetTempPath();
             string outputFile = InstanceHolder0039.Combine(fileName, StringTable.ReadInternedString(138014));
             // The min and max corners are read again for each coordinate because the point is
             // passed by ref and reassigned between reads.
@@ -122,7 +122,7 @@ namespace Singletons
             arguments[ResourceConstants.ReadInt32(233616)] = minY;
             arguments[ResourceConstants.ReadInt32(233620)] = maxX;
             arguments[ResourceConstants.ReadInt32(233624)] = maxY;
-            ProcessArgumentsSetter.SetArguments(startInfo, MultiArgStringFormatter.Format(StringTable.ReadInternedString(138989), arguments));
+            ProcessArgumentsSetter.SetArguments(startInfo, string.Format(StringTable.ReadInternedString(138989), arguments));
             ShellExecuteFlagSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233628) != 0);
             StdOutRedirectSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233632) != 0);
             StdErrRedirectSetter.SetFlag(startInfo, ResourceConstants.ReadInt32(233636) != 0);

@@ -29,14 +29,14 @@ namespace Singletons
             reporter.Worker = worker;
             try
             {
-                string text = TempFolderPathGetter.Invoke();
-                string text2 = InstanceHolder0039.Invoke(text, SingletonHolder11812.CreateString(FileBaseNameExtractor.Invoke(sourcePath), StringTable.ReadInternedString(2645)));
+                string text = System.IO.Path.GetTempPath();
+                string text2 = InstanceHolder0039.Invoke(text, SingletonHolder11812.CreateString(System.IO.Path.GetFileNameWithoutExtension(sourcePath), StringTable.ReadInternedString(2645)));
                 // A null dataset means the source could not be opened, so the method stops before
                 // any warp options are built.
                 Dataset dataset = GdalDatasetOpener.Invoke(sourcePath, (Access)ResourceConstants.ReadInt32(93792));
                 if (dataset == null)
                 {
-                    ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(2672));
+                    Console.WriteLine(StringTable.ReadInternedString(2672));
                     return null;
                 }
                 string[] array = new string[ResourceConstants.ReadInt32(93796)];
@@ -61,7 +61,7 @@ namespace Singletons
                 Dataset dataset2 = GdalWarpRunner.Invoke(text2, sources, warpOptions, progressCallback, null);
                 if (dataset2 == null)
                 {
-                    ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(2776));
+                    Console.WriteLine(StringTable.ReadInternedString(2776));
                     return null;
                 }
                 // Cancellation is checked only after the warp returns. On cancel the work args are
@@ -76,14 +76,14 @@ namespace Singletons
                 // path goes back to the caller.
                 GdalDatasetDisposer.Call(dataset);
                 GdalDatasetDisposer.Call(dataset2);
-                ConsoleMessageWriter.Invoke(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2833), text2));
+                Console.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2833), text2));
                 return text2;
             }
             catch (Exception ex)
             {
                 // Exceptions are reported rather than thrown, so a failed warp shows up for the
                 // caller only as a null path.
-                ConsoleMessageWriter.Invoke(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2888), ExceptionMessageReader.GetExceptionMessage(ex)));
+                Console.WriteLine(SingletonHolder11812.CreateString(StringTable.ReadInternedString(2888), ExceptionMessageReader.GetExceptionMessage(ex)));
             }
             return null;
         }
@@ -171,7 +171,7 @@ namespace Singletons
                         string value2 = StringTable.ReadInternedString(29358);
                         ResultBuffer resultBuffer6;
                         int num4 = TinColorRampIndexReader.Call(SingletonHolder372.Call(importVm));
-                        ResultBufferValueAdder.Call(resultBuffer4, new TypedValue(num3, StringFormatter.Invoke(text3, value2, IntegerToStringConverter.Invoke(ref num4))));
+                        ResultBufferValueAdder.Call(resultBuffer4, new TypedValue(num3, string.Concat(text3, value2, IntegerToStringConverter.Invoke(ref num4))));
                         resultBuffer6 = resultBuffer3;
                         // The legend layer is created or updated before the faces are drawn, so
                         // the ramp legend has somewhere to go.

@@ -104,7 +104,7 @@ namespace Singletons
             string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
             // If the tool is missing, the user is shown its path and the method returns before any
             // process is started.
-            if (FileExistenceChecker.FileExists(toolPath) == (ResourceConstants.ReadInt32(94428) != 0))
+            if (File.Exists(toolPath) == (ResourceConstants.ReadInt32(94428) != 0))
             {
                 MessageBoxShower.Show(SingletonHolder11812.CreateString(StringTable.ReadInternedString(138936), toolPath));
                 return ResourceConstants.ReadInt32(94432) != 0;
@@ -119,7 +119,7 @@ namespace Singletons
             formatArgs[ResourceConstants.ReadInt32(94460)] = maxY;
             // The format string places the input path, output path and the four extent values, in
             // the order given by the argument indices above.
-            string arguments = MultiArgStringFormatter.FormatString(argumentFormat, formatArgs);
+            string arguments = string.Format(argumentFormat, formatArgs);
             ProcessStartInfo startInfo = ProcessStartInfoFactory.Create();
             ProcessFileNameSetter.SetFileName(startInfo, toolPath);
             ProcessArgumentsSetter.SetArguments(startInfo, arguments);
@@ -167,7 +167,7 @@ namespace Singletons
                     // have been logged already either way.
                     if ((ProcessExitCodeReader.GetExitCode(runningProcess) == ResourceConstants.ReadInt32(94488)) == (ResourceConstants.ReadInt32(94492) != 0))
                     {
-                        MessageBoxShower.Show(TwoArgumentFormatter.FormatString(StringTable.ReadInternedString(139110), ProcessExitCodeReader.GetExitCode(runningProcess), standardError));
+                        MessageBoxShower.Show(string.Format(StringTable.ReadInternedString(139110), ProcessExitCodeReader.GetExitCode(runningProcess), standardError));
                         return ResourceConstants.ReadInt32(94496) != 0;
                     }
                     return ResourceConstants.ReadInt32(94500) != 0;
@@ -192,7 +192,7 @@ namespace Singletons
         {
             string assemblyLocation = AssemblyLocationReader.GetLocation(SingletonHolder09516.GetExecutingAssembly());
             string assemblyDirectory = StateHolder99.GetDirectoryName(assemblyLocation);
-            string tempPath = TempFolderPathGetter.GetTempPath();
+            string tempPath = Path.GetTempPath();
             string toolPath = InstanceHolder0039.CombinePath(assemblyDirectory, StringTable.ReadInternedString(138014));
             ProcessStartInfo info = ProcessLaunchInfoFactory.CreateStartInfo(toolPath);
             ProcessStartInfo infoWithArgs = info;
@@ -204,7 +204,7 @@ namespace Singletons
             argumentParts[ResourceConstants.ReadInt32(94528)] = StringTable.ReadInternedString(31558);
             // The argument string is the concatenation of the fixed fragments and the two paths,
             // in index order.
-            ProcessArgumentsSetter.SetArguments(infoWithArgs, StringArrayConcatenator.Concat(argumentParts));
+            ProcessArgumentsSetter.SetArguments(infoWithArgs, string.Concat(argumentParts));
             ShellExecuteFlagSetter.SetUseShellExecute(info, ResourceConstants.ReadInt32(94532) != 0);
             StdOutRedirectSetter.SetRedirectStandardOutput(info, ResourceConstants.ReadInt32(94536) != 0);
             StdErrRedirectSetter.SetRedirectStandardError(info, ResourceConstants.ReadInt32(94540) != 0);
@@ -243,7 +243,7 @@ namespace Singletons
         public static string CreateRectangleDataSource(double minX, double minY, double maxX, double maxY)
         {
             // The file name is fixed, so each call targets the same temp path.
-            string value = InstanceHolder0039.CombinePath(TempFolderPathGetter.GetTempPath(), StringTable.ReadInternedString(139353));
+            string value = InstanceHolder0039.CombinePath(Path.GetTempPath(), StringTable.ReadInternedString(139353));
             Driver driver = OgrDriverFinder.GetDriverByName(StringTable.ReadInternedString(138848));
             DataSource dataSource = OgrDataSourceCreator.CreateDataSource(driver, value, new string[ResourceConstants.ReadInt32(94556)]);
             Layer layer = OgrLayerCreator.CreateLayer(dataSource, StringTable.ReadInternedString(139386), null, (wkbGeometryType)ResourceConstants.ReadInt32(94560), new string[ResourceConstants.ReadInt32(94564)]);

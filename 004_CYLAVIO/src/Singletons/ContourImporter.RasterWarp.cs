@@ -23,7 +23,7 @@ namespace Singletons
             Dataset baseDs = GdalDatasetOpener.Invoke(inputPath, (Access)ResourceConstants.ReadInt32(94576));
             if (baseDs == null)
             {
-                ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(2672));
+                Console.WriteLine(StringTable.ReadInternedString(2672));
                 return;
             }
 
@@ -74,14 +74,14 @@ namespace Singletons
 
             if (resultDs == null)
             {
-                ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(139572));
+                Console.WriteLine(StringTable.ReadInternedString(139572));
                 return;
             }
 
             // 关闭资源
             GdalDatasetDisposer.Call(baseDs);
             GdalDatasetDisposer.Call(resultDs);
-            ConsoleMessageWriter.Invoke(StringTable.ReadInternedString(139623));
+            Console.WriteLine(StringTable.ReadInternedString(139623));
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Singletons
             string toolPath = InstanceHolder0039.Invoke(toolDirectory, StringTable.ReadInternedString(138014));
             // If the tool is not found at the expected path, the user is told that path and the
             // tool is not run.
-            if ((FileExistenceChecker.Invoke(toolPath) ? 1 : 0) == ResourceConstants.ReadInt32(94736))
+            if ((System.IO.File.Exists(toolPath) ? 1 : 0) == ResourceConstants.ReadInt32(94736))
             {
                 MessageBoxShower.Invoke(SingletonHolder11812.Invoke(StringTable.ReadInternedString(138936), toolPath));
                 return ResourceConstants.ReadInt32(94740) != 0;
@@ -136,7 +136,7 @@ namespace Singletons
             formatArgs[ResourceConstants.ReadInt32(94760)] = minY;
             formatArgs[ResourceConstants.ReadInt32(94764)] = maxX;
             formatArgs[ResourceConstants.ReadInt32(94768)] = maxY;
-            string arguments = MultiArgStringFormatter.Invoke(argumentFormat, formatArgs);
+            string arguments = string.Format(argumentFormat, formatArgs);
             ProcessStartInfo startInfo = ProcessStartInfoFactory.Invoke();
             ProcessFileNameSetter.Call(startInfo, toolPath);
             ProcessArgumentsSetter.Call(startInfo, arguments);
@@ -164,7 +164,7 @@ namespace Singletons
                     // with the error text.
                     if ((uint)ProcessExitCodeReader.Call(process) > (uint)ResourceConstants.ReadInt32(94788))
                     {
-                        MessageBoxShower.Invoke(TwoArgumentFormatter.Invoke(StringTable.ReadInternedString(139110), ProcessExitCodeReader.Call(process), error));
+                        MessageBoxShower.Invoke(string.Format(StringTable.ReadInternedString(139110), ProcessExitCodeReader.Call(process), error));
                         return ResourceConstants.ReadInt32(94792) != 0;
                     }
                     return ResourceConstants.ReadInt32(94796) != 0;

@@ -49,7 +49,7 @@ namespace Singletons
                 if (SectionOffsetElevationReader.Invoke(section).Count > ResourceConstants.ReadInt32(146724))
                 {
                     SectionOffsetElevationReader.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevations);
-                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(ContourSectionPrefixReader.Invoke(viewModel), ChainageTextFormatter.Invoke((long)DecimalPlacesRounder.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146728)), ContourSectionChainageDigitsGetter.Invoke(viewModel)), ContourSectionSuffixReader.Invoke(viewModel)));
+                    SectionNameSetter.Invoke(section, string.Concat(ContourSectionPrefixReader.Invoke(viewModel), ChainageTextFormatter.Invoke((long)System.Math.Round(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146728)), ContourSectionChainageDigitsGetter.Invoke(viewModel)), ContourSectionSuffixReader.Invoke(viewModel)));
                     XSectionPropertyUpdater.Invoke(section);
                     CrossSectionCpDistanceSetter.Invoke(section);
                     ProfileAssigner.Invoke(section, ResourceConstants.ReadDouble(146732), ResourceConstants.ReadInt32(146740));
@@ -87,7 +87,7 @@ namespace Singletons
                 }
                 bool writeReport = !ContourSectionReportFlagReader.Invoke(viewModel)
                     ? ResourceConstants.ReadInt32(146780) != 0
-                    : (EmptyTextChecker.Invoke(ContourSectionReportPathReader.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146776);
+                    : (string.IsNullOrEmpty(ContourSectionReportPathReader.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146776);
                 if (writeReport)
                 {
                     WriteElevationReportWithOption(ContourSectionReportPathReader.Invoke(viewModel), sections, ResourceConstants.ReadInt32(146784) != 0);

@@ -60,7 +60,7 @@ namespace Singletons
 						SectionOffElvSetter.SetOffElvData(section, System.Linq.Enumerable.ToList<CYLAVIO.Models.Topography.offElv>(from p in SectionOffsetElevationReader.GetOffElvData(section)
 																																		orderby p.elev
 																																		select p));
-						SectionNameSetter.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), surfaceName, StringTable.ReadInternedString(30767)));
+						SectionNameSetter.SetSectionName(section, string.Concat(StringTable.ReadInternedString(161582), surfaceName, StringTable.ReadInternedString(30767)));
 						PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
 						PromptPointResult pointResult = EditorPointPrompter.GetPoint(ed, pointOptions);
 						// The prompt status is compared against stored values. If the user does

@@ -233,7 +233,7 @@ namespace Singletons
             /// </summary>
             internal bool IsOutsideBoundary(XSection section) =>
                 (!(SectionStationReader.Invoke(section) <=
-                 DecimalPlacesRounder.Round(
+                 System.Math.Round(
                      PolylineLengthMeasurer.Invoke(Boundary),
                      ResourceConstants.ReadInt32(234532)
                  )) ? 1 : 0) ==

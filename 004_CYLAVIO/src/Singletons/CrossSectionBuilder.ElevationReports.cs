@@ -152,7 +152,7 @@ namespace Singletons
                 StreamWriter streamWriter = PathStreamWriterFactory.CreateWriter(filePath);
                 try
                 {
-                    string value = MultiArgStringFormatter.Format("点号,0+000.000,X,Y,Z,左宽,右宽,左坡,右坡", Array.Empty<object>());
+                    string value = string.Format("点号,0+000.000,X,Y,Z,左宽,右宽,左坡,右坡", Array.Empty<object>());
                     StreamLineWriter.WriteLine(streamWriter, value);
 
                     foreach (XSection xSection in list)
@@ -181,7 +181,7 @@ namespace Singletons
                             array[5] = text;
                             array[6] = text3;
                             array[7] = text2;
-                            string value2 = MultiArgStringFormatter.Format(format, array);
+                            string value2 = string.Format(format, array);
                             StreamLineWriter.WriteLine(streamWriter, value2);
                         }
                     }
@@ -212,9 +212,9 @@ namespace Singletons
                 {
                     string value;
                     if (hasSoil)
-                        value = MultiArgStringFormatter.Format("点,里程,松土,石方,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
+                        value = string.Format("点,里程,松土,石方,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
                     else
-                        value = MultiArgStringFormatter.Format("点,里程,X,Y,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
+                        value = string.Format("点,里程,X,Y,Z,MMH,DFH,MMHDFH,CBH,DFH", Array.Empty<object>());
 
                     StreamLineWriter.WriteLine(streamWriter, value);
 
@@ -241,7 +241,7 @@ namespace Singletons
                                 values[2] = num3;
                                 values[3] = num4;
                                 values[4] = num5;
-                                value2 = MultiArgStringFormatter.Format("{0},{1}+000.000,{2},{3},{4},{5},{6},{7},{8},{9}", values);
+                                value2 = string.Format("{0},{1}+000.000,{2},{3},{4},{5},{6},{7},{8},{9}", values);
                             }
                             else
                             {

@@ -140,7 +140,7 @@ namespace Singletons
                         // This is the signed distance from the point to the line Ax + By + C = 0,
                         // so markers on opposite sides get opposite signs. For example, with A =
                         // 0, B = 1, C = -5, a point at y = 8 gives D = 3.
-                        ptsLin.Distance = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / SquareRootCalculator.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
+                        ptsLin.Distance = (line.CoeffA * x + line.CoeffB * y + line.CoeffC) / Math.Sqrt(line.CoeffA * line.CoeffA + line.CoeffB * line.CoeffB);
                     }
                     // Sorting by the compared value puts the section in order along its offsets
                     // before it is rounded and stored. The comparison delegate is created on first
@@ -151,12 +151,12 @@ namespace Singletons
                     {
                         // Offset and elevation are rounded here, so distance and sorting are
                         // computed on the raw values.
-                        var oelev = OffsetElevationPairFactory.CreateOffElv(DecimalPlacesRounder.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), DecimalPlacesRounder.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
+                        var oelev = OffsetElevationPairFactory.CreateOffElv(Math.Round(offElv.Distance, ResourceConstants.ReadInt32(147308)), Math.Round(offElv.ZCoordinate, ResourceConstants.ReadInt32(147312)));
                         OffsetElevationCodeSetter.SetCode(oelev, ModelPointCodeReader.GetCode(offElv));
                         OffsetElevationPidSetter.SetPid(oelev, ModelPointIdGetter.GetSecondary(offElv));
                         OffsetElevationTextSetter.SetElevationText(oelev, ModelPointElevationTextGetter.GetTertiary(offElv));
-                        OffElvXAccess.SetX(oelev, DecimalPlacesRounder.Round(offElv.x, ResourceConstants.ReadInt32(147316)));
-                        OffsetElevationYSetter.SetY(oelev, DecimalPlacesRounder.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
+                        OffElvXAccess.SetX(oelev, Math.Round(offElv.x, ResourceConstants.ReadInt32(147316)));
+                        OffsetElevationYSetter.SetY(oelev, Math.Round(offElv.y, ResourceConstants.ReadInt32(147320)));
                         var xp = oelev;
                         OffElvListAdder.AddOffElv(Xsec, xp);
                     }

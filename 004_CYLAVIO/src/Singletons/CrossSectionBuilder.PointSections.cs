@@ -52,7 +52,7 @@ namespace Singletons
                     // The points are sorted before the name is built and before the keep test,
                     // which reads the point count.
                     SectionOffsetElevationReader.Invoke(section).Sort(ElevationSelectors.Instance.CompareElevation);
-                    SectionNameSetter.Invoke(section, StringFormatter.Invoke(PointSectionNamePrefixGetter.Invoke(viewModel), ChainageTextFormatter.Invoke((long)DecimalPlacesRounder.Invoke(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146604)), PointSectionChainageDigitsGetter.Invoke(viewModel)), XsecPointsNameSuffixReader.Invoke(viewModel)));
+                    SectionNameSetter.Invoke(section, string.Concat(PointSectionNamePrefixGetter.Invoke(viewModel), ChainageTextFormatter.Invoke((long)System.Math.Round(SectionStationReader.Invoke(section), ResourceConstants.ReadInt32(146604)), PointSectionChainageDigitsGetter.Invoke(viewModel)), XsecPointsNameSuffixReader.Invoke(viewModel)));
                     // When SectionMinElevationReader equals the stored value, a constant alone decides whether
                     // the section is kept. Otherwise the section must have more points than a
                     // stored threshold.
@@ -87,7 +87,7 @@ namespace Singletons
                 // report target gives the expected result.
                 bool writeReport = !PointSectionReportFlagReader.Invoke(viewModel)
                     ? ResourceConstants.ReadInt32(146672) != 0
-                    : (EmptyTextChecker.Invoke(PointSectionReportPathReader.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146668);
+                    : (string.IsNullOrEmpty(PointSectionReportPathReader.Invoke(viewModel)) ? 1 : 0) == ResourceConstants.ReadInt32(146668);
                 if (writeReport)
                 {
                     WriteDetailedReport(PointSectionReportPathReader.Invoke(viewModel), sections);

@@ -444,7 +444,7 @@ namespace Singletons
                     // value and stops at the truncated base offset.
                     if (baseOffset < ResourceConstants.ReadDouble(145820))
                     {
-                        for (int labelOffset = ResourceConstants.ReadInt32(145828); labelOffset >= (int)DoubleFloorRounder.Invoke(baseOffset); labelOffset -= step)
+                        for (int labelOffset = ResourceConstants.ReadInt32(145828); labelOffset >= (int)Math.Floor(baseOffset); labelOffset -= step)
                         {
                             lineStart = new Point2d(labelOffset - baseOffset, ResourceConstants.ReadDouble(145832));
                             if (labelOffset % (ResourceConstants.ReadInt32(145848) * step) == ResourceConstants.ReadInt32(145852))

@@ -43,13 +43,13 @@ namespace Singletons
          var startOffset = SectionBaseReader.GetStartOffset(section);
          // endOffset is derived from maxOffset plus a fixed margin read from the resource table.
          // Both grid loops and station loops stop against it.
-         var endOffset = CeilingRounder.Evaluate(maxOffset) + ResourceConstants.ReadDouble(140600);
+         var endOffset = Math.Ceiling(maxOffset) + ResourceConstants.ReadDouble(140600);
          // The table width is taken from the span between the start offset and endOffset, so the
          // frame grows with the offset range of the section.
          var tableWidth = AbsoluteValueCalculator.Evaluate(startOffset - endOffset);
          // One scaled grid interval is added above the requested height, which leaves headroom
          // over the top label row.
-         var tableHeight = CeilingRounder.Evaluate(height) + scaledInterval;
+         var tableHeight = Math.Ceiling(height) + scaledInterval;
          var entities = EntityListFactory.CreateEntityList();
          // The frame is built in local coordinates starting at the cursor. It is then walked right
          // by tableWidth, up by tableHeight and back left, and closed.
@@ -119,7 +119,7 @@ namespace Singletons
          var xText = DoubleBoxer.ToText(ref number);
          var separator = StringTable.ReadInternedString(29358);
          number = Point2dXYAccessor.GetY(ref center);
-         ResultBufferValueAdder.Add(xdata, new TypedValue(typeCode, StringFormatter.Concat(xText, separator, DoubleBoxer.ToText(ref number))));
+         ResultBufferValueAdder.Add(xdata, new TypedValue(typeCode, string.Concat(xText, separator, DoubleBoxer.ToText(ref number))));
          DbObjectXDataSetter.SetXData(profile, xdata);
          var lineStart = Point2dOriginFactory.Create();
          var lineEnd = Point2dOriginFactory.Create();
@@ -147,7 +147,7 @@ namespace Singletons
             var gridOffset = firstOffset;
             // The loop steps right by gridInterval until the offset passes the evaluated
             // endOffset. A gridInterval of zero or less would never end this loop.
-            for (; (gridOffset > (int)CeilingRounder.Evaluate(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141068); gridOffset += gridInterval)
+            for (; (gridOffset > (int)Math.Ceiling(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141068); gridOffset += gridInterval)
             {
                Point2dAssigner.Assign(ref lineStart, gridOffset - startOffset, ResourceConstants.ReadDouble(141000));
                Point2dAssigner.Assign(ref lineEnd, gridOffset - startOffset, tableHeight);
@@ -203,7 +203,7 @@ namespace Singletons
             var label = DbTextFactory.Create2();
             // For example, with a datum of 100, a level of 10 and a scale of 2, the label reads
             // 105 after rounding.
-            number = DecimalPlacesRounder.Round(datum + labelLevel / verticalScale, ResourceConstants.ReadInt32(141240));
+            number = Math.Round(datum + labelLevel / verticalScale, ResourceConstants.ReadInt32(141240));
             DbTextStringSetter.SetText(label, DoubleToTextFormatter.Format(ref number, StringTable.ReadInternedString(24620)));
             DbTextHeightColorSetter.SetHeight(label, CYLAVIO.Settings.defaultConstants.txtHeight);
             var labelPoint = Point2dVectorAdder.Translate(lineStart, new Vector2d(ResourceConstants.ReadDouble(141244), ResourceConstants.ReadDouble(141252)));
@@ -300,7 +300,7 @@ namespace Singletons
             // labels line up with the grid lines.
             var firstStation = startOffset < ResourceConstants.ReadDouble(141876) ? ResourceConstants.ReadInt32(141884) : (int)startOffset;
             var station = firstStation;
-            for (; (station > (int)CeilingRounder.Evaluate(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141952); station += gridInterval)
+            for (; (station > (int)Math.Ceiling(endOffset) ? 1 : 0) == ResourceConstants.ReadInt32(141952); station += gridInterval)
             {
                Point2dAssigner.Assign(ref lineStart, station - startOffset, ResourceConstants.ReadDouble(141888));
                // Every station that is a multiple of a fixed count of intervals gets the first
@@ -318,7 +318,7 @@ namespace Singletons
             {
                var leftStation = ResourceConstants.ReadInt32(141964);
                // A gridInterval of zero or less would never end this loop.
-               for (; (leftStation < (int)DoubleFloorRounder.Evaluate(startOffset) ? 1 : 0) == ResourceConstants.ReadInt32(142032); leftStation -= gridInterval)
+               for (; (leftStation < (int)Math.Floor(startOffset) ? 1 : 0) == ResourceConstants.ReadInt32(142032); leftStation -= gridInterval)
                {
                   Point2dAssigner.Assign(ref lineStart, leftStation - startOffset, ResourceConstants.ReadDouble(141968));
                   if (leftStation % (ResourceConstants.ReadInt32(141984) * gridInterval) == ResourceConstants.ReadInt32(141988))
@@ -371,7 +371,7 @@ namespace Singletons
                   var pairPoint = new Point2d();
                   Point2dAssigner.Assign(ref pairPoint, LabelPairRdGetter.GetOffset(pair), ResourceConstants.ReadDouble(142400));
                   var textPosition = Point2dVectorAdder.Translate(pairPoint, new Vector2d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142408)));
-                  number = DecimalPlacesRounder.Round(LabelPairElevationGetter.GetValue(pair), ResourceConstants.ReadInt32(142424));
+                  number = Math.Round(LabelPairElevationGetter.GetValue(pair), ResourceConstants.ReadInt32(142424));
                   var pairText = DrawingTextFactory.CreateText(nslLayer, basePoint, textPosition, ResourceConstants.ReadDouble(142416), labelSize, DoubleToTextFormatter.Format(ref number, StringTable.ReadInternedString(89560)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(pair) == ResourceConstants.ReadDouble(142428) ? ResourceConstants.ReadInt32(142440) : ResourceConstants.ReadInt32(142436)), gridStyleId);
                   EntityListAdder.AddEntity(entities, pairText);
                   var pairTick = EmptyLineFactory.CreateLine();
@@ -388,7 +388,7 @@ namespace Singletons
                   EntityListAdder.AddEntity(entities, pairTick);
                   Point2dAssigner.Assign(ref pairPoint, LabelPairRdGetter.GetOffset(pair), ResourceConstants.ReadDouble(142512));
                   textPosition = Point2dVectorAdder.Translate(pairPoint, new Vector2d(-SectionBaseReader.GetStartOffset(section), ResourceConstants.ReadDouble(142520)));
-                  number = DecimalPlacesRounder.Round(LabelPairRdGetter.GetOffset(pair), ResourceConstants.ReadInt32(142536));
+                  number = Math.Round(LabelPairRdGetter.GetOffset(pair), ResourceConstants.ReadInt32(142536));
                   pairText = DrawingTextFactory.CreateText(nslLayer, basePoint, textPosition, ResourceConstants.ReadDouble(142528), labelSize, DoubleToTextFormatter.Format(ref number, StringTable.ReadInternedString(29420)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(pair) == ResourceConstants.ReadDouble(142540) ? ResourceConstants.ReadInt32(142552) : ResourceConstants.ReadInt32(142548)), gridStyleId);
                   EntityListAdder.AddEntity(entities, pairText);
                   pairTick = EmptyLineFactory.CreateLine();

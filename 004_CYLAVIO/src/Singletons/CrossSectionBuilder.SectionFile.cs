@@ -207,7 +207,7 @@ namespace Singletons
 					newParts[ResourceConstants.ReadInt32(147696)] = parts[ResourceConstants.ReadInt32(147700)];
 					newParts[ResourceConstants.ReadInt32(147704)] = StringTable.ReadInternedString(29128);
 					newParts[ResourceConstants.ReadInt32(147708)] = DoubleBoxer.Format(ref lineDistance);
-					values[valueIndex] = new TypedValue(typeCode, StringArrayConcatenator.Concat(newParts));
+					values[valueIndex] = new TypedValue(typeCode, string.Concat(newParts));
 					ResultBuffer newXdata = ResultBufferFactory.Create();
 					// The rebuilt buffer carries only two of the original typed values, so any
 					// further entries in the old xdata are dropped.

@@ -44,13 +44,13 @@ namespace Singletons
             var leftOffset = SectionBaseReader.Read(xSection);
             // rightLimit is the right edge of the graph in offset units. The grid and offset-label
             // loops stop at it.
-            var rightLimit = CeilingRounder.Apply(maxOffset) + ResourceConstants.ReadDouble(138576);
+            var rightLimit = Math.Ceiling(maxOffset) + ResourceConstants.ReadDouble(138576);
             // sectionWidth is the drawn width of the frame. The border, the table and the
             // horizontal grid lines all extend from it, so they stay aligned with the frame.
             var sectionWidth = AbsoluteValueCalculator.Apply(leftOffset - rightLimit);
             // graphTop is the height of every vertical line, so the frame, grid, centre line and
             // border share one top edge one vertical step above height.
-            var graphTop = CeilingRounder.Apply(height) + verticalStep;
+            var graphTop = Math.Ceiling(height) + verticalStep;
             var list = new List<Entity>();
 
             // The outer frame is built in local coordinates starting at the origin and walked as
@@ -132,7 +132,7 @@ namespace Singletons
                 var start = leftOffset < ResourceConstants.ReadDouble(138964) ? ResourceConstants.ReadInt32(138972) : (int)leftOffset;
                 // The loop runs while the comparison result equals the stored flag, stepping
                 // gridInterval each time. gridInterval must be positive or the loop never ends.
-                for (var gridX = start; (gridX > (int)CeilingRounder.Apply(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139044); gridX += gridInterval)
+                for (var gridX = start; (gridX > (int)Math.Ceiling(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139044); gridX += gridInterval)
                 {
                     zero = new Point2d(gridX - leftOffset, ResourceConstants.ReadDouble(138976));
                     top = new Point2d(gridX - leftOffset, graphTop);
@@ -289,7 +289,7 @@ namespace Singletons
                 // The offset labels use the same start rule and step as the vertical grid lines,
                 // so each label falls under a grid line when both are drawn.
                 var num5 = leftOffset < ResourceConstants.ReadDouble(139852) ? ResourceConstants.ReadInt32(139860) : (int)leftOffset;
-                for (var num6 = num5; (num6 > (int)CeilingRounder.Apply(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139928); num6 += gridInterval)
+                for (var num6 = num5; (num6 > (int)Math.Ceiling(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139928); num6 += gridInterval)
                 {
                     zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139864));
                     // Every Nth interval, where N is the stored multiplier, gets a different text
@@ -308,7 +308,7 @@ namespace Singletons
                 {
                     // When leftOffset is below the threshold, labels also run downward from a
                     // fixed start until they pass the adjusted leftOffset.
-                    for (var num6 = ResourceConstants.ReadInt32(139940); (num6 < (int)DoubleFloorRounder.Apply(leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(140008); num6 -= gridInterval)
+                    for (var num6 = ResourceConstants.ReadInt32(139940); (num6 < (int)Math.Floor(leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(140008); num6 -= gridInterval)
                     {
                         zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139944));
                         if (num6 % (ResourceConstants.ReadInt32(139960) * gridInterval) == ResourceConstants.ReadInt32(139964))

@@ -60,7 +60,7 @@ namespace Singletons
 																																		select p));
 						// The section name is built from the dataset's name rather than from a
 						// surface name.
-						SectionNameSetter.SetSectionName(section, StringFormatter.Concat(StringTable.ReadInternedString(161582), TinDatasetNameGetter.GetName(tinDataset), StringTable.ReadInternedString(30767)));
+						SectionNameSetter.SetSectionName(section, string.Concat(StringTable.ReadInternedString(161582), TinDatasetNameGetter.GetName(tinDataset), StringTable.ReadInternedString(30767)));
 						PromptPointOptions pointOptions = PromptPointOptionsFactory.CreatePromptPointOptions(SlotHolder076.FormatValue(StringTable.ReadInternedString(161615)));
 						PromptPointResult pointResult = EditorPointPrompter.GetPoint(ed, pointOptions);
 						if (((int)PromptResultStatusReader.GetDoubleStatus(pointResult) == ResourceConstants.ReadInt32(142704) ? 1 : 0) == ResourceConstants.ReadInt32(142708))

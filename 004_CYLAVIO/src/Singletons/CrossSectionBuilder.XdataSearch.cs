@@ -39,7 +39,7 @@ namespace Singletons
                             if (ent is Teigha.DatabaseServices.BlockReference)
                             {
                                 var br = ent as Teigha.DatabaseServices.BlockReference;
-                                if (StringEqualityChecker.IsEqual(BlockReferenceNameReader.GetName(br), StringTable.ReadInternedString(162246)))
+                                if (string.Equals(BlockReferenceNameReader.GetName(br), StringTable.ReadInternedString(162246)))
                                 {
                                     var rb = ApplicationXDataReader.ReadXData(br, CYLAVIO.Settings.XdataApps.xdataXLSECapp);
                                     // Only references that carry data for the survey application

@@ -78,7 +78,7 @@ internal partial class CrossSectionBuilder2
 			// When the coverage ratio is above 1, coveredElvDif exceeds totalElvDif. The extra
 			// range is then split below the minimum elevation, so the base starts lower than the
 			// lowest point.
-			double eachStepElv = DoubleFloorRounder.Round(ProfileMinElevationGetter.GetMinElevation(profile) - (coveredElvDif-totalElvDif)/ResourceConstants.ReadDouble(109468));
+			double eachStepElv = Math.Round(ProfileMinElevationGetter.GetMinElevation(profile) - (coveredElvDif-totalElvDif)/ResourceConstants.ReadDouble(109468));
 			List<Entity> entsToLegend = BuildCrossSectionEntities(profile, coveredElvDif, startElv, insPoint, eachStepElv, isSymbolicLegend, reductionLevel, false, ResourceConstants.ReadDouble(109480));
 			
 			// Styles are created or refreshed before the transaction so the style ids are current

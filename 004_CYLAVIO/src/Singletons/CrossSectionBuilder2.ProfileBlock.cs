@@ -38,7 +38,7 @@ namespace Singletons
 
             // TextRightmostX is computed once and then both passed to BuildCrossSection and stored
             // in the extended data, so the recorded value matches what was drawn.
-            var TextRightmostX = DoubleFloorRounder.Invoke(ProfileMinElevationGetter.Get(profile) - (HorizontalMaximum - labels_allowance_Xposer) / ResourceConstants.ReadDouble(109556));
+            var TextRightmostX = Math.Floor(ProfileMinElevationGetter.Get(profile) - (HorizontalMaximum - labels_allowance_Xposer) / ResourceConstants.ReadDouble(109556));
 
             var entitiesToBeDrawn = BuildCrossSection(
                                         profile,

@@ -47,7 +47,7 @@ namespace Singletons
 					{
 						double first = LabelPairRdGetter.ReadFirstValue(labelPair);
 						double second = LabelPairElevationGetter.ReadSecondValue(labelPair);
-						string value = TwoArgumentFormatter.FormatPair(StringTable.ReadInternedString(144824), DoubleToTextFormatter.FormatNumber(ref first, StringTable.ReadInternedString(29420)), DoubleToTextFormatter.FormatNumber(ref second, StringTable.ReadInternedString(29420)));
+						string value = string.Format(StringTable.ReadInternedString(144824), DoubleToTextFormatter.FormatNumber(ref first, StringTable.ReadInternedString(29420)), DoubleToTextFormatter.FormatNumber(ref second, StringTable.ReadInternedString(29420)));
 						StreamLineWriter.WriteLine(streamWriter, value);
 					}
 					StreamWriterCloser.Close(streamWriter);
@@ -81,7 +81,7 @@ namespace Singletons
 						value[ResourceConstants.ReadInt32(113024)] = DoubleToTextFormatter.FormatNumber(ref second, StringTable.ReadInternedString(29420));
 						value[ResourceConstants.ReadInt32(113028)] = DoubleToTextFormatter.FormatNumber(ref third, StringTable.ReadInternedString(29420));
 						value[ResourceConstants.ReadInt32(113032)] = DoubleToTextFormatter.FormatNumber(ref fourth, StringTable.ReadInternedString(29420));
-						string value2 = MultiArgStringFormatter.FormatValues(format, value);
+						string value2 = string.Format(format, value);
 						StreamLineWriter.WriteLine(streamWriter, value2);
 					}
 					StreamWriterCloser.Close(streamWriter);

@@ -37,7 +37,7 @@ namespace Singletons
             int v_legnth = (int)(length * scale);
             // sheet_y is overwritten here. Every later use of sheet_y, including grid limits,
             // border height and title position, uses the extended value.
-            sheet_y = CeilingRounder.Ceiling(sheet_y) + v_legnth;
+            sheet_y = System.Math.Ceiling(sheet_y) + v_legnth;
 
 
             List<Entity> returnlist = new List<Entity>();
@@ -109,7 +109,7 @@ namespace Singletons
             string loc_x = DoubleBoxer.ToText(ref bf);
             string loc_sep = StringTable.ReadInternedString(29358);
             bf = Point2dXYAccessor.GetY(ref p_loc);
-            ResultBufferValueAdder.Add(rb, new TypedValue(loc_code, StringFormatter.Concat(loc_x, loc_sep, DoubleBoxer.ToText(ref bf))));
+            ResultBufferValueAdder.Add(rb, new TypedValue(loc_code, string.Concat(loc_x, loc_sep, DoubleBoxer.ToText(ref bf))));
             DbObjectXDataSetter.SetXData(p_prof, rb);
 
             Point2d st_ch_pt = Point2dOriginFactory.NewPoint();
@@ -168,7 +168,7 @@ namespace Singletons
                 DBText DBt = tkt;
                 // This reverses the vertical scaling used for the ground line. With Mid_level 100,
                 // yp 20 and scale 2, the label reads 110.
-                bf = DecimalPlacesRounder.Round(Mid_level + yp / scale, ResourceConstants.ReadInt32(110120));
+                bf = System.Math.Round(Mid_level + yp / scale, ResourceConstants.ReadInt32(110120));
                 DbTextStringSetter.SetText(DBt, DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(29420)));
                 DbTextHeightColorSetter.SetHeight(DBt, CYLAVIO.Settings.defaultConstants.txtHeight);
                 p_t = Point2dVectorAdder.Offset(st_ch_pt, new Vector2d(ResourceConstants.ReadDouble(110124), ResourceConstants.ReadDouble(110132)));
@@ -308,7 +308,7 @@ namespace Singletons
                 {
                     Point2dAssigner.InitPoint(ref lbl_pt, LabelPairRdGetter.GetOffset(lp), ResourceConstants.ReadDouble(110972));
                     lbl_loc = Point2dVectorAdder.Offset(lbl_pt, new Vector2d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(110980))), ResourceConstants.ReadDouble(110984)));
-                    bf = DecimalPlacesRounder.Round(LabelPairElevationGetter.GetLevel(lp), ResourceConstants.ReadInt32(111000));
+                    bf = System.Math.Round(LabelPairElevationGetter.GetLevel(lp), ResourceConstants.ReadInt32(111000));
                     returnlist.Add(DrawingTextFactory.CreateText(NSL_Layer, base_pt, lbl_loc, ResourceConstants.ReadDouble(110992), labpad,
                          DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(89560)),
                          (AttachmentPoint)(LabelPairRdGetter.GetOffset(lp) == ResourceConstants.ReadDouble(111004)
@@ -328,7 +328,7 @@ namespace Singletons
                     lbl_loc = Point2dVectorAdder.Offset(lbl_pt, new Vector2d(-ProfilePointDistanceReader.GetX(ProfilePointListIndexer.ItemAt(prof.prfpoints, ResourceConstants.ReadInt32(111100))), ResourceConstants.ReadDouble(111104)));
                     // The chainage shown is the local offset plus the profile's start chainage.
                     // Offset 12.5 with start chainage 1000 gives 1012.5.
-                    bf = DecimalPlacesRounder.Round(LabelPairRdGetter.GetOffset(lp) + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111120));
+                    bf = System.Math.Round(LabelPairRdGetter.GetOffset(lp) + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111120));
                     returnlist.Add(DrawingTextFactory.CreateText(NSL_Layer, base_pt, lbl_loc, ResourceConstants.ReadDouble(111112), labpad,
                          DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(29420)),
                          (AttachmentPoint)(LabelPairRdGetter.GetOffset(lp) == ResourceConstants.ReadDouble(111124)
@@ -360,14 +360,14 @@ namespace Singletons
                     // whole part. Marks on the larger multiple get their own size and attachment.
                     if ((int)pd % (ResourceConstants.ReadInt32(111228) * length) == ResourceConstants.ReadInt32(111232))
                     {
-                        bf = DecimalPlacesRounder.Round(pd + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111252));
+                        bf = System.Math.Round(pd + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111252));
                         returnlist.Add(DrawingTextFactory.CreateText(GridText_Layer, base_pt, ch_pt,
                          ResourceConstants.ReadDouble(111236), ResourceConstants.ReadDouble(111244),
                          DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111256), xsectable_grid_id));
                     }
                     else
                     {
-                        bf = DecimalPlacesRounder.Round(pd + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111276));
+                        bf = System.Math.Round(pd + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111276));
                         returnlist.Add(DrawingTextFactory.CreateText(GridText_Layer, base_pt, ch_pt,
                             ResourceConstants.ReadDouble(111260), ResourceConstants.ReadDouble(111268),
                             DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111280), xsectable_grid_id));
@@ -377,7 +377,7 @@ namespace Singletons
                 // The end chainage is always labelled, even when the profile length is not a whole
                 // step.
                 Point2dAssigner.InitPoint(ref end_pt, ProfileLengthReader.GetLength(prof), ResourceConstants.ReadDouble(111288));
-                bf = DecimalPlacesRounder.Round(ProfileLengthReader.GetLength(prof) + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111312));
+                bf = System.Math.Round(ProfileLengthReader.GetLength(prof) + ProfileStartChainageReader.GetStartChainage(prof), ResourceConstants.ReadInt32(111312));
                 returnlist.Add(DrawingTextFactory.CreateText(GridText_Layer, base_pt, end_pt,
                      ResourceConstants.ReadDouble(111296), ResourceConstants.ReadDouble(111304),
                      DoubleToTextFormatter.Format(ref bf, StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(111316), xsectable_grid_id));

@@ -28,12 +28,12 @@ namespace Singletons
 			// minElevation and maxElevation are read through different accessors. They are not
 			// guaranteed to come from the same point field, so elevationRange may not be a simple
 			// max minus min of one value.
-			double minElevation = DoubleFloorRounder.Apply(Enumerable.Min(points, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointOffset)));
-			double maxElevation = CeilingRounder.Apply(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + BelowDatumDistanceGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
+			double minElevation = Math.Floor(Enumerable.Min(points, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointOffset)));
+			double maxElevation = Math.Ceiling(Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointStation))) + BelowDatumDistanceGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 			// baseElevation is the lowest ground value lowered by a style margin. The ground line
 			// and every horizontal grid and label loop are measured from this value. For example,
 			// a minimum of 102.4 with a margin of 2 gives a datum of 100.4.
-			double baseElevation = DoubleFloorRounder.Apply(minElevation) - ProfileBelowDatumReader.GetValue(ProfileStyleGetter.GetStyle(profile));
+			double baseElevation = Math.Floor(minElevation) - ProfileBelowDatumReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 			double minStation = Enumerable.Min(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointHeight));
 			double maxStation = Enumerable.Max(profile.prfpoints, new Func<profilePoint, double>(DelegateCache.Instance.ReadPointWidth));
 			double elevationRange = maxElevation - minElevation;
@@ -100,7 +100,7 @@ namespace Singletons
 					int number = DateTimeMillisecondReader.Read(ref now);
 					// This first name is written to the block only as a provisional value. The
 					// loop below builds the real name and overwrites it.
-					SymbolRecordNameSetter.SetName(block, FourPartConcatenator.Concat(namePrefix, profileName, nameSuffix, IntegerToStringConverter.ToText(ref number)));
+					SymbolRecordNameSetter.SetName(block, string.Concat(namePrefix, profileName, nameSuffix, IntegerToStringConverter.ToText(ref number)));
 					bool nameTaken = ResourceConstants.ReadInt32(113256) != 0;
 					string blockName = "";
 					// The loop retries with a time-based number multiplied by a random factor
@@ -115,7 +115,7 @@ namespace Singletons
 						string suffix = StringTable.ReadInternedString(29131);
 						now = Clock.GetNow();
 						number = DateTimeMillisecondReader.Read(ref now) * factor;
-						blockName = FourPartConcatenator.Concat(prefix, name, suffix, IntegerToStringConverter.ToText(ref number));
+						blockName = string.Concat(prefix, name, suffix, IntegerToStringConverter.ToText(ref number));
 						if ((SymbolTableNameChecker.Contains(blockTable, blockName) ? 1 : 0) == ResourceConstants.ReadInt32(113276))
 						{
 							nameTaken = ResourceConstants.ReadInt32(113280) != 0;
@@ -290,7 +290,7 @@ namespace Singletons
 								EntityAdder.AddToTransaction(transaction, stationLine, ResourceConstants.ReadInt32(113636) != 0);
 								level += ProfileHGridIntervalReader.GetValue(ProfileStyleGetter.GetStyle(profile));
 								current = level;
-								limit = CeilingRounder.Apply(stationRange - rightMargin);
+								limit = Math.Ceiling(stationRange - rightMargin);
 							} while ((!(current <= limit) ? 1 : 0) == ResourceConstants.ReadInt32(113640));
 						}
 						else
@@ -398,7 +398,7 @@ namespace Singletons
 						double labelHeight = VerticalLabelTextHeightGetter.GetValue(ProfileStyleGetter.GetStyle(profile));
 						if (ProfileVerticalAxisLabelReader.IsEnabled(ProfileStyleGetter.GetStyle(profile)))
 						{
-							number = DoubleToInt32Rounder.ToInt(CeilingRounder.Apply(ProfileMaxElevationReader.GetValue(profile)));
+							number = Convert.ToInt32(Math.Ceiling(ProfileMaxElevationReader.GetValue(profile)));
 							// The header column is estimated from the digit count of a rounded
 							// value, plus the decimals and a constant. For example, 1234.5 with 2
 							// decimals gives 4 + 2 + the constant, and the header's X offset grows

@@ -293,7 +293,7 @@ namespace Singletons {
             DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
             // Each value is rounded before it is formatted, so the drawing shows the rounded
             // figure rather than the stored one.
-            double value = DecimalPlacesRounder.Round(CutFillVolumeCutReader.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
+            double value = System.Math.Round(CutFillVolumeCutReader.GetFirstValue(cut), ResourceConstants.ReadInt32(134488));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134492));
             ents.Add(txt);
@@ -304,7 +304,7 @@ namespace Singletons {
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134500));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134504), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134512) - rowH / ResourceConstants.ReadDouble(134520), ResourceConstants.ReadDouble(134528));
             DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
-            value = DecimalPlacesRounder.Round(FillAreaReader.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
+            value = System.Math.Round(FillAreaReader.GetSecondValue(cut), ResourceConstants.ReadInt32(134536));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134540));
             ents.Add(txt);
@@ -315,7 +315,7 @@ namespace Singletons {
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134548));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134552), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134560) - rowH / ResourceConstants.ReadDouble(134568), ResourceConstants.ReadDouble(134576));
             DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
-            value = DecimalPlacesRounder.Round(VolumeRecordCutVolumeGetter.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
+            value = System.Math.Round(VolumeRecordCutVolumeGetter.GetThirdValue(cut), ResourceConstants.ReadInt32(134584));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134588));
             ents.Add(txt);
@@ -326,7 +326,7 @@ namespace Singletons {
             DbTextJustifySetter.SetJustify(txt, (AttachmentPoint)ResourceConstants.ReadInt32(134596));
             pt = new Point3d(firstColWidth + secondColChars * charWidth * ResourceConstants.ReadDouble(134600), -rowH * headerRows - rowH * ResourceConstants.ReadDouble(134608) - rowH / ResourceConstants.ReadDouble(134616), ResourceConstants.ReadDouble(134624));
             DbTextPositionSetter.SetPosition(txt, Point3dMatrixTransformer.TransformBy(ref pt, mt_wcs2ucs));
-            value = DecimalPlacesRounder.Round(FillVolumeReader.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
+            value = System.Math.Round(FillVolumeReader.GetFourthValue(cut), ResourceConstants.ReadInt32(134632));
             DbTextStringSetter.SetTextString(txt, DoubleBoxer.Format(ref value));
             DbTextHeightColorSetter.SetHeight(txt, ResourceConstants.ReadDouble(134636));
             ents.Add(txt);

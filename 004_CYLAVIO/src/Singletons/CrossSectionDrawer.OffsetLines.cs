@@ -33,10 +33,10 @@ namespace Singletons
             // The first point moves forward from basePoint and the second moves back by the same
             // amount. With an offset of 0, both get basePoint's X and Y. A negative offset swaps
             // the sides.
-            firstX = baseX + offset * CosineCalculator.Cos(angle);
-            firstY = baseY + offset * SineCalculator.Sin(angle);
-            secondX = baseX - offset * CosineCalculator.Cos(angle);
-            secondY = baseY - offset * SineCalculator.Sin(angle);
+            firstX = baseX + offset * System.Math.Cos(angle);
+            firstY = baseY + offset * System.Math.Sin(angle);
+            secondX = baseX - offset * System.Math.Cos(angle);
+            secondY = baseY - offset * System.Math.Sin(angle);
             // This overwrites the reference points, so the line built below no longer relates to
             // lineStart or lineEnd.
             Point3dAssigner.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137940));
@@ -64,12 +64,12 @@ namespace Singletons
             double firstX, firstY, secondX, secondY;
             double baseX = Point3dPlanarCoordinateReader.GetX(ref basePoint);
             double baseY = Point3dYReader.GetY(ref basePoint);
-            firstX = baseX + leftOffset * CosineCalculator.Cos(angle);
-            firstY = baseY + leftOffset * SineCalculator.Sin(angle);
+            firstX = baseX + leftOffset * System.Math.Cos(angle);
+            firstY = baseY + leftOffset * System.Math.Sin(angle);
             // rightOffset is subtracted, so a positive value lands opposite leftOffset. Passing
             // equal values matches the single-offset overload.
-            secondX = baseX - rightOffset * CosineCalculator.Cos(angle);
-            secondY = baseY - rightOffset * SineCalculator.Sin(angle);
+            secondX = baseX - rightOffset * System.Math.Cos(angle);
+            secondY = baseY - rightOffset * System.Math.Sin(angle);
             Point3dAssigner.Set(ref startPoint, firstX, firstY, ResourceConstants.ReadDouble(137972));
             Point3dAssigner.Set(ref endPoint, secondX, secondY, ResourceConstants.ReadDouble(137980));
             line = Point3dLineFactory.CreateLine(startPoint, endPoint);

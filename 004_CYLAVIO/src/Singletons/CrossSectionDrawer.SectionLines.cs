@@ -209,7 +209,7 @@ namespace Singletons
             }
             else if(dx < ResourceConstants.ReadDouble(137676) && dy < ResourceConstants.ReadDouble(137684)) //QUAD3
             {
-                tany = AngleTangentCalculator.Compute(ResourceConstants.ReadDouble(137692)) - dy / dx;
+                tany = Math.Tan(ResourceConstants.ReadDouble(137692)) - dy / dx;
                 var r = AbsoluteValueCalculator.Compute(Math.Atan(tany)) + ResourceConstants.ReadDouble(137700);
                 angle = r - ResourceConstants.ReadDouble(137708);
             }

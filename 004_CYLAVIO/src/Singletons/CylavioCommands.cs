@@ -94,11 +94,11 @@ namespace Singletons
 					// The message is printed and nothing is changed in the drawing.
 					OsmDataSet dataSet = OsmFileDeserializer.Deserialize(serializer, path);
 					Holder020.WriteMessage(editor, StringTable.ReadInternedString(190234));
-					Holder020.WriteMessage(editor, StringConcatFormatter.Format(StringTable.ReadInternedString(190295), (object)OsmNodeCounter.GetCount(DataSetNodeAccessor.GetNodes(dataSet))));
+					Holder020.WriteMessage(editor, string.Format(StringTable.ReadInternedString(190295), (object)OsmNodeCounter.GetCount(DataSetNodeAccessor.GetNodes(dataSet))));
 					string totalFormat = StringTable.ReadInternedString(190332);
 					Dictionary<string, Dictionary<string, List<OsmFeature>>> features = OsmCategorizedFeatureGetter.GetFeatures(dataSet);
 					// The total counts features across every category and every tag list.
-					Holder020.WriteMessage(editor, StringConcatFormatter.Format(totalFormat, (object)features.Sum(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair))))));
+					Holder020.WriteMessage(editor, string.Format(totalFormat, (object)features.Sum(entry => OsmCategoryValueReader.GetValue(ref entry).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair))))));
 					Holder020.WriteMessage(editor, StringTable.ReadInternedString(190375));
 					// Categories are listed largest first, using the same per-category sum that is
 					// printed for each one.
@@ -108,8 +108,8 @@ namespace Singletons
 						while (EnumeratorMoveNextCaller.MoveNext2(categories))
 						{
 							KeyValuePair<string, Dictionary<string, List<OsmFeature>>> category = PairEnumeratorCurrent.GetCurrent(categories);
-							Holder020.WriteMessage(editor, StringFormatter.Concat(StringTable.ReadInternedString(190416), TextUpperCaseConverter.ToDisplayText(KeyValuePairKeyGetter.GetKey(ref category)), StringTable.ReadInternedString(127666)));
-							Holder020.WriteMessage(editor, StringConcatFormatter.Format(StringTable.ReadInternedString(190421), (object)OsmCategoryValueReader.GetValue(ref category).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair)))));
+							Holder020.WriteMessage(editor, string.Concat(StringTable.ReadInternedString(190416), TextUpperCaseConverter.ToDisplayText(KeyValuePairKeyGetter.GetKey(ref category)), StringTable.ReadInternedString(127666)));
+							Holder020.WriteMessage(editor, string.Format(StringTable.ReadInternedString(190421), (object)OsmCategoryValueReader.GetValue(ref category).Sum(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair)))));
 							// Only the largest tag groups are listed for each category. The rest
 							// still count toward the category total printed above.
 							IEnumerable<KeyValuePair<string, List<OsmFeature>>> topTags = OsmCategoryValueReader.GetValue(ref category).OrderByDescending(pair => CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref pair))).Take(ResourceConstants.ReadInt32(224208));
@@ -119,7 +119,7 @@ namespace Singletons
 								while (EnumeratorMoveNextCaller.MoveNext2(tags))
 								{
 									KeyValuePair<string, List<OsmFeature>> tag = OsmFeatureGroupCurrentReader.GetCurrent(tags);
-									Holder020.WriteMessage(editor, TwoArgumentFormatter.Format(StringTable.ReadInternedString(190460), KeyValuePairKeyReader.GetKey(ref tag), (object)CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref tag))));
+									Holder020.WriteMessage(editor, string.Format(StringTable.ReadInternedString(190460), KeyValuePairKeyReader.GetKey(ref tag), (object)CollectionCountReader.GetCount(KeyValuePairValueReader.GetValue(ref tag))));
 								}
 							}
 							finally
@@ -266,7 +266,7 @@ namespace Singletons
 			int count = TileExtentsCounter.GetCount(tiles);
 			// The user sees the tile count before any download starts, because the number of
 			// requests grows with tile count.
-			DialogResult answer = WinFormsMessageBoxPresenter.ShowMessageBox(FourPartConcatenator.Concat(format, IntegerToStringConverter.ToText(ref count), NewLineProvider.GetNewLine(), StringTable.ReadInternedString(201937)), StringTable.ReadInternedString(109866), (MessageBoxButtons)ResourceConstants.ReadInt32(236372), (MessageBoxIcon)ResourceConstants.ReadInt32(236376));
+			DialogResult answer = WinFormsMessageBoxPresenter.ShowMessageBox(string.Concat(format, IntegerToStringConverter.ToText(ref count), NewLineProvider.GetNewLine(), StringTable.ReadInternedString(201937)), StringTable.ReadInternedString(109866), (MessageBoxButtons)ResourceConstants.ReadInt32(236372), (MessageBoxIcon)ResourceConstants.ReadInt32(236376));
 			if ((int)answer == ResourceConstants.ReadInt32(236380))
 			{
 				Holder020.WriteMessage(editor, StringTable.ReadInternedString(201984));
@@ -318,7 +318,7 @@ namespace Singletons
 						int tileCount = TileExtentsCounter.GetCount(tiles);
 						parts[partIndex] = IntegerToStringConverter.ToText(ref tileCount);
 						parts[ResourceConstants.ReadInt32(236424)] = StringTable.ReadInternedString(202020);
-						ProgressFormUpdater.UpdateProgress(progressForm, percent, StringArrayConcatenator.Concat(parts));
+						ProgressFormUpdater.UpdateProgress(progressForm, percent, string.Concat(parts));
 						// The index advances after the progress text is built, so the text names
 						// the tile that has just finished.
 						tileIndex = tileIndex + ResourceConstants.ReadInt32(236428);
@@ -425,7 +425,7 @@ namespace Singletons
 			args[ResourceConstants.ReadInt32(235820)] = westLongitude;
 			args[ResourceConstants.ReadInt32(235824)] = northLatitude;
 			args[ResourceConstants.ReadInt32(235828)] = eastLongitude;
-			string query = MultiArgStringFormatter.Format(format, args);
+			string query = string.Format(format, args);
 			// The query is escaped as a whole, because it contains characters that are not valid
 			// in a URL.
 			string url = SingletonHolder11812.CreateString(StringTable.ReadInternedString(48579), UriDataEscaper.EscapeDataString(query));

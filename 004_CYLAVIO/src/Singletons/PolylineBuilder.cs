@@ -51,7 +51,7 @@ namespace Singletons
 			{
 				// The parameter of startPoint on the border strip is turned into a starting vertex
 				// index, so the border is copied only from where the start point lies.
-				int startIndex = DoubleToInt32Rounder.ToInt32(CeilingRounder.Apply(CurveParameterAtPointReader.GetParameterAtPoint(borderPoly, startPoint)));
+				int startIndex = System.Convert.ToInt32(System.Math.Ceiling(CurveParameterAtPointReader.GetParameterAtPoint(borderPoly, startPoint)));
 				for (int i = startIndex; i < PolylineVertexCounter.GetNumberOfVertices(borderPoly); i += ResourceConstants.ReadInt32(95648))
 				{
 					PolylineVertexAtIndexAdder.AddVertexAt(result3dpline, breakPoint, PolylinePoint2dAtIndexGetter.GetPoint2dAt(borderPoly, i), ResourceConstants.ReadDouble(95620), ResourceConstants.ReadDouble(95628), ResourceConstants.ReadDouble(95636));
@@ -104,7 +104,7 @@ namespace Singletons
 				{
 					// The parameter of endPoint on the closing strip limits how far that strip is
 					// copied, so the outline stops at endPoint.
-					int endIndex = DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Apply(CurveParameterAtPointReader.GetParameterAtPoint(_1thPart, endPoint)));
+					int endIndex = System.Convert.ToInt32(System.Math.Floor(CurveParameterAtPointReader.GetParameterAtPoint(_1thPart, endPoint)));
 					// The gap between the last joint and the first vertex of the closing strip
 					// decides which starting index is used, in the same way as the joint test
 					// above.
@@ -398,7 +398,7 @@ namespace Singletons
 					dPoint = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d endPoint = default(Point2d);
 					Point2dAssigner.InitPoint2d(ref endPoint, ug1, Point3dYReader.GetY(ref dPoint));
-					double bulge = AngleTangentCalculator.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96440));
+					double bulge = System.Math.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96440));
 					// Clockwise arcs get a negative bulge, because a positive bulge draws
 					// counterclockwise.
 					if ((ArcClockwiseChecker.IsClockwise(ArcListItemGetter.GetItem(arcs, i)) ? 1 : 0) == ResourceConstants.ReadInt32(96448))
@@ -436,7 +436,7 @@ namespace Singletons
 					fp = CurveEndPointReader.GetEndPoint(ArcListItemGetter.GetItem(arcs, i));
 					Point2d fp2 = default(Point2d);
 					Point2dAssigner.InitPoint2d(ref fp2, ug11, Point3dYReader.GetY(ref fp));
-					double bulge = AngleTangentCalculator.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96540));
+					double bulge = System.Math.Tan(ArcMeasureReader.GetTotalAngle(ArcListItemGetter.GetItem(arcs, i)) / ResourceConstants.ReadDouble(96540));
 					PolylineVertexAtIndexAdder.AddVertexAt(
 						tranformed, breakPointVertex, fp1, bulge, ResourceConstants.ReadDouble(96548), ResourceConstants.ReadDouble(96556));
 					PolylineVertexAtIndexAdder.AddVertexAt(

@@ -230,7 +230,7 @@ namespace Singletons
                     // cut index comes from the vertex count. Otherwise the parameter of endPoint
                     // along the path is rounded down to a vertex index. For example, a point at
                     // parameter 3.6 or 3.4 gives 3.
-                    int lastIndex = !Point2dEqualityChecker.IsEqualTo(ref firstVertex, Point3dTo2dConverter.ToPoint2d(endPoint)) ? DoubleToInt32Rounder.ToInt32(DoubleFloorRounder.Floor(CurveParameterAtPointReader.GetParameterAtPoint(pathPolyline, endPoint))) : PathVertexCounter.GetCount(vertices) - ResourceConstants.ReadInt32(217236);
+                    int lastIndex = !Point2dEqualityChecker.IsEqualTo(ref firstVertex, Point3dTo2dConverter.ToPoint2d(endPoint)) ? Convert.ToInt32(Math.Floor(CurveParameterAtPointReader.GetParameterAtPoint(pathPolyline, endPoint))) : PathVertexCounter.GetCount(vertices) - ResourceConstants.ReadInt32(217236);
                     // Copies the path's vertices up to the cut index.
                     for (int index = ResourceConstants.ReadInt32(217240); (index > lastIndex ? 1 : 0) == ResourceConstants.ReadInt32(217276); index += ResourceConstants.ReadInt32(217272))
                     {

@@ -153,7 +153,7 @@ namespace Singletons
 				second)
 		{
 			// Only X and Y enter the sum, so segments that differ only in Z add nothing.
-			return SquareRootCalculator.Compute((Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) * (Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) + (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)) * (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)));
+			return Math.Sqrt((Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) * (Point3dPlanarCoordinateReader.GetX(ref first) - Point3dPlanarCoordinateReader.GetX(ref second)) + (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)) * (Point3dYReader.GetY(ref first) - Point3dYReader.GetY(ref second)));
 		}
 
 		/// <summary>
@@ -234,7 +234,7 @@ namespace Singletons
 				offsetPoint = default(Point3d);
 			// The offset point lies at distance tolerance from the intersection, in the direction
 			// of halfAngle.
-			Point3dAssigner.Construct(ref offsetPoint, Point2dCoordinateReader.GetX(ref filletCorner.pointOfIntersection) + tolerance * CosineCalculator.Cos(halfAngle), Point2dXYAccessor.GetY(ref filletCorner.pointOfIntersection) + tolerance * SineCalculator.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
+			Point3dAssigner.Construct(ref offsetPoint, Point2dCoordinateReader.GetX(ref filletCorner.pointOfIntersection) + tolerance * Math.Cos(halfAngle), Point2dXYAccessor.GetY(ref filletCorner.pointOfIntersection) + tolerance * Math.Sin(halfAngle), ResourceConstants.ReadDouble(219108));
 			LineEndPointSetter.SetEndPoint(bisector, offsetPoint);
 			bool fits = FilletCornerLegChecker.Evaluate(filletCorner, tolerance, offsetPoint);
 			// The corner is rejected when the fit test's result equals the stored flag value. The
@@ -251,7 +251,7 @@ namespace Singletons
 			double
 				ratio = (ResourceConstants.ReadDouble(219136) - ArcMeasureReader.Measure(arc)) / ResourceConstants.ReadDouble(219144);
 			double
-				trim = AngleTangentCalculator.Apply(ratio / ResourceConstants.ReadDouble(219152));
+				trim = Math.Tan(ratio / ResourceConstants.ReadDouble(219152));
 			Point2d
 				firstTangent = Point3dTo2dConverter.ToPoint2d(filletCorner.p1);
 			Point2d

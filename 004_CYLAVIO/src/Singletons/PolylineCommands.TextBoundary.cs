@@ -120,7 +120,7 @@ namespace Singletons
                     double height = Point2dXYAccessor.GetY(ref upperRight) - Point2dXYAccessor.GetY(ref lowerLeft);
                     // The bulge is the tangent of a quarter of the arc's included angle, and the
                     // same value is reused for every corner arc.
-                    double bulge = AngleTangentCalculator.Tan(ResourceConstants.ReadDouble(217984));
+                    double bulge = System.Math.Tan(ResourceConstants.ReadDouble(217984));
                     // Rounded shape: straight edges run along the text box pushed out by the
                     // offset, and each corner is an arc of radius offset. Example: a 10 by 2 box
                     // with offset 1 gives an outline about 12 by 4 with quarter-circle corners.

@@ -21,7 +21,7 @@ namespace Singletons {
                     // A whole-number parameter means the point already sits on a vertex. The
                     // result of that test is compared with a stored value to decide whether a new
                     // vertex is inserted here.
-                    if ((FloorRounder.Floor(num) == num ? 1 : 0) == ResourceConstants.ReadInt32(68664))
+                    if ((Math.Floor(num) == num ? 1 : 0) == ResourceConstants.ReadInt32(68664))
                         PolylineVertexInserter.InsertVertex(polyline, new Teigha.Geometry.Point3d(current.x, current.y, ResourceConstants.ReadDouble(68668)));
                 }
             } finally {
@@ -45,11 +45,11 @@ namespace Singletons {
                 double num2 = CurveParameterAtPointReader.GetParameterAtPoint(polyline, cutPoint);
                 // The floor of a polyline parameter is the index of the segment holding the point.
                 // A parameter of 3.4, for example, lies on the segment that starts at vertex 3.
-                int num3 = (int)CeilingRounder.Floor(num2);
+                int num3 = (int)Math.Floor(num2);
                 Point3dAssigner.Initialize(ref cutPoint, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68700) + ResourceConstants.ReadInt32(68704)).x, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68708) + ResourceConstants.ReadInt32(68712)).y, ModelPointListIndexer.GetAt(list, i2 * ResourceConstants.ReadInt32(68716) + ResourceConstants.ReadInt32(68720)).Z);
                 cutPoint = CurveClosestPointFinder.GetClosestPointTo(polyline, cutPoint, ResourceConstants.ReadInt32(68724) != 0);
                 double num4 = CurveParameterAtPointReader.GetParameterAtPoint(polyline, cutPoint);
-                int num5 = (int)CeilingRounder.Floor(num4);
+                int num5 = (int)Math.Floor(num4);
                 int num6;
                 int num7;
                 // The two segment indices are ordered so that num7 is the lower and num6 the

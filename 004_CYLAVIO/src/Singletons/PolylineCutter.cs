@@ -241,7 +241,7 @@ namespace Singletons
                         }
                         else
                         {
-                            int current = PlainIntegerParser.Parse(lotName);
+                            int current = int.Parse(lotName);
                             int next = current +
                                        ParcelIncrementReader.GetIncrement(viewModel);
                             lotName = IntegerToStringConverter.ToText(ref next);
@@ -329,7 +329,7 @@ namespace Singletons
                     new TypedValue(1000, DbObjectHandleReader.GetHandle(polyline).ToString()));
                 ResultBufferValueAdder.Add(textXdata,
                     new TypedValue((int) DxfCode.Text,
-                        StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
+                        string.Concat(ParcelLabelPrefixReader.GetPrefix(viewModel),
                         SingletonHolder06815.FormatMessage(lotName),
                             ParcelSuffixReader.GetSuffix(viewModel))));
 
@@ -343,7 +343,7 @@ namespace Singletons
                     PolylineCentroidCalculator.GetCentroid(centroid, polyline);
                 DBText plotText = DbTextFactory.Create2();
                 DbTextStringSetter.SetTextString(plotText,
-                    StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
+                    string.Concat(ParcelLabelPrefixReader.GetPrefix(viewModel),
                         SingletonHolder06815.FormatMessage(lotName),
                         ParcelSuffixReader.GetSuffix(viewModel)));
                 // For TextCenter, the alignment point set below controls placement. The position
@@ -375,7 +375,7 @@ namespace Singletons
                     new TypedValue((int) DxfCode.ExtendedDataRegAppName, XdataApps.LOT_SD_XDataAppName));
                 ResultBufferValueAdder.Add(polylineXdata,
                     new TypedValue((int) DxfCode.ExtendedDataAsciiString,
-                        StringFormatter.Format(ParcelLabelPrefixReader.GetPrefix(viewModel),
+                        string.Concat(ParcelLabelPrefixReader.GetPrefix(viewModel),
                             SingletonHolder06815.FormatMessage(lotName),
                             ParcelSuffixReader.GetSuffix(viewModel))));
                 // The outline is refreshed before its xdata is set. Setting xdata for the same

@@ -58,10 +58,10 @@ namespace Singletons
  }
  // Only rounded summary figures from the residual lists are reported, not the full per-point
  // lists.
- double firstX = DecimalPlacesRounder.Round(ListFirstValue.Compute(resultsX), ResourceConstants.ReadInt32(214900));
- double firstY = DecimalPlacesRounder.Round(ListFirstValue.Compute(resultsY), ResourceConstants.ReadInt32(214904));
- double bulgeX = DecimalPlacesRounder.Round(FirstBulgeCalculator.Compute(resultsX), ResourceConstants.ReadInt32(214908));
- double bulgeY = DecimalPlacesRounder.Round(FirstBulgeCalculator.Compute(resultsY), ResourceConstants.ReadInt32(214912));
+ double firstX = System.Math.Round(ListFirstValue.Compute(resultsX), ResourceConstants.ReadInt32(214900));
+ double firstY = System.Math.Round(ListFirstValue.Compute(resultsY), ResourceConstants.ReadInt32(214904));
+ double bulgeX = System.Math.Round(FirstBulgeCalculator.Compute(resultsX), ResourceConstants.ReadInt32(214908));
+ double bulgeY = System.Math.Round(FirstBulgeCalculator.Compute(resultsY), ResourceConstants.ReadInt32(214912));
  Holder020.WriteMessage(editor, StringTable.Lookup(183008));
  Editor parameterEditor = editor;
  string parameterFormat = StringTable.Lookup(183065);
@@ -154,10 +154,10 @@ namespace Singletons
  LabelExtentValueAppender.Add(resultsY, MatrixCellReader.GetValue(fit.Results, i, ResourceConstants.ReadInt32(215004)));
  }
  // These residual figures are computed but not shown or used afterwards in this command.
- double firstX = DecimalPlacesRounder.Round(ListFirstValue.Compute(resultsX), ResourceConstants.ReadInt32(215016));
- double firstY = DecimalPlacesRounder.Round(ListFirstValue.Compute(resultsY), ResourceConstants.ReadInt32(215020));
- double bulgeX = DecimalPlacesRounder.Round(FirstBulgeCalculator.Compute(resultsX), ResourceConstants.ReadInt32(215024));
- double bulgeY = DecimalPlacesRounder.Round(FirstBulgeCalculator.Compute(resultsY), ResourceConstants.ReadInt32(215028));
+ double firstX = System.Math.Round(ListFirstValue.Compute(resultsX), ResourceConstants.ReadInt32(215016));
+ double firstY = System.Math.Round(ListFirstValue.Compute(resultsY), ResourceConstants.ReadInt32(215020));
+ double bulgeX = System.Math.Round(FirstBulgeCalculator.Compute(resultsX), ResourceConstants.ReadInt32(215024));
+ double bulgeY = System.Math.Round(FirstBulgeCalculator.Compute(resultsY), ResourceConstants.ReadInt32(215028));
  // Scaling and rotation are both taken about the origin, so their order relative to each other
  // does not move the origin; the displacement is built as a separate matrix and passed alongside
  // them.

@@ -143,7 +143,7 @@ namespace Singletons
             DebugMessageLogger.LogException(string.Format(StringTable.ReadInternedString(184141), lCol));
 
             // The world file sits beside the image, under its base name with a new extension.
-            string worldFilePath = InstanceHolder0039.Combine(StateHolder99.GetDirectory(basePath), SingletonHolder11812.CreateString(FileBaseNameExtractor.GetFileNameWithoutExtension(basePath), StringTable.ReadInternedString(70509)));
+            string worldFilePath = InstanceHolder0039.Combine(StateHolder99.GetDirectory(basePath), SingletonHolder11812.CreateString(System.IO.Path.GetFileNameWithoutExtension(basePath), StringTable.ReadInternedString(70509)));
 
             // Only three projected corners are passed; the fourth is used only for logging.
             JpegTileSet.WriteTransform(lCol, lRow,

@@ -25,7 +25,7 @@ namespace Singletons
             double radiusNorth = ResourceConstants.ReadDouble(215372);
             double radiusEast = ResourceConstants.ReadDouble(215380);
 
-            double metersPerDegreeLat = ResourceConstants.ReadDouble(215388) * p1_h * AngleTangentCalculator.Invoke(ScaleLength(radiusNorth / ResourceConstants.ReadDouble(215396)));
+            double metersPerDegreeLat = ResourceConstants.ReadDouble(215388) * p1_h * Math.Tan(ScaleLength(radiusNorth / ResourceConstants.ReadDouble(215396)));
 
             // This is plain double division, so a zero width gives infinity or NaN rather than an
             // exception. Every corner built from it is then unusable.
@@ -77,8 +77,8 @@ namespace Singletons
             double latRad = latitude * ResourceConstants.ReadDouble(215532) / ResourceConstants.ReadDouble(215540);
             // This is the normal radius of curvature at latRad, which grows with latitude as the
             // squared term increases.
-            double normalRadius = semiMajor / SquareRootCalculator.Invoke(ResourceConstants.ReadDouble(215548) - eccentricitySq * SineCalculator.Invoke(latRad) * SineCalculator.Invoke(latRad));
-            double parallelLength = ResourceConstants.ReadDouble(215556) * normalRadius * CosineCalculator.Invoke(latRad) / ResourceConstants.ReadDouble(215564);
+            double normalRadius = semiMajor / Math.Sqrt(ResourceConstants.ReadDouble(215548) - eccentricitySq * Math.Sin(latRad) * Math.Sin(latRad));
+            double parallelLength = ResourceConstants.ReadDouble(215556) * normalRadius * Math.Cos(latRad) / ResourceConstants.ReadDouble(215564);
             // Where parallelLength reaches zero, this double division returns infinity instead of
             // throwing.
             return scaledWidth / parallelLength;
@@ -102,10 +102,10 @@ namespace Singletons
             double radius = ResourceConstants.ReadDouble(215604);
             double latRad = ScaleLength(lat);
             double lonRad = ScaleLength(lon);
-            double d = ArcSineCalculator.Invoke(SineCalculator.Invoke(latRad) * CosineCalculator.Invoke(distance / radius) + CosineCalculator.Invoke(latRad) * SineCalculator.Invoke(distance / radius) * CosineCalculator.Invoke(bearing));
+            double d = Math.Asin(Math.Sin(latRad) * Math.Cos(distance / radius) + Math.Cos(latRad) * Math.Sin(distance / radius) * Math.Cos(bearing));
             // The longitude result is not wrapped, so it can fall outside the usual range near the
             // antimeridian.
-            double h = lonRad + Atan2Calculator.Invoke(SineCalculator.Invoke(bearing) * SineCalculator.Invoke(distance / radius) * CosineCalculator.Invoke(latRad), CosineCalculator.Invoke(distance / radius) - SineCalculator.Invoke(latRad) * SineCalculator.Invoke(d));
+            double h = lonRad + Math.Atan2(Math.Sin(bearing) * Math.Sin(distance / radius) * Math.Cos(latRad), Math.Cos(distance / radius) - Math.Sin(latRad) * Math.Sin(d));
             return (ScaleValue(d), ScaleValue(h));
         }
     }

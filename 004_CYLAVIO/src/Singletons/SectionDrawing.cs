@@ -313,7 +313,7 @@ namespace Singletons
             }
             else if (dx < ResourceConstants.ReadDouble(62812) & dy < ResourceConstants.ReadDouble(62820))
             {
-                slope = AngleTangentCalculator.Compute(ResourceConstants.ReadDouble(62828)) - dy / dx;
+                slope = Math.Tan(ResourceConstants.ReadDouble(62828)) - dy / dx;
                 arc = Math.Abs(Math.Atan(slope)) + ResourceConstants.ReadDouble(62836);
                 angle = arc - ResourceConstants.ReadDouble(62844);
             }

@@ -134,18 +134,18 @@ namespace Singletons
 				string text2 = Point2dListFormatter.FormatPoints(boundary);
 				DrawingRegenerator.Regen(editor);
 				string text3 = ObjectIdHandleReader.GetHandle(ref ownerId).ToString();
-				CommandStringSender.SendStringToExecute(document, string.Concat(StringFormatter.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), text2), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
+				CommandStringSender.SendStringToExecute(document, string.Concat(string.Concat(StringTable.ReadInternedString(146029), text3, StringTable.ReadInternedString(27551)), text2), ResourceConstants.ReadInt32(101872) != 0, ResourceConstants.ReadInt32(101876) != 0, ResourceConstants.ReadInt32(101880) != 0);
 			}
 			return result;
 		}
 		public static void PlaceGeoReferencedRaster(string filePath, string worldFilePath, Teigha.DatabaseServices.ObjectId ownerId, Teigha.Geometry.Point2dCollection boundary = null)
 		{
 			ExtentBounds bounds = ReadWorldFile(worldFilePath);
-			string text = FileBaseNameExtractor.GetFileNameWithoutExtension(filePath);
+			string text = System.IO.Path.GetFileNameWithoutExtension(filePath);
 			// The world file's first two terms form a vector. Its length is the pixel size along
 			// the rotated x axis, and the sign of the first term chooses the sign of the angle.
-			double num = SquareRootCalculator.Sqrt(bounds.MinX * bounds.MinX + bounds.MaxX * bounds.MaxX);
-			double num2 = (bounds.MinX > ResourceConstants.ReadDouble(101884)) ? ArcCosineCalculator.Acos(bounds.MinX / num) : (-ArcCosineCalculator.Acos(bounds.MinX / num));
+			double num = Math.Sqrt(bounds.MinX * bounds.MinX + bounds.MaxX * bounds.MaxX);
+			double num2 = (bounds.MinX > ResourceConstants.ReadDouble(101884)) ? Math.Acos(bounds.MinX / num) : (-Math.Acos(bounds.MinX / num));
 			double num3 = bounds.MinX * bounds.MinY - bounds.MaxX * bounds.MinZ;
 			double num4 = AbsoluteValueCalculator.Abs(num3 / num);
 			double num5 = ResourceConstants.ReadDouble(101892);
@@ -159,8 +159,8 @@ namespace Singletons
 			// the rotation from the per-pixel sizes, so c3 and c4 are the full image width and
 			// height in world units. For example, a pixel size of 0.5 with no rotation and 800 by
 			// 600 pixels gives 400 by 300.
-			double val = Atan2Calculator.Atan2(bounds.MaxX, bounds.MinX);
-			double d = CosineCalculator.Cos(val);
+			double val = Math.Atan2(bounds.MaxX, bounds.MinX);
+			double d = Math.Cos(val);
 			double c3 = bounds.MinX / d * num5;
 			// The absolute value is taken because a world file usually stores a negative y pixel
 			// size for north-up images.

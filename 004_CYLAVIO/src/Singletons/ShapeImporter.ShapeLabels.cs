@@ -46,7 +46,7 @@ namespace Singletons
                 {
                     // num is the number of whole intervals that fit. For example, a measure of 350
                     // with interval 100 gives 3 repeated anchors after the start anchor.
-                    int num = DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(PolylineLengthMeasurer.Invoke(polyLine) / interval));
+                    int num = Convert.ToInt32(Math.Floor(PolylineLengthMeasurer.Invoke(polyLine) / interval));
                     LabelAnchor ipnt_value_start_n = LabelAnchorFactory.Call(CurvePointAtDistanceGetter.Invoke(polyLine, ResourceConstants.ReadDouble(100460)));
                     LabelAnchorDistanceSetter.Invoke(ipnt_value_start_n, ResourceConstants.ReadDouble(100468));
                     LabelAnchorTextSetter.Invoke(ipnt_value_start_n, labelText);
@@ -138,8 +138,8 @@ namespace Singletons
                                 try
                                 {
                                     double d = CurveParameterAtPointReader.Invoke(polyLine, LabelAnchorPointReader.Invoke(ipnt));
-                                    ITG::Point3d p1 = PolylinePoint3dAtIndexGetter.Invoke(polyLine, DoubleToInt32Rounder.Call(DoubleFloorRounder.Call(d)));
-                                    ITG::Point3d p2 = PolylinePoint3dAtIndexGetter.Invoke(polyLine, DoubleToInt32Rounder.Call(CeilingRounder.Call(d)));
+                                    ITG::Point3d p1 = PolylinePoint3dAtIndexGetter.Invoke(polyLine, Convert.ToInt32(Math.Floor(d)));
+                                    ITG::Point3d p2 = PolylinePoint3dAtIndexGetter.Invoke(polyLine, Convert.ToInt32(Math.Ceiling(d)));
                                     double segmentValue = ResourceConstants.ReadDouble(100656);
                                     using (ITDB.Line line = Point3dLineFactory.Call(p1, p2))
                                     {

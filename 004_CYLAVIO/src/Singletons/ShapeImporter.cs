@@ -58,14 +58,14 @@ namespace Singletons
 			KmlFile result;
 			try
 			{
-				string text = WholeFileTextReader.ReadAllText(kmlPath);
+				string text = File.ReadAllText(kmlPath);
 				// The replacement runs only when the text contains the first marker string and the
 				// second marker test matches the stored flag value; otherwise the text is parsed
 				// unchanged.
 				int replaceFlag = !TextContainmentChecker.Contains(text, StringTable.ReadInternedString(144860)) ? ResourceConstants.ReadInt32(100096) : ((TextContainmentChecker.Contains(text, StringTable.ReadInternedString(144869)) ? 1 : 0) == ResourceConstants.ReadInt32(100092) ? 1 : 0);
 				if ((byte)replaceFlag != 0)
 				{
-					text = RegexPatternReplacer.Replace(text, StringTable.ReadInternedString(144890), StringTable.ReadInternedString(144915), (System.Text.RegularExpressions.RegexOptions)ResourceConstants.ReadInt32(100100));
+					text = System.Text.RegularExpressions.Regex.Replace(text, StringTable.ReadInternedString(144890), StringTable.ReadInternedString(144915), (System.Text.RegularExpressions.RegexOptions)ResourceConstants.ReadInt32(100100));
 				}
 				// The text is re-encoded to bytes so the KML loader reads from a stream rather
 				// than a path, which lets the rewritten text be parsed.
@@ -77,7 +77,7 @@ namespace Singletons
 					// treated as a failure, returning null like the exception path.
 					if (kmlFile == null || KmlFileRootReader.GetRoot(kmlFile) == null)
 					{
-						ConsoleMessageWriter.ShowMessage(StringTable.ReadInternedString(145038));
+						Console.WriteLine(StringTable.ReadInternedString(145038));
 						result = null;
 					}
 					else
@@ -97,7 +97,7 @@ namespace Singletons
 			{
 				Type exceptionType = ExceptionTypeGetter.GetExceptionType(ex);
 				string typeName = exceptionType == null ? null : SingletonHolder06815.FormatMessage(exceptionType);
-				ConsoleMessageWriter.ShowMessage(StringFormatter.Concat(typeName, StringTable.ReadInternedString(23821), ExceptionMessageReader.GetExceptionMessage(ex)));
+				Console.WriteLine(string.Concat(typeName, StringTable.ReadInternedString(23821), ExceptionMessageReader.GetExceptionMessage(ex)));
 				result = null;
 			}
 			return result;

@@ -246,7 +246,7 @@ namespace Singletons {
 				// frame length less its overlap share, rounded up. For a path of 1000, frames of
 				// 300 and a 10% overlap, the step is 270 and the count is 4. If the overlap
 				// reaches the full share, the step becomes zero or negative.
-				double sheetCount = CeilingRounder.Ceiling(PolylineLengthMeasurer.GetLength(path) / (frameLength - frameLength * (overlap / ResourceConstants.ReadDouble(90344))));
+				double sheetCount = System.Math.Ceiling(PolylineLengthMeasurer.GetLength(path) / (frameLength - frameLength * (overlap / ResourceConstants.ReadDouble(90344))));
 				Teigha.Geometry.Point3d startPoint = PolylinePoint3dAtIndexGetter.GetPointAt(path, ResourceConstants.ReadInt32(90352));
 				Teigha.Geometry.Point3d endPoint;
 				endPoint = default(Teigha.Geometry.Point3d);

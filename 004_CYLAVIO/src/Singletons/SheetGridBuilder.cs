@@ -60,7 +60,7 @@ namespace Singletons
                 // whole number. For example, width 200, offset 20, spacing 0.05 and scale 1000
                 // give 180 / 50 = 3.6, which becomes 4. A zero spacing or scale divides by zero
                 // here.
-                int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
+                int count = Convert.ToInt32(Math.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                 for (int i = ResourceConstants.ReadInt32(87340); i < count; i += ResourceConstants.ReadInt32(87380))
                 {
                     // Each line is placed a whole number of spacings past the offset, measured
@@ -79,7 +79,7 @@ namespace Singletons
                 // frame width.
                 start = GridCeilingSnapper.SnapToGrid(Point3dYReader.GetY(ref pt), latSpacing);
                 offset = (start - Point3dYReader.GetY(ref pt)) * scale;
-                count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
+                count = Convert.ToInt32(Math.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                 double value = start;
                 for (int j = ResourceConstants.ReadInt32(87384); j < count; j += ResourceConstants.ReadInt32(87424))
                 {
@@ -101,7 +101,7 @@ namespace Singletons
                     // itself is turned off.
                     double start = GridCeilingSnapper.SnapToGrid(Point3dPlanarCoordinateReader.GetX(ref pt), lonSpacing);
                     double offset = (start - Point3dPlanarCoordinateReader.GetX(ref pt)) * scale;
-                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
+                    int count = Convert.ToInt32(Math.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                     // value starts at the snapped degree and grows by one spacing per pass, so
                     // each label matches the line at the same index.
                     double value = start;
@@ -126,7 +126,7 @@ namespace Singletons
                 {
                     double start = GridCeilingSnapper.SnapToGrid(Point3dYReader.GetY(ref pt), latSpacing);
                     double offset = (start - Point3dYReader.GetY(ref pt)) * scale;
-                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
+                    int count = Convert.ToInt32(Math.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                     double value = start;
                     for (int l = ResourceConstants.ReadInt32(87484); l < count; l += ResourceConstants.ReadInt32(87536))
                     {
@@ -145,7 +145,7 @@ namespace Singletons
                 {
                     double start = GridCeilingSnapper.SnapToGrid(Point3dYReader.GetY(ref pt), latSpacing);
                     double offset = (start - Point3dYReader.GetY(ref pt)) * scale;
-                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
+                    int count = Convert.ToInt32(Math.Round((SheetViewportHeightGetter.GetHeight(labelSettings) - offset) / (latSpacing * scale)));
                     double value = start;
                     for (int m = ResourceConstants.ReadInt32(87540); m < count; m += ResourceConstants.ReadInt32(87592))
                     {
@@ -165,7 +165,7 @@ namespace Singletons
                 {
                     double start = GridCeilingSnapper.SnapToGrid(Point3dPlanarCoordinateReader.GetX(ref pt), lonSpacing);
                     double offset = (start - Point3dPlanarCoordinateReader.GetX(ref pt)) * scale;
-                    int count = DoubleToInt32Rounder.ToInt32(CeilingRounder.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
+                    int count = Convert.ToInt32(Math.Round((LabelViewportWidthReader.GetWidth(labelSettings) - offset) / (lonSpacing * scale)));
                     double value = start;
                     for (int n = ResourceConstants.ReadInt32(87596); n < count; n += ResourceConstants.ReadInt32(87648))
                     {

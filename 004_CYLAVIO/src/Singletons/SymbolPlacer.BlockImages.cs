@@ -43,7 +43,7 @@ internal partial class SymbolPlacer
  75108
 ));if((byte)(
  LayoutBlockChecker.IsLayout(g)? ResourceConstants.ReadInt32(75116):(AnonymousBlockChecker.IsAnonymous(g)? 1:0)==ResourceConstants.ReadInt32(75112)?1:0)!=0){try{if((
- FileExistenceChecker.Exists(
+ File.Exists(
  InstanceHolder0039.CombinePath(
  imageFolder,
  SingletonHolder11812.CreateString(
@@ -67,7 +67,7 @@ internal partial class SymbolPlacer
  // the next block.
  Holder020.WriteMessage(
  SingletonHolder1052.GetEditor(b),
- StringFormatter.Concat(
+ string.Concat(
  ExceptionMessageReader.GetExceptionMessage(k),
  StringTable.ReadInternedString(
  23821),
@@ -204,7 +204,7 @@ b),(
 )){
  Holder020.WriteMessage(
  c,
- StringFormatter.Concat(
+ string.Concat(
  StringTable.ReadInternedString(
  23821),
  SlotHolder076.FormatValue(
@@ -347,7 +347,7 @@ b),(
  29128);
  ResultBufferValueAdder.Add(he,new
  TypedValue(hf,(object)
- StringArrayConcatenator.Concat(hg)
+ string.Concat(hg)
 ));
 
  au=

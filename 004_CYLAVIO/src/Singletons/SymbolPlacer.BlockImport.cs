@@ -89,7 +89,7 @@ namespace Singletons
                             double val = BlockRotationGetter.GetRotation(br);
                             values[index] = DoubleBoxer.Format(ref val);
                             values[ResourceConstants.ReadInt32(75524)] = StringTable.ReadInternedString(29128);
-                            ResultBufferValueAdder.Add(Data, new TypedValue(stringCode, StringArrayConcatenator.Concat(values)));
+                            ResultBufferValueAdder.Add(Data, new TypedValue(stringCode, string.Concat(values)));
                             EntityAdder.AddToTransaction(transaction, br, ResourceConstants.ReadInt32(75528) != 0);
                             DbObjectXDataSetter.SetXData(br, Data);
                         }
@@ -163,9 +163,9 @@ namespace Singletons
         {
             sMessage = null;
             // A missing file is reported with the path, and no database is created.
-            if ((FileExistenceChecker.FileExists(sDWGFilePath) ? 1 : 0) == ResourceConstants.ReadInt32(75552))
+            if ((System.IO.File.Exists(sDWGFilePath) ? 1 : 0) == ResourceConstants.ReadInt32(75552))
             {
-                sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129557), sDWGFilePath);
+                sMessage = string.Concat(StringTable.ReadInternedString(129557), sDWGFilePath);
                 return ResourceConstants.ReadInt32(75556) != 0;
             }
 
@@ -180,7 +180,7 @@ namespace Singletons
             {
                 // Any read failure is turned into a message that includes the path, and no
                 // exception leaves this method.
-                sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129598), sDWGFilePath);
+                sMessage = string.Concat(StringTable.ReadInternedString(129598), sDWGFilePath);
                 ResourceDisposeInvoker.Dispose2(dbExt);
                 return ResourceConstants.ReadInt32(75576) != 0;
             }
@@ -192,7 +192,7 @@ namespace Singletons
                 // Check whether the block exists in the file
                 if ((SymbolTableNameChecker.Contains(SET_Database_Blocks, sBlockName) ? 1 : 0) == ResourceConstants.ReadInt32(75584))
                 {
-                    sMessage = StringConcatFormatter.Concat(StringTable.ReadInternedString(129641), sBlockName);
+                    sMessage = string.Concat(StringTable.ReadInternedString(129641), sBlockName);
                     TransactionCommitter.Commit(tr);
                     return ResourceConstants.ReadInt32(75588) != 0;
                 }

@@ -86,7 +86,7 @@ namespace Singletons
 								double angle = CodePointAngleGetter.GetAngle(entry.TargetPoint) * ResourceConstants.ReadDouble(70164) / ResourceConstants.ReadDouble(70172);
 								array[ResourceConstants.ReadInt32(70160)] = DoubleBoxer.Format(ref angle);
 								array[ResourceConstants.ReadInt32(70180)] = StringTable.ReadInternedString(29128);
-								ResultBufferValueAdder.Add(resultBuffer, new TypedValue(xdataCode, StringArrayConcatenator.Concat(array)));
+								ResultBufferValueAdder.Add(resultBuffer, new TypedValue(xdataCode, string.Concat(array)));
 								SymbolPlacer.PlaceSymbolAt(SymbolPlacer.ExecutableBlockFullPath, PointSymbolBlockNameGetter.GetBlockName(CodePointSymbolGetter.GetSymbol(entry.TargetPoint)), point, ResourceConstants.ReadDouble(70184), CodePointAngleGetter.GetAngle(entry.TargetPoint) * ResourceConstants.ReadDouble(70192) / ResourceConstants.ReadDouble(70200), resultBuffer);
 							}
 						}
@@ -160,7 +160,7 @@ namespace Singletons
 							double angle = BlockRotationGetter.GetRotation(blockReference);
 							array[ResourceConstants.ReadInt32(70264)] = DoubleBoxer.Format(ref angle);
 							array[ResourceConstants.ReadInt32(70268)] = StringTable.ReadInternedString(29128);
-							ResultBufferValueAdder.Add(resultBuffer, new TypedValue(xdataCode, StringArrayConcatenator.Concat(array)));
+							ResultBufferValueAdder.Add(resultBuffer, new TypedValue(xdataCode, string.Concat(array)));
 							DbObjectXDataSetter.SetXData(blockReference, resultBuffer);
 						}
 						TransactionCommitter.Commit(transaction);

@@ -29,7 +29,7 @@ namespace Singletons
             var delimiter = new char[ResourceConstants.ReadInt32(225288)];
             delimiter[ResourceConstants.ReadInt32(225292)] = (char)ResourceConstants.ReadInt32(225296);
             string[] colorRampSettingValues = StringSplitter.Split(settingParameters, delimiter);
-            int rampClasses = PlainIntegerParser.ParseInt(colorRampSettingValues[ResourceConstants.ReadInt32(225300)]);
+            int rampClasses = int.Parse(colorRampSettingValues[ResourceConstants.ReadInt32(225300)]);
 
             // The class count read from the stored settings picks the legend mode, overriding the
             // defaults read above.
@@ -44,7 +44,7 @@ namespace Singletons
                 // The step count is taken from the settings only when that entry is present;
                 // otherwise a stored default applies.
                 if (colorRampSettingValues.Length == ResourceConstants.ReadInt32(225324))  // has steps
-                    steps = PlainIntegerParser.ParseInt(colorRampSettingValues[ResourceConstants.ReadInt32(225328)]);
+                    steps = int.Parse(colorRampSettingValues[ResourceConstants.ReadInt32(225328)]);
                 else
                     steps = ResourceConstants.ReadInt32(225332);
             }

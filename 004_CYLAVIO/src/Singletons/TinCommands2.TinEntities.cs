@@ -32,10 +32,10 @@ namespace Singletons
                 string[] parts = raw.Split(separators);
                 // The first part must parse as an integer, because it becomes both the relief type
                 // and typeCode.
-                reliefType = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226976)]));
+                reliefType = int.Parse(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226976)]));
                 // skip is replaced only when the split text has enough parts. Otherwise it keeps
                 // the value read before this branch.
-                if (parts.Length > ResourceConstants.ReadInt32(226980)) skip = PlainIntegerParser.ParseInt(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226984)]));
+                if (parts.Length > ResourceConstants.ReadInt32(226980)) skip = int.Parse(SingletonHolder06815.FormatMessage(parts[ResourceConstants.ReadInt32(226984)]));
                 
                 tableName = SingletonHolder06815.FormatMessage(TypedValueDataReader.GetValue(ref values[ResourceConstants.ReadInt32(226988)]));
             }
@@ -180,7 +180,7 @@ namespace Singletons
             // Relief type and skip are joined into one text value with a separator, much like the
             // delimited entry parsed above. A reader that splits the text apart must use the same
             // separator.
-            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227268), StringFormatter.Concat(IntegerToStringConverter.ToText(ref typeCode), StringTable.ReadInternedString(29358), IntegerToStringConverter.ToText(ref skip)))); //Typ/skip
+            ResultBufferValueAdder.AddValue(tinData, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(227268), string.Concat(IntegerToStringConverter.ToText(ref typeCode), StringTable.ReadInternedString(29358), IntegerToStringConverter.ToText(ref skip)))); //Typ/skip
 
 
             Teigha.DatabaseServices.ResultBuffer tinXData = tinData;

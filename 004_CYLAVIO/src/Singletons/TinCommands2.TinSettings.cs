@@ -75,7 +75,7 @@ namespace Singletons
             ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226928), DoubleBoxer.Box(ref maxElevation)));
             // The mode and ramp index are stored as one string joined by a separator; both must be
             // read back in that order.
-            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226932), StringFormatter.Concat(IntegerToStringConverter.ToText(ref mode), StringTable.ReadInternedString(29358), IntegerToStringConverter.ToText(ref rampIndex))));
+            ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226932), string.Concat(IntegerToStringConverter.ToText(ref mode), StringTable.ReadInternedString(29358), IntegerToStringConverter.ToText(ref rampIndex))));
             ResultBufferValueAdder.Add(buffer, new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(226936), StringTable.ReadInternedString(191809)));
             Teigha.DatabaseServices.ResultBuffer xdataBuffer = buffer;
             Teigha.DatabaseServices.ObjectIdCollection created = ObjectIdCollectionFactory.Create();

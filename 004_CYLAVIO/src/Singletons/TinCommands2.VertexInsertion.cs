@@ -85,7 +85,7 @@ namespace Singletons
             StringListAdder.AddItem(keywords, StringTable.ReadInternedString(191438));
             keywords = keywords.Select(item => Cache.Instance.ExtractSectionCopy(item)).ToList();
 
-            string message = StringFormatter.Format(StringTable.ReadInternedString(191488), StringListJoiner.Join(StringTable.ReadInternedString(31329), displayNames), StringTable.ReadInternedString(127666));
+            string message = string.Concat(StringTable.ReadInternedString(191488), string.Join(StringTable.ReadInternedString(31329), displayNames), StringTable.ReadInternedString(127666));
             string choice = KeywordChoicePrompter.Prompt(editor, message, keywords, ModuleFlag);
             if (choice == null)
                 return;

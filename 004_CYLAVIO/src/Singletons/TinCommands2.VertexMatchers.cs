@@ -14,17 +14,17 @@ namespace Singletons
             /// vertices that differ only below the rounding precision share one key and fall into
             /// one group.
             /// </summary>
-            internal (double, double) VertexToPointKey(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236448)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236452)));
+            internal (double, double) VertexToPointKey(TriangleNet.Geometry.Vertex vertex) => (Math.Round(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236448)), Math.Round(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236452)));
             /// <summary>
             /// Keeps one representative per key group; which duplicate survives depends on the
             /// order the grouping saw them, since First returns the earliest in source order.
             /// </summary>
             internal TriangleNet.Geometry.Vertex SelectFirstInGroup(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToPosition(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236456)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236460)));
+            internal (double, double) VertexToPosition(TriangleNet.Geometry.Vertex vertex) => (Math.Round(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236456)), Math.Round(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236460)));
             internal TriangleNet.Geometry.Vertex ChooseFirstVertex(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToCoordinates(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236464)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236468)));
+            internal (double, double) VertexToCoordinates(TriangleNet.Geometry.Vertex vertex) => (Math.Round(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236464)), Math.Round(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236468)));
             internal TriangleNet.Geometry.Vertex TakeFirstOfGroup(IGrouping<(double, double), TriangleNet.Geometry.Vertex> group) => group.First();
-            internal (double, double) VertexToLocation(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236472)), DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236476)));
+            internal (double, double) VertexToLocation(TriangleNet.Geometry.Vertex vertex) => (Math.Round(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236472)), Math.Round(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236476)));
             /// <summary>
             /// A group counts as duplicated only when its size exceeds the stored threshold; a
             /// group never has zero members, so the check only separates singletons from repeats.
@@ -45,7 +45,7 @@ namespace Singletons
             /// constant is the result, otherwise the result is whether the rounded second
             /// coordinates are equal.
             /// </summary>
-            internal bool MatchesSameLocation(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236484)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236488)) ? ResourceConstants.ReadInt32(236500) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236492)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236496)) ? 1 : 0) != 0;
+            internal bool MatchesSameLocation(TriangleNet.Geometry.Vertex vertex) => (Math.Round(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236484)) != Math.Round(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236488)) ? ResourceConstants.ReadInt32(236500) : Math.Round(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236492)) == Math.Round(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236496)) ? 1 : 0) != 0;
         }
         private sealed class OrderedVertexMatcher
         {
@@ -54,7 +54,7 @@ namespace Singletons
             /// Same two-step shape as the location match, with the anchor on the left; the result
             /// still reduces to a rounded-coordinate comparison, not a true ordering.
             /// </summary>
-            internal bool IsBeforeInOrder(TriangleNet.Geometry.Vertex other) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236504)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236508)) ? ResourceConstants.ReadInt32(236520) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236512)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236516)) ? 1 : 0) != 0;
+            internal bool IsBeforeInOrder(TriangleNet.Geometry.Vertex other) => (Math.Round(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236504)) != Math.Round(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236508)) ? ResourceConstants.ReadInt32(236520) : Math.Round(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236512)) == Math.Round(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236516)) ? 1 : 0) != 0;
         }
         private sealed class SegmentRemapper
         {
@@ -70,7 +70,7 @@ namespace Singletons
         private sealed class AnchoredOrderMatcher
         {
             public TriangleNet.Geometry.Vertex Anchor;
-            internal bool IsBeforeInLexOrder(TriangleNet.Geometry.Vertex other) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236544)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236548)) ? ResourceConstants.ReadInt32(236560) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236552)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236556)) ? 1 : 0) != 0;
+            internal bool IsBeforeInLexOrder(TriangleNet.Geometry.Vertex other) => (Math.Round(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236544)) != Math.Round(MeshVertexXReader.Invoke(other), ResourceConstants.ReadInt32(236548)) ? ResourceConstants.ReadInt32(236560) : Math.Round(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236552)) == Math.Round(MeshVertexYReader.Invoke(other), ResourceConstants.ReadInt32(236556)) ? 1 : 0) != 0;
         }
         private sealed class BoundsChecker
         {
@@ -90,7 +90,7 @@ namespace Singletons
         private sealed class AnchoredLocationMatcher
         {
             public TriangleNet.Geometry.Vertex Anchor;
-            internal bool MatchesLocationOrder(TriangleNet.Geometry.Vertex vertex) => (DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236580)) != DecimalPlacesRounder.Call(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236584)) ? ResourceConstants.ReadInt32(236596) : DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236588)) == DecimalPlacesRounder.Call(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236592)) ? 1 : 0) != 0;
+            internal bool MatchesLocationOrder(TriangleNet.Geometry.Vertex vertex) => (Math.Round(MeshVertexXReader.Invoke(vertex), ResourceConstants.ReadInt32(236580)) != Math.Round(MeshVertexXReader.Invoke(Anchor), ResourceConstants.ReadInt32(236584)) ? ResourceConstants.ReadInt32(236596) : Math.Round(MeshVertexYReader.Invoke(vertex), ResourceConstants.ReadInt32(236588)) == Math.Round(MeshVertexYReader.Invoke(Anchor), ResourceConstants.ReadInt32(236592)) ? 1 : 0) != 0;
         }
     }
 }

@@ -154,7 +154,7 @@ namespace Singletons
                         ObjectIdCollection ids = TinFacesAlongPolylineFinder.GetCrossingIds(poly, tinTable);
                         List<TriFace> faces = TriFaceListBuilder.GetTriFaces(ids, ResourceConstants.ReadDouble(229336));
 
-                        LPROFILE profile = LongProfileFactory.CreateProfile(StringFormatter.Concat(StringTable.ReadInternedString(144839), tinTable, StringTable.ReadInternedString(30767)), poly);
+                        LPROFILE profile = LongProfileFactory.CreateProfile(string.Concat(StringTable.ReadInternedString(144839), tinTable, StringTable.ReadInternedString(30767)), poly);
                         // The profile is projected onto the crossed faces, and its points become
                         // the draped vertices of the 3D polyline.
                         bool projected = LongProfileTinSampler.Project(profile, faces);

@@ -1914,7 +1914,7 @@ namespace Singletons
 					bool flag4 = TextEqualityTester.AreEqual(value, "");
 					if (!flag4)
 					{
-						string path = InstanceHolder0039.Combine(TempFolderPathGetter.GetFolder(), StringTable.ReadInternedString(190081));
+						string path = InstanceHolder0039.Combine(System.IO.Path.GetTempPath(), StringTable.ReadInternedString(190081));
 					}
 				}
 			}

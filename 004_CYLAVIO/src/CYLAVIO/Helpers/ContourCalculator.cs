@@ -96,8 +96,8 @@ namespace CYLAVIO.Helpers
 		{
 			// Cell index is the coordinate divided by the tolerance. With the default 0.0001, x =
 			// 1.23456 gives 12345.6 before the holder call and the int cast.
-			int cellX = (int)Singletons.FloorRounder.Invoke(Singletons.Point2dCoordinateReader.Invoke(ref pt) / _tolerance);
-			int cellY = (int)Singletons.FloorRounder.Invoke(Singletons.Point2dXYAccessor.Invoke(ref pt) / _tolerance);
+			int cellX = (int)Math.Floor(Singletons.Point2dCoordinateReader.Invoke(ref pt) / _tolerance);
+			int cellY = (int)Math.Floor(Singletons.Point2dXYAccessor.Invoke(ref pt) / _tolerance);
 			return cellX * Singletons.ResourceConstants.ReadInt32(82836) ^ cellY;
 		}
 	}

@@ -35,7 +35,7 @@ namespace CYLAVIO.Models
 		{
 			StartPnt = pp1;
 			EndPnt = pp2;
-			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150100)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150108)));
+			length = global::System.Math.Sqrt(global::System.Math.Pow(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150100)) + global::System.Math.Pow(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150108)));
 			// The coefficients give the line A*x + B*y + C = 0 through both points. For example,
 			// (0,0) to (2,4) gives A = 4, B = -2, C = 0, and both points satisfy it. If the two
 			// points coincide, all three are zero.
@@ -63,7 +63,7 @@ namespace CYLAVIO.Models
 		{
 			StartPnt = pp1;
 			EndPnt = pp2;
-			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150196)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150204)));
+			length = global::System.Math.Sqrt(global::System.Math.Pow(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150196)) + global::System.Math.Pow(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150204)));
 			CoeffA = EndPnt.y - StartPnt.y;
 			CoeffB = -(EndPnt.x - StartPnt.x);
 			CoeffC = EndPnt.x * StartPnt.y - EndPnt.y * StartPnt.x;
@@ -84,7 +84,7 @@ namespace CYLAVIO.Models
 			{
 				for (int j = global::Singletons.ResourceConstants.ReadInt32(150248); (j > global::Singletons.ModelPointListCounter.Get(col) - global::Singletons.ResourceConstants.ReadInt32(150272) ? 1 : 0) == global::Singletons.ResourceConstants.ReadInt32(150276); j += global::Singletons.ResourceConstants.ReadInt32(150268))
 				{
-					double distance = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(global::Singletons.ModelPointListIndexer.Get(col, i).x - global::Singletons.ModelPointListIndexer.Get(col, j).x, global::Singletons.ResourceConstants.ReadDouble(150252)) + global::Singletons.PowerCalculator.Invoke(global::Singletons.ModelPointListIndexer.Get(col, i).y - global::Singletons.ModelPointListIndexer.Get(col, j).y, global::Singletons.ResourceConstants.ReadDouble(150260)));
+					double distance = global::System.Math.Sqrt(global::System.Math.Pow(global::Singletons.ModelPointListIndexer.Get(col, i).x - global::Singletons.ModelPointListIndexer.Get(col, j).x, global::Singletons.ResourceConstants.ReadDouble(150252)) + global::System.Math.Pow(global::Singletons.ModelPointListIndexer.Get(col, i).y - global::Singletons.ModelPointListIndexer.Get(col, j).y, global::Singletons.ResourceConstants.ReadDouble(150260)));
 					// A strict comparison keeps the first pair found when several pairs share the
 					// largest distance.
 					if (distance > maxDistance)
@@ -99,7 +99,7 @@ namespace CYLAVIO.Models
 			// own elements.
 			StartPnt = global::Singletons.ModelPointListIndexer.Get(col, startIndex);
 			EndPnt = global::Singletons.ModelPointListIndexer.Get(col, endIndex);
-			length = global::Singletons.SquareRootCalculator.Invoke(global::Singletons.PowerCalculator.Invoke(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150292)) + global::Singletons.PowerCalculator.Invoke(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150300)));
+			length = global::System.Math.Sqrt(global::System.Math.Pow(StartPnt.x - EndPnt.x, global::Singletons.ResourceConstants.ReadDouble(150292)) + global::System.Math.Pow(StartPnt.y - EndPnt.y, global::Singletons.ResourceConstants.ReadDouble(150300)));
 			CoeffA = EndPnt.y - StartPnt.y;
 			CoeffB = -(EndPnt.x - StartPnt.x);
 			CoeffC = EndPnt.x * StartPnt.y - EndPnt.y * StartPnt.x;
@@ -164,25 +164,25 @@ namespace CYLAVIO.Models
 			if (dx > global::Singletons.ResourceConstants.ReadDouble(149828) & dy > global::Singletons.ResourceConstants.ReadDouble(149836))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ArcTangentCalculator.Invoke(ratio);
+				double angle = global::System.Math.Atan(ratio);
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149844);
 			}
 			else if (dx < global::Singletons.ResourceConstants.ReadDouble(149852) & dy < global::Singletons.ResourceConstants.ReadDouble(149860))
 			{
-				double ratio = global::Singletons.AngleTangentCalculator.Invoke(global::Singletons.ResourceConstants.ReadDouble(149868)) - dy / dx;
-				double angle = global::Singletons.AbsoluteValueCalculator.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio)) + global::Singletons.ResourceConstants.ReadDouble(149876);
+				double ratio = global::System.Math.Tan(global::Singletons.ResourceConstants.ReadDouble(149868)) - dy / dx;
+				double angle = global::Singletons.AbsoluteValueCalculator.Invoke(global::System.Math.Atan(ratio)) + global::Singletons.ResourceConstants.ReadDouble(149876);
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149884);
 			}
 			else if (dx > global::Singletons.ResourceConstants.ReadDouble(149892) & dy < global::Singletons.ResourceConstants.ReadDouble(149900))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ResourceConstants.ReadDouble(149908) - global::Singletons.AbsoluteValueCalculator.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
+				double angle = global::Singletons.ResourceConstants.ReadDouble(149908) - global::Singletons.AbsoluteValueCalculator.Invoke(global::System.Math.Atan(ratio));
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149916);
 			}
 			else if (dx < global::Singletons.ResourceConstants.ReadDouble(149924) & dy > global::Singletons.ResourceConstants.ReadDouble(149932))
 			{
 				double ratio = dy / dx;
-				double angle = global::Singletons.ResourceConstants.ReadDouble(149940) - global::Singletons.AbsoluteValueCalculator.Invoke(global::Singletons.ArcTangentCalculator.Invoke(ratio));
+				double angle = global::Singletons.ResourceConstants.ReadDouble(149940) - global::Singletons.AbsoluteValueCalculator.Invoke(global::System.Math.Atan(ratio));
 				result = angle - global::Singletons.ResourceConstants.ReadDouble(149948);
 			}
 			else if (dx == global::Singletons.ResourceConstants.ReadDouble(149956))

@@ -1,9 +1,0 @@
-using System;
-
-namespace Singletons
-{
-    internal static class ArcTangentCalculator
-    {
-        internal static double Invoke(double ratio) => Math.Atan(ratio);
-    }
-}

@@ -1,7 +1,0 @@
-namespace Singletons
-{
-    internal static class FileExtensionExtractor
-    {
-        internal static string GetExtension(string path) => System.IO.Path.GetExtension(path);
-    }
-}
