@@ -43,26 +43,26 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222844)];
-					array[ResourceConstants.ReadInt32(222848)] = new TypedValue(ResourceConstants.ReadInt32(222852), StringTable.ReadInternedString(34889));
-					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(222844)];
+					filterValues[ResourceConstants.ReadInt32(222848)] = new TypedValue(ResourceConstants.ReadInt32(222852), StringTable.ReadInternedString(34889));
+					TypedValue[] filterList = filterValues;
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(filterList));
 					// A cancelled or failed selection ends the command silently. Only a usable
 					// selection reaches the count check.
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222856) ? 1 : 0) == ResourceConstants.ReadInt32(222860);
-					if (!flag3)
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222856) ? 1 : 0) == ResourceConstants.ReadInt32(222860);
+					if (!selectionFailed)
 					{
 						// Too few selected entities are reported as an error instead of being
 						// passed to the geometry builder, which needs enough points to form an
 						// area.
-						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222864) ? 1 : 0) == ResourceConstants.ReadInt32(222868);
-						if (flag4)
+						bool tooFewSelected = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222864) ? 1 : 0) == ResourceConstants.ReadInt32(222868);
+						if (tooFewSelected)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
+							List<Coordinate> pointCoordinates = NtsCoordinateListFactory.CreateCoordinateList();
 							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
@@ -81,8 +81,8 @@ namespace Singletons
 										// references through. Anything that is not a DBPoint is
 										// treated as a BlockReference, so a different entity type
 										// would give a null reference here.
-										bool flag5 = entity is DBPoint;
-										if (flag5)
+										bool isDbPoint = entity is DBPoint;
+										if (isDbPoint)
 										{
 											Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition((DBPoint)entity);
 											// X and Y are read from two separate calls to
@@ -91,7 +91,7 @@ namespace Singletons
 											// Y is read.
 											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = DBPointPositionReader.GetPosition((DBPoint)entity);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
+											CoordinateListAdder.Add(pointCoordinates, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 										else
 										{
@@ -99,7 +99,7 @@ namespace Singletons
 											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
 											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
+											CoordinateListAdder.Add(pointCoordinates, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 									}
 								}
@@ -113,7 +113,7 @@ namespace Singletons
 								}
 								// The coordinate list may hold duplicate positions when points
 								// overlap. The builder receives them as they are.
-								Geometry geometry = CoordinateConvexHullBuilder.Build(list);
+								Geometry geometry = CoordinateConvexHullBuilder.Build(pointCoordinates);
 								Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 								Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 								// Every coordinate, including a closing one that repeats the
@@ -139,8 +139,8 @@ namespace Singletons
 							}
 							finally
 							{
-								bool flag6 = transaction != null;
-								if (flag6)
+								bool hasTransaction = transaction != null;
+								if (hasTransaction)
 								{
 									ResourceDisposeInvoker.Dispose2(transaction);
 								}
@@ -179,21 +179,21 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(222928)];
-					array[ResourceConstants.ReadInt32(222932)] = new TypedValue(ResourceConstants.ReadInt32(222936), StringTable.ReadInternedString(34889));
-					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222940) ? 1 : 0) == ResourceConstants.ReadInt32(222944);
-					if (!flag3)
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(222928)];
+					filterValues[ResourceConstants.ReadInt32(222932)] = new TypedValue(ResourceConstants.ReadInt32(222936), StringTable.ReadInternedString(34889));
+					TypedValue[] filterList = filterValues;
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(filterList));
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(222940) ? 1 : 0) == ResourceConstants.ReadInt32(222944);
+					if (!selectionFailed)
 					{
-						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222948) ? 1 : 0) == ResourceConstants.ReadInt32(222952);
-						if (flag4)
+						bool tooFewSelected = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(222948) ? 1 : 0) == ResourceConstants.ReadInt32(222952);
+						if (tooFewSelected)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
+							List<Coordinate> pointCoordinates = NtsCoordinateListFactory.CreateCoordinateList();
 							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
@@ -205,13 +205,13 @@ namespace Singletons
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(222960));
-										bool flag5 = entity is DBPoint;
-										if (flag5)
+										bool isDbPoint = entity is DBPoint;
+										if (isDbPoint)
 										{
 											Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition((DBPoint)entity);
 											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = DBPointPositionReader.GetPosition((DBPoint)entity);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
+											CoordinateListAdder.Add(pointCoordinates, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 										else
 										{
@@ -219,7 +219,7 @@ namespace Singletons
 											Teigha.Geometry.Point3d position = BlockPositionGetter.GetPosition(br);
 											double x = Point3dPlanarCoordinateReader.GetX(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											CoordinateListAdder.Add(list, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
+											CoordinateListAdder.Add(pointCoordinates, NtsCoordinateFactory.CreateCoordinate(x, Point3dYReader.GetY(ref position)));
 										}
 									}
 								}
@@ -233,7 +233,7 @@ namespace Singletons
 								}
 								// The second argument is a fixed constant, so the caller cannot
 								// change it at run time.
-								Geometry geometry = ConcaveHullBuilder.Build(list, ResourceConstants.ReadDouble(222964));
+								Geometry geometry = ConcaveHullBuilder.Build(pointCoordinates, ResourceConstants.ReadDouble(222964));
 								Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 								Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 								for (int i = ResourceConstants.ReadInt32(222972); i < coordinates.Length; i += ResourceConstants.ReadInt32(223000))
@@ -248,8 +248,8 @@ namespace Singletons
 							}
 							finally
 							{
-								bool flag6 = transaction != null;
-								if (flag6)
+								bool hasTransaction = transaction != null;
+								if (hasTransaction)
 								{
 									ResourceDisposeInvoker.Dispose2(transaction);
 								}
@@ -291,8 +291,8 @@ namespace Singletons
 					PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 					// A cancelled or invalid pick ends the method before any transaction is
 					// opened.
-					bool flag3 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223024) ? 1 : 0) == ResourceConstants.ReadInt32(223028);
-					if (!flag3)
+					bool pickFailed = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223024) ? 1 : 0) == ResourceConstants.ReadInt32(223028);
+					if (!pickFailed)
 					{
 						ObjectId objectId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
 						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
@@ -301,28 +301,28 @@ namespace Singletons
 							BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223032));
 							Polyline polyline = (Polyline)TransactionObjectOpener.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223036));
 							Geometry geometry = PolylineHullBuilder.Build(polyline);
-							Polyline polyline2 = EmptyPolylineFactory.CreatePolyline();
+							Polyline hullPolyline = EmptyPolylineFactory.CreatePolyline();
 							Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry);
 							for (int i = ResourceConstants.ReadInt32(223040); i < coordinates.Length; i += ResourceConstants.ReadInt32(223068))
 							{
 								Coordinate coordinate = coordinates[i];
-								PolylineVertexAtIndexAdder.AddVertexAt(polyline2, PolylineVertexCounter.GetNumberOfVertices(polyline2), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
+								PolylineVertexAtIndexAdder.AddVertexAt(hullPolyline, PolylineVertexCounter.GetNumberOfVertices(hullPolyline), new Teigha.Geometry.Point2d(NtsCoordinateXReader.GetX(coordinate), NtsCoordinateYReader.GetY(coordinate)), ResourceConstants.ReadDouble(223044), ResourceConstants.ReadDouble(223052), ResourceConstants.ReadDouble(223060));
 							}
 							// The closed state follows the source rather than a constant, so an
 							// open source gives an open result even when the built geometry forms
 							// a ring.
-							PolylineClosureLinetypeSetter.SetClosed(polyline2, PolylineLinetypeAndClosureReader.IsClosed(polyline));
+							PolylineClosureLinetypeSetter.SetClosed(hullPolyline, PolylineLinetypeAndClosureReader.IsClosed(polyline));
 							// Putting the result on the source's layer keeps it with the entity it
 							// came from.
-							PolylineDisplayPropertySetter.SetLayer(polyline2, PolylineDisplayPropertyReader.GetLayer(polyline));
-							ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, polyline2);
-							EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(223072) != 0);
+							PolylineDisplayPropertySetter.SetLayer(hullPolyline, PolylineDisplayPropertyReader.GetLayer(polyline));
+							ObjectId obId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, hullPolyline);
+							EntityAdder.AddToTransaction(transaction, hullPolyline, ResourceConstants.ReadInt32(223072) != 0);
 							TransactionCommitter.Commit(transaction);
 						}
 						finally
 						{
-							bool flag4 = transaction != null;
-							if (flag4)
+							bool hasTransaction = transaction != null;
+							if (hasTransaction)
 							{
 								ResourceDisposeInvoker.Dispose2(transaction);
 							}
@@ -357,15 +357,15 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223084)];
-					array[ResourceConstants.ReadInt32(223088)] = new TypedValue(ResourceConstants.ReadInt32(223092), StringTable.ReadInternedString(34876));
-					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223096) ? 1 : 0) == ResourceConstants.ReadInt32(223100);
-					if (!flag3)
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(223084)];
+					filterValues[ResourceConstants.ReadInt32(223088)] = new TypedValue(ResourceConstants.ReadInt32(223092), StringTable.ReadInternedString(34876));
+					TypedValue[] filterList = filterValues;
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(filterList));
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223096) ? 1 : 0) == ResourceConstants.ReadInt32(223100);
+					if (!selectionFailed)
 					{
-						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223104) ? 1 : 0) == ResourceConstants.ReadInt32(223108);
-						if (flag4)
+						bool tooFewSelected = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223104) ? 1 : 0) == ResourceConstants.ReadInt32(223108);
+						if (tooFewSelected)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
@@ -390,8 +390,8 @@ namespace Singletons
 										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223116));
 										// Entities that are not polylines are skipped without a
 										// message, even if the filter lets them through.
-										bool flag5 = entity is Polyline;
-										if (flag5)
+										bool isPolyline = entity is Polyline;
+										if (isPolyline)
 										{
 											Polyline polyline = entity as Polyline;
 											Teigha.Geometry.Point3dCollection point3dCollection = PolylinePoint3dCollectionGetter.GetPoints(polyline);
@@ -400,7 +400,7 @@ namespace Singletons
 											// Repeated or closing vertices would otherwise reach
 											// the triangulation as coincident points.
 											point3dCollection = PointDuplicateRemover.RemoveDuplicates(point3dCollection, new Teigha.Geometry.Tolerance(ResourceConstants.ReadDouble(223120), ResourceConstants.ReadDouble(223128)));
-											List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
+											List<Coordinate> polylineCoordinates = NtsCoordinateListFactory.CreateCoordinateList();
 											IEnumerator pointEnumerator = PointEnumeratorProvider.GetEnumerator(point3dCollection);
 											try
 											{
@@ -408,13 +408,13 @@ namespace Singletons
 												{
 													Teigha.Geometry.Point3d point3d = (Teigha.Geometry.Point3d)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(pointEnumerator);
 													// The same XYZ is added to four lists.
-													// allCoordinates feeds the sites, list feeds this
+													// allCoordinates feeds the sites, polylineCoordinates feeds this
 													// polyline's constraint line string, and
 													// constraintVertices and vertices are filled in
 													// step.
 													CoordinateListAdder.Add(allCoordinates, CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d)));
 													ConstraintVertexListAdder.Add(constraintVertices, ConstraintVertexFactory.CreateConstraintVertex(CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d))));
-													CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d)));
+													CoordinateListAdder.Add(polylineCoordinates, CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d)));
 													VertexListAdder.Add(vertices, QuadEdgeVertexFactory.CreateVertex(CoordinateZFactory.CreateCoordinate(Point3dPlanarCoordinateReader.GetX(ref point3d), Point3dYReader.GetY(ref point3d), Point3dZReader.GetZ(ref point3d))));
 												}
 											}
@@ -433,7 +433,7 @@ namespace Singletons
 											// de-duplicated vertices. A polyline left with a
 											// single vertex would give a line string the library
 											// may reject.
-											LineStringListAppender.Add(lineStrings, NtsLineStringFactory.CreateLineString(CoordinateListArrayConverter.ToArray(list)));
+											LineStringListAppender.Add(lineStrings, NtsLineStringFactory.CreateLineString(CoordinateListArrayConverter.ToArray(polylineCoordinates)));
 										}
 									}
 								}
@@ -513,8 +513,8 @@ namespace Singletons
 							}
 							finally
 							{
-								bool flag6 = transaction != null;
-								if (flag6)
+								bool hasTransaction = transaction != null;
+								if (hasTransaction)
 								{
 									ResourceDisposeInvoker.Dispose2(transaction);
 								}
@@ -548,21 +548,21 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223220)];
-					array[ResourceConstants.ReadInt32(223224)] = new TypedValue(ResourceConstants.ReadInt32(223228), StringTable.ReadInternedString(34889));
-					TypedValue[] array2 = array;
-					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(array2));
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223232) ? 1 : 0) == ResourceConstants.ReadInt32(223236);
-					if (!flag3)
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(223220)];
+					filterValues[ResourceConstants.ReadInt32(223224)] = new TypedValue(ResourceConstants.ReadInt32(223228), StringTable.ReadInternedString(34889));
+					TypedValue[] filterList = filterValues;
+					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, SelectionFilterFactory.CreateSelectionFilter(filterList));
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223232) ? 1 : 0) == ResourceConstants.ReadInt32(223236);
+					if (!selectionFailed)
 					{
-						bool flag4 = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223240) ? 1 : 0) == ResourceConstants.ReadInt32(223244);
-						if (flag4)
+						bool tooFewSelected = (SelectionSetCounter.GetCount(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult)) > ResourceConstants.ReadInt32(223240) ? 1 : 0) == ResourceConstants.ReadInt32(223244);
+						if (tooFewSelected)
 						{
 							SlotHolder046.ReportError(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(178380))));
 						}
 						else
 						{
-							List<Coordinate> list = NtsCoordinateListFactory.CreateCoordinateList();
+							List<Coordinate> pointCoordinates = NtsCoordinateListFactory.CreateCoordinateList();
 							ProgressMeter progressMeter = ProgressMeterFactory.CreateProgressMeter();
 							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
@@ -578,8 +578,8 @@ namespace Singletons
 										// As in CNH_SP, anything that is not a DBPoint is treated
 										// as a BlockReference, so the filter must admit only those
 										// two types.
-										bool flag5 = entity is DBPoint;
-										if (flag5)
+										bool isDbPoint = entity is DBPoint;
+										if (isDbPoint)
 										{
 											Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition((DBPoint)entity);
 											double x = Point3dPlanarCoordinateReader.GetX(ref position);
@@ -588,7 +588,7 @@ namespace Singletons
 											position = DBPointPositionReader.GetPosition((DBPoint)entity);
 											// Z is kept here, unlike the hull commands, because
 											// the faces model terrain height.
-											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, Point3dZReader.GetZ(ref position)));
+											CoordinateListAdder.Add(pointCoordinates, CoordinateZFactory.CreateCoordinate(x, y, Point3dZReader.GetZ(ref position)));
 										}
 										else
 										{
@@ -598,7 +598,7 @@ namespace Singletons
 											position = BlockPositionGetter.GetPosition(br);
 											double y = Point3dYReader.GetY(ref position);
 											position = BlockPositionGetter.GetPosition(br);
-											CoordinateListAdder.Add(list, CoordinateZFactory.CreateCoordinate(x, y, Point3dZReader.GetZ(ref position)));
+											CoordinateListAdder.Add(pointCoordinates, CoordinateZFactory.CreateCoordinate(x, y, Point3dZReader.GetZ(ref position)));
 										}
 									}
 								}
@@ -610,12 +610,12 @@ namespace Singletons
 										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
-								GeometryCollection geometry = ConformingDelaunayTriangulator.Triangulate(list);
+								GeometryCollection geometry = ConformingDelaunayTriangulator.Triangulate(pointCoordinates);
 								// The triangle records and edge list are built from the same
 								// triangulation but are not used for drawing below. Their cost
 								// scales with the triangle count.
-								List<CYLAVIO.Models.Topography.TriFace> list2 = GeometryTriFaceExtractor.GetTriFaces(geometry);
-								List<LineString> triangleEdges = TriFaceEdgeExtractor.GetEdges(list2);
+								List<CYLAVIO.Models.Topography.TriFace> triFaces = GeometryTriFaceExtractor.GetTriFaces(geometry);
+								List<LineString> triangleEdges = TriFaceEdgeExtractor.GetEdges(triFaces);
 								// The limit is the number of members, and the meter advances for
 								// every member, including ones that are not polygons and are
 								// skipped.
@@ -630,16 +630,16 @@ namespace Singletons
 								{
 									while (EnumeratorMoveNextCaller.MoveNext2(geometryEnumerator))
 									{
-										Geometry geometry2 = GeometryEnumeratorCurrentReader.GetCurrent(geometryEnumerator);
+										Geometry memberGeometry = GeometryEnumeratorCurrentReader.GetCurrent(geometryEnumerator);
 										// Only polygon members become faces, and anything else in
 										// the collection is ignored.
-										bool flag7 = geometry2 is NetTopologySuite.Geometries.Polygon;
-										if (flag7)
+										bool isPolygon = memberGeometry is NetTopologySuite.Geometries.Polygon;
+										if (isPolygon)
 										{
-											Point3dAssigner.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223256)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223260)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223264)]));
-											Point3dAssigner.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223268)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223272)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223276)]));
-											Point3dAssigner.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223280)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223284)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223288)]));
-											Point3dAssigner.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223292)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223296)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(geometry2)[ResourceConstants.ReadInt32(223300)]));
+											Point3dAssigner.Initialize(ref point1, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223256)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223260)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223264)]));
+											Point3dAssigner.Initialize(ref point2, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223268)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223272)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223276)]));
+											Point3dAssigner.Initialize(ref point3, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223280)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223284)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223288)]));
+											Point3dAssigner.Initialize(ref point4, NtsCoordinateXReader.GetX(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223292)]), NtsCoordinateYReader.GetY(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223296)]), NtsCoordinateZReader.GetZ(NtsGeometryCoordinatesReader.GetCoordinates(memberGeometry)[ResourceConstants.ReadInt32(223300)]));
 											Face face = TriangleFaceEntityFactory.CreateFace(point1, point2, point3, ResourceConstants.ReadInt32(223304) != 0, ResourceConstants.ReadInt32(223308) != 0, ResourceConstants.ReadInt32(223312) != 0, ResourceConstants.ReadInt32(223316) != 0);
 											ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, face);
 											EntityAdder.AddToTransaction(transaction, face, ResourceConstants.ReadInt32(223320) != 0);
@@ -661,8 +661,8 @@ namespace Singletons
 							}
 							finally
 							{
-								bool flag6 = transaction != null;
-								if (flag6)
+								bool hasTransaction = transaction != null;
+								if (hasTransaction)
 								{
 									ResourceDisposeInvoker.Dispose2(transaction);
 								}
@@ -696,39 +696,39 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223332)];
-					array[ResourceConstants.ReadInt32(223336)] = new TypedValue(ResourceConstants.ReadInt32(223340), StringTable.ReadInternedString(177464));
-					TypedValue[] array2 = array;
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(223332)];
+					filterValues[ResourceConstants.ReadInt32(223336)] = new TypedValue(ResourceConstants.ReadInt32(223340), StringTable.ReadInternedString(177464));
+					TypedValue[] filterList = filterValues;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterList);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223344) ? 1 : 0) == ResourceConstants.ReadInt32(223348);
-					if (!flag3)
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223344) ? 1 : 0) == ResourceConstants.ReadInt32(223348);
+					if (!selectionFailed)
 					{
 						// Every id in the set is cast to Polyline, so the selection filter must
 						// admit only polylines, or the cast below throws.
-						ObjectId[] array3 = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
+						ObjectId[] polylineIds = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
 							BlockTableRecord blockTableRecord = (BlockTableRecord)TransactionObjectOpener.GetObject(transaction, ModelSpaceIdGetter.GetModelSpaceId(database), (OpenMode)ResourceConstants.ReadInt32(223352));
-							List<NetTopologySuite.Geometries.Polygon> list = NtsPolygonListFactory.CreateList();
-							for (int i = ResourceConstants.ReadInt32(223356); i < array3.Length; i += ResourceConstants.ReadInt32(223364))
+							List<NetTopologySuite.Geometries.Polygon> polygons = NtsPolygonListFactory.CreateList();
+							for (int i = ResourceConstants.ReadInt32(223356); i < polylineIds.Length; i += ResourceConstants.ReadInt32(223364))
 							{
-								ObjectId objectId = array3[i];
+								ObjectId objectId = polylineIds[i];
 								Polyline onePolyline = (Polyline)TransactionObjectOpener.GetObject(transaction, objectId, (OpenMode)ResourceConstants.ReadInt32(223360));
 								// Each polyline becomes a single-ring polygon with no holes, so an
 								// open or self-crossing polyline yields a ring the merge may
 								// reject.
 								LinearRing linearRing = PolylineLinearRingConverter.CreateLinearRing(onePolyline);
 								NetTopologySuite.Geometries.Polygon polygon = NtsPolygonFactory.CreatePolygon(linearRing);
-								NtsPolygonListAdder.Add(list, polygon);
+								NtsPolygonListAdder.Add(polygons, polygon);
 							}
 							// The merge returns two lists. In the first, only Polygon items are
 							// drawn. In the second, MultiPolygon items are split into their parts
 							// and Polygon items are drawn whole, each ring (shell or hole) as its
 							// own polyline.
-							ValueTuple<List<Geometry>, List<Geometry>> valueTuple = TouchingPolygonMerger.Merge(list);
+							ValueTuple<List<Geometry>, List<Geometry>> valueTuple = TouchingPolygonMerger.Merge(polygons);
 							List<Geometry> list2 = valueTuple.Item1;
 							List<Geometry> list3 = valueTuple.Item2;
 							List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(list2);
@@ -737,8 +737,8 @@ namespace Singletons
 								while (GeometryListEnumeratorMover.MoveNext(ref enumerator))
 								{
 									Geometry geometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator);
-									bool flag4 = geometry is NetTopologySuite.Geometries.Polygon;
-									if (flag4)
+									bool isPolygon = geometry is NetTopologySuite.Geometries.Polygon;
+									if (isPolygon)
 									{
 										Polyline polyline = EmptyPolylineFactory.CreatePolyline();
 										// Coordinates of the whole geometry are read in one pass.
@@ -771,8 +771,8 @@ namespace Singletons
 								while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
 								{
 									Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
-									bool flag5 = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
-									if (flag5)
+									bool isMultiPolygon = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
+									if (isMultiPolygon)
 									{
 										// Each part of a multipolygon gets its own polyline, so
 										// the parts stay separate entities.
@@ -799,8 +799,8 @@ namespace Singletons
 									}
 									else
 									{
-										bool flag6 = geometry2 is NetTopologySuite.Geometries.Polygon;
-										if (flag6)
+										bool isPolygon = geometry2 is NetTopologySuite.Geometries.Polygon;
+										if (isPolygon)
 										{
 											NetTopologySuite.Geometries.Polygon polygon4 = (NetTopologySuite.Geometries.Polygon)geometry2;
 											foreach (LineString ring in new[] { polygon4.ExteriorRing }.Concat(polygon4.InteriorRings))
@@ -829,8 +829,8 @@ namespace Singletons
 						}
 						finally
 						{
-							bool flag7 = transaction != null;
-							if (flag7)
+							bool hasTransaction = transaction != null;
+							if (hasTransaction)
 							{
 								ResourceDisposeInvoker.Dispose2(transaction);
 							}
@@ -863,14 +863,14 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223516)];
-					array[ResourceConstants.ReadInt32(223520)] = new TypedValue(ResourceConstants.ReadInt32(223524), StringTable.ReadInternedString(189898));
-					TypedValue[] array2 = array;
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(223516)];
+					filterValues[ResourceConstants.ReadInt32(223520)] = new TypedValue(ResourceConstants.ReadInt32(223524), StringTable.ReadInternedString(189898));
+					TypedValue[] filterList = filterValues;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterList);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223528) ? 1 : 0) == ResourceConstants.ReadInt32(223532);
-					if (!flag3)
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223528) ? 1 : 0) == ResourceConstants.ReadInt32(223532);
+					if (!selectionFailed)
 					{
 						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 						PromptEntityOptions promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(StringTable.ReadInternedString(181173));
@@ -879,11 +879,11 @@ namespace Singletons
 						PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
 						// The boundary is picked after the selection. Cancelling it drops the
 						// selection too, and nothing is written.
-						bool flag4 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223540) ? 1 : 0) == ResourceConstants.ReadInt32(223544);
-						if (!flag4)
+						bool boundaryPickFailed = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(223540) ? 1 : 0) == ResourceConstants.ReadInt32(223544);
+						if (!boundaryPickFailed)
 						{
-							ObjectId value = PickedEntityIdGetter.GetObjectId(promptEntityResult);
-							List<Geometry> list = NtsGeometryListFactory.CreateList();
+							ObjectId boundaryId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
+							List<Geometry> inputGeometries = NtsGeometryListFactory.CreateList();
 							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
@@ -902,8 +902,8 @@ namespace Singletons
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 										Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223556));
-										bool flag5 = entity is Polyline;
-										if (flag5)
+										bool isPolyline = entity is Polyline;
+										if (isPolyline)
 										{
 											// The polyline is fetched a second time by the same
 											// id. The first fetch is used only for the type test.
@@ -911,13 +911,13 @@ namespace Singletons
 											// Selected polylines become line strings, not
 											// polygons, so the overlay returns clipped lines even
 											// for closed inputs.
-											LineString item = PolylineLineStringConverter.ToLineString(polyline);
-											NtsGeometryListAppender.Add(list, item);
+											LineString inputLineString = PolylineLineStringConverter.ToLineString(polyline);
+											NtsGeometryListAppender.Add(inputGeometries, inputLineString);
 										}
 										else
 										{
-											bool flag6 = entity is DBPoint;
-											if (flag6)
+											bool isDbPoint = entity is DBPoint;
+											if (isDbPoint)
 											{
 												DBPoint dbpoint = entity as DBPoint;
 												Teigha.Geometry.Point3d position = DBPointPositionReader.GetPosition(dbpoint);
@@ -927,8 +927,8 @@ namespace Singletons
 												position = DBPointPositionReader.GetPosition(dbpoint);
 												// The point keeps its Z, which is then passed to the
 												// new DBPoint.
-												NetTopologySuite.Geometries.Point item2 = NtsPointFactory.CreatePoint(x, y, Point3dZReader.GetZ(ref position));
-												NtsGeometryListAppender.Add(list, item2);
+												NetTopologySuite.Geometries.Point inputPoint = NtsPointFactory.CreatePoint(x, y, Point3dZReader.GetZ(ref position));
+												NtsGeometryListAppender.Add(inputGeometries, inputPoint);
 											}
 										}
 									}
@@ -941,12 +941,12 @@ namespace Singletons
 										ResourceDisposeInvoker.Dispose2(disposable);
 									}
 								}
-								Polyline polyline2 = (Polyline)TransactionObjectOpener.GetObject(transaction, value, (OpenMode)ResourceConstants.ReadInt32(223564));
+								Polyline boundaryPolyline = (Polyline)TransactionObjectOpener.GetObject(transaction, boundaryId, (OpenMode)ResourceConstants.ReadInt32(223564));
 								// The picked boundary becomes a polygon, so it must be closed to
 								// give a valid area.
-								NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline2);
-								List<Geometry> list2 = NtsGeometryListFactory.CreateList();
-								List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list);
+								NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(boundaryPolyline);
+								List<Geometry> overlayResults = NtsGeometryListFactory.CreateList();
+								List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(inputGeometries);
 								try
 								{
 									while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
@@ -958,7 +958,7 @@ namespace Singletons
 											// constants. A fixed precision model snaps coordinates
 											// to a grid, which can make nearly touching pieces
 											// meet.
-											NtsGeometryListAppender.Add(list2, GeometryOverlayCalculator.Overlay(polygon, geometry, (SpatialFunction)ResourceConstants.ReadInt32(223568), NtsPrecisionModelFactory.CreatePrecisionModel((PrecisionModels)ResourceConstants.ReadInt32(223572))));
+											NtsGeometryListAppender.Add(overlayResults, GeometryOverlayCalculator.Overlay(polygon, geometry, (SpatialFunction)ResourceConstants.ReadInt32(223568), NtsPrecisionModelFactory.CreatePrecisionModel((PrecisionModels)ResourceConstants.ReadInt32(223572))));
 										}
 										catch (TopologyException)
 										{
@@ -969,31 +969,31 @@ namespace Singletons
 								{
 									enumerator2.Dispose();
 								}
-								List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(list2);
+								List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(overlayResults);
 								try
 								{
 									while (GeometryListEnumeratorMover.MoveNext(ref enumerator3))
 									{
-										Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator3);
+										Geometry resultGeometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator3);
 										// A point result keeps its Z. The checks that follow are
 										// separate, so one result is tested against each type in
 										// turn.
-										bool flag7 = geometry2 is NetTopologySuite.Geometries.Point;
-										if (flag7)
+										bool isPoint = resultGeometry is NetTopologySuite.Geometries.Point;
+										if (isPoint)
 										{
-											NetTopologySuite.Geometries.Point point = geometry2 as NetTopologySuite.Geometries.Point;
+											NetTopologySuite.Geometries.Point point = resultGeometry as NetTopologySuite.Geometries.Point;
 											DBPoint dbpoint2 = DbPointFactory.CreateDBPoint(new Teigha.Geometry.Point3d(NtsPointXReader.GetX(point), NtsPointYReader.GetY(point), NtsPointZReader.GetZ(point)));
 											ObjectId objectId = BlockRecordEntityAppender.AppendEntity(blockTableRecord, dbpoint2);
 											EntityAdder.AddToTransaction(transaction, dbpoint2, ResourceConstants.ReadInt32(223576) != 0);
 											EntityColorIndexSetter.SetColorIndex(dbpoint2, ResourceConstants.ReadInt32(223580));
 										}
-										bool flag8 = geometry2 is LineString;
-										if (flag8)
+										bool isLineString = resultGeometry is LineString;
+										if (isLineString)
 										{
 											Polyline polyline3 = EmptyPolylineFactory.CreatePolyline();
 											// Line pieces are drawn with SetClosed left unchanged,
 											// so they stay open polylines.
-											Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(geometry2);
+											Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(resultGeometry);
 											for (int j = ResourceConstants.ReadInt32(223584); j < coordinates.Length; j += ResourceConstants.ReadInt32(223612))
 											{
 												Coordinate coordinate = coordinates[j];
@@ -1005,14 +1005,14 @@ namespace Singletons
 										}
 										else
 										{
-											bool flag9 = geometry2 is MultiLineString;
-											if (flag9)
+											bool isMultiLineString = resultGeometry is MultiLineString;
+											if (isMultiLineString)
 											{
 												// A multi-line result is written as one polyline per
 												// part, so pieces that do not touch stay separate.
-												for (int i = ResourceConstants.ReadInt32(223624); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(223668))
+												for (int i = ResourceConstants.ReadInt32(223624); i < GeometryCountProvider.GetCount(resultGeometry); i += ResourceConstants.ReadInt32(223668))
 												{
-													LineString lineString = (LineString)LineStringAtProvider.GetGeometryN(geometry2, i);
+													LineString lineString = (LineString)LineStringAtProvider.GetGeometryN(resultGeometry, i);
 													Polyline polyline4 = EmptyPolylineFactory.CreatePolyline();
 													Coordinate[] coordinates2 = NtsGeometryCoordinatesReader.GetCoordinates(lineString);
 													for (int k = ResourceConstants.ReadInt32(223628); k < coordinates2.Length; k += ResourceConstants.ReadInt32(223656))
@@ -1036,8 +1036,8 @@ namespace Singletons
 							}
 							finally
 							{
-								bool flag10 = transaction != null;
-								if (flag10)
+								bool hasTransaction = transaction != null;
+								if (hasTransaction)
 								{
 									ResourceDisposeInvoker.Dispose2(transaction);
 								}
@@ -1072,20 +1072,20 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223680)];
-					array[ResourceConstants.ReadInt32(223684)] = new TypedValue(ResourceConstants.ReadInt32(223688), StringTable.ReadInternedString(189923));
-					TypedValue[] array2 = array;
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(223680)];
+					filterValues[ResourceConstants.ReadInt32(223684)] = new TypedValue(ResourceConstants.ReadInt32(223688), StringTable.ReadInternedString(189923));
+					TypedValue[] filterList = filterValues;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterList);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223692) ? 1 : 0) == ResourceConstants.ReadInt32(223696);
-					if (!flag3)
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223692) ? 1 : 0) == ResourceConstants.ReadInt32(223696);
+					if (!selectionFailed)
 					{
 						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 						// flag4 starts from a constant and is set again whenever a closed curve is
 						// met. Later it picks between two drawing branches for every polygon.
 						bool flag4 = ResourceConstants.ReadInt32(223700) != 0;
-						List<LineString> list = LineStringListFactory.CreateList();
+						List<LineString> lineStrings = LineStringListFactory.CreateList();
 						Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 						try
 						{
@@ -1093,7 +1093,7 @@ namespace Singletons
 							BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223704)) as BlockTable;
 							blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 							BlockTableRecord blockTableRecord2 = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223708)) as BlockTableRecord;
-							List<Entity> list2 = EntityListFactory.CreateEntityList();
+							List<Entity> selectedEntities = EntityListFactory.CreateEntityList();
 							IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 							try
 							{
@@ -1101,8 +1101,8 @@ namespace Singletons
 								{
 									SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
 									Entity entity = (Entity)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223712));
-									bool flag5 = entity is Polyline;
-									if (flag5)
+									bool isPolyline = entity is Polyline;
+									if (isPolyline)
 									{
 										// Polylines and splines are cloned, so the conversions
 										// below work on a copy and the drawing is unchanged.
@@ -1122,23 +1122,23 @@ namespace Singletons
 											flag4 = (ResourceConstants.ReadInt32(223720) != 0);
 										}
 										LineString lineString = PolylineLineStringConverter.ToLineString(polyline);
-										LineStringListAppender.Add(list, lineString);
+										LineStringListAppender.Add(lineStrings, lineString);
 									}
 									else
 									{
-										bool flag8 = entity is Line;
-										if (flag8)
+										bool isLine = entity is Line;
+										if (isLine)
 										{
 											Line line = entity as Line;
 											// Lines are not cloned or checked, and they become
 											// line strings as they are.
 											LineString lineString2 = LineToLineStringConverter.ToLineString(line);
-											LineStringListAppender.Add(list, lineString2);
+											LineStringListAppender.Add(lineStrings, lineString2);
 										}
 										else
 										{
-											bool flag9 = entity is Spline;
-											if (flag9)
+											bool isSpline = entity is Spline;
+											if (isSpline)
 											{
 												Spline spline = DbObjectCloner.Clone(entity) as Spline;
 												Polyline polyline2 = (Polyline)SplineToPolylineConverter.ToPolyline(spline);
@@ -1154,12 +1154,12 @@ namespace Singletons
 													flag4 = (ResourceConstants.ReadInt32(223728) != 0);
 												}
 												LineString lineString3 = PolylineLineStringConverter.ToLineString(polyline2);
-												LineStringListAppender.Add(list, lineString3);
+												LineStringListAppender.Add(lineStrings, lineString3);
 											}
 											else
 											{
-												bool flag12 = entity is Circle;
-												if (flag12)
+												bool isCircle = entity is Circle;
+												if (isCircle)
 												{
 													Circle circle = entity as Circle;
 													// A circle becomes a polyline using a constant
@@ -1178,12 +1178,12 @@ namespace Singletons
 														flag4 = (ResourceConstants.ReadInt32(223740) != 0);
 													}
 													LineString lineString4 = PolylineLineStringConverter.ToLineString(polyline3);
-													LineStringListAppender.Add(list, lineString4);
+													LineStringListAppender.Add(lineStrings, lineString4);
 												}
 												else
 												{
-													bool flag15 = entity is Ellipse;
-													if (flag15)
+													bool isEllipse = entity is Ellipse;
+													if (isEllipse)
 													{
 														Ellipse ellipse = entity as Ellipse;
 														Polyline polyline4 = EllipsePolylineConverter.ToPolyline(ellipse);
@@ -1199,7 +1199,7 @@ namespace Singletons
 															flag4 = (ResourceConstants.ReadInt32(223748) != 0);
 														}
 														LineString lineString5 = PolylineLineStringConverter.ToLineString(polyline4);
-														LineStringListAppender.Add(list, lineString5);
+														LineStringListAppender.Add(lineStrings, lineString5);
 													}
 												}
 											}
@@ -1207,7 +1207,7 @@ namespace Singletons
 									}
 									// Every selected entity is collected, including types not
 									// handled above. This list is not read again in this method.
-									EntityListAdder.AddEntity(list2, entity);
+									EntityListAdder.AddEntity(selectedEntities, entity);
 								}
 							}
 							finally
@@ -1220,16 +1220,16 @@ namespace Singletons
 							}
 							// Polygonize builds faces from the noded line strings, so curves that
 							// only touch at their ends can still close an area.
-							List<NetTopologySuite.Geometries.Polygon> list3 = LineStringPolygonizer.Polygonize(list);
-							List<Polyline> list4 = PolylineListFactory.CreateList();
-							List<NetTopologySuite.Geometries.Polygon>.Enumerator polygonEnumerator = NtsPolygonEnumeratorFactory.GetEnumerator(list3);
+							List<NetTopologySuite.Geometries.Polygon> polygons = LineStringPolygonizer.Polygonize(lineStrings);
+							List<Polyline> drawnPolylines = PolylineListFactory.CreateList();
+							List<NetTopologySuite.Geometries.Polygon>.Enumerator polygonEnumerator = NtsPolygonEnumeratorFactory.GetEnumerator(polygons);
 							try
 							{
 								while (PolygonEnumeratorMover.MoveNext(ref polygonEnumerator))
 								{
 									Geometry geometry = NtsPolygonEnumeratorReader.GetCurrent(ref polygonEnumerator);
-									bool flag18 = geometry is NetTopologySuite.Geometries.MultiPolygon;
-									if (flag18)
+									bool isMultiPolygon = geometry is NetTopologySuite.Geometries.MultiPolygon;
+									if (isMultiPolygon)
 									{
 										// Only a multipolygon with more parts than the constant is
 										// drawn. Others fall through without output.
@@ -1256,7 +1256,7 @@ namespace Singletons
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223796) != 0);
 													PolylineClosureLinetypeSetter.SetClosed(polyline6, ResourceConstants.ReadInt32(223800) != 0);
 													EntityColorIndexSetter.SetColorIndex(polyline6, ResourceConstants.ReadInt32(223804));
-													PolylineListAppender.Add(list4, polyline6);
+													PolylineListAppender.Add(drawnPolylines, polyline6);
 												}
 												else
 												{
@@ -1266,7 +1266,7 @@ namespace Singletons
 													Entity item = ModelSpacePointDrawer.DrawPoint(editor, new Teigha.Geometry.Point3d(NtsPointXReader.GetX(centroid), NtsPointYReader.GetY(centroid), ResourceConstants.ReadDouble(223808)));
 													ObjectId obId2 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline6);
 													EntityAdder.AddToTransaction(transaction, polyline6, ResourceConstants.ReadInt32(223816) != 0);
-													PolylineListAppender.Add(list4, polyline6);
+													PolylineListAppender.Add(drawnPolylines, polyline6);
 													EntityColorIndexSetter.SetColorIndex(polyline6, ResourceConstants.ReadInt32(223820));
 												}
 											}
@@ -1274,8 +1274,8 @@ namespace Singletons
 									}
 									else
 									{
-										bool flag21 = geometry is NetTopologySuite.Geometries.Polygon;
-										if (flag21)
+										bool isPolygon = geometry is NetTopologySuite.Geometries.Polygon;
+										if (isPolygon)
 										{
 											NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)geometry;
 											Polyline polyline7 = EmptyPolylineFactory.CreatePolyline();
@@ -1292,7 +1292,7 @@ namespace Singletons
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223864) != 0);
 												PolylineClosureLinetypeSetter.SetClosed(polyline7, ResourceConstants.ReadInt32(223868) != 0);
 												EntityColorIndexSetter.SetColorIndex(polyline7, ResourceConstants.ReadInt32(223872));
-												PolylineListAppender.Add(list4, polyline7);
+												PolylineListAppender.Add(drawnPolylines, polyline7);
 											}
 											else
 											{
@@ -1301,7 +1301,7 @@ namespace Singletons
 												ObjectId obId4 = BlockRecordEntityAppender.AppendEntity(blockTableRecord2, polyline7);
 												EntityAdder.AddToTransaction(transaction, polyline7, ResourceConstants.ReadInt32(223884) != 0);
 												EntityColorIndexSetter.SetColorIndex(polyline7, ResourceConstants.ReadInt32(223888));
-												PolylineListAppender.Add(list4, polyline7);
+												PolylineListAppender.Add(drawnPolylines, polyline7);
 											}
 										}
 									}
@@ -1312,7 +1312,7 @@ namespace Singletons
 								polygonEnumerator.Dispose();
 							}
 							DBObjectCollection curves = DbObjectCollectionFactory.CreateObjectCollection();
-							List<Polyline>.Enumerator polylineEnumerator = PolylineListEnumeratorFactory.GetEnumerator(list4);
+							List<Polyline>.Enumerator polylineEnumerator = PolylineListEnumeratorFactory.GetEnumerator(drawnPolylines);
 							try
 							{
 								while (PolylineEnumeratorMover.MoveNext(ref polylineEnumerator))
@@ -1327,21 +1327,21 @@ namespace Singletons
 							}
 							// Every drawn polyline goes into the region builder. A boundary that
 							// cannot form a region would be left out of the collection.
-							DBObjectCollection dbobjectCollection = CurveRegionBuilder.CreateRegions(curves);
+							DBObjectCollection regions = CurveRegionBuilder.CreateRegions(curves);
 							// The item at a constant index is the base, and the loop folds every
 							// later region into it with a constant Boolean operation. Fewer
 							// regions than the start index would skip the loop.
-							Region region = (Region)DbObjectCollectionIndexer.GetItem(dbobjectCollection, ResourceConstants.ReadInt32(223892));
-							for (int m = ResourceConstants.ReadInt32(223896); m < DbObjectCollectionCounter.GetCount(dbobjectCollection); m += ResourceConstants.ReadInt32(223904))
+							Region region = (Region)DbObjectCollectionIndexer.GetItem(regions, ResourceConstants.ReadInt32(223892));
+							for (int m = ResourceConstants.ReadInt32(223896); m < DbObjectCollectionCounter.GetCount(regions); m += ResourceConstants.ReadInt32(223904))
 							{
 								// BooleanOperation changes the base region in place and empties
 								// the other region.
-								RegionBooleanOperator.BooleanOperation(region, (BooleanOperationType)ResourceConstants.ReadInt32(223900), (Region)DbObjectCollectionIndexer.GetItem(dbobjectCollection, m));
+								RegionBooleanOperator.BooleanOperation(region, (BooleanOperationType)ResourceConstants.ReadInt32(223900), (Region)DbObjectCollectionIndexer.GetItem(regions, m));
 							}
 							// The combined region is exploded before the temporary regions are
 							// disposed, so its pieces survive.
-							DBObjectCollection dbobjectCollection2 = ExplodedPartsCollector.Explode(region);
-							IEnumerator regionEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection);
+							DBObjectCollection explodedParts = ExplodedPartsCollector.Explode(region);
+							IEnumerator regionEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(regions);
 							try
 							{
 								while (EnumeratorMoveNextCaller.MoveNext2(regionEnumerator))
@@ -1361,7 +1361,7 @@ namespace Singletons
 									ResourceDisposeInvoker.Dispose2(disposable2);
 								}
 							}
-							IEnumerator explodedEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(dbobjectCollection2);
+							IEnumerator explodedEnumerator = DbObjectCollectionEnumeratorGetter.GetEnumerator(explodedParts);
 							try
 							{
 								while (EnumeratorMoveNextCaller.MoveNext2(explodedEnumerator))
@@ -1397,8 +1397,8 @@ namespace Singletons
 						}
 						finally
 						{
-							bool flag23 = transaction != null;
-							if (flag23)
+							bool hasTransaction = transaction != null;
+							if (hasTransaction)
 							{
 								ResourceDisposeInvoker.Dispose2(transaction);
 							}
@@ -1432,28 +1432,28 @@ namespace Singletons
 				}
 				else
 				{
-					TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(223928)];
-					array[ResourceConstants.ReadInt32(223932)] = new TypedValue(ResourceConstants.ReadInt32(223936), StringTable.ReadInternedString(34876));
-					TypedValue[] array2 = array;
+					TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(223928)];
+					filterValues[ResourceConstants.ReadInt32(223932)] = new TypedValue(ResourceConstants.ReadInt32(223936), StringTable.ReadInternedString(34876));
+					TypedValue[] filterList = filterValues;
 					PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array2);
+					SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterList);
 					PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
-					bool flag3 = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223940) ? 1 : 0) == ResourceConstants.ReadInt32(223944);
-					if (!flag3)
+					bool selectionFailed = ((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(223940) ? 1 : 0) == ResourceConstants.ReadInt32(223944);
+					if (!selectionFailed)
 					{
 						SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 						Teigha.Geometry.Matrix3d ucs = CurrentUcsMatrixGetter.GetUcs(editor);
 						PlineJig plineJig = PlineJigFactory.CreateJig(ucs);
-						Polyline polyline = null;
+						Polyline cutPolyline = null;
 						// The jig made above is not used. The cut line comes from
 						// CreateOpenPolyline.
-						polyline = PolylineCommands2.CreateOpenPolyline(ResourceConstants.ReadInt32(223948) != 0);
+						cutPolyline = PolylineCommands2.CreateOpenPolyline(ResourceConstants.ReadInt32(223948) != 0);
 						// No cut line, or one whose length equals a constant, ends the command
 						// before any transaction.
-						bool flag4 = ObjectReferenceComparer.IsEqual(polyline, null) ? ResourceConstants.ReadInt32(223960) != 0 : PolylineLengthMeasurer.GetLength(polyline) == ResourceConstants.ReadDouble(223952);
-						if (!flag4)
+						bool noCutLine = ObjectReferenceComparer.IsEqual(cutPolyline, null) ? ResourceConstants.ReadInt32(223960) != 0 : PolylineLengthMeasurer.GetLength(cutPolyline) == ResourceConstants.ReadDouble(223952);
+						if (!noCutLine)
 						{
-							List<Geometry> list = NtsGeometryListFactory.CreateList();
+							List<Geometry> parcelGeometries = NtsGeometryListFactory.CreateList();
 							Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 							try
 							{
@@ -1461,35 +1461,35 @@ namespace Singletons
 								BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223964)) as BlockTable;
 								blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 								BlockTableRecord blockTableRecord2 = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(223968)) as BlockTableRecord;
-								LineString lineString = PolylineLineStringConverter.ToLineString(polyline);
+								LineString lineString = PolylineLineStringConverter.ToLineString(cutPolyline);
 								IEnumerator enumerator = SelectionSetEnumeratorFactory.GetEnumerator2(selectionSet);
 								try
 								{
 									while (EnumeratorMoveNextCaller.MoveNext2(enumerator))
 									{
 										SelectedObject selectedObject = (SelectedObject)EnumeratorCurrentObjectReader.GetCurrentSelectedObject(enumerator);
-										Polyline polyline2 = (Polyline)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223972));
+										Polyline parcel = (Polyline)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(selectedObject), (OpenMode)ResourceConstants.ReadInt32(223972));
 										// Open polylines in the selection are skipped.
-										bool flag5 = PolylineLinetypeAndClosureReader.IsClosed(polyline2);
-										if (flag5)
+										bool isClosed = PolylineLinetypeAndClosureReader.IsClosed(parcel);
+										if (isClosed)
 										{
 											// The clone is the one converted and turned into a
 											// polygon, so the parcel polyline stays as drawn until
 											// it is erased.
-											Polyline polyline3 = DbObjectCloner.Clone(polyline2) as Polyline;
-											bool flag6 = PolylineClosedCheck.Check(polyline3);
+											Polyline parcelCopy = DbObjectCloner.Clone(parcel) as Polyline;
+											bool flag6 = PolylineClosedCheck.Check(parcelCopy);
 											if (flag6)
 											{
-												polyline3 = PolylineBulgeReducer.Convert(polyline3);
+												parcelCopy = PolylineBulgeReducer.Convert(parcelCopy);
 											}
-											NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline3);
+											NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(parcelCopy);
 											// The list is cleared for each parcel, so it only ever
 											// holds the current polygon.
-											list.Clear();
-											NtsGeometryListAppender.Add(list, polygon);
-											List<Geometry> list2 = NtsGeometryListFactory.CreateList();
+											parcelGeometries.Clear();
+											NtsGeometryListAppender.Add(parcelGeometries, polygon);
+											List<Geometry> splitResults = NtsGeometryListFactory.CreateList();
 											bool piecesWritten = false;
-											List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list);
+											List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(parcelGeometries);
 											try
 											{
 												while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
@@ -1498,10 +1498,10 @@ namespace Singletons
 													NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
 													// Only a polygon the line crosses is split. Others
 													// give no pieces and are not erased.
-													bool flag8 = NtsIntersectionChecker.Intersects(lineString, polygon2);
-													if (flag8)
+													bool crossesParcel = NtsIntersectionChecker.Intersects(lineString, polygon2);
+													if (crossesParcel)
 													{
-														NtsGeometryListAppender.Add(list2, NTS_Helper.SplitPolygon(geometry, lineString));
+														NtsGeometryListAppender.Add(splitResults, NTS_Helper.SplitPolygon(geometry, lineString));
 													}
 												}
 											}
@@ -1509,25 +1509,25 @@ namespace Singletons
 											{
 												enumerator2.Dispose();
 											}
-											List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(list2);
+											List<Geometry>.Enumerator enumerator3 = GeometryListEnumeratorFactory.GetEnumerator(splitResults);
 											try
 											{
 												while (GeometryListEnumeratorMover.MoveNext(ref enumerator3))
 												{
-													Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator3);
-													bool flag9 = geometry2 is NetTopologySuite.Geometries.MultiPolygon;
-													if (flag9)
+													Geometry splitResult = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator3);
+													bool isMultiPolygon = splitResult is NetTopologySuite.Geometries.MultiPolygon;
+													if (isMultiPolygon)
 													{
 														// Only split results with more parts than the
 														// constant are drawn. A result that is still one
 														// piece adds nothing.
-														bool flag12 = GeometryCountProvider.GetCount(geometry2) > ResourceConstants.ReadInt32(223976);
+														bool flag12 = GeometryCountProvider.GetCount(splitResult) > ResourceConstants.ReadInt32(223976);
 														if (flag12)
 														{
 															piecesWritten = true;
-															for (int i = ResourceConstants.ReadInt32(223980); i < GeometryCountProvider.GetCount(geometry2); i += ResourceConstants.ReadInt32(224024))
+															for (int i = ResourceConstants.ReadInt32(223980); i < GeometryCountProvider.GetCount(splitResult); i += ResourceConstants.ReadInt32(224024))
 															{
-																NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, i);
+																NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(splitResult, i);
 																Polyline polyline4 = EmptyPolylineFactory.CreatePolyline();
 																Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 																for (int j = ResourceConstants.ReadInt32(223984); j < coordinates.Length; j += ResourceConstants.ReadInt32(224012))
@@ -1540,8 +1540,8 @@ namespace Singletons
 																PolylineClosureLinetypeSetter.SetClosed(polyline4, ResourceConstants.ReadInt32(224020) != 0);
 																// Each piece takes the parcel's center and normal,
 																// so it stays in the parcel's plane.
-																EntityLayerSetter.SetLayer(polyline4, EntityLayerNameGetter.GetLayer(polyline2));
-																EntityColorIndexSetter.SetColorIndex(polyline4, EntityColorIndexReader.GetColorIndex(polyline2));
+																EntityLayerSetter.SetLayer(polyline4, EntityLayerNameGetter.GetLayer(parcel));
+																EntityColorIndexSetter.SetColorIndex(polyline4, EntityColorIndexReader.GetColorIndex(parcel));
 															}
 														}
 													}
@@ -1554,13 +1554,13 @@ namespace Singletons
 											// The same intersection test decides the erase, so the
 											// parcel is removed only when the line crosses it and
 											// split pieces were written.
-											bool flag10 = NtsIntersectionChecker.Intersects(polygon, lineString) && piecesWritten;
-											if (flag10)
+											bool eraseParcel = NtsIntersectionChecker.Intersects(polygon, lineString) && piecesWritten;
+											if (eraseParcel)
 											{
 												// The parcel was opened for reading, so it must be
 												// upgraded to write before it can be erased.
-												DbObjectModificationAccess.UpgradeOpen(polyline2);
-												DbObjectEraser.Erase(polyline2);
+												DbObjectModificationAccess.UpgradeOpen(parcel);
+												DbObjectEraser.Erase(parcel);
 											}
 										}
 									}
@@ -1577,8 +1577,8 @@ namespace Singletons
 							}
 							finally
 							{
-								bool flag11 = transaction != null;
-								if (flag11)
+								bool hasTransaction = transaction != null;
+								if (hasTransaction)
 								{
 									ResourceDisposeInvoker.Dispose2(transaction);
 								}
@@ -1620,70 +1620,70 @@ namespace Singletons
 					PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
 					AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224036) != 0);
 					PromptEntityResult promptEntityResult = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
-					bool flag3 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(224040) ? 1 : 0) == ResourceConstants.ReadInt32(224044);
-					if (!flag3)
+					bool firstPickFailed = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult) == ResourceConstants.ReadInt32(224040) ? 1 : 0) == ResourceConstants.ReadInt32(224044);
+					if (!firstPickFailed)
 					{
 						ObjectId objectId = PickedEntityIdGetter.GetObjectId(promptEntityResult);
 						promptEntityOptions = EntityPromptOptionsFactory.CreateEntityOptions(SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181350))));
 						PromptMessageSetter.SetMessage(promptEntityOptions, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(181369))));
 						AllowedEntityClassAdder.AddAllowedClass(promptEntityOptions, RuntimeTypeResolver.GetTypeFromHandle(typeof(Polyline).TypeHandle), ResourceConstants.ReadInt32(224048) != 0);
 						PromptEntityResult promptEntityResult2 = EditorEntityPrompter.GetEntity(editor, promptEntityOptions);
-						bool flag4 = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult2) == ResourceConstants.ReadInt32(224052) ? 1 : 0) == ResourceConstants.ReadInt32(224056);
-						if (!flag4)
+						bool secondPickFailed = ((int)PromptResultStatusReader.GetDoubleStatus(promptEntityResult2) == ResourceConstants.ReadInt32(224052) ? 1 : 0) == ResourceConstants.ReadInt32(224056);
+						if (!secondPickFailed)
 						{
 							ObjectId objectId2 = PickedEntityIdGetter.GetObjectId(promptEntityResult2);
 							// Both picks are cloned out of the database, so they are not changed
 							// by the conversions below.
-							Polyline polyline = DbObjectCloner.Clone(DbObjectReadOpener.Open(objectId)) as Polyline;
-							Polyline polyline2 = DbObjectCloner.Clone(DbObjectReadOpener.Open(objectId2)) as Polyline;
+							Polyline closedPolyline = DbObjectCloner.Clone(DbObjectReadOpener.Open(objectId)) as Polyline;
+							Polyline openPolyline = DbObjectCloner.Clone(DbObjectReadOpener.Open(objectId2)) as Polyline;
 							// The first pick must be closed and the second must be open. Otherwise
 							// the command ends with nothing written.
-							bool flag5 = (PolylineLinetypeAndClosureReader.IsClosed(polyline) ? 1 : 0) == ResourceConstants.ReadInt32(224060);
-							if (!flag5)
+							bool firstNotClosed = (PolylineLinetypeAndClosureReader.IsClosed(closedPolyline) ? 1 : 0) == ResourceConstants.ReadInt32(224060);
+							if (!firstNotClosed)
 							{
-								bool flag6 = PolylineLinetypeAndClosureReader.IsClosed(polyline2);
-								if (!flag6)
+								bool secondClosed = PolylineLinetypeAndClosureReader.IsClosed(openPolyline);
+								if (!secondClosed)
 								{
-									bool flag7 = PolylineClosedCheck.Check(polyline);
+									bool flag7 = PolylineClosedCheck.Check(closedPolyline);
 									if (flag7)
 									{
-										polyline = PolylineBulgeReducer.Convert(polyline);
+										closedPolyline = PolylineBulgeReducer.Convert(closedPolyline);
 									}
-									bool flag8 = PolylineClosedCheck.Check(polyline2);
+									bool flag8 = PolylineClosedCheck.Check(openPolyline);
 									if (flag8)
 									{
-										polyline2 = PolylineBulgeReducer.Convert(polyline2);
+										openPolyline = PolylineBulgeReducer.Convert(openPolyline);
 									}
 									double sideClip = ResourceConstants.ReadDouble(224064);
 									// Points on the open polyline are sampled using two constants
 									// as parameters.
-									Teigha.Geometry.Point3dCollection point3dCollection = PolylinePointsAtDistanceGetter.GetPoints(polyline2, sideClip, ResourceConstants.ReadDouble(224072));
-									CYLAVIO.Models.Cadaster.SP_Polyline polyLineParcel = SpPolylineFactory.Create(polyline2);
+									Teigha.Geometry.Point3dCollection point3dCollection = PolylinePointsAtDistanceGetter.GetPoints(openPolyline, sideClip, ResourceConstants.ReadDouble(224072));
+									CYLAVIO.Models.Cadaster.SP_Polyline polyLineParcel = SpPolylineFactory.Create(openPolyline);
 									// Cut lines are computed from that polyline and the sampled
 									// points using a constant argument.
-									List<CYLAVIO.Models.Cadaster.CutLine> list = ParcelCutLineBuilder.GetCutLines(polyLineParcel, point3dCollection, ResourceConstants.ReadDouble(224080));
-									List<Geometry> list2 = NtsGeometryListFactory.CreateList();
-									NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(polyline);
-									NtsGeometryListAppender.Add(list2, polygon);
+									List<CYLAVIO.Models.Cadaster.CutLine> cutLines = ParcelCutLineBuilder.GetCutLines(polyLineParcel, point3dCollection, ResourceConstants.ReadDouble(224080));
+									List<Geometry> parcelGeometries = NtsGeometryListFactory.CreateList();
+									NetTopologySuite.Geometries.Polygon polygon = PolylineToNtsPolygonConverter.ToPolygon(closedPolyline);
+									NtsGeometryListAppender.Add(parcelGeometries, polygon);
 									// Only the cut line at a constant index is used. An empty list
 									// would throw here, before any transaction opens.
-									Line lineCut = CutLineToLineConverter.ToLine(CutLineListIndexer.GetItem(list, ResourceConstants.ReadInt32(224088)));
+									Line lineCut = CutLineToLineConverter.ToLine(CutLineListIndexer.GetItem(cutLines, ResourceConstants.ReadInt32(224088)));
 									// The line is extended to the closed polyline, so it crosses
 									// the whole parcel before the split.
-									lineCut = ExtendLineToPolyline(lineCut, polyline);
-									LineString item = LineToLineStringConverter.ToLineString(lineCut);
-									List<Geometry> list3 = NtsGeometryListFactory.CreateList();
-									List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(list2);
+									lineCut = ExtendLineToPolyline(lineCut, closedPolyline);
+									LineString cutLineString = LineToLineStringConverter.ToLineString(lineCut);
+									List<Geometry> splitResults = NtsGeometryListFactory.CreateList();
+									List<Geometry>.Enumerator enumerator = GeometryListEnumeratorFactory.GetEnumerator(parcelGeometries);
 									try
 									{
 										while (GeometryListEnumeratorMover.MoveNext(ref enumerator))
 										{
 											Geometry geometry = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator);
 											NetTopologySuite.Geometries.Polygon polygon2 = geometry as NetTopologySuite.Geometries.Polygon;
-											bool flag9 = NtsIntersectionChecker.Intersects(item, polygon2);
-											if (flag9)
+											bool crossesParcel = NtsIntersectionChecker.Intersects(cutLineString, polygon2);
+											if (crossesParcel)
 											{
-												NtsGeometryListAppender.Add(list3, NTS_Helper.SplitPolygon(geometry, item));
+												NtsGeometryListAppender.Add(splitResults, NTS_Helper.SplitPolygon(geometry, cutLineString));
 											}
 										}
 									}
@@ -1698,21 +1698,21 @@ namespace Singletons
 										BlockTable blockTable = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224092)) as BlockTable;
 										blockTableId = SymbolTableRecordIdGetter.GetBlockRecordId(blockTable, BlockTableRecord.ModelSpace);
 										BlockTableRecord blockTableRecord2 = TransactionObjectOpener.GetObject(transaction, blockTableId, (OpenMode)ResourceConstants.ReadInt32(224096)) as BlockTableRecord;
-										List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(list3);
+										List<Geometry>.Enumerator enumerator2 = GeometryListEnumeratorFactory.GetEnumerator(splitResults);
 										try
 										{
 											while (GeometryListEnumeratorMover.MoveNext(ref enumerator2))
 											{
-												Geometry geometry2 = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
+												Geometry splitResult = NtsGeometryEnumeratorCurrentReader.GetCurrent(ref enumerator2);
 												// Only results whose part count compares as required
 												// by the constants are drawn, one closed polyline
 												// per part.
-												bool flag10 = (GeometryCountProvider.GetCount(geometry2) < ResourceConstants.ReadInt32(224100) ? 1 : 0) == ResourceConstants.ReadInt32(224104);
+												bool flag10 = (GeometryCountProvider.GetCount(splitResult) < ResourceConstants.ReadInt32(224100) ? 1 : 0) == ResourceConstants.ReadInt32(224104);
 												if (flag10)
 												{
-													for (int m = ResourceConstants.ReadInt32(224108); m < GeometryCountProvider.GetCount(geometry2); m += ResourceConstants.ReadInt32(224152))
+													for (int m = ResourceConstants.ReadInt32(224108); m < GeometryCountProvider.GetCount(splitResult); m += ResourceConstants.ReadInt32(224152))
 													{
-														NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(geometry2, m);
+														NetTopologySuite.Geometries.Polygon polygon3 = (NetTopologySuite.Geometries.Polygon)LineStringAtProvider.GetGeometryN(splitResult, m);
 														Polyline polyline3 = EmptyPolylineFactory.CreatePolyline();
 														Coordinate[] coordinates = NtsGeometryCoordinatesReader.GetCoordinates(polygon3);
 														for (int n = ResourceConstants.ReadInt32(224112); n < coordinates.Length; n += ResourceConstants.ReadInt32(224140))
@@ -1739,8 +1739,8 @@ namespace Singletons
 									}
 									finally
 									{
-										bool flag11 = transaction != null;
-										if (flag11)
+										bool hasTransaction = transaction != null;
+										if (hasTransaction)
 										{
 											ResourceDisposeInvoker.Dispose2(transaction);
 										}
@@ -1767,9 +1767,9 @@ namespace Singletons
 			Teigha.Geometry.Vector3d backward = Vector3dNegator.Negate(forward);
 			// The start point moves along the reversed direction, so it can only move away from
 			// the end point and never across the segment.
-			Teigha.Geometry.Point3d point3d = ExtendPointToPolyline(CurveStartPointReader.GetStartPoint(lineCut), backward, polyLine);
-			Teigha.Geometry.Point3d point3d2 = ExtendPointToPolyline(CurveEndPointReader.GetEndPoint(lineCut), forward, polyLine);
-			return Point3dLineFactory.CreateLine(point3d, point3d2);
+			Teigha.Geometry.Point3d newStart = ExtendPointToPolyline(CurveStartPointReader.GetStartPoint(lineCut), backward, polyLine);
+			Teigha.Geometry.Point3d newEnd = ExtendPointToPolyline(CurveEndPointReader.GetEndPoint(lineCut), forward, polyLine);
+			return Point3dLineFactory.CreateLine(newStart, newEnd);
 		}
 
 		/// <summary>
@@ -1783,9 +1783,9 @@ namespace Singletons
 			sorter.Origin = startPoint;
 			// A zero-length direction cannot define a ray, so the origin is returned before any
 			// ray is built.
-			bool flag = Vector3dLengthReader.GetLength(ref direction) == ResourceConstants.ReadDouble(224160);
+			bool zeroDirection = Vector3dLengthReader.GetLength(ref direction) == ResourceConstants.ReadDouble(224160);
 			Teigha.Geometry.Point3d result;
-			if (flag)
+			if (zeroDirection)
 			{
 				result = sorter.Origin;
 			}
@@ -1801,14 +1801,14 @@ namespace Singletons
 					// which fixes the ray's direction. Only the direction matters, because a ray
 					// is unbounded.
 					RaySecondPointSetter.SetSecondPoint(ray, Point3dVectorAdder.Add(sorter.Origin, VectorByFactorMultiplier.Multiply(direction, ResourceConstants.ReadDouble(224168))));
-					Teigha.Geometry.Point3dCollection point3dCollection = Point3dCollectionFactory.CreatePointCollection();
-					// Hits are collected into point3dCollection. The polyline's own segments
+					Teigha.Geometry.Point3dCollection hitPoints = Point3dCollectionFactory.CreatePointCollection();
+					// Hits are collected into hitPoints. The polyline's own segments
 					// decide where the cut end lands, including any interior edge the ray crosses
 					// first.
-					EntityIntersector.IntersectWith(intersector, ray, (Intersect)ResourceConstants.ReadInt32(224176), point3dCollection, IntPtr.Zero, IntPtr.Zero);
+					EntityIntersector.IntersectWith(intersector, ray, (Intersect)ResourceConstants.ReadInt32(224176), hitPoints, IntPtr.Zero, IntPtr.Zero);
 					// No hit means the end is left where it was, not moved to some default point.
-					bool flag2 = Point3dCollectionCounter.GetCount(point3dCollection) == ResourceConstants.ReadInt32(224180);
-					if (flag2)
+					bool noHits = Point3dCollectionCounter.GetCount(hitPoints) == ResourceConstants.ReadInt32(224180);
+					if (noHits)
 					{
 						result = sorter.Origin;
 					}
@@ -1817,13 +1817,13 @@ namespace Singletons
 						// With several hits, such as a ray crossing a concave parcel more than
 						// once, the one closest to the origin wins. That way the line stops at the
 						// first boundary it reaches, not a farther one.
-						result = System.Linq.Enumerable.First<Teigha.Geometry.Point3d>(System.Linq.Enumerable.OrderBy<Teigha.Geometry.Point3d, double>(System.Linq.Enumerable.Cast<Teigha.Geometry.Point3d>(point3dCollection), new Func<Teigha.Geometry.Point3d, double>(sorter.DistanceFromOrigin)));
+						result = System.Linq.Enumerable.First<Teigha.Geometry.Point3d>(System.Linq.Enumerable.OrderBy<Teigha.Geometry.Point3d, double>(System.Linq.Enumerable.Cast<Teigha.Geometry.Point3d>(hitPoints), new Func<Teigha.Geometry.Point3d, double>(sorter.DistanceFromOrigin)));
 					}
 				}
 				finally
 				{
-					bool flag3 = ray != null;
-					if (flag3)
+					bool hasRay = ray != null;
+					if (hasRay)
 					{
 						ResourceDisposeInvoker.Dispose2(ray);
 					}
@@ -1838,14 +1838,14 @@ namespace Singletons
 		/// </summary>
 		public static void ShowTinStatistics()
 		{
-			string text = TinNamePrompter.GetString(StringTable.ReadInternedString(189990));
-			bool flag = TextEqualityTester.AreEqual(text, "");
-			if (!flag)
+			string tinName = TinNamePrompter.GetString(StringTable.ReadInternedString(189990));
+			bool nameEmpty = TextEqualityTester.AreEqual(tinName, "");
+			if (!nameEmpty)
 			{
-				TinStatistics tinStatistics = TinStatisticsFactory.Create(text);
-				ObjectIdCollection objectIds = TinFaceIdCollector.GetFaceIds(text);
+				TinStatistics tinStatistics = TinStatisticsFactory.Create(tinName);
+				ObjectIdCollection objectIds = TinFaceIdCollector.GetFaceIds(tinName);
 				Polyline polyline = TinOutlineBuilder.GetBoundary(objectIds);
-				List<NetTopologySuite.Triangulate.Tri.Tri> list = TriListFactory.CreateList();
+				List<NetTopologySuite.Triangulate.Tri.Tri> triangles = TriListFactory.CreateList();
 				Database database = WorkingDatabaseGetter.GetDatabase();
 				Transaction transaction = TransactionStarter.StartTransaction(TransactionManagerAccess.GetTransactionManager(database));
 				try
@@ -1859,7 +1859,7 @@ namespace Singletons
 							// The ids must all be Face entities, and any other type throws at the
 							// cast.
 							Face face = (Face)TransactionObjectOpener.GetObject(transaction, id, (OpenMode)ResourceConstants.ReadInt32(224184));
-							NtsTriListAdder.Add(list, FaceToTriConverter.ToTri(face));
+							NtsTriListAdder.Add(triangles, FaceToTriConverter.ToTri(face));
 						}
 					}
 					finally
@@ -1876,13 +1876,13 @@ namespace Singletons
 				}
 				finally
 				{
-					bool flag2 = transaction != null;
-					if (flag2)
+					bool hasTransaction = transaction != null;
+					if (hasTransaction)
 					{
 						ResourceDisposeInvoker.Dispose2(transaction);
 					}
 				}
-				TinStatisticsPresenter.Show(list);
+				TinStatisticsPresenter.Show(triangles);
 			}
 		}
 
@@ -1903,16 +1903,16 @@ namespace Singletons
 			else
 			{
 				ResultBuffer resultBuffer = DocumentXrecordReader.ReadXRecord(document, StringTable.ReadInternedString(23940), StringTable.ReadInternedString(23959));
-				bool flag3 = ResultBufferIdentityComparer.AreSame(resultBuffer, null);
-				if (flag3)
+				bool noXData = ResultBufferIdentityComparer.AreSame(resultBuffer, null);
+				if (noXData)
 				{
 					SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(23966)));
 				}
 				else
 				{
 					string value = SaveFileNamePrompter.GetValue(StringTable.ReadInternedString(190023), StringTable.ReadInternedString(190030));
-					bool flag4 = TextEqualityTester.AreEqual(value, "");
-					if (!flag4)
+					bool valueEmpty = TextEqualityTester.AreEqual(value, "");
+					if (!valueEmpty)
 					{
 						string path = InstanceHolder0039.Combine(System.IO.Path.GetTempPath(), StringTable.ReadInternedString(190081));
 					}
