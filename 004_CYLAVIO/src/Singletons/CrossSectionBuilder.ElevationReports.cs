@@ -114,14 +114,14 @@ namespace Singletons
                         {
                             // The station belongs to the section, so every point of one section
                             // repeats the same value.
-                            double num = SectionStationReader.GetStation(xSection);
-                            double num2 = OffElvOffsetReader.GetOffset(offElev);
-                            double num3 = OffElvElevationReader.GetElevation(offElev);
-                            double num4 = OffElvEastingReader.GetEasting(offElev);
-                            double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
+                            double station = SectionStationReader.GetStation(xSection);
+                            double offset = OffElvOffsetReader.GetOffset(offElev);
+                            double elevation = OffElvElevationReader.GetElevation(offElev);
+                            double easting = OffElvEastingReader.GetEasting(offElev);
+                            double northing = OffsetElevationNorthingGetter.GetNorthing(offElev);
                             // With station 12, offset 5 and elevation 7.25 the line reads
                             // "12|5|7.25".
-                            string value = CompositeStringFormatter.Format("{0}|{1}|{2}", num, num2, num3);
+                            string value = CompositeStringFormatter.Format("{0}|{1}|{2}", station, offset, elevation);
                             StreamLineWriter.WriteLine(streamWriter, value);
                         }
                     }
@@ -159,29 +159,29 @@ namespace Singletons
                     {
                         foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
-                            double num = SectionStationReader.GetStation(xSection);
-                            double num2 = OffElvOffsetReader.GetOffset(offElev);
-                            double num3 = OffElvElevationReader.GetElevation(offElev);
-                            double num4 = OffElvEastingReader.GetEasting(offElev);
-                            double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
-                            string text = OffsetElevationCodeReader.GetCode(offElev);
-                            string text2 = OffElvPidReader.GetPid(offElev);
-                            string text3 = OffElvElevationTextReader.GetElevationText(offElev);
+                            double station = SectionStationReader.GetStation(xSection);
+                            double offset = OffElvOffsetReader.GetOffset(offElev);
+                            double elevation = OffElvElevationReader.GetElevation(offElev);
+                            double easting = OffElvEastingReader.GetEasting(offElev);
+                            double northing = OffsetElevationNorthingGetter.GetNorthing(offElev);
+                            string code = OffsetElevationCodeReader.GetCode(offElev);
+                            string pid = OffElvPidReader.GetPid(offElev);
+                            string elevationText = OffElvElevationTextReader.GetElevationText(offElev);
                             // With station 12, offset 5 and elevation 7.25 the line starts
                             // "12,5+000.000,7.250". The ":0.000" slots always show three decimals.
                             string format = "{0},{1}+000.000,{2:0.000},{3:0.000},{4:0.000},{5},{6},{7},{8}";
                             // Slots that are never assigned stay null, and String.Format prints
                             // null arguments as empty fields, so every line still has nine fields.
-                            object[] array = new object[9];
-                            array[0] = num;
-                            array[1] = num2;
-                            array[2] = num3;
-                            array[3] = num4;
-                            array[4] = num5;
-                            array[5] = text;
-                            array[6] = text3;
-                            array[7] = text2;
-                            string value2 = string.Format(format, array);
+                            object[] formatArgs = new object[9];
+                            formatArgs[0] = station;
+                            formatArgs[1] = offset;
+                            formatArgs[2] = elevation;
+                            formatArgs[3] = easting;
+                            formatArgs[4] = northing;
+                            formatArgs[5] = code;
+                            formatArgs[6] = elevationText;
+                            formatArgs[7] = pid;
+                            string value2 = string.Format(format, formatArgs);
                             StreamLineWriter.WriteLine(streamWriter, value2);
                         }
                     }
@@ -222,11 +222,11 @@ namespace Singletons
                     {
                         foreach (CYLAVIO.Models.Topography.offElv offElev in SectionOffsetElevationReader.GetPoints(xSection))
                         {
-                            double num = SectionStationReader.GetStation(xSection);
-                            double num2 = OffElvOffsetReader.GetOffset(offElev);
-                            double num3 = OffElvElevationReader.GetElevation(offElev);
-                            double num4 = OffElvEastingReader.GetEasting(offElev);
-                            double num5 = OffsetElevationNorthingGetter.GetNorthing(offElev);
+                            double station = SectionStationReader.GetStation(xSection);
+                            double offset = OffElvOffsetReader.GetOffset(offElev);
+                            double elevation = OffElvElevationReader.GetElevation(offElev);
+                            double easting = OffElvEastingReader.GetEasting(offElev);
+                            double northing = OffsetElevationNorthingGetter.GetNorthing(offElev);
                             // The "" value is only a default, because both branches always assign
                             // it.
                             string value2 = "";
@@ -236,11 +236,11 @@ namespace Singletons
                                 // empty fields, which keeps the column count in step with the
                                 // ten-column header.
                                 object[] values = new object[10];
-                                values[0] = num;
-                                values[1] = num2;
-                                values[2] = num3;
-                                values[3] = num4;
-                                values[4] = num5;
+                                values[0] = station;
+                                values[1] = offset;
+                                values[2] = elevation;
+                                values[3] = easting;
+                                values[4] = northing;
                                 value2 = string.Format("{0},{1}+000.000,{2},{3},{4},{5},{6},{7},{8},{9}", values);
                             }
                             else
@@ -248,7 +248,7 @@ namespace Singletons
                                 // Without soil the lines use the same pipe layout as
                                 // WriteElevationReport, even though a comma header was written
                                 // above.
-                                value2 = CompositeStringFormatter.Format("{0}|{1}|{2}", num, num2, num3);
+                                value2 = CompositeStringFormatter.Format("{0}|{1}|{2}", station, offset, elevation);
                             }
                             StreamLineWriter.WriteLine(streamWriter, value2);
                         }

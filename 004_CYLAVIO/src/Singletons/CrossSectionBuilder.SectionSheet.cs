@@ -180,19 +180,19 @@ namespace Singletons
 
             // The elevation scale uses the same truncated vertical step as the grid rows, so each
             // label lines up with a row. It runs to height plus a fixed margin.
-            for (var num3 = ResourceConstants.ReadInt32(139204); num3 < (int)height + ResourceConstants.ReadInt32(139384); num3 += Math.Max(1, (int)(gridInterval * verticalScale)))
+            for (var rowY = ResourceConstants.ReadInt32(139204); rowY < (int)height + ResourceConstants.ReadInt32(139384); rowY += Math.Max(1, (int)(gridInterval * verticalScale)))
             {
-                zero = new Point2d(ResourceConstants.ReadDouble(139208), num3);
+                zero = new Point2d(ResourceConstants.ReadDouble(139208), rowY);
                 var dbtext = new DBText();
-                // num3 is in scaled drawing units, so it is divided by verticalScale to get back
-                // to a level. For example, datum 100, num3 10 and scale 2 give 105.
-                var level = Math.Round(datum + num3 / verticalScale, ResourceConstants.ReadInt32(139216));
+                // rowY is in scaled drawing units, so it is divided by verticalScale to get back
+                // to a level. For example, datum 100, rowY 10 and scale 2 give 105.
+                var level = Math.Round(datum + rowY / verticalScale, ResourceConstants.ReadInt32(139216));
                 dbtext.TextString = level.ToString(StringTable.ReadInternedString(24620));
                 dbtext.Height = CYLAVIO.Settings.defaultConstants.txtHeight;
                 var labelPoint = zero + new Vector2d(ResourceConstants.ReadDouble(139220), ResourceConstants.ReadDouble(139228));
-                // The first label, at num3 == 0, uses a different justification from the rest so
+                // The first label, at rowY == 0, uses a different justification from the rest so
                 // that it does not run past the bottom of the scale.
-                dbtext.Justify = (AttachmentPoint)(num3 == 0 ? ResourceConstants.ReadInt32(139240) : ResourceConstants.ReadInt32(139236));
+                dbtext.Justify = (AttachmentPoint)(rowY == 0 ? ResourceConstants.ReadInt32(139240) : ResourceConstants.ReadInt32(139236));
                 // Both Position and AlignmentPoint are set, because non-default justification
                 // places the text by AlignmentPoint.
                 dbtext.Position = new Point3d(labelPoint.X, labelPoint.Y, ResourceConstants.ReadDouble(139244));
@@ -288,36 +288,36 @@ namespace Singletons
             {
                 // The offset labels use the same start rule and step as the vertical grid lines,
                 // so each label falls under a grid line when both are drawn.
-                var num5 = leftOffset < ResourceConstants.ReadDouble(139852) ? ResourceConstants.ReadInt32(139860) : (int)leftOffset;
-                for (var num6 = num5; (num6 > (int)Math.Ceiling(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139928); num6 += gridInterval)
+                var labelStart = leftOffset < ResourceConstants.ReadDouble(139852) ? ResourceConstants.ReadInt32(139860) : (int)leftOffset;
+                for (var labelX = labelStart; (labelX > (int)Math.Ceiling(rightLimit) ? 1 : 0) == ResourceConstants.ReadInt32(139928); labelX += gridInterval)
                 {
-                    zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139864));
+                    zero = new Point2d(labelX - leftOffset, ResourceConstants.ReadDouble(139864));
                     // Every Nth interval, where N is the stored multiplier, gets a different text
                     // size and justification from the others. The test uses the offset value
                     // itself, so it depends on where the start value falls.
-                    if (num6 % (ResourceConstants.ReadInt32(139880) * gridInterval) == ResourceConstants.ReadInt32(139884))
+                    if (labelX % (ResourceConstants.ReadInt32(139880) * gridInterval) == ResourceConstants.ReadInt32(139884))
                     {
-                        list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139888), ResourceConstants.ReadDouble(139896), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139904), gridTextStyleId));
+                        list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139888), ResourceConstants.ReadDouble(139896), labelX.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139904), gridTextStyleId));
                     }
                     else
                     {
-                        list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139908), ResourceConstants.ReadDouble(139916), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139924), gridTextStyleId));
+                        list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139908), ResourceConstants.ReadDouble(139916), labelX.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139924), gridTextStyleId));
                     }
                 }
                 if (leftOffset < ResourceConstants.ReadDouble(139932))
                 {
                     // When leftOffset is below the threshold, labels also run downward from a
                     // fixed start until they pass the adjusted leftOffset.
-                    for (var num6 = ResourceConstants.ReadInt32(139940); (num6 < (int)Math.Floor(leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(140008); num6 -= gridInterval)
+                    for (var labelX = ResourceConstants.ReadInt32(139940); (labelX < (int)Math.Floor(leftOffset) ? 1 : 0) == ResourceConstants.ReadInt32(140008); labelX -= gridInterval)
                     {
-                        zero = new Point2d(num6 - leftOffset, ResourceConstants.ReadDouble(139944));
-                        if (num6 % (ResourceConstants.ReadInt32(139960) * gridInterval) == ResourceConstants.ReadInt32(139964))
+                        zero = new Point2d(labelX - leftOffset, ResourceConstants.ReadDouble(139944));
+                        if (labelX % (ResourceConstants.ReadInt32(139960) * gridInterval) == ResourceConstants.ReadInt32(139964))
                         {
-                            list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139968), ResourceConstants.ReadDouble(139976), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139984), gridTextStyleId));
+                            list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139968), ResourceConstants.ReadDouble(139976), labelX.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(139984), gridTextStyleId));
                         }
                         else
                         {
-                            list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139988), ResourceConstants.ReadDouble(139996), num6.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(140004), gridTextStyleId));
+                            list.Add(DrawingTextFactory.MakeText(nsl, origin, zero, ResourceConstants.ReadDouble(139988), ResourceConstants.ReadDouble(139996), labelX.ToString(StringTable.ReadInternedString(24620)), (AttachmentPoint)ResourceConstants.ReadInt32(140004), gridTextStyleId));
                         }
                     }
                 }
@@ -326,8 +326,8 @@ namespace Singletons
             // The title is centred on width / constant, measured from the local origin, and placed
             // above graphTop.
             v = new Point2d(width / ResourceConstants.ReadDouble(140020), graphTop + ResourceConstants.ReadDouble(140028));
-            var text2 = CrossSectionNameReader.GetTitle(xSection);
-            list.Add(GridLabelFactory.Create(title, origin, v, ResourceConstants.ReadDouble(140036), ResourceConstants.ReadDouble(140044), text2, titleTextStyleId));
+            var sectionTitle = CrossSectionNameReader.GetTitle(xSection);
+            list.Add(GridLabelFactory.Create(title, origin, v, ResourceConstants.ReadDouble(140036), ResourceConstants.ReadDouble(140044), sectionTitle, titleTextStyleId));
             // This repeats the centre-line visibility test, so the centre labels appear exactly
             // when the centre line does.
             var showCentreLabels = !(minOffset <= ResourceConstants.ReadDouble(140052)) ? (byte)ResourceConstants.ReadInt32(140072) != 0 : (!(maxOffset >= ResourceConstants.ReadDouble(140060)) ? 1 : 0) == ResourceConstants.ReadInt32(140068);
@@ -357,9 +357,9 @@ namespace Singletons
                 {
                     list.Add(DrawingTextFactory.MakeText(nsl, origin, v, ResourceConstants.ReadDouble(140348), ResourceConstants.ReadDouble(140356), StringTable.ReadInternedString(161575), (AttachmentPoint)ResourceConstants.ReadInt32(140364), titleTextStyleId));
                 }
-                // num11 is one shared text setting for every elevation and offset label in the
+                // labelTextHeight is one shared text setting for every elevation and offset label in the
                 // table.
-                var num11 = ResourceConstants.ReadDouble(140368);
+                var labelTextHeight = ResourceConstants.ReadDouble(140368);
                 foreach (LabelPair labelPair in xSection.LabelPairs)
                 {
                     // location holds the raw offset. The section base is subtracted separately for
@@ -369,7 +369,7 @@ namespace Singletons
                     var elevationValue = Math.Round(LabelPairElevationGetter.GetValue(labelPair), ResourceConstants.ReadInt32(140400));
                     // A label whose offset equals the stored value gets a different justification
                     // from the others. This is an exact floating-point comparison.
-                    list.Add(DrawingTextFactory.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140392), num11, elevationValue.ToString(StringTable.ReadInternedString(89560)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(labelPair) == ResourceConstants.ReadDouble(140404) ? ResourceConstants.ReadInt32(140416) : ResourceConstants.ReadInt32(140412)), gridTextStyleId));
+                    list.Add(DrawingTextFactory.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140392), labelTextHeight, elevationValue.ToString(StringTable.ReadInternedString(89560)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(labelPair) == ResourceConstants.ReadDouble(140404) ? ResourceConstants.ReadInt32(140416) : ResourceConstants.ReadInt32(140412)), gridTextStyleId));
                     var line2 = new Line();
                     v = Point2dTranslator.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140420), ResourceConstants.ReadDouble(140428)));
                     line2.StartPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140436));
@@ -386,7 +386,7 @@ namespace Singletons
                     labelPosition = location + new Vector2d(-SectionBaseReader.Read(xSection), ResourceConstants.ReadDouble(140496));
                     // The offset label shows the raw offset rounded, not the shifted drawing x.
                     var offsetValue = Math.Round(LabelPairRdGetter.GetOffset(labelPair), ResourceConstants.ReadInt32(140512));
-                    list.Add(DrawingTextFactory.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140504), num11, offsetValue.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(labelPair) == ResourceConstants.ReadDouble(140516) ? ResourceConstants.ReadInt32(140528) : ResourceConstants.ReadInt32(140524)), gridTextStyleId));
+                    list.Add(DrawingTextFactory.MakeText(nsl, origin, labelPosition, ResourceConstants.ReadDouble(140504), labelTextHeight, offsetValue.ToString(StringTable.ReadInternedString(29420)), (AttachmentPoint)(LabelPairRdGetter.GetOffset(labelPair) == ResourceConstants.ReadDouble(140516) ? ResourceConstants.ReadInt32(140528) : ResourceConstants.ReadInt32(140524)), gridTextStyleId));
                     var line3 = new Line();
                     v = Point2dTranslator.Apply(location, new Vector2d(ResourceConstants.ReadDouble(140532), ResourceConstants.ReadDouble(140540)));
                     line3.StartPoint = new Point3d(v.X, v.Y, ResourceConstants.ReadDouble(140548));

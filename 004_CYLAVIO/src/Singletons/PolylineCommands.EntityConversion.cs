@@ -29,23 +29,23 @@ namespace Singletons
 				SlotHolder046.ReportError(SlotHolder076.FormatValue(StringTable.ReadInternedString(159045)));
 				return;
 			}
-			TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(217532)];
-			array[ResourceConstants.ReadInt32(217536)] = new TypedValue(ResourceConstants.ReadInt32(217540), StringTable.ReadInternedString(185936));
+			TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(217532)];
+			filterValues[ResourceConstants.ReadInt32(217536)] = new TypedValue(ResourceConstants.ReadInt32(217540), StringTable.ReadInternedString(185936));
 			PromptSelectionOptions promptSelectionOptions = SelectionPromptOptionsFactory.CreateSelectionOptions();
-			SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array);
+			SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterValues);
 			PromptSelectionResult promptSelectionResult = FilteredSelectionPrompter.GetSelection(editor, filter);
 			// The arc and circle segment counts start unset and are asked for at most once per
 			// run. The first arc or circle prompts, and every later one in the same selection
 			// reuses the answer.
-			int num2 = ResourceConstants.ReadInt32(217544);
-			int num3 = ResourceConstants.ReadInt32(217548);
+			int arcSegmentCount = ResourceConstants.ReadInt32(217544);
+			int circleSegmentCount = ResourceConstants.ReadInt32(217548);
 			// A cancelled or empty selection leaves the command before the document is locked or a
 			// transaction is started.
 			if (((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217552) ? 1 : 0) == ResourceConstants.ReadInt32(217556))
 			{
 				return;
 			}
-			bool flag = ResourceConstants.ReadInt32(217560) != 0;
+			bool converted = ResourceConstants.ReadInt32(217560) != 0;
 			ObjectId[] objectIds = SelectionIdExtractor.GetObjectIds(PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult));
 
 			DocumentLock documentLock = DocumentLocker.LockDocument(document);
@@ -67,10 +67,10 @@ namespace Singletons
 						if (entity is Circle)
 						{
 							Circle circle = entity as Circle;
-							if (num3 == ResourceConstants.ReadInt32(217580))
+							if (circleSegmentCount == ResourceConstants.ReadInt32(217580))
 							{
-								num3 = IntegerInputPrompter.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186025)), ResourceConstants.ReadInt32(217584), ResourceConstants.ReadInt32(217588));
-								if (num3 == ResourceConstants.ReadInt32(217592))
+								circleSegmentCount = IntegerInputPrompter.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186025)), ResourceConstants.ReadInt32(217584), ResourceConstants.ReadInt32(217588));
+								if (circleSegmentCount == ResourceConstants.ReadInt32(217592))
 								{
 									// This return leaves inside the transaction without
 									// committing. Disposing an uncommitted transaction aborts it,
@@ -79,34 +79,34 @@ namespace Singletons
 									return;
 								}
 							}
-							polyline2 = CircleSegmentedPolylineConverter.CircleToPolyline(circle, num3);
-							flag = ResourceConstants.ReadInt32(217596) != 0;
+							polyline2 = CircleSegmentedPolylineConverter.CircleToPolyline(circle, circleSegmentCount);
+							converted = ResourceConstants.ReadInt32(217596) != 0;
 						}
 						else if (entity is Line)
 						{
 							Line line = entity as Line;
 							polyline2 = LineToPolylineConverter.LineToPolyline(line);
-							flag = ResourceConstants.ReadInt32(217600) != 0;
+							converted = ResourceConstants.ReadInt32(217600) != 0;
 						}
 						else if (entity is Ellipse)
 						{
 							Ellipse ellipse = entity as Ellipse;
 							polyline2 = EllipsePolylineConverter.EllipseToPolyline(ellipse);
-							flag = ResourceConstants.ReadInt32(217604) != 0;
+							converted = ResourceConstants.ReadInt32(217604) != 0;
 						}
 						else if (entity is Spline)
 						{
 							Spline spline = entity as Spline;
 							polyline2 = (Polyline)SplineToPolylineConverter.ToPolyline(spline);
-							flag = ResourceConstants.ReadInt32(217608) != 0;
+							converted = ResourceConstants.ReadInt32(217608) != 0;
 						}
 						else if (entity is Arc)
 						{
 							Arc arc = entity as Arc;
-							if (num2 == ResourceConstants.ReadInt32(217612))
+							if (arcSegmentCount == ResourceConstants.ReadInt32(217612))
 							{
-								num2 = IntegerInputPrompter.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186046)), ResourceConstants.ReadInt32(217616), ResourceConstants.ReadInt32(217620));
-								if (num2 == ResourceConstants.ReadInt32(217624))
+								arcSegmentCount = IntegerInputPrompter.GetInteger(SlotHolder076.FormatValue(StringTable.ReadInternedString(186046)), ResourceConstants.ReadInt32(217616), ResourceConstants.ReadInt32(217620));
+								if (arcSegmentCount == ResourceConstants.ReadInt32(217624))
 								{
 									// Same as the circle prompt. Cancelling here also aborts all
 									// conversions made earlier in the loop.
@@ -115,22 +115,22 @@ namespace Singletons
 							}
 							// The arc conversion receives the entered count reduced by a fixed
 							// amount, unlike the circle, which receives the count as entered.
-							polyline2 = ArcPolylineApproximator.ArcToPolyline(arc, num2 - ResourceConstants.ReadInt32(217628));
-							flag = ResourceConstants.ReadInt32(217632) != 0;
+							polyline2 = ArcPolylineApproximator.ArcToPolyline(arc, arcSegmentCount - ResourceConstants.ReadInt32(217628));
+							converted = ResourceConstants.ReadInt32(217632) != 0;
 						}
 						else if (entity is Region)
 						{
 							Region region = entity as Region;
 							polyline2 = RegionPolylineConverter.RegionToPolyline(region);
-							flag = ResourceConstants.ReadInt32(217636) != 0;
+							converted = ResourceConstants.ReadInt32(217636) != 0;
 						}
 						else if (entity is Polyline2d)
 						{
 							Polyline2d polyline2d = entity as Polyline2d;
 							polyline2 = (Polyline)SplineToPolylineConverter.ToPolyline(Polyline2dSplineGetter.ToCurve(polyline2d));
-							flag = ResourceConstants.ReadInt32(217640) != 0;
+							converted = ResourceConstants.ReadInt32(217640) != 0;
 						}
-						if (flag)
+						if (converted)
 						{
 							// The source was opened for write above. UpgradeOpen keeps the call
 							// valid if it comes back read-only. The original is erased before the
@@ -209,9 +209,9 @@ namespace Singletons
 			// The tolerance is stored exactly as entered, with no conversion.
 			MinimumScale = PromptDoubleValueGetter.GetDoubleValue(promptDoubleResult2);
 			PromptSelectionOptions options = SelectionPromptOptionsFactory.CreateSelectionOptions();
-			TypedValue[] array = new TypedValue[ResourceConstants.ReadInt32(217724)];
-			array[ResourceConstants.ReadInt32(217728)] = new TypedValue(ResourceConstants.ReadInt32(217732), StringTable.ReadInternedString(67859));
-			SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(array);
+			TypedValue[] filterValues = new TypedValue[ResourceConstants.ReadInt32(217724)];
+			filterValues[ResourceConstants.ReadInt32(217728)] = new TypedValue(ResourceConstants.ReadInt32(217732), StringTable.ReadInternedString(67859));
+			SelectionFilter filter = SelectionFilterFactory.CreateSelectionFilter(filterValues);
 			PromptSelectionResult promptSelectionResult = SelectionWithOptionsPrompter.GetSelection(editor, options, filter);
 			if (((int)SelectionStatusReader.GetSelectionStatus(promptSelectionResult) == ResourceConstants.ReadInt32(217736) ? 1 : 0) == ResourceConstants.ReadInt32(217740))
 			{
@@ -219,9 +219,9 @@ namespace Singletons
 			}
 			SelectionSet selectionSet = PromptSelectionSetGetter.GetSelectionSet(promptSelectionResult);
 			string option = SlotHolder076.FormatValue(StringTable.ReadInternedString(186109));
-			int num2 = SelectionSetCounter.GetCount(selectionSet);
+			int selectionCount = SelectionSetCounter.GetCount(selectionSet);
 
-			int num3 = ResourceConstants.ReadInt32(217744);
+			int processedCount = ResourceConstants.ReadInt32(217744);
 			ProgressMeter progressMeter = ProgressMeterFactory.CreateProgressMeter();
 			ProgressMeterStarter.Start(progressMeter, SingletonHolder11812.CreateString(StringTable.ReadInternedString(23821), SlotHolder076.FormatValue(StringTable.ReadInternedString(186109))));
 			ProgressMeterLimitSetter.SetLimit(progressMeter, SelectionSetCounter.GetCount(selectionSet));
@@ -243,16 +243,16 @@ namespace Singletons
 						Polyline polyline = (Polyline)TransactionObjectOpener.GetObject(transaction, SelectedObjectIdReader.GetObjectId(id), OpenMode.ForWrite);
 						// Layer, colour, linetype scale, linetype and extended data are read from
 						// the source before it is erased, then copied onto the rebuilt polyline.
-						string text = EntityLayerNameGetter.GetLayer(polyline);
-						int num5 = EntityColorIndexReader.GetColorIndex(polyline);
-						double num6 = PolylineDisplayPropertyReader.GetScale(polyline);
+						string layerName = EntityLayerNameGetter.GetLayer(polyline);
+						int colorIndex = EntityColorIndexReader.GetColorIndex(polyline);
+						double linetypeScale = PolylineDisplayPropertyReader.GetScale(polyline);
 						ResultBuffer resultBuffer = DbObjectXDataReader.GetXData(polyline);
 						// The polyline is rebuilt as a new entity instead of being edited in
 						// place, which is why its properties are carried over one by one.
 						Polyline polyline2 = PolylineBuilder.SimplifyPolyline(polyline, MinimumScale, EndWidth);
-						EntityColorIndexSetter.SetColorIndex(polyline2, num5);
-						EntityLayerSetter.SetLayer(polyline2, text);
-						PolylineDisplayPropertySetter.SetLinetypeScale(polyline2, num6);
+						EntityColorIndexSetter.SetColorIndex(polyline2, colorIndex);
+						EntityLayerSetter.SetLayer(polyline2, layerName);
+						PolylineDisplayPropertySetter.SetLinetypeScale(polyline2, linetypeScale);
 						PolylineClosureLinetypeSetter.SetLinetype(polyline2, PolylineLinetypeAndClosureReader.GetLinetype(polyline));
 						if (ResultBufferInequalityChecker.AreDifferent(resultBuffer, null))
 						{
@@ -267,10 +267,10 @@ namespace Singletons
 						EntityAdder.AddToTransaction(transaction, polyline2, ResourceConstants.ReadInt32(217764) != 0);
 						num4 += ResourceConstants.ReadInt32(217768);
 						ProgressMeterStepper.MeterProgress(progressMeter);
-						num3 += ResourceConstants.ReadInt32(217772);
+						processedCount += ResourceConstants.ReadInt32(217772);
 						// Percent of the selection done, for example 3 of 12 processed gives 0.25
 						// times the scale factor.
-						double percent = (double)num3 / (double)num2 * ResourceConstants.ReadDouble(217776);
+						double percent = (double)processedCount / (double)selectionCount * ResourceConstants.ReadDouble(217776);
 						StatusBarProgressReporter.ShowProgress(option, percent);
 						// Pumping messages and redrawing after every entity keeps the progress
 						// display live during long selections.

@@ -7,31 +7,31 @@ namespace CYLAVIO.Extensions {
     public static partial class Face3DExtenstions {
         
         public static Point3d GetPoint(Teigha.DatabaseServices.Face face, Point3d p) {
-            Point3d point = face.GetVertexAt(0);
-            Point3d point2 = face.GetVertexAt(1);
-            Point3d point3 = face.GetVertexAt(2);
+            Point3d vertexA = face.GetVertexAt(0);
+            Point3d vertexB = face.GetVertexAt(1);
+            Point3d vertexC = face.GetVertexAt(2);
             // Same ray-to-opposite-edge method as getZ, built on flattened copies of the vertices.
-            Teigha.DatabaseServices.Line line = new Teigha.DatabaseServices.Line(new Point3d(point.X, point.Y, 0), p);
-            Teigha.DatabaseServices.Line line2 = new Teigha.DatabaseServices.Line(new Point3d(point2.X, point2.Y, 0), new Point3d(point3.X, point3.Y, 0));
+            Teigha.DatabaseServices.Line line = new Teigha.DatabaseServices.Line(new Point3d(vertexA.X, vertexA.Y, 0), p);
+            Teigha.DatabaseServices.Line line2 = new Teigha.DatabaseServices.Line(new Point3d(vertexB.X, vertexB.Y, 0), new Point3d(vertexC.X, vertexC.Y, 0));
             Point3dCollection points = new Point3dCollection();
             line.IntersectWith(line2, global::Teigha.DatabaseServices.Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
-            Point3d point4 = new Point3d();
+            Point3d edgePoint = new Point3d();
             if ((points.Count > 0)) {
-                point4 = points[0];
+                edgePoint = points[0];
             }
             // Restores the 3D ends so the Z values of B and C are used.
-            line2.StartPoint = point2;
-            line2.EndPoint = point3;
-            double x = point4.X;
+            line2.StartPoint = vertexB;
+            line2.EndPoint = vertexC;
+            double x = edgePoint.X;
             Point3d startPoint = line2.StartPoint;
             Point3d endPoint = line2.EndPoint;
             double Z = GetZ(x, startPoint.X, endPoint.X, startPoint.Z, endPoint.Z);
-            Teigha.DatabaseServices.Line line3 = new Teigha.DatabaseServices.Line(point, new Point3d(point4.X, point4.Y, Z));
+            Teigha.DatabaseServices.Line line3 = new Teigha.DatabaseServices.Line(vertexA, new Point3d(edgePoint.X, edgePoint.Y, Z));
             double X = p.X;
             Point3d startPoint4 = line3.StartPoint;
             Point3d endPoint3 = line3.EndPoint;
-            double num5 = GetZ(X, startPoint4.X, endPoint3.X, startPoint4.Z, endPoint3.Z);
-            return new Point3d(p.X, p.Y, num5);
+            double height = GetZ(X, startPoint4.X, endPoint3.X, startPoint4.Z, endPoint3.Z);
+            return new Point3d(p.X, p.Y, height);
         }
         
         /// <summary>
@@ -39,19 +39,19 @@ namespace CYLAVIO.Extensions {
         /// of 0.5 and a height of 4.
         /// </summary>
         public static double GetZ(double x, double x1, double x2, double z1, double z2) {
-            double num = 0;
-            double num2 = ((x - x1) 
+            double height = 0;
+            double ratio = ((x - x1) 
                         / (x2 - x1));
             // When x1 equals x2 and x differs from them, the division gives infinity, so the
             // result falls back to z1.
-            if ((double.IsInfinity(num2) == false)) {
-                num = (((z2 - z1) 
-                            * num2) + z1);
+            if ((double.IsInfinity(ratio) == false)) {
+                height = (((z2 - z1) 
+                            * ratio) + z1);
             }
             else {
-                num = z1;
+                height = z1;
             }
-            return num;
+            return height;
         }
         
         /// <summary>
@@ -92,19 +92,19 @@ namespace CYLAVIO.Extensions {
                     Point3dCollection points = new Point3dCollection();
                     // The segment A-p is extended to meet B-C: the ray from A through p.
                     line.IntersectWith(line2, global::Teigha.DatabaseServices.Intersect.ExtendThis, points, IntPtr.Zero, IntPtr.Zero);
-                    Point3d point9 = new Point3d();
+                    Point3d edgePoint = new Point3d();
                     if ((points.Count > 0)) {
-                        point9 = points[0];
+                        edgePoint = points[0];
                     }
                     // Puts back the real 3D ends, which were flattened only for the plan
                     // intersection, so their Z values can be read.
                     line2.StartPoint = pointB;
                     line2.EndPoint = pointC;
-                    double x4 = point9.X;
+                    double x4 = edgePoint.X;
                     Point3d startPoint = line2.StartPoint;
                     Point3d endPoint = line2.EndPoint;
-                    double num4 = GetZ(x4, startPoint.X, endPoint.X, startPoint.Z, endPoint.Z);
-                    Teigha.DatabaseServices.Line line4 = new Teigha.DatabaseServices.Line(pointA, new Point3d(point9.X, point9.Y, num4));
+                    double edgeZ = GetZ(x4, startPoint.X, endPoint.X, startPoint.Z, endPoint.Z);
+                    Teigha.DatabaseServices.Line line4 = new Teigha.DatabaseServices.Line(pointA, new Point3d(edgePoint.X, edgePoint.Y, edgeZ));
                     // Each nested finally disposes its line even if a later step throws, in
                     // reverse order of creation.
                     try {
@@ -141,13 +141,13 @@ namespace CYLAVIO.Extensions {
                         / (a - x));
             // An edge with constant X gives no X ratio, so the ratio is taken along Y instead.
             if ((a - x == 0)) {
-                double num2 = p.Y;
-                double num3 = p1.Y;
-                double num4 = p2.Y;
-                double num5 = ((num2 - num3) 
-                            / (num4 - num3));
+                double y = p.Y;
+                double y1 = p1.Y;
+                double y2 = p2.Y;
+                double yRatio = ((y - y1) 
+                            / (y2 - y1));
                 Z = (((Z2 - Z1) 
-                            * num5) + Z1);
+                            * yRatio) + Z1);
             }
             else {
                 Z = (((Z2 - Z1) 

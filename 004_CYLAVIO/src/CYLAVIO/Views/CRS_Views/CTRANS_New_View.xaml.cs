@@ -68,7 +68,7 @@ namespace CYLAVIO.Views.CRS_Views
                 // disposes what is held here, so every marker must be added to this collection as
                 // well as to the transient manager.
                 dBObjectCollection = new DBObjectCollection();
-                bool v = true;
+                bool keepPicking = true;
                 // New points continue the numbering after the existing ones. For example, with 3
                 // points already listed, the first new pick gets number 4.
                 int counter = cRSTransToolsVM.GeodeticTransformedPoints.Count + 1;
@@ -105,7 +105,7 @@ namespace CYLAVIO.Views.CRS_Views
                     tsm.AddTransient(text3, TransientDrawingMode.Main, 128, ic);
                 }
                 // Picks control points one after another. The loop stops only when
-                // the line jig returns null, because v is set to false only there. Every
+                // the line jig returns null, because keepPicking is set to false only there. Every
                 // picked line is recorded, so cancelling never drops a point that was already
                 // picked.
                 do
@@ -113,7 +113,7 @@ namespace CYLAVIO.Views.CRS_Views
                     Line line = CYLAVIO.JIGS.LineJigger.Jig();
                     if (line == null)
                     {
-                        v = false;
+                        keepPicking = false;
                         break;
                     }
                     Circle cirCoord = new Circle(line.StartPoint, Vector3d.ZAxis, s);
@@ -147,7 +147,7 @@ namespace CYLAVIO.Views.CRS_Views
                     geodeticTransformedPoints.Add(transformedPoint);
                     cRSTransToolsVM.GeodeticTransformedPoints.Add(transformedPoint);
                     counter++;
-                } while (v);
+                } while (keepPicking);
                 // Recomputes the transformation once, after the whole picking run, instead of once
                 // per point.
                 CTRANS_New_VM.GetMyLatLong(cRSTransToolsVM);
