@@ -526,13 +526,12 @@ namespace CYLAVIO.Views.Cadaster_Views
         }
         private void LabelAll_Click(object sender, RoutedEventArgs e)
         {
+            // The confirmation comes first, so answering No leaves every parcel as it was.
+            if (System.Windows.Forms.MessageBox.Show("Are you sure to Label all parcels?", "Label All", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No) return;
+
             UTL.AnnotateAll();
 
             UTL.Dispatcher();
-
-            // AnnotateAll and Dispatcher run before the confirmation, so they take effect even
-            // when the user answers No.
-            if (System.Windows.Forms.MessageBox.Show("Are you sure to Label all parcels?", "Label All", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No) return;
 
 
             ObjectIdCollection objectIds = new ObjectIdCollection();
