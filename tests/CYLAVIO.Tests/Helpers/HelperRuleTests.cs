@@ -1,9 +1,11 @@
 // Tests of the rules the helpers and extensions compute: polyline centroids and repeated
-// vertices, and the line jig's sampler.
+// vertices, the line jig's sampler, and attribute queries.
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
 using CYLAVIO.JIGS;
 using LanlaZa.ApplicationServices;
 using Teigha.DatabaseServices;
@@ -56,6 +58,18 @@ namespace CYLAVIO.Tests.Helpers
 
             Console.SetIn(new StringReader("*cancel*\n"));
             Assert.Null(LineJigger.Jig());
+        }
+
+        [Fact]
+        public void NotBeforeAQueryValueSelectsTheOtherRows()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Id", typeof(int));
+            table.Columns.Add("Name", typeof(string));
+            foreach (var (id, name) in new[] { (1, "Bob"), (2, "Ann"), (3, "Eve") }) table.Rows.Add(id, name);
+
+            Assert.True(QueryHelper.SelectRowsWithQuery(table, "Name = Not Bob", out var rows));
+            Assert.Equal(new[] { 2, 3 }, rows.Select(r => (int)r["Id"]));
         }
     }
 }

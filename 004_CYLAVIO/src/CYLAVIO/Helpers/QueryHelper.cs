@@ -134,8 +134,10 @@ namespace CYLAVIO.Helpers
                         return false;
                     }
 
+                    // "Not " before the value inverts this sub-query, as it does before the field.
                     if (value.Contains("Not "))
                     {
+                        invSel = true;
                         value = value.Replace("Not ", "");
 
                     }
