@@ -1,5 +1,5 @@
 // Tests of the rules the helpers and extensions compute: polyline centroids and repeated
-// vertices, the line jig's sampler, and attribute queries.
+// vertices, the line jig's sampler, attribute queries and profile style loading.
 using System;
 using System.Data;
 using System.IO;
@@ -70,6 +70,12 @@ namespace CYLAVIO.Tests.Helpers
 
             Assert.True(QueryHelper.SelectRowsWithQuery(table, "Name = Not Bob", out var rows));
             Assert.Equal(new[] { 2, 3 }, rows.Select(r => (int)r["Id"]));
+        }
+
+        [Fact]
+        public void MissingStyleFileLoadsNoProfileStyles()
+        {
+            Assert.Empty(Style_Helper.LoadProfileStyles(Path.Combine(Path.GetTempPath(), "no-such-typeset.xml")));
         }
     }
 }

@@ -18,8 +18,8 @@ namespace CYLAVIO.Helpers
         public static List<ProfileStyle> LoadProfileStyles(string filePath)
         {
             // The existence check happens before XDocument.Load, so a missing file goes through
-            // the application shutdown path instead of reaching the parser.
-            if (!System.IO.File.Exists(filePath)) System.Windows.Forms.Application.Exit();
+            // the application shutdown path and returns an empty list instead of reaching the parser.
+            if (!System.IO.File.Exists(filePath)) { System.Windows.Forms.Application.Exit(); return new List<ProfileStyle>(); }
 
             var styles = new List<ProfileStyle>();
             // The whole file is parsed into memory at once. Malformed XML throws here, before any
