@@ -21,9 +21,9 @@ namespace CYLAVIO.Helpers
             var RBuffer = id.ReadXData(XdataApps.xDataTinApp);
             if (RBuffer == null) return null;
             var Barr = RBuffer.AsArray();
-            // Entry 0 of a result buffer attached as xdata is the registered application name, so
-            // entry 1 holds the key of this object's record in the dictionary.
-            var reference = Barr[1].Value.ToString(); //zero based
+            // Entry 0 of a result buffer attached as xdata is the registered application name and
+            // entry 1 the TIN's name, so entry 2 holds the key of this object's record in the dictionary.
+            var reference = Barr[2].Value.ToString(); //zero based
             using var trx = db.TransactionManager.StartTransaction();
             // The transaction is disposed without Commit, so even a stray write would be rolled
             // back when it aborts.
