@@ -82,7 +82,7 @@ public class Reach
 
 
             
-            profPoint.rwe = intPt.Z;
+            profPoint.rwe = cs.WaterElevation;
 
             profPoint.rightBank = intPts.Cast<Point3d>().First().Z;
 
