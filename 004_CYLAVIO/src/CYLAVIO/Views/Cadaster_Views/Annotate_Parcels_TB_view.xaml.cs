@@ -135,9 +135,9 @@ namespace CYLAVIO.Views.Cadaster_Views
                 PromptAngleOptions pAngleOptions = new PromptAngleOptions("\nSelect first point:");
                 PromptDoubleResult pDoubleResult = editor.GetAngle(pAngleOptions);
                 if (pDoubleResult.Status != PromptStatus.OK) return;
-                // The picked angle arrives in radians and is scaled by 100/π, then rounded with
-                // Math.Round to 2 places; for example, an angle of π/2 stores "50".
-                DataContext_Value.txtAngle = Math.Round(pDoubleResult.Value * 100 / Math.PI, 2).ToString();
+                // The picked angle arrives in radians and is turned into degrees, then rounded with
+                // Math.Round to 2 places; for example, an angle of π/2 stores "90".
+                DataContext_Value.txtAngle = Math.Round(pDoubleResult.Value * 180 / Math.PI, 2).ToString();
                 eUserInter.End();
             }
             finally
