@@ -79,11 +79,11 @@ namespace CYLAVIO.Helpers
                         "]"
                     };
                     string newWkt = String.Concat(extendedArr);
-                    // The unit clause is replaced in unitName, the first segment of the "myunits"
-                    // value, so that segment is the source text the projection WKT is built from;
-                    // only the exact text UNIT["Meter",1.0] is matched, and any other spelling
-                    // leaves the clause unchanged.
-                    string wktString = unitName.Replace(oldWkt, newWkt);
+                    // The unit clause is replaced in the WKT of the drawing's projection, the
+                    // projection the unit info gives, not in the "myunits" unit name; only the
+                    // exact text UNIT["Meter",1.0] is matched, and any other spelling leaves the
+                    // clause unchanged.
+                    string wktString = proj.getCRSWkt().Replace(oldWkt, newWkt);
 
                     // Only a zero false easting written as 0.0 is matched, so a nonzero value
                     // already in the text is kept as it is.
