@@ -282,9 +282,9 @@ namespace CYLAVIO.Helpers
 
         }
         /// <summary>
-        /// Flips the visibility of every model-space block that has a point-group entry. The pg
-        /// argument is never read, so all groups are toggled together, not only pg. Blocks that
-        /// start out mixed stay mixed, because each one is inverted on its own.
+        /// Flips the visibility of every model-space block whose point-group entry names pg (its
+        /// ID); the blocks of other groups are left as they are. Blocks that start out mixed
+        /// stay mixed, because each one is inverted on its own.
         /// </summary>
         public static void ChangePointGroupVisibilty(PointGroup pg)
         {
@@ -330,7 +330,9 @@ namespace CYLAVIO.Helpers
                                 {
                                     // The state is inverted rather than set to a fixed value, so
                                     // calling this twice restores the original visibility.
-                                    entity.Visible = entity.Visible ? false : true;
+                                    Xrecord entry_eed = (Xrecord)acTrans.GetObject(extDictionary.GetAt(pointGroupEntryName), OpenMode.ForRead);
+                                    if (entry_eed.Data != null && entry_eed.Data.AsArray().Any(tv => tv.TypeCode == (int)DxfCode.Text && pg.ID.Equals(tv.Value as string)))
+                                        entity.Visible = entity.Visible ? false : true;
                                 }
                             }
                         }
