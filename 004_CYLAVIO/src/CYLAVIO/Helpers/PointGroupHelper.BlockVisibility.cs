@@ -81,7 +81,7 @@ namespace CYLAVIO.Helpers
                                     // combined. The result therefore depends on model-space order
                                     // and not on all blocks agreeing.
                                     Xrecord entry_eed = (Xrecord)acTrans.GetObject(extDictionary.GetAt(pointGroupEntryName), OpenMode.ForRead);
-                                    if (entry_eed.Data != null && entry_eed.Data.AsArray().Any(tv => tv.TypeCode == (int)DxfCode.ExtendedDataAsciiString && pointGroupName.Equals(tv.Value as string)))
+                                    if (entry_eed.Data != null && entry_eed.Data.AsArray().Any(tv => tv.TypeCode == (int)DxfCode.Text && pointGroupName.Equals(tv.Value as string)))
                                         status = entity.Visible;
                                 }
                             }
@@ -161,10 +161,10 @@ namespace CYLAVIO.Helpers
                                         while (resultEnum.MoveNext())
                                         {
                                             TypedValue rb = resultEnum.Current;
-                                            // Only ExtendedDataAsciiString values take part in the
+                                            // Only Text values take part in the
                                             // match. Other type codes in the same record are
                                             // treated as null and skipped.
-                                            string value = rb.TypeCode == (int)DxfCode.ExtendedDataAsciiString ? rb.Value as string : null;
+                                            string value = rb.TypeCode == (int)DxfCode.Text ? rb.Value as string : null;
                                             if (value != null)
                                             {
                                                 if (value.Equals(pointGroupName))
@@ -245,7 +245,7 @@ namespace CYLAVIO.Helpers
                                         while (resultEnum.MoveNext())
                                         {
                                             TypedValue rb = resultEnum.Current;
-                                            string value = rb.TypeCode == (int)DxfCode.ExtendedDataAsciiString ? rb.Value as string : null;
+                                            string value = rb.TypeCode == (int)DxfCode.Text ? rb.Value as string : null;
                                             if (value != null)
                                             {
                                                 if (value.Equals(pointGroupName))
