@@ -58,7 +58,7 @@ namespace CYLAVIO.Helpers
             int i = 1;
             foreach (var tpt in tiffPoints)
             {
-                CogoPoint pt = new CogoPoint();
+                CogoPoint pt = new CogoPoint(tpt.X, tpt.Y, tpt.Z);
                 // Points are numbered from 1 in list order. Layer and description are left blank.
                 pt.no = (i++);
                 pt.layer = "";
