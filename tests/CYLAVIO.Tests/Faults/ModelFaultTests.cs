@@ -10,6 +10,7 @@ using CYLAVIO.Models.Geodetic;
 using CYLAVIO.Models.LandXML;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.Models.Topography;
+using CYLAVIO.Extensions;
 using Application = LanlaZa.ApplicationServices.Application;
 using Newtonsoft.Json.Linq;
 using Teigha.DatabaseServices;
@@ -182,6 +183,19 @@ namespace CYLAVIO.Tests.Faults
             Assert.Equal(new[] { 4.25, 45.5 }, features[0]["geometry"]["coordinates"].Select(v => (double)v));
             Assert.Equal(new[] { 4.0, 45, 5, 46 }, features[1]["geometry"]["coordinates"].SelectMany(p => p).Select(v => (double)v));
             Assert.Equal(new[] { 5.0, 45 }, features[2]["geometry"]["coordinates"][0][1].Select(v => (double)v));
+        }
+
+        [Fact]
+        public void DocProjectionReadsARecordWithAUnitNameButNoFactor()
+        {
+            // The drawing's stored map info may hold the unit's name without its factor: the
+            // projection still comes from the record's WKT.
+            Console.SetOut(new StringWriter());
+            Application.DocumentManager.Add("");
+            string wkt = "PROJCS[\"WGS 84 / UTM zone 33N\",GEOGCS[\"WGS 84\"],AUTHORITY[\"EPSG\",\"32633\"]]";
+            var record = new ResultBuffer(new[] { "IT", "32633", "UTM 33N", wkt, "m" }.Select(v => new TypedValue((int)DxfCode.Text, v)).ToArray());
+            Application.DocumentManager.MdiActiveDocument.addXrecordData(CYLAVIO.Constants.Dictionary.Name, CYLAVIO.Constants.Dictionary.Key, record);
+            Assert.Equal(global::Singletons.BlockExporter.ParseProjection(wkt)?.EPSG, CYLAVIO.Models.KML.KMLWriter.getDocProjection()?.EPSG);
         }
     }
 }

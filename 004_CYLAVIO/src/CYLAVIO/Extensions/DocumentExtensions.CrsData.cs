@@ -53,9 +53,9 @@ namespace CYLAVIO.Extensions
                 // The projection is built from the wkt read above; one it can't parse leaves it null.
                 projection = Singletons.BlockExporter.ParseProjection(wkt);
 
-                // Records written without unit entries stop before CRSMPU, so the default unit is
-                // used instead of indexing past the end.
-                if (values.Length > Constants.ResultBuffer.CRSMPU)
+                // Records written without both unit entries stop before CRSMPU+1, so the default
+                // unit is used instead of indexing past the end.
+                if (values.Length > Constants.ResultBuffer.CRSMPU + 1)
                 {
                     splitted = values[Constants.ResultBuffer.CRSMPU].StrValue().Split(',');
                     var mpumisura = splitted[0];
@@ -115,7 +115,7 @@ namespace CYLAVIO.Extensions
                 var crsCode = splitted[0];
                 projection = Singletons.BlockExporter.ParseProjection(wkt);
 
-                if (values.Length > Constants.ResultBuffer.CRSMPU)
+                if (values.Length > Constants.ResultBuffer.CRSMPU + 1)
                 {
                     splitted = values[Constants.ResultBuffer.CRSMPU].StrValue().Split(',');
                     var mpumisura = splitted[0];

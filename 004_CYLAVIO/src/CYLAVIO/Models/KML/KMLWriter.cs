@@ -41,9 +41,9 @@ namespace CYLAVIO.Models.KML {
    string[] lslData1 = sSrsWkt.Split(Constants.kNull);
    string wkt = Convert.ToString(lslData1[0]);
    UnitLANNODEX lannodex;
-   // Unit data exists only when the record has more than four values. Slot 4 holds the unit name
+   // Unit data exists only when the record has both unit values: slot 4 holds the unit name
    // and slot 5 holds its numeric factor.
-   if (dbxData.Length > 4) {
+   if (dbxData.Length > 5) {
     string WktUnits = Convert.ToString(dbxData[4].Value);
     string[] lslData2 = WktUnits.Split(Constants.kNull);
     string unitString = Convert.ToString(lslData2[0]);
