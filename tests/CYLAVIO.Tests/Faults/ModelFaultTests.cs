@@ -11,6 +11,7 @@ using CYLAVIO.Models.LandXML;
 using CYLAVIO.Models.Raster;
 using CYLAVIO.Models.Topography;
 using CYLAVIO.Extensions;
+using CYLAVIO.Helpers;
 using Application = LanlaZa.ApplicationServices.Application;
 using Newtonsoft.Json.Linq;
 using Teigha.DatabaseServices;
@@ -196,6 +197,28 @@ namespace CYLAVIO.Tests.Faults
             var record = new ResultBuffer(new[] { "IT", "32633", "UTM 33N", wkt, "m" }.Select(v => new TypedValue((int)DxfCode.Text, v)).ToArray());
             Application.DocumentManager.MdiActiveDocument.addXrecordData(CYLAVIO.Constants.Dictionary.Name, CYLAVIO.Constants.Dictionary.Key, record);
             Assert.Equal(global::Singletons.BlockExporter.ParseProjection(wkt)?.EPSG, CYLAVIO.Models.KML.KMLWriter.getDocProjection()?.EPSG);
+        }
+
+        [Fact]
+        public void LandXmlFacesKeepTheOrderTheirNeighboursReferTo()
+        {
+            // A strip of faces, each naming its neighbours by their place in the list: the file
+            // gives the faces in that order, so face k's corners and neighbours are the k-th F.
+            var faces = new List<Triangle>();
+            for (int k = 0; k < 6; k++)
+            {
+                var t = new Triangle(new LandXmlPoint(k, 0, 10 + k), new LandXmlPoint(k + 1, 0, 11 + k), new LandXmlPoint(k, 1, 12 + k));
+                t.nIDs.AddRange(new[] { k, k + 2, 0 });
+                faces.Add(t);
+            }
+            string file = Path.Combine(NewFolder(), "tin.xml");
+            try { new LandXMLWriter(file, faces, new TinStatistics(10, 17) { Name = "EG" }).WriteLandXML(); }
+            catch (System.ComponentModel.Win32Exception) { } // the text editor it opens the file in
+            var doc = System.Xml.Linq.XDocument.Load(file);
+            var pnts = doc.Descendants().Where(e => e.Name.LocalName == "P").ToDictionary(e => e.Attribute("id").Value, e => e.Value);
+            var written = doc.Descendants().Where(e => e.Name.LocalName == "F").ToList();
+            Assert.Equal(faces.Select(f => string.Join(" ", f.nIDs)), written.Select(f => f.Attribute("n").Value));
+            Assert.Equal(faces.Select(f => $"0 {f.p1.X} {f.p1.Z}"), written.Select(f => pnts[f.Value.Split(' ')[0]]));
         }
     }
 }

@@ -182,11 +182,11 @@ namespace CYLAVIO.Models.LandXML
                 .Select((point, index) => new {point, index})
                 .ToDictionary(x => x.point, x => x.index);
 
-            var sendFaces = new ConcurrentBag<Face2>();
+            var sendFaces = new List<Face2>();
 
-            // Faces land in the ConcurrentBag in no fixed order, so the written face order differs
-            // from Faces and from run to run.
-            Parallel.ForEach(Faces, triangle =>
+            // Faces are written in the order of Faces, the order their neighbour references
+            // count by.
+            Faces.ForEach(triangle =>
             {
                 // Every face vertex was added to the lookup above, so this check only fails if
                 // point equality disagrees between the two passes; such a face would be left out
