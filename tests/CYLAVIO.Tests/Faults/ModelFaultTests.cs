@@ -109,6 +109,18 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void TinStatisticsTableNamesEachValueItShows()
+        {
+            // The TIN manager's statistics table: each row's label names the value beside it.
+            var tds = new TinDataset("T", 10, 14);
+            Assert.Equal(new[] { ("Tin_MaxZ", "14"), ("Tin_MinZ", "10") }, tds.TinStatisticsData.Take(2).Select(r => (r.Key, r.Value)));
+            tds = new TinDataset("T", new List<TriFace> { new TriFace(new Point3d(0, 0, 10), new Point3d(1, 0, 11), new Point3d(0, 1, 12)) });
+            tds.setStatisticsData();
+            Assert.Equal(new[] { "Tin_MaxZ", "Tin_MinZ", "Tin_Mean", "Tin_Triangles", "Tin_Points" }, tds.TinStatisticsData.Select(r => r.Key));
+            Assert.Equal(new[] { "1", "3" }, tds.TinStatisticsData.Skip(3).Select(r => r.Value));
+        }
+
+        [Fact]
         public void ProfileAlongAShortLineRunsFromItsStartToItsEndInOrder()
         {
             // A line draped on a TIN (and the profile from a TIN) from (1,0) to (35,0) over ground

@@ -40,21 +40,21 @@ namespace CYLAVIO.Models.Topography
 			this.maxZ = this.stats.MaxZ;
 
 			string s_mean = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean");
-			string s_q1 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q1");
-			string s_q3 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3");
-			string s_median = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median");
-			string s_skew = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Skewness");
+			string s_max = CYLAVIO.Globals.LOC.LOC.GetString("Tin_MaxZ");
+			string s_min = CYLAVIO.Globals.LOC.LOC.GetString("Tin_MinZ");
+			string s_tris = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Triangles");
+			string s_pts = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Points");
 			string s_kurt = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Kurtosis");
 
 			// Values use plain ToString() here, so they show more digits than after
 			// setStatisticsData.
 			this.TinStatisticsData = new ObservableCollection<KeyValuePair<string, string>>(new List<KeyValuePair<string, string>>
 			{
-				new KeyValuePair<string, string>(s_q1, this.stats.MaxZ.ToString()),
-				new KeyValuePair<string, string>(s_mean, this.stats.MinZ.ToString()),
-				new KeyValuePair<string, string>(s_q3, this.stats.Mean.ToString()),
-				new KeyValuePair<string, string>(s_median, this.stats.NumberOfTriangles.ToString()),
-				new KeyValuePair<string, string>(s_skew, this.stats.NumberOfPoints.ToString())
+				new KeyValuePair<string, string>(s_max, this.stats.MaxZ.ToString()),
+				new KeyValuePair<string, string>(s_min, this.stats.MinZ.ToString()),
+				new KeyValuePair<string, string>(s_mean, this.stats.Mean.ToString()),
+				new KeyValuePair<string, string>(s_tris, this.stats.NumberOfTriangles.ToString()),
+				new KeyValuePair<string, string>(s_pts, this.stats.NumberOfPoints.ToString())
 			});
 
 
@@ -76,9 +76,9 @@ namespace CYLAVIO.Models.Topography
 			this.maxZ = this.stats.MaxZ;
 			TinStatisticsData = new ObservableCollection<KeyValuePair<string, string>>(new List<KeyValuePair<string, string>>
 			{
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean"), this.stats.MaxZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median"), this.stats.MinZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3"), this.stats.Mean.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_MaxZ"), this.stats.MaxZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_MinZ"), this.stats.MinZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean"), this.stats.Mean.ToString()),
 			});
 			_ToggleVisibilityCommand = new RelayCommand(_ => ToggleVisibility());
 		}
@@ -98,9 +98,9 @@ namespace CYLAVIO.Models.Topography
 			this.maxZ = this.stats.MaxZ;
 			TinStatisticsData = new ObservableCollection<KeyValuePair<string, string>>(new List<KeyValuePair<string, string>>
 			{
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean"), this.stats.MaxZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median"), this.stats.MinZ.ToString()),
-				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3"), this.stats.Mean.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_MaxZ"), this.stats.MaxZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_MinZ"), this.stats.MinZ.ToString()),
+				new KeyValuePair<string, string>(CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean"), this.stats.Mean.ToString()),
 			});
 			_ToggleVisibilityCommand = new RelayCommand(_ => ToggleVisibility());
 		}
@@ -376,21 +376,21 @@ namespace CYLAVIO.Models.Topography
 		{
 
 			string s_mean = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Mean");
-			string s_q1 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q1");
-			string s_q3 = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Q3");
-			string s_median = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Median");
-			string s_skew = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Skewness");
+			string s_max = CYLAVIO.Globals.LOC.LOC.GetString("Tin_MaxZ");
+			string s_min = CYLAVIO.Globals.LOC.LOC.GetString("Tin_MinZ");
+			string s_tris = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Triangles");
+			string s_pts = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Points");
 			string s_kurt = CYLAVIO.Globals.LOC.LOC.GetString("Tin_Kurtosis");
 
 			// "N2" follows the current culture, so 1234.5 shows as "1,234.50" under en-US; counts
 			// stay unformatted.
 			this.TinStatisticsData = new ObservableCollection<KeyValuePair<string, string>>(new List<KeyValuePair<string, string>>
 			{
-				new KeyValuePair<string, string>(s_q1, this.stats.MaxZ.ToString("N2")),
-				new KeyValuePair<string, string>(s_mean, this.stats.MinZ.ToString("N2")),
-				new KeyValuePair<string, string>(s_q3, this.stats.Mean.ToString("N2")),
-				new KeyValuePair<string, string>(s_median, this.stats.NumberOfTriangles.ToString()),
-				new KeyValuePair<string, string>(s_skew, this.stats.NumberOfPoints.ToString()),
+				new KeyValuePair<string, string>(s_max, this.stats.MaxZ.ToString("N2")),
+				new KeyValuePair<string, string>(s_min, this.stats.MinZ.ToString("N2")),
+				new KeyValuePair<string, string>(s_mean, this.stats.Mean.ToString("N2")),
+				new KeyValuePair<string, string>(s_tris, this.stats.NumberOfTriangles.ToString()),
+				new KeyValuePair<string, string>(s_pts, this.stats.NumberOfPoints.ToString()),
 			});
 		}
 
