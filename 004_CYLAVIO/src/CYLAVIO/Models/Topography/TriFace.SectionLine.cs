@@ -108,10 +108,10 @@ namespace CYLAVIO.Models.Topography
             }
             else
             {
-                // With any count other than five values, index 1 feeds both chainage and leftOff
-                // and index 3 the group; fewer than four values throws.
+                // With any count other than five values, index 1 holds the chainage, index 2 the
+                // left offset and index 3 the group; fewer than four values throws.
                 this.chainage = Math.Round(Convert.ToDouble(Convert.ToString(rba[1].Value)), 3);
-                this.leftOff = Convert.ToDouble(Convert.ToString(rba[1].Value));
+                this.leftOff = Convert.ToDouble(Convert.ToString(rba[2].Value));
                 this.groupName = Convert.ToString(rba[3].Value);
             }
             this.length = sp.DistanceTo(ep);
