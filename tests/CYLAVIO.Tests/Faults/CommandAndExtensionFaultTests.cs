@@ -139,6 +139,32 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void PolylineDividedByAPolylineGivesBothPartsAndKeepsTheDivider()
+        {
+            Database db = NewDocument().Database;
+            var lot = new Polyline();
+            lot.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
+            lot.AddVertexAt(1, new Point2d(10, 0), 0, 0, 0);
+            lot.AddVertexAt(2, new Point2d(10, 10), 0, 0, 0);
+            lot.AddVertexAt(3, new Point2d(0, 10), 0, 0, 0);
+            lot.Closed = true;
+            var divider = new Polyline();
+            divider.AddVertexAt(0, new Point2d(3, -1), 0, 0, 0);
+            divider.AddVertexAt(1, new Point2d(3, 12.5), 0, 0, 0);
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                ms.AppendEntity(divider);
+                tr.AddNewlyCreatedDBObject(divider, true);
+                // The cut at x = 3 leaves a 3 by 10 part and a 7 by 10 part; the divider stays.
+                List<Polyline> parts = lot.divideIntoTwo(divider, false);
+                Assert.Equal(new[] { 30.0, 70.0 }, parts.Select(p => Math.Round(p.Area, 6)).OrderBy(a => a));
+                Assert.False(divider.IsErased);
+                tr.Commit();
+            }
+        }
+
+        [Fact]
         public void LotAddedInTheLotPanelKeepsItsParcelData()
         {
             Database db = NewDocument().Database;

@@ -35,13 +35,12 @@ namespace CYLAVIO.Extensions
                 }
                 foreach (var item in listPnt)
                 {
-                    // GetDistAtPoint gives a length along the outline, so the floor test only
-                    // passes when that length is a whole number, and the point is then inserted at
-                    // the vertex index equal to that length.
+                    // A crossing inside a segment (a parameter that is not whole) is put in as a
+                    // vertex after that segment's start vertex; one on a vertex is there already.
                     Teigha.Geometry.Point3d p2 = pl.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.ZCoordinate), false);
-                    double b = pl.GetDistAtPoint(p2);
-                    if (Math.Floor(b) == b)
-                        pl.AddVertexAt((int)b, new Teigha.Geometry.Point2d(item.x, item.y), 0, 0, 0);
+                    double b = pl.GetParameterAtPoint(p2);
+                    if (Math.Floor(b) != b)
+                        pl.AddVertexAt((int)b + 1, new Teigha.Geometry.Point2d(item.x, item.y), 0, 0, 0);
                 }
                 Teigha.DatabaseServices.Polyline pl2 = new Teigha.DatabaseServices.Polyline();
                 Teigha.DatabaseServices.Polyline pl3 = new Teigha.DatabaseServices.Polyline();
@@ -49,34 +48,34 @@ namespace CYLAVIO.Extensions
                 {
                     foreach (var item in listPnt)
                     {
-                        // The same whole-length test inserts each crossing point as a vertex of
-                        // the dividing polyline, which is changed in place and not cloned.
+                        // Each crossing is put in the same way as a vertex of the dividing
+                        // polyline, which is changed in place and not cloned.
                         Teigha.Geometry.Point3d pOnL = l.GetClosestPointTo(new Teigha.Geometry.Point3d(item.x, item.y, item.ZCoordinate), false);
-                        double mid1 = l.GetDistAtPoint(pOnL);
-                        if (Math.Floor(mid1) == mid1)
+                        double mid1 = l.GetParameterAtPoint(pOnL);
+                        if (Math.Floor(mid1) != mid1)
                         {
-                            l.AddVertexAt((int)mid1, new Teigha.Geometry.Point2d(item.x, item.y), 0, 0, 0);
+                            l.AddVertexAt((int)mid1 + 1, new Teigha.Geometry.Point2d(item.x, item.y), 0, 0, 0);
                         }
                     }
 
                     Teigha.Geometry.Point3d p0 = new Teigha.Geometry.Point3d(listPnt[0].x, listPnt[0].y, listPnt[0].ZCoordinate);
                     Teigha.Geometry.Point3d p1 = new Teigha.Geometry.Point3d(listPnt[1].x, listPnt[1].y, listPnt[1].ZCoordinate);
                     // These min and max along the dividing polyline are overwritten below, so only
-                    // positions along the outline decide the split.
+                    // parameters on the outline decide the split.
                     p0 = l.GetClosestPointTo(new Teigha.Geometry.Point3d(p0.X, p0.Y, p0.Z), false);
-                    double mid = l.GetDistAtPoint(p0);
+                    double mid = l.GetParameterAtPoint(p0);
                     p1 = l.GetClosestPointTo(new Teigha.Geometry.Point3d(p1.X, p1.Y, p1.Z), false);
-                    double mid2 = l.GetDistAtPoint(p1);
+                    double mid2 = l.GetParameterAtPoint(p1);
                     double min = Math.Min(mid, mid2);
                     double max = Math.Max(mid, mid2);
                     Teigha.Geometry.Point3d p2 = pl.GetClosestPointTo(p0, false);
-                    mid = pl.GetDistAtPoint(p2);
+                    mid = pl.GetParameterAtPoint(p2);
                     p2 = pl.GetClosestPointTo(p1, false);
-                    mid2 = pl.GetDistAtPoint(p2);
+                    mid2 = pl.GetParameterAtPoint(p2);
                     min = Math.Min(mid, mid2);
                     max = Math.Max(mid, mid2);
-                    // Floor turns each crossing's length along the outline into a vertex index;
-                    // for lengths 3.4 and 7.9 the indices are 3 and 7.
+                    // Each crossing is now a vertex of the outline, so Floor turns its parameter
+                    // into that vertex's index.
                     int midInt1 = (int)Math.Floor(min);
                     int maxInt1 = (int)Math.Floor(max);
                     try
@@ -88,10 +87,10 @@ namespace CYLAVIO.Extensions
                         pl2.ConstantWidth = 0.01;
                         pl2.Closed = true;
                         listPl.Add(pl2);
-                        // The dividing polyline is erased between the two trims, so the second
-                        // trim gets an erased entity; a Teigha exception here or in either trim is
-                        // swallowed and leaves zero or one part in the list.
-                        l.Erase();
+                        // The dividing polyline is reversed between the two trims, so it runs the
+                        // other way for the second, complementary part; a Teigha exception in
+                        // either trim is swallowed and leaves zero or one part in the list.
+                        l.ReverseCurve();
                         pl3 = TrimPolylineBetween(pl, maxInt1, midInt1, l);
                         pl3.ConstantWidth = 0.01;
                         pl3.Closed = true;
