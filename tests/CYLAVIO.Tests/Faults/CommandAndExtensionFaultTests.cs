@@ -139,6 +139,38 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void NestedBlockEntitiesTakeTheOuterInsertion()
+        {
+            Database db = NewDocument().Database;
+            BlockReference outer;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var table = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                var inner = new BlockTableRecord { Name = "INNER" };
+                ObjectId innerId = table.Add(inner);
+                tr.AddNewlyCreatedDBObject(inner, true);
+                var line = new Line(new Point3d(0, 0, 0), new Point3d(1, 0, 0));
+                inner.AppendEntity(line);
+                tr.AddNewlyCreatedDBObject(line, true);
+                var outerDef = new BlockTableRecord { Name = "OUTER" };
+                ObjectId outerId = table.Add(outerDef);
+                tr.AddNewlyCreatedDBObject(outerDef, true);
+                var innerRef = new BlockReference(new Point3d(10, 0, 0), innerId);
+                outerDef.AppendEntity(innerRef);
+                tr.AddNewlyCreatedDBObject(innerRef, true);
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                outer = new BlockReference(new Point3d(100, 50, 0), outerId);
+                ms.AppendEntity(outer);
+                tr.AddNewlyCreatedDBObject(outer, true);
+                tr.Commit();
+            }
+            // The line sits at (10,0) in OUTER, and OUTER is inserted at (100,50).
+            var drawn = (Line)Assert.Single(outer.GetEntitiesInBlockRecursively(db));
+            Assert.True(drawn.StartPoint.IsEqualTo(new Point3d(110, 50, 0)), drawn.StartPoint.ToString());
+            Assert.True(drawn.EndPoint.IsEqualTo(new Point3d(111, 50, 0)), drawn.EndPoint.ToString());
+        }
+
+        [Fact]
         public void PolylineDividedByAPolylineGivesBothPartsAndKeepsTheDivider()
         {
             Database db = NewDocument().Database;

@@ -42,9 +42,11 @@ namespace CYLAVIO.Extensions {
                         var ent = (tr.GetObject(objId, OpenMode.ForRead)) as Entity;
                         if (ent == null) continue;
                         // Nested references are expanded through a recursive call, so the result
-                        // holds only non-block entities.
+                        // holds only non-block entities; each then takes this reference's
+                        // transform on top of the inner one.
                         if (ent is BlockReference innerRef) {
                             var lst = GetEntitiesInBlockRecursively(innerRef, db);
+                            lst.ForEach(nested => nested.TransformBy(blockRef.BlockTransform));
                             enLst.AddRange(lst);
                         }
 
