@@ -171,6 +171,18 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void FacePointHeightLiesOnTheFacePlane()
+        {
+            // The plane z = x + 2y through (0,0,0), (10,0,10), (0,10,20).
+            var face = new Face(new Point3d(0, 0, 0), new Point3d(10, 0, 10), new Point3d(0, 10, 20), new Point3d(0, 0, 0), true, true, true, true);
+            Assert.Equal(8, Face3DExtenstions.GetPoint(face, new Point3d(2, 3, 0)).Z, 6);
+            // A point due north of the first corner, and a face whose far edge runs north-south.
+            Assert.Equal(10, face.getZ(new Point2d(0, 5)), 6);
+            var turned = new Face(new Point3d(0, 0, 0), new Point3d(10, 0, 10), new Point3d(10, 10, 30), new Point3d(0, 0, 0), true, true, true, true);
+            Assert.Equal(14, turned.getZ(new Point2d(6, 4)), 6);
+        }
+
+        [Fact]
         public void PolylineDividedByAPolylineGivesBothPartsAndKeepsTheDivider()
         {
             Database db = NewDocument().Database;

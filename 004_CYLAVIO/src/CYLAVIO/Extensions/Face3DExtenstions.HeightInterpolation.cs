@@ -14,7 +14,7 @@ namespace CYLAVIO.Extensions {
             Teigha.DatabaseServices.Line line = new Teigha.DatabaseServices.Line(new Point3d(vertexA.X, vertexA.Y, 0), p);
             Teigha.DatabaseServices.Line line2 = new Teigha.DatabaseServices.Line(new Point3d(vertexB.X, vertexB.Y, 0), new Point3d(vertexC.X, vertexC.Y, 0));
             Point3dCollection points = new Point3dCollection();
-            line.IntersectWith(line2, global::Teigha.DatabaseServices.Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
+            line.IntersectWith(line2, global::Teigha.DatabaseServices.Intersect.ExtendThis, points, IntPtr.Zero, IntPtr.Zero);
             Point3d edgePoint = new Point3d();
             if ((points.Count > 0)) {
                 edgePoint = points[0];
@@ -25,12 +25,12 @@ namespace CYLAVIO.Extensions {
             double x = edgePoint.X;
             Point3d startPoint = line2.StartPoint;
             Point3d endPoint = line2.EndPoint;
-            double Z = GetZ(x, startPoint.X, endPoint.X, startPoint.Z, endPoint.Z);
+            double Z = GetPoint(edgePoint, startPoint, endPoint).Z;
             Teigha.DatabaseServices.Line line3 = new Teigha.DatabaseServices.Line(vertexA, new Point3d(edgePoint.X, edgePoint.Y, Z));
             double X = p.X;
             Point3d startPoint4 = line3.StartPoint;
             Point3d endPoint3 = line3.EndPoint;
-            double height = GetZ(X, startPoint4.X, endPoint3.X, startPoint4.Z, endPoint3.Z);
+            double height = GetPoint(new Point3d(X, p.Y, 0), startPoint4, endPoint3).Z;
             return new Point3d(p.X, p.Y, height);
         }
         
@@ -103,7 +103,7 @@ namespace CYLAVIO.Extensions {
                     double x4 = edgePoint.X;
                     Point3d startPoint = line2.StartPoint;
                     Point3d endPoint = line2.EndPoint;
-                    double edgeZ = GetZ(x4, startPoint.X, endPoint.X, startPoint.Z, endPoint.Z);
+                    double edgeZ = GetPoint(edgePoint, startPoint, endPoint).Z;
                     Teigha.DatabaseServices.Line line4 = new Teigha.DatabaseServices.Line(pointA, new Point3d(edgePoint.X, edgePoint.Y, edgeZ));
                     // Each nested finally disposes its line even if a later step throws, in
                     // reverse order of creation.
@@ -111,7 +111,7 @@ namespace CYLAVIO.Extensions {
                         double X = p.X;
                         Point3d startPoint4 = line4.StartPoint;
                         Point3d endPoint3 = line4.EndPoint;
-                        Z = GetZ(X, startPoint4.X, endPoint3.X, startPoint4.Z, endPoint3.Z);
+                        Z = GetPoint(new Point3d(X, p.Y, 0), startPoint4, endPoint3).Z;
                     }
                     finally {
                         line4.Dispose();
