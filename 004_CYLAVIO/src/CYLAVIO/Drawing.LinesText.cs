@@ -273,21 +273,21 @@ public partial class Drawing
 		// Convert.ToInt32 rounds to the nearest integer and sends halves to the even neighbour, so
 		// 2.5 becomes 2 and 3.5 becomes 4. A value outside the Int32 range throws
 		// OverflowException.
-		int num2 = num / 100000;
-		int num3 = num % 100000;
-		// Each branch pads only the remainder range it tests. A remainder that matches no branch,
-		// such as 0, leaves text2 empty, so the result ends in "+".
-		if (num3 >= 10000 && num3 < 100000)
-		{
-			text2 = "0" + num3;
-		}
-		else if (num3 >= 100 && num3 < 1000)
-		{
-			text2 = "0" + num3;
-		}
-		else if (num3 >= 1 && num3 < 10)
+		int num2 = num / 1000;
+		int num3 = num % 1000;
+		// The metres after the "+" are padded to three digits, so 1050 gives "1+050" and 0 gives
+		// "000". A negative remainder matches no branch and leaves text2 empty.
+		if (num3 >= 100 && num3 < 1000)
 		{
 			text2 = num3.ToString();
+		}
+		else if (num3 >= 10 && num3 < 100)
+		{
+			text2 = "0" + num3;
+		}
+		else if (num3 >= 0 && num3 < 10)
+		{
+			text2 = "00" + num3;
 		}
 		// The part before the "+" is printed without padding, so 0 gives "0".
 		text = string.Concat(num2.ToString(), "+", text2);

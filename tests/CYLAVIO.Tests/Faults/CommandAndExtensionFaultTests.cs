@@ -136,6 +136,9 @@ namespace CYLAVIO.Tests.Faults
         {
             // The section titles label a chainage with its kilometres and three-digit metres.
             Assert.Equal("12km+005", Drawing.getRdString(12005L, "#0km+000.###;#;#"));
+            // The plain overload splits the same way: 1050 is 1 km and 50 m.
+            Assert.Equal("1+050", Drawing.getRdString(1050d));
+            Assert.Equal("12+345", Drawing.getRdString(12345d));
         }
 
         [Fact]
