@@ -138,10 +138,12 @@ namespace CYLAVIO
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             Editor ed = doc.Editor;
+            using (DocumentLock docLock = doc.LockDocument())
             using (Teigha.DatabaseServices.Transaction acTrans = db.TransactionManager.StartTransaction())
             {
 
                 DBDictionary layoutDict = acTrans.GetObject(db.LayoutDictionaryId, OpenMode.ForRead) as DBDictionary;
+                List<string> found = new List<string>();
 
                 using (var it = layoutDict.GetEnumerator())
                 {
@@ -154,12 +156,15 @@ namespace CYLAVIO
                         if (lst.Contains(key))
                         {
 
-                            // Deletion goes through the layout manager while the layout dictionary
-                            // is being enumerated, and this method takes no document lock.
-                            Teigha.DatabaseServices.LayoutManager.Current.DeleteLayout(key);
+                            // The names are gathered first and deleted through the layout manager
+                            // once the layout dictionary is no longer being enumerated.
+                            found.Add(key);
                         }
                     }
                 }
+                foreach (string key in found)
+                    Teigha.DatabaseServices.LayoutManager.Current.DeleteLayout(key);
+                acTrans.Commit();
 
             }
             ed.Regen();

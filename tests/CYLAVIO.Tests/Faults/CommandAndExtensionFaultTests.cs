@@ -142,6 +142,17 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void LayoutsNamedInTheListAreAllDeleted()
+        {
+            NewDocument();
+            Drawing.Createlayout("SHEET_A");
+            Drawing.Createlayout("SHEET_B");
+            Drawing.EraseAllLayouts(new List<string> { "SHEET_A", "SHEET_B" });
+            Assert.DoesNotContain("SHEET_A", Drawing.getlayoutList());
+            Assert.DoesNotContain("SHEET_B", Drawing.getlayoutList());
+        }
+
+        [Fact]
         public void NestedBlockEntitiesTakeTheOuterInsertion()
         {
             Database db = NewDocument().Database;
