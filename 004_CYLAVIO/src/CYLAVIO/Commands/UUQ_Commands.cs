@@ -825,7 +825,18 @@ namespace CYLAVIO.Commands
                     }
                 }
 
-                // The host pastes the clipboard's image at the picked point as an OLE object.
+                // The host pastes the clipboard's image at the picked point as an OLE object once
+                // this command is done; the newest entity of model space is noted first, so that the
+                // scan below does not take an older entity for the pasted frame.
+                ObjectId lastBeforePaste = ObjectId.Null;
+                using (Transaction before = db.TransactionManager.StartTransaction())
+                {
+                    foreach (ObjectId idObj in (BlockTableRecord)before.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead))
+                    {
+                        if (idObj.IsErased == false)
+                            lastBeforePaste = idObj;
+                    }
+                }
                 insertQrCodeOle(string.Concat("_PASTECLIP ", p3d.X.ToString(System.Globalization.CultureInfo.InvariantCulture), ",", p3d.Y.ToString(System.Globalization.CultureInfo.InvariantCulture), " ")).Wait();
 
 
@@ -846,8 +857,7 @@ namespace CYLAVIO.Commands
                     ObjectId idCopiedObject = ObjectId.Null;
 
                     // The loop keeps the last non-erased entity in model space, taken to be the
-                    // OLE frame just pasted. If model space is empty, GetObject on the null id
-                    // throws.
+                    // OLE frame just pasted when it is newer than the one noted before the paste.
                     foreach (ObjectId idObj in blockTableRecordModelSpace)
                     {
                         if (idObj.IsErased == false)
@@ -855,6 +865,11 @@ namespace CYLAVIO.Commands
                             idCopiedObject = idObj;
                         }
                     }
+
+                    // The same entity as before the paste (or an empty model space) means nothing
+                    // was pasted yet, so an older frame is not scaled or moved.
+                    if (idCopiedObject == lastBeforePaste)
+                        return;
 
                     DBObject readObj = trans.GetObject(idCopiedObject, OpenMode.ForRead);
 
