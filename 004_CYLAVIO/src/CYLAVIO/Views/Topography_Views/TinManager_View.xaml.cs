@@ -67,12 +67,13 @@ namespace CYLAVIO.Views.Topography_Views
             ModelSpaceManager_CMD.AddModelSpaceManagerEventHandler(VM);
         }
         /// <summary>
-        /// This overload builds its own view model from the given datasets and does not subscribe
-        /// BeginBlockInserting.
+        /// This overload builds its own view model from the given datasets and, like the one above,
+        /// routes BeginBlockInserting to BlkPalette_BeginBlockInserting.
         /// </summary>
         public TinManager_View(List<TinDataset> tds)
         {
             InitializeComponent();
+            BeginBlockInserting += BlkPalette_BeginBlockInserting;
             ListBoxData.SelectAll<object>(TinListView);
             VM = new TinManager_VM(tds);
             DataContext = VM;
