@@ -105,10 +105,10 @@ namespace Singletons
                     // resolved value; LineTypeName and linetypeId are overwritten just below.
                     lineEntry item = new lineEntry(legend, Ent.Linetype.ToString(), Ent.Color, Ent.LinetypeScale, colorIndex, false);
                     item.LineWeight = Ent.LineWeight;
-                    // A "Continuous" linetype on the entity is looked up again and, if still
-                    // "Continuous", replaced by the linetype of the entity's layer, so the legend
+                    // A "ByLayer" linetype on the entity is looked up again and, if still
+                    // "ByLayer", replaced by the linetype of the entity's layer, so the legend
                     // shows the layer's style.
-                    if (Ent.Linetype == "Continuous")
+                    if (Ent.Linetype == "ByLayer")
                     {
                         LinetypeTable acad_lntt = (LinetypeTable)trans.GetObject(db.LinetypeTableId, OpenMode.ForWrite);
                         LinetypeTableRecord acLineType_item = (LinetypeTableRecord)trans.GetObject(acad_lntt[Ent.Linetype], OpenMode.ForWrite);
@@ -117,7 +117,7 @@ namespace Singletons
 
                         // The name read back from the table matches the key used to find it, so
                         // this branch runs whenever the outer one does.
-                        if (item.LineTypeName == "Continuous")
+                        if (item.LineTypeName == "ByLayer")
                         {
                             LayerTableRecord acLyrTblRec22;
                             acLyrTblRec22 = (LayerTableRecord)trans.GetObject(acLyrTbl2[Ent.Layer], OpenMode.ForWrite);
@@ -128,8 +128,8 @@ namespace Singletons
                     }
                     else
                     {
-                        // Other names, including ByLayer and ByBlock, are copied as they are with
-                        // the entity's own linetype id.
+                        // Other names, including Continuous and ByBlock, are copied as they are
+                        // with the entity's own linetype id.
                         item.LineTypeName = Ent.Linetype;
                         item.linetypeId = Ent.LinetypeId;
                     }
