@@ -127,7 +127,9 @@ namespace Singletons
 
             TypedValue[] filList = new TypedValue[]
             {
-                new TypedValue((int)DxfCode.Operator, "<AND")
+                new TypedValue((int)DxfCode.Operator, "<AND"),
+                new TypedValue((int)DxfCode.Start, "*"),
+                new TypedValue((int)DxfCode.Operator, "AND>")
             };
 
             // SelectAll scans the whole drawing without prompting the user.
