@@ -148,7 +148,7 @@ namespace Singletons
                             BlockReference eBlockReference = eEntity as BlockReference;
                             if (eBlockReference != null)
                             {
-                                if (eBlockReference.Name == pointSymbolSourceFileOld.symbolName)
+                                if (((BlockTableRecord)transaction.GetObject(eBlockReference.DynamicBlockTableRecord, OpenMode.ForRead)).Name == pointSymbolSourceFileOld.symbolName)
                                 {
                                     symbolIdsToUpdate.Add(eId);
                                 }
