@@ -31,7 +31,7 @@ namespace Singletons
             PromptEntityResult entityResult = editor.GetEntity(entityOptions);
             if (entityResult.Status != PromptStatus.OK) return;
             ObjectId polylineId = entityResult.ObjectId;
-            Line line = new Line();
+            Line line = CYLAVIO.JIGS.LineJigger.Jig();
             if (line == null) return;
             Point3d startPoint = line.StartPoint;
             Point3d endPoint = line.EndPoint;
