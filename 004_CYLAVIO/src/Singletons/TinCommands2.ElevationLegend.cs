@@ -185,18 +185,7 @@ namespace Singletons
                     TriangleNet.Geometry.Vertex v1 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref pt), Point3dYReader.GetY(ref pt));
                     MeshVertexElevationSetter.SetZ(v1, Point3dZReader.GetZ(ref pt));
 
-                    TriangleNet.Geometry.Vertex v2 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref pt), Point3dYReader.GetY(ref pt));
-                    MeshVertexElevationSetter.SetZ(v2, Point3dZReader.GetZ(ref pt));
-
-                    TriangleNet.Geometry.Vertex v3 = TriangleNetVertexFactory.CreateVertex(Point3dPlanarCoordinateReader.GetX(ref pt), Point3dYReader.GetY(ref pt));
-                    MeshVertexElevationSetter.SetZ(v3, Point3dZReader.GetZ(ref pt));
-
                     MeshPolygonVertexAdder.AddVertex(p, v1);
-                    MeshPolygonVertexAdder.AddVertex(p, v2);
-                    MeshPolygonVertexAdder.AddVertex(p, v3);
-                    PolygonSegmentAdder.Add(p, MeshSegmentFactory.CreateSegment(v1, v2), ResourceConstants.ReadInt32(225448) != 0);
-                    PolygonSegmentAdder.Add(p, MeshSegmentFactory.CreateSegment(v2, v3), ResourceConstants.ReadInt32(225452) != 0);
-                    PolygonSegmentAdder.Add(p, MeshSegmentFactory.CreateSegment(v3, v1), ResourceConstants.ReadInt32(225456) != 0);
                 }
 
                 TriangleNet.Meshing.ConstraintOptions cops = MeshConstraintOptionsFactory.CreateOptions();
