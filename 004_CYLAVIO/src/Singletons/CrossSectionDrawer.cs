@@ -45,15 +45,14 @@ namespace Singletons
                 Point3dAssigner.Set(ref framePoint, SmallerValuePicker.Combine(Point3dPlanarCoordinateReader.GetX(ref firstCorner), Point3dPlanarCoordinateReader.GetX(ref secondCorner)), DoubleMaximumPicker.Max(Point3dYReader.GetY(ref firstCorner), Point3dYReader.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131064));
                 Point3dAssigner.Set(ref basePoint, DoubleMaximumPicker.Max(Point3dPlanarCoordinateReader.GetX(ref firstCorner), Point3dPlanarCoordinateReader.GetX(ref secondCorner)), SmallerValuePicker.Combine(Point3dYReader.GetY(ref firstCorner), Point3dYReader.GetY(ref secondCorner)), ResourceConstants.ReadDouble(131072));
                 basePoint = Point3dVectorAdder.Add(basePoint, new Vector3d(ResourceConstants.ReadDouble(131080), ResourceConstants.ReadDouble(131088), ResourceConstants.ReadDouble(131096)));
-                basePoint = firstCorner;
                 if (AboveBelowDrawSectionReader.GetDrawSection(viewModel))
                 {
                     // The scale grows in proportion to the picked width, so the section's offset
                     // follows the rectangle size. Width is never zero here because of the check
                     // above.
                     double scale = width / ResourceConstants.ReadDouble(131104);
-                    // At this point basePoint equals the first corner, so the section origin is
-                    // measured from that pick, shifted along Y by the scaled amount.
+                    // The section origin is measured from the shifted base corner, whatever the
+                    // pick order, and moved along Y by the scaled amount.
                     Point3d sectionOrigin = Point3dVectorAdder.Add(basePoint, new Vector3d(ResourceConstants.ReadDouble(131112), ResourceConstants.ReadDouble(131120) * scale, ResourceConstants.ReadDouble(131128)));
                     DrawCrossSection(CutFillRecordsGetter.GetItems(viewModel), sectionOrigin, width);
                 }
