@@ -271,9 +271,9 @@ namespace Singletons {
 
                 // The line type is set after the entity has been added to the database, because a
                 // named line type is looked up in the database that owns the entity. If that name
-                // is not defined in this drawing, setting it can fail before Commit is reached,
-                // and then nothing is saved.
-                EntityLinetypeSetter.SetLinetype(centerLine, StringTable.ReadInternedString(131566));
+                // is not defined in this drawing, it is not set and the center line keeps its
+                // default line type.
+                if (SymbolTableNameChecker.Has(linetypeTable, StringTable.ReadInternedString(131566))) EntityLinetypeSetter.SetLinetype(centerLine, StringTable.ReadInternedString(131566));
                 TransactionCommitter.Commit(transaction);
             }
             finally {
