@@ -10,15 +10,15 @@ namespace Singletons
     internal partial class PolylineCutter
     {
         /// <summary>
-        /// Obtains a polyline with a particular id.
+        /// Obtains a copy of the polyline with a particular id.
         /// </summary>
         /// <param name="doc">The document.</param>
         /// <param name="h">The id of the polyline.</param>
-        /// <returns>The polyline.</returns>
+        /// <returns>A copy of the polyline, in no database.</returns>
         public static Polyline OpenPolyline(LanlaZa.ApplicationServices.Document doc, ObjectId h)
         {
-            // This new polyline is always replaced by the opened object, or the call throws, so it
-            // is never returned.
+            // This new polyline is always replaced by the opened object's copy, or the call throws,
+            // so it is never returned.
             Polyline lwpolylineFromHandle = new Polyline();
 
             Database db = doc.Database;
@@ -31,10 +31,10 @@ namespace Singletons
 
                 // A direct cast, so an id that is not a Polyline throws InvalidCastException
                 // rather than yielding null.
-                lwpolylineFromHandle = (Polyline)tx.GetObject(h, OpenMode.ForWrite);
+                lwpolylineFromHandle = (Polyline)tx.GetObject(h, OpenMode.ForRead).Clone();
 
-                // The polyline is used after the transaction is committed and disposed, so callers
-                // get an object outside any open transaction.
+                // The transaction closes the drawing's polyline, so callers get a copy they can
+                // read and change after it is committed and disposed; the drawing is not changed.
                 tx.Commit();
             }
 

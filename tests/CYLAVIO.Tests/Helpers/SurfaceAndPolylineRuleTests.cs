@@ -69,6 +69,29 @@ namespace CYLAVIO.Tests.Helpers
         }
 
         [Fact]
+        public void PolylineOpenedByIdIsACopyThatOutlivesItsTransaction()
+        {
+            // A polyline in a drawing, opened by its id and given one more vertex afterwards: the
+            // copy takes it, the drawing's polyline, closed when the transaction ended, keeps two.
+            LanlaZa.ApplicationServices.Document doc = LanlaZa.ApplicationServices.Application.DocumentManager.Add("");
+            Database db = doc.Database;
+            ObjectId id;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                Polyline pl = Open(0, 0, 10, 0);
+                id = ms.AppendEntity(pl);
+                tr.AddNewlyCreatedDBObject(pl, true);
+                tr.Commit();
+            }
+            Polyline opened = global::Singletons.PolylineCutter.OpenPolyline(doc, id);
+            opened.AddVertexAt(2, new Point2d(10, 10), 0, 0, 0);
+            Assert.Equal(3, opened.NumberOfVertices);
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+                Assert.Equal(2, ((Polyline)tr.GetObject(id, OpenMode.ForRead)).NumberOfVertices);
+        }
+
+        [Fact]
         public void HatchBoundariesComeBackAsPolylinesOrAsTheirEdges()
         {
             // A hatch of a polyline gives the polyline back; one of a circle gives its edges, arcs
