@@ -172,7 +172,9 @@ namespace Singletons
                             double rotatedY = vector3d1.X * Math.Sin(angle) + vector3d1.Y * Math.Cos(angle);
                             vector3d0 = new Vector3d(rotatedX, rotatedY, 0);
                             Vector3d vector3d2 = vector3d0.GetNormal();
-                            Point3d endPoint = point + vector3d2 * angle;
+                            // The cut runs the boundary's perimeter from the point, so it reaches
+                            // across the boundary.
+                            Point3d endPoint = point + vector3d2 * boundary.Length();
                             cutLine = new CutLine(point, endPoint);
                         }
                         finally
@@ -196,7 +198,7 @@ namespace Singletons
                             double arcRotatedY = vector3d3.X * Math.Sin(angle) + vector3d3.Y * Math.Cos(angle);
                             vector3d0 = new Vector3d(arcRotatedX, arcRotatedY, 0);
                             Vector3d vector3d4 = vector3d0.GetNormal();
-                            Point3d arcEndPoint = point + vector3d4 * angle;
+                            Point3d arcEndPoint = point + vector3d4 * boundary.Length();
                             cutLine = new CutLine(point, arcEndPoint);
                         }
                         finally

@@ -67,6 +67,18 @@ namespace CYLAVIO.Tests.Commands
         }
 
         [Fact]
+        public void FrontageCutLineReachesAcrossTheLot()
+        {
+            // A 10 by 20 lot fronting on its south side: the cut from the front's middle at a right
+            // angle runs north past the far side (it ran as long as the angle, 1.57).
+            var lot = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 20, 0), new Point3d(0, 20, 0) });
+            var front = new SP_Polyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0) });
+            CutLine cut = global::Singletons.PolylineCutter.ComputeCutLine(new Point3d(5, 0, 0), lot, front, front.StartPoint, Math.PI / 2);
+            Assert.Equal(5, cut.EndPoint.X, 6);
+            Assert.True(cut.EndPoint.Y > 20);
+        }
+
+        [Fact]
         public void RibbonTabDeleteTakesBothPanelsSoCreateAddsThemOnce()
         {
             // The commands run as the host runner runs them; the profile they change is read here.
