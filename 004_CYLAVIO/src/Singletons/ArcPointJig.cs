@@ -5,8 +5,8 @@ using Teigha.Geometry;
 namespace Singletons
 {
     /// <summary>
-    /// Drags the arc from the start point to the end point through the cursor; the prompt's
-    /// rubber band runs from the base point.
+    /// Drags the given arc from the start point to the end point through the cursor; the prompt's
+    /// rubber band runs from the end point.
     /// </summary>
     internal class ArcPointJig : EntityJig
     {
@@ -15,9 +15,9 @@ namespace Singletons
         private readonly Point3d endPoint;
         private Point3d cursor;
 
-        public ArcPointJig(Point3d basePoint, Point3d startPoint, Point3d endPoint) : base(new Arc())
+        public ArcPointJig(Arc arc, Point3d startPoint, Point3d endPoint) : base(arc)
         {
-            this.basePoint = basePoint;
+            basePoint = endPoint;
             this.startPoint = startPoint;
             this.endPoint = endPoint;
             cursor = basePoint;

@@ -61,10 +61,10 @@ namespace Singletons {
             // the two picks.
             Vector3d vector3d = Vector3dScaler.Scale(PointToPointVectorGetter.GetVectorTo(ref firstPoint, secondPoint), ResourceConstants.ReadDouble(218448));
             Arc arc = CenterRadiusArcFactory.CreateArc(Point3dVectorAdder.AddVector(firstPoint, vector3d), Vector3dLengthReader.GetLength(ref vector3d), ResourceConstants.ReadDouble(218456), ResourceConstants.ReadDouble(218464));
-            // The arc above is never appended to the database. The finally block below disposes it
-            // however the command exits.
+            // The arc above is the jig's entity, which the drag reshapes; it is never appended to
+            // the database. The finally block below disposes it however the command exits.
             try {
-              ArcPointJig jig = new ArcPointJig(secondPoint, firstPoint, secondPoint);
+              ArcPointJig jig = new ArcPointJig(arc, firstPoint, secondPoint);
               PromptResult dragResult = EditorJigDragger.Drag(editor, jig);
               if (((int)PromptResultStatusReader.GetDoubleStatus(dragResult) == ResourceConstants.ReadInt32(218472) ? 1 : 0) == ResourceConstants.ReadInt32(218476)) {
                 return;
