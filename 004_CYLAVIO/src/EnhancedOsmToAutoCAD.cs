@@ -152,7 +152,7 @@ out skel qt;", minLat, minLon, maxLat, maxLon);
     /// The file must be in the XML form that the Overpass query above requests, because
     /// XmlSerializer maps it onto OsmData and throws on other input.
     /// </summary>
-    public static void LoadOsmData(string osmFilePath)
+    public static OsmDataSet LoadOsmData(string osmFilePath)
     {
         using (var reader = new StreamReader(osmFilePath))
         {
@@ -161,7 +161,7 @@ out skel qt;", minLat, minLon, maxLat, maxLon);
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof(CYLAVIO.Models.Bing.OsmData));
             osmData = (CYLAVIO.Models.Bing.OsmData)serializer.Deserialize(reader);
 
-            // The data set is built here and is not returned or stored by this method.
+            // The data set is built here and returned to the caller.
             OsmDataSet osmDataSet = new CYLAVIO.Models.Bing.OsmDataSet();
 
             // Process nodes
@@ -183,6 +183,7 @@ out skel qt;", minLat, minLon, maxLat, maxLon);
             if (osmData?.Nodes != null)
                 foreach (var node in osmData.Nodes.Where(n => n.Tag != null && n.Tag.Count > 0))
                     osmDataSet.AddEntity(node.Tag, node.Id, "OSM Annotation", null);
+            return osmDataSet;
         }
     }
 

@@ -57,5 +57,21 @@ namespace CYLAVIO.Tests.Singletons
             Assert.Equal(-10, turned.SourceY, 9);
             Assert.Equal(100, turned.TargetX);
         }
+
+        [Fact]
+        public void LoadedOsmFileGivesItsFeatures()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "<osm><node id=\"1\" lat=\"45\" lon=\"7\"/><node id=\"2\" lat=\"45.1\" lon=\"7.1\"><tag k=\"amenity\" v=\"cafe\"/></node>"
+                    + "<way id=\"9\"><nd ref=\"1\"/><nd ref=\"2\"/><tag k=\"highway\" v=\"track\"/></way></osm>");
+                var data = EnhancedOsmToAutoCAD.LoadOsmData(file);
+                Assert.Equal(new[] { 1L, 2L }, data.categorizedFeatures["highway"]["track"].Single().Nodes.Select(n => n.Id));
+                // A tagged node stands at its own place.
+                Assert.Equal(45.1, data.categorizedFeatures["amenity"]["cafe"].Single().Nodes.Single().Latitude);
+            }
+            finally { File.Delete(file); }
+        }
     }
 }

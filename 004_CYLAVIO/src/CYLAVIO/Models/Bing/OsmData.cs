@@ -115,7 +115,7 @@ namespace CYLAVIO.Models.Bing
                 foreach (long r in nodeRefs)
                     if (Nodes.TryGetValue(r, out Node node)) feature.Nodes.Add(node);
             }
-            else if (Nodes.TryGetValue(id, out Node self) && source == "IsolatedNode")
+            else if (Nodes.TryGetValue(id, out Node self) && (source == "IsolatedNode" || source == "OSM Annotation"))
             {
                 feature.Nodes.Add(self);
             }
