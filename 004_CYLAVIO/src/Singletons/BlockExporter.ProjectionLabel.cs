@@ -22,7 +22,7 @@ namespace Singletons
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83216), StringTable.ReadInternedString(132402) + scale));
             Projection projection = ParseProjection(projectionText);
             string replacement = "";
-            string result = "";
+            string result = projectionText;
             string pattern = StringTable.ReadInternedString(132413);
             MatchCollection matches = Regex.Matches(projectionText, pattern);
             double value;
@@ -68,7 +68,7 @@ namespace Singletons
             value = Math.Round(eastingValue, ResourceConstants.ReadInt32(83248));
             replacement = eastingLabel + value.ToString() + StringTable.ReadInternedString(127666);
             // This replaces inside result, not projectionText; if neither unit test above passed,
-            // result is still "" and the easing and northing replacements have nothing to work on.
+            // result is still the projection text as given, and only its offsets are rewritten.
             result = Regex.Replace(result, pattern, replacement);
             // The northing pattern is chosen again by the same kind of comparison; it must be
             // chosen after the easting replacement, because pattern is reused.
@@ -102,7 +102,7 @@ namespace Singletons
             data.Add(new Teigha.DatabaseServices.TypedValue(ResourceConstants.ReadInt32(83284), StringTable.ReadInternedString(132402) + scale));
             Projection projection = ParseProjection(projectionText);
             string replacement = "";
-            string result = "";
+            string result = projectionText;
             string pattern = StringTable.ReadInternedString(132413);
             MatchCollection matches = Regex.Matches(projectionText, pattern);
             double value;
@@ -137,7 +137,7 @@ namespace Singletons
             string eastingLabel = StringTable.ReadInternedString(127613);
             value = Math.Round(eastingValue, ResourceConstants.ReadInt32(83316));
             replacement = eastingLabel + value.ToString() + StringTable.ReadInternedString(127666);
-            // Works on result, which stays "" when no unit replacement happened above.
+            // Works on result, which stays the given text when no unit replacement happened above.
             result = Regex.Replace(result, pattern, replacement);
             pattern = FalseNorthing.Invoke(projection) < ResourceConstants.ReadDouble(83320) ? StringTable.ReadInternedString(132848) : StringTable.ReadInternedString(127669);
             string northingLabel = StringTable.ReadInternedString(127778);

@@ -384,7 +384,7 @@ namespace CYLAVIO.Models.Geodetic
             xData.Add(new TypedValue(1000, crsPrefix.NAME + name));
             Projection prj = BlockExporter.ParseProjection(wkt);
             string toUnit ="";
-            string newWkt = "";
+            string newWkt = wkt;
             string pattern = StringTable.ReadInternedString(132413);
             // Reading matches by index throws ArgumentOutOfRangeException when the WKT has fewer
             // matches than the index. The first access has no Count guard.
@@ -392,7 +392,7 @@ namespace CYLAVIO.Models.Geodetic
            
             // When a match equals the table string, every match of the pattern is replaced with
             // the new unit clause, not only that one. If neither check succeeds, newWkt stays
-            // empty and the replacements below act on an empty string.
+            // the given WKT and only its false origin is rewritten below.
             if (matches[ResourceConstants.ReadInt32(179040)].Value == StringTable.ReadInternedString(132726))
             {
                 string unitLannodex = lannodex.ToString();
