@@ -34,8 +34,8 @@ namespace Singletons
 					string text = "";
 					System.Xml.Linq.XElement primary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145177))));
 					System.Xml.Linq.XElement secondary;
-					// The secondary element is read only when the primary one is absent. When both
-					// are present, the text stays empty in this method.
+					// The secondary element is read only when the primary one is absent; otherwise
+					// the text is the primary element's.
 					if (primary == null)
 					{
 						secondary = System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145194))));
@@ -44,6 +44,7 @@ namespace Singletons
 							text = XmlElementValueReader.GetValue(System.Linq.Enumerable.FirstOrDefault<System.Xml.Linq.XElement>(XmlChildElementSelector.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145194)))));
 						}
 					}
+					else text = XmlElementValueReader.GetValue(primary);
 					// The rings are collected per item. An item with none adds no polygons, but
 					// its name and text are still read.
 					children = System.Linq.Enumerable.ToList<System.Xml.Linq.XElement>(XmlDescendantFinder.SelectElements(item, XmlQualifiedNameBuilder.GetName(ns, StringTable.ReadInternedString(145154))));
