@@ -33,7 +33,7 @@ namespace Singletons
             var editor = doc.Editor;
             using (var sf = new CYLAVIO.Models.ArcShapeFile.ShapeFile())
             {
-                sf.create(kmlFilename, eShapeType.POLYGON3DM);
+                sf.create(kmlFilename, eShapeType.PointZ);
                 sf.Fields.Add("NAME", eFieldType.STRING);
                 sf.Fields.Add("TYPE", eFieldType.STRING);
                 sf.Fields.Add("STATUS", eFieldType.STRING);
