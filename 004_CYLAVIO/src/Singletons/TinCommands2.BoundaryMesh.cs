@@ -13,8 +13,8 @@ namespace Singletons
     internal partial class TinCommands2
     {
         /// <summary>
-        /// Prompts for one point and appends it as a vertex of the given mesh, then returns the
-        /// same mesh object. The tin_faces, contour and tin_id arguments are not read here. Returns
+        /// Prompts for one point, adds it to the contour polygon and returns the mesh triangulated
+        /// anew from it. The tin_faces, mesh and tin_id arguments are not read here. Returns
         /// null when the user cancels, so callers must check for null before using the result.
         /// </summary>
         public static TriangleNet.Meshing.IMesh AddPointToMesh(List<TriFace> tin_faces, TriangleNet.Meshing.IMesh mesh, Polygon contour, string tin_id)
@@ -37,7 +37,8 @@ namespace Singletons
             // Triangle.NET stores the elevation as a float, so Z loses precision beyond about
             // seven significant digits, e.g. 1234.5678 survives but 123456.789 does not.
             v.SetZ((float)pickedPt.Z);
-            mesh.Vertices.Add(v);
+            contour.Add(v);
+            mesh = contour.Triangulate();
             return mesh;
         }
 
