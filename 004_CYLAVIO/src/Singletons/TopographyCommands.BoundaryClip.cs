@@ -221,6 +221,9 @@ namespace Singletons
             }
             tMeter.Stop();
 
+            // Holds the erase of the old faces until the new ones are saved; disposed without a
+            // commit it undoes the erase, so a failed rebuild keeps the old surface.
+            Transaction rebuild = null;
             try
             {
                 Contour hullPolygon = new Contour(hullPoints, ResourceConstants.ReadInt32(227868), ResourceConstants.ReadInt32(227872) != 0);
@@ -247,6 +250,7 @@ namespace Singletons
                 uMeter.Stop();
 
                 // Erase the faces of the old TIN
+                rebuild = db.TransactionManager.StartTransaction();
                 Transaction Tr = db.TransactionManager.StartTransaction();
                 try
                 {
@@ -324,6 +328,7 @@ namespace Singletons
                 // The same buffer used on the faces is saved together with the new face ids under
                 // the TIN name.
                 SaveTinFaces(tin_name, newFaceIds, resultBuffer);
+                rebuild.Commit();
 
                 // This sets again the system variable first changed when the command started. It
                 // only runs when the whole rebuild succeeds.
@@ -333,6 +338,10 @@ namespace Singletons
             {
                 Application.ShowAlertDialog(SlotHolder076.FormatValue(StringTable.ReadInternedString(191910)));
                 return;
+            }
+            finally
+            {
+                if (rebuild != null) rebuild.Dispose();
             }
 
             FinishCommand();
