@@ -53,5 +53,14 @@ namespace CYLAVIO.Tests.Models
             Assert.Equal(53, back.lat, 7);
             Assert.Equal(6, back.lon, 7);
         }
+
+        [Fact]
+        public void LambertMeridianArcMatchesTheEllipsoidsArc()
+        {
+            // WGS84 meridian arcs from the equator: 30N is 3320113.398 m, 60N 6654072.819 m.
+            var lcc = new LambertConformalConic(new Ellipsoid(Ellipsoid.Models.WGS84), new ProjectionParameters());
+            Assert.Equal(3320113.398, lcc.MeridianArcLength(30), 3);
+            Assert.Equal(6654072.819, lcc.MeridianArcLength(60), 3);
+        }
     }
 }

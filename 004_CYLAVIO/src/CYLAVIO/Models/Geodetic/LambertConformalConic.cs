@@ -139,13 +139,15 @@ namespace CYLAVIO.Models.Geodetic
             double pch3 = Math.Pow(ellipsoid.e, 8);
             double pch4 = Math.Pow(ellipsoid.e, 10);
 
-            // The coefficient of φ drops the e⁶ term and keeps the e⁸ and e¹⁰ terms, so edits must
-            // keep these coefficients as they are to reproduce existing values.
-            double n1 = 1 - (pch / 4) - (3 * pch1 / 64) - (175 * pch3 / 16384) - (441 * pch4 / 65536);
+            // The series in φ, sin 2φ, sin 4φ and sin 6φ, with terms up to e¹⁰ in the coefficient
+            // of φ.
+            double n1 = 1 - (pch / 4) - (3 * pch1 / 64) - (5 * pch2 / 256) - (175 * pch3 / 16384) - (441 * pch4 / 65536);
             double n2 = (3d / 8) * (pch + (pch1 / 4) + (15 * (pch2) / 128) + (35 * (pch3) / 512));
+            double n3 = (15d / 256) * (pch1 + (3 * pch2 / 4) + (35 * pch3 / 64));
+            double n4 = (35d / 3072) * (pch2 + (5 * pch3 / 4));
 
             latitude = ToRadians(latitude);
-            return (ellipsoid.a) * (n1 * latitude - n2 * Math.Sin(2d * latitude));
+            return (ellipsoid.a) * (n1 * latitude - n2 * Math.Sin(2d * latitude) + n3 * Math.Sin(4d * latitude) - n4 * Math.Sin(6d * latitude));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
