@@ -46,7 +46,7 @@ namespace CYLAVIO.Helpers
                     TitleLayer = el.Element(StringTable.ReadInternedString(97713))?.Value,
                     TitleTH = double.Parse(el.Element(StringTable.ReadInternedString(97734))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),
                     Title_Enabled = bool.Parse(el.Element(StringTable.ReadInternedString(97749))?.Value ?? StringTable.ReadInternedString(153067)),
-                    titleLocation = (TitleLocation)(el.Element(StringTable.ReadInternedString(95819))?.Value == StringTable.ReadInternedString(36583) ? ResourceConstants.ReadInt32(156408) : ResourceConstants.ReadInt32(156404)),
+                    titleLocation = Enum.TryParse(el.Element(StringTable.ReadInternedString(95819))?.Value, out TitleLocation storedTitleLocation) ? storedTitleLocation : (TitleLocation)ResourceConstants.ReadInt32(156404),
 
                     ProfileLineLayer = el.Element(StringTable.ReadInternedString(97799))?.Value,
                     ProfileLineThickness = double.Parse(el.Element(StringTable.ReadInternedString(97832))?.Value ?? StringTable.ReadInternedString(24620), CultureInfo.InvariantCulture),

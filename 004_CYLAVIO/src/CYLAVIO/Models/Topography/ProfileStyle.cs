@@ -203,10 +203,10 @@ namespace CYLAVIO.Models.Topography
             // double.Parse here uses the invariant culture, so a value stored with a decimal point
             // reads the same on every machine. int.Parse uses the current culture.
             TitleTH = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97734)), CultureInfo.InvariantCulture);
-            // Only an exact, case-sensitive match of the stored text to this one string selects
-            // the first enum value. Any other text, including an unknown one, falls through to the
-            // second value, so a bad file entry never throws here.
-            titleLocation = (TitleLocation)(Session.Read_TypeSet(StringTable.ReadInternedString(95819)) == StringTable.ReadInternedString(36583) ? ResourceConstants.ReadInt32(156408) : ResourceConstants.ReadInt32(156404));
+            // The stored text is the location's enum name (as ToString gives it); an exact,
+            // case-sensitive name selects that location. Any other text, including an unknown one,
+            // falls through to the second value, so a bad file entry never throws here.
+            titleLocation = Enum.TryParse(Session.Read_TypeSet(StringTable.ReadInternedString(95819)), out TitleLocation storedTitleLocation) ? storedTitleLocation : (TitleLocation)ResourceConstants.ReadInt32(156404);
             BorderLayer = Session.Read_TypeSet(StringTable.ReadInternedString(97776));
             ProfileLineLayer = Session.Read_TypeSet(StringTable.ReadInternedString(97799));
             ProfileLineThickness = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97832)), CultureInfo.InvariantCulture);
@@ -216,8 +216,7 @@ namespace CYLAVIO.Models.Topography
             VGRID_Layer = Session.Read_TypeSet(StringTable.ReadInternedString(97979));
             HGRID_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(97923)), CultureInfo.InvariantCulture);
             VGRID_Interval = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98025)), CultureInfo.InvariantCulture);
-            // Same rule as titleLocation: an exact match gives one VGridStyle, and any other text
-            // gives the other.
+            // An exact match gives one VGridStyle, and any other text gives the other.
             VGRID_Style = (VGridStyle)(Session.Read_TypeSet(StringTable.ReadInternedString(98002)) == StringTable.ReadInternedString(96488) ? ResourceConstants.ReadInt32(156416) : ResourceConstants.ReadInt32(156412));
             VTickSize = double.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98054)), CultureInfo.InvariantCulture);
             VertAxisLabel = bool.Parse(Session.Read_TypeSet(StringTable.ReadInternedString(98073)));
