@@ -51,7 +51,7 @@ namespace CYLAVIO
             return int_pnts;
         }
         /// <summary>
-        /// Only crossings on parallel segment pairs are kept. A crossing at parameter 0 on either
+        /// Only crossings on non-parallel segment pairs are kept. A crossing at parameter 0 on either
         /// polyline is skipped. The point is recomputed from the two segment directions and kept
         /// only when it lies within the segment of pl1 and is a real number.
         /// </summary>
@@ -96,7 +96,7 @@ namespace CYLAVIO
                 Gem.Vector2d vb = new Gem.Vector2d(l2.EndPoint.X - l2.StartPoint.X, l2.EndPoint.Y - l2.StartPoint.Y);
                 bool IsParallel = va.IsParallelTo(vb);
 
-                if (IsParallel == true)
+                if (IsParallel == false)
                 {
                     Gem.Point2d sp1 = new Gem.Point2d(l1.StartPoint.X, l1.StartPoint.Y);
                     Gem.Point2d sp2 = new Gem.Point2d(l2.StartPoint.X, l2.StartPoint.Y);
@@ -194,7 +194,7 @@ namespace CYLAVIO
             return c.GetClosestPointTo(pt, false);
         }
         /// <summary>
-        /// Same filter as for two polylines: only crossings on segments parallel to l2 are kept.
+        /// Same filter as for two polylines: only crossings on segments not parallel to l2 are kept.
         /// Points whose parameter cannot be found are dropped.
         /// </summary>
         public static Gem.Point3dCollection IntersectPolylineWithLine(Db.Polyline pl, Db.Line l2)
@@ -240,7 +240,7 @@ namespace CYLAVIO
                 Gem.Vector2d v1 = new Gem.Vector2d(va.X, va.Y);
                 Gem.Vector2d v2 = new Gem.Vector2d(vb.X, vb.Y);
                 bool IsParallel = v1.IsParallelTo(v2);
-                if (IsParallel == true)
+                if (IsParallel == false)
                 {
                     Gem.Point2d ext11 = new Gem.Point2d(l1.EndPoint.X, l1.EndPoint.Y);
                     Gem.Point2d ext12 = new Gem.Point2d(l1.StartPoint.X, l1.StartPoint.Y);

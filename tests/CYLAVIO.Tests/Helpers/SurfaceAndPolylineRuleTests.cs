@@ -1,6 +1,7 @@
 // Tests of the rules the surface and polyline jobs rest on: the height of a plan point on a
 // terrain face, and the polyline vertex adding and profile-region builders.
 using CYLAVIO.Extensions;
+using System.Linq;
 using CYLAVIO.Helpers;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
@@ -118,6 +119,15 @@ namespace CYLAVIO.Tests.Helpers
             Curve[] edges = Boundary(new Circle(new Point3d(1, 2, 0), Vector3d.ZAxis, 3));
             Assert.All(edges, e => Assert.Equal(3, Assert.IsType<Arc>(e).Radius, 6));
             Assert.Equal(6 * System.Math.PI, System.Linq.Enumerable.Sum(edges, e => ((Arc)e).Length), 6);
+        }
+
+        [Fact]
+        public void PolylinesCrossingAtAnAngleGiveTheirCrossing()
+        {
+            // Two diagonals of a 10 x 10 square cross at (5,5), as polyline and as line.
+            Polyline pl = Open(0, 0, 10, 10);
+            Assert.Equal(new Point3d(5, 5, 0), Assert.Single(GEOM.IntersectPolylineWithPolyline(pl, Open(0, 10, 10, 0)).Cast<Point3d>()));
+            Assert.Equal(new Point3d(5, 5, 0), Assert.Single(GEOM.IntersectPolylineWithLine(pl, new Line(new Point3d(0, 10, 0), new Point3d(10, 0, 0))).Cast<Point3d>()));
         }
     }
 }
