@@ -50,5 +50,23 @@ namespace CYLAVIO.Tests.Models
             }
             finally { File.Delete(file); }
         }
+
+        [Fact]
+        public void NumbersKeepTheirDecimalPointUnderACommaCulture()
+        {
+            string file = Path.GetTempFileName();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                new KMLWriter(file).Append(new KMLLine(new List<Point3d> { new Point3d(174.7, -41.3, 0.5), new Point3d(174.8, -41.2, 0) }));
+                Assert.Equal("174.7,-41.3,0.5 174.8,-41.2,0 ", XDocument.Load(file).Descendants(K + "coordinates").Single().Value);
+                var im = new KmlImage(file, "ortho.jpg");
+                im.setExtents(new LatLon(-41.3, 174.7), new LatLon(-41.2, 174.9));
+                new KMLWriter(file).Append(im);
+                Assert.Equal("174.7", XDocument.Load(file).Descendants(K + "LatLonBox").Single().Element(K + "west").Value);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; File.Delete(file); }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Linq;
 using System.Collections.Generic;
@@ -230,13 +231,13 @@ namespace CYLAVIO.Models.KML {
     // West and east are longitudes, and north and south are latitudes. The same four values are
     // reused for the outer Region, the LatLonBox and the inner Region.
     double left = this.image.west;
-    xtw.WriteElementString("west", Convert.ToString(left));
+    xtw.WriteElementString("west", Convert.ToString(left, CultureInfo.InvariantCulture));
     double right = this.image.east;
-    xtw.WriteElementString("east", Convert.ToString(right));
+    xtw.WriteElementString("east", Convert.ToString(right, CultureInfo.InvariantCulture));
     double top = this.image.north;
-    xtw.WriteElementString("north", Convert.ToString(top));
+    xtw.WriteElementString("north", Convert.ToString(top, CultureInfo.InvariantCulture));
     double bottom = this.image.south;
-    xtw.WriteElementString("south", Convert.ToString(bottom));
+    xtw.WriteElementString("south", Convert.ToString(bottom, CultureInfo.InvariantCulture));
     xtw.WriteEndElement();                         // LatLonAltBox
     xtw.WriteEndElement();                         // Region
 
@@ -259,19 +260,19 @@ namespace CYLAVIO.Models.KML {
 
     // LatLonBox part
     xtw.WriteStartElement("LatLonBox", null);
-    xtw.WriteElementString("west", Convert.ToString(left));
-    xtw.WriteElementString("east", Convert.ToString(right));
-    xtw.WriteElementString("north", Convert.ToString(top));
-    xtw.WriteElementString("south", Convert.ToString(bottom));
+    xtw.WriteElementString("west", Convert.ToString(left, CultureInfo.InvariantCulture));
+    xtw.WriteElementString("east", Convert.ToString(right, CultureInfo.InvariantCulture));
+    xtw.WriteElementString("north", Convert.ToString(top, CultureInfo.InvariantCulture));
+    xtw.WriteElementString("south", Convert.ToString(bottom, CultureInfo.InvariantCulture));
     xtw.WriteEndElement();                         // LatLonBox tag's end
 
     // Region with level of detail
     xtw.WriteStartElement("Region", null);
     xtw.WriteStartElement("LatLonAltBox", null);
-    xtw.WriteElementString("west", Convert.ToString(left));
-    xtw.WriteElementString("east", Convert.ToString(right));
-    xtw.WriteElementString("north", Convert.ToString(top));
-    xtw.WriteElementString("south", Convert.ToString(bottom));
+    xtw.WriteElementString("west", Convert.ToString(left, CultureInfo.InvariantCulture));
+    xtw.WriteElementString("east", Convert.ToString(right, CultureInfo.InvariantCulture));
+    xtw.WriteElementString("north", Convert.ToString(top, CultureInfo.InvariantCulture));
+    xtw.WriteElementString("south", Convert.ToString(bottom, CultureInfo.InvariantCulture));
     xtw.WriteEndElement();                         // LatLonAltBox
     // With minLodPixels at 128, the overlay appears only once its region covers at least 128
     // pixels on screen. A maxLodPixels of -1 means there is no upper limit, so it never disappears
@@ -332,10 +333,10 @@ namespace CYLAVIO.Models.KML {
     // For example, corners at lon 10.5 and lat 20.25 give "10.5,20.25". The corner order decides
     // how the image is stretched, so the four corners must stay in this sequence.
     string Coordinates = string.Join(" ", new string[] {
-     this.NewImage.Corner1.lon + Constants.kComma + this.NewImage.Corner1.lat,
-     this.NewImage.Corner2.lon + Constants.kComma + this.NewImage.Corner2.lat,
-     this.NewImage.Corner3.lon + Constants.kComma + this.NewImage.Corner3.lat,
-     this.NewImage.Corner4.lon + Constants.kComma + this.NewImage.Corner4.lat
+     this.NewImage.Corner1.lon.ToString(CultureInfo.InvariantCulture) + Constants.kComma + this.NewImage.Corner1.lat.ToString(CultureInfo.InvariantCulture),
+     this.NewImage.Corner2.lon.ToString(CultureInfo.InvariantCulture) + Constants.kComma + this.NewImage.Corner2.lat.ToString(CultureInfo.InvariantCulture),
+     this.NewImage.Corner3.lon.ToString(CultureInfo.InvariantCulture) + Constants.kComma + this.NewImage.Corner3.lat.ToString(CultureInfo.InvariantCulture),
+     this.NewImage.Corner4.lon.ToString(CultureInfo.InvariantCulture) + Constants.kComma + this.NewImage.Corner4.lat.ToString(CultureInfo.InvariantCulture)
     });
     xtw.WriteElementString("coordinates", Coordinates);
     xtw.WriteEndElement();                              //LatLonQuad
@@ -511,7 +512,7 @@ namespace CYLAVIO.Models.KML {
       xtw.WriteStartElement("Point", null);
       // KML coordinates are longitude,latitude,altitude with no spaces inside a tuple. Position.X
       // must therefore hold longitude and Position.Y latitude.
-      xtw.WriteElementString("coordinates", item.p.X.ToString() + Constants.kComma + item.p.Y.ToString() + Constants.kComma + item.p.Z.ToString());
+      xtw.WriteElementString("coordinates", item.p.X.ToString(CultureInfo.InvariantCulture) + Constants.kComma + item.p.Y.ToString(CultureInfo.InvariantCulture) + Constants.kComma + item.p.Z.ToString(CultureInfo.InvariantCulture));
       xtw.WriteEndElement();                        //geometry point end
       xtw.WriteEndElement();                        //placemark end
       pm.MeterProgress();
@@ -531,7 +532,7 @@ namespace CYLAVIO.Models.KML {
       // matching entry there.
       xtw.WriteElementString("styleUrl", "#" + item.styleName);
       xtw.WriteStartElement("Point", null);
-      xtw.WriteElementString("coordinates", item.Position.X.ToString() + Constants.kComma + item.Position.Y.ToString() + Constants.kComma + item.Position.Z.ToString());
+      xtw.WriteElementString("coordinates", item.Position.X.ToString(CultureInfo.InvariantCulture) + Constants.kComma + item.Position.Y.ToString(CultureInfo.InvariantCulture) + Constants.kComma + item.Position.Z.ToString(CultureInfo.InvariantCulture));
       xtw.WriteEndElement();
       xtw.WriteEndElement();
       pm.MeterProgress();
@@ -553,7 +554,7 @@ namespace CYLAVIO.Models.KML {
       // Each tuple is followed by one space, which leaves a trailing space after the last one. An
       // empty point list writes an empty coordinates element.
       foreach (Point3d pt in item.pnts) {
-       string[] strCoordinatesArray = new string[] { strCoordinates, pt.X.ToString(), Constants.kComma, pt.Y.ToString(), Constants.kComma, pt.Z.ToString(), " " };
+       string[] strCoordinatesArray = new string[] { strCoordinates, pt.X.ToString(CultureInfo.InvariantCulture), Constants.kComma, pt.Y.ToString(CultureInfo.InvariantCulture), Constants.kComma, pt.Z.ToString(CultureInfo.InvariantCulture), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
       xtw.WriteElementString("coordinates", strCoordinates);        //Path tag
@@ -580,7 +581,7 @@ namespace CYLAVIO.Models.KML {
       // A KML LinearRing has to be closed, with the first point repeated at the end. The points
       // are written exactly as given, so the ring must already be closed.
       foreach (Point3d properties in item.pnts) {
-       string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(), Constants.kComma, properties.Y.ToString(), Constants.kComma, properties.Z.ToString(), " " };
+       string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(CultureInfo.InvariantCulture), Constants.kComma, properties.Y.ToString(CultureInfo.InvariantCulture), Constants.kComma, properties.Z.ToString(CultureInfo.InvariantCulture), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
       xtw.WriteElementString("coordinates", strCoordinates);      //LinearRing tag is coordinates
@@ -607,7 +608,7 @@ namespace CYLAVIO.Models.KML {
       xtw.WriteStartElement("LinearRing", null);
       string strCoordinates = String.Empty;
       foreach (Point3d properties in item.pnts) {
-       string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(), Constants.kComma, properties.Y.ToString(), Constants.kComma, properties.Z.ToString(), " " };
+       string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(CultureInfo.InvariantCulture), Constants.kComma, properties.Y.ToString(CultureInfo.InvariantCulture), Constants.kComma, properties.Z.ToString(CultureInfo.InvariantCulture), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
       xtw.WriteElementString("coordinates", strCoordinates);      //LinearRing tag is coordinates
@@ -638,7 +639,7 @@ namespace CYLAVIO.Models.KML {
       xtw.WriteStartElement("LinearRing", null);
       string strCoordinates = String.Empty;
       foreach (Point3d properties in item.pnts) {
-       string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(), Constants.kComma, properties.Y.ToString(), Constants.kComma, properties.Z.ToString(), " " };
+       string[] strCoordinatesArray = new string[] { strCoordinates, properties.X.ToString(CultureInfo.InvariantCulture), Constants.kComma, properties.Y.ToString(CultureInfo.InvariantCulture), Constants.kComma, properties.Z.ToString(CultureInfo.InvariantCulture), " " };
        strCoordinates = String.Concat(strCoordinatesArray);
       }
       xtw.WriteElementString("coordinates", strCoordinates);      //LinearRing tag is coordinates
