@@ -242,7 +242,7 @@ namespace CYLAVIO
                     var cp = pl.GetPoint3dAt(nidx);
                     Circle ac = new Circle();
                     ac.Center = cp;
-                    ac.Radius = 0.0;
+                    ac.Radius = 1.0;
                     acBlkTblRec.AppendEntity(ac);
                     acTrans.AddNewlyCreatedDBObject(ac, true);
                     ac.XData = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, "CAD2SM"),

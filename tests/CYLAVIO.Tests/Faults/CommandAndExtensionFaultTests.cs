@@ -259,5 +259,19 @@ namespace CYLAVIO.Tests.Faults
             var area = new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(NTS_Extensions.ToNtsClosedRing(outline)));
             Assert.Equal(100 + Math.PI * 12.5, area.Area, 0);
         }
+
+        [Fact]
+        public void VertexMarkerIsAVisibleCircle()
+        {
+            Database db = NewDocument().Database;
+            var pl = new Polyline();
+            pl.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
+            pl.AddVertexAt(1, new Point2d(4, 3), 0, 0, 0);
+            Drawing.flashNodes(pl, "v:1");
+            Circle marker = ModelSpace<Circle>(db).Single();
+            Assert.Equal(new Point3d(4, 3, 0), marker.Center);
+            Assert.True(marker.Radius > 0);
+        }
+
     }
 }
