@@ -274,8 +274,8 @@ namespace CYLAVIO
                     hat.Elevation = 0;
                     hat.PatternScale = 1;
                     hat.SetHatchPattern(HatchPatternType.UserDefined, "LINEHATCH");
-                    // Colour indices normally run 0 to 256, and 401 lies outside that range.
-                    hat.ColorIndex = 401;
+                    // Colour indices run 0 to 256; 256 takes the colour of the hatch's layer.
+                    hat.ColorIndex = 256;
                     hat.AppendLoop(HatchLoopTypes.Outermost, objectIds);
                     hat.EvaluateHatch(true);
 

@@ -273,5 +273,25 @@ namespace CYLAVIO.Tests.Faults
             Assert.True(marker.Radius > 0);
         }
 
+        [Fact]
+        public void HatchTakesAColourIndexTheHostAccepts()
+        {
+            Database db = NewDocument().Database;
+            var square = new Polyline();
+            foreach (var (x, y) in new[] { (0, 0), (5, 0), (5, 5), (0, 5) })
+                square.AddVertexAt(square.NumberOfVertices, new Point2d(x, y), 0, 0, 0);
+            square.Closed = true;
+            ObjectId id;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForWrite);
+                id = ms.AppendEntity(square);
+                tr.AddNewlyCreatedDBObject(square, true);
+                tr.Commit();
+            }
+            Drawing.createHatch(id, true);
+            // The host's colour indexes run 0 (by block) to 256 (by layer).
+            Assert.InRange(ModelSpace<Hatch>(db).Single().ColorIndex, 0, 256);
+        }
     }
 }
