@@ -138,7 +138,7 @@ namespace CYLAVIO.Helpers
 						else header = header + "," + s;
 						i++;
 					}
-					string newLine = string.Format(header);
+					string newLine = header;
 					writer.WriteLine(newLine);
 					// The header row is removed from the caller's list, so the list passed in is
 					// one row shorter afterwards. An empty list throws at data[0], and that
@@ -156,7 +156,7 @@ namespace CYLAVIO.Helpers
 							else header = header + "," + s;
 							i++;
 						}
-						newLine = string.Format(header);
+						newLine = header;
 						writer.WriteLine(newLine);
 					}
 					writer.Flush();
