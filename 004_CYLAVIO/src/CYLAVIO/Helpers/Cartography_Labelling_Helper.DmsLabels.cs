@@ -24,12 +24,12 @@ namespace CYLAVIO.Helpers
             double bottom = System.Math.Min(pt1.Y, pt2.Y);
             double top = System.Math.Max(pt1.Y, pt2.Y);
             Polyline pl = new Polyline();
-            // Start and end widths of 79 give every segment a constant width of 79 drawing units.
-            // The bulge of 0.0 keeps each segment straight.
-            pl.AddVertexAt(0, new Point2d(left, bottom), 0.0, 79, 79);
-            pl.AddVertexAt(1, new Point2d(right, bottom), 0.0, 79, 79);
-            pl.AddVertexAt(2, new Point2d(right, top), 0.0, 79, 79);
-            pl.AddVertexAt(3, new Point2d(left, top), 0.0, 79, 79);
+            // Start and end widths of 0 draw a thin outline. The bulge of 0.0 keeps each segment
+            // straight.
+            pl.AddVertexAt(0, new Point2d(left, bottom), 0.0, 0, 0);
+            pl.AddVertexAt(1, new Point2d(right, bottom), 0.0, 0, 0);
+            pl.AddVertexAt(2, new Point2d(right, top), 0.0, 0, 0);
+            pl.AddVertexAt(3, new Point2d(left, top), 0.0, 0, 0);
             pl.Closed = true;
             return pl;
         }
