@@ -77,9 +77,11 @@ namespace CYLAVIO.Helpers
             int degrees = (int)System.Math.Truncate(decimalDegrees); // Degrees
             double fracMinutes = (decimalDegrees - degrees) * 60;   // Convert the fractional part to minutes
             int minutes = (int)System.Math.Truncate(fracMinutes);   // Minutes
-            // Seconds are rounded, not truncated, so they can reach 60 without carrying into
-            // minutes. For example, 10.99999 gives (10, 59, 60).
+            // Seconds are rounded, not truncated, so they can reach 60; that is carried into
+            // minutes and on into degrees. For example, 10.99999 gives (11, 0, 0).
             int seconds = (int)System.Math.Round((fracMinutes - minutes) * 60);   // Seconds
+            if (System.Math.Abs(seconds) == 60) { minutes += seconds / 60; seconds = 0; }
+            if (System.Math.Abs(minutes) == 60) { degrees += minutes / 60; minutes = 0; }
 
             return (degrees, minutes, seconds);
         }
@@ -98,8 +100,11 @@ namespace CYLAVIO.Helpers
             int minutes = (int)System.Math.Truncate(fraction * 60);   // Minutes
             double seconds = (fraction * 60 - minutes) * 60;   // Seconds
             // The value is rounded to the same digit count the format string is built with, so the
-            // text shows exactly that many decimals.
+            // text shows exactly that many decimals. Seconds that round up to 60 are carried into
+            // minutes, and 60 minutes into degrees.
             double roundedSeconds = System.Math.Round(seconds, digits);
+            if (roundedSeconds >= 60) { roundedSeconds -= 60; minutes++; }
+            if (minutes == 60) { minutes = 0; degrees++; }
             string secondsText = roundedSeconds.ToString(string.Format(StringTable.ReadInternedString(29429), digits));
             string hemisphere = is_lon
                 ? (dec >= 0.0 ? StringTable.ReadInternedString(126914) : StringTable.ReadInternedString(31028))
