@@ -77,5 +77,12 @@ namespace CYLAVIO.Tests.Helpers
         {
             Assert.Empty(Style_Helper.LoadProfileStyles(Path.Combine(Path.GetTempPath(), "no-such-typeset.xml")));
         }
+
+        [Fact]
+        public void SingularMatrixWithAZeroEarlyColumnHasNoInverse()
+        {
+            Assert.Null(MatrixHelper.InvertMatrix(new double[,] { { 0, 1 }, { 0, 1 } }));
+            Assert.Equal(new double[,] { { 0, 1 }, { 1, 0 } }, MatrixHelper.InvertMatrix(new double[,] { { 0, 1 }, { 1, 0 } }));
+        }
     }
 }

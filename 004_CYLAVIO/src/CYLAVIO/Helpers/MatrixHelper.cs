@@ -96,10 +96,12 @@ namespace CYLAVIO.Helpers
                         }
                     }
                 }
+                // No nonzero pivot in this column: the matrix is singular, so null is returned.
+                else return null;
             }
 
-            // A zero in this diagonal entry after elimination is the only signal of a singular
-            // matrix, so null is returned.
+            // A zero in this diagonal entry would also mark a singular matrix; a column without a
+            // pivot has already returned null above.
             if (IM[(length - 1), (length - 1)] == 0) return null;
             else
             {
