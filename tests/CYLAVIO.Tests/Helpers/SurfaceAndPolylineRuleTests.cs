@@ -57,6 +57,18 @@ namespace CYLAVIO.Tests.Helpers
                 System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, region.NumberOfVertices), i => region.GetPoint2dAt(i)));
         }
         [Fact]
+        public void RegionTurnedToPolylineFollowsItsBoundary()
+        {
+            // A clockwise 10 x 10 square whose top side bulges out in a half circle: its exploded
+            // arc runs against the boundary, yet the polyline bounds the same area.
+            Polyline square = Open(0, 0, 0, 10, 10, 10, 10, 0);
+            square.SetBulgeAt(1, -1);
+            square.Closed = true;
+            var region = (Region)Region.CreateFromCurves(new DBObjectCollection { square })[0];
+            Assert.Equal(100 + System.Math.PI * 12.5, region.toPolyline(false).Area, 6);
+        }
+
+        [Fact]
         public void GridRowsUnderAValleyProfileKeepTheirPiecesOnBothSlopes()
         {
             // A V-shaped ground line 40 high over a 100-wide base, grid spacing 1: the highest row

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 
@@ -42,6 +43,17 @@ namespace CYLAVIO.Extensions
 
             var list = new DBObjectCollection();
             reg.Explode(list);
+            // Explode gives the curves in no set order or direction, so each next curve is the one
+            // with an end nearest the end reached so far.
+            Point3d end = list.Count > 0 && list[0] is Curve first ? first.EndPoint : Point3d.Origin;
+            for (int i = 1; i < list.Count; i++)
+            {
+                Curve next = list.Cast<DBObject>().Skip(i).OfType<Curve>().OrderBy(c => Math.Min(c.StartPoint.DistanceTo(end), c.EndPoint.DistanceTo(end))).FirstOrDefault();
+                if (next == null) break;
+                list.Remove(next);
+                list.Insert(i, next);
+                end = next.StartPoint.DistanceTo(end) <= next.EndPoint.DistanceTo(end) ? next.EndPoint : next.StartPoint;
+            }
 
             // polyline result
             var rpline = new Polyline();
@@ -50,23 +62,27 @@ namespace CYLAVIO.Extensions
             // go thru all the entities after break-up
             foreach (Entity ent in list)
             {
+                // A curve whose end meets the vertex before is walked from its end to its start.
+                bool back = count > 0 && ent is Curve cur && cur.EndPoint.DistanceTo(rpline.GetPoint3dAt(count - 1)) < cur.StartPoint.DistanceTo(rpline.GetPoint3dAt(count - 1));
                 // gather segments into the polyline
                 if (ent is Line)
                 {
                     var line = (Line)ent;
                     // Each segment adds both of its endpoints, so shared corners appear twice as
                     // consecutive vertices.
-                    rpline.AddVertexAt(count++, new Point2d(line.StartPoint.X, line.StartPoint.Y), 0.0, 0.0, 0.0);
-                    rpline.AddVertexAt(count++, new Point2d(line.EndPoint.X, line.EndPoint.Y), 0.0, 0.0, 0.0);
+                    Point3d from = back ? line.EndPoint : line.StartPoint, to = back ? line.StartPoint : line.EndPoint;
+                    rpline.AddVertexAt(count++, new Point2d(from.X, from.Y), 0.0, 0.0, 0.0);
+                    rpline.AddVertexAt(count++, new Point2d(to.X, to.Y), 0.0, 0.0, 0.0);
                 }
                 else if (ent is Arc)
                 {
                     var arc = (Arc)ent;
                     // Bulge is tan of a quarter of the sweep, and its sign follows the arc normal,
-                    // negative when the normal points down.
-                    rpline.AddVertexAt(count++, new Point2d(arc.StartPoint.X, arc.StartPoint.Y),
-                        Math.Tan(arc.TotalAngle / 4) * (arc.Normal.Z > 0 ? 1 : -1), 0.0, 0.0);
-                    rpline.AddVertexAt(count++, new Point2d(arc.EndPoint.X, arc.EndPoint.Y), 0.0, 0.0, 0.0);
+                    // negative when the normal points down; an arc walked backwards turns it over.
+                    Point3d from = back ? arc.EndPoint : arc.StartPoint, to = back ? arc.StartPoint : arc.EndPoint;
+                    rpline.AddVertexAt(count++, new Point2d(from.X, from.Y),
+                        Math.Tan(arc.TotalAngle / 4) * (arc.Normal.Z > 0 ? 1 : -1) * (back ? -1 : 1), 0.0, 0.0);
+                    rpline.AddVertexAt(count++, new Point2d(to.X, to.Y), 0.0, 0.0, 0.0);
                 }
 
                 // dispose of the entity
