@@ -3,6 +3,7 @@ using CYLAVIO.Models.Cadaster;
 using CYLAVIO.SP_DrawJigs;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using CYLAVIO.Models;
@@ -69,32 +70,28 @@ namespace CYLAVIO.Extensions
 
             Polyline polylinePart1 = new Polyline();
             Polyline polylinePart2 = new Polyline();
+            Polyline currentPolyline = polylinePart1;
 
-            // Each vertex of the original outline goes into the first piece when it coincides,
-            // within the global point tolerance, with a vertex of the second outline, and into the
-            // second piece otherwise. Original vertex order is kept inside each piece.
+            // The vertices of the original outline go in order into the current piece; each
+            // crossing on the segment after a vertex ends that piece there and starts the other one
+            // from it, so the pieces lie on either side of the cut. Original vertex order is kept
+            // inside each piece.
             for (int i = 0; i < originalPolyline.NumberOfVertices; i++)
             {
                 Point3d vertex1 = originalPolyline.GetPoint3dAt(i);
-                bool isIntersection = false;
-
-                for (int j = 0; j < intersectingPolyline.NumberOfVertices; j++)
-                {
-                    double dist = vertex1.DistanceTo(intersectingPolyline.GetPoint3dAt(j));
-                    if (dist < Tolerance.Global.EqualPoint)
-                    {
-                        isIntersection = true;
-                        break;
-                    }
-                }
-
-                Polyline currentPolyline = (isIntersection ? polylinePart1 : polylinePart2);
-
                 currentPolyline.AddVertexAt(currentPolyline.NumberOfVertices, vertex1.toPoint2D(), 0, 0, 0);
-                
+
+                foreach (Point3d crossing in intersectionPoints.Cast<Point3d>().Where(c => Math.Floor(originalPolyline.GetParameterAtPoint(originalPolyline.GetClosestPointTo(c, false))) == i).OrderBy(c => c.DistanceTo(vertex1)))
+                {
+                    if (crossing.DistanceTo(vertex1) >= Tolerance.Global.EqualPoint)
+                        currentPolyline.AddVertexAt(currentPolyline.NumberOfVertices, crossing.toPoint2D(), 0, 0, 0);
+                    currentPolyline = (currentPolyline == polylinePart1 ? polylinePart2 : polylinePart1);
+                    currentPolyline.AddVertexAt(currentPolyline.NumberOfVertices, crossing.toPoint2D(), 0, 0, 0);
+                }
             }
-            // A piece with fewer than two vertices is dropped, so the result may hold zero, one or
-            // two open pieces.
+            // The pieces are closed as the outline is, each across the cut. A piece with fewer
+            // than two vertices is dropped, so the result may hold zero, one or two pieces.
+            polylinePart1.Closed = polylinePart2.Closed = originalPolyline.Closed;
             if (polylinePart1.NumberOfVertices > 1) resultPolylines.Add(polylinePart1);
             if (polylinePart2.NumberOfVertices > 1) resultPolylines.Add(polylinePart2);
             return resultPolylines;
