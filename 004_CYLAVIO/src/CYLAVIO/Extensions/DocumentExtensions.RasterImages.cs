@@ -18,8 +18,8 @@ namespace CYLAVIO.Extensions
     {
         /// <summary>
         /// Adds a raster image to model space with its lower-left corner at insPt, then writes a
-        /// ".sarx" file next to the picture. The side file is written even when the transaction
-        /// fails, in which case it holds the origin and zero sizes.
+        /// ".sarx" file next to the picture. When the transaction fails, the error is printed and
+        /// thrown on to the caller, and no side file is written.
         /// </summary>
         public static void insertImage(this Document doc, string dictName, string imagePath, Point3d insPt, double sX, double sY, double scale = 1)
         {
@@ -114,6 +114,7 @@ namespace CYLAVIO.Extensions
             catch (Exception ex)
             {
                 doc.Editor.WriteMessage(ex.Message);
+                throw;
             }
             string ar = System.IO.Path.ChangeExtension(imagePath, ".sarx");
             // The height is stored negated, so the side file reads as top-left X, width, top-left
