@@ -66,6 +66,9 @@ namespace CYLAVIO.Tests.Helpers
             square.Closed = true;
             var region = (Region)Region.CreateFromCurves(new DBObjectCollection { square })[0];
             Assert.Equal(100 + System.Math.PI * 12.5, region.toPolyline(false).Area, 6);
+            // A circle's region gives the whole circle.
+            var disc = (Region)Region.CreateFromCurves(new DBObjectCollection { new Circle(new Point3d(5, 5, 0), Vector3d.ZAxis, 2) })[0];
+            Assert.Equal(System.Math.PI * 4, disc.toPolyline(false).Area, 6);
         }
 
         [Fact]

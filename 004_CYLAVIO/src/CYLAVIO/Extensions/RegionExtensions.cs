@@ -84,6 +84,13 @@ namespace CYLAVIO.Extensions
                         Math.Tan(arc.TotalAngle / 4) * (arc.Normal.Z > 0 ? 1 : -1) * (back ? -1 : 1), 0.0, 0.0);
                     rpline.AddVertexAt(count++, new Point2d(to.X, to.Y), 0.0, 0.0, 0.0);
                 }
+                else if (ent is Circle)
+                {
+                    var circle = (Circle)ent;
+                    // A whole circle goes in as two half circles.
+                    rpline.AddVertexAt(count++, new Point2d(circle.Center.X - circle.Radius, circle.Center.Y), 1.0, 0.0, 0.0);
+                    rpline.AddVertexAt(count++, new Point2d(circle.Center.X + circle.Radius, circle.Center.Y), 1.0, 0.0, 0.0);
+                }
 
                 // dispose of the entity
                 ent.Dispose();
