@@ -45,6 +45,24 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void BingTileDownloadGivesTheSavedImagesPath()
+        {
+            // BNM_SP writes a tile's world file only when fetchImage gives the path of the image
+            // it saved; a failed download gives none.
+            var png = new MemoryStream();
+            new System.Drawing.Bitmap(4, 6).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start(); int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port; free.Stop();
+            var server = new System.Net.HttpListener();
+            server.Prefixes.Add("http://localhost:" + port + "/");
+            server.Start();
+            server.BeginGetContext(r => { var c = server.EndGetContext(r); c.Response.OutputStream.Write(png.ToArray(), 0, (int)png.Length); c.Response.Close(); }, null);
+            string file = Path.Combine(NewFolder(), "0,0.png");
+            Assert.Equal(file, new Tile(0, 0).fetchImage("http://localhost:" + port + "/", "", file).Result);
+            server.Close();
+        }
+
+        [Fact]
         public void StereographicGridScaleFactorIsTheOriginsScaleThere()
         {
             // The grid scale factor of the Dutch national grid (oblique stereographic) at its

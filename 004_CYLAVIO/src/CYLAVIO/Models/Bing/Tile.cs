@@ -145,7 +145,7 @@ namespace CYLAVIO.Models.Bing
             using (HttpClient client = new HttpClient())
             {
                 // Unlike getBBOX, network errors here are not caught, and an unsuccessful status
-                // writes nothing. The returned path is always empty.
+                // writes nothing. The returned path is the saved image's, empty if none was saved.
                 var response = await client.GetAsync(apiUrl);
                 if (response.IsSuccessStatusCode)
                 {
@@ -167,6 +167,7 @@ namespace CYLAVIO.Models.Bing
                                 }
 
                                 bitmap.Save(imagePath, System.Drawing.Imaging.ImageFormat.Png);//for some reason jpg is not working
+                                path = imagePath;
                             }
                         }
                     }

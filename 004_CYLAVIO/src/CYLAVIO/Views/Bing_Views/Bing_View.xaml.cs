@@ -110,6 +110,7 @@ namespace CYLAVIO.Views.Bing_Views
         {
             // If this list is empty, the loop does nothing and the finished message is still set.
             List<Tile> mapTiles = ViewModel.mapTiles;
+            bool failed = false;
 
             //Download every tile of the view model
             Parallel.ForEach(mapTiles, (tile) =>
@@ -124,12 +125,14 @@ namespace CYLAVIO.Views.Bing_Views
                     url = await tile.getBBOX(tile.MapUrl);
                 }).ContinueWith(t => { }).Wait();
 
-                // The download runs even if the address step failed. A failed download is also
-                // swallowed, so the world file below is written regardless.
+                // The download runs even if the address step failed. A failed download (an error
+                // or an empty path) writes no world file and is reported below.
+                string saved = "";
                 Task.Run(async () =>
                 {
-                    await tile.fetchImage(tile.url, tile.MapUrl, tile.filePath);
+                    saved = await tile.fetchImage(tile.url, tile.MapUrl, tile.filePath);
                 }).ContinueWith(t => { }).Wait();
+                if (saved == "") { failed = true; return; }
 
                 double resolution = ViewModel.MapSourceMeridian.GetResolution(ViewModel.ZoomLevel) / ViewModel.ProjectionData.Item2.LANNODEX;
                 // The world file is named from the tile Id and placed in the folder of the last
@@ -145,7 +148,7 @@ namespace CYLAVIO.Views.Bing_Views
             // This runs only after every tile has been processed, because Parallel.ForEach returns
             // only when the whole loop is done. The call runs on the UI thread, so the window is
             // unresponsive until then.
-            ViewModel.StatusMessage = "Downloads finished";
+            ViewModel.StatusMessage = failed ? "Some downloads failed" : "Downloads finished";
             ViewModel.PlaceImages();
         }
     }
