@@ -43,9 +43,9 @@ namespace CYLAVIO.Commands
                 }
                 else
                 {
-                    // The filter matches entity type names, so points, survey point objects and
-                    // block inserts can all be picked in one selection.
-                    TypedValue[] tvs = { new TypedValue((int)DxfCode.Start, "AECC_COGO_POINT,POINT,AECC_TIN_POINT,INSERT") };
+                    // The filter matches entity type names, so points and block inserts, the two
+                    // kinds read below, can be picked in one selection.
+                    TypedValue[] tvs = { new TypedValue((int)DxfCode.Start, "POINT,INSERT") };
                     PromptSelectionResult psr = ed.GetSelection(new SelectionFilter(tvs));
                     if (psr.Status != PromptStatus.OK)
                     {
@@ -74,10 +74,8 @@ namespace CYLAVIO.Commands
                                     foreach (SelectedObject so in psr.Value)
                                     {
                                         Entity en = (Entity)tr.GetObject(so.ObjectId, OpenMode.ForRead);
-                                        // Only DBPoint and BlockReference give a position here;
-                                        // other entities the filter lets through add no point, so
-                                        // the hull can get fewer than three points even when three
-                                        // or more were selected.
+                                        // DBPoint and BlockReference, the kinds the filter lets
+                                        // through, each give a position.
                                         if (en is DBPoint dbp)
                                         {
                                             // Only the X and Y of the position are kept, so the
@@ -156,7 +154,7 @@ namespace CYLAVIO.Commands
                     List<ModelPoint> points = new List<ModelPoint>();
 
                     //points are things that i will select in the selection set
-                    TypedValue[] tvs = { new TypedValue((int)DxfCode.Start, "AECC_COGO_POINT,POINT,AECC_TIN_POINT,INSERT") };
+                    TypedValue[] tvs = { new TypedValue((int)DxfCode.Start, "POINT,INSERT") };
 
                     //selects that bish
                     PromptSelectionResult psr = ed.GetSelection(new SelectionFilter(tvs));
