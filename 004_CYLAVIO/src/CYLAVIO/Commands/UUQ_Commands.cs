@@ -348,12 +348,13 @@ namespace CYLAVIO.Commands
                     ed.UpdateScreen();
 
                     pdfPath = Util.GetSaveFilePath("PDF Files (*.pdf)|*.pdf", "export.pdf");
-                    // An empty path means the save dialog was cancelled. The temporary layout is
-                    // removed and the saved layout restored before returning.
+                    // An empty path means the save dialog was cancelled. The saved layout is
+                    // restored first, as the current layout cannot be deleted, and the temporary
+                    // layout is removed before returning.
                     if (pdfPath == "")
                     {
-                        LayoutManager.Current.DeleteLayout("CPDR_Layout");
                         Application.SetSystemVariable("CLAYOUT", "SAV_Layout");
+                        LayoutManager.Current.DeleteLayout("CPDR_Layout");
                         return;
                     }
 
