@@ -187,9 +187,8 @@ namespace CYLAVIO
                     List<TypedValue> xDataStringDataList = listOfXDataLabels.OfType<TypedValue>().ToList<TypedValue>();
 
                     // The first entry whose text starts with "INPUT:" (any case) is taken; if none
-                    // exists, Find returns a default TypedValue whose Value is null, so ToString
-                    // throws a NullReferenceException, which the Teigha-only catch below does not
-                    // handle.
+                    // exists, Find returns a default TypedValue whose Value is null, so the text is
+                    // empty and its split below throws, which the catch below takes.
                     string inputKey = Convert.ToString(xDataStringDataList.Find(typedValue => typedValue.Value.ToString().ToUpper().StartsWith("INPUT:")).Value);
                     string value1 = Convert.ToString(xDataStringDataList.Find(typedValue => typedValue.Value.ToString().ToUpper().StartsWith("O_KEY:")).Value);
                                         
@@ -210,7 +209,7 @@ namespace CYLAVIO
                 }
                 
             }
-            catch (Teigha.Runtime.Exception)
+            catch (Exception)
             {
                 // not with the xdata
             }

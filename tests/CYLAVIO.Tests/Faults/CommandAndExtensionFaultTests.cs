@@ -153,6 +153,13 @@ namespace CYLAVIO.Tests.Faults
         }
 
         [Fact]
+        public void XDataWithoutInputOrKeyEntryIsLeftAlone()
+        {
+            // Extended data of another kind (no INPUT: or O_KEY: entry) is passed over.
+            Drawing.doActionBasedonXDATA(new ResultBuffer(new TypedValue(1001, "OTHER"), new TypedValue(1000, "NAME:A")), ObjectId.Null);
+        }
+
+        [Fact]
         public void NestedBlockEntitiesTakeTheOuterInsertion()
         {
             Database db = NewDocument().Database;
