@@ -182,8 +182,8 @@ namespace CYLAVIO.ViewModels.Bing_VMs
             OnPropertyChanged(nameof(TotalTiles));
 
 
-            // Exceeding Max_Tiles only switches the red and green flags; CanExecuteDownload does
-            // not check them, so the download command stays enabled.
+            // Exceeding Max_Tiles switches the red and green flags; CanExecuteDownload checks
+            // isError, so the download command is disabled until a smaller region is chosen.
             if (TotalTiles > Max_Tiles)
             {
                 this.isValid = false;
@@ -194,6 +194,7 @@ namespace CYLAVIO.ViewModels.Bing_VMs
                 this.isValid = true;
                 this.isError = false;
             }
+            (DownloadCommand as AsyncCommand)?.RaiseCanExecuteChanged();
         }
 
         /// <summary> Get tile info for drawing. </summary>
@@ -243,7 +244,7 @@ namespace CYLAVIO.ViewModels.Bing_VMs
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        private bool CanExecuteDownload() => !IsWorking;
+        private bool CanExecuteDownload() => !IsWorking && !isError;
         private void ExecuteCancelAsync() => _cts?.Cancel();
         private bool CanExecuteCancelAsync() => IsWorking;
 
