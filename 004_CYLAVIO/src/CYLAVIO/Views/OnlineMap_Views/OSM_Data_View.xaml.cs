@@ -100,7 +100,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
                 var query = "[out:json];(";
 
                 if (ImportHighways)
-                    query += $"way({bbox});";
+                    query += $"way[highway]({bbox});";
                 if (ImportBuildings)
                     query += $"nwr[building]({bbox});";
                 if (ImportWaterways)
@@ -264,7 +264,7 @@ namespace CYLAVIO.Views.OnlineMap_Views
                     Singletons.MapImporter.DrawKmlPolygons(data["waterway"], "CYLAVIOWaterways");
                 if (data.ContainsKey("leisure"))
                     Singletons.MapImporter.DrawKmlPolygons(data["leisure"], "CYLAVIOParks");
-                if (data.ContainsKey("Labels"))
+                if (ImportLabels && data.ContainsKey("Labels"))
                     Singletons.MapImporter.DrawKmlLabels(data["Labels"], "CYLAVIONames", this.LabelTextHeight);
 
                 // DialogResult is set only after every layer has been drawn, so a caller sees true
