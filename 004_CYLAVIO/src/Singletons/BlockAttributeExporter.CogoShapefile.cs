@@ -35,9 +35,9 @@ namespace Singletons
             {
                 sf.create(kmlFilename, eShapeType.PointZ);
                 sf.Fields.Add("NAME", eFieldType.STRING);
-                sf.Fields.Add("TYPE", eFieldType.STRING);
-                sf.Fields.Add("STATUS", eFieldType.STRING);
-                sf.Fields.Add("ENTERED", eFieldType.STRING);
+                sf.Fields.Add("EASTING", eFieldType.STRING);
+                sf.Fields.Add("NORTHING", eFieldType.STRING);
+                sf.Fields.Add("ELEVATION", eFieldType.STRING);
                 sf.Fields.Add("DESC", eFieldType.STRING);
                 // All five fields are declared before edit() and any writeShape call, so every
                 // record carries the same columns.
